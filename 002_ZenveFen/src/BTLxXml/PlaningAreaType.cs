@@ -1,0 +1,90 @@
+using System;
+using System.Xml.Serialization;
+
+namespace BTLxXml {
+	
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+	[System.SerializableAttribute()]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.design2machine.com")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public class PlaningAreaType : ProcessingType {
+        /// <remarks/>
+		private PlaningAreaTypeContour contourField;
+
+        /// <remarks/>
+		private uint toolIDField;
+
+        /// <remarks/>
+		private bool toolIDFieldSpecified;
+		
+		/// <remarks/>
+		public PlaningAreaTypeContour Contour {
+			get {
+				return this.contourField;
+			}
+			set {
+				this.contourField = value;
+			}
+		}
+		
+		/// <remarks/>
+		[System.Xml.Serialization.XmlAttributeAttribute()]
+		public uint ToolID {
+			get {
+				return this.toolIDField;
+			}
+			set {
+				this.toolIDField = value;
+			}
+		}
+		
+		/// <remarks/>
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ToolIDSpecified {
+			get {
+				return this.toolIDFieldSpecified;
+			}
+			set {
+				this.toolIDFieldSpecified = value;
+			}
+		}
+	}
+	
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://www.design2machine.com")]
+	public class PlaningAreaTypeContour : SimpleContourType {
+        /// <remarks/>
+		private double depthField;
+
+        /// <remarks/>
+		private bool depthFieldSpecified;
+		
+		/// <remarks/>
+		[System.Xml.Serialization.XmlAttributeAttribute()]
+		public double Depth {
+			get {
+				return this.depthField;
+			}
+			set {
+				this.depthField = value;
+			}
+		}
+		
+		/// <remarks/>
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool DepthSpecified {
+			get {
+				return this.depthFieldSpecified;
+			}
+			set {
+				this.depthFieldSpecified = value;
+			}
+		}
+	}
+}

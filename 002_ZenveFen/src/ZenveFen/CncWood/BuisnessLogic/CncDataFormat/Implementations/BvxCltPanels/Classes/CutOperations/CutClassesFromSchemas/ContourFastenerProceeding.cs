@@ -1,0 +1,18 @@
+namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Classes.CutOperations.CutClassesFromSchemas
+{
+
+    [System.SerializableAttribute()]
+    public enum ContourFastenerProceeding
+    {
+
+        Nail,
+
+        Press,
+
+        Cramp,
+
+        Screw,
+
+        Punch,
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Classes.CutOperations.CutClassesFromSchemas
+{
+
+    [System.SerializableAttribute()]
+    public enum DrillingPilotHoleCreation
+    {
+
+        phcProductionParameter,
+
+        pchNever,
+    }
+}

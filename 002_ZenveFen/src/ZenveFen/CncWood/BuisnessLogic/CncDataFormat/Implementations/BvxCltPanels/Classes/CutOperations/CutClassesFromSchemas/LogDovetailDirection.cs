@@ -1,0 +1,22 @@
+using System.Xml.Serialization;
+
+namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Classes.CutOperations.CutClassesFromSchemas
+{
+
+    [System.SerializableAttribute()]
+    public enum LogDovetailDirection
+    {
+
+        /// <summary>
+        /// XML text "-X".
+        /// </summary>
+        [XmlEnum("-X")]
+        X,
+
+        /// <summary>
+        /// XML text "+X".
+        /// </summary>
+        [XmlEnum("+X")]
+        X1,
+    }
+}

@@ -1,0 +1,16 @@
+namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Classes.CutOperations.CutClassesFromSchemas
+{
+
+    [System.SerializableAttribute()]
+    public enum TextOutputTextDirection
+    {
+
+        Normal,
+
+        UpsideDown,
+
+        VerticalRight,
+
+        VerticalLeft,
+    }
+}

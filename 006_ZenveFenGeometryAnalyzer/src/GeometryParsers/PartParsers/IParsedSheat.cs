@@ -1,0 +1,26 @@
+using Autodesk.Revit.DB;
+
+using ZenveFen.Geometry;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using ZenveFen.GeometryAnalyzer.Models;
+using ZenveFen.GeometryAnalyzer.ValueObjects;
+
+using System.Collections.Generic;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
+{
+    /// <summary>
+    /// A parsed sheet part: besides the element contract it carries its profile contour, the frame
+    /// corner points and the cuts found on it. All are settable, so parsers can fill them after
+    /// construction.
+    /// </summary>
+    public interface IParsedSheat : IParsedElement
+    {
+        ProfileByVectors ProfileContour { get; set; }
+
+        BoundaryPointsByFrame CornerPoints { get; set; }
+
+        List<ICut> Cuts { get; set; }
+    }
+}

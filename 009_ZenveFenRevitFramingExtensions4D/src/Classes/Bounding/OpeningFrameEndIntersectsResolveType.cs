@@ -1,0 +1,15 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding
+{
+    /// <summary>
+    /// Both values use the same localization key and differ only in their default text.
+    /// </summary>
+    public enum OpeningFrameEndIntersectsResolveType
+    {
+        [Localized("buttonDeletexx", "Delete Frame End Elements")]
+        DeleteFrameEnd = 0,
+        [Localized("buttonDeletexx", "Delete Opening Elements")]
+        DeleteOpeningElements = 1
+    }
+}

@@ -1,0 +1,15 @@
+using ZenveFen.Revit.WPFStyles.Attributes;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
+{
+    /// <summary>
+    /// Stored by number, so the order must stay fixed.
+    /// </summary>
+    public enum RoundOvelappingHolesOperationType
+    {
+        [LocalizationKey("globalCaptionKB", "KB", "")]
+        KB = 0,
+        [LocalizationKey("globalCaptionMP", "MP", "")]
+        MP = 1
+    }
+}

@@ -1,0 +1,15 @@
+using ZenveFen.Revit.WPFStyles.Attributes;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
+{
+    /// <summary>
+    /// Values are implicit, so reordering changes stored meanings.
+    /// </summary>
+    public enum LayoutMarkingSideEnum
+    {
+        [LocalizationKey("globalCaptionLeft", "Left", "")] Left,
+        [LocalizationKey("globalCaptionRight", "Right", "")] Right,
+        [LocalizationKey("globalCaptionInner", "Inner", "")] Inner,
+        [LocalizationKey("globalCaptionOuter", "Outer", "")] Outer, 
+    }
+}

@@ -1,0 +1,15 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
+{
+    /// <summary>
+    /// WallFrame is the zero value and the default when unset.
+    /// </summary>
+    public enum FrameHostType
+    {
+        WallFrame,
+        FloorFrame,
+        RoofFrame,
+        TrussFrame,
+        RafterFrame,
+        CltFrame
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using ZenveFen.Revit.FramingExtensions4D.Classes.FrameSegments;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+using Autodesk.Revit.DB;
+using Frame = ZenveFen.Revit.FramingExtensions4D.Classes.FrameModifier.Frame;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
+{
+    /// <summary>
+    /// Top edge segment of an opening.
+    /// </summary>
+    public class TopFrameOpeningSegment : FrameOpeningSegment
+    {
+        public TopFrameOpeningSegment()
+        {
+        }
+
+        /// <summary>
+        /// Each segment built from a curve gets a fresh unique id; the parameterless form leaves it
+        /// unset for deserialization.
+        /// </summary>
+        public TopFrameOpeningSegment(Curve curve)
+        {
+            ProfileCurve = new ProfileCurve(curve);
+            UID = Guid.NewGuid().ToString();
+        }
+    }
+}

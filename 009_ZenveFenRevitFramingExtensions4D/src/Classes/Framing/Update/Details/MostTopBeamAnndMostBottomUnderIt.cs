@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Geometry.Intersection;
+using ZenveFen.ElementExtentions;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details
+{
+   /// <summary>
+   /// Holds one top beam and its beams below; the list starts null until assigned.
+   /// </summary>
+   public class MostTopBeamAnndMostBottomUnderIt
+      {
+
+      public FamilyInstance MostTopBeam;
+      public List<FamilyInstance> MostBottomBeamsUnder;
+
+      }
+   }

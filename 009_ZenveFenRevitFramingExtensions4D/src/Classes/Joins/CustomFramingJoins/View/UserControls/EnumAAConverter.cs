@@ -1,0 +1,42 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using System.Windows.Markup;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using ZenveFen.Revit.FramingExtensions4D.Forms.MarkupExtensions;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.UserControls
+{
+	/// <summary>
+	/// Maps between a JoinItemAllignType selection and its EnumerationMember display item.
+	/// </summary>
+	public class EnumAAConverter : MarkupExtension, IValueConverter
+	{
+		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			// A new member is built on every call; the incoming value is not read.
+			MultilangEnumerationExtension.EnumerationMember itemType = new MultilangEnumerationExtension.EnumerationMember();
+			JoinItemAllignType type;
+			Enum.TryParse(itemType.ToString(), out type);
+			itemType.Value = itemType;
+			itemType.Description = itemType.Description = MultilangEnumerationConv.GetMultilanguageString(itemType);
+			return itemType;
+		}
+
+		/// <summary>
+		/// value must be an EnumerationMember whose Value holds a JoinItemAllignType; anything else
+		/// throws.
+		/// </summary>
+		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+		{
+			MultilangEnumerationExtension.EnumerationMember itemType = value as MultilangEnumerationExtension.EnumerationMember;
+			JoinItemAllignType allignType = (JoinItemAllignType)itemType.Value;
+			return allignType;
+		}
+
+		public override object ProvideValue(IServiceProvider serviceProvider)
+		{
+			return this;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Declared outside any namespace.
+/// </summary>
+public enum DimensionElementsInViewPosition
+{
+    Front = 0,
+    Back = 1,
+    Sides = 2
+}

@@ -1,0 +1,149 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using ZenveFen.Attributes;
+using ZenveFen.CollectionExtensions;
+using ZenveFen.CommonControls;
+using ZenveFen.CommonControls.Filtering.Extensions.Misc;
+using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
+using ZenveFen.CompoundStructureExtensions.Exceptions;
+using ArrayExtentions;
+using ZenveFen.Common;
+using ZenveFen.ElementUtils;
+using ZenveFen.Geometry;
+using ZenveFen.Revit.Extentions;
+using ZenveFen.Revit.FramingExtensions.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Rotated;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Model;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FrameGeometry;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FrameGeometry.Vertical;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.LintelCreatorData;
+using ZenveFen.Revit.FramingExtensions4D.Classes.ExtensionClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.LintelAndLintelGroupRelated.LintelTrimmingCreator.Factories;
+using ZenveFen.Revit.FramingExtensions4D.Classes.NoggingRelated.FrameNoggingCreator.Factories;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Factories;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.ItemActions;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.ItemActions.MembraneItemActions;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.ItemActions.MembraneItemActions.AdditionalElement;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.ItemActions.MembraneItemActions.AdditionalElement.RotatedStud;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.ItemActions.MembraneItemActions.AdditionalElement.VerticalAdditionalElement;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Main.NodeTypes.MainTypes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Main.NodeTypes.MainTypes.Membranes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Main.NodeTypes.MainTypes.Root;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Main.NodeTypes.MainTypes.StandardNoggings;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Main.ViewModel;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.Interfaces;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.NodeTypes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.NodeTypes.Interfaces;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.ViewModel;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.ViewModel.ContentControlStuff;
+using ZenveFen.Revit.FramingExtensions4D.Classes.TreeViewOfNodes.Models.Universal.ViewModel.IconStuff;
+using ZenveFen.Revit.FramingExtensions4D.Controls.FilterWindow;
+using ZenveFen.Revit.FramingExtensions4D.UI.NoggingPanelEnhancement;
+using ZenveFen.Revit.FramingExtensions4D.UI.NoggingPanelEnhancement.Rotated;
+using ZenveFen.Revit.FramingExtensions4D.UI.NoggingPanelEnhancement.Vertical;
+using ZenveFen.Revit.FramingExtensions4D.Views;
+using ZenveFen.Revit.FramingExtensions.Utilities;
+using ZenveFen.Revit.FramingExtensions.Utilities.Construction;
+using ZenveFen.Revit.FramingExtensions.Utilities.Construction.Buildup;
+using ZenveFen.Revit.FramingExtensions.Views;
+using ZenveFen.Revit.WPFStyles.HelperClasses;
+using ZenveFen.Repository;
+using ZenveFen.Revit.FramingExtensions.Classes;
+using ZenveFen_Common.Classes;
+using ZenveFen_WPFControls;
+using ZenveFen_WPFControls.ViewModels.Primitives;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Prism.Events;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Forms {
+    public partial class DefaultFrameInfoWPF {
+        /// <summary>
+        /// These properties are plain pass-throughs that raise no change notification. Setting them
+        /// after the window is bound will not refresh controls bound to them.
+        /// </summary>
+        public AdditionalElementCreateData AdditionlElementInfo
+        {
+            get
+            {
+                return _additionlElementInfo;
+            }
+            set
+            {
+                _additionlElementInfo = value;
+            }
+        }
+
+        public int Mode
+        {
+            get
+            {
+                return _mode;
+            }
+            set
+            {
+                _mode = value;
+            }
+        }
+
+        public VerAdditionalElementVM VerAdditionalElementInfoVm
+        {
+            get
+            {
+                return _verAdditionalElementInfoVM;
+            }
+            set
+            {
+                _verAdditionalElementInfoVM = value;
+            }
+        }
+
+        public AdditionalVerticalInfo AdditionlVertElementInfo
+        {
+            get { return _additionlVertElementInfo; }
+            set { _additionlVertElementInfo = value; }
+        }
+        #region Private fields
+        /// <summary>
+        /// This aggregator is created per window instance. Events published through it reach only
+        /// subscribers that were given this same instance, not a shared application-wide hub.
+        /// </summary>
+        readonly IEventAggregator _eventAggregator = new EventAggregator();
+
+        /// <summary>
+        /// Field initializers run before the constructor body, so this tree is built for wall
+        /// frames in wood when the instance is created. It does not take the frame type later
+        /// passed as ft.
+        /// </summary>
+        TreeNodesInfoVM treeInfo =
+            new TreeNodesInfoVM(FrameHostType.WallFrame,
+                                   StructuralMaterialType.Wood);
+        #endregion //Private fields
+
+        /// <summary>
+        /// The constructor is private, so instances can only be created from within this class. It
+        /// only stores the filter and the frame type; the fields above are already set by then.
+        /// </summary>
+        private DefaultFrameInfoWPF(FrameHostType ft, TypesFilter typesFilter) {
+            _typesFilter = typesFilter;
+            _frameType = ft;
+        }
+
+        #region Internal Refresh Methods
+        /// <summary>
+        /// These start as empty lambdas so the refresh hooks can be invoked before any nogging
+        /// manager assigns its own. Replace them with another delegate rather than null, or direct
+        /// invocations will throw.
+        /// </summary>
+        public Action RefreshStandardNoggingManagers = () => { };
+        public Action RefreshVerticalNoggingManagers = () => { };
+        #endregion // Internal Refresh Methods
+    }
+}

@@ -1,0 +1,27 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.FramingFamilyConfig;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout
+{
+    /// <summary>
+    /// Additional opening offset tab for inner sheathing; its caption falls back to English when
+    /// the key is missing.
+    /// </summary>
+    public class AdditionalOpeningOffsetInnerTabProvider : MouseMoveChangeImageTabBase
+    {
+        public AdditionalOpeningOffsetInnerTabProvider()
+        {
+            TAG = "AdditionalOpeningOffsetTab";
+            DisplayName = FramingLocalizationUtils.GetString("globalCaptionInnerSheating", "Inner Sheathing");
+            BaseImagePath =
+                @"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\Images\Tabs\SheathingLayout\";
+            BaseImageName = "Sheathing_LayoutTree_Tab1";
+            // Must follow the path and name assignments that the image paths use.
+            SetDefaultImages();
+        }
+
+        public void RefreshTabImages(SheathingConfigurationVM settings)
+        {
+        }
+    }
+}

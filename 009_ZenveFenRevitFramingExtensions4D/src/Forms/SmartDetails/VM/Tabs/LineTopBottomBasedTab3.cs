@@ -1,0 +1,29 @@
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
+{
+    /// <summary>
+    /// Tab for line-based detail priority 3, identified by its TAG string.
+    /// </summary>
+    public class LineTopBottomBasedTab3 : MouseMoveChangeImageTabBase
+    {
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(System.IntPtr hObject);
+
+        public LineTopBottomBasedTab3()
+        {
+            TAG = "LineTopBottomBasedTab3";
+            // Caption is the localized "labelDetailPriority" text, falling back to "Detail
+            // Priority", with " 3" appended, e.g. "Detail Priority 3".
+            DisplayName = Ac.Mui.Localization.GetString("labelDetailPriority", "Detail Priority") + " 3";
+            Bitmap BI = null;
+            // Uses the same line-based image as priorities 2 and 4.
+            TabInnerImage = @"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\Forms\SmartDetails\Resources\Images\Tabs\LineBasedTopBottomFacesTree_Tab1_2D_X.png";
+        }
+
+        public void RefreshTabImages(SmartDetailsConfiguration settings)
+        {
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Linq;
+
+using ZenveFen.Common.Model;
+using ZenveFen.CollectionExtensions;
+using ZenveFen.ElementUtils;
+using ZenveFen.Repository.Repositories.Interfaces;
+
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.WorkshopDrawings.TextNote
+{
+    public class TextNoteTypesRepository : IGetRepositoryWithMaybe<DisplayModel>
+    {
+        Document _doc;
+
+        private IDictionary<string, DisplayModel> _dimensionTypeModels;
+
+        public TextNoteTypesRepository(Document doc)
+        {
+            _doc = doc;
+        }
+
+        public List<DisplayModel> Get()
+        {
+            return GetDimensionTypes().Values.ToList();
+        }
+
+
+        /// <summary>
+        /// Expects a type UniqueId and returns None when no type has it.
+        /// </summary>
+        public Maybe<DisplayModel> Get(string id)
+        {
+            if (GetDimensionTypes().ContainsKey(id))
+                return Maybe<DisplayModel>.Some(GetDimensionTypes()[id]);
+            else
+                return Maybe<DisplayModel>.None();
+        }
+
+        /// <summary>
+        /// Built on first use and kept for the repository's lifetime, so text note types added to
+        /// the document afterwards are not listed. Keys are type UniqueIds.
+        /// </summary>
+        private IDictionary<string, DisplayModel> GetDimensionTypes()
+        {
+            if (_dimensionTypeModels == null)
+                _dimensionTypeModels = _doc.GetAllTextNoteTypes().Select(d => new DisplayModel(d.UniqueId, d.Name)).ToDictionary(d => d.Id, d => d);
+
+            return _dimensionTypeModels;
+        }
+    }
+}
