@@ -1,0 +1,30 @@
+// Stand-in for Autodesk.Revit.DB.ElementId (Revit API): an element's integer id.
+namespace Autodesk.Revit.DB
+{
+    public class ElementId
+    {
+        public ElementId(int id)
+        {
+            IntegerValue = id;
+        }
+
+        public ElementId(BuiltInCategory category) : this((int)category) { }
+
+        public ElementId(BuiltInParameter parameter) : this((int)parameter) { }
+
+        public static ElementId InvalidElementId => new ElementId(-1);
+
+        public int IntegerValue { get; }
+
+        public override bool Equals(object obj) => obj is ElementId other && other.IntegerValue == IntegerValue;
+
+        public override int GetHashCode() => IntegerValue;
+
+        public override string ToString() => IntegerValue.ToString();
+
+        public static bool operator ==(ElementId left, ElementId right) =>
+            ReferenceEquals(left, null) ? ReferenceEquals(right, null) : left.Equals(right);
+
+        public static bool operator !=(ElementId left, ElementId right) => !(left == right);
+    }
+}

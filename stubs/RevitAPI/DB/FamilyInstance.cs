@@ -1,0 +1,21 @@
+// Stand-in for Autodesk.Revit.DB.FamilyInstance (Revit API): a placed family symbol.
+namespace Autodesk.Revit.DB
+{
+    public class FamilyInstance : Element
+    {
+        public FamilyInstance(FamilySymbol symbol)
+        {
+            Symbol = symbol;
+            if (symbol != null)
+            {
+                SetTypeId(symbol.Id);
+            }
+        }
+
+        public FamilySymbol Symbol { get; set; }
+
+        public Element Host { get; set; }
+
+        public override ElementId GetTypeId() => Symbol?.Id ?? base.GetTypeId();
+    }
+}

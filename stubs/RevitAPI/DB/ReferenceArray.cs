@@ -1,0 +1,26 @@
+// Stand-in for Autodesk.Revit.DB.ReferenceArray (Revit API): an ordered list of references.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class ReferenceArray : IEnumerable
+    {
+        private readonly List<Reference> _items = new List<Reference>();
+
+        public int Size => _items.Count;
+
+        public bool IsEmpty => _items.Count == 0;
+
+
+        public Reference this[int index] => _items[index];
+
+        public void Append(Reference reference) => _items.Add(reference);
+
+        public void Insert(Reference reference, int index) => _items.Insert(index, reference);
+
+        public void Clear() => _items.Clear();
+
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+}

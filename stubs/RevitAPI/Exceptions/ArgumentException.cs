@@ -1,0 +1,10 @@
+// Stand-in for Autodesk.Revit.Exceptions.ArgumentException (Revit API).
+namespace Autodesk.Revit.Exceptions
+{
+    public class ArgumentException : System.ArgumentException
+    {
+        public ArgumentException() { }
+
+        public ArgumentException(string message) : base(message) { }
+    }
+}
