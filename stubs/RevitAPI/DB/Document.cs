@@ -1,0 +1,77 @@
+// Stand-in for Autodesk.Revit.DB.Document (Revit API): holds its elements in memory, each with its own id.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Document : IDisposable
+    {
+        private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
+        private readonly Guid _episode = Guid.NewGuid();
+        private int _nextId = 1;
+
+        /// <summary>Stand-in: an empty document with the given title.</summary>
+        public Document(string title = "Project1", string pathName = "")
+        {
+            Title = title;
+            PathName = pathName;
+        }
+
+        public string Title { get; set; }
+        public string PathName { get; set; }
+        public bool IsFamilyDocument { get; set; }
+        public bool IsValidObject => true;
+
+        /// <summary>The elements the document holds, in the order they were added.</summary>
+        internal IEnumerable<Element> Elements => _elements.Values;
+
+        /// <summary>
+        /// Stand-in: adds the element to the document with the next free id and a unique id, as a
+        /// creation call of Revit does; returns the new id.
+        /// </summary>
+        public ElementId AddElement(Element element)
+        {
+            if (element.Document != null) throw new InvalidOperationException("The element is in a document already.");
+            ElementId id = new ElementId(_nextId++);
+            element.Id = id;
+            element.UniqueId = _episode.ToString() + "-" + id.IntegerValue.ToString("x8");
+            element.Document = this;
+            element.IsValidObject = true;
+            _elements.Add(id, element);
+            return id;
+        }
+
+        public Element GetElement(ElementId id)
+        {
+            if (id == null) return null;
+            Element element;
+            return _elements.TryGetValue(id, out element) ? element : null;
+        }
+
+        public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
+
+        /// <summary>Removes the element and returns the ids removed; an unknown id throws as in Revit.</summary>
+        public ICollection<ElementId> Delete(ElementId elementId)
+        {
+            Element element;
+            if (elementId == null || !_elements.TryGetValue(elementId, out element))
+                throw new ArgumentException("The element does not exist in the document.", nameof(elementId));
+            _elements.Remove(elementId);
+            element.IsValidObject = false;
+            return new List<ElementId> { elementId };
+        }
+
+        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
+        {
+            List<ElementId> deleted = new List<ElementId>();
+            foreach (ElementId id in elementIds.ToList())
+            {
+                deleted.AddRange(Delete(id));
+            }
+            return deleted;
+        }
+
+        public void Dispose() { }
+    }
+}
