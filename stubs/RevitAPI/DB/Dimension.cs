@@ -14,7 +14,7 @@ namespace Autodesk.Revit.DB
             Category = new Category(BuiltInCategory.OST_Dimensions);
             if (dimensionType != null)
             {
-                SetTypeId(dimensionType.Id);
+                TypeId = dimensionType.Id;
             }
         }
 

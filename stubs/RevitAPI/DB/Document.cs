@@ -1,75 +1,102 @@
-// Stand-in for Autodesk.Revit.DB.Document (Revit API): holds its elements in memory by id.
+// Stand-in for Autodesk.Revit.DB.Document (Revit API): holds its elements in memory, each with its own id.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
-    public class Document
+    public class Document : IDisposable
     {
-        private readonly Dictionary<int, Element> _elements = new Dictionary<int, Element>();
-        private int _nextId = 100000;
+        private readonly Dictionary<ElementId, Element> _elements = new Dictionary<ElementId, Element>();
+        private readonly Guid _episode = Guid.NewGuid();
+        private int _nextId = 1;
 
-        public Document() : this("Project1") { }
-
-        public Document(string title)
+        /// <summary>Stand-in: an empty document with the given title.</summary>
+        public Document(string title = "Project1", string pathName = "")
         {
             Title = title;
+            PathName = pathName;
             Create = new Autodesk.Revit.Creation.Document(this);
         }
 
-        public string Title { get; set; }
-
-        public string PathName { get; set; } = string.Empty;
-
-        public bool IsFamilyDocument { get; set; }
+        /// <summary>The creation methods of the document.</summary>
+        public Autodesk.Revit.Creation.Document Create { get; }
 
         public View ActiveView { get; set; }
-
-        public Autodesk.Revit.Creation.Document Create { get; }
 
         /// <summary>The transaction that is open, if any.</summary>
         public Transaction OpenTransaction { get; internal set; }
 
         public bool IsModifiable => OpenTransaction != null;
 
-        public IEnumerable<Element> Elements => _elements.Values;
+        internal void Restore(Element element)
+        {
+            _elements[element.Id] = element;
+            element.IsValidObject = true;
+        }
 
-        /// <summary>Stand-in: adds an element to the document and gives it a new id.</summary>
+        internal void Remove(Element element)
+        {
+            _elements.Remove(element.Id);
+            element.IsValidObject = false;
+        }
+
+        public string Title { get; set; }
+        public string PathName { get; set; }
+        public bool IsFamilyDocument { get; set; }
+        public bool IsValidObject => true;
+
+        /// <summary>The elements the document holds, in the order they were added.</summary>
+        internal IEnumerable<Element> Elements => _elements.Values;
+
+        /// <summary>
+        /// Stand-in: adds the element to the document with the next free id and a unique id, as a
+        /// creation call of Revit does; returns the new id.
+        /// </summary>
         public ElementId AddElement(Element element)
         {
-            element.Id = new ElementId(_nextId++);
+            if (element.Document != null) throw new InvalidOperationException("The element is in a document already.");
+            ElementId id = new ElementId(_nextId++);
+            element.Id = id;
+            element.UniqueId = _episode.ToString() + "-" + id.IntegerValue.ToString("x8");
             element.Document = this;
-            _elements[element.Id.IntegerValue] = element;
+            element.IsValidObject = true;
+            _elements.Add(id, element);
             OpenTransaction?.RecordAdded(element);
-            return element.Id;
+            return id;
         }
 
         public Element GetElement(ElementId id)
         {
             if (id == null) return null;
-            _elements.TryGetValue(id.IntegerValue, out var element);
-            return element;
+            Element element;
+            return _elements.TryGetValue(id, out element) ? element : null;
         }
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
+        /// <summary>Removes the element and returns the ids removed; an unknown id throws as in Revit.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
-            var deleted = new List<ElementId>();
-            if (elementId != null && _elements.TryGetValue(elementId.IntegerValue, out var element))
+            Element element;
+            if (elementId == null || !_elements.TryGetValue(elementId, out element))
+                throw new ArgumentException("The element does not exist in the document.", nameof(elementId));
+            _elements.Remove(elementId);
+            element.IsValidObject = false;
+            OpenTransaction?.RecordDeleted(element);
+            return new List<ElementId> { elementId };
+        }
+
+        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
+        {
+            List<ElementId> deleted = new List<ElementId>();
+            foreach (ElementId id in elementIds.ToList())
             {
-                _elements.Remove(elementId.IntegerValue);
-                OpenTransaction?.RecordDeleted(element);
-                deleted.Add(elementId);
+                deleted.AddRange(Delete(id));
             }
             return deleted;
         }
 
-        public ICollection<ElementId> Delete(ICollection<ElementId> elementIds) =>
-            elementIds.ToList().SelectMany(Delete).ToList();
-
-        internal void Restore(Element element) => _elements[element.Id.IntegerValue] = element;
-
-        internal void Remove(Element element) => _elements.Remove(element.Id.IntegerValue);
+        public void Dispose() { }
     }
 }

@@ -6,10 +6,6 @@ namespace Autodesk.Revit.DB
         public FamilyInstance(FamilySymbol symbol)
         {
             Symbol = symbol;
-            if (symbol != null)
-            {
-                SetTypeId(symbol.Id);
-            }
         }
 
         public FamilySymbol Symbol { get; set; }

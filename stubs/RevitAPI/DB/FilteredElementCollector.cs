@@ -1,5 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.FilteredElementCollector (Revit API): filters what a document
-// holds; with a view, the elements shown in it (model elements and those the view owns).
+// Stand-in for Autodesk.Revit.DB.FilteredElementCollector (Revit API): filters the elements a Document holds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,47 +8,60 @@ namespace Autodesk.Revit.DB
 {
     public class FilteredElementCollector : IEnumerable<Element>
     {
-        private IEnumerable<Element> _elements;
+        private readonly Document _document;
+        private readonly List<Func<Element, bool>> _filters = new List<Func<Element, bool>>();
 
         public FilteredElementCollector(Document document)
         {
-            _elements = document.Elements.ToList();
+            _document = document;
         }
 
-        public FilteredElementCollector(Document document, ElementId viewId)
+        /// <summary>The elements shown in the view: model elements and those the view owns.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document)
         {
-            _elements = document.Elements
-                                .Where(e => !(e is ElementType) && !(e is View))
-                                .Where(e => e.OwnerViewId == null || e.OwnerViewId.IntegerValue == -1 || e.OwnerViewId.IntegerValue == viewId.IntegerValue)
-                                .ToList();
+            _filters.Add(e => !(e is ElementType) && !(e is View)
+                              && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId));
         }
 
-        public FilteredElementCollector OfClass(Type type) => Where(type.IsInstanceOfType);
+        public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));
 
-        public FilteredElementCollector OfCategory(BuiltInCategory category) => Where(e => e.Category != null && e.Category.Id.IntegerValue == (int)category);
-
-        public FilteredElementCollector OfCategoryId(ElementId categoryId) => Where(e => e.Category != null && e.Category.Id.IntegerValue == categoryId.IntegerValue);
-
-        public FilteredElementCollector WhereElementIsElementType() => Where(e => e is ElementType);
-
-        public FilteredElementCollector WhereElementIsNotElementType() => Where(e => !(e is ElementType));
-
-        public IList<Element> ToElements() => _elements.ToList();
-
-        public ICollection<ElementId> ToElementIds() => _elements.Select(e => e.Id).ToList();
-
-        public Element FirstElement() => _elements.FirstOrDefault();
-
-        public int GetElementCount() => _elements.Count();
-
-        public IEnumerator<Element> GetEnumerator() => _elements.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-        private FilteredElementCollector Where(Func<Element, bool> predicate)
+        public FilteredElementCollector OfCategoryId(ElementId categoryId)
         {
-            _elements = _elements.Where(predicate).ToList();
+            _filters.Add(e => e.Category != null && e.Category.Id == categoryId);
             return this;
         }
+
+        public FilteredElementCollector WhereElementIsElementType()
+        {
+            _filters.Add(e => e is ElementType);
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            _filters.Add(e => !(e is ElementType));
+            return this;
+        }
+
+        /// <summary>Keeps elements of the given class or a class derived from it.</summary>
+        public FilteredElementCollector OfClass(Type type)
+        {
+            _filters.Add(type.IsInstanceOfType);
+            return this;
+        }
+
+        private IEnumerable<Element> Passing() => _document.Elements.Where(e => _filters.All(f => f(e))).ToList();
+
+        public IList<Element> ToElements() => Passing().ToList();
+
+        public ICollection<ElementId> ToElementIds() => Passing().Select(e => e.Id).ToList();
+
+        public Element FirstElement() => Passing().FirstOrDefault();
+
+        public int GetElementCount() => Passing().Count();
+
+        public IEnumerator<Element> GetEnumerator() => Passing().GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

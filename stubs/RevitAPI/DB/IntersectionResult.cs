@@ -1,19 +1,19 @@
-// Stand-in for Autodesk.Revit.DB.IntersectionResult (Revit API): a point found on a curve or face.
+// Stand-in for Autodesk.Revit.DB.IntersectionResult (Revit API): a point found by a projection or intersection.
 namespace Autodesk.Revit.DB
 {
     public class IntersectionResult
     {
-        public IntersectionResult(XYZ point, double parameter, double distance, UV uvPoint = null)
+        public IntersectionResult() { }
+
+        internal IntersectionResult(XYZ point, double parameter, double distance)
         {
             XYZPoint = point;
             Parameter = parameter;
             Distance = distance;
-            UVPoint = uvPoint;
         }
 
-        public XYZ XYZPoint { get; }
-        public double Parameter { get; }
-        public double Distance { get; }
-        public UV UVPoint { get; }
+        public XYZ XYZPoint { get; internal set; }
+        public double Parameter { get; internal set; }
+        public double Distance { get; internal set; }
     }
 }

@@ -32,7 +32,7 @@ namespace Autodesk.Revit.DB
         {
             if (_document.OpenTransaction != null)
             {
-                throw new Autodesk.Revit.Exceptions.InvalidOperationException("A transaction is already open in the document.");
+                throw new System.InvalidOperationException("A transaction is already open in the document.");
             }
             _document.OpenTransaction = this;
             _status = TransactionStatus.Started;
@@ -80,7 +80,7 @@ namespace Autodesk.Revit.DB
         {
             if (_status != TransactionStatus.Started)
             {
-                throw new Autodesk.Revit.Exceptions.InvalidOperationException("The transaction has not been started.");
+                throw new System.InvalidOperationException("The transaction has not been started.");
             }
         }
 

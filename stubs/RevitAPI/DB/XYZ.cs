@@ -1,10 +1,13 @@
-// Stand-in for Autodesk.Revit.DB.XYZ (Revit API): a 3D point or vector with its math.
+// Stand-in for Autodesk.Revit.DB.XYZ (Revit API): an immutable 3D point or vector with its math.
 using System;
+using System.Globalization;
 
 namespace Autodesk.Revit.DB
 {
     public class XYZ
     {
+        private const double DefaultTolerance = 1.0e-9;
+
         public XYZ() : this(0, 0, 0) { }
 
         public XYZ(double x, double y, double z)
@@ -14,24 +17,40 @@ namespace Autodesk.Revit.DB
             Z = z;
         }
 
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+
+        public double this[int index]
+        {
+            get
+            {
+                switch (index)
+                {
+                    case 0: return X;
+                    case 1: return Y;
+                    case 2: return Z;
+                    default: throw new ArgumentOutOfRangeException(nameof(index));
+                }
+            }
+        }
+
         public static XYZ Zero => new XYZ(0, 0, 0);
         public static XYZ BasisX => new XYZ(1, 0, 0);
         public static XYZ BasisY => new XYZ(0, 1, 0);
         public static XYZ BasisZ => new XYZ(0, 0, 1);
 
-        public double X { get; }
-        public double Y { get; }
-        public double Z { get; }
-
-        public double this[int index] => index == 0 ? X : index == 1 ? Y : Z;
-
         public XYZ Add(XYZ source) => new XYZ(X + source.X, Y + source.Y, Z + source.Z);
         public XYZ Subtract(XYZ source) => new XYZ(X - source.X, Y - source.Y, Z - source.Z);
-        public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
-        public XYZ Divide(double value) => new XYZ(X / value, Y / value, Z / value);
         public XYZ Negate() => new XYZ(-X, -Y, -Z);
+        public XYZ Multiply(double value) => new XYZ(X * value, Y * value, Z * value);
 
-        public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
+        public XYZ Divide(double value)
+        {
+            if (Math.Abs(value) < double.Epsilon) throw new ArgumentException("Division by zero.", nameof(value));
+            return new XYZ(X / value, Y / value, Z / value);
+        }
+
         public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
 
         public XYZ CrossProduct(XYZ source) =>
@@ -39,35 +58,47 @@ namespace Autodesk.Revit.DB
 
         public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
 
+        public double GetLength() => Math.Sqrt(X * X + Y * Y + Z * Z);
+
         /// <summary>A zero-length vector stays zero, as in Revit.</summary>
         public XYZ Normalize()
         {
             double length = GetLength();
-            return length < 1e-12 ? Zero : Divide(length);
+            return length < DefaultTolerance ? new XYZ(0, 0, 0) : new XYZ(X / length, Y / length, Z / length);
         }
 
         public double DistanceTo(XYZ source) => Subtract(source).GetLength();
 
-        public bool IsZeroLength() => GetLength() < 1e-9;
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1) < 1e-9;
-
-        public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, 1e-9);
+        public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, DefaultTolerance);
 
         public bool IsAlmostEqualTo(XYZ source, double tolerance) =>
-            Math.Abs(X - source.X) <= tolerance && Math.Abs(Y - source.Y) <= tolerance && Math.Abs(Z - source.Z) <= tolerance;
+            source != null && DistanceTo(source) <= tolerance;
 
+        public bool IsZeroLength() => GetLength() < DefaultTolerance;
+
+        public bool IsUnitLength() => Math.Abs(GetLength() - 1.0) < DefaultTolerance;
+
+        /// <summary>The angle between the two vectors, in [0, pi].</summary>
         public double AngleTo(XYZ source)
         {
             double lengths = GetLength() * source.GetLength();
-            if (lengths < 1e-12) return 0;
-            double cos = Math.Max(-1, Math.Min(1, DotProduct(source) / lengths));
+            if (lengths < DefaultTolerance) return 0;
+            double cos = Math.Max(-1.0, Math.Min(1.0, DotProduct(source) / lengths));
             return Math.Acos(cos);
         }
 
+        /// <summary>
+        /// The angle from this vector to the other, both projected onto the plane of the normal,
+        /// measured counterclockwise about the normal, in [0, 2pi).
+        /// </summary>
         public double AngleOnPlaneTo(XYZ right, XYZ normal)
         {
-            double angle = Math.Atan2(normal.DotProduct(CrossProduct(right)), DotProduct(right));
-            return angle < 0 ? angle + 2 * Math.PI : angle;
+            XYZ n = normal.Normalize();
+            XYZ a = Subtract(n.Multiply(DotProduct(n)));
+            XYZ b = right.Subtract(n.Multiply(right.DotProduct(n)));
+            double angle = Math.Atan2(n.DotProduct(a.CrossProduct(b)), a.DotProduct(b));
+            if (angle < 0) angle += 2 * Math.PI;
+            return angle;
         }
 
         public static XYZ operator +(XYZ left, XYZ right) => left.Add(right);
@@ -78,6 +109,6 @@ namespace Autodesk.Revit.DB
         public static XYZ operator /(XYZ left, double value) => left.Divide(value);
 
         public override string ToString() =>
-            string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000}, {2:0.000000000})", X, Y, Z);
+            string.Format(CultureInfo.InvariantCulture, "({0:0.000000000}, {1:0.000000000}, {2:0.000000000})", X, Y, Z);
     }
 }
