@@ -1,0 +1,10 @@
+namespace ZenveFen.Common.ValueProviders.Interfaces
+{
+    /// <summary>
+    /// Gives a value without input.
+    /// </summary>
+    public interface IProvider<out T>
+    {
+        T Provide();
+    }
+}
