@@ -5,7 +5,6 @@ using System.Linq;
 
 using ZenveFen.Utilities;
 using ZenveFen.ElementUtils;
-using ZenveFen.CommonControls.Models;
 using ZenveFen.BimCore.Models.BimElement;
 
 namespace ZenveFen.BimCore.Utils

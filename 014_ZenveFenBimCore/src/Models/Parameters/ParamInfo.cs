@@ -1,7 +1,6 @@
 using ZenveFen.BimCore.Comparers;
 using ZenveFen.BimCore.Enumerations;
 using ZenveFen.BimCore.Enums;
-using ZenveFen.BimCore.Models.WrapKits;
 using ZenveFen.Common.Filtering.Implementations.CriteriaComparers;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.ValueChecking.Implementations;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZenveFen.CommonControls.Models;
 using ZenveFen.BimCore.Enums;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.Common.ValueProviders.Interfaces;

@@ -1,0 +1,10 @@
+namespace ZenveFen.BimCore.Enumerations
+{
+    /// <summary>
+    /// How a parameter is shown.
+    /// </summary>
+    public enum DisplayGroupType
+    {
+        Column
+    }
+}

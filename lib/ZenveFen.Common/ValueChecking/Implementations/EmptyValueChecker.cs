@@ -1,0 +1,11 @@
+using ZenveFen.Common.ValueChecking.Interfaces;
+
+namespace ZenveFen.Common.ValueChecking.Implementations
+{
+    /// <summary>
+    /// A value check that checks nothing.
+    /// </summary>
+    public class EmptyValueChecker : IValueCheckForObject
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace ZenveFen.ElementUtils
+{
+    public static class CollectorUtils
+    {
+        /// <summary>
+        /// The element of the document that the UI document shows; null when the document holds
+        /// no element with that id.
+        /// </summary>
+        public static Element GetElement(UIDocument uiDocument, ElementId id)
+        {
+            return uiDocument.Document.GetElement(id);
+        }
+    }
+}
