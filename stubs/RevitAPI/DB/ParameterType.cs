@@ -1,0 +1,9 @@
+// Stand-in for Autodesk.Revit.DB.ParameterType (Revit API): the data type of a parameter.
+namespace Autodesk.Revit.DB
+{
+    public enum ParameterType
+    {
+        Undefined = -1,
+        Invalid = 0
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for Autodesk.Revit.UI.UIDocument (Revit API): a document as the user interface shows it, with its selection.
+using Autodesk.Revit.DB;
+
+namespace Autodesk.Revit.UI
+{
+    public class UIDocument
+    {
+        public UIDocument(Document document)
+        {
+            Document = document;
+        }
+
+        public Document Document { get; }
+
+        public Selection.Selection Selection { get; } = new Selection.Selection();
+    }
+}
