@@ -12,6 +12,9 @@ namespace Autodesk.Revit.DB
 
         public bool IsBound { get; protected set; }
 
+        /// <summary>The reference to the curve in an element's geometry, if it has one.</summary>
+        public Reference Reference { get; set; }
+
         /// <summary>The point at a raw parameter.</summary>
         protected abstract XYZ EvaluateRaw(double parameter);
 

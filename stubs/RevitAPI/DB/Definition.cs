@@ -1,15 +1,16 @@
-// Stand-in for Autodesk.Revit.DB.Definition (Revit API): the name and group of a parameter.
+// Stand-in for Autodesk.Revit.DB.Definition (Revit API): a parameter's name and group.
 namespace Autodesk.Revit.DB
 {
-    public abstract class Definition
+    public class Definition
     {
-        protected Definition(string name, BuiltInParameterGroup parameterGroup)
+        public Definition(string name)
         {
             Name = name;
-            ParameterGroup = parameterGroup;
         }
 
         public string Name { get; }
-        public BuiltInParameterGroup ParameterGroup { get; }
+
+        /// <summary>Stand-in: the group the parameter is shown in; INVALID unless the host set one.</summary>
+        public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
     }
 }

@@ -16,6 +16,29 @@ namespace Autodesk.Revit.DB
         {
             Title = title;
             PathName = pathName;
+            Create = new Autodesk.Revit.Creation.Document(this);
+        }
+
+        /// <summary>The creation methods of the document.</summary>
+        public Autodesk.Revit.Creation.Document Create { get; }
+
+        public View ActiveView { get; set; }
+
+        /// <summary>The transaction that is open, if any.</summary>
+        public Transaction OpenTransaction { get; internal set; }
+
+        public bool IsModifiable => OpenTransaction != null;
+
+        internal void Restore(Element element)
+        {
+            _elements[element.Id] = element;
+            element.IsValidObject = true;
+        }
+
+        internal void Remove(Element element)
+        {
+            _elements.Remove(element.Id);
+            element.IsValidObject = false;
         }
 
         public string Title { get; set; }
@@ -39,6 +62,7 @@ namespace Autodesk.Revit.DB
             element.Document = this;
             element.IsValidObject = true;
             _elements.Add(id, element);
+            OpenTransaction?.RecordAdded(element);
             return id;
         }
 
@@ -59,6 +83,7 @@ namespace Autodesk.Revit.DB
                 throw new ArgumentException("The element does not exist in the document.", nameof(elementId));
             _elements.Remove(elementId);
             element.IsValidObject = false;
+            OpenTransaction?.RecordDeleted(element);
             return new List<ElementId> { elementId };
         }
 

@@ -8,7 +8,6 @@ namespace Autodesk.Revit.DB
     public class Element : IDisposable
     {
         private string _name = string.Empty;
-        private readonly List<Parameter> _parameters = new List<Parameter>();
 
         /// <summary>Stand-in: an element not yet in a document; Document.AddElement gives it its id.</summary>
         public Element()
@@ -30,42 +29,41 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the id of this element's type; invalid unless the host set one.</summary>
         public ElementId TypeId { get; set; } = ElementId.InvalidElementId;
 
-        public ElementId GetTypeId() => TypeId;
+        public virtual ElementId GetTypeId() => TypeId;
 
-        /// <summary>False once the element was deleted from its document.</summary>
-        public bool IsValidObject { get; internal set; } = true;
-
-        /// <summary>Stand-in: the element's category; null unless the host set one.</summary>
         public Category Category { get; set; }
 
-        /// <summary>
-        /// Stand-in: gives the element the parameter, after those it has; returns the parameter.
-        /// </summary>
+        public Location Location { get; set; }
+
+        /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
+        public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
+
+        private readonly List<Parameter> _parameters = new List<Parameter>();
+
+        public IEnumerable<Parameter> Parameters => _parameters;
+
+        public IList<Parameter> GetOrderedParameters() => _parameters.ToList();
+
+        public Parameter get_Parameter(BuiltInParameter parameterId) =>
+            _parameters.FirstOrDefault(p => p.Id.IntegerValue == (int)parameterId);
+
+        public Parameter get_Parameter(Guid guid) => _parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
+
+        public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
+
+        public IList<Parameter> GetParameters(string name) => _parameters.Where(p => p.Definition.Name == name).ToList();
+
+        /// <summary>Stand-in: the host gives the element a parameter; one of the same id or name is replaced.</summary>
         public Parameter AddParameter(Parameter parameter)
         {
+            _parameters.RemoveAll(p => p.Id.IntegerValue == parameter.Id.IntegerValue || p.Definition.Name == parameter.Definition.Name);
             parameter.Element = this;
             _parameters.Add(parameter);
             return parameter;
         }
 
-        public ParameterSet Parameters
-        {
-            get
-            {
-                ParameterSet set = new ParameterSet();
-                _parameters.ForEach(p => set.Insert(p));
-                return set;
-            }
-        }
-
-        /// <summary>The parameters in the order the element was given them.</summary>
-        public IList<Parameter> GetOrderedParameters() => _parameters.ToList();
-
-        /// <summary>The built-in parameter; null when the element does not have it.</summary>
-        public Parameter get_Parameter(BuiltInParameter parameterId) =>
-            parameterId == BuiltInParameter.INVALID
-                ? null
-                : _parameters.FirstOrDefault(p => (p.Definition as InternalDefinition)?.BuiltInParameter == parameterId);
+        /// <summary>False once the element was deleted from its document.</summary>
+        public bool IsValidObject { get; internal set; } = true;
 
         public void Dispose() { }
     }

@@ -1,7 +1,8 @@
-// Stand-in for Autodesk.Revit.DB.ElementType (Revit API): the base of element types.
+// Stand-in for Autodesk.Revit.DB.ElementType (Revit API): the type of elements.
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
     {
+        public virtual string FamilyName { get; set; } = string.Empty;
     }
 }

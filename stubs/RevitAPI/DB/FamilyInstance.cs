@@ -1,12 +1,17 @@
-// Stand-in for Autodesk.Revit.DB.FamilyInstance (Revit API): an instance of a family type, placed in the model.
+// Stand-in for Autodesk.Revit.DB.FamilyInstance (Revit API): a placed family symbol.
 namespace Autodesk.Revit.DB
 {
     public class FamilyInstance : Instance
     {
-        /// <summary>The family type of the instance: the element of its type id.</summary>
-        public FamilySymbol Symbol => Document?.GetElement(GetTypeId()) as FamilySymbol;
+        public FamilyInstance(FamilySymbol symbol)
+        {
+            Symbol = symbol;
+        }
 
-        /// <summary>Stand-in: the element that hosts the instance; null unless the host set one.</summary>
+        public FamilySymbol Symbol { get; set; }
+
         public Element Host { get; set; }
+
+        public override ElementId GetTypeId() => Symbol?.Id ?? base.GetTypeId();
     }
 }

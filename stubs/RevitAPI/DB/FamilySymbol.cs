@@ -3,7 +3,17 @@ namespace Autodesk.Revit.DB
 {
     public class FamilySymbol : ElementType
     {
-        /// <summary>Stand-in: the family the type belongs to; null unless the host set one.</summary>
-        public Family Family { get; set; }
+        public FamilySymbol(Family family)
+        {
+            Family = family;
+        }
+
+        public Family Family { get; }
+
+        public override string FamilyName
+        {
+            get => Family?.Name ?? string.Empty;
+            set { if (Family != null) Family.Name = value; }
+        }
     }
 }

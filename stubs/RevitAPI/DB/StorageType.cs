@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.StorageType (Revit API): how a parameter stores its value, with Revit's numbers.
+// Stand-in for Autodesk.Revit.DB.StorageType (Revit API): how a parameter holds its value.
 namespace Autodesk.Revit.DB
 {
     public enum StorageType
@@ -7,6 +7,6 @@ namespace Autodesk.Revit.DB
         Integer = 1,
         Double = 2,
         String = 3,
-        ElementId = 4
+        ElementId = 4,
     }
 }
