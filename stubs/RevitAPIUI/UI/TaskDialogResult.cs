@@ -1,0 +1,9 @@
+// Stands in for Autodesk.Revit.UI.TaskDialogResult: the button that closed a TaskDialog.
+namespace Autodesk.Revit.UI
+{
+    public enum TaskDialogResult
+    {
+        None = 0,
+        Close = 8
+    }
+}
