@@ -1,34 +1,39 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ZenveFen.CollectionExtensions
 {
     public static class EnumerableExtensions
     {
         /// <summary>
+        /// The items with distinct keys, each key's first item, in the order of the source.
+        /// </summary>
+        public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            HashSet<TKey> seenKeys = new HashSet<TKey>();
+            foreach (T item in source)
+            {
+                if (seenKeys.Add(keySelector(item)))
+                {
+                    yield return item;
+                }
+            }
+        }
+
+        /// <summary>
         /// Runs the action on each item, in order.
         /// </summary>
-        public static void ForEachExt<T>(this IEnumerable<T> items, Action<T> action)
+        public static void ForEachExt<T>(this IEnumerable<T> source, Action<T> action)
         {
-            foreach (var item in items)
+            foreach (T item in source)
             {
                 action(item);
             }
         }
 
-        public static HashSet<T> ToHashSetExt<T>(this IEnumerable<T> items)
+        public static HashSet<T> ToHashSetExt<T>(this IEnumerable<T> source)
         {
-            return new HashSet<T>(items);
-        }
-
-        /// <summary>
-        /// Keeps the first item of each key, in order.
-        /// </summary>
-        public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> items, Func<T, TKey> keySelector)
-        {
-            var seen = new HashSet<TKey>();
-            return items.Where(i => seen.Add(keySelector(i)));
+            return new HashSet<T>(source);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.Definition (Revit API): a parameter's name.
+// Stand-in for Autodesk.Revit.DB.Definition (Revit API): a parameter's name and group.
 namespace Autodesk.Revit.DB
 {
     public class Definition
@@ -9,5 +9,8 @@ namespace Autodesk.Revit.DB
         }
 
         public string Name { get; }
+
+        /// <summary>Stand-in: the group the parameter is shown in; INVALID unless the host set one.</summary>
+        public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.FamilyInstance (Revit API): a placed family symbol.
 namespace Autodesk.Revit.DB
 {
-    public class FamilyInstance : Element
+    public class FamilyInstance : Instance
     {
         public FamilyInstance(FamilySymbol symbol)
         {
