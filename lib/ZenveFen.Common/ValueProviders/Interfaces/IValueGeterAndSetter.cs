@@ -1,10 +1,11 @@
 namespace ZenveFen.Common.ValueProviders.Interfaces
 {
     /// <summary>
-    /// Reads and writes a value of an item through the parameter that ParameterProvider finds on it.
+    /// Reads a value of an item (through a parameter of type TParameter) and writes it back;
+    /// SetValue tells whether the value was written.
     /// </summary>
-    public interface IValueGeterAndSetter<T, TParameter, TValue> : IValueProvider<T, TValue>, IValueSetter<T, TValue>
+    public interface IValueGeterAndSetter<TItem, TParameter, TValue> : IValueProvider<TItem, TValue>
     {
-        IValueProvider<T, TParameter> ParameterProvider { get; set; }
+        bool SetValue(TItem item, TValue value);
     }
 }
