@@ -11,5 +11,82 @@ namespace ZenveFen.ElementUtils
         {
             return element.get_Parameter(builtInParameter);
         }
+
+
+        /// <summary>
+        /// The value of the element's built-in parameter as its storage holds it; null when the
+        /// element lacks the parameter or it has no value.
+        /// </summary>
+        public static object GetParameterValue(this Element element, BuiltInParameter builtInParameter)
+        {
+            return GetParameterValue(element.get_Parameter(builtInParameter));
+        }
+
+        /// <summary>
+        /// The value of the element's parameter of that name; null when it is missing or empty.
+        /// </summary>
+        public static object GetParameterValue(this Element element, string parameterName)
+        {
+            return GetParameterValue(element.LookupParameter(parameterName));
+        }
+
+        /// <summary>
+        /// The parameter's value by its storage type: double, int, string or ElementId.
+        /// </summary>
+        public static object GetParameterValue(Parameter parameter)
+        {
+            if (parameter == null || !parameter.HasValue)
+            {
+                return null;
+            }
+            switch (parameter.StorageType)
+            {
+                case StorageType.Double: return parameter.AsDouble();
+                case StorageType.Integer: return parameter.AsInteger();
+                case StorageType.String: return parameter.AsString();
+                case StorageType.ElementId: return parameter.AsElementId();
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// The built-in parameter's value as a number; the default when it is missing or not a number.
+        /// </summary>
+        public static double GetParameterValueAsDouble(this Element element, BuiltInParameter builtInParameter, double defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            if (parameter == null || !parameter.HasValue)
+            {
+                return defaultValue;
+            }
+            switch (parameter.StorageType)
+            {
+                case StorageType.Double: return parameter.AsDouble();
+                case StorageType.Integer: return parameter.AsInteger();
+                default: return defaultValue;
+            }
+        }
+
+        /// <summary>
+        /// Writes the value to the element's built-in parameter; false when it is missing, read-only
+        /// or of another storage type.
+        /// </summary>
+        public static bool SetParameterValue(this Element element, BuiltInParameter builtInParameter, object value)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            if (parameter == null || parameter.IsReadOnly)
+            {
+                return false;
+            }
+            switch (value)
+            {
+                case double d: return parameter.StorageType == StorageType.Integer ? parameter.Set((int)d) : parameter.Set(d);
+                case int i: return parameter.StorageType == StorageType.Double ? parameter.Set((double)i) : parameter.Set(i);
+                case bool b: return parameter.Set(b ? 1 : 0);
+                case string text: return parameter.Set(text);
+                case ElementId id: return parameter.Set(id);
+                default: return false;
+            }
+        }
     }
 }

@@ -15,5 +15,6 @@ namespace Autodesk.Revit.DB
         public XYZ XYZPoint { get; internal set; }
         public double Parameter { get; internal set; }
         public double Distance { get; internal set; }
+        public UV UVPoint { get; internal set; }
     }
 }

@@ -1,4 +1,3 @@
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Items;
 
 
 namespace ZenveFen.Revit.FramingDimensioning.Common.Structures

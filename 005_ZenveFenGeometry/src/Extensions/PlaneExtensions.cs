@@ -1,0 +1,28 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry.Extensions
+{
+    public static class PlaneExtensions
+    {
+        /// <summary>
+        /// The foot of the perpendicular from the point to the plane.
+        /// </summary>
+        public static XYZ Project(this Plane plane, XYZ point)
+        {
+            return ProjectionUtils.PointProjectionOnPlane(plane, point);
+        }
+
+        /// <summary>
+        /// The line projected onto the plane: bound lines by their end points, unbound ones by origin
+        /// and direction.
+        /// </summary>
+        public static Line Project(this Plane plane, Line line)
+        {
+            if (!line.IsBound)
+            {
+                return Line.CreateUnbound(plane.Project(line.Origin), plane.Project(line.Origin + line.Direction) - plane.Project(line.Origin));
+            }
+            return Line.CreateBound(plane.Project(line.GetEndPoint(0)), plane.Project(line.GetEndPoint(1)));
+        }
+    }
+}

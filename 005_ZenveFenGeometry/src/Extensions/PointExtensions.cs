@@ -1,0 +1,30 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry.Extensions
+{
+    public static class PointExtensions
+    {
+        private const double Tolerance = 1e-4;
+
+        /// <summary>
+        /// True when the vectors lie along one line, pointing either way; a zero vector is parallel to any.
+        /// </summary>
+        public static bool IsParallel(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.IsParallel(vector2, Tolerance);
+        }
+
+        public static bool IsParallel(this XYZ vector1, XYZ vector2, double tolerance)
+        {
+            return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() <= tolerance;
+        }
+
+        /// <summary>
+        /// True when the points are the same within the tolerance.
+        /// </summary>
+        public static bool AreEqual(this XYZ point1, XYZ point2)
+        {
+            return point1.IsAlmostEqualTo(point2, Tolerance);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for Autodesk.Revit.DB.Face (Revit API): a bounded face of a solid.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public abstract class Face : GeometryObject
+    {
+        public Reference Reference { get; set; }
+
+        /// <summary>The loops of edges bounding the face, the outer loop first.</summary>
+        public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
+
+        public abstract double Area { get; }
+
+        public abstract XYZ Evaluate(UV point);
+
+        public abstract XYZ ComputeNormal(UV point);
+
+        /// <summary>The nearest point of the face's surface, its UV and distance; null when outside the face.</summary>
+        public abstract IntersectionResult Project(XYZ point);
+
+        public abstract bool IsInside(UV point);
+    }
+}
