@@ -286,7 +286,7 @@ namespace ZenveFen.WorkshopDrawings.Model
                 Line initialLine = curve as Line;
                 
                 // Multiple to 100 to be sure we cut line enough long
-                initialLine = CurveUtils.LengthenLine(initialLine, 100, 100);
+                initialLine = LineUtils.LengthenLine(initialLine, 100, 100);
                 
                 var lineEndPoint = curve.GetEndPoint(endPoint);
                 var nextLineEndPoint = curve.GetEndPoint((endPoint + 1) % 2);

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using ZenveFen.CommonControls.Features;
 using ZenveFen.Common.Model;
 using ZenveFen.Revit.WPFStyles.Base;
 

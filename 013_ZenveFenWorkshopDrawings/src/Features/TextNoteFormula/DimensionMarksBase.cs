@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Xml.Serialization;
 using ZenveFen.Common;
 using ZenveFen.CommonControls.Interfaces.Dimensions;
-using ZenveFen.CommonControls.Interfaces.Dimensions.Enums;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.Collections;
 

@@ -1,0 +1,34 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Draws geometry as model lines, to see it in the model.
+    /// </summary>
+    public static class DrawUtils
+    {
+        /// <summary>
+        /// Draws a one-foot square on the plane around its origin, and the normal from the origin.
+        /// A missing plane draws nothing.
+        /// </summary>
+        public static void DrawPlane(Document doc, Plane plane)
+        {
+            if (plane == null)
+                return;
+
+            var sketchPlane = SketchPlane.Create(doc, plane);
+            var corners = new[]
+            {
+                plane.Origin + (plane.XVec + plane.YVec) * 0.5,
+                plane.Origin + (plane.YVec - plane.XVec) * 0.5,
+                plane.Origin - (plane.XVec + plane.YVec) * 0.5,
+                plane.Origin + (plane.XVec - plane.YVec) * 0.5
+            };
+            for (int i = 0; i < corners.Length; i++)
+                doc.Create.NewModelCurve(LineUtils.NewLineBound(corners[i], corners[(i + 1) % corners.Length]), sketchPlane);
+
+            var normalPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(plane.XVec, plane.Origin));
+            doc.Create.NewModelCurve(LineUtils.NewLineBound(plane.Origin, plane.Origin + plane.Normal), normalPlane);
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    public static class PlaneUtils
+    {
+        private const double Tolerance = 1e-6;
+
+        public static bool IsPointOnPlane(this XYZ point, Plane plane)
+        {
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
+        }
+
+        /// <summary>
+        /// True when point lies nearer to the plane than otherPoint, whichever side each is on.
+        /// </summary>
+        public static bool IsPointCloserToPlaneThen(Plane plane, XYZ point, XYZ otherPoint)
+        {
+            return Math.Abs(GetDistanceFromPlane(plane, point)) < Math.Abs(GetDistanceFromPlane(plane, otherPoint));
+        }
+
+        private static double GetDistanceFromPlane(Plane plane, XYZ point)
+        {
+            return (point - plane.Origin).DotProduct(plane.Normal);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    public static class PointUtils
+    {
+        private const double Tolerance = 1e-6;
+
+        /// <summary>
+        /// Returns defaultValue when either point is missing.
+        /// </summary>
+        public static double GetDistance(XYZ point1, XYZ point2, double defaultValue)
+        {
+            if (point1 == null || point2 == null)
+                return defaultValue;
+            return point1.DistanceTo(point2);
+        }
+
+        public static bool IsTwoPointsEqual(XYZ point1, XYZ point2)
+        {
+            return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);
+        }
+    }
+}

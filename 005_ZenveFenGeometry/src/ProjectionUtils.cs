@@ -1,0 +1,16 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    public static class ProjectionUtils
+    {
+        /// <summary>
+        /// The foot of the perpendicular from the point to the plane.
+        /// </summary>
+        public static XYZ PointProjectionOnPlane(Plane plane, XYZ point)
+        {
+            var distance = (point - plane.Origin).DotProduct(plane.Normal);
+            return point - plane.Normal * distance;
+        }
+    }
+}

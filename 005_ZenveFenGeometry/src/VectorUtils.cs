@@ -1,0 +1,38 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    public static class VectorUtils
+    {
+        private const double Tolerance = 1e-6;
+
+        /// <summary>
+        /// The vector from the first point to the second.
+        /// </summary>
+        public static XYZ GetVector(this XYZ from, XYZ to)
+        {
+            return to - from;
+        }
+
+        /// <summary>
+        /// The unit vector from the curve's start to its end.
+        /// </summary>
+        public static XYZ GetVectorOfCurve(this Curve curve)
+        {
+            return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1)).Normalize();
+        }
+
+        /// <summary>
+        /// True when both vectors are given and parallel, pointing the same way or opposite ways.
+        /// Their lengths do not matter.
+        /// </summary>
+        public static bool IsVectorsEqualAnySide(this XYZ vector1, XYZ vector2)
+        {
+            if (vector1 == null || vector2 == null)
+                return false;
+            var unit1 = vector1.Normalize();
+            var unit2 = vector2.Normalize();
+            return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils
+{
+    public static class ParameterUtils
+    {
+        /// <summary>
+        /// False when the element has no such parameter or it refuses the value.
+        /// </summary>
+        public static bool SetParameterValue(this Element element, BuiltInParameter builtInParameter, int value)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.Set(value);
+        }
+
+        /// <summary>
+        /// 0 when the element has no such parameter.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(this Element element, BuiltInParameter builtInParameter)
+        {
+            return element.get_Parameter(builtInParameter)?.AsDouble() ?? 0;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for Autodesk.Revit.DB.Face (RevitAPI.dll): a face of a solid.
+namespace Autodesk.Revit.DB
+{
+    public abstract class Face : GeometryObject
+    {
+        public abstract Mesh Triangulate();
+    }
+}
