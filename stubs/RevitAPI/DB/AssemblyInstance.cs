@@ -1,23 +1,25 @@
-// Stand-in for Autodesk.Revit.DB.AssemblyInstance (RevitAPI.dll): an assembly of member elements with its own transform.
+// Stand-in for Autodesk.Revit.DB.AssemblyInstance (Revit API): an assembly of member elements with its own transform.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
     public class AssemblyInstance : Element
     {
-        private readonly List<ElementId> _memberIds;
+        private List<ElementId> _memberIds = new List<ElementId>();
         private Transform _transform = Transform.Identity;
 
-        private AssemblyInstance(Document document, ICollection<ElementId> memberIds, ElementId namingCategoryId) : base(document)
+        public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
-            _memberIds = new List<ElementId>(memberIds);
-            NamingCategoryId = namingCategoryId;
+            var assembly = new AssemblyInstance
+            {
+                _memberIds = new List<ElementId>(assemblyMemberIds),
+                NamingCategoryId = namingCategoryId
+            };
+            document.AddElement(assembly);
+            return assembly;
         }
 
-        public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId) =>
-            new AssemblyInstance(document, assemblyMemberIds, namingCategoryId);
-
-        public ElementId NamingCategoryId { get; }
+        public ElementId NamingCategoryId { get; set; }
 
         public ICollection<ElementId> GetMemberIds() => new List<ElementId>(_memberIds);
 

@@ -1,11 +1,8 @@
-// Stand-in for Autodesk.Revit.DB.DimensionType (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.DimensionType (Revit API): a type of dimensions.
 namespace Autodesk.Revit.DB
 {
     public class DimensionType : ElementType
     {
-        /// <summary>
-        /// The stand-in's way of creating a dimension type in the document.
-        /// </summary>
-        public DimensionType(Document document, string name) : base(document, name) { }
+        public DimensionStyleType StyleType { get; set; } = DimensionStyleType.Linear;
     }
 }

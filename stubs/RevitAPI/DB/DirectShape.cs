@@ -1,15 +1,13 @@
-// Stand-in for Autodesk.Revit.DB.DirectShape (RevitAPI.dll): an element of a given category.
+// Stand-in for Autodesk.Revit.DB.DirectShape (Revit API): an element of a given category.
 namespace Autodesk.Revit.DB
 {
     public class DirectShape : Element
     {
-        private DirectShape(Document document, ElementId categoryId) : base(document)
+        public static DirectShape CreateElement(Document document, ElementId categoryId)
         {
-            CategoryId = categoryId;
+            var directShape = new DirectShape { Category = new Category((BuiltInCategory)categoryId.IntegerValue) };
+            document.AddElement(directShape);
+            return directShape;
         }
-
-        public static DirectShape CreateElement(Document document, ElementId categoryId) => new DirectShape(document, categoryId);
-
-        public ElementId CategoryId { get; }
     }
 }

@@ -1,11 +1,8 @@
-// Stand-in for Autodesk.Revit.DB.ElementType (RevitAPI.dll): a type that instances take their type parameters from.
+// Stand-in for Autodesk.Revit.DB.ElementType (Revit API): the type of elements.
 namespace Autodesk.Revit.DB
 {
     public class ElementType : Element
     {
-        protected ElementType(Document document, string name) : base(document)
-        {
-            Name = name;
-        }
+        public virtual string FamilyName { get; set; } = string.Empty;
     }
 }

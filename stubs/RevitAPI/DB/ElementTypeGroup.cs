@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.ElementTypeGroup (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.ElementTypeGroup (Revit API).
 namespace Autodesk.Revit.DB
 {
     public enum ElementTypeGroup

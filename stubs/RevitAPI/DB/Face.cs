@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.Face (RevitAPI.dll): a face of a solid.
+// Stand-in for Autodesk.Revit.DB.Face (Revit API): a face of a solid.
 namespace Autodesk.Revit.DB
 {
     public abstract class Face : GeometryObject

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.FaceArray (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.FaceArray (Revit API).
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.GeometryElement (RevitAPI.dll): the geometry objects of an element.
+// Stand-in for Autodesk.Revit.DB.GeometryElement (Revit API): the geometry objects of an element.
 using System.Collections;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.HorizontalTextAlignment (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.HorizontalTextAlignment (Revit API).
 namespace Autodesk.Revit.DB
 {
     public enum HorizontalTextAlignment

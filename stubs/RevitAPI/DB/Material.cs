@@ -1,13 +1,8 @@
-// Stand-in for Autodesk.Revit.DB.Material (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.Material (Revit API).
 namespace Autodesk.Revit.DB
 {
     public class Material : Element
     {
-        private Material(Document document, string name) : base(document)
-        {
-            Name = name;
-        }
-
-        public static ElementId Create(Document document, string name) => new Material(document, name).Id;
+        public static ElementId Create(Document document, string name) => document.AddElement(new Material { Name = name });
     }
 }

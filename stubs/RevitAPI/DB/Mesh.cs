@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.Mesh (RevitAPI.dll): a triangulation, read here by its vertices.
+// Stand-in for Autodesk.Revit.DB.Mesh (Revit API): a triangulation, read here by its vertices.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB

@@ -1,9 +1,9 @@
-// Stand-in for Autodesk.Revit.DB.ModelCurve (RevitAPI.dll): a curve element drawn in the model on a sketch plane.
+// Stand-in for Autodesk.Revit.DB.ModelCurve (Revit API): a curve element drawn in the model on a sketch plane.
 namespace Autodesk.Revit.DB
 {
     public class ModelCurve : Element
     {
-        internal ModelCurve(Document document, Curve curve, SketchPlane sketchPlane) : base(document)
+        internal ModelCurve(Curve curve, SketchPlane sketchPlane)
         {
             GeometryCurve = curve;
             SketchPlane = sketchPlane;

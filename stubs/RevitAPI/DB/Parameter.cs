@@ -1,35 +1,71 @@
-// Stand-in for Autodesk.Revit.DB.Parameter (RevitAPI.dll): stores the value it is set to and returns it.
+// Stand-in for Autodesk.Revit.DB.Parameter (Revit API): a named value held by an element.
+using System;
+
 namespace Autodesk.Revit.DB
 {
     public class Parameter
     {
         private object _value;
 
-        internal Parameter(Element element)
+        /// <summary>A parameter of the host's own kind (built-in).</summary>
+        public Parameter(BuiltInParameter builtInParameter, StorageType storageType, object value = null)
+            : this(builtInParameter.ToString(), storageType, value)
         {
-            Element = element;
+            Id = new ElementId(builtInParameter);
         }
 
-        public Element Element { get; }
+        /// <summary>A project or shared parameter; a shared one has a GUID.</summary>
+        public Parameter(string name, StorageType storageType, object value = null, Guid? sharedGuid = null)
+        {
+            Definition = new Definition(name);
+            StorageType = storageType;
+            Id = new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1);
+            if (sharedGuid.HasValue)
+            {
+                IsShared = true;
+                GUID = sharedGuid.Value;
+            }
+            _value = value;
+        }
 
-        public StorageType StorageType { get; private set; }
-
+        public Definition Definition { get; }
+        public ElementId Id { get; }
+        public StorageType StorageType { get; }
+        public bool IsShared { get; }
+        public Guid GUID { get; }
+        public bool IsReadOnly { get; set; }
+        public Element Element { get; internal set; }
         public bool HasValue => _value != null;
 
-        public bool Set(int value) => Store(value, StorageType.Integer);
-        public bool Set(double value) => Store(value, StorageType.Double);
-        public bool Set(string value) => Store(value, StorageType.String);
-        public bool Set(ElementId value) => Store(value, StorageType.ElementId);
+        public string AsString() => StorageType == StorageType.String ? (string)_value : null;
+        public double AsDouble() => StorageType == StorageType.Double && _value != null ? Convert.ToDouble(_value) : 0d;
+        public int AsInteger() => StorageType == StorageType.Integer && _value != null ? Convert.ToInt32(_value) : 0;
+        public ElementId AsElementId() => StorageType == StorageType.ElementId ? (_value as ElementId ?? ElementId.InvalidElementId) : null;
 
-        public int AsInteger() => _value is int i ? i : 0;
-        public double AsDouble() => _value is double d ? d : _value is int i ? i : 0;
-        public string AsString() => _value as string;
-        public ElementId AsElementId() => _value as ElementId ?? ElementId.InvalidElementId;
-
-        private bool Store(object value, StorageType storageType)
+        public string AsValueString()
         {
+            switch (StorageType)
+            {
+                case StorageType.Double: return HasValue ? AsDouble().ToString(System.Globalization.CultureInfo.InvariantCulture) : null;
+                case StorageType.Integer: return HasValue ? AsInteger().ToString() : null;
+                case StorageType.ElementId: return AsElementId()?.ToString();
+                case StorageType.String: return AsString();
+                default: return null;
+            }
+        }
+
+        public bool Set(double value) => SetValue(StorageType.Double, value);
+        public bool Set(int value) => SetValue(StorageType.Integer, value);
+        public bool Set(string value) => SetValue(StorageType.String, value);
+        public bool Set(ElementId value) => SetValue(StorageType.ElementId, value);
+
+        private bool SetValue(StorageType storageType, object value)
+        {
+            if (IsReadOnly || storageType != StorageType)
+            {
+                return false;
+            }
             _value = value;
-            StorageType = storageType;
             return true;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.ReferenceArray (RevitAPI.dll): an ordered list of references.
+// Stand-in for Autodesk.Revit.DB.ReferenceArray (Revit API): an ordered list of references.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -6,14 +6,21 @@ namespace Autodesk.Revit.DB
 {
     public class ReferenceArray : IEnumerable
     {
-        private readonly List<Reference> _references = new List<Reference>();
+        private readonly List<Reference> _items = new List<Reference>();
 
-        public int Size => _references.Count;
+        public int Size => _items.Count;
 
-        public Reference get_Item(int index) => _references[index];
+        public bool IsEmpty => _items.Count == 0;
 
-        public void Append(Reference reference) => _references.Add(reference);
 
-        public IEnumerator GetEnumerator() => _references.GetEnumerator();
+        public Reference this[int index] => _items[index];
+
+        public void Append(Reference reference) => _items.Add(reference);
+
+        public void Insert(Reference reference, int index) => _items.Insert(index, reference);
+
+        public void Clear() => _items.Clear();
+
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 }

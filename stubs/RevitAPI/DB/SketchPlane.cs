@@ -1,17 +1,17 @@
-// Stand-in for Autodesk.Revit.DB.SketchPlane (RevitAPI.dll): a plane element that model curves are drawn on.
+// Stand-in for Autodesk.Revit.DB.SketchPlane (Revit API): a plane element that model curves are drawn on.
 namespace Autodesk.Revit.DB
 {
     public class SketchPlane : Element
     {
-        private SketchPlane(Document document, Plane plane) : base(document)
+        private Plane _plane;
+
+        public static SketchPlane Create(Document document, Plane plane)
         {
-            Plane = plane;
+            var sketchPlane = new SketchPlane { _plane = plane };
+            document.AddElement(sketchPlane);
+            return sketchPlane;
         }
 
-        public static SketchPlane Create(Document document, Plane plane) => new SketchPlane(document, plane);
-
-        public Plane GetPlane() => Plane;
-
-        private Plane Plane { get; }
+        public Plane GetPlane() => _plane;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.Solid (RevitAPI.dll): a closed solid given by its faces.
+// Stand-in for Autodesk.Revit.DB.Solid (Revit API): a closed solid given by its faces.
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB

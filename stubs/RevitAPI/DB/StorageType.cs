@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.StorageType (RevitAPI.dll).
+// Stand-in for Autodesk.Revit.DB.StorageType (Revit API): how a parameter holds its value.
 namespace Autodesk.Revit.DB
 {
     public enum StorageType

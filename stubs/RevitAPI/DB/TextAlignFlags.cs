@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.TextAlignFlags (RevitAPI.dll), with Revit's numbers (the code stores them in TEXT_ALIGN_* parameters).
+// Stand-in for Autodesk.Revit.DB.TextAlignFlags (Revit API), with Revit's numbers (the code stores them in TEXT_ALIGN_* parameters).
 namespace Autodesk.Revit.DB
 {
     public enum TextAlignFlags

@@ -1,65 +1,65 @@
-// Stand-in for Autodesk.Revit.DB.TextNote (RevitAPI.dll): a text note placed in a view.
+// Stand-in for Autodesk.Revit.DB.TextNote (Revit API): a text placed in a view.
 using System;
 
 namespace Autodesk.Revit.DB
 {
     public class TextNote : Element
     {
-        private readonly double _rotation;
+        private double _rotation;
 
-        private TextNote(Document document, View view, XYZ position, string text, TextNoteOptions options) : base(document)
+        public string Text { get; set; } = string.Empty;
+
+        public XYZ Coord { get; set; } = XYZ.Zero;
+
+        public TextNoteType TextNoteType
         {
-            View = view;
-            Coord = position;
-            Text = text;
-            HorizontalAlignment = options.HorizontalAlignment;
-            _rotation = options.Rotation;
-            ChangeTypeId(options.TypeId);
+            get => Document?.GetElement(TypeId) as TextNoteType;
+            set => TypeId = value?.Id ?? ElementId.InvalidElementId;
         }
-
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
-        {
-            if (!(document.GetElement(viewId) is View view))
-                throw new ArgumentException("viewId is not a view of this document.", nameof(viewId));
-            if (!(document.GetElement(options.TypeId) is TextNoteType))
-                throw new ArgumentException("The type is not a text note type of this document.", nameof(options));
-            return new TextNote(document, view, position, text, options);
-        }
-
-        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, ElementId typeId) =>
-            Create(document, viewId, position, text, new TextNoteOptions(typeId));
-
-        public View View { get; }
-
-        public XYZ Coord { get; set; }
-
-        public string Text { get; set; }
 
         public HorizontalTextAlignment HorizontalAlignment { get; set; }
 
-        public TextNoteType TextNoteType => Document.GetElement(GetTypeId()) as TextNoteType;
-
-        /// <summary>
-        /// Width on paper, in feet.
-        /// </summary>
+        /// <summary>Width on paper, in feet.</summary>
         public double Width { get; set; }
 
-        /// <summary>
-        /// Height on paper, in feet: one text size of the type for each line.
-        /// </summary>
+        /// <summary>Height on paper, in feet: the text size of the type for each line.</summary>
         public double Height =>
-            (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE).AsDouble() ?? 0) * (Text ?? "").Split('\r', '\n').Length;
+            (TextNoteType?.get_Parameter(BuiltInParameter.TEXT_SIZE)?.AsDouble() ?? 0) * Text.Split('\n').Length;
 
-        /// <summary>
-        /// The direction the text runs in: the view's right direction turned by the rotation about the view direction.
-        /// </summary>
+        private View View => Document?.GetElement(OwnerViewId) as View;
+
+        /// <summary>The direction the text runs in: the view's right direction turned by the note's rotation.</summary>
         public XYZ BaseDirection => View.RightDirection * Math.Cos(_rotation) + View.UpDirection * Math.Sin(_rotation);
 
-        public XYZ UpDirection => View.ViewDirection.CrossProduct(BaseDirection);
-
-        internal override void Translate(XYZ translation)
+        /// <summary>
+        /// Places the note in the view with the options' type, alignment and rotation; the note has
+        /// its alignment parameters as Revit's notes have.
+        /// </summary>
+        public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
         {
-            Coord = Coord + translation;
+            if (!(document.GetElement(viewId) is View))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("viewId is not a view of the document.");
+            if (!(document.GetElement(options.TypeId) is TextNoteType))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The type is not a text note type of the document.");
+
+            var textNote = new TextNote
+            {
+                Text = text ?? string.Empty,
+                Coord = position,
+                HorizontalAlignment = options.HorizontalAlignment,
+                _rotation = options.Rotation,
+                TypeId = options.TypeId,
+                OwnerViewId = viewId
+            };
+            textNote.AddParameter(new Parameter(BuiltInParameter.TEXT_ALIGN_HORZ, StorageType.Integer, (int)ToFlags(options.HorizontalAlignment)));
+            textNote.AddParameter(new Parameter(BuiltInParameter.TEXT_ALIGN_VERT, StorageType.Integer, (int)TextAlignFlags.TEF_ALIGN_TOP));
+            document.AddElement(textNote);
+            return textNote;
         }
+
+        private static TextAlignFlags ToFlags(HorizontalTextAlignment alignment) =>
+            alignment == HorizontalTextAlignment.Right ? TextAlignFlags.TEF_ALIGN_RIGHT
+            : alignment == HorizontalTextAlignment.Center ? TextAlignFlags.TEF_ALIGN_CENTER
+            : TextAlignFlags.TEF_ALIGN_LEFT;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Autodesk.Revit.DB.TextNoteOptions (RevitAPI.dll): how TextNote.Create makes a note.
+// Stand-in for Autodesk.Revit.DB.TextNoteOptions (Revit API): how TextNote.Create makes a note.
 namespace Autodesk.Revit.DB
 {
     public class TextNoteOptions

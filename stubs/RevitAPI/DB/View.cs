@@ -1,26 +1,25 @@
-// Stand-in for Autodesk.Revit.DB.View (RevitAPI.dll): a view with its directions and scale.
+// Stand-in for Autodesk.Revit.DB.View (Revit API): a view with its directions and scale.
 namespace Autodesk.Revit.DB
 {
     public class View : Element
     {
-        /// <summary>
-        /// The stand-in's way of creating a view: its right and up directions, and its scale.
-        /// </summary>
-        public View(Document document, XYZ rightDirection, XYZ upDirection, int scale) : base(document)
-        {
-            RightDirection = rightDirection.Normalize();
-            UpDirection = upDirection.Normalize();
-            Scale = scale;
-        }
+        public XYZ RightDirection { get; set; } = XYZ.BasisX;
 
-        public XYZ RightDirection { get; }
-        public XYZ UpDirection { get; }
+        public XYZ UpDirection { get; set; } = XYZ.BasisY;
 
-        /// <summary>
-        /// Points toward the viewer.
-        /// </summary>
-        public XYZ ViewDirection => RightDirection.CrossProduct(UpDirection);
+        /// <summary>Points from the screen towards the viewer.</summary>
+        public XYZ ViewDirection { get; set; } = XYZ.BasisZ;
 
-        public int Scale { get; set; }
+        public XYZ Origin { get; set; } = XYZ.Zero;
+
+        public int Scale { get; set; } = 100;
+
+        public bool IsTemplate { get; set; }
+
+        public ViewType ViewType { get; set; } = ViewType.FloorPlan;
+
+        public BoundingBoxXYZ CropBox { get; set; }
+
+        public bool CropBoxActive { get; set; }
     }
 }
