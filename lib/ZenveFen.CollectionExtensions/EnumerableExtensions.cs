@@ -6,15 +6,17 @@ namespace ZenveFen.CollectionExtensions
     public static class EnumerableExtensions
     {
         /// <summary>
-        /// Keeps the first item of each key, in the original order.
+        /// The items with distinct keys, each key's first item, in the order of the source.
         /// </summary>
         public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
-            var seenKeys = new HashSet<TKey>();
-            foreach (var item in source)
+            HashSet<TKey> seenKeys = new HashSet<TKey>();
+            foreach (T item in source)
             {
                 if (seenKeys.Add(keySelector(item)))
+                {
                     yield return item;
+                }
             }
         }
     }
