@@ -1,0 +1,33 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Helpers for Revit lines.
+    /// </summary>
+    public static class LineUtils
+    {
+        /// <summary>
+        /// Two bound lines are equal when their ends coincide, in the same or in reversed order.
+        /// Two unbound lines are equal when they lie on one infinite line. A bound line never equals
+        /// an unbound one.
+        /// </summary>
+        public static bool AreLinesEqual(Line line1, Line line2)
+        {
+            if (ReferenceEquals(line1, line2)) return true;
+            if (line1 == null || line2 == null) return false;
+            if (line1.IsBound != line2.IsBound) return false;
+
+            if (!line1.IsBound)
+            {
+                return line1.Direction.CrossProduct(line2.Direction).IsZeroLength()
+                    && line2.Origin.Subtract(line1.Origin).CrossProduct(line1.Direction).IsZeroLength();
+            }
+
+            XYZ start1 = CurveUtils.GetEndPoint(line1, 0), end1 = CurveUtils.GetEndPoint(line1, 1);
+            XYZ start2 = CurveUtils.GetEndPoint(line2, 0), end2 = CurveUtils.GetEndPoint(line2, 1);
+            return (start1.IsAlmostEqualTo(start2) && end1.IsAlmostEqualTo(end2))
+                || (start1.IsAlmostEqualTo(end2) && end1.IsAlmostEqualTo(start2));
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System.IO;
+
+namespace ZenveFen.Utilities
+{
+    /// <summary>
+    /// File and folder operations used by the tools.
+    /// </summary>
+    public static class InputOutputUtilities
+    {
+        public static bool DirectoryExists(string path)
+        {
+            return Directory.Exists(path);
+        }
+
+        /// <summary>
+        /// Creates the folder with any missing parent folders; an existing folder is left as it is.
+        /// </summary>
+        public static void CreateDirectory(string path)
+        {
+            Directory.CreateDirectory(path);
+        }
+
+        /// <summary>
+        /// Deletes the file if it exists; a read-only file is made writable first.
+        /// </summary>
+        public static void DeleteFile(string path)
+        {
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            File.SetAttributes(path, FileAttributes.Normal);
+            File.Delete(path);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Linq;
+
+namespace ZenveFen.Utilities
+{
+    /// <summary>
+    /// String helpers used by the tools.
+    /// </summary>
+    public static class StringUtils
+    {
+        private static readonly char[] InvalidFileNameChars = { '<', '>', ':', '"', '|', '?', '*' };
+
+        /// <summary>
+        /// Replaces each character that a Windows file name cannot hold with '_'. Folder separators
+        /// stay, so a name may carry subfolders ("a\b.xml").
+        /// </summary>
+        public static string PrepareFileName(string fileName)
+        {
+            if (string.IsNullOrEmpty(fileName))
+            {
+                return fileName;
+            }
+            return new string(fileName.Select(c => c < ' ' || InvalidFileNameChars.Contains(c) ? '_' : c).ToArray());
+        }
+    }
+}
