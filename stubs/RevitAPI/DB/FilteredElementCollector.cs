@@ -16,6 +16,33 @@ namespace Autodesk.Revit.DB
             _document = document;
         }
 
+        /// <summary>The elements shown in the view: model elements and those the view owns.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document)
+        {
+            _filters.Add(e => !(e is ElementType) && !(e is View)
+                              && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId));
+        }
+
+        public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));
+
+        public FilteredElementCollector OfCategoryId(ElementId categoryId)
+        {
+            _filters.Add(e => e.Category != null && e.Category.Id == categoryId);
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsElementType()
+        {
+            _filters.Add(e => e is ElementType);
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            _filters.Add(e => !(e is ElementType));
+            return this;
+        }
+
         /// <summary>Keeps elements of the given class or a class derived from it.</summary>
         public FilteredElementCollector OfClass(Type type)
         {
