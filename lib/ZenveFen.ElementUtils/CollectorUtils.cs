@@ -2,14 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 
 namespace ZenveFen.ElementUtils
 {
-    /// <summary>
-    /// Collects elements of a document.
-    /// </summary>
     public static class CollectorUtils
     {
+        /// <summary>
+        /// The element of the document that the UI document shows; null when the document holds
+        /// no element with that id.
+        /// </summary>
+        public static Element GetElement(UIDocument uiDocument, ElementId id)
+        {
+            return uiDocument.Document.GetElement(id);
+        }
+
         /// <summary>
         /// Every element of the document that is of the given class or a class derived from it.
         /// </summary>

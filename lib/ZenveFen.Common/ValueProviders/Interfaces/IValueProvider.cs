@@ -1,10 +1,10 @@
 namespace ZenveFen.Common.ValueProviders.Interfaces
 {
     /// <summary>
-    /// Gives a value of TResult for an argument of TArg.
+    /// Gives a value for an item.
     /// </summary>
-    public interface IValueProvider<TArg, TResult>
+    public interface IValueProvider<TItem, TValue>
     {
-        TResult Provide(TArg arg);
+        TValue Provide(TItem item);
     }
 }
