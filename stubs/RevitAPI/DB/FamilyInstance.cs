@@ -12,6 +12,9 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; set; }
 
+        /// <summary>Stand-in: the MEP space the instance stands in, as the host set it.</summary>
+        public Mechanical.Space Space { get; set; }
+
         public override ElementId GetTypeId() => Symbol?.Id ?? base.GetTypeId();
     }
 }

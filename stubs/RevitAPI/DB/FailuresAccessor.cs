@@ -1,0 +1,27 @@
+// Stand-in for Autodesk.Revit.DB.FailuresAccessor (Revit API): the failures that a transaction
+// posted, as a failures preprocessor sees them.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class FailuresAccessor
+    {
+        private readonly string _transactionName;
+        private readonly List<FailureMessageAccessor> _messages;
+
+        /// <summary>Stand-in: the host hands the failures of the named transaction.</summary>
+        public FailuresAccessor(string transactionName, IEnumerable<FailureMessageAccessor> messages)
+        {
+            _transactionName = transactionName;
+            _messages = messages.ToList();
+        }
+
+        public IList<FailureMessageAccessor> GetFailureMessages() => _messages.ToList();
+
+        public string GetTransactionName() => _transactionName;
+
+        public IList<FailureResolutionType> GetAttemptedResolutionTypes(FailureMessageAccessor failure) =>
+            failure.AttemptedResolutionTypes.ToList();
+    }
+}
