@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
@@ -12,6 +15,14 @@ namespace ZenveFen.ElementUtils
         public static Element GetElement(UIDocument uiDocument, ElementId id)
         {
             return uiDocument.Document.GetElement(id);
+        }
+
+        /// <summary>
+        /// Every element of the document that is of the given class or a class derived from it.
+        /// </summary>
+        public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
     }
 }
