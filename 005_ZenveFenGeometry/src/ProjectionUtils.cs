@@ -9,8 +9,8 @@ namespace ZenveFen.Geometry
         /// </summary>
         public static XYZ PointProjectionOnPlane(Plane plane, XYZ point)
         {
-            var normal = plane.Normal.Normalize();
-            return point - normal * normal.DotProduct(point - plane.Origin);
+            var distance = (point - plane.Origin).DotProduct(plane.Normal);
+            return point - plane.Normal * distance;
         }
 
         /// <summary>

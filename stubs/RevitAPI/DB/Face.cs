@@ -20,5 +20,7 @@ namespace Autodesk.Revit.DB
         public abstract IntersectionResult Project(XYZ point);
 
         public abstract bool IsInside(UV point);
+
+        public abstract Mesh Triangulate();
     }
 }

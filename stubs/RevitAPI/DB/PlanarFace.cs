@@ -33,6 +33,10 @@ namespace Autodesk.Revit.DB
         public override bool IsInside(UV point) =>
             point.U >= -1e-9 && point.U <= Width + 1e-9 && point.V >= -1e-9 && point.V <= Height + 1e-9;
 
+        /// <summary>The rectangle as two triangles.</summary>
+        public override Mesh Triangulate() =>
+            new Mesh(new System.Collections.Generic.List<XYZ> { Origin, Evaluate(new UV(Width, 0)), Evaluate(new UV(Width, Height)), Evaluate(new UV(0, Height)) });
+
         public override IntersectionResult Project(XYZ point)
         {
             var v = point - Origin;

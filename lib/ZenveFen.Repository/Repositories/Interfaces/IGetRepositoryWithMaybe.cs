@@ -4,7 +4,7 @@ using ZenveFen.CollectionExtensions;
 namespace ZenveFen.Repository.Repositories.Interfaces
 {
     /// <summary>
-    /// Lists the items of a repository, or finds one by its id.
+    /// Lists all items, and finds one by its id, or none.
     /// </summary>
     public interface IGetRepositoryWithMaybe<T>
     {
