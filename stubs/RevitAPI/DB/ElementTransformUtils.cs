@@ -3,7 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public static class ElementTransformUtils
     {
-        /// <summary>Moves the element's location, or a dimension's line, by the vector.</summary>
+        /// <summary>Moves the element's location, a text note's position, or a dimension's line, by the vector.</summary>
         public static void MoveElement(Document document, ElementId elementId, XYZ translation)
         {
             var element = document.GetElement(elementId);
@@ -14,6 +14,9 @@ namespace Autodesk.Revit.DB
             var move = Transform.CreateTranslation(translation);
             switch (element)
             {
+                case TextNote textNote:
+                    textNote.Coord = textNote.Coord + translation;
+                    break;
                 case Dimension dimension:
                     dimension.Curve = dimension.Curve.CreateTransformed(move);
                     break;
