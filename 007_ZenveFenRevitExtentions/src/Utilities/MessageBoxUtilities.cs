@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
+using ZenveFen.Utilities.AppDomainUtils;
 
 namespace ZenveFen.Revit.Extentions.Utilities
 {
     /// <summary>
-    /// The tools' message boxes. A message shown with its suppress checkbox can be turned off by
+    /// The tools' message boxes, titled with the running tool's name unless a title is given. A
+    /// message shown with its suppress checkbox can be turned off by
     /// the user ("Do not show this message again") for the rest of the session.
     /// </summary>
     public static class MessageBoxUtilities
@@ -17,7 +19,7 @@ namespace ZenveFen.Revit.Extentions.Utilities
 
         public static DialogResult ShowMessage1(string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool topMost = true, bool suppressCheckbox = false)
         {
-            return ShowMessageWithTitle(message, string.Empty, icon, topMost, suppressCheckbox);
+            return ShowMessageWithTitle(message, ConfigAppDomain.GetComponentDisplayName(), icon, topMost, suppressCheckbox);
         }
 
         public static DialogResult ShowMessageWithTitle(string message, string title, MessageBoxIcon icon = MessageBoxIcon.Information, bool topMost = true, bool suppressCheckbox = false)
@@ -76,7 +78,7 @@ namespace ZenveFen.Revit.Extentions.Utilities
         public static DialogResult ShowMessageYesNo(string message, MessageBoxIcon icon = MessageBoxIcon.Question, bool defaultBtnSelected = true)
         {
             using (var owner = new Form { TopMost = true })
-                return MessageBox.Show(owner, message, string.Empty, MessageBoxButtons.YesNo, icon,
+                return MessageBox.Show(owner, message, ConfigAppDomain.GetComponentDisplayName(), MessageBoxButtons.YesNo, icon,
                     defaultBtnSelected ? MessageBoxDefaultButton.Button1 : MessageBoxDefaultButton.Button2);
         }
     }
