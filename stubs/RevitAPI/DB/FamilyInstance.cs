@@ -12,6 +12,8 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; set; }
 
+        public Structure.StructuralMaterialType StructuralMaterialType { get; set; }
+
         /// <summary>Stand-in: the MEP space the instance stands in, as the host set it.</summary>
         public Mechanical.Space Space { get; set; }
 

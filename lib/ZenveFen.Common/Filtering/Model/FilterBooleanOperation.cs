@@ -1,0 +1,11 @@
+namespace ZenveFen.Common.Filtering.Model
+{
+    /// <summary>
+    /// How a filter joins the one before it.
+    /// </summary>
+    public enum FilterBooleanOperation
+    {
+        And,
+        Or,
+    }
+}
