@@ -24,6 +24,15 @@ namespace Autodesk.Revit.DB
 
         public TransactionStatus GetStatus() => _status;
 
+        private FailureHandlingOptions _failureHandlingOptions = new FailureHandlingOptions();
+
+        public FailureHandlingOptions GetFailureHandlingOptions() => _failureHandlingOptions;
+
+        public void SetFailureHandlingOptions(FailureHandlingOptions options)
+        {
+            _failureHandlingOptions = options;
+        }
+
         public bool HasStarted() => _status == TransactionStatus.Started;
 
         public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
