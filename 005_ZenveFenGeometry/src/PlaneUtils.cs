@@ -1,0 +1,44 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    public static class PlaneUtils
+    {
+        private const double Tolerance = 1e-6;
+
+        public static bool IsPointOnPlane(this XYZ point, Plane plane)
+        {
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
+        }
+
+        /// <summary>
+        /// True when point lies nearer to the plane than otherPoint, whichever side each is on.
+        /// </summary>
+        public static bool IsPointCloserToPlaneThen(Plane plane, XYZ point, XYZ otherPoint)
+        {
+            return Math.Abs(GetDistanceFromPlane(plane, point)) < Math.Abs(GetDistanceFromPlane(plane, otherPoint));
+        }
+
+        private static double GetDistanceFromPlane(Plane plane, XYZ point)
+        {
+            return (point - plane.Origin).DotProduct(plane.Normal);
+        }
+
+        /// <summary>
+        /// The plane through the origin with the given normal.
+        /// </summary>
+        public static Plane NewPlane(XYZ normal, XYZ origin)
+        {
+            return Plane.CreateByNormalAndOrigin(normal, origin);
+        }
+
+        /// <summary>
+        /// The plane through the origin spanned by the two vectors.
+        /// </summary>
+        public static Plane NewPlane(XYZ xVector, XYZ yVector, XYZ origin)
+        {
+            return Plane.CreateByOriginAndBasis(origin, xVector, yVector);
+        }
+    }
+}
