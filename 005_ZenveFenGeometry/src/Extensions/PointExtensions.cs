@@ -26,5 +26,14 @@ namespace ZenveFen.Geometry.Extensions
         {
             return point1.IsAlmostEqualTo(point2, Tolerance);
         }
+
+        /// <summary>
+        /// The unit vector from the point towards the line, perpendicular to it (the line taken as
+        /// unbound); zero when the point lies on the line.
+        /// </summary>
+        public static XYZ DirectionToLine(this XYZ point, Line line)
+        {
+            return (ProjectionUtils.GetPointProjected(line, point) - point).Normalize();
+        }
     }
 }

@@ -49,6 +49,20 @@ namespace Autodesk.Revit.DB
 
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
+        private readonly Dictionary<Guid, ExtensibleStorage.Entity> _entities = new Dictionary<Guid, ExtensibleStorage.Entity>();
+
+        /// <summary>The element's data of the schema; an invalid entity when it holds none.</summary>
+        public ExtensibleStorage.Entity GetEntity(ExtensibleStorage.Schema schema) =>
+            _entities.TryGetValue(schema.GUID, out var entity) ? new ExtensibleStorage.Entity(entity) : new ExtensibleStorage.Entity();
+
+        public void SetEntity(ExtensibleStorage.Entity entity)
+        {
+            if (!entity.IsValid()) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity is not valid.");
+            _entities[entity.Schema.GUID] = new ExtensibleStorage.Entity(entity);
+        }
+
+        public bool DeleteEntity(ExtensibleStorage.Schema schema) => _entities.Remove(schema.GUID);
+
         public IEnumerable<Parameter> Parameters => _parameters;
 
         public IList<Parameter> GetOrderedParameters() => _parameters.ToList();

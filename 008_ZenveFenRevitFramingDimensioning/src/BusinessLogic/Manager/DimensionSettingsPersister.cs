@@ -1,6 +1,4 @@
 using ZenveFen.Common;
-using ZenveFen.Common.Persistance;
-using ZenveFen.Common.Persistance.ExtendedData;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementUtils.PersistanceUtils;
 using ZenveFen.Geometry;

@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Xunit;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination;
+
+namespace ZenveFen.Tests.FramingDimensioning
+{
+    public class MeasurementTests
+    {
+        private static readonly Document Doc = new Document();
+
+        internal static Reference NewReference()
+        {
+            var element = new Element();
+            Doc.AddElement(element);
+            return new Reference(element);
+        }
+
+        internal static Measurement Along(XYZ orderDirection, params XYZ[] points)
+        {
+            var measurement = new Measurement(orderDirection, XYZ.BasisY);
+            foreach (var point in points)
+            {
+                measurement.Add(point, NewReference());
+            }
+            return measurement;
+        }
+
+        [Fact]
+        public void ProjectsPointsOnTheOrderLineAndKeepsTheOuterEnds()
+        {
+            var duplicate = NewReference();
+            var measurement = Along(XYZ.BasisX, new XYZ(2, 0, 0), new XYZ(5, 2, 0), new XYZ(-1, -3, 0));
+            measurement.Add(new XYZ(5, 7, 0), duplicate);
+
+            Assert.Equal(3, measurement.TotalSegements);
+            Assert.Equal(3, measurement.References.Size);
+            Assert.True(measurement.FirstMeasure.IsAlmostEqualTo(new XYZ(-1, 0, 0)));
+            Assert.True(measurement.LastMeasure.IsAlmostEqualTo(new XYZ(5, 0, 0)));
+            Assert.Equal(6, measurement.MeasureLength, 9);
+            Assert.True(measurement.ContainsSegment(new XYZ(2, 9, 0)));
+            Assert.Same(duplicate, measurement.DuplicateReferences[duplicate.ElementId.ToString()]);
+            Assert.Throws<ArgumentNullException>(() => measurement.Add(XYZ.Zero, null));
+        }
+
+        [Fact]
+        public void SubsetAndBoundTellWhichChainCoversAnother()
+        {
+            var whole = Along(XYZ.BasisX, XYZ.Zero, new XYZ(2, 0, 0), new XYZ(4, 0, 0));
+            var ends = Along(XYZ.BasisX, XYZ.Zero, new XYZ(4, 0, 0));
+            var part = Along(XYZ.BasisX, XYZ.Zero, new XYZ(2, 0, 0));
+
+            Assert.True(part.IsSubSetOf(whole));
+            Assert.False(whole.IsSubSetOf(part));
+            Assert.True(ends.IsBound(whole));
+            Assert.False(part.IsBound(whole));
+        }
+
+        [Fact]
+        public void JoinerMergesAllGroupsIntoOneChain()
+        {
+            var joiner = new MeasurementsJoiner();
+            Assert.Empty(joiner.GetJoined());
+
+            var first = Along(XYZ.BasisX, XYZ.Zero, new XYZ(1, 0, 0));
+            joiner.AddGroup(new List<Measurement> { first });
+            Assert.Same(first, joiner.GetJoined().Single());
+
+            joiner.AddGroup(new List<Measurement> { Along(XYZ.BasisX, new XYZ(1, 3, 0), new XYZ(4, 3, 0)) });
+            var chain = joiner.GetJoined().Single();
+            Assert.Equal(3, chain.TotalSegements);
+            Assert.Equal(4, chain.MeasureLength, 9);
+        }
+
+        [Fact]
+        public void JoinByDirectionAddsIntoTheMeasurementOnTheDirectionSide()
+        {
+            var below = Along(XYZ.BasisX, XYZ.Zero, new XYZ(1, 0, 0));
+            var above = Along(XYZ.BasisX, new XYZ(2, 5, 0), new XYZ(3, 5, 0));
+
+            var joined = new MeasureJoinRuleByDirection().Join(below, above);
+
+            Assert.Same(above, joined);
+            Assert.Equal(4, above.TotalSegements);
+            Assert.Equal(2, below.TotalSegements);
+        }
+    }
+}
