@@ -1,0 +1,31 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Points of curves and distances along them.
+    /// </summary>
+    public static class CurveUtils
+    {
+        public static XYZ GetEndPoint(Curve curve, int index)
+        {
+            return curve.GetEndPoint(index);
+        }
+
+        /// <summary>
+        /// The point of the curve nearest to the given point.
+        /// </summary>
+        public static XYZ GetLocationCurveFrommStart(XYZ point, Curve curve)
+        {
+            return curve.Project(point).XYZPoint;
+        }
+
+        /// <summary>
+        /// The distance from the curve's start to the point.
+        /// </summary>
+        public static double oGetDistance(Curve curve, XYZ point)
+        {
+            return curve.GetEndPoint(0).DistanceTo(point);
+        }
+    }
+}

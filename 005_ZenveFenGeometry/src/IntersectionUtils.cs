@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Where curves cross the faces of elements.
+    /// </summary>
+    public static class IntersectionUtils
+    {
+        /// <summary>
+        /// The points where the curve crosses the faces of the element's solids, in the project's
+        /// coordinates, ordered along the curve; faces receives the face of each point in the same
+        /// order.
+        /// </summary>
+        public static List<XYZ> GetIntersections(Curve curve, Element element, ref List<Face> faces)
+        {
+            var solids = new List<Solid>();
+            GeometryElement geometry = element.get_Geometry(new Options());
+            if (geometry != null)
+            {
+                foreach (GeometryObject obj in geometry)
+                {
+                    if (obj is Solid solid) solids.Add(solid);
+                    else if (obj is GeometryInstance instance) solids.AddRange(instance.GetInstanceGeometry().OfType<Solid>());
+                }
+            }
+            return Intersect(curve, solids, ref faces);
+        }
+
+        /// <summary>
+        /// As GetIntersections, with a curve given in the family's coordinates and the faces of
+        /// the family's own geometry.
+        /// </summary>
+        public static List<XYZ> GetIntersectionsGeometryInstanceLocal(Line line, Element element, ref List<Face> faces)
+        {
+            var solids = new List<Solid>();
+            GeometryElement geometry = element.get_Geometry(new Options());
+            if (geometry != null)
+            {
+                foreach (GeometryInstance instance in geometry.OfType<GeometryInstance>())
+                {
+                    solids.AddRange(instance.GetSymbolGeometry().OfType<Solid>());
+                }
+            }
+            return Intersect(line, solids, ref faces);
+        }
+
+        private static List<XYZ> Intersect(Curve curve, List<Solid> solids, ref List<Face> faces)
+        {
+            var hits = new List<(double Parameter, XYZ Point, Face Face)>();
+            foreach (Solid solid in solids)
+            {
+                foreach (Face face in solid.Faces)
+                {
+                    IntersectionResultArray results;
+                    if (face.Intersect(curve, out results) != SetComparisonResult.Overlap || results == null) continue;
+                    foreach (IntersectionResult result in results)
+                    {
+                        hits.Add((curve.Project(result.XYZPoint).Parameter, result.XYZPoint, face));
+                    }
+                }
+            }
+            hits = hits.OrderBy(h => h.Parameter).ToList();
+            faces = hits.Select(h => h.Face).ToList();
+            return hits.Select(h => h.Point).ToList();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration
+{
+    /// <summary>
+    /// Where a step layout starts along an element. Rules store it as its number.
+    /// </summary>
+    public enum Justification
+    {
+        Start = 0,
+        Middle = 1,
+        End = 2
+    }
+}

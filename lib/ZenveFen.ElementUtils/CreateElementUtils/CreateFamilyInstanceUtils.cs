@@ -1,0 +1,20 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+
+namespace ZenveFen.ElementUtils.CreateElementUtils
+{
+    /// <summary>
+    /// Creates family instances, activating the type first as Revit needs.
+    /// </summary>
+    public static class CreateFamilyInstanceUtils
+    {
+        /// <summary>
+        /// Places an instance of the type at the point in the host, on the level.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, XYZ point, FamilySymbol symbol, Element host, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(point, symbol, host, level, structuralType);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace ZenveFen.ElementUtils
+{
+    /// <summary>
+    /// Document checks and deletions.
+    /// </summary>
+    public static class DocumentUtils
+    {
+        /// <summary>
+        /// True when the document is the one open in the active view of the application.
+        /// </summary>
+        public static bool IsActiveUIDocument(UIApplication uiApp, Document document)
+        {
+            return document != null && uiApp?.ActiveUIDocument?.Document == document;
+        }
+
+        public static void DeleteElement(Document document, Element element)
+        {
+            document.Delete(element.Id);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenveFen.ElementUtils.GeometryUtils
+{
+    /// <summary>
+    /// How an element's geometry is held: in a family instance's own geometry, or built from a
+    /// location curve with two ends.
+    /// </summary>
+    public enum ElementGeometryType
+    {
+        Other = 0,
+        GeometryInstance = 1,
+        TwoPointLocationCurve = 2
+    }
+}

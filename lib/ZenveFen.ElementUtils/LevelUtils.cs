@@ -1,0 +1,18 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils
+{
+    /// <summary>
+    /// Levels of elements.
+    /// </summary>
+    public static class LevelUtils
+    {
+        /// <summary>
+        /// The level the element stands on, or null.
+        /// </summary>
+        public static Level Level(this Element element)
+        {
+            return element.Document.GetElement(element.LevelId) as Level;
+        }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+using System.Globalization;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils
+{
+    /// <summary>
+    /// Reads and writes element parameters by name or built-in parameter, whatever their storage.
+    /// </summary>
+    public static class ParameterUtils
+    {
+        /// <summary>
+        /// The value as its storage holds it (double, int, string or ElementId); null when the
+        /// element has no such parameter or it holds nothing.
+        /// </summary>
+        public static object GetParameterValue(this Element element, BuiltInParameter parameter)
+        {
+            return GetParameterValue(element?.get_Parameter(parameter));
+        }
+
+        public static object GetParameterValue(this Parameter parameter)
+        {
+            if (parameter == null || !parameter.HasValue) return null;
+            switch (parameter.StorageType)
+            {
+                case StorageType.Double: return parameter.AsDouble();
+                case StorageType.Integer: return parameter.AsInteger();
+                case StorageType.String: return parameter.AsString();
+                case StorageType.ElementId: return parameter.AsElementId();
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// A text parameter as it is, any other as Revit shows it; null when the element has no
+        /// parameter of that name.
+        /// </summary>
+        public static string GetParameterValueString(this Element element, string name)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null) return null;
+            return parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+        }
+
+        /// <summary>
+        /// A number parameter's value; null when there is no such parameter, it holds nothing, or
+        /// it is not a number.
+        /// </summary>
+        public static double? GetParameterValueAsDoubleNullable(this Element element, string name)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null || !parameter.HasValue) return null;
+            if (parameter.StorageType == StorageType.Double) return parameter.AsDouble();
+            if (parameter.StorageType == StorageType.Integer) return parameter.AsInteger();
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the value converted to the parameter's storage; false when the element has no
+        /// such parameter, it is read-only, or the value does not convert.
+        /// </summary>
+        public static bool SetParameterValue(this Element element, string name, object value)
+        {
+            return SetParameterValue(element?.LookupParameter(name), value);
+        }
+
+        public static bool SetParameterValue(this Element element, BuiltInParameter parameter, object value)
+        {
+            return SetParameterValue(element?.get_Parameter(parameter), value);
+        }
+
+        public static bool SetParameterValue(this Parameter parameter, object value)
+        {
+            if (parameter == null || parameter.IsReadOnly) return false;
+            try
+            {
+                switch (parameter.StorageType)
+                {
+                    case StorageType.Double:
+                        return parameter.Set(Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                    case StorageType.Integer:
+                        return parameter.Set(Convert.ToInt32(value, CultureInfo.InvariantCulture));
+                    case StorageType.String:
+                        return parameter.Set(Convert.ToString(value, CultureInfo.InvariantCulture));
+                    case StorageType.ElementId:
+                        ElementId id = value as ElementId ?? new ElementId(Convert.ToInt32(value, CultureInfo.InvariantCulture));
+                        return parameter.Set(id);
+                    default:
+                        return false;
+                }
+            }
+            catch (FormatException) { return false; }
+            catch (InvalidCastException) { return false; }
+        }
+    }
+}
