@@ -28,5 +28,91 @@ namespace Autodesk.Revit.Creation
             _document.AddElement(dimension);
             return dimension;
         }
+
+        /// <summary>Places a face-based instance on the face at the location, its X along the reference direction within the face.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Face face, Autodesk.Revit.DB.XYZ location, Autodesk.Revit.DB.XYZ referenceDirection, Autodesk.Revit.DB.FamilySymbol symbol)
+        {
+            var planar = face as Autodesk.Revit.DB.PlanarFace;
+            if (planar == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The stand-in places instances on planar faces only.");
+            var normal = planar.FaceNormal;
+            var x = referenceDirection.Subtract(normal.Multiply(referenceDirection.DotProduct(normal))).Normalize();
+            if (x.IsZeroLength()) throw new Autodesk.Revit.Exceptions.ArgumentException("The reference direction is perpendicular to the face.");
+            var orientation = Autodesk.Revit.DB.Transform.Identity;
+            orientation.BasisX = x;
+            orientation.BasisY = normal.CrossProduct(x);
+            orientation.BasisZ = normal;
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationPoint(location));
+            instance.Orientation = orientation;
+            return instance;
+        }
+
+        /// <summary>Places an instance at the point, in the host and on the level.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.XYZ location, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Element host, Autodesk.Revit.DB.Level level, Autodesk.Revit.DB.Structure.StructuralType structuralType)
+        {
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationPoint(location));
+            instance.Host = host;
+            instance.LevelId = level?.Id ?? Autodesk.Revit.DB.ElementId.InvalidElementId;
+            instance.StructuralType = structuralType;
+            return instance;
+        }
+
+        /// <summary>Places a curve-based instance along the curve, on the level.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Curve curve, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Level level, Autodesk.Revit.DB.Structure.StructuralType structuralType)
+        {
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationCurve(curve.Clone()));
+            instance.LevelId = level?.Id ?? Autodesk.Revit.DB.ElementId.InvalidElementId;
+            instance.StructuralType = structuralType;
+            return instance;
+        }
+
+        /// <summary>
+        /// Joins two connectors at one point with a union of the first type of the fitting category
+        /// that belongs to the curves; throws when the document holds none, as Revit does when no
+        /// union is set.
+        /// </summary>
+        public Autodesk.Revit.DB.FamilyInstance NewUnionFitting(Autodesk.Revit.DB.Connector connector1, Autodesk.Revit.DB.Connector connector2)
+        {
+            var fittingCategory = FittingCategoryOf(connector1.Owner);
+            Autodesk.Revit.DB.FamilySymbol symbol = null;
+            foreach (var element in new Autodesk.Revit.DB.FilteredElementCollector(_document).OfClass(typeof(Autodesk.Revit.DB.FamilySymbol)).OfCategory(fittingCategory))
+            {
+                symbol = (Autodesk.Revit.DB.FamilySymbol)element;
+                break;
+            }
+            if (symbol == null) throw new System.InvalidOperationException("No union fitting is set for the curves.");
+            var point = connector1.Origin;
+            var union = NewInstance(symbol, new Autodesk.Revit.DB.LocationPoint(point));
+            union.MEPModel = new Autodesk.Revit.DB.MEPModel(union, point, point);
+            var connectors = new System.Collections.Generic.List<Autodesk.Revit.DB.Connector>();
+            foreach (Autodesk.Revit.DB.Connector connector in union.MEPModel.ConnectorManager.Connectors) connectors.Add(connector);
+            foreach (var connector in connectors) connector.Shape = connector1.Shape;
+            connectors[0].ConnectTo(connector1);
+            connectors[1].ConnectTo(connector2);
+            return union;
+        }
+
+        private static Autodesk.Revit.DB.BuiltInCategory FittingCategoryOf(Autodesk.Revit.DB.Element curve)
+        {
+            switch ((Autodesk.Revit.DB.BuiltInCategory)(curve.Category?.Id.IntegerValue ?? -1))
+            {
+                case Autodesk.Revit.DB.BuiltInCategory.OST_PipeCurves: return Autodesk.Revit.DB.BuiltInCategory.OST_PipeFitting;
+                case Autodesk.Revit.DB.BuiltInCategory.OST_DuctCurves: return Autodesk.Revit.DB.BuiltInCategory.OST_DuctFitting;
+                case Autodesk.Revit.DB.BuiltInCategory.OST_CableTray: return Autodesk.Revit.DB.BuiltInCategory.OST_CableTrayFitting;
+                case Autodesk.Revit.DB.BuiltInCategory.OST_Conduit: return Autodesk.Revit.DB.BuiltInCategory.OST_ConduitFitting;
+                default: throw new Autodesk.Revit.Exceptions.ArgumentException("The connector does not belong to a pipe, duct, cable tray or conduit.");
+            }
+        }
+
+        private Autodesk.Revit.DB.FamilyInstance NewInstance(Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Location location)
+        {
+            if (symbol == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is null.");
+            var instance = new Autodesk.Revit.DB.FamilyInstance(symbol)
+            {
+                Location = location,
+                Category = symbol.Category ?? symbol.Family?.Category,
+            };
+            _document.AddElement(instance);
+            return instance;
+        }
     }
 }

@@ -9,5 +9,8 @@ namespace Autodesk.Revit.DB
         }
 
         public string Name { get; }
+
+        /// <summary>Stand-in: the group the parameter is shown in, as the host set it.</summary>
+        public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
     }
 }

@@ -41,6 +41,27 @@ namespace Autodesk.Revit.DB
             element.IsValidObject = false;
         }
 
+        /// <summary>Stand-in: the unit system the document shows, as the host set it.</summary>
+        public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
+
+        private Units _units;
+
+        /// <summary>The document's display units; unless set, those of its unit system.</summary>
+        public Units GetUnits() => _units ?? new Units(DisplayUnitSystem);
+
+        public void SetUnits(Units units) => _units = units;
+
+        private ProjectLocation _activeProjectLocation;
+
+        public ProjectLocation ActiveProjectLocation
+        {
+            get => _activeProjectLocation ?? (_activeProjectLocation = new ProjectLocation());
+            set => _activeProjectLocation = value;
+        }
+
+        /// <summary>The stand-in computes geometry when it is read, so there is nothing to update.</summary>
+        public void Regenerate() { }
+
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }

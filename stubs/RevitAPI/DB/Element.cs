@@ -38,7 +38,7 @@ namespace Autodesk.Revit.DB
         /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 
-        private readonly List<Parameter> _parameters = new List<Parameter>();
+        private List<Parameter> _parameters = new List<Parameter>();
 
         public IEnumerable<Parameter> Parameters => _parameters;
 
@@ -60,6 +60,55 @@ namespace Autodesk.Revit.DB
             parameter.Element = this;
             _parameters.Add(parameter);
             return parameter;
+        }
+
+        /// <summary>Stand-in: the level the element stands on; invalid unless the host set one.</summary>
+        public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>Gives the element another type; returns its id, which stays the same in the stand-in.</summary>
+        public virtual ElementId ChangeTypeId(ElementId typeId)
+        {
+            TypeId = typeId;
+            return Id;
+        }
+
+        /// <summary>Stand-in: the element's geometry; none unless the kind of element builds it.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => null;
+
+        /// <summary>The box around the element's geometry; null when it has none.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            GeometryElement geometry = get_Geometry(new Options());
+            if (geometry == null) return null;
+            List<XYZ> corners = new List<XYZ>();
+            foreach (GeometryObject obj in geometry)
+            {
+                if (obj is Solid solid) corners.AddRange(solid.Corners);
+                else if (obj is GeometryInstance instance) corners.AddRange(instance.GetInstanceGeometry().OfType<Solid>().SelectMany(s => s.Corners));
+            }
+            if (corners.Count == 0) return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(corners.Min(c => c.X), corners.Min(c => c.Y), corners.Min(c => c.Z)),
+                Max = new XYZ(corners.Max(c => c.X), corners.Max(c => c.Y), corners.Max(c => c.Z)),
+            };
+        }
+
+        /// <summary>
+        /// Stand-in: a copy of the element outside any document, with copies of its parameters and
+        /// location, as ElementTransformUtils.CopyElement makes it.
+        /// </summary>
+        internal virtual Element CopyStandIn()
+        {
+            Element copy = (Element)MemberwiseClone();
+            copy.Id = ElementId.InvalidElementId;
+            copy.UniqueId = string.Empty;
+            copy.Document = null;
+            copy._parameters = new List<Parameter>();
+            foreach (Parameter parameter in _parameters) copy.AddParameter(parameter.CopyStandIn());
+            if (Location is LocationCurve curve) copy.Location = new LocationCurve(curve.Curve.Clone());
+            else if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point, point.Rotation);
+            return copy;
         }
 
         /// <summary>False once the element was deleted from its document.</summary>

@@ -1,4 +1,6 @@
 // Stand-in for Autodesk.Revit.DB.ElementTransformUtils (Revit API): moves elements.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
     public static class ElementTransformUtils
@@ -22,6 +24,48 @@ namespace Autodesk.Revit.DB
                     else if (element.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(move);
                     break;
             }
+        }
+
+        /// <summary>Turns the element's location, and a family instance's orientation, about the axis.</summary>
+        public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
+        {
+            var element = document.GetElement(elementId);
+            if (element == null)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The element does not exist in the document.");
+            }
+            Transform rotation = Transform.CreateRotationAtPoint(axis.Direction, angle, axis.Origin);
+            if (element.Location is LocationPoint point)
+            {
+                point.Point = rotation.OfPoint(point.Point);
+                if (axis.Direction.CrossProduct(XYZ.BasisZ).IsZeroLength()) point.Rotation += axis.Direction.Z > 0 ? angle : -angle;
+                if (element is FamilyInstance instance)
+                {
+                    Transform orientation = instance.Orientation;
+                    orientation.BasisX = rotation.OfVector(orientation.BasisX);
+                    orientation.BasisY = rotation.OfVector(orientation.BasisY);
+                    orientation.BasisZ = rotation.OfVector(orientation.BasisZ);
+                    instance.Orientation = orientation;
+                }
+            }
+            else if (element.Location is LocationCurve curve)
+            {
+                curve.Curve = curve.Curve.CreateTransformed(rotation);
+            }
+        }
+
+        /// <summary>Adds a copy of the element, moved by the vector, to its document; returns the copy's id.</summary>
+        public static ICollection<ElementId> CopyElement(Document document, ElementId elementId, XYZ translation)
+        {
+            var element = document.GetElement(elementId);
+            if (element == null)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The element does not exist in the document.");
+            }
+            Element copy = element.CopyStandIn();
+            ElementId id = document.AddElement(copy);
+            if (!translation.IsZeroLength()) MoveElement(document, id, translation);
+            return new List<ElementId> { id };
         }
     }
 }

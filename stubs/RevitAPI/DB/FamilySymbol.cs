@@ -10,6 +10,11 @@ namespace Autodesk.Revit.DB
 
         public Family Family { get; }
 
+        /// <summary>Stand-in: a type is active unless the host made it otherwise.</summary>
+        public bool IsActive { get; set; } = true;
+
+        public void Activate() => IsActive = true;
+
         public override string FamilyName
         {
             get => Family?.Name ?? string.Empty;

@@ -37,6 +37,9 @@ namespace Autodesk.Revit.DB
         public Element Element { get; internal set; }
         public bool HasValue => _value != null;
 
+        /// <summary>Stand-in: the unit the value is shown in, as the host set it.</summary>
+        public DisplayUnitType DisplayUnitType { get; set; } = DisplayUnitType.DUT_UNDEFINED;
+
         public string AsString() => StorageType == StorageType.String ? (string)_value : null;
         public double AsDouble() => StorageType == StorageType.Double && _value != null ? Convert.ToDouble(_value) : 0d;
         public int AsInteger() => StorageType == StorageType.Integer && _value != null ? Convert.ToInt32(_value) : 0;
@@ -53,6 +56,9 @@ namespace Autodesk.Revit.DB
                 default: return null;
             }
         }
+
+        /// <summary>Stand-in: the parameter with its value, for a copy of its element.</summary>
+        internal Parameter CopyStandIn() => (Parameter)MemberwiseClone();
 
         public bool Set(double value) => SetValue(StorageType.Double, value);
         public bool Set(int value) => SetValue(StorageType.Integer, value);

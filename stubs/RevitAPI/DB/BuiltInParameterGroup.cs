@@ -1,0 +1,10 @@
+// Stand-in for Autodesk.Revit.DB.BuiltInParameterGroup (Revit API): the groups parameters are shown in.
+namespace Autodesk.Revit.DB
+{
+    public enum BuiltInParameterGroup
+    {
+        INVALID = -1,
+        PG_GEOMETRY = -5000107,
+        PG_ELECTRICAL_CIRCUITING = -5000111
+    }
+}

@@ -1,0 +1,41 @@
+// Stand-in for Autodesk.Revit.DB.Solid (Revit API): a closed body of planar faces; the stand-in
+// builds boxes.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class Solid : GeometryObject
+    {
+        private Solid(IEnumerable<PlanarFace> faces)
+        {
+            foreach (PlanarFace face in faces) Faces.Append(face);
+        }
+
+        public FaceArray Faces { get; } = new FaceArray();
+
+        /// <summary>
+        /// Stand-in: the box between min and max, placed by the transform, its faces with outward
+        /// normals in the order -X, +X, -Y, +Y, -Z, +Z of the box.
+        /// </summary>
+        internal static Solid CreateBox(XYZ min, XYZ max, Transform transform)
+        {
+            XYZ P(int i, int j, int k) => transform.OfPoint(new XYZ(i == 0 ? min.X : max.X, j == 0 ? min.Y : max.Y, k == 0 ? min.Z : max.Z));
+            return new Solid(new[]
+            {
+                new PlanarFace(new[] { P(0, 0, 0), P(0, 0, 1), P(0, 1, 1), P(0, 1, 0) }),
+                new PlanarFace(new[] { P(1, 0, 0), P(1, 1, 0), P(1, 1, 1), P(1, 0, 1) }),
+                new PlanarFace(new[] { P(0, 0, 0), P(1, 0, 0), P(1, 0, 1), P(0, 0, 1) }),
+                new PlanarFace(new[] { P(0, 1, 0), P(0, 1, 1), P(1, 1, 1), P(1, 1, 0) }),
+                new PlanarFace(new[] { P(0, 0, 0), P(0, 1, 0), P(1, 1, 0), P(1, 0, 0) }),
+                new PlanarFace(new[] { P(0, 0, 1), P(1, 0, 1), P(1, 1, 1), P(0, 1, 1) }),
+            });
+        }
+
+        internal Solid CreateTransformed(Transform transform) =>
+            new Solid(Faces.Cast<PlanarFace>().Select(f => f.CreateTransformed(transform)));
+
+        /// <summary>Stand-in: the corners of all faces.</summary>
+        internal IEnumerable<XYZ> Corners => Faces.Cast<PlanarFace>().SelectMany(f => f.Corners);
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Autodesk.Revit.DB.UnitType (Revit API): the kind of a measured value.
+namespace Autodesk.Revit.DB
+{
+    public enum UnitType
+    {
+        UT_Undefined = -2,
+        UT_Custom = -1,
+        UT_Length = 0,
+        UT_Area = 1,
+        UT_Volume = 2,
+        UT_Angle = 3
+    }
+}

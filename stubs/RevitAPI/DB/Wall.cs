@@ -1,0 +1,27 @@
+// Stand-in for Autodesk.Revit.DB.Wall (Revit API): a wall along its location line; its geometry is
+// a box of its width, centred on the line, rising the stand-in's Height from the line.
+namespace Autodesk.Revit.DB
+{
+    public class Wall : HostObject
+    {
+        /// <summary>Stand-in: the wall's thickness, which Revit takes from its type.</summary>
+        public double Width { get; set; }
+
+        /// <summary>Stand-in: how high the wall rises from its location line.</summary>
+        public double Height { get; set; }
+
+        public override GeometryElement get_Geometry(Options options)
+        {
+            Line line = (Location as LocationCurve)?.Curve as Line;
+            if (line == null || Width <= 0 || Height <= 0) return null;
+            XYZ start = line.GetEndPoint(0);
+            Transform transform = Transform.Identity;
+            transform.Origin = start;
+            transform.BasisX = line.Direction;
+            transform.BasisY = XYZ.BasisZ.CrossProduct(line.Direction).Normalize();
+            transform.BasisZ = XYZ.BasisZ;
+            Solid box = Solid.CreateBox(new XYZ(0, -Width / 2, 0), new XYZ(line.Length, Width / 2, Height), transform);
+            return new GeometryElement(new GeometryObject[] { box });
+        }
+    }
+}
