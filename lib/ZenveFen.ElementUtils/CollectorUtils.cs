@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 
 namespace ZenveFen.ElementUtils
 {
@@ -10,6 +11,15 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class CollectorUtils
     {
+        /// <summary>
+        /// The element of the document that the UI document shows; null when the document holds
+        /// no element with that id.
+        /// </summary>
+        public static Element GetElement(UIDocument uiDocument, ElementId id)
+        {
+            return uiDocument.Document.GetElement(id);
+        }
+
         /// <summary>
         /// The elements of the class and category.
         /// </summary>

@@ -2,11 +2,17 @@ using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
 {
-    /// <summary>
-    /// How families are hosted.
-    /// </summary>
     public static class HostUtils
     {
+        /// <summary>
+        /// The element that hosts a family instance; null for any other element and for an
+        /// instance without a host.
+        /// </summary>
+        public static Element GetHost(this Element element)
+        {
+            return (element as FamilyInstance)?.Host;
+        }
+
         /// <summary>
         /// What the family of the type is hosted by, as the family says; None when it does not say.
         /// </summary>

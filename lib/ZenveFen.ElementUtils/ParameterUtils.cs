@@ -10,6 +10,14 @@ namespace ZenveFen.ElementUtils
     public static class ParameterUtils
     {
         /// <summary>
+        /// The element's built-in parameter; null when the element does not have it.
+        /// </summary>
+        public static Parameter GetParameter(this Element element, BuiltInParameter builtInParameter)
+        {
+            return element.get_Parameter(builtInParameter);
+        }
+
+        /// <summary>
         /// The value as its storage holds it (double, int, string or ElementId); null when the
         /// element has no such parameter or it holds nothing.
         /// </summary>

@@ -17,6 +17,15 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; set; }
 
+        /// <summary>Stand-in: the room the instance stands in, as the host set it.</summary>
+        public Architecture.Room Room { get; set; }
+
+        /// <summary>Stand-in: the room a door or window leads from, as the host set it.</summary>
+        public Architecture.Room FromRoom { get; set; }
+
+        /// <summary>Stand-in: the room a door or window leads to, as the host set it.</summary>
+        public Architecture.Room ToRoom { get; set; }
+
         public override ElementId GetTypeId() => Symbol?.Id ?? base.GetTypeId();
 
         public override ElementId ChangeTypeId(ElementId typeId)

@@ -1,9 +1,9 @@
-// Stand-in for Autodesk.Revit.DB.Instance (Revit API): an element placed by a transform.
+// Stand-in for Autodesk.Revit.DB.Instance (Revit API): the base of elements placed as instances.
 namespace Autodesk.Revit.DB
 {
-    public abstract class Instance : Element
+    public class Instance : Element
     {
-        /// <summary>The transform from the instance's own coordinates to the project's.</summary>
-        public abstract Transform GetTransform();
+        /// <summary>The transform from the instance's own coordinates to the project's; the identity unless the kind of instance places itself.</summary>
+        public virtual Transform GetTransform() => Transform.Identity;
     }
 }
