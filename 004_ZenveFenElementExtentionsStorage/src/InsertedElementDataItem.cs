@@ -1,4 +1,7 @@
+<<<<<<< HEAD
 using System.Collections.Generic;
+=======
+>>>>>>> main
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementExtentions.StorageClasses
@@ -10,10 +13,13 @@ namespace ZenveFen.ElementExtentions.StorageClasses
     {
         public Element RelatedElement { get; set; }
         public Element InsertedElement { get; set; }
+<<<<<<< HEAD
 
         /// <summary>
         /// The connectors of an inserted fitting that join it to the pieces of the related curve.
         /// </summary>
         public List<Connector> Connectors { get; set; }
+=======
+>>>>>>> main
     }
 }

@@ -27,5 +27,13 @@ namespace ZenveFen.ElementUtils
         {
             return new FilteredElementCollector(document).OfClass(type).OfCategory(category).ToElements().ToList();
         }
+
+        /// <summary>
+        /// Every element of the document that is of the given class or a class derived from it.
+        /// </summary>
+        public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
+        }
     }
 }
