@@ -1,7 +1,4 @@
-<<<<<<< HEAD
 using System.Collections.Generic;
-=======
->>>>>>> main
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementExtentions.StorageClasses
@@ -13,13 +10,10 @@ namespace ZenveFen.ElementExtentions.StorageClasses
     {
         public Element RelatedElement { get; set; }
         public Element InsertedElement { get; set; }
-<<<<<<< HEAD
 
         /// <summary>
         /// The connectors of an inserted fitting that join it to the pieces of the related curve.
         /// </summary>
         public List<Connector> Connectors { get; set; }
-=======
->>>>>>> main
     }
 }

@@ -3,12 +3,6 @@ using Autodesk.Revit.DB;
 namespace ZenveFen.Geometry
 {
     /// <summary>
-<<<<<<< HEAD
-    /// Points of curves and distances along them.
-    /// </summary>
-    public static class CurveUtils
-    {
-=======
     /// Helpers for Revit curves.
     /// </summary>
     public static class CurveUtils
@@ -16,12 +10,10 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The start (index 0) or end (index 1) point of a bound curve.
         /// </summary>
->>>>>>> main
         public static XYZ GetEndPoint(Curve curve, int index)
         {
             return curve.GetEndPoint(index);
         }
-<<<<<<< HEAD
 
         /// <summary>
         /// The point of the curve nearest to the given point.
@@ -38,7 +30,5 @@ namespace ZenveFen.Geometry
         {
             return curve.GetEndPoint(0).DistanceTo(point);
         }
-=======
->>>>>>> main
     }
 }

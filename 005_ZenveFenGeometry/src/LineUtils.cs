@@ -1,14 +1,10 @@
-<<<<<<< HEAD
 using System;
-=======
->>>>>>> main
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
 {
     /// <summary>
-<<<<<<< HEAD
-    /// Creating lines and telling where points fall on them.
+    /// Helpers for Revit lines.
     /// </summary>
     public static class LineUtils
     {
@@ -39,11 +35,8 @@ namespace ZenveFen.Geometry
             XYZ end = line.GetEndPoint(1);
             double along = (point - start).DotProduct((end - start).Normalize());
             return along >= -1e-9 && along <= start.DistanceTo(end) + 1e-9;
-=======
-    /// Helpers for Revit lines.
-    /// </summary>
-    public static class LineUtils
-    {
+        }
+
         /// <summary>
         /// Two bound lines are equal when their ends coincide, in the same or in reversed order.
         /// Two unbound lines are equal when they lie on one infinite line. A bound line never equals
@@ -65,7 +58,6 @@ namespace ZenveFen.Geometry
             XYZ start2 = CurveUtils.GetEndPoint(line2, 0), end2 = CurveUtils.GetEndPoint(line2, 1);
             return (start1.IsAlmostEqualTo(start2) && end1.IsAlmostEqualTo(end2))
                 || (start1.IsAlmostEqualTo(end2) && end1.IsAlmostEqualTo(start2));
->>>>>>> main
         }
     }
 }
