@@ -1,0 +1,18 @@
+// Stand-in for Autodesk.Revit.UI.UIApplication (Revit API): the running Revit with its user interface.
+using Autodesk.Revit.ApplicationServices;
+
+namespace Autodesk.Revit.UI
+{
+    public class UIApplication
+    {
+        public UIApplication(Application application)
+        {
+            Application = application;
+        }
+
+        public Application Application { get; }
+
+        /// <summary>Stand-in: the document open in the active view, as the host set it.</summary>
+        public UIDocument ActiveUIDocument { get; set; }
+    }
+}
