@@ -18,13 +18,10 @@ using Autodesk.Revit.UI;
 using ZenveFen.Revit.Extentions.Common.Controls;
 using Ac.Mui;
 using Ac.ProgressBar;
-using ZenveFen.Revit.Extentions.Common.Controls.Modify2MenuCommands;
 using System.Windows.Forms;
 using System.Xml;
 using ZenveFen.MepUtils;
-using ZenveFen.Common.Constants;
 using ZenveFen.Revit.UnitUtilities;
-using GC = ZenveFen.GlobalConstants.GlobalConstants;
 
 namespace ZenveFen.Revit.Extentions.VB
 {
