@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -9,6 +10,29 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class IntersectionUtils
     {
+        private const double Tolerance = 1e-9;
+
+        /// <summary>
+        /// The point where the bound line really crosses the plane, end points included. Null when
+        /// the line is parallel to the plane or would meet it only if extended.
+        /// </summary>
+        public static XYZ LinePlaneIntersectionRealNotProjection(Plane plane, Line line)
+        {
+            var start = line.GetEndPoint(0);
+            var end = line.GetEndPoint(1);
+            var startDistance = (start - plane.Origin).DotProduct(plane.Normal);
+            var endDistance = (end - plane.Origin).DotProduct(plane.Normal);
+            var span = startDistance - endDistance;
+            if (Math.Abs(span) <= Tolerance)
+                return null;
+
+            var parameter = startDistance / span;
+            if (parameter < -Tolerance || parameter > 1 + Tolerance)
+                return null;
+
+            return start + (end - start) * parameter;
+        }
+
         /// <summary>
         /// The points where the curve crosses the faces of the element's solids, in the project's
         /// coordinates, ordered along the curve; faces receives the face of each point in the same

@@ -8,6 +8,15 @@ namespace ZenveFen.Geometry
     public static class ProjectionUtils
     {
         /// <summary>
+        /// The foot of the perpendicular from the point to the plane.
+        /// </summary>
+        public static XYZ PointProjectionOnPlane(Plane plane, XYZ point)
+        {
+            var distance = (point - plane.Origin).DotProduct(plane.Normal);
+            return point - plane.Normal * distance;
+        }
+
+        /// <summary>
         /// The point projected onto the line, taken as endless.
         /// </summary>
         public static XYZ GetPointProjected(Line line, XYZ point)

@@ -8,9 +8,9 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class DocumentRefreshUtils
     {
-        public static void RegenerateDocument(this Document document)
+        public static void RegenerateDocument(this Document doc)
         {
-            document.Regenerate();
+            doc.Regenerate();
         }
 
         /// <summary>

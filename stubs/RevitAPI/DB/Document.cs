@@ -59,9 +59,6 @@ namespace Autodesk.Revit.DB
             set => _activeProjectLocation = value;
         }
 
-        /// <summary>The stand-in computes geometry when it is read, so there is nothing to update.</summary>
-        public void Regenerate() { }
-
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }
@@ -92,6 +89,20 @@ namespace Autodesk.Revit.DB
             if (id == null) return null;
             Element element;
             return _elements.TryGetValue(id, out element) ? element : null;
+        }
+
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
+
+        /// <summary>The stand-in keeps every value up to date as it is set, so there is nothing left to regenerate.</summary>
+        public void Regenerate()
+        {
+        }
+
+        /// <summary>The first type of the group that the document holds, or an invalid id when it holds none.</summary>
+        public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
+        {
+            var type = defaultTypeId == ElementTypeGroup.TextNoteType ? typeof(TextNoteType) : typeof(DimensionType);
+            return _elements.Values.FirstOrDefault(type.IsInstanceOfType)?.Id ?? ElementId.InvalidElementId;
         }
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);

@@ -31,6 +31,16 @@ namespace Autodesk.Revit.DB
 
         public virtual ElementId GetTypeId() => TypeId;
 
+        /// <summary>Gives the element another type; returns its id, which stays the same in the stand-in.</summary>
+        public virtual ElementId ChangeTypeId(ElementId typeId)
+        {
+            TypeId = typeId;
+            return Id;
+        }
+
+        /// <summary>Stand-in: an element has no geometry unless a kind of element builds one.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(new List<GeometryObject>());
+
         public Category Category { get; set; }
 
         public Location Location { get; set; }
@@ -64,16 +74,6 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the level the element stands on; invalid unless the host set one.</summary>
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
-
-        /// <summary>Gives the element another type; returns its id, which stays the same in the stand-in.</summary>
-        public virtual ElementId ChangeTypeId(ElementId typeId)
-        {
-            TypeId = typeId;
-            return Id;
-        }
-
-        /// <summary>Stand-in: the element's geometry; none unless the kind of element builds it.</summary>
-        public virtual GeometryElement get_Geometry(Options options) => null;
 
         /// <summary>The box around the element's geometry; null when it has none.</summary>
         public BoundingBoxXYZ get_BoundingBox(View view)

@@ -3,6 +3,8 @@ namespace Autodesk.Revit.DB
 {
     public abstract class Face : GeometryObject
     {
+        public abstract Mesh Triangulate();
+
         /// <summary>The loops of edges that bound the face, the outer one first.</summary>
         public EdgeArrayArray EdgeLoops { get; protected set; } = new EdgeArrayArray();
 

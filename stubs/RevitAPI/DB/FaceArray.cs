@@ -1,18 +1,20 @@
-// Stand-in for Autodesk.Revit.DB.FaceArray (Revit API): the faces of a solid.
+// Stand-in for Autodesk.Revit.DB.FaceArray (Revit API).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public class FaceArray : IEnumerable<Face>
+    public class FaceArray : IEnumerable
     {
-        private readonly List<Face> _faces = new List<Face>();
+        private readonly List<Face> _faces;
+
+        internal FaceArray(IEnumerable<Face> faces)
+        {
+            _faces = new List<Face>(faces);
+        }
 
         public int Size => _faces.Count;
-        public bool IsEmpty => _faces.Count == 0;
-        public Face get_Item(int index) => _faces[index];
-        public void Append(Face face) => _faces.Add(face);
-        public IEnumerator<Face> GetEnumerator() => _faces.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public IEnumerator GetEnumerator() => _faces.GetEnumerator();
     }
 }

@@ -25,6 +25,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the room a door or window leads to, as the host set it.</summary>
         public Architecture.Room ToRoom { get; set; }
+        /// <summary>Stand-in: the MEP space the instance stands in, as the host set it.</summary>
+        public Mechanical.Space Space { get; set; }
 
         public override ElementId GetTypeId() => Symbol?.Id ?? base.GetTypeId();
 
@@ -104,7 +106,7 @@ namespace Autodesk.Revit.DB
 
         public override GeometryElement get_Geometry(Options options)
         {
-            if (BoxSize == null) return null;
+            if (BoxSize == null) return base.get_Geometry(options);
             XYZ min, max;
             if (Location is LocationCurve locationCurve)
             {

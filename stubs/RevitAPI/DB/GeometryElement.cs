@@ -8,13 +8,13 @@ namespace Autodesk.Revit.DB
     {
         private readonly List<GeometryObject> _objects;
 
-        /// <summary>Stand-in: geometry made of the objects.</summary>
         internal GeometryElement(IEnumerable<GeometryObject> objects)
         {
             _objects = new List<GeometryObject>(objects);
         }
 
         public IEnumerator<GeometryObject> GetEnumerator() => _objects.GetEnumerator();
+
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -41,6 +41,9 @@ namespace Autodesk.Revit.DB
 
         internal IList<XYZ> Corners => _corners;
 
+        /// <summary>The corners, which make a fan of triangles over the convex face.</summary>
+        public override Mesh Triangulate() => new Mesh(_corners.ToList());
+
         /// <summary>A line crosses the face in one point, on the line's bound part, within the edges.</summary>
         public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
         {

@@ -7,12 +7,12 @@ namespace Autodesk.Revit.DB
 {
     public class Solid : GeometryObject
     {
-        private Solid(IEnumerable<PlanarFace> faces)
+        internal Solid(IEnumerable<Face> faces)
         {
-            foreach (PlanarFace face in faces) Faces.Append(face);
+            Faces = new FaceArray(faces);
         }
 
-        public FaceArray Faces { get; } = new FaceArray();
+        public FaceArray Faces { get; }
 
         /// <summary>
         /// Stand-in: the box between min and max, placed by the transform, its faces with outward
@@ -21,7 +21,7 @@ namespace Autodesk.Revit.DB
         internal static Solid CreateBox(XYZ min, XYZ max, Transform transform)
         {
             XYZ P(int i, int j, int k) => transform.OfPoint(new XYZ(i == 0 ? min.X : max.X, j == 0 ? min.Y : max.Y, k == 0 ? min.Z : max.Z));
-            return new Solid(new[]
+            return new Solid(new Face[]
             {
                 new PlanarFace(new[] { P(0, 0, 0), P(0, 0, 1), P(0, 1, 1), P(0, 1, 0) }),
                 new PlanarFace(new[] { P(1, 0, 0), P(1, 1, 0), P(1, 1, 1), P(1, 0, 1) }),
@@ -33,7 +33,7 @@ namespace Autodesk.Revit.DB
         }
 
         internal Solid CreateTransformed(Transform transform) =>
-            new Solid(Faces.Cast<PlanarFace>().Select(f => f.CreateTransformed(transform)));
+            new Solid(Faces.Cast<PlanarFace>().Select(f => (Face)f.CreateTransformed(transform)));
 
         /// <summary>Stand-in: the corners of all faces.</summary>
         internal IEnumerable<XYZ> Corners => Faces.Cast<PlanarFace>().SelectMany(f => f.Corners);

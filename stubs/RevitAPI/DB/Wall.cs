@@ -13,7 +13,7 @@ namespace Autodesk.Revit.DB
         public override GeometryElement get_Geometry(Options options)
         {
             Line line = (Location as LocationCurve)?.Curve as Line;
-            if (line == null || Width <= 0 || Height <= 0) return null;
+            if (line == null || Width <= 0 || Height <= 0) return base.get_Geometry(options);
             XYZ start = line.GetEndPoint(0);
             Transform transform = Transform.Identity;
             transform.Origin = start;
