@@ -17,13 +17,11 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The point projected onto the line, taken as endless.
+        /// The foot of the perpendicular from the point to the line, taken as unbound.
         /// </summary>
         public static XYZ GetPointProjected(Line line, XYZ point)
         {
-            XYZ origin = line.GetEndPoint(0);
-            XYZ direction = line.Direction.Normalize();
-            return origin + direction * (point - origin).DotProduct(direction);
+            return line.Origin + line.Direction * line.Direction.DotProduct(point - line.Origin);
         }
     }
 }

@@ -19,5 +19,21 @@ namespace ZenveFen.CollectionExtensions
                 }
             }
         }
+
+        /// <summary>
+        /// Runs the action on each item, in order.
+        /// </summary>
+        public static void ForEachExt<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+            {
+                action(item);
+            }
+        }
+
+        public static HashSet<T> ToHashSetExt<T>(this IEnumerable<T> source)
+        {
+            return new HashSet<T>(source);
+        }
     }
 }

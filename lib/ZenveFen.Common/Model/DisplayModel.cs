@@ -1,7 +1,7 @@
 namespace ZenveFen.Common.Model
 {
     /// <summary>
-    /// An item picked in the UI: the id it is stored and found by, and the name shown.
+    /// An item shown to the user: its id and its name.
     /// </summary>
     public class DisplayModel
     {
@@ -16,6 +16,17 @@ namespace ZenveFen.Common.Model
         }
 
         public string Id { get; set; }
+
         public string Name { get; set; }
+
+        public static DisplayModel<T> Create<T>(string id, string name, T value)
+        {
+            return new DisplayModel<T>(id, name, value);
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
     }
 }

@@ -4,14 +4,18 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public class EdgeArrayArray : IEnumerable<EdgeArray>
+    public class EdgeArrayArray : IEnumerable
     {
-        private readonly List<EdgeArray> _loops = new List<EdgeArray>();
+        private readonly List<EdgeArray> _items = new List<EdgeArray>();
 
-        public int Size => _loops.Count;
-        public EdgeArray get_Item(int index) => _loops[index];
-        public void Append(EdgeArray loop) => _loops.Add(loop);
-        public IEnumerator<EdgeArray> GetEnumerator() => _loops.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public int Size => _items.Count;
+
+        public bool IsEmpty => _items.Count == 0;
+
+        public EdgeArray this[int index] => _items[index];
+
+        public void Append(EdgeArray loop) => _items.Add(loop);
+
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 }

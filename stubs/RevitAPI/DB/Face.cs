@@ -1,18 +1,33 @@
 // Stand-in for Autodesk.Revit.DB.Face (Revit API): a bounded face of a solid.
+using System.Collections.Generic;
+
 namespace Autodesk.Revit.DB
 {
     public abstract class Face : GeometryObject
     {
-        public abstract Mesh Triangulate();
-
-        /// <summary>The loops of edges that bound the face, the outer one first.</summary>
-        public EdgeArrayArray EdgeLoops { get; protected set; } = new EdgeArrayArray();
-
-        /// <summary>The reference to the face in its element's geometry, if it has one.</summary>
         public Reference Reference { get; set; }
 
+        /// <summary>The loops of edges bounding the face, the outer loop first.</summary>
+        public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
+
+        public abstract double Area { get; }
+
+        public abstract XYZ Evaluate(UV point);
+
+        public abstract XYZ ComputeNormal(UV point);
+
+        /// <summary>The nearest point of the face's surface, its UV and distance; null when outside the face.</summary>
+        public abstract IntersectionResult Project(XYZ point);
+
+        public abstract bool IsInside(UV point);
+
+        public abstract Mesh Triangulate();
+
         /// <summary>Where the curve crosses the face: Overlap with the points, or Disjoint.</summary>
-        public abstract SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results);
+        public virtual SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            throw new System.NotSupportedException("The stand-in intersects curves with planar faces only.");
+        }
 
         public SetComparisonResult Intersect(Curve curve)
         {

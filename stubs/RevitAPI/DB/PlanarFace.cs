@@ -1,50 +1,64 @@
-// Stand-in for Autodesk.Revit.DB.PlanarFace (Revit API): a flat face bounded by one convex loop of
-// straight edges.
+// Stand-in for Autodesk.Revit.DB.PlanarFace (Revit API): a planar face, here a rectangle given by
+// its origin corner, two unit axes and its size along them.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
     public class PlanarFace : Face
     {
-        private const double Tolerance = 1.0e-9;
-        private readonly List<XYZ> _corners;
+        private const double Tolerance = 1e-9;
 
-        /// <summary>
-        /// Stand-in: the face through the corners, given counterclockwise about the outward normal;
-        /// XVector runs from the first corner to the second.
-        /// </summary>
-        public PlanarFace(IList<XYZ> corners)
+        /// <summary>Stand-in: a rectangle from origin along xVector (width) and yVector (height).</summary>
+        public PlanarFace(XYZ origin, XYZ xVector, XYZ yVector, double width, double height)
         {
-            _corners = corners.ToList();
-            Origin = _corners[0];
-            XVector = (_corners[1] - _corners[0]).Normalize();
-            FaceNormal = XVector.CrossProduct(_corners[2] - _corners[1]).Normalize();
-            YVector = FaceNormal.CrossProduct(XVector);
+            Origin = origin;
+            XVector = xVector.Normalize();
+            YVector = yVector.Normalize();
+            Width = width;
+            Height = height;
             var loop = new EdgeArray();
-            for (int i = 0; i < _corners.Count; i++)
+            IList<XYZ> corners = Corners;
+            for (int i = 0; i < corners.Count; i++)
             {
-                loop.Append(new Edge(Line.CreateBound(_corners[i], _corners[(i + 1) % _corners.Count])));
+                loop.Append(new Edge(Line.CreateBound(corners[i], corners[(i + 1) % corners.Count])));
             }
             EdgeLoops.Append(loop);
         }
 
         public XYZ Origin { get; }
-        public XYZ FaceNormal { get; }
         public XYZ XVector { get; }
         public XYZ YVector { get; }
+        public XYZ FaceNormal => XVector.CrossProduct(YVector).Normalize();
 
-        /// <summary>Stand-in: the same face moved by the transform.</summary>
-        internal PlanarFace CreateTransformed(Transform transform) =>
-            new PlanarFace(_corners.Select(transform.OfPoint).ToList()) { Reference = Reference };
+        public double Width { get; }
+        public double Height { get; }
 
-        internal IList<XYZ> Corners => _corners;
+        public override double Area => Width * Height;
 
-        /// <summary>The corners, which make a fan of triangles over the convex face.</summary>
-        public override Mesh Triangulate() => new Mesh(_corners.ToList());
+        public override XYZ Evaluate(UV point) => Origin + XVector * point.U + YVector * point.V;
 
-        /// <summary>A line crosses the face in one point, on the line's bound part, within the edges.</summary>
+        public override XYZ ComputeNormal(UV point) => FaceNormal;
+
+        public override bool IsInside(UV point) =>
+            point.U >= -1e-9 && point.U <= Width + 1e-9 && point.V >= -1e-9 && point.V <= Height + 1e-9;
+
+        /// <summary>The rectangle as two triangles.</summary>
+        public override Mesh Triangulate() => new Mesh(Corners);
+
+        public override IntersectionResult Project(XYZ point)
+        {
+            var v = point - Origin;
+            var uv = new UV(v.DotProduct(XVector), v.DotProduct(YVector));
+            if (!IsInside(uv))
+            {
+                return null;
+            }
+            var projected = Evaluate(uv);
+            return new IntersectionResult(projected, 0, Math.Abs(v.DotProduct(FaceNormal))) { UVPoint = uv };
+        }
+
+        /// <summary>A line crosses the face in one point, on the line's bound part, within the rectangle.</summary>
         public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
         {
             results = new IntersectionResultArray();
@@ -56,13 +70,22 @@ namespace Autodesk.Revit.DB
             if (line.IsBound && (parameter < line.GetEndParameter(0) - Tolerance || parameter > line.GetEndParameter(1) + Tolerance))
                 return SetComparisonResult.Disjoint;
             XYZ point = line.Origin + line.Direction * parameter;
-            for (int i = 0; i < _corners.Count; i++)
-            {
-                XYZ edge = _corners[(i + 1) % _corners.Count] - _corners[i];
-                if (edge.CrossProduct(point - _corners[i]).DotProduct(FaceNormal) < -Tolerance) return SetComparisonResult.Disjoint;
-            }
+            XYZ v = point - Origin;
+            if (!IsInside(new UV(v.DotProduct(XVector), v.DotProduct(YVector)))) return SetComparisonResult.Disjoint;
             results.Append(new IntersectionResult(point, parameter, 0));
             return SetComparisonResult.Overlap;
         }
+
+        /// <summary>Stand-in: the rectangle through the corners, given counterclockwise about the outward normal.</summary>
+        internal static PlanarFace FromCorners(IList<XYZ> corners) =>
+            new PlanarFace(corners[0], corners[1] - corners[0], corners[3] - corners[0],
+                corners[0].DistanceTo(corners[1]), corners[0].DistanceTo(corners[3]));
+
+        /// <summary>Stand-in: the same face moved by the transform.</summary>
+        internal PlanarFace CreateTransformed(Transform transform) =>
+            new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector), Width, Height) { Reference = Reference };
+
+        /// <summary>Stand-in: the four corners, counterclockwise about the normal.</summary>
+        internal IList<XYZ> Corners => new List<XYZ> { Origin, Evaluate(new UV(Width, 0)), Evaluate(new UV(Width, Height)), Evaluate(new UV(0, Height)) };
     }
 }

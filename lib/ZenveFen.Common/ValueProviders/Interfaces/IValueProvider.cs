@@ -3,8 +3,8 @@ namespace ZenveFen.Common.ValueProviders.Interfaces
     /// <summary>
     /// Gives a value for an item.
     /// </summary>
-    public interface IValueProvider<TItem, TValue>
+    public interface IValueProvider<in T, out TValue>
     {
-        TValue Provide(TItem item);
+        TValue Provide(T item);
     }
 }
