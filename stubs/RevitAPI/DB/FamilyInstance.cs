@@ -25,6 +25,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the room a door or window leads to, as the host set it.</summary>
         public Architecture.Room ToRoom { get; set; }
+
+        public Structure.StructuralMaterialType StructuralMaterialType { get; set; }
+
         /// <summary>Stand-in: the MEP space the instance stands in, as the host set it.</summary>
         public Mechanical.Space Space { get; set; }
 
