@@ -12,5 +12,14 @@ namespace ZenveFen.ElementUtils
         {
             return (element as FamilyInstance)?.Host;
         }
+
+        /// <summary>
+        /// What the family of the type is hosted by, as the family says; None when it does not say.
+        /// </summary>
+        public static FamilyHostingBehavior GetFamilyHostingBehavior(this FamilySymbol symbol)
+        {
+            Parameter parameter = symbol.Family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
+            return parameter == null ? FamilyHostingBehavior.None : (FamilyHostingBehavior)parameter.AsInteger();
+        }
     }
 }
