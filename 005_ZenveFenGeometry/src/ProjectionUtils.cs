@@ -2,6 +2,9 @@ using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
 {
+    /// <summary>
+    /// Projecting points.
+    /// </summary>
     public static class ProjectionUtils
     {
         /// <summary>
