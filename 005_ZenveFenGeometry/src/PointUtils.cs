@@ -1,7 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
 {
+    /// <summary>
+    /// Comparing points.
+    /// </summary>
     public static class PointUtils
     {
         private const double Tolerance = 1e-6;
@@ -19,6 +25,15 @@ namespace ZenveFen.Geometry
         public static bool IsTwoPointsEqual(XYZ point1, XYZ point2)
         {
             return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);
+        }
+
+        /// <summary>
+        /// True when, beside the point's own place, another of the points lies within the
+        /// tolerance of it measured along the direction.
+        /// </summary>
+        public static bool IsInsideTolerance(XYZ point, double tolerance, XYZ direction, List<XYZ> points)
+        {
+            return points.Count(p => Math.Abs((p - point).DotProduct(direction)) <= tolerance) > 1;
         }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
@@ -49,7 +51,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The parameter's value by its storage type: double, int, string or ElementId.
         /// </summary>
-        public static object GetParameterValue(Parameter parameter)
+        public static object GetParameterValue(this Parameter parameter)
         {
             if (parameter == null || !parameter.HasValue)
             {
@@ -103,6 +105,63 @@ namespace ZenveFen.ElementUtils
                 case ElementId id: return parameter.Set(id);
                 default: return false;
             }
+        }
+
+        /// <summary>
+        /// A text parameter as it is, any other as Revit shows it; null when the element has no
+        /// parameter of that name.
+        /// </summary>
+        public static string GetParameterValueString(this Element element, string name)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null) return null;
+            return parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+        }
+
+        /// <summary>
+        /// A number parameter's value; null when there is no such parameter, it holds nothing, or
+        /// it is not a number.
+        /// </summary>
+        public static double? GetParameterValueAsDoubleNullable(this Element element, string name)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null || !parameter.HasValue) return null;
+            if (parameter.StorageType == StorageType.Double) return parameter.AsDouble();
+            if (parameter.StorageType == StorageType.Integer) return parameter.AsInteger();
+            return null;
+        }
+
+        /// <summary>
+        /// Writes the value converted to the parameter's storage; false when the element has no
+        /// such parameter, it is read-only, or the value does not convert.
+        /// </summary>
+        public static bool SetParameterValue(this Element element, string name, object value)
+        {
+            return SetParameterValue(element?.LookupParameter(name), value);
+        }
+
+        public static bool SetParameterValue(this Parameter parameter, object value)
+        {
+            if (parameter == null || parameter.IsReadOnly) return false;
+            try
+            {
+                switch (parameter.StorageType)
+                {
+                    case StorageType.Double:
+                        return parameter.Set(Convert.ToDouble(value, CultureInfo.InvariantCulture));
+                    case StorageType.Integer:
+                        return parameter.Set(Convert.ToInt32(value, CultureInfo.InvariantCulture));
+                    case StorageType.String:
+                        return parameter.Set(Convert.ToString(value, CultureInfo.InvariantCulture));
+                    case StorageType.ElementId:
+                        ElementId id = value as ElementId ?? new ElementId(Convert.ToInt32(value, CultureInfo.InvariantCulture));
+                        return parameter.Set(id);
+                    default:
+                        return false;
+                }
+            }
+            catch (FormatException) { return false; }
+            catch (InvalidCastException) { return false; }
         }
     }
 }

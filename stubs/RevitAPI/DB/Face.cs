@@ -22,5 +22,17 @@ namespace Autodesk.Revit.DB
         public abstract bool IsInside(UV point);
 
         public abstract Mesh Triangulate();
+
+        /// <summary>Where the curve crosses the face: Overlap with the points, or Disjoint.</summary>
+        public virtual SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            throw new System.NotSupportedException("The stand-in intersects curves with planar faces only.");
+        }
+
+        public SetComparisonResult Intersect(Curve curve)
+        {
+            IntersectionResultArray results;
+            return Intersect(curve, out results);
+        }
     }
 }
