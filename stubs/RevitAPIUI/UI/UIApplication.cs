@@ -14,5 +14,11 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Stand-in: the document open in the active view, as the host set it.</summary>
         public UIDocument ActiveUIDocument { get; set; }
+
+        /// <summary>Raised when Revit is idle; the sender is this UIApplication.</summary>
+        public event System.EventHandler<Events.IdlingEventArgs> Idling;
+
+        /// <summary>Stand-in: the host calls this when it is idle.</summary>
+        public void RaiseIdling() => Idling?.Invoke(this, new Events.IdlingEventArgs());
     }
 }

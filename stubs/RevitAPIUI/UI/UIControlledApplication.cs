@@ -13,5 +13,11 @@ namespace Autodesk.Revit.UI
         }
 
         public ControlledApplication ControlledApplication { get; }
+
+        /// <summary>Raised when Revit is idle; the sender is the UIApplication.</summary>
+        public event System.EventHandler<Events.IdlingEventArgs> Idling;
+
+        /// <summary>Stand-in: the host calls this when it is idle, with its UIApplication.</summary>
+        public void RaiseIdling(UIApplication application) => Idling?.Invoke(application, new Events.IdlingEventArgs());
     }
 }

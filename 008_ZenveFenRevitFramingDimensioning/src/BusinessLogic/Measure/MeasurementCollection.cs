@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
 using ZenveFen.Geometry.Extensions;
-using ZenveFen.Revit.FramingDimensioning.Common.UnitsUtils;
 using System;
 using System.Collections.Generic;
 
