@@ -1,0 +1,67 @@
+// Stand-in for Autodesk.Revit.DB.FilteredElementCollector (Revit API): filters the elements a Document holds.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public class FilteredElementCollector : IEnumerable<Element>
+    {
+        private readonly Document _document;
+        private readonly List<Func<Element, bool>> _filters = new List<Func<Element, bool>>();
+
+        public FilteredElementCollector(Document document)
+        {
+            _document = document;
+        }
+
+        /// <summary>The elements shown in the view: model elements and those the view owns.</summary>
+        public FilteredElementCollector(Document document, ElementId viewId) : this(document)
+        {
+            _filters.Add(e => !(e is ElementType) && !(e is View)
+                              && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId));
+        }
+
+        public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));
+
+        public FilteredElementCollector OfCategoryId(ElementId categoryId)
+        {
+            _filters.Add(e => e.Category != null && e.Category.Id == categoryId);
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsElementType()
+        {
+            _filters.Add(e => e is ElementType);
+            return this;
+        }
+
+        public FilteredElementCollector WhereElementIsNotElementType()
+        {
+            _filters.Add(e => !(e is ElementType));
+            return this;
+        }
+
+        /// <summary>Keeps elements of the given class or a class derived from it.</summary>
+        public FilteredElementCollector OfClass(Type type)
+        {
+            _filters.Add(type.IsInstanceOfType);
+            return this;
+        }
+
+        private IEnumerable<Element> Passing() => _document.Elements.Where(e => _filters.All(f => f(e))).ToList();
+
+        public IList<Element> ToElements() => Passing().ToList();
+
+        public ICollection<ElementId> ToElementIds() => Passing().Select(e => e.Id).ToList();
+
+        public Element FirstElement() => Passing().FirstOrDefault();
+
+        public int GetElementCount() => Passing().Count();
+
+        public IEnumerator<Element> GetEnumerator() => Passing().GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+}
