@@ -66,5 +66,16 @@ namespace Autodesk.Revit.DB
         public bool IsValidObject { get; internal set; } = true;
 
         public void Dispose() { }
+
+        private readonly List<GeometryObject> _geometry = new List<GeometryObject>();
+
+        /// <summary>Stand-in: the host gives the element the geometry that Revit would compute for it.</summary>
+        public void SetGeometry(params GeometryObject[] geometry)
+        {
+            _geometry.Clear();
+            _geometry.AddRange(geometry);
+        }
+
+        public GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
     }
 }

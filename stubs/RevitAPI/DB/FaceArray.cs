@@ -1,0 +1,20 @@
+// Stand-in for Autodesk.Revit.DB.FaceArray (Revit API).
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public class FaceArray : IEnumerable
+    {
+        private readonly List<Face> _faces;
+
+        internal FaceArray(IEnumerable<Face> faces)
+        {
+            _faces = new List<Face>(faces);
+        }
+
+        public int Size => _faces.Count;
+
+        public IEnumerator GetEnumerator() => _faces.GetEnumerator();
+    }
+}

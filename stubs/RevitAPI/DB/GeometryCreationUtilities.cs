@@ -1,0 +1,53 @@
+// Stand-in for Autodesk.Revit.DB.GeometryCreationUtilities (RevitAPI.dll): solids made from profiles.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Autodesk.Revit.DB
+{
+    public static class GeometryCreationUtilities
+    {
+        /// <summary>
+        /// Sweeps the planar profile loops along the direction: a bottom face, a top face and one flat
+        /// side face for each line of the loops. The loop enclosing the largest area is the outer
+        /// loop; the others are holes through the solid. The stand-in extrudes lines only.
+        /// </summary>
+        public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
+        {
+            XYZ direction = extrusionDir.Normalize();
+            List<CurveLoop> loops = profileLoops.Select(loop => CurveLoop.Create(loop.ToList())).ToList();
+            CurveLoop outer = loops.OrderByDescending(loop => Math.Abs(new PlanarFace(direction, new[] { loop }).Area)).First();
+            foreach (CurveLoop loop in loops)
+            {
+                if (loop.IsCounterclockwise(direction) != (loop == outer)) loop.Flip();
+            }
+
+            var faces = new List<Face>();
+            Transform offset = Transform.CreateTranslation(direction.Multiply(extrusionDist));
+            faces.Add(new PlanarFace(direction, loops.Select(loop => CurveLoop.Create(loop.Select(c => c.CreateTransformed(offset)).ToList()))));
+            faces.Add(new PlanarFace(direction.Negate(), loops.Select(loop =>
+            {
+                CurveLoop flipped = CurveLoop.Create(loop.ToList());
+                flipped.Flip();
+                return flipped;
+            })));
+            foreach (Curve curve in loops.SelectMany(loop => loop))
+            {
+                if (!(curve is Line)) throw new NotSupportedException("The stand-in extrudes lines only.");
+                XYZ a = curve.GetEndPoint(0), b = curve.GetEndPoint(1);
+                XYZ normal = b.Subtract(a).CrossProduct(direction).Normalize();
+                faces.Add(new PlanarFace(normal, new[]
+                {
+                    CurveLoop.Create(new List<Curve>
+                    {
+                        Line.CreateBound(a, b),
+                        Line.CreateBound(b, offset.OfPoint(b)),
+                        Line.CreateBound(offset.OfPoint(b), offset.OfPoint(a)),
+                        Line.CreateBound(offset.OfPoint(a), a)
+                    })
+                }));
+            }
+            return new Solid(faces);
+        }
+    }
+}
