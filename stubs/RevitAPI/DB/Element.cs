@@ -31,6 +31,15 @@ namespace Autodesk.Revit.DB
 
         public virtual ElementId GetTypeId() => TypeId;
 
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            TypeId = typeId;
+            return Id;
+        }
+
+        /// <summary>Stand-in: an element has no geometry unless a kind of element builds one.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(new List<GeometryObject>());
+
         public Category Category { get; set; }
 
         public Location Location { get; set; }

@@ -1,16 +1,32 @@
-// Stand-in for Autodesk.Revit.DB.Face (RevitAPI.dll): a face of a solid.
+// Stand-in for Autodesk.Revit.DB.Face (Revit API): a bounded face of a solid.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
     public abstract class Face : GeometryObject
     {
-        public abstract Mesh Triangulate();
+        public Reference Reference { get; set; }
+
+        /// <summary>The loops of edges bounding the face, in the order the face was made with: the outer loop need not come first.</summary>
+        public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
 
         /// <summary>The area inside the outer loop, less the areas of the inner loops.</summary>
         public abstract double Area { get; }
 
-        /// <summary>The face's boundary: the outer loop counterclockwise about the face's normal, inner loops clockwise.</summary>
-        public abstract IList<CurveLoop> GetEdgesAsCurveLoops();
+        public abstract XYZ Evaluate(UV point);
+
+        public abstract XYZ ComputeNormal(UV point);
+
+        /// <summary>The nearest point of the face's surface, its UV and distance; null when outside the face.</summary>
+        public abstract IntersectionResult Project(XYZ point);
+
+        public abstract bool IsInside(UV point);
+
+        public abstract Mesh Triangulate();
+
+        /// <summary>The edge loops as curve loops, in the same order and direction.</summary>
+        public IList<CurveLoop> GetEdgesAsCurveLoops() =>
+            EdgeLoops.Cast<EdgeArray>().Select(loop => CurveLoop.Create(loop.Cast<Edge>().Select(edge => edge.AsCurve()).ToList())).ToList();
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in for Autodesk.Revit.DB.PlanarFace (RevitAPI.dll): a flat face, given by its normal and its
-// boundary loops (the outer loop counterclockwise about the normal, inner loops clockwise).
+// Stand-in for Autodesk.Revit.DB.PlanarFace (Revit API): a planar face given by its origin, two unit
+// axes in its plane and its edge loops (the outer loop counterclockwise about the normal, inner loops
+// clockwise); a rectangle, or any outline of lines with holes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,30 +9,113 @@ namespace Autodesk.Revit.DB
 {
     public class PlanarFace : Face
     {
-        private readonly List<CurveLoop> _loops;
+        private const double Tolerance = 1e-9;
 
-        internal PlanarFace(XYZ faceNormal, IEnumerable<CurveLoop> loops)
+        /// <summary>Stand-in: a rectangle from origin along xVector (width) and yVector (height).</summary>
+        public PlanarFace(XYZ origin, XYZ xVector, XYZ yVector, double width, double height)
+            : this(origin, xVector, yVector, new[] { RectangleLoop(origin, xVector.Normalize() * width, yVector.Normalize() * height) })
         {
-            FaceNormal = faceNormal;
-            _loops = loops.ToList();
         }
 
-        public XYZ FaceNormal { get; }
+        /// <summary>Stand-in: a face of the given normal bounded by the loops.</summary>
+        internal PlanarFace(XYZ faceNormal, IEnumerable<CurveLoop> loops)
+            : this(loops.First().First().GetEndPoint(0), DirectionOf(loops.First().First()), faceNormal.CrossProduct(DirectionOf(loops.First().First())), loops)
+        {
+        }
+
+        private PlanarFace(XYZ origin, XYZ xVector, XYZ yVector, IEnumerable<CurveLoop> loops)
+        {
+            Origin = origin;
+            XVector = xVector.Normalize();
+            YVector = yVector.Normalize();
+            foreach (CurveLoop loop in loops)
+            {
+                var edges = new EdgeArray();
+                foreach (Curve curve in loop) edges.Append(new Edge(curve));
+                EdgeLoops.Append(edges);
+            }
+            List<UV> points = Polygons().SelectMany(p => p).ToList();
+            Width = points.Max(p => p.U) - points.Min(p => p.U);
+            Height = points.Max(p => p.V) - points.Min(p => p.V);
+        }
+
+        public XYZ Origin { get; }
+        public XYZ XVector { get; }
+        public XYZ YVector { get; }
+        public XYZ FaceNormal => XVector.CrossProduct(YVector).Normalize();
+
+        /// <summary>Stand-in: the extent of the face along XVector and along YVector.</summary>
+        public double Width { get; }
+        public double Height { get; }
 
         /// <summary>The signed areas of the loops about the normal add up to the outer area less the holes.</summary>
-        public override double Area => _loops.Sum(loop => SignedArea(loop.SelectMany(c => c.Tessellate().Skip(1)).ToList()));
+        public override double Area => Polygons().Sum(polygon =>
+            Enumerable.Range(0, polygon.Count).Sum(i =>
+                polygon[i].U * polygon[(i + 1) % polygon.Count].V - polygon[(i + 1) % polygon.Count].U * polygon[i].V) / 2);
 
-        public override IList<CurveLoop> GetEdgesAsCurveLoops() => _loops.Select(loop => CurveLoop.Create(loop.ToList())).ToList();
+        public override XYZ Evaluate(UV point) => Origin + XVector * point.U + YVector * point.V;
 
-        /// <summary>A triangulation of a flat face uses the points of its boundary loops as its vertices.</summary>
-        public override Mesh Triangulate() => new Mesh(_loops.SelectMany(loop => loop.SelectMany(c => c.Tessellate().Skip(1))).ToList());
+        public override XYZ ComputeNormal(UV point) => FaceNormal;
 
-        private double SignedArea(List<XYZ> points)
+        /// <summary>On an edge, or inside an odd number of loops.</summary>
+        public override bool IsInside(UV point)
         {
-            double doubleArea = 0;
-            for (int i = 0; i < points.Count; i++)
-                doubleArea += points[i].CrossProduct(points[(i + 1) % points.Count]).DotProduct(FaceNormal);
-            return doubleArea / 2;
+            bool inside = false;
+            foreach (List<UV> polygon in Polygons())
+            {
+                for (int i = 0; i < polygon.Count; i++)
+                {
+                    UV a = polygon[i], b = polygon[(i + 1) % polygon.Count];
+                    if (DistanceToSegment(point, a, b) <= Tolerance) return true;
+                    if ((a.V > point.V) != (b.V > point.V) && point.U < a.U + (point.V - a.V) * (b.U - a.U) / (b.V - a.V))
+                        inside = !inside;
+                }
+            }
+            return inside;
         }
+
+        /// <summary>A triangulation of a flat face uses the points of its edge loops as its vertices.</summary>
+        public override Mesh Triangulate() => new Mesh(Polygons().SelectMany(p => p).Select(Evaluate).ToList());
+
+        public override IntersectionResult Project(XYZ point)
+        {
+            var v = point - Origin;
+            var uv = new UV(v.DotProduct(XVector), v.DotProduct(YVector));
+            if (!IsInside(uv))
+            {
+                return null;
+            }
+            var projected = Evaluate(uv);
+            return new IntersectionResult(projected, 0, Math.Abs(v.DotProduct(FaceNormal))) { UVPoint = uv };
+        }
+
+        /// <summary>Each loop as the points of its tessellation, in the face's UV.</summary>
+        private List<List<UV>> Polygons() =>
+            GetEdgesAsCurveLoops().Select(loop => loop.SelectMany(c => c.Tessellate().Skip(1)).Select(ToUV).ToList()).ToList();
+
+        private UV ToUV(XYZ point)
+        {
+            var v = point - Origin;
+            return new UV(v.DotProduct(XVector), v.DotProduct(YVector));
+        }
+
+        private static double DistanceToSegment(UV p, UV a, UV b)
+        {
+            double du = b.U - a.U, dv = b.V - a.V;
+            double t = Math.Max(0, Math.Min(1, ((p.U - a.U) * du + (p.V - a.V) * dv) / (du * du + dv * dv)));
+            double eu = a.U + t * du - p.U, ev = a.V + t * dv - p.V;
+            return Math.Sqrt(eu * eu + ev * ev);
+        }
+
+        private static XYZ DirectionOf(Curve curve) => (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
+
+        private static CurveLoop RectangleLoop(XYZ origin, XYZ width, XYZ height) =>
+            CurveLoop.Create(new List<Curve>
+            {
+                Line.CreateBound(origin, origin + width),
+                Line.CreateBound(origin + width, origin + width + height),
+                Line.CreateBound(origin + width + height, origin + height),
+                Line.CreateBound(origin + height, origin)
+            });
     }
 }

@@ -1,10 +1,9 @@
 namespace ZenveFen.Common.Filtering.Interfaces
 {
     /// <summary>
-    /// Tells whether an item belongs to what the filter lets through. Name and Guid identify the
-    /// filter where filters are offered for choice.
+    /// Tells whether an item belongs to the filtered set.
     /// </summary>
-    public interface IFilter<T>
+    public interface IFilter<in T>
     {
         string Name { get; set; }
 

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+
+namespace ZenveFen.CollectionExtensions
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>
+        /// The items with distinct keys, each key's first item, in the order of the source.
+        /// </summary>
+        public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
+        {
+            HashSet<TKey> seenKeys = new HashSet<TKey>();
+            foreach (T item in source)
+            {
+                if (seenKeys.Add(keySelector(item)))
+                {
+                    yield return item;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the action on each item, in order.
+        /// </summary>
+        public static void ForEachExt<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (T item in source)
+            {
+                action(item);
+            }
+        }
+
+        public static HashSet<T> ToHashSetExt<T>(this IEnumerable<T> source)
+        {
+            return new HashSet<T>(source);
+        }
+    }
+}
