@@ -37,8 +37,17 @@ namespace Autodesk.Revit.DB
             return Id;
         }
 
-        /// <summary>Stand-in: an element has no geometry unless a kind of element builds one.</summary>
-        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(new List<GeometryObject>());
+        private readonly List<GeometryObject> _geometry = new List<GeometryObject>();
+
+        /// <summary>Stand-in: the host gives the element the geometry that Revit would compute for it.</summary>
+        public void SetGeometry(params GeometryObject[] geometry)
+        {
+            _geometry.Clear();
+            _geometry.AddRange(geometry);
+        }
+
+        /// <summary>Stand-in: the geometry the host gave the element, none by default; a kind of element may build its own.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
 
         public Category Category { get; set; }
 
@@ -75,16 +84,5 @@ namespace Autodesk.Revit.DB
         public bool IsValidObject { get; internal set; } = true;
 
         public void Dispose() { }
-
-        private readonly List<GeometryObject> _geometry = new List<GeometryObject>();
-
-        /// <summary>Stand-in: the host gives the element the geometry that Revit would compute for it.</summary>
-        public void SetGeometry(params GeometryObject[] geometry)
-        {
-            _geometry.Clear();
-            _geometry.AddRange(geometry);
-        }
-
-        public GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
     }
 }
