@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementExtentions.StorageClasses
@@ -9,5 +10,10 @@ namespace ZenveFen.ElementExtentions.StorageClasses
     {
         public Element RelatedElement { get; set; }
         public Element InsertedElement { get; set; }
+
+        /// <summary>
+        /// The connectors of an inserted fitting that join it to the pieces of the related curve.
+        /// </summary>
+        public List<Connector> Connectors { get; set; }
     }
 }

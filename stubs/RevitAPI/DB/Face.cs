@@ -28,5 +28,17 @@ namespace Autodesk.Revit.DB
         /// <summary>The edge loops as curve loops, in the same order and direction.</summary>
         public IList<CurveLoop> GetEdgesAsCurveLoops() =>
             EdgeLoops.Cast<EdgeArray>().Select(loop => CurveLoop.Create(loop.Cast<Edge>().Select(edge => edge.AsCurve()).ToList())).ToList();
+
+        /// <summary>Where the curve crosses the face: Overlap with the points, or Disjoint.</summary>
+        public virtual SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            throw new System.NotSupportedException("The stand-in intersects curves with planar faces only.");
+        }
+
+        public SetComparisonResult Intersect(Curve curve)
+        {
+            IntersectionResultArray results;
+            return Intersect(curve, out results);
+        }
     }
 }

@@ -75,7 +75,7 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>A triangulation of a flat face uses the points of its edge loops as its vertices.</summary>
-        public override Mesh Triangulate() => new Mesh(Polygons().SelectMany(p => p).Select(Evaluate).ToList());
+        public override Mesh Triangulate() => new Mesh(Corners);
 
         public override IntersectionResult Project(XYZ point)
         {
@@ -89,9 +89,40 @@ namespace Autodesk.Revit.DB
             return new IntersectionResult(projected, 0, Math.Abs(v.DotProduct(FaceNormal))) { UVPoint = uv };
         }
 
-        /// <summary>Each loop as the points of its tessellation, in the face's UV.</summary>
+        /// <summary>A line crosses the face in one point, on the line's bound part, within the face.</summary>
+        public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            results = new IntersectionResultArray();
+            Line line = curve as Line;
+            if (line == null) throw new NotSupportedException("The stand-in intersects faces with lines only.");
+            double along = line.Direction.DotProduct(FaceNormal);
+            if (Math.Abs(along) < Tolerance) return SetComparisonResult.Disjoint;
+            double parameter = (Origin - line.Origin).DotProduct(FaceNormal) / along;
+            if (line.IsBound && (parameter < line.GetEndParameter(0) - Tolerance || parameter > line.GetEndParameter(1) + Tolerance))
+                return SetComparisonResult.Disjoint;
+            XYZ point = line.Origin + line.Direction * parameter;
+            XYZ v = point - Origin;
+            if (!IsInside(new UV(v.DotProduct(XVector), v.DotProduct(YVector)))) return SetComparisonResult.Disjoint;
+            results.Append(new IntersectionResult(point, parameter, 0));
+            return SetComparisonResult.Overlap;
+        }
+
+        /// <summary>Stand-in: the rectangle through the corners, given counterclockwise about the outward normal.</summary>
+        internal static PlanarFace FromCorners(IList<XYZ> corners) =>
+            new PlanarFace(corners[0], corners[1] - corners[0], corners[3] - corners[0],
+                corners[0].DistanceTo(corners[1]), corners[0].DistanceTo(corners[3]));
+
+        /// <summary>Stand-in: the same face moved by the transform.</summary>
+        internal PlanarFace CreateTransformed(Transform transform) =>
+            new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
+                GetEdgesAsCurveLoops().Select(loop => CurveLoop.Create(loop.Select(c => c.CreateTransformed(transform)).ToList())).ToList()) { Reference = Reference };
+
+        /// <summary>Stand-in: the points of the edge loops in their order; a rectangle's four corners, counterclockwise about the normal.</summary>
+        internal IList<XYZ> Corners => Polygons().SelectMany(p => p).Select(Evaluate).ToList();
+
+        /// <summary>Each loop as the points of its tessellation (each curve's last point left to the next curve), in the face's UV.</summary>
         private List<List<UV>> Polygons() =>
-            GetEdgesAsCurveLoops().Select(loop => loop.SelectMany(c => c.Tessellate().Skip(1)).Select(ToUV).ToList()).ToList();
+            GetEdgesAsCurveLoops().Select(loop => loop.SelectMany(c => c.Tessellate().Reverse().Skip(1).Reverse()).Select(ToUV).ToList()).ToList();
 
         private UV ToUV(XYZ point)
         {
