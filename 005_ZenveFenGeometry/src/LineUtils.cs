@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -11,6 +13,59 @@ namespace ZenveFen.Geometry
         public static Line NewLineUnbound(XYZ origin, XYZ direction)
         {
             return Line.CreateUnbound(origin, direction);
+        }
+
+        /// <summary>
+        /// The lines of the element's geometry (its own and those of the family geometry it
+        /// places), each with the transform that places it in the project. Lines of a family keep
+        /// their family coordinates, so their references stay those of the family; transform is
+        /// the placing transform of the first family geometry met, null when there is none. With
+        /// inLink, the lines of nested family geometry are read too.
+        /// </summary>
+        public static IEnumerable<Tuple<Line, Transform>> GetLinesAntTransformsAll(Element element, out Transform transform, bool inLink, View view)
+        {
+            var options = new Options { ComputeReferences = true, IncludeNonVisibleObjects = true, View = view };
+            var lines = new List<Tuple<Line, Transform>>();
+            transform = null;
+            AddLines(element.get_Geometry(options), Transform.Identity, true, inLink, lines, ref transform);
+            return lines;
+        }
+
+        /// <summary>
+        /// The lines of the element's geometry read with the options, each after the transform that
+        /// places it in the project (identity for the element's own lines).
+        /// </summary>
+        public static List<Tuple<Transform, Line>> GetLinesFromElementGeometry(Element element, Options options)
+        {
+            var lines = new List<Tuple<Line, Transform>>();
+            Transform transform = null;
+            AddLines(element.get_Geometry(options), Transform.Identity, true, true, lines, ref transform);
+            return lines.Select(l => Tuple.Create(l.Item2, l.Item1)).ToList();
+        }
+
+        private static void AddLines(GeometryElement geometry, Transform transform, bool readInstances, bool nested, List<Tuple<Line, Transform>> lines, ref Transform firstInstanceTransform)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Line line)
+                {
+                    lines.Add(Tuple.Create(line, transform));
+                }
+                else if (geometryObject is GeometryInstance instance && readInstances)
+                {
+                    if (firstInstanceTransform == null)
+                    {
+                        firstInstanceTransform = instance.Transform;
+                    }
+
+                    AddLines(instance.GetSymbolGeometry(), transform.Multiply(instance.Transform), nested, nested, lines, ref firstInstanceTransform);
+                }
+            }
         }
 
         /// <summary>

@@ -15,6 +15,13 @@ namespace Autodesk.Revit.DB
         /// <summary>The reference to the curve in an element's geometry, if it has one.</summary>
         public Reference Reference { get; set; }
 
+        /// <summary>
+        /// A reference to the curve's end (0 start, 1 end) at its point; null when the curve has no
+        /// reference.
+        /// </summary>
+        public Reference GetEndPointReference(int index) =>
+            Reference == null ? null : new Reference(Reference.ElementId, Reference.ElementReferenceType, this) { GlobalPoint = GetEndPoint(index) };
+
         /// <summary>The point at a raw parameter.</summary>
         protected abstract XYZ EvaluateRaw(double parameter);
 

@@ -17,6 +17,13 @@ namespace Autodesk.Revit.DB
 
         public Curve AsCurve() => _curve.Clone();
 
+        /// <summary>
+        /// A reference to the edge's end (0 start, 1 end) at its point; null when the edge has no
+        /// reference.
+        /// </summary>
+        public Reference GetEndPointReference(int index) =>
+            Reference == null ? null : new Reference(Reference.ElementId, Reference.ElementReferenceType, this) { GlobalPoint = _curve.GetEndPoint(index) };
+
         public XYZ Evaluate(double parameter) => _curve.Evaluate(parameter, true);
 
         public System.Collections.Generic.IList<XYZ> Tessellate() => _curve.Tessellate();

@@ -15,6 +15,31 @@ namespace Autodesk.Revit.DB
 
         public FamilySymbol Symbol { get; set; }
 
+        private readonly System.Collections.Generic.List<System.Tuple<Reference, FamilyInstanceReferenceType, string>> _familyReferences =
+            new System.Collections.Generic.List<System.Tuple<Reference, FamilyInstanceReferenceType, string>>();
+
+        /// <summary>
+        /// Stand-in: marks a reference of the instance's geometry (a reference plane or line of its
+        /// family) with what it stands for and its name, as the family defines them.
+        /// </summary>
+        public void SetFamilyReference(Reference reference, FamilyInstanceReferenceType type, string name)
+        {
+            _familyReferences.RemoveAll(r => r.Item1 == reference);
+            _familyReferences.Add(System.Tuple.Create(reference, type, name));
+        }
+
+        /// <summary>What the reference stands for in the family; NotAReference when the family does not mark it.</summary>
+        public FamilyInstanceReferenceType GetReferenceType(Reference reference) =>
+            _familyReferences.Find(r => r.Item1 == reference)?.Item2 ?? FamilyInstanceReferenceType.NotAReference;
+
+        /// <summary>The name of the reference in the family; empty when the family does not name it.</summary>
+        public string GetReferenceName(Reference reference) =>
+            _familyReferences.Find(r => r.Item1 == reference)?.Item3 ?? string.Empty;
+
+        /// <summary>The references that the family marks with the type.</summary>
+        public System.Collections.Generic.IList<Reference> GetReferences(FamilyInstanceReferenceType referenceType) =>
+            _familyReferences.FindAll(r => r.Item2 == referenceType).ConvertAll(r => r.Item1);
+
         public Element Host { get; set; }
 
         /// <summary>Stand-in: the room the instance stands in, as the host set it.</summary>

@@ -16,5 +16,15 @@ namespace Autodesk.Revit.DB
             if (name.StartsWith("PG_")) name = name.Substring(3);
             return CultureInfo.InvariantCulture.TextInfo.ToTitleCase(name.Replace('_', ' ').ToLowerInvariant());
         }
+
+        /// <summary>
+        /// Stand-in: the parameter's name in words, as its enumeration name reads: ALL_MODEL_COST gives
+        /// "All Model Cost"; a number that names no parameter gives the number.
+        /// </summary>
+        public static string GetLabelFor(BuiltInParameter parameter)
+        {
+            string name = parameter.ToString();
+            return CultureInfo.InvariantCulture.TextInfo.ToTitleCase(name.Replace('_', ' ').ToLowerInvariant());
+        }
     }
 }

@@ -3,7 +3,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 
 	#region Namespaces
 
-	using ZenveFen.Common.Filtering.Implementations.Filters;
 	using ZenveFen.Common.Filtering.Interfaces;
 	using ZenveFen.Common.Model;
 	using ZenveFen.Common.ValueProviders.Interfaces;
@@ -16,7 +15,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Builders;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.JoinBetweenTabs;
-	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.PartOpening;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
@@ -24,7 +22,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.DimeniosnTypeProviders;
-	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Searchers.ElementFilters;
 	using ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality.ElementEquality;
 	using ZenveFen.Revit.FramingDimensioning.Common.Factories;
 	using ZenveFen.Revit.FramingDimensioning.Common.Model.DTOs;
@@ -329,11 +326,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 			=> FilterFrontBackInView(FilterByStrMaterial(elements, rule), rule, view);
 
 		/// <summary>
-		/// NotSet passes all elements. OnlyFront keeps the elements in front in the view, and any
+		/// All passes all elements. OnlyFront keeps the elements in front in the view, and any
 		/// other value keeps the rest.
 		/// </summary>
 		private IEnumerable<Element> FilterFrontBackInView(IEnumerable<Element> elements, MeasureRule rule, View view) {
-			if (rule.CommonDetails.SectionViewAdditionalFilter != MeasureFrontBackElements.NotSet) {
+			if (rule.CommonDetails.SectionViewAdditionalFilter != MeasureFrontBackElements.All) {
 				ElementIsFrontInViewSmartDimensionsFeature frontInViewFeature = new ElementIsFrontInViewSmartDimensionsFeature(view);
 				if (rule.CommonDetails.SectionViewAdditionalFilter == MeasureFrontBackElements.OnlyFront) {
 					return elements.Where(frontInViewFeature.IsElementFrontInView);

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI.Selection;
-using ZenveFen.Revit.FramingDimensioning.Common.Filters;
 using System;
 using System.Collections.Generic;
 using ZenveFen.Common.ValueProviders.Interfaces;

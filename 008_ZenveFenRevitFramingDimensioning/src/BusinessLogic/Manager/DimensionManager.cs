@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Extentions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;

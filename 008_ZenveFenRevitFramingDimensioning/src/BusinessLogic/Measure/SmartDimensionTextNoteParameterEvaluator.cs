@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Parameters;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories;
 
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure

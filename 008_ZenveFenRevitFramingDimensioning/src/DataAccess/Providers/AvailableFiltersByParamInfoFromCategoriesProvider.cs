@@ -1,7 +1,6 @@
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
-using ZenveFen.BimCore.Filtering;
 using ZenveFen.BimCore.Services.Parameters;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

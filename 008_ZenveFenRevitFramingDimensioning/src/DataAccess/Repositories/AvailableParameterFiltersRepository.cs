@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
-using ZenveFen.CommonControls.DocumentProperties.Readers;
 using ZenveFen.CommonControls.Filtering.Implementations.FiltersBy;
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
 using ZenveFen.Common.Filtering.Interfaces;

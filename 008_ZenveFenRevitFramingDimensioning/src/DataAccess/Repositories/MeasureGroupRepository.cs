@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Common.Model;
-using ZenveFen.Common.Utilities;
 using ZenveFen.Repository.Repositories.Interfaces;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
 using ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality.ElementEquality;

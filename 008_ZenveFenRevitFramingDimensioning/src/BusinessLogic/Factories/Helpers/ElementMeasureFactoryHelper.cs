@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using ZenveFen.Revit.FramingDimensioning.Common.MathUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Geometry.CompositeStructure.Offset;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Strategy;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories;

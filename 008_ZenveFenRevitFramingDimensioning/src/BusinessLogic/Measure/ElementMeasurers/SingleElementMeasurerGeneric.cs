@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Logic;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories;
 

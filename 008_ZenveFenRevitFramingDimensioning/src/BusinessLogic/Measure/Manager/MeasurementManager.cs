@@ -1,18 +1,9 @@
 using Autodesk.Revit.DB;
 
 using ZenveFen.CollectionExtensions;
-using ZenveFen.Common.Collections;
-using ZenveFen.ElementExtentions.Common.Linear2DOutline;
-using ZenveFen.ElementExtentions.Extensions;
-using ZenveFen.ElementExtentions.Model.BoundingBox;
-using ZenveFen.ElementUtils.DimensionsUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
-using ZenveFen.Repository.Util;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Constants;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Diagnostic;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Extentions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort.SideProviders;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model;

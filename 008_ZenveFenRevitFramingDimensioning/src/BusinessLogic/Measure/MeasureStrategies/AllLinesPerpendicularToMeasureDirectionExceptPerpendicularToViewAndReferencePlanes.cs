@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using ZenveFen.BimCore.Extensions;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using System;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using ZenveFen.BimCore.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.General;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using ZenveFen.ElementUtils;
 

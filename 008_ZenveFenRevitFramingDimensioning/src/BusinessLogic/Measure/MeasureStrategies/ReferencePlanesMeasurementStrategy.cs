@@ -6,7 +6,7 @@ using ZenveFen.Geometry.Comparers;
 using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using Autodesk.Revit.DB;
-using static FamilyInstanceReferenceTypeExtensions;
+using static ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.FamilyInstanceReferenceTypeExtensions;
 
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies
 {

@@ -36,7 +36,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base
         public abstract Curve GetLocationCurve();
         public abstract IEnumerable<XYZ> GetAllVertexes();
         public abstract IReadOnlyDictionary<XYZ, Reference> GetAllReferences();
-        public abstract Measurement GetOpeningMeasurements();
+        /// <summary>
+        /// Null where the measure holds no openings of its own.
+        /// </summary>
+        public virtual Measurement GetOpeningMeasurements()
+        {
+            return null;
+        }
+
         protected abstract IEnumerable<XYZ> GetHeightVertexes();
         protected abstract IEnumerable<XYZ> GetLengthVertexes();
         protected abstract IEnumerable<XYZ> GetWidthVertexes();

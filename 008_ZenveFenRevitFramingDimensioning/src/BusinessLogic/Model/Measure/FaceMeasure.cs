@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;

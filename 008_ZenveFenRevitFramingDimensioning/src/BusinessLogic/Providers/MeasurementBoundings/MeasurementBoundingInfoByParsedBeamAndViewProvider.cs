@@ -10,7 +10,6 @@ using ZenveFen.Geometry.Comparers;
 
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs.MeasurementsBoundigs;
 using ZenveFen.ElementExtentions;
-using ZenveFen.Utilities.GenericUtils;
 
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.MeasurementBoundings
 {

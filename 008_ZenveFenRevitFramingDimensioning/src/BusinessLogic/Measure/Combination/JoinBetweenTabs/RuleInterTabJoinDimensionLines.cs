@@ -4,7 +4,6 @@ using System.Linq;
 
 using Autodesk.Revit.DB;
 
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Comparison;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;

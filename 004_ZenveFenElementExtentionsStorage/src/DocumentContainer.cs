@@ -1,0 +1,23 @@
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+
+namespace ZenveFen.ElementExtentions
+{
+    /// <summary>
+    /// Holds the running application and gives its active document, as the user interface sees it
+    /// and as a database document.
+    /// </summary>
+    public class DocumentContainer
+    {
+        public DocumentContainer(UIApplication uiApp)
+        {
+            UiApp = uiApp;
+        }
+
+        public UIApplication UiApp { get; private set; }
+
+        public UIDocument UiDoc => UiApp?.ActiveUIDocument;
+
+        public Document Doc => UiDoc?.Document;
+    }
+}

@@ -1,0 +1,26 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// A face of an element's geometry with the transform that places it in the project, and the
+    /// element that it was read from.
+    /// </summary>
+    public class FaceAndTransfom
+    {
+        public FaceAndTransfom(Face face, Transform transform)
+        {
+            Face = face;
+            T = transform;
+        }
+
+        public Face Face { get; private set; }
+
+        /// <summary>
+        /// The transform that places the face; null when the face is placed as it is.
+        /// </summary>
+        public Transform T { get; set; }
+
+        public Element Element { get; set; }
+    }
+}
