@@ -10,6 +10,10 @@ namespace Autodesk.Revit.DB
             IntegerValue = id;
         }
 
+        public ElementId(BuiltInCategory category) : this((int)category) { }
+
+        public ElementId(BuiltInParameter parameter) : this((int)parameter) { }
+
         public int IntegerValue { get; }
 
         public static ElementId InvalidElementId => new ElementId(-1);
