@@ -1,18 +1,18 @@
-// Stand-in for Autodesk.Revit.UI.UIApplication (Revit API): the session as the user interface shows it,
-// with the document that is active.
+// Stand-in for Autodesk.Revit.UI.UIApplication (Revit API): the running Revit with its user interface.
+using Autodesk.Revit.ApplicationServices;
+
 namespace Autodesk.Revit.UI
 {
     public class UIApplication
     {
-        /// <summary>Stand-in: the session of the given application services, with no document open.</summary>
-        public UIApplication(Autodesk.Revit.ApplicationServices.Application application)
+        public UIApplication(Application application)
         {
             Application = application;
         }
 
-        public Autodesk.Revit.ApplicationServices.Application Application { get; }
+        public Application Application { get; }
 
-        /// <summary>The document that is active; the host sets it when it opens one.</summary>
+        /// <summary>Stand-in: the document open in the active view, as the host set it.</summary>
         public UIDocument ActiveUIDocument { get; set; }
     }
 }
