@@ -1,11 +1,19 @@
 // Stand-in for Autodesk.Revit.UI.UIControlledApplication (Revit API): what an IExternalApplication gets at
-// start-up and shut-down.
+// start-up and shut-down, with the ribbon tabs and panels that add-ins make.
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 
 namespace Autodesk.Revit.UI
 {
     public class UIControlledApplication
     {
+        /// <summary>The tab that panels made without a tab name stand on.</summary>
+        private const string AddInsTab = "Add-Ins";
+
+        private readonly List<string> _tabNames = new List<string> { AddInsTab };
+        private readonly List<RibbonPanel> _panels = new List<RibbonPanel>();
+
         /// <summary>Stand-in: the host makes it around its application.</summary>
         public UIControlledApplication(ControlledApplication controlledApplication)
         {
@@ -13,5 +21,34 @@ namespace Autodesk.Revit.UI
         }
 
         public ControlledApplication ControlledApplication { get; }
+
+        /// <summary>As in Revit, a tab name can be used once only.</summary>
+        public void CreateRibbonTab(string tabName)
+        {
+            if (_tabNames.Contains(tabName))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("A tab named " + tabName + " exists already.");
+            _tabNames.Add(tabName);
+        }
+
+        public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel(AddInsTab, panelName);
+
+        /// <summary>The tab must exist, and the panel name be new on it.</summary>
+        public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
+        {
+            if (!_tabNames.Contains(tabName))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("There is no tab named " + tabName + ".");
+            if (_panels.Any(p => p.TabName == tabName && p.Name == panelName))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The tab " + tabName + " has a panel named " + panelName + " already.");
+            RibbonPanel panel = new RibbonPanel(tabName, panelName);
+            _panels.Add(panel);
+            return panel;
+        }
+
+        public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels(AddInsTab);
+
+        public List<RibbonPanel> GetRibbonPanels(string tabName) => _panels.Where(p => p.TabName == tabName).ToList();
+
+        /// <summary>Stand-in: the tabs that stand on the ribbon, for the host to show it.</summary>
+        public IList<string> GetRibbonTabNames() => _tabNames.ToList();
     }
 }
