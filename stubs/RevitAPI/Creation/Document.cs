@@ -28,5 +28,21 @@ namespace Autodesk.Revit.Creation
             _document.AddElement(dimension);
             return dimension;
         }
+    
+        /// <summary>Adds a model curve drawn on the sketch plane; the curve must lie on the plane.</summary>
+        public Autodesk.Revit.DB.ModelCurve NewModelCurve(Autodesk.Revit.DB.Curve curve, Autodesk.Revit.DB.SketchPlane sketchPlane)
+        {
+            var plane = sketchPlane.GetPlane();
+            for (int i = 0; i < 2; i++)
+            {
+                if (System.Math.Abs((curve.GetEndPoint(i) - plane.Origin).DotProduct(plane.Normal)) > 1e-9)
+                {
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The curve does not lie on the sketch plane.");
+                }
+            }
+            var modelCurve = new Autodesk.Revit.DB.ModelCurve(curve, sketchPlane);
+            _document.AddElement(modelCurve);
+            return modelCurve;
+        }
     }
 }

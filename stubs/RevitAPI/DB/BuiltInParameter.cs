@@ -20,5 +20,10 @@ namespace Autodesk.Revit.DB
         ID_PARAM = -1002100,
         DIM_STYLE_DIM_LINE_SNAP_DIST = -1005131,
         TEXT_SIZE = -1005109,
+        TEXT_FONT = -1005110,
+        LEADER_OFFSET_SHEET = -1005116,
+        TEXT_ALIGN_HORZ = -1005117,
+        TEXT_ALIGN_VERT = -1005118,
+        TEXT_DIST_TO_LINE = -1005120,
     }
 }
