@@ -14,5 +14,14 @@ namespace ZenveFen.Geometry
         {
             return curve.GetEndPoint(index);
         }
+
+        /// <summary>
+        /// The arc about the center from startAngle to endAngle (radians, counterclockwise from
+        /// xAxis towards yAxis).
+        /// </summary>
+        public static Arc NewArc(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
+        {
+            return Arc.Create(center, radius, startAngle, endAngle, xAxis, yAxis);
+        }
     }
 }

@@ -44,5 +44,70 @@ namespace ZenveFen.Geometry
             var direction = line.Direction;
             return NewLineBound(line.GetEndPoint(0) - direction * startExtension, line.GetEndPoint(1) + direction * endExtension);
         }
+            /// <summary>
+        /// The infinite line that carries the line; the line itself stays bound.
+        /// </summary>
+        public static Line MakeLineUnbound(this Line line)
+        {
+            return Line.CreateUnbound(line.Origin, line.Direction);
+        }
+
+        /// <summary>
+        /// The point where the two lines (within their bounds, where bound) cross or touch, rounded to
+        /// the given decimals; null when they miss each other or run along each other.
+        /// </summary>
+        public static XYZ GetLinesIntersectionPoint(this Line line1, Line line2, int decimals = 9)
+        {
+            IntersectionResultArray results;
+            if (line1.Intersect(line2, out results) != SetComparisonResult.Overlap || results == null || results.IsEmpty)
+                return null;
+            XYZ point = results[0].XYZPoint;
+            return new XYZ(System.Math.Round(point.X, decimals), System.Math.Round(point.Y, decimals), System.Math.Round(point.Z, decimals));
+        }
+
+        /// <summary>
+        /// Where the two lines meet end to end: the point between the nearest ends of the two, when
+        /// those lie within 0.001 ft of each other; null otherwise.
+        /// </summary>
+        public static XYZ GetIntersectionPointByMinimumDistanceBetweenEndPoints(this Line line1, Line line2)
+        {
+            XYZ best1 = null, best2 = null;
+            double minimum = double.MaxValue;
+            for (int i = 0; i < 2; i++)
+            {
+                for (int j = 0; j < 2; j++)
+                {
+                    double distance = line1.GetEndPoint(i).DistanceTo(line2.GetEndPoint(j));
+                    if (distance < minimum)
+                    {
+                        minimum = distance;
+                        best1 = line1.GetEndPoint(i);
+                        best2 = line2.GetEndPoint(j);
+                    }
+                }
+            }
+            return minimum < 0.001 ? (best1 + best2) / 2 : null;
+        }
+
+        /// <summary>
+        /// The foot of the perpendicular from the point to the infinite line that carries the line.
+        /// </summary>
+        public static XYZ GetPointProjectedPerpendicular(this Line line, XYZ point)
+        {
+            return line.Origin + line.Direction * (point - line.Origin).DotProduct(line.Direction);
+        }
+
+        public static bool IsLinesPerpendicular(this Line line1, Line line2)
+        {
+            return VectorUtils.IsVectorsPerpendicular(line1.Direction, line2.Direction);
+        }
+
+        /// <summary>
+        /// True for a curve whose ends lie plumb one above the other.
+        /// </summary>
+        public static bool IsCurveVertical(this Curve curve)
+        {
+            return curve.GetVectorOfCurve().IsVertical();
+        }
     }
 }

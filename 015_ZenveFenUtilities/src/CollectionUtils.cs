@@ -8,5 +8,10 @@ namespace ZenveFen.Utilities
         {
             return collection == null || collection.Count == 0;
         }
+
+        public static bool IsNullOrEmptyIList<T>(this IList<T> list)
+        {
+            return list == null || list.Count == 0;
+        }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Angles between lines, and between lines and planes, in radians.
+    /// </summary>
+    public static class AngleUtils
+    {
+        /// <summary>
+        /// The angle between the directions of the two lines, from 0 to pi; lines at 120 degrees give
+        /// 2pi/3, not its acute supplement.
+        /// </summary>
+        public static double CurveAngle(Line line1, Line line2)
+        {
+            return line1.Direction.AngleTo(line2.Direction);
+        }
+
+        /// <summary>
+        /// The slope of the line: its angle with a horizontal plane, from 0 (level) to pi/2 (plumb).
+        /// </summary>
+        public static double GetAngleWithHorizontalPlain(Line line)
+        {
+            return GetAngleWithPlain(line, Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero), false);
+        }
+
+        /// <summary>
+        /// The angle between the line and the plane, from 0 (in or along the plane) to pi/2 (along
+        /// its normal). Signed, it is negative when the line runs against the plane's normal.
+        /// </summary>
+        public static double GetAngleWithPlain(this Line line, Plane plane, bool signed)
+        {
+            double sine = line.Direction.Normalize().DotProduct(plane.Normal.Normalize());
+            sine = Math.Max(-1.0, Math.Min(1.0, sine));
+            double angle = Math.Asin(sine);
+            return signed ? angle : Math.Abs(angle);
+        }
+
+        /// <summary>
+        /// The angle between the element's location line and the plane, from 0 to pi/2.
+        /// </summary>
+        public static double GetAngleWithPlain(this Element element, Plane plane)
+        {
+            return GetAngleWithPlain(element.GetLocationCurveLine(), plane, false);
+        }
+
+        /// <summary>
+        /// Turns an angle measured round a full turn (0 to 2pi) into the angle between the two
+        /// directions (0 to pi): 3pi/2 gives pi/2.
+        /// </summary>
+        public static double RecalculateAngle(double angle)
+        {
+            return angle > Math.PI ? 2 * Math.PI - angle : angle;
+        }
+    }
+}

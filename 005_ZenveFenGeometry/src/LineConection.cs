@@ -1,0 +1,12 @@
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Which end of a line meets a point.
+    /// </summary>
+    public enum LineConection
+    {
+        None,
+        Start,
+        End
+    }
+}

@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.Geometry;
+
+namespace ZenveFen.ElementUtils
+{
+    /// <summary>
+    /// Trusses and their members.
+    /// </summary>
+    public static class TrussUtils
+    {
+        /// <summary>How close two member ends must be to meet in one node, in feet.</summary>
+        private const double NodeTolerance = 0.001;
+
+        /// <summary>
+        /// The plane that holds the truss's location line and stands at right angles to the truss's
+        /// own (vertical) plane: level for a level truss, so that a member's angle with it is its slope.
+        /// </summary>
+        public static Plane GetTrussLocationLinePlane(Truss truss)
+        {
+            Curve curve = truss.GetLocationCurveCurve();
+            XYZ direction = curve.GetVectorOfCurve();
+            XYZ normal = direction.CrossProduct(XYZ.BasisZ).CrossProduct(direction);
+            if (normal.IsZeroLength()) normal = XYZ.BasisX;
+            return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
+        }
+
+        /// <summary>
+        /// The members of the truss that stand on location lines: all of them; the chords that are
+        /// not plumb; those that lie in the truss's own vertical plane; the ids of the chords; and
+        /// those whose computed volume is zero.
+        /// </summary>
+        public static void GetTrussMembers(Truss truss, out List<FamilyInstance> members, out List<FamilyInstance> chordsNotVertical,
+            out List<FamilyInstance> verticalMembers, out List<int> chordsIds, out List<FamilyInstance> zeroVolumeMembers)
+        {
+            members = new List<FamilyInstance>();
+            chordsNotVertical = new List<FamilyInstance>();
+            verticalMembers = new List<FamilyInstance>();
+            chordsIds = new List<int>();
+            zeroVolumeMembers = new List<FamilyInstance>();
+
+            Curve trussCurve = truss.GetLocationCurveCurve();
+            Plane trussPlane = Plane.CreateByNormalAndOrigin(trussCurve.GetVectorOfCurve().CrossProduct(XYZ.BasisZ), trussCurve.GetEndPoint(0));
+
+            foreach (ElementId memberId in truss.Members)
+            {
+                FamilyInstance member = truss.Document.GetElement(memberId) as FamilyInstance;
+                Line line = member.GetLocationCurveLine();
+                if (line == null) continue;
+                members.Add(member);
+
+                if (IsTopChord(truss, member) || IsBottomChord(truss, member))
+                {
+                    chordsIds.Add(member.Id.IntegerValue);
+                    if (!line.IsCurveVertical()) chordsNotVertical.Add(member);
+                }
+
+                if (line.GetEndPoint(0).IsPointOnPlane(trussPlane) && line.GetEndPoint(1).IsPointOnPlane(trussPlane))
+                    verticalMembers.Add(member);
+
+                Parameter volume = member.get_Parameter(BuiltInParameter.HOST_VOLUME_COMPUTED);
+                if (volume != null && volume.AsDouble() == 0) zeroVolumeMembers.Add(member);
+            }
+        }
+
+        /// <summary>
+        /// The nodes of the members: each point where member ends meet (within 0.001 ft), with every
+        /// member that ends there or runs through it. allMembers gets each member with its curve.
+        /// </summary>
+        public static List<AgaHub> CollectAllTrussJunctions(List<FamilyInstance> members, out List<FamilyInstanceCurve> allMembers, Plane plane)
+        {
+            allMembers = members.ExtractLocationCurvesForTrussMembers(plane);
+
+            List<AgaHub> hubs = new List<AgaHub>();
+            foreach (FamilyInstanceCurve member in allMembers)
+            {
+                for (int end = 0; end < 2; end++)
+                {
+                    XYZ point = member.CurveOfInstance.GetEndPoint(end);
+                    if (!hubs.Any(h => h.Point.DistanceTo(point) < NodeTolerance))
+                        hubs.Add(new AgaHub(point));
+                }
+            }
+            foreach (AgaHub hub in hubs)
+            {
+                hub.ElementsInHub = allMembers
+                    .Where(m => m.CurveOfInstance.Project(hub.Point).Distance < NodeTolerance)
+                    .Select(m => (Element)m.InstanceElement)
+                    .ToList();
+            }
+            return hubs;
+        }
+
+        /// <summary>
+        /// Each member that stands on a location curve, with that curve.
+        /// </summary>
+        public static List<FamilyInstanceCurve> ExtractLocationCurvesForTrussMembers(this List<FamilyInstance> members, Plane plane)
+        {
+            return members
+                .Where(m => m.GetLocationCurveCurve() != null)
+                .Select(m => new FamilyInstanceCurve(m, m.GetLocationCurveCurve()))
+                .ToList();
+        }
+
+        public static bool IsTopChord(Truss truss, FamilyInstance member)
+        {
+            return truss.GetTrussMemberInfo(member.Id).memberTypeKey == TrussMemberType.TopChord;
+        }
+
+        public static bool IsBottomChord(Truss truss, FamilyInstance member)
+        {
+            return truss.GetTrussMemberInfo(member.Id).memberTypeKey == TrussMemberType.BottomChord;
+        }
+
+        /// <summary>
+        /// The flange thickness (tf) of the chord's type; 0 for a type without one.
+        /// </summary>
+        public static double GetFlangeValue(FamilyInstance chord)
+        {
+            Parameter flange = chord.Symbol.LookupParameter("tf");
+            return flange != null ? flange.AsDouble() : 0;
+        }
+
+        /// <summary>
+        /// True when the truss type's "Metal Truss" yes/no parameter is set.
+        /// </summary>
+        public static bool IsMetalTrussByMetalTrussParam(this TrussType trussType)
+        {
+            Parameter metal = trussType?.LookupParameter("Metal Truss");
+            return metal != null && metal.AsInteger() == 1;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+// Stand-in for Autodesk.Revit.DB.Arc (Revit API): a circular arc about Center in the plane of XDirection and
+// YDirection; the raw parameter is the angle from XDirection, counterclockwise towards YDirection.
+using System;
+using System.Collections.Generic;
+using Autodesk.Revit.Exceptions;
+
+namespace Autodesk.Revit.DB
+{
+    public class Arc : Curve
+    {
+        private Arc(XYZ center, double radius, XYZ xDirection, XYZ yDirection)
+        {
+            Center = center;
+            Radius = radius;
+            XDirection = xDirection;
+            YDirection = yDirection;
+            Normal = xDirection.CrossProduct(yDirection).Normalize();
+        }
+
+        public XYZ Center { get; }
+        public double Radius { get; }
+        public XYZ XDirection { get; }
+        public XYZ YDirection { get; }
+        public XYZ Normal { get; }
+
+        /// <summary>The arc from startAngle to endAngle; the axes must be perpendicular unit vectors.</summary>
+        public static Arc Create(XYZ center, double radius, double startAngle, double endAngle, XYZ xAxis, XYZ yAxis)
+        {
+            if (radius <= 0) throw new ArgumentsInconsistentException("The radius must be positive.");
+            if (endAngle <= startAngle) throw new ArgumentsInconsistentException("The end angle must exceed the start angle.");
+            if (Math.Abs(xAxis.DotProduct(yAxis)) > 1e-9) throw new ArgumentsInconsistentException("The axes are not perpendicular.");
+            Arc arc = new Arc(center, radius, xAxis.Normalize(), yAxis.Normalize());
+            arc.MakeBound(startAngle, endAngle);
+            return arc;
+        }
+
+        protected override XYZ EvaluateRaw(double parameter) =>
+            Center + XDirection * (Radius * Math.Cos(parameter)) + YDirection * (Radius * Math.Sin(parameter));
+
+        public override double Length => IsBound ? Radius * (EndParameter - StartParameter) : 2 * Math.PI * Radius;
+
+        public override IntersectionResult Project(XYZ point)
+        {
+            XYZ v = point - Center;
+            double angle = Math.Atan2(v.DotProduct(YDirection), v.DotProduct(XDirection));
+            while (IsBound && angle < StartParameter) angle += 2 * Math.PI;
+            if (IsBound && angle > EndParameter)
+            {
+                // Outside the arc: the nearer end.
+                double toStart = EvaluateRaw(StartParameter).DistanceTo(point), toEnd = EvaluateRaw(EndParameter).DistanceTo(point);
+                angle = toStart <= toEnd ? StartParameter : EndParameter;
+            }
+            XYZ nearest = EvaluateRaw(angle);
+            return new IntersectionResult(nearest, angle, nearest.DistanceTo(point));
+        }
+
+        public override SetComparisonResult Intersect(Curve curve, out IntersectionResultArray resultArray)
+        {
+            throw new NotSupportedException("The stand-in does not intersect arcs.");
+        }
+
+        public override Transform ComputeDerivatives(double parameter, bool normalized)
+        {
+            double angle = normalized ? ComputeRawParameter(parameter) : parameter;
+            double scale = normalized && IsBound ? EndParameter - StartParameter : 1;
+            Transform derivatives = Transform.Identity;
+            derivatives.Origin = EvaluateRaw(angle);
+            derivatives.BasisX = (XDirection * (-Radius * Math.Sin(angle)) + YDirection * (Radius * Math.Cos(angle))) * scale;
+            derivatives.BasisY = (XDirection * (-Radius * Math.Cos(angle)) + YDirection * (-Radius * Math.Sin(angle))) * (scale * scale);
+            derivatives.BasisZ = XYZ.Zero;
+            return derivatives;
+        }
+
+        public override Curve Clone()
+        {
+            Arc arc = new Arc(Center, Radius, XDirection, YDirection);
+            if (IsBound) arc.MakeBound(StartParameter, EndParameter);
+            return arc;
+        }
+
+        public override Curve CreateTransformed(Transform transform)
+        {
+            Arc arc = new Arc(transform.OfPoint(Center), Radius, transform.OfVector(XDirection), transform.OfVector(YDirection));
+            if (IsBound) arc.MakeBound(StartParameter, EndParameter);
+            return arc;
+        }
+
+        public override Curve CreateReversed()
+        {
+            // The same points run the other way: mirror the Y axis and the angles.
+            Arc arc = new Arc(Center, Radius, XDirection, YDirection.Negate());
+            if (IsBound) arc.MakeBound(-EndParameter, -StartParameter);
+            return arc;
+        }
+
+        /// <summary>Points along the arc, no further apart than 5 degrees.</summary>
+        public override IList<XYZ> Tessellate()
+        {
+            if (!IsBound) throw new InvalidOperationException("The curve is unbound.");
+            int segments = Math.Max(1, (int)Math.Ceiling((EndParameter - StartParameter) / (Math.PI / 36)));
+            List<XYZ> points = new List<XYZ>();
+            for (int i = 0; i <= segments; i++)
+                points.Add(EvaluateRaw(StartParameter + (EndParameter - StartParameter) * i / segments));
+            return points;
+        }
+    }
+}
