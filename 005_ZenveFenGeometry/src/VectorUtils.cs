@@ -34,7 +34,8 @@ namespace ZenveFen.Geometry
             var unit2 = vector2.Normalize();
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
         }
-            public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
+
+        public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
         {
             return vector1.CrossProduct(vector2);
         }
@@ -61,6 +62,22 @@ namespace ZenveFen.Geometry
         public static bool IsVertical(this XYZ vector)
         {
             return AreParallel(vector, XYZ.BasisZ);
+        }
+
+        /// <summary>
+        /// True when the vector has a component along the side direction greater than the tolerance.
+        /// </summary>
+        public static bool IsVectorPointingToSide(XYZ vector, XYZ side, double tolerance)
+        {
+            return vector.DotProduct(side) > tolerance;
+        }
+
+        /// <summary>
+        /// True when both vectors are given and equal within the tolerance.
+        /// </summary>
+        public static bool IsVectorsEqual(XYZ vector1, XYZ vector2)
+        {
+            return vector1 != null && vector2 != null && vector1.IsAlmostEqualTo(vector2, Tolerance);
         }
     }
 }
