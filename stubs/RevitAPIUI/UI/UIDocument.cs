@@ -8,10 +8,16 @@ namespace Autodesk.Revit.UI
         public UIDocument(Document document)
         {
             Document = document;
+            Selection = new Selection.Selection(document);
         }
 
         public Document Document { get; }
 
-        public Selection.Selection Selection { get; } = new Selection.Selection();
+        public Selection.Selection Selection { get; }
+
+        /// <summary>Redraws the active view; the stand-in shows none.</summary>
+        public void RefreshActiveView()
+        {
+        }
     }
 }
