@@ -23,5 +23,21 @@ namespace ZenveFen.Geometry
         {
             return Arc.Create(center, radius, startAngle, endAngle, xAxis, yAxis);
         }
+
+        /// <summary>
+        /// The point of the curve nearest to the given point.
+        /// </summary>
+        public static XYZ GetLocationCurveFrommStart(XYZ point, Curve curve)
+        {
+            return curve.Project(point).XYZPoint;
+        }
+
+        /// <summary>
+        /// The distance from the curve's start to the point.
+        /// </summary>
+        public static double oGetDistance(Curve curve, XYZ point)
+        {
+            return curve.GetEndPoint(0).DistanceTo(point);
+        }
     }
 }

@@ -3,7 +3,7 @@ using Autodesk.Revit.DB;
 namespace ZenveFen.Geometry
 {
     /// <summary>
-    /// Where elements stand.
+    /// Locations of elements.
     /// </summary>
     public static class LocationUtils
     {
@@ -24,7 +24,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The point of an element placed at a point; null for any other element.
+        /// The point of an element placed by a point; null for any other element.
         /// </summary>
         public static XYZ GetLocationPointPoint(this Element element)
         {

@@ -6,6 +6,9 @@ using Autodesk.Revit.UI;
 
 namespace ZenveFen.ElementUtils
 {
+    /// <summary>
+    /// Collects elements of a document.
+    /// </summary>
     public static class CollectorUtils
     {
         /// <summary>
@@ -15,6 +18,14 @@ namespace ZenveFen.ElementUtils
         public static Element GetElement(UIDocument uiDocument, ElementId id)
         {
             return uiDocument.Document.GetElement(id);
+        }
+
+        /// <summary>
+        /// The elements of the class and category.
+        /// </summary>
+        public static List<Element> GetElementsByTypeAndCategory(Document document, Type type, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(document).OfClass(type).OfCategory(category).ToElements().ToList();
         }
 
         /// <summary>
