@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementUtils
 {
@@ -28,6 +32,128 @@ namespace ZenveFen.ElementUtils
             if (line == null || box == null) return null;
             XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1);
             return Line.CreateBound(new XYZ(start.X, start.Y, box.Max.Z), new XYZ(end.X, end.Y, box.Max.Z));
+        }
+            /// <summary>
+        /// The width of the member's section: its type's "b", or the flange width "bf" of a steel
+        /// section; 0 for a type with neither. A type may be given in place of the member.
+        /// </summary>
+        public static double GetBeamB(this Element beam)
+        {
+            return Convert.ToDouble(TypeOf(beam)?.GetValue("b", "bf") ?? 0.0);
+        }
+
+        /// <summary>
+        /// The height of the member's section: its type's "h", or the depth "d" of a steel section;
+        /// 0 for a type with neither.
+        /// </summary>
+        public static double GetBeamH(this Element beam)
+        {
+            return Convert.ToDouble(TypeOf(beam)?.GetValue("h", "d") ?? 0.0);
+        }
+
+        private static Element TypeOf(Element beam)
+        {
+            return beam is FamilyInstance instance ? (Element)instance.Symbol : beam;
+        }
+
+        /// <summary>
+        /// True when the member's section stands as its type has it, false when its cross-section
+        /// rotation turns it across (nearer 90 or 270 degrees than 0 or 180), so that its width
+        /// and height change places.
+        /// </summary>
+        public static bool GetBeamTransformedWay(this Element beam)
+        {
+            Parameter rotation = beam.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE);
+            double angle = rotation != null ? rotation.AsDouble() : 0;
+            return Math.Abs(Math.Cos(angle)) >= Math.Abs(Math.Sin(angle));
+        }
+
+        /// <summary>The member's width as it stands: its section's height when turned across.</summary>
+        public static double GetBeamBTransformed(this Element beam)
+        {
+            return GetBeamTransformedWay(beam) ? GetBeamB(beam) : GetBeamH(beam);
+        }
+
+        /// <summary>The member's height as it stands: its section's width when turned across.</summary>
+        public static double GetBeamHTransformed(this Element beam)
+        {
+            return GetBeamTransformedWay(beam) ? GetBeamH(beam) : GetBeamB(beam);
+        }
+
+        /// <summary>
+        /// The angle between the two members' location lines, from 0 to pi.
+        /// </summary>
+        public static double Angle(this FamilyInstance beam1, FamilyInstance beam2)
+        {
+            return AngleUtils.CurveAngle(beam1.GetLocationCurveLine(), beam2.GetLocationCurveLine());
+        }
+
+        /// <summary>
+        /// True when the cutting member's voids can cut the member and do not cut it yet.
+        /// </summary>
+        public static bool CantCutVoids(this Element beam, Element cuttingBeam)
+        {
+            return InstanceVoidCutUtils.CanBeCutWithVoid(beam)
+                && InstanceVoidCutUtils.IsVoidInstanceCuttingElement(cuttingBeam)
+                && !InstanceVoidCutUtils.InstanceVoidCutExists(beam, cuttingBeam);
+        }
+
+        /// <summary>
+        /// True when the cutting member's solid can cut the member's.
+        /// </summary>
+        public static bool CantCutSolids(this Element beam, Element cuttingBeam)
+        {
+            CutFailureReason reason;
+            return SolidSolidCutUtils.CanElementCutElement(cuttingBeam, beam, out reason);
+        }
+
+        /// <summary>
+        /// The straight edges of the member's solids, each once.
+        /// </summary>
+        public static List<Line> GetBeamEdges(Autodesk.Revit.Creation.Application application, FamilyInstance beam)
+        {
+            List<Line> edges = new List<Line>();
+            foreach (Solid solid in GetSolids(beam))
+            {
+                foreach (Face face in solid.Faces)
+                {
+                    foreach (EdgeArray loop in face.EdgeLoops)
+                    {
+                        foreach (Edge edge in loop)
+                        {
+                            Line line = edge.AsCurve() as Line;
+                            if (line != null && !edges.Any(e => LineUtils.AreLinesEqual(e, line)))
+                                edges.Add(line);
+                        }
+                    }
+                }
+            }
+            return edges;
+        }
+
+        /// <summary>
+        /// True when the line crosses or touches a face of the member's solids.
+        /// </summary>
+        public static bool FindIntersection(Autodesk.Revit.Creation.Application application, Line line, FamilyInstance beam)
+        {
+            return GetSolids(beam).Any(solid => solid.Faces.Cast<Face>().Any(face => face.Intersect(line) == SetComparisonResult.Overlap));
+        }
+
+        /// <summary>
+        /// The solids of the element's geometry, placed in the project.
+        /// </summary>
+        private static IEnumerable<Solid> GetSolids(Element element)
+        {
+            GeometryElement geometry = element.get_Geometry(new Options());
+            if (geometry == null) yield break;
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Solid solid)
+                    yield return solid;
+                else if (geometryObject is GeometryInstance instance)
+                    foreach (Solid instanceSolid in instance.GetInstanceGeometry().OfType<Solid>())
+                        yield return instanceSolid;
+            }
         }
     }
 }

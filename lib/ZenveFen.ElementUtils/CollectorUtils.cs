@@ -35,5 +35,12 @@ namespace ZenveFen.ElementUtils
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
+            /// <summary>
+        /// The document's element of that id; null when it holds none.
+        /// </summary>
+        public static Element GetElement(Document document, ElementId id)
+        {
+            return document.GetElement(id);
+        }
     }
 }

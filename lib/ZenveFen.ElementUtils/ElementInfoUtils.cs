@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 
@@ -40,6 +41,31 @@ namespace ZenveFen.ElementUtils
             Parameter parameter = element.get_Parameter(BuiltInParameter.PHASE_CREATED);
             if (parameter == null) return null;
             return element.Document.GetElement(parameter.AsElementId()) as Phase;
+        }
+            /// <summary>
+        /// "Family: Type" of an instance or type, to name it to the user.
+        /// </summary>
+        public static string GetFamilyAndTypeName(Element element)
+        {
+            FamilySymbol symbol = (element as FamilyInstance)?.Symbol ?? element as FamilySymbol;
+            if (symbol == null) return element.Name;
+            return symbol.FamilyName + ": " + symbol.Name;
+        }
+
+        /// <summary>
+        /// The members that cope the member; null when none does.
+        /// </summary>
+        public static ElementSet GetCopings(FamilyInstance member)
+        {
+            ICollection<ElementId> copingIds = member.GetCopingIds();
+            if (copingIds.Count == 0) return null;
+            ElementSet copings = new ElementSet();
+            foreach (ElementId id in copingIds)
+            {
+                Element coping = member.Document.GetElement(id);
+                if (coping != null) copings.Insert(coping);
+            }
+            return copings;
         }
     }
 }

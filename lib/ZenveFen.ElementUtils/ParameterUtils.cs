@@ -163,5 +163,37 @@ namespace ZenveFen.ElementUtils
             catch (FormatException) { return false; }
             catch (InvalidCastException) { return false; }
         }
+            /// <summary>
+        /// The element's parameter of that name; null when it has none.
+        /// </summary>
+        public static Parameter GetParameter(this Element element, string name)
+        {
+            return element?.LookupParameter(name);
+        }
+
+        /// <summary>
+        /// The value of the first of the named parameters that the element has (a type's "b" or its
+        /// flange width "bf", say); null when it has none of them.
+        /// </summary>
+        public static object GetValue(this Element element, params string[] names)
+        {
+            foreach (string name in names)
+            {
+                Parameter parameter = element?.LookupParameter(name);
+                if (parameter != null) return GetParameterValue(parameter);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Writes each value to the element's parameter of that name; those it lacks are left out.
+        /// </summary>
+        public static void SetParameterValues(this Element element, System.Collections.Generic.Dictionary<string, object> values)
+        {
+            foreach (var value in values)
+            {
+                SetParameterValue(element, value.Key, value.Value);
+            }
+        }
     }
 }

@@ -7,8 +7,9 @@ namespace ZenveFen.Revit.UnitUtilities
     /// </summary>
     public static class MyUnit
     {
-        private const string Imperial = "Imperial";
-        private const string Metric = "Metric";
+        // The names that the tools compare the unit system with ("metric", "imperial").
+        private const string Imperial = "imperial";
+        private const string Metric = "metric";
 
         /// <summary>
         /// A value in the unit the document shows for the unit type, in Revit's internal units.
@@ -27,7 +28,7 @@ namespace ZenveFen.Revit.UnitUtilities
         }
 
         /// <summary>
-        /// "Imperial" or "Metric", as the document shows its units.
+        /// "imperial" or "metric", as the document shows its units.
         /// </summary>
         public static string GetUnitSystem(Document document)
         {
@@ -42,6 +43,30 @@ namespace ZenveFen.Revit.UnitUtilities
             return unitSystem == Imperial
                 ? UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_DECIMAL_INCHES)
                 : UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+        }
+
+        /// <summary>
+        /// A length in feet, in the user's millimetres (metric) or inches (imperial).
+        /// </summary>
+        public static double FeetToUserUnits(double value, string unitSystem)
+        {
+            return unitSystem == Imperial
+                ? UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_DECIMAL_INCHES)
+                : UnitUtils.ConvertFromInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+        }
+
+        /// <summary>
+        /// A metric length, given in millimetres as the tools' metric defaults are, in feet:
+        /// MetersToFeet(250) is 250 mm.
+        /// </summary>
+        public static double MetersToFeet(double value)
+        {
+            return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+        }
+
+        public static double InchesToFeet(double value)
+        {
+            return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_DECIMAL_INCHES);
         }
     }
 }

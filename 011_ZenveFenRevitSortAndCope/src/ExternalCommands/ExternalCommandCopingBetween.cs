@@ -13,6 +13,7 @@ using ZenveFen.Revit.UnitUtilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Transaction = Autodesk.Revit.DB.Transaction;
+using CutUtils = ZenveFen.ElementUtils.CutUtils;
 
 namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.Structure;
-using Autodesk.Revit.UI.Events;
 
 using ZenveFen.Geometry;
 using ZenveFen.ElementUtils;
@@ -13,7 +12,6 @@ using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.Extentions.Common;
 using ZenveFen.Revit.Extentions.Common.EventHandlers;
-using ZenveFen.Revit.Extentions.Common.Forms;
 using ZenveFen.Revit.SortAndCope.Classes;
 using ZenveFen.Revit.SortAndCope.Forms;
 using ZenveFen.Revit.SortAndCope.Properties;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using System;
 using ZenveFen.Revit.SortAndCope.Classes;
-using Val = ZenveFen.Utilities.MultilanguageUI.Validations;
 using ZenveFen.ElementUtils;
 
 namespace ZenveFen.Revit.SortAndCope.Utilities

@@ -6,7 +6,6 @@ using Ac.Mui;
 
 namespace ZenveFen.Revit.SortAndCope.Utilities
 {
-    using ERUtils = ZenveFen.Revit.Extentions.Utils;
 
     class UtilitiesSortCope
     {

@@ -62,7 +62,32 @@ namespace Autodesk.Revit.Creation
             var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationCurve(curve.Clone()));
             instance.LevelId = level?.Id ?? Autodesk.Revit.DB.ElementId.InvalidElementId;
             instance.StructuralType = structuralType;
+            if (structuralType != Autodesk.Revit.DB.Structure.StructuralType.NonStructural) AddFramingParameters(instance);
             return instance;
+        }
+
+        /// <summary>
+        /// The instance parameters that Revit gives a structural member on a line: its join cutbacks
+        /// (a negative cutback extends the end), its coping distance, its cross-section rotation and
+        /// its computed volume. Stand-in: the member's section is its type's width "b" by height "h".
+        /// </summary>
+        private static void AddFramingParameters(Autodesk.Revit.DB.FamilyInstance member)
+        {
+            var width = member.Symbol.LookupParameter("b");
+            var height = member.Symbol.LookupParameter("h");
+            if (member.BoxSize == null && width != null && height != null)
+                member.BoxSize = new Autodesk.Revit.DB.XYZ(0, width.AsDouble(), height.AsDouble());
+
+            Autodesk.Revit.DB.Parameter Add(Autodesk.Revit.DB.BuiltInParameter id, string name, double value)
+            {
+                return member.AddParameter(new Autodesk.Revit.DB.Parameter(id, name, Autodesk.Revit.DB.StorageType.Double, value));
+            }
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_FRAME_CUT_START_EXTENSION_ACTUAL, "Start Join Cutback", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_FRAME_CUT_END_EXTENSION_ACTUAL, "End Join Cutback", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_COPING_DISTANCE, "Coping Distance", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE, "Cross-Section Rotation", 0.0);
+            double volume = member.BoxSize == null ? 0 : member.BoxSize.Y * member.BoxSize.Z * ((Autodesk.Revit.DB.LocationCurve)member.Location).Curve.Length;
+            Add(Autodesk.Revit.DB.BuiltInParameter.HOST_VOLUME_COMPUTED, "Volume", volume).IsReadOnly = true;
         }
 
         /// <summary>

@@ -29,6 +29,30 @@ namespace Autodesk.Revit.DB
 
         public bool IsModifiable => OpenTransaction != null;
 
+        /// <summary>Stand-in: how to undo each change made while a transaction is open, in order.</summary>
+        internal List<Action> UndoLog { get; } = new List<Action>();
+
+        /// <summary>
+        /// Stand-in: a change to the document; as in Revit it needs an open transaction, which can
+        /// undo it.
+        /// </summary>
+        internal void RecordChange(Action undo)
+        {
+            if (!IsModifiable)
+                throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException("Modifying the document requires an open transaction.");
+            UndoLog.Add(undo);
+        }
+
+        /// <summary>Stand-in: undoes the changes logged since the given point, the latest first.</summary>
+        internal void UndoTo(int logCount)
+        {
+            for (int i = UndoLog.Count - 1; i >= logCount; i--) UndoLog[i]();
+            UndoLog.RemoveRange(logCount, UndoLog.Count - logCount);
+        }
+
+        /// <summary>The session that the document is open in.</summary>
+        public Autodesk.Revit.ApplicationServices.Application Application { get; set; } = new Autodesk.Revit.ApplicationServices.Application();
+
         internal void Restore(Element element)
         {
             _elements[element.Id] = element;

@@ -45,6 +45,20 @@ namespace Autodesk.Revit.DB
 
         public Location Location { get; set; }
 
+        private bool _pinned;
+
+        /// <summary>A pinned element can't be moved; changing the pin needs a transaction.</summary>
+        public bool Pinned
+        {
+            get => _pinned;
+            set
+            {
+                bool before = _pinned;
+                Document?.RecordChange(() => _pinned = before);
+                _pinned = value;
+            }
+        }
+
         /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 

@@ -21,6 +21,11 @@ namespace Autodesk.Revit.DB
 
         public FailureDefinitionId GetFailureDefinitionId() => _id;
 
+        /// <summary>Stand-in: a warning unless the host posts the failure as graver.</summary>
+        public FailureSeverity Severity { get; set; } = FailureSeverity.Warning;
+
+        public FailureSeverity GetSeverity() => Severity;
+
         internal List<FailureResolutionType> AttemptedResolutionTypes { get; }
     }
 }

@@ -21,6 +21,9 @@ namespace Autodesk.Revit.DB
 
         public string GetTransactionName() => _transactionName;
 
+        /// <summary>Takes the warnings away, so that the transaction ends without showing them.</summary>
+        public void DeleteAllWarnings() => _messages.RemoveAll(m => m.GetSeverity() == FailureSeverity.Warning);
+
         public IList<FailureResolutionType> GetAttemptedResolutionTypes(FailureMessageAccessor failure) =>
             failure.AttemptedResolutionTypes.ToList();
     }

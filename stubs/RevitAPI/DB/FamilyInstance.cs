@@ -1,5 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.FamilyInstance (Revit API): a placed family symbol. Its geometry
 // is a box of the stand-in's BoxSize, placed along its location curve or at its location point.
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB.Structure;
 
 namespace Autodesk.Revit.DB
@@ -40,6 +42,64 @@ namespace Autodesk.Revit.DB
         }
 
         public StructuralType StructuralType { get; set; } = StructuralType.NonStructural;
+
+        public StructuralInstanceUsage StructuralUsage { get; set; } = StructuralInstanceUsage.Automatic;
+
+        private readonly List<ElementId> _copingIds = new List<ElementId>();
+
+        /// <summary>The members that cope this one.</summary>
+        public ICollection<ElementId> GetCopingIds() => _copingIds.ToList();
+
+        /// <summary>
+        /// Copes this member with the cutting member; false when it copes it already. As in Revit, a
+        /// member can't cope itself, and the change needs a transaction.
+        /// </summary>
+        public bool AddCoping(FamilyInstance cuttingInstance)
+        {
+            if (cuttingInstance == null) throw new System.ArgumentNullException(nameof(cuttingInstance));
+            if (cuttingInstance.Id == Id || cuttingInstance.Document != Document)
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The member can't cope itself or a member of another document.");
+            if (_copingIds.Contains(cuttingInstance.Id)) return false;
+            Document?.RecordChange(() => _copingIds.Remove(cuttingInstance.Id));
+            _copingIds.Add(cuttingInstance.Id);
+            return true;
+        }
+
+        /// <summary>Takes the coping by the cutting member away; false when there was none.</summary>
+        public bool RemoveCoping(FamilyInstance cuttingInstance)
+        {
+            if (cuttingInstance == null) throw new System.ArgumentNullException(nameof(cuttingInstance));
+            if (!_copingIds.Contains(cuttingInstance.Id)) return false;
+            Document?.RecordChange(() => _copingIds.Add(cuttingInstance.Id));
+            _copingIds.Remove(cuttingInstance.Id);
+            return true;
+        }
+
+        private Extension _extension;
+
+        /// <summary>How the ends of a structural member on a location line extend; null for other instances.</summary>
+        public IExtension ExtensionUtility =>
+            StructuralType != StructuralType.NonStructural && Location is LocationCurve ? (_extension ?? (_extension = new Extension(this))) : null;
+
+        private class Extension : IExtension
+        {
+            private readonly FamilyInstance _owner;
+            private readonly bool[] _extended = new bool[2];
+
+            public Extension(FamilyInstance owner)
+            {
+                _owner = owner;
+            }
+
+            public bool get_Extended(int end) => _extended[end];
+
+            public void set_Extended(int end, bool extended)
+            {
+                bool before = _extended[end];
+                _owner.Document?.RecordChange(() => _extended[end] = before);
+                _extended[end] = extended;
+            }
+        }
 
         /// <summary>The MEP connectors of a fitting or equipment; null for other families.</summary>
         public MEPModel MEPModel { get; set; }
@@ -113,9 +173,12 @@ namespace Autodesk.Revit.DB
             XYZ min, max;
             if (Location is LocationCurve locationCurve)
             {
+                // A member's join cutbacks shorten it at its ends; a negative cutback lengthens it.
                 double length = locationCurve.Curve.Length;
-                min = new XYZ(0, -BoxSize.Y / 2, -BoxSize.Z / 2);
-                max = new XYZ(length, BoxSize.Y / 2, BoxSize.Z / 2);
+                double startCutback = get_Parameter(BuiltInParameter.STRUCTURAL_FRAME_CUT_START_EXTENSION_ACTUAL)?.AsDouble() ?? 0;
+                double endCutback = get_Parameter(BuiltInParameter.STRUCTURAL_FRAME_CUT_END_EXTENSION_ACTUAL)?.AsDouble() ?? 0;
+                min = new XYZ(startCutback, -BoxSize.Y / 2, -BoxSize.Z / 2);
+                max = new XYZ(length - endCutback, BoxSize.Y / 2, BoxSize.Z / 2);
             }
             else
             {

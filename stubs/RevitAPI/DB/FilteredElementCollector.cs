@@ -43,6 +43,19 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
+        public FilteredElementCollector WherePasses(ElementFilter filter)
+        {
+            _filters.Add(filter.PassesFilter);
+            return this;
+        }
+
+        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
+        {
+            HashSet<ElementId> excluded = new HashSet<ElementId>(idsToExclude);
+            _filters.Add(e => !excluded.Contains(e.Id));
+            return this;
+        }
+
         /// <summary>Keeps elements of the given class or a class derived from it.</summary>
         public FilteredElementCollector OfClass(Type type)
         {

@@ -14,6 +14,13 @@ namespace Autodesk.Revit.DB
             Id = new ElementId(builtInParameter);
         }
 
+        /// <summary>A built-in parameter with the name that Revit shows for it.</summary>
+        public Parameter(BuiltInParameter builtInParameter, string name, StorageType storageType, object value = null)
+            : this(name, storageType, value)
+        {
+            Id = new ElementId(builtInParameter);
+        }
+
         /// <summary>A project or shared parameter; a shared one has a GUID.</summary>
         public Parameter(string name, StorageType storageType, object value = null, Guid? sharedGuid = null)
         {
@@ -71,6 +78,8 @@ namespace Autodesk.Revit.DB
             {
                 return false;
             }
+            object before = _value;
+            Element?.Document?.RecordChange(() => _value = before);
             _value = value;
             return true;
         }

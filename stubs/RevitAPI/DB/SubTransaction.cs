@@ -10,7 +10,9 @@ namespace Autodesk.Revit.DB
     {
         private readonly Document _document;
         private List<Element> _before;
+        private int _undoLogCount;
         private bool _started;
+        private TransactionStatus _status = TransactionStatus.Uninitialized;
 
         public SubTransaction(Document document)
         {
@@ -21,25 +23,29 @@ namespace Autodesk.Revit.DB
         {
             if (_document.OpenTransaction == null) throw new InvalidOperationException("A sub-transaction needs an open transaction.");
             _before = _document.Elements.ToList();
+            _undoLogCount = _document.UndoLog.Count;
             _started = true;
-            return TransactionStatus.Started;
+            return _status = TransactionStatus.Started;
         }
 
         public TransactionStatus Commit()
         {
             EnsureStarted();
             _started = false;
-            return TransactionStatus.Committed;
+            return _status = TransactionStatus.Committed;
         }
 
         public TransactionStatus RollBack()
         {
             EnsureStarted();
+            _document.UndoTo(_undoLogCount);
             foreach (Element element in _document.Elements.Except(_before).ToList()) _document.Delete(element.Id);
             foreach (Element element in _before.Where(e => !e.IsValidObject)) _document.Restore(element);
             _started = false;
-            return TransactionStatus.RolledBack;
+            return _status = TransactionStatus.RolledBack;
         }
+
+        public TransactionStatus GetStatus() => _status;
 
         public void Dispose()
         {

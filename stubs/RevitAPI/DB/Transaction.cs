@@ -64,6 +64,7 @@ namespace Autodesk.Revit.DB
         public TransactionStatus RollBack()
         {
             EnsureStarted();
+            _document.UndoTo(0);
             foreach (var element in _added) _document.Remove(element);
             foreach (var element in _deleted) _document.Restore(element);
             Close(TransactionStatus.RolledBack);
@@ -95,6 +96,7 @@ namespace Autodesk.Revit.DB
 
         private void Close(TransactionStatus status)
         {
+            _document.UndoLog.Clear();
             _status = status;
             _document.OpenTransaction = null;
             _added.Clear();

@@ -5,10 +5,10 @@ using System.Globalization;
 using System.Windows.Forms;
 using Ac.Mui;
 
-namespace ZenveFen.Revit.SortAndCope.Forms
+namespace ZenveFen.Revit.Extentions.Common.Controls
 {
     /// <summary>
-    /// Asks which coping distance to change into which, and where. The distances in m_params are in the
+    /// Asks which coping distance of framing members to change into which, and where. The distances in m_params are in the
     /// units of config["Unit System"]; the three switches come in as "True"/"False" strings and go out as
     /// booleans. m_params is only changed when OK is pressed with numbers in both boxes.
     /// </summary>
@@ -27,7 +27,7 @@ namespace ZenveFen.Revit.SortAndCope.Forms
             m_params = parameters;
             string unit = Localization.GetString(Convert.ToString(config["Unit System"]) == "metric" ? "unitMillimeters" : "unitInches");
 
-            Text = Core.Core.FormProgressTitle ?? Localization.GetString("commandChangeCopingDistance");
+            Text = Localization.GetString("commandChangeCopingDistance");
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = false;
             MinimizeBox = false;
