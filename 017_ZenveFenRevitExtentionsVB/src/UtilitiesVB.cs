@@ -1,5 +1,5 @@
-using System.Windows.Forms;
 using Ac.Mui;
+using ZenveFen.Revit.Extentions.Utilities;
 
 namespace ZenveFen.Revit.Extentions.VB
 {
@@ -9,11 +9,11 @@ namespace ZenveFen.Revit.Extentions.VB
     public static class UtilitiesVB
     {
         /// <summary>
-        /// Shows the text of the message key.
+        /// Shows the text of the message key in the tools' message box.
         /// </summary>
         public static void ShowMessage(string key)
         {
-            MessageBox.Show(Localization.GetString(key));
+            MessageBoxUtilities.ShowMessage1(Localization.GetString(key));
         }
     }
 }
