@@ -50,5 +50,11 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Stand-in: the tabs that stand on the ribbon, for the host to show it.</summary>
         public IList<string> GetRibbonTabNames() => _tabNames.ToList();
+
+        /// <summary>Raised when Revit is idle; the sender is the UIApplication.</summary>
+        public event System.EventHandler<Events.IdlingEventArgs> Idling;
+
+        /// <summary>Stand-in: the host calls this when it is idle, with its UIApplication.</summary>
+        public void RaiseIdling(UIApplication application) => Idling?.Invoke(application, new Events.IdlingEventArgs());
     }
 }
