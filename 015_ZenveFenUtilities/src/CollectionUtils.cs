@@ -9,7 +9,7 @@ namespace ZenveFen.Utilities
             return collection == null || collection.Count == 0;
         }
 
-        public static bool IsNullOrEmptyIList<T>(this IList<T> list)
+        public static bool IsNullOrEmptyIList<T>(IList<T> list)
         {
             return list == null || list.Count == 0;
         }

@@ -33,14 +33,12 @@ namespace Autodesk.Revit.DB
         internal List<Action> UndoLog { get; } = new List<Action>();
 
         /// <summary>
-        /// Stand-in: a change to the document; as in Revit it needs an open transaction, which can
-        /// undo it.
+        /// Stand-in: a change to the document, which the open transaction can undo. (The stand-in
+        /// lets the host change elements with no transaction open, as it builds its documents.)
         /// </summary>
         internal void RecordChange(Action undo)
         {
-            if (!IsModifiable)
-                throw new Autodesk.Revit.Exceptions.ModificationOutsideTransactionException("Modifying the document requires an open transaction.");
-            UndoLog.Add(undo);
+            if (IsModifiable) UndoLog.Add(undo);
         }
 
         /// <summary>Stand-in: undoes the changes logged since the given point, the latest first.</summary>
