@@ -5,7 +5,7 @@ using Autodesk.Revit.DB;
 namespace ZenveFen.ElementUtils.GeometryUtils
 {
     /// <summary>
-    /// Collects the vertices of the faces of geometry.
+    /// Collects the vertices of the faces of geometry, family instances' geometry where they are placed.
     /// </summary>
     public static class GeometryPointsUtils
     {
@@ -35,6 +35,9 @@ namespace ZenveFen.ElementUtils.GeometryUtils
                     case Solid solid:
                         foreach (Face face in solid.Faces)
                             points.AddRange(face.GetAllPointsInGeometry());
+                        break;
+                    case GeometryInstance instance:
+                        AddPoints(instance.GetInstanceGeometry(), points);
                         break;
                     case GeometryElement nested:
                         AddPoints(nested, points);
