@@ -1,8 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 namespace ZenveFen.ElementUtils
 {
+    /// <summary>
+    /// Collects elements of a document.
+    /// </summary>
     public static class CollectorUtils
     {
         /// <summary>
@@ -12,6 +18,22 @@ namespace ZenveFen.ElementUtils
         public static Element GetElement(UIDocument uiDocument, ElementId id)
         {
             return uiDocument.Document.GetElement(id);
+        }
+
+        /// <summary>
+        /// The elements of the class and category.
+        /// </summary>
+        public static List<Element> GetElementsByTypeAndCategory(Document document, Type type, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(document).OfClass(type).OfCategory(category).ToElements().ToList();
+        }
+
+        /// <summary>
+        /// Every element of the document that is of the given class or a class derived from it.
+        /// </summary>
+        public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
     }
 }

@@ -41,6 +41,24 @@ namespace Autodesk.Revit.DB
             element.IsValidObject = false;
         }
 
+        /// <summary>Stand-in: the unit system the document shows, as the host set it.</summary>
+        public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
+
+        private Units _units;
+
+        /// <summary>The document's display units; unless set, those of its unit system.</summary>
+        public Units GetUnits() => _units ?? new Units(DisplayUnitSystem);
+
+        public void SetUnits(Units units) => _units = units;
+
+        private ProjectLocation _activeProjectLocation;
+
+        public ProjectLocation ActiveProjectLocation
+        {
+            get => _activeProjectLocation ?? (_activeProjectLocation = new ProjectLocation());
+            set => _activeProjectLocation = value;
+        }
+
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }
@@ -71,6 +89,20 @@ namespace Autodesk.Revit.DB
             if (id == null) return null;
             Element element;
             return _elements.TryGetValue(id, out element) ? element : null;
+        }
+
+        public Element GetElement(Reference reference) => reference == null ? null : GetElement(reference.ElementId);
+
+        /// <summary>The stand-in keeps every value up to date as it is set, so there is nothing left to regenerate.</summary>
+        public void Regenerate()
+        {
+        }
+
+        /// <summary>The first type of the group that the document holds, or an invalid id when it holds none.</summary>
+        public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
+        {
+            var type = defaultTypeId == ElementTypeGroup.TextNoteType ? typeof(TextNoteType) : typeof(DimensionType);
+            return _elements.Values.FirstOrDefault(type.IsInstanceOfType)?.Id ?? ElementId.InvalidElementId;
         }
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);

@@ -31,6 +31,16 @@ namespace Autodesk.Revit.DB
 
         public virtual ElementId GetTypeId() => TypeId;
 
+        /// <summary>Gives the element another type; returns its id, which stays the same in the stand-in.</summary>
+        public virtual ElementId ChangeTypeId(ElementId typeId)
+        {
+            TypeId = typeId;
+            return Id;
+        }
+
+        /// <summary>Stand-in: an element has no geometry unless a kind of element builds one.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(new List<GeometryObject>());
+
         public Category Category { get; set; }
 
         public Location Location { get; set; }
@@ -38,7 +48,21 @@ namespace Autodesk.Revit.DB
         /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 
-        private readonly List<Parameter> _parameters = new List<Parameter>();
+        private List<Parameter> _parameters = new List<Parameter>();
+
+        private readonly Dictionary<Guid, ExtensibleStorage.Entity> _entities = new Dictionary<Guid, ExtensibleStorage.Entity>();
+
+        /// <summary>The element's data of the schema; an invalid entity when it holds none.</summary>
+        public ExtensibleStorage.Entity GetEntity(ExtensibleStorage.Schema schema) =>
+            _entities.TryGetValue(schema.GUID, out var entity) ? new ExtensibleStorage.Entity(entity) : new ExtensibleStorage.Entity();
+
+        public void SetEntity(ExtensibleStorage.Entity entity)
+        {
+            if (!entity.IsValid()) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity is not valid.");
+            _entities[entity.Schema.GUID] = new ExtensibleStorage.Entity(entity);
+        }
+
+        public bool DeleteEntity(ExtensibleStorage.Schema schema) => _entities.Remove(schema.GUID);
 
         public IEnumerable<Parameter> Parameters => _parameters;
 
@@ -60,6 +84,45 @@ namespace Autodesk.Revit.DB
             parameter.Element = this;
             _parameters.Add(parameter);
             return parameter;
+        }
+
+        /// <summary>Stand-in: the level the element stands on; invalid unless the host set one.</summary>
+        public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>The box around the element's geometry; null when it has none.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view)
+        {
+            GeometryElement geometry = get_Geometry(new Options());
+            if (geometry == null) return null;
+            List<XYZ> corners = new List<XYZ>();
+            foreach (GeometryObject obj in geometry)
+            {
+                if (obj is Solid solid) corners.AddRange(solid.Corners);
+                else if (obj is GeometryInstance instance) corners.AddRange(instance.GetInstanceGeometry().OfType<Solid>().SelectMany(s => s.Corners));
+            }
+            if (corners.Count == 0) return null;
+            return new BoundingBoxXYZ
+            {
+                Min = new XYZ(corners.Min(c => c.X), corners.Min(c => c.Y), corners.Min(c => c.Z)),
+                Max = new XYZ(corners.Max(c => c.X), corners.Max(c => c.Y), corners.Max(c => c.Z)),
+            };
+        }
+
+        /// <summary>
+        /// Stand-in: a copy of the element outside any document, with copies of its parameters and
+        /// location, as ElementTransformUtils.CopyElement makes it.
+        /// </summary>
+        internal virtual Element CopyStandIn()
+        {
+            Element copy = (Element)MemberwiseClone();
+            copy.Id = ElementId.InvalidElementId;
+            copy.UniqueId = string.Empty;
+            copy.Document = null;
+            copy._parameters = new List<Parameter>();
+            foreach (Parameter parameter in _parameters) copy.AddParameter(parameter.CopyStandIn());
+            if (Location is LocationCurve curve) copy.Location = new LocationCurve(curve.Curve.Clone());
+            else if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point, point.Rotation);
+            return copy;
         }
 
         /// <summary>False once the element was deleted from its document.</summary>

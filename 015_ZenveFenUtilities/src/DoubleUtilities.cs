@@ -1,0 +1,24 @@
+using System;
+
+namespace ZenveFen.Utilities
+{
+    public static class DoubleUtilities
+    {
+        private const double Tolerance = 1e-9;
+
+        public static bool IsZero(this double value)
+        {
+            return Math.Abs(value) < Tolerance;
+        }
+
+        private const double EqualityTolerance = 1e-6;
+
+        /// <summary>
+        /// True when the numbers differ by no more than the tolerance.
+        /// </summary>
+        public static bool IsDoublesEqual(double value1, double value2)
+        {
+            return Math.Abs(value1 - value2) <= EqualityTolerance;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+// Stand-in for Autodesk.Revit.DB.Face (Revit API): a bounded face of a solid.
+using System.Collections.Generic;
+
+namespace Autodesk.Revit.DB
+{
+    public abstract class Face : GeometryObject
+    {
+        public Reference Reference { get; set; }
+
+        /// <summary>The loops of edges bounding the face, the outer loop first.</summary>
+        public EdgeArrayArray EdgeLoops { get; } = new EdgeArrayArray();
+
+        public abstract double Area { get; }
+
+        public abstract XYZ Evaluate(UV point);
+
+        public abstract XYZ ComputeNormal(UV point);
+
+        /// <summary>The nearest point of the face's surface, its UV and distance; null when outside the face.</summary>
+        public abstract IntersectionResult Project(XYZ point);
+
+        public abstract bool IsInside(UV point);
+
+        public abstract Mesh Triangulate();
+
+        /// <summary>Where the curve crosses the face: Overlap with the points, or Disjoint.</summary>
+        public virtual SetComparisonResult Intersect(Curve curve, out IntersectionResultArray results)
+        {
+            throw new System.NotSupportedException("The stand-in intersects curves with planar faces only.");
+        }
+
+        public SetComparisonResult Intersect(Curve curve)
+        {
+            IntersectionResultArray results;
+            return Intersect(curve, out results);
+        }
+    }
+}
