@@ -1,6 +1,6 @@
 // Stand-in for Autodesk.Revit.UI.Selection.Selection (Revit API): the ids of the elements the user selected,
-// and what the user picks when asked. Both belong to the document, so every UIDocument of one document
-// shares them, as in Revit.
+// and what the user picks when asked. The picks belong to the document, so that every UIDocument of one
+// document picks what the host set for it.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
@@ -9,36 +9,31 @@ namespace Autodesk.Revit.UI.Selection
 {
     public class Selection
     {
-        private class State
-        {
-            public List<ElementId> ElementIds = new List<ElementId>();
-            public Queue<Reference> Picks = new Queue<Reference>();
-        }
+        private static readonly ConditionalWeakTable<Document, Queue<Reference>> PicksOfDocuments = new ConditionalWeakTable<Document, Queue<Reference>>();
 
-        private static readonly ConditionalWeakTable<Document, State> States = new ConditionalWeakTable<Document, State>();
+        private List<ElementId> _elementIds = new List<ElementId>();
+        private readonly Queue<Reference> _picks;
 
-        private readonly State _state;
-
-        /// <summary>A selection of its own, for a UI document without a document.</summary>
+        /// <summary>A selection with picks of its own, for a UI document without a document.</summary>
         public Selection() : this(null) { }
 
-        /// <summary>Stand-in: the selection of the document.</summary>
+        /// <summary>Stand-in: a selection in the document, picking what the host set for it.</summary>
         public Selection(Document document)
         {
-            _state = document == null ? new State() : States.GetOrCreateValue(document);
+            _picks = document == null ? new Queue<Reference>() : PicksOfDocuments.GetOrCreateValue(document);
         }
 
-        public ICollection<ElementId> GetElementIds() => new List<ElementId>(_state.ElementIds);
+        public ICollection<ElementId> GetElementIds() => new List<ElementId>(_elementIds);
 
         public void SetElementIds(ICollection<ElementId> elementIds)
         {
-            _state.ElementIds = new List<ElementId>(elementIds);
+            _elementIds = new List<ElementId>(elementIds);
         }
 
         /// <summary>Stand-in: the host sets what the user will pick next, in turn.</summary>
         public void AddPick(Reference reference)
         {
-            _state.Picks.Enqueue(reference);
+            _picks.Enqueue(reference);
         }
 
         public Reference PickObject(ObjectType objectType) => PickObject(objectType, string.Empty);
@@ -49,9 +44,9 @@ namespace Autodesk.Revit.UI.Selection
         /// </summary>
         public Reference PickObject(ObjectType objectType, string statusPrompt)
         {
-            if (_state.Picks.Count == 0)
+            if (_picks.Count == 0)
                 throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user cancelled the pick.");
-            return _state.Picks.Dequeue();
+            return _picks.Dequeue();
         }
     }
 }
