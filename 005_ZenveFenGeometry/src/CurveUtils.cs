@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -7,6 +8,8 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class CurveUtils
     {
+        private const double PointTolerance = 1e-6;
+
         /// <summary>
         /// The start (index 0) or end (index 1) point of a bound curve.
         /// </summary>
@@ -29,6 +32,56 @@ namespace ZenveFen.Geometry
         public static double oGetDistance(Curve curve, XYZ point)
         {
             return curve.GetEndPoint(0).DistanceTo(point);
+        }
+
+        /// <summary>
+        /// The start and end points of every curve, in the curves' order.
+        /// </summary>
+        public static List<XYZ> GetEndPoints(List<Curve> curves)
+        {
+            var points = new List<XYZ>();
+            foreach (var curve in curves)
+            {
+                points.Add(curve.GetEndPoint(0));
+                points.Add(curve.GetEndPoint(1));
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// The point halfway along the bound curve.
+        /// </summary>
+        public static XYZ GetMiddlePointOfCurve(this Curve curve)
+        {
+            return curve.Evaluate(0.5, true);
+        }
+
+        /// <summary>
+        /// True when the point lies on the curve (its bound part, if bound) within the tolerance.
+        /// </summary>
+        public static bool IsOnCurve(Curve curve, XYZ point, double tolerance)
+        {
+            return curve.Distance(point) <= tolerance;
+        }
+
+        /// <summary>
+        /// True when the point lies on the bound curve within the tolerance, and farther than the
+        /// tolerance from both of its ends.
+        /// </summary>
+        public static bool IsOnCurveAndNotEndPoint(Curve curve, XYZ point, double tolerance)
+        {
+            return IsOnCurve(curve, point, tolerance)
+                && !curve.GetEndPoint(0).IsAlmostEqualTo(point, tolerance)
+                && !curve.GetEndPoint(1).IsAlmostEqualTo(point, tolerance);
+        }
+
+        /// <summary>
+        /// True when the point lies on the bound curve between its ends; a point on an end does not
+        /// count.
+        /// </summary>
+        public static bool IsPointOnMiddleOfCurveNotOnEnds(this Curve curve, XYZ point)
+        {
+            return IsOnCurveAndNotEndPoint(curve, point, PointTolerance);
         }
     }
 }

@@ -69,5 +69,24 @@ namespace ZenveFen.Geometry
             var direction = line.Direction;
             return NewLineBound(line.GetEndPoint(0) - direction * startExtension, line.GetEndPoint(1) + direction * endExtension);
         }
+
+        /// <summary>
+        /// The start (index 0) or end (index 1) point of a bound line.
+        /// </summary>
+        public static XYZ GetEndPoint(Line line, int index)
+        {
+            return line.GetEndPoint(index);
+        }
+
+        /// <summary>
+        /// The shortest distance between two bound lines, without sign; 0 when they meet.
+        /// </summary>
+        public static double Distance(Curve line1, Curve line2)
+        {
+            if (line1.Intersect(line2) != SetComparisonResult.Disjoint)
+                return 0;
+            return Math.Min(Math.Min(line1.Distance(line2.GetEndPoint(0)), line1.Distance(line2.GetEndPoint(1))),
+                Math.Min(line2.Distance(line1.GetEndPoint(0)), line2.Distance(line1.GetEndPoint(1))));
+        }
     }
 }

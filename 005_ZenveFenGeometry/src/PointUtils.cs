@@ -35,5 +35,13 @@ namespace ZenveFen.Geometry
         {
             return points.Count(p => Math.Abs((p - point).DotProduct(direction)) <= tolerance) > 1;
         }
+
+        /// <summary>
+        /// How far apart the points lie measured along the direction, without sign.
+        /// </summary>
+        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction)
+        {
+            return Math.Abs((point2 - point1).DotProduct(direction.Normalize()));
+        }
     }
 }

@@ -20,5 +20,21 @@ namespace ZenveFen.Utilities
         {
             return Math.Abs(value1 - value2) <= EqualityTolerance;
         }
+
+        /// <summary>
+        /// True when the first number is greater than the second or equal to it within the tolerance.
+        /// </summary>
+        public static bool IsMoreOrEqual(this double value1, double value2)
+        {
+            return value1 > value2 || IsDoublesEqual(value1, value2);
+        }
+
+        /// <summary>
+        /// True when the first number is less than the second or equal to it within the tolerance.
+        /// </summary>
+        public static bool IsLessOrEqual(this double value1, double value2)
+        {
+            return value1 < value2 || IsDoublesEqual(value1, value2);
+        }
     }
 }

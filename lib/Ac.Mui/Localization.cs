@@ -12,5 +12,13 @@ namespace Ac.Mui
         {
             return key;
         }
+
+        /// <summary>
+        /// The text of the key, or the default text when no language resource holds the key.
+        /// </summary>
+        public static string GetString(string key, string defaultValue)
+        {
+            return defaultValue;
+        }
     }
 }

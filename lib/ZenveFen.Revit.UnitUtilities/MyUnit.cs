@@ -43,5 +43,13 @@ namespace ZenveFen.Revit.UnitUtilities
                 ? UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_DECIMAL_INCHES)
                 : UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
         }
+
+        /// <summary>
+        /// A metric length in millimetres, the unit the tools give their metric defaults in, in feet.
+        /// </summary>
+        public static double MetersToFeet(double value)
+        {
+            return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_MILLIMETERS);
+        }
     }
 }

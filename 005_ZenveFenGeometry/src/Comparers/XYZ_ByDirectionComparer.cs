@@ -24,5 +24,13 @@ namespace ZenveFen.Geometry.Comparers
                 return 0;
             return difference < 0 ? -1 : 1;
         }
+
+        /// <summary>
+        /// True when the first point lies farther forward along the direction than the second.
+        /// </summary>
+        public bool IsGreater(XYZ x, XYZ y)
+        {
+            return Compare(x, y) > 0;
+        }
     }
 }

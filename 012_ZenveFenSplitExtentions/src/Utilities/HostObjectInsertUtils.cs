@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.SplitExtentions.Models;
-using ZenveFen.Geometry.Models;
 using ZenveFen.Geometry.Comparers;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.SplitExtentions.Persistance;
@@ -309,8 +308,8 @@ namespace ZenveFen.SplitExtentions.Utilities
 				//the lines are intersecting
 
 				//get the overlap line
-				var startInt = PointUtils.GetXYZMax(startl1, startl2); // the later start
-				var endInt = PointUtils.GetXYZMin(endl1, endl2); // earlier end
+				var startInt = comparer.IsGreater(startl1, startl2) ? startl1 : startl2; // the later start
+				var endInt = comparer.IsGreater(endl1, endl2) ? endl2 : endl1; // earlier end
 
 				result.IntersectionLine = LineUtils.NewLineBound(startInt, endInt);
 
