@@ -142,7 +142,7 @@ namespace ZenveFen.Tests.SplitExtentions
         [Fact]
         public void IntersectingInsert_IsFoundInItsWidenedRange_ClampedByNeighbours_AndThePointMovesToTheNearerSide()
         {
-            var inserts = new List<HostInsert> { Forward.Insert(5, 7, InsertCategory.Door, 2), Forward.Insert(8, 10, InsertCategory.Window, 0.5) };
+            var inserts = new List<HostInsert> { Forward.Insert(5, 7, InsertCategory.Door, 2), Forward.Insert(8, 10, InsertCategory.Window, 1.5) };
             var comparer = new XYZ_ByDirectionComparer(XYZ.BasisX);
             HostInsert Find(double position, ref int index) =>
                 HostObjectInsertUtils.GetIntersectingHostInsert(inserts, ref index, Forward.At(position), comparer, XYZ.BasisX, Forward.At(0), Forward.At(20));
@@ -151,10 +151,10 @@ namespace ZenveFen.Tests.SplitExtentions
             Assert.Same(inserts[0], Find(7.9, ref index));
             Assert.Same(inserts[1], Find(8.1, ref index));
             Assert.Equal(1, index);
-            Assert.Null(Find(6, ref index));
+            Assert.Null(Find(6.8, ref index));
             index = 0;
             Assert.Null(Find(3, ref index));
-            Assert.Null(Find(10.5, ref index));
+            Assert.Null(Find(11.5, ref index));
 
             Assert.Equal(new[] { 9.0 }, Forward.Positions(new[] { HostObjectInsertUtils.GetModifiedPointByHostInsert(Forward.At(6.5), inserts[0], XYZ.BasisX) }));
             Assert.Equal(new[] { 3.0 }, Forward.Positions(new[] { HostObjectInsertUtils.GetModifiedPointByHostInsert(Forward.At(5.5), inserts[0], XYZ.BasisX) }));
