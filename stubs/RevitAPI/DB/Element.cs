@@ -38,8 +38,17 @@ namespace Autodesk.Revit.DB
             return Id;
         }
 
-        /// <summary>Stand-in: an element has no geometry unless a kind of element builds one.</summary>
-        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(new List<GeometryObject>());
+        private readonly List<GeometryObject> _geometry = new List<GeometryObject>();
+
+        /// <summary>Stand-in: the host gives the element the geometry that Revit would compute for it.</summary>
+        public void SetGeometry(params GeometryObject[] geometry)
+        {
+            _geometry.Clear();
+            _geometry.AddRange(geometry);
+        }
+
+        /// <summary>Stand-in: the geometry the host gave the element, none by default; a kind of element may build its own.</summary>
+        public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
 
         public Category Category { get; set; }
 
@@ -49,6 +58,20 @@ namespace Autodesk.Revit.DB
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 
         private List<Parameter> _parameters = new List<Parameter>();
+
+        private readonly Dictionary<Guid, ExtensibleStorage.Entity> _entities = new Dictionary<Guid, ExtensibleStorage.Entity>();
+
+        /// <summary>The element's data of the schema; an invalid entity when it holds none.</summary>
+        public ExtensibleStorage.Entity GetEntity(ExtensibleStorage.Schema schema) =>
+            _entities.TryGetValue(schema.GUID, out var entity) ? new ExtensibleStorage.Entity(entity) : new ExtensibleStorage.Entity();
+
+        public void SetEntity(ExtensibleStorage.Entity entity)
+        {
+            if (!entity.IsValid()) throw new Autodesk.Revit.Exceptions.ArgumentException("The entity is not valid.");
+            _entities[entity.Schema.GUID] = new ExtensibleStorage.Entity(entity);
+        }
+
+        public bool DeleteEntity(ExtensibleStorage.Schema schema) => _entities.Remove(schema.GUID);
 
         public IEnumerable<Parameter> Parameters => _parameters;
 
