@@ -35,6 +35,35 @@ namespace ZenveFen.Geometry
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
         }
 
+        public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.CrossProduct(vector2);
+        }
+
+        /// <summary>
+        /// True when the vectors, of any length, stand at right angles.
+        /// </summary>
+        public static bool IsVectorsPerpendicular(XYZ vector1, XYZ vector2)
+        {
+            return System.Math.Abs(vector1.Normalize().DotProduct(vector2.Normalize())) < Tolerance;
+        }
+
+        /// <summary>
+        /// True when the vectors, of any length, point the same way or opposite ways.
+        /// </summary>
+        public static bool AreParallel(XYZ vector1, XYZ vector2)
+        {
+            return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() < Tolerance;
+        }
+
+        /// <summary>
+        /// True for a vector that points straight up or down.
+        /// </summary>
+        public static bool IsVertical(this XYZ vector)
+        {
+            return AreParallel(vector, XYZ.BasisZ);
+        }
+
         /// <summary>
         /// True when the vector has a component along the side direction greater than the tolerance.
         /// </summary>

@@ -21,6 +21,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element of the document with that id; null when the document holds none.
+        /// </summary>
+        public static Element GetElement(Document document, ElementId id)
+        {
+            return document.GetElement(id);
+        }
+
+        /// <summary>
         /// The elements of the class and category.
         /// </summary>
         public static List<Element> GetElementsByTypeAndCategory(Document document, Type type, BuiltInCategory category)

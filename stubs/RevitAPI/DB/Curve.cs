@@ -73,6 +73,15 @@ namespace Autodesk.Revit.DB
 
         public abstract Curve CreateReversed();
 
+        /// <summary>
+        /// The curve moved sideways by the signed distance, towards the cross product of its tangent and
+        /// the reference vector. The stand-in offsets only the kinds of curve that override this.
+        /// </summary>
+        public virtual Curve CreateOffset(double offsetDist, XYZ referenceVector)
+        {
+            throw new NotSupportedException("The stand-in does not offset a " + GetType().Name + ".");
+        }
+
         public abstract IList<XYZ> Tessellate();
 
         public void MakeBound(double startParameter, double endParameter)

@@ -136,6 +136,13 @@ namespace Autodesk.Revit.DB
             return CreateBound(transform.OfPoint(GetEndPoint(0)), transform.OfPoint(GetEndPoint(1)));
         }
 
+        public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
+        {
+            XYZ side = Direction.CrossProduct(referenceVector);
+            if (side.IsZeroLength()) throw new ArgumentsInconsistentException("The reference vector is parallel to the line.");
+            return CreateTransformed(Transform.CreateTranslation(side.Normalize().Multiply(offsetDist)));
+        }
+
         public override Curve CreateReversed()
         {
             if (!IsBound) return CreateUnbound(Origin, Direction.Negate());

@@ -10,6 +10,20 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: how high the wall rises from its location line.</summary>
         public double Height { get; set; }
 
+        /// <summary>
+        /// The direction the wall's exterior faces: square to its location curve at the curve's middle,
+        /// on the left of the curve's run (walls drawn clockwise face outwards); null without a curve.
+        /// </summary>
+        public XYZ Orientation
+        {
+            get
+            {
+                Curve curve = (Location as LocationCurve)?.Curve;
+                if (curve == null) return null;
+                return XYZ.BasisZ.CrossProduct(curve.ComputeDerivatives(0.5, true).BasisX).Normalize();
+            }
+        }
+
         public override GeometryElement get_Geometry(Options options)
         {
             Line line = (Location as LocationCurve)?.Curve as Line;

@@ -1,0 +1,15 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils
+{
+    public static class HostObjectUtilities
+    {
+        /// <summary>
+        /// The direction a wall's exterior faces; null for a host that is not a wall.
+        /// </summary>
+        public static XYZ GetHostObjectNormal(this HostObject host)
+        {
+            return (host as Wall)?.Orientation;
+        }
+    }
+}
