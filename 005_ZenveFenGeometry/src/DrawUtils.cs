@@ -30,5 +30,19 @@ namespace ZenveFen.Geometry
             var normalPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(plane.XVec, plane.Origin));
             doc.Create.NewModelCurve(LineUtils.NewLineBound(plane.Origin, plane.Origin + plane.Normal), normalPlane);
         }
+
+        /// <summary>
+        /// Draws the line as a model line, on a sketch plane that holds it.
+        /// </summary>
+        public static void DrawLine(this Document doc, Line line)
+        {
+            XYZ start = line.GetEndPoint(0);
+            XYZ direction = line.Direction;
+            XYZ across = direction.CrossProduct(XYZ.BasisZ);
+            if (across.GetLength() < 1e-9)
+                across = direction.CrossProduct(XYZ.BasisX);
+            var sketchPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(across.Normalize(), start));
+            doc.Create.NewModelCurve(line, sketchPlane);
+        }
     }
 }

@@ -1,10 +1,11 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
 {
     /// <summary>
-    /// Points of faces.
+    /// Faces of elements and their points.
     /// </summary>
     public static class FaceUtils
     {
@@ -19,6 +20,44 @@ namespace ZenveFen.Geometry
                 foreach (Edge edge in loop) points.Add(edge.AsCurve().GetEndPoint(0));
             }
             return points;
+        }
+
+        /// <summary>
+        /// The faces of all solids of the element's geometry. With placed set, the solids of a
+        /// family's geometry instance are taken as placed in the project (identity transform);
+        /// without it, in the family's coordinates with the instance's transform.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesAll(this Element element, Options options, bool placed)
+        {
+            var faces = new List<FaceAndTransfom>();
+            AddFaces(element.get_Geometry(options), Transform.Identity, placed, faces);
+            return faces;
+        }
+
+        private static void AddFaces(GeometryElement geometry, Transform transform, bool placed, List<FaceAndTransfom> faces)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Solid solid)
+                {
+                    faces.AddRange(solid.Faces.Cast<Face>().Select(face => new FaceAndTransfom(face, transform)));
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    if (placed)
+                    {
+                        AddFaces(instance.GetInstanceGeometry(), transform, true, faces);
+                    }
+                    else
+                    {
+                        AddFaces(instance.GetSymbolGeometry(), transform.Multiply(instance.Transform), false, faces);
+                    }
+                }
+            }
         }
     }
 }

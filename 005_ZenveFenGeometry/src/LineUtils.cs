@@ -55,6 +55,14 @@ namespace ZenveFen.Geometry
                 || (start1.IsAlmostEqualTo(end2) && end1.IsAlmostEqualTo(start2));
         }
 
+        /// <summary>
+        /// The midpoint of the bound line.
+        /// </summary>
+        public static XYZ GetCenter(Line line)
+        {
+            return (line.GetEndPoint(0) + line.GetEndPoint(1)) / 2;
+        }
+
         public static Line NewLineBound(XYZ startPoint, XYZ endPoint)
         {
             return Line.CreateBound(startPoint, endPoint);
@@ -64,7 +72,7 @@ namespace ZenveFen.Geometry
         /// Moves the start back by startExtension and the end on by endExtension, along the line's
         /// direction. A negative value shortens that end.
         /// </summary>
-        public static Line LengthenLine(Line line, double startExtension, double endExtension)
+        public static Line LengthenLine(this Line line, double startExtension, double endExtension)
         {
             var direction = line.Direction;
             return NewLineBound(line.GetEndPoint(0) - direction * startExtension, line.GetEndPoint(1) + direction * endExtension);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace ZenveFen.CollectionExtensions
@@ -28,6 +29,20 @@ namespace ZenveFen.CollectionExtensions
             foreach (T item in source)
             {
                 action(item);
+            }
+        }
+
+        /// <summary>
+        /// The items that are of type T, cast to it; nulls and items of other types are left out.
+        /// </summary>
+        public static IEnumerable<T> WhereNotNullCastExt<T>(this IEnumerable source)
+        {
+            foreach (object item in source)
+            {
+                if (item is T typed)
+                {
+                    yield return typed;
+                }
             }
         }
 

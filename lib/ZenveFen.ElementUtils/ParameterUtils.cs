@@ -15,6 +15,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element's parameter of that name; null when the element does not have it.
+        /// </summary>
+        public static Parameter GetParameter(this Element element, string name)
+        {
+            return element.LookupParameter(name);
+        }
+
+        /// <summary>
         /// False when the element has no such parameter or it refuses the value.
         /// </summary>
         public static bool SetParameterValue(this Element element, BuiltInParameter builtInParameter, int value)

@@ -12,5 +12,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the group the parameter is shown in; INVALID unless the host set one.</summary>
         public BuiltInParameterGroup ParameterGroup { get; set; } = BuiltInParameterGroup.INVALID;
+
+        /// <summary>Stand-in: the data type of the parameter; Invalid unless the host set one.</summary>
+        public ParameterType ParameterType { get; set; } = ParameterType.Invalid;
     }
 }

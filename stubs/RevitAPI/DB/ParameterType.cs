@@ -4,6 +4,7 @@ namespace Autodesk.Revit.DB
     public enum ParameterType
     {
         Undefined = -1,
-        Invalid = 0
+        Invalid = 0,
+        Angle = 7
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Comparers;
 using ZenveFen.Revit.InsertExtensions.Common.EqualityComparers;
 
 namespace ZenveFen.Revit.InsertExtensions.Common.ExtensionMethods

@@ -1,16 +1,12 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Electrical;
-using Autodesk.Revit.DB.Fabrication;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Autodesk.Revit.UI;
 using ZenveFen.MepUtils;
-using ZenveFen.ElementUtils.SelectionFilter;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.DetailSettings;
 
 namespace ZenveFen.Revit.InsertExtensions.Insertion.Fabrication
 {

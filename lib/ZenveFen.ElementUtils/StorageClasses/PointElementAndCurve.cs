@@ -1,0 +1,23 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils.StorageClasses
+{
+    /// <summary>
+    /// A point where a curve meets an element, with the element's curve and the element.
+    /// </summary>
+    public class PointElementAndCurve
+    {
+        public PointElementAndCurve(XYZ point, Curve curve, Element element)
+        {
+            Point = point;
+            Curve = curve;
+            Element = element;
+        }
+
+        public XYZ Point { get; private set; }
+
+        public Curve Curve { get; private set; }
+
+        public Element Element { get; private set; }
+    }
+}
