@@ -55,6 +55,14 @@ namespace ZenveFen.Geometry
                 || (start1.IsAlmostEqualTo(end2) && end1.IsAlmostEqualTo(start2));
         }
 
+        /// <summary>
+        /// The midpoint of the bound line.
+        /// </summary>
+        public static XYZ GetCenter(Line line)
+        {
+            return (line.GetEndPoint(0) + line.GetEndPoint(1)) / 2;
+        }
+
         public static Line NewLineBound(XYZ startPoint, XYZ endPoint)
         {
             return Line.CreateBound(startPoint, endPoint);
@@ -64,12 +72,13 @@ namespace ZenveFen.Geometry
         /// Moves the start back by startExtension and the end on by endExtension, along the line's
         /// direction. A negative value shortens that end.
         /// </summary>
-        public static Line LengthenLine(Line line, double startExtension, double endExtension)
+        public static Line LengthenLine(this Line line, double startExtension, double endExtension)
         {
             var direction = line.Direction;
             return NewLineBound(line.GetEndPoint(0) - direction * startExtension, line.GetEndPoint(1) + direction * endExtension);
         }
-            /// <summary>
+
+        /// <summary>
         /// The infinite line that carries the line; the line itself stays bound.
         /// </summary>
         public static Line MakeLineUnbound(this Line line)
@@ -133,6 +142,25 @@ namespace ZenveFen.Geometry
         public static bool IsCurveVertical(this Curve curve)
         {
             return curve.GetVectorOfCurve().IsVertical();
+        }
+
+        /// <summary>
+        /// The start (index 0) or end (index 1) point of a bound line.
+        /// </summary>
+        public static XYZ GetEndPoint(Line line, int index)
+        {
+            return line.GetEndPoint(index);
+        }
+
+        /// <summary>
+        /// The shortest distance between two bound lines, without sign; 0 when they meet.
+        /// </summary>
+        public static double Distance(Curve line1, Curve line2)
+        {
+            if (line1.Intersect(line2) != SetComparisonResult.Disjoint)
+                return 0;
+            return Math.Min(Math.Min(line1.Distance(line2.GetEndPoint(0)), line1.Distance(line2.GetEndPoint(1))),
+                Math.Min(line2.Distance(line1.GetEndPoint(0)), line2.Distance(line1.GetEndPoint(1))));
         }
     }
 }

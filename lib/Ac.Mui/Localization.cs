@@ -28,17 +28,31 @@ namespace Ac.Mui
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetString(string key)
         {
-            if (string.IsNullOrEmpty(key) || DebugMode) return key;
+            return Lookup(Assembly.GetCallingAssembly(), key) ?? key;
+        }
+
+        /// <summary>
+        /// The text of the key, or the default text when no string table holds the key.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetString(string key, string defaultValue)
+        {
+            return Lookup(Assembly.GetCallingAssembly(), key) ?? defaultValue;
+        }
+
+        private static string Lookup(Assembly caller, string key)
+        {
+            if (string.IsNullOrEmpty(key) || DebugMode) return null;
 
             CultureInfo culture = GetCulture();
-            string text = Find(Assembly.GetCallingAssembly(), key, culture);
+            string text = Find(caller, key, culture);
             if (text != null) return text;
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
                 text = Find(assembly, key, culture);
                 if (text != null) return text;
             }
-            return key;
+            return null;
         }
 
         private static CultureInfo GetCulture()

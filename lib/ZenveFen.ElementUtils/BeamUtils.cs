@@ -33,7 +33,8 @@ namespace ZenveFen.ElementUtils
             XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1);
             return Line.CreateBound(new XYZ(start.X, start.Y, box.Max.Z), new XYZ(end.X, end.Y, box.Max.Z));
         }
-            /// <summary>
+
+        /// <summary>
         /// The width of the member's section: its type's "b", or the flange width "bf" of a steel
         /// section; 0 for a type with neither. A type may be given in place of the member.
         /// </summary>

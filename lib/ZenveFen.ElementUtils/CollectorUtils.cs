@@ -21,6 +21,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element of the document with that id; null when the document holds none.
+        /// </summary>
+        public static Element GetElement(Document document, ElementId id)
+        {
+            return document.GetElement(id);
+        }
+
+        /// <summary>
         /// The elements of the class and category.
         /// </summary>
         public static List<Element> GetElementsByTypeAndCategory(Document document, Type type, BuiltInCategory category)
@@ -34,13 +42,6 @@ namespace ZenveFen.ElementUtils
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
-        }
-            /// <summary>
-        /// The document's element of that id; null when it holds none.
-        /// </summary>
-        public static Element GetElement(Document document, ElementId id)
-        {
-            return document.GetElement(id);
         }
     }
 }

@@ -42,7 +42,8 @@ namespace ZenveFen.ElementUtils
             if (parameter == null) return null;
             return element.Document.GetElement(parameter.AsElementId()) as Phase;
         }
-            /// <summary>
+
+        /// <summary>
         /// "Family: Type" of an instance or type, to name it to the user.
         /// </summary>
         public static string GetFamilyAndTypeName(Element element)

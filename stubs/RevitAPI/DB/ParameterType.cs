@@ -5,6 +5,7 @@ namespace Autodesk.Revit.DB
     {
         Undefined = -1,
         Invalid = 0,
+        Angle = 7,
         YesNo = 10
     }
 }
