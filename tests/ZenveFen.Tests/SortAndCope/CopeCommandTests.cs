@@ -1,0 +1,55 @@
+using System.Linq;
+using System.Windows.Forms;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.Revit.SortAndCope.ExternalCommands;
+using ZenveFen.Revit.SortAndCope.Forms;
+using static ZenveFen.Tests.SortAndCope.StandInFraming;
+
+namespace ZenveFen.Tests.SortAndCope
+{
+    /// <summary>
+    /// The Cope action as Core runs it once the licence is granted: the user picks the member to
+    /// cope, then the member it meets, and gives the coping distance.
+    /// </summary>
+    public class CopeCommandTests
+    {
+        /// <summary>Enters the distance in the coping distance dialog, once it shows, and presses OK.</summary>
+        private static void AnswerCopingDistance(string distance)
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                GetCopingDistanceForm form = Application.OpenForms.OfType<GetCopingDistanceForm>().FirstOrDefault();
+                if (form == null) return;
+                timer.Stop();
+                form.Controls.Find("textBoxCopingDistance", true)[0].Text = distance;
+                ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void CopeSelected_ExtendsThePickedMemberToTheOther_AndCopesIt()
+        {
+            Document document = new Document();
+            FamilySymbol type = FramingType(document, 200, 300);
+            FamilyInstance main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
+            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+            AnswerCopingDistance("25");
+
+            Result result = ExternalCommandCope.CopeSelected(uiApp);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { main.Id }, joist.GetCopingIds());
+            Assert.Equal(-100 * Mm, StartCutback(joist), 9);
+            Assert.Equal(0, EndCutback(joist));
+            Assert.Equal(25 * Mm, joist.LookupParameter("Coping Distance").AsDouble(), 9);
+            Assert.Empty(main.GetCopingIds());
+        }
+    }
+}
