@@ -11,6 +11,14 @@ namespace Autodesk.Revit.DB
 
         public static CurveLoop Create(IList<Curve> curves) => new CurveLoop { _curves = curves.ToList() };
 
+        /// <summary>Adds the curve at the end of the loop; it must start where the last one ends.</summary>
+        public void Append(Curve curve)
+        {
+            if (_curves.Count > 0 && !_curves[_curves.Count - 1].GetEndPoint(1).IsAlmostEqualTo(curve.GetEndPoint(0), Line.ShortCurveTolerance))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The curve does not start where the loop ends.");
+            _curves.Add(curve);
+        }
+
         /// <summary>
         /// Whether the loop turns counterclockwise seen from the tip of the normal: the sign of the
         /// area that the curves' tessellation points enclose, measured about the normal.

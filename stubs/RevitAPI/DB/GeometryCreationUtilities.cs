@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
         /// <summary>
         /// Sweeps the planar profile loops along the direction: a bottom face, a top face and one flat
         /// side face for each line of the loops. The loop enclosing the largest area is the outer
-        /// loop; the others are holes through the solid. The stand-in extrudes lines only.
+        /// loop; the others are holes through the solid. A curved side is made flat, segment by segment.
         /// </summary>
         public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
         {
@@ -31,10 +31,10 @@ namespace Autodesk.Revit.DB
                 flipped.Flip();
                 return flipped;
             })));
-            foreach (Curve curve in loops.SelectMany(loop => loop))
+            // A curved side is made of flat faces, one for each segment of the curve's tessellation.
+            foreach (var segment in loops.SelectMany(loop => loop).SelectMany(c => c.Tessellate().Zip(c.Tessellate().Skip(1), (p, q) => new { p, q })))
             {
-                if (!(curve is Line)) throw new NotSupportedException("The stand-in extrudes lines only.");
-                XYZ a = curve.GetEndPoint(0), b = curve.GetEndPoint(1);
+                XYZ a = segment.p, b = segment.q;
                 XYZ normal = b.Subtract(a).CrossProduct(direction).Normalize();
                 faces.Add(new PlanarFace(normal, new[]
                 {
