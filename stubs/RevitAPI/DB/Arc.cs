@@ -85,6 +85,21 @@ namespace Autodesk.Revit.DB
             return arc;
         }
 
+        /// <summary>
+        /// The concentric arc over the same angles; the tangent crossed with a reference vector along the
+        /// normal points away from the centre, so a positive distance then widens the arc.
+        /// </summary>
+        public override Curve CreateOffset(double offsetDist, XYZ referenceVector)
+        {
+            double along = referenceVector.Normalize().DotProduct(Normal);
+            if (Math.Abs(along) < 1e-9) throw new ArgumentsInconsistentException("The reference vector is not normal to the arc.");
+            double radius = Radius + (along > 0 ? offsetDist : -offsetDist);
+            if (radius <= 0) throw new ArgumentsInconsistentException("The offset leaves no arc.");
+            Arc arc = new Arc(Center, radius, XDirection, YDirection);
+            if (IsBound) arc.MakeBound(StartParameter, EndParameter);
+            return arc;
+        }
+
         public override Curve CreateReversed()
         {
             // The same points run the other way: mirror the Y axis and the angles.

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -20,10 +21,15 @@ namespace ZenveFen.Tests.CompoundStructure
             return new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
         }
 
-        [Fact]
-        public void EdgeCurves_LieHalfTheLayerWidthOutsideAndInsideAlongTheWallOrientation()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void EdgeCurves_LieHalfTheLayerWidthOutsideAndInsideTowardsTheWallOrientation(bool curved)
         {
-            var wall = WallAlongX();
+            Curve centre = curved
+                ? Arc.Create(XYZ.Zero, 10, 0, Math.PI / 2, XYZ.BasisX, XYZ.BasisY)
+                : (Curve)Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0));
+            var wall = new Wall { Location = new LocationCurve(centre) };
             var info = new CompoundStructureLayerInfo(
                 new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
                 wall.GetLocationCurveCurve(), 0.5, 0.25, true, false);
@@ -31,10 +37,14 @@ namespace ZenveFen.Tests.CompoundStructure
             var exterior = info.GetExteriorCurve(wall.Orientation);
             var interior = info.GetInteriorCurve(wall.Orientation);
 
-            Assert.True(exterior.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, 0.25, 0)));
-            Assert.True(exterior.GetEndPoint(1).IsAlmostEqualTo(new XYZ(10, 0.25, 0)));
-            Assert.True(interior.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0, -0.25, 0)));
-            Assert.Null(new CompoundStructureLayerInfo(null, info.CenterCurve, 0.5, 0, true, false).GetExteriorCurve(wall.Orientation));
+            foreach (var t in new[] { 0, 0.5, 1 })
+            {
+                // The exterior side at this point, as the wall orientation gives it at the middle.
+                var side = XYZ.BasisZ.CrossProduct(centre.ComputeDerivatives(t, true).BasisX).Normalize();
+                Assert.True(exterior.Evaluate(t, true).IsAlmostEqualTo(centre.Evaluate(t, true) + side * 0.25));
+                Assert.True(interior.Evaluate(t, true).IsAlmostEqualTo(centre.Evaluate(t, true) - side * 0.25));
+            }
+            Assert.Null(new CompoundStructureLayerInfo(null, centre, 0.5, 0, true, false).GetExteriorCurve(wall.Orientation));
         }
 
         [Fact]
