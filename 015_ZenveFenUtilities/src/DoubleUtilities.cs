@@ -16,9 +16,25 @@ namespace ZenveFen.Utilities
         /// <summary>
         /// True when the numbers differ by no more than the tolerance.
         /// </summary>
-        public static bool IsDoublesEqual(double value1, double value2)
+        public static bool IsDoublesEqual(this double value1, double value2)
         {
             return Math.Abs(value1 - value2) <= EqualityTolerance;
+        }
+
+        /// <summary>
+        /// True when the first number is greater than the second or equal to it within the tolerance.
+        /// </summary>
+        public static bool IsMoreOrEqual(this double value1, double value2)
+        {
+            return value1 > value2 || IsDoublesEqual(value1, value2);
+        }
+
+        /// <summary>
+        /// True when the first number is less than the second or equal to it within the tolerance.
+        /// </summary>
+        public static bool IsLessOrEqual(this double value1, double value2)
+        {
+            return value1 < value2 || IsDoublesEqual(value1, value2);
         }
     }
 }

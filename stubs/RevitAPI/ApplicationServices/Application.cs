@@ -3,5 +3,7 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class Application
     {
+        /// <summary>The creation methods of the session, for geometry that no document holds.</summary>
+        public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
     }
 }
