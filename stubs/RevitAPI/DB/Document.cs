@@ -19,9 +19,6 @@ namespace Autodesk.Revit.DB
             Create = new Autodesk.Revit.Creation.Document(this);
         }
 
-        /// <summary>Stand-in: the application that the document is open in (one for each document).</summary>
-        public Autodesk.Revit.ApplicationServices.Application Application { get; } = new Autodesk.Revit.ApplicationServices.Application();
-
         /// <summary>The creation methods of the document.</summary>
         public Autodesk.Revit.Creation.Document Create { get; }
 
