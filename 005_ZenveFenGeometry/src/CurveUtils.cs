@@ -68,7 +68,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the point lies on the curve (its bound part, if bound) within the tolerance.
         /// </summary>
-        public static bool IsOnCurve(Curve curve, XYZ point, double tolerance)
+        public static bool IsOnCurve(this Curve curve, XYZ point, double tolerance)
         {
             return curve.Distance(point) <= tolerance;
         }

@@ -44,5 +44,17 @@ namespace ZenveFen.Geometry
             var sketchPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(across.Normalize(), start));
             doc.Create.NewModelCurve(line, sketchPlane);
         }
+
+        /// <summary>
+        /// Draws a small cross of three lines along X, Y and Z through the point.
+        /// </summary>
+        public static void DrawPoint(Document doc, XYZ point)
+        {
+            const double half = 0.1;
+            foreach (var axis in new[] { XYZ.BasisX, XYZ.BasisY, XYZ.BasisZ })
+            {
+                doc.DrawLine(LineUtils.NewLineBound(point - axis * half, point + axis * half));
+            }
+        }
     }
 }

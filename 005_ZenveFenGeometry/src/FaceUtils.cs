@@ -59,5 +59,27 @@ namespace ZenveFen.Geometry
                 }
             }
         }
+
+        /// <summary>
+        /// The edges of all loops of the face.
+        /// </summary>
+        public static IEnumerable<Edge> GetEdges(Face face)
+        {
+            foreach (EdgeArray loop in face.EdgeLoops)
+            {
+                foreach (Edge edge in loop)
+                {
+                    yield return edge;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The direction the family instance faces.
+        /// </summary>
+        public static XYZ GetFacingOrientation(this FamilyInstance instance)
+        {
+            return instance.FacingOrientation;
+        }
     }
 }

@@ -90,5 +90,20 @@ namespace ZenveFen.Geometry
             faces = hits.Select(h => h.Face).ToList();
             return hits.Select(h => h.Point).ToList();
         }
+
+        /// <summary>
+        /// The first point where the two curves meet; null when they do not.
+        /// </summary>
+        public static XYZ GetCurvesIntersectionPoint(Curve curve1, Curve curve2)
+        {
+            if (curve1 == null || curve2 == null ||
+                curve1.Intersect(curve2, out IntersectionResultArray results) != SetComparisonResult.Overlap ||
+                results == null || results.Size == 0)
+            {
+                return null;
+            }
+
+            return results[0].XYZPoint;
+        }
     }
 }

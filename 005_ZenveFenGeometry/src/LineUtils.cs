@@ -22,7 +22,7 @@ namespace ZenveFen.Geometry
         /// the placing transform of the first family geometry met, null when there is none. With
         /// inLink, the lines of nested family geometry are read too.
         /// </summary>
-        public static IEnumerable<Tuple<Line, Transform>> GetLinesAntTransformsAll(Element element, out Transform transform, bool inLink, View view)
+        public static IEnumerable<Tuple<Line, Transform>> GetLinesAntTransformsAll(this Element element, out Transform transform, bool inLink, View view)
         {
             var options = new Options { ComputeReferences = true, IncludeNonVisibleObjects = true, View = view };
             var lines = new List<Tuple<Line, Transform>>();
@@ -216,6 +216,31 @@ namespace ZenveFen.Geometry
                 return 0;
             return Math.Min(Math.Min(line1.Distance(line2.GetEndPoint(0)), line1.Distance(line2.GetEndPoint(1))),
                 Math.Min(line2.Distance(line1.GetEndPoint(0)), line2.Distance(line1.GetEndPoint(1))));
+        }
+
+        /// <summary>
+        /// The bound line from its end to its start.
+        /// </summary>
+        public static Line ReverseLine(this Line line)
+        {
+            return NewLineBound(line.GetEndPoint(1), line.GetEndPoint(0));
+        }
+
+        /// <summary>
+        /// The start and the end of the bound line.
+        /// </summary>
+        public static IEnumerable<XYZ> GetEnds(this Line line)
+        {
+            yield return line.GetEndPoint(0);
+            yield return line.GetEndPoint(1);
+        }
+
+        /// <summary>
+        /// True when the point lies on the line (between its ends, if bound).
+        /// </summary>
+        public static bool IsPointInLine(this Line line, XYZ point)
+        {
+            return line.Distance(point) < 1e-6;
         }
     }
 }

@@ -30,5 +30,23 @@ namespace ZenveFen.Geometry
         {
             return (element?.Location as LocationPoint)?.Point;
         }
+
+        /// <summary>
+        /// The unit direction from the start to the end of the element's location curve; null for an
+        /// element that has none.
+        /// </summary>
+        public static XYZ GetVectorOfElementLocationCurve(Element element)
+        {
+            var curve = GetLocationCurveCurve(element);
+            return curve == null ? null : (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
+        }
+
+        /// <summary>
+        /// True for an element placed by a point.
+        /// </summary>
+        public static bool IsElementPointBased(Element element)
+        {
+            return element?.Location is LocationPoint;
+        }
     }
 }

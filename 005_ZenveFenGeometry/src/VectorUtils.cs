@@ -43,7 +43,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the vectors, of any length, stand at right angles.
         /// </summary>
-        public static bool IsVectorsPerpendicular(XYZ vector1, XYZ vector2)
+        public static bool IsVectorsPerpendicular(this XYZ vector1, XYZ vector2)
         {
             return System.Math.Abs(vector1.Normalize().DotProduct(vector2.Normalize())) < Tolerance;
         }
@@ -67,7 +67,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the vector has a component along the side direction greater than the tolerance.
         /// </summary>
-        public static bool IsVectorPointingToSide(XYZ vector, XYZ side, double tolerance)
+        public static bool IsVectorPointingToSide(this XYZ vector, XYZ side, double tolerance = 0)
         {
             return vector.DotProduct(side) > tolerance;
         }
@@ -75,9 +75,47 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when both vectors are given and equal within the tolerance.
         /// </summary>
-        public static bool IsVectorsEqual(XYZ vector1, XYZ vector2)
+        public static bool IsVectorsEqual(this XYZ vector1, XYZ vector2)
         {
             return vector1 != null && vector2 != null && vector1.IsAlmostEqualTo(vector2, Tolerance);
+        }
+
+        /// <summary>
+        /// True for a vector that lies flat, with no component along Z.
+        /// </summary>
+        public static bool IsVectorOnZPlane(this XYZ vector)
+        {
+            return System.Math.Abs(vector.Z) < Tolerance;
+        }
+
+        /// <summary>
+        /// True when the vectors, compared as points, are equal or opposite within the tolerance.
+        /// </summary>
+        public static bool IsVectorsEqualAnySideByPointCompare(this XYZ vector1, XYZ vector2, double tolerance = Tolerance)
+        {
+            return vector1.IsAlmostEqualTo(vector2, tolerance) || vector1.IsAlmostEqualTo(vector2.Negate(), tolerance);
+        }
+
+        /// <summary>
+        /// The unit vector halfway between the two directions.
+        /// </summary>
+        public static XYZ GetVectorBetweenVectors(XYZ vector1, XYZ vector2)
+        {
+            return (vector1.Normalize() + vector2.Normalize()).Normalize();
+        }
+
+        /// <summary>
+        /// The preferred direction, or its opposite, whichever points to the side of the given one;
+        /// the given one when there is no preferred direction.
+        /// </summary>
+        public static XYZ PickVector(XYZ preferred, XYZ side)
+        {
+            if (preferred == null)
+            {
+                return side;
+            }
+
+            return preferred.DotProduct(side) < 0 ? preferred.Negate() : preferred;
         }
     }
 }

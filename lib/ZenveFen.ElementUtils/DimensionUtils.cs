@@ -21,5 +21,20 @@ namespace ZenveFen.ElementUtils
 
             return elements;
         }
+
+        /// <summary>
+        /// The linear dimension types of the document.
+        /// </summary>
+        public static List<DimensionType> GetLinearDimensionTypesInProject(Document document)
+        {
+            var types = new List<DimensionType>();
+            foreach (Element element in new FilteredElementCollector(document).OfClass(typeof(DimensionType)))
+            {
+                if (element is DimensionType dimensionType && dimensionType.StyleType == DimensionStyleType.Linear)
+                    types.Add(dimensionType);
+            }
+
+            return types;
+        }
     }
 }

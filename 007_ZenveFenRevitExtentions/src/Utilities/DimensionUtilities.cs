@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.Extentions.Common.StorageClasses;
 
 namespace ZenveFen.Revit.Extentions.Utilities
 {
@@ -19,6 +20,24 @@ namespace ZenveFen.Revit.Extentions.Utilities
             return dimensionType == null
                 ? creator.NewDimension(view, dimensionLine, references)
                 : creator.NewDimension(view, dimensionLine, references, dimensionType);
+        }
+
+        /// <summary>
+        /// The first line of the grid's geometry that carries a reference, with its transform; null
+        /// when the grid's geometry has none.
+        /// </summary>
+        public static LineAndTransform GetLineWithReferenceFromGrid(Document document, Grid grid)
+        {
+            var options = new Options { ComputeReferences = true, IncludeNonVisibleObjects = true };
+            foreach (GeometryObject geometryObject in grid.get_Geometry(options))
+            {
+                if (geometryObject is Line line && line.Reference != null)
+                {
+                    return new LineAndTransform(line, Transform.Identity);
+                }
+            }
+
+            return null;
         }
     }
 }

@@ -50,5 +50,42 @@ namespace ZenveFen.Utilities.SerializationUtils
             }
             return null;
         }
+
+        /// <summary>
+        /// The object written as XML text.
+        /// </summary>
+        public static string SerializeXml(object oSerializationObject)
+        {
+            XmlSerializer serializer = new XmlSerializer(oSerializationObject.GetType());
+            using (StringWriter writer = new StringWriter())
+            {
+                serializer.Serialize(writer, oSerializationObject);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Reads an object of the given type from XML text. With catchExceptions a failed read gives
+        /// null instead of throwing.
+        /// </summary>
+        public static object DeserializeXml(string xml, Type oSerializationClass, bool catchExceptions)
+        {
+            try
+            {
+                XmlSerializer serializer = new XmlSerializer(oSerializationClass);
+                using (StringReader reader = new StringReader(xml))
+                {
+                    return serializer.Deserialize(reader);
+                }
+            }
+            catch (Exception)
+            {
+                if (!catchExceptions)
+                {
+                    throw;
+                }
+            }
+            return null;
+        }
     }
 }

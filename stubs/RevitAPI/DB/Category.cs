@@ -14,5 +14,8 @@ namespace Autodesk.Revit.DB
         public ElementId Id { get; }
 
         public string Name { get; set; }
+
+        /// <summary>Stand-in: the built-in category as the document knows it.</summary>
+        public static Category GetCategory(Document document, BuiltInCategory builtInCategory) => new Category(builtInCategory);
     }
 }

@@ -4,5 +4,8 @@ namespace Autodesk.Revit.DB
     public class Level : Element
     {
         public double Elevation { get; set; }
+
+        /// <summary>A reference to the level's plane.</summary>
+        public Reference GetPlaneReference() => new Reference(Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, null);
     }
 }

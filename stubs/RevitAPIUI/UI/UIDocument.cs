@@ -15,6 +15,13 @@ namespace Autodesk.Revit.UI
 
         public Selection.Selection Selection { get; }
 
+        /// <summary>The view the user works in: the document's active view.</summary>
+        public View ActiveView
+        {
+            get => Document.ActiveView;
+            set => Document.ActiveView = value;
+        }
+
         /// <summary>Redraws the active view; the stand-in shows none.</summary>
         public void RefreshActiveView()
         {

@@ -3,6 +3,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 
 	#region Namespaces
 
+	using ZenveFen.Common.Filtering.Implementations.Filters;
 	using ZenveFen.Common.Filtering.Interfaces;
 	using ZenveFen.Common.Model;
 	using ZenveFen.Common.ValueProviders.Interfaces;
@@ -15,6 +16,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Helpers;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Builders;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.JoinBetweenTabs;
+	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrategies.PartOpening;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
@@ -22,6 +24,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers;
 	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.DimeniosnTypeProviders;
+	using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Searchers.ElementFilters;
 	using ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality.ElementEquality;
 	using ZenveFen.Revit.FramingDimensioning.Common.Factories;
 	using ZenveFen.Revit.FramingDimensioning.Common.Model.DTOs;

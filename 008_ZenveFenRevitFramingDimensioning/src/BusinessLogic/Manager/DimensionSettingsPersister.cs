@@ -34,7 +34,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Manager
 
 		public MeasurementSettingsFromDimensionConfig(VerticalDirection verticalDirection, HorizontalDirection horizontalDirection, 
 			TextNoteText textNoteText, MainTextNoteSettings mainTextNoteSettings, 
-			bool isTotalDimension, bool joinMeasures, bool isDiagonalTotal)
+			bool isTotalDimension, bool joinMeasures, bool isDiagonalTotal = false)
 		{
 		    IsDiagonalTotalDimension = isDiagonalTotal;
 			VerticalDirection = verticalDirection;

@@ -6,6 +6,7 @@ using ZenveFen.Common.ValueProviders.Implementations;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.Repository.Repositories.Interfaces;
 using ZenveFen.Utilities;
+using SerializationUtils = ZenveFen.Utilities.SerializationUtils;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Config;

@@ -4,6 +4,7 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.EntityRepository;
 using ZenveFen.Utilities;
+using SerializationUtils = ZenveFen.Utilities.SerializationUtils;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;

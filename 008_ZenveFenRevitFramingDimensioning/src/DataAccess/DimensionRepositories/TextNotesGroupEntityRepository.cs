@@ -7,6 +7,7 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.EntityRepository;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Utilities;
+using SerializationUtils = ZenveFen.Utilities.SerializationUtils;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;

@@ -8,6 +8,7 @@ using Autodesk.Revit.DB.ExtensibleStorage;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Utilities;
+using SerializationUtils = ZenveFen.Utilities.SerializationUtils;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers;

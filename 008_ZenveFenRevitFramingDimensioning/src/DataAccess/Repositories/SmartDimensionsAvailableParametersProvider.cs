@@ -9,6 +9,7 @@ using ZenveFen.Revit.FramingDimensioning.Common.Providers;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
+using ZenveFen.Common.Filtering.Implementations.Filters;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Repository.Repositories.Interfaces;
 using Autodesk.Revit.UI;

@@ -13,6 +13,7 @@ namespace Autodesk.Revit.UI.Selection
 
         private List<ElementId> _elementIds = new List<ElementId>();
         private readonly Queue<Reference> _picks;
+        private readonly Document _document;
 
         /// <summary>A selection with picks of its own, for a UI document without a document.</summary>
         public Selection() : this(null) { }
@@ -20,6 +21,7 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>Stand-in: a selection in the document, picking what the host set for it.</summary>
         public Selection(Document document)
         {
+            _document = document;
             _picks = document == null ? new Queue<Reference>() : PicksOfDocuments.GetOrCreateValue(document);
         }
 
@@ -47,6 +49,40 @@ namespace Autodesk.Revit.UI.Selection
             if (_picks.Count == 0)
                 throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user cancelled the pick.");
             return _picks.Dequeue();
+        }
+
+        /// <summary>The next pick the host set; the filter is the user's guide, not checked here.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, string.Empty);
+
+        /// <summary>
+        /// All picks the host set that the filter allows; when there are none the user ends the pick,
+        /// and Revit throws OperationCanceledException.
+        /// </summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter)
+        {
+            var picked = new List<Reference>();
+            while (_picks.Count > 0)
+            {
+                Reference reference = _picks.Dequeue();
+                Element element = _document?.GetElement(reference.ElementId);
+                if (selectionFilter == null || (element != null && selectionFilter.AllowElement(element)))
+                    picked.Add(reference);
+            }
+            if (picked.Count == 0)
+                throw new Autodesk.Revit.Exceptions.OperationCanceledException("The user cancelled the pick.");
+            return picked;
+        }
+
+        /// <summary>The elements of all picks the host set that the filter allows, as a rectangle would catch them.</summary>
+        public IList<Element> PickElementsByRectangle(ISelectionFilter selectionFilter)
+        {
+            var elements = new List<Element>();
+            foreach (Reference reference in PickObjects(ObjectType.Element, selectionFilter))
+            {
+                Element element = _document?.GetElement(reference.ElementId);
+                if (element != null) elements.Add(element);
+            }
+            return elements;
         }
     }
 }

@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ZenveFen.Common.Filtering.Implementations.Filters;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.ValueProviders.Implementations;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CollectionExtensions;
+using ZenveFen.ElementUtils.DimensionsUtils;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Dimensioning;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Manager;
@@ -14,6 +16,7 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Searchers.ElementFilters;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Service;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.JoinBetweenTabs;
@@ -621,7 +624,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 if (firstMeasurement != null && IsDiagonal(firstMeasurement.OrderDirection))
                     diagonalJoiner.JoinToHost(info);
                 
-                var uniqueMeasurements = manager.FilterUniqueMeasurements(info.Measurements);
+                IEnumerable<Measurement> uniqueMeasurements = manager.FilterUniqueMeasurements(info.Measurements);
                 uniqueMeasurements = RemoveReferencesFromMeasurementsIfNeeded( uniqueMeasurements, info );
                 manager.AddRange( uniqueMeasurements );
                 manager.MoveToSides( uniqueMeasurements, info.DimensionType, info.HorizontalSide, info.VerticalSide );

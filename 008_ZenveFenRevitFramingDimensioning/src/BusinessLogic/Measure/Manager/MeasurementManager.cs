@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 
 using ZenveFen.CollectionExtensions;
+using ZenveFen.ElementUtils.DimensionsUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
@@ -298,29 +299,29 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
                 { VerticalDirection.ByMeasure, () => new SideProviderByMeasurment() }
             };
 
-            // ByMeasure has no fixed side, so it reports PositionNotSet and leaves placement to
+            // ByMeasure has no fixed side, so it reports INVALID (not set) and leaves placement to
             // the measurement itself.
             _verticalMesurementToSimplifiedPositionProvider = new Dictionary<HorizontalDirection, Func<Measurement, PositionType>>
             {
-                { HorizontalDirection.Left, (measurement) => PositionType.PositionLeft},
-                { HorizontalDirection.Right, (measurement) => PositionType.PositionRight},
+                { HorizontalDirection.Left, (measurement) => PositionType.Left},
+                { HorizontalDirection.Right, (measurement) => PositionType.Right},
                 { HorizontalDirection.ByElement, (measurement) => !_verticalMeasurementSideProviders[HorizontalDirection.ByElement]()
                         .Provide(measurement).IsAlmostEqualTo(_horizontalTotalMeasurements.FirstMeasure) 
-                        ? PositionType.PositionRight : PositionType.PositionLeft},
-                { HorizontalDirection.ByMeasure, (measurements) => PositionType.PositionNotSet}
+                        ? PositionType.Right : PositionType.Left},
+                { HorizontalDirection.ByMeasure, (measurements) => PositionType.INVALID}
             };
 
-            // Bottom maps to PositionTop and Top to PositionBottom, so the reported position is
+            // Bottom maps to Top and Top to Bottom, so the reported position is
             // the reverse of the chosen side. Callers reading SimplifiedDimensionPositionOnSide
             // depend on this mapping as it stands.
             _horizontalMesurementToSimplifiedPositionProvider = new Dictionary<VerticalDirection, Func<Measurement, PositionType>>
             {
-                { VerticalDirection.Bottom, (measurement) => PositionType.PositionTop},
-                { VerticalDirection.Top, (measurement) => PositionType.PositionBottom},
+                { VerticalDirection.Bottom, (measurement) => PositionType.Top},
+                { VerticalDirection.Top, (measurement) => PositionType.Bottom},
                 { VerticalDirection.ByElement, (measurement) => !_horizontalMeasurementSideProviders[VerticalDirection.ByElement]()
                         .Provide(measurement).IsAlmostEqualTo(_verticalTotalMeasurements.FirstMeasure)
-                        ? PositionType.PositionBottom : PositionType.PositionTop},
-                { VerticalDirection.ByMeasure, (measurements) => PositionType.PositionNotSet}
+                        ? PositionType.Bottom : PositionType.Top},
+                { VerticalDirection.ByMeasure, (measurements) => PositionType.INVALID}
             };
         }
 

@@ -137,7 +137,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
             {
                 // The direction from the order line centre to the point tells the standard rule
                 // which side's reference to take; it is null when there is no order line.
-                var dirToStandardCalc = orderLine != null ? (kvp.Key-orderLine.Center()).Normalize():null;
+                var dirToStandardCalc = orderLine != null ? (kvp.Key-LineUtils.GetCenter(orderLine)).Normalize():null;
                 var reference = kvp.Value.GetReference(measurable, measureDirection, dirToStandardCalc);
                 if (reference != null)
                     measurement.Add(levelPlane.Project(kvp.Key), reference);

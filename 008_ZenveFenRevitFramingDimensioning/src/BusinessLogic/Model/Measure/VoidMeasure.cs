@@ -38,7 +38,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure
 
 		public override Curve GetLocationCurve()
 		{
-			return Element.GetLocationCurve();
+			return Element.GetLocationCurveCurve();
 		}
 
 		public override ElementWithFaceMeasure GetFarestSide(XYZ direction)

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.ElementUtils
+{
+    /// <summary>
+    /// Categories of elements.
+    /// </summary>
+    public static class CategoryUtils
+    {
+        /// <summary>
+        /// True when the element's category is one of the given ones.
+        /// </summary>
+        public static bool IsElementOfCategory(this Element element, params BuiltInCategory[] categories)
+        {
+            var categoryId = element?.Category?.Id.IntegerValue;
+            return categoryId != null && categories.Any(c => (int)c == categoryId);
+        }
+
+        /// <summary>
+        /// True when the category id is that of one of the given categories.
+        /// </summary>
+        public static bool IsCategoryOneOf(int categoryId, IEnumerable<BuiltInCategory> categories)
+        {
+            return categories.Any(c => (int)c == categoryId);
+        }
+    }
+}
