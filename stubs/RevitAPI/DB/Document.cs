@@ -17,12 +17,16 @@ namespace Autodesk.Revit.DB
             Title = title;
             PathName = pathName;
             Create = new Autodesk.Revit.Creation.Document(this);
+            ParameterBindings = new BindingMap(this);
         }
 
         /// <summary>The creation methods of the document.</summary>
         public Autodesk.Revit.Creation.Document Create { get; }
 
         public View ActiveView { get; set; }
+
+        /// <summary>The parameters bound to the elements of the document.</summary>
+        public BindingMap ParameterBindings { get; }
 
         /// <summary>The transaction that is open, if any.</summary>
         public Transaction OpenTransaction { get; internal set; }

@@ -14,6 +14,10 @@ namespace Autodesk.Revit.DB
 
         public FaceArray Faces { get; }
 
+        /// <summary>The volume enclosed by the faces (outward normals): a third of the sum, over the
+        /// faces, of area times the distance of the face's plane from the origin along its normal.</summary>
+        public double Volume => Faces.Cast<PlanarFace>().Sum(f => f.Area * f.Origin.DotProduct(f.FaceNormal)) / 3;
+
         /// <summary>
         /// Stand-in: the box between min and max, placed by the transform, its faces with outward
         /// normals in the order -X, +X, -Y, +Y, -Z, +Z of the box.

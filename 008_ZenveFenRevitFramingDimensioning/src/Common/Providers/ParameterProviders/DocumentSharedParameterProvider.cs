@@ -1,4 +1,5 @@
 using ZenveFen.Common.ValueProviders.Interfaces;
+using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Revit.FramingDimensioning.Common.Model.DTOs;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
