@@ -210,7 +210,9 @@ namespace Autodesk.Revit.DB
                 min = new XYZ(-BoxSize.X / 2, -BoxSize.Y / 2, 0);
                 max = new XYZ(BoxSize.X / 2, BoxSize.Y / 2, BoxSize.Z);
             }
-            var symbolGeometry = new GeometryElement(new GeometryObject[] { Solid.CreateBox(min, max, Transform.Identity) });
+            Solid box = Solid.CreateBox(min, max, Transform.Identity);
+            if (options != null && options.ComputeReferences) box.WithReferences(this);
+            var symbolGeometry = new GeometryElement(new GeometryObject[] { box });
             return new GeometryElement(new GeometryObject[] { new GeometryInstance(symbolGeometry, GetTransform()) });
         }
     }

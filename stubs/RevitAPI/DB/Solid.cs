@@ -41,5 +41,21 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the corners of all faces.</summary>
         internal IEnumerable<XYZ> Corners => Faces.Cast<PlanarFace>().SelectMany(f => f.Corners);
+
+        /// <summary>
+        /// Stand-in: gives each face and each edge a reference to its place in the element's
+        /// geometry, as Revit does when references are computed.
+        /// </summary>
+        internal Solid WithReferences(Element element)
+        {
+            foreach (Face face in Faces)
+            {
+                face.Reference = new Reference(element.Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, face);
+                foreach (EdgeArray loop in face.EdgeLoops)
+                    foreach (Edge edge in loop)
+                        edge.Reference = new Reference(element.Id, ElementReferenceType.REFERENCE_TYPE_LINEAR, edge);
+            }
+            return this;
+        }
     }
 }

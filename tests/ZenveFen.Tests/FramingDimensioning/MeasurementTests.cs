@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Xunit;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Measure;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Strategy;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 
 namespace ZenveFen.Tests.FramingDimensioning
 {
@@ -86,6 +89,49 @@ namespace ZenveFen.Tests.FramingDimensioning
             Assert.Same(above, joined);
             Assert.Equal(4, above.TotalSegements);
             Assert.Equal(2, below.TotalSegements);
+        }
+
+        [Fact]
+        public void StandardJoinChainsMeasurementsOnOnePathAndJoinAllMakesOneChain()
+        {
+            Measurement[] Measurements() => new[]
+            {
+                Along(XYZ.BasisX, XYZ.Zero, new XYZ(2, 0, 0)),
+                Along(XYZ.BasisX, new XYZ(4, 0, 3), new XYZ(6, 0, 3)),
+                Along(XYZ.BasisX, new XYZ(1, 5, 0), new XYZ(3, 5, 0)),
+            };
+            var level = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+            var factory = new MeasurementJoinStrategyFactory();
+
+            var chains = factory.StandardJoinByDetails(new MeasurementDetails { JoinMeasurements = false }, level, false)
+                .JoinMeasurements(Measurements(), null).OrderBy(m => m.TotalSegements).ToList();
+            Assert.Equal(new[] { 2, 4 }, chains.Select(m => m.TotalSegements));
+            Assert.Equal(6, chains[1].MeasureLength, 9);
+
+            var all = factory.StandardJoinByDetails(new MeasurementDetails { JoinMeasurements = true }, level, false)
+                .JoinMeasurements(Measurements(), null).Single();
+            Assert.Equal(6, all.TotalSegements);
+        }
+
+        [Fact]
+        public void WholeSystemRuleExtendsChainsToTheOutermostFacesOfTheSystem()
+        {
+            var document = new Document();
+            var view = new View();
+            document.AddElement(view);
+            var longBeam = ElementMeasureTests.Beam(document, XYZ.Zero, new XYZ(10, 0, 0));
+            var shortBeam = ElementMeasureTests.Beam(document, new XYZ(3, 6, 0), new XYZ(5, 6, 0));
+            var measures = new[] { longBeam, shortBeam }.Select(b => ElementMeasureTests.Measure(b, view)).ToList();
+            var system = new ElementsSystemMeasure(measures, XYZ.BasisX, XYZ.BasisY);
+            var chain = measures[1].GetHorizontalTotal();
+
+            new MeasurementJoinToWholeSystemRule().JoinMeasurements(new[] { chain }, system).ToList();
+
+            Assert.Equal(4, chain.TotalSegements);
+            Assert.Equal(0, chain.FirstMeasure.X, 9);
+            Assert.Equal(10, chain.LastMeasure.X, 9);
+            Assert.Equal(longBeam.Id, chain[chain.FirstMeasure].ElementId);
+            Assert.Equal(longBeam.Id, chain[chain.LastMeasure].ElementId);
         }
     }
 }

@@ -1,7 +1,15 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
+using ZenveFen.Common.Filtering.Interfaces;
+using ZenveFen.Common.Filtering.Model;
+using ZenveFen.Common.Model;
+using ZenveFen.CommonControls.Filtering.Implementations.FiltersBy;
+using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using ZenveFen.Revit.FramingDimensioning.Common.Searching;
 
 namespace ZenveFen.Tests.FramingDimensioning
 {
@@ -20,6 +28,43 @@ namespace ZenveFen.Tests.FramingDimensioning
             Assert.True(config.PassesFilter(new FamilyInstance(symbol) { StructuralMaterialType = StructuralMaterialType.Wood }));
             Assert.False(config.PassesFilter(new FamilyInstance(symbol) { StructuralMaterialType = StructuralMaterialType.Steel }));
             Assert.False(config.PassesFilter(new Element()));
+        }
+
+        [Fact]
+        public void TypesFilterOfARuleKeepsTheElementsWhoseTypeMeetsItsCriteria()
+        {
+            var document = new Document();
+            Element Stud(string typeComments, string cost)
+            {
+                var symbol = new FamilySymbol(new Family());
+                symbol.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, StorageType.String, typeComments));
+                symbol.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_COST, StorageType.String, cost));
+                document.AddElement(symbol);
+                var stud = new FamilyInstance(symbol);
+                document.AddElement(stud);
+                return stud;
+            }
+            var studs = new[] { Stud("Stud", "1"), Stud("Plate", "1"), Stud("Stud", "2"), Stud("Plate", "3") };
+            var available = new List<IFilterBy<Element, Parameter, object>>
+            {
+                ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, document, StorageType.String, ParameterType.Invalid, true),
+                ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ALL_MODEL_COST, document, StorageType.String, ParameterType.Invalid, true),
+            };
+            var details = new CommonMeasureDetails();
+            details.FilteringConfig.FilterBy = new DisplayModel("3", "Type Comments");
+            details.FilteringConfig.FilterCriteria = "Stud";
+            IEnumerable<Element> Found(TypesFilter filter) =>
+                new SearcherByFilter(new TypesFilterInstance(filter, available)).Search(studs.Select(s => ElementMeasureTests.Measure(s, new View()))).Select(m => m.Element);
+
+            Assert.Equal(new[] { studs[0], studs[2] }, Found(details.Filters));
+            Assert.Equal(studs, Found(new TypesFilter()));
+
+            details.Filters.Filters[1].FilterByGuid = ((int)BuiltInParameter.ALL_MODEL_COST).ToString();
+            details.Filters.Filters[1].FilterCriteriaGuid = details.Filters.Filters[0].FilterCriteriaGuid;
+            details.Filters.Filters[1].Criteria = "3";
+            Assert.Empty(Found(details.Filters));
+            details.Filters.Filters[1].BooleanOperation = FilterBooleanOperation.Or;
+            Assert.Equal(new[] { studs[0], studs[2], studs[3] }, Found(details.Filters));
         }
     }
 }
