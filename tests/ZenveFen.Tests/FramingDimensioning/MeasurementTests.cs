@@ -114,24 +114,29 @@ namespace ZenveFen.Tests.FramingDimensioning
         }
 
         [Fact]
-        public void WholeSystemRuleExtendsChainsToTheOutermostFacesOfTheSystem()
+        public void SystemOfElementsSpansItsOutermostFacesAndChainsAreExtendedToThem()
         {
             var document = new Document();
             var view = new View();
             document.AddElement(view);
-            var longBeam = ElementMeasureTests.Beam(document, XYZ.Zero, new XYZ(10, 0, 0));
-            var shortBeam = ElementMeasureTests.Beam(document, new XYZ(3, 6, 0), new XYZ(5, 6, 0));
-            var measures = new[] { longBeam, shortBeam }.Select(b => ElementMeasureTests.Measure(b, view)).ToList();
+            var left = ElementMeasureTests.Beam(document, XYZ.Zero, new XYZ(6, 0, 0));
+            var right = ElementMeasureTests.Beam(document, new XYZ(4, 6, 0), new XYZ(10, 6, 0));
+            var inner = ElementMeasureTests.Beam(document, new XYZ(3, 12, 0), new XYZ(5, 12, 0));
+            var measures = new[] { left, right, inner }.Select(b => ElementMeasureTests.Measure(b, view)).ToList();
             var system = new ElementsSystemMeasure(measures, XYZ.BasisX, XYZ.BasisY);
-            var chain = measures[1].GetHorizontalTotal();
 
+            var total = system.GetHorizontalTotal();
+            Assert.Equal(10, total.MeasureLength, 9);
+            Assert.Equal(left.Id, total[total.FirstMeasure].ElementId);
+            Assert.Equal(right.Id, total[total.LastMeasure].ElementId);
+
+            var chain = measures[2].GetHorizontalTotal();
             new MeasurementJoinToWholeSystemRule().JoinMeasurements(new[] { chain }, system).ToList();
-
             Assert.Equal(4, chain.TotalSegements);
             Assert.Equal(0, chain.FirstMeasure.X, 9);
             Assert.Equal(10, chain.LastMeasure.X, 9);
-            Assert.Equal(longBeam.Id, chain[chain.FirstMeasure].ElementId);
-            Assert.Equal(longBeam.Id, chain[chain.LastMeasure].ElementId);
+            Assert.Equal(left.Id, chain[chain.FirstMeasure].ElementId);
+            Assert.Equal(right.Id, chain[chain.LastMeasure].ElementId);
         }
     }
 }
