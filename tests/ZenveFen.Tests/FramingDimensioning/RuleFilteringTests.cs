@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
+using ZenveFen.Common.Filtering.Implementations.FiltersBy;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.Filtering.Model;
 using ZenveFen.Common.Model;
@@ -49,6 +50,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             {
                 ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ALL_MODEL_TYPE_COMMENTS, document, StorageType.String, ParameterType.Invalid, true),
                 ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ALL_MODEL_COST, document, StorageType.String, ParameterType.Invalid, true),
+                new EmptyFilterBy<Element, Parameter>(),
             };
             var details = new CommonMeasureDetails();
             details.FilteringConfig.FilterBy = new DisplayModel("3", "Type Comments");
@@ -62,6 +64,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             details.Filters.Filters[1].FilterByGuid = ((int)BuiltInParameter.ALL_MODEL_COST).ToString();
             details.Filters.Filters[1].FilterCriteriaGuid = details.Filters.Filters[0].FilterCriteriaGuid;
             details.Filters.Filters[1].Criteria = "3";
+            details.Filters.Filters[2].BooleanOperation = FilterBooleanOperation.Or;
             Assert.Empty(Found(details.Filters));
             details.Filters.Filters[1].BooleanOperation = FilterBooleanOperation.Or;
             Assert.Equal(new[] { studs[0], studs[2], studs[3] }, Found(details.Filters));
