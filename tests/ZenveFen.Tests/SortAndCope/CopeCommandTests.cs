@@ -1,10 +1,7 @@
-using System.Linq;
-using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.SortAndCope.ExternalCommands;
-using ZenveFen.Revit.SortAndCope.Forms;
 using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
 namespace ZenveFen.Tests.SortAndCope
@@ -15,21 +12,6 @@ namespace ZenveFen.Tests.SortAndCope
     /// </summary>
     public class CopeCommandTests
     {
-        /// <summary>Enters the distance in the coping distance dialog, once it shows, and presses OK.</summary>
-        private static void AnswerCopingDistance(string distance)
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                GetCopingDistanceForm form = Application.OpenForms.OfType<GetCopingDistanceForm>().FirstOrDefault();
-                if (form == null) return;
-                timer.Stop();
-                form.Controls.Find("textBoxCopingDistance", true)[0].Text = distance;
-                ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
-            };
-            timer.Start();
-        }
-
         [Fact]
         public void CopeSelected_ExtendsThePickedMemberToTheOther_AndCopesIt()
         {

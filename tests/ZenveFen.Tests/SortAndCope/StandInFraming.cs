@@ -1,6 +1,10 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using ZenveFen.Revit.SortAndCope.Forms;
 
 namespace ZenveFen.Tests.SortAndCope
 {
@@ -35,10 +39,52 @@ namespace ZenveFen.Tests.SortAndCope
             }
         }
 
+        /// <summary>A column of width b (mm) standing at the point, height feet high, as Revit places a column.</summary>
+        public static FamilyInstance Column(Document document, double bMm, XYZ point, double height)
+        {
+            FamilySymbol type = FramingType(document, bMm, bMm);
+            type.Category = new Category(BuiltInCategory.OST_StructuralColumns);
+            using (Transaction transaction = new Transaction(document, "column"))
+            {
+                transaction.Start();
+                FamilyInstance column = document.Create.NewFamilyInstance(point, type, null, null, StructuralType.Column);
+                column.BoxSize = new XYZ(bMm * Mm, bMm * Mm, height);
+                transaction.Commit();
+                return column;
+            }
+        }
+
         public static UIApplication Open(Document document)
         {
             return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(document) };
         }
+
+        /// <summary>Opens the document with the elements selected.</summary>
+        public static UIApplication OpenWithSelected(Document document, params Element[] selected)
+        {
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.SetElementIds(selected.Select(e => e.Id).ToList());
+            return uiApp;
+        }
+
+        /// <summary>Answers the dialog of the type once it shows: fills it in and presses its OK button.</summary>
+        public static void AnswerDialog<TForm>(Action<TForm> fill) where TForm : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault();
+                if (form == null) return;
+                timer.Stop();
+                fill(form);
+                ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
+            };
+            timer.Start();
+        }
+
+        /// <summary>Enters the distance (mm) in the coping distance dialog, once it shows, and presses OK.</summary>
+        public static void AnswerCopingDistance(string distance) =>
+            AnswerDialog<GetCopingDistanceForm>(form => form.Controls.Find("textBoxCopingDistance", true)[0].Text = distance);
 
         public static double StartCutback(FamilyInstance member) =>
             member.get_Parameter(BuiltInParameter.STRUCTURAL_FRAME_CUT_START_EXTENSION_ACTUAL).AsDouble();
