@@ -224,7 +224,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                                 double orAngB2 = oMainBeam2.Angle(oBeam);
                                 if (orAngB2 > Math.PI / 2) orAngB2 = Math.PI - orAngB2;
                                 double orB2B = oBeam.GetBeamBTransformed();
-                                orB2E = oSB1R / Math.Sin(orAngB2) + orB2B / 2 / orAngB2.Tangent();
+                                orB2E = oMainBeam2.GetBeamBTransformed() / 2 / Math.Sin(orAngB2) + orB2B / 2 / orAngB2.Tangent();
 
                                 double iStart = 0;
                                 double iEnd = 0;
@@ -353,7 +353,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                                 double orAngB2 = oMainBeam2.Angle(oBeam);
                                 if (orAngB2 > Math.PI / 2) orAngB2 = Math.PI - orAngB2;
                                 double orB2B = oBeam.GetBeamBTransformed();
-                                orB2E = oSB1R / Math.Sin(orAngB2) + orB2B / 2 / orAngB2.Tangent();
+                                orB2E = oMainBeam2.GetBeamBTransformed() / 2 / Math.Sin(orAngB2) + orB2B / 2 / orAngB2.Tangent();
 
                                 double iStart = 0;
                                 double iEnd = 0;

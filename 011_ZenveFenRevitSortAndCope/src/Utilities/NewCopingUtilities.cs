@@ -216,7 +216,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                 {
                                     if (angle > (Math.PI / 2)) angle = Math.PI - angle;
                                     double b0 = oBeam.GetBeamBTransformed();
-                                    b0 = oBeam.GetBeamB() / 2;
+                                    b0 = oBeam.GetBeamB();
                                     delta1 = b5 / Math.Sin(angle) + (b0 / 2) / Tangent(angle);
                                 }
                                 else

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
@@ -75,30 +77,31 @@ namespace ZenveFen.Tests.SortAndCope
         [Fact]
         public void CopingBetween_ExtendsBothEndsOfTheSpanningMember_AndCopesItWithBoth()
         {
-            FamilyInstance other = Member(document, type, new XYZ(0, 10, 0), new XYZ(20, 10, 0));
+            FamilyInstance wider = Member(document, FramingType(document, 300, 300), new XYZ(0, 10, 0), new XYZ(20, 10, 0));
             FamilyInstance joist = Member(document, type, new XYZ(5, 0, 0), new XYZ(10, 10, 0));
             double angle = Math.Atan2(10, 5);
-            double extension = 100 * Mm / Math.Sin(angle) + 100 * Mm / Math.Tan(angle);
             AnswerCopingDistance("25");
 
-            ExternalCommandCopingBetween.CopingBetween(OpenWithSelected(document, main, other), false);
+            ExternalCommandCopingBetween.CopingBetween(OpenWithSelected(document, main, wider), false);
 
-            Assert.Equal(new[] { main.Id, other.Id }, joist.GetCopingIds());
-            Assert.Equal(-extension, StartCutback(joist), 9);
-            Assert.Equal(-extension, EndCutback(joist), 9);
+            Assert.Equal(new[] { main.Id, wider.Id }, joist.GetCopingIds());
+            Assert.Equal(-(100 * Mm / Math.Sin(angle) + 100 * Mm / Math.Tan(angle)), StartCutback(joist), 9);
+            Assert.Equal(-(150 * Mm / Math.Sin(angle) + 100 * Mm / Math.Tan(angle)), EndCutback(joist), 9);
             Assert.Equal(25 * Mm, CopingDistance(joist), 9);
         }
 
         [Fact]
-        public void CopingSelected_CopesEachSelectedMemberWithTheSelectedOneItEndsOn()
+        public void CopingSelected_ExtendsAndCopesEachSelectedMemberWithTheSelectedOneItEndsOn()
         {
-            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
+            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(13, 10, 0));
+            double angle = Math.Atan2(10, 5);
             AnswerCopingDistance("25");
 
             ExternalCommandCopingSelected.CopingSelected(OpenWithSelected(document, main, joist), false);
 
             Assert.Equal(new[] { main.Id }, joist.GetCopingIds());
-            Assert.Equal(-100 * Mm, StartCutback(joist), 9);
+            Assert.Equal(-(100 * Mm / Math.Sin(angle) + 100 * Mm / Math.Tan(angle)), StartCutback(joist), 9);
+            Assert.Equal(0, EndCutback(joist));
             Assert.Empty(main.GetCopingIds());
         }
 
@@ -112,14 +115,14 @@ namespace ZenveFen.Tests.SortAndCope
             other.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(40 * Mm);
             AnswerDialog<ChangeCopingDistanceForm>(form =>
             {
-                ((System.Windows.Forms.CheckBox)form.Controls.Find("checkBoxAll", true)[0]).Checked = false;
+                ((CheckBox)form.Controls.Find("checkBoxAll", true)[0]).Checked = false;
                 form.Controls.Find("textBoxFrom", true)[0].Text = "20";
                 form.Controls.Find("textBoxTo", true)[0].Text = "30";
-                ((System.Windows.Forms.RadioButton)form.Controls.Find("radioAllProject", true)[0]).Checked = true;
+                ((RadioButton)form.Controls.Find("radioAllProject", true)[0]).Checked = true;
             });
 
             new ExternalCommandChangeCopingDistance().ChangeCopingDistance(
-                new System.Collections.Generic.Dictionary<string, object> { { "Unit System", "metric" } }, OpenWithSelected(document, main));
+                new Dictionary<string, object> { { "Unit System", "metric" } }, OpenWithSelected(document, main));
 
             Assert.Equal(30 * Mm, CopingDistance(main), 9);
             Assert.Equal(30 * Mm, CopingDistance(same), 9);
