@@ -5,14 +5,21 @@ using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Geometry.Extensions;
+using ZenveFen.GeometryAnalyzer.Enums;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.BeamParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.Cuts;
 using ZenveFen.GeometryAnalyzer.Models;
+using ZenveFen.GeometryAnalyzer.Providers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Dimensioning;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Enums;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.LinesAndPlanesDividers;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.LinesAndPlanesDividers.Interfaces;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort.ReferencesProviders;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs.MeasurementsBoundigs;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
@@ -20,10 +27,12 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.MeasurementBoundings;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories;
 using ZenveFen.Utilities;
+using ZenveFen.WorkshopDrawings.WenSoft.DimensioningUnitPresenters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.ElementExtentions;
+using ZenveFen.ElementUtils.DimensionsUtils;
 
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasurers
 {

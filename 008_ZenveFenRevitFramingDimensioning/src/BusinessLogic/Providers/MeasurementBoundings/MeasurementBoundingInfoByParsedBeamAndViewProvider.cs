@@ -10,6 +10,7 @@ using ZenveFen.Geometry.Comparers;
 
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs.MeasurementsBoundigs;
 using ZenveFen.ElementExtentions;
+using ZenveFen.Utilities.GenericUtils;
 
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.MeasurementBoundings
 {
