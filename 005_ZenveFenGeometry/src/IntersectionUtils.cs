@@ -105,5 +105,45 @@ namespace ZenveFen.Geometry
 
             return results[0].XYZPoint;
         }
+        /// <summary>
+        /// The unbound line where the two planes meet; null when they are parallel.
+        /// </summary>
+        public static Line PlanePlaneIntersection(Plane plane1, Plane plane2)
+        {
+            XYZ direction = plane1.Normal.CrossProduct(plane2.Normal);
+            if (direction.GetLength() < Tolerance)
+            {
+                return null;
+            }
+            // The point of the line nearest the first plane's origin: the origin moved within the
+            // first plane, across the line, until it lies on the second plane.
+            XYZ across = direction.CrossProduct(plane1.Normal).Normalize();
+            double along = across.DotProduct(plane2.Normal);
+            XYZ point = plane1.Origin + across * ((plane2.Origin - plane1.Origin).DotProduct(plane2.Normal) / along);
+            return Line.CreateUnbound(point, direction.Normalize());
+        }
+
+        /// <summary>
+        /// The point where the line crosses the plane; with unbound, where its endless extension
+        /// does. Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
+        /// </summary>
+        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, bool unbound)
+        {
+            Line line = curve as Line;
+            if (line == null)
+            {
+                return null;
+            }
+            if (!unbound)
+            {
+                return LinePlaneIntersectionRealNotProjection(plane, line);
+            }
+            double along = line.Direction.DotProduct(plane.Normal);
+            if (Math.Abs(along) < Tolerance)
+            {
+                return null;
+            }
+            return line.Origin + line.Direction * ((plane.Origin - line.Origin).DotProduct(plane.Normal) / along);
+        }
     }
 }

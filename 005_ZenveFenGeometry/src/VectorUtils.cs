@@ -117,5 +117,22 @@ namespace ZenveFen.Geometry
 
             return preferred.DotProduct(side) < 0 ? preferred.Negate() : preferred;
         }
+        /// <summary>
+        /// True when the vectors point the same way or opposite ways: their unit vectors are equal
+        /// or opposite within the tolerance.
+        /// </summary>
+        public static bool AreEqualInAnyDirection(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.Normalize().IsVectorsEqualAnySideByPointCompare(vector2.Normalize());
+        }
+
+        /// <summary>
+        /// The part of the vector that lies in the plane: the vector less its component along the
+        /// plane's normal.
+        /// </summary>
+        public static XYZ GetVectorOnPlane(this XYZ vector, Plane plane)
+        {
+            return vector - plane.Normal * vector.DotProduct(plane.Normal);
+        }
     }
 }

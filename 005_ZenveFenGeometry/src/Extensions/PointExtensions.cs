@@ -35,5 +35,14 @@ namespace ZenveFen.Geometry.Extensions
         {
             return (ProjectionUtils.GetPointProjected(line, point) - point).Normalize();
         }
+        /// <summary>
+        /// True when the points are equal coordinate by coordinate within the tolerance.
+        /// </summary>
+        public static bool IsTwoPointsEqualByDoubleComparison(this XYZ point1, XYZ point2, double tolerance = Tolerance)
+        {
+            return System.Math.Abs(point1.X - point2.X) <= tolerance
+                && System.Math.Abs(point1.Y - point2.Y) <= tolerance
+                && System.Math.Abs(point1.Z - point2.Z) <= tolerance;
+        }
     }
 }

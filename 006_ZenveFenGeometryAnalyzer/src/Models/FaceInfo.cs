@@ -1,9 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
+
 namespace ZenveFen.GeometryAnalyzer.Models
 {
     /// <summary>
-    /// A face of an element that cuts are looked for on.
+    /// A face of an element that cuts are looked for on: the face, the transform that places it,
+    /// its placed normal, and a GUID that tells it apart from the other parsed faces.
     /// </summary>
     public class FaceInfo
     {
+        public FaceInfo(PlanarFace face, Transform transform)
+        {
+            F = face;
+            T = transform;
+            N = transform.OfVector(face.FaceNormal).Normalize();
+        }
+
+        public string GUID { get; } = Guid.NewGuid().ToString();
+
+        public PlanarFace F { get; }
+
+        public Transform T { get; }
+
+        public XYZ N { get; }
+
+        /// <summary>
+        /// The faces with their transforms; an empty list for null.
+        /// </summary>
+        public static List<FaceAndTransfom> ConvertToFaceAndTransfoms(List<FaceInfo> faces)
+        {
+            return faces?.Select(fi => new FaceAndTransfom(fi.F, fi.T)).ToList() ?? new List<FaceAndTransfom>();
+        }
     }
 }

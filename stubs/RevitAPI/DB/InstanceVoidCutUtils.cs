@@ -43,5 +43,8 @@ namespace Autodesk.Revit.DB
             document.RecordChange(() => cuts.Add(pair));
             cuts.Remove(pair);
         }
+        /// <summary>The ids of the instances whose voids cut the element.</summary>
+        public static ICollection<ElementId> GetCuttingVoidInstances(Element element) =>
+            element.Document == null ? new List<ElementId>() : Cuts.GetOrCreateValue(element.Document).Where(c => c.Key == element.Id).Select(c => c.Value).ToList();
     }
 }

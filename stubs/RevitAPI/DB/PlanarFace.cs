@@ -113,9 +113,16 @@ namespace Autodesk.Revit.DB
                 corners[0].DistanceTo(corners[1]), corners[0].DistanceTo(corners[3]));
 
         /// <summary>Stand-in: the same face moved by the transform.</summary>
-        internal PlanarFace CreateTransformed(Transform transform) =>
-            new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
+        internal PlanarFace CreateTransformed(Transform transform)
+        {
+            var moved = new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
                 GetEdgesAsCurveLoops().Select(loop => CurveLoop.Create(loop.Select(c => c.CreateTransformed(transform)).ToList())).ToList()) { Reference = Reference };
+            // The moved edges keep the references of the edges they come from.
+            for (int i = 0; i < EdgeLoops.Size; i++)
+                for (int j = 0; j < EdgeLoops[i].Size; j++)
+                    moved.EdgeLoops[i][j].Reference = EdgeLoops[i][j].Reference;
+            return moved;
+        }
 
         /// <summary>Stand-in: the points of the edge loops in their order; a rectangle's four corners, counterclockwise about the normal.</summary>
         internal IList<XYZ> Corners => Polygons().SelectMany(p => p).Select(Evaluate).ToList();

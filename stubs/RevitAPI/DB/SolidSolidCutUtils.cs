@@ -64,5 +64,8 @@ namespace Autodesk.Revit.DB
             firstCutsSecond = Cuts_(first, second);
             return firstCutsSecond || Cuts_(second, first);
         }
+        /// <summary>The ids of the elements whose solids cut the element.</summary>
+        public static ICollection<ElementId> GetCuttingSolids(Element element) =>
+            element.Document == null ? new List<ElementId>() : CutsOf(element.Document).Where(c => c.Key == element.Id).Select(c => c.Value).ToList();
     }
 }

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.BeamParsers
+{
+    public class ParsedBeamWithCuts : IParsedBeamWithCuts
+    {
+        public ParsedBeamWithCuts(IParsedBeam parsedBeam, List<ICut> cuts)
+        {
+            ParsedBeam = parsedBeam;
+            Cuts = cuts;
+        }
+
+        public IParsedBeam ParsedBeam { get; }
+
+        public List<ICut> Cuts { get; }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using ZenveFen.GeometryAnalyzer.Models;
+using ZenveFen.GeometryAnalyzer.ValueObjects;
+
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
+{
+    /// <summary>
+    /// A beam whose geometry has been parsed: the element, its bounding planes and its faces.
+    /// </summary>
+    public interface IParsedBeam : IParsedElement
+    {
+        Element E { get; }
+
+        BoundingPlanes BP { get; set; }
+
+        List<FaceInfo> Faces { get; }
+    }
+}

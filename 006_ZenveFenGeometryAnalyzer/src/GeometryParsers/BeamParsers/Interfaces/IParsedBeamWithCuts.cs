@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
+{
+    /// <summary>
+    /// A parsed beam with the cuts worked out on it.
+    /// </summary>
+    public interface IParsedBeamWithCuts
+    {
+        IParsedBeam ParsedBeam { get; }
+
+        List<ICut> Cuts { get; }
+    }
+}

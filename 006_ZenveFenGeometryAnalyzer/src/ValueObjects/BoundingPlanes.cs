@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
+using ZenveFen.GeometryAnalyzer.Enums;
+
+namespace ZenveFen.GeometryAnalyzer.ValueObjects
+{
+    /// <summary>
+    /// The planes that bound a beam, with outward normals: Left at its start and Right at its end,
+    /// across its axis, and the four side planes along it.
+    /// </summary>
+    public class BoundingPlanes
+    {
+        public Plane Left { get; set; }
+
+        public Plane Right { get; set; }
+
+        public Plane Top { get; set; }
+
+        public Plane Bottom { get; set; }
+
+        public Plane Front { get; set; }
+
+        public Plane Back { get; set; }
+
+        public List<Plane> SidePlanes => new List<Plane> { Top, Bottom, Front, Back }.Where(p => p != null).ToList();
+
+        public Plane GetBoundingPlaneByPosition(CutPosition position)
+        {
+            switch (position)
+            {
+                case CutPosition.Left: return Left;
+                case CutPosition.Right: return Right;
+                case CutPosition.Top: return Top;
+                case CutPosition.Bottom: return Bottom;
+                case CutPosition.Front: return Front;
+                case CutPosition.Back: return Back;
+                default: return null;
+            }
+        }
+
+        /// <summary>
+        /// The two side planes next to the given side plane (across it, as seen on it): left is the
+        /// one whose normal points along the beam's axis crossed with the given plane's normal.
+        /// Both null when the plane is not a side plane.
+        /// </summary>
+        public void FindLeftRightSidePlanesForCutPossition(Plane sidePlane, out Plane left, out Plane right)
+        {
+            left = null;
+            right = null;
+            if (sidePlane == null || Right == null || !SidePlanes.Any(sp => sp.Normal.IsAlmostEqualTo(sidePlane.Normal)))
+            {
+                return;
+            }
+            XYZ leftDirection = Right.Normal.CrossProduct(sidePlane.Normal);
+            List<Plane> across = SidePlanes.Where(sp => sp.Normal.IsVectorsPerpendicular(sidePlane.Normal)).ToList();
+            left = across.FirstOrDefault(sp => sp.Normal.DotProduct(leftDirection) > 0);
+            right = across.FirstOrDefault(sp => sp.Normal.DotProduct(leftDirection) < 0);
+        }
+    }
+}
