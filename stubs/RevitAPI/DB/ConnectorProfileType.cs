@@ -6,6 +6,5 @@ namespace Autodesk.Revit.DB
         Invalid = -1,
         Round = 0,
         Rectangular = 1,
-        Oval = 2
     }
 }

@@ -3,9 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public enum ConnectorType
     {
-        Invalid = 0,
         End = 1,
         Curve = 2,
-        Physical = 19
     }
 }

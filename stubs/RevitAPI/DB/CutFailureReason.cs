@@ -7,6 +7,5 @@ namespace Autodesk.Revit.DB
         CutAlreadyExists = 1,
         CutNotAllowed = 2,
         CutWouldBeCircular = 3,
-        ElementsDoNotIntersect = 4,
     }
 }

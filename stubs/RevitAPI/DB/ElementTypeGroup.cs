@@ -4,6 +4,5 @@ namespace Autodesk.Revit.DB
     public enum ElementTypeGroup
     {
         TextNoteType,
-        LinearDimensionType,
     }
 }

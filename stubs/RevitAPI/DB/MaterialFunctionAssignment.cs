@@ -4,13 +4,11 @@ namespace Autodesk.Revit.DB
 {
     public enum MaterialFunctionAssignment
     {
-        None = 0,
         Structure = 1,
         Substrate = 2,
         Insulation = 3,
         Finish1 = 4,
         Finish2 = 5,
         Membrane = 100,
-        StructuralDeck = 200
     }
 }

@@ -3,9 +3,6 @@ namespace Autodesk.Revit.DB
 {
     public enum SetComparisonResult
     {
-        LeftEmpty = 1,
-        RightEmpty = 2,
-        BothEmpty = 3,
         Disjoint = 4,
         Overlap = 8,
         Subset = 16,

@@ -8,6 +8,5 @@ namespace Autodesk.Revit.DB
         TEF_ALIGN_RIGHT = 256,
         TEF_ALIGN_TOP = 512,
         TEF_ALIGN_MIDDLE = 1024,
-        TEF_ALIGN_BOTTOM = 2048,
     }
 }

@@ -7,8 +7,5 @@ namespace Autodesk.Revit.DB
         Started = 1,
         RolledBack = 2,
         Committed = 3,
-        Pending = 4,
-        Error = 5,
-        Proceed = 6,
     }
 }

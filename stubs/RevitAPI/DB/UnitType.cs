@@ -4,10 +4,7 @@ namespace Autodesk.Revit.DB
     public enum UnitType
     {
         UT_Undefined = -2,
-        UT_Custom = -1,
         UT_Length = 0,
-        UT_Area = 1,
-        UT_Volume = 2,
         UT_Angle = 3
     }
 }

@@ -3,7 +3,6 @@ namespace Autodesk.Revit.UI
 {
     public enum TaskDialogResult
     {
-        None = 0,
         Close = 8
     }
 }

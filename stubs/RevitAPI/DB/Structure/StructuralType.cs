@@ -7,7 +7,5 @@ namespace Autodesk.Revit.DB.Structure
         Beam = 1,
         Brace = 2,
         Column = 3,
-        Footing = 4,
-        UnknownFraming = 5
     }
 }

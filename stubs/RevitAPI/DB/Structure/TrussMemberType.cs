@@ -3,7 +3,6 @@ namespace Autodesk.Revit.DB.Structure
 {
     public enum TrussMemberType
     {
-        Web = 0,
         TopChord = 1,
         BottomChord = 2,
     }
