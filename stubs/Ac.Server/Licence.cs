@@ -4,8 +4,6 @@ namespace Ac.Server
 {
     public class Licence
     {
-        public string ProductId { get; set; }
-
         /// <summary>
         /// True for a single-user licence, false for a licence taken from a network pool.
         /// </summary>

@@ -6,13 +6,6 @@ namespace Autodesk.Revit.DB
     {
         private readonly Curve _curve;
 
-        /// <summary>Stand-in: the segment along the curve, formed by the element.</summary>
-        public BoundarySegment(Curve curve, ElementId elementId)
-        {
-            _curve = curve;
-            ElementId = elementId;
-        }
-
         public ElementId ElementId { get; }
 
         public Curve GetCurve() => _curve.Clone();

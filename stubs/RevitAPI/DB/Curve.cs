@@ -44,9 +44,6 @@ namespace Autodesk.Revit.DB
         public double ComputeRawParameter(double normalizedParameter) =>
             StartParameter + normalizedParameter * (EndParameter - StartParameter);
 
-        public double ComputeNormalizedParameter(double rawParameter) =>
-            (rawParameter - StartParameter) / (EndParameter - StartParameter);
-
         public XYZ Evaluate(double parameter, bool normalized) =>
             EvaluateRaw(normalized ? ComputeRawParameter(parameter) : parameter);
 

@@ -25,7 +25,5 @@ namespace Autodesk.Revit.DB
         public ReferenceArray References { get; }
 
         public DimensionType DimensionType { get; set; }
-
-        public int NumberOfSegments => References.Size > 2 ? References.Size - 1 : 0;
     }
 }

@@ -66,12 +66,8 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the unit system the document shows, as the host set it.</summary>
         public DisplayUnit DisplayUnitSystem { get; set; } = DisplayUnit.METRIC;
 
-        private Units _units;
-
-        /// <summary>The document's display units; unless set, those of its unit system.</summary>
-        public Units GetUnits() => _units ?? new Units(DisplayUnitSystem);
-
-        public void SetUnits(Units units) => _units = units;
+        /// <summary>The document's display units: those of its unit system.</summary>
+        public Units GetUnits() => new Units(DisplayUnitSystem);
 
         private ProjectLocation _activeProjectLocation;
 

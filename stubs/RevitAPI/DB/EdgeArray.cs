@@ -12,7 +12,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => _items.Count == 0;
 
-        public Edge this[int index] => _items[index];
 
         public void Append(Edge edge) => _items.Add(edge);
 

@@ -12,7 +12,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => _items.Count == 0;
 
-        public EdgeArray this[int index] => _items[index];
 
         public void Append(EdgeArray loop) => _items.Add(loop);
 

@@ -94,11 +94,7 @@ namespace Autodesk.Revit.DB
         public Parameter get_Parameter(BuiltInParameter parameterId) =>
             _parameters.FirstOrDefault(p => p.Id.IntegerValue == (int)parameterId);
 
-        public Parameter get_Parameter(Guid guid) => _parameters.FirstOrDefault(p => p.IsShared && p.GUID == guid);
-
         public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
-
-        public IList<Parameter> GetParameters(string name) => _parameters.Where(p => p.Definition.Name == name).ToList();
 
         /// <summary>Stand-in: the host gives the element a parameter; one of the same id or name is replaced.</summary>
         public Parameter AddParameter(Parameter parameter)

@@ -33,9 +33,6 @@ namespace Autodesk.Revit.DB
 
         public static bool operator !=(ElementId left, ElementId right) => !(left == right);
 
-        public static bool operator <(ElementId left, ElementId right) => left.CompareTo(right) < 0;
-        public static bool operator >(ElementId left, ElementId right) => left.CompareTo(right) > 0;
-
         public override string ToString() => IntegerValue.ToString();
     }
 }

@@ -20,8 +20,6 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
-        public bool Erase(Element element) => _elements.RemoveAll(e => e.Id == element.Id && e.Document == element.Document) > 0;
-
         public bool Contains(Element element) => _elements.Exists(e => e.Id == element.Id && e.Document == element.Document);
 
         public void Clear() => _elements.Clear();

@@ -21,8 +21,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The nearest point of the face's surface, its UV and distance; null when outside the face.</summary>
         public abstract IntersectionResult Project(XYZ point);
 
-        public abstract bool IsInside(UV point);
-
         public abstract Mesh Triangulate();
 
         /// <summary>The edge loops as curve loops, in the same order and direction.</summary>

@@ -69,10 +69,6 @@ namespace Autodesk.Revit.DB
 
         public ICollection<ElementId> ToElementIds() => Passing().Select(e => e.Id).ToList();
 
-        public Element FirstElement() => Passing().FirstOrDefault();
-
-        public int GetElementCount() => Passing().Count();
-
         public IEnumerator<Element> GetEnumerator() => Passing().GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

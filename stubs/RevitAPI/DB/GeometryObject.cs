@@ -3,6 +3,5 @@ namespace Autodesk.Revit.DB
 {
     public abstract class GeometryObject
     {
-        public bool IsReadOnly => false;
     }
 }

@@ -15,8 +15,6 @@ namespace Autodesk.Revit.DB
             _filters = filters.ToList();
         }
 
-        public IList<ElementFilter> GetFilters() => _filters.ToList();
-
         internal override bool Passes(Element element) => _filters.All(f => f.PassesFilter(element));
     }
 }

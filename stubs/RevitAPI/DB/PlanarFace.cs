@@ -58,7 +58,7 @@ namespace Autodesk.Revit.DB
         public override XYZ ComputeNormal(UV point) => FaceNormal;
 
         /// <summary>On an edge, or inside an odd number of loops.</summary>
-        public override bool IsInside(UV point)
+        public bool IsInside(UV point)
         {
             bool inside = false;
             foreach (List<UV> polygon in Polygons())

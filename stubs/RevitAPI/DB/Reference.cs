@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId ElementId { get; }
 
-        public ElementId LinkedElementId { get; } = ElementId.InvalidElementId;
-
         public ElementReferenceType ElementReferenceType { get; }
 
         public XYZ GlobalPoint { get; set; }

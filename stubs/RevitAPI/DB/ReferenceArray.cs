@@ -12,9 +12,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsEmpty => _items.Count == 0;
 
-
-        public Reference this[int index] => _items[index];
-
         public void Append(Reference reference) => _items.Add(reference);
 
         public void Insert(Reference reference, int index) => _items.Insert(index, reference);

@@ -35,8 +35,6 @@ namespace Autodesk.Revit.DB
 
         public bool HasStarted() => _status == TransactionStatus.Started;
 
-        public bool HasEnded() => _status == TransactionStatus.Committed || _status == TransactionStatus.RolledBack;
-
         public TransactionStatus Start()
         {
             if (_document.OpenTransaction != null)

@@ -53,8 +53,6 @@ namespace Autodesk.Revit.DB
         public Transform Multiply(Transform right) =>
             new Transform(OfPoint(right.Origin), OfVector(right.BasisX), OfVector(right.BasisY), OfVector(right.BasisZ));
 
-        public static Transform operator *(Transform left, Transform right) => left.Multiply(right);
-
         public double Determinant => BasisX.TripleProduct(BasisY, BasisZ);
 
         public Transform Inverse

@@ -15,8 +15,5 @@ namespace Autodesk.Revit.DB
 
         public double U { get; }
         public double V { get; }
-
-        public static UV operator +(UV left, UV right) => new UV(left.U + right.U, left.V + right.V);
-        public static UV operator -(UV left, UV right) => new UV(left.U - right.U, left.V - right.V);
     }
 }

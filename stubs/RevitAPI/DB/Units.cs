@@ -19,10 +19,5 @@ namespace Autodesk.Revit.DB
             DisplayUnitType displayUnits;
             return new FormatOptions(_units.TryGetValue(unitType, out displayUnits) ? displayUnits : DisplayUnitType.DUT_UNDEFINED);
         }
-
-        public void SetFormatOptions(UnitType unitType, FormatOptions options)
-        {
-            _units[unitType] = options.DisplayUnits;
-        }
     }
 }

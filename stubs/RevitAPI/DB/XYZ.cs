@@ -21,20 +21,6 @@ namespace Autodesk.Revit.DB
         public double Y { get; }
         public double Z { get; }
 
-        public double this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return X;
-                    case 1: return Y;
-                    case 2: return Z;
-                    default: throw new ArgumentOutOfRangeException(nameof(index));
-                }
-            }
-        }
-
         public static XYZ Zero => new XYZ(0, 0, 0);
         public static XYZ BasisX => new XYZ(1, 0, 0);
         public static XYZ BasisY => new XYZ(0, 1, 0);
@@ -76,8 +62,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsZeroLength() => GetLength() < DefaultTolerance;
 
-        public bool IsUnitLength() => Math.Abs(GetLength() - 1.0) < DefaultTolerance;
-
         /// <summary>The angle between the two vectors, in [0, pi].</summary>
         public double AngleTo(XYZ source)
         {
@@ -105,7 +89,6 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
         public static XYZ operator -(XYZ source) => source.Negate();
         public static XYZ operator *(XYZ left, double value) => left.Multiply(value);
-        public static XYZ operator *(double value, XYZ right) => right.Multiply(value);
         public static XYZ operator /(XYZ left, double value) => left.Divide(value);
 
         public override string ToString() =>

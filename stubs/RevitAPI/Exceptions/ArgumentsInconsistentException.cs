@@ -4,7 +4,6 @@ namespace Autodesk.Revit.Exceptions
 {
     public class ArgumentsInconsistentException : ArgumentException
     {
-        public ArgumentsInconsistentException() { }
         public ArgumentsInconsistentException(string message) : base(message) { }
     }
 }

@@ -4,7 +4,6 @@ namespace Autodesk.Revit.Exceptions
 {
     public class OperationCanceledException : System.OperationCanceledException
     {
-        public OperationCanceledException() { }
         public OperationCanceledException(string message) : base(message) { }
     }
 }

@@ -16,8 +16,6 @@ namespace Autodesk.Revit.UI
 
         public string ToolTip { get; set; }
 
-        public bool Enabled { get; set; } = true;
-
         public bool Visible { get; set; } = true;
     }
 }

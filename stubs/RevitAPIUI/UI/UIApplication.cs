@@ -17,8 +17,5 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Raised when Revit is idle; the sender is this UIApplication.</summary>
         public event System.EventHandler<Events.IdlingEventArgs> Idling;
-
-        /// <summary>Stand-in: the host calls this when it is idle.</summary>
-        public void RaiseIdling() => Idling?.Invoke(this, new Events.IdlingEventArgs());
     }
 }

@@ -8,7 +8,7 @@ namespace Autodesk.Revit.UI
 {
     public class UIControlledApplication
     {
-        /// <summary>The tab that panels made without a tab name stand on.</summary>
+        /// <summary>The tab that the ribbon has from the start.</summary>
         private const string AddInsTab = "Add-Ins";
 
         private readonly List<string> _tabNames = new List<string> { AddInsTab };
@@ -30,8 +30,6 @@ namespace Autodesk.Revit.UI
             _tabNames.Add(tabName);
         }
 
-        public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel(AddInsTab, panelName);
-
         /// <summary>The tab must exist, and the panel name be new on it.</summary>
         public RibbonPanel CreateRibbonPanel(string tabName, string panelName)
         {
@@ -44,8 +42,6 @@ namespace Autodesk.Revit.UI
             return panel;
         }
 
-        public List<RibbonPanel> GetRibbonPanels() => GetRibbonPanels(AddInsTab);
-
         public List<RibbonPanel> GetRibbonPanels(string tabName) => _panels.Where(p => p.TabName == tabName).ToList();
 
         /// <summary>Stand-in: the tabs that stand on the ribbon, for the host to show it.</summary>
@@ -53,8 +49,5 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Raised when Revit is idle; the sender is the UIApplication.</summary>
         public event System.EventHandler<Events.IdlingEventArgs> Idling;
-
-        /// <summary>Stand-in: the host calls this when it is idle, with its UIApplication.</summary>
-        public void RaiseIdling(UIApplication application) => Idling?.Invoke(application, new Events.IdlingEventArgs());
     }
 }

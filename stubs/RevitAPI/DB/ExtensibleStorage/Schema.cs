@@ -27,8 +27,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
 
         public Field GetField(string fieldName) => _fields.FirstOrDefault(f => f.FieldName == fieldName);
 
-        public IList<Field> ListFields() => _fields.ToList();
-
         public static Schema Lookup(Guid guid)
         {
             lock (Registered)
