@@ -20,16 +20,6 @@ namespace Autodesk.Revit.DB
         private readonly System.Collections.Generic.List<System.Tuple<Reference, FamilyInstanceReferenceType, string>> _familyReferences =
             new System.Collections.Generic.List<System.Tuple<Reference, FamilyInstanceReferenceType, string>>();
 
-        /// <summary>
-        /// Stand-in: marks a reference of the instance's geometry (a reference plane or line of its
-        /// family) with what it stands for and its name, as the family defines them.
-        /// </summary>
-        public void SetFamilyReference(Reference reference, FamilyInstanceReferenceType type, string name)
-        {
-            _familyReferences.RemoveAll(r => r.Item1 == reference);
-            _familyReferences.Add(System.Tuple.Create(reference, type, name));
-        }
-
         /// <summary>What the reference stands for in the family; NotAReference when the family does not mark it.</summary>
         public FamilyInstanceReferenceType GetReferenceType(Reference reference) =>
             _familyReferences.Find(r => r.Item1 == reference)?.Item2 ?? FamilyInstanceReferenceType.NotAReference;
