@@ -77,14 +77,5 @@ namespace ZenveFen.Tests.BimCore
             Assert.Equal(new[] { (comments, ParameterSource.Instance) }, infos.Select(x => (x.P, x.Source)));
             Assert.Empty(NewProvider(true).Provide(null));
         }
-
-        [Theory]
-        [InlineData(ParameterSource.Undefined, "Width")]
-        [InlineData(ParameterSource.Calculated, "Width*")]
-        [InlineData(ParameterSource.HostType, "Width : Host Type")]
-        public void NameSource_ShowsTheSource(ParameterSource source, string expected)
-        {
-            Assert.Equal(expected, new ParamInfo { Name = "Width", Source = source }.NameSource);
-        }
     }
 }

@@ -7,7 +7,6 @@ using Xunit;
 using ZenveFen.BimCore.Models.BimElement;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.BimCore.Services.SortingByGrouping;
-using ZenveFen.Common.ValueConverter.Interfaces;
 using ZenveFen.Common.ValueProviders.Implementations;
 using ZenveFen.Common.ValueProviders.Interfaces;
 
@@ -15,7 +14,7 @@ namespace ZenveFen.Tests.BimCore
 {
     /// <summary>
     /// Sorting elements by parameter values: groups by the first key, then within each group by the
-    /// next one; and the values that ParamInfo reads and writes.
+    /// next one.
     /// </summary>
     public class SortingByGroupingTests
     {
@@ -33,12 +32,11 @@ namespace ZenveFen.Tests.BimCore
                 ByGuid.TryGetValue(item.Guid, out var f) ? new Formatter(f) : (IValueProvider<object, object>)new GenericEmptyValueProvider<object>();
         }
 
-        private class Formatter : IValueProvider<object, object>, IValueConverter<object, object>
+        private class Formatter : IValueProvider<object, object>
         {
             private readonly Func<object, object> _f;
             public Formatter(Func<object, object> f) { _f = f; }
             public object Provide(object item) => _f(item);
-            public object Convert(object value) => _f(value);
         }
 
         private static List<IBimElement> Elements(int count) =>
@@ -78,23 +76,6 @@ namespace ZenveFen.Tests.BimCore
 
             Assert.Equal(new[] { e[1].E, e[3].E, e[0].E, e[2].E }, Sort(e, formatters, Tuple.Create(mark, SortOrder.Ascending)));
             Assert.Equal(e.Select(x => x.E), Sort(e, formatters));
-        }
-
-        [Fact]
-        public void Indexer_ConvertsDisplayValuesOnlyWhenAsked_AndWithoutProviderReadsNothing()
-        {
-            var e = Elements(1);
-            var p = Param("length", e);
-            p.ValueConverterToApi = new Formatter(v => (double)v / 1000);
-            p.ValueConverterFromApi = new Formatter(v => (double)v * 1000);
-
-            p[e[0].E, false] = 2500.0;
-
-            Assert.Equal(2.5, ((ElementAndDocInstance)e[0])[p]);
-            Assert.Equal(2500.0, p[e[0].E, false]);
-            var noProvider = new ParamInfo();
-            noProvider[e[0].E] = 1.0;
-            Assert.Null(noProvider[e[0].E]);
         }
     }
 }

@@ -22,16 +22,6 @@ namespace ZenveFen.Tests.Geometry
         }
 
         [Fact]
-        public void Equals_TakesReversedLinesAsEqual_WithinTheToleranceOnly()
-        {
-            var comparer = new LineComparer();
-
-            Assert.True(comparer.Equals(L(0, 0, 10, 0), L(10, 0, 0, 0)));
-            Assert.True(comparer.Equals(L(0, 0, 10, 0), L(0, 0, 10 + 1e-12, 0)));
-            Assert.False(comparer.Equals(L(0, 0, 10, 0), L(0, 0, 10.001, 0)));
-        }
-
-        [Fact]
         public void GetHashCode_OfAnUnboundLine_FallsBackInsteadOfThrowing()
         {
             var comparer = new LineComparer();

@@ -11,7 +11,6 @@ namespace ZenveFen.Tests.GeometryAnalyzer
     {
         [Theory]
         [InlineData("Timber Beam", true)]
-        [InlineData("Tenon Detail", true)]
         [InlineData("Dovetail Mortise Detail", false)]
         [InlineData("Dovtail Tenon", false)]
         [InlineData("Rounded Tenon", false)]

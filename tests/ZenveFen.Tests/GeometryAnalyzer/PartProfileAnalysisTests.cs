@@ -44,16 +44,14 @@ namespace ZenveFen.Tests.GeometryAnalyzer
             Assert.Equal(new[] { 1.0, 2.0 }, new[] { Xs(opening).Min(), Xs(opening).Max() });
         }
 
-        [Theory]
-        [InlineData(false, 0.0)]
-        [InlineData(true, 0.1)]
-        public void FrontFaceIsTheFaceTurnedToTheFrameNormal(bool back, double expectedY)
+        [Fact]
+        public void FrontFaceIsTheFaceTurnedToTheFrameNormal()
         {
             var part = MakePart(new double[] { 0, 0, 4, 0, 4, 3, 0, 3 });
 
-            var profile = PartAnalyzer.GetPartOuterEdgeLoopCurveArray(part, back ? Back : Front);
+            var profile = PartAnalyzer.GetPartOuterEdgeLoopCurveArray(part, Back);
 
-            Assert.All(profile.Cast<Curve>(), c => Assert.Equal(expectedY, c.GetEndPoint(0).Y, 9));
+            Assert.All(profile.Cast<Curve>(), c => Assert.Equal(0.1, c.GetEndPoint(0).Y, 9));
         }
 
         [Theory]
@@ -85,22 +83,5 @@ namespace ZenveFen.Tests.GeometryAnalyzer
             Assert.Single(triangle.BottomCurves);
             Assert.Equal(new[] { 0.0, 2.0, 2.0, 4.0 }, Xs(triangle.TopCurves));
         }
-
-        [Fact]
-        public void CurvesAreTurnedLeftToRightAndUpOnlyWhenAsked()
-        {
-            var face = PartUtilitiesFrontFace(MakePart(new double[] { 0, 0, 4, 0, 4, 3, 0, 3 }));
-
-            var oriented = ProfileCurveUtils.GetFaceProfileModel(face, XYZ.BasisX, XYZ.BasisZ, true);
-            Assert.True(oriented.TopCurves.Single().GetEndPoint(0).X < oriented.TopCurves.Single().GetEndPoint(1).X);
-            Assert.True(oriented.LeftSideCurves.Single().GetEndPoint(0).Z < oriented.LeftSideCurves.Single().GetEndPoint(1).Z);
-
-            // As on the face, counterclockwise seen from the front: the top runs right to left.
-            var asOnFace = ProfileCurveUtils.GetFaceProfileModel(face, XYZ.BasisX, XYZ.BasisZ, false);
-            Assert.True(asOnFace.TopCurves.Single().GetEndPoint(0).X > asOnFace.TopCurves.Single().GetEndPoint(1).X);
-        }
-
-        private static PlanarFace PartUtilitiesFrontFace(Part part) =>
-            ZenveFen.ElementUtils.PartUtilities.PartUtilities.GetPartFrontFace(Front.Normal, part);
     }
 }

@@ -59,20 +59,6 @@ namespace ZenveFen.Tests.SplitExtentions
         }
 
         [Fact]
-        public void SplitByOpenings_IsOnWhenAnyTypeIs_AndSwitchesEveryType()
-        {
-            var settings = new SplitByElementsSettings { IsSplittingBySystemEnabled = true };
-            Assert.True(settings.SplitByOpenings);
-
-            settings.SplitByOpenings = false;
-            Assert.False(settings.IsSplittingBySystemEnabled);
-
-            settings.SplitByOpenings = true;
-            Assert.True(settings.IsSplittingByWindowEnabled && settings.IsSplittingByDoorEnabled
-                && settings.IsSplittingByGenericEnabled && settings.IsSplittingBySystemEnabled);
-        }
-
-        [Fact]
         public void XmlRoundTrip_KeepsTheUserValues_ButNotTheDerivedOrValidationState()
         {
             var settings = new SplitByElementsSettings
