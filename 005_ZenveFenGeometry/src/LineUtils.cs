@@ -183,7 +183,7 @@ namespace ZenveFen.Geometry
         /// </summary>
         public static XYZ GetPointProjectedPerpendicular(this Line line, XYZ point)
         {
-            return line.Origin + line.Direction * (point - line.Origin).DotProduct(line.Direction);
+            return ProjectionUtils.GetPointProjected(line, point);
         }
 
         public static bool IsLinesPerpendicular(this Line line1, Line line2)

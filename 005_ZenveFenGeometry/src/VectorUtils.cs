@@ -77,7 +77,7 @@ namespace ZenveFen.Geometry
         /// </summary>
         public static bool IsVectorsEqual(this XYZ vector1, XYZ vector2)
         {
-            return vector1 != null && vector2 != null && vector1.IsAlmostEqualTo(vector2, Tolerance);
+            return PointUtils.IsTwoPointsEqual(vector1, vector2);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementUtils.GeometryUtils
 {
@@ -12,7 +13,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         /// </summary>
         public static Curve GetLocationCurveCurveRecalculated(this Element element)
         {
-            return (element.Location as LocationCurve)?.Curve;
+            return LocationUtils.GetLocationCurveCurve(element);
         }
 
         /// <summary>
