@@ -14,6 +14,10 @@ namespace Autodesk.Revit.DB
 
         public FaceArray Faces { get; }
 
+        /// <summary>The volume enclosed by the faces (outward normals): a third of the sum, over the
+        /// faces, of area times the distance of the face's plane from the origin along its normal.</summary>
+        public double Volume => Faces.Cast<PlanarFace>().Sum(f => f.Area * f.Origin.DotProduct(f.FaceNormal)) / 3;
+
         /// <summary>
         /// Stand-in: the box between min and max, placed by the transform, its faces with outward
         /// normals in the order -X, +X, -Y, +Y, -Z, +Z of the box.
@@ -37,5 +41,21 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the corners of all faces.</summary>
         internal IEnumerable<XYZ> Corners => Faces.Cast<PlanarFace>().SelectMany(f => f.Corners);
+
+        /// <summary>
+        /// Stand-in: gives each face and each edge a reference to its place in the element's
+        /// geometry, as Revit does when references are computed.
+        /// </summary>
+        internal Solid WithReferences(Element element)
+        {
+            foreach (Face face in Faces)
+            {
+                face.Reference = new Reference(element.Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, face);
+                foreach (EdgeArray loop in face.EdgeLoops)
+                    foreach (Edge edge in loop)
+                        edge.Reference = new Reference(element.Id, ElementReferenceType.REFERENCE_TYPE_LINEAR, edge);
+            }
+            return this;
+        }
     }
 }
