@@ -13,6 +13,12 @@ namespace Autodesk.Revit.DB.Structure
 
         public ICollection<ElementId> Members => _members.Keys.ToList();
 
+        /// <summary>Stand-in: the host makes the framing member a member of the truss.</summary>
+        public void AddMember(ElementId memberId, TrussMemberType memberType)
+        {
+            _members[memberId] = memberType;
+        }
+
         /// <summary>As in Revit, an element that is not a member of the truss is refused.</summary>
         public TrussMemberInfo GetTrussMemberInfo(ElementId elemId)
         {

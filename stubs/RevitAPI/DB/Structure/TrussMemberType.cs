@@ -3,6 +3,7 @@ namespace Autodesk.Revit.DB.Structure
 {
     public enum TrussMemberType
     {
+        Web = 0,
         TopChord = 1,
         BottomChord = 2,
     }
