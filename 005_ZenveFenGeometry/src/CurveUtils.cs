@@ -92,5 +92,15 @@ namespace ZenveFen.Geometry
         {
             return IsOnCurveAndNotEndPoint(curve, point, PointTolerance);
         }
+        /// <summary>
+        /// True when the curves have the same end points, in the same or the reverse order.
+        /// </summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve1, Curve curve2)
+        {
+            XYZ start1 = curve1.GetEndPoint(0), end1 = curve1.GetEndPoint(1);
+            XYZ start2 = curve2.GetEndPoint(0), end2 = curve2.GetEndPoint(1);
+            return (start1.IsAlmostEqualTo(start2, PointTolerance) && end1.IsAlmostEqualTo(end2, PointTolerance))
+                || (start1.IsAlmostEqualTo(end2, PointTolerance) && end1.IsAlmostEqualTo(start2, PointTolerance));
+        }
     }
 }

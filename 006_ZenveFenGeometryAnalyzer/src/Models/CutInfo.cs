@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
 
 namespace ZenveFen.GeometryAnalyzer.Models
 {
@@ -9,5 +11,10 @@ namespace ZenveFen.GeometryAnalyzer.Models
     public class CutInfo
     {
         public List<FaceInfo> AllFaces { get; set; } = new List<FaceInfo>();
+
+        /// <summary>
+        /// The edges of all the faces.
+        /// </summary>
+        public List<Edge> AllFacesEdges => AllFaces.SelectMany(fi => fi.F.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>())).ToList();
     }
 }

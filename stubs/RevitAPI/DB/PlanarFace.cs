@@ -118,9 +118,10 @@ namespace Autodesk.Revit.DB
             var moved = new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
                 GetEdgesAsCurveLoops().Select(loop => CurveLoop.Create(loop.Select(c => c.CreateTransformed(transform)).ToList())).ToList()) { Reference = Reference };
             // The moved edges keep the references of the edges they come from.
-            for (int i = 0; i < EdgeLoops.Size; i++)
-                for (int j = 0; j < EdgeLoops[i].Size; j++)
-                    moved.EdgeLoops[i][j].Reference = EdgeLoops[i][j].Reference;
+            List<Edge> edges = EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()).ToList();
+            List<Edge> movedEdges = moved.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()).ToList();
+            for (int i = 0; i < edges.Count; i++)
+                movedEdges[i].Reference = edges[i].Reference;
             return moved;
         }
 
