@@ -15,12 +15,10 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
     {
         private const double Tolerance = 1e-6;
 
-        private readonly DocumentContainer _docH;
         private readonly List<PointAndReferenceEdgeFaceInfo> _references;
 
         public PointAndReferenceEdgeFaceInfoSearcher(DocumentContainer docH, IEnumerable<PointAndReferenceEdgeFaceInfo> references)
         {
-            _docH = docH;
             _references = references?.Where(r => r?.PointReference != null).ToList() ?? new List<PointAndReferenceEdgeFaceInfo>();
         }
 
