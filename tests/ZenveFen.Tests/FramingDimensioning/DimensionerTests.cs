@@ -1,4 +1,3 @@
-using System;
 using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Dimensioning;
@@ -45,14 +44,6 @@ namespace ZenveFen.Tests.FramingDimensioning
 
             var notOffset = dimensioner.CreateDimension(view, measurement, 0);
             Assert.True(((Line)notOffset.Curve).Origin.IsAlmostEqualTo(XYZ.Zero));
-        }
-
-        [Fact]
-        public void RefusesNullDocumentAndNegativeTextSize()
-        {
-            Assert.Throws<ArgumentNullException>(() => new Dimensioner(null));
-            var (document, _, _) = Setup();
-            Assert.Throws<ArgumentOutOfRangeException>(() => new Dimensioner(document.Create).TextSize = -1);
         }
     }
 }

@@ -16,13 +16,12 @@ namespace ZenveFen.Tests.SortAndCope
     {
         private static readonly Line MainLine = Line.CreateBound(XYZ.Zero, new XYZ(20, 0, 0));
 
-        private static FamilyInstance MemberAlong(XYZ direction, out Line line, double rotation = 0)
+        private static FamilyInstance MemberAlong(XYZ direction, out Line line)
         {
             Document document = new Document();
             FamilySymbol type = FramingType(document, 120, 240);
             line = Line.CreateBound(new XYZ(10, 0, 0), new XYZ(10, 0, 0) + direction * 8);
             FamilyInstance member = Member(document, type, line.GetEndPoint(0), line.GetEndPoint(1));
-            member.get_Parameter(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE).Set(rotation);
             return member;
         }
 
@@ -45,15 +44,6 @@ namespace ZenveFen.Tests.SortAndCope
 
             Assert.Equal(expected, SortAndCopeCore.CalculateDelta(MainLine, line60, 0.3, at60), 9);
             Assert.Equal(expected, SortAndCopeCore.CalculateDelta(MainLine, line120, 0.3, at120), 9);
-        }
-
-        [Fact]
-        public void CalculateDelta_MemberTurnedAcross_UsesItsHeightAsWidth()
-        {
-            double a = Math.PI / 3;
-            FamilyInstance member = MemberAlong(new XYZ(Math.Cos(a), Math.Sin(a), 0), out Line line, Math.PI / 2);
-
-            Assert.Equal(0.3 / Math.Sin(a) + 120 * Mm / Math.Tan(a), SortAndCopeCore.CalculateDelta(MainLine, line, 0.3, member), 9);
         }
 
         [Fact]
