@@ -16,8 +16,6 @@ namespace Autodesk.Revit.DB
 
         public bool MoveNext() => ++_index < _items.Count;
 
-        public void Reset() => _index = -1;
-
         public Definition Key => _items[_index].Key;
 
         public object Current => _items[_index].Value;

@@ -4,8 +4,6 @@ namespace Autodesk.Revit.DB
 {
     public class ElementIsElementTypeFilter : ElementFilter
     {
-        public ElementIsElementTypeFilter() : this(false) { }
-
         public ElementIsElementTypeFilter(bool inverted)
         {
             Inverted = inverted;
