@@ -113,9 +113,17 @@ namespace Autodesk.Revit.DB
                 corners[0].DistanceTo(corners[1]), corners[0].DistanceTo(corners[3]));
 
         /// <summary>Stand-in: the same face moved by the transform.</summary>
-        internal PlanarFace CreateTransformed(Transform transform) =>
-            new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
+        internal PlanarFace CreateTransformed(Transform transform)
+        {
+            var moved = new PlanarFace(transform.OfPoint(Origin), transform.OfVector(XVector), transform.OfVector(YVector),
                 GetEdgesAsCurveLoops().Select(loop => CurveLoop.Create(loop.Select(c => c.CreateTransformed(transform)).ToList())).ToList()) { Reference = Reference };
+            // The moved edges keep the references of the edges they come from.
+            List<Edge> edges = EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()).ToList();
+            List<Edge> movedEdges = moved.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>()).ToList();
+            for (int i = 0; i < edges.Count; i++)
+                movedEdges[i].Reference = edges[i].Reference;
+            return moved;
+        }
 
         /// <summary>Stand-in: the points of the edge loops in their order; a rectangle's four corners, counterclockwise about the normal.</summary>
         internal IList<XYZ> Corners => Polygons().SelectMany(p => p).Select(Evaluate).ToList();
