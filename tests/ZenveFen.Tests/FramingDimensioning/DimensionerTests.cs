@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Dimensioning;
@@ -44,6 +45,13 @@ namespace ZenveFen.Tests.FramingDimensioning
 
             var notOffset = dimensioner.CreateDimension(view, measurement, 0);
             Assert.True(((Line)notOffset.Curve).Origin.IsAlmostEqualTo(XYZ.Zero));
+        }
+    }
+
+        [Fact]
+        public void RefusesNullDocument()
+        {
+            Assert.Throws<ArgumentNullException>(() => new Dimensioner(null));
         }
     }
 }

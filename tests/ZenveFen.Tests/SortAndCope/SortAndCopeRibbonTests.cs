@@ -1,15 +1,19 @@
 using System;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
+using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.SortAndCope.Applications;
 using ZenveFen.Revit.SortAndCope.Commands;
+using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
 namespace ZenveFen.Tests.SortAndCope
 {
     /// <summary>
-    /// The Sort and Cope start: a button for each Core action.
+    /// The Sort and Cope start: a button for each Core action, and a command that the licence check
+    /// refuses.
     /// </summary>
     public class SortAndCopeRibbonTests
     {
@@ -31,6 +35,45 @@ namespace ZenveFen.Tests.SortAndCope
                 "ChangeCopingDistance", "RemoveCopings", "CopingTruss", "CopingColumns", "Coping2Columns", "CopingColumns2Beams"
             }, actions);
             Assert.Equal("Cope Along", panel.GetItems()[0].ItemText);
+        }
+
+        [Fact]
+        public void CommandFromTheRibbon_IsRefusedByTheLicenceCheck()
+        {
+            Document document = new Document();
+            FamilySymbol type = FramingType(document, 200, 300);
+            FamilyInstance main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
+            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+
+            // Were the command to run, its coping distance dialog would be cancelled, not left open.
+            System.Windows.Forms.Timer cancelDialogs = new System.Windows.Forms.Timer { Interval = 50 };
+            cancelDialogs.Tick += (sender, e) =>
+            {
+                foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                    form.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            };
+            cancelDialogs.Start();
+            TextWriter console = Console.Out;
+            StringWriter shown = new StringWriter();
+            Console.SetOut(shown);
+            try
+            {
+                string message = string.Empty;
+                new cCope().Execute(new ExternalCommandData(uiApp), ref message, new ElementSet());
+            }
+            finally
+            {
+                Console.SetOut(console);
+                cancelDialogs.Stop();
+            }
+
+            Assert.Contains("No licence was granted", shown.ToString());
+            Assert.Equal(joist.Id, uiApp.ActiveUIDocument.Selection.PickObject(Autodesk.Revit.UI.Selection.ObjectType.Element).ElementId);
+            Assert.Empty(joist.GetCopingIds());
+            Assert.Equal(0, StartCutback(joist));
         }
     }
 }
