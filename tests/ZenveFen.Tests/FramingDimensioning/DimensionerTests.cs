@@ -46,7 +46,6 @@ namespace ZenveFen.Tests.FramingDimensioning
             var notOffset = dimensioner.CreateDimension(view, measurement, 0);
             Assert.True(((Line)notOffset.Curve).Origin.IsAlmostEqualTo(XYZ.Zero));
         }
-    }
 
         [Fact]
         public void RefusesNullDocument()
