@@ -15,13 +15,7 @@ namespace ZenveFen.Tests.SortAndCope
         [Fact]
         public void CopeSelected_ExtendsThePickedMemberToTheOther_AndCopesIt()
         {
-            Document document = new Document();
-            FamilySymbol type = FramingType(document, 200, 300);
-            FamilyInstance main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
-            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
-            UIApplication uiApp = Open(document);
-            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
-            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+            UIApplication uiApp = OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist);
             AnswerCopingDistance("25");
 
             Result result = ExternalCommandCope.CopeSelected(uiApp);

@@ -59,6 +59,22 @@ namespace ZenveFen.Tests.SortAndCope
             return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(document) };
         }
 
+        /// <summary>
+        /// A joist (200x300) ending on a main member in a T, opened with the user set to pick the
+        /// joist, then the main member.
+        /// </summary>
+        public static UIApplication OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist)
+        {
+            Document document = new Document();
+            FamilySymbol type = FramingType(document, 200, 300);
+            main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
+            joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+            return uiApp;
+        }
+
         /// <summary>Opens the document with the elements selected.</summary>
         public static UIApplication OpenWithSelected(Document document, params Element[] selected)
         {
