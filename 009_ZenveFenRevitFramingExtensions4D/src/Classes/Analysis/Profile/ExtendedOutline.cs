@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile
+{
+    public class ExtendedOutline
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
+{
+    public class TopBottomTrimmerLayeredTypes<T> : LayeredTypes<T> where T : SerializedType
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM
+{
+    public class GuidAndName
+    {
+    }
+}

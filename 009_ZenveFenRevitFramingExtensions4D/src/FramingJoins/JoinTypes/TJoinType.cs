@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes
+{
+    public enum TJoinType
+    {
+    }
+}

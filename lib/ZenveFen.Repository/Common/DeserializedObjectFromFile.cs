@@ -1,0 +1,18 @@
+namespace ZenveFen.Repository.Common
+{
+    /// <summary>
+    /// An object read from an XML file, with the path of the file it came from.
+    /// </summary>
+    public class DeserializedObjectFromFile<T>
+    {
+        public DeserializedObjectFromFile(T item, string path)
+        {
+            Item = item;
+            Path = path;
+        }
+
+        public T Item { get; set; }
+
+        public string Path { get; set; }
+    }
+}
