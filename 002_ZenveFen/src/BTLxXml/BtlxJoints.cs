@@ -1236,7 +1236,7 @@ namespace BTLxXml
 
         private ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingTextYesNo textYesNoField = ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingTextYesNo.Yes;
 
-        private ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingVerticalPosition verticalPositionField = ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingVerticalPosition.Lower;
+        private ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingVerticalPosition verticalPositionField = ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingVerticalPosition.Below;
 
         private ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingHorizontalPosition horizontalPositionField = ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.BtlMarkingHorizontalPosition.Right;
 

@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// The Anchor grouping node contains its children and an associated URL to another X3D scene (or named Viewpoint),
     /// or possibly other format (such as a QuickTime movie or a Shockwave movie).

@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <remarks/>
     [System.SerializableAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]

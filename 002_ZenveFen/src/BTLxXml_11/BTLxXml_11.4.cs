@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3190.0")]
     [System.SerializableAttribute()]

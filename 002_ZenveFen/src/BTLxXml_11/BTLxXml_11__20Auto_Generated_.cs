@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     using System.Xml.Serialization;
 
 
@@ -33,7 +33,7 @@ namespace BTLxXml_11 {
             this._diameter = 20D;
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -44,7 +44,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartY {
             get {
@@ -55,7 +55,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double Angle {
             get {
@@ -66,7 +66,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double Inclination {
             get {
@@ -77,7 +77,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType DepthLimited {
             get {
@@ -88,7 +88,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(50D)]
         public double Depth {
             get {
@@ -99,7 +99,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double Diameter {
             get {
@@ -163,7 +163,7 @@ namespace BTLxXml_11 {
             this._tiltStartSide = 90D;
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -174,7 +174,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartY {
             get {
@@ -185,7 +185,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartDepth {
             get {
@@ -196,7 +196,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double Angle {
             get {
@@ -207,7 +207,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double Inclination {
             get {
@@ -218,7 +218,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double Slope {
             get {
@@ -229,7 +229,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(200D)]
         public double Length {
             get {
@@ -240,7 +240,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(50D)]
         public double Width {
             get {
@@ -251,7 +251,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=8)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double InternalAngle {
             get {
@@ -262,7 +262,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=9)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double TiltRefSide {
             get {
@@ -273,7 +273,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=10)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double TiltEndSide {
             get {
@@ -284,7 +284,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=11)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double TiltOppSide {
             get {
@@ -295,7 +295,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=12)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double TiltStartSide {
             get {
@@ -306,7 +306,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=13)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public MachiningLimitType MachiningLimits {
             get {
                 return this._machiningLimits;
@@ -445,7 +445,7 @@ namespace BTLxXml_11 {
             this._refSideOnly = BooleanType.no;
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public OrientationType Orientation {
             get {
                 return this._orientation;
@@ -455,7 +455,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -466,7 +466,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double StartDepth {
             get {
@@ -477,7 +477,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double Angle {
             get {
@@ -488,7 +488,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(120D)]
         public double Length {
             get {
@@ -499,7 +499,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double DepthRefEdge {
             get {
@@ -510,7 +510,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double DepthOppEdge {
             get {
@@ -521,7 +521,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType RefSideOnly {
             get {
@@ -602,7 +602,7 @@ namespace BTLxXml_11 {
             this._arcCenter = 120D;
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -613,7 +613,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType SideLapsLimited {
             get {
@@ -624,7 +624,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public double DepthSideLaps {
             get {
                 return this._depthSideLaps;
@@ -634,7 +634,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(LogLapPositionType.symmetric)]
         public LogLapPositionType LapPosition {
             get {
@@ -645,7 +645,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(100D)]
         public double LengthRefSide {
             get {
@@ -656,7 +656,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(10D)]
         public double DepthRefSide {
             get {
@@ -667,7 +667,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(100D)]
         public double LengthOppSide {
             get {
@@ -678,7 +678,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(10D)]
         public double DepthOppSide {
             get {
@@ -689,7 +689,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=8)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(100D)]
         public double LengthRefEdge {
             get {
@@ -700,7 +700,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=9)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(10D)]
         public double DepthRefEdge {
             get {
@@ -711,7 +711,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=10)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(100D)]
         public double LengthOppEdge {
             get {
@@ -722,7 +722,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=11)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(10D)]
         public double DepthOppEdge {
             get {
@@ -733,7 +733,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=12)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType Drillhole {
             get {
@@ -744,7 +744,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=13)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType ArcRefEdgeStart {
             get {
@@ -755,7 +755,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=14)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType ArcRefEdgeEnd {
             get {
@@ -766,7 +766,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=15)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType ArcOppEdgeStart {
             get {
@@ -777,7 +777,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=16)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType ArcOppEdgeEnd {
             get {
@@ -788,7 +788,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=17)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(120D)]
         public double ArcRadius {
             get {
@@ -799,7 +799,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=18)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(60D)]
         public double ArcDepth {
             get {
@@ -810,7 +810,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=19)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(120D)]
         public double ArcCenter {
             get {
@@ -849,7 +849,7 @@ namespace BTLxXml_11 {
             this._drillholeDiam = 0D;
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public OrientationType Orientation {
             get {
                 return this._orientation;
@@ -859,7 +859,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -870,7 +870,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double Angle {
             get {
@@ -881,7 +881,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(EdgePositionType.refedge)]
         public EdgePositionType RefPosition {
             get {
@@ -892,7 +892,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType Drillhole {
             get {
@@ -903,7 +903,7 @@ namespace BTLxXml_11 {
             }
         }
 
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double DrillholeDiam {
             get {
@@ -942,7 +942,7 @@ namespace BTLxXml_11 {
             this._depthOppSide = 20D;
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         public OrientationType Orientation {
             get {
                 return this._orientation;
@@ -952,7 +952,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(0D)]
         public double StartX {
             get {
@@ -963,7 +963,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(90D)]
         public double Angle {
             get {
@@ -974,7 +974,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(120D)]
         public double Length {
             get {
@@ -985,7 +985,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double DepthRefSide {
             get {
@@ -996,7 +996,7 @@ namespace BTLxXml_11 {
             }
         }
         
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(20D)]
         public double DepthOppSide {
             get {
@@ -1008,384 +1008,4 @@ namespace BTLxXml_11 {
         }
     }
 
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3190.0")]
-    [System.SerializableAttribute()]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.design2machine.com")]
-    public class LapType : ProcessingType {
-        
-        private OrientationType _orientation;
-        
-        private double _startX;
-        
-        private double _startY;
-        
-        private double _angle;
-        
-        private double _inclination;
-        
-        private double _slope;
-        
-        private double _length;
-        
-        private double _width;
-        
-        private double _depth;
-        
-        private BooleanType _leadAngleParallel;
-        
-        private double _leadAngle;
-        
-        private BooleanType _leadInclinationParallel;
-        
-        private double _leadInclination;
-        
-        private MachiningLimitType _machiningLimits;
-        
-        public LapType() {
-            this._machiningLimits = new MachiningLimitType();
-            this._startX = 0D;
-            this._startY = 0D;
-            this._angle = 90D;
-            this._inclination = 90D;
-            this._slope = 0D;
-            this._length = 100D;
-            this._width = 50D;
-            this._depth = 40D;
-            this._leadAngleParallel = BooleanType.yes;
-            this._leadAngle = 90D;
-            this._leadInclinationParallel = BooleanType.yes;
-            this._leadInclination = 90D;
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
-        public OrientationType Orientation {
-            get {
-                return this._orientation;
-            }
-            set {
-                this._orientation = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
-        [System.ComponentModel.DefaultValueAttribute(0D)]
-        public double StartX {
-            get {
-                return this._startX;
-            }
-            set {
-                this._startX = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
-        [System.ComponentModel.DefaultValueAttribute(0D)]
-        public double StartY {
-            get {
-                return this._startY;
-            }
-            set {
-                this._startY = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
-        [System.ComponentModel.DefaultValueAttribute(90D)]
-        public double Angle {
-            get {
-                return this._angle;
-            }
-            set {
-                this._angle = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
-        [System.ComponentModel.DefaultValueAttribute(90D)]
-        public double Inclination {
-            get {
-                return this._inclination;
-            }
-            set {
-                this._inclination = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
-        [System.ComponentModel.DefaultValueAttribute(0D)]
-        public double Slope {
-            get {
-                return this._slope;
-            }
-            set {
-                this._slope = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
-        [System.ComponentModel.DefaultValueAttribute(100D)]
-        public double Length {
-            get {
-                return this._length;
-            }
-            set {
-                this._length = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
-        [System.ComponentModel.DefaultValueAttribute(50D)]
-        public double Width {
-            get {
-                return this._width;
-            }
-            set {
-                this._width = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=8)]
-        [System.ComponentModel.DefaultValueAttribute(40D)]
-        public double Depth {
-            get {
-                return this._depth;
-            }
-            set {
-                this._depth = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=9)]
-        [System.ComponentModel.DefaultValueAttribute(BooleanType.yes)]
-        public BooleanType LeadAngleParallel {
-            get {
-                return this._leadAngleParallel;
-            }
-            set {
-                this._leadAngleParallel = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=10)]
-        [System.ComponentModel.DefaultValueAttribute(90D)]
-        public double LeadAngle {
-            get {
-                return this._leadAngle;
-            }
-            set {
-                this._leadAngle = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=11)]
-        [System.ComponentModel.DefaultValueAttribute(BooleanType.yes)]
-        public BooleanType LeadInclinationParallel {
-            get {
-                return this._leadInclinationParallel;
-            }
-            set {
-                this._leadInclinationParallel = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=12)]
-        [System.ComponentModel.DefaultValueAttribute(90D)]
-        public double LeadInclination {
-            get {
-                return this._leadInclination;
-            }
-            set {
-                this._leadInclination = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=13)]
-        public MachiningLimitType MachiningLimits {
-            get {
-                return this._machiningLimits;
-            }
-            set {
-                this._machiningLimits = value;
-            }
-        }
-    }
-
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3190.0")]
-    [System.SerializableAttribute()]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.design2machine.com")]
-    public class HipValleyRafterNotchType : ProcessingType {
-        
-        private OrientationType _orientation;
-        
-        private double _startX;
-        
-        private double _startY;
-
-        private double _startDepth;
-
-        private double _angleRefEdge;
-
-        private double _angleOppEdge;
-
-        private double _inclination;
-
-        private BooleanType _widthCounterPartRefEdgeLimited;
-
-        private double _widthCounterPartRefEdge;
-
-        private BooleanType _widthCounterPartOppEdgeLimited;
-
-        private double _widthCounterPartOppEdge;
-        
-        private BooleanType _rafterNailHole;
-        
-        public HipValleyRafterNotchType() {
-            this._startX = 0D;
-            this._startY = 0D;
-            this._startDepth = 20D;
-            this._angleRefEdge = 45D;
-            this._angleOppEdge = 45D;
-            this._inclination = 30D;
-            this._widthCounterPartRefEdgeLimited = BooleanType.no;
-            this._widthCounterPartRefEdge = 120D;
-            this._widthCounterPartOppEdgeLimited = BooleanType.no;
-            this._widthCounterPartOppEdge = 120D;
-            this._rafterNailHole = BooleanType.no;
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
-        public OrientationType Orientation {
-            get {
-                return this._orientation;
-            }
-            set {
-                this._orientation = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
-        [System.ComponentModel.DefaultValueAttribute(0D)]
-        public double StartX {
-            get {
-                return this._startX;
-            }
-            set {
-                this._startX = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
-        [System.ComponentModel.DefaultValueAttribute(0D)]
-        public double StartY {
-            get {
-                return this._startY;
-            }
-            set {
-                this._startY = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=3)]
-        [System.ComponentModel.DefaultValueAttribute(20D)]
-        public double StartDepth {
-            get {
-                return this._startDepth;
-            }
-            set {
-                this._startDepth = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=4)]
-        [System.ComponentModel.DefaultValueAttribute(45D)]
-        public double AngleRefEdge {
-            get {
-                return this._angleRefEdge;
-            }
-            set {
-                this._angleRefEdge = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=5)]
-        [System.ComponentModel.DefaultValueAttribute(45D)]
-        public double AngleOppEdge {
-            get {
-                return this._angleOppEdge;
-            }
-            set {
-                this._angleOppEdge = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=6)]
-        [System.ComponentModel.DefaultValueAttribute(30D)]
-        public double Inclination {
-            get {
-                return this._inclination;
-            }
-            set {
-                this._inclination = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=7)]
-        [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
-        public BooleanType WidthCounterPartRefEdgeLimited {
-            get {
-                return this._widthCounterPartRefEdgeLimited;
-            }
-            set {
-                this._widthCounterPartRefEdgeLimited = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=8)]
-        [System.ComponentModel.DefaultValueAttribute(120D)]
-        public double WidthCounterPartRefEdge {
-            get {
-                return this._widthCounterPartRefEdge;
-            }
-            set {
-                this._widthCounterPartRefEdge = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=9)]
-        [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
-        public BooleanType WidthCounterPartOppEdgeLimited {
-            get {
-                return this._widthCounterPartOppEdgeLimited;
-            }
-            set {
-                this._widthCounterPartOppEdgeLimited = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=10)]
-        [System.ComponentModel.DefaultValueAttribute(120D)]
-        public double WidthCounterPartOppEdge {
-            get {
-                return this._widthCounterPartOppEdge;
-            }
-            set {
-                this._widthCounterPartOppEdge = value;
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=11)]
-        [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
-        public BooleanType RafterNailHole {
-            get {
-                return this._rafterNailHole;
-            }
-            set {
-                this._rafterNailHole = value;
-            }
-        }
-    }
 }

@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// CADAssembly is a grouping node that defines a hierarchical organization of CAD parts.
     /// </summary>

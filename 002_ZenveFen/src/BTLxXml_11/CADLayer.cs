@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// CADLayer iss a grouping node that manages the visibility of CAD parts.
     /// </summary>

@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// The ScreenFontStyle node forcibly rasterizes text in the local coordinate system as uniformly sized for all viewing distances.
     /// </summary>

@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace BTLxXml_11 {
+namespace BTLxXml {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3190.0")]
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]

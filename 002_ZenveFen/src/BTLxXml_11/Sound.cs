@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// Plays sound files given in the node according to distance of microphone.
     /// Playback of the sound files is intensity controlled.

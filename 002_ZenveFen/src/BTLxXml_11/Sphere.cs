@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// The Sphere node specifies a sphere centered at (0, 0, 0) in the local coordinate system.
     /// </summary>

@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// Convert pointing device movement into spherical rotation (rotation on
     /// a sphere).  Often used to implement a 3DOF trackball.

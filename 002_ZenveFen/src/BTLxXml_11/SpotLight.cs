@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// Backwards-compatible copy X3D version 4.0 definition.
     /// A SpotLight node is a localized point source that radiates light in a cone.

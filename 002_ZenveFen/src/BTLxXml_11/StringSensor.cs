@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// Captures (acts on) the string typed in (includes current in-progress string as string is typed).
     /// </summary>

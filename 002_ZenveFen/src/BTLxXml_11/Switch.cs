@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// A Switch grouping node traverses one or none of its children.
     /// </summary>

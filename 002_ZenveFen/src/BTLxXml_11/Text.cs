@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// The Text node is a geometry node specifying strings of text characters.
     /// </summary>

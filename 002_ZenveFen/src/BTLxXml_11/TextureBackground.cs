@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     ///  TextureBackground node simulates a uniform cylindrical or spherical
     ///  panorama of image-based textures infinitely far away.

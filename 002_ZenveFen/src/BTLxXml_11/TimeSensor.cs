@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     ///  TimeSensor node generates time events as a function of time.
     /// </summary>

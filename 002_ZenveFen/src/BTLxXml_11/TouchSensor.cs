@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// The TouchSensor node tracks the location and state of the pointing device and
     /// detects when the user points at geometry contained by the TouchSensor node's

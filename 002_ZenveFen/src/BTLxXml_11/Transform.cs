@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// A Transform grouping node performs a 3D transformation operation in the local coordinate system on intersectSet equally for all its children.
     /// </summary>

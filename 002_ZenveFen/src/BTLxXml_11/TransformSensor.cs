@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// TransformSensor node lets the author define regions and outputs similar to those found in the VisibilitySensor node. 
     /// </summary>

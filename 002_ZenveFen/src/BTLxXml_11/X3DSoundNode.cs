@@ -1,4 +1,4 @@
-namespace BTLxXml_11 {
+namespace BTLxXml {
     /// <summary>
     /// X3D SoundNode is an abstract type for all sound nodes.
     /// </summary>

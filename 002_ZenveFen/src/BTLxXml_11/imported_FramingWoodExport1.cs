@@ -1,7 +1,7 @@
 using System.Xml.Serialization;
 using System.Collections.Generic;
 
-namespace BTLxXml_11 {
+namespace BTLxXml {
 
 [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.7.3190.0")]
 [System.SerializableAttribute()]

@@ -1,0 +1,11 @@
+namespace BTLxXml {
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.design2machine.com")]
+    public enum TenonShapeType {
+        automatic,
+        square,
+        round,
+        rounded,
+        radius
+    }
+}

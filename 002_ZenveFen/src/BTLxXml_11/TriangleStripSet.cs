@@ -1,0 +1,9 @@
+namespace BTLxXml {
+    /// <summary>
+    /// X3D node TriangleStripSet, named by the element choices of the X3D nodes; no code here reads or sets a field of it.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.design2machine.com")]
+    public class TriangleStripSet : X3DComposedGeometryNode {
+    }
+}

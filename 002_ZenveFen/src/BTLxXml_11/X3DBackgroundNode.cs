@@ -1,0 +1,9 @@
+namespace BTLxXml {
+    /// <summary>
+    /// Abstract X3D node type X3DBackgroundNode; the nodes that derive from it hold their own fields.
+    /// </summary>
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.design2machine.com")]
+    public abstract class X3DBackgroundNode : X3DChildNode {
+    }
+}

@@ -1,0 +1,7 @@
+namespace BTLxXml {
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace = "http://www.design2machine.com")]
+    public enum particleSystemGeometryTypeValues {
+        QUAD
+    }
+}
