@@ -18,6 +18,7 @@ namespace Autodesk.Revit.DB
             PathName = pathName;
             Create = new Autodesk.Revit.Creation.Document(this);
             ParameterBindings = new BindingMap(this);
+            _application.Opened(this);
         }
 
         /// <summary>The creation methods of the document.</summary>
@@ -32,6 +33,9 @@ namespace Autodesk.Revit.DB
         public Transaction OpenTransaction { get; internal set; }
 
         public bool IsModifiable => OpenTransaction != null;
+
+        /// <summary>Stand-in: the transaction groups open in the document, the innermost last.</summary>
+        internal List<TransactionGroup> OpenGroups { get; } = new List<TransactionGroup>();
 
         /// <summary>Stand-in: how to undo each change made while a transaction is open, in order.</summary>
         internal List<Action> UndoLog { get; } = new List<Action>();
@@ -53,7 +57,35 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The session that the document is open in.</summary>
-        public Autodesk.Revit.ApplicationServices.Application Application { get; set; } = new Autodesk.Revit.ApplicationServices.Application();
+        public Autodesk.Revit.ApplicationServices.Application Application
+        {
+            get => _application;
+            set
+            {
+                _application = value;
+                _application.Opened(this);
+            }
+        }
+
+        private Autodesk.Revit.ApplicationServices.Application _application = new Autodesk.Revit.ApplicationServices.Application();
+
+        /// <summary>Posts the failure to the open transaction, which handles it as it ends.</summary>
+        public void PostFailure(FailureMessage failure)
+        {
+            if (OpenTransaction == null) throw new InvalidOperationException("No transaction is open in the document.");
+            FailureDefinition definition = FailureDefinition.Find(failure.GetFailureDefinitionId());
+            if (definition == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The failure is not defined.");
+            OpenTransaction.RecordFailure(new FailureMessageAccessor(failure.GetFailureDefinitionId()) { Severity = definition.Severity });
+        }
+
+        /// <summary>Closes the document: the session raises its closing and closed events. The stand-in saves nothing.</summary>
+        public bool Close(bool saveModified)
+        {
+            if (OpenTransaction != null || OpenGroups.Count > 0)
+                throw new InvalidOperationException("A transaction is open in the document.");
+            _application.Close(this);
+            return true;
+        }
 
         internal void Restore(Element element)
         {

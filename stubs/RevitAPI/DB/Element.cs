@@ -144,6 +144,12 @@ namespace Autodesk.Revit.DB
             return copy;
         }
 
+        /// <summary>The change that triggers an updater when an element is added.</summary>
+        public static ChangeType GetChangeTypeElementAddition() => ChangeType.Addition();
+
+        /// <summary>The change that triggers an updater when the given parameter of an element changes.</summary>
+        public static ChangeType GetChangeTypeParameter(ElementId parameterId) => ChangeType.OfParameter(parameterId);
+
         /// <summary>False once the element was deleted from its document.</summary>
         public bool IsValidObject { get; internal set; } = true;
 

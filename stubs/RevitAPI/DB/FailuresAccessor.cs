@@ -24,6 +24,20 @@ namespace Autodesk.Revit.DB
         /// <summary>Takes the warnings away, so that the transaction ends without showing them.</summary>
         public void DeleteAllWarnings() => _messages.RemoveAll(m => m.GetSeverity() == FailureSeverity.Warning);
 
+        public void DeleteWarning(FailureMessageAccessor failure)
+        {
+            if (failure.GetSeverity() == FailureSeverity.Warning) _messages.Remove(failure);
+        }
+
+        /// <summary>A transaction that posted failures can be rolled back.</summary>
+        public bool CanRollBackPendingTransaction() => true;
+
+        private FailureHandlingOptions _options = new FailureHandlingOptions();
+
+        public FailureHandlingOptions GetFailureHandlingOptions() => _options;
+
+        public void SetFailureHandlingOptions(FailureHandlingOptions options) => _options = options;
+
         public IList<FailureResolutionType> GetAttemptedResolutionTypes(FailureMessageAccessor failure) =>
             failure.AttemptedResolutionTypes.ToList();
     }

@@ -81,6 +81,7 @@ namespace Autodesk.Revit.DB
             object before = _value;
             Element?.Document?.RecordChange(() => _value = before);
             _value = value;
+            if (Element != null) Element.Document?.OpenTransaction?.RecordParameterChanged(Element, Id);
             return true;
         }
     }

@@ -36,6 +36,45 @@ namespace Autodesk.Revit.DB
             });
         }
 
+        /// <summary>
+        /// The pieces of the line inside (or outside) the solid. The stand-in's solids are convex,
+        /// so the inside is where the line stands behind every face's plane; it clips lines only.
+        /// </summary>
+        public SolidCurveIntersection IntersectWithCurve(Curve curve, SolidCurveIntersectionOptions options)
+        {
+            Line line = curve as Line;
+            if (line == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The stand-in clips lines only.");
+            XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1), direction = end - start;
+            double from = 0, to = 1;
+            foreach (PlanarFace face in Faces)
+            {
+                double atStart = (start - face.Origin).DotProduct(face.FaceNormal);
+                double along = direction.DotProduct(face.FaceNormal);
+                if (System.Math.Abs(along) < 1e-12)
+                {
+                    if (atStart > 1e-9) { from = 1; to = 0; }
+                    continue;
+                }
+                double t = -atStart / along;
+                if (along < 0) from = System.Math.Max(from, t);
+                else to = System.Math.Min(to, t);
+            }
+            var pieces = new List<Curve>();
+            XYZ At(double t) => start + direction * t;
+            bool inside = (to - from) * line.Length > Line.ShortCurveTolerance;
+            if (options.ResultType == SolidCurveIntersectionMode.CurveSegmentsInside)
+            {
+                if (inside) pieces.Add(Line.CreateBound(At(from), At(to)));
+            }
+            else if (!inside) pieces.Add(line.Clone());
+            else
+            {
+                if (from * line.Length > Line.ShortCurveTolerance) pieces.Add(Line.CreateBound(start, At(from)));
+                if ((1 - to) * line.Length > Line.ShortCurveTolerance) pieces.Add(Line.CreateBound(At(to), end));
+            }
+            return new SolidCurveIntersection(pieces);
+        }
+
         internal Solid CreateTransformed(Transform transform) =>
             new Solid(Faces.Cast<PlanarFace>().Select(f => (Face)f.CreateTransformed(transform)));
 

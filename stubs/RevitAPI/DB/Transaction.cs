@@ -10,6 +10,8 @@ namespace Autodesk.Revit.DB
         private readonly Document _document;
         private readonly List<Element> _added = new List<Element>();
         private readonly List<Element> _deleted = new List<Element>();
+        private readonly List<FailureMessageAccessor> _postedFailures = new List<FailureMessageAccessor>();
+        private readonly List<KeyValuePair<Element, ElementId>> _changedParameters = new List<KeyValuePair<Element, ElementId>>();
         private TransactionStatus _status = TransactionStatus.Uninitialized;
 
         public Transaction(Document document) : this(document, string.Empty) { }
@@ -55,6 +57,21 @@ namespace Autodesk.Revit.DB
         public TransactionStatus Commit()
         {
             EnsureStarted();
+            UpdaterRegistry.RunTriggered(_document, _added.ToArray(), _changedParameters.ToArray());
+            if (ProcessFailures() == FailureProcessingResult.ProceedWithRollBack) return RollBack();
+            if (_document.OpenGroups.Count > 0)
+            {
+                // the group that is open can undo what this transaction did
+                var undoLog = new List<Action>(_document.UndoLog);
+                var added = new List<Element>(_added);
+                var deleted = new List<Element>(_deleted);
+                _document.OpenGroups[_document.OpenGroups.Count - 1].RecordCommitted(() =>
+                {
+                    for (int i = undoLog.Count - 1; i >= 0; i--) undoLog[i]();
+                    foreach (var element in added) _document.Remove(element);
+                    foreach (var element in deleted) _document.Restore(element);
+                });
+            }
             Close(TransactionStatus.Committed);
             return _status;
         }
@@ -79,6 +96,27 @@ namespace Autodesk.Revit.DB
 
         internal void RecordAdded(Element element) => _added.Add(element);
 
+        internal void RecordFailure(FailureMessageAccessor failure) => _postedFailures.Add(failure);
+
+        /// <summary>
+        /// Stand-in: the failures posted go to the transaction's failures preprocessor, then to the
+        /// session's FailuresProcessing handlers; either can have the transaction rolled back.
+        /// </summary>
+        private FailureProcessingResult ProcessFailures()
+        {
+            if (_postedFailures.Count == 0) return FailureProcessingResult.Continue;
+            var accessor = new FailuresAccessor(Name, _postedFailures);
+            accessor.SetFailureHandlingOptions(_failureHandlingOptions);
+            FailureProcessingResult result = _failureHandlingOptions.FailuresPreprocessor?.PreprocessFailures(accessor) ?? FailureProcessingResult.Continue;
+            if (result != FailureProcessingResult.ProceedWithRollBack)
+                result = _document.Application.RaiseFailuresProcessing(accessor);
+            _postedFailures.Clear();
+            return result;
+        }
+
+        internal void RecordParameterChanged(Element element, ElementId parameterId) =>
+            _changedParameters.Add(new KeyValuePair<Element, ElementId>(element, parameterId));
+
         internal void RecordDeleted(Element element)
         {
             if (!_added.Remove(element)) _deleted.Add(element);
@@ -99,6 +137,8 @@ namespace Autodesk.Revit.DB
             _document.OpenTransaction = null;
             _added.Clear();
             _deleted.Clear();
+            _changedParameters.Clear();
+            _postedFailures.Clear();
         }
     }
 }

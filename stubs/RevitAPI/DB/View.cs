@@ -21,5 +21,10 @@ namespace Autodesk.Revit.DB
         public BoundingBoxXYZ CropBox { get; set; }
 
         public bool CropBoxActive { get; set; }
+
+        /// <summary>The assembly whose view this is; invalid for a view of the project.</summary>
+        public ElementId AssociatedAssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
+
+        public bool IsAssemblyView => AssociatedAssemblyInstanceId != ElementId.InvalidElementId;
     }
 }

@@ -4,8 +4,13 @@ namespace Autodesk.Revit.DB
     public enum ViewType
     {
         FloorPlan = 1,
+        Elevation = 3,
         ThreeD = 4,
         Schedule = 5,
         DrawingSheet = 6,
+        DraftingView = 10,
+        Legend = 11,
+        Section = 117,
+        Detail = 118,
     }
 }

@@ -19,8 +19,15 @@ namespace Autodesk.Revit.UI
         public View ActiveView
         {
             get => Document.ActiveView;
-            set => Document.ActiveView = value;
+            set
+            {
+                if (Application != null) Application.ActivateView(this, value);
+                else Document.ActiveView = value;
+            }
         }
+
+        /// <summary>The session that shows the document; set once the session has it as its active document.</summary>
+        public UIApplication Application { get; internal set; }
 
         /// <summary>Redraws the active view; the stand-in shows none.</summary>
         public void RefreshActiveView()

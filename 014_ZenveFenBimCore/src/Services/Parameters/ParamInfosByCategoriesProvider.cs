@@ -95,7 +95,7 @@ namespace ZenveFen.BimCore.Services.Parameters
                 Guid = builtIn != (BuiltInParameter)(-1)
                     ? ((int)builtIn).ToString()
                     : parameter.IsShared ? parameter.GUID.ToString() : name + ":" + source,
-                ParameterProvider = new ParameterValueProvider(lookup, fromType),
+                ParameterProvider = new ZenveFen.CommonControls.Filtering.Implementations.FiltersBy.ParameterValueProvider(lookup, fromType),
             };
         }
     }

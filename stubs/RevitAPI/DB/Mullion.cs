@@ -1,0 +1,14 @@
+// Stand-in for Autodesk.Revit.DB.Mullion (Revit API): a mullion of a curtain wall, an instance of its mullion type.
+namespace Autodesk.Revit.DB
+{
+    public class Mullion : FamilyInstance
+    {
+        public Mullion(MullionType mullionType) : base(mullionType) { }
+
+        public MullionType MullionType
+        {
+            get => Symbol as MullionType;
+            set => Symbol = value;
+        }
+    }
+}
