@@ -21,7 +21,6 @@ using ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using TestStack.White.Factory;
 
 using Dimension = Autodesk.Revit.DB.Dimension;
 using FramingExtended = ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
