@@ -68,8 +68,9 @@ namespace Autodesk.Revit.Creation
 
         /// <summary>
         /// The instance parameters that Revit gives a structural member on a line: its join cutbacks
-        /// (a negative cutback extends the end), its coping distance, its cross-section rotation and
-        /// its computed volume. Stand-in: the member's section is its type's width "b" by height "h".
+        /// (a negative cutback extends the end), its coping distances (its own, as a cutting beam's and
+        /// its section's), its smart extension limit, its cross-section rotation and its computed
+        /// volume. Stand-in: the member's section is its type's width "b" by height "h".
         /// </summary>
         private static void AddFramingParameters(Autodesk.Revit.DB.FamilyInstance member)
         {
@@ -85,6 +86,9 @@ namespace Autodesk.Revit.Creation
             Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_FRAME_CUT_START_EXTENSION_ACTUAL, "Start Join Cutback", 0.0);
             Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_FRAME_CUT_END_EXTENSION_ACTUAL, "End Join Cutback", 0.0);
             Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_COPING_DISTANCE, "Coping Distance", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.CUTTING_BEAM_FRAMING_COPE_DISTANCE, "Cutting Beam Cope Distance", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_SECTION_COPE_DISTANCE, "Section Cope Distance", 0.0);
+            Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_FRAME_CORNER_CUT_MAX_LENGTH, "Smart Extension Limit", 0.0);
             Add(Autodesk.Revit.DB.BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE, "Cross-Section Rotation", 0.0);
             double volume = member.BoxSize == null ? 0 : member.BoxSize.Y * member.BoxSize.Z * ((Autodesk.Revit.DB.LocationCurve)member.Location).Curve.Length;
             Add(Autodesk.Revit.DB.BuiltInParameter.HOST_VOLUME_COMPUTED, "Volume", volume).IsReadOnly = true;

@@ -28,8 +28,8 @@ namespace ZenveFen.Tests.SortAndCope
             main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
         }
 
-        private static double CopingDistance(FamilyInstance member) =>
-            member.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).AsDouble();
+        private static double CopingDistance(FamilyInstance member, BuiltInParameter parameter = BuiltInParameter.STRUCTURAL_COPING_DISTANCE) =>
+            member.get_Parameter(parameter).AsDouble();
 
         /// <summary>A member deeper than the main one, starting on its line, so that the main one's edges run through it.</summary>
         private FamilyInstance DeepJoist() => Member(document, FramingType(document, 100, 400), new XYZ(8, 0, 0), new XYZ(8, 12, 0));
@@ -59,6 +59,7 @@ namespace ZenveFen.Tests.SortAndCope
             ExternalCommandCopingAlong2.CopingAlong2(false, OpenWithSelected(document, main), false, Localization.GetString("commandCopeAlong2"));
 
             Assert.Equal(new[] { main.Id }, joist.GetCopingIds());
+            Assert.Equal(25 * Mm, CopingDistance(joist, BuiltInParameter.CUTTING_BEAM_FRAMING_COPE_DISTANCE), 9);
             Assert.Empty(main.GetCopingIds());
         }
 
@@ -102,6 +103,7 @@ namespace ZenveFen.Tests.SortAndCope
             Assert.Equal(new[] { main.Id }, joist.GetCopingIds());
             Assert.Equal(-(100 * Mm / Math.Sin(angle) + 100 * Mm / Math.Tan(angle)), StartCutback(joist), 9);
             Assert.Equal(0, EndCutback(joist));
+            Assert.Equal(25 * Mm, CopingDistance(joist, BuiltInParameter.STRUCTURAL_FRAME_CORNER_CUT_MAX_LENGTH), 9);
             Assert.Empty(main.GetCopingIds());
         }
 
@@ -188,6 +190,7 @@ namespace ZenveFen.Tests.SortAndCope
             Assert.Equal(new[] { column.Id }, beam.GetCopingIds());
             Assert.Equal(-150 * Mm, StartCutback(beam), 9);
             Assert.Equal(0, EndCutback(beam));
+            Assert.Equal(25 * Mm, CopingDistance(beam, BuiltInParameter.STRUCTURAL_SECTION_COPE_DISTANCE), 9);
         }
 
         [Fact]
