@@ -1,0 +1,6 @@
+namespace ZenveFen.ElementExtentions.StorageClasses.CNC
+{
+    public class CNCElement
+    {
+    }
+}

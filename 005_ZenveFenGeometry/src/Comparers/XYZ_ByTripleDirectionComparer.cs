@@ -1,0 +1,6 @@
+namespace ZenveFen.Geometry.Comparers
+{
+    public class XYZ_ByTripleDirectionComparer
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.GeometryAnalyzer.Analyzers
+{
+    public class ReintersectOnLayerByPlane
+    {
+    }
+}

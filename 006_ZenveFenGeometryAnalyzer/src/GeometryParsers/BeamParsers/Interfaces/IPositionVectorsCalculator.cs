@@ -1,0 +1,6 @@
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
+{
+    public interface IPositionVectorsCalculator
+    {
+    }
+}

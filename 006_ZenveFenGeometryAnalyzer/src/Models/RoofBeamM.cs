@@ -1,0 +1,6 @@
+namespace ZenveFen.GeometryAnalyzer.Models
+{
+    public class RoofBeamM
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.Extentions.Calculate.Intersections
+{
+    public class OrientedXYZBox
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.Extentions.Serialization
+{
+    public class PelreLiaCutPoint
+    {
+    }
+}

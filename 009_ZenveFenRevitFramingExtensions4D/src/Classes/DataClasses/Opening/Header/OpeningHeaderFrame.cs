@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header
+{
+    public class OpeningHeaderFrame
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate
+{
+    public class UncutPlatesThroughOpeningSettings
+    {
+    }
+}

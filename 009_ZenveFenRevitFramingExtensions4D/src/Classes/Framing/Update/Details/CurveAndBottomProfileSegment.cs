@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details
+{
+    public class CurveAndBottomProfileSegment
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Merge
+{
+    public class ProfileInfo
+    {
+    }
+}

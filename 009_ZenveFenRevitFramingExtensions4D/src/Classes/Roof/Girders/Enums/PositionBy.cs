@@ -1,0 +1,10 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Enums
+{
+    public enum PositionBy
+    {
+        VerticalDistanceFromTopRidge,
+        HorizontalDistanceFromTopRidge,
+        VerticalDistanceFromLevel,
+        HorizontalDistanceFromElement
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
+{
+    public enum HipValleyBeamInsertedPossition
+    {
+
+    }
+}

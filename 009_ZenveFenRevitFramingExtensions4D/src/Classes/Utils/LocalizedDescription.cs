@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
+{
+    public class LocalizedDescriptionAttribute : System.Attribute
+    {
+    }
+}

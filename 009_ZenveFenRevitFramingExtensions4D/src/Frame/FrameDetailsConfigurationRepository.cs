@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Frame
+{
+    public class FrameDetailsConfigurationRepository
+    {
+    }
+}

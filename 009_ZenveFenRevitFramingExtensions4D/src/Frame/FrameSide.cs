@@ -1,0 +1,16 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Frame
+{
+    public enum FrameSide
+    {
+        Undefined,
+        Left,
+        Right,
+        Sided,
+        Center,
+        Distance,
+        ExternalAutomatic,
+        AutomaticSideAndExternalHorizontalCenter,
+        LeftAndRight,
+        FrameOffsetLeft
+    }
+}

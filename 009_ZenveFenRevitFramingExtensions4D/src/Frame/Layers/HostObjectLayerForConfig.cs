@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Frame.Layers
+{
+    public class HostObjectLayerForConfig
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes
+{
+    public enum PartMakerMethodToDivideVolumes
+    {
+
+    }
+}

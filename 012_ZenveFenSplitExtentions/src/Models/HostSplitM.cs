@@ -1,0 +1,6 @@
+namespace ZenveFen.SplitExtentions.Models
+{
+    public class HostSplitM
+    {
+    }
+}

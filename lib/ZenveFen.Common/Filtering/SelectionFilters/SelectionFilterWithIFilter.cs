@@ -1,0 +1,6 @@
+namespace ZenveFen.Common.Filtering.SelectionFilters
+{
+    public class SelectionFilterWithIFilter
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Common.ValueProviders.Implementations.Parameters
+{
+    public class ValueAndParamInfo
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.CommonControls.UI.ItemsSelection
+{
+    public class ComboBoxRevitVM
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.ElementUtils.PersistanceUtils
+{
+    public class DataStorageAndEntity
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace ZenveFen.ElementUtils
+{
+    public enum RoofBeamType
+    {
+        Girder,
+        Sleeper,
+        HipRafter,
+        ValleyRafter,
+        RidgeBeam,
+        GirderTruss,
+        SleeperJoist
+    }
+}

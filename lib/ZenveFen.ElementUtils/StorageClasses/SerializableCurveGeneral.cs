@@ -1,0 +1,6 @@
+namespace ZenveFen.ElementUtils.StorageClasses
+{
+    public class SerializableCurveGeneral
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Repository.Configuration
+{
+    public class ConfigurationRepository<T>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace ZenveFen.Repository.Repositories.Implementations
+{
+    public class GenericRepository<T>
+    {
+    }
+}
