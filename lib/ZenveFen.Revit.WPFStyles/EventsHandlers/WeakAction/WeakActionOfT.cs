@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 
 namespace ZenveFen.Revit.WPFStyles.EventsHandlers.WeakAction
 {
@@ -8,38 +7,18 @@ namespace ZenveFen.Revit.WPFStyles.EventsHandlers.WeakAction
     /// </summary>
     public class WeakAction<T>
     {
-        private readonly Action<T> _staticAction;
-        private readonly MethodInfo _method;
-        private readonly WeakReference _target;
+        private readonly WeakDelegate _action;
 
         public WeakAction(Action<T> action)
         {
-            if (action.Target == null)
-            {
-                _staticAction = action;
-            }
-            else
-            {
-                _method = action.Method;
-                _target = new WeakReference(action.Target);
-            }
+            _action = new WeakDelegate(action);
         }
 
-        public bool IsAlive => _staticAction != null || (_target != null && _target.IsAlive);
+        public bool IsAlive => _action.IsAlive;
 
         public void Execute(T parameter)
         {
-            if (_staticAction != null)
-            {
-                _staticAction(parameter);
-                return;
-            }
-
-            object target = _target?.Target;
-            if (target != null)
-            {
-                _method.Invoke(target, new object[] { parameter });
-            }
+            _action.Invoke(parameter);
         }
     }
 }
