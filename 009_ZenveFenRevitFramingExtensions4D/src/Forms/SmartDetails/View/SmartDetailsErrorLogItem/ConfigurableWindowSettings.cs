@@ -1,9 +1,10 @@
 using ZenveFen.Utilities.AppDomainUtils;
 using System;
+using System.ComponentModel;
 using System.Windows;
 using System.Xml.Serialization;
 
-namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View.SmartDetailsErrorLogItem
+namespace ZenveFen.Common.UI
 {
     /// <summary>
     /// Provides the logic to apply and persist the settings of the <see cref="Window"/>.
@@ -102,5 +103,28 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View.SmartDetail
             catch { };
         }
 
+        /// <summary>
+        /// Closing handlers of the windows that keep their size and place in a settings file of
+        /// their own: each saves the closing window's settings to its file.
+        /// </summary>
+        public static void form_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "DimensioningWindowSettings.xml");
+
+        public static void formSheathingConfiguration_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "SheathingConfigutationWindowSettings.xml");
+
+        public static void formCutOpeningConfiguration_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "CutOpeningConfigurationWindowSettings.xml");
+
+        public static void form_ConfigAndInserClosing(object sender, CancelEventArgs e) => PersistWindow(sender, "SmartDetailsWindowSettings.xml");
+
+        private static void PersistWindow(object sender, string fileName)
+        {
+            if (sender is Window window)
+            {
+                new ConfigurableWindowSettings
+                {
+                    WindowSize = new Size(window.Width, window.Height),
+                    WindowLocation = new Point(window.Left, window.Top)
+                }.Pesisit(fileName);
+            }
+        }
     }
 }
