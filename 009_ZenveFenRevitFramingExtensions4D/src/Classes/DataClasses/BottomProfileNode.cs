@@ -1,6 +1,14 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {
-    public class BottomProfileNode
+    /// <summary>A node of the bottom profile (the bottom plates).</summary>
+    public class BottomProfileNode : ProfileNode
     {
+        public BottomProfileNode()
+        {
+        }
+
+        public BottomProfileNode(string leftSegmentUid, string rightSegmentUid) : base(leftSegmentUid, rightSegmentUid)
+        {
+        }
     }
 }

@@ -1,6 +1,39 @@
+using System;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {
+    /// <summary>
+    /// A point of the top or bottom profile where two profile segments meet: the uids of the
+    /// segments on its left and right, and the ridge stud that stands there.
+    /// </summary>
     public class ProfileNode
     {
+        public ProfileNode()
+        {
+            UID = Guid.NewGuid().ToString();
+        }
+
+        public ProfileNode(string leftSegmentUid, string rightSegmentUid) : this()
+        {
+            LeftSegmentUID = leftSegmentUid;
+            RightSegmentUID = rightSegmentUid;
+        }
+
+        public string UID { get; set; }
+
+        public string LeftSegmentUID { get; set; }
+
+        public string RightSegmentUID { get; set; }
+
+        /// <summary>The node no longer stands in the profile; its ridge beams are to be removed.</summary>
+        public bool Deleted { get; set; }
+
+        /// <summary>The segments meet at a corner that needs a vertical stud under the node.</summary>
+        public bool NeedsVerticalStud { get; set; }
+
+        /// <summary>The node is the highest point of the profile.</summary>
+        public bool IsHighestRidge { get; set; }
+
+        public Ridge Ridge { get; set; }
     }
 }

@@ -1,6 +1,45 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {
-    public class Ridge
+    /// <summary>The stud placed under a node of the profile, with the beams it was framed with.</summary>
+    public class Ridge : IProfileCurve
     {
+        public Ridge()
+        {
+        }
+
+        public Ridge(Curve curve, RidgeType ridgeType)
+        {
+            ProfileCurve = new ProfileCurve(curve);
+            RidgeType = ridgeType;
+        }
+
+        public ProfileCurve ProfileCurve { get; set; }
+
+        public RidgeType RidgeType { get; set; }
+
+        public List<FamilyInstance> GetAllBeams(Document doc)
+        {
+            return ProfileCurve?.GetAllBeams(doc, true) ?? new List<FamilyInstance>();
+        }
+
+        /// <summary>Deletes the ridge's beams from the document and forgets them.</summary>
+        public void RemoveAllBeams(Document doc)
+        {
+            var framingBeams = ProfileCurve?.FramingBeamsMngr?.FramingBeams;
+            if (framingBeams == null)
+            {
+                return;
+            }
+            foreach (FramingBeam framingBeam in framingBeams)
+            {
+                framingBeam?.RemoveAll(doc);
+            }
+            framingBeams.Clear();
+        }
     }
 }

@@ -1,6 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
 {
+    /// <summary>
+    /// The curve of a frame segment together with the framing beams that were placed along it.
+    /// </summary>
     public class ProfileCurve
     {
+        private SerializableCurve _curve = new SerializableCurve();
+        private FramingBeamsManager _framingBeamsMngr = new FramingBeamsManager(true);
+
+        public ProfileCurve()
+        {
+        }
+
+        public ProfileCurve(Curve curve)
+        {
+            SetCurve(curve);
+        }
+
+        public SerializableCurve Curve
+        {
+            get => _curve;
+            set => _curve = value;
+        }
+
+        public FramingBeamsManager FramingBeamsMngr
+        {
+            get => _framingBeamsMngr;
+            set => _framingBeamsMngr = value;
+        }
+
+        /// <summary>Set once a frame copy has moved this curve, so that it is moved only once.</summary>
+        public bool CopyFrameFixedThis { get; set; }
+
+        public void SetCurve(Curve curve)
+        {
+            if (_curve == null)
+            {
+                _curve = new SerializableCurve();
+            }
+            _curve.SetCurve(curve);
+        }
+
+        public Curve GetCurve() => _curve?.GetCurve();
+
+        public Line GetLine() => _curve?.GetLine();
+
+        public XYZ GetStartPoint() => GetCurve()?.GetEndPoint(0);
+
+        public XYZ GetEndPoint() => GetCurve()?.GetEndPoint(1);
+
+        /// <summary>Unit vector from the start point to the end point.</summary>
+        public XYZ GetVector()
+        {
+            XYZ start = GetStartPoint();
+            XYZ end = GetEndPoint();
+            if (start == null || end == null)
+            {
+                return null;
+            }
+            return (end - start).Normalize();
+        }
+
+        /// <summary>
+        /// The beams placed along the curve that still stand in the document; with
+        /// includeSplittedBeams, the pieces that the beams were split into too.
+        /// </summary>
+        public List<FamilyInstance> GetAllBeams(Document doc, bool includeSplittedBeams = false)
+        {
+            var result = new List<FamilyInstance>();
+            if (_framingBeamsMngr?.FramingBeams == null)
+            {
+                return result;
+            }
+            foreach (FramingBeam framingBeam in _framingBeamsMngr.FramingBeams.Where(x => x != null))
+            {
+                result.AddRange(framingBeam.GetBeamAndSplittedBeams(doc, includeSplittedBeams));
+            }
+            return result;
+        }
     }
 }
