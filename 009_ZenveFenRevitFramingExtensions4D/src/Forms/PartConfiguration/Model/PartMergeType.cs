@@ -1,0 +1,15 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
+{
+    /// <summary>
+    /// How split parts of a layer are merged back: none, or horizontally, vertically, or both in an order.
+    /// </summary>
+    public enum PartMergeType
+    {
+        None,
+        VerticallyOnly,
+        HorizontallyOnly,
+        VerticalFirstHorizontalSecond,
+        HorizontalFirstVerticalSecond,
+        Invalid,
+    }
+}

@@ -1,0 +1,9 @@
+namespace ZenveFen.CommonControls.UI.TreeConfiguration
+{
+    /// <summary>
+    /// The configuration tree window.
+    /// </summary>
+    public class TreeConfigMainWindow
+    {
+    }
+}
