@@ -1,0 +1,10 @@
+namespace HundeggerScValueObject
+{
+  [System.SerializableAttribute()]
+  public enum FirstArcEnumerationType
+  {
+    Concave,
+
+    Convex
+  }
+}

@@ -1,0 +1,12 @@
+namespace HundeggerScValueObject
+{
+  [System.SerializableAttribute()]
+  public enum LeftCenterRightEnumerationType
+  {
+    Left,
+
+    Center,
+
+    Right
+  }
+}

@@ -1,0 +1,8 @@
+namespace HundeggerScValueObject
+{
+  [System.SerializableAttribute()]
+  public enum TextDirectionEnumerationType
+  {
+    Normal
+  }
+}

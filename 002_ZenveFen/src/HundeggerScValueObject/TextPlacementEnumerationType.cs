@@ -1,0 +1,12 @@
+namespace HundeggerScValueObject
+{
+  [System.SerializableAttribute()]
+  public enum TextPlacementEnumerationType
+  {
+    Left,
+
+    Center,
+
+    Right
+  }
+}
