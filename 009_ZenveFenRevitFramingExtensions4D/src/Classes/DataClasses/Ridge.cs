@@ -30,16 +30,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>Deletes the ridge's beams from the document and forgets them.</summary>
         public void RemoveAllBeams(Document doc)
         {
-            var framingBeams = ProfileCurve?.FramingBeamsMngr?.FramingBeams;
-            if (framingBeams == null)
-            {
-                return;
-            }
-            foreach (FramingBeam framingBeam in framingBeams)
-            {
-                framingBeam?.RemoveAll(doc);
-            }
-            framingBeams.Clear();
+            ProfileCurve?.RemoveAllBeams(doc);
         }
     }
 }

@@ -84,5 +84,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
             }
             return result;
         }
+
+        /// <summary>Deletes the beams placed along the curve from the document and forgets them.</summary>
+        public void RemoveAllBeams(Document doc)
+        {
+            var framingBeams = _framingBeamsMngr?.FramingBeams;
+            if (framingBeams == null)
+            {
+                return;
+            }
+            foreach (FramingBeam framingBeam in framingBeams)
+            {
+                framingBeam?.RemoveAll(doc);
+            }
+            framingBeams.Clear();
+        }
     }
 }

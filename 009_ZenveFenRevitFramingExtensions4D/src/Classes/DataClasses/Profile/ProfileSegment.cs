@@ -151,16 +151,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
         /// <summary>Deletes the plates of the segment from the document and forgets them.</summary>
         public void RemoveAllBeams(Document doc)
         {
-            var framingBeams = ProfileCurve?.FramingBeamsMngr?.FramingBeams;
-            if (framingBeams == null)
-            {
-                return;
-            }
-            foreach (FramingBeam framingBeam in framingBeams)
-            {
-                framingBeam?.RemoveAll(doc);
-            }
-            framingBeams.Clear();
+            ProfileCurve?.RemoveAllBeams(doc);
         }
 
         public PlateSettings GetSegmentPlateSetting(TotalFrame frame, StudType plateType)
