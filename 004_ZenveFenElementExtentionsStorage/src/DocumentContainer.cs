@@ -19,5 +19,9 @@ namespace ZenveFen.ElementExtentions
         public UIDocument UiDoc => UiApp?.ActiveUIDocument;
 
         public Document Doc => UiDoc?.Document;
+
+        public UIDocument ActiveUiDocument => UiDoc;
+
+        public Document CurrentProjectDocument => Doc;
     }
 }

@@ -37,6 +37,22 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The elements that the view shows; for a schedule, the elements it lists.
+        /// </summary>
+        public static List<Element> GetElementsOfView(View view)
+        {
+            return new FilteredElementCollector(view.Document, view.Id).WhereElementIsNotElementType().ToElements().ToList();
+        }
+
+        /// <summary>
+        /// The element types, not the instances, of the category.
+        /// </summary>
+        public static List<Element> GetElementTypesOfCategory(Document document, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(document).OfCategory(category).WhereElementIsElementType().ToElements().ToList();
+        }
+
+        /// <summary>
         /// Every element of the document that is of the given class or a class derived from it.
         /// </summary>
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)

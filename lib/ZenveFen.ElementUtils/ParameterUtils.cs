@@ -127,6 +127,29 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element's parameter of that name, else the one of its type; null when neither has it.
+        /// </summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, string name)
+        {
+            Parameter parameter = element?.LookupParameter(name);
+            if (parameter == null && element?.Document != null)
+            {
+                parameter = element.Document.GetElement(element.GetTypeId())?.LookupParameter(name);
+            }
+            return parameter;
+        }
+
+        /// <summary>
+        /// A text parameter as it is, any other as Revit shows it; the default when there is no
+        /// parameter or it holds nothing.
+        /// </summary>
+        public static string GetParameterValueAsStringNotNullable(this Parameter parameter, string defaultValue)
+        {
+            if (parameter == null || !parameter.HasValue) return defaultValue;
+            return (parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString()) ?? defaultValue;
+        }
+
+        /// <summary>
         /// A number parameter's value; null when there is no such parameter, it holds nothing, or
         /// it is not a number.
         /// </summary>

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
 
@@ -103,6 +105,32 @@ namespace ZenveFen.ElementUtils
                 .Where(m => m.GetLocationCurveCurve() != null)
                 .Select(m => new FamilyInstanceCurve(m, m.GetLocationCurveCurve()))
                 .ToList();
+        }
+
+        /// <summary>
+        /// The selected trusses that are not metal trusses; when the selection holds none, those of
+        /// the user's picks. Empty when the user cancels the pick.
+        /// </summary>
+        public static List<Element> GetOrPromptToSelectWoodTruss(UIDocument uiDocument)
+        {
+            List<Element> trusses = uiDocument.GetSelectionElements().Where(IsWoodTruss).ToList();
+            if (trusses.Count > 0) return trusses;
+            try
+            {
+                return uiDocument.Selection.PickObjects(ObjectType.Element, null)
+                    .Select(reference => uiDocument.Document.GetElement(reference.ElementId))
+                    .Where(IsWoodTruss)
+                    .ToList();
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return new List<Element>();
+            }
+        }
+
+        private static bool IsWoodTruss(Element element)
+        {
+            return element is Truss truss && !truss.TrussType.IsMetalTrussByMetalTrussParam();
         }
 
         public static bool IsTopChord(Truss truss, FamilyInstance member)

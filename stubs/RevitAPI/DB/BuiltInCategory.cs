@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
         OST_Windows = -2000014,
         OST_Doors = -2000023,
         OST_Floors = -2000032,
+        OST_Roofs = -2000035,
         OST_Columns = -2000100,
         OST_GenericModel = -2000151,
         OST_Grids = -2000220,

@@ -1,4 +1,4 @@
-using Tallenex.Mui;
+using Ac.Mui;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using System.Collections.Generic;
 using System.Linq;

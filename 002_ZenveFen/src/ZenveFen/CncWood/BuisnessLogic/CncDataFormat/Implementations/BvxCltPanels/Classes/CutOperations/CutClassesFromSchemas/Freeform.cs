@@ -63,12 +63,12 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         [XmlAttribute]
         public string AutomaticOffcut { get; set; }
         /// <summary>
-        /// The element name follows the runtime type, so Items may only contain ContourPoint,
-        /// ContourLine or ContourArc; any other type makes serialization fail.
+        /// The element name follows the runtime type, so Items may only contain PointBvx,
+        /// LineBvx or ArcBvx; any other type makes serialization fail.
         /// </summary>
-        [XmlElement("ContourPoint", typeof(ContourPoint))]
-        [XmlElement("ContourLine", typeof(ContourLine))]
-        [XmlElement("ContourArc", typeof(ContourArc))]
+        [XmlElement("ContourPoint", typeof(Outline.PointBvx))]
+        [XmlElement("ContourLine", typeof(Outline.LineBvx))]
+        [XmlElement("ContourArc", typeof(Outline.ArcBvx))]
         public List<Object> Items { get; set; }
 
         public Freeform()
@@ -122,7 +122,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         {
             var contour = new List<object>();
             var x0 = BvxCltPanelsFormat.RecalculatePointBySheat(doc, parsedElementBp, contourCurves[0].EndPoint(0));
-            var ptStart = new ContourPoint
+            var ptStart = new Outline.PointBvx
             {
                 X = x0.X,
                 Y = x0.Y,
@@ -159,7 +159,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     // which a bare radius and endpoint cannot tell apart otherwise.
                     var p0 = BvxCltPanelsFormat.RecalculatePointBySheat(doc, parsedElementBp, arc.MiddlePoint());
 
-                    var contourArc0 = new ContourArc()
+                    var contourArc0 = new Outline.ArcBvx()
                     {
                         Direction = settedDirection,
                         Radius = MyUnit.ConvertFromApiWithRounding(arc.Radius, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, true, true),
@@ -169,7 +169,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     };
                     contour.Add(contourArc0);
 
-                    var contourArc = new ContourArc()
+                    var contourArc = new Outline.ArcBvx()
                     {
                         Direction = settedDirection,
                         Radius = MyUnit.ConvertFromApiWithRounding(arc.Radius, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, true, true),
@@ -183,7 +183,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 else
                 {
                     var p = BvxCltPanelsFormat.RecalculatePointBySheat(doc, parsedElementBp, curve.EndPoint(1));
-                    var contourLine = new ContourLine()
+                    var contourLine = new Outline.LineBvx()
                     {
                         X = p.X,
                         Y = p.Y,

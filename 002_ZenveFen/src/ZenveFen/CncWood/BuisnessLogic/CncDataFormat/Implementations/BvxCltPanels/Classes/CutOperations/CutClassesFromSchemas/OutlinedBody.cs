@@ -11,19 +11,19 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         /// <summary>
         /// No attribute on this property, so it is written as a child element named Point.
         /// </summary>
-        private ContourPoint pointField;
+        private Outline.PointBvx pointField;
         
         /// <summary>
         /// Each item is written as a separate Line element with no wrapper; a null array writes
         /// none.
         /// </summary>
-        private ContourLine[] lineField;
+        private Outline.LineBvx[] lineField;
         
         /// <summary>
         /// Arcs are serialised as elements in their own group after the lines, so a mixed sequence
         /// of lines and arcs is not kept in order.
         /// </summary>
-        private ContourArc[] arcField;
+        private Outline.ArcBvx[] arcField;
         
         private string descriptionField;
         
@@ -51,7 +51,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         /// </summary>
         private System.Xml.XmlAttribute[] anyAttrField;
         
-        public ContourPoint Point {
+        public Outline.PointBvx Point {
             get {
                 return this.pointField;
             }
@@ -61,7 +61,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         }
         
         [System.Xml.Serialization.XmlElementAttribute("Line")]
-        public ContourLine[] Line {
+        public Outline.LineBvx[] Line {
             get {
                 return this.lineField;
             }
@@ -71,7 +71,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         }
         
         [System.Xml.Serialization.XmlElementAttribute("Arc")]
-        public ContourArc[] Arc {
+        public Outline.ArcBvx[] Arc {
             get {
                 return this.arcField;
             }
