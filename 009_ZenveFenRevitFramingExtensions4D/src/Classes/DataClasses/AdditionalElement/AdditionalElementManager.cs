@@ -1,0 +1,6 @@
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement
+{
+    public class AdditionalElementManager
+    {
+    }
+}
