@@ -1,3 +1,4 @@
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.GeometryAnalyzer.ValueObjects
@@ -8,11 +9,75 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
     /// </summary>
     public class FrameVectorBase
     {
+        public FrameVectorBase()
+        {
+        }
+
+        public FrameVectorBase(FrameVectorBase source)
+        {
+            Normal = source.Normal;
+            LeftToRight = source.LeftToRight;
+            BottomToTop = source.BottomToTop;
+        }
+
+        /// <summary>
+        /// The directions of a host. A wall runs left to right along its location curve, rises
+        /// upwards and faces its exterior. A floor or roof faces up from its top face, rises up its
+        /// slope (along Y when it is flat) and runs left to right across the slope.
+        /// </summary>
+        public FrameVectorBase(HostObject host)
+        {
+            if (host is Wall wall)
+            {
+                Curve curve = (wall.Location as LocationCurve)?.Curve;
+                LeftToRight = curve?.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                BottomToTop = XYZ.BasisZ;
+                Normal = wall.Orientation;
+                return;
+            }
+            PlanarFace top = host.get_Geometry(new Options()).OfType<Solid>()
+                .SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(f => f.FaceNormal.Z > 1e-9)
+                .OrderByDescending(f => f.Area)
+                .FirstOrDefault();
+            Normal = top?.FaceNormal ?? XYZ.BasisZ;
+            XYZ uphill = XYZ.BasisZ.Subtract(Normal.Multiply(Normal.Z));
+            BottomToTop = uphill.GetLength() < 1e-9 ? XYZ.BasisY : uphill.Normalize();
+            LeftToRight = BottomToTop.CrossProduct(Normal).Normalize();
+        }
+
         public XYZ Normal { get; set; }
 
         public XYZ LeftToRight { get; set; }
 
         public XYZ BottomToTop { get; set; }
+
+        /// <summary>
+        /// The vectors given; null when one is missing or they do not stand square to each other.
+        /// </summary>
+        public static FrameVectorBase Create(XYZ n, XYZ leftToRight, XYZ bottomToTop)
+        {
+            if (n == null || leftToRight == null || bottomToTop == null) return null;
+            if (System.Math.Abs(n.DotProduct(leftToRight)) > 1e-6 || System.Math.Abs(n.DotProduct(bottomToTop)) > 1e-6
+                || System.Math.Abs(leftToRight.DotProduct(bottomToTop)) > 1e-6)
+                return null;
+            return new FrameVectorBase { Normal = n, LeftToRight = leftToRight, BottomToTop = bottomToTop };
+        }
+
+        /// <summary>
+        /// The directions of a host, or of the host that a part was divided from; null for other
+        /// elements.
+        /// </summary>
+        public static FrameVectorBase Get(Element element)
+        {
+            Element current = element;
+            while (current is Part part)
+            {
+                var source = part.GetSourceElementIds().FirstOrDefault();
+                current = source == null ? null : part.Document?.GetElement(source.HostElementId);
+            }
+            return current is HostObject host ? new FrameVectorBase(host) : null;
+        }
 
         /// <summary>
         /// The directions of an assembly from its transform. A wall's assembly runs along BasisX,

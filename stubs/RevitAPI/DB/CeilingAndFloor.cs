@@ -1,7 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.CeilingAndFloor (Revit API).
 namespace Autodesk.Revit.DB
 {
-    public class CeilingAndFloor
+    public class CeilingAndFloor : HostObject
     {
     }
 }

@@ -1,7 +1,19 @@
 // Stand-in for Autodesk.Revit.DB.HostObject (Revit API): an element that hosts others, as walls do.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Autodesk.Revit.DB
 {
     public class HostObject : Element
     {
+        /// <summary>
+        /// The ids of the family instances (doors, windows, openings) that the host hosts; the
+        /// stand-in's instances are all inserts, so the kinds asked for are not told apart.
+        /// </summary>
+        public IList<ElementId> FindInserts(bool addRectOpenings, bool includeShadows, bool includeEmbeddedWalls, bool includeSharedEmbeddedInserts) =>
+            new FilteredElementCollector(Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(i => i.Host != null && i.Host.Id == Id)
+                .Select(i => i.Id)
+                .ToList();
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.RoofBase (Revit API).
 namespace Autodesk.Revit.DB
 {
-    public class RoofBase
+    public class RoofBase : HostObject
     {
     }
 }

@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Actions
             return defaultFrameAction;
         }
 
-        public static void FrameHostStructureChanged(FramingHost frameHost)
+        public static void FrameHostStructureChanged(this FramingHost frameHost)
         {
             MessageBoxUtilities.ShowMessage1(string.Format(FramingLocalizationUtils.GetString("globalMessageStructureOfFrameHostChanged", ""), frameHost.ParentHost.GetMark(), frameHost.ParentHost.Id, frameHost.ParentHost.GetHostObjectType().Name), MessageBoxIcon.Warning);
         }

@@ -265,7 +265,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// This returns true only when the stored layer list holds a layer that matches the given
         /// one. A missing entity, bad data or any exception gives false.
         /// </summary>
-        internal static Boolean HasFrameInLayer(FramingHost host, CompoundStructureLayerInfo layer)
+        internal static Boolean HasFrameInLayer(this FramingHost host, CompoundStructureLayerInfo layer)
         {
             try
             {
@@ -1484,7 +1484,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-        public static Boolean HasFrameInfo(FramingHost element)
+        public static Boolean HasFrameInfo(this FramingHost element)
         {
             try
             {
@@ -1503,7 +1503,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
 
-        public static Boolean HasFrameInfo(Element element, out String wallUid)
+        public static Boolean HasFrameInfo(this Element element, out String wallUid)
         {
             return HasFrameInfo(new FramingHost(element), out wallUid);
         }
@@ -1512,7 +1512,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The result is true as soon as a valid entity exists, even if wallUid cannot be read. The
         /// UID comes from the first key that contains "CommonWallFrameInfo".
         /// </summary>
-        public static Boolean HasFrameInfo(FramingHost element, out String wallUid)
+        public static Boolean HasFrameInfo(this FramingHost element, out String wallUid)
         {
             wallUid = "";
             Boolean result = false;
@@ -1594,7 +1594,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
 
-        public static void DeleteEntity(FramingHost element)
+        public static void DeleteEntity(this FramingHost element)
         {
             try
             {
@@ -1676,7 +1676,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// boundary is preferred. Otherwise the first is returned. It returns null if there are
         /// none.
         /// </summary>
-        public static TotalFrame GetMainFrame(FramingHost frameHost)
+        public static TotalFrame GetMainFrame(this FramingHost frameHost)
         {
             TotalFrame result = null;
             try
@@ -1729,7 +1729,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
 
-        public static List<TotalFrame> GetTotalFramesFromElement(HostObject frameHost)
+        public static List<TotalFrame> GetTotalFramesFromElement(this HostObject frameHost)
         {
             try
             {
@@ -1826,7 +1826,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// RefreshInfo runs after the try block, so frames already read are still refreshed if a
         /// later layer throws.
         /// </summary>
-        public static List<TotalFrame> GetTotalFramesFromElement(FramingHost element)
+        public static List<TotalFrame> GetTotalFramesFromElement(this FramingHost element)
         {
             List<TotalFrame> result = new List<TotalFrame>();
             try
