@@ -1,4 +1,3 @@
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using System;
 using System.Xml;
