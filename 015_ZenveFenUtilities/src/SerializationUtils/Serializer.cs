@@ -87,5 +87,20 @@ namespace ZenveFen.Utilities.SerializationUtils
             }
             return null;
         }
+
+        /// <summary>
+        /// A deep copy of the object made by writing it as XML (as its runtime type) and reading
+        /// it back; null for null.
+        /// </summary>
+        public static T CloneObjectByXmlSerialization<T>(this T source)
+        {
+            if (source == null)
+            {
+                return default(T);
+            }
+
+            Type type = source.GetType();
+            return (T)DeserializeXml(SerializeXml(source), type, false);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using CreateBeamSettings = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.TotalFrame.CreateBeamSettings;
