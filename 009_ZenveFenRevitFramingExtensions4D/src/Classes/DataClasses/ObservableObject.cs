@@ -1,6 +1,0 @@
-namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
-{
-    public class ObservableObject
-    {
-    }
-}
