@@ -1,6 +1,9 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
-    public class BottomPlateFrameInfo
+    /// <summary>
+    /// The bottom plates of a frame as the framing settings store them.
+    /// </summary>
+    public class BottomPlateFrameInfo : BottomPlateFrameInfoSingle
     {
     }
 }

@@ -27,9 +27,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         }
 
         /// <summary>
-        /// A copy of the type, size, material and rotation of another group.
+        /// A copy of the type, size, material, rotation and group name of another group.
         /// </summary>
         public CommonTypeInfoBase(CommonTypeInfoBase other)
+        {
+            CopyCommonTypeInfoBaseFields(other);
+            GroupName = other?.GroupName;
+        }
+
+        /// <summary>
+        /// Takes the type, size, material and rotation of another group; the group's own name is
+        /// kept.
+        /// </summary>
+        public void CopyCommonTypeInfoBaseFields(CommonTypeInfoBase other)
         {
             if (other == null)
             {
@@ -41,7 +51,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             TypeUID = other.TypeUID;
             Width = other.Width;
             Depth = other.Depth;
-            GroupName = other.GroupName;
             UseCoreData = other.UseCoreData;
             ExtendEnds = other.ExtendEnds;
             MaterialClass = other.MaterialClass;

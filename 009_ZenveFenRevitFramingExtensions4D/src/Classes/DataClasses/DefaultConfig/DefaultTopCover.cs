@@ -1,6 +1,11 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
-    public class DefaultTopCover
+    /// <summary>
+    /// The cover plates laid over a frame's top plates, as the framing settings store them.
+    /// </summary>
+    public class DefaultTopCover : TopPlateFrameInfoSingle
     {
     }
 }

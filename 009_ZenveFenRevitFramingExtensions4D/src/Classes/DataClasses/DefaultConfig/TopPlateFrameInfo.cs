@@ -1,6 +1,11 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
-    public class TopPlateFrameInfo
+    /// <summary>
+    /// The top plates of a frame as the framing settings store them.
+    /// </summary>
+    public class TopPlateFrameInfo : TopPlateFrameInfoSingle
     {
     }
 }
