@@ -75,15 +75,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         public VerticalFrameSegment CloneWithUID(VerticalFrameSegment existing)
         {
             var clone = (VerticalFrameSegment)MemberwiseClone();
-            clone.ProfileCurve = new ProfileCurve(ProfileCurve?.GetCurve());
-            if (existing != null)
-            {
-                clone.UID = existing.UID;
-                if (existing.ProfileCurve?.FramingBeamsMngr != null)
-                {
-                    clone.ProfileCurve.FramingBeamsMngr = existing.ProfileCurve.FramingBeamsMngr;
-                }
-            }
+            clone.ProfileCurve = (ProfileCurve ?? new ProfileCurve()).CopyWithBeamsOf(existing?.ProfileCurve);
+            clone.UID = existing?.UID ?? UID;
             return clone;
         }
 

@@ -99,5 +99,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
             }
             framingBeams.Clear();
         }
+
+        /// <summary>A copy of this curve that carries the beams placed along existing (when it has them).</summary>
+        public ProfileCurve CopyWithBeamsOf(ProfileCurve existing)
+        {
+            var copy = new ProfileCurve(GetCurve());
+            if (existing?.FramingBeamsMngr != null)
+            {
+                copy.FramingBeamsMngr = existing.FramingBeamsMngr;
+            }
+            return copy;
+        }
     }
 }
