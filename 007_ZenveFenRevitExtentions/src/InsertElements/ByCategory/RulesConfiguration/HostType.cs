@@ -57,6 +57,15 @@ namespace ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration
         PartSchedule,
         FramesFromSchedule,
         FramesOnLevelFromSchedule,
-        FramesFromBeamSchedule
+        FramesFromBeamSchedule,
+        Walls,
+        Floors,
+        Roofs,
+        Trusses,
+        Rafters,
+        CLT,
+        ArWalls,
+        ArFloors,
+        ArRoofs
     }
 }
