@@ -11,5 +11,13 @@ namespace ZenveFen.ElementUtils
         {
             return (host as Wall)?.Orientation;
         }
+
+        /// <summary>
+        /// The type (wall, floor or roof type) of the host; null when it has none.
+        /// </summary>
+        public static HostObjAttributes GetHostObjectType(this HostObject host)
+        {
+            return host?.Document?.GetElement(host.GetTypeId()) as HostObjAttributes;
+        }
     }
 }

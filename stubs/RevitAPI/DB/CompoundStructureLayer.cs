@@ -16,6 +16,6 @@ namespace Autodesk.Revit.DB
         public ElementId MaterialId { get; }
 
         /// <summary>The id of the layer within its compound structure; -1 for a layer that is in none.</summary>
-        public int LayerId { get; } = -1;
+        public int LayerId { get; internal set; } = -1;
     }
 }

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using ZenveFen.CompoundStructureExtensions.Classes;
+using ZenveFen.ElementUtils;
+
+namespace ZenveFen.CompoundStructureExtensions.Utilities
+{
+    /// <summary>
+    /// The layers of hosts (walls, floors, roofs) as their types' compound structures give them.
+    /// </summary>
+    public static class HostObjectProfileUtilities
+    {
+        /// <summary>
+        /// The layers of the host's type, from the exterior side inwards. For a wall each layer gets
+        /// its centre line: the wall's location line moved towards the exterior or interior to the
+        /// middle of the layer.
+        /// </summary>
+        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObject host)
+        {
+            Curve locationCurve = (host?.Location as LocationCurve)?.Curve;
+            XYZ exterior = (host as Wall)?.Orientation;
+            return GetLayers(host.GetHostObjectType(), locationCurve, exterior);
+        }
+
+        /// <summary>The layers of the type, from the exterior side inwards, without centre lines.</summary>
+        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObjAttributes hostType) => GetLayers(hostType, null, null);
+
+        private static List<CompoundStructureLayerInfo> GetLayers(HostObjAttributes hostType, Curve locationCurve, XYZ exterior)
+        {
+            var result = new List<CompoundStructureLayerInfo>();
+            CompoundStructure structure = hostType?.GetCompoundStructure();
+            if (structure == null) return result;
+            double width = structure.GetWidth();
+            double fromExterior = 0;
+            IList<CompoundStructureLayer> layers = structure.GetLayers();
+            for (int i = 0; i < layers.Count; i++)
+            {
+                double toLayerMiddle = fromExterior + layers[i].Width / 2;
+                Curve centre = null;
+                if (locationCurve != null && exterior != null)
+                    centre = locationCurve.CreateTransformed(Transform.CreateTranslation(exterior.Multiply(width / 2 - toLayerMiddle)));
+                bool inCore = i >= structure.GetFirstCoreLayerIndex() && i <= structure.GetLastCoreLayerIndex();
+                bool beforeCore = i < structure.GetFirstCoreLayerIndex();
+                result.Add(new CompoundStructureLayerInfo(layers[i], centre, width, toLayerMiddle, inCore, beforeCore) { LayerIndex = i });
+                fromExterior += layers[i].Width;
+            }
+            return result;
+        }
+    }
+}
