@@ -1,5 +1,6 @@
 // Stand-in for Autodesk.Revit.DB.Solid (Revit API): a closed body of planar faces; the stand-in
 // builds boxes.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -73,6 +74,61 @@ namespace Autodesk.Revit.DB
                 if ((1 - to) * line.Length > Line.ShortCurveTolerance) pieces.Add(Line.CreateBound(At(to), end));
             }
             return new SolidCurveIntersection(pieces);
+        }
+
+        /// <summary>
+        /// Stand-in: the part of the (convex) solid on the side of the plane where normal·x is at most
+        /// offset; null when nothing of the solid lies there. Each face is cut by the plane, and the
+        /// plane closes the cut with a new face.
+        /// </summary>
+        internal Solid ClipByPlane(XYZ normal, double offset)
+        {
+            const double tolerance = 1e-9;
+            var faces = new List<Face>();
+            var capPoints = new List<XYZ>();
+            bool anyRemoved = false;
+            foreach (PlanarFace face in Faces)
+            {
+                List<XYZ> polygon = face.GetEdgesAsCurveLoops().First().Select(c => c.GetEndPoint(0)).ToList();
+                var kept = new List<XYZ>();
+                for (int i = 0; i < polygon.Count; i++)
+                {
+                    XYZ a = polygon[i], b = polygon[(i + 1) % polygon.Count];
+                    double da = a.DotProduct(normal) - offset, db = b.DotProduct(normal) - offset;
+                    if (da <= tolerance) kept.Add(a);
+                    else anyRemoved = true;
+                    if ((da < -tolerance && db > tolerance) || (da > tolerance && db < -tolerance))
+                    {
+                        XYZ crossing = a + (b - a) * (da / (da - db));
+                        kept.Add(crossing);
+                        capPoints.Add(crossing);
+                    }
+                    else if (Math.Abs(da) <= tolerance) capPoints.Add(a);
+                }
+                kept = kept.Where((p, i) => p.DistanceTo(kept[(i + 1) % kept.Count]) > tolerance).ToList();
+                if (kept.Count >= 3) faces.Add(PolygonFace(face.FaceNormal, kept));
+            }
+            if (faces.Count == 0) return null;
+            if (!anyRemoved) return new Solid(faces);
+            List<XYZ> cap = capPoints.Where((p, i) => capPoints.Take(i).All(q => q.DistanceTo(p) > 1e-7)).ToList();
+            if (cap.Count >= 3)
+            {
+                XYZ centre = cap.Aggregate(XYZ.Zero, (sum, p) => sum + p) / cap.Count;
+                XYZ u = (cap[0] - centre).Normalize(), v = normal.CrossProduct(u);
+                cap = cap.OrderBy(p => Math.Atan2((p - centre).DotProduct(v), (p - centre).DotProduct(u))).ToList();
+                faces.Add(PolygonFace(normal, cap));
+            }
+            return new Solid(faces);
+        }
+
+        /// <summary>Stand-in: a face of the given outward normal bounded by the polygon (turned counterclockwise about the normal).</summary>
+        private static PlanarFace PolygonFace(XYZ normal, List<XYZ> polygon)
+        {
+            XYZ turn = XYZ.Zero;
+            for (int i = 0; i < polygon.Count; i++) turn = turn + polygon[i].CrossProduct(polygon[(i + 1) % polygon.Count]);
+            if (turn.DotProduct(normal) < 0) polygon.Reverse();
+            var loop = CurveLoop.Create(polygon.Select((p, i) => (Curve)Line.CreateBound(p, polygon[(i + 1) % polygon.Count])).ToList());
+            return new PlanarFace(normal, new[] { loop });
         }
 
         internal Solid CreateTransformed(Transform transform) =>
