@@ -19,8 +19,10 @@ namespace Autodesk.Revit.DB
         /// <summary>The elements shown in the view: model elements and those the view owns.</summary>
         public FilteredElementCollector(Document document, ElementId viewId) : this(document)
         {
+            View view = document.GetElement(viewId) as View;
             _filters.Add(e => !(e is ElementType) && !(e is View)
-                              && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId));
+                              && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId)
+                              && (view == null || view.Shows(e)));
         }
 
         public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));

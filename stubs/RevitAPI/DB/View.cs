@@ -26,5 +26,37 @@ namespace Autodesk.Revit.DB
         public ElementId AssociatedAssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
 
         public bool IsAssemblyView => AssociatedAssemblyInstanceId != ElementId.InvalidElementId;
+
+        private readonly System.Collections.Generic.HashSet<ElementId> _hidden = new System.Collections.Generic.HashSet<ElementId>();
+        private System.Collections.Generic.HashSet<ElementId> _isolated;
+
+        /// <summary>Hides the elements in the view; changing the view needs an open transaction.</summary>
+        public void HideElements(System.Collections.Generic.ICollection<ElementId> elementIds)
+        {
+            var before = new System.Collections.Generic.List<ElementId>(_hidden);
+            Document?.RecordChange(() => { _hidden.Clear(); _hidden.UnionWith(before); });
+            _hidden.UnionWith(elementIds);
+        }
+
+        public void UnhideElements(System.Collections.Generic.ICollection<ElementId> elementIds)
+        {
+            var before = new System.Collections.Generic.List<ElementId>(_hidden);
+            Document?.RecordChange(() => { _hidden.Clear(); _hidden.UnionWith(before); });
+            _hidden.ExceptWith(elementIds);
+        }
+
+        /// <summary>Shows, for the time being, only the elements given; no transaction is needed.</summary>
+        public void IsolateElementsTemporary(System.Collections.Generic.ICollection<ElementId> elementIds) =>
+            _isolated = new System.Collections.Generic.HashSet<ElementId>(elementIds);
+
+        public void DisableTemporaryViewMode(TemporaryViewMode mode)
+        {
+            if (mode == TemporaryViewMode.TemporaryHideIsolate) _isolated = null;
+        }
+
+        public bool IsInTemporaryViewMode(TemporaryViewMode mode) => mode == TemporaryViewMode.TemporaryHideIsolate && _isolated != null;
+
+        /// <summary>Stand-in: whether the view shows the element: it is not hidden in it, nor left out of its temporary isolation.</summary>
+        internal bool Shows(Element element) => !_hidden.Contains(element.Id) && (_isolated == null || _isolated.Contains(element.Id));
     }
 }

@@ -5,5 +5,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
     /// </summary>
     public interface ICallPropertyChanged
     {
+        void OnPropertyChanged();
     }
 }

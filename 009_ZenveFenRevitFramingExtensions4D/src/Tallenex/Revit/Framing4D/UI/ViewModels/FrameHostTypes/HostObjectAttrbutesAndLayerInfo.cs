@@ -79,10 +79,10 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
         /// configuration its id names.
         /// </summary>
         public void Update(HostObjAttributes hostType,
-            List<FrameConfigurationBase> allFramingConfigurations,
-            List<FrameConfigurationBase> allSheathingConfigurations,
-            List<FrameConfigurationBase> allPartConfigurations,
-            object parentFormWhoSetThisConfiguration)
+            List<FrameConfigurationBase> allFramingConfigurations = null,
+            List<FrameConfigurationBase> allSheathingConfigurations = null,
+            List<FrameConfigurationBase> allPartConfigurations = null,
+            object parentFormWhoSetThisConfiguration = null)
         {
             var updated = new List<HostObjectLayerConfigVM>();
             foreach (CompoundStructureLayerInfo layer in HostObjectProfileUtilities.GetAllLayers(hostType))
