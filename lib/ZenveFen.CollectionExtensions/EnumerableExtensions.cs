@@ -50,5 +50,13 @@ namespace ZenveFen.CollectionExtensions
         {
             return new HashSet<T>(source);
         }
+
+        /// <summary>
+        /// The item as a sequence of one.
+        /// </summary>
+        public static IEnumerable<T> OfOneExt<T>(this T item)
+        {
+            yield return item;
+        }
     }
 }

@@ -12,6 +12,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumeratio
     Vertical = 1,
     Horizontal = 2,
     Section = 4,
-    Diagonal = 8
+    Diagonal = 8,
+    // the sides from which the dimensioning window's converters see an element
+    Left = 16,
+    Front = 32,
+    Bottom = 64,
+    Top = 128
   }
 }

@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Conver
             _visibilityMap = new Dictionary<ElementViewType, HashSet<string>>()
             {
                 {ElementViewType.Horizontal, simpleSet}, {ElementViewType.Vertical, simpleSet},
-                {ElementViewType.ElementSection, simpleSet}
+                {ElementViewType.Section, simpleSet}
                 , {ElementViewType.Diagonal, diagonalSet},
             };
         }

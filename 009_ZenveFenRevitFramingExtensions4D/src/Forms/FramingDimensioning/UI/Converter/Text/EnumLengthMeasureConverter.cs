@@ -39,30 +39,30 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Conver
 
       _horizontalConverter = new Dictionary<MeasureSide, IValueProvider<bool, string>>
       {
-        { MeasureSide.Bottom, new QuickProviderByBool<string >("Bottom Edge")},
-        { MeasureSide.Top, new QuickProviderByBool<string >("Top Edge") },
-        { MeasureSide.Location, new QuickProviderByBool<string > ("Location Point", "Location Line")},
-        { MeasureSide.StructuralModel, new QuickProviderByBool<string > ("Model Lines", "Model Lines")},
-        { MeasureSide.BottomAndTop, new QuickProviderByBool<string> ("Bottom and Top Edges")},
-        { MeasureSide.SolidFaceEdge, new QuickProviderByBool<string> ("Solid Face Edge")},
-        { MeasureSide.OpenFaceEdge, new QuickProviderByBool<string> ("Open Face Edge")},
-        { MeasureSide.HorizontalRefPlane, new QuickProviderByBool<string> ("Bottom and Top Ref. Planes")},
-        { MeasureSide.HorizontalCenterRefPlane, new QuickProviderByBool<string> ("Center Ref. Plane")}
+        { MeasureSide.Left, new QuickProviderByBool<string >("Bottom Edge")},
+        { MeasureSide.Right, new QuickProviderByBool<string >("Top Edge") },
+        { MeasureSide.LocationLine, new QuickProviderByBool<string > ("Location Point", "Location Line")},
+        { MeasureSide.ReferenceLines, new QuickProviderByBool<string > ("Model Lines", "Model Lines")},
+        { MeasureSide.Left | MeasureSide.Right, new QuickProviderByBool<string> ("Bottom and Top Edges")},
+        { MeasureSide.SolidFaceSide, new QuickProviderByBool<string> ("Solid Face Edge")},
+        { MeasureSide.OpenFaceSide, new QuickProviderByBool<string> ("Open Face Edge")},
+        { MeasureSide.MostOutsideReferencePlanes, new QuickProviderByBool<string> ("Bottom and Top Ref. Planes")},
+        { MeasureSide.CenterReferencePlanes, new QuickProviderByBool<string> ("Center Ref. Plane")}
       };
 
       // Uses the same keys as the horizontal map with left/right wording. Both maps need every
       // side shown, or the lookup throws KeyNotFoundException.
       _verticalConverter = new Dictionary<MeasureSide, IValueProvider<bool, string> >
       {
-        { MeasureSide.Bottom, new QuickProviderByBool<string>("Left Edge")},
-        { MeasureSide.Top, new QuickProviderByBool<string>("Right Edge") },
-        { MeasureSide.Location, new QuickProviderByBool<string>("Location Point", "Location Line")},
-        { MeasureSide.StructuralModel, new QuickProviderByBool<string>("Model Lines", "Model Lines")},
-        { MeasureSide.BottomAndTop, new QuickProviderByBool<string>("Left and Right Edges")},
-        { MeasureSide.SolidFaceEdge, new QuickProviderByBool<string>("Solid Face Edge")},
-        { MeasureSide.OpenFaceEdge, new QuickProviderByBool<string>("Open Face Edge")},
-        { MeasureSide.HorizontalRefPlane, new QuickProviderByBool<string>("Left and Right Ref. Planes")},
-        { MeasureSide.HorizontalCenterRefPlane, new QuickProviderByBool<string>("Center Ref. Planes")}
+        { MeasureSide.Left, new QuickProviderByBool<string>("Left Edge")},
+        { MeasureSide.Right, new QuickProviderByBool<string>("Right Edge") },
+        { MeasureSide.LocationLine, new QuickProviderByBool<string>("Location Point", "Location Line")},
+        { MeasureSide.ReferenceLines, new QuickProviderByBool<string>("Model Lines", "Model Lines")},
+        { MeasureSide.Left | MeasureSide.Right, new QuickProviderByBool<string>("Left and Right Edges")},
+        { MeasureSide.SolidFaceSide, new QuickProviderByBool<string>("Solid Face Edge")},
+        { MeasureSide.OpenFaceSide, new QuickProviderByBool<string>("Open Face Edge")},
+        { MeasureSide.MostOutsideReferencePlanes, new QuickProviderByBool<string>("Left and Right Ref. Planes")},
+        { MeasureSide.CenterReferencePlanes, new QuickProviderByBool<string>("Center Ref. Planes")}
       };
 
       // The crossing is deliberate: Vertical measurements get the horizontal-direction labels

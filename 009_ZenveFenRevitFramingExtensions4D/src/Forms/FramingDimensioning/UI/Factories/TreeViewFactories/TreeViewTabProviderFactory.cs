@@ -248,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
                 {
 {ElementViewType.Horizontal, vm.HorizontalViewModel},
                    {ElementViewType.Vertical, vm.VerticalViewModel},
-                                      {ElementViewType.ElementSection, vm.SectionViewModel},
+                                      {ElementViewType.Section, vm.SectionViewModel},
                                       {ElementViewType.Diagonal, vm.DiagonalViewModel},
                 };
                 foreach (var details in rule.MeasureDetails)
@@ -288,7 +288,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
                     return "Front View";
                 }
 
-                if (viewType == ElementViewType.ElementSection)
+                if (viewType == ElementViewType.Section)
                 {
                     return "Section View";
                 }
@@ -301,7 +301,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
 
             // With a single detail or a point-based rule, the section tab lists elements rather
             // than sections.
-            if ((rule.IsPointBased || rule.MeasureDetails.Length == 1) && viewType == ElementViewType.ElementSection)
+            if ((rule.IsPointBased || rule.MeasureDetails.Length == 1) && viewType == ElementViewType.Section)
             {
                 return "Elements In View";
             }
@@ -335,7 +335,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
             {
                 {ElementViewType.Horizontal, _measureRuleViewModel.HorizontalViewModel},
                 {ElementViewType.Vertical, _measureRuleViewModel.VerticalViewModel},
-                {ElementViewType.ElementSection, _measureRuleViewModel.SectionViewModel},
+                {ElementViewType.Section, _measureRuleViewModel.SectionViewModel},
                 {ElementViewType.Diagonal, _measureRuleViewModel.DiagonalViewModel}
             };
         }
@@ -346,7 +346,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
             {
                 {ElementViewType.Horizontal, "Horizontal Elements"},
                 {ElementViewType.Vertical, "Vertical Elements"},
-                {ElementViewType.ElementSection, "Element Sections"},
+                {ElementViewType.Section, "Element Sections"},
                 {ElementViewType.Diagonal, "Diagonal Elements"}
             };
 
@@ -357,14 +357,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
                 {ElementViewType.Horizontal, "On Vertical Side Faces"},
                 {ElementViewType.Vertical, "On Horizontal Side Faces"},
                 {ElementViewType.Diagonal, "On Diagonal Side Faces"},
-                {ElementViewType.ElementSection, "On Front Faces"}
+                {ElementViewType.Section, "On Front Faces"}
             };
             _pointBaseDetailsTabNamesMap = new Dictionary<ElementViewType, string>()
             {
                 {ElementViewType.Horizontal, "On Vertical Side Faces"},
                 {ElementViewType.Vertical, "On Horizontal Side Faces"},
                 {ElementViewType.Diagonal, "On Diagonal Side Faces"},
-                {ElementViewType.ElementSection, "On Front Faces"}
+                {ElementViewType.Section, "On Front Faces"}
             };
         }
     }
