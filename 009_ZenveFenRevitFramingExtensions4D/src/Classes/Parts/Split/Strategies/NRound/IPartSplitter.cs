@@ -1,9 +1,13 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound
 {
     /// <summary>
-    /// Splits a part along the curves given.
+    /// Divides a part along the curves given; gives the part maker of the division.
     /// </summary>
     public interface IPartSplitter
     {
+        PartMaker Split(Part part, List<SplittingCurve> splitCurves);
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Opening
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Open
     /// </summary>
     public interface ISplitHorizontalyOnOpeningTopBottom
     {
+        List<SplittingCurve> Generate();
     }
 }

@@ -1,9 +1,12 @@
+using Autodesk.Revit.DB;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.OtherElements
 {
     /// <summary>
-    /// Finds the vertical frame element nearest to a point of a frame.
+    /// Finds, from a point of a frame, the line of the nearest vertical frame element on the given side.
     /// </summary>
     public interface INearestStudFinder
     {
+        Line FindNearest(XYZ point, XYZ side);
     }
 }
