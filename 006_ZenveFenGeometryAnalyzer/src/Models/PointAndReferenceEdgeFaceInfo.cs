@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry.DataClasses;
 
 namespace ZenveFen.GeometryAnalyzer.Models
 {

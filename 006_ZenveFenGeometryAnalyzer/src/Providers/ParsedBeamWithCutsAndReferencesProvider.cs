@@ -2,6 +2,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
+using ZenveFen.Geometry.DataClasses;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.Models;
 
