@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
-using ZenveFen.Tracing;
 using ZenveFen.Geometry;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms

@@ -18,5 +18,13 @@ namespace ZenveFen.Revit.WPFStyles.Attributes
         public string Key { get; }
         public string DefaultValue { get; }
         public string Description { get; }
+
+        /// <summary>
+        /// The member's text, as the given lookup (key, default text) finds it.
+        /// </summary>
+        public string GetLocalizedString(Func<string, string, string> lookup)
+        {
+            return lookup(Key, DefaultValue);
+        }
     }
 }

@@ -1,5 +1,4 @@
 using Ac.Mui;
-using Ac.WpfControls;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Repository.Configuration;

@@ -71,7 +71,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 
 
                     _nonFilteredElementsLineBased = symbols.FindAll(x => x.IsElementOfCategory(BuiltInCategory.OST_StructuralFraming))
-                          .Select(x => new ElementAndIdAndName(x, x.Id, x.GetFamilyAndTypeName())).OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                          .Select(x => new ElementAndIdAndName(x, x.Id, x.GetFamilyAndTypeName())).OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
 
 
                     foreach (FamilySymbol symbol in symbols.Where(SmartDetailSupportedCategories.IsSuppordedDetail))
@@ -80,7 +80,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                     }
 
 
-                    _nonFilteredElementsWithInfo= _nonFilteredElementsWithInfo.OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                    _nonFilteredElementsWithInfo= _nonFilteredElementsWithInfo.OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
 
 
 
@@ -96,7 +96,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                     }
                     // The list is sorted before removing duplicate names, so the copy that
                     // survives for each name depends on the sorted order.
-                    fabricationHangers = fabricationHangers.OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                    fabricationHangers = fabricationHangers.OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
                     fabricationHangers = fabricationHangers.DistinctByExt(x => x.Name).ToList();
                     // Sorting and DistinctByExt produce new lists, so the result must be stored
                     // back into the dictionary.
@@ -140,7 +140,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                     }
 
                     // The sort puts the "none" entry among the names instead of keeping it first.
-                    _lineBasedStructuralTypesFinal =  _lineBasedStructuralTypesFinal.OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                    _lineBasedStructuralTypesFinal =  _lineBasedStructuralTypesFinal.OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
                     
 
                     // Family symbols are added first. AddToCahcedDictionary keeps the first
@@ -174,7 +174,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
             {
                 var collector = new FilteredElementCollector(currDoc);
                 conn.AddRange(collector.WherePasses(new ElementMulticategoryFilter(GetConnetionCategories())).WhereElementIsElementType()
-                    .OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ThenBy(x => x.Name, new AlphanumComparatorFast<string>())
+                    .OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ThenBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>())
                     .ToList());
 
                
@@ -322,7 +322,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                 return res;
             }
 
-            return res.OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+            return res.OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
         }
 
 
@@ -511,7 +511,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                     if (list.Any())
                     {
                         _nonFilteredElementsWithInfo.AddRange(list);
-                        _nonFilteredElementsWithInfo = _nonFilteredElementsWithInfo.OrderBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                        _nonFilteredElementsWithInfo = _nonFilteredElementsWithInfo.OrderBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
                     }
 
                     foreach (var symbol in list)

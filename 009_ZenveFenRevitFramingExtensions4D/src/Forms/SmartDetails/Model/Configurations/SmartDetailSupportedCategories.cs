@@ -20,7 +20,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         public static Dictionary<BuiltInCategory ,SelectCategory> DetailCategoryToNameMap = new Dictionary<BuiltInCategory, SelectCategory>()
         {
             { BuiltInCategory.OST_StructuralFraming, SelectCategory.structuralframing },
-             { BuiltInCategory.OST_StructuralConnections,SelectCategory.structuralconnections },
+             { BuiltInCategory.OST_StructConnections,SelectCategory.structuralconnections },
             { BuiltInCategory.OST_GenericModel, SelectCategory.genericmodel },
             { BuiltInCategory.OST_MechanicalEquipment, SelectCategory.MechanicalEquipment },
             { BuiltInCategory.OST_ElectricalEquipment, SelectCategory.ElectricalEquipment },

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Tabs;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules

@@ -1,11 +1,8 @@
-using ZenveFen.Revit.FramingExtensions4D.WorkshopDrawings;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
-using ZenveFen.Revit.FramingExtensions4D.GlobalConstants;
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Tabs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 {

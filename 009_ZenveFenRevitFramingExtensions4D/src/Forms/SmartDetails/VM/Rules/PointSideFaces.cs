@@ -1,7 +1,5 @@
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
-using ZenveFen.Revit.FramingExtensions4D.WorkshopDrawings;
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Tabs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 {

@@ -650,7 +650,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
                 // The alphanumeric comparer orders digit runs by value, so types named "HEA 100"
                 // and "HEA 80" come out as "HEA 80", "HEA 100". Sorting is by family name first,
                 // then by type name.
-                output = output.OrderBy(x => x.Family.Name, new AlphanumComparatorFast<string>()).ThenBy(x => x.Name, new AlphanumComparatorFast<string>()).ToList();
+                output = output.OrderBy(x => x.Family.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ThenBy(x => x.Name, new AlphanumComparatorIvariantCultureInfo<string>()).ToList();
             }
 
             return output;

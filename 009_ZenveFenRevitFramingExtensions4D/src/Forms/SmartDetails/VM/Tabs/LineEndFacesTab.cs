@@ -1,6 +1,5 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 {
-	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Interface;
 	using System;
 	using System.Runtime.InteropServices;
 

@@ -1,8 +1,5 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 {
-	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Interface;
-	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Interface.Image;
-	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WpfControl.SmartDetailsImage;
 	using System;
 	using System.Runtime.InteropServices;
 

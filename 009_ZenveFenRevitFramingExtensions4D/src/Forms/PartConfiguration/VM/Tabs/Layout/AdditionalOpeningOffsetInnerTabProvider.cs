@@ -1,5 +1,4 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.FramingFamilyConfig;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout
 {
