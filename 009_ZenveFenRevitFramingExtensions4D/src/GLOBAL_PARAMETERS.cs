@@ -2,13 +2,8 @@ using System.IO;
 using Autodesk.Revit.DB;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Enums;
-using ZenveFen.Repository.Factory;
-using ZenveFen.Repository.Interface;
-using ZenveFen.Repository.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Utilities.AppDomainUtils;
-using ZenveFen.BimCore.ApiProvider;
 
 
 namespace ZenveFen.Revit.FramingExtensions4D

@@ -52,6 +52,92 @@ namespace ZenveFen.ElementUtils
             return Convert.ToDouble(TypeOf(beam)?.GetValue("h", "d") ?? 0.0);
         }
 
+        /// <summary>
+        /// The width of the member's section (see <see cref="GetBeamB"/>).
+        /// </summary>
+        public static double GetB(Element beam)
+        {
+            return GetB(beam, out _);
+        }
+
+        /// <summary>
+        /// The width of the member's section; success says whether its type has a width parameter.
+        /// </summary>
+        public static double GetB(Element beam, out bool success)
+        {
+            object value = TypeOf(beam)?.GetValue("b", "bf");
+            success = value != null;
+            return Convert.ToDouble(value ?? 0.0);
+        }
+
+        /// <summary>
+        /// The height of the member's section (see <see cref="GetBeamH"/>).
+        /// </summary>
+        public static double GetH(Element beam)
+        {
+            return GetH(beam, out _);
+        }
+
+        /// <summary>
+        /// The height of the member's section; success says whether its type has a height parameter.
+        /// </summary>
+        public static double GetH(Element beam, out bool success)
+        {
+            object value = TypeOf(beam)?.GetValue("h", "d");
+            success = value != null;
+            return Convert.ToDouble(value ?? 0.0);
+        }
+
+        /// <summary>
+        /// The flange thickness of a steel section ("tf"); 0 for a type without one.
+        /// </summary>
+        public static double GetTF(Element beam)
+        {
+            return Convert.ToDouble(TypeOf(beam)?.GetValue("tf") ?? 0.0);
+        }
+
+        /// <summary>
+        /// The type's width parameter ("b", else "bf"); null when it has neither.
+        /// </summary>
+        public static Parameter GetBParameter(Element beam)
+        {
+            var type = TypeOf(beam);
+            return type?.LookupParameter("b") ?? type?.LookupParameter("bf");
+        }
+
+        /// <summary>
+        /// The type's height parameter ("h", else "d"); null when it has neither.
+        /// </summary>
+        public static Parameter GetHParameter(Element beam)
+        {
+            var type = TypeOf(beam);
+            return type?.LookupParameter("h") ?? type?.LookupParameter("d");
+        }
+
+        /// <summary>
+        /// Writes the width to the type's width parameter, when it has one that can be written.
+        /// </summary>
+        public static void SetBeamB(Element beam, double value)
+        {
+            var parameter = GetBParameter(beam);
+            if (parameter != null && !parameter.IsReadOnly)
+            {
+                parameter.Set(value);
+            }
+        }
+
+        /// <summary>
+        /// Writes the height to the type's height parameter, when it has one that can be written.
+        /// </summary>
+        public static void SetBeamH(Element beam, double value)
+        {
+            var parameter = GetHParameter(beam);
+            if (parameter != null && !parameter.IsReadOnly)
+            {
+                parameter.Set(value);
+            }
+        }
+
         private static Element TypeOf(Element beam)
         {
             return beam is FamilyInstance instance ? (Element)instance.Symbol : beam;

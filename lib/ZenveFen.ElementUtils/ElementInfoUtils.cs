@@ -44,9 +44,17 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element's Mark; "" when it has none.
+        /// </summary>
+        public static string GetMark(this Element element)
+        {
+            return element?.get_Parameter(BuiltInParameter.ALL_MODEL_MARK).GetParameterValueAsStringNotNullable(string.Empty) ?? string.Empty;
+        }
+
+        /// <summary>
         /// "Family: Type" of an instance or type, to name it to the user.
         /// </summary>
-        public static string GetFamilyAndTypeName(Element element)
+        public static string GetFamilyAndTypeName(this Element element)
         {
             FamilySymbol symbol = (element as FamilyInstance)?.Symbol ?? element as FamilySymbol;
             if (symbol == null) return element.Name;

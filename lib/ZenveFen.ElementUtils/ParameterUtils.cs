@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
 {
-    public static class ParameterUtils
+    public static partial class ParameterUtils
     {
         /// <summary>
         /// The element's built-in parameter; null when the element does not have it.

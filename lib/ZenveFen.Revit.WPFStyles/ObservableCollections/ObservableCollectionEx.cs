@@ -64,6 +64,27 @@ namespace ZenveFen.Revit.WPFStyles.ObservableCollections
             PropertyChanged += handler;
         }
 
+        private PropertyChangedEventHandler _setHandler;
+
+        /// <summary>
+        /// Makes handler the one that this method set: it replaces the handler given by an earlier
+        /// call (handlers added otherwise stay), so a view model that sets it again is not called
+        /// twice.
+        /// </summary>
+        public void SetPropertyChangedEventHandler(PropertyChangedEventHandler handler)
+        {
+            if (_setHandler != null)
+            {
+                PropertyChanged -= _setHandler;
+            }
+
+            _setHandler = handler;
+            if (handler != null)
+            {
+                PropertyChanged += handler;
+            }
+        }
+
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
         ALL_MODEL_MODEL = -1010102,
         ALL_MODEL_URL = -1010101,
         ALL_MODEL_COST = -1001205,
+        ALL_MODEL_MARK = -1001203,
         ALL_MODEL_TYPE_MARK = -1010106,
         KEYNOTE_PARAM = -1002502,
         UNIFORMAT_CODE = -1002500,

@@ -8,6 +8,9 @@ namespace Autodesk.Revit.DB
     {
         public FamilyPlacementType FamilyPlacementType { get; set; } = FamilyPlacementType.OneLevelBased;
 
+        /// <summary>The structural material that the family is made for.</summary>
+        public Structure.StructuralMaterialType StructuralMaterialType { get; set; } = Structure.StructuralMaterialType.Undefined;
+
         /// <summary>The ids of the family's types in its document.</summary>
         public ISet<ElementId> GetFamilySymbolIds() =>
             new HashSet<ElementId>(new FilteredElementCollector(Document).OfClass(typeof(FamilySymbol))

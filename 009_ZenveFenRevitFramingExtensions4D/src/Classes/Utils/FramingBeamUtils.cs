@@ -1,11 +1,9 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Cache;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Setttings;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 using System.ComponentModel.DataAnnotations;
-using static ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.DefaultConfigClass;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
     public static class FramingBeamUtils {

@@ -11,6 +11,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
     /// </summary>
     public class SerializedTrimmerItem : SerializedTypeByDepthAndCount
     {
+        /// <summary>
+        /// The rows of the row count and of where the first and the inner rows run: group name +
+        /// this + index.
+        /// </summary>
+        public const string RowCountRuleName = "ruleTrimmerRowCount";
+        public const string PositionRuleName = "TrimmerType";
+        public const string SecondRowPositionRuleName = "SecondRowTrimmerType";
+
         public SerializedTrimmerItem()
         {
         }
@@ -48,10 +56,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
             base.UpdateFromRuleParameters(ruleParameters, groupName, index, doc);
             string nr = index.ToString();
             Rotate90 = ruleParameters.UpdateBoolean("ruleRotate90" + nr, Rotate90);
-            StudCount = ruleParameters.UpdateInt(groupName + "ruleTrimmerStudCount" + nr, StudCount);
-            RowCount = ruleParameters.UpdateInt(groupName + "ruleTrimmerRowCount" + nr, RowCount);
-            TrimmerPosition = ruleParameters.UpdateEnum(groupName + "ruleTrimmerPosition" + nr, TrimmerPosition);
-            InternalSecondRowTrimmerPossition = ruleParameters.UpdateEnum(groupName + "ruleSecondRowTrimmerPosition" + nr, InternalSecondRowTrimmerPossition);
+            RowCount = ruleParameters.UpdateInt(groupName + RowCountRuleName + nr, RowCount);
+            TrimmerPosition = ruleParameters.UpdateEnum(groupName + PositionRuleName + nr, TrimmerPosition);
+            InternalSecondRowTrimmerPossition = ruleParameters.UpdateEnum(groupName + SecondRowPositionRuleName + nr, InternalSecondRowTrimmerPossition);
         }
     }
 }

@@ -47,6 +47,24 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         }
 
         /// <summary>
+        /// The same type as stud settings hold one (the depth from the layer as UseCoreData).
+        /// </summary>
+        public CommonTypeInfoBase ToCommonTypeInfoBase()
+        {
+            return new CommonTypeInfoBase
+            {
+                TypeFamilyName = TypeFamilyName,
+                TypeName = TypeName,
+                TypeUID = TypeUID,
+                Width = Width,
+                Depth = Depth,
+                Rotate180 = Rotate180,
+                UseCoreData = IsDepthDefinedByExternalSources,
+                IsTypeFoundInCurrentProject = FoundInCurrentProject,
+            };
+        }
+
+        /// <summary>
         /// The type to place: the stored one, or, when the depth comes from the layer, the type of
         /// its family with that depth (made when the family has none). Null when the document
         /// lacks the type.

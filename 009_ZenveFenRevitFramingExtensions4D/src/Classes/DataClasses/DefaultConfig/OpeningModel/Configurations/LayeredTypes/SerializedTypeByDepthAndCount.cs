@@ -1,3 +1,7 @@
+using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
+using ZenveFen.Revit.WPFStyles.ObservableCollections;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
 {
     /// <summary>
@@ -6,6 +10,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
     /// </summary>
     public class SerializedTypeByDepthAndCount : SerializedTypeByDepth
     {
+        /// <summary>
+        /// The row of the stud count: group name + this + index.
+        /// </summary>
+        public const string StudCountRuleName = "ruleTrimmerStudCount";
+
         public SerializedTypeByDepthAndCount()
         {
         }
@@ -20,5 +29,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         public int StudCount { get; set; }
 
         public int StudCountRight { get; set; }
+
+        /// <summary>
+        /// Reads the type's rows (see the base) and its stud count.
+        /// </summary>
+        public override void UpdateFromRuleParameters(ObservableCollectionEx<RuleParameterExtended> ruleParameters, string groupName, int index, Document doc)
+        {
+            base.UpdateFromRuleParameters(ruleParameters, groupName, index, doc);
+            StudCount = ruleParameters.UpdateInt(groupName + StudCountRuleName + index, StudCount);
+        }
     }
 }
