@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.GeometryAnalyzer.Enums;
 
 namespace ZenveFen.GeometryAnalyzer.Models
 {
@@ -11,6 +12,23 @@ namespace ZenveFen.GeometryAnalyzer.Models
     public class CutInfo
     {
         public List<FaceInfo> AllFaces { get; set; } = new List<FaceInfo>();
+
+        /// <summary>
+        /// What made the cut when that is known before its faces are worked out (a detail's kind
+        /// of cut, or a cut by a solid or by voids).
+        /// </summary>
+        public CutType Type { get; set; }
+
+        /// <summary>
+        /// The element that makes the cut (a detail, or the element whose solid or voids cut);
+        /// null when the cut was found from the faces alone.
+        /// </summary>
+        public Element CuttingElement { get; set; }
+
+        /// <summary>
+        /// The faces read from the cutting element, when they stand in for AllFaces.
+        /// </summary>
+        public List<FaceInfo> CutFaces { get; set; }
 
         /// <summary>
         /// The edges of all the faces.

@@ -6,6 +6,9 @@ namespace ZenveFen.GeometryAnalyzer.Models
     public enum MarkingInfoType
     {
         Beam,
-        Dummy
+        Dummy,
+        EndMark,
+        Stud,
+        StudPosition
     }
 }

@@ -24,6 +24,21 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         public Plane Back { get; set; }
 
+        private Plane _startPlaneForDistance;
+
+        /// <summary>
+        /// The end plane that distances along the beam are measured from: Left unless set.
+        /// </summary>
+        public Plane StartPlaneForDistance
+        {
+            get => _startPlaneForDistance ?? Left;
+            set => _startPlaneForDistance = value;
+        }
+
+        public static void SetStartPlaneAsLeft(BoundingPlanes bp) => bp.StartPlaneForDistance = bp.Left;
+
+        public static void SetStartPlaneAsRight(BoundingPlanes bp) => bp.StartPlaneForDistance = bp.Right;
+
         public List<Plane> SidePlanes => new List<Plane> { Top, Bottom, Front, Back }.Where(p => p != null).ToList();
 
         public Plane GetBoundingPlaneByPosition(CutPosition position)

@@ -15,5 +15,10 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
         BoundingPlanes BP { get; set; }
 
         List<FaceInfo> Faces { get; }
+
+        /// <summary>
+        /// The cuts found on the beam before they are worked out, each with its faces.
+        /// </summary>
+        List<CutInfo> InitialCutouts { get; set; }
     }
 }

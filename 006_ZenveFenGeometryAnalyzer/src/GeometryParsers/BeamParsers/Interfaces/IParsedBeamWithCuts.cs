@@ -10,6 +10,6 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
     {
         IParsedBeam ParsedBeam { get; }
 
-        List<ICut> Cuts { get; }
+        List<ICut> Cuts { get; set; }
     }
 }

@@ -11,19 +11,13 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
     /// A cut that another element's solid or voids make in a beam, worked out from where the
     /// cutting faces lie against the beam's bounding planes.
     /// </summary>
-    public class CutByElement : ICut
+    public class CutByElement : CutBase
     {
         private const double Tolerance = 1e-6;
 
         private bool _isOpening;
 
-        public CutPosition Position { get; private set; }
-
-        public CutType Type { get; private set; }
-
-        public CutInfo CutData { get; private set; }
-
-        public bool IsOpeningCut() => _isOpening;
+        public override bool IsOpeningCut() => _isOpening;
 
         /// <summary>
         /// The cut of the cutting faces in the beam bounded by bp; null when they do not reach into
@@ -61,6 +55,9 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
                     ((crossed.Contains(CutPosition.Top) && crossed.Contains(CutPosition.Bottom)) ||
                      (crossed.Contains(CutPosition.Front) && crossed.Contains(CutPosition.Back)))
             };
+            // The cut begins where its faces come nearest the start plane, within the beam.
+            List<XYZ> faceCorners = cut.CutData.AllFaces.SelectMany(Corners).ToList();
+            cut.DistanceFromStart1 = faceCorners.Count == 0 ? 0 : System.Math.Max(0, faceCorners.Min(c => -Distance(c, bp.StartPlaneForDistance)));
             cut.Position = crossed.Count == 0 ? CutPosition.None
                 : crossed.Contains(CutPosition.Left) ? CutPosition.Left
                 : crossed.Contains(CutPosition.Right) ? CutPosition.Right

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.BimCore.Models.Enums;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.BimCore.Services.ElementFilterProviders;
 using ZenveFen.BimCore.Services.Parameters;

@@ -332,7 +332,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     // Clean cuts that interfere with tenons are removed from the beam before it is
                     // converted, so the part never carries both. The outcome flags are not used
                     // here.
-                    CutParsingHelperUtils.RemoveCleanCutsWhitchInterferenceWithTenons(beamWithCuts, out bool firstResult, out bool secondResult);
+                    bool firstResult = false, secondResult = false;
+                    CutParsingHelperUtils.RemoveCleanCutsWhitchInterferenceWithTenons(beamWithCuts, ref firstResult, ref secondResult);
                     PartType beamAsPart = _beamAsPartProvider.Provide(new BeamAsPartProviderArgs(frame, layer, beamWithCuts));
 
                     if (beamAsPart != null)

@@ -44,6 +44,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
                     CutByElement cut = CutByElement.Create(parsedBeam.BP, BeamParserOnlyBoundigPlanes.CollectFaces(cutting, transform), type);
                     if (cut != null)
                     {
+                        cut.CutData.CuttingElement = cutting;
                         cuts.Add(cut);
                     }
                 }

@@ -20,5 +20,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
         public BoundingPlanes BP { get; set; }
 
         public List<FaceInfo> Faces { get; }
+
+        public List<CutInfo> InitialCutouts { get; set; } = new List<CutInfo>();
     }
 }

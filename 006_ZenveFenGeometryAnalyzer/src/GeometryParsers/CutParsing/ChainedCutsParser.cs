@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using System.Linq;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.Cuts;
+using ZenveFen.GeometryAnalyzer.Models;
+
+namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing
+{
+    /// <summary>
+    /// Works out the cuts found on an element before (its InitialCutouts) through a chain of cut
+    /// parsers: each cut goes to the parsers in turn, and the first that makes it out gives its
+    /// cuts; a cut that no parser makes out gives none.
+    /// </summary>
+    public abstract class ChainedCutsParser : IChainedCutsParser
+    {
+        private readonly List<ICutParser> _parsers;
+
+        protected ChainedCutsParser(List<ICutParser> parsers)
+        {
+            _parsers = parsers;
+        }
+
+        public List<ICut> AnalyzeElementForCuts(IParsedElement element)
+        {
+            var cuts = new List<ICut>();
+            foreach (CutInfo cutInfo in (element as IParsedBeam)?.InitialCutouts ?? new List<CutInfo>())
+            {
+                List<ICut> parsed = _parsers.Select(p => p.Calculate(element, cutInfo)).FirstOrDefault(c => c?.Count > 0);
+                if (parsed != null)
+                {
+                    cuts.AddRange(parsed);
+                }
+            }
+            return cuts;
+        }
+    }
+}
