@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
@@ -18,6 +21,25 @@ namespace ZenveFen.ElementUtils
         public static HostObjAttributes GetHostObjectType(this HostObject host)
         {
             return host?.Document?.GetElement(host.GetTypeId()) as HostObjAttributes;
+        }
+
+        /// <summary>
+        /// The categories that host objects of the given classes stand in: walls, floors,
+        /// ceilings and roofs, each once.
+        /// </summary>
+        public static List<BuiltInCategory> GetBuiltInCategoriesFromHostObjectType(List<Type> hostObjectTypes)
+        {
+            var map = new List<Tuple<Type, BuiltInCategory>>
+            {
+                Tuple.Create(typeof(Wall), BuiltInCategory.OST_Walls),
+                Tuple.Create(typeof(Floor), BuiltInCategory.OST_Floors),
+                Tuple.Create(typeof(Ceiling), BuiltInCategory.OST_Ceilings),
+                Tuple.Create(typeof(RoofBase), BuiltInCategory.OST_Roofs),
+            };
+            return map.Where(m => hostObjectTypes != null && hostObjectTypes.Any(t => m.Item1.IsAssignableFrom(t) || t.IsAssignableFrom(m.Item1)))
+                .Select(m => m.Item2)
+                .Distinct()
+                .ToList();
         }
     }
 }

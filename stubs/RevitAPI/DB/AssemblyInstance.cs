@@ -1,5 +1,7 @@
-// Stand-in for Autodesk.Revit.DB.AssemblyInstance (Revit API): an assembly of member elements with its own transform.
+// Stand-in for Autodesk.Revit.DB.AssemblyInstance (Revit API): an assembly of member elements with its own transform and type.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -8,20 +10,88 @@ namespace Autodesk.Revit.DB
         private List<ElementId> _memberIds = new List<ElementId>();
         private Transform _transform = Transform.Identity;
 
+        /// <summary>
+        /// Adds the assembly and a new assembly type to the document; the members learn the
+        /// assembly they belong to. A member already in an assembly throws, as in Revit.
+        /// </summary>
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
+            if (assemblyMemberIds == null || assemblyMemberIds.Count == 0)
+                throw new ArgumentException("An assembly needs members.", nameof(assemblyMemberIds));
+            var members = assemblyMemberIds.Select(document.GetElement).ToList();
+            if (members.Any(m => m == null || m.AssemblyInstanceId != ElementId.InvalidElementId))
+                throw new ArgumentException("A member does not exist or is in an assembly already.", nameof(assemblyMemberIds));
+            var type = new AssemblyType();
+            document.AddElement(type);
+            type.Name = "Assembly " + type.Id.IntegerValue;
             var assembly = new AssemblyInstance
             {
-                _memberIds = new List<ElementId>(assemblyMemberIds),
-                NamingCategoryId = namingCategoryId
+                NamingCategoryId = namingCategoryId,
+                TypeId = type.Id,
             };
             document.AddElement(assembly);
+            assembly.AddMemberIds(assemblyMemberIds);
             return assembly;
         }
 
         public ElementId NamingCategoryId { get; set; }
 
+        /// <summary>
+        /// The name of the assembly's type. Setting a name that another assembly type holds
+        /// throws, as Revit refuses it.
+        /// </summary>
+        public string AssemblyTypeName
+        {
+            get { return Document?.GetElement(GetTypeId())?.Name ?? Name; }
+            set
+            {
+                var type = Document?.GetElement(GetTypeId());
+                if (type == null) { Name = value; return; }
+                if (Document.Elements.OfType<AssemblyType>().Any(t => t.Id != type.Id && t.Name == value))
+                    throw new ArgumentException("The assembly type name is in use.", nameof(value));
+                type.Name = value;
+            }
+        }
+
         public ICollection<ElementId> GetMemberIds() => new List<ElementId>(_memberIds);
+
+        public void AddMemberIds(ICollection<ElementId> memberIds)
+        {
+            foreach (var id in memberIds)
+            {
+                if (_memberIds.Contains(id)) continue;
+                var member = Document?.GetElement(id);
+                if (member != null) member.AssemblyInstanceId = Id;
+                _memberIds.Add(id);
+            }
+        }
+
+        /// <summary>An assembly can't be left without members: removing all of them throws, as in Revit.</summary>
+        public void RemoveMemberIds(ICollection<ElementId> memberIds)
+        {
+            var left = _memberIds.Where(id => !memberIds.Contains(id)).ToList();
+            if (left.Count == 0) throw new InvalidOperationException("An assembly can't lose all its members.");
+            foreach (var id in _memberIds.Except(left))
+            {
+                var member = Document?.GetElement(id);
+                if (member != null) member.AssemblyInstanceId = ElementId.InvalidElementId;
+            }
+            _memberIds = left;
+        }
+
+        /// <summary>Deletes the assembly and frees its members; returns their ids.</summary>
+        public ICollection<ElementId> Disassemble()
+        {
+            var members = GetMemberIds();
+            foreach (var id in members)
+            {
+                var member = Document?.GetElement(id);
+                if (member != null) member.AssemblyInstanceId = ElementId.InvalidElementId;
+            }
+            _memberIds.Clear();
+            Document?.Delete(Id);
+            return members;
+        }
 
         public Transform GetTransform() => _transform;
 

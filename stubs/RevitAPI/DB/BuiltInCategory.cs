@@ -48,5 +48,15 @@ namespace Autodesk.Revit.DB
         OST_Rebar = -2009000,
         OST_FabricAreas = -2009015,
         OST_StructConnections = -2009030,
+        OST_CalloutHeads = -2000547,
+        OST_DivisionProfile = -2000993,
+        OST_IOSModelGroups = -2000095,
+        OST_ProfileFamilies = -2003000,
+        OST_RoofOpening = -2000997,
+        OST_SWallRectOpening = -2000999,
+        OST_ShaftOpening = -2000996,
+        OST_SpecialityEquipment = -2001350,
+        OST_StructConnectionProfiles = -2009050,
+        OST_TitleBlocks = -2000280,
     }
 }

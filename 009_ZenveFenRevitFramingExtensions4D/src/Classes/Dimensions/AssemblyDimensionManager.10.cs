@@ -2,22 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using ZenveFen.ColorsTextures;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Repository;
-using ZenveFen.Revit.Extentions.Common.BuiltInParametersUtils;
-using ZenveFen.Revit.Extentions.Common.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Primitives;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Primitives.Base;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Storage;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
@@ -25,7 +19,6 @@ using ZenveFen.Utilities;
 
 using Autodesk.Revit.DB;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Drawings.DataClasses;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {

@@ -5,9 +5,7 @@ using Autodesk.Revit.DB;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Graphics;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Graphics.TextNotesManagement;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 
@@ -17,34 +15,26 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Intelligent.Extensions;
 
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingOut;
 
 
 using ZenveFen.Geometry;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Options;
 
 
 using ZenveFen;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Intelligent.Families;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Graphics.Dims;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.FrameProducts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Geometry.DataClasses;
 using static ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions.DimensionManager;
-using ZenveFen.GeometryAnalyzer.ParsersToCsharp;
 using ZenveFen.GeometryAnalyzer;
-using ZenveFen.ElementUtils.Classes.FamilyInstances.Beam;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {

@@ -1,20 +1,7 @@
-using Ac.Security;
-using ZenveFen.Common.Collections;
-using ZenveFen.CompoundStructureExtensions.CompoundStructures.CompoundStructureExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.Extentions.DimensionStyle;
-using ZenveFen.Revit.Extentions.FamilyInstanceExtensions;
-using ZenveFen.Revit.Extentions.FamilyInstanceExtensions.FamilyInstanceFactories;
-using ZenveFen.Revit.Extentions.FamilyInstanceExtensions.FamilyInstances;
-using ZenveFen.Revit.Extentions.FamilyInstanceExtensions.Sorters;
-using ZenveFen.Revit.Extentions.WallExtensions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Revit.MoreClasses.Comparers;
-using ZenveFen.Revit.FramingExtensions4D.Test.Test;
-using ZenveFen.Revit.FramingExtensions4D.WorkShop.WorkShopFramingContext.Constructability.DataClasses;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
@@ -22,14 +9,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Types;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.CompoundStructureExtensions.Classes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Comparers;
 using ZenveFen.Geometry.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Revit.CustomClasses.FrameSystemFamily;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {

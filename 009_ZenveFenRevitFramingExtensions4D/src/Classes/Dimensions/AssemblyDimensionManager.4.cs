@@ -9,9 +9,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Revit.FramingHanders.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ChangeTypes;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions

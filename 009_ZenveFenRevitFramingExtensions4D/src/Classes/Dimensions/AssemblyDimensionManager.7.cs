@@ -1,4 +1,5 @@
 using System;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -9,8 +10,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Extensions;
 using ZenveFen.Revit.UnitUtilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions

@@ -10,7 +10,6 @@ using Application = Autodesk.Revit.ApplicationServices.Application;
 using CreationOptions = Autodesk.Revit.DB.Options;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingDimensioning.Classes;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Utilities.PresentationInterfaces;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions

@@ -1,6 +1,5 @@
 using System;
 using ZenveFen.Common.ValueProviders.Interfaces;
-using ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Providers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ViewModels.TreeViewModels;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions

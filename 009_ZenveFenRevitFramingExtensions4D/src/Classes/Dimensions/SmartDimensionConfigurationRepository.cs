@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Providers;
 using ZenveFen.Utilities.AppDomainUtils;
 using Autodesk.Revit.DB;
 

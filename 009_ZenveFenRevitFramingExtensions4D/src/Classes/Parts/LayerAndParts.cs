@@ -5,9 +5,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts
     using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Utilities;
-    using ZenveFen.Revit.FramingExtensions4D.Frame.Layers.FrameAssemblies;
-    using ZenveFen.Revit.FramingExtensions4D.Utilities.Enums.FrameAssemblies;
 
     /// <summary>
     /// A compound layer together with its parts and flags that say how those parts are handled.

@@ -33,12 +33,10 @@ using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.WorkshopDrawings.Model;
 using Ac.ProgressBar;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
-using ZenveFen.ElementUtils.ReflectionUtils;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Ac.Mui;
 using FramingJoins = ZenveFen.Revit.FramingExtensions4D.FramingJoins;
-using ZenveFen.BID.WallJoins.Model.HostJoins.ExtraConfig;
 using Hlp = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.EnumHellper;
 using MessageBox = System.Windows.Forms.MessageBox;
 

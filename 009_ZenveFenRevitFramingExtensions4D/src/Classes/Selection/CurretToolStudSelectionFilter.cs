@@ -1,6 +1,5 @@
 using System;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Global;
 using Autodesk.Revit.UI.Selection;
 using Autodesk.Revit.DB;
 

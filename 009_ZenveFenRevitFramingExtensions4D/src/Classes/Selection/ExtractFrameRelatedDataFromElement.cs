@@ -3,7 +3,6 @@ using System.Linq;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.PartUtilities;
-using ZenveFen.POCO.Data.DataClasses;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;

@@ -3,7 +3,6 @@ using Autodesk.Revit.UI.Selection;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.SelectionFilter;
 using ZenveFen.Geometry;
-using ZenveFen.POCO.Data.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 

@@ -1,9 +1,9 @@
 using System.Linq;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 {

@@ -1,4 +1,5 @@
 using System;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -8,7 +9,6 @@ using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.FrameHost;

@@ -1,7 +1,7 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI.Selection;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataManagers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ViewModels;
 using ZenveFen.Utilities;
 using Ac.Mui;
 using Autodesk.Revit.UI.Selection;

@@ -7,17 +7,12 @@ using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Processes;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Frame.FBS;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.SFB;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.OtherFramingManagers;
-using ZenveFen.CompoundStructureExtensions.Classes.services.setting;
 using ZenveFen.CompoundStructureExtensions.Classes;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection

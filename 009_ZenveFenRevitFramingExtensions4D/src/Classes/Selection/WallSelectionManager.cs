@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Global;
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Utilities;
  
 using static ZenveFen.ElementExtentions.ElementCategory;
-using ZenveFen.Collections;
  
 using ZenveFen.ElementUtils;
 using Autodesk.Revit.UI;

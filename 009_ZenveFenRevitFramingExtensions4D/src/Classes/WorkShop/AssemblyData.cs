@@ -4,10 +4,6 @@ using Autodesk.Revit.UI;
 
 
 using ZenveFen.ElementUtils;
-using ZenveFen.ElementUtils.Analyzers.Beams;
-using ZenveFen.ElementUtils.Analyzers.Beams.Sloped;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enums;
-using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Ui.ModelLine.Logic.Collectors;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 {

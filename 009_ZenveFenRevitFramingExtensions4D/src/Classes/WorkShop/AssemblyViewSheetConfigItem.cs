@@ -1,9 +1,9 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

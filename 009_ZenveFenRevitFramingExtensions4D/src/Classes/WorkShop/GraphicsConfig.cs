@@ -1,15 +1,12 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyUnits;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Export.Hardware;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using ZenveFen.Revit.FramingExtensions4D.Visible;
 using ZenveFen.Utilities;
 
 using MessageBox = ZenveFen.Tools.Forms.GeometryAnalyzerMessageBoxes.MessageBoxEx;

@@ -1,6 +1,5 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies;
 using Autodesk.Revit.DB;
 using System;
 using System.Collections.Generic;

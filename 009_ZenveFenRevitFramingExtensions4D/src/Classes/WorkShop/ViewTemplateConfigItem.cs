@@ -1,4 +1,5 @@
 using System;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -13,7 +14,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
-using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 {

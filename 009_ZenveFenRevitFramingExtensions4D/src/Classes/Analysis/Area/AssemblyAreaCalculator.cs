@@ -7,9 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Enums;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Framing;
 using Autodesk.Revit.DB.Structure;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area

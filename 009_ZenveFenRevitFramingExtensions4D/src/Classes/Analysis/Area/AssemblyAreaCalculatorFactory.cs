@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ZenveFen.Common.Model;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Common;
 using ZenveFen.Revit.FramingExtensions4D.Forms.MarkupExtensions;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area

@@ -8,7 +8,6 @@ using Autodesk.Revit.UI;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingDimensioning;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileComparison;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;

@@ -5,8 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 
 using ZenveFen.ElementUtils;
-using ZenveFen.ElementUtils.ReflectionUtils;
-using ZenveFen.Revit.CompoundStructureExtensions;
 using ZenveFen.Revit.Extentions.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileComparison;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;

@@ -12,7 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Revit;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
 {
     using System;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
@@ -20,7 +21,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
     using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.SheetAlignment;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.CheckBoxes;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
@@ -32,21 +32,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
     using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
     using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
     using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement._3DViewOrientationSync;
     using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.VisibilityByLayer;
     using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
     using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-    using ZenveFen.Revit.FramingExtensions4D.Migrate2014;
-    using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
     using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
     using Ac.ProgressBar;
     using ZenveFen.Geometry;
     using Ac.Mui;
     using View = Autodesk.Revit.DB.View;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Geometry.BothSideProjectionOut;
 
     public class UpdateAssembly
     {

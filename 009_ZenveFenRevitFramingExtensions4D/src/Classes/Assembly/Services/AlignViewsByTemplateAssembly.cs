@@ -1,18 +1,14 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Plumbing;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.SmartAssemblies;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Utilities;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Views.Utilities;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.Views;
 using GlobalConstants;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
@@ -7,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
 using ZenveFen.Revit.FramingExtensions4D.Resources;
-using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views
 {

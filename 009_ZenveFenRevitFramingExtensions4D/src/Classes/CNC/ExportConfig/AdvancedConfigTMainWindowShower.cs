@@ -3,8 +3,6 @@ using System.Windows;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
-using ZenveFen.Revit.FramingExtensions4D.Forms.MolduresDesigner.View;
-using ZenveFen.Revit.FramingExtensions4D.Forms.MolduresDesigner.View.Forms;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Common.Filtering.Model;
 using ZenveFen.Common.UI;

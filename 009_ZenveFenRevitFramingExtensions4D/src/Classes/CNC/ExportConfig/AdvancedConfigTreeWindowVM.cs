@@ -6,7 +6,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
   using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
   using ZenveFen.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
   using ZenveFen.Revit.FramingExtensions4D.Forms;
-  using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc;
   using ZenveFen.Revit.WPFStyles.ObservableCollections;
   using Autodesk.Revit.DB;
   using Ac.Mui;

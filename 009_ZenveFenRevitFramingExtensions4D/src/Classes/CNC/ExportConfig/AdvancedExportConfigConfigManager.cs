@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Ac.Mui.Classes;
-using ZenveFen.CommonControls.UI.GetValueViews;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Repository.Configuration;
@@ -15,7 +13,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 {
     using Autodesk.Revit.DB;
 
-    using global::ZenveFen.CommonControls.Filtering.Implementations.Data;
     using global::ZenveFen.Common.Filtering.Model;
 
     /// <summary>

@@ -1,6 +1,3 @@
-using ZenveFen.Revit.FramingExtensions4D.Forms.MainFramingConfiguration.Output.CNC.Model;
-using ZenveFen.Revit.FramingExtensions4D.Model.MainFramingConfiguration;
-using Ac.WpfNotificationBase;
 using ZenveFen.CollectionExtensions;
 
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;

@@ -8,6 +8,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNCItems;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
+using ZenveFen.Revit.WPFStyles.Collections;
 using Autodesk.Revit.DB;
 using Element = Autodesk.Revit.DB.Element;
 

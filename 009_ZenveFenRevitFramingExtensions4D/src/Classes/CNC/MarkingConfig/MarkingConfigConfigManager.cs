@@ -2,7 +2,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {
     using ZenveFen.Common.Filtering.Implementations;
     using ZenveFen.Common.Filtering.Model;
-    using ZenveFen.Common.Filtering.UI;
     using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
     using ZenveFen.CommonControls.UI.TreeConfiguration;
     using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
@@ -12,12 +11,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
     using ZenveFen.Revit.Extentions.Utilities;
     using Autodesk.Revit.DB;
     using BimCore.Models.Parameters;
-    using CommonControls.UI.GetValueViews;
     using ElementExtentions;
     using Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
-    using Revit.FramingExtensions4D.Filtering.UI.TreeWindows;
-    using Revit.FramingExtensions4D.Localizations.Model.Implementations;
-    using Revit.FramingExtensions4D.UI.TreeWindows;
     using System;
     using System.Collections.Generic;
     using System.Linq;

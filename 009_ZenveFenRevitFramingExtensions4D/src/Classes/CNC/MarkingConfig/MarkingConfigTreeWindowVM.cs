@@ -15,7 +15,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;

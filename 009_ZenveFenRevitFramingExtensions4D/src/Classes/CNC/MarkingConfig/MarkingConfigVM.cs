@@ -6,13 +6,9 @@ using System.IO;
 using System.Xml.Serialization;
 using ZenveFen.CommonControls.Filtering;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-using ZenveFen.Common.Extensions;
 using ZenveFen.Common.Filtering;
 using ZenveFen.Common.Filtering.Model;
-using ZenveFen.Common.Output.Validation;
-using ZenveFen.Common.RC.Commands;
 using ZenveFen.ElementUtils.StorageClasses;
-using ZenveFen.ElementUtils.Validation;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;
 using ZenveFen.Utilities;
@@ -21,13 +17,9 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNCItems;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CommonItems;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Marking.FramingMarking.Conf;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Marking.FramingMarking.View;
-using ZenveFen.Revit.FramingExtensions4D.Extentions;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
-using GongSolutions.Wpf.DragDrop;
+using ZenveFen.Revit.WPFStyles.Collections;
 using ZenveFen.Utilities.Xml.Extentions;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {

@@ -1,8 +1,5 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
-using ZenveFen.CommonControls.Attributes;
-using ZenveFen.Constants;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Marking.FramingMarking.Conf;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {

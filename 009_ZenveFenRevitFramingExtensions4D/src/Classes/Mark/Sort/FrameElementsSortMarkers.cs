@@ -1,4 +1,5 @@
 using System;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
@@ -6,12 +7,9 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort.SortMarkers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;

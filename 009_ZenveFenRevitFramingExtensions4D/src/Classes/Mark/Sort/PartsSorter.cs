@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using ZenveFen.Repository.Common;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.IniAnalizers;
 using ZenveFen.Geometry;
 using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

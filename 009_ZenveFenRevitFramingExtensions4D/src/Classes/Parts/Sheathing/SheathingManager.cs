@@ -8,13 +8,11 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.Extentions.BID.WallJoins.Base;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.PartUtilities;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Ac.ProgressBar;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Model;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using Ac.Mui;
 

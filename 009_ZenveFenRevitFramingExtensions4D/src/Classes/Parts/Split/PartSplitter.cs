@@ -4,10 +4,7 @@ using System.Linq;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.Geometry;
-using ZenveFen.LinqAdditional;
-using ZenveFen.Revit.CompoundStructureAdvanced;
 using ZenveFen.Revit.Extentions.InsertElements;
-using ZenveFen.Revit.FramingExtensions2020.FrameHostExtensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
@@ -31,10 +28,8 @@ using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.ElementUtils.SelectionFilter;
-using ZenveFen.ElementUtils.ParameterUtilities;
 
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Host;
 using ZenveFen.ElementUtils.CutUtils;
 using Ac.ProgressBar;
 

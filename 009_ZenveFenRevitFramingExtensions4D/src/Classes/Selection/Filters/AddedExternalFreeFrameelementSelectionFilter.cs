@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.DB;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ExportClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters

@@ -3,7 +3,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI.Selection;
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.ElementExtentions.Selection;
 using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;

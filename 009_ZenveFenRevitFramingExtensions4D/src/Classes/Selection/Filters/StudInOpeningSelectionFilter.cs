@@ -1,8 +1,7 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Stud;
 using ZenveFen.ElementUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters

@@ -9,10 +9,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.SelectionFilters;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.CommonFrame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Shared;
 
 
 

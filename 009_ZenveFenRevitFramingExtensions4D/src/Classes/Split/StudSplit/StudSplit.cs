@@ -10,13 +10,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Omitted;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Complement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Split.Helpers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ToDXF;
-using ZenveFen.Revit.FramingExtensions4D.Shared;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
 {

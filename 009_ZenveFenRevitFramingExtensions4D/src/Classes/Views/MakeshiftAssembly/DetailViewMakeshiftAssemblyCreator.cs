@@ -5,19 +5,15 @@ using Ac.ProgressBar;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.PartUtilities;
-using ZenveFen.ElementUtils.TransactionUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Annotations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Dimensions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.BIM.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ProgressBar;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.AssemblyViewTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.VisibilityByLayer;
@@ -29,7 +25,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using FramingHost = ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingHost;
 using WallAndFrames = ZenveFen.Revit.FramingExtensions4D.Classes.Selection.WallAndFrames;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Base.Filters;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
 {

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using ZenveFen.ElementUtils;
-using ZenveFen.GeometryAnalyzer.Classes;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Repository.Configuration.Interfaces;
 using ZenveFen.Repository.Configuration;

@@ -1,5 +1,6 @@
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model

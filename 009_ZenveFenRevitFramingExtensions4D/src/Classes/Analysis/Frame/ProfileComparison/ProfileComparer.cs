@@ -1,4 +1,5 @@
 using ZenveFen.Geometry;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -10,8 +11,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Geometry.Comparers;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
-using ZenveFen.Geometry.Model;
 using ZenveFen.CompoundStructureExtensions.Utilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileComparison

@@ -1,4 +1,5 @@
 using ZenveFen.Geometry;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
@@ -8,7 +9,6 @@ using ZenveFen.CollectionExtensions;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileComparison
 {

@@ -8,8 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.UI;
-using ZenveFen.Revit.FramingExtensions4D.UI.ViewModels.UpdateWall;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile.FrameProfileWithOffset
 {

@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.OpeningsInLayerProfile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Revit;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile.FrameProfileWithOffset

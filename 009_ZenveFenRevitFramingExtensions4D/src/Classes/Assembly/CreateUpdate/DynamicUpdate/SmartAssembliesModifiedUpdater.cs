@@ -6,7 +6,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Events;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager.TypeChange;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
@@ -14,8 +13,6 @@ using ZenveFen.Utilities.AppDomainUtils;
 using Ac.ProgressBar;
 using Ac.Mui;
 using ZenveFen.ElementUtils;
-using ZenveFen.ElementUtils.RevitUiUtils;
-using ZenveFen.GlobalConstants;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.DynamicUpdate
 {

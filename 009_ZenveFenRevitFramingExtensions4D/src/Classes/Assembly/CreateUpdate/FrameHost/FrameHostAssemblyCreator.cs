@@ -13,7 +13,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager.TypeChange;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;

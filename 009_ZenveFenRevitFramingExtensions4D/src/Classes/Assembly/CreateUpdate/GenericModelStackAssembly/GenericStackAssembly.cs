@@ -5,7 +5,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHost
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementExtentions;
-using ZenveFen.WorkshopDrawings.Views;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.GenericModelStackAssembly
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.UI;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
@@ -13,9 +12,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport;
 using Ac.ProgressBar;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Members;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.DebugUtilities;
 
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using Autodesk.Revit.UI;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CivilObjectUtilities.CommonUtilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;

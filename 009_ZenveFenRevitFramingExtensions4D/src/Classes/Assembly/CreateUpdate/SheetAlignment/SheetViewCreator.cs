@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Migrate2014;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.ElementUtils;
 

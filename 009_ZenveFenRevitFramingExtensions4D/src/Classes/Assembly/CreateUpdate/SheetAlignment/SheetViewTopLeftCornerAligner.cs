@@ -1,7 +1,6 @@
 using System;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Migrate2014;
 using Autodesk.Revit.DB;
 using static ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils.SheetUtilities;
 using static ZenveFen.ElementUtils.CollectorUtils;

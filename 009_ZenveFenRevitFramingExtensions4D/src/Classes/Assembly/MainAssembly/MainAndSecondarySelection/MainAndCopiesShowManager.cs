@@ -1,8 +1,8 @@
 using System;
+using ZenveFen.Common.Excecutors.AppDomainBasedStatic;
 using System.Collections.Generic;
 using System.Windows.Media.Imaging;
 using ZenveFen.CommonControls.Models.Commands;
-using ZenveFen.Common.Excecutors.AppDomainBasedStatic;
 using Autodesk.Revit.UI.Events;
 using Autodesk.Revit.DB.Events;
 using System.Windows;

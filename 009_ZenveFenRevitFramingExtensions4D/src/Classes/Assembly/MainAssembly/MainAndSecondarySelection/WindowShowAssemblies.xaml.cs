@@ -1,16 +1,15 @@
 using System;
+using ZenveFen.Common.Excecutors.AppDomainBasedStatic;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
-using ZenveFen.Common.Excecutors.AppDomainBasedStatic;
 using ZenveFen.CommonControls.Models.Commands;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.ParameterUtils;
-using ZenveFen.ElementUtils.SelectionFilters;
 using ZenveFen.Revit.Extentions.BIDGUI;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
@@ -19,7 +18,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainAndSe
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Converters;
 using ZenveFen.Revit.WPFStyles.Controls;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;

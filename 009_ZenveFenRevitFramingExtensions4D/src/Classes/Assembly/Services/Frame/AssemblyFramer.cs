@@ -1,11 +1,8 @@
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Logger;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using Autodesk.Revit.DB;

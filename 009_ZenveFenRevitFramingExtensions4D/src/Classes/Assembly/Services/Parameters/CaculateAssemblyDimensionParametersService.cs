@@ -1,20 +1,17 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.Extentions.GravityPoint;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Logger;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using System;
 using System.Linq;
 using Ac.Mui;
-using Ac.Mui.MessageBox;
 using Ac.ProgressBar;
 using Autodesk.Revit.Attributes;
 

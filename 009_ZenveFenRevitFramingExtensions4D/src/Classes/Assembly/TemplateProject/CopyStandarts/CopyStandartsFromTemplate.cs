@@ -9,9 +9,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Co
     using ZenveFen.CollectionExtensions;
     using ZenveFen.ElementExtentions;
     using ZenveFen.ElementUtils;
-    using ZenveFen.ElementUtils.CopyUtils;
     using ZenveFen.ElementUtils.FamilyUtils;
-    using ZenveFen.Revit.Extentions.Migrate2014;
     using ZenveFen.Revit.Extentions.Utilities;
     using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
     using ZenveFen.Utilities;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.ElementUtils.CopyUtils;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Transfer

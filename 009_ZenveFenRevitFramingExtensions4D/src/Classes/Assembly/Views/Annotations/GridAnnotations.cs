@@ -11,8 +11,6 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GridUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.ElementExtentions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Exceptions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.StartUp;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

@@ -1,15 +1,12 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using ZenveFen.BimCore.ElementsModyficator.Style.Dimensions;
-using ZenveFen.BimCore.ElementsSearch.Search;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Tag;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
-using ZenveFen.Revit.FramingExtensions4D.Utils.ExceptionHandlers;
 using ZenveFen.Utilities.AppDomainUtils;
 using System;
 using System.Linq;

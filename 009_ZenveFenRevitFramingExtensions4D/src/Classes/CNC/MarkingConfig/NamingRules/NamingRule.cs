@@ -10,6 +10,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNCItems;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
+using ZenveFen.Revit.WPFStyles.Collections;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.BimCore.Models.NamingPartInfo;
-using ZenveFen.Common.MvvmHelper;
-using ZenveFen.Common.Wrappers.SpatialQueryFilters.Planes;
 using ZenveFen.CommonControls.DTO;
 using ZenveFen.Utilities;
 

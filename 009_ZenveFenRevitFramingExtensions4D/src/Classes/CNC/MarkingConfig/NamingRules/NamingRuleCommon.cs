@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Autodesk.Revit.DB;
 using ZenveFen.BimCore.Models.NamingPartInfo;
-using ZenveFen.BimCore.Schema.ConfigureElements.LayoutConfigs;
-using ZenveFen.Common.MvvmHelper;
-using ZenveFen.Common.Wrappers.SpatialQueryFilters.Planes;
 using ZenveFen.CommonControls.DTO;
 using ZenveFen.Utilities;
 

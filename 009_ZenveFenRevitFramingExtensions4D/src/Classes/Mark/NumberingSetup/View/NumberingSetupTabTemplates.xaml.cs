@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.CommonControls.UI.TreeConfiguration.Configuration.Dialogs;
 using ZenveFen.ElementExtentions;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View

@@ -1,5 +1,4 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Converters;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using System.Xml.Serialization;
 

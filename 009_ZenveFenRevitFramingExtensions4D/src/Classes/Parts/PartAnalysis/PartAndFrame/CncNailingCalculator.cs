@@ -14,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;

@@ -1,5 +1,4 @@
 using ZenveFen.Geometry;
-using ZenveFen.GeometryAnalyzer.Analyzers.TotalOverview.CoverPriorityAnalysis;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using Autodesk.Revit.DB;
 using System.Collections.Generic;

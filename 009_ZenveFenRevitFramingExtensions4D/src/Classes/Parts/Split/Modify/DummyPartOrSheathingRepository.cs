@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using ZenveFen.Common;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Modify

@@ -14,11 +14,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using System.Linq;
 using ZenveFen.Common;
-using ZenveFen.Common.Persistance;
-using ZenveFen.Common.Persistance.ExtendedData;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 using TMainWindow2 = ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.TMainWindow2PartOrSheathingConfigurationShower;
 using FrameLayerType = ZenveFen.Revit.FramingExtensions4D.Frame.Layers.FrameLayerType;
 

@@ -1,11 +1,8 @@
-using ZenveFen.Common.Persistance.ExtendedData;
 using Autodesk.Revit.DB;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using ZenveFen.Common;
-using ZenveFen.Common.Persistance;
-using ZenveFen.Common.Persistance.Entity;
 using ZenveFen.ElementUtils.PersistanceUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Modify

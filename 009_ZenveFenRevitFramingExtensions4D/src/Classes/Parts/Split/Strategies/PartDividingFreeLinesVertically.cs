@@ -12,8 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
-using ZenveFen.Geometry.Curves;
-using ZenveFen.Geometry.Curves.Extracting;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;

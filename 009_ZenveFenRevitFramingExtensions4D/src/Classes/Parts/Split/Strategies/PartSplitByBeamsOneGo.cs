@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using ZenveFen.AngleUtils;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Revit.Extentions.FamilyInstance.FramingMembers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameSizing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;

@@ -4,7 +4,6 @@ using ZenveFen.Geometry;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.Revit.Extentions.InsertElements;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameSizing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;

@@ -4,7 +4,6 @@ using System.Linq;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.SplitSettings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.OtherElements;

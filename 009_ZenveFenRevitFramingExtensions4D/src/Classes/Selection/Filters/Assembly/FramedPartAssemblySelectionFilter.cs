@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Persistance;
 using ZenveFen.ElementUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Assembly

@@ -1,11 +1,10 @@
 using System;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Stud;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Openings
 {

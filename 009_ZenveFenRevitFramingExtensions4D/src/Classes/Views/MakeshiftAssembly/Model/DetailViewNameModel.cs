@@ -5,6 +5,7 @@ using System.ComponentModel;
 using ZenveFen.Revit.WPFStyles.Base;
 
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
+using ZenveFen.Revit.WPFStyles.Collections;
 using System.Windows.Input;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Model;
 using System.Xml.Serialization;

@@ -1,4 +1,3 @@
-using ZenveFen.Revit.Sections.ViewSectionMaster.UI;
 
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -6,7 +5,6 @@ using System.Windows.Controls;
 
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Utilities.AppDomainUtils;
-using ZenveFen.Utilities.Repository;
 using MainWindow = ZenveFen.Revit.FramingExtensions4D.Forms.MainWindow;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx

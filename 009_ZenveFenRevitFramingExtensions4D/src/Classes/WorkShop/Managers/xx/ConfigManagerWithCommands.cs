@@ -1,17 +1,11 @@
-using ZenveFen.Common.Forms;
-using ZenveFen.CompoundStructureExtensions.Converters;
-using ZenveFen.Nw;
 using ZenveFen.Repository;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Forms.SmartAssembly.Helpers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Command;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.PdfConfig;
 using ZenveFen.Revit.WPFStyles.Base;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;

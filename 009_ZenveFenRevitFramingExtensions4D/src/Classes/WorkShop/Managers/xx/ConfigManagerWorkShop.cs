@@ -3,7 +3,6 @@ using ZenveFen.Common.Model;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Configuration;
-using ZenveFen.GlobalConstants;
 using ZenveFen.Repository.Common;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.Extentions.Utilities;

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using ZenveFen.Constants;
 using ZenveFen.ElementExtentions;
-using ZenveFen.ElementExtentions.CNC;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementUtils;
 using Autodesk.Revit.DB;

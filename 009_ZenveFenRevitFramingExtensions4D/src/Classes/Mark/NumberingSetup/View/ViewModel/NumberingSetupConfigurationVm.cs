@@ -8,7 +8,6 @@ using Ac.Mui;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Common.Model;
 using ZenveFen.Repository.Common;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Library;

@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
-using ZenveFen.Utilities.ErrorLogUtils;
 using System;
 using ZenveFen.GeometryAnalyzer;
 using ZenveFen.GeometryAnalyzer.Analyzers;

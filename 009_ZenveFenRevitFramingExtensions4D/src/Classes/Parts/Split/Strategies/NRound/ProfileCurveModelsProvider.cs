@@ -5,7 +5,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Revit.ElementExtentions;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;

@@ -5,7 +5,6 @@ using ZenveFen.ElementUtils;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
-using ZenveFen.Utilities.ErrorLogUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Revit.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;

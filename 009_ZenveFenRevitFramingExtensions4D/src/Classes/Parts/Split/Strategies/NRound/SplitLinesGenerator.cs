@@ -1,16 +1,11 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Lengthener;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.MostDistantPointsCreator;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.PartIntersections;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ElementSplitter;
-using ZenveFen.Revit.WPF.TestsOfMetodology.ffPanelization;
 using ZenveFen.WorkshopDrawings.Model;
 using System.Collections.Generic;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.PartIntersections.CrossingBeamsAndSegmentGenerator;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRound
 {

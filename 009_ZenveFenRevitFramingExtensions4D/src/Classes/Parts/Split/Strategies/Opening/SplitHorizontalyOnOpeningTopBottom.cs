@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.ElementExtentions.LineBeam;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Language;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Opening;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using ZenveFen.ElementUtils.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.Extentions.LineBeams;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Language;
 using Autodesk.Revit.DB;
 
 

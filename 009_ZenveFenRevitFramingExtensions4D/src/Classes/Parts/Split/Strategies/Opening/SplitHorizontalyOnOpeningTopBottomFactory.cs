@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.ElementExtentions.LineBeam;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Opening;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using ZenveFen.Common.ExtensionMethods;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.Analyzers;

@@ -2,13 +2,13 @@ using System.Linq;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.SplitExtentions.Models;
 
-namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 {
     /// <summary>
     /// The configuration that a layer's parts are split and marked by: a sheathing configuration

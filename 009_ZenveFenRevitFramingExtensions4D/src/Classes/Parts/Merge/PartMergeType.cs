@@ -1,4 +1,4 @@
-namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.Model
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge
 {
     /// <summary>
     /// How split parts of a layer are merged back: none, or horizontally, vertically, or both in an order.
