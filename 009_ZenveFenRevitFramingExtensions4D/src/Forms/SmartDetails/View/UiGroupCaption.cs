@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View
 {
     public class UiGroupCaption : INotifyPropertyChanged
     {

@@ -14,6 +14,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Classes
         private string _imageResourceName;
         private object _data;
         private object _visibilitySettings;
+        private bool _isVisible = true;
 
         public TreeViewNodeProvider(string displayName, ObservableCollectionEx<ITreeViewTabProvider> tabsProvider, string tag)
         {
@@ -33,5 +34,10 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Classes
         public object Data { get => _data; set => SetProperty(ref _data, value); }
 
         public object VisibilitySettings { get => _visibilitySettings; set => SetProperty(ref _visibilitySettings, value); }
+
+        /// <summary>
+        /// Whether the node shows in the tree; it does until it is hidden.
+        /// </summary>
+        public bool IsVisible { get => _isVisible; set => SetProperty(ref _isVisible, value); }
     }
 }

@@ -54,7 +54,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
             {
                 steelResource =
                     @"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\Forms\PartConfiguration\Resources\NonSheathingParts\Images";
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != theFramingHostType.WALL)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FRAME_HOST_TYPE.WALL)
                 {
                     if (GLOBAL_STATE.IsSteelTool())
                         return BaseImagePath.Replace(steelResource,
@@ -69,7 +69,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs
             }
             else
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != theFramingHostType.WALL)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FRAME_HOST_TYPE.WALL)
                 {
                     if (GLOBAL_STATE.IsSteelTool())
                         return BaseImagePath.Replace(steelResource,
