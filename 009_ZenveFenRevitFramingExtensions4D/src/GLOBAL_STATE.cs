@@ -5,18 +5,16 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Ac.Mui;
 using ZenveFen.Common;
-using ZenveFen.Common.Activators;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parameters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
-using ZenveFen.Repository.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using Autodesk.Revit.UI;
-using ZenveFen.Repository.Model.EntityFilters;
-using ZenveFen.BimCore.ApiProvider;
+
+using Config = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace ZenveFen.Revit.FramingExtensions4D
 {

@@ -35,6 +35,13 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>Inserts the binding with the definition's parameters under the given group.</summary>
+        public bool Insert(Definition definition, Binding binding, BuiltInParameterGroup parameterGroup)
+        {
+            definition.ParameterGroup = parameterGroup;
+            return Insert(definition, binding);
+        }
+
         public DefinitionBindingMapIterator ForwardIterator() => new DefinitionBindingMapIterator(_items);
     }
 }

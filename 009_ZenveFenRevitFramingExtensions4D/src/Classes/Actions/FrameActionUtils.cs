@@ -12,8 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Brite.Controls;
 using ZenveFen.Utilities.AppDomainUtils;
-using Tallenex.Mui;
-using Tallenex.ProgressBar;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Actions
 {

@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Cache;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Snippets.Extentions.Repository;
 using ZenveFen.ElementUtils;
 using ZenveFen.Repository;
 

@@ -7,8 +7,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D;
 
 using ZenveFen.ElementUtils;
-using ZenveFen.GlobalConstants;
-using ZenveFen.Common.Extensions;
 using ZenveFen.Repository;
 using ZenveFen.Utilities.StringUtils;
 

@@ -1,4 +1,3 @@
-using ZenveFen.Revit.Extentions.Global;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;

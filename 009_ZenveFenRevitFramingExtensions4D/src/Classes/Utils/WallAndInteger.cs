@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions.BID.WallJoins;
 using ZenveFen.Revit.Extentions.BID.WallJoins.Enums;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Data;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Repository.Common;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Repositories.Interfaces;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Utilities.AppDomainUtils;

@@ -13,7 +13,6 @@ using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.Views;
-using GlobalConstants;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 {

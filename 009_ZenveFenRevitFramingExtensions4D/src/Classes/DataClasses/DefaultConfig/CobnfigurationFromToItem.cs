@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
-using ZenveFen.Common.Helpers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
-using ZenveFen.Revit.Util;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using Autodesk.Revit.DB;
@@ -17,12 +15,6 @@ using Autodesk.Revit.DB.Structure;
 using ZenveFen.Common;
 using ZenveFen.Repository;
 using ZenveFen.Repository.Common;
-using ZenveFen.Repository.FramedOpenings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ConfigInfo;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util.EnumTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FramingDimensioning.v2.Configurations.FramingInfo;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FramingDimensioning.v2.Configurations.FramingInfo.Joints;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ConnectionRepositories;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {

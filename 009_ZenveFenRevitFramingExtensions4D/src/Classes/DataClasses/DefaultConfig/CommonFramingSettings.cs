@@ -2,9 +2,6 @@ using System.Windows.Controls;
 using System.Xml.Serialization;
 using static System.Math;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Windows;
-using ZenveFen.Revit.FramingExtensions4D.ElementExtentionsRuleRevit;
-using ZenveFen.Revit.FramingExtensions4D.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig

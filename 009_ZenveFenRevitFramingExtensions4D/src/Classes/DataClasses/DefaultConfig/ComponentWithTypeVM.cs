@@ -1,4 +1,3 @@
-using ZenveFen.CommonControls.Filtering.Definations;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;

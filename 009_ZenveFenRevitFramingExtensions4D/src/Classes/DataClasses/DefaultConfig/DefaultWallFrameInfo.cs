@@ -5,8 +5,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using ZenveFen.Revit.FramingExtensions4D.ProfileBayRules.RangeSpecificConfig;
-using ZenveFen.Revit.FramingExtensions4D.ProfileBayRules.TotalFrame;
 using Cfg = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 
 

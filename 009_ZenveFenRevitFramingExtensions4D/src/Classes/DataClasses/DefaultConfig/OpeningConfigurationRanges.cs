@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.StudOpeningTrimmers;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {

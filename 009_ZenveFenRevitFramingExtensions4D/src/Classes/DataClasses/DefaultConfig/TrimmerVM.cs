@@ -4,7 +4,6 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using System;
 using System.Collections.Generic;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Rules;
 using ZenveFen.ElementExtentions.StorageClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 

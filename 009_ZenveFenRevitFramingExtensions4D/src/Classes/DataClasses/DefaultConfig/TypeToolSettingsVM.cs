@@ -6,14 +6,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Features.VirtualLayers.AddVirtu
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
-using ZenveFen.Revit.Resources;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Common;
 using Ac.Mui;
-using Ac.WpfControls;
 using System.Xml.Serialization;
 using System.ComponentModel;
 

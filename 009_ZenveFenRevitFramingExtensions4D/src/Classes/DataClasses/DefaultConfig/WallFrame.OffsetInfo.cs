@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using Autodesk.Revit.DB;
-using Ac.Mui.Base;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
     public class WallFrameOffsetInfo : IRuleParameterExtendedProvider, INotifyPropertyChanged {

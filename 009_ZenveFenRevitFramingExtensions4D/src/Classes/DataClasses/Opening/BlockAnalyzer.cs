@@ -1,5 +1,4 @@
 using System.Linq;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameModifier;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using Autodesk.Revit.DB;

@@ -2,7 +2,6 @@ using System;
 using Autodesk.Revit.DB;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.ErrorMessages;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {

@@ -1,15 +1,11 @@
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.HelperClasses;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.CollectionExtensions;
-using ZenveFen.Revit.FramingExtensions4D.Update.Openings;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using Ac.Mui;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.DeckingFraming;
-using ZenveFen.Revit.FramingExtensions4D.Collections;
 using System.Xml.Serialization;
 
 

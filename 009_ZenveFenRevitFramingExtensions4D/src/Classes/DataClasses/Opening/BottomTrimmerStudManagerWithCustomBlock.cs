@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.DeckingFraming;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Ex;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;

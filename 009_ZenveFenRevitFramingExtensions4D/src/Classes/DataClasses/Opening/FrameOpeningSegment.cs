@@ -4,7 +4,6 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using ZenveFen.Revit.FramingExtensions4D.HelperClasses;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {

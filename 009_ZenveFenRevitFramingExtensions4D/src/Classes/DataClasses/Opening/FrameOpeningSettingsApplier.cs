@@ -4,16 +4,10 @@ using ZenveFen.ElementExtentions;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.DefaultValues;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations.RenderingPositions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.OpeningCompute;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Stud.Vertical.StudParameters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using ZenveFen.Revit.FramingExtensions4D.Utils.Profiles;
 using Autodesk.Revit.DB.Structure;
-using ZenveFen.Common.LogTracker;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {

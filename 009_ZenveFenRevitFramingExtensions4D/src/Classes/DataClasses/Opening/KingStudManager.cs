@@ -3,17 +3,12 @@ using Autodesk.Revit.DB;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingEventsSubscriberEventHandler;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Deleting;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using ZenveFen.Revit.FramingExtensions4D.HelperClasses;
-using ZenveFen.Revit.FramingExtensions4D.Geometry.GeneralFraming;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using System;
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Kings;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {

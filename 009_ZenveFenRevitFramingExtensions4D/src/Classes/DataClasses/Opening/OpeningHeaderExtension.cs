@@ -5,17 +5,10 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.ProfileGeometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Stud.FrameStud;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Symbols;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.VerticalFrames;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Positioning.Offsets.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using Autodesk.Revit.DB;
 using ZenveFen.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
-using ZenveFen.Revit.FramingExtensions4D.Exceptions;
 using ZenveFen.Utilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {

@@ -1,20 +1,10 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using CsvHelper;
-using CsvHelper.Configuration;
-using ZenveFen.BimCore.CommonUIAdapter;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.DefaultSettings.ImportExport;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Inserts.Trimmers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations.RenderingPositions.BottomJoined;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations.RenderingPositions.TopJoined;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.JoiningToOpeningHeader;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.OpeningHeadings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.OpeningSub;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.OpeningTrimmers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {

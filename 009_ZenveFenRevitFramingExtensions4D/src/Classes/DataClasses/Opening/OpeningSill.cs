@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameSegments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using Autodesk.Revit.DB;
 

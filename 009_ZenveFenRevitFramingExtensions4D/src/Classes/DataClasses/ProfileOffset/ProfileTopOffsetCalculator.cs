@@ -1,12 +1,10 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framework;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ProfileOffset
 {

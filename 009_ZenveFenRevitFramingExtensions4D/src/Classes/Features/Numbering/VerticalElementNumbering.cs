@@ -1,5 +1,4 @@
 using ZenveFen.Common;
-using ZenveFen.Common.MyClasses;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;

@@ -1,6 +1,5 @@
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Grid;
-using ZenveFen.GlobalConstants.ModificationStatus;
 using ZenveFen.Revit.Extentions.ElementId;
 using ZenveFen.Revit.FramingDimensioning.Services.FillFinder.Beams;
 using ZenveFen.Revit.FramingDimensioning.Structs.Beam;

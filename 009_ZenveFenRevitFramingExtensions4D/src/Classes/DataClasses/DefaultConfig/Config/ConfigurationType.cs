@@ -1,7 +1,6 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config
 {
     using ZenveFen.Revit.WPFStyles.Attributes;
-    using static ZenveFen.GlobalConstants.Languages.enums;
 
     /// <summary>
     /// Captions come from LocalizationKey. Wood is shown to users as "Frame".

@@ -8,17 +8,13 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.XmlHandling;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using ZenveFen.Revit.FramingExtensions4D.Models.DataModels;
-using ZenveFen.Revit.WPFStyles.CommonControls.Elements;
 using ZenveFen.Revit.WPFStyles.EventsHandlers.WeakAction;
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Utilities.AppDomainUtils;
 using System.IO;
-using ZenveFen.GlobalConstants;
 using ZenveFen.Repository.Common;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config

@@ -1,5 +1,4 @@
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
-using ZenveFen.Revit.FramingExtensions4D.Forms.RP.Forms.FramingConfiguration;
 using ZenveFen.Revit.WPFStyles.EventsHandlers.WeakAction;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config

@@ -1,7 +1,6 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel
 {
     using ZenveFen.Revit.WPFStyles.Attributes;
-    using static ZenveFen.GlobalConstants.Languages.enums;
 
     /// <summary>
     /// Z justification of a beam. Top is zero, so an unset value means Top, not Center.

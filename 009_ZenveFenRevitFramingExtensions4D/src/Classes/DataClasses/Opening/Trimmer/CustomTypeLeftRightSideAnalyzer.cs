@@ -10,7 +10,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ProfileBuilders;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using ZenveFen.GeometryAnalyzer.ValueObjects;

@@ -14,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.GlobalConstants;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Corners3D15;
 using ZenveFen.Revit.FramingExtensions4D.Ex.State;
 

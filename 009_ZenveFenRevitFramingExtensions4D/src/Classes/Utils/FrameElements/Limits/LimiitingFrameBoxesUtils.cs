@@ -1,5 +1,4 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Config.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;

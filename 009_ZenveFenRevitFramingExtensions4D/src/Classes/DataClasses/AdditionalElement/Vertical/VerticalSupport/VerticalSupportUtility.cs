@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.ElementUtils;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
-using ZenveFen.Common.Filtering.Implementations.Operations;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.Filtering.Model;
 using ZenveFen.CommonControls.Filtering.Implementations.FiltersBy;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml.Serialization;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-using ZenveFen.CommonControls.Filtering.Implementations.SimpleFilters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;

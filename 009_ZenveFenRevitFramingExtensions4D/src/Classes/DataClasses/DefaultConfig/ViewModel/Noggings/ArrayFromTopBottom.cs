@@ -1,7 +1,6 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
 {
     using ZenveFen.Revit.WPFStyles.Attributes;
-    using static ZenveFen.GlobalConstants.Languages.enums;
 
     /// <summary>
     /// Where a nogging array starts. None, the zero value, is the default.

@@ -2,7 +2,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 {
     using System.ComponentModel;
     using ZenveFen.Revit.WPFStyles.Attributes;
-    using static ZenveFen.GlobalConstants.Languages.enums;
 
     /// <summary>
     /// Which element is cut where bridging meets another element: neither, the other elements, or

@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.mtObjects.Beam;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;

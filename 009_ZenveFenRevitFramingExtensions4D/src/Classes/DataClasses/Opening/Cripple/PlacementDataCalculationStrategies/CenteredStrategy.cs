@@ -1,6 +1,5 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.NumericalUtils;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple.PlacementDataCalculationStrategies

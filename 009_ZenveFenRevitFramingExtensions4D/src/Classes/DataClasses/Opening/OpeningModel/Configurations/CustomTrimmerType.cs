@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Ac.WpfControls.MessageBoxEx;
 using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
@@ -12,7 +11,6 @@ using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using Autodesk.Revit.DB;
 using Castle.Core.Internal;
-using CsvHelper.Configuration.Attributes;
 using Document = Autodesk.Revit.DB.Document;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations

@@ -3,7 +3,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.ElementUtils;

@@ -1,20 +1,13 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingItems;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingItems.Group.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.RuleParameters;
-using ZenveFen.Revit.FramingExtensions4D.Classes.SplitExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.FramingMissingTypes;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Helpers;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -26,7 +19,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Ac.Mui;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.ElementInfo;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes
 {

@@ -10,7 +10,6 @@ using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using Prism.Events;
-using GLOBAL_CONSTANTS;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings.CustomJoins
 {
