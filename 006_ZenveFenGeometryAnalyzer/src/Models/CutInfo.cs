@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.GeometryAnalyzer.Enums;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 
 namespace ZenveFen.GeometryAnalyzer.Models
 {
@@ -29,6 +30,21 @@ namespace ZenveFen.GeometryAnalyzer.Models
         /// The faces read from the cutting element, when they stand in for AllFaces.
         /// </summary>
         public List<FaceInfo> CutFaces { get; set; }
+
+        /// <summary>
+        /// The parsed element that the cut was found on.
+        /// </summary>
+        public IParsedElement HostSolidData { get; set; }
+
+        /// <summary>
+        /// The face that the cut is made from, when one is.
+        /// </summary>
+        public FaceInfo MainFace { get; set; }
+
+        /// <summary>
+        /// Where the cut lies on the element, when that is known before the cut is worked out.
+        /// </summary>
+        public CutPosition Position { get; set; }
 
         /// <summary>
         /// The edges of all the faces.

@@ -218,6 +218,20 @@ namespace ZenveFen.Tests.GeometryAnalyzer
         }
 
         [Fact]
+        public void CltMachineNamesItsCutsAsTheBvxExporterReadsThem()
+        {
+            Drill(4, 0.2, 0.25);
+            Cut("Housing", XYZ.BasisZ, 1, new[] { P(7, 0.6, -0.5), P(8.5, 0.6, -0.5), P(8.5, 2, -0.5), P(7, 2, -0.5) });
+
+            List<ICut> cuts = Parse(HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.CltMachine), out _).OrderBy(c => c.DistanceFromStart1).ToList();
+
+            Assert.Equal(CutType.Drill, Assert.IsType<DrillCut>(cuts[0]).Type);
+            Assert.Equal(CutPosition.R, cuts[0].Position);
+            Assert.Equal(CutType.UnknownHolePocket, Assert.IsType<HousingCut>(cuts[1]).Type);
+            Assert.Equal(CutPosition.F, cuts[1].Position);
+        }
+
+        [Fact]
         public void TenonReplacesTheEndCutsWithinItsLengthAtItsEnd()
         {
             Cut("Tenon", XYZ.BasisY, 6,

@@ -18,6 +18,15 @@ namespace ZenveFen.CncWood.Utils
             RecalculatePointByPlanes(doc, point, xPlane, yPlane, zPlane, -1, -1, -1, absolute);
 
         /// <summary>
+        /// The point's distances inwards from the two planes as its X and Y, with Z 0.
+        /// </summary>
+        public static XYZ RecalculatePointByPlanesXY(Document doc, XYZ point, Plane xPlane, Plane yPlane)
+        {
+            XYZ inPlanes = RecalculatePointByPlanes(doc, point, xPlane, yPlane, xPlane);
+            return inPlanes == null ? null : new XYZ(inPlanes.X, inPlanes.Y, 0);
+        }
+
+        /// <summary>
         /// As above, with each distance set at the coordinate of the index given for its plane (0 X,
         /// 1 Y, 2 Z); -1 keeps it at its own (X for the first plane, Y for the second, Z for the
         /// third).

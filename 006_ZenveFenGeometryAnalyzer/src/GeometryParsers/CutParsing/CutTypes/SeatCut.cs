@@ -30,6 +30,11 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 
         public double DistanceFromReferenceSide { get; set; }
 
+        /// <summary>
+        /// How far along the beam from its start plane the cut's middle lies.
+        /// </summary>
+        public double DistanceFromStartByCenter { get; set; }
+
         public XYZ InsertionPoint { get; set; }
 
         public Curve LeftSideCenterFaceCurve { get; set; }

@@ -17,7 +17,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.MachineCutsParser
     /// The cuts of a member as the Hundegger exporter reads them: end cuts are clean cuts at the
     /// start (StartCut) or end (EndCut), cuts on a side keep the side's name (Top, Front, Bottom,
     /// Back: the machine's reference sides 1 to 4), tenons point to the Left or Right end and
-    /// square corners are Rectangular.
+    /// square corners are Rectangular. For its CLT machine, the cuts of panels as the BVX exporter
+    /// reads them: sides R, F, Bt and B (1 to 4), ends Lt and L (5 and 6).
     /// </summary>
     public class HundeggerCutsParser : ChainedCutsParser
     {
@@ -25,25 +26,41 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.MachineCutsParser
         {
         }
 
-        /// <summary>
-        /// The parser for the machine: a CLT machine takes the cuts in its panels, not tenons and
-        /// bird's mouths.
-        /// </summary>
         public static HundeggerCutsParser CreateHundeggerCutsParser(DocumentContainer docH, CncType cncType)
         {
-            var parsers = new List<ICutParser>();
-            if (cncType != CncType.CltMachine)
+            if (cncType == CncType.CltMachine)
             {
-                parsers.Add(new TenonByDetailCutParser(CutType.Tenon, Name, VectorDirection.Left, VectorDirection.Right, TenonShape.Rectangular, TenonShape.Round));
-                parsers.Add(new EndSawCutParser(CutType.CleanCut, CutPosition.StartCut, CutPosition.EndCut));
-                parsers.Add(new BirdsMouthCutParser(CutType.BirdsMouth, Name));
+                return new HundeggerCutsParser(new List<ICutParser>
+                {
+                    new EndSawCutParser(CutType.Cut, CutPosition.Lt, CutPosition.L),
+                    new DrillCutParser(CutType.Drill, BvxName),
+                    new HousingCutParser(CutType.FractionalSeat, CutType.UnknownHolePocket, CutType.RectangularHole, CutType.Mortise, TenonShape.RectangularMortise, false, BvxName)
+                });
             }
-            parsers.Add(new DrillCutParser(CutType.Drilling, Name));
-            parsers.Add(new HousingCutParser(CutType.SeatCut, CutType.Morase, CutType.RectangleHole, CutType.Mortise, TenonShape.Rectangular, false, Name));
-            return new HundeggerCutsParser(parsers);
+            return new HundeggerCutsParser(new List<ICutParser>
+            {
+                new TenonByDetailCutParser(CutType.Tenon, Name, VectorDirection.Left, VectorDirection.Right, TenonShape.Rectangular, TenonShape.Round),
+                new EndSawCutParser(CutType.CleanCut, CutPosition.StartCut, CutPosition.EndCut),
+                new BirdsMouthCutParser(CutType.BirdsMouth, Name),
+                new DrillCutParser(CutType.Drilling, Name),
+                new HousingCutParser(CutType.SeatCut, CutType.Morase, CutType.RectangleHole, CutType.Mortise, TenonShape.Rectangular, false, Name)
+            });
         }
 
         private static CutPosition Name(CutPosition position) =>
             position == CutPosition.Left ? CutPosition.StartCut : position == CutPosition.Right ? CutPosition.EndCut : position;
+
+        private static CutPosition BvxName(CutPosition position)
+        {
+            switch (position)
+            {
+                case CutPosition.Top: return CutPosition.R;
+                case CutPosition.Front: return CutPosition.F;
+                case CutPosition.Bottom: return CutPosition.Bt;
+                case CutPosition.Back: return CutPosition.B;
+                case CutPosition.Left: return CutPosition.Lt;
+                default: return CutPosition.L;
+            }
+        }
     }
 }

@@ -110,6 +110,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.HousingCuts
                 {
                     CutDepth = depth, CutLenght = to - from, CutWidth = width, DistanceFromReferenceSide = fromLeft,
                     CutPositionPlane = sidePlane, InsertionPoint = centre, AngleDir = bp.Right.Normal,
+                    DistanceFromStartByCenter = distanceFromStart + (to - from) / 2,
                     CenterFace = faces.FirstOrDefault(f => f.N.IsAlmostEqualTo(sidePlane.Normal) || f.N.IsAlmostEqualTo(sidePlane.Normal.Negate())),
                     LeftSidePlane = Plane.CreateByNormalAndOrigin(left.Normal, centre - across),
                     RightSidePlane = Plane.CreateByNormalAndOrigin(right.Normal, centre + across),

@@ -151,7 +151,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
 
                 // The reference side chosen for the cut becomes the frame the coordinates below
                 // are taken in.
-                bvxOp.FrameId = cI.Position.GetRederenceSide();
+                bvxOp.FrameId = OperationsBvx.GetRederenceSide(cI.Position);
                 // An explicit tenon shape wins; only without one does the cut type pick Square or
                 // Round.
                 if (cI.Shape != ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes.TenonShape.NoType)
