@@ -1,19 +1,15 @@
 using System.Collections.Generic;
 using ZenveFen.Repository.Common;
-using ZenveFen.Repository.Configuration;
 
 namespace ZenveFen.Repository.Repositories.Interfaces
 {
     /// <summary>
-    /// The configurations read from the XML files of one folder, with the record of which of them
-    /// is the default.
+    /// A folder of XML configuration files of one kind, as the objects read from them. (The
+    /// repositories also keep a default configuration, each in its own way: not every one names
+    /// it through a DefaultConfigurationNameProvider or gives it through GetDefaultConfig.)
     /// </summary>
     public interface IConfigurationFilesRepositorySimple<T>
     {
-        DefaultConfigurationNameProvider DefaultConfigInfo { get; set; }
-
         IEnumerable<DeserializedObjectFromFile<T>> Configurations { get; }
-
-        DeserializedObjectFromFile<T> GetDefaultConfig();
     }
 }
