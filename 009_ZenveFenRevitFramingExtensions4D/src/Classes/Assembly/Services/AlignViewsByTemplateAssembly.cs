@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
 using ZenveFen.Utilities;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
-using GlobalConstants;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 {
