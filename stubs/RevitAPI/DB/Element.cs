@@ -154,6 +154,41 @@ namespace Autodesk.Revit.DB
         public static ChangeType GetChangeTypeParameter(ElementId parameterId) => ChangeType.OfParameter(parameterId);
 
         /// <summary>False once the element was deleted from its document.</summary>
+        private readonly List<ElementId> _materialIds = new List<ElementId>();
+
+        /// <summary>Stand-in: the host gives the element the materials its geometry is made of.</summary>
+        public void SetMaterialIds(params ElementId[] materialIds)
+        {
+            _materialIds.Clear();
+            _materialIds.AddRange(materialIds);
+        }
+
+        /// <summary>
+        /// The materials of the element: those it was given, and a family instance's structural
+        /// material. Paint isn't kept by the stand-in.
+        /// </summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
+        {
+            var ids = new List<ElementId>(_materialIds);
+            var structural = (this as FamilyInstance)?.StructuralMaterialId;
+            if (structural != null && structural != ElementId.InvalidElementId && !ids.Contains(structural)) ids.Add(structural);
+            return ids;
+        }
+
+        /// <summary>
+        /// The volume of the element's solids made of the material: all of it for the element's
+        /// only material, shared evenly between several.
+        /// </summary>
+        public double GetMaterialVolume(ElementId materialId)
+        {
+            var ids = GetMaterialIds(false);
+            if (!ids.Contains(materialId)) return 0;
+            var geometry = get_Geometry(new Options());
+            double volume = geometry == null ? 0 : geometry.OfType<Solid>().Sum(s => s.Volume)
+                + geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry()).OfType<Solid>().Sum(s => s.Volume);
+            return volume / ids.Count;
+        }
+
         public bool IsValidObject { get; internal set; } = true;
 
         public void Dispose() { }

@@ -20,6 +20,28 @@ namespace Autodesk.Revit.DB
         public double Volume => Faces.Cast<PlanarFace>().Sum(f => f.Area * f.Origin.DotProduct(f.FaceNormal)) / 3;
 
         /// <summary>
+        /// The centre of the enclosed volume: the tetrahedra from the origin to the triangles of
+        /// each face (a fan of its corners), weighted by their signed volumes.
+        /// </summary>
+        public XYZ ComputeCentroid()
+        {
+            double volume = 0;
+            XYZ moment = XYZ.Zero;
+            foreach (PlanarFace face in Faces.Cast<PlanarFace>())
+            {
+                var corners = face.Corners;
+                for (int i = 1; i + 1 < corners.Count; i++)
+                {
+                    XYZ a = corners[0], b = corners[i], c = corners[i + 1];
+                    double v = a.DotProduct(b.CrossProduct(c)) / 6;
+                    volume += v;
+                    moment += (a + b + c) * (v / 4);
+                }
+            }
+            return Math.Abs(volume) < 1e-12 ? XYZ.Zero : moment / volume;
+        }
+
+        /// <summary>
         /// Stand-in: the box between min and max, placed by the transform, its faces with outward
         /// normals in the order -X, +X, -Y, +Y, -Z, +Z of the box.
         /// </summary>
