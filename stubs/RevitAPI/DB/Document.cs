@@ -122,6 +122,24 @@ namespace Autodesk.Revit.DB
         internal IEnumerable<Element> Elements => _elements.Values;
 
         /// <summary>
+        /// Stand-in: loads the family file as a family named after it (no types); false when the
+        /// file does not exist or a family of that name is loaded already.
+        /// </summary>
+        public bool LoadFamily(string filename, out Family family)
+        {
+            family = null;
+            if (!System.IO.File.Exists(filename)) return false;
+            string name = System.IO.Path.GetFileNameWithoutExtension(filename);
+            foreach (Element element in _elements.Values)
+            {
+                if (element is Family loaded && loaded.Name == name) return false;
+            }
+            family = new Family { Name = name };
+            AddElement(family);
+            return true;
+        }
+
+        /// <summary>
         /// Stand-in: adds the element to the document with the next free id and a unique id, as a
         /// creation call of Revit does; returns the new id.
         /// </summary>

@@ -24,6 +24,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
+using SerializableXYZ = ZenveFen.Revit.Extentions.Serialization.XYZ;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 {
     /// <summary>

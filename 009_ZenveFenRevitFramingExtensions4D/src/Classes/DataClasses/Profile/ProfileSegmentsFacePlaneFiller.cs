@@ -4,6 +4,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 
+using SerializableXYZ = ZenveFen.Revit.Extentions.Serialization.XYZ;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 {
     public class ProfileSegmentsFacePlaneFillerBase
