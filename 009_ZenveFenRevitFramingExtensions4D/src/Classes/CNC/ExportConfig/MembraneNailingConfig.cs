@@ -1,9 +1,15 @@
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 {
     /// <summary>
-    /// How a membrane is nailed for CNC export.
+    /// How membranes are nailed for CNC export.
     /// </summary>
-    public class MembraneNailingConfig
+    public class MembraneNailingConfig : UiGroupCaption
     {
+        public static MembraneNailingConfig InitNew()
+        {
+            return new MembraneNailingConfig();
+        }
     }
 }

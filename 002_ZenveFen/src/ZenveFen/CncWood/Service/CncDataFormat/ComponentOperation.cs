@@ -1523,7 +1523,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 // Uniform layout evens the spacing so it divides the curve length exactly. The
                 // millimetre result is then floored or ceiled by roundingType, so 297.4 gives 297
                 // or 298.
-                if (nailsLayout == SheatNailingLayoutType.Uniform)
+                if (nailsLayout == SheatNailingLayoutType.KeepMaximumSpacing)
                 {
                     try
                     {
@@ -1538,14 +1538,14 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     spacing.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc,
                         true);
 
-                if (nailsLayout == SheatNailingLayoutType.Uniform)
+                if (nailsLayout == SheatNailingLayoutType.KeepMaximumSpacing)
                 {
                     switch (roundingType)
                     {
-                        case RoundingType.Down:
+                        case RoundingType.ToNearestSmallest:
                             operation.Interval = System.Math.Floor(operation.Interval);
                             break;
-                        case RoundingType.Up:
+                        case RoundingType.ToNearestLargest:
                             operation.Interval = System.Math.Ceiling(operation.Interval);
                             break;
                     }
@@ -1568,7 +1568,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 // With fixed layout, an even split shorter than the set spacing means the length
                 // is not a whole multiple. The extra single nail goes at p1, the curve's end
                 // point, after the NR line.
-                if (nailsLayout == SheatNailingLayoutType.Fixed)
+                if (nailsLayout == SheatNailingLayoutType.AddEndNail)
                 {
                     try
                     {

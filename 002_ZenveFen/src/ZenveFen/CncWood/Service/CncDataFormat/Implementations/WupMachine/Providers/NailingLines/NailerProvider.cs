@@ -39,7 +39,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
             {
                 // Mode No, a null item, a null config, or any exception all give the empty
                 // provider.
-                if (item.Config.SheatNailing != SheatNailingType.No)
+                if (item.Config.SheatNailing != SheatNailingType.None)
                 {
                     var index = item.LayerIndex;
 
@@ -60,9 +60,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                     {
                         switch (item.Config.SheatNailing)
                         {
-                            case SheatNailingType.ToTheFramingAndAlwaysToTheBase:
+                            case SheatNailingType.Complete:
                                 return new NailingToBeamsCompleteProvider(_docH);
-                            case SheatNailingType.HowHowWasInTheFrame:
+                            case SheatNailingType.SheatContour:
                                 return new NailingToBeamsBySheatsContourProvider(_docH);
                             default: return new NailingProviderEmpty();
                         }
