@@ -26,5 +26,7 @@ namespace ZenveFen.WorkshopDrawings.TextNote
         LeftRight          = 96,
         MiddleHorizontal   = 128,
         MiddleVertical     = 256,
+        LeftEnd            = 512,
+        RightEnd           = 1024,
     }
 }

@@ -7,6 +7,9 @@ namespace ZenveFen.WorkshopDrawings.Features.TextNoteFormula
     {
         Quantity,
         DimensionName,
-        DimensionComment
+        DimensionComment,
+        FRAME_BOTTOM_MARK,
+        FRAME_MIDDLE_MARK,
+        FRAME_PLYWOOD_MARK
     }
 }
