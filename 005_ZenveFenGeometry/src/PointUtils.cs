@@ -43,5 +43,13 @@ namespace ZenveFen.Geometry
         {
             return Math.Abs((point2 - point1).DotProduct(direction.Normalize()));
         }
+
+        /// <summary>
+        /// The point halfway between the two.
+        /// </summary>
+        public static XYZ GetMiddlePoint(XYZ point1, XYZ point2)
+        {
+            return (point1 + point2) / 2;
+        }
     }
 }

@@ -29,6 +29,19 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The point of the curve, taken as unbound, nearest to the point: for a line the foot of
+        /// the perpendicular, for an arc the point of its full circle.
+        /// </summary>
+        public static XYZ GetPointProjected(this Curve curve, XYZ point)
+        {
+            if (curve is Line line)
+                return GetPointProjected(line, point);
+            var unbound = curve.Clone();
+            unbound.MakeUnbound();
+            return unbound.Project(point)?.XYZPoint;
+        }
+
+        /// <summary>
         /// The foot of the perpendicular from the point to the curve, or null when the curve is
         /// bound and no perpendicular from the point meets it between its ends.
         /// </summary>

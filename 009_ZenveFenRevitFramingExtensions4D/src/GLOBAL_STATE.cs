@@ -36,6 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
         public static string W_BraceTemplate = "Wall_Brace";
         public static string W_BraceTemplate2 = "WF Brace";
         public static bool IsRockwoolTool = false;
+        public static bool IsRalvolixTool = false;
         /// <summary>
         /// With the default WoodAndSteel, IsWoodTool, IsSteelTool and IsConcreteTool are all false.
         /// Every material-qualified check such as IsWoodWall then returns false, and the material

@@ -20,5 +20,15 @@ namespace ZenveFen.ElementUtils
         {
             document.Delete(element.Id);
         }
+
+        /// <summary>
+        /// Deletes the element of that unique id; an id that the document no longer holds is left.
+        /// </summary>
+        public static void DeleteElement(Document document, string uniqueId)
+        {
+            var element = document.GetElement(uniqueId);
+            if (element != null)
+                document.Delete(element.Id);
+        }
     }
 }

@@ -16,6 +16,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// True when the host carries load: a wall or floor whose Structural flag is set. Roofs
+        /// and hosts without the flag are not bearing.
+        /// </summary>
+        public static bool IsBearing(this HostObject host)
+        {
+            var flag = host?.get_Parameter(host is Wall ? BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT : BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
+            return flag != null && flag.AsInteger() == 1;
+        }
+
+        /// <summary>
         /// The type (wall, floor or roof type) of the host; null when it has none.
         /// </summary>
         public static HostObjAttributes GetHostObjectType(this HostObject host)

@@ -28,7 +28,14 @@ namespace ZenveFen.Utilities.AppDomainUtils
             /// Values follow on from Delete = 1, so DeleteOrAddIndex is 2 and AddIndex is 3.
             /// </summary>
             DeleteOrAddIndex,
-            AddIndex
+            AddIndex,
+            /// <summary>
+            /// The folder helpers create missing folders whatever the action; these names, which the
+            /// framing tools pass, keep an existing file as None does.
+            /// </summary>
+            Create,
+            DoNothing,
+            CreateDirectoryIfNotExists
         }
 
         /// <summary>
@@ -359,7 +366,7 @@ namespace ZenveFen.Utilities.AppDomainUtils
         /// Creates each backslash-separated level of FolderName under Folder when the combined path
         /// is missing, then returns that path.
         /// </summary>
-        public static string GetFolderNameInFolder(string FolderName, string Folder, FileExistsAction fileExistsAction)
+        public static string GetFolderNameInFolder(string FolderName, string Folder, FileExistsAction fileExistsAction = FileExistsAction.None)
         {
             string sPath2FileNameFromAppData = System.IO.Path.Combine(Folder, FolderName);
             if (!System.IO.Directory.Exists(sPath2FileNameFromAppData))

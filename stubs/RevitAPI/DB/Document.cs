@@ -170,6 +170,11 @@ namespace Autodesk.Revit.DB
         {
         }
 
+        /// <summary>The stand-in keeps no geometry joins of its own: the joins allowed or disallowed at the members' ends are what it holds.</summary>
+        public void AutoJoinElements()
+        {
+        }
+
         /// <summary>The first type of the group that the document holds, or an invalid id when it holds none.</summary>
         public ElementId GetDefaultElementTypeId(ElementTypeGroup defaultTypeId)
         {

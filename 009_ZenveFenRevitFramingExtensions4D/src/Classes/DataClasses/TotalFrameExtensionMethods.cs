@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// </summary>
         public static bool IsRotateBySlope(this TotalFrame frame, string segmentUid, bool fallBackValue)
         {
-            var segment = FrameSearchExtensions.SearchTopBottomSegment(frame, segmentUid);
+            var segment = frame.SearchTopBottomSegment(segmentUid);
 
             if (segment != null)
             {

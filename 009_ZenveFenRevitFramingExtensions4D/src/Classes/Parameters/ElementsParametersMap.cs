@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D;
 
 using ZenveFen.ElementUtils;
 using ZenveFen.Repository;
-using ZenveFen.Utilities.StringUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parameters
 {

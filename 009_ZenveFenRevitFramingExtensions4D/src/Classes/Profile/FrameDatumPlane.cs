@@ -29,6 +29,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 		public XYZ ArcVector { get; private set; }
 
 
+		/// <summary>
+		/// A flat datum whose plane the caller sets.
+		/// </summary>
+		public FrameDatumPlane(FramingHost frameHost) : base(frameHost.ParentHost) {
+			FrameHost = frameHost;
+		}
+
 		public FrameDatumPlane(FramingHost frameHost, Plane framePlane) : base(frameHost.ParentHost) {
 			FrameHost = frameHost;
 			FramePlane = framePlane;
@@ -273,14 +280,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 		}
 
 		/// <summary>
-		/// With projectionIsIntended the curve is extended to unbound first, so the hit may lie
+		/// With extend the curve is extended to unbound first, so the hit may lie
 		/// outside its ends. On a cylinder with several hits on a bound curve, the one closest to
 		/// either original end wins.
 		/// </summary>
-		public XYZ CurvePlaneIntersection(Curve curve, bool projectionIsIntended = true) {
+		public XYZ CurvePlaneIntersection(Curve curve, bool extend = true) {
 			try {
 				Curve curveToProject = curve.Clone();
-				if (projectionIsIntended)
+				if (extend)
 					curveToProject = CurveUtils.MakeUnbound(curveToProject);
 				if (FramePlane != null) {
 					return IntersectionUtils.CurvePlaneIntersection(curveToProject, FramePlane, curve);

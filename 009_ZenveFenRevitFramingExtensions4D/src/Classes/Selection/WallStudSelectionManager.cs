@@ -98,7 +98,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// When checkFrameForCurrentTool is true, the stud filter is swapped for
         /// FrameHostStudSelectionFilter; framed parts stay pickable either way.
         /// </summary>
-        public static WallAndFrames GetSingleFrameFromStud(UIDocument uiDoc, bool checkFrameForCurrentTool = false)
+        public static WallAndFrames GetSingleFrameFromStud(this UIDocument uiDoc, bool checkFrameForCurrentTool = false)
         {
             try
             {
@@ -146,7 +146,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             return null;
         }
 
-        public static WallAndFrames GetSingleFrameFromStud(UIDocument uiDoc, out FamilyInstance stud, string promptCaption, ISelectionFilter studFilter, bool includePreSelectedElements = false, bool allowOnlyToolsCategories = false)
+        public static WallAndFrames GetSingleFrameFromStud(this UIDocument uiDoc, out FamilyInstance stud, string promptCaption, ISelectionFilter studFilter, bool includePreSelectedElements = false, bool allowOnlyToolsCategories = false)
         {
             XYZ p;
             return GetSingleFrameFromStud(uiDoc, out stud, out p, includePreSelectedElements, promptCaption, studFilter, allowOnlyToolsCategories);
@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// allowOnlyToolsCategories, hosts outside the tool's categories are rejected. Returns null
         /// on cancel or failure, and stud stays null unless a frame was found.
         /// </summary>
-        public static WallAndFrames GetSingleFrameFromStud(UIDocument uiDoc, out FamilyInstance stud, out XYZ pickedPoint, bool includePreSelectedElements = true, string promptCaption = "", ISelectionFilter studFilter = null, bool allowOnlyToolsCategories = false)
+        public static WallAndFrames GetSingleFrameFromStud(this UIDocument uiDoc, out FamilyInstance stud, out XYZ pickedPoint, bool includePreSelectedElements = true, string promptCaption = "", ISelectionFilter studFilter = null, bool allowOnlyToolsCategories = false)
         {
             stud = null;
             pickedPoint = null;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 
 using ZenveFen.ElementExtentions.StorageClasses;
 
-using AcM = ZenveFen.Common.Misc;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util {
 
