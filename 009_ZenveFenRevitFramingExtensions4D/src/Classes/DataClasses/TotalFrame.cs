@@ -4,9 +4,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.External;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
@@ -114,6 +116,25 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         public FrameDataExtension ExternalAdditionalFrameElements { get; set; }
 
         public DefaultFrameInfo GetDefaultFrameInfo() => DefaultFrameInfo;
+
+        /// <summary>What a new member of the frame is made with: its justification and the kind of frame.</summary>
+        public class CreateBeamSettings
+        {
+            public ZJustification ZJusztification { get; set; } = ZJustification.Center;
+
+            public DefaultConfig.Config.ConfigurationType FrameType { get; set; }
+        }
+
+        /// <summary>The settings of the members the frame makes: the justification its tool settings ask for.</summary>
+        public CreateBeamSettings GetCreateBeamData()
+        {
+            BeamZJustification justification = CommonWallFrameInfo?.ToolsSettings?.ZJustification ?? BeamZJustification.Center;
+            return new CreateBeamSettings
+            {
+                ZJusztification = (ZJustification)Enum.Parse(typeof(ZJustification), justification.ToString()),
+                FrameType = this.GetConfigurationType(),
+            };
+        }
 
         public double GetCurrentLayerWidth() => LayerInfo?.GetCurrentLayerWidth() ?? 0;
 

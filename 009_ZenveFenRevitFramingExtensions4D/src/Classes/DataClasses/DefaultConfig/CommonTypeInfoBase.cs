@@ -137,6 +137,28 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         }
 
         /// <summary>
+        /// The type to place, activated: the stored type, or defaultSymbol when the project lacks
+        /// it. With UseCoreData the type of the same family whose depth is the layer's width is
+        /// taken when the family has one.
+        /// </summary>
+        public FamilySymbol GetFramingSymbol(Document doc, double currentLayerWidth, bool isFloor = false, bool isFrameWasBuilt = true, FamilySymbol defaultSymbol = null)
+        {
+            FamilySymbol fs = UpdateTypeInfo(doc) ?? defaultSymbol;
+            if (fs != null && UseCoreData && currentLayerWidth > 1e-9)
+            {
+                FamilySymbol byDepth = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
+                    .Where(x => x.Family?.Name == fs.Family?.Name)
+                    .FirstOrDefault(x => Math.Abs(ZenveFen.ElementUtils.BeamUtils.GetH(x) - currentLayerWidth) < 1e-6);
+                fs = byDepth ?? fs;
+            }
+            if (fs != null && !fs.IsActive)
+            {
+                fs.Activate();
+            }
+            return fs;
+        }
+
+        /// <summary>
         /// Turns the member about its axis so that it faces direction, or the opposite way with
         /// rotate180; the justification, which follows the rotation, is set again after.
         /// </summary>

@@ -120,14 +120,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
 
         }
 
-        /// <summary>
-        /// The width, across the trimmers, of the first trimmer on the side.
-        /// </summary>
-        public double GetFirstItemDimension(FrameSide side)
-        {
-            return _customTypeAnalyzer.GetFirstItemDimension(side);
-        }
-
         public double GetWidthLeft()
         {
             var offset = _customTypeAnalyzer.GetWidthLeft() + GetFirstItemSpacing(FrameSide.Left);
