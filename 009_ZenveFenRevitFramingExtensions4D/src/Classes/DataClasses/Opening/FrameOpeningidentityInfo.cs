@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.ExtensibleStorage;
-using ZenveFen.Utilities.SerializationUtils;
+using ZenveFen.ElementUtils.PersistanceUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
@@ -14,9 +12,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
     [Serializable]
     public class FrameOpeningidentityInfo
     {
-        private static readonly Guid SchemaGuid = new Guid("6D2F8A41-3B7C-4E95-A0D1-7C8E9F0A1B2C");
-        private const string SchemaName = "tools4Revit_FrameOpeningIdentity";
-        private const string FieldName = "FrameOpeningIdentity";
+        private static readonly GeneralElementSchema<FrameOpeningidentityInfo> Storage = new GeneralElementSchema<FrameOpeningidentityInfo>(
+            new Guid("6D2F8A41-3B7C-4E95-A0D1-7C8E9F0A1B2C"), "tools4Revit_FrameOpeningIdentity", "The UniqueId of a framed opening", "FrameOpeningIdentity");
 
         public string OpeningUID { get; set; } = "";
 
@@ -34,13 +31,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         {
             try
             {
-                Schema schema = Schema.Lookup(SchemaGuid);
-                if (element == null || schema == null) return null;
-                Entity entity = element.GetEntity(schema);
-                if (entity == null || !entity.IsValid()) return null;
-                IDictionary<string, string> data = entity.Get<IDictionary<string, string>>(FieldName);
-                if (data == null || !data.ContainsKey(FieldName)) return null;
-                return Serializer.DeserializeXml(data[FieldName], typeof(FrameOpeningidentityInfo), true) as FrameOpeningidentityInfo;
+                return element == null ? null : Storage.GetInfo(element);
             }
             catch
             {
@@ -53,20 +44,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         {
             try
             {
-                Schema schema = Schema.Lookup(SchemaGuid);
-                if (schema == null)
-                {
-                    var builder = new SchemaBuilder(SchemaGuid);
-                    builder.SetReadAccessLevel(AccessLevel.Public);
-                    builder.SetWriteAccessLevel(AccessLevel.Public);
-                    builder.SetSchemaName(SchemaName);
-                    builder.AddMapField(FieldName, typeof(string), typeof(string));
-                    schema = builder.Finish();
-                }
-                Entity entity = new Entity(schema);
-                IDictionary<string, string> data = new Dictionary<string, string> { { FieldName, Serializer.SerializeXml(this) } };
-                entity.Set(schema.GetField(FieldName), data);
-                element.SetEntity(entity);
+                Storage.SaveInfo(element, this);
             }
             catch
             {
