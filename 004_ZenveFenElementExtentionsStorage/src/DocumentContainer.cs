@@ -23,5 +23,14 @@ namespace ZenveFen.ElementExtentions
         public UIDocument ActiveUiDocument => UiDoc;
 
         public Document CurrentProjectDocument => Doc;
+
+        /// <summary>
+        /// The number in the active document's project information; empty when there is no
+        /// document.
+        /// </summary>
+        public string GetProjectNumber()
+        {
+            return CurrentProjectDocument?.ProjectInformation.Number ?? string.Empty;
+        }
     }
 }

@@ -134,6 +134,17 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The unit vector at right angles to the line, in the upright plane through it, pointing
+        /// up: Z for a level line. A plumb line has none (a zero-length result).
+        /// </summary>
+        public static XYZ GetPerpendicularVectorToCurveUp(this Line line)
+        {
+            var direction = line.Direction;
+            var up = direction.CrossProduct(XYZ.BasisZ).CrossProduct(direction);
+            return up.IsZeroLength() ? up : up.Normalize();
+        }
+
+        /// <summary>
         /// The infinite line that carries the line; the line itself stays bound.
         /// </summary>
         public static Line MakeLineUnbound(this Line line)

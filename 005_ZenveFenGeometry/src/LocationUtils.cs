@@ -35,10 +35,20 @@ namespace ZenveFen.Geometry
         /// The unit direction from the start to the end of the element's location curve; null for an
         /// element that has none.
         /// </summary>
-        public static XYZ GetVectorOfElementLocationCurve(Element element)
+        public static XYZ GetVectorOfElementLocationCurve(this Element element)
         {
             var curve = GetLocationCurveCurve(element);
             return curve == null ? null : (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
+        }
+
+        /// <summary>
+        /// The unit direction from the start to the end of the element's location line; null for an
+        /// element that is not placed along a straight line.
+        /// </summary>
+        public static XYZ GetVectorOfElementLocationLine(this Element element)
+        {
+            var line = GetLocationCurveLine(element);
+            return line == null ? null : (line.GetEndPoint(1) - line.GetEndPoint(0)).Normalize();
         }
 
         /// <summary>

@@ -16,6 +16,14 @@ namespace ZenveFen.ElementUtils
             return document != null && uiApp?.ActiveUIDocument?.Document == document;
         }
 
+        /// <summary>
+        /// The unit system (metric or imperial) that the document shows its values in.
+        /// </summary>
+        public static DisplayUnit GetDocumentDisplayUnits(this Document document)
+        {
+            return document.DisplayUnitSystem;
+        }
+
         public static void DeleteElement(Document document, Element element)
         {
             document.Delete(element.Id);

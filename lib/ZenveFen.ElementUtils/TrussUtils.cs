@@ -133,6 +133,15 @@ namespace ZenveFen.ElementUtils
             return element is Truss truss && !truss.TrussType.IsMetalTrussByMetalTrussParam();
         }
 
+        /// <summary>
+        /// The part the member plays in the truss; an element that is not one of its members is
+        /// refused, as Revit does.
+        /// </summary>
+        public static TrussMemberType GetTrussMemberType(this Truss truss, FamilyInstance member)
+        {
+            return truss.GetTrussMemberInfo(member.Id).memberTypeKey;
+        }
+
         public static bool IsTopChord(Truss truss, FamilyInstance member)
         {
             return truss.GetTrussMemberInfo(member.Id).memberTypeKey == TrussMemberType.TopChord;

@@ -28,6 +28,14 @@ namespace ZenveFen.Revit.UnitUtilities
         }
 
         /// <summary>
+        /// A value in Revit's internal units, in the display unit.
+        /// </summary>
+        public static double CovertFromAPI(DisplayUnitType displayUnit, double value)
+        {
+            return UnitUtils.ConvertFromInternalUnits(value, displayUnit);
+        }
+
+        /// <summary>
         /// "imperial" or "metric", as the document shows its units.
         /// </summary>
         public static string GetUnitSystem(Document document)

@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
-using ZenveFen.CncUtils.CompositeLabel;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.CncUtils.Shared;
 

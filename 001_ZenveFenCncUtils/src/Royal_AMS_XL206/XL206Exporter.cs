@@ -35,6 +35,22 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 
 		#region Public Members
 
+		/// <summary>
+		/// One file per flange-thickness group, named after filePath with the thickness added;
+		/// filePath comes back as the last group's file, or unchanged when there are no members.
+		/// </summary>
+		public virtual void ExportData<T>(List<T> trussMembers, ref string filePath, string exportFolderName, ED.CncType cncType)
+			where T : CNCElement
+		{
+			var lastFilePath = filePath;
+			foreach (var groupedByTf in _byTfGrouper.Group(trussMembers)) {
+				var tfFilePath = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath)) + "-" + groupedByTf.TfTextRepresentation + Path.GetExtension(filePath);
+				ExportDataInner(groupedByTf.CncElements, ref tfFilePath, cncType);
+				lastFilePath = tfFilePath;
+			}
+			filePath = lastFilePath;
+		}
+
 		public virtual void ExportDataInner<T>(List<T> trussMembers, ref string filePath, ED.CncType cncType)
 			where T : CNCElement
 		{

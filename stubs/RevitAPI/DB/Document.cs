@@ -113,6 +113,22 @@ namespace Autodesk.Revit.DB
             set => _activeProjectLocation = value;
         }
 
+        private ProjectInfo _projectInformation;
+
+        /// <summary>The document's project information, an element of the document made on first use.</summary>
+        public ProjectInfo ProjectInformation
+        {
+            get
+            {
+                if (_projectInformation == null)
+                {
+                    _projectInformation = new ProjectInfo();
+                    AddElement(_projectInformation);
+                }
+                return _projectInformation;
+            }
+        }
+
         public string Title { get; set; }
         public string PathName { get; set; }
         public bool IsFamilyDocument { get; set; }

@@ -96,6 +96,18 @@ namespace Autodesk.Revit.DB
 
         public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
 
+        /// <summary>
+        /// Stand-in: the materials that the element's and its type's material parameters name (the
+        /// stand-in paints no faces, so there are no paint materials).
+        /// </summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
+        {
+            var type = Document?.GetElement(GetTypeId());
+            return _parameters.Concat(type?.Parameters ?? Enumerable.Empty<Parameter>())
+                .Where(p => p.StorageType == StorageType.ElementId && Document?.GetElement(p.AsElementId()) is Material)
+                .Select(p => p.AsElementId()).Distinct().ToList();
+        }
+
         /// <summary>Stand-in: the host gives the element a parameter; one of the same id or name is replaced.</summary>
         public Parameter AddParameter(Parameter parameter)
         {

@@ -45,6 +45,8 @@ namespace Autodesk.Revit.DB
 
         public Structure.StructuralMaterialType StructuralMaterialType { get; set; }
 
+        public ElementId StructuralMaterialId { get; set; } = ElementId.InvalidElementId;
+
         /// <summary>Stand-in: the MEP space the instance stands in, as the host set it.</summary>
         public Mechanical.Space Space { get; set; }
 

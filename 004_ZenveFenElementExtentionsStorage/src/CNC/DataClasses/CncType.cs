@@ -145,6 +145,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses
         XBossAngles,
         XL7,
         XL7Gd75,
-        Yekaterina
+        Yekaterina,
+        AMS_XL206
     }
 }
