@@ -71,6 +71,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 
+        /// <summary>The assembly the element is a member of, or an invalid id.</summary>
+        public ElementId AssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
+
         private List<Parameter> _parameters = new List<Parameter>();
 
         private readonly Dictionary<Guid, ExtensibleStorage.Entity> _entities = new Dictionary<Guid, ExtensibleStorage.Entity>();
@@ -95,18 +98,6 @@ namespace Autodesk.Revit.DB
             _parameters.FirstOrDefault(p => p.Id.IntegerValue == (int)parameterId);
 
         public Parameter LookupParameter(string name) => _parameters.FirstOrDefault(p => p.Definition.Name == name);
-
-        /// <summary>
-        /// Stand-in: the materials that the element's and its type's material parameters name (the
-        /// stand-in paints no faces, so there are no paint materials).
-        /// </summary>
-        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
-        {
-            var type = Document?.GetElement(GetTypeId());
-            return _parameters.Concat(type?.Parameters ?? Enumerable.Empty<Parameter>())
-                .Where(p => p.StorageType == StorageType.ElementId && Document?.GetElement(p.AsElementId()) is Material)
-                .Select(p => p.AsElementId()).Distinct().ToList();
-        }
 
         /// <summary>Stand-in: the host gives the element a parameter; one of the same id or name is replaced.</summary>
         public Parameter AddParameter(Parameter parameter)
@@ -163,6 +154,41 @@ namespace Autodesk.Revit.DB
         public static ChangeType GetChangeTypeParameter(ElementId parameterId) => ChangeType.OfParameter(parameterId);
 
         /// <summary>False once the element was deleted from its document.</summary>
+        private readonly List<ElementId> _materialIds = new List<ElementId>();
+
+        /// <summary>Stand-in: the host gives the element the materials its geometry is made of.</summary>
+        public void SetMaterialIds(params ElementId[] materialIds)
+        {
+            _materialIds.Clear();
+            _materialIds.AddRange(materialIds);
+        }
+
+        /// <summary>
+        /// The materials of the element: those it was given, and a family instance's structural
+        /// material. Paint isn't kept by the stand-in.
+        /// </summary>
+        public ICollection<ElementId> GetMaterialIds(bool returnPaintMaterials)
+        {
+            var ids = new List<ElementId>(_materialIds);
+            var structural = (this as FamilyInstance)?.StructuralMaterialId;
+            if (structural != null && structural != ElementId.InvalidElementId && !ids.Contains(structural)) ids.Add(structural);
+            return ids;
+        }
+
+        /// <summary>
+        /// The volume of the element's solids made of the material: all of it for the element's
+        /// only material, shared evenly between several.
+        /// </summary>
+        public double GetMaterialVolume(ElementId materialId)
+        {
+            var ids = GetMaterialIds(false);
+            if (!ids.Contains(materialId)) return 0;
+            var geometry = get_Geometry(new Options());
+            double volume = geometry == null ? 0 : geometry.OfType<Solid>().Sum(s => s.Volume)
+                + geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry()).OfType<Solid>().Sum(s => s.Volume);
+            return volume / ids.Count;
+        }
+
         public bool IsValidObject { get; internal set; } = true;
 
         public void Dispose() { }
