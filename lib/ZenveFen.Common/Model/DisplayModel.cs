@@ -1,10 +1,15 @@
+using System.ComponentModel;
+
 namespace ZenveFen.Common.Model
 {
     /// <summary>
-    /// An item shown to the user: its id and its name.
+    /// An item shown to the user: its id and its name; a change of either is announced.
     /// </summary>
-    public class DisplayModel
+    public class DisplayModel : INotifyPropertyChanged
     {
+        private string _id;
+        private string _name;
+
         public DisplayModel()
         {
         }
@@ -15,9 +20,19 @@ namespace ZenveFen.Common.Model
             Name = name;
         }
 
-        public string Id { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Name { get; set; }
+        public string Id
+        {
+            get { return _id; }
+            set { _id = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Id))); }
+        }
+
+        public string Name
+        {
+            get { return _name; }
+            set { _name = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name))); }
+        }
 
         public static DisplayModel<T> Create<T>(string id, string name, T value)
         {

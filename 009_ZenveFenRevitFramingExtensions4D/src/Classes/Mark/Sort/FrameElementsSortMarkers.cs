@@ -1,4 +1,6 @@
 using System;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using System.IO;
 using System.Linq;
 using ZenveFen.Repository.Common;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Controllers;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using System.Data;
 using System.Linq;
 using System.Text;

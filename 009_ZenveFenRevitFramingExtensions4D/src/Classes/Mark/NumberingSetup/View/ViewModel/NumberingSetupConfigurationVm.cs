@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
