@@ -46,7 +46,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The start and end points of every curve, in the curves' order.
         /// </summary>
-        public static List<XYZ> GetEndPoints(List<Curve> curves)
+        public static List<XYZ> GetEndPoints(this List<Curve> curves)
         {
             var points = new List<XYZ>();
             foreach (var curve in curves)

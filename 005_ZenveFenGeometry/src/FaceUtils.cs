@@ -63,7 +63,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The edges of all loops of the face.
         /// </summary>
-        public static IEnumerable<Edge> GetEdges(Face face)
+        public static IEnumerable<Edge> GetEdges(this Face face)
         {
             foreach (EdgeArray loop in face.EdgeLoops)
             {

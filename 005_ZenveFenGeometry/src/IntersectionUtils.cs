@@ -94,7 +94,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The first point where the two curves meet; null when they do not.
         /// </summary>
-        public static XYZ GetCurvesIntersectionPoint(Curve curve1, Curve curve2)
+        public static XYZ GetCurvesIntersectionPoint(this Curve curve1, Curve curve2)
         {
             if (curve1 == null || curve2 == null ||
                 curve1.Intersect(curve2, out IntersectionResultArray results) != SetComparisonResult.Overlap ||
@@ -127,7 +127,7 @@ namespace ZenveFen.Geometry
         /// The point where the line crosses the plane; with unbound, where its endless extension
         /// does. Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
         /// </summary>
-        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, bool unbound)
+        public static XYZ CurvePlaneIntersection(this Curve curve, Plane plane, bool unbound)
         {
             Line line = curve as Line;
             if (line == null)

@@ -10,7 +10,7 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class LineUtils
     {
-        public static Line NewLineUnbound(XYZ origin, XYZ direction)
+        public static Line NewLineUnbound(this XYZ origin, XYZ direction)
         {
             return Line.CreateUnbound(origin, direction);
         }
@@ -118,7 +118,7 @@ namespace ZenveFen.Geometry
             return (line.GetEndPoint(0) + line.GetEndPoint(1)) / 2;
         }
 
-        public static Line NewLineBound(XYZ startPoint, XYZ endPoint)
+        public static Line NewLineBound(this XYZ startPoint, XYZ endPoint)
         {
             return Line.CreateBound(startPoint, endPoint);
         }

@@ -24,6 +24,15 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// A copy of the element's location line, which the caller may change without moving the
+        /// element; null for an element that is not placed along a straight line.
+        /// </summary>
+        public static Line GetLocationCurveLineAsCopy(this Element element)
+        {
+            return GetLocationCurveLine(element)?.Clone() as Line;
+        }
+
+        /// <summary>
         /// The point of an element placed by a point; null for any other element.
         /// </summary>
         public static XYZ GetLocationPointPoint(this Element element)

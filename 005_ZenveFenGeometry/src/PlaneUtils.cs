@@ -28,7 +28,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The plane through the origin with the given normal.
         /// </summary>
-        public static Plane NewPlane(XYZ normal, XYZ origin)
+        public static Plane NewPlane(this XYZ normal, XYZ origin)
         {
             return Plane.CreateByNormalAndOrigin(normal, origin);
         }
@@ -36,7 +36,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The plane through the origin spanned by the two vectors.
         /// </summary>
-        public static Plane NewPlane(XYZ xVector, XYZ yVector, XYZ origin)
+        public static Plane NewPlane(this XYZ xVector, XYZ yVector, XYZ origin)
         {
             return Plane.CreateByOriginAndBasis(origin, xVector, yVector);
         }

@@ -15,14 +15,14 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// Returns defaultValue when either point is missing.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, double defaultValue)
+        public static double GetDistance(this XYZ point1, XYZ point2, double defaultValue)
         {
             if (point1 == null || point2 == null)
                 return defaultValue;
             return point1.DistanceTo(point2);
         }
 
-        public static bool IsTwoPointsEqual(XYZ point1, XYZ point2)
+        public static bool IsTwoPointsEqual(this XYZ point1, XYZ point2)
         {
             return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);
         }
@@ -39,7 +39,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// How far apart the points lie measured along the direction, without sign.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction)
+        public static double GetDistance(this XYZ point1, XYZ point2, XYZ direction)
         {
             return Math.Abs((point2 - point1).DotProduct(direction.Normalize()));
         }
@@ -47,7 +47,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The point halfway between the two.
         /// </summary>
-        public static XYZ GetMiddlePoint(XYZ point1, XYZ point2)
+        public static XYZ GetMiddlePoint(this XYZ point1, XYZ point2)
         {
             return (point1 + point2) / 2;
         }

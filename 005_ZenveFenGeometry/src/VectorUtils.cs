@@ -108,7 +108,7 @@ namespace ZenveFen.Geometry
         /// The preferred direction, or its opposite, whichever points to the side of the given one;
         /// the given one when there is no preferred direction.
         /// </summary>
-        public static XYZ PickVector(XYZ preferred, XYZ side)
+        public static XYZ PickVector(this XYZ preferred, XYZ side)
         {
             if (preferred == null)
             {

@@ -114,7 +114,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
         /// Returns a new list that keeps the input order, and is empty when nothing matches. A null
         /// list throws.
         /// </summary>
-        public static System.Collections.Generic.List<Element> GetFrameHostFromElements(System.Collections.Generic.List<Element> hostObjects)
+        public static System.Collections.Generic.List<Element> GetFrameHostFromElements(this System.Collections.Generic.List<Element> hostObjects)
         {
             var res = new System.Collections.Generic.List<Element>();
             System.Predicate<Element> p = IsValidFrameHostPredicate();

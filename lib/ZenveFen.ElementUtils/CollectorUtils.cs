@@ -47,7 +47,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The element types, not the instances, of the category.
         /// </summary>
-        public static List<Element> GetElementTypesOfCategory(Document document, BuiltInCategory category)
+        public static List<Element> GetElementTypesOfCategory(this Document document, BuiltInCategory category)
         {
             return new FilteredElementCollector(document).OfCategory(category).WhereElementIsElementType().ToElements().ToList();
         }

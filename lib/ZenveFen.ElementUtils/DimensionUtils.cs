@@ -25,7 +25,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The linear dimension types of the document.
         /// </summary>
-        public static List<DimensionType> GetLinearDimensionTypesInProject(Document document)
+        public static List<DimensionType> GetLinearDimensionTypesInProject(this Document document)
         {
             var types = new List<DimensionType>();
             foreach (Element element in new FilteredElementCollector(document).OfClass(typeof(DimensionType)))

@@ -24,7 +24,7 @@ namespace ZenveFen.ElementUtils
             return document.DisplayUnitSystem;
         }
 
-        public static void DeleteElement(Document document, Element element)
+        public static void DeleteElement(this Document document, Element element)
         {
             document.Delete(element.Id);
         }
@@ -32,7 +32,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// Deletes the element of that unique id; an id that the document no longer holds is left.
         /// </summary>
-        public static void DeleteElement(Document document, string uniqueId)
+        public static void DeleteElement(this Document document, string uniqueId)
         {
             var element = document.GetElement(uniqueId);
             if (element != null)

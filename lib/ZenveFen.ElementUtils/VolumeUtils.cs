@@ -13,7 +13,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// True when the solids of the element's geometry, its family's included, enclose a volume.
         /// </summary>
-        public static bool IsNonZeroVolume(Element element)
+        public static bool IsNonZeroVolume(this Element element)
         {
             return GetVolume(element?.get_Geometry(new Options())) > Tolerance;
         }

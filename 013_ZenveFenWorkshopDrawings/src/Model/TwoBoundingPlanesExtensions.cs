@@ -57,7 +57,7 @@ namespace ZenveFen.WorkshopDrawings.Model
         /// This is a Face overload with the same name as the Element version. It follows the same
         /// null-on-failure rule.
         /// </summary>
-        public static TwoBoundingPlanes GetFromElementByDirection(Face face, XYZ direction)
+        public static TwoBoundingPlanes GetFromElementByDirection(this Face face, XYZ direction)
         {
             try
             {

@@ -15,7 +15,7 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         /// its centre line: the wall's location line moved towards the exterior or interior to the
         /// middle of the layer.
         /// </summary>
-        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObject host)
+        public static List<CompoundStructureLayerInfo> GetAllLayers(this HostObject host)
         {
             Curve locationCurve = (host?.Location as LocationCurve)?.Curve;
             XYZ exterior = (host as Wall)?.Orientation;

@@ -39,7 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding {
         /// The default value is <c> false</c>. Note that computing the real bounding box increases framing time.</param>
         /// <param name="calculateRealBoxWidthPredicate">Decides per opening whether the real box width is computed. 
         /// If null, <paramref name="calculateRealBoxWidth"/> is used for every opening.</param>
-        public static List<OrientedXYZBox> GetOpeningBoxes(TotalFrame frame, Document doc,  bool calculateRealBoxHeight = false,bool calculateRealBoxWidth = true, bool getJoinedAsSeparate = false, bool addWidthTolerance = true, Predicate<FrameOpening> calculateRealBoxWidthPredicate = null) {
+        public static List<OrientedXYZBox> GetOpeningBoxes(this TotalFrame frame, Document doc,  bool calculateRealBoxHeight = false,bool calculateRealBoxWidth = true, bool getJoinedAsSeparate = false, bool addWidthTolerance = true, Predicate<FrameOpening> calculateRealBoxWidthPredicate = null) {
             // Any exception thrown while iterating is caught below, so the caller gets whatever
             // boxes were built before the failure, possibly none.
             var result = new List<OrientedXYZBox>();
@@ -613,7 +613,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding {
         /// facing line according to study intial vector
         /// cut off line
         /// </summary>
-        public static bool IsLineIntersectingBoxes(Line line, List<OrientedXYZBox> boxes, FamilySymbol fs , XYZ desiredFacingOrienatation, bool includeIntersectionsOnEdge = false) {
+        public static bool IsLineIntersectingBoxes(this Line line, List<OrientedXYZBox> boxes, FamilySymbol fs , XYZ desiredFacingOrienatation, bool includeIntersectionsOnEdge = false) {
             // The beam is tested as its centre line, its facing and cut-off lines, and two lines
             // offset sideways by half its height. This lets a member that touches a box with only
             // its edge still count as intersecting.
@@ -676,12 +676,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding {
             return success;
         }
 
-        public static bool IsLineIntersectingBoxes(Curve locationCurve, List<OrientedXYZBox> openingBoxes, bool includeIntersectionsOnEdge = true) {
+        public static bool IsLineIntersectingBoxes(this Curve locationCurve, List<OrientedXYZBox> openingBoxes, bool includeIntersectionsOnEdge = true) {
             string s;
             return IsLineIntersectingBoxes(locationCurve, openingBoxes, out s, includeIntersectionsOnEdge);
         }
 
-        public static bool IsLineIntersectingBoxes(Curve locationCurve, List<OrientedXYZBox> openingBoxes, out string intersectingOpeningUid, bool includeIntersectionsOnEdge = true) {
+        public static bool IsLineIntersectingBoxes(this Curve locationCurve, List<OrientedXYZBox> openingBoxes, out string intersectingOpeningUid, bool includeIntersectionsOnEdge = true) {
             
             // The UID is reported as an empty string when nothing intersects or an error occurs.
             // When a box is hit, it is the UID of the first matching box in list order.

@@ -85,7 +85,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-       public static TJoinInfo CreateTJoinInfo(WallAndInteger wai,
+       public static TJoinInfo CreateTJoinInfo(this WallAndInteger wai,
 
                                                         Document doc,
                                                         FramingHost frameHost,
@@ -110,7 +110,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         #region Center Line
 
 
-        public static Line GetCenterLine(WallAndInteger wai,
+        public static Line GetCenterLine(this WallAndInteger wai,
 
                                                         Document doc,
                                                         FramingHost frameHost,
@@ -158,7 +158,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// refine the point against the offset core curve, then project it back onto the current
         /// curve so the result always lies on it.
         /// </summary>
-        public static XYZ GetTIntersectionPoint(WallAndInteger wai,
+        public static XYZ GetTIntersectionPoint(this WallAndInteger wai,
                                                         FramingHost frameHost,
                                                         Wall connectingWall,
                                                         Curve connectingCoreLine,
@@ -1283,7 +1283,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-        public static VerticalFrameSegment SearchStudManagerByBeamUid(TrimmerStudManager studManager, String studUid)
+        public static VerticalFrameSegment SearchStudManagerByBeamUid(this TrimmerStudManager studManager, String studUid)
         {
             return SearchStudManagerByBeamUid(studManager, studUid, out bool foundOnLeft);
         }
@@ -1292,7 +1292,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The left studs are searched first, so if a UID is on both sides the left match is
         /// returned. If a search throws, that side is treated as not found.
         /// </summary>
-        public static VerticalFrameSegment SearchStudManagerByBeamUid(TrimmerStudManager studManager, String studUid, out Boolean foundOnLeft)
+        public static VerticalFrameSegment SearchStudManagerByBeamUid(this TrimmerStudManager studManager, String studUid, out Boolean foundOnLeft)
         {
             foundOnLeft = false;
             VerticalFrameSegment result = null;
@@ -1744,7 +1744,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return new List<TotalFrame>();
         }
 
-        public static List<TotalFrame> GetAllTotalFramesFromElement(HostObject frameHost)
+        public static List<TotalFrame> GetAllTotalFramesFromElement(this HostObject frameHost)
         {
             try
             {
@@ -2798,7 +2798,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// Null fetchSettings uses the defaults. Opening beams are always gathered; which kinds
         /// come in is set by the opening settings inside.
         /// </summary>
-        public static List<LineBeamAndSegmentUID> GetVerticalLinesAndBeams(TotalFrame frame, Document doc,
+        public static List<LineBeamAndSegmentUID> GetVerticalLinesAndBeams(this TotalFrame frame, Document doc,
                                                                            SheathigNearOpeningsSettings openingSheathingSettings = null,
                                                                            FetchVerticalLinesAndBeamsSettings fetchSettings = null,
                                                                            bool includeMiddleStuds = true)

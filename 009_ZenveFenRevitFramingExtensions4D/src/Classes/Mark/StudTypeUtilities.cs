@@ -122,13 +122,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark
             return st == StudType.VerticalNoggingStud;
         }
 
-        public static bool IsTopBottomCripplesAntTrimmers(StudType st)
+        public static bool IsTopBottomCripplesAntTrimmers(this StudType st)
         {
             return st == StudType.TopCrippleStud || st == StudType.BottomCripleStud
                    || st == StudType.TopTrimmerStud || st == StudType.BottomTrimmerStud;
         }
 
-        public static bool IsTopCoverOrBottomPad(StudType st)
+        public static bool IsTopCoverOrBottomPad(this StudType st)
         {
             return st == StudType.TopCover || st == StudType.BottomPad;
         }

@@ -106,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Returns null when the stud is null, has no stud info, its host cannot be resolved, or
         /// any step throws.
         /// </summary>
-        public static FramingHost GetFramedHostObjectFromStud(Element stud)
+        public static FramingHost GetFramedHostObjectFromStud(this Element stud)
         {
             FramingHost frameHost = null;
 
@@ -136,7 +136,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// without running the predicate. Otherwise the first frame that passes the predicate wins,
         /// and null is returned if none does.
         /// </summary>
-        public static TotalFrame GetFrameFromStud(Element stud,
+        public static TotalFrame GetFrameFromStud(this Element stud,
             System.Func<TotalFrame, Element, bool> belongsToFramePredicate = null)
         {
             try
@@ -189,7 +189,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Resolves the host and the frame separately. Both must be found, or the result is null,
         /// so a caller never gets a host with no frame.
         /// </summary>
-        public static WallAndFrames GetFrameAndHostFromStud(Element stud,
+        public static WallAndFrames GetFrameAndHostFromStud(this Element stud,
             System.Func<TotalFrame, Element, bool> belongsToFramePredicate = null)
         {
             WallAndFrames result = null;
@@ -270,7 +270,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// parts. Hosts that are neither a HostObject nor a Part are dropped. If anything throws,
         /// the input list is returned unchanged.
         /// </summary>
-        public static List<WallAndFrames> TakeAllFramesPartWorkaround(List<WallAndFrames> frameHosts)
+        public static List<WallAndFrames> TakeAllFramesPartWorkaround(this List<WallAndFrames> frameHosts)
         {
             try
             {

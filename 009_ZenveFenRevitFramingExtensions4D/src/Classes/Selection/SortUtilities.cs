@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Orders walls by the elevation of their level, then by element id so walls on the same
         /// level keep a stable order. Lists with fewer than two entries come back unchanged.
         /// </summary>
-        public static List<WallAndFrames> SortByLevelAndId(List<WallAndFrames> selectedFrameHosts)
+        public static List<WallAndFrames> SortByLevelAndId(this List<WallAndFrames> selectedFrameHosts)
         {
             // Any failure, such as a host with no level, is swallowed and the input list is
             // returned in its original order.
@@ -49,7 +49,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Unlike the wall overload, this one has no null or count guard; a null list throws inside
         /// the try and null is returned.
         /// </summary>
-        public static List<T> SortByLevelAndId<T>(List<T> elements) where T : Element
+        public static List<T> SortByLevelAndId<T>(this List<T> elements) where T : Element
         {
             try
             {
@@ -59,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             return elements;
         }
 
-        public static List<FramingHost> SortByLevelAndId(List<FramingHost> elements)
+        public static List<FramingHost> SortByLevelAndId(this List<FramingHost> elements)
         {
             try
             {
@@ -73,7 +73,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// The null-conditional makes assemblies without a level get a null elevation, which
         /// OrderBy places before every real elevation, so they do not abort the sort.
         /// </summary>
-        public static List<MultiHostAssemblyInstanceInfo> SortByLevelAndId(List<MultiHostAssemblyInstanceInfo> assemblies)
+        public static List<MultiHostAssemblyInstanceInfo> SortByLevelAndId(this List<MultiHostAssemblyInstanceInfo> assemblies)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
     /// </summary>
     public static class WallSelectionManager
     {
-        public static List<Wall> GetWallsFromSelection(UIDocument uiDoc)
+        public static List<Wall> GetWallsFromSelection(this UIDocument uiDoc)
         {
             List<Element> selectedWalls = SelectionUtils.GetElementsFromSelection(uiDoc,
                 GLOBAL_STATE.GetBuiltinCategoriesOfToolInt(false));

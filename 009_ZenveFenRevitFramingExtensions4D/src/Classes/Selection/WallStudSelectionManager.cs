@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Returns the opening's host only when it is a HostObject carrying frame info; a null
         /// document or element, a non-FamilyInstance, or an unframed host all give null.
         /// </summary>
-        public static HostObject GetFramedHostObjectFromOpening(Document doc, Element element)
+        public static HostObject GetFramedHostObjectFromOpening(this Document doc, Element element)
         {
             HostObject framedHost = null;
 

@@ -261,7 +261,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             SetFmStart(beam, false, null, null);
         }
 
-        public static void SetExtended(FamilyInstance beam, bool extended)
+        public static void SetExtended(this FamilyInstance beam, bool extended)
         {
             try
             {
@@ -286,7 +286,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetExtended(FamilyInstance beam, int end, bool extended)
+        public static void SetExtended(this FamilyInstance beam, int end, bool extended)
         {
             try
             {
@@ -346,7 +346,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetCenterAndOtherCommonParameters(Element element, CreateBeamSettings settings, bool? setExtended = null, bool? enableAnalytical = null)
+        public static void SetCenterAndOtherCommonParameters(this Element element, CreateBeamSettings settings, bool? setExtended = null, bool? enableAnalytical = null)
         {
             SetCenterParameters(element, settings.ZJusztification);
 
@@ -404,7 +404,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        internal static bool IsBeamLocked(Element beam)
+        internal static bool IsBeamLocked(this Element beam)
         {
             return FramingParameterUtils.GetParameterValueAsBooleanNotNullable(beam, GLOBAL_PARAMETERS.LOCK_POSITION) || (beam != null && beam.Pinned);
         }
@@ -534,7 +534,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        internal static double SetAngle(Element beam, double roofAngle, bool bottom = false)
+        internal static double SetAngle(this Element beam, double roofAngle, bool bottom = false)
         {
             try
             {
@@ -561,7 +561,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.ROOF_SLOPE, GetSlope(element, fv, true));
         }
 
-        internal static void SetRoofSlope(Element beam, VerticalFrameSegment segment, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, bool attachesToTop = true, ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useNewDetection = true)
+        internal static void SetRoofSlope(this Element beam, VerticalFrameSegment segment, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, bool attachesToTop = true, ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useNewDetection = true)
         {
             try
             {
@@ -572,7 +572,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        internal static void SetRoofSlope(Element beam, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, string bottomUid, bool attachesToTop = true, string topUid = "", ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useNewDetection = true)
+        internal static void SetRoofSlope(this Element beam, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, string bottomUid, bool attachesToTop = true, string topUid = "", ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useNewDetection = true)
         {
             try
             {
@@ -767,7 +767,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
 
-        public static void SetTopSlopeFromElementOnTop(Element beam, Element connectsToElement, TotalFrame frame, FrameVectorBase fv, bool makeDirectionLeftToRight = false, bool setTopBottomSlopeWithMinusSign = false)
+        public static void SetTopSlopeFromElementOnTop(this Element beam, Element connectsToElement, TotalFrame frame, FrameVectorBase fv, bool makeDirectionLeftToRight = false, bool setTopBottomSlopeWithMinusSign = false)
         {
             if (connectsToElement != null)
             {
@@ -1372,7 +1372,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             return angle;
         }
 
-        public static void SetBottomSlopeFromElementOnBottom(Element beam, Element connectsToElement, TotalFrame frame, FrameVectorBase fv, bool makeDirectionLeftToRight = false, bool setTopBottomSlopeWithMinusSign = false)
+        public static void SetBottomSlopeFromElementOnBottom(this Element beam, Element connectsToElement, TotalFrame frame, FrameVectorBase fv, bool makeDirectionLeftToRight = false, bool setTopBottomSlopeWithMinusSign = false)
         {
             if (connectsToElement != null)
             {
@@ -1550,7 +1550,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetEndFlange(Element beam, double connectedElementsB, bool setMinusFlange = false)
+        public static void SetEndFlange(this Element beam, double connectedElementsB, bool setMinusFlange = false)
         {
             if (setMinusFlange)
             {
@@ -1559,7 +1559,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.END_FLANGE, connectedElementsB);
         }
 
-        public static void SetStartFlange(Element beam, double connectedElementsB, bool setMinusFlange = false)
+        public static void SetStartFlange(this Element beam, double connectedElementsB, bool setMinusFlange = false)
         {
             if (setMinusFlange)
             {
@@ -1567,7 +1567,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.START_FLANGE, connectedElementsB);
         }
-        public static void SetStartData(Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
+        public static void SetStartData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
         {
             try
             {
@@ -1642,7 +1642,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             SetEndExtension(beam, connectsTo);
         }
 
-        public static void SetEndData(Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
+        public static void SetEndData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
         {
             if (connectsTo != null || checkConnectionOrientation)
             {
@@ -1808,7 +1808,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetTopBottomPlate(Element beam, bool isBottom, TotalFrame frame, ProfileSegment plateSegment)
+        public static void SetTopBottomPlate(this Element beam, bool isBottom, TotalFrame frame, ProfileSegment plateSegment)
         {
             try
             {
@@ -2010,7 +2010,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void MitterByParameter(Element beam, CustomJoinItemAnalyzed item, ProfileSegment segment, TotalFrame frame, bool isRidgesOn, bool isBeamPositionLocked = false)
+        public static void MitterByParameter(this Element beam, CustomJoinItemAnalyzed item, ProfileSegment segment, TotalFrame frame, bool isRidgesOn, bool isBeamPositionLocked = false)
         {
             try
             {
@@ -2413,7 +2413,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             return angle;
         }
 
-        public static double GetSlope(Element element, FrameVectorBase fv, bool rotateBySlope = true)
+        public static double GetSlope(this Element element, FrameVectorBase fv, bool rotateBySlope = true)
         {
             if (element == null)
             {
@@ -2540,7 +2540,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
 
 
-        public static void SetSide(FamilyInstance beam, BraceAddPossiton braceAddPossiton)
+        public static void SetSide(this FamilyInstance beam, BraceAddPossiton braceAddPossiton)
         {
             var insertToExternalSide = braceAddPossiton == BraceAddPossiton.ToExternalSide;
             var insertToInternalSide = braceAddPossiton == BraceAddPossiton.ToInternalSide;
@@ -2551,7 +2551,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             NoggingUpdaterUtils.SetIsInternal(beam, insertToInternalSide);
         }
 
-        public static void NullifyInsertLeftRightParameters(Element beam)
+        public static void NullifyInsertLeftRightParameters(this Element beam)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BRACE_INSERT_RIGHT, false);
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BRACE_INSERT_LEFT, false);
@@ -2668,7 +2668,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetRowNumber(Element beam, int rowNumber)
+        public static void SetRowNumber(this Element beam, int rowNumber)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROW, rowNumber);
         }
@@ -2678,24 +2678,24 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(element, "#d", currentLayerWidth);
         }
 
-        public static void SetBeamStartIsSplited(Element beam)
+        public static void SetBeamStartIsSplited(this Element beam)
         {
             FramingParameterUtils.SetParameterValue(beam, "Split Start", true);
         }
 
-        public static void SetBeamEndIsSplited(Element beam)
+        public static void SetBeamEndIsSplited(this Element beam)
         {
             FramingParameterUtils.SetParameterValue(beam, "Split End", true);
         }
 
-        public static void SetRotatedParameters(CustomJoinItemAnalyzed item, FamilyInstance beam)
+        public static void SetRotatedParameters(this CustomJoinItemAnalyzed item, FamilyInstance beam)
         {
             SetIsRotated(beam, item?.Item?.JoinItemDefinition?.Rotate90 == true);
             SetIsRotated180(beam, item?.Item?.JoinItemDefinition?.Rotate180 == true);
             NoggingUpdaterUtils.SetExternalInternal(beam, item);
         }
 
-        public static void SetRotatedParametersSpecialCase180(Element beam, CustomJoinItemAnalyzed item)
+        public static void SetRotatedParametersSpecialCase180(this Element beam, CustomJoinItemAnalyzed item)
         {
             SetIsRotated(beam, item?.Item?.JoinItemDefinition?.Rotate90 == true);
             if (SetRotate180ParameterFromCustomJoins)
@@ -2732,7 +2732,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             return FramingParameterUtils.GetParameterValueAsBooleanNotNullable(element, GLOBAL_PARAMETERS.BUILD_IN_PLACE);
         }
-        public static void SetBuildInPlace(Element beam, bool buildInPlace)
+        public static void SetBuildInPlace(this Element beam, bool buildInPlace)
         {
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.BUILD_IN_PLACE, buildInPlace);
         }

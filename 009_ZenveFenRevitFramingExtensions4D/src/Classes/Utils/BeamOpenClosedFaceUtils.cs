@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             else return GetBeamClosedFaceNormal(beam).Negate();
         }
 
-        public static void GetFaseSideOffset(FamilyInstance beam, out double faceOffset, out double cutOffset)
+        public static void GetFaseSideOffset(this FamilyInstance beam, out double faceOffset, out double cutOffset)
         {
             var b = FramingBeamUtils.GetB(beam);
             GetFaceSideOffset(beam.Symbol, b, out faceOffset, out cutOffset);

@@ -53,7 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
         /// Null for a null assembly or any failure, so callers must handle null as well as an empty
         /// list.
         /// </summary>
-        internal static List<HostObject> GetFrameHostFromAssemblyMembers(AssemblyInstance frameAssembly) {
+        internal static List<HostObject> GetFrameHostFromAssemblyMembers(this AssemblyInstance frameAssembly) {
 
             try {
                 if(frameAssembly != null) {

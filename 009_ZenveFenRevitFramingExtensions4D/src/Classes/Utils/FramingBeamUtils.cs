@@ -198,13 +198,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
         /// Writes the family parameter first, then refreshes the persisted cache so later reads see
         /// the new value.
         /// </summary>
-        internal static void SetB(FamilySymbol fs, double b) {
+        internal static void SetB(this FamilySymbol fs, double b) {
 
             ZenveFen.ElementUtils.BeamUtils.SetBeamB(fs, b);
             FramingParameterUtils.SetCachedParameterValue(fs, _BParameterCahcheGuid, b, true);
         }
 
-        internal static void SetH(FamilySymbol fs, double h) {
+        internal static void SetH(this FamilySymbol fs, double h) {
             ZenveFen.ElementUtils.BeamUtils.SetBeamH(fs, h);
             FramingParameterUtils.SetCachedParameterValue(fs, _HParameterCahcheGuid, h, true);
         }

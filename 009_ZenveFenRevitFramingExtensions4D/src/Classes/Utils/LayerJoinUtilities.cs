@@ -22,7 +22,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// Returns true if Tjoin is allowed between layers without using split joins to stop it.
         /// </summary>
-        public static bool IsTJoinAllowedWithoutSplits(Config.ConfigurationType ct)
+        public static bool IsTJoinAllowedWithoutSplits(this Config.ConfigurationType ct)
         {
             // Only frame and log configurations may run through a T join without a split join
             // stopping them; every other type returns false.

@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 {
     public static class UtilsWallPlus
     {
-        public static void AssignLocationCurve(Element element, Curve curve, FamilySymbol fs, FramingBeamsManager fBeamMngr,
+        public static void AssignLocationCurve(this Element element, Curve curve, FamilySymbol fs, FramingBeamsManager fBeamMngr,
             bool disallowJoins)
         {
             try

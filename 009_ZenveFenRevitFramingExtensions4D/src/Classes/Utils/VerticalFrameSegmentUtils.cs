@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// through the segment's UIDs. Nothing is written for a null input or a segment that is not
         /// found.
         /// </summary>
-        public static void SetTopAngleParameters(Autodesk.Revit.DB.Element beam,
+        public static void SetTopAngleParameters(this Autodesk.Revit.DB.Element beam,
             VerticalFrameSegment segment,
             TotalFrame frame,
             bool setSpecificSlope)

@@ -583,12 +583,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             return top;
         }
 
-        public static double GetWallHeight(Wall w) {
+        public static double GetWallHeight(this Wall w) {
             double height = ParameterUtils.GetParameterValueAsDoubleNotNullable(w, BuiltInParameter.WALL_USER_HEIGHT_PARAM);
             return height;
         }
 
-        public static double GetWallBaseOffset(Wall w) {
+        public static double GetWallBaseOffset(this Wall w) {
             return ParameterUtils.GetParameterValueAsDoubleNotNullable(w, BuiltInParameter.WALL_BASE_OFFSET);
         }
 
@@ -607,7 +607,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// True only when neither test line, projected at wall0's level and then at the neighbour's
         /// bottom, hits a face of the neighbour wall. Any hit, or an exception, gives false.
         /// </summary>
-        private static bool IsWallEndIntersectableWithItself (Wall wall0, Wall neigbourWall, Curve lc0, 
+        private static bool IsWallEndIntersectableWithItself (this Wall wall0, Wall neigbourWall, Curve lc0, 
             int wallEnd0, HostObjectProfileInLayer wall0Profile) {
             try {
                 Curve testLine = GetTestLine(wall0, wallEnd0, wall0Profile, lc0);
@@ -640,7 +640,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// <param name="wallEnd0"></param>
         /// <param name="wall0Profile"></param>
         /// <returns></returns>
-        public static XYZ IsWallEndIntersectableWithItself(Wall wall0, int wallEnd0, HostObjectProfileInLayer wall0Profile) {
+        public static XYZ IsWallEndIntersectableWithItself(this Wall wall0, int wallEnd0, HostObjectProfileInLayer wall0Profile) {
             try {
                 Curve lc0 = wall0.GetLocationCurveCurve();
                 Curve testLine = GetTestLine(wall0, wallEnd0, wall0Profile, lc0);

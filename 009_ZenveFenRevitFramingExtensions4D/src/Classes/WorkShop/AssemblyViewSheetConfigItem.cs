@@ -427,7 +427,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
     /// <summary>
     /// Plan details count as sections here, while ElevationTop and ElevationBottom do not.
     /// </summary>
-    public static bool IsSectionView(RevitAssemblyViewType viewType)
+    public static bool IsSectionView(this RevitAssemblyViewType viewType)
     {
       try
       {
@@ -461,19 +461,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
       return false;
     }
 
-    public static bool IsDetailSectionA(RevitAssemblyViewType viewType)
+    public static bool IsDetailSectionA(this RevitAssemblyViewType viewType)
     {
       return viewType == RevitAssemblyViewType.DetailSectionA ||
              viewType == RevitAssemblyViewType.DetailSectionABack;
     }
 
-    public static bool IsDetailSectionB(RevitAssemblyViewType viewType)
+    public static bool IsDetailSectionB(this RevitAssemblyViewType viewType)
     {
       return viewType == RevitAssemblyViewType.DetailSectionB ||
              viewType == RevitAssemblyViewType.DetailSectionBRight;
     }
 
-    public static bool IsPlanDetail(RevitAssemblyViewType viewType)
+    public static bool IsPlanDetail(this RevitAssemblyViewType viewType)
     {
       return viewType == RevitAssemblyViewType.PlanDetail || viewType == RevitAssemblyViewType.PlanDetailUp;
     }

@@ -21,7 +21,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
         /// require equal layer types.
         /// </summary>
         public static bool IsFramingTool = false;
-        public static T GetEqualView<T>(List<T> sheetViews, T viewOnTemplateSheet) where T : View
+        public static T GetEqualView<T>(this List<T> sheetViews, T viewOnTemplateSheet) where T : View
         {
             if (IsFramingTool)
                 return FramingAssemblyUtils.FindFramingViewEqualToView(sheetViews, viewOnTemplateSheet);
@@ -30,7 +30,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
             return x;
         }
 
-        public static View GetEqualView(List<View> sheetViews, AssemblyViewConfigItem configItem)
+        public static View GetEqualView(this List<View> sheetViews, AssemblyViewConfigItem configItem)
         {
             if (IsFramingTool) 
                 return FramingAssemblyUtils.FindFramingViewEqualToConfig(sheetViews, configItem);
@@ -332,7 +332,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
             return false;
         }
 
-        public static bool IsEqualExtendedData(View v0, View v1)
+        public static bool IsEqualExtendedData(this View v0, View v1)
         {
             try
             {

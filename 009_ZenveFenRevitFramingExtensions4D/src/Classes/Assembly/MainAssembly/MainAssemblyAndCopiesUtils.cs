@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly
         /// Same grouping as Group, but the main assembly is chosen by the framing callback from
         /// settings; a null callback falls back to the default selector.
         /// </summary>
-        public static List<MainAssemblyAndCopies> GroupAssemblyInstancesFraming(List<AssemblyInstance> assemblies)
+        public static List<MainAssemblyAndCopies> GroupAssemblyInstancesFraming(this List<AssemblyInstance> assemblies)
         {
            
             var assemblyCopiesGroups = new List<MainAssemblyAndCopies>();

@@ -26,7 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
         }
 
         /// <summary>The viewport that shows the view on the sheet, or null when the view isn't on it.</summary>
-        public static Viewport GetViewport(View view, ViewSheet sheet)
+        public static Viewport GetViewport(this View view, ViewSheet sheet)
         {
             if (view == null || sheet?.Document == null)
             {

@@ -1237,7 +1237,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 		/// the original widest, goes into OpeningsInJoin. The other members are removed from the
 		/// top-level list, so each join appears once, as its widest opening.
 		/// </summary>
-		public static void RecalculateJoinedOpenings(List<FrameOpening> frameHostOpenings, TotalFrame totalWallFrame, FramingHost frameHost, FrameDatumPlane profilePlane, bool createOpeningsPhase = false)
+		public static void RecalculateJoinedOpenings(this List<FrameOpening> frameHostOpenings, TotalFrame totalWallFrame, FramingHost frameHost, FrameDatumPlane profilePlane, bool createOpeningsPhase = false)
 		{
 			try
 			{
@@ -1289,7 +1289,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 			}
 		}
 
-		public static double GetWidth(Element op, FramingHost frameHost = null)
+		public static double GetWidth(this Element op, FramingHost frameHost = null)
 		{
 			GetWidthAndHeight(op, frameHost, out double width, out double height);
 			return width;
@@ -1519,7 +1519,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 		/// For matches in the joined pools, the first opening in the join is returned rather than
 		/// the joined opening itself.
 		/// </summary>
-		public static FrameOpening SearchFrameOpeningBySegmentUid(TotalFrame totalWallFrame, string segmentUid)
+		public static FrameOpening SearchFrameOpeningBySegmentUid(this TotalFrame totalWallFrame, string segmentUid)
 		{
 			try
 			{

@@ -192,7 +192,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// Reads the digit between "L" and "Y" at the first place it occurs. For example,
         /// "L1Y2XS0Y3Z" gives 1. Returns 0 when there is no match.
         /// </summary>
-        public static int GetCountInYDirectionFirst(OpeningHeaderType headerType)
+        public static int GetCountInYDirectionFirst(this OpeningHeaderType headerType)
         {
             try
             {
@@ -218,7 +218,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// Reads the digit before the "Y&lt;d&gt;Z" ending. For example, "L1Y2XS0Y3Z" gives 0.
         /// Returns 0 when there is no match.
         /// </summary>
-        public static int GetCountInYDirectionSecond(OpeningHeaderType headerType)
+        public static int GetCountInYDirectionSecond(this OpeningHeaderType headerType)
         {
             try
             {
@@ -267,7 +267,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// example, "L1Y2XS0Y3Z" gives 2. The character after that X becomes the side, which is
         /// Undefined when nothing matches.
         /// </summary>
-        public static int GetCountAndSindeInXDirectionSecond(OpeningHeaderType headerType, out FrameSide side)
+        public static int GetCountAndSindeInXDirectionSecond(this OpeningHeaderType headerType, out FrameSide side)
         {
             var result = 0;
             side = FrameSide.Undefined;
@@ -309,7 +309,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// Reads the X count and side only when the name starts with "L&lt;d&gt;X". For example,
         /// "L3XSL1Y0X2Y3Z" gives 3 with side "S". Any other name gives 0 and Undefined.
         /// </summary>
-        public static int GetCountAndSindeInXDirectionFirst(OpeningHeaderType headerType, out FrameSide side)
+        public static int GetCountAndSindeInXDirectionFirst(this OpeningHeaderType headerType, out FrameSide side)
         {
             var result = 0;
             side = FrameSide.Undefined;

@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ProfileOffset
         /// <summary>
         /// Returns 0 for a null frame, or when the calculation throws.
         /// </summary>
-        public static double GetBottomOffset(TotalFrame frame, ProfileSegment joinsToBottomSegment)
+        public static double GetBottomOffset(this TotalFrame frame, ProfileSegment joinsToBottomSegment)
         {
             try
             {

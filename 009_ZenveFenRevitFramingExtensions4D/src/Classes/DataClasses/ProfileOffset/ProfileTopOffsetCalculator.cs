@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ProfileOffset
         /// <summary>
         /// Returns 0 for a null frame, or when the calculation throws.
         /// </summary>
-        public static double GetTopOffset(TotalFrame frame, ProfileSegment joinsToTopSegment)
+        public static double GetTopOffset(this TotalFrame frame, ProfileSegment joinsToTopSegment)
         {
             try
             {

@@ -81,7 +81,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
             return fallbackValue;
         }
 
-        public static void FindSideSegmentsJoinsTo(TotalFrame frame, Autodesk.Revit.DB.Document doc)
+        public static void FindSideSegmentsJoinsTo(this TotalFrame frame, Autodesk.Revit.DB.Document doc)
         {
             FindSideSegmentsJoinsTo(frame.SideSegments, ConnectsToTopBottomProfileHelper.GetFromFrame(frame, 0),
                 frame.TopLeftProfileSegmentGroup, frame.TopRightProfileSegmentGroup,

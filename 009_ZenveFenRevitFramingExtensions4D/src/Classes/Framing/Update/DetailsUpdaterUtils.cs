@@ -22,7 +22,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// fails. Returns null only when reading the face itself throws, for example when f is
         /// null.
         /// </summary>
-        public static XYZ GetNormal(PlanarFace f, Transform t, bool useTransform = true)
+        public static XYZ GetNormal(this PlanarFace f, Transform t, bool useTransform = true)
         {
             try
             {

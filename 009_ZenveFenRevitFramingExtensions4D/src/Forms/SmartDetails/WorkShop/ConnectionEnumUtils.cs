@@ -26,7 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         /// <summary>
         /// A category without an entry in the map gets no end connections.
         /// </summary>
-        public static bool IsConfigurationOfCategoryIsAllowedToHaveEndConnections(BuiltInCategory bic) =>
+        public static bool IsConfigurationOfCategoryIsAllowedToHaveEndConnections(this BuiltInCategory bic) =>
             LTJoinsEnabledHostCatToConnectedCat.ContainsKey(bic);
 
         /// <summary>

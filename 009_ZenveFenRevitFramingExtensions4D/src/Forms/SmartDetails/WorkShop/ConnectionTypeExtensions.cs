@@ -58,7 +58,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         /// map has no entry for it. A category added to that map but not handled below also yields
         /// null.
         /// </summary>
-        public static ConnectionType? GetLtJoinFromCategory(BuiltInCategory bic)
+        public static ConnectionType? GetLtJoinFromCategory(this BuiltInCategory bic)
         {
             if (ConnectionEnumUtils.IsConfigurationOfCategoryIsAllowedToHaveEndConnections(bic))
             {

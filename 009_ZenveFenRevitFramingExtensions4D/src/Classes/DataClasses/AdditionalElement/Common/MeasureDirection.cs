@@ -9,7 +9,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
         /// Unknown values give an empty caption. An empty string is passed as the second argument
         /// for every key.
         /// </summary>
-        public static string GetCaption(MeasureDirection enu)
+        public static string GetCaption(this MeasureDirection enu)
         {
             switch (enu)
             {

@@ -23,7 +23,7 @@ public static class ConfigurationTypeUtils
   /// <returns>
   ///   <c>true</c> if the specified ct is siding; otherwise, <c>false</c>.
   /// </returns>
-  public static bool IsHorizontalSidingConfiguration(ConfigurationType ct)
+  public static bool IsHorizontalSidingConfiguration(this ConfigurationType ct)
   {
     return ct == ConfigurationType.Siding;
   }

@@ -57,7 +57,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Convert
             exportedOpeningConfig.BottomCrippleBlock.Settings = bottomCrippleStudsManager.GetBottomCrippleSettings();
         }
 
-        private static void ApplyDefaultToTopCrippleManager(CrippleStudManager topCrippleStudsManager, DefaultOpeningFrameInfoBase exportedOpeningConfig)
+        private static void ApplyDefaultToTopCrippleManager(this CrippleStudManager topCrippleStudsManager, DefaultOpeningFrameInfoBase exportedOpeningConfig)
         {
             exportedOpeningConfig.TopCrippleBlock.Settings = topCrippleStudsManager.GetTopCrippleSettings();
         }

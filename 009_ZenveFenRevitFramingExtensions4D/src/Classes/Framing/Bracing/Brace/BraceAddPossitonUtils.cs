@@ -16,7 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace {
         /// Bracing group studs get their own captions for the center positions; positions not in
         /// the switch give a fixed untranslated text.
         /// </summary>
-        public static string GetCaption(BraceAddPossiton enu, StudType studType = StudType.INVALID) {
+        public static string GetCaption(this BraceAddPossiton enu, StudType studType = StudType.INVALID) {
             switch (enu) {
                 case BraceAddPossiton.ToCenter:
                     if (studType == StudType.BracingGroupStud) {
@@ -40,7 +40,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace {
         /// <summary>
         /// ToCenter is never offered; bracing studs also hide ToCenterSided.
         /// </summary>
-        public static bool IsValidForUserInterface(BraceAddPossiton enu, StudType studType) {
+        public static bool IsValidForUserInterface(this BraceAddPossiton enu, StudType studType) {
             var res = enu != BraceAddPossiton.ToCenter;
             if (studType == StudType.BracingStud) {
                 res = enu != BraceAddPossiton.ToCenter && enu != BraceAddPossiton.ToCenterSided;
@@ -48,7 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace {
             return res;
         }
 
-        internal static void SetSide(FamilyInstance beam, AdditionalVerticalInfo createData) {
+        internal static void SetSide(this FamilyInstance beam, AdditionalVerticalInfo createData) {
             BraceAddPossiton pos   = createData.AddToSide;
             beam.SetSide(pos);
         }
@@ -57,7 +57,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace {
         /// A row with a single element placed at the center gets row number zero, as do all
         /// elements that are not in a row.
         /// </summary>
-        public static void SetRowNumber(Element element, bool isRow, int rowNumber,
+        public static void SetRowNumber(this Element element, bool isRow, int rowNumber,
                                               BraceAddPossiton addPosition, int totalRowElementCount) {
             if (isRow) {
                 if (totalRowElementCount == 1 && 

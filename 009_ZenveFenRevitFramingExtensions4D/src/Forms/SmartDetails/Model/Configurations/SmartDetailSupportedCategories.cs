@@ -154,7 +154,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
             return MepHostToAvailableMepFittings.ContainsKey(bic) || MepHostToAvailableMepFittings.Values.Contains(bic);
         }
 
-        public static bool IsFamilyBasedCategory(BuiltInCategory bic)
+        public static bool IsFamilyBasedCategory(this BuiltInCategory bic)
         {
             // Requires the category to be supported by the current tool type as well, so the
             // result can change with the tool setting.
@@ -248,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         }
 
 
-        public static BuiltInCategory GetBuiltInCategoryFromName(string name)
+        public static BuiltInCategory GetBuiltInCategoryFromName(this string name)
         {
             // Linear search by caption; the first matching key wins, and an unknown or differently
             // localized name yields INVALID.
