@@ -53,5 +53,76 @@ namespace ZenveFen.Geometry
         {
             return angle > Math.PI ? 2 * Math.PI - angle : angle;
         }
+
+        private const double AngleTolerance = 1e-6;
+
+        /// <summary>
+        /// The angle between the lines that carry the two vectors, from 0 to pi/2: vectors at 120
+        /// degrees give pi/3.
+        /// </summary>
+        public static double GetMinAngle(XYZ vector1, XYZ vector2)
+        {
+            double angle = vector1.AngleTo(vector2);
+            return Math.Min(angle, Math.PI - angle);
+        }
+
+        /// <summary>
+        /// The angle between the two vectors, from 0 to pi.
+        /// </summary>
+        public static double GetRealAngle(XYZ vector1, XYZ vector2)
+        {
+            return vector1.AngleTo(vector2);
+        }
+
+        /// <summary>
+        /// The angle between the lines of the two vectors seen along the normal (both laid onto the
+        /// plane of that normal), from 0 to pi/2.
+        /// </summary>
+        public static double GetMinAngleOnPlane(XYZ vector1, XYZ vector2, XYZ normal)
+        {
+            var n = normal.Normalize();
+            return GetMinAngle(vector1 - n * vector1.DotProduct(n), vector2 - n * vector2.DotProduct(n));
+        }
+
+        /// <summary>
+        /// The angle turned from the first vector to the second about the normal, from 0 to 2pi.
+        /// </summary>
+        public static double GetAngleOnPlane(XYZ vector1, XYZ vector2, XYZ normal)
+        {
+            return vector1.AngleOnPlaneTo(vector2, normal);
+        }
+
+        /// <summary>
+        /// The slope of the curve (start to end) against a level plane, from 0 to pi/2.
+        /// </summary>
+        public static double SlopeAngle(Curve curve)
+        {
+            return SlopeAngle(curve.GetEndPoint(1) - curve.GetEndPoint(0));
+        }
+
+        public static double SlopeAngle(this XYZ vector)
+        {
+            return Math.Asin(Math.Min(1.0, Math.Abs(vector.Normalize().Z)));
+        }
+
+        public static bool IsAnglePerpendicular(double angle)
+        {
+            return Math.Abs(Math.Abs(Math.IEEERemainder(angle, Math.PI)) - Math.PI / 2) < AngleTolerance;
+        }
+
+        public static bool Is0Or180(double angle)
+        {
+            return Math.Abs(Math.IEEERemainder(angle, Math.PI)) < AngleTolerance;
+        }
+
+        public static bool IsAngle90(double angle)
+        {
+            return Math.Abs(angle - Math.PI / 2) < AngleTolerance;
+        }
+
+        public static bool IsAngle0(double angle)
+        {
+            return Math.Abs(angle) < AngleTolerance;
+        }
     }
 }

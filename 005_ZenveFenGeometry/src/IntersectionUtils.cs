@@ -127,7 +127,7 @@ namespace ZenveFen.Geometry
         /// The point where the line crosses the plane; with unbound, where its endless extension
         /// does. Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
         /// </summary>
-        public static XYZ CurvePlaneIntersection(this Curve curve, Plane plane, bool unbound)
+        public static XYZ CurvePlaneIntersection(this Curve curve, Plane plane, bool unbound = false)
         {
             Line line = curve as Line;
             if (line == null)
@@ -144,6 +144,77 @@ namespace ZenveFen.Geometry
                 return null;
             }
             return line.Origin + line.Direction * ((plane.Origin - line.Origin).DotProduct(plane.Normal) / along);
+        }
+
+        /// <summary>
+        /// The point where the endless line through the line crosses the plane; null when they are
+        /// parallel.
+        /// </summary>
+        public static XYZ LinePlaneIntersection(Plane plane, Line line)
+        {
+            return CurvePlaneIntersection(line, plane, true);
+        }
+
+        /// <summary>
+        /// The first point where the two curves meet; null when they do not.
+        /// </summary>
+        public static XYZ GetIntersectPointFirst(Curve curve1, Curve curve2)
+        {
+            return GetCurvesIntersectionPoint(curve1, curve2);
+        }
+
+        /// <summary>
+        /// As GetIntersections: the points where the curve crosses the element's faces.
+        /// </summary>
+        public static List<XYZ> FindIntersectionsMethod(Curve curve, Element element, ref List<Face> faces)
+        {
+            return GetIntersections(curve, element, ref faces);
+        }
+
+        /// <summary>
+        /// The points where the curve crosses the face; null when it misses it.
+        /// </summary>
+        public static List<XYZ> FindIntersectionMethod(Curve curve, Face face)
+        {
+            if (face.Intersect(curve, out IntersectionResultArray results) != SetComparisonResult.Overlap || results == null)
+                return null;
+            var points = new List<XYZ>();
+            for (int i = 0; i < results.Size; i++)
+                points.Add(results[i].XYZPoint);
+            return points;
+        }
+
+        /// <summary>
+        /// True when the first curve lies wholly on the second (both its ends on it).
+        /// </summary>
+        public static bool IsCurvesSubsetOrEqual(Curve curve, Curve onCurve)
+        {
+            return curve != null && onCurve != null
+                   && onCurve.Distance(curve.GetEndPoint(0)) < 1e-6 && onCurve.Distance(curve.GetEndPoint(1)) < 1e-6;
+        }
+
+        /// <summary>
+        /// Where the two lines, laid onto the plane, cross when taken as endless; null for parallel
+        /// lines.
+        /// </summary>
+        public static XYZ GetLinesIntersectionPointOnPlane(Plane plane, Line line1, Line line2)
+        {
+            Line onPlane1 = ProjectUnbound(plane, line1);
+            Line onPlane2 = ProjectUnbound(plane, line2);
+            if (onPlane1 == null || onPlane2 == null) return null;
+            var w = onPlane2.Origin - onPlane1.Origin;
+            var cross = onPlane1.Direction.CrossProduct(onPlane2.Direction);
+            double denominator = cross.DotProduct(cross);
+            if (denominator < Tolerance) return null;
+            double t = w.CrossProduct(onPlane2.Direction).DotProduct(cross) / denominator;
+            return onPlane1.Origin + onPlane1.Direction * t;
+        }
+
+        private static Line ProjectUnbound(Plane plane, Line line)
+        {
+            var origin = ProjectionUtils.PointProjectionOnPlane(plane, line.Origin);
+            var direction = line.Direction - plane.Normal * line.Direction.DotProduct(plane.Normal);
+            return direction.GetLength() < Tolerance ? null : Line.CreateUnbound(origin, direction.Normalize());
         }
     }
 }

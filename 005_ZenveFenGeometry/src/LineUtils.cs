@@ -253,5 +253,108 @@ namespace ZenveFen.Geometry
         {
             return line.Distance(point) < 1e-6;
         }
+
+        /// <summary>
+        /// Twice the shortest line that the host makes (1/256 ft).
+        /// </summary>
+        private const double MinimalLength = 2.0 / 256.0;
+
+        /// <summary>
+        /// The line moved by the vector.
+        /// </summary>
+        public static Line MoveLine(Line line, XYZ vector)
+        {
+            return (Line)line.CreateTransformed(Transform.CreateTranslation(vector));
+        }
+
+        /// <summary>
+        /// A bound line between the points, or with bound false the infinite line through them.
+        /// </summary>
+        public static Line NewLine(XYZ start, XYZ end, bool bound)
+        {
+            return bound ? Line.CreateBound(start, end) : Line.CreateUnbound(start, end - start);
+        }
+
+        /// <summary>
+        /// The shortest line that the host keeps, from the point along the direction; it stands for a
+        /// place where no member lies.
+        /// </summary>
+        public static Line GetLineOfMinimalLength(Document doc, XYZ point, XYZ direction)
+        {
+            return Line.CreateBound(point, point + direction.Normalize() * MinimalLength);
+        }
+
+        /// <summary>
+        /// The shortest line that the host keeps, along the direction with the point at its middle.
+        /// </summary>
+        public static Line GetLineOfMinimalLengthFromMidPoint(Document doc, XYZ point, XYZ direction)
+        {
+            var half = direction.Normalize() * (MinimalLength / 2);
+            return Line.CreateBound(point - half, point + half);
+        }
+
+        /// <summary>
+        /// The line with its end (0 start, 1 end) moved along it onto the plane, shortening or
+        /// lengthening it; a line along the plane is kept.
+        /// </summary>
+        public static Line TrimExtendLineEndPointToPlane(Line line, Plane plane, int end = 0)
+        {
+            var point = LinePlaneIntersectionPoint(line, plane);
+            if (point == null) return line;
+            return end == 0 ? Line.CreateBound(point, line.GetEndPoint(1)) : Line.CreateBound(line.GetEndPoint(0), point);
+        }
+
+        /// <summary>
+        /// The part of the line on the side of the plane that its normal points to: the end behind
+        /// the plane moves onto it. With extendToPlane, a line wholly in front has its nearer end
+        /// brought onto the plane.
+        /// </summary>
+        public static Line TrimLineToPlane(Line line, Plane plane, bool extendToPlane)
+        {
+            var point = LinePlaneIntersectionPoint(line, plane);
+            if (point == null) return line;
+            double start = (line.GetEndPoint(0) - plane.Origin).DotProduct(plane.Normal);
+            double end = (line.GetEndPoint(1) - plane.Origin).DotProduct(plane.Normal);
+            if (start < 0 && end > 0) return Line.CreateBound(point, line.GetEndPoint(1));
+            if (end < 0 && start > 0) return Line.CreateBound(line.GetEndPoint(0), point);
+            if (extendToPlane && start >= 0 && end >= 0)
+                return start <= end ? Line.CreateBound(point, line.GetEndPoint(1)) : Line.CreateBound(line.GetEndPoint(0), point);
+            return line;
+        }
+
+        private static XYZ LinePlaneIntersectionPoint(Line line, Plane plane)
+        {
+            var direction = line.GetEndPoint(1) - line.GetEndPoint(0);
+            double along = direction.DotProduct(plane.Normal);
+            if (Math.Abs(along) < 1e-12) return null;
+            double t = (plane.Origin - line.GetEndPoint(0)).DotProduct(plane.Normal) / along;
+            return line.GetEndPoint(0) + direction * t;
+        }
+
+        /// <summary>
+        /// True when the lines, seen across the given direction (their offset along it left out),
+        /// share at least a point.
+        /// </summary>
+        public static bool LinesHasCommonPoints(Line line1, Line line2, XYZ acrossDirection)
+        {
+            var axis = line1.Direction - acrossDirection.Normalize() * line1.Direction.DotProduct(acrossDirection.Normalize());
+            if (axis.IsZeroLength()) return false;
+            axis = axis.Normalize();
+            double a0 = line1.GetEndPoint(0).DotProduct(axis), a1 = line1.GetEndPoint(1).DotProduct(axis);
+            double b0 = line2.GetEndPoint(0).DotProduct(axis), b1 = line2.GetEndPoint(1).DotProduct(axis);
+            return Math.Min(Math.Max(a0, a1), Math.Max(b0, b1)) >= Math.Max(Math.Min(a0, a1), Math.Min(b0, b1)) - 1e-9;
+        }
+
+        /// <summary>
+        /// One line over two lines that lie on one line: from the first's start side to the far end,
+        /// running as the first does.
+        /// </summary>
+        public static Line JoinLines(Line line1, Line line2, XYZ normal)
+        {
+            var direction = line1.Direction;
+            var points = new[] { line1.GetEndPoint(0), line1.GetEndPoint(1), line2.GetEndPoint(0), line2.GetEndPoint(1) }
+                .OrderBy(x => x.DotProduct(direction)).ToList();
+            return Line.CreateBound(points.First(), points.Last());
+        }
     }
 }

@@ -51,5 +51,101 @@ namespace ZenveFen.Geometry
         {
             return (point1 + point2) / 2;
         }
+
+        /// <summary>
+        /// How far the second point lies from the first measured along the direction: negative
+        /// when it lies against it.
+        /// </summary>
+        public static double GetDistanceInVerctorWithSign(this XYZ point1, XYZ point2, XYZ direction)
+        {
+            return (point2 - point1).DotProduct(direction.Normalize());
+        }
+
+        /// <summary>
+        /// The distance between the points, negative when the second lies against the direction
+        /// from the first.
+        /// </summary>
+        public static double GetDistanceWithSign(XYZ point1, XYZ point2, XYZ direction)
+        {
+            var distance = point1.DistanceTo(point2);
+            return (point2 - point1).DotProduct(direction) < 0 ? -distance : distance;
+        }
+
+        /// <summary>
+        /// The length along the destination direction whose extent along the source direction is
+        /// the distance (a line leaning away from the source direction is longer). Perpendicular
+        /// directions keep the distance.
+        /// </summary>
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVector(this double distance, XYZ source, XYZ destination)
+        {
+            var cos = Math.Abs(source.Normalize().DotProduct(destination.Normalize()));
+            return cos < Tolerance ? distance : distance / cos;
+        }
+
+        /// <summary>
+        /// The extent along the destination direction of a length taken along the source
+        /// direction (a sloped line's horizontal span).
+        /// </summary>
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVectorDestIsSmaller(this double distance, XYZ source, XYZ destination)
+        {
+            return distance * Math.Abs(source.Normalize().DotProduct(destination.Normalize()));
+        }
+
+        /// <summary>
+        /// The point with its Z replaced.
+        /// </summary>
+        public static XYZ GetXYZWithZ(this XYZ point, double z)
+        {
+            return new XYZ(point.X, point.Y, z);
+        }
+
+        /// <summary>
+        /// The distance of the points seen from above (their Z left out).
+        /// </summary>
+        public static double Get2DDistance(XYZ point1, XYZ point2)
+        {
+            return GetXYZWithZ(point1, 0).DistanceTo(GetXYZWithZ(point2, 0));
+        }
+
+        /// <summary>
+        /// Of the candidates, the one nearest to the point.
+        /// </summary>
+        public static XYZ GetClossetPointTo(XYZ point, IEnumerable<XYZ> candidates)
+        {
+            return candidates.Where(x => x != null).OrderBy(x => x.DistanceTo(point)).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The mean of the points.
+        /// </summary>
+        public static XYZ GetMeanPoint(List<XYZ> points)
+        {
+            return new XYZ(points.Average(x => x.X), points.Average(x => x.Y), points.Average(x => x.Z));
+        }
+
+        /// <summary>
+        /// The corner of the points' box with the smallest coordinates.
+        /// </summary>
+        public static XYZ GetXYZMinFromMany(IEnumerable<XYZ> points)
+        {
+            return new XYZ(points.Min(x => x.X), points.Min(x => x.Y), points.Min(x => x.Z));
+        }
+
+        /// <summary>
+        /// The corner of the points' box with the largest coordinates.
+        /// </summary>
+        public static XYZ GetXYZMaxFromMany(IEnumerable<XYZ> points)
+        {
+            return new XYZ(points.Max(x => x.X), points.Max(x => x.Y), points.Max(x => x.Z));
+        }
+
+        /// <summary>
+        /// True when the point lies on the face within the tolerance.
+        /// </summary>
+        public static bool IsPointOnFace(Face face, XYZ point, double tolerance)
+        {
+            var projection = face?.Project(point);
+            return projection != null && projection.Distance <= tolerance;
+        }
     }
 }

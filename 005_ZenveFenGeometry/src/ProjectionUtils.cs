@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -70,6 +72,37 @@ namespace ZenveFen.Geometry
             if (Math.Abs(endParameter - startParameter) < ShortCurveTolerance)
                 return null;
             return Line.CreateBound(line.Origin + line.Direction * startParameter, line.Origin + line.Direction * endParameter);
+        }
+
+        /// <summary>
+        /// The line laid onto the plane (its ends projected); null when it stands square to the plane.
+        /// </summary>
+        public static Line LineProjectationOnPlane(Plane plane, Line line)
+        {
+            var start = PointProjectionOnPlane(plane, line.GetEndPoint(0));
+            var end = PointProjectionOnPlane(plane, line.GetEndPoint(1));
+            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+        }
+
+        /// <summary>
+        /// The curve laid onto the plane: a line by its ends, an arc in a plane parallel to it moved
+        /// onto it; any other curve by the line between its projected ends.
+        /// </summary>
+        public static Curve CurveProjectionOnPlane(Curve curve, Plane plane)
+        {
+            if (curve is Arc arc && arc.Normal.CrossProduct(plane.Normal).GetLength() < Tolerance)
+            {
+                var shift = PointProjectionOnPlane(plane, arc.Center) - arc.Center;
+                return arc.CreateTransformed(Transform.CreateTranslation(shift));
+            }
+            var start = PointProjectionOnPlane(plane, curve.GetEndPoint(0));
+            var end = PointProjectionOnPlane(plane, curve.GetEndPoint(1));
+            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+        }
+
+        public static List<Curve> CurvesProjectionOnPlane(Plane plane, List<Curve> curves)
+        {
+            return curves.Select(x => CurveProjectionOnPlane(x, plane)).Where(x => x != null).ToList();
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -133,6 +134,55 @@ namespace ZenveFen.Geometry
         public static XYZ GetVectorOnPlane(this XYZ vector, Plane plane)
         {
             return vector - plane.Normal * vector.DotProduct(plane.Normal);
+        }
+
+        /// <summary>
+        /// The unit vector from the first point to the second seen from above (its Z left out).
+        /// </summary>
+        public static XYZ Get2DVector(XYZ from, XYZ to)
+        {
+            return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
+        }
+
+        /// <summary>
+        /// The direction the wall's exterior faces; with flipped false, the side it faced before it
+        /// was flipped.
+        /// </summary>
+        public static XYZ GetWallNormal(Wall wall, bool flipped = true)
+        {
+            var orientation = wall.Orientation;
+            return !flipped && wall.Flipped ? orientation.Negate() : orientation;
+        }
+
+        /// <summary>
+        /// True when the first point lies farther along the direction than the second.
+        /// </summary>
+        public static bool IsPointGreatherThenInVector(XYZ point, XYZ other, XYZ direction)
+        {
+            return (point - other).DotProduct(direction) > Tolerance;
+        }
+
+        /// <summary>
+        /// True when the vector has no length or points the way of the other.
+        /// </summary>
+        public static bool IsVectorsEqualOrZero(XYZ vector, XYZ other)
+        {
+            return IsZero(vector) || vector.Normalize().IsAlmostEqualTo(other.Normalize(), Tolerance);
+        }
+
+        public static bool IsZero(XYZ vector)
+        {
+            return vector.GetLength() < Tolerance;
+        }
+
+        /// <summary>
+        /// How far apart the points lie measured along the vector, without sign; the default when a
+        /// point or the vector is missing.
+        /// </summary>
+        public static double GetDistanceByVector(XYZ point1, XYZ point2, XYZ vector, double defaultValue)
+        {
+            if (point1 == null || point2 == null || vector == null || IsZero(vector)) return defaultValue;
+            return Math.Abs((point2 - point1).DotProduct(vector.Normalize()));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace ZenveFen.Utilities
 {
@@ -35,6 +36,89 @@ namespace ZenveFen.Utilities
         public static bool IsLessOrEqual(this double value1, double value2)
         {
             return value1 < value2 || IsDoublesEqual(value1, value2);
+        }
+
+        /// <summary>
+        /// True when the first number is greater than the second by more than the tolerance.
+        /// </summary>
+        public static bool IsMoreAndNotEqual(this double value1, double value2)
+        {
+            return value1 > value2 && !IsDoublesEqual(value1, value2);
+        }
+
+        public static bool IsMoreThenZero(double value)
+        {
+            return IsMoreAndNotEqual(value, 0);
+        }
+
+        /// <summary>
+        /// True when the number lies from the minimum to the maximum, both included within the
+        /// tolerance.
+        /// </summary>
+        public static bool IsBetween(double value, double minimum, double maximum)
+        {
+            return IsMoreOrEqual(value, minimum) && IsLessOrEqual(value, maximum);
+        }
+
+        public static double GetMin(params double[] values)
+        {
+            return values.Min();
+        }
+
+        /// <summary>
+        /// The number rounded to the given count of decimals.
+        /// </summary>
+        public static double RoundOff(double value, double decimals)
+        {
+            return Math.Round(value, (int)decimals);
+        }
+
+        /// <summary>
+        /// The cosine of the angle, or 1 where it vanishes (at a right angle), so that a length
+        /// divided by it stays finite.
+        /// </summary>
+        public static double SafeCos(this double angle)
+        {
+            double cos = Math.Cos(angle);
+            return Math.Abs(cos) < Tolerance ? 1 : cos;
+        }
+
+        /// <summary>
+        /// The tangent of the angle, or 0 at a right angle where it has none.
+        /// </summary>
+        public static double SafeTan(this double angle)
+        {
+            return Math.Abs(Math.Cos(angle)) < Tolerance ? 0 : Math.Tan(angle);
+        }
+
+        /// <summary>
+        /// True for an angle of a quarter or three quarters of a turn (pi/2 or 3pi/2, any number of
+        /// whole turns apart; -pi/2 counts).
+        /// </summary>
+        public static bool Is90Or270Angle(double angle)
+        {
+            return IsDoublesEqual(Math.Abs(Math.IEEERemainder(angle, Math.PI)), Math.PI / 2);
+        }
+
+        public static bool Is90OrMinus90Angle(this double angle)
+        {
+            return Is90Or270Angle(angle);
+        }
+
+        /// <summary>
+        /// True for no turn or a whole turn.
+        /// </summary>
+        public static bool Is0Or360Angle(double angle)
+        {
+            return IsDoublesEqual(Math.IEEERemainder(angle, 2 * Math.PI), 0);
+        }
+
+        /// <summary>
+        /// True for an angle that is a whole number of quarter turns: level or plumb.
+        /// </summary>
+        public static bool IsZeroOr90or180Angle(double angle)
+        {
+            return IsDoublesEqual(Math.IEEERemainder(angle, Math.PI / 2), 0);
         }
     }
 }

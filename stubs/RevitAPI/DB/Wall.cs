@@ -12,7 +12,8 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// The direction the wall's exterior faces: square to its location curve at the curve's middle,
-        /// on the left of the curve's run (walls drawn clockwise face outwards); null without a curve.
+        /// on the left of the curve's run (walls drawn clockwise face outwards), the right when Flipped; null
+        /// without a curve.
         /// </summary>
         public XYZ Orientation
         {
@@ -20,9 +21,15 @@ namespace Autodesk.Revit.DB
             {
                 Curve curve = (Location as LocationCurve)?.Curve;
                 if (curve == null) return null;
-                return XYZ.BasisZ.CrossProduct(curve.ComputeDerivatives(0.5, true).BasisX).Normalize();
+                XYZ exterior = XYZ.BasisZ.CrossProduct(curve.ComputeDerivatives(0.5, true).BasisX).Normalize();
+                return Flipped ? exterior.Negate() : exterior;
             }
         }
+
+        /// <summary>True when the wall's exterior has been turned to the other side of its curve.</summary>
+        public bool Flipped { get; set; }
+
+        public WallType WallType => Document?.GetElement(GetTypeId()) as WallType;
 
         public override GeometryElement get_Geometry(Options options)
         {
