@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using Autodesk.Revit.UI.Selection;
 
 namespace ZenveFen.ElementUtils
 {
     /// <summary>
-    /// What the user selected.
+    /// What the user selected, and asking the user to pick.
     /// </summary>
     public static class SelectionUtils
     {
@@ -19,6 +20,87 @@ namespace ZenveFen.ElementUtils
                 .Select(id => uiDocument.Document.GetElement(id))
                 .Where(element => element != null)
                 .ToList();
+        }
+
+        public static void ClearSelection(this UIDocument uiDocument)
+        {
+            uiDocument?.Selection.SetElementIds(new List<ElementId>());
+        }
+
+        /// <summary>The selected elements that the filter allows (all of them with no filter).</summary>
+        public static List<Element> GetElementsFromSelection(this UIDocument uiDocument, ISelectionFilter filter)
+        {
+            return uiDocument.GetSelectionElements().Where(e => filter == null || filter.AllowElement(e)).ToList();
+        }
+
+        /// <summary>
+        /// Asks the user to pick one element the filter allows; null when the user cancels. With
+        /// clearSelection the selection is emptied first.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(this UIDocument uiDocument, ObjectType objectType, ISelectionFilter filter, string prompt, bool clearSelection = false)
+        {
+            if (clearSelection)
+            {
+                uiDocument.ClearSelection();
+            }
+            try
+            {
+                var reference = uiDocument.Selection.PickObject(objectType, filter, prompt);
+                var element = uiDocument.Document.GetElement(reference);
+                return element != null && (filter == null || filter.AllowElement(element)) ? element : null;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// The selected elements the filter allows; when there are none, the user is asked to pick
+        /// them (an empty list when the user cancels).
+        /// </summary>
+        public static List<Element> GetSelectedElementsOrPrompt(this UIDocument uiDocument, ISelectionFilter filter, string prompt)
+        {
+            var selected = uiDocument.GetElementsFromSelection(filter);
+            if (selected.Count > 0)
+            {
+                return selected;
+            }
+            try
+            {
+                return uiDocument.Selection.PickObjects(ObjectType.Element, filter, prompt)
+                    .Select(r => uiDocument.Document.GetElement(r))
+                    .Where(e => e != null)
+                    .ToList();
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return new List<Element>();
+            }
+        }
+
+        /// <summary>The first selected element the filter allows, else one the user picks; null when cancelled.</summary>
+        public static Element GetElementFromSelectionOrPrompt(Document document, ISelectionFilter filter, string prompt)
+        {
+            var uiDocument = new UIDocument(document);
+            return uiDocument.GetElementsFromSelection(filter).FirstOrDefault()
+                ?? uiDocument.PromptUserToSelectInModel(ObjectType.Element, filter, prompt);
+        }
+
+        /// <summary>Makes the elements the selection; with show, the view is brought to them.</summary>
+        public static void SelectElements(this UIDocument uiDocument, List<Element> elements, bool show = false)
+        {
+            var ids = (elements ?? new List<Element>()).Where(e => e != null).Select(e => e.Id).ToList();
+            uiDocument.Selection.SetElementIds(ids);
+            if (show && ids.Count > 0)
+            {
+                uiDocument.ShowElements(ids);
+            }
+        }
+
+        public static void SelectElements(this List<Element> elements, UIDocument uiDocument, bool show = false)
+        {
+            uiDocument.SelectElements(elements, show);
         }
     }
 }

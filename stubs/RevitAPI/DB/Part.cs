@@ -22,6 +22,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The part maker that made the part.</summary>
         public PartMaker PartMaker { get; internal set; }
 
+        /// <summary>The category of the element the part was first made from.</summary>
+        public ElementId OriginalCategoryId => get_Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY_ID)?.AsElementId() ?? ElementId.InvalidElementId;
+
         public ICollection<LinkElementId> GetSourceElementIds() => _sourceIds.Select(id => new LinkElementId(id)).ToList();
 
         /// <summary>Stand-in: for a divided part, the part it was divided from.</summary>

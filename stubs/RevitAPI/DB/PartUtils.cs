@@ -20,10 +20,11 @@ namespace Autodesk.Revit.DB
                 if (host == null || GetAssociatedPartMaker(document, hostId) != null) continue;
                 var maker = new PartMaker(new[] { hostId }, null);
                 document.AddElement(maker);
-                foreach (GeometryObject[] geometry in LayerGeometries(host))
+                foreach (var layer in LayerGeometries(host))
                 {
                     var part = new Part(new[] { hostId }) { PartMaker = maker, Category = new Category(BuiltInCategory.OST_Parts) };
-                    part.SetGeometry(geometry);
+                    part.SetGeometry(layer.Key);
+                    if (layer.Value != ElementId.InvalidElementId) part.SetMaterialIds(layer.Value);
                     part.AddParameter(new Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY_ID, StorageType.ElementId, host.Category?.Id ?? ElementId.InvalidElementId));
                     part.AddParameter(new Parameter(BuiltInParameter.DPART_BASE_ELEMENT_ID, StorageType.ElementId, hostId));
                     part.AddParameter(new Parameter(BuiltInParameter.DPART_EXCLUDED, StorageType.Integer, 0));
@@ -102,6 +103,7 @@ namespace Autodesk.Revit.DB
                         PartMaker = maker, Category = part.Category, DividedFrom = part, DivisionSides = cell.Value,
                     };
                     foreach (Parameter parameter in part.Parameters) child.AddParameter(parameter.CopyStandIn());
+                    child.SetMaterialIds(part.GetMaterialIds(false).ToArray());
                     document.AddElement(child);
                 }
             }
@@ -125,6 +127,7 @@ namespace Autodesk.Revit.DB
             var merged = new Part(partIds) { PartMaker = maker, Category = first.Category };
             merged.SetGeometry(partIds.SelectMany(id => document.GetElement(id).get_Geometry(new Options()).Cast<GeometryObject>()).ToArray());
             foreach (Parameter parameter in first.Parameters) merged.AddParameter(parameter.CopyStandIn());
+            merged.SetMaterialIds(first.GetMaterialIds(false).ToArray());
             document.AddElement(merged);
             return maker;
         }
@@ -157,14 +160,16 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>The geometry of each part an element makes: the layer slabs of a wall whose type has layers, else the element's own.</summary>
-        private static IEnumerable<GeometryObject[]> LayerGeometries(Element host)
+        /// <summary>The geometry of each layer of the host (its whole geometry when it has no layers), with the layer's material.</summary>
+        private static IEnumerable<KeyValuePair<GeometryObject[], ElementId>> LayerGeometries(Element host)
         {
             var wall = host as Wall;
             Line line = (wall?.Location as LocationCurve)?.Curve as Line;
             CompoundStructure structure = (host.Document.GetElement(host.GetTypeId()) as HostObjAttributes)?.GetCompoundStructure();
             if (wall == null || line == null || structure == null || structure.LayerCount == 0 || wall.Height <= 0)
             {
-                yield return host.get_Geometry(new Options()).Cast<GeometryObject>().ToArray();
+                yield return new KeyValuePair<GeometryObject[], ElementId>(host.get_Geometry(new Options()).Cast<GeometryObject>().ToArray(),
+                    host.GetMaterialIds(false).FirstOrDefault() ?? ElementId.InvalidElementId);
                 yield break;
             }
             Transform transform = Transform.Identity;
@@ -174,7 +179,9 @@ namespace Autodesk.Revit.DB
             double exteriorFace = structure.GetWidth() / 2;
             foreach (CompoundStructureLayer layer in structure.GetLayers())
             {
-                yield return new GeometryObject[] { Solid.CreateBox(new XYZ(0, exteriorFace - layer.Width, 0), new XYZ(line.Length, exteriorFace, wall.Height), transform) };
+                yield return new KeyValuePair<GeometryObject[], ElementId>(
+                    new GeometryObject[] { Solid.CreateBox(new XYZ(0, exteriorFace - layer.Width, 0), new XYZ(line.Length, exteriorFace, wall.Height), transform) },
+                    layer.MaterialId ?? ElementId.InvalidElementId);
                 exteriorFace -= layer.Width;
             }
         }

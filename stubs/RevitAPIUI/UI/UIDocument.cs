@@ -29,6 +29,11 @@ namespace Autodesk.Revit.UI
         /// <summary>The session that shows the document; set once the session has it as its active document.</summary>
         public UIApplication Application { get; internal set; }
 
+        /// <summary>Zooms the active view to the elements; the stand-in shows no view, so nothing moves.</summary>
+        public void ShowElements(System.Collections.Generic.ICollection<ElementId> elementIds)
+        {
+        }
+
         /// <summary>Redraws the active view; the stand-in shows none.</summary>
         public void RefreshActiveView()
         {

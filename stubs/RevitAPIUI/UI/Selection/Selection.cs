@@ -54,6 +54,12 @@ namespace Autodesk.Revit.UI.Selection
         /// <summary>The next pick the host set; the filter is the user's guide, not checked here.</summary>
         public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, string.Empty);
 
+        /// <summary>The next pick the host set, with the prompt shown to the user.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => PickObject(objectType, statusPrompt);
+
+        /// <summary>As PickObjects with no prompt.</summary>
+        public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => PickObjects(objectType, selectionFilter);
+
         /// <summary>
         /// All picks the host set that the filter allows; when there are none the user ends the pick,
         /// and Revit throws OperationCanceledException.
