@@ -40,6 +40,19 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 
         public string FM_SortMark => CNCElementCollection.GetFM_SortMark(InstanceElement);
 
+        /// <summary>
+        /// The sort mark of the member's host member ("FM HostMemberSortMark", or the older
+        /// "FM HostSortMark" when that is empty).
+        /// </summary>
+        public string FM_HostMemberSortMark
+        {
+            get
+            {
+                var mark = InstanceElement.GetParameterValueString("FM HostMemberSortMark");
+                return string.IsNullOrWhiteSpace(mark) ? InstanceElement.GetParameterValueString("FM HostSortMark") : mark;
+            }
+        }
+
         public string FramingMemberType => InstanceElement.GetParameterValueString("Framing Member Type");
     }
 }

@@ -55,10 +55,63 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
             return parentElement?.GetVectorOfElementLocationCurve();
         }
 
-        /// <summary>The sort mark given to the element (its "FM SortMark").</summary>
-        public static string GetFM_SortMark(Element element)
+        /// <summary>
+        /// The sort mark given to the element (its "FM SortMark"); with instanceOrType, its type's
+        /// when the element itself has no such parameter.
+        /// </summary>
+        public static string GetFM_SortMark(Element element, bool instanceOrType = false)
         {
-            return element.GetParameterValueString("FM SortMark");
+            return instanceOrType ? ParameterValue(element, "FM SortMark") : element.GetParameterValueString("FM SortMark");
+        }
+
+        public static string Get_FMSortMark(Element element)
+        {
+            return GetFM_SortMark(element);
+        }
+
+        /// <summary>The element's "CNC Part Name", instance or type.</summary>
+        public static string GetCNCPartName(Element element)
+        {
+            return ParameterValue(element, "CNC Part Name");
+        }
+
+        /// <summary>The element's CNC part name; its id when it has none.</summary>
+        public static string GetCNCPartNameOrId(Element element)
+        {
+            return OrId(GetCNCPartName(element), element);
+        }
+
+        /// <summary>The element's "CNC Part Number", instance or type.</summary>
+        public static string GetCNCPartNumber(Element element)
+        {
+            return ParameterValue(element, "CNC Part Number");
+        }
+
+        /// <summary>The element's CNC part number; its id when it has none.</summary>
+        public static string GetCNCPartNumberOrId(Element element)
+        {
+            return OrId(GetCNCPartNumber(element), element);
+        }
+
+        /// <summary>The element's mark; its id when it has none.</summary>
+        public static string GetMarkOrId(Element element)
+        {
+            return OrId(element.GetMark(), element);
+        }
+
+        private static string ParameterValue(Element element, string name)
+        {
+            var parameter = element.GetParameter_InstanceOrType(name);
+            if (parameter == null)
+            {
+                return null;
+            }
+            return parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+        }
+
+        private static string OrId(string value, Element element)
+        {
+            return string.IsNullOrWhiteSpace(value) ? element.Id.IntegerValue.ToString() : value;
         }
     }
 }
