@@ -21,6 +21,17 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         /// <summary>The configured command for an operation; null when none is configured.</summary>
         public Func<CncCommand, CncCommandInfo> GetCncCommandInfo;
 
+        /// <summary>The machine the export is for.</summary>
+        public CncType CncExportType;
+
+        public TypeOfCncExport CncExportDestination;
+
+        /// <summary>How many screws a connection counts for.</summary>
+        public double ScrewCountCoeficient = 1;
+
+        /// <summary>Whether members meeting end to end on one line count as connected.</summary>
+        public Func<bool> IncludeEndToEndOnSameLineConnection;
+
         /// <summary>The frame's up direction, against which members are labelled.</summary>
         public XYZ UpDirection = XYZ.BasisZ;
 
@@ -45,6 +56,12 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         }
 
         public string FM_SortMark => GetFM_SortMark(ParentElement);
+
+        /// <summary>The export's machine as the members' "CNC Type" parameter names it.</summary>
+        public string GetCncExportTypeAsString()
+        {
+            return CncExportType.ToString();
+        }
 
         /// <summary>
         /// The direction in which the host's members are read, left to right: that of its location
