@@ -102,5 +102,109 @@ namespace ZenveFen.Geometry
             return (start1.IsAlmostEqualTo(start2, PointTolerance) && end1.IsAlmostEqualTo(end2, PointTolerance))
                 || (start1.IsAlmostEqualTo(end2, PointTolerance) && end1.IsAlmostEqualTo(start2, PointTolerance));
         }
+
+        /// <summary>
+        /// The line moved back at its start by startExtension and on at its end by endExtension,
+        /// along its direction (a negative value shortens that end); a curve that is not a line is
+        /// given back as it is.
+        /// </summary>
+        public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
+        {
+            var line = curve as Line;
+            return line == null ? curve : line.LengthenLine(startExtension, endExtension);
+        }
+
+        /// <summary>True when both curves are lines whose directions are parallel (either way) within the tolerance.</summary>
+        public static bool AreParallel(Curve curve1, Curve curve2, double tolerance)
+        {
+            var line1 = curve1 as Line;
+            var line2 = curve2 as Line;
+            if (line1 == null || line2 == null)
+            {
+                return false;
+            }
+            return line1.Direction.CrossProduct(line2.Direction).GetLength() <= tolerance;
+        }
+
+        /// <summary>True when the curve is a line that runs along the direction (either way).</summary>
+        public static bool AreParallel(this Curve curve, XYZ direction)
+        {
+            var line = curve as Line;
+            return line != null && direction != null && !direction.IsZeroLength()
+                && line.Direction.CrossProduct(direction.Normalize()).GetLength() <= 1e-6;
+        }
+
+        /// <summary>The curve turned, when needed, so that it runs along the direction rather than against it.</summary>
+        public static Curve MakeCurveGoDirection(this Curve curve, XYZ direction)
+        {
+            var run = curve.GetEndPoint(1) - curve.GetEndPoint(0);
+            return run.DotProduct(direction) < 0 ? curve.CreateReversed() : curve;
+        }
+
+        /// <summary>True when the point lies on the curve, between its ends.</summary>
+        public static bool IsPointOnCurve(this Curve curve, XYZ point)
+        {
+            return curve.IsOnCurve(point, PointTolerance);
+        }
+
+        /// <summary>True when the curves have the same start and the same end, within the tolerance.</summary>
+        public static bool IsCurvesEqual(this Curve curve1, Curve curve2, double tolerance = PointTolerance)
+        {
+            if (curve1 == null || curve2 == null)
+            {
+                return false;
+            }
+            return curve1.GetEndPoint(0).IsAlmostEqualTo(curve2.GetEndPoint(0), tolerance)
+                && curve1.GetEndPoint(1).IsAlmostEqualTo(curve2.GetEndPoint(1), tolerance);
+        }
+
+        /// <summary>True when the curves have the same end points, in either order, within the tolerance.</summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve1, Curve curve2, double tolerance)
+        {
+            return curve1.IsCurvesEqual(curve2, tolerance) || curve1.IsCurvesEqual(curve2.CreateReversed(), tolerance);
+        }
+
+        /// <summary>How far the second line lies from the first, measured square to the first.</summary>
+        public static double GetDistanceBetweenParallelLines(this Curve curve1, Curve curve2)
+        {
+            var line = (Line)curve1;
+            var point = curve2.GetEndPoint(0);
+            var start = line.GetEndPoint(0);
+            var offset = point - start;
+            return (offset - line.Direction * offset.DotProduct(line.Direction)).GetLength();
+        }
+
+        /// <summary>The points of the curves, each tessellated, in turn; a point shared by two curves is kept once.</summary>
+        public static List<XYZ> TessellatePointsOfCurves(List<Curve> curves)
+        {
+            var points = new List<XYZ>();
+            foreach (var curve in curves)
+            {
+                foreach (var point in curve.Tessellate())
+                {
+                    if (points.Count == 0 || !points[points.Count - 1].IsAlmostEqualTo(point, PointTolerance))
+                    {
+                        points.Add(point);
+                    }
+                }
+            }
+            if (points.Count > 1 && points[0].IsAlmostEqualTo(points[points.Count - 1], PointTolerance))
+            {
+                points.RemoveAt(points.Count - 1);
+            }
+            return points;
+        }
+
+        /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
+        public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
+        {
+            if (!(curve is Line))
+            {
+                return curve;
+            }
+            var start = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(0));
+            var end = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(1));
+            return start.IsAlmostEqualTo(end, PointTolerance) ? null : Line.CreateBound(start, end);
+        }
     }
 }

@@ -253,5 +253,44 @@ namespace ZenveFen.Geometry
         {
             return line.Distance(point) < 1e-6;
         }
+
+        /// <summary>The line moved by the vector.</summary>
+        public static Line MoveLine(this Line line, XYZ vector)
+        {
+            return NewLineBound(line.GetEndPoint(0) + vector, line.GetEndPoint(1) + vector);
+        }
+
+        /// <summary>
+        /// The stretch of the first line that the second one runs along: the second line, taken
+        /// into the plane of the first (the normal's plane), projected onto it and clipped to it.
+        /// Null when the lines aren't parallel or share no stretch; with onSideOnly, also when the
+        /// second line lies on the other side of the first than the direction points to.
+        /// </summary>
+        public static Line GetCommonLine(this Line line1, Line line2, XYZ normal, XYZ direction, bool onSideOnly)
+        {
+            if (line1 == null || line2 == null || line1.Direction.CrossProduct(line2.Direction).GetLength() > 1e-6)
+            {
+                return null;
+            }
+            XYZ start = line1.GetEndPoint(0);
+            XYZ along = line1.Direction;
+            XYZ n = normal == null || normal.IsZeroLength() ? XYZ.Zero : normal.Normalize();
+            Func<XYZ, XYZ> inPlane = p => p - n * (p - start).DotProduct(n);
+            XYZ other0 = inPlane(line2.GetEndPoint(0));
+            XYZ other1 = inPlane(line2.GetEndPoint(1));
+            if (onSideOnly && direction != null && (other0 - start).DotProduct(direction) < -1e-6)
+            {
+                return null;
+            }
+            double a = (other0 - start).DotProduct(along);
+            double b = (other1 - start).DotProduct(along);
+            double from = Math.Max(0, Math.Min(a, b));
+            double to = Math.Min(line1.Length, Math.Max(a, b));
+            if (to - from <= 1e-6)
+            {
+                return null;
+            }
+            return NewLineBound(start + along * from, start + along * to);
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace ZenveFen.Geometry
             return point1.DistanceTo(point2);
         }
 
-        public static bool IsTwoPointsEqual(XYZ point1, XYZ point2)
+        public static bool IsTwoPointsEqual(this XYZ point1, XYZ point2)
         {
             return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);
         }
@@ -47,9 +47,21 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The point halfway between the two.
         /// </summary>
-        public static XYZ GetMiddlePoint(XYZ point1, XYZ point2)
+        public static XYZ GetMiddlePoint(this XYZ point1, XYZ point2)
         {
             return (point1 + point2) / 2;
+        }
+
+        /// <summary>How far the second point lies from the first along the vector; negative when it lies back.</summary>
+        public static double GetDistanceInVerctorWithSign(XYZ point1, XYZ point2, XYZ vector)
+        {
+            return (point2 - point1).DotProduct(vector.Normalize());
+        }
+
+        /// <summary>How far the second point lies from the first along the vector; negative when it lies back.</summary>
+        public static double GetDistanceWithSign(this XYZ point1, XYZ point2, XYZ vector)
+        {
+            return GetDistanceInVerctorWithSign(point1, point2, vector);
         }
     }
 }

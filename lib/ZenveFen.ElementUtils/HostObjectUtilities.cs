@@ -51,5 +51,34 @@ namespace ZenveFen.ElementUtils
                 .Distinct()
                 .ToList();
         }
+
+        /// <summary>
+        /// Where the host starts: a wall's location line's start, else the low corner of the
+        /// host's box.
+        /// </summary>
+        public static XYZ GetHostObjectOrigin(this HostObject host)
+        {
+            var curve = (host?.Location as LocationCurve)?.Curve;
+            if (curve != null)
+            {
+                return curve.GetEndPoint(0);
+            }
+            return host?.get_BoundingBox(null)?.Min;
+        }
+
+        /// <summary>
+        /// The plane the host lies in: a wall's plane through its location line, facing its
+        /// exterior; level through the host's origin for a floor or roof.
+        /// </summary>
+        public static Plane GetHostObjectPlane(this HostObject host)
+        {
+            var origin = host.GetHostObjectOrigin();
+            if (origin == null)
+            {
+                return null;
+            }
+            var normal = host.GetHostObjectNormal() ?? XYZ.BasisZ;
+            return Plane.CreateByNormalAndOrigin(normal, origin);
+        }
     }
 }
