@@ -81,5 +81,17 @@ namespace ZenveFen.Geometry
         {
             return instance.FacingOrientation;
         }
+
+        /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
+        public static XYZ GetNormal(this Face face)
+        {
+            return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
+        }
+
+        /// <summary>The origin of a planar face, in the coordinates of the geometry it belongs to; null for other faces.</summary>
+        public static XYZ GetNotTransformedOrigin(Face face)
+        {
+            return (face as PlanarFace)?.Origin;
+        }
     }
 }

@@ -127,7 +127,7 @@ namespace ZenveFen.Geometry
         /// The point where the line crosses the plane; with unbound, where its endless extension
         /// does. Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
         /// </summary>
-        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, bool unbound)
+        public static XYZ CurvePlaneIntersection(this Curve curve, Plane plane, bool unbound = false)
         {
             Line line = curve as Line;
             if (line == null)
@@ -144,6 +144,52 @@ namespace ZenveFen.Geometry
                 return null;
             }
             return line.Origin + line.Direction * ((plane.Origin - line.Origin).DotProduct(plane.Normal) / along);
+        }
+
+        /// <summary>How the two curves meet, as Revit's intersection reports it.</summary>
+        public static SetComparisonResult GetCurvesIntersectionSetComparisonResult(Curve curve1, Curve curve2)
+        {
+            IntersectionResultArray results;
+            return curve1.Intersect(curve2, out results);
+        }
+
+        /// <summary>True for any result but Disjoint: the curves cross, touch or overlap.</summary>
+        public static bool IsIntersectingAnyWay(SetComparisonResult result)
+        {
+            return result != SetComparisonResult.Disjoint;
+        }
+
+        /// <summary>True when the curves cross, touch or overlap.</summary>
+        public static bool IsCurvesIntersectingInAnyWay(this Curve curve1, Curve curve2)
+        {
+            return IsIntersectingAnyWay(GetCurvesIntersectionSetComparisonResult(curve1, curve2));
+        }
+
+        /// <summary>
+        /// Where the two lines, taken into the plane and made unbound, cross; null when they run
+        /// parallel there.
+        /// </summary>
+        public static XYZ GetLinesIntersectionPointOnPlane(this Plane plane, Line line1, Line line2)
+        {
+            Line Project(Line line)
+            {
+                var start = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(0));
+                var end = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(1));
+                return start.IsAlmostEqualTo(end) ? null : Line.CreateBound(start, end);
+            }
+            var projected1 = Project(line1);
+            var projected2 = Project(line2);
+            if (projected1 == null || projected2 == null || projected1.Direction.CrossProduct(projected2.Direction).IsZeroLength())
+            {
+                return null;
+            }
+            return projected1.GetLinesIntersectionPoint(projected2);
+        }
+
+        /// <summary>The points where the line meets the faces of the element; the faces met are added to the list.</summary>
+        public static List<XYZ> FindIntersectionsMethod(Line line, Element element, ref List<Face> faces)
+        {
+            return GetIntersections(line, element, ref faces);
         }
     }
 }

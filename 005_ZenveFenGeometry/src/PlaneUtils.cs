@@ -40,5 +40,11 @@ namespace ZenveFen.Geometry
         {
             return Plane.CreateByOriginAndBasis(origin, xVector, yVector);
         }
+
+        /// <summary>True when the vector lies in the plane's direction: square to its normal.</summary>
+        public static bool IsVectorParallelToPlane(Plane plane, XYZ vector)
+        {
+            return vector != null && System.Math.Abs(vector.Normalize().DotProduct(plane.Normal)) < 1e-6;
+        }
     }
 }

@@ -36,5 +36,12 @@ namespace ZenveFen.Utilities
         {
             return value1 < value2 || IsDoublesEqual(value1, value2);
         }
+
+        /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>
+        public static bool IsBetween(this double value, double bound1, double bound2)
+        {
+            double min = System.Math.Min(bound1, bound2), max = System.Math.Max(bound1, bound2);
+            return value.IsMoreOrEqual(min) && value.IsLessOrEqual(max);
+        }
     }
 }

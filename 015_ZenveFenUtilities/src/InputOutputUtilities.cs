@@ -32,5 +32,14 @@ namespace ZenveFen.Utilities
             File.SetAttributes(path, FileAttributes.Normal);
             File.Delete(path);
         }
+
+        /// <summary>Deletes the folder with all it holds; a missing folder is passed over.</summary>
+        public static void DeleteDirectory(string path)
+        {
+            if (!string.IsNullOrWhiteSpace(path) && System.IO.Directory.Exists(path))
+            {
+                System.IO.Directory.Delete(path, true);
+            }
+        }
     }
 }

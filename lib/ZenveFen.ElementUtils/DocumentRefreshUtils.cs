@@ -20,5 +20,18 @@ namespace ZenveFen.ElementUtils
         {
             uiApp.ActiveUIDocument.Document.Regenerate();
         }
+
+        /// <summary>Redraws the view the user works in.</summary>
+        public static void RefreshActiveView(this UIDocument uiDocument)
+        {
+            uiDocument?.RefreshActiveView();
+        }
+
+        /// <summary>Regenerates the document, then redraws its view.</summary>
+        public static void RegenerateWithRefreshActiveView(this Document doc)
+        {
+            doc.RegenerateDocument();
+            new UIDocument(doc).RefreshActiveView();
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
@@ -37,6 +39,26 @@ namespace ZenveFen.ElementUtils
             var element = document.GetElement(uniqueId);
             if (element != null)
                 document.Delete(element.Id);
+        }
+
+        /// <summary>True when both are the same open document.</summary>
+        public static bool IsDocumentsEqual(Document document1, Document document2)
+        {
+            return document1 != null && document2 != null && ReferenceEquals(document1, document2);
+        }
+
+        /// <summary>Deletes the elements that are still in the document.</summary>
+        public static void Delete<T>(IEnumerable<T> elements, Document document) where T : Element
+        {
+            var ids = (elements ?? Enumerable.Empty<T>())
+                .Where(e => e != null && e.IsValidObject && document.GetElement(e.Id) != null)
+                .Select(e => e.Id)
+                .Distinct()
+                .ToList();
+            if (ids.Count > 0)
+            {
+                document.Delete(ids);
+            }
         }
     }
 }

@@ -13,5 +13,15 @@ namespace ZenveFen.ElementUtils
             if (regenerate)
                 DocumentRefreshUtils.RegenerateDocument(element.Document);
         }
+
+        /// <summary>
+        /// Moves the element a little and back, so that Revit works out what depends on it again.
+        /// </summary>
+        public static void MoveElementToRefresh(this Element element)
+        {
+            var step = new XYZ(0.01, 0, 0);
+            element.MoveElement(step, false);
+            element.MoveElement(step.Negate(), true);
+        }
     }
 }
