@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
     /// noggings, braces, details and added elements. Each part is stored on the host under its own
     /// name (TotalFrameUtils.ReadLayerFrame reads them back).
     /// </summary>
-    public class TotalFrame
+    public partial class TotalFrame
     {
         public TotalFrame()
         {

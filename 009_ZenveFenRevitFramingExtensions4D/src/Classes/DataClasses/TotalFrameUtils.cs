@@ -61,6 +61,7 @@ using ZenveFen.CommonControls;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Common;
 using Serializer = ZenveFen.Utilities.SerializationUtils.Serializer;
+using XYZ = Autodesk.Revit.DB.XYZ;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {

@@ -267,11 +267,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         // trimmer beams.
                         if (!containsLeftMost)
                         {
-                            leftManager.CustomTopTrimmerType.NullifyBeamCount(Frame.FrameSide.Left);
+                            leftManager.CustomTopTrimmerType.NullifyBeamCount(ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                         }
                         else if (!containsRightMost)
                         {
-                            rightManager.CustomTopTrimmerType.NullifyBeamCount(Frame.FrameSide.Right);
+                            rightManager.CustomTopTrimmerType.NullifyBeamCount(ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right);
                         }
                     }
 
@@ -321,12 +321,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             // the real length.
             var lineToUsse =
                 GetTempTopTrimmerLine(originalHeaderLine, left);
-            Frame.FrameSide side = Frame.FrameSide.Left;
-            Frame.FrameSide otherSide = Frame.FrameSide.Right;
+            Frame.FrameSide side = ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left;
+            Frame.FrameSide otherSide = ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right;
             if (!left)
             {
-                side = Frame.FrameSide.Right;
-                otherSide = Frame.FrameSide.Left;
+                side = ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right;
+                otherSide = ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left;
             }
 
             // The stud is marked with the opposite side because it stands at that side of the

@@ -88,7 +88,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         if (singleTrimmerLeft is null)
                         {
                             singleTrimmerLeft = new SingleTrimmerStudManager(0);
-                            var segment = new VerticalFrameSegment(left, 0, Frame.FrameSide.Right);
+                            var segment = new VerticalFrameSegment(left, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right);
                             singleTrimmerLeft.LeftStuds.Segments.Add(segment);
                         }
                         else
@@ -134,7 +134,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                                 // the segment list is cleared.
                                 var framingBeamsMngr = singleTrimmerLeft.GetLeftSegment().ProfileCurve
                                     .FramingBeamsMngr;
-                                var leftPart = new VerticalFrameSegment(modifLine, 0, Frame.FrameSide.Left);
+                                var leftPart = new VerticalFrameSegment(modifLine, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                                 leftPart.ProfileCurve.FramingBeamsMngr = framingBeamsMngr;
 
                                 singleTrimmerLeft.LeftStuds.Segments.Clear();
@@ -167,7 +167,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         if (singleTrimmerRight is null)
                         {
                             singleTrimmerRight = new SingleTrimmerStudManager(0);
-                            var segment = new VerticalFrameSegment(right, 0, Frame.FrameSide.Left);
+                            var segment = new VerticalFrameSegment(right, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                             singleTrimmerRight.LeftStuds.Segments.Add(segment);
                         }
                         else
@@ -201,7 +201,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
                             var framingBeamsMngr = singleTrimmerRight.GetLeftSegment().ProfileCurve
                                 .FramingBeamsMngr;
-                            var rightPart = new VerticalFrameSegment(modifLine, 0, Frame.FrameSide.Right);
+                            var rightPart = new VerticalFrameSegment(modifLine, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right);
                             rightPart.ProfileCurve.FramingBeamsMngr = framingBeamsMngr;
 
                             singleTrimmerRight.LeftStuds.Segments.Clear();
@@ -231,7 +231,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         var centerLine = inBetween.InBetween.Common.Line.GetLine();
                         if (singleTrimmerCenter is null)
                         {
-                            var segment = new VerticalFrameSegment(centerLine, 0, Frame.FrameSide.Left);
+                            var segment = new VerticalFrameSegment(centerLine, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                             singleTrimmerCenter = new SingleTrimmerStudManager(0);
                             singleTrimmerCenter.LeftStuds.Segments.Add(segment);
                         }
@@ -279,7 +279,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         var singleTrimmerRotatedCenter = inBetweenTrimmers.RotatedCenter;
                         if (singleTrimmerRotatedCenter is null)
                         {
-                            var segment = new VerticalFrameSegment(centerLine, 0, Frame.FrameSide.Left);
+                            var segment = new VerticalFrameSegment(centerLine, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                             singleTrimmerRotatedCenter = new SingleTrimmerStudManager(0);
                             singleTrimmerRotatedCenter.LeftStuds.Segments.Add(segment);
                         }
@@ -305,7 +305,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         // The rotated centre stud is moved back by half the first item's dimension
                         // so that it is centred on the common line.
                         var offsetRotatedCenter =
-                            -(singleTrimmerRotatedCenter.GetFirstItemDimension(Frame.FrameSide.Left) / 2);
+                            -(singleTrimmerRotatedCenter.GetFirstItemDimension(ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left) / 2);
 
                         if (Progress.IsShown && Progress.WasTerminatedByUser)
                         {
@@ -324,12 +324,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         // The left outer edge uses the opening's own left trimmer settings and the
                         // right line of the first in-between.
                         var inBetween = _inBetweens[index];
-                        var customTrimmerLeftType = jOpening.GetTrimmerSettings(Frame.FrameSide.Left, _frame, _frameHost);
+                        var customTrimmerLeftType = jOpening.GetTrimmerSettings(ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left, _frame, _frameHost);
                         var left = inBetween.InBetween.Right.Line.GetLine();
 
                         if (jOpening.LeftTrimmerManager is null)
                         {
-                            var segment = new VerticalFrameSegment(left, 0, Frame.FrameSide.Left);
+                            var segment = new VerticalFrameSegment(left, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
                             jOpening.LeftTrimmerManager =
                                 new MainTrimmerStudManager(MainTrimmerStudManager.CountOfTrimmerManagers);
                             jOpening.LeftTrimmerManager.LeftStuds.Segments.Add(segment);
@@ -383,12 +383,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                         // The right outer edge mirrors the left, using the left line of the last
                         // in-between and the last header and sill segments.
                         var inBetween = _inBetweens[index];
-                        var customTrimmerRightType = jOpening.GetTrimmerSettings(Frame.FrameSide.Right, _frame, _frameHost);
+                        var customTrimmerRightType = jOpening.GetTrimmerSettings(ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right, _frame, _frameHost);
                         var right = inBetween.InBetween.Left.Line.GetLine();
 
                         if (jOpening.RightTrimmerManager is null)
                         {
-                            var segment = new VerticalFrameSegment(right, 0, Frame.FrameSide.Right);
+                            var segment = new VerticalFrameSegment(right, 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Right);
                             jOpening.RightTrimmerManager =
                                 new MainTrimmerStudManager(MainTrimmerStudManager.CountOfTrimmerManagers);
                             jOpening.RightTrimmerManager.LeftStuds.Segments.Add(segment);

@@ -16,6 +16,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils.KeynotingSchedules;
+using XYZ = Autodesk.Revit.DB.XYZ;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Classes
 {
