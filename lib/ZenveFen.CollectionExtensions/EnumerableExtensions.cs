@@ -11,7 +11,16 @@ namespace ZenveFen.CollectionExtensions
         /// </summary>
         public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector)
         {
-            HashSet<TKey> seenKeys = new HashSet<TKey>();
+            return DistinctByExt(source, keySelector, EqualityComparer<TKey>.Default);
+        }
+
+        /// <summary>
+        /// The items whose keys the comparer tells apart, each key's first item, in the order of
+        /// the source.
+        /// </summary>
+        public static IEnumerable<T> DistinctByExt<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector, IEqualityComparer<TKey> comparer)
+        {
+            HashSet<TKey> seenKeys = new HashSet<TKey>(comparer);
             foreach (T item in source)
             {
                 if (seenKeys.Add(keySelector(item)))

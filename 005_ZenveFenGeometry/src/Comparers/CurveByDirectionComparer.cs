@@ -11,12 +11,25 @@ namespace ZenveFen.Geometry.Comparers
     {
         private readonly XYZ_ByDirectionComparer _pointComparer;
 
+        private readonly bool _descending;
+
         public CurveByDirectionComparer(XYZ direction)
         {
             _pointComparer = new XYZ_ByDirectionComparer(direction);
         }
 
+        /// <summary>With descending, the curves farthest forward come first.</summary>
+        public CurveByDirectionComparer(XYZ direction, bool descending) : this(direction)
+        {
+            _descending = descending;
+        }
+
         public int Compare(Curve x, Curve y)
+        {
+            return _descending ? CompareAscending(y, x) : CompareAscending(x, y);
+        }
+
+        private int CompareAscending(Curve x, Curve y)
         {
             var result = _pointComparer.Compare(GetRearPoint(x), GetRearPoint(y));
             if (result != 0)
