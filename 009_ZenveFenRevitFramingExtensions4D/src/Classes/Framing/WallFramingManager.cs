@@ -407,7 +407,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             Frame = TotalFrameUtils.GetTotalFrameFromElement(frameHost, layer);
             if (Frame == null) {
                Frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { WallUID = frameHost.UniqueId } };
-               if (defaultSettings == null) defaultSettings = Config.DefaultConfigurationName.GetCurrentConfig();
+               if (defaultSettings == null) defaultSettings = DataClasses.DefaultConfig.Config.DefaultConfigurationName.GetCurrentConfig();
                Frame.LayerInfo = new HostObjectLayerForConfig(frameHost.Document, layer);
                Frame.SetDefault(defaultSettings, true, true);
                TotalFrameUtils.RefreshInfo(Frame, frameHost);
@@ -822,7 +822,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       /// Any other spacing never gets a centre stud.
       /// </summary>
       public bool IsStudInCenterNeeded(double distanceBetween, TotalFrame totalWallFrame, double distance) {
-         if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.FreeBoth) {
+         if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth) {
             if (totalWallFrame.CommonWallFrameInfo.StudOnCenterIsRequiredByAllign) {
                return true;
             }
@@ -830,7 +830,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                return IsAddStudOnCenter(distanceBetween, totalWallFrame, distance);
             }
          }
-         return totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.Both && IsAddStudOnCenter(distanceBetween, totalWallFrame, distance);
+         return totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both && IsAddStudOnCenter(distanceBetween, totalWallFrame, distance);
       }
       /// <summary>
       /// The side offsets (DGL1/DGR1 plus the side offset) are taken off the length. Studs =
@@ -891,7 +891,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       public XYZ GetProfileTopCenterRecalculated(XYZ startP, XYZ leftDir) {
          try {
             if (!ProfileTopCenterPointIsLocked) {
-               if (Frame.CommonWallFrameInfo.TopProfileCenterPointDistanceFromStart > 0 && Frame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.FreeBoth) {
+               if (Frame.CommonWallFrameInfo.TopProfileCenterPointDistanceFromStart > 0 && Frame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth) {
                   var profileCenterPoint = startP + leftDir * Frame.CommonWallFrameInfo.TopProfileCenterPointDistanceFromStart;
                   return DatumPlane.PointProjectionOnPlane(profileCenterPoint);
                }

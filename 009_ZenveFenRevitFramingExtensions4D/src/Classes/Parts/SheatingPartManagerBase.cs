@@ -87,7 +87,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
             Doc = doc;
             // The mark configuration is loaded once per manager, and its link layer type is forced
             // to sheeting so that marks written later are tagged as sheathing rather than framing.
-            _markConf = MarkConfig.GetConfig(DefaultConfig.Config.ConfigurationType.Wood);
+            _markConf = MarkConfig.GetConfig(DataClasses.DefaultConfig.Config.ConfigurationType.Wood);
             _markConf.FrameLinkInfoLayerType=FrameLayerType.Sheeting;
         }
 

@@ -26,7 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             // Only frame and log configurations may run through a T join without a split join
             // stopping them; every other type returns false.
-            return ct == Config.ConfigurationType.Frame || ct == Config.ConfigurationType.WoodLog;
+            return ct == DataClasses.DefaultConfig.Config.ConfigurationType.Frame || ct == DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog;
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                 // The reference line runs from the project base point along the frames' normal.
                 var projectBaseLine = LineUtils.NewLineBound(projectBaseCoordinate, projectBaseCoordinate + wallFramingMngr.FramesVectors.Normal * 10);
 
-                Config.SpacingType spacingType = Config.SpacingType.Start;
+                DataClasses.DefaultConfig.Config.SpacingType spacingType = DataClasses.DefaultConfig.Config.SpacingType.Start;
 
                 bool alignToTop = false;
 

@@ -139,7 +139,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
         /// Both is the default for explicitSpacingType and means no explicit type was given.
         /// </summary>
         public static bool UpdateStudAllignement(FramingUpdater updater, Document doc, WallAndFrames allignFrame, WallAndFrames allignWithFrame, string studUID, WallFramingManager wallFramingMngr, FrameDatumPlane commonPlane, Curve studProfileCurve,
-                                                 Curve studProfileCurve2 = null, DefaultConfig.Config.SpacingType explicitSpacingType = DefaultConfig.Config.SpacingType.Both, bool externalStudsAreFromOtherFramesInSameFrameHostAsSelectedframe = false,
+                                                 Curve studProfileCurve2 = null, DataClasses.DefaultConfig.Config.SpacingType explicitSpacingType = DataClasses.DefaultConfig.Config.SpacingType.Both, bool externalStudsAreFromOtherFramesInSameFrameHostAsSelectedframe = false,
                                                  bool runUpdateOperation = true)
         {
             bool originalWallFrameAllignmentOption = false;
@@ -218,11 +218,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                     GetDLRs(allignFrame, halfBStart, halfBEnd, frameWidth, studToAllignEndPOnPlane, startCurveStartPOnPlane, endCurveStartPOnPlane, startOffset, endOffset, out isCloserToStart_2, out newStartDLR_2, out newEndDLR_2);
                 }
 
-                if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.Start)
+                if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Start)
                     allignFrame.Frames[0].CommonWallFrameInfo.Spacing = newStartDLR;
-                else if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.End)
+                else if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.End)
                     allignFrame.Frames[0].CommonWallFrameInfo.Spacing = newEndDLR;
-                else if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.Both || allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth)
+                else if (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both || allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth)
                     allignFrame.Frames[0].CommonWallFrameInfo.Spacing = new List<double> { newStartDLR, newEndDLR }.Max();
 
                 if (allignWithFrame != null)
@@ -230,7 +230,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                     // The matched-spacing path runs only when at least one frame spaces from both
                     // ends and both frames share the same SPLM. Otherwise only the start side is
                     // set.
-                    if (((allignWithFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.Both || allignWithFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth) || (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.Both || allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth))
+                    if (((allignWithFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both || allignWithFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth) || (allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both || allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth))
                         && DoubleUtilities.IsDoublesEqual(allignWithFrame.Frames[0].CommonWallFrameInfo.SPLM, allignFrame.Frames[0].CommonWallFrameInfo.SPLM))
                     {
                         var center2Plane = IntersectUtil.GetDistanceBetweenParallelLines(doc, allignWithFrame.Frames[0].SideSegments[0].ProfileCurve.GetLine(), allignWithFrame.Frames[0].SideSegments[1].ProfileCurve.GetLine())
@@ -242,7 +242,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                         var alignWith_DLR1or2 = CommonFrameInfo.RecalculateDglrFromSpacing(sideSpacesOnly, allignWithFrame.Frames[0].CommonWallFrameInfo.SPLM, true, allignFrame.Frames[0].CommonWallFrameInfo.ToolsSettings.AllowFirstLastSpacingBiggerThenStudSpacing);
                         // FreeBoth keeps both end spacings exactly as set here instead of deriving
                         // one from the other.
-                        allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType = DefaultConfig.Config.SpacingType.FreeBoth;
+                        allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType = DataClasses.DefaultConfig.Config.SpacingType.FreeBoth;
                         if (isCloserToStart)
                         {
                             allignFrame.Frames[0].CommonWallFrameInfo.DGL1 = newStartDLR;
@@ -266,7 +266,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                     // from the frame width.
                     if (studProfileCurve2 != null)
                     {
-                        allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType = DefaultConfig.Config.SpacingType.FreeBoth;
+                        allignFrame.Frames[0].CommonWallFrameInfo.StudSpacingType = DataClasses.DefaultConfig.Config.SpacingType.FreeBoth;
                         allignFrame.Frames[0].CommonWallFrameInfo.SetDGLR(FrameSide.Right, newEndDLR_2);
                     }
                     allignFrame.Frames[0].CommonWallFrameInfo.SetDGLR(startSide, newStartDLR);
@@ -374,10 +374,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
         /// </summary>
         private static void SetStudSpacingType(Curve studProfileCurve2, DefaultConfig.Config.SpacingType explicitSpacingType, TotalFrame frameToAllign)
         {
-            if (explicitSpacingType != DefaultConfig.Config.SpacingType.Both)
+            if (explicitSpacingType != DataClasses.DefaultConfig.Config.SpacingType.Both)
                 frameToAllign.CommonWallFrameInfo.StudSpacingType = explicitSpacingType;
-            else if (studProfileCurve2 == null && frameToAllign.CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth)
-                frameToAllign.CommonWallFrameInfo.StudSpacingType = DefaultConfig.Config.SpacingType.Start;
+            else if (studProfileCurve2 == null && frameToAllign.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth)
+                frameToAllign.CommonWallFrameInfo.StudSpacingType = DataClasses.DefaultConfig.Config.SpacingType.Start;
         }
     }
 }

@@ -54,7 +54,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                     double wallCoreWidth = _framingManager.FrameHostProfile.GetCurrentLayerWidth();
 
                     bool bComponentIsWood =
-                        _frame.GetConfigurationType() == DefaultConfig.Config.ConfigurationType.Wood;
+                        _frame.GetConfigurationType() == DataClasses.DefaultConfig.Config.ConfigurationType.Wood;
                     
                     // Only the join type of _wall0 at each end is checked; FLE and L are treated
                     // as outer corners.
@@ -78,9 +78,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                     // FreeBoth. Otherwise only the single corner end gets a Start or End spacing.
                     bool bUpdateSpacingFarLCorners =
                         (bIsAnyFLEorL &&
-                         _frame.CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.Both)
+                         _frame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both)
                         || bIsBothStartEndFLEorL
-                        || _frame.CommonWallFrameInfo.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth;
+                        || _frame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth;
                     
                     
                     // these distances are measured along the frame line from the frame ends to the first frame part connection
@@ -314,7 +314,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                             // Forcing FreeBoth reports whether the type changed. If it changed,
                             // DGL1 and DGR1 are not yet meaningful, so both are started from the
                             // general Spacing.
-                            bool bSpacingTypeChanged = AssignStudSpacingType(_frame, DefaultConfig.Config.SpacingType.FreeBoth);
+                            bool bSpacingTypeChanged = AssignStudSpacingType(_frame, DataClasses.DefaultConfig.Config.SpacingType.FreeBoth);
                          
                             if (bIsAnyStartFLEorL)
                             {
@@ -362,7 +362,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                             
                             // With a single corner end, the general Spacing itself becomes the
                             // first gap, by using the Start spacing type.
-                            AssignStudSpacingType(_frame, DefaultConfig.Config.SpacingType.Start);
+                            AssignStudSpacingType(_frame, DataClasses.DefaultConfig.Config.SpacingType.Start);
                             
                             // Same add-back-then-subtract rule as above, applied to Spacing
                             // instead of DGL1.
@@ -379,7 +379,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                             
                             // End spacing type makes Spacing the last gap for a corner at the
                             // right end only.
-                            AssignStudSpacingType(_frame, DefaultConfig.Config.SpacingType.End);
+                            AssignStudSpacingType(_frame, DataClasses.DefaultConfig.Config.SpacingType.End);
                                 
                             _frame.CommonWallFrameInfo.Spacing = dNewSpacing - newRightEndExtensionStruct.GetDistanceFromWallEndToSheetEnd();
                             
@@ -449,8 +449,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                     return ((totalWallFrame.CommonWallFrameInfo.ToolsSettings.RecalculateFirstLastStudSpacing.HasValue
                              && totalWallFrame.CommonWallFrameInfo.ToolsSettings.RecalculateFirstLastStudSpacing
                                               .Value) &&
-                            (configType == DefaultConfig.Config.ConfigurationType.Wood ||
-                             (configType == DefaultConfig.Config.ConfigurationType.SecondaryFrame)));
+                            (configType == DataClasses.DefaultConfig.Config.ConfigurationType.Wood ||
+                             (configType == DataClasses.DefaultConfig.Config.ConfigurationType.SecondaryFrame)));
                 }
             }
             catch {}

@@ -73,7 +73,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
                 // Computed before the reload below, so it reflects the frames as picked; on an
                 // empty frame list All returns true.
                 var isWoodBasedHost = selectedHost.Frames.All(x =>
-                    x.GetConfigurationType() == Config.ConfigurationType.Wood);
+                    x.GetConfigurationType() == DataClasses.DefaultConfig.Config.ConfigurationType.Wood);
                 //Any frame in the list
                 if (selectedHost.Frames.Any())
                 {

@@ -81,7 +81,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             {
                 //Removes the case when host has other configurations than wood
                 selectedHost.Frames.RemoveAll(x =>
-                    x.GetConfigurationType() != Config.ConfigurationType.Wood);
+                    x.GetConfigurationType() != DataClasses.DefaultConfig.Config.ConfigurationType.Wood);
                 if (selectedHost.Frames.Count == 0)
                 {
                     selectedHost.Frames.Add(TotalFrameUtils.GetMainFrame(selectedHost.FrameHost));

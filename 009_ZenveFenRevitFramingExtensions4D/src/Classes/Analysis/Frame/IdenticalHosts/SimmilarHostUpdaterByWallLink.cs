@@ -73,7 +73,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
             {
                 //Removes any frame that is different than wood - in order for ChangeWallFramingToDefault to succeed
                 selectedHost.Frames.RemoveAll(x =>
-                    x.GetConfigurationType() != Config.ConfigurationType.Wood);
+                    x.GetConfigurationType() != DataClasses.DefaultConfig.Config.ConfigurationType.Wood);
                 // With no wood frame left, the main frame is added so the reset has something to
                 // act on; it may be null if the host has none.
                 if (selectedHost.Frames.Count == 0)

@@ -42,7 +42,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service
 
             // This value is computed but nothing below reads it.
             updateObjectCouldNotBeNull = (fMngr.Frame.GetDefaultFrameInfo().DefaultCommonFramingSettings.ConfigType ==
-                                          Config.ConfigurationType.WoodLog);
+                                          DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog);
 
             // Must run before the manager lists and their settings are read.
             NoggingsManagerUtils.InitAllNoggingsManagers(fMngr.FrameHost,

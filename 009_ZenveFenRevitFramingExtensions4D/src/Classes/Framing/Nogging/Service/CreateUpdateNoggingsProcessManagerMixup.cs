@@ -44,7 +44,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service
             openingBoxesRealHeight.AddRange(tJoinBoxes.FindAll(x => x.IsGap));
             // This value is computed but nothing below reads it.
             updateObjectCouldNotBeNull = (fMngr.Frame.GetDefaultFrameInfo().DefaultCommonFramingSettings.ConfigType ==
-                                          Config.ConfigurationType.WoodLog);
+                                          DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog);
             // Managers must be initialised before any pass reads the manager lists, the settings
             // or the InsertNoggings flags on them.
             NoggingsManagerUtils.InitAllNoggingsManagers(fMngr.FrameHost, fMngr.Frame, defInfo,

@@ -192,7 +192,7 @@ public class UpdateNoggingsProcessManager(FramingUpdater framingUpdater)
                 nm.Settings.Settings.StudsType == StudType.VerticalFreeNoggingStud
                 && VerticalFreeNoggingsFromHorSplitter.HasSplitingHorizontals(frame))
             {
-                var isDefautFrame = frame.GetConfigurationType() == Config.ConfigurationType.WoodLog;
+                var isDefautFrame = frame.GetConfigurationType() == DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog;
                 NoggingsUpdater.CreateUpdateNoggings(nm, _framingUpdater.GetFramePolygon(), _doc, frame, _frameHost,
                     frameManager.FrameHostProfile, _framingUpdater,
                     realOpeningBoxes, openingBoxesRealHeight, isCutOpenings, verticalSymbol, openingBoxesFromElements);

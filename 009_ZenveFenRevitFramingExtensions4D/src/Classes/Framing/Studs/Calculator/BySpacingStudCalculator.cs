@@ -312,8 +312,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             // Both and FreeBoth recompute leftOver, which overrides the negative-offset value set
             // above. A gap over half a spacing adds one stud and makes leftOver negative. Example:
             // a gap of 400 at 600 spacing gives 5 studs and leftOver -200.
-            if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.Both ||
-                totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.FreeBoth)
+            if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both ||
+                totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth)
             {
                 leftOver = ((leftToCenter - offsetFromStart) % distanceBetween);
                 if (DoubleUtilities.IsDoublesEqual(leftOver - distanceBetween, 0) || DoubleUtilities.IsDoublesEqual(leftOver, 0))
@@ -361,8 +361,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
             if (DoubleUtilities.IsDoublesEqual((((num - 1) * distanceBetween) + offsetFromStart), rightToCenter))
             {
                 num--;
-                if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.Both ||
-                    totalWallFrame.CommonWallFrameInfo.StudSpacingType == Config.SpacingType.FreeBoth)
+                if (totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.Both ||
+                    totalWallFrame.CommonWallFrameInfo.StudSpacingType == DataClasses.DefaultConfig.Config.SpacingType.FreeBoth)
                 {
                     if (Math.Round(leftLeftover, 3) > 0)
                         num = num + 1;

@@ -290,11 +290,11 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             // NONE, so Persist can match them by name in the same way as framing configurations.
             var allSheathingConfigurationsConverted = allSheathingConfigurations.GetConfigBaseInfo(false).Select(
                 config => new FrameConfigurationBase(
-                    config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE)).ToList();
+                    config.ConfigurationName, config.GUID, ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType.NONE)).ToList();
 
             var allPartConfigurationsConverted = allPartConfigurations.GetConfigBaseInfo(false).Select(
                 config => new FrameConfigurationBase(
-                    config.ConfigurationName, config.GUID, Config.ConfigurationType.NONE)).ToList();
+                    config.ConfigurationName, config.GUID, ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType.NONE)).ToList();
 
             var megaConfig = GetConfig(doc, allFramingConfigurations, allSheathingConfigurationsConverted, allPartConfigurationsConverted, hostObjectTypes);
             return megaConfig;
