@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -104,7 +103,110 @@ namespace ZenveFen.Geometry
             return (start1.IsAlmostEqualTo(start2, PointTolerance) && end1.IsAlmostEqualTo(end2, PointTolerance))
                 || (start1.IsAlmostEqualTo(end2, PointTolerance) && end1.IsAlmostEqualTo(start2, PointTolerance));
         }
-    
+
+        /// <summary>
+        /// The line moved back at its start by startExtension and on at its end by endExtension,
+        /// along its direction (a negative value shortens that end); a curve that is not a line is
+        /// given back as it is.
+        /// </summary>
+        public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
+        {
+            var line = curve as Line;
+            return line == null ? curve : line.LengthenLine(startExtension, endExtension);
+        }
+
+        /// <summary>True when both curves are lines whose directions are parallel (either way) within the tolerance.</summary>
+        public static bool AreParallel(Curve curve1, Curve curve2, double tolerance)
+        {
+            var line1 = curve1 as Line;
+            var line2 = curve2 as Line;
+            if (line1 == null || line2 == null)
+            {
+                return false;
+            }
+            return line1.Direction.CrossProduct(line2.Direction).GetLength() <= tolerance;
+        }
+
+        /// <summary>True when the curve is a line that runs along the direction (either way).</summary>
+        public static bool AreParallel(this Curve curve, XYZ direction)
+        {
+            var line = curve as Line;
+            return line != null && direction != null && !direction.IsZeroLength()
+                && line.Direction.CrossProduct(direction.Normalize()).GetLength() <= 1e-6;
+        }
+
+        /// <summary>The curve turned, when needed, so that it runs along the direction rather than against it.</summary>
+        public static Curve MakeCurveGoDirection(this Curve curve, XYZ direction)
+        {
+            var run = curve.GetEndPoint(1) - curve.GetEndPoint(0);
+            return run.DotProduct(direction) < 0 ? curve.CreateReversed() : curve;
+        }
+
+        /// <summary>True when the point lies on the curve, between its ends.</summary>
+        public static bool IsPointOnCurve(this Curve curve, XYZ point)
+        {
+            return curve.IsOnCurve(point, PointTolerance);
+        }
+
+        /// <summary>True when the curves have the same start and the same end, within the tolerance.</summary>
+        public static bool IsCurvesEqual(this Curve curve1, Curve curve2, double tolerance = PointTolerance)
+        {
+            if (curve1 == null || curve2 == null)
+            {
+                return false;
+            }
+            return curve1.GetEndPoint(0).IsAlmostEqualTo(curve2.GetEndPoint(0), tolerance)
+                && curve1.GetEndPoint(1).IsAlmostEqualTo(curve2.GetEndPoint(1), tolerance);
+        }
+
+        /// <summary>True when the curves have the same end points, in either order, within the tolerance.</summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve1, Curve curve2, double tolerance)
+        {
+            return curve1.IsCurvesEqual(curve2, tolerance) || curve1.IsCurvesEqual(curve2.CreateReversed(), tolerance);
+        }
+
+        /// <summary>How far the second line lies from the first, measured square to the first.</summary>
+        public static double GetDistanceBetweenParallelLines(this Curve curve1, Curve curve2)
+        {
+            var line = (Line)curve1;
+            var point = curve2.GetEndPoint(0);
+            var start = line.GetEndPoint(0);
+            var offset = point - start;
+            return (offset - line.Direction * offset.DotProduct(line.Direction)).GetLength();
+        }
+
+        /// <summary>The points of the curves, each tessellated, in turn; a point shared by two curves is kept once.</summary>
+        public static List<XYZ> TessellatePointsOfCurves(List<Curve> curves)
+        {
+            var points = new List<XYZ>();
+            foreach (var curve in curves)
+            {
+                foreach (var point in curve.Tessellate())
+                {
+                    if (points.Count == 0 || !points[points.Count - 1].IsAlmostEqualTo(point, PointTolerance))
+                    {
+                        points.Add(point);
+                    }
+                }
+            }
+            if (points.Count > 1 && points[0].IsAlmostEqualTo(points[points.Count - 1], PointTolerance))
+            {
+                points.RemoveAt(points.Count - 1);
+            }
+            return points;
+        }
+
+        /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
+        public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
+        {
+            if (!(curve is Line))
+            {
+                return curve;
+            }
+            var start = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(0));
+            var end = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(1));
+            return start.IsAlmostEqualTo(end, PointTolerance) ? null : Line.CreateBound(start, end);
+        }
 
         /// <summary>
         /// An unbound copy of the curve (a line becomes infinite, an arc its full circle).
@@ -114,19 +216,6 @@ namespace ZenveFen.Geometry
             var unbound = curve.Clone();
             unbound.MakeUnbound();
             return unbound;
-        }
-
-        /// <summary>
-        /// The curve lengthened by the first distance before its start and by the second after
-        /// its end; a negative distance shortens that end. Arcs keep their circle.
-        /// </summary>
-        public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
-        {
-            if (curve is Line line)
-                return line.LengthenLine(startExtension, endExtension);
-            if (curve is Arc arc)
-                return LenthenCurveArc(arc, startExtension, endExtension);
-            return curve;
         }
 
         /// <summary>
@@ -159,23 +248,6 @@ namespace ZenveFen.Geometry
             return false;
         }
 
-        /// <summary>
-        /// The curve, reversed when it runs against the direction.
-        /// </summary>
-        public static Curve MakeCurveGoDirection(Curve curve, XYZ direction)
-        {
-            if (curve == null || direction == null) return curve;
-            return (curve.GetEndPoint(1) - curve.GetEndPoint(0)).DotProduct(direction) < 0 ? curve.CreateReversed() : curve;
-        }
-
-        /// <summary>
-        /// True when the point lies on the curve (its bound part, if bound).
-        /// </summary>
-        public static bool IsPointOnCurve(Curve curve, XYZ point)
-        {
-            return IsOnCurve(curve, point, PointTolerance);
-        }
-
         public static Curve ReverseCurve(Curve curve)
         {
             return curve.CreateReversed();
@@ -189,14 +261,6 @@ namespace ZenveFen.Geometry
             return curve.Project(point).Parameter;
         }
 
-        /// <summary>
-        /// True when the curves' directions (start to end) lie along one line within the tolerance.
-        /// </summary>
-        public static bool AreParallel(Curve curve1, Curve curve2, double tolerance)
-        {
-            return curve1 != null && curve2 != null && AreParallel(curve1, curve2.GetEndPoint(1) - curve2.GetEndPoint(0), tolerance);
-        }
-
         public static bool AreParallel(Curve curve, XYZ direction, double tolerance)
         {
             return curve != null && (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize().CrossProduct(direction.Normalize()).GetLength() <= tolerance;
@@ -208,26 +272,6 @@ namespace ZenveFen.Geometry
         public static bool IsHorizontal(Curve curve)
         {
             return Math.Abs(curve.GetEndPoint(0).Z - curve.GetEndPoint(1).Z) < PointTolerance;
-        }
-
-        /// <summary>
-        /// True when the curves start and end at the same points, in the same order.
-        /// </summary>
-        public static bool IsCurvesEqual(Curve curve1, Curve curve2, double tolerance = PointTolerance)
-        {
-            return curve1 != null && curve2 != null
-                   && curve1.GetEndPoint(0).IsAlmostEqualTo(curve2.GetEndPoint(0), tolerance)
-                   && curve1.GetEndPoint(1).IsAlmostEqualTo(curve2.GetEndPoint(1), tolerance);
-        }
-
-        /// <summary>
-        /// The distance between two parallel lines, or between two arcs about one centre.
-        /// </summary>
-        public static double GetDistanceBetweenParallelLines(Curve curve1, Curve curve2)
-        {
-            if (curve1 is Arc arc1 && curve2 is Arc arc2)
-                return Math.Abs(arc1.Radius - arc2.Radius);
-            return MakeUnbound(curve1).Project(curve2.GetEndPoint(0)).Distance;
         }
 
         /// <summary>
@@ -281,20 +325,6 @@ namespace ZenveFen.Geometry
         {
             var radial = point - arc.Center;
             return (radial - arc.Normal * radial.DotProduct(arc.Normal)).Normalize();
-        }
-
-        /// <summary>
-        /// The points of the curves' tessellations, in order, a point shared by two curves once.
-        /// </summary>
-        public static List<XYZ> TessellatePointsOfCurves(IEnumerable<Curve> curves)
-        {
-            var points = new List<XYZ>();
-            foreach (var point in curves.SelectMany(x => x.Tessellate()))
-            {
-                if (points.Count == 0 || !points[points.Count - 1].IsAlmostEqualTo(point, PointTolerance))
-                    points.Add(point);
-            }
-            return points;
         }
     }
 }

@@ -146,6 +146,52 @@ namespace ZenveFen.Geometry
             return line.Origin + line.Direction * ((plane.Origin - line.Origin).DotProduct(plane.Normal) / along);
         }
 
+        /// <summary>How the two curves meet, as Revit's intersection reports it.</summary>
+        public static SetComparisonResult GetCurvesIntersectionSetComparisonResult(Curve curve1, Curve curve2)
+        {
+            IntersectionResultArray results;
+            return curve1.Intersect(curve2, out results);
+        }
+
+        /// <summary>True for any result but Disjoint: the curves cross, touch or overlap.</summary>
+        public static bool IsIntersectingAnyWay(SetComparisonResult result)
+        {
+            return result != SetComparisonResult.Disjoint;
+        }
+
+        /// <summary>True when the curves cross, touch or overlap.</summary>
+        public static bool IsCurvesIntersectingInAnyWay(this Curve curve1, Curve curve2)
+        {
+            return IsIntersectingAnyWay(GetCurvesIntersectionSetComparisonResult(curve1, curve2));
+        }
+
+        /// <summary>
+        /// Where the two lines, taken into the plane and made unbound, cross; null when they run
+        /// parallel there.
+        /// </summary>
+        public static XYZ GetLinesIntersectionPointOnPlane(this Plane plane, Line line1, Line line2)
+        {
+            Line Project(Line line)
+            {
+                var start = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(0));
+                var end = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(1));
+                return start.IsAlmostEqualTo(end) ? null : Line.CreateBound(start, end);
+            }
+            var projected1 = Project(line1);
+            var projected2 = Project(line2);
+            if (projected1 == null || projected2 == null || projected1.Direction.CrossProduct(projected2.Direction).IsZeroLength())
+            {
+                return null;
+            }
+            return projected1.GetLinesIntersectionPoint(projected2);
+        }
+
+        /// <summary>The points where the line meets the faces of the element; the faces met are added to the list.</summary>
+        public static List<XYZ> FindIntersectionsMethod(Line line, Element element, ref List<Face> faces)
+        {
+            return GetIntersections(line, element, ref faces);
+        }
+
         /// <summary>
         /// The point where the endless line through the line crosses the plane; null when they are
         /// parallel.
@@ -191,30 +237,6 @@ namespace ZenveFen.Geometry
         {
             return curve != null && onCurve != null
                    && onCurve.Distance(curve.GetEndPoint(0)) < 1e-6 && onCurve.Distance(curve.GetEndPoint(1)) < 1e-6;
-        }
-
-        /// <summary>
-        /// Where the two lines, laid onto the plane, cross when taken as endless; null for parallel
-        /// lines.
-        /// </summary>
-        public static XYZ GetLinesIntersectionPointOnPlane(Plane plane, Line line1, Line line2)
-        {
-            Line onPlane1 = ProjectUnbound(plane, line1);
-            Line onPlane2 = ProjectUnbound(plane, line2);
-            if (onPlane1 == null || onPlane2 == null) return null;
-            var w = onPlane2.Origin - onPlane1.Origin;
-            var cross = onPlane1.Direction.CrossProduct(onPlane2.Direction);
-            double denominator = cross.DotProduct(cross);
-            if (denominator < Tolerance) return null;
-            double t = w.CrossProduct(onPlane2.Direction).DotProduct(cross) / denominator;
-            return onPlane1.Origin + onPlane1.Direction * t;
-        }
-
-        private static Line ProjectUnbound(Plane plane, Line line)
-        {
-            var origin = ProjectionUtils.PointProjectionOnPlane(plane, line.Origin);
-            var direction = line.Direction - plane.Normal * line.Direction.DotProduct(plane.Normal);
-            return direction.GetLength() < Tolerance ? null : Line.CreateUnbound(origin, direction.Normalize());
         }
     }
 }

@@ -254,17 +254,43 @@ namespace ZenveFen.Geometry
             return line.Distance(point) < 1e-6;
         }
 
-        /// <summary>
-        /// Twice the shortest line that the host makes (1/256 ft).
-        /// </summary>
-        private const double MinimalLength = 2.0 / 256.0;
+        /// <summary>The line moved by the vector.</summary>
+        public static Line MoveLine(this Line line, XYZ vector)
+        {
+            return NewLineBound(line.GetEndPoint(0) + vector, line.GetEndPoint(1) + vector);
+        }
 
         /// <summary>
-        /// The line moved by the vector.
+        /// The stretch of the first line that the second one runs along: the second line, taken
+        /// into the plane of the first (the normal's plane), projected onto it and clipped to it.
+        /// Null when the lines aren't parallel or share no stretch; with onSideOnly, also when the
+        /// second line lies on the other side of the first than the direction points to.
         /// </summary>
-        public static Line MoveLine(Line line, XYZ vector)
+        public static Line GetCommonLine(this Line line1, Line line2, XYZ normal, XYZ direction, bool onSideOnly)
         {
-            return (Line)line.CreateTransformed(Transform.CreateTranslation(vector));
+            if (line1 == null || line2 == null || line1.Direction.CrossProduct(line2.Direction).GetLength() > 1e-6)
+            {
+                return null;
+            }
+            XYZ start = line1.GetEndPoint(0);
+            XYZ along = line1.Direction;
+            XYZ n = normal == null || normal.IsZeroLength() ? XYZ.Zero : normal.Normalize();
+            Func<XYZ, XYZ> inPlane = p => p - n * (p - start).DotProduct(n);
+            XYZ other0 = inPlane(line2.GetEndPoint(0));
+            XYZ other1 = inPlane(line2.GetEndPoint(1));
+            if (onSideOnly && direction != null && (other0 - start).DotProduct(direction) < -1e-6)
+            {
+                return null;
+            }
+            double a = (other0 - start).DotProduct(along);
+            double b = (other1 - start).DotProduct(along);
+            double from = Math.Max(0, Math.Min(a, b));
+            double to = Math.Min(line1.Length, Math.Max(a, b));
+            if (to - from <= 1e-6)
+            {
+                return null;
+            }
+            return NewLineBound(start + along * from, start + along * to);
         }
 
         /// <summary>
@@ -322,15 +348,6 @@ namespace ZenveFen.Geometry
             return line;
         }
 
-        private static XYZ LinePlaneIntersectionPoint(Line line, Plane plane)
-        {
-            var direction = line.GetEndPoint(1) - line.GetEndPoint(0);
-            double along = direction.DotProduct(plane.Normal);
-            if (Math.Abs(along) < 1e-12) return null;
-            double t = (plane.Origin - line.GetEndPoint(0)).DotProduct(plane.Normal) / along;
-            return line.GetEndPoint(0) + direction * t;
-        }
-
         /// <summary>
         /// True when the lines, seen across the given direction (their offset along it left out),
         /// share at least a point.
@@ -355,6 +372,20 @@ namespace ZenveFen.Geometry
             var points = new[] { line1.GetEndPoint(0), line1.GetEndPoint(1), line2.GetEndPoint(0), line2.GetEndPoint(1) }
                 .OrderBy(x => x.DotProduct(direction)).ToList();
             return Line.CreateBound(points.First(), points.Last());
+        }
+
+        /// <summary>
+        /// Twice the shortest line that the host makes (1/256 ft).
+        /// </summary>
+        private const double MinimalLength = 2.0 / 256.0;
+
+        private static XYZ LinePlaneIntersectionPoint(Line line, Plane plane)
+        {
+            var direction = line.GetEndPoint(1) - line.GetEndPoint(0);
+            double along = direction.DotProduct(plane.Normal);
+            if (Math.Abs(along) < 1e-12) return null;
+            double t = (plane.Origin - line.GetEndPoint(0)).DotProduct(plane.Normal) / along;
+            return line.GetEndPoint(0) + direction * t;
         }
     }
 }

@@ -52,23 +52,16 @@ namespace ZenveFen.Geometry
             return (point1 + point2) / 2;
         }
 
-        /// <summary>
-        /// How far the second point lies from the first measured along the direction: negative
-        /// when it lies against it.
-        /// </summary>
-        public static double GetDistanceInVerctorWithSign(this XYZ point1, XYZ point2, XYZ direction)
+        /// <summary>How far the second point lies from the first along the vector; negative when it lies back.</summary>
+        public static double GetDistanceInVerctorWithSign(this XYZ point1, XYZ point2, XYZ vector)
         {
-            return (point2 - point1).DotProduct(direction.Normalize());
+            return (point2 - point1).DotProduct(vector.Normalize());
         }
 
-        /// <summary>
-        /// The distance between the points, negative when the second lies against the direction
-        /// from the first.
-        /// </summary>
-        public static double GetDistanceWithSign(XYZ point1, XYZ point2, XYZ direction)
+        /// <summary>How far the second point lies from the first along the vector; negative when it lies back.</summary>
+        public static double GetDistanceWithSign(this XYZ point1, XYZ point2, XYZ vector)
         {
-            var distance = point1.DistanceTo(point2);
-            return (point2 - point1).DotProduct(direction) < 0 ? -distance : distance;
+            return GetDistanceInVerctorWithSign(point1, point2, vector);
         }
 
         /// <summary>

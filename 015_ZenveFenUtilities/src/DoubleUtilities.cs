@@ -51,15 +51,6 @@ namespace ZenveFen.Utilities
             return IsMoreAndNotEqual(value, 0);
         }
 
-        /// <summary>
-        /// True when the number lies from the minimum to the maximum, both included within the
-        /// tolerance.
-        /// </summary>
-        public static bool IsBetween(double value, double minimum, double maximum)
-        {
-            return IsMoreOrEqual(value, minimum) && IsLessOrEqual(value, maximum);
-        }
-
         public static double GetMin(params double[] values)
         {
             return values.Min();
@@ -119,6 +110,11 @@ namespace ZenveFen.Utilities
         public static bool IsZeroOr90or180Angle(double angle)
         {
             return IsDoublesEqual(Math.IEEERemainder(angle, Math.PI / 2), 0);
+        /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>
+        public static bool IsBetween(this double value, double bound1, double bound2)
+        {
+            double min = System.Math.Min(bound1, bound2), max = System.Math.Max(bound1, bound2);
+            return value.IsMoreOrEqual(min) && value.IsLessOrEqual(max);
         }
     }
 }
