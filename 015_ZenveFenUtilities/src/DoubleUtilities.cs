@@ -110,6 +110,8 @@ namespace ZenveFen.Utilities
         public static bool IsZeroOr90or180Angle(double angle)
         {
             return IsDoublesEqual(Math.IEEERemainder(angle, Math.PI / 2), 0);
+        }
+
         /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>
         public static bool IsBetween(this double value, double bound1, double bound2)
         {
