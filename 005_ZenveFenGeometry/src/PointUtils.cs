@@ -15,7 +15,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// Returns defaultValue when either point is missing.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, double defaultValue)
+        public static double GetDistance(this XYZ point1, XYZ point2, double defaultValue)
         {
             if (point1 == null || point2 == null)
                 return defaultValue;
@@ -39,7 +39,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// How far apart the points lie measured along the direction, without sign.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction)
+        public static double GetDistance(this XYZ point1, XYZ point2, XYZ direction)
         {
             return Math.Abs((point2 - point1).DotProduct(direction.Normalize()));
         }

@@ -36,5 +36,21 @@ namespace ZenveFen.Utilities
         {
             return value1 < value2 || IsDoublesEqual(value1, value2);
         }
+
+        /// <summary>
+        /// True when the number is above zero by more than the tolerance.
+        /// </summary>
+        public static bool IsMoreThenZero(this double value)
+        {
+            return value > EqualityTolerance;
+        }
+
+        /// <summary>
+        /// True when the number lies between the bounds, the bounds included within the tolerance.
+        /// </summary>
+        public static bool IsBetween(this double value, double min, double max)
+        {
+            return value.IsMoreOrEqual(min) && value.IsLessOrEqual(max);
+        }
     }
 }

@@ -1,5 +1,3 @@
-using Localization = Ac.Mui.Localization;
-
 namespace ZenveFen.Revit.FramingExtensions4D.Classes
 {
     /// <summary>

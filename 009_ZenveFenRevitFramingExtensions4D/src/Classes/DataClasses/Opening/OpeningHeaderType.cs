@@ -22,10 +22,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         [XmlEnum("L3Y0X")]
         [Description("3H0V0H1Z")]
         L3Y0X0Y1Z ,
-        /// <summary>
-        /// The explicit 4 skips 3, so no member has the value 3. Every later member counts on from
-        /// 4.
-        /// </summary>
+        Undefined = 3,
         [XmlEnum("L1Y2XS1Y")]
         [Description("1H2VS1H3Z")]
         L1Y2XS1Y3Z = 4,

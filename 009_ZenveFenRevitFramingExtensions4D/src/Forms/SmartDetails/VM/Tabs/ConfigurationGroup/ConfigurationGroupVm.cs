@@ -6,7 +6,6 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using Prism.Events;
-using Localization = Ac.Mui.Localization;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.ConfigurationGroup
 {
