@@ -29,6 +29,48 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element of the document with that unique id; null when the document holds none.
+        /// </summary>
+        public static Element GetElement(Document document, string uniqueId)
+        {
+            return string.IsNullOrEmpty(uniqueId) ? null : document.GetElement(uniqueId);
+        }
+
+        /// <summary>
+        /// The element with that unique id in the document, else in the documents it links; null
+        /// when none holds it.
+        /// </summary>
+        public static Element GetElementFromDocumentOrLinkedDocuments(this Document document, string uniqueId)
+        {
+            return document.GetAllDocuments().Select(doc => GetElement(doc, uniqueId)).FirstOrDefault(e => e != null);
+        }
+
+        /// <summary>
+        /// The element with that id in the document, else in the documents it links; null when
+        /// none holds it.
+        /// </summary>
+        public static Element GetElementFromDocumentOrLinkedDocuments(this Document document, ElementId id)
+        {
+            return document.GetAllDocuments().Select(doc => doc.GetElement(id)).FirstOrDefault(e => e != null);
+        }
+
+        /// <summary>
+        /// The elements of the class (or a class derived from it) in each of the documents.
+        /// </summary>
+        public static List<T> GetElementsOfClass<T>(IEnumerable<Document> documents) where T : Element
+        {
+            return documents.SelectMany(doc => new FilteredElementCollector(doc).OfClass(typeof(T)).Cast<T>()).ToList();
+        }
+
+        /// <summary>
+        /// The first element of the class with that name; null when the document holds none.
+        /// </summary>
+        public static T GetElementByName<T>(Document document, string name) where T : Element
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(T)).Cast<T>().FirstOrDefault(e => e.Name == name);
+        }
+
+        /// <summary>
         /// The elements of the class and category.
         /// </summary>
         public static List<Element> GetElementsByTypeAndCategory(Document document, Type type, BuiltInCategory category)

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
@@ -27,6 +29,25 @@ namespace ZenveFen.ElementUtils
         public static void DeleteElement(Document document, Element element)
         {
             document.Delete(element.Id);
+        }
+
+        /// <summary>
+        /// The document first, then the loaded documents that it links, each once.
+        /// </summary>
+        public static List<Document> GetAllDocuments(this Document document)
+        {
+            var result = new List<Document> { document };
+            result.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(link => link.GetLinkDocument()).Where(linked => linked != null && !result.Contains(linked)).Distinct());
+            return result;
+        }
+
+        /// <summary>
+        /// True when both are the same document; false when either is missing.
+        /// </summary>
+        public static bool IsDocumentsEqual(Document document1, Document document2)
+        {
+            return document1 != null && document2 != null && document1.Equals(document2);
         }
     }
 }

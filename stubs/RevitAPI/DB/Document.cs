@@ -134,6 +134,11 @@ namespace Autodesk.Revit.DB
         public bool IsFamilyDocument { get; set; }
         public bool IsValidObject => true;
 
+        private Settings _settings;
+
+        /// <summary>The document's settings (its categories).</summary>
+        public Settings Settings => _settings ?? (_settings = new Settings(this));
+
         /// <summary>The elements the document holds, in the order they were added.</summary>
         internal IEnumerable<Element> Elements => _elements.Values;
 

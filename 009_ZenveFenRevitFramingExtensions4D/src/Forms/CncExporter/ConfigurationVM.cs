@@ -4,7 +4,6 @@ using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.Forms;
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.Logs;
 using System;
 using System.ComponentModel;
 using System.IO;

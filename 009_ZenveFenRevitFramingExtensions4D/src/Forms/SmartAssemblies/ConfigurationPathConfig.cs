@@ -3,7 +3,6 @@ using System.IO;
 using System.ComponentModel;
 using System.Xml.Serialization;
 
-using ZenveFen.Revit.FramingExtensions4D.Forms.Dimensions;
 
 using System.Windows.Input;
 using ZenveFen.Revit.WPFStyles.Base;

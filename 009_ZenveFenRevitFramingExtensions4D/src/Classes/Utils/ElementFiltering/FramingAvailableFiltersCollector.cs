@@ -6,7 +6,7 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.SideBeams;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
-using ZenveFen.BimCore.Filtering;
+using ZenveFen.Revit.FramingDimensioning.DataAccess.Providers;
 using ZenveFen.BimCore.Services.ElementFilterProviders;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.ElementFiltering

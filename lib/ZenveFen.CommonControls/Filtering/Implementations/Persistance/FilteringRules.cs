@@ -8,7 +8,7 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
     /// The filters that elements pass or fail, stored with a configuration: three rules, one per
     /// filter of the filtering window, none set at first.
     /// </summary>
-    public class FilteringRules
+    public class FilteringRules : IFilters
     {
         public List<PersistedFilterWithBooleanOperation> Filters { get; set; } = new List<PersistedFilterWithBooleanOperation>
         {

@@ -15,7 +15,7 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
     /// </summary>
     public static class FilteringRulesConverterToFilter<TElement, TParameter>
     {
-        public static IFilter<TElement> ConstructFilter(FilteringRules rules, List<IFilterBy<TElement, TParameter, object>> availableFilters)
+        public static IFilter<TElement> ConstructFilter(IFilters rules, List<IFilterBy<TElement, TParameter, object>> availableFilters)
         {
             var none = new EmptyFilterBy<TElement, TParameter>().Guid;
             var parts = (rules?.Filters ?? new List<PersistedFilterWithBooleanOperation>())

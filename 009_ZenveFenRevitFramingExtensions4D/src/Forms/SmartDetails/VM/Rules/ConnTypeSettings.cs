@@ -8,7 +8,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
-using ZenveFen.BimCore.Filtering;
+using ZenveFen.Revit.FramingDimensioning.DataAccess.Providers;
 using ZenveFen.BimCore.Services.ElementFilterProviders;
 using ZenveFen.Common.Filtering.Implementations.Filters;
 using ZenveFen.Common.Filtering.Interfaces;

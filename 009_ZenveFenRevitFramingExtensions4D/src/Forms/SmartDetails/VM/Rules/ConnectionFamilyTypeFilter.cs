@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-using ZenveFen.Common.Filtering.Extentions;
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.WPFStyles.Base;
 using Autodesk.Revit.DB;
-using ZenveFen.Revit.MenuBuilder.SelectionFilters;
-using ZenveFen.Revit.UnitUtilities.Implementations;
 
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules

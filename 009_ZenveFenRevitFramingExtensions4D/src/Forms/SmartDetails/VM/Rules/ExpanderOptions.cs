@@ -2,7 +2,6 @@ using ZenveFen.Utilities ;
 using System.Windows.Forms ;
 using System.Windows.Media.Media3D ;
 using System.Xml.Resolvers ;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Tabs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 {

@@ -1,6 +1,5 @@
 using ZenveFen.Utilities ;
 using System.Xml.Serialization ;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Tabs;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
