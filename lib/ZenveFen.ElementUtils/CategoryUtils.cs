@@ -25,5 +25,21 @@ namespace ZenveFen.ElementUtils
         {
             return categories.Any(c => (int)c == categoryId);
         }
+
+        /// <summary>
+        /// The built-in category of the category; INVALID when there is none.
+        /// </summary>
+        public static BuiltInCategory GetBuiltInCategory(this Category category)
+        {
+            return category == null ? BuiltInCategory.INVALID : category.Id.GetBuiltInCategory();
+        }
+
+        /// <summary>
+        /// The built-in category that the category id names; INVALID when there is none.
+        /// </summary>
+        public static BuiltInCategory GetBuiltInCategory(this ElementId categoryId)
+        {
+            return categoryId == null ? BuiltInCategory.INVALID : (BuiltInCategory)categoryId.IntegerValue;
+        }
     }
 }

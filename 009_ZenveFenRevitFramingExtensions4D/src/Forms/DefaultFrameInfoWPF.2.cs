@@ -28,51 +28,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
   public partial class DefaultFrameInfoWPF
 
   {
-    private FrameHostType _frameType;
-
-    private DefaultFrameInfo _defaultsFrameInfo;
-
-
-    public TreeNodesInfoVM TreeInfo { get; set; }
-
-// Вкладки
-    public ObservableCollectionEx<NameIRuleParameterProviderExtended> TreeTabs { get; set; }
-
-
-    private LJoinInfoVM lJoinInfoOuter;
-    private LJoinInfoVM lJoinInfoInternal;
-
-    private TJoinInfoVM tJoinInfo;
-
-
-    private FJoinsVmManager FreeJoinsManager;
-    private VJoinsVmManager VJoinsManager;
-
-    public NoggingInfoVmsManager StandartNoggingsManager;
-    public NoggingInfoVmsManager VerticalNoggingsManager;
-    public NoggingInfoVmsManager VerticalFreeNoggingsManager;
-    private NoggingInfoVmsManager CutOpeningNoggingsManager;
-
-
-    private RidgeVmsManager _ridgeVmsManager;
-
-    private PlateVmsManager _plateVmsManager;
-
-
-    private Document _doc;
-
-    private NoggingBlockVm _horAdditionalElementInfoVM;
-
-    private VerAdditionalElementVM _verAdditionalElementInfoVM;
-
-    private BracingInfoVM _bracingInfoVM;
-    private BracingInfoVM _bracingCornerInfoVM;
-    private BraceGroupSettingsVM _bracingGroupInfoVM;
-
-    private readonly MainWindow _formWindow;
-
-    public CommonFramingSettingsVM CommonSettingsVm { get; set; }
-    private BothEndModifyVmManager _bothFrameEndsModifyVm;
 
     /// <summary>
     /// Rebuilds the mark configuration, tree and tabs for a construction type. Every failure is

@@ -56,7 +56,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model {
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string ConvertFromCategoryDisplayNameToRepositoryFolderName(string categoryDisplayName) {
+		public static string ConvertFromCategoryDisplayNameToRepositoryFolderName(this string categoryDisplayName) {
 			if(categoryDisplayName == Localization.GetString("globalCaptionLineBasedGenericModel")) {
 				return Localization.GetString("globalCaptionGenericModel");
 			}

@@ -147,14 +147,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         }
 
 
-        public static bool IsMep(BuiltInCategory bic)
+        public static bool IsMep(this BuiltInCategory bic)
         {
             // A category counts as MEP if it is either a host key or a fitting value, so fitting
             // categories such as OST_DuctFitting return true even though they are not hosts.
             return MepHostToAvailableMepFittings.ContainsKey(bic) || MepHostToAvailableMepFittings.Values.Contains(bic);
         }
 
-        public static bool IsFamilyBasedCategory(BuiltInCategory bic)
+        public static bool IsFamilyBasedCategory(this BuiltInCategory bic)
         {
             // Requires the category to be supported by the current tool type as well, so the
             // result can change with the tool setting.
@@ -248,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         }
 
 
-        public static BuiltInCategory GetBuiltInCategoryFromName(string name)
+        public static BuiltInCategory GetBuiltInCategoryFromName(this string name)
         {
             // Linear search by caption; the first matching key wins, and an unknown or differently
             // localized name yields INVALID.

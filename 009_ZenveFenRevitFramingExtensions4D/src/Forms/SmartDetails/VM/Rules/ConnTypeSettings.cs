@@ -15,7 +15,6 @@ using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.CommonControls;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Extentions.FileSerialization;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;

@@ -1,4 +1,4 @@
-namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
+namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
 {
     /// <summary>
     /// How the details of a rule are spread along the line they are placed on: one (Simple), a
