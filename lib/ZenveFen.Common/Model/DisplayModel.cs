@@ -1,10 +1,14 @@
+using System.ComponentModel;
+
 namespace ZenveFen.Common.Model
 {
     /// <summary>
-    /// An item shown to the user: its id and its name.
+    /// An item shown to the user: its id and its name (a renamed item tells its views).
     /// </summary>
-    public class DisplayModel
+    public class DisplayModel : INotifyPropertyChanged
     {
+        private string _name;
+
         public DisplayModel()
         {
         }
@@ -17,7 +21,17 @@ namespace ZenveFen.Common.Model
 
         public string Id { get; set; }
 
-        public string Name { get; set; }
+        public string Name
+        {
+            get => _name;
+            set
+            {
+                _name = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name)));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public static DisplayModel<T> Create<T>(string id, string name, T value)
         {
