@@ -3,7 +3,6 @@ using System.Linq;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Enums;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using ZenveFen.Utilities.AppDomainUtils;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
+using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses

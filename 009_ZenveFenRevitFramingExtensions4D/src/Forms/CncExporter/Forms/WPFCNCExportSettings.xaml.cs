@@ -3,7 +3,6 @@ using System.Windows.Input;
 using Autodesk.Revit.UI;
 using Ac.Gui.Controls;
 using ZenveFen.ElementExtentions;
-using ZenveFen.Revit.WPFStyles.FormStyle;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.Forms
 {
