@@ -45,11 +45,10 @@ namespace ZenveFen.Utilities
             return value > EqualityTolerance;
         }
 
-        /// <summary>
-        /// True when the number lies between the bounds, the bounds included within the tolerance.
-        /// </summary>
-        public static bool IsBetween(this double value, double min, double max)
+        /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>
+        public static bool IsBetween(this double value, double bound1, double bound2)
         {
+            double min = System.Math.Min(bound1, bound2), max = System.Math.Max(bound1, bound2);
             return value.IsMoreOrEqual(min) && value.IsLessOrEqual(max);
         }
     }

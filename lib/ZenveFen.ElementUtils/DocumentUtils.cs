@@ -43,11 +43,33 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// True when both are the same document; false when either is missing.
+        /// Deletes the element of that unique id; an id that the document no longer holds is left.
         /// </summary>
+        public static void DeleteElement(Document document, string uniqueId)
+        {
+            var element = document.GetElement(uniqueId);
+            if (element != null)
+                document.Delete(element.Id);
+        }
+
+        /// <summary>True when both are the same open document.</summary>
         public static bool IsDocumentsEqual(Document document1, Document document2)
         {
-            return document1 != null && document2 != null && document1.Equals(document2);
+            return document1 != null && document2 != null && ReferenceEquals(document1, document2);
+        }
+
+        /// <summary>Deletes the elements that are still in the document.</summary>
+        public static void Delete<T>(IEnumerable<T> elements, Document document) where T : Element
+        {
+            var ids = (elements ?? Enumerable.Empty<T>())
+                .Where(e => e != null && e.IsValidObject && document.GetElement(e.Id) != null)
+                .Select(e => e.Id)
+                .Distinct()
+                .ToList();
+            if (ids.Count > 0)
+            {
+                document.Delete(ids);
+            }
         }
     }
 }

@@ -16,6 +16,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// True when the host carries load: a wall or floor whose Structural flag is set. Roofs
+        /// and hosts without the flag are not bearing.
+        /// </summary>
+        public static bool IsBearing(this HostObject host)
+        {
+            var flag = host?.get_Parameter(host is Wall ? BuiltInParameter.WALL_STRUCTURAL_SIGNIFICANT : BuiltInParameter.FLOOR_PARAM_IS_STRUCTURAL);
+            return flag != null && flag.AsInteger() == 1;
+        }
+
+        /// <summary>
         /// The type (wall, floor or roof type) of the host; null when it has none.
         /// </summary>
         public static HostObjAttributes GetHostObjectType(this HostObject host)
@@ -40,6 +50,35 @@ namespace ZenveFen.ElementUtils
                 .Select(m => m.Item2)
                 .Distinct()
                 .ToList();
+        }
+
+        /// <summary>
+        /// Where the host starts: a wall's location line's start, else the low corner of the
+        /// host's box.
+        /// </summary>
+        public static XYZ GetHostObjectOrigin(this HostObject host)
+        {
+            var curve = (host?.Location as LocationCurve)?.Curve;
+            if (curve != null)
+            {
+                return curve.GetEndPoint(0);
+            }
+            return host?.get_BoundingBox(null)?.Min;
+        }
+
+        /// <summary>
+        /// The plane the host lies in: a wall's plane through its location line, facing its
+        /// exterior; level through the host's origin for a floor or roof.
+        /// </summary>
+        public static Plane GetHostObjectPlane(this HostObject host)
+        {
+            var origin = host.GetHostObjectOrigin();
+            if (origin == null)
+            {
+                return null;
+            }
+            var normal = host.GetHostObjectNormal() ?? XYZ.BasisZ;
+            return Plane.CreateByNormalAndOrigin(normal, origin);
         }
     }
 }

@@ -3,10 +3,11 @@ using System.ComponentModel;
 namespace ZenveFen.Common.Model
 {
     /// <summary>
-    /// An item shown to the user: its id and its name (a renamed item tells its views).
+    /// An item shown to the user: its id and its name; a change of either is announced.
     /// </summary>
     public class DisplayModel : INotifyPropertyChanged
     {
+        private string _id;
         private string _name;
 
         public DisplayModel()
@@ -19,19 +20,19 @@ namespace ZenveFen.Common.Model
             Name = name;
         }
 
-        public string Id { get; set; }
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public string Id
+        {
+            get { return _id; }
+            set { _id = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Id))); }
+        }
 
         public string Name
         {
-            get => _name;
-            set
-            {
-                _name = value;
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name)));
-            }
+            get { return _name; }
+            set { _name = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name))); }
         }
-
-        public event PropertyChangedEventHandler PropertyChanged;
 
         public static DisplayModel<T> Create<T>(string id, string name, T value)
         {
