@@ -155,23 +155,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                     CommonWallFrameInfo.InitialConfigurationName = configuration.ConfigurationName;
                 }
             }
-            if (apply || NoggingManagers == null)
-            {
-                NoggingManagers = ManagersOf(defaults.NoggingsConfiguration);
-            }
-            if (apply || VerticalNoggingManagers == null)
-            {
-                VerticalNoggingManagers = ManagersOf(defaults.VerticalNoggingsConfiguration);
-            }
-            if (apply || CutOpeningNoggingManagers == null)
-            {
-                CutOpeningNoggingManagers = ManagersOf(defaults.CutOpeningsConfiguration);
-            }
-            if (apply || VerticalFreeNoggingManager == null)
-            {
-                VerticalFreeNoggingManager = ManagersOf(defaults.VerticalFreeNoggingsConfiguration).Managers.FirstOrDefault()
-                                             ?? new NoggingsManager(new NoggingSettings(defaults.DefaultVerticalFreeNoggingInfo));
-            }
+            NoggingsManagerUtils.InitAllNoggingsManagers(null, this, defaults, null, apply);
             InitBracingManagerIfEmpty(defaults);
             InitBracingGroupManagerIfEmpty(defaults);
             if (apply)
@@ -181,34 +165,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 BracingGroupManager.Settings = defaults.DefaultBracingGroupSettings;
             }
             InitAdditionalManagerIfEmpty();
-        }
-
-        /// <summary>
-        /// A nogging set for each row of noggings of the configuration; the pieces of a set that
-        /// this frame already has stay with it.
-        /// </summary>
-        private NoggingManagers ManagersOf(NoggingsConfiguration configuration)
-        {
-            var result = new NoggingManagers();
-            foreach (NoggingSettings settings in configuration?.Noggings ?? new List<NoggingSettings>())
-            {
-                if (settings == null)
-                {
-                    continue;
-                }
-                NoggingsManager existing = GetNoggingManagers().FirstOrDefault(x => x.Settings?.Settings?.StudsType == settings.Settings?.StudsType
-                                                                                     && !result.Managers.Contains(x));
-                if (existing != null)
-                {
-                    existing.Settings = settings;
-                    result.Managers.Add(existing);
-                }
-                else
-                {
-                    result.Managers.Add(new NoggingsManager(settings));
-                }
-            }
-            return result;
         }
     }
 }
