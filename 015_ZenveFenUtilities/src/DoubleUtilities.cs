@@ -46,11 +46,6 @@ namespace ZenveFen.Utilities
             return value1 > value2 && !IsDoublesEqual(value1, value2);
         }
 
-        public static bool IsMoreThenZero(double value)
-        {
-            return IsMoreAndNotEqual(value, 0);
-        }
-
         public static double GetMin(params double[] values)
         {
             return values.Min();
@@ -110,6 +105,14 @@ namespace ZenveFen.Utilities
         public static bool IsZeroOr90or180Angle(double angle)
         {
             return IsDoublesEqual(Math.IEEERemainder(angle, Math.PI / 2), 0);
+        }
+
+        /// <summary>
+        /// True when the number is above zero by more than the tolerance.
+        /// </summary>
+        public static bool IsMoreThenZero(this double value)
+        {
+            return value > EqualityTolerance;
         }
 
         /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>

@@ -147,7 +147,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
         }
 
 
-        public static bool IsMep(BuiltInCategory bic)
+        public static bool IsMep(this BuiltInCategory bic)
         {
             // A category counts as MEP if it is either a host key or a fitting value, so fitting
             // categories such as OST_DuctFitting return true even though they are not hosts.
