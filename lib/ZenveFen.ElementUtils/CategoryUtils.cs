@@ -41,5 +41,18 @@ namespace ZenveFen.ElementUtils
         {
             return categoryId == null ? BuiltInCategory.INVALID : (BuiltInCategory)categoryId.IntegerValue;
         }
+
+        public static Category GetCategory(Document doc, BuiltInCategory category)
+        {
+            return Category.GetCategory(doc, category);
+        }
+
+        /// <summary>
+        /// True for an element that still stands in its document and has a category.
+        /// </summary>
+        public static bool IsValidElement(Element element)
+        {
+            return element != null && element.IsValidObject && element.Category != null;
+        }
     }
 }

@@ -25,6 +25,31 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         /// <summary>The layers of the type, from the exterior side inwards, without centre lines.</summary>
         public static List<CompoundStructureLayerInfo> GetAllLayers(HostObjAttributes hostType) => GetLayers(hostType, null, null);
 
+        public static List<CompoundStructureLayerInfo> GetAllLayersOfElement(HostObject host) => GetAllLayers(host);
+
+        /// <summary>The layers of the host's type inside its core boundary, from the exterior side inwards.</summary>
+        public static List<CompoundStructureLayerInfo> GetCoreLayers(HostObject host) => GetAllLayers(host).FindAll(x => x.IsInCoreBoundary);
+
+        public static Curve GetCoreLayerCurve(this HostObject host) => GetCoreLayerCurve(host, out _);
+
+        /// <summary>
+        /// The centre line of the host's core (its location line moved to the middle of the core
+        /// layers), with the core's width; null and 0 for a host without a location line or core.
+        /// </summary>
+        public static Curve GetCoreLayerCurve(this HostObject host, out double coreWidth)
+        {
+            coreWidth = 0;
+            Curve locationCurve = (host?.Location as LocationCurve)?.Curve;
+            XYZ exterior = (host as Wall)?.Orientation;
+            List<CompoundStructureLayerInfo> core = GetCoreLayers(host);
+            if (locationCurve == null || exterior == null || core.Count == 0) return null;
+            double coreStart = core[0].DistanceFromExternalToCenter - core[0].Layer.Width / 2;
+            foreach (CompoundStructureLayerInfo layer in core)
+                coreWidth += layer.Layer.Width;
+            double toCoreMiddle = coreStart + coreWidth / 2;
+            return locationCurve.CreateTransformed(Transform.CreateTranslation(exterior.Multiply(core[0].WallThickness / 2 - toCoreMiddle)));
+        }
+
         private static List<CompoundStructureLayerInfo> GetLayers(HostObjAttributes hostType, Curve locationCurve, XYZ exterior)
         {
             var result = new List<CompoundStructureLayerInfo>();

@@ -19,5 +19,11 @@ namespace Autodesk.Revit.DB
             MinimumPoint.X <= outline.MaximumPoint.X + tolerance && outline.MinimumPoint.X <= MaximumPoint.X + tolerance
             && MinimumPoint.Y <= outline.MaximumPoint.Y + tolerance && outline.MinimumPoint.Y <= MaximumPoint.Y + tolerance
             && MinimumPoint.Z <= outline.MaximumPoint.Z + tolerance && outline.MinimumPoint.Z <= MaximumPoint.Z + tolerance;
+
+        /// <summary>True when the point lies in the box grown by the tolerance.</summary>
+        public bool Contains(XYZ point, double tolerance) =>
+            point.X >= MinimumPoint.X - tolerance && point.X <= MaximumPoint.X + tolerance
+            && point.Y >= MinimumPoint.Y - tolerance && point.Y <= MaximumPoint.Y + tolerance
+            && point.Z >= MinimumPoint.Z - tolerance && point.Z <= MaximumPoint.Z + tolerance;
     }
 }

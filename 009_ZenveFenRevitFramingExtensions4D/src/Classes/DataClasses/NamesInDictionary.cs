@@ -65,5 +65,37 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         public string SplitsOfFrame => nameof(SplitsOfFrame) + LayerKey;
 
         public string ExternalAdditionalFrameElements => nameof(ExternalAdditionalFrameElements) + LayerKey;
+
+        public string NoggingManager2 => nameof(NoggingManager2) + LayerKey;
+
+        public string NoggingManager3 => nameof(NoggingManager3) + LayerKey;
+
+        public string NoggingManager4 => nameof(NoggingManager4) + LayerKey;
+
+        public string NoggingManager5 => nameof(NoggingManager5) + LayerKey;
+
+        public string NoggingManager6 => nameof(NoggingManager6) + LayerKey;
+
+        public string NoggingManager7 => nameof(NoggingManager7) + LayerKey;
+
+        public string NoggingManager8 => nameof(NoggingManager8) + LayerKey;
+
+        public string VerticalNoggingManager => nameof(VerticalNoggingManager) + LayerKey;
+
+        public string VerticalFreeNoggingManager => nameof(VerticalFreeNoggingManager) + LayerKey;
+
+        public string VerticalHoleManager => nameof(VerticalHoleManager) + LayerKey;
+
+        public string CutOpeningsManager => nameof(CutOpeningsManager) + LayerKey;
+
+        public string FrameDetailsId => nameof(FrameDetailsId) + LayerKey;
+
+        public string AdditionalElementsManager => nameof(AdditionalElementsManager) + LayerKey;
+
+        public string AdditionalDetailsManager => nameof(AdditionalDetailsManager) + LayerKey;
+
+        public string DetailsOnStudsJoistsManager => nameof(DetailsOnStudsJoistsManager) + LayerKey;
+
+        public string DetailsOnHorizontalManager => nameof(DetailsOnHorizontalManager) + LayerKey;
     }
 }
