@@ -8,6 +8,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Peristance;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Utilities.SerializationUtils;
 
