@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
     /// One end of a frame: the line of the wall end, how the wall joins there (L, T, V, free...)
     /// and the end configuration its studs are framed with.
     /// </summary>
-    public class EndFrameSegment : IProfileCurve
+    public partial class EndFrameSegment : IProfileCurve
     {
         public EndFrameSegment()
         {

@@ -85,6 +85,33 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
             return result;
         }
 
+        /// <summary>The places of the beams along the curve (a beam not placed yet included).</summary>
+        public List<FramingBeam> GetAllFramingBeams()
+        {
+            return _framingBeamsMngr?.FramingBeams?.Where(x => x != null).ToList() ?? new List<FramingBeam>();
+        }
+
+        public bool HasFramingBeams() => GetAllFramingBeams().Count > 0;
+
+        /// <summary>Whether a beam of the curve stands in the document.</summary>
+        public bool HasBeams(Document doc) => GetAllBeams(doc).Count > 0;
+
+        /// <summary>Whether a beam of the curve was split into pieces.</summary>
+        public bool HasSplits() => GetAllFramingBeams().Any(x => x.SplittedBeams != null && x.SplittedBeams.Count > 0);
+
+        public double GetLength() => GetCurve()?.Length ?? 0;
+
+        /// <summary>The curve moved offset along direction (an arc keeps its radius).</summary>
+        public Curve GetCurvePushed(XYZ direction, double offset)
+        {
+            Curve curve = GetCurve();
+            if (curve == null || direction == null)
+            {
+                return curve;
+            }
+            return curve.CreateTransformed(Transform.CreateTranslation(direction.Normalize() * offset));
+        }
+
         /// <summary>Deletes the beams placed along the curve from the document and forgets them.</summary>
         public void RemoveAllBeams(Document doc)
         {

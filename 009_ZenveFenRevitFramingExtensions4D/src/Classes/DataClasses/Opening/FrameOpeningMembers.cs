@@ -179,6 +179,40 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         #region Managers
 
+        /// <summary>The width across the frame of the member nearest to the opening at its bottom: a bottom trimmer, else a trimmer, else a king.</summary>
+        public double GetMostInsideElementsWidthAtBottom(Document doc, FrameSide side, TotalFrame frame)
+        {
+            XYZ leftToRight = frame?.CommonWallFrameInfo?.FrameV?.LeftToRight;
+            foreach (TrimmerStudManager manager in new TrimmerStudManager[] { BottomTrimmerStudsManager, TrimmerStudsManager, KingStudsManager })
+            {
+                List<FamilyInstance> beams = FirstSegmentBeams(manager, side, doc);
+                if (beams.Count > 0 && leftToRight != null)
+                {
+                    return HeightAcross(beams, leftToRight);
+                }
+            }
+            return 0;
+        }
+
+        /// <summary>A wall opening of the host: an element that is not a family (a window or door).</summary>
+        public bool IsStandartRevitOpening(Document doc)
+        {
+            Element opening = OpeningInfo?.GetOpening(doc);
+            return opening != null && !(opening is FamilyInstance);
+        }
+
+        /// <summary>A sill laid like that of a skylight shaft, kept level (not turned by the slope).</summary>
+        public bool IsSillShaftLikeAndMoveVertically()
+        {
+            return OpeningSill != null && OpeningSill.IsSkylightLike && !OpeningSill.RotateBySlope;
+        }
+
+        public bool IsHeaderShaftLikeAndMoveVertically()
+        {
+            return OpeningHeader != null && OpeningHeader.IsSkylightLike && !OpeningHeader.RotateBySlope;
+        }
+
+
         public bool HasKingBeams()
         {
             return HasBeamPlaces(KingStudsManager);
