@@ -40,6 +40,7 @@ namespace RevitHost
                 PushButton button = controlledApplication.GetRibbonTabNames()
                     .SelectMany(controlledApplication.GetRibbonPanels)
                     .SelectMany(p => p.GetItems())
+                    .SelectMany(i => i is PulldownButton pulldown ? pulldown.GetItems().Cast<RibbonItem>() : new[] { i })
                     .OfType<PushButton>()
                     .FirstOrDefault(b => b.ClassName == args[2] || b.Name == args[2] || b.ItemText == args[2]);
                 if (button == null)
@@ -68,6 +69,14 @@ namespace RevitHost
                     {
                         PushButton button = item as PushButton;
                         Console.WriteLine("    " + item.ItemText + (button != null ? "  -> " + button.ClassName : ""));
+                        if (item is PulldownButton pulldown)
+                        {
+                            foreach (RibbonItem child in pulldown.GetItemsWithSeparators())
+                            {
+                                PushButton childButton = child as PushButton;
+                                Console.WriteLine(childButton == null ? "      ----" : "      " + childButton.ItemText + "  -> " + childButton.ClassName);
+                            }
+                        }
                     }
                 }
             }

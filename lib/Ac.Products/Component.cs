@@ -11,6 +11,9 @@ namespace Ac.Products
 
         public string DisplayName { get; set; }
 
-        public List<Parameter> Parameters { get; set; } = new List<Parameter>();
+        /// <summary>The version as it is shown to the user, e.g. in the files that the tool writes.</summary>
+        public string DisplayVersion { get; set; }
+
+        public ParameterCollection Parameters { get; set; } = new ParameterCollection();
     }
 }

@@ -10,5 +10,7 @@ namespace Ac.Products
         public int VersionMinor { get; set; }
 
         public int VersionBuild { get; set; }
+
+        public ParameterCollection Parameters { get; set; } = new ParameterCollection();
     }
 }

@@ -6,6 +6,9 @@ namespace Autodesk.Revit.ApplicationServices
 {
     public class ControlledApplication
     {
+        /// <summary>Stand-in: the full Revit, with all its disciplines.</summary>
+        public ProductType Product => ProductType.Revit;
+
         private Dictionary<string, string> _libraryPaths = new Dictionary<string, string>();
 
         /// <summary>A copy of the library paths; changes take effect only through SetLibraryPaths.</summary>

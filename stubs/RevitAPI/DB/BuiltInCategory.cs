@@ -30,6 +30,7 @@ namespace Autodesk.Revit.DB
         OST_StructuralFoundation = -2001300,
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
+        OST_StructuralTruss = -2001336,
         OST_StructuralFramingTags = -2005015,
         OST_DuctCurves = -2008000,
         OST_DuctFitting = -2008010,

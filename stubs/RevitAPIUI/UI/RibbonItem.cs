@@ -17,5 +17,13 @@ namespace Autodesk.Revit.UI
         public string ToolTip { get; set; }
 
         public bool Visible { get; set; } = true;
+
+        /// <summary>Stand-in: the help that SetContextualHelp gave the item.</summary>
+        public ContextualHelp ContextualHelp { get; private set; }
+
+        public void SetContextualHelp(ContextualHelp contextualHelp)
+        {
+            ContextualHelp = contextualHelp;
+        }
     }
 }

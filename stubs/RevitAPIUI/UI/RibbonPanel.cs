@@ -21,15 +21,18 @@ namespace Autodesk.Revit.UI
 
         public string Title { get => Name; set => Name = value; }
 
-        /// <summary>Adds a button; as in Revit the item's name must be unique within the panel.</summary>
+        /// <summary>Adds a push or pull-down button; as in Revit the item's name must be unique within the panel.</summary>
         public RibbonItem AddItem(RibbonItemData itemData)
         {
             if (_items.Any(i => i.Name == itemData.Name))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The panel has an item named " + itemData.Name + " already.");
-            PushButtonData pushButtonData = itemData as PushButtonData;
-            if (pushButtonData == null)
-                throw new System.NotSupportedException("The stand-in adds push buttons only.");
-            RibbonItem item = new PushButton(pushButtonData);
+            RibbonItem item;
+            if (itemData is PushButtonData pushButtonData)
+                item = new PushButton(pushButtonData);
+            else if (itemData is PulldownButtonData pulldownButtonData)
+                item = new PulldownButton(pulldownButtonData);
+            else
+                throw new System.NotSupportedException("The stand-in adds push and pull-down buttons only.");
             _items.Add(item);
             return item;
         }

@@ -42,6 +42,9 @@ namespace Autodesk.Revit.UI
             return panel;
         }
 
+        /// <summary>A panel on the Add-Ins tab.</summary>
+        public RibbonPanel CreateRibbonPanel(string panelName) => CreateRibbonPanel(AddInsTab, panelName);
+
         public List<RibbonPanel> GetRibbonPanels(string tabName) => _panels.Where(p => p.TabName == tabName).ToList();
 
         /// <summary>Stand-in: the tabs that stand on the ribbon, for the host to show it.</summary>

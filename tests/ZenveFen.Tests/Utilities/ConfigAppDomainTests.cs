@@ -38,7 +38,7 @@ namespace ZenveFen.Tests.Utilities
         public void GetHelpAdress_ReadsTheUrlStoredUnderTheComponentsAppGuid()
         {
             ConfigAppDomain.SetValue("guid-1HelpUrl", "https://help/guid-1");
-            var component = new Component { Parameters = new List<Parameter> { new Parameter { Key = "AppGuid", Value = "guid-1" } } };
+            var component = new Component { Parameters = new ParameterCollection { new Parameter { Key = "AppGuid", Value = "guid-1" } } };
             var withoutGuid = new Component();
 
             Assert.Equal("https://help/guid-1", ConfigAppDomain.GetHelpAdress(component));

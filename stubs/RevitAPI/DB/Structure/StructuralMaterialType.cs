@@ -9,5 +9,7 @@ namespace Autodesk.Revit.DB.Structure
         PrecastConcrete = 3,
         Wood = 4,
         Other = 5,
+        /// <summary>Stand-in: the metal framing material that the CNC Exporter's menu tells apart.</summary>
+        Metal = 6,
     }
 }

@@ -1,7 +1,5 @@
 using Ac.Mui.Utils;
-using ZenveFen.CncWood.CompoundStructure;
 using ZenveFen.CncWood.Menu;
-using ZenveFen.Repository.LocalRepository;
 using ZenveFen.Utilities.AppDomainUtils;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
