@@ -86,7 +86,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-       public static TJoinInfo CreateTJoinInfo(WallAndInteger wai,
+       public static TJoinInfo CreateTJoinInfo(this WallAndInteger wai,
 
                                                         Document doc,
                                                         FramingHost frameHost,
@@ -111,7 +111,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         #region Center Line
 
 
-        public static Line GetCenterLine(WallAndInteger wai,
+        public static Line GetCenterLine(this WallAndInteger wai,
 
                                                         Document doc,
                                                         FramingHost frameHost,
@@ -159,7 +159,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// refine the point against the offset core curve, then project it back onto the current
         /// curve so the result always lies on it.
         /// </summary>
-        public static XYZ GetTIntersectionPoint(WallAndInteger wai,
+        public static XYZ GetTIntersectionPoint(this WallAndInteger wai,
                                                         FramingHost frameHost,
                                                         Wall connectingWall,
                                                         Curve connectingCoreLine,
@@ -1284,7 +1284,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-        public static VerticalFrameSegment SearchStudManagerByBeamUid(TrimmerStudManager studManager, String studUid)
+        public static VerticalFrameSegment SearchStudManagerByBeamUid(this TrimmerStudManager studManager, String studUid)
         {
             return SearchStudManagerByBeamUid(studManager, studUid, out bool foundOnLeft);
         }
@@ -1293,7 +1293,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The left studs are searched first, so if a UID is on both sides the left match is
         /// returned. If a search throws, that side is treated as not found.
         /// </summary>
-        public static VerticalFrameSegment SearchStudManagerByBeamUid(TrimmerStudManager studManager, String studUid, out Boolean foundOnLeft)
+        public static VerticalFrameSegment SearchStudManagerByBeamUid(this TrimmerStudManager studManager, String studUid, out Boolean foundOnLeft)
         {
             foundOnLeft = false;
             VerticalFrameSegment result = null;
@@ -1745,7 +1745,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return new List<TotalFrame>();
         }
 
-        public static List<TotalFrame> GetAllTotalFramesFromElement(HostObject frameHost)
+        public static List<TotalFrame> GetAllTotalFramesFromElement(this HostObject frameHost)
         {
             try
             {
@@ -2799,7 +2799,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// Null fetchSettings uses the defaults. Opening beams are always gathered; which kinds
         /// come in is set by the opening settings inside.
         /// </summary>
-        public static List<LineBeamAndSegmentUID> GetVerticalLinesAndBeams(TotalFrame frame, Document doc,
+        public static List<LineBeamAndSegmentUID> GetVerticalLinesAndBeams(this TotalFrame frame, Document doc,
                                                                            SheathigNearOpeningsSettings openingSheathingSettings = null,
                                                                            FetchVerticalLinesAndBeamsSettings fetchSettings = null,
                                                                            bool includeMiddleStuds = true)
