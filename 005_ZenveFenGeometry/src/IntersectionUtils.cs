@@ -94,7 +94,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The first point where the two curves meet; null when they do not.
         /// </summary>
-        public static XYZ GetCurvesIntersectionPoint(Curve curve1, Curve curve2)
+        public static XYZ GetCurvesIntersectionPoint(this Curve curve1, Curve curve2)
         {
             if (curve1 == null || curve2 == null ||
                 curve1.Intersect(curve2, out IntersectionResultArray results) != SetComparisonResult.Overlap ||
@@ -190,6 +190,53 @@ namespace ZenveFen.Geometry
         public static List<XYZ> FindIntersectionsMethod(Line line, Element element, ref List<Face> faces)
         {
             return GetIntersections(line, element, ref faces);
+        }
+
+        /// <summary>
+        /// The point where the endless line through the line crosses the plane; null when they are
+        /// parallel.
+        /// </summary>
+        public static XYZ LinePlaneIntersection(Plane plane, Line line)
+        {
+            return CurvePlaneIntersection(line, plane, true);
+        }
+
+        /// <summary>
+        /// The first point where the two curves meet; null when they do not.
+        /// </summary>
+        public static XYZ GetIntersectPointFirst(Curve curve1, Curve curve2)
+        {
+            return GetCurvesIntersectionPoint(curve1, curve2);
+        }
+
+        /// <summary>
+        /// As GetIntersections: the points where the curve crosses the element's faces.
+        /// </summary>
+        public static List<XYZ> FindIntersectionsMethod(Curve curve, Element element, ref List<Face> faces)
+        {
+            return GetIntersections(curve, element, ref faces);
+        }
+
+        /// <summary>
+        /// The points where the curve crosses the face; null when it misses it.
+        /// </summary>
+        public static List<XYZ> FindIntersectionMethod(Curve curve, Face face)
+        {
+            if (face.Intersect(curve, out IntersectionResultArray results) != SetComparisonResult.Overlap || results == null)
+                return null;
+            var points = new List<XYZ>();
+            for (int i = 0; i < results.Size; i++)
+                points.Add(results[i].XYZPoint);
+            return points;
+        }
+
+        /// <summary>
+        /// True when the first curve lies wholly on the second (both its ends on it).
+        /// </summary>
+        public static bool IsCurvesSubsetOrEqual(Curve curve, Curve onCurve)
+        {
+            return curve != null && onCurve != null
+                   && onCurve.Distance(curve.GetEndPoint(0)) < 1e-6 && onCurve.Distance(curve.GetEndPoint(1)) < 1e-6;
         }
     }
 }
