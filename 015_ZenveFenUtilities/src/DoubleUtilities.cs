@@ -37,6 +37,14 @@ namespace ZenveFen.Utilities
             return value1 < value2 || IsDoublesEqual(value1, value2);
         }
 
+        /// <summary>
+        /// True when the number is above zero by more than the tolerance.
+        /// </summary>
+        public static bool IsMoreThenZero(this double value)
+        {
+            return value > EqualityTolerance;
+        }
+
         /// <summary>True when the value lies between the two bounds (either order), the bounds included.</summary>
         public static bool IsBetween(this double value, double bound1, double bound2)
         {

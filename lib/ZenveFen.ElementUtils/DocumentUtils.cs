@@ -32,6 +32,17 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The document first, then the loaded documents that it links, each once.
+        /// </summary>
+        public static List<Document> GetAllDocuments(this Document document)
+        {
+            var result = new List<Document> { document };
+            result.AddRange(new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).Cast<RevitLinkInstance>()
+                .Select(link => link.GetLinkDocument()).Where(linked => linked != null && !result.Contains(linked)).Distinct());
+            return result;
+        }
+
+        /// <summary>
         /// Deletes the element of that unique id; an id that the document no longer holds is left.
         /// </summary>
         public static void DeleteElement(Document document, string uniqueId)
