@@ -101,5 +101,18 @@ namespace ZenveFen.ElementUtils
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
         }
+
+        /// <summary>The elements of the class that keep an entity of the schema.</summary>
+        public static List<T> GetElementsWithSchema<T>(Document doc, Guid schemaGuid) where T : Element
+        {
+            var schema = Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(schemaGuid);
+            if (schema == null)
+            {
+                return new List<T>();
+            }
+            return new FilteredElementCollector(doc).OfClass(typeof(T)).OfType<T>()
+                .Where(e => e.GetEntity(schema).IsValid())
+                .ToList();
+        }
     }
 }

@@ -78,5 +78,15 @@ namespace ZenveFen.ElementUtils.PersistanceUtils
                 return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
             }
         }
+
+        /// <summary>Removes what the schema keeps on the element.</summary>
+        public void DeleteAllFrom(Element element)
+        {
+            var schema = Schema.Lookup(_schemaGuid);
+            if (schema != null)
+            {
+                element.DeleteEntity(schema);
+            }
+        }
     }
 }
