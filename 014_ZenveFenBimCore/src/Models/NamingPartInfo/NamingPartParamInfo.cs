@@ -1,9 +1,0 @@
-namespace ZenveFen.BimCore.Models.NamingPartInfo
-{
-    /// <summary>
-    /// A parameter that a part of a name is taken from.
-    /// </summary>
-    public class NamingPartParamInfo
-    {
-    }
-}
