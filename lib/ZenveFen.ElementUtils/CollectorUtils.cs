@@ -55,6 +55,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The elements of the class (or a class derived from it) in the document.
+        /// </summary>
+        public static List<T> GetElementsOfClass<T>(this Document document) where T : Element
+        {
+            return GetElementsOfClass<T>(new[] { document });
+        }
+
+        /// <summary>
         /// The elements of the class (or a class derived from it) in each of the documents.
         /// </summary>
         public static List<T> GetElementsOfClass<T>(IEnumerable<Document> documents) where T : Element

@@ -19,7 +19,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View
    
     private HostObjectAttrbutesAndLayerInfo _selectedType;
     #endregion
-    private List<HostObjectLayerVm> tmp = new List<HostObjectLayerVm>();
+    private List<HostObjectLayerConfigVM> tmp = new List<HostObjectLayerConfigVM>();
     public ConfigWallLink()
     {
       InitializeComponent();

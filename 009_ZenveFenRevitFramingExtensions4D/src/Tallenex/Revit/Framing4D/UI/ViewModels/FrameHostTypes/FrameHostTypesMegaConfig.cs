@@ -8,13 +8,11 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.NewFolder;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.ViewModels.SmartWalls;
 
 namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
 {
@@ -109,6 +107,42 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             // The list is rebuilt on every call and sorted by name. OrderBy is stable, so
             // materials with the same name keep the order in which the document returned them.
             AllProjectMaterials = AllProjectMaterials.OrderBy(x => x.Name).ToList();
+        }
+
+        /// <summary>
+        /// Takes the configurations, the project's materials and, for each host type of the given
+        /// classes in the document (wall types only where allowed), the layer configuration kept
+        /// on it or a new one, matched to the type's layers. A lightweight read leaves the names of
+        /// the layers' configurations as they were kept.
+        /// </summary>
+        private void Init<T>(Document doc,
+                             List<T> allFramingConfigurations,
+                             List<T> allSheathingConfigurations,
+                             IEnumerable<System.Type> hostObjectTypes,
+                             object parentFormWhoSetThisConfiguration,
+                             bool lightweight,
+                             List<T> allPartConfigurations) where T : FrameConfigurationBase
+        {
+            AllFramingConfigurations = (allFramingConfigurations ?? new List<T>()).Cast<FrameConfigurationBase>().ToList();
+            AllSheathingConfigurations = (allSheathingConfigurations ?? new List<T>()).Cast<FrameConfigurationBase>().ToList();
+            AllPartConfigurations = (allPartConfigurations ?? new List<T>()).Cast<FrameConfigurationBase>().ToList();
+            InitAllProjectMaterials(doc);
+
+            foreach (var hostObjectType in hostObjectTypes)
+            {
+                foreach (var hostType in new FilteredElementCollector(doc).OfClass(hostObjectType).OfType<HostObjAttributes>())
+                {
+                    if (hostType is WallType wallType && !IsWallTypeAllowed(wallType))
+                        continue;
+
+                    var info = HostObjectAttrbutesAndLayerInfo.GetLinkInfo(hostType) ?? new HostObjectAttrbutesAndLayerInfo(hostType);
+                    if (lightweight)
+                        info.Update(hostType, parentFormWhoSetThisConfiguration: parentFormWhoSetThisConfiguration);
+                    else
+                        info.Update(hostType, AllFramingConfigurations, AllSheathingConfigurations, AllPartConfigurations, parentFormWhoSetThisConfiguration);
+                    _frameHostTypes.Add(info);
+                }
+            }
         }
 
         /// <summary>
