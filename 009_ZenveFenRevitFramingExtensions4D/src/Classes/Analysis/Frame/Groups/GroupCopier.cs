@@ -12,6 +12,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.MessageBoxWpfTemplates;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
