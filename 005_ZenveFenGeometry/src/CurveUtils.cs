@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
@@ -46,7 +47,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The start and end points of every curve, in the curves' order.
         /// </summary>
-        public static List<XYZ> GetEndPoints(List<Curve> curves)
+        public static List<XYZ> GetEndPoints(this List<Curve> curves)
         {
             var points = new List<XYZ>();
             foreach (var curve in curves)
@@ -205,6 +206,125 @@ namespace ZenveFen.Geometry
             var start = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(0));
             var end = ProjectionUtils.PointProjectionOnPlane(plane, curve.GetEndPoint(1));
             return start.IsAlmostEqualTo(end, PointTolerance) ? null : Line.CreateBound(start, end);
+        }
+
+        /// <summary>
+        /// An unbound copy of the curve (a line becomes infinite, an arc its full circle).
+        /// </summary>
+        public static Curve MakeUnbound(Curve curve)
+        {
+            var unbound = curve.Clone();
+            unbound.MakeUnbound();
+            return unbound;
+        }
+
+        /// <summary>
+        /// The arc lengthened along its circle by the distances at its start and end.
+        /// </summary>
+        public static Curve LenthenCurveArc(Curve curve, double startExtension, double endExtension)
+        {
+            var arc = (Arc)curve;
+            var lengthened = arc.Clone();
+            lengthened.MakeBound(arc.GetEndParameter(0) - startExtension / arc.Radius, arc.GetEndParameter(1) + endExtension / arc.Radius);
+            return lengthened;
+        }
+
+        /// <summary>
+        /// True when both curves lie on one infinite line, or both on one circle.
+        /// </summary>
+        public static bool IsCollinearCurves(Curve curve1, Curve curve2)
+        {
+            if (curve1 is Line line1 && curve2 is Line line2)
+            {
+                return line1.Direction.CrossProduct(line2.Direction).GetLength() < PointTolerance
+                       && (line2.Origin - line1.Origin).CrossProduct(line1.Direction).GetLength() < PointTolerance;
+            }
+            if (curve1 is Arc arc1 && curve2 is Arc arc2)
+            {
+                return arc1.Center.IsAlmostEqualTo(arc2.Center, PointTolerance)
+                       && Math.Abs(arc1.Radius - arc2.Radius) < PointTolerance
+                       && arc1.Normal.CrossProduct(arc2.Normal).GetLength() < PointTolerance;
+            }
+            return false;
+        }
+
+        public static Curve ReverseCurve(Curve curve)
+        {
+            return curve.CreateReversed();
+        }
+
+        /// <summary>
+        /// The raw parameter of the curve's point nearest to the point.
+        /// </summary>
+        public static double GetRawParameterByPoint(Curve curve, XYZ point)
+        {
+            return curve.Project(point).Parameter;
+        }
+
+        public static bool AreParallel(Curve curve, XYZ direction, double tolerance)
+        {
+            return curve != null && (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize().CrossProduct(direction.Normalize()).GetLength() <= tolerance;
+        }
+
+        /// <summary>
+        /// True when both ends of the curve lie at one height.
+        /// </summary>
+        public static bool IsHorizontal(Curve curve)
+        {
+            return Math.Abs(curve.GetEndPoint(0).Z - curve.GetEndPoint(1).Z) < PointTolerance;
+        }
+
+        /// <summary>
+        /// The length along the arc between the points where the two points fall on it.
+        /// </summary>
+        public static double GetDistanceOnArc(Arc arc, XYZ point1, XYZ point2)
+        {
+            var circle = MakeUnbound(arc);
+            var angle = Math.Abs(circle.Project(point2).Parameter - circle.Project(point1).Parameter);
+            return arc.Radius * Math.Min(angle, 2 * Math.PI - angle);
+        }
+
+        /// <summary>
+        /// The plane of the arc, through its centre.
+        /// </summary>
+        public static Plane GetArcPlane(Arc arc)
+        {
+            return Plane.CreateByNormalAndOrigin(arc.Normal, arc.Center);
+        }
+
+        /// <summary>
+        /// The arc about the same centre, the offset farther out (or, with toPlusRadiusSide false,
+        /// nearer in), over the same angles.
+        /// </summary>
+        public static Arc GetArcOffsetedToPlusRadiusSide(this Arc arc, double offset, bool toPlusRadiusSide = true)
+        {
+            var radius = arc.Radius + (toPlusRadiusSide ? offset : -offset);
+            return Arc.Create(arc.Center, radius, arc.GetEndParameter(0), arc.GetEndParameter(1), arc.XDirection, arc.YDirection);
+        }
+
+        /// <summary>
+        /// The unit tangent of the arc (start to end) at its start (0) or end (1).
+        /// </summary>
+        public static XYZ GetArcTangetVectorAtEnd(this Arc arc, int end)
+        {
+            return arc.ComputeDerivatives(arc.GetEndParameter(end), false).BasisX.Normalize();
+        }
+
+        /// <summary>
+        /// The unit tangent of the arc at the point of its circle nearest to the point.
+        /// </summary>
+        public static XYZ GetArcTangetVectorAtPoint(this Arc arc, XYZ point)
+        {
+            return arc.Normal.CrossProduct(GetArcNormalAtPoint(arc, point)).Normalize();
+        }
+
+        /// <summary>
+        /// The unit direction from the arc's centre out towards the point, in the arc's plane.
+        /// </summary>
+        public static XYZ GetArcNormalAtPoint(this Arc arc, XYZ point)
+        {
+            var radial = point - arc.Center;
+            return (radial - arc.Normal * radial.DotProduct(arc.Normal)).Normalize();
         }
     }
 }

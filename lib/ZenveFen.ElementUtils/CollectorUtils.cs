@@ -97,7 +97,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The element types, not the instances, of the category.
         /// </summary>
-        public static List<Element> GetElementTypesOfCategory(Document document, BuiltInCategory category)
+        public static List<Element> GetElementTypesOfCategory(this Document document, BuiltInCategory category)
         {
             return new FilteredElementCollector(document).OfCategory(category).WhereElementIsElementType().ToElements().ToList();
         }
@@ -108,6 +108,19 @@ namespace ZenveFen.ElementUtils
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
+        }
+
+        /// <summary>The elements of the class that keep an entity of the schema.</summary>
+        public static List<T> GetElementsWithSchema<T>(Document doc, Guid schemaGuid) where T : Element
+        {
+            var schema = Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(schemaGuid);
+            if (schema == null)
+            {
+                return new List<T>();
+            }
+            return new FilteredElementCollector(doc).OfClass(typeof(T)).OfType<T>()
+                .Where(e => e.GetEntity(schema).IsValid())
+                .ToList();
         }
     }
 }
