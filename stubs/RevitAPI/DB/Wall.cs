@@ -4,9 +4,6 @@ namespace Autodesk.Revit.DB
 {
     public class Wall : HostObject
     {
-        /// <summary>The wall's type; null when the document holds no type of the wall's type id.</summary>
-        public WallType WallType => Document?.GetElement(GetTypeId()) as WallType;
-
         /// <summary>Stand-in: the wall's thickness, which Revit takes from its type.</summary>
         public double Width { get; set; }
 
