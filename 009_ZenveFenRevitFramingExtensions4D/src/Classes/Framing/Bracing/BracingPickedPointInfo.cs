@@ -1,0 +1,50 @@
+using System.Xml.Serialization;
+using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using XYZ = Autodesk.Revit.DB.XYZ;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
+{
+    /// <summary>
+    /// The member that an end of a brace was picked on: the member (by its UniqueId), whether it
+    /// stands upright or lies along the frame, where the brace meets it, the member it meets
+    /// nearest there, and on which side of the member the brace was picked.
+    /// </summary>
+    public class BracingPickedPointInfo
+    {
+        public BracingPickedPointInfo()
+        {
+        }
+
+        public BracingPickedPointInfo(Element pickedBeam)
+        {
+            PickedBeamUid = pickedBeam?.UniqueId;
+        }
+
+        public string PickedBeamUid { get; set; }
+
+        public BracePickedType PickedSegmentType { get; set; }
+
+        /// <summary>Where the brace meets the picked member, as kept with the frame.</summary>
+        public ZenveFen.Revit.Extentions.Serialization.XYZ IntersectionPointStored { get; set; }
+
+        [XmlIgnore]
+        public XYZ IntersectionPoint
+        {
+            get => IntersectionPointStored?.GetXYZ();
+            set => IntersectionPointStored = value == null ? null : new ZenveFen.Revit.Extentions.Serialization.XYZ(value);
+        }
+
+        [XmlIgnore]
+        public LineBeamAndSegmentUID ClosestIntersectingSegment { get; set; }
+
+        public BracePickedType ClosestIntersectingSegmentType { get; set; }
+
+        /// <summary>From the picked point to the stud it was picked at, across the frame.</summary>
+        public ZenveFen.Revit.Extentions.Serialization.XYZ VerticalStudPickedToSideVector { get; set; }
+
+        /// <summary>From the picked point to the plate it was picked at.</summary>
+        public ZenveFen.Revit.Extentions.Serialization.XYZ HorizontalPlatePickedToSideVector { get; set; }
+
+    }
+}
