@@ -15,6 +15,7 @@ using ZenveFen.Revit.Extentions.Utilities;
 using Autodesk.Revit.UI.Events;
 using Ac.ProgressBar;
 using System.Windows.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;

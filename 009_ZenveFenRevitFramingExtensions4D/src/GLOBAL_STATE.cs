@@ -26,6 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
     public static class GLOBAL_STATE
     {
         public static FrameHostType FRAME_HOST_TYPE { get; set; } = FrameHostType.WallFrame;
+        public const FrameHostType FRAME_HOST_TYPE_WALL_STUDS = FrameHostType.WallFrame;
         public static bool SMART_WALLS = false;
         public static bool IS_LOCKED_CONFIG = false;
         public static string CommonSettingFolderName = "Wall+";

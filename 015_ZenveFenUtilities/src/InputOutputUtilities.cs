@@ -41,5 +41,25 @@ namespace ZenveFen.Utilities
                 System.IO.Directory.Delete(path, true);
             }
         }
+
+        /// <summary>
+        /// Copies the files of the source folder that match the pattern, with those of its
+        /// subfolders, into the same places under the destination, making the folders needed. An
+        /// existing file is replaced only with overwrite.
+        /// </summary>
+        public static void CopyDirectoryAndSubDirectories(string sourcePath, string destinationPath, bool overwrite, string searchPattern)
+        {
+            if (!System.IO.Directory.Exists(sourcePath)) return;
+            System.IO.Directory.CreateDirectory(destinationPath);
+            foreach (string file in System.IO.Directory.GetFiles(sourcePath, searchPattern, System.IO.SearchOption.AllDirectories))
+            {
+                string target = System.IO.Path.Combine(destinationPath, file.Substring(sourcePath.Length).TrimStart(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar));
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                if (overwrite || !System.IO.File.Exists(target))
+                {
+                    System.IO.File.Copy(file, target, overwrite);
+                }
+            }
+        }
     }
 }

@@ -11,6 +11,12 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
     /// </summary>
     public class BaseProfileManager
     {
+        /// <summary>
+        /// Whether the tools may roll a sub-transaction back instead of regenerating the document
+        /// when they read a profile; the framing start-up turns it on.
+        /// </summary>
+        public static bool OPTIMIZATION_REPLACE_REGENERATE_WITH_ROLLBACK;
+
         public static CurveArray CalculateProfileFromFace(PlanarFace face)
         {
             var loops = face.GetEdgesAsCurveLoops();
