@@ -13,6 +13,8 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Config;
 
 namespace ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories
 {
+    using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
+
     /// <summary>
     /// Keeps each configuration as a file named after its Name with an .xml extension in the folder
     /// from the path provider.

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 
 namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
 {
+    using ZenveFen.Revit.FramingDimensioning.BusinessLogic.DataRepositories;
+
     /// <summary>
     /// Exposes a single item of the main repository, chosen by the id given at construction.
     /// </summary>
