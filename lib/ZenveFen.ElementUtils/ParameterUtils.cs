@@ -127,6 +127,26 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The parameter's value as text: a text parameter as it is, any other as Revit shows it (with
+        /// its units), or with asDisplayed false as its plain number; empty for no parameter or no value.
+        /// </summary>
+        public static string GetParameterValueString(this Parameter parameter, bool asDisplayed = true)
+        {
+            if (parameter == null || !parameter.HasValue) return string.Empty;
+            switch (parameter.StorageType)
+            {
+                case StorageType.String:
+                    return parameter.AsString() ?? string.Empty;
+                case StorageType.Integer:
+                    return asDisplayed ? parameter.AsValueString() ?? string.Empty : parameter.AsInteger().ToString(System.Globalization.CultureInfo.InvariantCulture);
+                case StorageType.Double:
+                    return asDisplayed ? parameter.AsValueString() ?? string.Empty : parameter.AsDouble().ToString(System.Globalization.CultureInfo.InvariantCulture);
+                default:
+                    return parameter.AsValueString() ?? string.Empty;
+            }
+        }
+
+        /// <summary>
         /// The element's parameter of that name, else the one of its type; null when neither has it.
         /// </summary>
         public static Parameter GetParameter_InstanceOrType(this Element element, string name)

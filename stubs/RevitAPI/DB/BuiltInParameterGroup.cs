@@ -4,6 +4,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInParameterGroup
     {
         INVALID = -1,
+        PG_IDENTITY_DATA = -5000100,
         PG_CONSTRUCTION = -5000106,
         PG_GEOMETRY = -5000107,
         PG_ELECTRICAL_CIRCUITING = -5000111

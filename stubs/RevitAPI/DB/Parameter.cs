@@ -24,7 +24,8 @@ namespace Autodesk.Revit.DB
         /// <summary>A project or shared parameter; a shared one has a GUID.</summary>
         public Parameter(string name, StorageType storageType, object value = null, Guid? sharedGuid = null)
         {
-            Definition = new Definition(name);
+            // Stand-in: a string parameter is a text parameter.
+            Definition = new Definition(name) { ParameterType = storageType == StorageType.String ? ParameterType.Text : ParameterType.Invalid };
             StorageType = storageType;
             Id = new ElementId(Math.Abs(name.GetHashCode() % 1000000) + 1);
             if (sharedGuid.HasValue)

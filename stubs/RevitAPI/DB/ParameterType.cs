@@ -5,6 +5,7 @@ namespace Autodesk.Revit.DB
     {
         Undefined = -1,
         Invalid = 0,
+        Text = 1,
         /// <summary>A length in the project's length units.</summary>
         ProjectLength = 4,
         Angle = 7,

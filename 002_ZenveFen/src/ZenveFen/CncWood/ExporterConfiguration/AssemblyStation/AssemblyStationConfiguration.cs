@@ -7,7 +7,6 @@ using ZenveFen.Common;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
-using CncUtils;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Utilities.Comparers;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using ZenveFen.BimCore.Models.Parameters;
-using ZenveFen.Common.UI.CommonDialogs;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.WPFStyles.Base;
