@@ -55,6 +55,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The elements of the class (or a class derived from it) in the document.
+        /// </summary>
+        public static List<T> GetElementsOfClass<T>(this Document document) where T : Element
+        {
+            return GetElementsOfClass<T>(new[] { document });
+        }
+
+        /// <summary>
         /// The elements of the class (or a class derived from it) in each of the documents.
         /// </summary>
         public static List<T> GetElementsOfClass<T>(IEnumerable<Document> documents) where T : Element
@@ -100,6 +108,19 @@ namespace ZenveFen.ElementUtils
         public static List<Element> GetElementsOfCategoryClass(Document doc, Type type)
         {
             return new FilteredElementCollector(doc).OfClass(type).ToElements().ToList();
+        }
+
+        /// <summary>The elements of the class that keep an entity of the schema.</summary>
+        public static List<T> GetElementsWithSchema<T>(Document doc, Guid schemaGuid) where T : Element
+        {
+            var schema = Autodesk.Revit.DB.ExtensibleStorage.Schema.Lookup(schemaGuid);
+            if (schema == null)
+            {
+                return new List<T>();
+            }
+            return new FilteredElementCollector(doc).OfClass(typeof(T)).OfType<T>()
+                .Where(e => e.GetEntity(schema).IsValid())
+                .ToList();
         }
     }
 }

@@ -6,7 +6,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {
     /// <summary>The stud placed under a node of the profile, with the beams it was framed with.</summary>
-    public class Ridge : IProfileCurve
+    public partial class Ridge : IProfileCurve
     {
         public Ridge()
         {
@@ -18,9 +18,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             RidgeType = ridgeType;
         }
 
+        public string UID { get; set; } = System.Guid.NewGuid().ToString();
+
         public ProfileCurve ProfileCurve { get; set; }
 
         public RidgeType RidgeType { get; set; }
+
+        /// <summary>The top and bottom plate segments that the ridge stands between.</summary>
+        public string TopUID { get; set; }
+
+        public string BottomUID { get; set; }
 
         public List<FamilyInstance> GetAllBeams(Document doc)
         {
