@@ -24,7 +24,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
         public static double GetTopPlateTotalHeight(TotalFrame frame, Document doc, ProfileSegment segment = null)
         {
-            return TopPlateUpdater.GetBlockHeight(frame, doc, segment);
+            return TopProfileInsertLineCalculator.GetBlockHeight(frame, doc, segment);
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// </summary>
         public static double GetLastConnectableElementFlangeTopPlate(TotalFrame frame, ProfileSegment segment, Document doc, bool takeRealSizeNotRecalculated)
         {
-            return TopPlateUpdater.GetLastConnectableElementFlange(frame, doc, segment, takeRealSizeNotRecalculated);
+            return TopProfileInsertLineCalculator.GetLastConnectableElementFlange(frame, doc, segment, takeRealSizeNotRecalculated);
         }
 
         private static CustomConnectionBase GetBlock(TotalFrame frame, ProfileSegment segment, StudType plateType)
