@@ -102,6 +102,12 @@ namespace ZenveFen.ElementUtils
             return new FilteredElementCollector(document).OfCategory(category).WhereElementIsElementType().ToElements().ToList();
         }
 
+        /// <summary>The elements (not the types) of the category in the document.</summary>
+        public static List<Element> GetElementsOfCategory(Document doc, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToList();
+        }
+
         /// <summary>
         /// Every element of the document that is of the given class or a class derived from it.
         /// </summary>

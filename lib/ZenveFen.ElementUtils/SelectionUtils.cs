@@ -79,12 +79,15 @@ namespace ZenveFen.ElementUtils
             }
         }
 
-        /// <summary>The first selected element the filter allows, else one the user picks; null when cancelled.</summary>
-        public static Element GetElementFromSelectionOrPrompt(Document document, ISelectionFilter filter, string prompt)
+        /// <summary>
+        /// The first selected element the filter allows, else one the user picks (with clearSelection
+        /// after the selection is emptied); null when cancelled.
+        /// </summary>
+        public static Element GetElementFromSelectionOrPrompt(Document document, ISelectionFilter filter, string prompt, bool clearSelection = false)
         {
             var uiDocument = new UIDocument(document);
             return uiDocument.GetElementsFromSelection(filter).FirstOrDefault()
-                ?? uiDocument.PromptUserToSelectInModel(ObjectType.Element, filter, prompt);
+                ?? uiDocument.PromptUserToSelectInModel(ObjectType.Element, filter, prompt, clearSelection);
         }
 
         /// <summary>Makes the elements the selection; with show, the view is brought to them.</summary>

@@ -85,16 +85,26 @@ namespace ZenveFen.Revit.UnitUtilities
 
         /// <summary>
         /// A value in Revit's internal units, in the display unit, rounded to hundredths (to
-        /// thousandths with onEndUseMiliapiStyle); justConvert or roundingOnOff false leave it
-        /// unrounded.
+        /// thousandths with onEndUseMiliapiStyle or longValue); justConvert, or roundingOnOff or
+        /// roundValue false, leave it unrounded.
         /// </summary>
-        public static double ConvertFromApiWithRounding(double value, DisplayUnitType displayUnit, UnitType unitType, Document document,
-            bool justConvert = false, bool onEndUseMiliapiStyle = false, bool roundingOnOff = true)
+        public static double ConvertFromApiWithRounding(this double value, DisplayUnitType displayUnit, UnitType unitType, Document document,
+            bool justConvert = false, bool onEndUseMiliapiStyle = false, bool roundingOnOff = true, bool roundValue = true, bool longValue = false)
         {
             var converted = CovertFromAPI(displayUnit, value);
-            if (justConvert || !roundingOnOff)
+            if (justConvert || !roundingOnOff || !roundValue)
                 return converted;
-            return Math.Round(converted, onEndUseMiliapiStyle ? 3 : 2);
+            return Math.Round(converted, onEndUseMiliapiStyle || longValue ? 3 : 2);
+        }
+
+        /// <summary>
+        /// A value in Revit's internal units, in the display unit, rounded to the decimals given
+        /// (to thousandths unless given).
+        /// </summary>
+        public static double ConvertFromApiWithRoundingSpecified(this double value, DisplayUnitType displayUnit, UnitType unitType, Document document,
+            int decimals = 3)
+        {
+            return Math.Round(CovertFromAPI(displayUnit, value), decimals);
         }
 
         /// <summary>

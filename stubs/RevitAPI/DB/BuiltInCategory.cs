@@ -31,6 +31,7 @@ namespace Autodesk.Revit.DB
         OST_StructuralFraming = -2001320,
         OST_StructuralColumns = -2001330,
         OST_StructuralTruss = -2001336,
+        OST_ProjectInformation = -2003101,
         OST_StructuralFramingTags = -2005015,
         OST_DuctCurves = -2008000,
         OST_DuctFitting = -2008010,

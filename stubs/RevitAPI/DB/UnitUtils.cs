@@ -1,5 +1,5 @@
 // Stand-in for Autodesk.Revit.DB.UnitUtils (Revit API): converts between display units and Revit's
-// internal units (feet for lengths).
+// internal units (feet for lengths, radians for angles).
 using System;
 
 namespace Autodesk.Revit.DB
@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
 
         public static double ConvertFromInternalUnits(double value, DisplayUnitType displayUnit) => value * FeetIn(displayUnit);
 
-        /// <summary>How many of the unit make one foot.</summary>
+        /// <summary>How many of the unit make one internal unit (a foot, a radian).</summary>
         private static double FeetIn(DisplayUnitType displayUnit)
         {
             switch (displayUnit)
@@ -22,7 +22,8 @@ namespace Autodesk.Revit.DB
                 case DisplayUnitType.DUT_FEET_FRACTIONAL_INCHES: return 1;
                 case DisplayUnitType.DUT_FRACTIONAL_INCHES:
                 case DisplayUnitType.DUT_DECIMAL_INCHES: return 12;
-                default: throw new Autodesk.Revit.Exceptions.ArgumentException("The display unit is not a length unit the stand-in converts.");
+                case DisplayUnitType.DUT_DECIMAL_DEGREES: return 180 / Math.PI;
+                default: throw new Autodesk.Revit.Exceptions.ArgumentException("The display unit is not a unit the stand-in converts.");
             }
         }
     }

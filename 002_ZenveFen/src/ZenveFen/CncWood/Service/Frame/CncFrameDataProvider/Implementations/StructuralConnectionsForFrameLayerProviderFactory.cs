@@ -4,7 +4,6 @@ using ZenveFen.Common.Filtering.Implementations;
 using ZenveFen.Common.Filtering.Implementations.Filters.ElementFilters;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.ValueProviders.Implementations.Elements;
-using ZenveFen.Common.ValueProviders.Implementations.ElementValues;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Filters;
 using ZenveFen.Repository.Data.Factory.Interfaces;
