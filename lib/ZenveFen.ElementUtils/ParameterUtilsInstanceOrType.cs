@@ -80,6 +80,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The value of the element's parameter of that name or, when it lacks it, of its type's;
+        /// null when neither has it.
+        /// </summary>
+        public static object GetParameterValueInstaceOrType(this Element element, string name)
+        {
+            Parameter parameter = element.GetParameter_InstanceOrType(name);
+            return parameter == null ? null : GetParameterValue(parameter);
+        }
+
+        /// <summary>
         /// The value of the element's parameter of that name; exists says whether it has one.
         /// </summary>
         public static object GetParameterValue(this Element element, string name, ref bool exists)

@@ -99,5 +99,6 @@ namespace Autodesk.Revit.DB
         Y_OFFSET_VALUE = -1399040,
         Z_JUSTIFICATION = -1399041,
         Z_OFFSET_VALUE = -1399042,
+        FAMILY_CONTENT_PART_TYPE = -1002136,
     }
 }

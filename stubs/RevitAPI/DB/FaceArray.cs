@@ -13,7 +13,13 @@ namespace Autodesk.Revit.DB
             _faces = new List<Face>(faces);
         }
 
+        public FaceArray() : this(new Face[0])
+        {
+        }
+
         public int Size => _faces.Count;
+
+        public void Append(Face face) => _faces.Add(face);
 
         public IEnumerator GetEnumerator() => _faces.GetEnumerator();
     }

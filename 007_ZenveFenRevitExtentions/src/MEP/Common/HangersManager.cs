@@ -1,3 +1,6 @@
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace ZenveFen.Revit.Extentions.MEP.Common
 {
     /// <summary>
@@ -10,5 +13,15 @@ namespace ZenveFen.Revit.Extentions.MEP.Common
         /// square to the element that it carries.
         /// </summary>
         public const string ConnectionRotated_ParameterName = "Connection Rotated";
+
+        /// <summary>
+        /// The profile (round, rectangular) of the MEP curve that a hanger carries; Invalid for an
+        /// element that is not one or has no connector.
+        /// </summary>
+        public static ConnectorProfileType GetShape(Element host)
+        {
+            var connector = (host as MEPCurve)?.ConnectorManager.Connectors.Cast<Connector>().FirstOrDefault();
+            return connector?.Shape ?? ConnectorProfileType.Invalid;
+        }
     }
 }

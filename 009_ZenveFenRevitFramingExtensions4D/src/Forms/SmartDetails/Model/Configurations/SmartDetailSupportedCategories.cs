@@ -6,7 +6,6 @@ using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.ElementUtils.PartUtilities;
-using ZenveFen.Revit.FramingExtensions4D.VM.SlabEdges;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations
 {
