@@ -19,6 +19,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// True when the element's category is one of the given ones.
+        /// </summary>
+        public static bool IsElementOfCategory(this Element element, IEnumerable<BuiltInCategory> categories)
+        {
+            return element.IsElementOfCategory(categories.ToArray());
+        }
+
+        /// <summary>
         /// True when the category id is that of one of the given categories.
         /// </summary>
         public static bool IsCategoryOneOf(int categoryId, IEnumerable<BuiltInCategory> categories)

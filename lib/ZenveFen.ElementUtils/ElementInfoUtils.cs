@@ -62,6 +62,25 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// "Family: Type" as the element's "Family and Type" parameter gives it, or as worked out
+        /// from its type (GetFamilyAndTypeName) when it has no such parameter.
+        /// </summary>
+        public static string GetFamilyAndTypeNameFromParameter(this Element element)
+        {
+            var parameter = element?.get_Parameter(BuiltInParameter.ELEM_FAMILY_AND_TYPE_PARAM);
+            var value = parameter?.AsValueString() ?? parameter?.AsString();
+            return string.IsNullOrEmpty(value) ? element.GetFamilyAndTypeName() : value;
+        }
+
+        /// <summary>
+        /// "Family: Type" of the element, read from its parameter or worked out from its type.
+        /// </summary>
+        public static string GetFamilyAndTypeName(this Element element, bool fromParameter)
+        {
+            return fromParameter ? element.GetFamilyAndTypeNameFromParameter() : element.GetFamilyAndTypeName();
+        }
+
+        /// <summary>
         /// The members that cope the member; null when none does.
         /// </summary>
         public static ElementSet GetCopings(FamilyInstance member)

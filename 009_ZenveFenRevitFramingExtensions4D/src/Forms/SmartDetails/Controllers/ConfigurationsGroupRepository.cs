@@ -7,6 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations
 using ZenveFen.Utilities.AppDomainUtils;
 using Ac.Mui;
 using System.IO;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 {

@@ -4,9 +4,9 @@ using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using ZenveFen.Revit.WPFStyles.Base;
 using Autodesk.Revit.DB.Plumbing;
-using ZenveFen.AboutHardcodedAttributes;
 using Ac.Mui;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 {

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.Common.PluginSetup;
-using ZenveFen.Common.Services;
 using Ac.Mui;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 {
@@ -47,7 +46,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         /// <summary>
         /// Unmapped categories fall back to allcategories, so the round trip does not keep them.
         /// </summary>
-        public static SelectCategory ToSelectCategory(BuiltInCategory bic)
+        public static SelectCategory ToSelectCategory(this BuiltInCategory bic)
         {
             if (SmartDetailSupportedCategories.DetailCategoryToNameMap.ContainsKey(bic))
             {

@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs;
 using Prism.Events;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 {

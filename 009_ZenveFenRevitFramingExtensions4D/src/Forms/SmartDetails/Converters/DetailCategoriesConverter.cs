@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Data;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
 {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using System.Linq;

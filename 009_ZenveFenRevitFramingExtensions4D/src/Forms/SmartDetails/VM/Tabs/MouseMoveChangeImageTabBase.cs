@@ -2,10 +2,8 @@
 
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions;
-using ZenveFen.Revit.Extentions.Forms.Moddles;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations.ModelFilering;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations.Tabs;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
@@ -24,21 +22,11 @@ using ContextMenu = System.Windows.Controls.ContextMenu;
 using System.Linq;
 using System.Reflection;
 using System.ComponentModel;
-using System.ComponentModel.Composition;
 using System.Xml.Serialization;
 using System.ComponentModel.DataAnnotations;
-using ZenveFen.Revit.FramingDimensioning.Model.DimensioningConfiguration.ConfigClassHelpers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
-using ZenveFen.Revit.WorkshopDrawings.Forms.Moddles;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SortAndCopee2.Framing.SortManager;
 using System.Windows;
-using static Utilities.Constants;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations.Tabs.LineBased;
-using ZenveFen.Common.Filtering.Model.Builtin;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View.Tabs;
 using System.Collections;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Commands.SmartDetails2;
-using ZenveFen.Revit.WPFStyles.Base.Implementations;
 using ZenveFen.Revit.Extentions.Forms;
 #endregion
 

@@ -27,6 +27,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
         public SmartDetailsPlacementOrder PlacementOrder { get; set; } = new SmartDetailsPlacementOrder();
 
         /// <summary>
+        /// The groups that the configuration is listed under.
+        /// </summary>
+        public Model.Configurations.ConfigurationGroup ConfigurationGroup { get; set; } = new Model.Configurations.ConfigurationGroup();
+
+        /// <summary>
         /// The node and tab of the configuration window that were last open.
         /// </summary>
         [XmlIgnore]
