@@ -139,6 +139,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         #endregion
 
+        /// <summary>The marker that writes the framing mark on this frame's members on its host.</summary>
+        public Framing.FramingServices.Mark.FrameMarker GetFrameMarker(FramingHost frameHost)
+        {
+            return Framing.FramingServices.Mark.FrameMarker.GetFrameMarker(this, frameHost);
+        }
+
         #region Searches
 
         /// <summary>The kind of member the beam is in this frame; INVALID when the frame has no such beam.</summary>

@@ -13,6 +13,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 

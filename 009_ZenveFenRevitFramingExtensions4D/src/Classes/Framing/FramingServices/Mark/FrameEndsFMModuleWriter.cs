@@ -89,7 +89,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
     }
 
     /// <summary>
-    /// Start side bays belong to the left end, end side bays to the right, and whole thickness bays
+    /// Start side bays belong to the left end, end side bays to the right, and bays at both sides
     /// to both. Any exception returns the beams gathered so far, never null.
     /// </summary>
     public static List<FamilyInstance> GetAttachedNoggingBaysToFrameSide(FrameSide side, TotalFrame frame, Document doc)
@@ -107,7 +107,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
           // && binds tighter than ||, so this reads as three alternatives.
           if (side == FrameSide.Left && bayPosition == BaysPossitionType.StartSide ||
               side == FrameSide.Right && bayPosition == BaysPossitionType.EndSide ||
-              bayPosition == BaysPossitionType.WholeThickness)
+              bayPosition == BaysPossitionType.BothSides)
           {
             noggingBeams.AddRange(nm.GetAllBeams(doc));
           }

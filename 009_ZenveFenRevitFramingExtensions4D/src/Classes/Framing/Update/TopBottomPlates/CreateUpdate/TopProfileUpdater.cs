@@ -4,6 +4,7 @@ using System.Linq;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
