@@ -346,7 +346,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
                 {
                     if (ConfigurationTypeUtils.IsSidingConfiguration(ct) || ct == ConfigurationType.WoodLog || ct == ConfigurationType.Batting)
                     {
-                        if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall || (ConfigurationTypeUtils.IsSidingConfiguration(ct) && GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall)) {
+                        if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame || (ConfigurationTypeUtils.IsSidingConfiguration(ct) && GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)) {
                             return true;
                         }
                     }

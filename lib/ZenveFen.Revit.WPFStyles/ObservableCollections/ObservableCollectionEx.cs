@@ -35,6 +35,17 @@ namespace ZenveFen.Revit.WPFStyles.ObservableCollections
         public bool IsSymbolicPreviewVisible { get; set; } = true;
 
         /// <summary>
+        /// Does the action on each item in order.
+        /// </summary>
+        public void ForEach(System.Action<T> action)
+        {
+            foreach (T item in Items)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>
         /// Adds the items in order, then tells the view once that the collection changed.
         /// </summary>
         public void AddRange(IEnumerable<T> items)

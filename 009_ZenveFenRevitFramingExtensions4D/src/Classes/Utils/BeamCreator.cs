@@ -234,7 +234,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 // Clears roof slope and the start/end plate markers, so a new instance never
                 // carries values over from its type or an earlier state.
                 FixCachedParameterValues(beam);
-                if (isProfileBeam && GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall)
+                if (isProfileBeam && GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
                 {
                     Set90DegreeRotationForBeam(beam, settings);
                 }
@@ -1882,7 +1882,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
                 {
                     var angle = AngleUtils.GetMinAngle(beam.GetVectorOfElementLocationLine(), frameLeftToRightVec);
                     // A perpendicular stud stores a slope of 0.
@@ -2174,7 +2174,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
                 {
                     var bottomToTopVec = frame.CommonWallFrameInfo.FrameV.BottomToTop;
                     if (!bottomToTopVec.IsHorizontal())

@@ -10,6 +10,8 @@ using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
 
+using Config = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 {
     /// <summary>
@@ -26,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             // Only frame and log configurations may run through a T join without a split join
             // stopping them; every other type returns false.
-            return ct == DataClasses.DefaultConfig.Config.ConfigurationType.Frame || ct == DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog;
+            return ct == DataClasses.DefaultConfig.Config.ConfigurationType.Wood || ct == DataClasses.DefaultConfig.Config.ConfigurationType.WoodLog;
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;

@@ -81,6 +81,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
         }
 
         /// <summary>
+        /// Whether the joint places any beam.
+        /// </summary>
+        public bool HasDefinedBeams()
+        {
+            return Definition?.GetTotalBeamCount() > 0;
+        }
+
+        /// <summary>
         /// Sets the count of every member to nothing, so that the joint places no beam.
         /// </summary>
         public void NullifyBeamCount()

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Base;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
