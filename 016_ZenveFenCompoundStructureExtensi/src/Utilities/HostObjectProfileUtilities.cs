@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.ElementUtils;
@@ -48,6 +50,50 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
                 coreWidth += layer.Layer.Width;
             double toCoreMiddle = coreStart + coreWidth / 2;
             return locationCurve.CreateTransformed(Transform.CreateTranslation(exterior.Multiply(core[0].WallThickness / 2 - toCoreMiddle)));
+        }
+
+        /// <summary>
+        /// The parts of each layer: a part belongs to the layer whose centre line its middle lies
+        /// nearest to, measured across the host (square to the bottom-to-top direction and to the
+        /// line), and within half the layer's width. Each layer comes once, with no parts when none
+        /// belongs to it; layers without a centre line get none.
+        /// </summary>
+        public static List<Tuple<CompoundStructureLayerInfo, List<Part>>> BindLayersWithParts(List<CompoundStructureLayerInfo> layers, List<Part> parts, XYZ bottomToTop)
+        {
+            var result = layers.Select(l => Tuple.Create(l, new List<Part>())).ToList();
+            XYZ up = bottomToTop?.Normalize() ?? XYZ.BasisZ;
+            foreach (var part in parts ?? new List<Part>())
+            {
+                XYZ middle = GetMiddle(part);
+                if (middle == null)
+                    continue;
+                Tuple<CompoundStructureLayerInfo, List<Part>> nearest = null;
+                double nearestDistance = double.MaxValue;
+                foreach (var layer in result)
+                {
+                    var line = layer.Item1.CenterCurve as Line;
+                    if (line == null)
+                        continue;
+                    XYZ offset = middle - line.GetEndPoint(0);
+                    XYZ across = offset - line.Direction * offset.DotProduct(line.Direction);
+                    across = across - up * across.DotProduct(up);
+                    double distance = across.GetLength();
+                    if (distance < nearestDistance)
+                    {
+                        nearestDistance = distance;
+                        nearest = layer;
+                    }
+                }
+                if (nearest != null && nearestDistance <= nearest.Item1.Layer.Width / 2 + 1e-6)
+                    nearest.Item2.Add(part);
+            }
+            return result;
+        }
+
+        private static XYZ GetMiddle(Part part)
+        {
+            var box = part.get_BoundingBox(null);
+            return box == null ? null : (box.Min + box.Max) / 2;
         }
 
         private static List<CompoundStructureLayerInfo> GetLayers(HostObjAttributes hostType, Curve locationCurve, XYZ exterior)

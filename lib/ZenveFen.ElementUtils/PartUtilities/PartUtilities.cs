@@ -160,6 +160,16 @@ namespace ZenveFen.ElementUtils.PartUtilities
             return GetExtent(part, XYZ.BasisZ.CrossProduct(GetHostDirection(part)).Normalize());
         }
 
+        /// <summary>Excludes the part from the model (hide) or takes it back in.</summary>
+        public static void HidePart(Part part, bool hide)
+        {
+            var parameter = part?.get_Parameter(BuiltInParameter.DPART_EXCLUDED);
+            if (parameter != null && !parameter.IsReadOnly)
+            {
+                parameter.Set(hide ? 1 : 0);
+            }
+        }
+
         private static Element GetSource(Part part)
         {
             var sourceId = part?.GetSourceElementIds().FirstOrDefault()?.HostElementId;
