@@ -60,7 +60,7 @@ namespace ZenveFen.Geometry
         /// The angle between the lines that carry the two vectors, from 0 to pi/2: vectors at 120
         /// degrees give pi/3.
         /// </summary>
-        public static double GetMinAngle(XYZ vector1, XYZ vector2)
+        public static double GetMinAngle(this XYZ vector1, XYZ vector2)
         {
             double angle = vector1.AngleTo(vector2);
             return Math.Min(angle, Math.PI - angle);

@@ -105,6 +105,14 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The curve lengthened by the distance at both ends.
+        /// </summary>
+        public static Curve LenthenCurve(this Curve curve, double extension)
+        {
+            return LenthenCurve(curve, extension, extension);
+        }
+
+        /// <summary>
         /// The line moved back at its start by startExtension and on at its end by endExtension,
         /// along its direction (a negative value shortens that end); a curve that is not a line is
         /// given back as it is.

@@ -76,6 +76,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The built-in parameter's value as a whole number; 0 when it is missing or holds no whole
+        /// number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : 0;
+        }
+
+        /// <summary>
         /// The built-in parameter's value as a number; the default when it is missing or not a number.
         /// </summary>
         public static double GetParameterValueAsDouble(this Element element, BuiltInParameter builtInParameter, double defaultValue)

@@ -19,6 +19,7 @@ using ZenveFen.Revit.FramingExtensions4D.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
+using ZenveFen.Utilities;
 using ZenveFen.Utilities.SerializationUtils;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
@@ -233,7 +234,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                         {
                             // If a bounded connecting wall stops short of the shifted face, the
                             // unbound line is used so an intersection is still found.
-                            intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(intersectionCurve, childCoreLine.MakeUnbound());
+                            intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(intersectionCurve, CurveUtils.MakeUnbound(childCoreLine));
                         }
 
 
@@ -2601,11 +2602,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                         {
                             // A copy is made so that later changes to StartToEndDirection do not
                             // change FrameV.
-                            result.CommonWallFrameInfo.StartToEndDirection = new XYZ(fv.LeftToRight);
+                            result.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(fv.LeftToRight);
                         }
                         else
                         {
-                            result.CommonWallFrameInfo.StartToEndDirection = new XYZ(startToEndDirection);
+                            result.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(startToEndDirection);
                         }
                     }
                     catch

@@ -18,6 +18,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Intersect
             ProfilePlane = profilePlane;
         }
 
+        /// <summary>
+        /// The profile as the host's profile holds it.
+        /// </summary>
+        public ProfileIntersectionProvider(CurveArray profile, FrameDatumPlane profilePlane)
+            : this(profile?.Cast<Curve>().ToList(), profilePlane)
+        {
+        }
+
         public FrameDatumPlane ProfilePlane { get; }
 
         /// <summary>

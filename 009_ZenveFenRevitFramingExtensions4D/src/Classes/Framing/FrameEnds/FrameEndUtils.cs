@@ -53,7 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         /// segment for that side, or any exception.
         /// </summary>
         public static double GetSideFamilySymbolOffset(FrameSide frameSide, TotalFrame frame,
-            HostObjectProfileInLayer frameHostProfile, Document doc, double fallbackValue)
+            HostObjectProfileInLayer frameHostProfile, Document doc, double fallbackValue = 0)
         {
             try
             {

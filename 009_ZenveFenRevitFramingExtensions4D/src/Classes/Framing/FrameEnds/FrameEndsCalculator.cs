@@ -369,7 +369,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
             return lst;
         }
 
-        public double GetSideFamilySymbolOffset(FrameSide frameSide, double fallbackValue)
+        public double GetSideFamilySymbolOffset(FrameSide frameSide, double fallbackValue = 0)
         {
             return FrameEndUtils.GetSideFamilySymbolOffset(frameSide, _frameManager.Frame, _frameManager.FrameHostProfile,
                 _frameManager.FrameHost.Document, fallbackValue);
