@@ -24,6 +24,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
         private bool _isVisible = true;
         protected Document czz;
 
+        /// <summary>
+        /// The document, under the name the derived pages use.
+        /// </summary>
+        protected Document _doc { get => czz; set => czz = value; }
+
         private String _groupName = "Openings";
         protected ObservableCollectionEx<RuleParameterExtended> _ruleParameters;
 

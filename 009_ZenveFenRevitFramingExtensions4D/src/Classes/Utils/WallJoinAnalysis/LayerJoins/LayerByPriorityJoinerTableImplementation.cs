@@ -60,8 +60,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.Laye
                     if(cLayer.IsInCoreBoundary) {
                         break;
                     } else {
-                        return LayerByPriorityJoinerSimpleImplementation.GetConnectedLayer(currentWallsLayer, currentWall,
-            connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection, currentWallIsLNotButt); // for PT4-4 fix
+                        return LayersByPriorityJoiner.GetConnectedLayer(currentWallsLayer, currentWall,
+            connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection); // for PT4-4 fix
                     }
                 } else {
                     if(cLayer.IsInCoreBoundary) {
