@@ -33,6 +33,15 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// A copy of the element's location curve, which the caller may change without moving the
+        /// element; null for an element that is not placed along a curve.
+        /// </summary>
+        public static Curve GetLocationCurveCurveAsCopy(this Element element)
+        {
+            return GetLocationCurveCurve(element)?.Clone();
+        }
+
+        /// <summary>
         /// The point of an element placed by a point; null for any other element.
         /// </summary>
         public static XYZ GetLocationPointPoint(this Element element)

@@ -148,7 +148,7 @@ namespace ZenveFen.Geometry
         /// The direction the wall's exterior faces; with flipped false, the side it faced before it
         /// was flipped.
         /// </summary>
-        public static XYZ GetWallNormal(Wall wall, bool flipped = true)
+        public static XYZ GetWallNormal(this Wall wall, bool flipped = true)
         {
             var orientation = wall.Orientation;
             return !flipped && wall.Flipped ? orientation.Negate() : orientation;

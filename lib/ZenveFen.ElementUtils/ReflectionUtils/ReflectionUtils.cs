@@ -38,6 +38,31 @@ namespace ZenveFen.ElementUtils.ReflectionUtils
         }
 
         /// <summary>
+        /// Makes the target a copy of the source: every public property that can be written and
+        /// every public field of T takes the source's value (the values themselves are shared).
+        /// </summary>
+        public static void CloneObject<T>(this T target, T source)
+        {
+            if (source == null || target == null) return;
+
+            foreach (var property in typeof(T).GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0 && property.GetSetMethod() != null)
+                {
+                    property.SetValue(target, property.GetValue(source));
+                }
+            }
+
+            foreach (var field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                if (!field.IsInitOnly)
+                {
+                    field.SetValue(target, field.GetValue(source));
+                }
+            }
+        }
+
+        /// <summary>
         /// Every value of type T that the object holds in its public properties, searched through
         /// nested settings objects and collections, each object once.
         /// </summary>

@@ -80,7 +80,7 @@ namespace ZenveFen.Revit.Extentions.Calculate.Intersections
         /// addZ the box runs without end along its Z. With includeIntersectionsOnEdge a curve that
         /// only touches a face counts.
         /// </summary>
-        public bool IsIntersecting(Curve curve, bool addZ = true, bool includeIntersectionsOnEdge = true)
+        public virtual bool IsIntersecting(Curve curve, bool addZ = true, bool includeIntersectionsOnEdge = true)
         {
             if (curve == null)
             {

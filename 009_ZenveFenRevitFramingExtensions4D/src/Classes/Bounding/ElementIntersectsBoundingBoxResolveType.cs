@@ -16,5 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding
         None = 2,
         [Localized("globalCaptionNonexxxxxxx", "Leave in Place")]
         NoneForReal = 3, 
+        /// <summary>Any hit is reported as unresolvable and nothing is moved.</summary>
+        IgnoreAll = 4,
     }
 }

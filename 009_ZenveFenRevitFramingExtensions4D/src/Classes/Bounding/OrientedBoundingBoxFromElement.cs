@@ -1,8 +1,6 @@
 using System;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
-using ZenveFen.Revit.Extentions.Filtering;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
 

@@ -1,8 +1,8 @@
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
+using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
-using ZenveFen.Revit.Extentions.Calculate.Intersections.CustomComparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

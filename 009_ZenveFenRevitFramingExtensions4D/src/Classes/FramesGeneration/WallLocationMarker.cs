@@ -1,8 +1,6 @@
 using Ac.Mui;
 using Ac.ProgressBar;
 
-using ZenveFen.CommonControls.XtraMessageBox;
-using ZenveFen.ElementExtentions.Extentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.StorageClasses;
@@ -11,13 +9,12 @@ using ZenveFen.Revit.Extentions.Common;
 using ZenveFen.Revit.Extentions.Common.Controls.Modify2MenuCommands;
 using ZenveFen.Revit.Extentions.Common.EventHandlers;
 using ZenveFen.Revit.Extentions.Utilities;
-using ZenveFen.Revit.Extentions.Utilities.Repository;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Classes.StorageClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Utilities;
 using ZenveFen.Utilities.Comparers;

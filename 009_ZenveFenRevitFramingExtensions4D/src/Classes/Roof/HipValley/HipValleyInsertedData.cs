@@ -4,7 +4,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using ZenveFen.ElementUtils;
 using ZenveFen.GeometryAnalyzer.Models;
-using ZenveFen.Revit.ExtensibleStorage;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using System.Xml.Serialization;
 

@@ -1,6 +1,5 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.PersistanceUtils;
-using ZenveFen.Revit.ExtensibleStorage;
 using ZenveFen.Utilities;
 using ZenveFen.Utilities.SerializationUtils;
 using Autodesk.Revit.DB;

@@ -4,7 +4,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
 {
     /// <summary>
     /// Every value is explicit, so reordering lines keeps all numbers. A new member needs an unused
-    /// value, the next being 9.
+    /// value.
     /// </summary>
     public enum JoinItemPossition
     {
@@ -36,6 +36,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
         /// Value 8 is the highest. Its caption key is used exactly as written.
         /// </summary>
         [LocalizationKeyAttribute("globalCaptionCenterSide2xxxx", "Connected Wall's Outside")]
-        ConnectedLayerOppositeSideCenter = 8
+        ConnectedLayerOppositeSideCenter = 8,
+
+        /// <summary>
+        /// No fixed position: the item is placed by its alignment. The next free value is 10.
+        /// </summary>
+        [LocalizationKeyAttribute("globalCaptionNone", "None")]
+        None = 9
     }
 }

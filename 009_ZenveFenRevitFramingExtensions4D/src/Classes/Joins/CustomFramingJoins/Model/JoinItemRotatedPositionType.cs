@@ -3,7 +3,7 @@ using ZenveFen.Revit.WPFStyles.Attributes;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model
 {
     /// <summary>
-    /// Values are implicit, from External as 0 to OppositeSideOfConnectedWall as 10. Inserting a
+    /// Values are implicit, from External as 0 to OppositeSideOfConnectedWall as 10, then None. Inserting a
     /// member shifts every later value, so stored numbers would then read as a different position.
     /// </summary>
     public enum JoinItemRotatedPositionType
@@ -39,6 +39,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
         OutsideNearConnectedWall,
         
         [LocalizationKeyAttribute("globalCaptionOppositeSideOfConnectedWall", "Opposite Side Of Connected Wall")]
-        OppositeSideOfConnectedWall
+        OppositeSideOfConnectedWall,
+
+        /// <summary>No rotated position chosen (11, after the others, so stored numbers keep their meaning).</summary>
+        [LocalizationKeyAttribute("globalCaptionNone", "None")]
+        None
     }
 }

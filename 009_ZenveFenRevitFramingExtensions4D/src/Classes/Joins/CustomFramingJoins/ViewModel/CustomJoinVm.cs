@@ -1,34 +1,95 @@
 using System.ComponentModel;
+using System.IO;
+using ZenveFen.Repository.Configuration;
+using ZenveFen.Utilities.AppDomainUtils;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
-using CommonexStyles.EnumExtensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using ZenveFen.ElementUtils.ReflectionUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Base;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WallSectionCollector.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WallSectionCollector.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using System.Xml.Serialization;
-using ZenveFen.ElementUtils.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkingStates.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingOpenings.Classes.Joints.Framing;
 using ZenveFen.Revit.UnitUtilities;
-using ZenveFen.ElementExtentions.ElementConstructionHelpers.ElementUtils;
-using ZenveFen.CompoundStructureExtensions.Extensions.Compound;
-using ZenveFen.Revit.FramingExtensions4D.FramingHandleSystem.Base.Returns;
-using ZenveFen.ElementExtentions.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel
 {
+    /// <summary>
+    /// A custom join setup: the members it places, kept as an XML file of its name in the folder
+    /// of its join kind (Identity).
+    /// </summary>
+    public class CustomJoinVm : IXmlConfiguration, IXmlConfigurationWithPersistance<CustomJoinVm>, INotifyPropertyChanged
+    {
+        private string _configurationName = "";
+        private ObservableCollectionEx<ItemInJoinVm> _items = new ObservableCollectionEx<ItemInJoinVm>();
+
+        public string ConfigurationName
+        {
+            get { return _configurationName; }
+            set
+            {
+                _configurationName = value;
+                OnPropertyChanged(nameof(ConfigurationName));
+            }
+        }
+
+        public string GUID { get; set; } = System.Guid.NewGuid().ToString();
+
+        public bool IsPedefinedConfig { get; set; }
+
+        /// <summary>The join kind; the repository sets it on every setup that it reads.</summary>
+        public CustomJoinTypeIdentity Identity { get; set; } = new CustomJoinTypeIdentity();
+
+        public ObservableCollectionEx<ItemInJoinVm> Items
+        {
+            get { return _items; }
+            set
+            {
+                _items = value;
+                OnPropertyChanged(nameof(Items));
+            }
+        }
+
+        /// <summary>The setup is shown for a wall reinforcement, whose members are drawn as circles.</summary>
+        [XmlIgnore]
+        public bool IsWallReinforcementEnviroment { get; set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        public void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// Saves the setup as name.xml (or ConfigurationName.xml) in its join kind's folder; saving
+        /// again under the same name overwrites the file. Failures are ignored.
+        /// </summary>
+        public void Persist(string name = "")
+        {
+            try
+            {
+                var folder = CustomJoinVmRepository.GetPathToConfigs(Identity);
+                if (!Directory.Exists(folder))
+                {
+                    Directory.CreateDirectory(folder);
+                }
+
+                var fileName = string.IsNullOrWhiteSpace(name) ? ConfigurationName : name;
+                ApplicationData.SerializeXmlWithPath(this, Path.Combine(folder, fileName + ".xml"));
+            }
+            catch
+            {
+            }
+        }
+    }
+
     /// <summary>
     /// One entry in a join's list. It expands to Count framing members in the preview.
     /// </summary>

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Purlin.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.Frame.Layers.Models;
 using System.Xml.Serialization;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley.Mark

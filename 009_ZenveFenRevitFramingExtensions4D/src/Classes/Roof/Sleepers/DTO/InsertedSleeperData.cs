@@ -3,7 +3,6 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Common;
 using ZenveFen.SplitExtentions.Models;
-using ZenveFen.SplitExtentions.Models.Curves;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Sleepers.DTO
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
  
-using ZenveFen.Geometry.BoundaryVectors.TransformMatrixes;
 using ZenveFen.Geometry.BoundaryVectors;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Utilities;

@@ -1,11 +1,8 @@
 using ZenveFen.Common.Filtering.Interfaces;
-using ZenveFen.Common.ValueProviders.Implementations.Values.ElementValues;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.GeometryAnalyzer.Geometry.Classes;
-using ZenveFen.GeometryAnalyzer.Geometry.Provider;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Models;
 using Autodesk.Revit.DB;
