@@ -1,28 +1,14 @@
-using System.Collections.Generic;
 using System.Windows.Controls;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel.Controller;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.DrawStrategies
 {
     /// <summary>
-    /// Draws the preview of headers and sills (members across an opening, drawn like plates).
+    /// Draws the preview of headers and sills: members across an opening, laid out as plates are.
     /// </summary>
-    public class CustomJoinHeaders : CustomJoinWallEndJoins
+    public class CustomJoinHeaders : CustomJoinPlates
     {
         public CustomJoinHeaders(Canvas canvas) : base(canvas)
         {
-        }
-
-        protected override CustomJoinPreviewData GetPreviewData(CustomJoinTypeIdentity identity)
-        {
-            return new PlatesCustomJoinPreviewData(identity);
-        }
-
-        protected override List<BeamItemOnGrid> GetBeams(CustomJoinVm join)
-        {
-            return new BeamsGenerator().Generate(join.Items, inverseRotate90: true);
         }
     }
 }
