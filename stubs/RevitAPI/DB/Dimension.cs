@@ -25,5 +25,39 @@ namespace Autodesk.Revit.DB
         public ReferenceArray References { get; }
 
         public DimensionType DimensionType { get; set; }
+
+        /// <summary>
+        /// Stand-in: the segments between the references, in order along the line, when there are
+        /// more than two references (Revit gives none for a one-segment dimension). A segment's
+        /// value is the distance between the points of its two references along the line (their
+        /// global points; references without one take no part); its text is in millimetres for a
+        /// metric document, in feet otherwise.
+        /// </summary>
+        public DimensionSegmentArray Segments
+        {
+            get
+            {
+                var segments = new System.Collections.Generic.List<DimensionSegment>();
+                var line = Curve as Line;
+                var points = new System.Collections.Generic.List<XYZ>();
+                foreach (Reference reference in References)
+                    if (reference?.GlobalPoint != null) points.Add(reference.GlobalPoint);
+                if (line != null && References.Size > 2)
+                {
+                    XYZ start = line.GetEndPoint(0);
+                    points.Sort((a, b) => (a - start).DotProduct(line.Direction).CompareTo((b - start).DotProduct(line.Direction)));
+                    bool metric = Document?.DisplayUnitSystem != DisplayUnit.IMPERIAL;
+                    for (int i = 0; i + 1 < points.Count; i++)
+                    {
+                        double value = (points[i + 1] - points[i]).DotProduct(line.Direction);
+                        string text = metric
+                            ? System.Math.Round(value * 304.8).ToString(System.Globalization.CultureInfo.InvariantCulture)
+                            : System.Math.Round(value, 4).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                        segments.Add(new DimensionSegment(value, text, (points[i] + points[i + 1]) / 2));
+                    }
+                }
+                return new DimensionSegmentArray(segments);
+            }
+        }
     }
 }

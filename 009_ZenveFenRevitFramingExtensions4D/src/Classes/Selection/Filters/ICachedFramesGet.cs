@@ -1,9 +1,11 @@
+using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters
 {
-    /// <summary>
-    /// A selection filter that gives the frame of an element from the frames it keeps.
-    /// </summary>
+    /// <summary>A filter that keeps the frames it read, and gives the frame an element belongs to.</summary>
     public interface ICachedFramesGet
     {
+        TotalFrame GetFrame(Element element);
     }
 }

@@ -1,9 +1,18 @@
+using Autodesk.Revit.DB;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort.Number
 {
-    /// <summary>
-    /// An element and the number it gets.
-    /// </summary>
+    /// <summary>An element with the number a numbering gives it.</summary>
     public class ElementAndNumber
     {
+        public ElementAndNumber(Element element, int number)
+        {
+            Element = element;
+            Number = number;
+        }
+
+        public Element Element { get; }
+
+        public int Number { get; }
     }
 }
