@@ -1,8 +1,6 @@
-using ZenveFen.CncWood.BuisnessLogic.Service.Frame.CncFrameAnalysis.Implementations.PanelAnalyzer;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Service.Frame.Parsers.Panels;
 using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer.GeometryParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;

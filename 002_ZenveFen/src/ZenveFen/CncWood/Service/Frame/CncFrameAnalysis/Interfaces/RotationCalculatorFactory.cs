@@ -1,5 +1,5 @@
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using static ZenveFen.CncWood.Utils.CncFrameUtils;
+using static ZenveFen.CncWood.Service.Frame.CncFrameUtils;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;

@@ -1,6 +1,6 @@
 using System;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using static ZenveFen.CncWood.Utils.CncFrameUtils;
+using static ZenveFen.CncWood.Service.Frame.CncFrameUtils;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;

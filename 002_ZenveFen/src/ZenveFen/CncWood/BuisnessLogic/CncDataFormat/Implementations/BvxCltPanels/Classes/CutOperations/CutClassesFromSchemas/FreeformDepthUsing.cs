@@ -8,5 +8,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         Value,
 
         Infinite,
+
+        Depth,
     }
 }

@@ -14,5 +14,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         sfAdditionalOperationOutside,
 
         sfRegardless,
+
+        [System.Xml.Serialization.XmlEnumAttribute("0")]
+        _0,
+
+        [System.Xml.Serialization.XmlEnumAttribute("1")]
+        _1,
     }
 }
