@@ -14,6 +14,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element that hosts a family instance or that an opening is cut in; null for any
+        /// other element.
+        /// </summary>
+        public static Element GetHostElement(this Element element)
+        {
+            return (element as FamilyInstance)?.Host ?? (element as Opening)?.Host;
+        }
+
+        /// <summary>
         /// What the family of the type is hosted by, as the family says; None when it does not say.
         /// </summary>
         public static FamilyHostingBehavior GetFamilyHostingBehavior(this FamilySymbol symbol)
