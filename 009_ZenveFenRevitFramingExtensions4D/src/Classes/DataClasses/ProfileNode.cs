@@ -35,5 +35,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         public bool IsHighestRidge { get; set; }
 
         public Ridge Ridge { get; set; }
+
+        /// <summary>
+        /// How far along the frame the node lies from the frame's centre, which the stud spacing
+        /// counts from; 0 where the spacing starts at the node itself (an end cut by an opening) or
+        /// the frame counts no such distance.
+        /// </summary>
+        public double DLR { get; set; }
     }
 }

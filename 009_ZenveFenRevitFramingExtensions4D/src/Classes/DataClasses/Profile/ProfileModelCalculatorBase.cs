@@ -4,22 +4,16 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.GeometryAnalyzer.Analyzers;
-using ZenveFen.GeometryAnalyzer.Analyzers.ReintersectOnLayerByPlane;
+using static ZenveFen.GeometryAnalyzer.Analyzers.ReintersectOnLayerByPlane;
 using ZenveFen.Geometry;
 using ZenveFen.Repository;
-using ZenveFen.Revit.BimCore.Settings.Compound;
-using ZenveFen.Revit.ElementManager.BackgroundWorker.Logic.ApplyServices;
-using ZenveFen.Revit.ElementModel.Layers;
-using ZenveFen.Revit.ElementModel.Templates;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Trimmers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
@@ -52,6 +46,168 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
             _frameHost = frameHost;
             _coreLayerWidth = coreLayerWidth;
         }
+        #region Segments and nodes from the profile's curves
+        private const double SplitTolerance = 1e-6;
+
+        /// <summary>
+        /// Makes the segments and nodes of one side of a profile. The curves are ordered from the
+        /// frame's left end to its right, each running left to right. With a centre (and split
+        /// groups on), the curve under the centre is split there; the segments left of the centre
+        /// go to the left group, numbered from the left end, and the others to the right group,
+        /// numbered from the right end (the group's list runs from the right end too). Without one
+        /// every segment is in the left group. A node stands where two segments meet: left nodes
+        /// from the left end to the centre, then right nodes from the right end to the centre.
+        /// </summary>
+        protected void FillSegmentsAndNodes<T, Y>(IEnumerable<Curve> curves, XYZ center, bool rotateBySlope, bool disableDlr,
+            Func<Curve, int, FrameSide, T> newLeftSegment, Func<Curve, int, FrameSide, T> newRightSegment,
+            Func<Y> newLeftNode, Func<Y> newRightNode, List<T> leftSegments, List<T> rightSegments, List<Y> profileNodes)
+            where T : ProfileSegment where Y : ProfileNode
+        {
+            XYZ leftToRight = DatumPlane.LeftToRight;
+            XYZ bottomToTop = DatumPlane.BottomToTop;
+            var ordered = GetCurvesFromLeftToRight(curves, leftToRight);
+            bool split = center != null && UseCenterAnSplitToLeftRightSegmnetGroups;
+            if (split)
+            {
+                ordered = SplitAt(ordered, center.DotProduct(leftToRight), leftToRight);
+            }
+
+            var all = new List<T>();
+            int leftCount = split
+                ? ordered.Count(x => MiddleAlong(x, leftToRight) < center.DotProduct(leftToRight))
+                : ordered.Count;
+            for (int i = 0; i < ordered.Count; i++)
+            {
+                bool isLeft = i < leftCount;
+                var segment = isLeft
+                    ? newLeftSegment(ordered[i], i, FrameSide.Left)
+                    : newRightSegment(ordered[i], ordered.Count - 1 - i, FrameSide.Right);
+                XYZ vector = ordered[i].GetEndPoint(1) - ordered[i].GetEndPoint(0);
+                segment.Pitch = BeamCreator.GetSlope(vector, leftToRight, bottomToTop, rotateBySlope, out double pitchOnZPlane);
+                segment.PitchOnZPlane = pitchOnZPlane;
+                segment.Length = ordered[i].Length;
+                segment.IsEndLeft = i == 0;
+                segment.IsEndRight = i == ordered.Count - 1;
+                all.Add(segment);
+            }
+
+            leftSegments.AddRange(all.Take(leftCount));
+            rightSegments.AddRange(all.Skip(leftCount).Reverse());
+
+            var leftNodes = new List<Y>();
+            var rightNodes = new List<Y>();
+            Y highest = null;
+            double highestLevel = double.MinValue;
+            for (int i = 0; i + 1 < all.Count; i++)
+            {
+                var onLeft = all[i];
+                var onRight = all[i + 1];
+                var node = i < leftCount ? newLeftNode() : newRightNode();
+                node.LeftSegmentUID = onLeft.UID;
+                node.RightSegmentUID = onRight.UID;
+                onLeft.RightNodeUID = node.UID;
+                onRight.LeftNodeUID = node.UID;
+                node.NeedsVerticalStud = Math.Abs(onLeft.Pitch - onRight.Pitch) > SplitTolerance;
+                XYZ point = onRight.ProfileCurve.GetStartPoint();
+                node.DLR = disableDlr || center == null ? 0 : Math.Abs((point - center).DotProduct(leftToRight));
+                if (point.DotProduct(bottomToTop) > highestLevel + SplitTolerance)
+                {
+                    highestLevel = point.DotProduct(bottomToTop);
+                    highest = node;
+                }
+                (i < leftCount ? leftNodes : rightNodes).Add(node);
+            }
+
+            if (highest != null)
+            {
+                highest.IsHighestRidge = true;
+            }
+
+            rightNodes.Reverse();
+            profileNodes.AddRange(leftNodes);
+            profileNodes.AddRange(rightNodes);
+        }
+
+        /// <summary>The curves running left to right, ordered by their middles from the left end.</summary>
+        protected static List<Curve> GetCurvesFromLeftToRight(IEnumerable<Curve> curves, XYZ leftToRight)
+        {
+            return (curves ?? Enumerable.Empty<Curve>()).Where(x => x != null)
+                .Select(x => x.GetEndPoint(1).DotProduct(leftToRight) < x.GetEndPoint(0).DotProduct(leftToRight) - SplitTolerance ? x.CreateReversed() : x)
+                .OrderBy(x => MiddleAlong(x, leftToRight))
+                .ToList();
+        }
+
+        private static double MiddleAlong(Curve curve, XYZ direction)
+        {
+            return curve.Evaluate(0.5, true).DotProduct(direction);
+        }
+
+        /// <summary>The curve that runs across the place (along direction) is split into two there.</summary>
+        private static List<Curve> SplitAt(List<Curve> ordered, double place, XYZ direction)
+        {
+            var result = new List<Curve>();
+            foreach (var curve in ordered)
+            {
+                double start = curve.GetEndPoint(0).DotProduct(direction);
+                double end = curve.GetEndPoint(1).DotProduct(direction);
+                if (place <= start + SplitTolerance || place >= end - SplitTolerance)
+                {
+                    result.Add(curve);
+                    continue;
+                }
+
+                double low = 0;
+                double high = 1;
+                for (int i = 0; i < 60; i++)
+                {
+                    double mid = (low + high) / 2;
+                    if (curve.Evaluate(mid, true).DotProduct(direction) < place) low = mid;
+                    else high = mid;
+                }
+
+                double splitParameter = curve.ComputeRawParameter((low + high) / 2);
+                if (curve is Line)
+                {
+                    XYZ point = curve.Evaluate(splitParameter, false);
+                    result.Add(Line.CreateBound(curve.GetEndPoint(0), point));
+                    result.Add(Line.CreateBound(point, curve.GetEndPoint(1)));
+                }
+                else
+                {
+                    var first = curve.Clone();
+                    first.MakeBound(curve.GetEndParameter(0), splitParameter);
+                    var second = curve.Clone();
+                    second.MakeBound(splitParameter, curve.GetEndParameter(1));
+                    result.Add(first);
+                    result.Add(second);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// The side's whole plates (its curves before openings cut them), linked to the segments cut
+        /// from them; none when nothing cut the side.
+        /// </summary>
+        protected List<T> FillUncutSegments<T, Y>(IEnumerable<Curve> uncutCurves, Func<Curve, int, FrameSide, T> newSegment, List<T> leftSegments,
+            List<T> rightSegments, List<Y> profileNodes, bool isProfileRecalculated)
+            where T : ProfileSegment where Y : ProfileNode
+        {
+            var ordered = GetCurvesFromLeftToRight(uncutCurves, DatumPlane.LeftToRight);
+            var cut = leftSegments.Concat(rightSegments).Select(x => x.ProfileCurve.GetCurve()).ToList();
+            if (ordered.Count == 0 || ordered.All(x => cut.Any(y => y.IsCurvesEqualAnyDirection(x))))
+            {
+                return new List<T>();
+            }
+
+            var uncut = ordered.Select((x, i) => newSegment(x, i, FrameSide.Left)).ToList();
+            FillUncutInfo(_frameHost.Document, _frame.FrameOpenings ?? new List<FrameOpening>(), uncut, leftSegments, rightSegments, profileNodes,
+                false, isProfileRecalculated);
+            return uncut;
+        }
+        #endregion
+
         #region Segments and Nodes fill
         /// <summary>
         /// For each uncut plate, finds the left and right segments that overlap it and trims their

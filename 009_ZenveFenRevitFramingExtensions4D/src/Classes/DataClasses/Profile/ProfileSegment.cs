@@ -36,6 +36,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
 
         public FrameSide Side { get; set; }
 
+        /// <summary>The profile node at the segment's start (its left end).</summary>
+        public string LeftNodeUID { get; set; }
+
+        /// <summary>The profile node at the segment's end (its right end).</summary>
+        public string RightNodeUID { get; set; }
+
         public ProfileCurve ProfileCurve { get; set; }
 
         /// <summary>Angle (radians) of the segment against the frame's horizontal, in the frame's plane.</summary>
