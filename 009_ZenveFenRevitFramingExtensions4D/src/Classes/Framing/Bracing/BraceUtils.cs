@@ -220,13 +220,13 @@ public static class BraceUtils {
                         // The bottom slope follows the bottom-left corner beam when the start was
                         // picked on a bottom segment, and the bottom-right one otherwise. The top
                         // slope below follows the same rule with the top beams, which may be null.
-                        if (startPInfo.PickedSegmentType == ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.PickedSegmentType.BottomSegment) {
+                        if (startPInfo.PickedSegmentType == BracePickedType.Horizontal) {
                             ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceUpdater.SetBracingBottomSlope(fam, stud_bottomLeft, frame);
                         }
                         else {
                             ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceUpdater.SetBracingBottomSlope(fam, stud_bottomRight, frame);
                         }
-                        if (endPInfo.PickedSegmentType == ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.PickedSegmentType.BottomSegment) {
+                        if (endPInfo.PickedSegmentType == BracePickedType.Horizontal) {
                             ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceUpdater.SetBracingTopSlope(fam, stud_topLeft, frame);
                         }
                         else {
@@ -235,7 +235,7 @@ public static class BraceUtils {
                         ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging.NoggingUpdaterUtils.CopyParameters(updaterForFrame._frameManager.FramingSymbols.VerticalStudSymbol.Symbol, null, fam);
                         // This runs after the copy from the stud symbol, so any parameter set by
                         // both ends up with the joined element's value.
-                        if (startPInfo.PickedSegmentType == ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.PickedSegmentType.BottomSegment) {
+                        if (startPInfo.PickedSegmentType == BracePickedType.Horizontal) {
                             ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging.NoggingUpdaterUtils.CopyParameterFromJoinedElement(fam, stud_bottomLeft);
                         }
                         else {

@@ -46,5 +46,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
         /// <summary>From the picked point to the plate it was picked at.</summary>
         public ZenveFen.Revit.Extentions.Serialization.XYZ HorizontalPlatePickedToSideVector { get; set; }
 
+        /// <summary>
+        /// The two members of the corner at this end: the horizontal one and the vertical one
+        /// (the picked member and the member it meets nearest there).
+        /// </summary>
+        public void GetCornerBeams(Document doc, out FamilyInstance horizontal, out FamilyInstance vertical)
+        {
+            var picked = string.IsNullOrEmpty(PickedBeamUid) ? null : doc.GetElement(PickedBeamUid) as FamilyInstance;
+            FamilyInstance closest = ClosestIntersectingSegment?.SegmentBeam;
+            if (closest == null && !string.IsNullOrEmpty(ClosestIntersectingSegment?.SegmentBeamUID))
+            {
+                closest = doc.GetElement(ClosestIntersectingSegment.SegmentBeamUID) as FamilyInstance;
+            }
+            bool pickedIsHorizontal = PickedSegmentType == BracePickedType.Horizontal;
+            horizontal = pickedIsHorizontal ? picked : closest;
+            vertical = pickedIsHorizontal ? closest : picked;
+        }
     }
 }
