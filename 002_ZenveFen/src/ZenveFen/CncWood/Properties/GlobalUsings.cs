@@ -3,3 +3,6 @@
 global using Localization = Ac.Mui.Localization;
 // The files name the application-data helpers of ZenveFen.Utilities as AppDomainUtils.X.
 global using AppDomainUtils = ZenveFen.Utilities.AppDomainUtils;
+// The files name ZenveFen.Utilities.SerializationUtils and ZenveFen.Revit.UnitUtilities by their last part.
+global using SerializationUtils = ZenveFen.Utilities.SerializationUtils;
+global using UnitUtilities = ZenveFen.Revit.UnitUtilities;
