@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.WPFStyles.EventsHandlers
         /// only weakly. While the subscriber lives, each call reaches it; the first call after it is
         /// collected calls unregister with the wrapper, which takes the wrapper off the event.
         /// </summary>
-        public static TEventHandler MakeWeakSpecial<TEventHandler>(TEventHandler handler, Action<TEventHandler> unregister)
+        public static TEventHandler MakeWeakSpecial<TEventHandler>(this TEventHandler handler, Action<TEventHandler> unregister)
             where TEventHandler : class
         {
             var original = (Delegate)(object)handler;
