@@ -13,7 +13,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FramingWall.BasicWall.WindowsModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using Autodesk.Revit.DB.Structure;
@@ -23,7 +22,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Ridges.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 

@@ -20,9 +20,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.ViewModels;
-using ZenveFen.Revit.FramingExtensions4D.ViewModels.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.ViewModels.DefaultConfig.StudGroups;
 
 #endregion Imports
 

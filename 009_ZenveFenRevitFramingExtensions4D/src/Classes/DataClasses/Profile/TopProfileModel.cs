@@ -6,7 +6,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.SideCutOutOpening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.WJBuilder;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Geometry;
 

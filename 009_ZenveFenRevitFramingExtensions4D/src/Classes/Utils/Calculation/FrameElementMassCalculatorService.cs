@@ -2,7 +2,6 @@ using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.GravityPoint;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using Ac.Mui.Commands.Enums;
 using Ac.ProgressBar;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.Exceptions;

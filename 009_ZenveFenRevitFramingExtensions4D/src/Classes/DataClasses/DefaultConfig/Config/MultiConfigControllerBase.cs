@@ -8,8 +8,6 @@ using System.Collections.Generic;
 using System.Windows.Controls;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;
-using ZenveFen.Repository.Configuration.Validation;
-using ZenveFen.Repository.Configuration.XmlClasses;
 using ZenveFen.Utilities.AppDomainUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 

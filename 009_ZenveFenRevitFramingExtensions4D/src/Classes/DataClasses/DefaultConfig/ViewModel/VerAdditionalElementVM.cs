@@ -16,7 +16,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes.ByUsage;
-using ZenveFen.Revit.FramingExtensions4D.Classes.StudMarkEnumerator;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;

@@ -7,7 +7,6 @@ using static ZenveFen.ElementUtils.ReflectionUtils.ReflectionUtils;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameModifier;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;

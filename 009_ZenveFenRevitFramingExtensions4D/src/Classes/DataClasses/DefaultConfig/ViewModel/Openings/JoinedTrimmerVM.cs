@@ -1,4 +1,3 @@
-using FramingExtensions;
 using System;
 using System.Linq;
 using Ac.Mui;
@@ -11,8 +10,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningMode
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
-using ZenveFen.CommonControls.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Common;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings
 {

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Xml.Serialization;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Base;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
@@ -8,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
-using ZenveFen.Utilities.NumericalUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Ridge
 {
