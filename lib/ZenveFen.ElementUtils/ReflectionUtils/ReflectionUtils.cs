@@ -16,7 +16,7 @@ namespace ZenveFen.ElementUtils.ReflectionUtils
         /// included) from the source onto the target, so the target keeps only what the derived
         /// type adds.
         /// </summary>
-        public static void CopyBaseClassValuesToDerivedClass<TBase, TDerived>(TBase source, TDerived target) where TDerived : TBase
+        public static void CopyBaseClassValuesToDerivedClass<TBase, TDerived>(this TBase source, TDerived target) where TDerived : TBase
         {
             if (source == null || target == null) return;
 

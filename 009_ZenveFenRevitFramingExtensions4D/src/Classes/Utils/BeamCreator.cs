@@ -2673,7 +2673,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROW, rowNumber);
         }
 
-        public static void SetCurentLayerWidth(Element element, double currentLayerWidth)
+        public static void SetCurentLayerWidth(this Element element, double currentLayerWidth)
         {
             FramingParameterUtils.SetParameterValue(element, "#d", currentLayerWidth);
         }

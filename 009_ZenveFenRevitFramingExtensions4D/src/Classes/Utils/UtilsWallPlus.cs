@@ -9,6 +9,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
+using DefaultConfig = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 {

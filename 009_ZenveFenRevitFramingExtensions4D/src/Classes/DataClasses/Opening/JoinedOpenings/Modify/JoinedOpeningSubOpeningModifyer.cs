@@ -61,6 +61,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.HostAndMaterial.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Selection.FrameOpeningTreeNode;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedOpenings.Modify
 {
