@@ -2,7 +2,6 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using WpfControls.Controls;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 {

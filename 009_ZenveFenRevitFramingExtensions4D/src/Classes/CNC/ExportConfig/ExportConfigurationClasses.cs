@@ -1,9 +1,6 @@
 using ZenveFen.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
-using CNC.Core;
-using CNC.IO;
-using ItemsChangeWatcher;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Xml.Serialization;
-using WpfControls.Controls;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 {
