@@ -13,5 +13,9 @@ namespace BTLxXml
         forward,
 
         backward,
+
+        left,
+
+        right,
     }
 }

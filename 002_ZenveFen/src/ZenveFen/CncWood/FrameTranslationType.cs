@@ -14,6 +14,8 @@ namespace ZenveFen.CncWood
         /// Shifts the frame toward the lower left corner.
         /// </summary>
         [Localized("globalCaptionDownAndToLeft", "Down and to Left")]
-        DownAndToLeft
+        DownAndToLeft,
+
+        AlwaysFromBottomLeft,
     }
 }

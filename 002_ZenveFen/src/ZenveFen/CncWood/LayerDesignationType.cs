@@ -27,6 +27,8 @@ namespace ZenveFen.CncWood
 
         Panel,
 
-        Insulation
+        Insulation,
+
+        Unknown,
     }
 }

@@ -11,6 +11,8 @@ namespace ZenveFen.CncWood
         FRx,
 
         [Localized("globalCaptionPAFPP", "PAF/PP")]
-        PAF
+        PAF,
+
+        FRY_FRZ,
     }
 }

@@ -9,6 +9,10 @@ namespace ZenveFen.CncWood
         Acw,
         Acc,
         ACW,
-        ACC
+        ACC,
+
+        ArcSmallerThanPI,
+
+        ArcLargerThanPI,
     }
 }

@@ -404,6 +404,16 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         }
 
         /// <summary>
+        /// The BTLx reference sides that markings are placed on: top and bottom as GetRederenceSide
+        /// numbers them, and the bottom marks projected to the right side (symmetrical) or to the
+        /// left side (oblique).
+        /// </summary>
+        public const uint ReferenceTop = 1;
+        public const uint ReferenceBottom = 3;
+        public const uint SymmetricalReferenceBottom = 4;
+        public const uint OblicyReferencBottom = 2;
+
+        /// <summary>
         /// Maps a cut position to a BTLx reference side number: Top 1, Bottom 3, Left 2, Right 4.
         /// With opposite set, the face across is returned instead, so 1 and 3 swap and 2 and 4
         /// swap. Any other position is handled like Top.

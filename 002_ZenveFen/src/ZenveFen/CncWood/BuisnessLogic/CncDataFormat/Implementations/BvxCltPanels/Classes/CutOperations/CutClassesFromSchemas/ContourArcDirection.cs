@@ -8,5 +8,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         CW,
 
         CCW,
+
+        Top,
+
+        Bottom,
     }
 }
