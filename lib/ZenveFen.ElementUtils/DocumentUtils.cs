@@ -31,6 +31,12 @@ namespace ZenveFen.ElementUtils
             document.Delete(element.Id);
         }
 
+        /// <summary>Deletes the element from its own document.</summary>
+        public static void DeleteElement(this Element element)
+        {
+            element.Document.Delete(element.Id);
+        }
+
         /// <summary>
         /// The document first, then the loaded documents that it links, each once.
         /// </summary>
@@ -56,6 +62,22 @@ namespace ZenveFen.ElementUtils
         public static bool IsDocumentsEqual(Document document1, Document document2)
         {
             return document1 != null && document2 != null && ReferenceEquals(document1, document2);
+        }
+
+        /// <summary>Deletes the elements that are still in the document.</summary>
+        public static void DeleteElements<T>(this IEnumerable<T> elements, Document document) where T : Element
+        {
+            Delete(elements, document);
+        }
+
+        /// <summary>Deletes the elements of these ids that are still in the document.</summary>
+        public static void DeleteElements(this IEnumerable<ElementId> elementIds, Document document)
+        {
+            var ids = (elementIds ?? Enumerable.Empty<ElementId>()).Where(id => id != null && document.GetElement(id) != null).Distinct().ToList();
+            if (ids.Count > 0)
+            {
+                document.Delete(ids);
+            }
         }
 
         /// <summary>Deletes the elements that are still in the document.</summary>

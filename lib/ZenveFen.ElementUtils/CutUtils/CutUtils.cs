@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
 namespace ZenveFen.ElementUtils.CutUtils
 {
     /// <summary>
@@ -10,5 +14,24 @@ namespace ZenveFen.ElementUtils.CutUtils
         /// where the cut meets them.
         /// </summary>
         public const bool CUT_SPLIT_FACES = true;
+
+        /// <summary>
+        /// Takes away every solid cut between a member of the first list and a member of the second
+        /// (either way round); a member is never paired with itself.
+        /// </summary>
+        public static void UnCutBeamsWithEachOtherList(IEnumerable<Element> first, IEnumerable<Element> second)
+        {
+            var others = (second ?? Enumerable.Empty<Element>()).Where(x => x != null && x.IsValidObject).ToList();
+            foreach (var element in (first ?? Enumerable.Empty<Element>()).Where(x => x != null && x.IsValidObject).ToList())
+            {
+                foreach (var other in others)
+                {
+                    if (other.Id != element.Id && SolidSolidCutUtils.CutExistsBetweenElements(element, other, out _))
+                    {
+                        SolidSolidCutUtils.RemoveCutBetweenSolids(element.Document, element, other);
+                    }
+                }
+            }
+        }
     }
 }

@@ -578,7 +578,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             try
             {
                 // Do min max only if we cut the stud
-                var cutTheStud = noggingInfo.DiagonalSettings.PlacementType != EndPointOnOpeningCorner.VerticalLine;
+                var cutTheStud = noggingInfo.DiagonalSettings.PlacementType != DiagonalNoggingPlacementType.None;
                 if (cutTheStud && bouningRangeOfValidShorthenToStud != null && noggingInfo.UseShortNoggings)
                 {
                     // Both ends outside the bounds always skip. With one end outside, the other

@@ -108,7 +108,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             {
                 if (BlockingUpdater.DIAGONAL_NOGGINGS)
                 {
-                    return nm.Settings.Settings.DiagonalSettings.PlacementType != InsertType.NoInsert || nm.Settings.Settings.Array1.AttachToTopBottomPlateSide ||
+                    return nm.Settings.Settings.DiagonalSettings.PlacementType != DiagonalNoggingPlacementType.None || nm.Settings.Settings.Array1.AttachToTopBottomPlateSide ||
                         nm.Settings.Settings.Array2.AttachToTopBottomPlateSide;
                 }
             }

@@ -349,7 +349,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 						    && !DoubleUtilities.IsDoublesEqual( fOpening.OpeningInfo.Width, 0 )
 						    && !DoubleUtilities.IsDoublesEqual( fOpening.OpeningInfo.Height, 0 )
 						    && !fOpening.IsStandartRevitOpening( doc )
-						    && frame.GetConfigurationType() == FrameDefaultConfigurationType.DefaultConfig )
+						    && frame.GetConfigurationType() == DataClasses.DefaultConfig.Config.ConfigurationType.Wood )
 						{
 							FrameOpeningSettingsApplier.ClearOpeningElementsExceptCripples( fOpening, doc, frame );
 						}

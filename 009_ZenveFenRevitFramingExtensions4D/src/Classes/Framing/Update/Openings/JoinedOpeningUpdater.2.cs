@@ -404,7 +404,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             VerticalFrameSegment segment,
             SingleTrimmerStudManager trimmerLayerManager,
             SharedSegmentAndHeader openingHeader,
-            SharedSegmentAndSill openingSill, XYZ pushVector, string openingUid, double offset = 0, bool rotate90 = false, bool isMainRight = false)
+            SharedSegmentAndSill openingSill, XYZ vector, string openingUid, double offset = 0, bool isMain = false, bool isRightMain = false)
           
         {
 
@@ -415,18 +415,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             // follow sloped openings.
             updater.SetSlopedData(SlopedHeaderSillData.GetSlopedData(
                 openingHeader, openingSill, _frameHost.Fv));
-            // isMainRight selects the right custom trimmer type; every other case uses the left
+            // isRightMain selects the right custom trimmer type; every other case uses the left
             // one.
-            if (isMainRight)
+            if (isRightMain)
             {
                 updater.CreateUpdateTrimmerBySide(
                trimmerLayerManager.CustomTrimmerType.CustomTypeRight,
-                   trimmerLayerManager, segment, openingHeader, openingSill, pushVector, offset, openingUid, new OpeningOffsets());
+                   trimmerLayerManager, segment, openingHeader, openingSill, vector, offset, openingUid, new OpeningOffsets());
             }
             else
             {
                 updater.CreateUpdateTrimmerBySide(trimmerLayerManager.CustomTrimmerType.CustomTypeLeft,
-                   trimmerLayerManager, segment, openingHeader, openingSill, pushVector, offset, openingUid, new OpeningOffsets());
+                   trimmerLayerManager, segment, openingHeader, openingSill, vector, offset, openingUid, new OpeningOffsets());
             }
         }
       

@@ -16,6 +16,9 @@ using TrimmerStartEndDataSetter =
     ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins.TrimmerStartEndDataSetter;
 using Ac.ProgressBar;
 using ZenveFen.ElementUtils;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 {
@@ -24,11 +27,56 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
     /// of left, right, middle and rotated-centre managers for every in-between gap. Methods return
     /// true when the user stopped the work, false otherwise.
     /// </summary>
-    public class JoinedOpeningUpdater : InBetweenBase
+    public partial class JoinedOpeningUpdater : InBetweenBase
     {
         private readonly double _coreLayerWidth;
         private JoinedOpeningCalculationModel _calculationModel;
         private JoinedFrameOpening _jOpening;
+        private readonly Level _frameHostLevel;
+        private readonly ProfileIntersectionProvider _intersectManager;
+        private readonly FamilySymbol _verticalStudFS;
+        private readonly WallFramingManager _wallFramingManager;
+
+        public JoinedOpeningUpdater(FramingHost frameHost, Level frameHostLevel, TotalFrame frame, double coreLayerWidth,
+            ProfileIntersectionProvider intersectManager, FrameVectors frameVectors, FamilySymbol verticalStudFS,
+            WallFramingManager wallFramingManager)
+            : base(frameHost, frame, frameVectors)
+        {
+            _frameHostLevel = frameHostLevel;
+            _coreLayerWidth = coreLayerWidth;
+            _intersectManager = intersectManager;
+            _verticalStudFS = verticalStudFS;
+            _wallFramingManager = wallFramingManager;
+        }
+
+        /// <summary>
+        /// The horizontal pass works out the in-betweens and builds the sills, headers, top support
+        /// headers and their diagonal braces; the vertical pass builds the trimmers and the top
+        /// trimmers on the in-betweens worked out before. Returns true when the user stopped the
+        /// work.
+        /// </summary>
+        public bool CreateUpdate(JoinedFrameOpening jOpening, OpeningUpdateMode mode)
+        {
+            _jOpening = jOpening;
+            CalculateIntermediateData(jOpening, mode.IsHorizontalUpdateAllowed());
+            if (mode.IsHorizontalUpdateAllowed())
+            {
+                if (CreateUpdateHeaderSill(jOpening) || CreateUpdateOpeningHeaderDiagonalBraces(jOpening))
+                {
+                    return true;
+                }
+            }
+
+            if (mode.IsVerticalUpdateAllowed())
+            {
+                if (CreateUpdateTrimmer(jOpening) || CreateUpdateTopTrimmers(jOpening, false))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
 
         private bool CreateUpdateTrimmer(JoinedFrameOpening jOpening)
         {

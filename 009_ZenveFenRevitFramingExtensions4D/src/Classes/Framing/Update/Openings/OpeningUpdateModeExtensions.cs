@@ -12,9 +12,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
         /// </summary>
         public static bool IsHorizontalUpdateAllowed(this OpeningUpdateMode openingUpdateMode)
         {
-            // Default allows both directions. Each Only mode allows just its own direction, and
+            // Full allows both directions. Each Only mode allows just its own direction, and
             // any other value allows neither.
-            return openingUpdateMode == OpeningUpdateMode.Default ||
+            return openingUpdateMode == OpeningUpdateMode.Full ||
                    openingUpdateMode == OpeningUpdateMode.OnlyHorizontalElements;
         }
 
@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
         {
             // Mirrors the horizontal check, with OnlyVerticalElements in place of
             // OnlyHorizontalElements.
-            return openingUpdateMode == OpeningUpdateMode.Default ||
+            return openingUpdateMode == OpeningUpdateMode.Full ||
                    openingUpdateMode == OpeningUpdateMode.OnlyVerticalElements;
         }
     }
