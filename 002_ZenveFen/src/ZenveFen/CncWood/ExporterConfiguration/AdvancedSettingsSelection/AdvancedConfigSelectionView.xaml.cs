@@ -6,7 +6,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration.AdvancedSettingsSelection
     /// <summary>
     /// AdvancedConfigSelectionView.xaml 的交互逻辑
     /// </summary>
-    public partial class AdvancedConfigSelectionView : UserControl
+    public partial class AdvancedConfigSelectionView : Window
     {
         public AdvancedConfigSelectionView()
         {
