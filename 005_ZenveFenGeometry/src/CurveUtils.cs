@@ -334,5 +334,64 @@ namespace ZenveFen.Geometry
             var radial = point - arc.Center;
             return (radial - arc.Normal * radial.DotProduct(arc.Normal)).Normalize();
         }
+
+        /// <summary>
+        /// The two raw parameters of the arc taken into its own range (from its start, once round
+        /// the circle), so that they compare along the arc; returns the first, the second is set.
+        /// </summary>
+        public static double GetArcStartEndDegree(Arc arc, double parameter1, ref double parameter2)
+        {
+            double start = arc.GetEndParameter(0);
+            double FromStart(double p)
+            {
+                double turn = 2 * Math.PI;
+                double d = (p - start) % turn;
+                return start + (d < 0 ? d + turn : d);
+            }
+            parameter2 = FromStart(parameter2);
+            return FromStart(parameter1);
+        }
+
+        /// <summary>
+        /// The point of the arc's circle at the straight (chord) distance from the point's place on
+        /// it, going the way that the direction points there.
+        /// </summary>
+        public static XYZ PushOnCurveLineary(Arc arc, XYZ point, XYZ direction, double offset)
+        {
+            double chord = Math.Min(Math.Abs(offset), 2 * arc.Radius);
+            return PushOnCurveByCurve(arc, point, direction, Math.Sign(offset) * GetLengthOnArc(arc, chord));
+        }
+
+        /// <summary>
+        /// The point of the arc's circle at the distance along it from the point's place on it,
+        /// going the way that the direction points there.
+        /// </summary>
+        public static XYZ PushOnCurveByCurve(Arc arc, XYZ point, XYZ direction, double offset)
+        {
+            return GetArcRotateTransform(arc, direction, offset).OfPoint(arc.GetPointProjected(point));
+        }
+
+        /// <summary>The length along the arc's circle of a chord of that length.</summary>
+        public static double GetLengthOnArc(Arc arc, double linearLength)
+        {
+            double half = Math.Min(1, Math.Abs(linearLength) / (2 * arc.Radius));
+            return Math.Sign(linearLength) * 2 * arc.Radius * Math.Asin(half);
+        }
+
+        /// <summary>
+        /// The turn about the arc's axis that moves a point of the arc by the distance along it, the
+        /// way that the push vector points at the arc's middle; it keeps a radial line radial.
+        /// </summary>
+        public static Transform GetArcRotateTransform(Arc arc, XYZ pushVector, double offset)
+        {
+            XYZ middle = arc.Evaluate(0.5, true);
+            XYZ tangent = arc.Normal.CrossProduct(middle - arc.Center);
+            double angle = offset / arc.Radius;
+            if (tangent.DotProduct(pushVector) < 0)
+            {
+                angle = -angle;
+            }
+            return Transform.CreateRotationAtPoint(arc.Normal, angle, arc.Center);
+        }
     }
 }

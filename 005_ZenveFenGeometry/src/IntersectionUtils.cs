@@ -238,5 +238,58 @@ namespace ZenveFen.Geometry
             return curve != null && onCurve != null
                    && onCurve.Distance(curve.GetEndPoint(0)) < 1e-6 && onCurve.Distance(curve.GetEndPoint(1)) < 1e-6;
         }
+
+        /// <summary>
+        /// Where the curve, taken as unbound, crosses the plane: for a line the one point; for an
+        /// arc, of the points where its circle crosses, the one nearest an end of the original
+        /// curve. Null when they don't cross.
+        /// </summary>
+        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, Curve original)
+        {
+            if (curve is Line)
+            {
+                return CurvePlaneIntersection(curve, plane, true);
+            }
+
+            if (!(curve is Arc arc))
+            {
+                return null;
+            }
+
+            XYZ n = plane.Normal;
+            double a = arc.XDirection.DotProduct(n) * arc.Radius;
+            double b = arc.YDirection.DotProduct(n) * arc.Radius;
+            double c = (plane.Origin - arc.Center).DotProduct(n);
+            double r = Math.Sqrt(a * a + b * b);
+            if (r < Tolerance || Math.Abs(c) > r)
+            {
+                return null;
+            }
+
+            double phase = Math.Atan2(b, a);
+            double spread = Math.Acos(Math.Max(-1, Math.Min(1, c / r)));
+            var points = new[] { phase + spread, phase - spread }
+                .Select(t => arc.Center + arc.XDirection * (arc.Radius * Math.Cos(t)) + arc.YDirection * (arc.Radius * Math.Sin(t)))
+                .ToList();
+            var ends = original != null && original.IsBound
+                ? new[] { original.GetEndPoint(0), original.GetEndPoint(1) }
+                : new[] { arc.Evaluate(0.5, true) };
+            return points.OrderBy(p => ends.Min(e => e.DistanceTo(p))).First();
+        }
+
+        /// <summary>The points where the curve meets the face.</summary>
+        public static List<XYZ> GetIntersections(Curve curve, Face face)
+        {
+            var result = new List<XYZ>();
+            if (curve != null && face != null && face.Intersect(curve, out IntersectionResultArray hits) == SetComparisonResult.Overlap && hits != null)
+            {
+                foreach (IntersectionResult hit in hits)
+                {
+                    result.Add(hit.XYZPoint);
+                }
+            }
+
+            return result;
+        }
     }
 }

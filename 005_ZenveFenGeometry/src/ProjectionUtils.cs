@@ -104,5 +104,11 @@ namespace ZenveFen.Geometry
         {
             return curves.Select(x => CurveProjectionOnPlane(x, plane)).Where(x => x != null).ToList();
         }
+
+        /// <summary>The point of the face nearest to the point; null when it has none.</summary>
+        public static XYZ GetPointProjected(Face face, XYZ point)
+        {
+            return face?.Project(point)?.XYZPoint;
+        }
     }
 }

@@ -71,5 +71,11 @@ namespace ZenveFen.ElementUtils
                 document.Delete(ids);
             }
         }
+
+        /// <summary>Deletes the element from its document.</summary>
+        public static void DeleteElement(Element element)
+        {
+            element?.Document.Delete(element.Id);
+        }
     }
 }

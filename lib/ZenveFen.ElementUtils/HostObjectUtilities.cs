@@ -80,5 +80,16 @@ namespace ZenveFen.ElementUtils
             var normal = host.GetHostObjectNormal() ?? XYZ.BasisZ;
             return Plane.CreateByNormalAndOrigin(normal, origin);
         }
+
+        /// <summary>
+        /// The cylindrical face through the arc, standing square to the arc's plane: the curved
+        /// side of a thin extrusion of the arc closed by its chord.
+        /// </summary>
+        public static CylindricalFace GetCylindricalFaceOnArc(Arc arc)
+        {
+            var loop = CurveLoop.Create(new List<Curve> { arc, Line.CreateBound(arc.GetEndPoint(1), arc.GetEndPoint(0)) });
+            var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, arc.Normal, 1);
+            return solid.Faces.OfType<CylindricalFace>().FirstOrDefault();
+        }
     }
 }

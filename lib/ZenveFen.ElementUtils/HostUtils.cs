@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
@@ -29,6 +31,22 @@ namespace ZenveFen.ElementUtils
         {
             Parameter parameter = symbol.Family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
             return parameter == null ? FamilyHostingBehavior.None : (FamilyHostingBehavior)parameter.AsInteger();
+        }
+
+        /// <summary>
+        /// The inserts that the host reports only as shadows (those that lie in it without cutting
+        /// it where they stand, as openings of a joined host do).
+        /// </summary>
+        public static List<Element> GetShadowInserts(HostObject host)
+        {
+            if (host == null)
+            {
+                return new List<Element>();
+            }
+
+            var cutting = new HashSet<ElementId>(host.FindInserts(true, false, true, true));
+            return host.FindInserts(true, true, true, true).Where(x => !cutting.Contains(x))
+                .Select(x => host.Document.GetElement(x)).Where(x => x != null).ToList();
         }
     }
 }

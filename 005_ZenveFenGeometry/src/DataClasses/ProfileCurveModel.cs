@@ -25,6 +25,20 @@ namespace ZenveFen.Geometry.DataClasses
         /// <summary>A mark of where the profile came from (the loop it was found in).</summary>
         public string Tag { get; set; }
 
+        /// <summary>A profile with no curves yet.</summary>
+        public ProfileCurveModel() : this(new List<Curve>(), new List<Curve>(), new List<Curve>(), new List<Curve>())
+        {
+        }
+
+        /// <summary>A copy holding lists of its own (the curves are shared), the tag included.</summary>
+        public ProfileCurveModel(ProfileCurveModel other)
+            : this(other.BottomCurves?.ToList(), other.LeftSideCurves?.ToList(), other.RightSideCurves?.ToList(), other.TopCurves?.ToList())
+        {
+            BottomCurvesUnCut = other.BottomCurvesUnCut?.ToList();
+            TopCurvesUnCut = other.TopCurvesUnCut?.ToList();
+            Tag = other.Tag;
+        }
+
         public ProfileCurveModel(List<Curve> bottomCurves, List<Curve> leftSideCurves, List<Curve> rightSideCurves, List<Curve> topCurves)
         {
             BottomCurves = bottomCurves;

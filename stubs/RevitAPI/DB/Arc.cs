@@ -34,6 +34,23 @@ namespace Autodesk.Revit.DB
             return arc;
         }
 
+        /// <summary>The arc from end0 to end1 that passes through pointOnArc.</summary>
+        public static Arc Create(XYZ end0, XYZ end1, XYZ pointOnArc)
+        {
+            XYZ u = end1 - end0, v = pointOnArc - end0, w = u.CrossProduct(v);
+            if (w.GetLength() < 1e-9) throw new ArgumentsInconsistentException("The points lie on one line.");
+            XYZ center = end0 + (v.CrossProduct(w) * u.DotProduct(u) + w.CrossProduct(u) * v.DotProduct(v)) / (2 * w.DotProduct(w));
+            XYZ normal = w.Normalize();
+            XYZ x = (end0 - center).Normalize();
+            XYZ y = normal.CrossProduct(x);
+            double AngleOf(XYZ p)
+            {
+                double a = Math.Atan2((p - center).DotProduct(y), (p - center).DotProduct(x));
+                return a < 0 ? a + 2 * Math.PI : a;
+            }
+            return Create(center, end0.DistanceTo(center), 0, AngleOf(end1), x, y);
+        }
+
         protected override XYZ EvaluateRaw(double parameter) =>
             Center + XDirection * (Radius * Math.Cos(parameter)) + YDirection * (Radius * Math.Sin(parameter));
 

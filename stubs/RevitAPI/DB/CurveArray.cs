@@ -12,6 +12,12 @@ namespace Autodesk.Revit.DB
 
         public void Append(Curve curve) => _items.Add(curve);
 
+        public Curve this[int index]
+        {
+            get => _items[index];
+            set => _items[index] = value;
+        }
+
         public IEnumerator GetEnumerator() => _items.GetEnumerator();
     }
 }

@@ -89,6 +89,7 @@ namespace Autodesk.Revit.DB
         public static XYZ operator -(XYZ left, XYZ right) => left.Subtract(right);
         public static XYZ operator -(XYZ source) => source.Negate();
         public static XYZ operator *(XYZ left, double value) => left.Multiply(value);
+        public static XYZ operator *(double value, XYZ right) => right.Multiply(value);
         public static XYZ operator /(XYZ left, double value) => left.Divide(value);
 
         public override string ToString() =>

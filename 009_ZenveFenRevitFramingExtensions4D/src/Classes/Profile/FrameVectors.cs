@@ -1,5 +1,4 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.GenericBracing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using Autodesk.Revit.DB;
@@ -55,7 +54,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 		/// BottomToTop second and Normal third, per the global host type.
 		/// </summary>
 		public Transform GetTransformTo(FrameVectors to, XYZ origin) {
-			if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WALL) {
+			if (GLOBAL_STATE.FRAME_HOST_TYPE == FRAME_HOST_TYPE.WALL) {
 				return TransformUtils.GetTransformToXYZPlane(LeftToRight, Normal, BottomToTop, to.LeftToRight, to.Normal, to.BottomToTop, origin);
 			} else {
 				return TransformUtils.GetTransformToXYZPlane(LeftToRight, BottomToTop, Normal, to.LeftToRight, to.BottomToTop, to.Normal, origin);
