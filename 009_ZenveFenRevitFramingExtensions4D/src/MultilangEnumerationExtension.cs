@@ -41,12 +41,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
 
         public virtual string GetMultilanguageString(object enumValue)
         {
-            if (enumValue == null)
-                return string.Empty;
-            var field = enumValue.GetType().GetField(enumValue.ToString());
-            var description = field?.GetCustomAttributes(typeof(DescriptionAttribute), false)
-                .Cast<DescriptionAttribute>().FirstOrDefault()?.Description;
-            return string.IsNullOrEmpty(description) ? enumValue.ToString() : description;
+            return Forms.MarkupExtensions.MultilangEnumerationConv.GetMultilanguageString(enumValue);
         }
 
         /// <summary>

@@ -62,6 +62,19 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The family and type names of an instance or type ("Family: Type" together), and the
+        /// space an instance stands in (null for none).
+        /// </summary>
+        public static void GetFamilyAndTypeInfo(this Element element, ref string familyName, ref string typeName, ref string familyAndTypeName, ref Autodesk.Revit.DB.Mechanical.Space space)
+        {
+            var type = (element as FamilyInstance)?.Symbol ?? element as ElementType ?? element?.Document?.GetElement(element.GetTypeId()) as ElementType;
+            familyName = type?.FamilyName ?? string.Empty;
+            typeName = type?.Name ?? string.Empty;
+            familyAndTypeName = element.GetFamilyAndTypeName();
+            space = (element as FamilyInstance)?.Space;
+        }
+
+        /// <summary>
         /// "Family: Type" as the element's "Family and Type" parameter gives it, or as worked out
         /// from its type (GetFamilyAndTypeName) when it has no such parameter.
         /// </summary>

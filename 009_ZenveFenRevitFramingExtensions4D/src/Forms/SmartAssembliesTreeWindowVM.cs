@@ -3,7 +3,6 @@ using Autodesk.Revit.UI;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Architecture;
 using System.Windows.Media;
-using ZenveFen.Tracing;
 using ZenveFen.Geometry;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;

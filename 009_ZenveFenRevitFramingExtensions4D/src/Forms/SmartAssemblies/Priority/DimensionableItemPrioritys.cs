@@ -1,11 +1,6 @@
-using ZenveFen.Common.Classes;
-using ZenveFen.Common.MarkupExtensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions.SmartDimensionsIntegration;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Repository;
-using ZenveFen.Revit.FramingExtensions4D.Classes.StructuralFraming;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Forms.MarkupExtensions;
-using ZenveFen.Revit.FramingExtensions4D.Forms.ProjectParameters;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensionMarks;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
@@ -22,13 +17,8 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Xml.Serialization;
 using LabelUtils = Autodesk.Revit.DB.LabelUtils;
-using CheckDocsModel = ZenveFen.Revit.FramingExtensions4D.Forms.CheckDocuments.CheckDocsModel;
 using Point = System.Windows.Point;
 using System.Windows.Input;
-using ZenveFen.Revit.FramingExtensions4D.Forms.ReportsModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CutCoping.CopingsBase;
-using ZenveFen.Utilities.WpfSimpleControls;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DevelopementAreaShere;
 using ZenveFen.ElementUtils;
 using System.Windows.Forms;
 
