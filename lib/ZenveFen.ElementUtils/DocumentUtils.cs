@@ -31,12 +31,6 @@ namespace ZenveFen.ElementUtils
             document.Delete(element.Id);
         }
 
-        /// <summary>Deletes the element from its own document.</summary>
-        public static void DeleteElement(this Element element)
-        {
-            element.Document.Delete(element.Id);
-        }
-
         /// <summary>
         /// The document first, then the loaded documents that it links, each once.
         /// </summary>
@@ -95,7 +89,7 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>Deletes the element from its document.</summary>
-        public static void DeleteElement(Element element)
+        public static void DeleteElement(this Element element)
         {
             element?.Document.Delete(element.Id);
         }
