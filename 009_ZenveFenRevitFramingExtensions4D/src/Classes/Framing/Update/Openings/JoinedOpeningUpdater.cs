@@ -40,13 +40,29 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
         public JoinedOpeningUpdater(FramingHost frameHost, Level frameHostLevel, TotalFrame frame, double coreLayerWidth,
             ProfileIntersectionProvider intersectManager, FrameVectors frameVectors, FamilySymbol verticalStudFS,
             WallFramingManager wallFramingManager)
-            : base(frameHost, frame, frameVectors)
+            : this(frameHost, frame, frameVectors, coreLayerWidth)
         {
             _frameHostLevel = frameHostLevel;
-            _coreLayerWidth = coreLayerWidth;
             _intersectManager = intersectManager;
             _verticalStudFS = verticalStudFS;
             _wallFramingManager = wallFramingManager;
+        }
+
+        /// <summary>Works out the joined opening's geometry only; nothing is placed with it.</summary>
+        public JoinedOpeningUpdater(FramingHost frameHost, TotalFrame frame, FrameVectors frameVectors, double coreLayerWidth)
+            : base(frameHost, frame, frameVectors)
+        {
+            _coreLayerWidth = coreLayerWidth;
+        }
+
+        public void Init(JoinedFrameOpening jOpening)
+        {
+            _jOpening = jOpening;
+        }
+
+        public JoinedOpeningCalculationModel GetCalculationModel()
+        {
+            return _calculationModel;
         }
 
         /// <summary>
@@ -57,7 +73,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
         /// </summary>
         public bool CreateUpdate(JoinedFrameOpening jOpening, OpeningUpdateMode mode)
         {
-            _jOpening = jOpening;
+            Init(jOpening);
             CalculateIntermediateData(jOpening, mode.IsHorizontalUpdateAllowed());
             if (mode.IsHorizontalUpdateAllowed())
             {
