@@ -46,6 +46,32 @@ namespace ZenveFen.Utilities
             return value1 > value2 && !IsDoublesEqual(value1, value2);
         }
 
+        /// <summary>
+        /// True when the first number is less than the second by more than the tolerance.
+        /// </summary>
+        public static bool IsLessAndNotEqual(this double value1, double value2)
+        {
+            return value1 < value2 && !IsDoublesEqual(value1, value2);
+        }
+
+        /// <summary>
+        /// True when the number is neither NaN nor infinite.
+        /// </summary>
+        public static bool IsValid(this double value)
+        {
+            return !double.IsNaN(value) && !double.IsInfinity(value);
+        }
+
+        /// <summary>
+        /// Exchanges the two numbers.
+        /// </summary>
+        public static void Swap(ref this double first, ref double second)
+        {
+            var temp = first;
+            first = second;
+            second = temp;
+        }
+
         public static double GetMin(params double[] values)
         {
             return values.Min();

@@ -26,6 +26,14 @@ namespace ZenveFen.ElementUtils
             return document.DisplayUnitSystem;
         }
 
+        /// <summary>
+        /// The position of the document's project base point.
+        /// </summary>
+        public static XYZ GetProjectBaseCoordinate(this Document document)
+        {
+            return BasePoint.GetProjectBasePoint(document).Position;
+        }
+
         public static void DeleteElement(this Document document, Element element)
         {
             document.Delete(element.Id);
@@ -56,6 +64,18 @@ namespace ZenveFen.ElementUtils
         public static bool IsDocumentsEqual(Document document1, Document document2)
         {
             return document1 != null && document2 != null && ReferenceEquals(document1, document2);
+        }
+
+        /// <summary>Deletes the elements that are still in the document.</summary>
+        public static void DeleteElements<T>(this IEnumerable<T> elements, Document document) where T : Element
+        {
+            Delete(elements, document);
+        }
+
+        /// <summary>Deletes the elements of those ids that are still in the document.</summary>
+        public static void DeleteElements(this IEnumerable<ElementId> ids, Document document)
+        {
+            Delete(ids.Select(document.GetElement), document);
         }
 
         /// <summary>Deletes the elements that are still in the document.</summary>

@@ -180,6 +180,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding
 
         }
 
+        /// <summary>
+        /// With zeroDoesntCount a curve that only touches a box does not count; with
+        /// considereInnerWidth the curve is tested against each member's own box, so the gaps
+        /// between members inside the merged box do not count. addZ as in the other overload.
+        /// </summary>
+        public bool IsIntersecting(Curve curve, bool zeroDoesntCount, bool considereInnerWidth, bool addZ = true)
+        {
+            if (!considereInnerWidth)
+            {
+                return IsIntersecting(curve, addZ, !zeroDoesntCount);
+            }
+            return curve != null && members.Any(m => m.IsIntersecting(curve, addZ, !zeroDoesntCount));
+        }
+
         public bool IsIntersecting(FamilyInstance beam, bool includeCheksInHandOrientation = false)
         {
             return IsIntersecting(beam, out bool isInside, false, includeCheksInHandOrientation);

@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 

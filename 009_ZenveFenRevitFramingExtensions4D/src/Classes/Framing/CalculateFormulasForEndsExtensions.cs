@@ -14,9 +14,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing
         /// иначе False</returns>
         public static bool IsStartCalculatable(this CalculateFormulasForEnds enu)
         {
-            // None means both ends are calculated, so it passes this check as well as
+            // Both means both ends are calculated, so it passes this check as well as
             // IsEndCalculatable.
-            return enu == CalculateFormulasForEnds.None || enu == CalculateFormulasForEnds.Start;
+            return enu == CalculateFormulasForEnds.Both || enu == CalculateFormulasForEnds.Start;
         }
 
         /// <summary>
@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing
         public static bool IsEndCalculatable(this CalculateFormulasForEnds enu)
         {
             // Mirror of IsStartCalculatable: only Start excludes the end.
-            return enu == CalculateFormulasForEnds.None || enu == CalculateFormulasForEnds.End;
+            return enu == CalculateFormulasForEnds.Both || enu == CalculateFormulasForEnds.End;
         }
     }
 }

@@ -1,5 +1,5 @@
 using ZenveFen.CompoundStructureExtensions.Classes;
-using ZenveFen.CommonControls.HelperClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;

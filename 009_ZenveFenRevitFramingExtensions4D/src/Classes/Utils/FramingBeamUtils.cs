@@ -104,11 +104,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
             return 0;
         }
 
-        public static double GetBf(Element element) {
+        public static double GetBf(this Element element) {
             return FramingParameterUtils.GetParameterValueInstaceOrTypeDoubleNotNulable(element, "bf");
         }
 
-        public static string GetFmMis(Element element) {
+        public static string GetFmMis(this Element element) {
             return ZenveFen.ElementUtils.ParameterUtils.GetParameterValueString(element, "FM Mils");
         }
 

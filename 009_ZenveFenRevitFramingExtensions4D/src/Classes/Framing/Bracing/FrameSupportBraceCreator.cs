@@ -5,14 +5,12 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FrameSupport.Controller;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Displayable.FramingHosts;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -22,7 +20,6 @@ using ZenveFen.Revit.Extentions.Serialization;
 using ZenveFen.Revit.Extentions.Utilities;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Services;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.CreateElementUtils;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.CustomLayerTrimmers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;

@@ -4,33 +4,20 @@ using Autodesk.Revit.DB;
 using ZenveFen.BimCore;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Studs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Validation;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.ElementRecognition;
-using ZenveFen.Revit.Extentions.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Joins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Frames;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Creation;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Calculate;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.OpeningRecognition;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Triangulate;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Studs.Collections;
 
 using FramingTraceUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils.FramingTraceUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 
 using Autodesk.Revit.UI;
@@ -40,8 +27,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using System.Runtime.CompilerServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Struct;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Routes;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 {

@@ -6,32 +6,20 @@ using ZenveFen.BimCore;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Studs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Validation;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.ElementRecognition;
-using ZenveFen.Revit.Extentions.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Joins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Frames;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Creation;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Calculate;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.OpeningRecognition;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Triangulate;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 
 using FramingTraceUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils.FramingTraceUtils;
 using ConfigurationType = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
 using StudType = ZenveFen.Revit.FramingExtensions4D.Classes.Mark.StudType;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 
 using Autodesk.Revit.UI;
@@ -40,7 +28,6 @@ using ZenveFen.CollectionExtensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Studs.Collections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 {

@@ -5,10 +5,8 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.BID.WallJoins.Enums;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
-using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.PartConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.Frames.BottomDown;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using Autodesk.Revit.DB;
 

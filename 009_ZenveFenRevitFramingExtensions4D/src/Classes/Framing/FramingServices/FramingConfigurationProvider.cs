@@ -16,7 +16,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Host;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley;
 using System.IO;

@@ -11,10 +11,8 @@ using ZenveFen.Geometry;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.ElementUtils.SelectionFilter;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Misc;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Actions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Align;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
@@ -27,7 +25,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.H
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 {

@@ -22,7 +22,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Validation;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Validation.BaseInterfaces;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;

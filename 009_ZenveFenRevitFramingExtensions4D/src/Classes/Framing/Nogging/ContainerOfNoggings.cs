@@ -3,11 +3,8 @@ using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Exceptions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Page_8;
-using ZenveFen.Services;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 

@@ -18,7 +18,5 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs
 
         /// <summary>The boxes that studs keep out of (openings' members, gaps of T joins...).</summary>
         public FrameBoxes FrameBoxes { get; }
-
-        protected TotalFrame Frame => _frameManager.Frame;
     }
 }

@@ -21,19 +21,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs
         {
             IStudsCalculator calculator = StudsCalculatorFactory.Create(_frameManager);
             calculator.GetLeftRightStudGroups(out VerticalFrameSegmentGroup leftStuds, out VerticalFrameSegmentGroup rightStuds);
-            foreach (VerticalFrameSegmentGroup old in Frame.VerticalSegmentGroups ?? new List<VerticalFrameSegmentGroup>())
+            foreach (VerticalFrameSegmentGroup old in _frameManager.Frame.VerticalSegmentGroups ?? new List<VerticalFrameSegmentGroup>())
             {
                 old?.Segments?.ForEach(x => x?.RemoveAllBeams(_doc));
             }
-            Frame.VerticalSegmentGroups = new List<VerticalFrameSegmentGroup>();
-            var updater = new StudsUpdaterCustom(_frameManager, FrameBoxes, Frame.DefaultFrameInfo.DefaultVerticalStudsInfo.Block);
+            _frameManager.Frame.VerticalSegmentGroups = new List<VerticalFrameSegmentGroup>();
+            var updater = new StudsUpdaterCustom(_frameManager, FrameBoxes, _frameManager.Frame.DefaultFrameInfo.DefaultVerticalStudsInfo.Block);
             foreach (VerticalFrameSegmentGroup group in new[] { leftStuds, rightStuds })
             {
                 if (group == null)
                 {
                     continue;
                 }
-                Frame.VerticalSegmentGroups.Add(group);
+                _frameManager.Frame.VerticalSegmentGroups.Add(group);
                 foreach (VerticalFrameSegment stud in group.Segments)
                 {
                     updater.GetWrappedUpdater().UpdateVertical(stud);

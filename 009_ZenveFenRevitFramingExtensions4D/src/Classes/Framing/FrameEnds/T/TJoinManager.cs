@@ -14,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Frame;
 
 using Ac.ProgressBar;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;

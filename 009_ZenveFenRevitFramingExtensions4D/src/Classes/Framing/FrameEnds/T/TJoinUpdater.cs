@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.VerticalSupport;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingData;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;

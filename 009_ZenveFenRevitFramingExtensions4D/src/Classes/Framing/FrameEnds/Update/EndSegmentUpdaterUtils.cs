@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Frames.BottomDown;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.Update
