@@ -72,10 +72,14 @@ namespace ZenveFen.ElementUtils
             Delete(elements, document);
         }
 
-        /// <summary>Deletes the elements of those ids that are still in the document.</summary>
-        public static void DeleteElements(this IEnumerable<ElementId> ids, Document document)
+        /// <summary>Deletes the elements of these ids that are still in the document.</summary>
+        public static void DeleteElements(this IEnumerable<ElementId> elementIds, Document document)
         {
-            Delete(ids.Select(document.GetElement), document);
+            var ids = (elementIds ?? Enumerable.Empty<ElementId>()).Where(id => id != null && document.GetElement(id) != null).Distinct().ToList();
+            if (ids.Count > 0)
+            {
+                document.Delete(ids);
+            }
         }
 
         /// <summary>Deletes the elements that are still in the document.</summary>
@@ -90,6 +94,12 @@ namespace ZenveFen.ElementUtils
             {
                 document.Delete(ids);
             }
+        }
+
+        /// <summary>Deletes the element from its document.</summary>
+        public static void DeleteElement(this Element element)
+        {
+            element?.Document.Delete(element.Id);
         }
     }
 }
