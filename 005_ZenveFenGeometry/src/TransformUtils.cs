@@ -27,5 +27,36 @@ namespace ZenveFen.Geometry
             toAxes.BasisZ = zAxis.Normalize();
             return toAxes.Inverse;
         }
+
+        /// <summary>The view of the top of the assembly whose axes the transform holds: right X, up Y, towards the viewer Z.</summary>
+        public static Transform FromGizmoToTopView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisX, gizmo.BasisY, gizmo.BasisZ);
+
+        /// <summary>The view from below: right X, up -Y, towards the viewer -Z.</summary>
+        public static Transform FromGizmoToBottomView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisX, gizmo.BasisY.Negate(), gizmo.BasisZ.Negate());
+
+        /// <summary>The view from the left: right -Y, up Z, towards the viewer -X.</summary>
+        public static Transform FromGizmoToLeftView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisY.Negate(), gizmo.BasisZ, gizmo.BasisX.Negate());
+
+        /// <summary>The view from the right: right Y, up Z, towards the viewer X.</summary>
+        public static Transform FromGizmoToRightView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisY, gizmo.BasisZ, gizmo.BasisX);
+
+        /// <summary>The view from the right turned over (a half turn about the view direction): right -Y, up -Z, towards the viewer X.</summary>
+        public static Transform FromGizmoToRightFlippedView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisY.Negate(), gizmo.BasisZ.Negate(), gizmo.BasisX);
+
+        /// <summary>The view from the front: right X, up Z, towards the viewer -Y.</summary>
+        public static Transform FromGizmoToFrontView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisX, gizmo.BasisZ, gizmo.BasisY.Negate());
+
+        /// <summary>The view from the back: right -X, up Z, towards the viewer Y.</summary>
+        public static Transform FromGizmoToBackView(this Transform gizmo) => ViewOf(gizmo, gizmo.BasisX.Negate(), gizmo.BasisZ, gizmo.BasisY);
+
+        private static Transform ViewOf(Transform gizmo, XYZ right, XYZ up, XYZ towardsViewer)
+        {
+            Transform view = Transform.Identity;
+            view.Origin = gizmo.Origin;
+            view.BasisX = right;
+            view.BasisY = up;
+            view.BasisZ = towardsViewer;
+            return view;
+        }
     }
 }

@@ -22,6 +22,21 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// True for a structural framing member whose location line rises: neither level nor, with
+        /// excludeVertical, plumb.
+        /// </summary>
+        public static bool IsStructuralFramingAndSloped(Element element, bool excludeVertical)
+        {
+            if (!(element is FamilyInstance instance) || instance.Category == null ||
+                instance.Category.Id != new ElementId(BuiltInCategory.OST_StructuralFraming))
+                return false;
+            if (!((instance.Location as LocationCurve)?.Curve is Line line))
+                return false;
+            double rise = Math.Abs(line.Direction.Z);
+            return rise > 1e-9 && !(excludeVertical && Math.Abs(rise - 1) < 1e-9);
+        }
+
+        /// <summary>
         /// The beam's location line raised to the top of the beam, as its bounding box gives it;
         /// null when the beam has no straight location line or no box.
         /// </summary>

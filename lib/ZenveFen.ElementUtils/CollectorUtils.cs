@@ -29,6 +29,22 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element of the document with that integer id; null when the document holds none.
+        /// </summary>
+        public static Element GetElement(Document document, int id)
+        {
+            return document.GetElement(new ElementId(id));
+        }
+
+        /// <summary>
+        /// The title block types of the document.
+        /// </summary>
+        public static List<FamilySymbol> GetTitleBlocksFamilySymbols(Document doc)
+        {
+            return new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_TitleBlocks).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
+        }
+
+        /// <summary>
         /// The element of the document with that unique id; null when the document holds none.
         /// </summary>
         public static Element GetElement(Document document, string uniqueId)

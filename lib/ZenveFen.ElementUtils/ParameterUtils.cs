@@ -137,6 +137,17 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The built-in parameter's value: a text parameter as it is, any other as Revit shows it; null
+        /// when the element has no such parameter.
+        /// </summary>
+        public static string GetParameterValueString(this Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element?.get_Parameter(builtInParameter);
+            if (parameter == null) return null;
+            return parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+        }
+
+        /// <summary>
         /// The parameter's value as text: a text parameter as it is, any other as Revit shows it (with
         /// its units), or with asDisplayed false as its plain number; empty for no parameter or no value.
         /// </summary>

@@ -65,10 +65,10 @@ namespace ZenveFen.Utilities.SerializationUtils
         }
 
         /// <summary>
-        /// Reads an object of the given type from XML text. With catchExceptions a failed read gives
-        /// null instead of throwing.
+        /// Reads an object of the given type from XML text. With deserializeBackOnErrors a failed read
+        /// gives null instead of throwing.
         /// </summary>
-        public static object DeserializeXml(string xml, Type oSerializationClass, bool catchExceptions)
+        public static object DeserializeXml(string xml, Type oSerializationClass, bool deserializeBackOnErrors)
         {
             try
             {
@@ -80,7 +80,7 @@ namespace ZenveFen.Utilities.SerializationUtils
             }
             catch (Exception)
             {
-                if (!catchExceptions)
+                if (!deserializeBackOnErrors)
                 {
                     throw;
                 }

@@ -56,6 +56,22 @@ namespace Autodesk.Revit.DB
 
         public bool IsInTemporaryViewMode(TemporaryViewMode mode) => mode == TemporaryViewMode.TemporaryHideIsolate && _isolated != null;
 
+        /// <summary>The template that governs the view; invalid when it has none.</summary>
+        public ElementId ViewTemplateId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>Whether the element of the id is a template that this view can take: a template view of the same kind.</summary>
+        public bool IsValidViewTemplate(ElementId templateId) =>
+            Document?.GetElement(templateId) is View template && template.IsTemplate && template.ViewType == ViewType;
+
+        public ViewDiscipline Discipline { get; set; } = ViewDiscipline.Architectural;
+
+        public DisplayStyle DisplayStyle { get; set; } = DisplayStyle.HLR;
+
+        /// <summary>A template sets these for the views that it governs; a sheet or schedule has none.</summary>
+        public bool CanModifyViewDiscipline() => ViewTemplateId == ElementId.InvalidElementId && ViewType != ViewType.DrawingSheet && ViewType != ViewType.Schedule;
+
+        public bool CanModifyDisplayStyle() => CanModifyViewDiscipline();
+
         /// <summary>Stand-in: whether the view shows the element: it is not hidden in it, nor left out of its temporary isolation.</summary>
         internal bool Shows(Element element) => !_hidden.Contains(element.Id) && (_isolated == null || _isolated.Contains(element.Id));
     }

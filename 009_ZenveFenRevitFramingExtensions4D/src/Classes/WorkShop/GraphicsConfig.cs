@@ -9,9 +9,6 @@ using Autodesk.Revit.UI;
 
 using ZenveFen.Utilities;
 
-using MessageBox = ZenveFen.Tools.Forms.GeometryAnalyzerMessageBoxes.MessageBoxEx;
-using MessageBoxButton = ZenveFen.Tools.Forms.GeometryAnalyzerMessageBoxes.MessageBoxExButton;
-using MessageBoxResult = ZenveFen.Tools.Forms.GeometryAnalyzerMessageBoxes.MessageBoxExResult;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 {

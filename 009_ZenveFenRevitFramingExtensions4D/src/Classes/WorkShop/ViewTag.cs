@@ -41,7 +41,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
          {
             if (viewSectionA != null)
             {
-               ParameterUtils.SetParameterValue(viewSectionA, "AssemblyTags", ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(this));
+               ParameterUtils.SetParameterValue(viewSectionA, "AssemblyTags", ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(this));
             }
          }
          catch { }

@@ -96,9 +96,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData {
 
           // If it already exists, OVERRIDE
           if(streamOfAssemblyRepositories.ContainsKey(fieldName)) {
-            streamOfAssemblyRepositories[fieldName] = ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(obj);
+            streamOfAssemblyRepositories[fieldName] = ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(obj);
           }else { // else, save value.
-            streamOfAssemblyRepositories.Add(fieldName, ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(obj));
+            streamOfAssemblyRepositories.Add(fieldName, ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(obj));
           }
 
           entity.Set(field, streamOfAssemblyRepositories);

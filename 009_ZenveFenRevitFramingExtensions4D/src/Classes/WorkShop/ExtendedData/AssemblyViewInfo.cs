@@ -81,9 +81,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData {
 
           // If it already exists, OVERRIDE
           if(data.ContainsKey(AssemblyViewInfoDataPersistance.FieldName)) {
-            data[AssemblyViewInfoDataPersistance.FieldName] = ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(this);
+            data[AssemblyViewInfoDataPersistance.FieldName] = ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(this);
           }else { // else, save value.
-            data.Add(AssemblyViewInfoDataPersistance.FieldName, ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(this));
+            data.Add(AssemblyViewInfoDataPersistance.FieldName, ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(this));
           }
 
           entity.Set(field, data);

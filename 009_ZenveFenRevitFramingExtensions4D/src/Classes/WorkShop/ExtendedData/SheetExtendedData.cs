@@ -50,9 +50,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData {
 
           // If it already exists, OVERRIDE
           if(data.ContainsKey(SheetDataPersistance.FieldName)) {
-            data[SheetDataPersistance.FieldName] = ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(this);
+            data[SheetDataPersistance.FieldName] = ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(this);
           }else { // else, save value.
-            data.Add(SheetDataPersistance.FieldName, ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(this));
+            data.Add(SheetDataPersistance.FieldName, ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(this));
           }
 
           entity.Set(field, data);

@@ -25,6 +25,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx {
     private ScheduleTemplateConfigItem _singleScheduleConfig;
     private AssemblyViewConfig _assemblyViewsConfig;
 
+    /// <summary>
+    /// When the configuration was last saved (UTC); assemblies made with it keep this date.
+    /// </summary>
+    public DateTime Date = DateTime.Now;
+
     public DefaultWorkShopmanager() {
     }
 
@@ -145,6 +150,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx {
       }catch {}
     }
     #endregion
+
+    /// <summary>
+    /// Saves to the workshop drawing configuration folder as "&lt;name&gt;.xml", or
+    /// "&lt;ConfigurationName&gt;.xml" when name is blank. Errors are swallowed.
+    /// </summary>
+    public void Persist(string name = "") {
+      try {
+        Date = DateTime.Now.ToUniversalTime();
+        string path = GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath();
+        if(!System.IO.Directory.Exists(path)) {
+          System.IO.Directory.CreateDirectory(path);
+        }
+        string fileName = string.IsNullOrWhiteSpace(name) ? ConfigurationName : name;
+        ZenveFen.Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, System.IO.Path.Combine(path, fileName + ".xml"));
+      } catch {}
+    }
 
     #region ASSEMBLY CONFIGURATION    Use
     /// <summary>

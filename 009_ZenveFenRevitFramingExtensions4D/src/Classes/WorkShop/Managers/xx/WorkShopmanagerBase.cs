@@ -1,3 +1,4 @@
+using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
@@ -6,7 +7,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
     /// The base of the assembly (workshop drawing) configurations: the sheet, schedule, take-off
     /// and tag templates that the assemblies' views take.
     /// </summary>
-    public abstract class WorkShopmanagerBase
+    public abstract class WorkShopmanagerBase : XmlConfigutationSimpleBase
     {
         public abstract SheetTemplateConfigItem SheetConfig { get; set; }
 
