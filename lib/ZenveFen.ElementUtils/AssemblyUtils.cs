@@ -30,15 +30,6 @@ namespace ZenveFen.ElementUtils
             return assembly.GetTransform();
         }
 
-        /// <summary>
-        /// The member that names the assembly: the first of its members of the assembly's naming
-        /// category; null when it has none.
-        /// </summary>
-        public static Element GetMainElementOfAssembly(this AssemblyInstance assembly)
-        {
-            return GetMembers(assembly).FirstOrDefault(e => e.Category != null && e.Category.Id == assembly.NamingCategoryId);
-        }
-
         /// <summary>The assembly's own members.</summary>
         public static List<Element> GetMembers(this AssemblyInstance assembly)
         {
