@@ -137,8 +137,8 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The built-in parameter's value: a text parameter as it is, any other as Revit shows it; null
-        /// when the element has no such parameter.
+        /// A text parameter as it is, any other as Revit shows it; null when the element has no
+        /// such built-in parameter.
         /// </summary>
         public static string GetParameterValueString(this Element element, BuiltInParameter builtInParameter)
         {
