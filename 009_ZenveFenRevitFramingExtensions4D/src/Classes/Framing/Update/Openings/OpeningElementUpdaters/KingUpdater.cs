@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Opening
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Trimmer;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters
@@ -56,17 +55,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Ope
 
             foreach (var side in new[] { FrameSide.Left, FrameSide.Right })
             {
-                var group = side == FrameSide.Left
-                    ? manager.LeftStuds ?? (manager.LeftStuds = new VerticalFrameSegmentGroup(FrameSide.Left, 0))
-                    : manager.RightStuds ?? (manager.RightStuds = new VerticalFrameSegmentGroup(FrameSide.Right, 0));
-                group.Segments = group.Segments ?? new List<VerticalFrameSegment>();
+                var group = TrimmerUpdater.GetSideGroup(manager, side);
 
                 var isSideValid = side == FrameSide.Left
                     ? fOpening.OpeningInfo.IsOpeningLeftSideValid()
                     : fOpening.OpeningInfo.IsOpeningRightSideValid();
                 if (!isSideValid || !customKingManager.HasCount(side))
                 {
-                    RemoveSide(group);
+                    TrimmerUpdater.RemoveSide(group, _doc);
                     continue;
                 }
 
@@ -78,23 +74,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Ope
                     {
                         _deletedElementManager?.Add(new DeletedVerticalOpeningElementInfo { FrameElementType = StudType.KingStud, FrameSide = side });
                     }
-                    RemoveSide(group);
+                    TrimmerUpdater.RemoveSide(group, _doc);
                     continue;
                 }
 
-                var segment = group.Segments.FirstOrDefault();
-                if (segment == null)
-                {
-                    segment = new VerticalFrameSegment(line, 0, side);
-                    group.Segments.Add(segment);
-                }
-                else
-                {
-                    segment.ProfileCurve = segment.ProfileCurve ?? new ProfileCurve();
-                    segment.ProfileCurve.SetCurve(line);
-                    segment.Side = side;
-                }
-
+                var segment = TrimmerUpdater.SetSideSegment(group, line, side);
                 var block = side == FrameSide.Left
                     ? customKingManager.CustomKingType.CustomKingTypeLeft
                     : customKingManager.CustomKingType.CustomKingTypeRight;
@@ -126,12 +110,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Ope
                 return null;
             }
             return Line.CreateBound(bottom, top);
-        }
-
-        private void RemoveSide(VerticalFrameSegmentGroup group)
-        {
-            group.Segments.ForEach(x => x?.RemoveAllBeams(_doc));
-            group.Segments.Clear();
         }
     }
 }

@@ -63,10 +63,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Tri
 
             foreach (var side in new[] { FrameSide.Left, FrameSide.Right })
             {
-                var group = side == FrameSide.Left
-                    ? manager.LeftStuds ?? (manager.LeftStuds = new VerticalFrameSegmentGroup(FrameSide.Left, 0))
-                    : manager.RightStuds ?? (manager.RightStuds = new VerticalFrameSegmentGroup(FrameSide.Right, 0));
-                group.Segments = group.Segments ?? new List<VerticalFrameSegment>();
+                var group = GetSideGroup(manager, side);
 
                 var isSideValid = side == FrameSide.Left
                     ? fOpening.OpeningInfo.IsOpeningLeftSideValid()
@@ -74,23 +71,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Tri
                 var line = isSideValid && manager.HasCount(side) ? GetTrimmerLine(fOpening, side, manager.TrimmersType) : null;
                 if (line == null)
                 {
-                    group.Segments.ForEach(x => x?.RemoveAllBeams(_doc));
-                    group.Segments.Clear();
+                    RemoveSide(group, _doc);
                     continue;
                 }
 
-                var segment = group.Segments.FirstOrDefault();
-                if (segment == null)
-                {
-                    segment = new VerticalFrameSegment(line, 0, side);
-                    group.Segments.Add(segment);
-                }
-                else
-                {
-                    segment.ProfileCurve = segment.ProfileCurve ?? new ProfileCurve();
-                    segment.ProfileCurve.SetCurve(line);
-                    segment.Side = side;
-                }
+                var segment = SetSideSegment(group, line, side);
 
                 var pushVector = side == FrameSide.Left ? fv.LeftToRight.Negate() : fv.LeftToRight;
                 var customType = side == FrameSide.Left
@@ -99,6 +84,39 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Tri
                 CreateUpdateTrimmerBySide(customType, manager, segment, header, sill, pushVector, 0,
                     fOpening.OpeningInfo.OpeningUID, fOpening.OpeningInfo.OffsetInfo);
             }
+        }
+
+        /// <summary>The manager's group of members on the side, made empty where missing.</summary>
+        public static VerticalFrameSegmentGroup GetSideGroup(TrimmerStudManager manager, FrameSide side)
+        {
+            var group = side == FrameSide.Left
+                ? manager.LeftStuds ?? (manager.LeftStuds = new VerticalFrameSegmentGroup(FrameSide.Left, 0))
+                : manager.RightStuds ?? (manager.RightStuds = new VerticalFrameSegmentGroup(FrameSide.Right, 0));
+            group.Segments = group.Segments ?? new List<VerticalFrameSegment>();
+            return group;
+        }
+
+        /// <summary>The group's segment, made or moved onto the line; its beams stay with it.</summary>
+        public static VerticalFrameSegment SetSideSegment(VerticalFrameSegmentGroup group, Line line, FrameSide side)
+        {
+            var segment = group.Segments.FirstOrDefault();
+            if (segment == null)
+            {
+                segment = new VerticalFrameSegment(line, 0, side);
+                group.Segments.Add(segment);
+                return segment;
+            }
+            segment.ProfileCurve = segment.ProfileCurve ?? new ProfileCurve();
+            segment.ProfileCurve.SetCurve(line);
+            segment.Side = side;
+            return segment;
+        }
+
+        /// <summary>Deletes the members of the group and forgets its segments.</summary>
+        public static void RemoveSide(VerticalFrameSegmentGroup group, Document doc)
+        {
+            group.Segments.ForEach(x => x?.RemoveAllBeams(doc));
+            group.Segments.Clear();
         }
 
         /// <summary>
