@@ -93,9 +93,9 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The point with its Z replaced.
+        /// The point with its Z replaced (by 0 when none is given: the point seen from above).
         /// </summary>
-        public static XYZ GetXYZWithZ(this XYZ point, double z)
+        public static XYZ GetXYZWithZ(this XYZ point, double z = 0)
         {
             return new XYZ(point.X, point.Y, z);
         }

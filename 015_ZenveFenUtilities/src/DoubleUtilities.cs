@@ -107,7 +107,7 @@ namespace ZenveFen.Utilities
         /// True for an angle of a quarter or three quarters of a turn (pi/2 or 3pi/2, any number of
         /// whole turns apart; -pi/2 counts).
         /// </summary>
-        public static bool Is90Or270Angle(double angle)
+        public static bool Is90Or270Angle(this double angle)
         {
             return IsDoublesEqual(Math.Abs(Math.IEEERemainder(angle, Math.PI)), Math.PI / 2);
         }
@@ -120,7 +120,7 @@ namespace ZenveFen.Utilities
         /// <summary>
         /// True for no turn or a whole turn.
         /// </summary>
-        public static bool Is0Or360Angle(double angle)
+        public static bool Is0Or360Angle(this double angle)
         {
             return IsDoublesEqual(Math.IEEERemainder(angle, 2 * Math.PI), 0);
         }

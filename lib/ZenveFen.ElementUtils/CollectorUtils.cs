@@ -103,6 +103,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The views (sheets among them) made for the assembly.
+        /// </summary>
+        public static List<View> GetAllAssemblyViews(this AssemblyInstance assembly)
+        {
+            return new FilteredElementCollector(assembly.Document).OfClass(typeof(View)).Cast<View>()
+                .Where(x => x.AssociatedAssemblyInstanceId == assembly.Id).ToList();
+        }
+
+        /// <summary>
         /// The elements that the view shows; for a schedule, the elements it lists.
         /// </summary>
         public static List<Element> GetElementsOfView(View view)

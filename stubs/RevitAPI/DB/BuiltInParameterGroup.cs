@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
         PG_IDENTITY_DATA = -5000100,
         PG_CONSTRUCTION = -5000106,
         PG_GEOMETRY = -5000107,
-        PG_ELECTRICAL_CIRCUITING = -5000111
+        PG_ELECTRICAL_CIRCUITING = -5000111,
+        PG_DATA = -5000121
     }
 }

@@ -108,6 +108,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         public bool IsRowBeam() => Tag != null && Tag.StartsWith("Row");
 
+        /// <summary>True when the beam has been split into pieces.</summary>
+        public bool HasSplits() => SplittedBeams != null && SplittedBeams.Count > 0;
+
         /// <summary>Deletes the beam and its split pieces from the document and forgets them.</summary>
         public void RemoveAll(Document doc)
         {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
@@ -12,6 +13,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// How many rows of trimmer types an opening's settings keep.
         /// </summary>
         public static int CountOfTrimmerManagers = 3;
+
+        /// <summary>Trimmer managers that hang on this one; their beams go when it is rebuilt.</summary>
+        public List<SingleTrimmerStudManager> Children { get; set; }
 
         public MainTrimmerStudManager()
         {

@@ -1,3 +1,4 @@
+using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers.Doubles;
 using ZenveFen.Revit.FramingExtensions3D.Classes.DataClasses;

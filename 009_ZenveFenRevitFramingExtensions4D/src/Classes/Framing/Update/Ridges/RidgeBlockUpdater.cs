@@ -16,6 +16,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Utilities.SerializationUtils;
 using System.Collections.Generic;
 

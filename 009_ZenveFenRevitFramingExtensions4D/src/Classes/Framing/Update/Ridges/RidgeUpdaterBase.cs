@@ -14,6 +14,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Corners3D15;
 using ZenveFen.Revit.FramingExtensions4D.Ex.State;
 

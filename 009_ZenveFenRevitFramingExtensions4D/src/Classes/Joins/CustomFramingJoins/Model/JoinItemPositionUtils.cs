@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
         }
 
         /// <summary>On a ridge, side 1 is the side of the higher segment.</summary>
-        public static bool IsRidgeHigherSide(JoinItemPossition position)
+        public static bool IsRidgeHigherSide(this JoinItemPossition position)
         {
             return position == JoinItemPossition.InternalSide1 || position == JoinItemPossition.ExternalSide1 || position == JoinItemPossition.CenterSide1;
         }

@@ -48,7 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         {
             try
             {
-                bool rotateBySlope = this.frame.IsBottomRotateBySlope();
+                bool rotateBySlope = this.cwz.IsBottomRotateBySlope();
 
                 var segmentsInSeqience = GetSegmentsInSequence(leftSegments, rightSegments);
                 this.EndPointToEndPointMiter(segmentsInSeqience, rotateBySlope);
@@ -57,16 +57,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 // step below.
                 if (this._isOpeningProfile == false)
                 {
-                    PlateMiterFactory.Create(this.frame, plateType).Miter(segmentsInSeqience, rotateBySlope);
+                    PlateMiterFactory.Create(this.cwz, plateType).Miter(segmentsInSeqience, rotateBySlope);
                 }
 
                 //если предполагаем запиливание под nonsquared тик сверху
-                if (this.frame.GetDefaultFrameInfo().RidgeSettings.IsBottomCornerRidges()
+                if (this.cwz.GetDefaultFrameInfo().RidgeSettings.IsBottomCornerRidges()
                     || _isOpeningProfile)
                 {
                     // The frame's stepped bottom ridge is used, except that an opening profile
                     // with an external ridge block uses that block instead.
-                    var ridgeBlock = this.frame.DefaultFrameInfo.RidgeSettings.SteppedBottomPlateRidge;
+                    var ridgeBlock = this.cwz.DefaultFrameInfo.RidgeSettings.SteppedBottomPlateRidge;
                     
                     //in case if this is opening frame
                     if(_isOpeningProfile && _externalRidgeBlock != null)
@@ -80,7 +80,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     {
                         MiterToSteppedRidge modifiedStudsRidgeProfiles
                             = new MiterToSteppedRidge(
-                                this.frame, ridgeBlock, this._doc, StudType.TopStud);
+                                this.cwz, ridgeBlock, this._doc, StudType.TopStud);
                         modifiedStudsRidgeProfiles.FillPlanesHorInPerpendicularToRidge(segmentsInSeqience, rotateBySlope);
                         
                     }
@@ -88,7 +88,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     {
                         MiterToSteppedRidge modifiedStudsRidgeProfiles
                             = new MiterToSteppedRidge(
-                                this.frame, ridgeBlock, this._doc, StudType.BottomStud);
+                                this.cwz, ridgeBlock, this._doc, StudType.BottomStud);
                         modifiedStudsRidgeProfiles.FillPlanesHorInPerpendicularToRidge(segmentsInSeqience, rotateBySlope);
                     }
                 }
