@@ -29,6 +29,22 @@ namespace Autodesk.Revit.Creation
             return dimension;
         }
 
+        /// <summary>Groups the elements: adds a new group type and a group of that type holding them.</summary>
+        public Autodesk.Revit.DB.Group NewGroup(System.Collections.Generic.ICollection<Autodesk.Revit.DB.ElementId> elementIds)
+        {
+            var type = new Autodesk.Revit.DB.GroupType();
+            _document.AddElement(type);
+            type.Name = "Group " + type.Id.IntegerValue;
+            var group = new Autodesk.Revit.DB.Group(elementIds) { GroupType = type };
+            _document.AddElement(group);
+            foreach (var id in elementIds)
+            {
+                var member = _document.GetElement(id);
+                if (member != null) member.GroupId = group.Id;
+            }
+            return group;
+        }
+
         /// <summary>Places a face-based instance on the face at the location, its X along the reference direction within the face.</summary>
         public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Face face, Autodesk.Revit.DB.XYZ location, Autodesk.Revit.DB.XYZ referenceDirection, Autodesk.Revit.DB.FamilySymbol symbol)
         {

@@ -71,6 +71,9 @@ namespace Autodesk.Revit.DB
         /// <summary>The view that owns a view-specific element; invalid for model elements.</summary>
         public ElementId OwnerViewId { get; set; } = ElementId.InvalidElementId;
 
+        /// <summary>The group the element is a member of, or an invalid id.</summary>
+        public ElementId GroupId { get; internal set; } = ElementId.InvalidElementId;
+
         /// <summary>The assembly the element is a member of, or an invalid id.</summary>
         public ElementId AssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
 
