@@ -76,5 +76,17 @@ namespace ZenveFen.Geometry
         {
             return element?.Location is LocationPoint;
         }
+
+        /// <summary>Whether the element stands on a location curve.</summary>
+        public static bool IsElementCurveBased(this Element element)
+        {
+            return element?.Location is LocationCurve;
+        }
+
+        /// <summary>Whether the element stands on a straight location curve.</summary>
+        public static bool IsElementLineBased(this Element element)
+        {
+            return (element?.Location as LocationCurve)?.Curve is Line;
+        }
     }
 }

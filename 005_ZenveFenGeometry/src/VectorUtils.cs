@@ -15,6 +15,12 @@ namespace ZenveFen.Geometry
             return to - from;
         }
 
+        /// <summary>The unit vector in the plane of the given normal that is perpendicular to the vector.</summary>
+        public static XYZ GetPerpendicularVectorToVectorInPlane(XYZ vector, XYZ planeNormal)
+        {
+            return planeNormal.CrossProduct(vector).Normalize();
+        }
+
         /// <summary>
         /// The unit vector from the curve's start to its end.
         /// </summary>

@@ -30,6 +30,15 @@ namespace ZenveFen.ElementUtils
             return assembly.GetMemberIds().Select(id => assembly.Document.GetElement(id)).Where(e => e != null).ToList();
         }
 
+        /// <summary>
+        /// The main element of the assembly: its first member of the category that names the
+        /// assembly; null when it has none.
+        /// </summary>
+        public static Element GetMainElementOfAssembly(this AssemblyInstance assembly)
+        {
+            return assembly.GetMembers().FirstOrDefault(e => e.Category != null && e.Category.Id == assembly.NamingCategoryId);
+        }
+
         /// <summary>Adds the elements that are in no assembly yet.</summary>
         public static void AddMembers(ref AssemblyInstance assembly, List<Element> elements)
         {

@@ -9,6 +9,18 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static partial class ParameterUtils
     {
+        /// <summary>The element id that the parameter of that name of the element's type holds; null when the type has no such parameter.</summary>
+        public static ElementId GetTypeParameterValueAsElementId(this Element element, string name)
+        {
+            return element?.Document?.GetElement(element.GetTypeId())?.LookupParameter(name)?.AsElementId();
+        }
+
+        /// <summary>The value of the parameter of that name of the element's type as text; null when the type has no such parameter.</summary>
+        public static string GetTypeParameterValueString(this Element element, string name)
+        {
+            return element?.Document?.GetElement(element.GetTypeId())?.GetParameterValueString(name);
+        }
+
         public static bool HasParameter(this Element element, string name)
         {
             return element?.LookupParameter(name) != null;

@@ -33,6 +33,29 @@ namespace ZenveFen.ElementUtils
             return uiDocument.GetSelectionElements().Where(e => filter == null || filter.AllowElement(e)).ToList();
         }
 
+        /// <summary>The selected elements whose category is one of the given ones (by their integer ids).</summary>
+        public static List<Element> GetElementsFromSelection(this UIDocument uiDocument, List<int> categoryIds)
+        {
+            return uiDocument.GetSelectionElements()
+                .Where(e => e.Category != null && categoryIds.Contains(e.Category.Id.IntegerValue))
+                .ToList();
+        }
+
+        /// <summary>The selected family instances that the filter allows.</summary>
+        public static List<FamilyInstance> GetFamilyInstancesFromSelection(this UIDocument uiDocument, ISelectionFilter filter)
+        {
+            return uiDocument.GetElementsFromSelection(filter).OfType<FamilyInstance>().ToList();
+        }
+
+        /// <summary>
+        /// The selected family instances the filter allows; when there are none, the user is asked to
+        /// pick them (an empty list when the user cancels).
+        /// </summary>
+        public static List<FamilyInstance> GetSelectedFamilyInsatncesOrPrompt(this UIDocument uiDocument, ISelectionFilter filter, string prompt)
+        {
+            return uiDocument.GetSelectedElementsOrPrompt(filter, prompt).OfType<FamilyInstance>().ToList();
+        }
+
         /// <summary>
         /// Asks the user to pick one element the filter allows; null when the user cancels. With
         /// clearSelection the selection is emptied first.
@@ -99,6 +122,18 @@ namespace ZenveFen.ElementUtils
             {
                 uiDocument.ShowElements(ids);
             }
+        }
+
+        /// <summary>Makes the elements the selection of the document.</summary>
+        public static void SelectElementsInDocument<T>(this UIDocument uiDocument, IEnumerable<T> elements) where T : Element
+        {
+            uiDocument.SelectElements((elements ?? Enumerable.Empty<T>()).Cast<Element>().ToList());
+        }
+
+        /// <summary>Makes the element the selection; with show, the view is brought to it.</summary>
+        public static void SelectElement(this UIDocument uiDocument, Element element, bool show = false)
+        {
+            uiDocument.SelectElements(new List<Element> { element }, show);
         }
 
         public static void SelectElements(this List<Element> elements, UIDocument uiDocument, bool show = false)

@@ -68,7 +68,7 @@ namespace ZenveFen.Utilities.SerializationUtils
         /// Reads an object of the given type from XML text. With catchExceptions a failed read gives
         /// null instead of throwing.
         /// </summary>
-        public static object DeserializeXml(string xml, Type oSerializationClass, bool catchExceptions)
+        public static object DeserializeXml(string xml, Type oSerializationClass, bool catchExceptions = true)
         {
             try
             {

@@ -47,6 +47,14 @@ namespace ZenveFen.ElementUtils.PartUtilities
                 .ToList();
         }
 
+        /// <summary>The parts that the part maker made.</summary>
+        public static List<Part> GetParts(this PartMaker partMaker)
+        {
+            return new FilteredElementCollector(partMaker.Document).OfClass(typeof(Part)).Cast<Part>()
+                .Where(p => p.PartMaker?.Id == partMaker.Id)
+                .ToList();
+        }
+
         /// <summary>The parts made from the part by dividing it, at any depth.</summary>
         public static List<Part> GetAllPartsHavingSplits(Part part)
         {

@@ -10,6 +10,8 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
 
+        public Curve this[int index] => _items[index];
+
         public void Append(Curve curve) => _items.Add(curve);
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();

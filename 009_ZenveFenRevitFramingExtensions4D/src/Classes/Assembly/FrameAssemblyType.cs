@@ -6,6 +6,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
     public enum FrameAssemblyType
     {
         Frame,
+        Standard = Frame,
         FramedPart,
         NonFramedPart
     }

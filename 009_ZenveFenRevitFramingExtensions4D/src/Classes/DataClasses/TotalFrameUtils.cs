@@ -1471,12 +1471,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-        public static Boolean HasFrameInfo(Element element)
+        public static Boolean HasFrameInfo(this Element element)
         {
             return HasFrameInfo(new FramingHost(element));
         }
 
 
+
+        /// <summary>Whether the element holds the stud info of a framed element.</summary>
+        public static bool HasStudInfo(this Element element) => StudInfo.HasStudInfo(element);
 
         public static Boolean HasPartParentHasFrameInfo(Element element)
         {

@@ -30,6 +30,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             Settings[key] = Serializer.SerializeXml(value);
         }
 
+        /// <summary>Drops the value stored under the key.</summary>
+        public void RemoveSerializedSetting(string key)
+        {
+            Settings?.Remove(key);
+        }
+
         /// <summary>False when the key is missing or its text does not read back as a T.</summary>
         public bool GetSerializedSetting<T>(string key, out T value)
         {

@@ -119,7 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>The openings one by one: those a joined opening joins (and itself with includeJoined), else itself.</summary>
-        public List<FrameOpening> GetSingleFrameOpenings(bool includeJoined)
+        public List<FrameOpening> GetSingleFrameOpenings(bool includeJoined = false)
         {
             if (!IsJoinedOpening())
             {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
-using ZenveFen.Utilities.StringUtils;
 using static ZenveFen.Revit.FramingExtensions4D.GLOBAL_STATE;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort.SortMarkers

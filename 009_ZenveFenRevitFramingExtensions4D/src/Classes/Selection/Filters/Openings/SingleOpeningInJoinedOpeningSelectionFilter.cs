@@ -134,7 +134,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Openings
         {
             openingUid = null;
             FrameOpening trimmerOpening;
-            FrameOpening kingStudOpening;
+            FrameOpening kingStudOpening = null;
             // The || stops at the first match, so when a trimmer matches the king stud search
             // never runs and kingStudOpening stays null.
             var res = frame.SearchJoinedOpeningMostLeftRightTrimmerStuds(element.UniqueId, out trimmerOpening) != null ||
