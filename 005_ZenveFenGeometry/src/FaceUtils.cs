@@ -34,6 +34,36 @@ namespace ZenveFen.Geometry
             return faces;
         }
 
+        /// <summary>
+        /// The faces of the solids of the element's geometry, read with the options given; the faces
+        /// of a family's geometry instance in the family's coordinates, with the instance's transform
+        /// (identity for an element without an instance).
+        /// </summary>
+        public static List<Face> GetFacesAll(this Element element, out Transform transform, bool computeReferences = true, bool includeNonVisibleObjects = false)
+        {
+            transform = Transform.Identity;
+            var options = new Options { ComputeReferences = computeReferences, IncludeNonVisibleObjects = includeNonVisibleObjects };
+            var faces = new List<Face>();
+            GeometryElement geometry = element.get_Geometry(options);
+            if (geometry == null)
+            {
+                return faces;
+            }
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Solid solid)
+                {
+                    faces.AddRange(solid.Faces.Cast<Face>());
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    transform = instance.Transform;
+                    faces.AddRange(instance.GetSymbolGeometry().OfType<Solid>().SelectMany(s => s.Faces.Cast<Face>()));
+                }
+            }
+            return faces;
+        }
+
         private static void AddFaces(GeometryElement geometry, Transform transform, bool placed, List<FaceAndTransfom> faces)
         {
             if (geometry == null)

@@ -79,6 +79,34 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// Asks the user to pick one element the filter allows, and gives the point picked on it;
+        /// null (and no point) when the user cancels.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(this UIDocument uiDocument, ObjectType objectType, ISelectionFilter filter, string prompt, out XYZ pickedPoint, bool clearSelection = false)
+        {
+            pickedPoint = null;
+            if (clearSelection)
+            {
+                uiDocument.ClearSelection();
+            }
+            try
+            {
+                var reference = uiDocument.Selection.PickObject(objectType, filter, prompt);
+                var element = uiDocument.Document.GetElement(reference);
+                if (element == null || (filter != null && !filter.AllowElement(element)))
+                {
+                    return null;
+                }
+                pickedPoint = reference.GlobalPoint;
+                return element;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
         /// The selected elements the filter allows; when there are none, the user is asked to pick
         /// them (an empty list when the user cancels).
         /// </summary>

@@ -32,6 +32,24 @@ namespace ZenveFen.ElementUtils.PartUtilities
         }
 
         /// <summary>
+        /// Of the faces (in coordinates that the transform places), the planar face that faces the
+        /// given normal; where several do, the largest. Null when none does.
+        /// </summary>
+        public static PlanarFace GetPartFrontFace(this List<Face> faces, Transform transform, XYZ normal)
+        {
+            return faces.OfType<PlanarFace>()
+                .Where(f => transform.OfVector(f.FaceNormal).IsAlmostEqualTo(normal))
+                .OrderByDescending(f => f.Area)
+                .FirstOrDefault();
+        }
+
+        /// <summary>The front face of the part among its faces given; see GetPartFrontFace(faces, transform, normal).</summary>
+        public static PlanarFace GetPartFrontFace(this Part part, List<Face> faces, Transform transform, XYZ normal)
+        {
+            return faces.GetPartFrontFace(transform, normal);
+        }
+
+        /// <summary>
         /// The parts in use made from the element (a host or a part), directly or through parts
         /// divided from them: the parts that are not divided further.
         /// </summary>

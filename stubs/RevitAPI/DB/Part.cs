@@ -25,6 +25,33 @@ namespace Autodesk.Revit.DB
         /// <summary>The category of the element the part was first made from.</summary>
         public ElementId OriginalCategoryId => get_Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY_ID)?.AsElementId() ?? ElementId.InvalidElementId;
 
+        private readonly Dictionary<string, double> _faceOffsets = new Dictionary<string, double>();
+
+        /// <summary>Stand-in: a planar face of the part is known by its normal and its distance from the origin along it.</summary>
+        private static string FaceKey(Face face)
+        {
+            var planar = face as PlanarFace;
+            if (planar == null) return null;
+            return planar.FaceNormal.ToString() + "|" + System.Math.Round(planar.Origin.DotProduct(planar.FaceNormal), 9);
+        }
+
+        /// <summary>Stand-in: the planar faces of the part can be offset.</summary>
+        public bool CanOffsetFace(Face face) => FaceKey(face) != null;
+
+        /// <summary>Stand-in: the offset set for the face is kept; the part's geometry is not moved by it.</summary>
+        public void SetFaceOffset(Face face, double offset)
+        {
+            if (!CanOffsetFace(face)) throw new Autodesk.Revit.Exceptions.ArgumentException("The face can't be offset.");
+            _faceOffsets[FaceKey(face)] = offset;
+        }
+
+        public double GetFaceOffset(Face face)
+        {
+            double offset;
+            string key = FaceKey(face);
+            return key != null && _faceOffsets.TryGetValue(key, out offset) ? offset : 0;
+        }
+
         public ICollection<LinkElementId> GetSourceElementIds() => _sourceIds.Select(id => new LinkElementId(id)).ToList();
 
         /// <summary>Stand-in: for a divided part, the part it was divided from.</summary>

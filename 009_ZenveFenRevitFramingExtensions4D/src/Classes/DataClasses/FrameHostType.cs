@@ -10,6 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         RoofFrame,
         TrussFrame,
         RafterFrame,
-        CltFrame
+        CltFrame,
+        NONE
     }
 }

@@ -119,7 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         /// getButtConnected picks butt over L settings, and IsFirst picks the first over the second
         /// layer, giving four outcomes.
         /// </summary>
-        internal PartConnectionSettings GetSettings( PartJoinInfo partJoinInfo, bool getButtConnected )
+        internal PartConnectionSettings GetSettings( PartJoinInfo partJoinInfo, bool getButtConnected = false )
             {
             if( getButtConnected )
                 {

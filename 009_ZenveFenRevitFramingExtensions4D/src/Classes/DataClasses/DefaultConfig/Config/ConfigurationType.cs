@@ -36,6 +36,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         SecondaryFrame,
 
         [LocalizationKey("enumFrameLayerTypeVerticalSiding", "Vertical Siding")]
-        VerticalSiding
+        VerticalSiding,
+
+        [LocalizationKey("enumValueFloor", "Floor")]
+        Floor,
+
+        [LocalizationKey("enumValueCustomBoundaryLayers", "Custom Boundary Layers")]
+        CUSTOMBOUNDARYLAYERS
     }
 }

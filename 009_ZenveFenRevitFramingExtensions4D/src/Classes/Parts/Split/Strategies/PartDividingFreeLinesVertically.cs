@@ -71,7 +71,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 sheathingLayout.HorizontalSheatingPlacementDirection = oldSelectedSplitDirection;
             }
 
-            GetMostDistantPointsOfElement(part, direction, FrameV.Normal, FrameV.BottomToTop, out XYZ dirFirstPoint, out XYZ dirLastPoint);
+            part.GetMostDistantPointsOfElement(direction, FrameV.Normal, FrameV.BottomToTop, out XYZ dirFirstPoint, out XYZ dirLastPoint);
 
             XYZ dividePossitionsFromStart = dirFirstPoint;
             XYZ dividePossitionsFromEnd = dirLastPoint;
@@ -222,7 +222,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 var leftToRight = GetLeftToRightDirection();
                 // Only members parallel to the left-to-right direction, in either sense, can give
                 // a horizontal cut.
-                beamsToSplitFromAll = beamsToSplitFromAll.Where(x => IsVectorsEqualAnySide(x.SegmentLine.Direction, leftToRight)).ToList();
+                beamsToSplitFromAll = beamsToSplitFromAll.Where(x => x.SegmentLine.Direction.IsVectorsEqualAnySide(leftToRight)).ToList();
 
                 if (!PartSplitter.NewNRoundSplitingAlgorithm && sheathingLayout.SplitByParameterOnlyIfCurveIsCrossingOrOnPartBounds)
                     beamsToSplitFromAll = new SplitChecker().FirstRoundSplitFilterBeamsWithSplitParameter(beamsToSplitFromAll, bp, _splitPriority);
@@ -230,7 +230,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
                 var bottomToTopDirection = frameVectors.BottomToTop;
 
-                GetMostDistantPointsOfElement(part, bottomToTopDirection, frameVectors.Normal, bottomToTopDirection,
+                part.GetMostDistantPointsOfElement(bottomToTopDirection, frameVectors.Normal, bottomToTopDirection,
                     out var dividePossitionsFromStart, out var dividePossitionsFromEnd);
 
                 var firstLine = bp.GetLineBetweenBounds(dividePossitionsFromStart, false);
@@ -251,8 +251,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     {
                         // Only points strictly between the bottom and top extremes of the part
                         // make a cut; members at or beyond the edges are skipped.
-                        if (GetVector(dividePossitionsFromStart, point).IsVectorPointingToSide(frameVectors.BottomToTop)
-                            && GetVector(dividePossitionsFromEnd, point).IsVectorPointingToSide(frameVectors.BottomToTop.Negate()))
+                        if (dividePossitionsFromStart.GetVector(point).IsVectorPointingToSide(frameVectors.BottomToTop)
+                            && dividePossitionsFromEnd.GetVector(point).IsVectorPointingToSide(frameVectors.BottomToTop.Negate()))
                         {
                             var distance = GetDistance(dividePossitionsFromStart, point, frameVectors.BottomToTop);
                             var moveRight = Transform.CreateTranslation(bottomToTopDirection * distance);
@@ -357,7 +357,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                             newDivisionPointFromStart = ChangePointsIsExternalSplitsExistsInCurrentRange(externalSplits,
                                 currendDivisionPossitionFromStart, newDivisionPointFromStart, direction, ref sicOrder);
 
-                            double anotherPointDelta = GetDistanceWithSign(newDivisionPointFromStart, currendDivisionPossitionFromEnd, direction);
+                            double anotherPointDelta = newDivisionPointFromStart.GetDistanceWithSign(currendDivisionPossitionFromEnd, direction);
 
                             // A line is placed only while the new position is still before the end
                             // point by more than the short curve tolerance; a cut closer than that
@@ -413,7 +413,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                             newDivisionPointFromStart = ChangePointsIsExternalSplitsExistsInCurrentRange(externalSplits,
                                 currendDivisionPossitionFromStart, newDivisionPointFromStart, direction, ref sicOrder);
 
-                            double anotherPointDelta = GetDistanceWithSign(newDivisionPointFromStart, currendDivisionPossitionFromEnd, direction);
+                            double anotherPointDelta = newDivisionPointFromStart.GetDistanceWithSign(currendDivisionPossitionFromEnd, direction);
 
                             // A step from the start is accepted when more than a sheet width is
                             // left before the end front, or when any positive distance is left at
@@ -454,7 +454,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
                             // The remaining distance is measured against the start front after
                             // this pass's start step, so the two fronts cannot cross.
-                            double anotherPointDelta2 = GetDistanceWithSign(newDivisionPointFromEnd, currendDivisionPossitionFromStart, direction.Negate());
+                            double anotherPointDelta2 = newDivisionPointFromEnd.GetDistanceWithSign(currendDivisionPossitionFromStart, direction.Negate());
 
 
                             bool endOnEnd2 = anotherPointDelta2 > (sheetDimensions.Width);
@@ -498,8 +498,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             if (externalSplits.Any())
             {
                 var externalSplit = externalSplits.FirstOrDefault(x =>
-                GetVector(currendDivisionPossitionFromStart, x.SplitCurve.GetEndPoint(0)).IsVectorPointingToSide(direction)
-                && GetVector(x.SplitCurve.GetEndPoint(0), newDivisionPointFromStart).IsVectorPointingToSide(direction));
+                currendDivisionPossitionFromStart.GetVector(x.SplitCurve.GetEndPoint(0)).IsVectorPointingToSide(direction)
+                && x.SplitCurve.GetEndPoint(0).GetVector(newDivisionPointFromStart).IsVectorPointingToSide(direction));
 
                 if (externalSplit != null)
                 {
@@ -550,8 +550,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                             var point = ((Curve)beam.SegmentLine).GetEndPoint(0);
                             // Cuts are made only at members lying strictly between the start and
                             // end division points.
-                            if (GetVector(divideStartPoint, point).IsVectorPointingToSide(direction)
-                                && GetVector(divideEndPoint, point).IsVectorPointingToSide(direction.Negate()))
+                            if (divideStartPoint.GetVector(point).IsVectorPointingToSide(direction)
+                                && divideEndPoint.GetVector(point).IsVectorPointingToSide(direction.Negate()))
                             {
                                 var splittingCurve = bp.GetLineBetweenBounds(point, false);
                                 if (splittingCurve != null)

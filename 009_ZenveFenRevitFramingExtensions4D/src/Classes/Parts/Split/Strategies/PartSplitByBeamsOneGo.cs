@@ -120,7 +120,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
             // The opening-side splits sit between the start and end lines, and they use the same
             // left and right extremes.
-            if (IsSplitRequired(sheathingLayout.SplitVerticalyNearOpeningType))
+            if (sheathingLayout.SplitVerticalyNearOpeningType.IsSplitRequired())
             {
                 AddSplitsOnOpeningSide(bp, leftPoint, rightPoint, direction);
             }

@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
         /// <summary>
         /// This overload leaves OriginalCurve null.
         /// </summary>
-        public SplittingCurve(Curve intersectionLine, string tag, bool intersectsOuterProfile = false, bool isInnerSplittingCurve = false,Element splitCurveGeneratingElement = null)
+        public SplittingCurve(Curve intersectionLine, string tag = null, bool intersectsOuterProfile = false, bool isInnerSplittingCurve = false,Element splitCurveGeneratingElement = null)
         {
             SplitCurve = intersectionLine;
             Tag = tag;
