@@ -26,6 +26,14 @@ namespace ZenveFen.ElementUtils
             return document.DisplayUnitSystem;
         }
 
+        /// <summary>
+        /// The position of the document's project base point.
+        /// </summary>
+        public static XYZ GetProjectBaseCoordinate(this Document document)
+        {
+            return BasePoint.GetProjectBasePoint(document).Position;
+        }
+
         public static void DeleteElement(this Document document, Element element)
         {
             document.Delete(element.Id);
@@ -59,6 +67,22 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>Deletes the elements that are still in the document.</summary>
+        public static void DeleteElements<T>(this IEnumerable<T> elements, Document document) where T : Element
+        {
+            Delete(elements, document);
+        }
+
+        /// <summary>Deletes the elements of these ids that are still in the document.</summary>
+        public static void DeleteElements(this IEnumerable<ElementId> elementIds, Document document)
+        {
+            var ids = (elementIds ?? Enumerable.Empty<ElementId>()).Where(id => id != null && document.GetElement(id) != null).Distinct().ToList();
+            if (ids.Count > 0)
+            {
+                document.Delete(ids);
+            }
+        }
+
+        /// <summary>Deletes the elements that are still in the document.</summary>
         public static void Delete<T>(IEnumerable<T> elements, Document document) where T : Element
         {
             var ids = (elements ?? Enumerable.Empty<T>())
@@ -70,6 +94,12 @@ namespace ZenveFen.ElementUtils
             {
                 document.Delete(ids);
             }
+        }
+
+        /// <summary>Deletes the element from its document.</summary>
+        public static void DeleteElement(this Element element)
+        {
+            element?.Document.Delete(element.Id);
         }
     }
 }
