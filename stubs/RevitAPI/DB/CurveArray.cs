@@ -10,8 +10,6 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
 
-        public Curve this[int index] => _items[index];
-
         public void Append(Curve curve) => _items.Add(curve);
 
         public Curve this[int index]
