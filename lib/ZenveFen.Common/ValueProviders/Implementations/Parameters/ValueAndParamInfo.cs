@@ -1,6 +1,0 @@
-namespace ZenveFen.Common.ValueProviders.Implementations.Parameters
-{
-    public class ValueAndParamInfo
-    {
-    }
-}
