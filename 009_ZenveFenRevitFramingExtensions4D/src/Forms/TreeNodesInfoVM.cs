@@ -5,7 +5,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using Autodesk.Revit.DB.Structure;
-using static ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {

@@ -13,6 +13,7 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Layout;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Shared;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.SplitExtentions;
+using ZenveFen.SplitExtentions.Models;
 using ZenveFen.Utilities.ErrorLogUtils;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
