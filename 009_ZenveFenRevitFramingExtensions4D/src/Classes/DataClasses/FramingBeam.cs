@@ -34,6 +34,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             Initalize(beam, tag);
         }
 
+        /// <summary>
+        /// A new beam in the place of previous: it keeps previous's settings and placing line, not
+        /// its split pieces, which belong to the old element.
+        /// </summary>
+        public FramingBeam(Element beam, FramingBeam previous, string tag)
+        {
+            Initalize(beam, tag);
+            if (previous != null)
+            {
+                Settings = previous.Settings?.ToList() ?? new List<StringSetting>();
+                LocationCurve = previous.LocationCurve;
+            }
+        }
+
         /// <summary>Unique id of the beam element.</summary>
         public string UID { get; set; }
 

@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObject
         /// <summary>
         /// Makes sure a main tab has its further tabs, of its own kind.
         /// </summary>
-        public void InitAdditionalTabs(bool isDetailsOnHorizontal, bool isDetailsOnStud)
+        public void InitAdditionalTabs(bool isDetailsOnHorizontal = false, bool isDetailsOnStud = false)
         {
             if (AdditionalTabs == null)
             {

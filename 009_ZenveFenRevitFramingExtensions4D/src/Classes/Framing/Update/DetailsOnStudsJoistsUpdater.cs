@@ -11,7 +11,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Base;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {

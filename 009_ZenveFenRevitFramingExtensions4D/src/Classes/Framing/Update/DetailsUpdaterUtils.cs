@@ -4,8 +4,6 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.LevelComboBox;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Geometry;

@@ -9,25 +9,16 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.LevelComboBox;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Marks.Display.Views;
 using Autodesk.Revit.UI;
-using ZenveFen.Revit.UI;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Commands.Screws;
 using System.Windows.Media.Media3D;
 using HelixToolkit.Wpf;
 using System.Windows.Controls;
 
-using ZenveFen.Revit.FramingExtensions4D.External.ExternalEvents.Screw;
 using Autodesk.Revit.UI.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.ScrewBuilder;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ScrewBuilder;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Section;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {

@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Utils;
 using ZenveFen.Revit.SortAndCope.Utilities;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.ByRoom.ByRoofTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TrimmerFramingAssigner.OpeningLinks.DirectOverTopBeam.MapLinker.Wall;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TrimmerFramingAssigner.OpeningLinks.DirectOverTopBeam.MapLinker.Wall.MakeMapJoin;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Geometry.Intersection;
 using ZenveFen.ElementExtentions;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ViewModels;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details
 {

@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
-using ZenveFen.Revit.Extentions.Types;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Settings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.TypeValue;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
-using ZenveFen.Revit.FramingExtensions4D.Utils.Geometry;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates;
 

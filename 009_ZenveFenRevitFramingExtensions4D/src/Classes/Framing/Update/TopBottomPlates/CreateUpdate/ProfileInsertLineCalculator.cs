@@ -6,7 +6,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataHolders;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -39,7 +38,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
       try {
         if(insertCurve is Arc) return insertCurve;
         if(leftLengthen == null && rightLengthen == null) return insertCurve;
-        Curve unboundInsert = insertCurve.MakeUnbound();
+        Curve unboundInsert = insertCurve.Clone();
+        unboundInsert.MakeUnbound();
         // The right end goes first and keeps the current start point. The left step then reads
         // GetEndPoint(1) of the updated curve, so both moved ends survive.
         if(rightLengthen?.Plane != null) {
@@ -70,7 +70,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
       try {
         if(insertCurve is Arc) return insertCurve;
         if(leftLengthen == null && rightLengthen == null) return insertCurve;
-        Curve unboundInsert = insertCurve.MakeUnbound();
+        Curve unboundInsert = insertCurve.Clone();
+        unboundInsert.MakeUnbound();
         if(rightLengthen?.Plane != null) {
           XYZ rightIntersect = unboundInsert.CurvePlaneIntersection(Plane.CreateByNormalAndOrigin(rightLengthen.Plane.Normal, endOrigin), true);
           if(rightIntersect != null) insertCurve = LineUtils.NewLineBound(insertCurve.GetEndPoint(0), rightIntersect);

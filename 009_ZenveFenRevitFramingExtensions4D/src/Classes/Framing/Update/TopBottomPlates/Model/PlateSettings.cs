@@ -1,8 +1,6 @@
 using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.StartingEnd;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.WeldingJoins.Angled;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model

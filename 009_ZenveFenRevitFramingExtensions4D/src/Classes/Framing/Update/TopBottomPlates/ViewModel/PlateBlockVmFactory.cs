@@ -5,19 +5,12 @@ using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
-using ZenveFen.Revit.WPFStyles.PropertyGridHelpers;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Curtain.Model;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Layered.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ExtensibleSchemas.FrameConfigurationSchemas;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DataModels;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Utils.FramingSettingsUtilitiesClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using Autodesk.Revit.DB.Visual;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
@@ -25,7 +18,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 using static Autodesk.Revit.DB.SpecTypeId;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Services;
 using Prism.Events;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 
