@@ -256,7 +256,7 @@ namespace ZenveFen.Geometry
             return false;
         }
 
-        public static Curve ReverseCurve(Curve curve)
+        public static Curve ReverseCurve(this Curve curve)
         {
             return curve.CreateReversed();
         }

@@ -83,6 +83,21 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
+        /// <summary>
+        /// The face that the reference points at, with the transform of its element when the element
+        /// is an instance (whose faces are given in its type's coordinates); null when it points at
+        /// no face.
+        /// </summary>
+        public static FaceAndTransfom GetFaceFromReference(this Reference reference, Document document)
+        {
+            Element element = reference == null ? null : document?.GetElement(reference);
+            if (!(element?.GetGeometryObjectFromReference(reference) is Face face))
+            {
+                return null;
+            }
+            return new FaceAndTransfom(face, (element as Instance)?.GetTransform()) { Element = element };
+        }
+
         public static XYZ GetNormal(this Face face)
         {
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));

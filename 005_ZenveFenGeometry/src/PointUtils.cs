@@ -103,7 +103,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The distance of the points seen from above (their Z left out).
         /// </summary>
-        public static double Get2DDistance(XYZ point1, XYZ point2)
+        public static double Get2DDistance(this XYZ point1, XYZ point2)
         {
             return GetXYZWithZ(point1, 0).DistanceTo(GetXYZWithZ(point2, 0));
         }
@@ -127,7 +127,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The corner of the points' box with the smallest coordinates.
         /// </summary>
-        public static XYZ GetXYZMinFromMany(IEnumerable<XYZ> points)
+        public static XYZ GetXYZMinFromMany(this IEnumerable<XYZ> points)
         {
             return new XYZ(points.Min(x => x.X), points.Min(x => x.Y), points.Min(x => x.Z));
         }
@@ -135,7 +135,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The corner of the points' box with the largest coordinates.
         /// </summary>
-        public static XYZ GetXYZMaxFromMany(IEnumerable<XYZ> points)
+        public static XYZ GetXYZMaxFromMany(this IEnumerable<XYZ> points)
         {
             return new XYZ(points.Max(x => x.X), points.Max(x => x.Y), points.Max(x => x.Z));
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.UI.Selection;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementUtils
 {
@@ -53,6 +54,30 @@ namespace ZenveFen.ElementUtils
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Asks the user to pick one object (an element, a face...) the filter allows; null when the
+        /// user cancels.
+        /// </summary>
+        public static Reference PromptUserToSelectInModelReference(this UIDocument uiDocument, ObjectType objectType, ISelectionFilter filter, string prompt)
+        {
+            try
+            {
+                var reference = uiDocument.Selection.PickObject(objectType, filter, prompt);
+                return reference != null && (filter == null || filter.AllowReference(reference, reference.GlobalPoint)) ? reference : null;
+            }
+            catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>Asks the user to pick a planar face; null when the user cancels.</summary>
+        public static FaceAndTransfom PromptToSelectPlanarFace(this UIDocument uiDocument, string prompt)
+        {
+            var filter = new SelectionFilter.PlanarFaceSelectionFilter(uiDocument.Document);
+            return filter.GetFaceFromReference(PromptUserToSelectInModelReference(uiDocument, ObjectType.Face, filter, prompt));
         }
 
         /// <summary>

@@ -50,6 +50,9 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the geometry the host gave the element, none by default; a kind of element may build its own.</summary>
         public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
 
+        /// <summary>The geometry object that the reference points at.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) => reference?.GeometryObject;
+
         public Category Category { get; set; }
 
         public Location Location { get; set; }

@@ -1259,7 +1259,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                   // Without mitering on walls, the angle is shared between the triangle segment
                   // and the first other bottom segment: each takes the smaller angle against the
                   // other's in-plane normal. The sign is flipped on the side facing the joint.
-                  if (!frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value && GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall) {
+                  if (!frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value && GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame) {
                      var notTriangleSeg = neededBottom.LeftSegmentGroup.Segments.Find(x => x.UID != bottomSegment.UID);
                      if (notTriangleSeg==null){
                      notTriangleSeg = neededBottom.RightSegmentGroup.Segments.Find(x => x.UID != bottomSegment.UID);
@@ -1617,7 +1617,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       /// </summary>
       private void ModifyProfileIfNotRotateBySlope(ProfileCurveModel frameHostProfileCurveModel) {
          try {
-            if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall) {
+            if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame) {
                var p1 = frameHostProfileCurveModel.AllCurves[0].GetEndPoint(0);
                var l = LineUtils.NewLineBound(p1 + DatumPlane.Normal * 5, p1 + DatumPlane.Normal.Negate() * 5);
                var pintsc = DatumPlane.CurvePlaneIntersection(l);
@@ -1654,7 +1654,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      }
                      CloseLines(frameHostProfileCurveModel.BottomCurves, areConnected);
                   } else
-                  if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall && !isPartHost) {
+                  if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame && !isPartHost) {
                      oldR = true;
                      var offsetToCenter = GetDistanceFromFrameHostExternalSideToTopOfThisFrameLayer();
                      var areConnected = FrameProfileRecalulatorDifferentSlopedOffsets.GetIsCurvesIsConnectedMatrix(frameHostProfileCurveModel.BottomCurves, Frame.CommonWallFrameInfo.FrameV.LeftToRight);
@@ -1701,7 +1701,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      }
                      CloseLines(frameHostProfileCurveModel.TopCurves, areConnected);
                   } else
-                  if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall && !isPartHost) {
+                  if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame && !isPartHost) {
                      var areConnected = FrameProfileRecalulatorDifferentSlopedOffsets.GetIsCurvesIsConnectedMatrix(frameHostProfileCurveModel.TopCurves, Frame.CommonWallFrameInfo.FrameV.LeftToRight);
                      oldL = true;
                      var offsetToCenter = GetDistanceFromFrameHostExternalSideToBottomOfThisFrameLayer();
@@ -1941,7 +1941,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       /// </summary>
       public bool IsProfileRecalculationRequred(ProfileCurveModel frameHostProfileCurveModel) {
          var b = IsProfileRecalculationRequiredBecauseOfDifferentSlopedHorOffsetsOrBottomTopRotateBySlope(frameHostProfileCurveModel);
-         if (!b && (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wall)) {
+         if (!b && (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)) {
             return true;
          }
          return b;
@@ -1984,7 +1984,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      if (bvv) {
                         b = true;
                      }
-                     if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall && !b) {
+                     if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame && !b) {
                         b = frameHostProfileCurveModel.BottomCurves.Any(x => !x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight));
                      }
                   }
@@ -1993,7 +1993,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      if (bvv) {
                         b = true;
                      }
-                     if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wall && !b) {
+                     if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame && !b) {
                         b = frameHostProfileCurveModel.TopCurves.Any(x => !x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight));
                      }
                   }

@@ -128,6 +128,43 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark
                    || st == StudType.TopTrimmerStud || st == StudType.BottomTrimmerStud;
         }
 
+        public static bool IsTopBottomCripples(this StudType st)
+        {
+            return st == StudType.TopCrippleStud || st == StudType.BottomCripleStud;
+        }
+
+        public static bool IsTopBottomTrimmers(this StudType st)
+        {
+            return st == StudType.TopTrimmerStud || st == StudType.BottomTrimmerStud;
+        }
+
+        public static bool IsKingTrimmer(this StudType st)
+        {
+            return st == StudType.KingStud || st == StudType.TrimmerStud;
+        }
+
+        public static bool IsTopSupportHeader(this StudType st)
+        {
+            return st == StudType.TopSupportHeaderStud;
+        }
+
+        /// <summary>
+        /// The horizontal members over an opening: its header, the bottom of its header frame and
+        /// its top support header.
+        /// </summary>
+        public static bool IsHeaderLikeStud(this StudType st)
+        {
+            return st == StudType.HeaderStud || st == StudType.HeaderFrameBottom || st == StudType.TopSupportHeaderStud;
+        }
+
+        /// <summary>
+        /// The horizontal members under an opening: its sill and the bottom of its sill frame.
+        /// </summary>
+        public static bool IsSillLikeStud(this StudType st)
+        {
+            return st == StudType.SillStud || st == StudType.SillFrameBottom;
+        }
+
         public static bool IsTopCoverOrBottomPad(this StudType st)
         {
             return st == StudType.TopCover || st == StudType.BottomPad;

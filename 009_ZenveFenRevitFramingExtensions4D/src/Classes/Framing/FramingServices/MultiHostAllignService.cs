@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using Ac.ProgressBar;
 using Ac.Mui;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.ElementUtils.SelectionFilter;

@@ -554,7 +554,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                 // container instead of in one run.
                 if (StudTypeUtilities.IsVerticalNogging(_noggingInfo.StudsType) && ConfigurationTypeUtils.IsSidingConfiguration(_ct))
                 {
-                    if (_noggingInfo.Limits.PlacementLimits != NoggingPlacementLimits.None)
+                    if (_noggingInfo.Limits.PlacementLimits != NoggingPlacementLimits.All)
                     {
                         cjdaForJoin = true;
                     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Utilities;

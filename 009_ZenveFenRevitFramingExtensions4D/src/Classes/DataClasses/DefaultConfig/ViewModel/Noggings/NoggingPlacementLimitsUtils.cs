@@ -1,0 +1,42 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings
+{
+    public static class NoggingPlacementLimitsUtils
+    {
+        /// <summary>True for the limits that place noggings at openings (of some kind) only.</summary>
+        public static bool AllowsOnlyOnSomeKindOfOpening(NoggingPlacementLimits limits)
+        {
+            switch (limits)
+            {
+                case NoggingPlacementLimits.OnlyOpenings:
+                case NoggingPlacementLimits.OnlyWindowsCat:
+                case NoggingPlacementLimits.OnlyDoorsCat:
+                case NoggingPlacementLimits.OnlyOpeningsCat:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>The caption that the settings show for the limit.</summary>
+        public static string GetCaption(NoggingPlacementLimits limits)
+        {
+            switch (limits)
+            {
+                case NoggingPlacementLimits.SkipOpenings:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementSkipOpenings", "Skip Openings");
+                case NoggingPlacementLimits.OnlyOpenings:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementOnlyOpenings", "Only Openings");
+                case NoggingPlacementLimits.OnlyWindowsCat:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementOnlyWindowsCat", "Only Windows");
+                case NoggingPlacementLimits.OnlyDoorsCat:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementOnlyDoorsCat", "Only Doors");
+                case NoggingPlacementLimits.OnlyOpeningsCat:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementOnlyOpeningsCat", "Only Openings (Opening Category)");
+                default:
+                    return FramingLocalizationUtils.GetString("globalCaptionNoggingPlacementAll", "All");
+            }
+        }
+    }
+}
