@@ -106,6 +106,20 @@ namespace ZenveFen.Geometry
             return results[0].XYZPoint;
         }
         /// <summary>
+        /// The first point where the two curves meet, both first projected onto the plane when one
+        /// is given; null when they do not meet.
+        /// </summary>
+        public static XYZ GetCurvesIntersectionPoint(this Curve curve1, Curve curve2, Plane projectionPlane)
+        {
+            if (projectionPlane != null && curve1 != null && curve2 != null)
+            {
+                curve1 = ProjectionUtils.CurveProjectionOnPlane(curve1, projectionPlane);
+                curve2 = ProjectionUtils.CurveProjectionOnPlane(curve2, projectionPlane);
+            }
+            return GetCurvesIntersectionPoint(curve1, curve2);
+        }
+
+        /// <summary>
         /// The unbound line where the two planes meet; null when they are parallel.
         /// </summary>
         public static Line PlanePlaneIntersection(Plane plane1, Plane plane2)

@@ -111,6 +111,27 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The line through the point along the direction, from where it crosses the first line to
+        /// where it crosses the second (both taken without end); null when it misses either or the
+        /// two crossings coincide.
+        /// </summary>
+        public static Line GetPerpendicularLine(Line line1, Line line2, XYZ point, XYZ direction)
+        {
+            if (line1 == null || line2 == null || point == null || direction == null)
+            {
+                return null;
+            }
+            Line across = NewLineUnbound(point, direction);
+            XYZ start = IntersectionUtils.GetCurvesIntersectionPoint(across, NewLineUnbound(line1.GetEndPoint(0), line1.Direction));
+            XYZ end = IntersectionUtils.GetCurvesIntersectionPoint(across, NewLineUnbound(line2.GetEndPoint(0), line2.Direction));
+            if (start == null || end == null || start.IsAlmostEqualTo(end))
+            {
+                return null;
+            }
+            return NewLineBound(start, end);
+        }
+
+        /// <summary>
         /// The midpoint of the bound line.
         /// </summary>
         public static XYZ GetCenter(Line line)

@@ -137,6 +137,14 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The unit vector from the first point to the second as it lies in the plane.
+        /// </summary>
+        public static XYZ GetVectorOnPlane(XYZ from, XYZ to, Plane plane)
+        {
+            return (to - from).GetVectorOnPlane(plane).Normalize();
+        }
+
+        /// <summary>
         /// The unit vector from the first point to the second seen from above (its Z left out).
         /// </summary>
         public static XYZ Get2DVector(this XYZ from, XYZ to)

@@ -40,6 +40,17 @@ namespace Ac.Mui
             return Lookup(Assembly.GetCallingAssembly(), key) ?? defaultValue;
         }
 
+        /// <summary>
+        /// The text of the key with the values put in its places ({0}, {1}...); a key that no
+        /// string table holds is shown as it is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string GetString(string key, object[] args)
+        {
+            string text = Lookup(Assembly.GetCallingAssembly(), key) ?? key;
+            return args == null || args.Length == 0 || text == null ? text : string.Format(CultureInfo.CurrentCulture, text, args);
+        }
+
         private static string Lookup(Assembly caller, string key)
         {
             if (string.IsNullOrEmpty(key) || DebugMode) return null;

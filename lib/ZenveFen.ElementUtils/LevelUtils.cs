@@ -14,5 +14,20 @@ namespace ZenveFen.ElementUtils
         {
             return element.Document.GetElement(element.LevelId) as Level;
         }
+
+        /// <summary>
+        /// The level the element stands on; for an element without one (a framing member) the level
+        /// of its reference level parameter when useReferenceLevel, else null.
+        /// </summary>
+        public static Level GetLevel(this Element element, bool useReferenceLevel = true)
+        {
+            Level level = element?.Document?.GetElement(element.LevelId) as Level;
+            if (level == null && useReferenceLevel && element?.Document != null)
+            {
+                ElementId referenceLevelId = element.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM)?.AsElementId();
+                level = referenceLevelId == null ? null : element.Document.GetElement(referenceLevelId) as Level;
+            }
+            return level;
+        }
     }
 }
