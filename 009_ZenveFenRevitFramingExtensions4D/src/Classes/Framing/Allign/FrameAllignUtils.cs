@@ -369,7 +369,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
         /// An explicit type other than Both always wins. Without one, FreeBoth with a single picked
         /// stud falls back to Start, because only one end can be measured.
         /// </summary>
-        private static void SetStudSpacingType(Curve studProfileCurve2, DefaultConfig.Config.SpacingType explicitSpacingType, TotalFrame frameToAllign)
+        private static void SetStudSpacingType(Curve studProfileCurve2, DataClasses.DefaultConfig.Config.SpacingType explicitSpacingType, TotalFrame frameToAllign)
         {
             if (explicitSpacingType != DataClasses.DefaultConfig.Config.SpacingType.Both)
                 frameToAllign.CommonWallFrameInfo.StudSpacingType = explicitSpacingType;

@@ -422,7 +422,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         /// <summary>
         /// Sets the type and returns true only if it differed from the previous value.
         /// </summary>
-        private bool AssignStudSpacingType(TotalFrame totalWallFrame, DefaultConfig.Config.SpacingType spacingType)
+        private bool AssignStudSpacingType(TotalFrame totalWallFrame, DataClasses.DefaultConfig.Config.SpacingType spacingType)
         {
             bool hasChanged = !(totalWallFrame.CommonWallFrameInfo.StudSpacingType == spacingType);
             
