@@ -16,13 +16,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The level the element stands on; for an element without one (a framing member) the level
-        /// of its reference level parameter when useReferenceLevel, else null.
+        /// The level the element stands on; for an instance with no level of its own, its host's;
+        /// for a member without either, the level of its reference level parameter when
+        /// useReferenceLevel; null when there is none.
         /// </summary>
         public static Level GetLevel(this Element element, bool useReferenceLevel = true)
         {
-            Level level = element?.Document?.GetElement(element.LevelId) as Level;
-            if (level == null && useReferenceLevel && element?.Document != null)
+            Level level = element.Level() ?? ((element as FamilyInstance)?.Host?.Level());
+            if (level == null && useReferenceLevel && element.Document != null)
             {
                 ElementId referenceLevelId = element.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM)?.AsElementId();
                 level = referenceLevelId == null ? null : element.Document.GetElement(referenceLevelId) as Level;

@@ -68,7 +68,7 @@ namespace ZenveFen.Utilities.SerializationUtils
         /// Reads an object of the given type from XML text. With deserializeBackOnErrors a failed read
         /// gives null instead of throwing.
         /// </summary>
-        public static object DeserializeXml(string xml, Type oSerializationClass, bool deserializeBackOnErrors)
+        public static object DeserializeXml(string xml, Type oSerializationClass, bool deserializeBackOnErrors = true)
         {
             try
             {
