@@ -20,7 +20,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CN
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Revit.WPFStyles.Collections;
-using ZenveFen.Utilities.Xml.Extentions;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 {
 	/// <summary>

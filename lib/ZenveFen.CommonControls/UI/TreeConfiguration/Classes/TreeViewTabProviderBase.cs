@@ -17,6 +17,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Classes
         private string _tabInnerImage;
         private object _data;
         private bool _isVisible = true;
+        private bool _tabOutterImageVisible = true;
 
         public string TAG { get => _tag; set => SetProperty(ref _tag, value); }
 
@@ -27,6 +28,9 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Classes
         public string TabOutterImage { get => _tabOutterImage; set => SetProperty(ref _tabOutterImage, value); }
 
         public string TabInnerImage { get => _tabInnerImage; set => SetProperty(ref _tabInnerImage, value); }
+
+        /// <summary>Whether the tab shows its outer picture; a tab shows it until told not to.</summary>
+        public bool TabOutterImageVisible { get => _tabOutterImageVisible; set => SetProperty(ref _tabOutterImageVisible, value); }
 
         [XmlIgnore]
         public object Data { get => _data; set => SetProperty(ref _data, value); }

@@ -11,7 +11,6 @@ using ZenveFen.CommonControls.DTO;
 using ZenveFen.CommonControls.UI.ItemsSelection;
 using ZenveFen.Utilities;
 using Element = Autodesk.Revit.DB.Element;
-using ReferenceParameter = ZenveFen.BimCore.Schema.ReferenceParameter;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules
 {
