@@ -26,6 +26,14 @@ namespace ZenveFen.ElementUtils
             return document.DisplayUnitSystem;
         }
 
+        /// <summary>
+        /// The position of the document's project base point.
+        /// </summary>
+        public static XYZ GetProjectBaseCoordinate(this Document document)
+        {
+            return BasePoint.GetProjectBasePoint(document).Position;
+        }
+
         public static void DeleteElement(this Document document, Element element)
         {
             document.Delete(element.Id);
