@@ -212,7 +212,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// As GetIntersections: the points where the curve crosses the element's faces.
         /// </summary>
-        public static List<XYZ> FindIntersectionsMethod(Curve curve, Element element, ref List<Face> faces)
+        public static List<XYZ> FindIntersectionsMethod(this Curve curve, Element element, ref List<Face> faces)
         {
             return GetIntersections(curve, element, ref faces);
         }

@@ -197,9 +197,10 @@ namespace ZenveFen.Geometry
             return ProjectionUtils.GetPointProjected(line, point);
         }
 
-        public static bool IsLinesPerpendicular(this Line line1, Line line2)
+        /// <summary>Whether the lines cross at a right angle; false when the second curve is no line.</summary>
+        public static bool IsLinesPerpendicular(this Line line1, Curve line2)
         {
-            return VectorUtils.IsVectorsPerpendicular(line1.Direction, line2.Direction);
+            return line2 is Line other && VectorUtils.IsVectorsPerpendicular(line1.Direction, other.Direction);
         }
 
         /// <summary>

@@ -76,5 +76,24 @@ namespace ZenveFen.Geometry
         {
             return element?.Location is LocationPoint;
         }
+
+        /// <summary>The end (0 the start, 1 the end) of the element's location curve.</summary>
+        public static XYZ GetCurveEndPoint(this Element element, int end)
+        {
+            return GetLocationCurveCurve(element).GetEndPoint(end);
+        }
+
+        /// <summary>The middle of the element's location curve.</summary>
+        public static XYZ GetCurveMiddlePoint(this Element element)
+        {
+            return GetLocationCurveCurve(element).GetMiddlePointOfCurve();
+        }
+
+        /// <summary>The middle of the element's bounding box in the model; null when it has none.</summary>
+        public static XYZ GetBoundingBoxMidPoint(this Element element)
+        {
+            BoundingBoxXYZ box = element.get_BoundingBox(null);
+            return box == null ? null : (box.Min + box.Max) / 2;
+        }
     }
 }

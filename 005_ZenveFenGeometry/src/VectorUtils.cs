@@ -139,9 +139,17 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The unit vector from the first point to the second seen from above (its Z left out).
         /// </summary>
-        public static XYZ Get2DVector(XYZ from, XYZ to)
+        public static XYZ Get2DVector(this XYZ from, XYZ to)
         {
             return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
+        }
+
+        /// <summary>
+        /// The unit vector from the curve's start to its end seen from above (its Z left out).
+        /// </summary>
+        public static XYZ Get2DVector(this Curve curve)
+        {
+            return Get2DVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
         }
 
         /// <summary>

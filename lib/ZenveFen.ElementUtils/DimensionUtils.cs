@@ -36,5 +36,21 @@ namespace ZenveFen.ElementUtils
 
             return types;
         }
+    
+
+        /// <summary>
+        /// Moves the dimension, in the view's plane, to stand beside the other one on the given side:
+        /// its line at the snap distance of its type (in paper units, times the view's scale) plus
+        /// the offset from the other's line.
+        /// </summary>
+        public static void ChangeDimensionOffsetFromAnotherDimension(this Dimension dimension, Dimension other, XYZ direction, double offset, int scale, XYZ viewDirection)
+        {
+            XYZ side = (direction - viewDirection.Normalize() * direction.DotProduct(viewDirection.Normalize())).Normalize();
+            double now = (PointOf(dimension) - PointOf(other)).DotProduct(side);
+            double wanted = DimensionsUtils.DimensionTypeExtensions.GetSnapDistance(dimension.DimensionType) * scale + offset;
+            ElementTransformUtils.MoveElement(dimension.Document, dimension.Id, side * (wanted - now));
+        }
+
+        private static XYZ PointOf(Dimension dimension) => dimension.Curve is Line line ? line.Origin : dimension.Curve.Evaluate(0.5, true);
     }
 }

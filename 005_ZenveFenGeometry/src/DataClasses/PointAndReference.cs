@@ -21,7 +21,7 @@ namespace ZenveFen.Geometry.DataClasses
             UID = (kind ?? string.Empty) + Guid.NewGuid().ToString("N");
         }
 
-        public XYZ Point { get; }
+        public XYZ Point { get; set; }
 
         public Reference ReferenceAPI { get; }
 

@@ -33,6 +33,8 @@ namespace Autodesk.Revit.DB
         /// global points; references without one take no part); its text is in millimetres for a
         /// metric document, in feet otherwise.
         /// </summary>
+        private DimensionSegmentArray _segments;
+
         public DimensionSegmentArray Segments
         {
             get
@@ -56,7 +58,7 @@ namespace Autodesk.Revit.DB
                         segments.Add(new DimensionSegment(value, text, (points[i] + points[i + 1]) / 2));
                     }
                 }
-                return new DimensionSegmentArray(segments);
+                return _segments ?? (_segments = new DimensionSegmentArray(segments)); // measured once, kept with their overrides
             }
         }
     }

@@ -15,5 +15,8 @@ namespace Autodesk.Revit.DB
         public string ValueString { get; }
 
         public XYZ Origin { get; }
+
+        /// <summary>The text shown instead of the value; null shows the value.</summary>
+        public string ValueOverride { get; set; }
     }
 }

@@ -4,5 +4,15 @@ namespace Autodesk.Revit.DB
     public enum DimensionStyleType
     {
         Linear = 0,
+        Angular = 1,
+        Radial = 2,
+        ArcLength = 3,
+        LinearFixed = 4,
+        Ordinate = 5,
+        SpotElevation = 6,
+        SpotCoordinate = 7,
+        SpotSlope = 8,
+        Diameter = 9,
+        AlignmentStationLabel = 10,
     }
 }

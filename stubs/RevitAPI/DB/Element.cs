@@ -111,6 +111,9 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the level the element stands on; invalid unless the host set one.</summary>
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
 
+        /// <summary>Whether the element is hidden in the view (not counting a temporary hide or isolation).</summary>
+        public bool IsHidden(View view) => view != null && view.Hides(this);
+
         /// <summary>The box around the element's geometry; null when it has none.</summary>
         public BoundingBoxXYZ get_BoundingBox(View view)
         {

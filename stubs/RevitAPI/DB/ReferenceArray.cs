@@ -14,6 +14,8 @@ namespace Autodesk.Revit.DB
 
         public void Append(Reference reference) => _items.Add(reference);
 
+        public Reference get_Item(int index) => _items[index];
+
         public void Insert(Reference reference, int index) => _items.Insert(index, reference);
 
         public void Clear() => _items.Clear();

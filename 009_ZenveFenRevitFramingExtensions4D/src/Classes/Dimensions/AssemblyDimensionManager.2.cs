@@ -33,8 +33,11 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Geometry.DataClasses;
-using static ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions.DimensionManager;
+using ZenveFen.Revit.Extentions.Utilities;
+using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.GeometryAnalyzer;
+
+using DimensionType = Autodesk.Revit.DB.DimensionType;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
@@ -183,7 +186,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
         /// </summary>
         private static bool CreateAllNotOnlyGabarit(RevitAssemblyViewType viewTypeElevationTop, RevitAssemblyViewType viewType)
         {
-            if (GLOBAL_STATE.FRAME_HOST_TYPE == HostType.Wall)
+            if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
             {
                 return viewType != viewTypeElevationTop && !viewType.IsPlanDetail();
             }
@@ -245,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE != HostType.Wall)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
                 {
                     return;
                 }
@@ -304,7 +307,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                         double d = -10;
                                         if (!String.IsNullOrWhiteSpace(segment.ValueString))
                                         {
-                                            if (!MyUnit.CheckStringForFractions(segment.ValueString))
+                                            if (!MyUnit.IsFractionalValue(segment.ValueString))
                                             {
 
                                                 if (double.TryParse(segment.ValueString, out d))

@@ -15,6 +15,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.Geometry.DataClasses;
 
+using DimensionType = Autodesk.Revit.DB.DimensionType;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
     public partial class AssemblyDimensionManager
@@ -50,7 +52,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             Curve line = middlePoint.NewLineUnbound(normal);
 
                             List<Face> faceOfIntersections = null;
-                            List<XYZ> intersectionPoints = line.FindIntersectionsMethod(wall, out faceOfIntersections);
+                            List<XYZ> intersectionPoints = line.FindIntersectionsMethod(wall, ref faceOfIntersections);
 
                             if (intersectionPoints.Count == 0)
                             {
@@ -60,7 +62,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 for (int i = 1; i < 10; i++)
                                 {
                                     line = (middlePoint + ltr * 1 * i).NewLineUnbound(normal);
-                                    intersectionPoints = line.FindIntersectionsMethod(wall, out faceOfIntersections);
+                                    intersectionPoints = line.FindIntersectionsMethod(wall, ref faceOfIntersections);
                                     if (intersectionPoints.Count > 0)
                                     {
                                         break;
@@ -95,7 +97,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             Curve line = middlePoint.NewLineUnbound(normal);
 
                             List<Face> faceOfIntersections = null;
-                            List<XYZ> intersectionPoints = line.FindIntersectionsMethod(wallPartInfo.WallPart, out faceOfIntersections);
+                            List<XYZ> intersectionPoints = line.FindIntersectionsMethod(wallPartInfo.WallPart, ref faceOfIntersections);
 
                             if (intersectionPoints.Count == 0)
                             {
@@ -104,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 for (int i = 1; i < 10; i++)
                                 {
                                     line = (middlePoint + ltr * 1 * i).NewLineUnbound(normal);
-                                    intersectionPoints = line.FindIntersectionsMethod(wallPartInfo.WallPart, out faceOfIntersections);
+                                    intersectionPoints = line.FindIntersectionsMethod(wallPartInfo.WallPart, ref faceOfIntersections);
                                     if (intersectionPoints.Count > 0)
                                     {
                                         break;
@@ -334,7 +336,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 intersectionPoints =
                                                    l.FindIntersectionsMethod(part,
-                                                   out faceOfIntersections);
+                                                   ref faceOfIntersections);
 
                                 // Same retry as for walls, but stepping along
                                 // FrameHostStartToEndDirection.
@@ -349,7 +351,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                         l = (middlePoint + vectorOfBeam * 1 * i).NewLineUnbound(normal);
                                         intersectionPoints =
                                             l.FindIntersectionsMethod(part,
-                                            out faceOfIntersections);
+                                            ref faceOfIntersections);
                                         if (intersectionPoints.Count > 0)
                                         {
                                             break;
@@ -723,7 +725,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 // The dimension is moved sideways by the type's snap distance
                                 // times the view scale, so it does not sit on top of the nogging
                                 // geometry.
-                                double snap = dim.DimensionType.GetDimensionSnapDistance();
+                                double snap = GetDimensionSnapDistance(dim.DimensionType);
 
                                 ElementTransformUtils.MoveElement(dim.Document, dim.Id,
                                     FrameHostStartToEndDirection *

@@ -12,6 +12,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
+using DimensionType = Autodesk.Revit.DB.DimensionType;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
 	public partial class AssemblyDimensionManager

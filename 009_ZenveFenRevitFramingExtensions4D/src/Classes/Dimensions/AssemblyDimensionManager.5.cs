@@ -618,8 +618,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     catch { }
 
                     if (dimType == null)
-                    _dimension = doc.Create.NewDimension(view, intersectionCurveAtBottom, ra);
-                    else _dimension = doc.Create.NewDimension(view, intersectionCurveAtBottom, ra, dimType);
+                    _dimension = doc.Create.NewDimension(view, intersectionCurveAtBottom as Line, ra);
+                    else _dimension = doc.Create.NewDimension(view, intersectionCurveAtBottom as Line, ra, dimType);
                 }
             }
             catch { }

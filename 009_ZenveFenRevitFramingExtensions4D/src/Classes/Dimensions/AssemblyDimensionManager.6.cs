@@ -10,6 +10,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 
+using DimensionType = Autodesk.Revit.DB.DimensionType;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
     public partial class AssemblyDimensionManager
@@ -41,7 +43,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     if (beamBottom == null || !LineUtils.IsLinesPerpendicular(c as Line, beamBottom.GetLocationCurveCurve()) && !USE_EDGE)
                         break;
 
-                    intersectionPoints = IntersectionUtils.FindIntersectionsMethod(c, beamBottom, out intersectionFaces);
+                    intersectionPoints = IntersectionUtils.FindIntersectionsMethod(c, beamBottom, ref intersectionFaces);
 
                     #region MethodEPP
 
@@ -237,7 +239,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     {
                         #region IntersectionMethodDefault
 
-                        intersectionPoints = IntersectionUtils.FindIntersectionsMethod(c, beam2, out intersectionFaces);
+                        intersectionPoints = IntersectionUtils.FindIntersectionsMethod(c, beam2, ref intersectionFaces);
 
                         #endregion
 
@@ -361,7 +363,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
         /// parallel to vector in either sense. Non-planar faces and exceptions return true, which
         /// makes callers use the face reference instead of searching for an edge.
         /// </summary>
-        private static Boolean IsPlanar(Face face, XYZ vector, Transform t)
+        private static Boolean IsPlanar(Face face, XYZ vector, Transform t = null)
         {
             try
             {

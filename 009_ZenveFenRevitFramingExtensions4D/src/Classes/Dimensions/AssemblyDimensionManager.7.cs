@@ -8,9 +8,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.UnitUtilities;
+
+using DimensionType = Autodesk.Revit.DB.DimensionType;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
@@ -342,7 +345,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             {
                 if (element != null)
                 {
-                    XYZ toRet = LocationUtils.GelLocationMiddlePoint(element);
+                    XYZ toRet = element.GelLocationMiddlePoint();
                     if (toRet != null) return toRet;
                     if (element.Location != null || (element.Category != null && element.Category.Id.IntegerValue == -2000269))
                     {
@@ -397,7 +400,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 {
                     // Intersections are taken only when the line crosses the beam curve at a right
                     // angle, unless USE_EDGE is set.
-                    if (LineUtils.IsLinesPerpendicular(curve as Line, beamBottom.GetCurveElementCurve()) || USE_EDGE)
+                    if (LineUtils.IsLinesPerpendicular(curve as Line, beamBottom.GetLocationCurveCurve()) || USE_EDGE)
                     {
                         points = IntersectionUtils.FindIntersectionsMethod(curve, beamBottom, ref faces);
                         Transform trf = null;
@@ -416,8 +419,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 if (!USE_EDGE)
                                     toRet.Add(new PointAndReference(points[0], faces[0].Reference, "Beam"));
-                                else if ((!this.IsPlanar(faces[0], vector, trf)))
-                                    toRet.Add(new PointAndReference(points[0], this.GetMostDistantEdge(faces[0], vector.Negate(), trf), "Beam"));
+                                else if ((!IsPlanar(faces[0], vector, trf)))
+                                    toRet.Add(new PointAndReference(points[0], GetMostDistantEdge(faces[0], vector.Negate(), trf), "Beam"));
                                 else
                                     toRet.Add(new PointAndReference(points[0], faces[0].Reference, "Beam"));
                             }
@@ -425,8 +428,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 if (!USE_EDGE)
                                     toRet.Add(new PointAndReference(points[1], faces[1].Reference, "Beam"));
-                                else if ((!this.IsPlanar(faces[1], vector, trf)))
-                                    toRet.Add(new PointAndReference(points[1], this.GetMostDistantEdge(faces[1], vector.Negate(), trf), "Beam"));
+                                else if ((!IsPlanar(faces[1], vector, trf)))
+                                    toRet.Add(new PointAndReference(points[1], GetMostDistantEdge(faces[1], vector.Negate(), trf), "Beam"));
                                 else
                                     toRet.Add(new PointAndReference(points[1], faces[1].Reference, "Beam"));
                             }
@@ -436,7 +439,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 if (beam2 != null)
                 {
                     Transform trf = null;
-                    if (LineUtils.IsLinesPerpendicular(curve as Line, beam2.GetCurveElementCurve()) || USE_EDGE)
+                    if (LineUtils.IsLinesPerpendicular(curve as Line, beam2.GetLocationCurveCurve()) || USE_EDGE)
                     {
                         points = IntersectionUtils.FindIntersectionsMethod(curve, beam2, ref faces);
                         if (points != null && points.Count > 1 && doc.GetElement(faces[0].Reference) is FamilySymbol)
@@ -449,19 +452,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 if (!USE_EDGE)
                                     toRet.Add(new PointAndReference(points[1], faces[1].Reference, "Beam"));
-                                else if ((!this.IsPlanar(faces[1], vector, trf)))
-                                    toRet.Add(new PointAndReference(points[1], this.GetMostDistantEdge(faces[1], vector, trf), "Beam"));
-                                else if ((!this.IsPlanar(faces[1], vector, trf)))
+                                else if ((!IsPlanar(faces[1], vector, trf)))
+                                    toRet.Add(new PointAndReference(points[1], GetMostDistantEdge(faces[1], vector, trf), "Beam"));
+                                else if ((!IsPlanar(faces[1], vector, trf)))
                                     toRet.Add(new PointAndReference(points[1], faces[1].Reference, "Beam"));
                                 else
-                                    toRet.Add(new PointAndReference(points[1], this.GetMostDistantEdge(faces[1], vector, trf), "Beam"));
+                                    toRet.Add(new PointAndReference(points[1], GetMostDistantEdge(faces[1], vector, trf), "Beam"));
                             }
                             else
                             {
                                 if (!USE_EDGE)
                                     toRet.Add(new PointAndReference(points[0], faces[0].Reference, "Beam"));
-                                else if ((!this.IsPlanar(faces[0], vector, trf)))
-                                    toRet.Add(new PointAndReference(points[0], this.GetMostDistantEdge(faces[0], vector, trf), "Beam"));
+                                else if ((!IsPlanar(faces[0], vector, trf)))
+                                    toRet.Add(new PointAndReference(points[0], GetMostDistantEdge(faces[0], vector, trf), "Beam"));
                                 else
                                     toRet.Add(new PointAndReference(points[0], faces[0].Reference, "Beam"));
                             }
@@ -490,7 +493,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 List<XYZ> points = new List<XYZ>();
                 if (beamBottom != null)
                 {
-                    if (LineUtils.IsLinesPerpendicular(curve as Line, beamBottom.GetCurveElementCurve()) || USE_EDGE)
+                    if (LineUtils.IsLinesPerpendicular(curve as Line, beamBottom.GetLocationCurveCurve()) || USE_EDGE)
                     {
                         points = IntersectionUtils.FindIntersectionsMethod(curve, beamBottom, ref faces);
                         Transform trf = null;
@@ -507,7 +510,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 }
                 if (beam2 != null)
                 {
-                    if (LineUtils.IsLinesPerpendicular(curve as Line, beam2.GetCurveElementCurve()) || USE_EDGE)
+                    if (LineUtils.IsLinesPerpendicular(curve as Line, beam2.GetLocationCurveCurve()) || USE_EDGE)
                     {
                         Transform trf = null;
                         points = IntersectionUtils.FindIntersectionsMethod(curve, beam2, ref faces);

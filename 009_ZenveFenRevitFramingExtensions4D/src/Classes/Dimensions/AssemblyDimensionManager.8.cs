@@ -11,6 +11,8 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 
+using DimensionType = Autodesk.Revit.DB.DimensionType;
+
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 {
     public partial class AssemblyDimensionManager
@@ -35,7 +37,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 var tIntR = new List<XYZ>();
                 if (wall != null)
                 {
-                    tIntR = IntersectionUtils.FindIntersectionsMethod(wallWidhtSideTestLine, wall, out faces);
+                    tIntR = IntersectionUtils.FindIntersectionsMethod(wallWidhtSideTestLine, wall, ref faces);
                     // tstP lies 500 units behind the wall on the negated vector, so sorting by
                     // distance to it orders the intersections from the near side to the far side.
                     XYZ tstP = CurveUtils.GetMiddlePointOfCurve(LocationUtils.GetLocationCurveCurve(wall)) + vector.Negate() * 500;//arbitrary selected ref point for sorting

@@ -71,9 +71,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     }
 
                     if (dimensionType == null)
-                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, (Curve)line, referenceArray);
+                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray);
                     else
-                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, (Curve)line, referenceArray, dimensionType);
+                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray, dimensionType);
                     return dimension;
                 }
             }
@@ -248,9 +248,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     catch { }
 
                     if (dimensionType == null)
-                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, (Curve)line, referenceArray);
+                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray);
                     else
-                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, (Curve)line, referenceArray, dimensionType);
+                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray, dimensionType);
                 }
             }
             catch

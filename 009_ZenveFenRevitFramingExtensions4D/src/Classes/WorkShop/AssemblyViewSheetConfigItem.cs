@@ -1,4 +1,5 @@
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
@@ -375,7 +376,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
     {
       try
       {
-        if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+        if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         {
           if (flt.IsSheathingOrPaneling())
           {
@@ -393,7 +394,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
             return true;
           }
         }
-        else if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameLogicType.TopPlate)
+        else if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
         {
           if (flt.IsSheathingOrPaneling())
           {
@@ -494,7 +495,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
     /// </summary>
     public static bool IsTopBasedViewByFrameHost(RevitAssemblyViewType viewType)
     {
-      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+      if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         return IsTopBasedView(viewType);
       return IsFrontBasedView(viewType);
     }
@@ -505,7 +506,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 
     public static bool IsTopBasedViewFromTopByFrameHost(RevitAssemblyViewType viewType)
     {
-      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+      if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         return IsTopBasedViewFromTop(viewType);
       return IsFrontBasedViewFromFront(viewType);
     }
@@ -545,7 +546,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
     /// </summary>
     public static bool IsFrontBasedViewByFrameHost(RevitAssemblyViewType viewType)
     {
-      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+      if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         return IsFrontBasedView(viewType);
       return IsTopBasedView(viewType);
     }
@@ -557,7 +558,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 
     public static bool IsFrontBasedViewFromFrontByFrameHost(RevitAssemblyViewType viewType)
     {
-      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+      if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         return IsFrontBasedViewFromFront(viewType);
       return IsTopBasedViewFromTop(viewType);
     }
@@ -569,7 +570,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
 
     public static bool IsFrontBasedViewFromBackByFrameHost(RevitAssemblyViewType viewType)
     {
-      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameLogicType.TopPlate)
+      if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
         return IsFrontBasedViewFromBack(viewType);
       return IsTopBasedViewFromBottom(viewType);
     }
