@@ -95,5 +95,17 @@ namespace ZenveFen.Geometry
             BoundingBoxXYZ box = element.get_BoundingBox(null);
             return box == null ? null : (box.Min + box.Max) / 2;
         }
+
+        /// <summary>Whether the element stands on a location curve.</summary>
+        public static bool IsElementCurveBased(this Element element)
+        {
+            return element?.Location is LocationCurve;
+        }
+
+        /// <summary>Whether the element stands on a straight location curve.</summary>
+        public static bool IsElementLineBased(this Element element)
+        {
+            return (element?.Location as LocationCurve)?.Curve is Line;
+        }
     }
 }
