@@ -159,6 +159,14 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The unit vector from the curve's start to its end seen from above (its Z left out).
+        /// </summary>
+        public static XYZ Get2DVector(this Curve curve)
+        {
+            return Get2DVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
+        }
+
+        /// <summary>
         /// The direction the wall's exterior faces; with flipped false, the side it faced before it
         /// was flipped.
         /// </summary>
