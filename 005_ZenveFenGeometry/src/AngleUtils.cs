@@ -124,5 +124,34 @@ namespace ZenveFen.Geometry
         {
             return Math.Abs(angle) < AngleTolerance;
         }
-    }
+    
+
+        /// <summary>
+        /// The angle turned from the first vector to the second about the normal: from 0 to 2pi,
+        /// from -pi to pi when signed, or, with minAngle, the angle between their lines (0 to pi/2).
+        /// With projectOnPlane both vectors are first laid onto the plane of the normal.
+        /// </summary>
+        public static double GetAngleOnPlane(this XYZ vector1, XYZ vector2, XYZ normal, bool minAngle, bool signed = false, bool projectOnPlane = false)
+        {
+            if (projectOnPlane)
+            {
+                var n = normal.Normalize();
+                vector1 = vector1 - n * vector1.DotProduct(n);
+                vector2 = vector2 - n * vector2.DotProduct(n);
+            }
+            if (minAngle)
+                return GetMinAngle(vector1, vector2);
+            double angle = vector1.AngleOnPlaneTo(vector2, normal);
+            return signed && angle > Math.PI ? angle - 2 * Math.PI : angle;
+        }
+
+        /// <summary>
+        /// The slope of the curve (start to end) against a level plane: from 0 to pi/2, or, signed,
+        /// negative when it runs down.
+        /// </summary>
+        public static double GetAngleWithHorizontalPlain(Curve curve, bool signed)
+        {
+            return GetAngleWithPlain(Line.CreateBound(curve.GetEndPoint(0), curve.GetEndPoint(1)), Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero), signed);
+        }
+}
 }

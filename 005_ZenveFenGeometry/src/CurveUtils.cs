@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -393,5 +394,67 @@ namespace ZenveFen.Geometry
             }
             return Transform.CreateRotationAtPoint(arc.Normal, angle, arc.Center);
         }
-    }
+    
+
+        /// <summary>
+        /// The points of the curves, in the curves' order: each curve's start and end (only its
+        /// start with onlyStartPoints, which gives each corner of a closed loop once), its middle
+        /// point too with withMiddlePoints, or its tessellation with tessellate; with distinct, a
+        /// point already listed is left out.
+        /// </summary>
+        public static List<XYZ> GetPointsOfCurves(this IEnumerable<Curve> curves, bool distinct = false, bool onlyStartPoints = false,
+            bool withMiddlePoints = false, bool tessellate = false)
+        {
+            var points = new List<XYZ>();
+            foreach (var curve in curves)
+            {
+                var curvePoints = new List<XYZ>();
+                if (tessellate)
+                {
+                    curvePoints.AddRange(curve.Tessellate());
+                    if (onlyStartPoints)
+                        curvePoints.RemoveAt(curvePoints.Count - 1);
+                }
+                else
+                {
+                    curvePoints.Add(curve.GetEndPoint(0));
+                    if (withMiddlePoints)
+                        curvePoints.Add(curve.GetMiddlePointOfCurve());
+                    if (!onlyStartPoints)
+                        curvePoints.Add(curve.GetEndPoint(1));
+                }
+                foreach (var point in curvePoints)
+                {
+                    if (!distinct || !points.Any(p => p.IsAlmostEqualTo(point, PointTolerance)))
+                        points.Add(point);
+                }
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// One line through the two end points of the curves that lie farthest apart, as for beams
+        /// that lie one after another; null when there are no curves.
+        /// </summary>
+        public static Curve ConnectToOneLineByMostDistantPoints(this List<Curve> curves)
+        {
+            List<XYZ> points = curves.Where(c => c != null).ToList().GetEndPoints();
+            XYZ first = null, second = null;
+            double max = -1;
+            for (int i = 0; i < points.Count; i++)
+            {
+                for (int j = i + 1; j < points.Count; j++)
+                {
+                    double distance = points[i].DistanceTo(points[j]);
+                    if (distance > max)
+                    {
+                        max = distance;
+                        first = points[i];
+                        second = points[j];
+                    }
+                }
+            }
+            return first == null ? null : Line.CreateBound(first, second);
+        }
+}
 }

@@ -46,5 +46,17 @@ namespace ZenveFen.Geometry
         {
             return vector != null && System.Math.Abs(vector.Normalize().DotProduct(plane.Normal)) < 1e-6;
         }
-    }
+    
+
+        /// <summary>
+        /// True when the point lies on the side of the plane that its normal points to, farther off
+        /// than the tolerance; with includeOnPlane, a point within the tolerance of the plane counts
+        /// as in front too.
+        /// </summary>
+        public static bool IsPointInFrontOfPlaneByNormal(XYZ point, Plane plane, bool includeOnPlane, double tolerance)
+        {
+            double distance = (point - plane.Origin).DotProduct(plane.Normal.Normalize());
+            return includeOnPlane ? distance > -tolerance : distance > tolerance;
+        }
+}
 }

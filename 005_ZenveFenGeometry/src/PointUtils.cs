@@ -148,5 +148,15 @@ namespace ZenveFen.Geometry
             var projection = face?.Project(point);
             return projection != null && projection.Distance <= tolerance;
         }
-    }
+    
+
+        /// <summary>
+        /// The points ordered along the direction, from the one farthest back to the one farthest
+        /// ahead.
+        /// </summary>
+        public static List<XYZ> SortPointsInDirection(this List<XYZ> points, XYZ direction)
+        {
+            return points.OrderBy(p => p.DotProduct(direction)).ToList();
+        }
+}
 }

@@ -190,5 +190,18 @@ namespace ZenveFen.Geometry
             if (point1 == null || point2 == null || vector == null || IsZero(vector)) return defaultValue;
             return Math.Abs((point2 - point1).DotProduct(vector.Normalize()));
         }
-    }
+    
+
+        /// <summary>
+        /// The unit vector of the curve (start to end), turned round where needed so that it points
+        /// to positive X, or, square to X, to positive Y, or else up: a curve and its reverse give
+        /// the same vector.
+        /// </summary>
+        public static XYZ GetVectorOfCurveByToPositiveDirection(this Curve curve)
+        {
+            XYZ vector = curve.GetVectorOfCurve();
+            double key = Math.Abs(vector.X) > Tolerance ? vector.X : Math.Abs(vector.Y) > Tolerance ? vector.Y : vector.Z;
+            return key < 0 ? vector.Negate() : vector;
+        }
+}
 }
