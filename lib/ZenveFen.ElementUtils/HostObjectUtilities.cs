@@ -8,6 +8,11 @@ namespace ZenveFen.ElementUtils
     public static class HostObjectUtilities
     {
         /// <summary>
+        /// Whether a host's bottom face may give its frame vectors; the tool settings set it.
+        /// </summary>
+        public static bool Is_BottomFaceAllowedInVectorCalculations;
+
+        /// <summary>
         /// The direction a wall's exterior faces; null for a host that is not a wall.
         /// </summary>
         public static XYZ GetHostObjectNormal(this HostObject host)

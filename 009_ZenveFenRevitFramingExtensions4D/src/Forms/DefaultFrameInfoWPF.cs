@@ -120,6 +120,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         private BothEndModifyVmManager _bothFrameEndsModifyVm;
         private TypesFilter _typesFilter;
 
+        /// <summary>A types filter with no rule set: it lets every type through.</summary>
+        public static TypesFilter GetEmptyTypesFilter()
+        {
+            return new TypesFilter();
+        }
+
         public FrameDetailsConfiguration DetailsConfiguration { get; set; }
         public DefaultFrameInfoWPF(FrameDetailsConfiguration detailConfiguration,
             Document doc,

@@ -7,8 +7,8 @@ namespace ZenveFen.ElementUtils.CutUtils
     {
         /// <summary>
         /// Passed to SolidSolidCutUtils.AddCutBetweenSolids: the faces of the cutting solid are split
-        /// where the cut meets them.
+        /// where the cut meets them. The tool settings set it.
         /// </summary>
-        public const bool CUT_SPLIT_FACES = true;
+        public static bool CUT_SPLIT_FACES = true;
     }
 }

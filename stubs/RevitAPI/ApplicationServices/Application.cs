@@ -15,6 +15,9 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The creation methods of the session, for geometry that no document holds.</summary>
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 
+        /// <summary>The add-in whose code runs now; the host sets it before it calls the add-in.</summary>
+        public AddInId ActiveAddInId { get; set; }
+
         public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
 
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
@@ -27,6 +30,16 @@ namespace Autodesk.Revit.ApplicationServices
             var args = new FailuresProcessingEventArgs(accessor);
             FailuresProcessing?.Invoke(this, args);
             return args.ProcessingResult;
+        }
+
+        private Dictionary<string, string> _libraryPaths = new Dictionary<string, string>();
+
+        /// <summary>A copy of the library paths (display name to folder); changes take effect only through SetLibraryPaths.</summary>
+        public IDictionary<string, string> GetLibraryPaths() => new Dictionary<string, string>(_libraryPaths);
+
+        public void SetLibraryPaths(IDictionary<string, string> paths)
+        {
+            _libraryPaths = new Dictionary<string, string>(paths);
         }
 
         /// <summary>Stand-in: the documents open in the session.</summary>

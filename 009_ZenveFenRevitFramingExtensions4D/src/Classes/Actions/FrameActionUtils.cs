@@ -12,6 +12,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Brite.Controls;
 using ZenveFen.Utilities.AppDomainUtils;
+using Ac.ProgressBar;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Actions
 {

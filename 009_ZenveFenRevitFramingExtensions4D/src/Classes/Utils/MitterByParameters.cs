@@ -4,7 +4,6 @@ using System.Linq;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.StudManager;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 

@@ -11,7 +11,6 @@ using ZenveFen.Utilities;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.Geometry;
-using ZenveFen.SortAndCope.Classes.BeveledCut;
 using ZenveFen.CompoundStructureExtensions;
 using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis;

@@ -11,7 +11,6 @@ using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis;
-using ZenveFen.Revit.FramingExtensions4D.Handles.FileSystem.GlobalItems;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.VJoin;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;

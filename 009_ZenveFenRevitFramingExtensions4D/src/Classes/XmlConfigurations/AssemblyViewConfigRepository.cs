@@ -10,7 +10,6 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfi
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;

@@ -7,7 +7,6 @@ using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Repositories.Interfaces;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Cache.GlobalCache;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;

@@ -177,11 +177,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                     Ac.Mui.Localization.GetString(
                         "globalCaptonOffset"),
                     unitType: UnitType.UT_Length,
-                    ruleValue: AdditionalOffset.OffsetFirst,
+                    value: AdditionalOffset.OffsetFirst,
                     "",
                     true,
                     false,
-                    groupName: this.GroupName);
+                    group: this.GroupName);
                 rpFrameHostEndOffset.ValidationCallback = Validator.ValidateDouble;
                 _frameEndOffsetParameters.Add(rpFrameHostEndOffset);
 
@@ -207,11 +207,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                     Ac.Mui.Localization.GetString(
                         "globalCaptonOffset"),
                     unitType: UnitType.UT_Length,
-                    ruleValue: AdditionalOffset.OffsetSecond,
+                    value: AdditionalOffset.OffsetSecond,
                     "",
                     true,
                     false,
-                    groupName: this.GroupName);
+                    group: this.GroupName);
 
                 // The second offset and both recalculate flags are shown only when asked for or
                 // when the whole tree is forced open; the first offset is always visible.

@@ -517,7 +517,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
             foreach (var wallJoinType in list)
             {
-                var config = this.EndFrameSegment.PickConnectionConfigFromDefaultConfiguration(this.DefaultWallFrame, wallJoinType);
+                var config = EndFrameSegment.PickConnectionConfigFromDefaultConfiguration(this.DefaultWallFrame, wallJoinType);
                 // A join config counts only when its end type is a custom join. Other join kinds
                 // carry no custom item types to check.
                 if (config != null && this.DefaultWallFrame.GetFrameEndType(wallJoinType).IsCustomJoin())

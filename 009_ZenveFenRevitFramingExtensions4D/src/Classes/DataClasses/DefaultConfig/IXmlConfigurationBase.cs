@@ -1,8 +1,8 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
     /// <summary>
-    /// A settings set stored as an XML file: its id, its name, and whether the project has all
-    /// that it names.
+    /// A settings set stored as an XML file: its id, its name, whether the project has all
+    /// that it names, and whether it is one of the sets the tool ships (which can't be deleted).
     /// </summary>
     public interface IXmlConfigurationBase
     {
@@ -11,5 +11,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         string ConfigurationName { get; set; }
 
         bool IsValid { get; set; }
+
+        bool IsPedefinedConfig { get; set; }
     }
 }

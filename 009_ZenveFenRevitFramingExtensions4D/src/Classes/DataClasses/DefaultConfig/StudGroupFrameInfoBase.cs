@@ -41,6 +41,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         [XmlIgnore]
         public string DisplayName { get; set; }
 
+        [XmlIgnore]
+        public bool IsVisible { get; set; } = true;
+
         /// <summary>
         /// Stays INVALID until a caller assigns a stud type.
         /// </summary>

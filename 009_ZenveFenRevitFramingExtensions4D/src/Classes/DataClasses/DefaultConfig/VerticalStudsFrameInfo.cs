@@ -11,7 +11,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using System.ComponentModel;
 using System.Linq;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
-using ZenveFen.CommonControls.Filtering.Implementations.FilterData;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 {
@@ -26,16 +25,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     using System.Xml.Serialization;
     using Ac;
     using ZenveFen.CommonControls;
-    using ZenveFen.CommonControls.Filtering.Implementations.FilterData;
     using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-    using ZenveFen.CommonControls.Filtering.Views;
     using ZenveFen.Revit.FramingExtensions4D;
     using ZenveFen.Revit.FramingExtensions4D.Classes;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
     using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
-    using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Block;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
     using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

@@ -43,6 +43,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
         /// <summary>
+        /// The kings of the left side or of the right, as the trimmer types take the side.
+        /// </summary>
+        public CustomConnectionBase GetCustomConnection(bool left)
+        {
+            return GetCustomConnection(left ? FrameSide.Left : FrameSide.Right);
+        }
+
+        /// <summary>
         /// Whether the side has any king stud.
         /// </summary>
         public bool HasCount(FrameSide side)

@@ -1,5 +1,4 @@
 using System;
-using ZenveFen.Revit.FramingExtensions4D.Classes.FrameSegments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using Autodesk.Revit.DB;
 using Frame = ZenveFen.Revit.FramingExtensions4D.Classes.FrameModifier.Frame;

@@ -9,7 +9,6 @@ using Autodesk.Revit.DB;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Discipline;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FrameElements
 {

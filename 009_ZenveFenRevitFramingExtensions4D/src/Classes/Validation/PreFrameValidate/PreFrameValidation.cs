@@ -6,7 +6,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Validation.FrameHost.View;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Validation.PreFrameValidate.View;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 
 

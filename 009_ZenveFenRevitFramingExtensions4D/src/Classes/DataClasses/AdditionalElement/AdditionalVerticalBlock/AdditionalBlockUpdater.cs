@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
-using ZenveFen.GeometryAnalyzer.Utils;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.VerticalBlock;
 

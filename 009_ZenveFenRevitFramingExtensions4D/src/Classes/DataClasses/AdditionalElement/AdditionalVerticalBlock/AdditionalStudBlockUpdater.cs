@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
-using ZenveFen.GeometryAnalyzer.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.AdditionalStud.Service;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds;

@@ -1,13 +1,8 @@
 using System.Text;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Migrate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ManualSelection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Info.Manual;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Enums;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms;

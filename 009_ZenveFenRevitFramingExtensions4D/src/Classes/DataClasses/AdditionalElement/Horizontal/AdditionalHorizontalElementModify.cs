@@ -19,7 +19,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Split.WallSplit.Horizontal;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using Prism.Events;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut.FrameCutters;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Structures.General;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
 

@@ -13,5 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.L
         public string ConfigurationName { get; set; } = "";
 
         public bool IsValid { get; set; } = true;
+
+        public bool IsPedefinedConfig { get; set; }
     }
 }

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.ElementExtentions.StorageClasses;
-using ZenveFen.Repository.DataClasses;
 using Ac.Mui;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
@@ -22,12 +21,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
-using ZenveFen.Repository.DataClasses.Filtering;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
 using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.BeamMain;
 using Element = Autodesk.Revit.DB.Element;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel

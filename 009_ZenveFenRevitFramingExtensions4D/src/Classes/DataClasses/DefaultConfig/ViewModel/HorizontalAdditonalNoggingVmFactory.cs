@@ -3,12 +3,7 @@ using Prism.Events;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.NoggingFilters.View;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Framings.TotalFramings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.JambPack;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DefaultConfigManager.View;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Framings.TotalFramings.AdditionalElements.SpecificAdditinonalElementSet;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel

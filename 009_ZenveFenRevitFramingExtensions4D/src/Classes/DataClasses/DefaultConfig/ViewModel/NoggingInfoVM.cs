@@ -9,10 +9,8 @@ using Ac.Mui;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.ElementUtils;
 using ZenveFen.Utilities;
-using ZenveFen.Revit.ElementParametersExtensions;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Base;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;

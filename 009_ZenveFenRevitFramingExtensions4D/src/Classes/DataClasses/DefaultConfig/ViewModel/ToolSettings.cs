@@ -1264,7 +1264,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
           // Only walls in imperial display units default to true. All other hosts and unit systems
           // default to false.
-          if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WALL)
+          if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
           {
             if (GLOBAL_PARAMETERS.DUT == DisplayUnit.IMPERIAL)
             {
@@ -1283,7 +1283,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
         if (!AutoAllignCripplesWithStuds.HasValue)
         {
-          if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WALL)
+          if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
           {
             if (GLOBAL_PARAMETERS.DUT == DisplayUnit.IMPERIAL)
             {
@@ -1696,8 +1696,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
           return MinimalPlateLength;
         }
 
-        // Studs of type None share the nogging minimum.
-        if (studType == StudType.NoggingStud || studType == StudType.None || studType == StudType.TopStud)
+        // Studs of no type (INVALID) share the nogging minimum.
+        if (studType == StudType.NoggingStud || studType == StudType.INVALID || studType == StudType.TopStud)
         {
           return MinimalNoggingCutLength.Value;
         }

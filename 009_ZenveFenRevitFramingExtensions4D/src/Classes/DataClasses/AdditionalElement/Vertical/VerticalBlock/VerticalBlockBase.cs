@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.V
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 

@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.ElementUtils;

@@ -8,7 +8,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Prism.Events;
 using ZenveFen.CollectionExtensions;
-using ZenveFen.CommonControls.Enums;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.CommonControls.UI.ItemsSelection;
 using ZenveFen.Revit.Extentions;
@@ -18,7 +17,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Contro
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds.Vm;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.Configuration;

@@ -1,5 +1,4 @@
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.NumericalUtils;
 using System;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple.PlacementDataCalculationStrategies

@@ -1,4 +1,3 @@
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Checking;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
@@ -14,8 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.Extentions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Split;
 using Ac.ProgressBar;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

@@ -5,16 +5,9 @@ using Autodesk.Revit.UI;
 using System;
 
 using System.Collections.Generic;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Checking;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Global;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Update;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Update.Vertical;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Setout.Openings.Header;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Setout.Openings.Sill;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Settings;
@@ -22,9 +15,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 
 using ZenveFen.Revit.FramingExtensions4D.Forms;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Ribbon;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Ribbon.TabActions.FrameCommands;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Ribbon.TabActions.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Properties;
 using Autodesk.Revit.ApplicationServices;
 using ZenveFen.ElementUtils.SelectionUtils;
@@ -36,31 +26,14 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.LayeredConfigs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Validation;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Convert;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Modify;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Update.Misc;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Helpers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Frame;
-using ZenveFen.Revit.FramingExtensions4D.Forms.Base.Question;
-using ZenveFen.BimCore.RevitParameters;
-using ZenveFen.Revit.Extentions.AcC6BaseComponentExtentions;
-using ZenveFen.ElementUtils.GLobal;
-using ZenveFen.CollectionExtensions.Sort;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Revit.Extentions;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Update.HorizontalMiddleConnectors;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Update.Misc.JoinedOpenings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Extentions.Split;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Split.Update;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.SpecialMembers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.HostAndMaterial.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Openings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Util;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Selection.FrameOpeningTreeNode;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedOpenings.Modify

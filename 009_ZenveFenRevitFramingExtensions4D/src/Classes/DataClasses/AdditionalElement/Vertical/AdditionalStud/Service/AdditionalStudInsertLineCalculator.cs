@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
-using ZenveFen.Revit.ElementUtils.ViewsInfo;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.VerticalSupport;
