@@ -24,6 +24,12 @@ namespace ZenveFen.ElementUtils
             return elements;
         }
 
+        /// <summary>The assembly's own axes (its origin and directions).</summary>
+        public static Transform GetAssemblyTransform(this AssemblyInstance assembly)
+        {
+            return assembly.GetTransform();
+        }
+
         /// <summary>The assembly's own members.</summary>
         public static List<Element> GetMembers(this AssemblyInstance assembly)
         {
