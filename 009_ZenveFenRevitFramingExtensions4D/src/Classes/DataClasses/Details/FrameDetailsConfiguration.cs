@@ -1,0 +1,34 @@
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
+{
+    /// <summary>
+    /// A details configuration of a frame: the details on plates and on studs, the holes in
+    /// plates, and the additional details, each with its further tabs.
+    /// </summary>
+    public class FrameDetailsConfiguration : IXmlConfigurationBase
+    {
+        public FrameDetailsConfiguration()
+        {
+            DetailsOnPlates.InitAdditionalTabs(true, false);
+            HolesOnPlates.InitAdditionalTabs(false, false);
+            DetailsOnStud.InitAdditionalTabs(false, true);
+        }
+
+        public string GUID { get; set; } = System.Guid.NewGuid().ToString();
+
+        public string ConfigurationName { get; set; } = "";
+
+        public bool IsValid { get; set; } = true;
+
+        public VerticalHolesInfo DetailsOnPlates { get; set; } = new VerticalHolesInfo { StudsType = StudType.DetailsOnHorizontal };
+
+        public VerticalHolesInfo HolesOnPlates { get; set; } = new VerticalHolesInfo();
+
+        public VerticalHolesInfo DetailsOnStud { get; set; } = new VerticalHolesInfo { StudsType = StudType.DetailsOnStud };
+
+        public AdditionalDetails.AdditionalDetails AdditionalDetails { get; set; } = new AdditionalDetails.AdditionalDetails();
+    }
+}
