@@ -143,11 +143,27 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The unit vector from the first point to the second as it lies in the plane.
+        /// </summary>
+        public static XYZ GetVectorOnPlane(XYZ from, XYZ to, Plane plane)
+        {
+            return (to - from).GetVectorOnPlane(plane).Normalize();
+        }
+
+        /// <summary>
         /// The unit vector from the first point to the second seen from above (its Z left out).
         /// </summary>
-        public static XYZ Get2DVector(XYZ from, XYZ to)
+        public static XYZ Get2DVector(this XYZ from, XYZ to)
         {
             return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
+        }
+
+        /// <summary>
+        /// The unit vector from the curve's start to its end seen from above (its Z left out).
+        /// </summary>
+        public static XYZ Get2DVector(this Curve curve)
+        {
+            return Get2DVector(curve.GetEndPoint(0), curve.GetEndPoint(1));
         }
 
         /// <summary>
@@ -190,5 +206,18 @@ namespace ZenveFen.Geometry
             if (point1 == null || point2 == null || vector == null || IsZero(vector)) return defaultValue;
             return Math.Abs((point2 - point1).DotProduct(vector.Normalize()));
         }
-    }
+    
+
+        /// <summary>
+        /// The unit vector of the curve (start to end), turned round where needed so that it points
+        /// to positive X, or, square to X, to positive Y, or else up: a curve and its reverse give
+        /// the same vector.
+        /// </summary>
+        public static XYZ GetVectorOfCurveByToPositiveDirection(this Curve curve)
+        {
+            XYZ vector = curve.GetVectorOfCurve();
+            double key = Math.Abs(vector.X) > Tolerance ? vector.X : Math.Abs(vector.Y) > Tolerance ? vector.Y : vector.Z;
+            return key < 0 ? vector.Negate() : vector;
+        }
+}
 }

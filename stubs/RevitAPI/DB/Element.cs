@@ -50,6 +50,9 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: the geometry the host gave the element, none by default; a kind of element may build its own.</summary>
         public virtual GeometryElement get_Geometry(Options options) => new GeometryElement(_geometry);
 
+        /// <summary>The geometry object that the reference points at.</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference) => reference?.GeometryObject;
+
         public Category Category { get; set; }
 
         public Location Location { get; set; }
@@ -113,6 +116,9 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the level the element stands on; invalid unless the host set one.</summary>
         public ElementId LevelId { get; set; } = ElementId.InvalidElementId;
+
+        /// <summary>Whether the element is hidden in the view (not counting a temporary hide or isolation).</summary>
+        public bool IsHidden(View view) => view != null && view.Hides(this);
 
         /// <summary>The box around the element's geometry; null when it has none.</summary>
         public BoundingBoxXYZ get_BoundingBox(View view)
