@@ -1,4 +1,4 @@
-using ZenveFen.Revit.Extentions.Common.Controls.Modify2MenuCommands;
+using OrientationForm = ZenveFen.Revit.Extentions.Common.Controls.Modify2MenuCommands.OrientationForm;
 
 namespace ZenveFen.CncWood
 {
