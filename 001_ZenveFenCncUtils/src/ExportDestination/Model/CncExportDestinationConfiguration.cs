@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using ZenveFen.Utilities.AppDomainUtils;
 
 namespace ZenveFen.CncUtils.ExportDestination.Model
