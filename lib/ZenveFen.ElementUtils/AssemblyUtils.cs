@@ -24,10 +24,25 @@ namespace ZenveFen.ElementUtils
             return elements;
         }
 
+        /// <summary>The assembly's own axes (its origin and directions).</summary>
+        public static Transform GetAssemblyTransform(this AssemblyInstance assembly)
+        {
+            return assembly.GetTransform();
+        }
+
         /// <summary>The assembly's own members.</summary>
         public static List<Element> GetMembers(this AssemblyInstance assembly)
         {
             return assembly.GetMemberIds().Select(id => assembly.Document.GetElement(id)).Where(e => e != null).ToList();
+        }
+
+        /// <summary>
+        /// The main element of the assembly: its first member of the category that names the
+        /// assembly; null when it has none.
+        /// </summary>
+        public static Element GetMainElementOfAssembly(this AssemblyInstance assembly)
+        {
+            return assembly.GetMembers().FirstOrDefault(e => e.Category != null && e.Category.Id == assembly.NamingCategoryId);
         }
 
         /// <summary>Adds the elements that are in no assembly yet.</summary>

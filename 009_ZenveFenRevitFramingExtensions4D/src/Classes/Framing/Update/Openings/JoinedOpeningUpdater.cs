@@ -16,6 +16,9 @@ using TrimmerStartEndDataSetter =
     ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins.TrimmerStartEndDataSetter;
 using Ac.ProgressBar;
 using ZenveFen.ElementUtils;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 {
@@ -24,11 +27,72 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
     /// of left, right, middle and rotated-centre managers for every in-between gap. Methods return
     /// true when the user stopped the work, false otherwise.
     /// </summary>
-    public class JoinedOpeningUpdater : InBetweenBase
+    public partial class JoinedOpeningUpdater : InBetweenBase
     {
         private readonly double _coreLayerWidth;
         private JoinedOpeningCalculationModel _calculationModel;
         private JoinedFrameOpening _jOpening;
+        private readonly Level _frameHostLevel;
+        private readonly ProfileIntersectionProvider _intersectManager;
+        private readonly FamilySymbol _verticalStudFS;
+        private readonly WallFramingManager _wallFramingManager;
+
+        public JoinedOpeningUpdater(FramingHost frameHost, Level frameHostLevel, TotalFrame frame, double coreLayerWidth,
+            ProfileIntersectionProvider intersectManager, FrameVectors frameVectors, FamilySymbol verticalStudFS,
+            WallFramingManager wallFramingManager)
+            : this(frameHost, frame, frameVectors, coreLayerWidth)
+        {
+            _frameHostLevel = frameHostLevel;
+            _intersectManager = intersectManager;
+            _verticalStudFS = verticalStudFS;
+            _wallFramingManager = wallFramingManager;
+        }
+
+        /// <summary>Works out the joined opening's geometry only; nothing is placed with it.</summary>
+        public JoinedOpeningUpdater(FramingHost frameHost, TotalFrame frame, FrameVectors frameVectors, double coreLayerWidth)
+            : base(frameHost, frame, frameVectors)
+        {
+            _coreLayerWidth = coreLayerWidth;
+        }
+
+        public void Init(JoinedFrameOpening jOpening)
+        {
+            _jOpening = jOpening;
+        }
+
+        public JoinedOpeningCalculationModel GetCalculationModel()
+        {
+            return _calculationModel;
+        }
+
+        /// <summary>
+        /// The horizontal pass works out the in-betweens and builds the sills, headers, top support
+        /// headers and their diagonal braces; the vertical pass builds the trimmers and the top
+        /// trimmers on the in-betweens worked out before. Returns true when the user stopped the
+        /// work.
+        /// </summary>
+        public bool CreateUpdate(JoinedFrameOpening jOpening, OpeningUpdateMode mode)
+        {
+            Init(jOpening);
+            CalculateIntermediateData(jOpening, mode.IsHorizontalUpdateAllowed());
+            if (mode.IsHorizontalUpdateAllowed())
+            {
+                if (CreateUpdateHeaderSill(jOpening) || CreateUpdateOpeningHeaderDiagonalBraces(jOpening))
+                {
+                    return true;
+                }
+            }
+
+            if (mode.IsVerticalUpdateAllowed())
+            {
+                if (CreateUpdateTrimmer(jOpening) || CreateUpdateTopTrimmers(jOpening, false))
+                {
+                    return true;
+                }
+            }
+
+            return false;
+        }
 
         private bool CreateUpdateTrimmer(JoinedFrameOpening jOpening)
         {
