@@ -34,6 +34,15 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; set; }
 
+        /// <summary>The instance this one is nested in, as the host set it; null for one placed on its own.</summary>
+        public Element SuperComponent { get; set; }
+
+        /// <summary>The ids of the instances nested in this one (those whose SuperComponent it is).</summary>
+        public ICollection<ElementId> GetSubComponentIds() =>
+            Document == null
+                ? new List<ElementId>()
+                : Document.Elements.OfType<FamilyInstance>().Where(x => x.SuperComponent?.Id == Id).Select(x => x.Id).ToList();
+
         /// <summary>Stand-in: the room the instance stands in, as the host set it.</summary>
         public Architecture.Room Room { get; set; }
 
