@@ -72,6 +72,31 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         #endregion
 
+        /// <summary>
+        /// The distance from the frame's end to its last stud worked out again for a frame that
+        /// wide: what the studs at the stud spacing leave of the width between the side offsets
+        /// after the first distance (a whole spacing when nothing is left). Frames whose first
+        /// and last distances are both set (Both, FreeBoth) keep them. splm, when given, stands
+        /// for the frame's stud spacing.
+        /// </summary>
+        public void RecalculateDGR1(double frameWidth, double? splm)
+        {
+            CommonFrameInfo info = CommonWallFrameInfo;
+            if (info == null || info.StudSpacingType == DefaultConfig.Config.SpacingType.Both || info.StudSpacingType == DefaultConfig.Config.SpacingType.FreeBoth)
+            {
+                return;
+            }
+            bool allowBigger = info.ToolsSettings?.AllowFirstLastSpacingBiggerThenStudSpacing ?? false;
+            double rest = frameWidth - GetSideOffset(FrameSide.Left) - GetSideOffset(FrameSide.Right) - info.DGL1;
+            info.DGR1 = CommonFrameInfo.RecalculateDglrFromSpacing(rest, splm ?? info.SPLM, false, allowBigger);
+        }
+
+        /// <summary>The same for the width that the frame's side segments span.</summary>
+        public void RecalculateDGR1(Document doc, List<EndFrameSegment> sideSegments, Classes.Profile.HostObjectProfileInLayer hostProfile, TotalFrame frame)
+        {
+            frame.RecalculateDGR1(TotalFrameUtils.GetFrameWidth(doc, sideSegments, hostProfile, frame), null);
+        }
+
         #region Layer
 
         /// <summary>The depth of the middle of the frame's layer below the host's external face.</summary>
