@@ -183,7 +183,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
         {
             try
             {
-                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FrameHostWall)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame)
                 {
                     switch (assViewType)
                     {
