@@ -118,6 +118,27 @@ namespace ZenveFen.Geometry
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
         }
 
+        /// <summary>The normal of the face as its transform places it.</summary>
+        public static XYZ GetNormal(this FaceAndTransfom face)
+        {
+            XYZ normal = face.Face.GetNormal();
+            return face.T == null ? normal : face.T.OfVector(normal);
+        }
+
+        /// <summary>
+        /// The face that the reference points at, with the transform of the instance it belongs to
+        /// and its element; null when the reference points at no face.
+        /// </summary>
+        public static FaceAndTransfom GetFaceFromReference(Reference reference, Document document)
+        {
+            Element element = document.GetElement(reference);
+            if (!(reference?.GeometryObject is Face face) || element == null)
+            {
+                return null;
+            }
+            return new FaceAndTransfom(face, (element as FamilyInstance)?.GetTransform()) { Element = element };
+        }
+
         /// <summary>The origin of a planar face, in the coordinates of the geometry it belongs to; null for other faces.</summary>
         public static XYZ GetNotTransformedOrigin(Face face)
         {

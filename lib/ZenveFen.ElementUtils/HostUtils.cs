@@ -29,7 +29,15 @@ namespace ZenveFen.ElementUtils
         /// </summary>
         public static FamilyHostingBehavior GetFamilyHostingBehavior(this FamilySymbol symbol)
         {
-            Parameter parameter = symbol.Family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
+            return symbol.Family.GetFamilyHostingBehavior();
+        }
+
+        /// <summary>
+        /// What the family is hosted by, as it says; None when it does not say.
+        /// </summary>
+        public static FamilyHostingBehavior GetFamilyHostingBehavior(this Family family)
+        {
+            Parameter parameter = family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
             return parameter == null ? FamilyHostingBehavior.None : (FamilyHostingBehavior)parameter.AsInteger();
         }
 

@@ -3,6 +3,7 @@ using Autodesk.Revit.UI.Selection;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.SelectionFilter;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 

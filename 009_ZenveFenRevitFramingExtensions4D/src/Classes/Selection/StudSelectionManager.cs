@@ -226,7 +226,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             {
                 // Restricts picking to studs in horizontal additional members; the two boolean
                 // flags are passed to the filter as given.
-                StudInAdditionalSelectionFilter selFilter = new StudInAdditionalSelectionFilter(new StudSelectionFilter(), false, AdditionalElement.AdditionalElementType.Horizontal, true);
+                StudInAdditionalSelectionFilter selFilter = new StudInAdditionalSelectionFilter(new StudSelectionFilter(), false, DataClasses.AdditionalElement.AdditionalElementType.Horizontal, true);
 
                 List<FamilyInstance> sel = SelectionUtils.GetSelectedFamilyInsatncesOrPrompt(uiDoc, selFilter,
                     Localization.GetString("messageSelectStudInAdditional"));

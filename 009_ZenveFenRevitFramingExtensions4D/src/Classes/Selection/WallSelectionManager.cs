@@ -5,7 +5,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using ZenveFen.Utilities;
  
-using static ZenveFen.ElementExtentions.ElementCategory;
  
 using ZenveFen.ElementUtils;
 using Autodesk.Revit.UI;
