@@ -15,5 +15,22 @@ namespace ZenveFen.Geometry
             }
             return curves;
         }
+
+        /// <summary>The curves in a curve array, in their order.</summary>
+        public static CurveArray GetCurveArray(IEnumerable<Curve> curves)
+        {
+            var curveArray = new CurveArray();
+            foreach (Curve curve in curves)
+            {
+                curveArray.Append(curve);
+            }
+            return curveArray;
+        }
+
+        /// <summary>The curves in a curve array, in their order.</summary>
+        public static CurveArray ConvertToArray(this List<Curve> curves)
+        {
+            return GetCurveArray(curves);
+        }
     }
 }

@@ -124,7 +124,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>True when both curves are lines whose directions are parallel (either way) within the tolerance.</summary>
-        public static bool AreParallel(Curve curve1, Curve curve2, double tolerance)
+        public static bool AreParallel(this Curve curve1, Curve curve2, double tolerance)
         {
             var line1 = curve1 as Line;
             var line2 = curve2 as Line;

@@ -118,6 +118,18 @@ namespace ZenveFen.Geometry
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
         }
 
+        /// <summary>The curves of the edges of the loop, in its order.</summary>
+        public static List<Curve> GetEdgesAsCurves(this EdgeArray edges)
+        {
+            return edges.Cast<Edge>().Select(e => e.AsCurve()).ToList();
+        }
+
+        /// <summary>The curves of the edges of all the face's loops.</summary>
+        public static List<Curve> GetEdgesAsCurves(Face face)
+        {
+            return face.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.GetEdgesAsCurves()).ToList();
+        }
+
         /// <summary>The normal of the face as its transform places it.</summary>
         public static XYZ GetNormal(this FaceAndTransfom face)
         {

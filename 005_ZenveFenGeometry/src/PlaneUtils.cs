@@ -25,6 +25,12 @@ namespace ZenveFen.Geometry
             return (point - plane.Origin).DotProduct(plane.Normal);
         }
 
+        /// <summary>The plane that the planar face lies in.</summary>
+        public static Plane GetPlane(this PlanarFace face)
+        {
+            return Plane.CreateByNormalAndOrigin(face.FaceNormal, face.Origin);
+        }
+
         /// <summary>
         /// The plane through the origin with the given normal.
         /// </summary>

@@ -52,6 +52,17 @@ namespace ZenveFen.Geometry
             return point1 == null || point2 == null || direction == null ? defaultValue : GetDistance(point1, point2, direction);
         }
 
+        /// <summary>How far the points reach along the vector: from the first of them to the last; 0 for none.</summary>
+        public static double GetDimensionInVector(this List<XYZ> points, XYZ vector)
+        {
+            if (points == null || points.Count == 0)
+            {
+                return 0;
+            }
+            var along = points.Select(p => p.DotProduct(vector.Normalize())).ToList();
+            return along.Max() - along.Min();
+        }
+
         /// <summary>
         /// The point halfway between the two.
         /// </summary>

@@ -15,6 +15,12 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The creation methods of the session, for geometry that no document holds.</summary>
         public Autodesk.Revit.Creation.Application Create { get; } = new Autodesk.Revit.Creation.Application();
 
+        /// <summary>The shared parameters file that the session reads; empty until one is set.</summary>
+        public string SharedParametersFilename { get; set; } = string.Empty;
+
+        /// <summary>The shortest curve that Revit makes, in feet (1/32 inch and a little more).</summary>
+        public double ShortCurveTolerance => 0.00256026455729167;
+
         public event EventHandler<DocumentClosingEventArgs> DocumentClosing;
 
         public event EventHandler<DocumentClosedEventArgs> DocumentClosed;
