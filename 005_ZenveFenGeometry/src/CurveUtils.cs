@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -72,6 +73,18 @@ namespace ZenveFen.Geometry
         public static bool IsOnCurve(this Curve curve, XYZ point, double tolerance)
         {
             return curve.Distance(point) <= tolerance;
+        }
+
+        /// <summary>True when the point lies on one of the curves within the tolerance.</summary>
+        public static bool IsPointOnAnyOfCurves(this List<Curve> curves, XYZ point, double tolerance)
+        {
+            return curves.Any(c => c.IsOnCurve(point, tolerance));
+        }
+
+        /// <summary>The end of the curve (0 or 1) nearer to the point; 0 when both are as near.</summary>
+        public static int CloserEndToPoint(this Curve curve, XYZ point)
+        {
+            return curve.GetEndPoint(1).DistanceTo(point) < curve.GetEndPoint(0).DistanceTo(point) ? 1 : 0;
         }
 
         /// <summary>

@@ -46,6 +46,24 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// Draws the curve as model lines: a line as it is, another curve by the lines between its
+        /// tessellated points.
+        /// </summary>
+        public static void DrawCurve(Document doc, Curve curve)
+        {
+            if (curve is Line line)
+            {
+                doc.DrawLine(line);
+                return;
+            }
+            var points = curve.Tessellate();
+            for (int i = 1; i < points.Count; i++)
+            {
+                doc.DrawLine(LineUtils.NewLineBound(points[i - 1], points[i]));
+            }
+        }
+
+        /// <summary>
         /// Draws a small cross of three lines along X, Y and Z through the point.
         /// </summary>
         public static void DrawPoint(Document doc, XYZ point)

@@ -25,6 +25,12 @@ namespace ZenveFen.Geometry
             return (point - plane.Origin).DotProduct(plane.Normal);
         }
 
+        /// <summary>The plane of the given normal through the curve's start.</summary>
+        public static Plane GetCurvePlane(Curve curve, XYZ normal)
+        {
+            return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
+        }
+
         /// <summary>The plane that the planar face lies in.</summary>
         public static Plane GetPlane(this PlanarFace face)
         {

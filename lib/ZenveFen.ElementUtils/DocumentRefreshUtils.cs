@@ -27,6 +27,12 @@ namespace ZenveFen.ElementUtils
             uiDocument?.RefreshActiveView();
         }
 
+        /// <summary>Redraws the view of the document that the user works in.</summary>
+        public static void RefreshActiveView(Document doc)
+        {
+            new UIDocument(doc).RefreshActiveView();
+        }
+
         /// <summary>Regenerates the document, then redraws its view.</summary>
         public static void RegenerateWithRefreshActiveView(this Document doc)
         {

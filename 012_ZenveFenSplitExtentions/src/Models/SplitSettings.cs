@@ -18,5 +18,8 @@ namespace ZenveFen.SplitExtentions.Models
 
         /// <summary>Where the split points start from: this far from the element's start.</summary>
         public double StartOffset { get; set; }
+
+        /// <summary>Whether parts are split by the smart walls logic once the frame has split them.</summary>
+        public bool SplitBySmartWallsLogicAfterFrameFinishedSplitting { get; set; }
     }
 }

@@ -276,7 +276,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts
         {
             if (FramedPartUtilities.PartOrItsChildsHasFrame(part))
             {
-                if (_framedPartResolution == ResetPartWithFrameConflictResolution.Undefined)
+                if (_framedPartResolution == ResetPartWithFrameConflictResolution.None)
                 {
                     // The progress bar is hidden during the dialog and then shown again, but only
                     // if it was visible before.
@@ -294,7 +294,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts
                     () => _framedPartResolution = ResetPartWithFrameConflictResolution.DeleteFrameAndContinue);
 
                     // Closing the dialog without choosing a button counts as Cancel.
-                    if (_framedPartResolution == ResetPartWithFrameConflictResolution.Undefined)
+                    if (_framedPartResolution == ResetPartWithFrameConflictResolution.None)
                         _framedPartResolution = ResetPartWithFrameConflictResolution.Cancel;
 
 

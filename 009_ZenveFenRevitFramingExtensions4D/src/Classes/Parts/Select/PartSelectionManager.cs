@@ -39,7 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select
         public Result SelectPartsByLayer(bool onlyIdentical = false)
         {
             List<Part> selectedParts = _uiDoc.GetSelectedElementsOrPrompt(new NonFramedMainLayerPartSelectionFilter(),
-                Tallenex.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
+                Ac.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
 
             // Picked parts are traced back to their root parts so hosts are looked up from the
             // original parts; duplicate roots are removed by id.
@@ -89,7 +89,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select
         public Result SelectPartsByLayerInLevel(bool onlyIdentical = false)
         {
             List<Part> selectedParts = _uiDoc.GetSelectedElementsOrPrompt(new NonFramedMainLayerPartSelectionFilter(),
-                Tallenex.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
+                Ac.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
 
             if (selectedParts.Any())
             {
@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select
         public Result SelectPartsByLayerInProject(bool onlyIdentical = false)
         {
             List<Part> selectedParts = _uiDoc.GetSelectedElementsOrPrompt(new NonFramedMainLayerPartSelectionFilter(),
-                Tallenex.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
+                Ac.Mui.Localization.GetString("messageSelectPart")).Cast<Part>().ToList();
 
             if (selectedParts.Any())
             {

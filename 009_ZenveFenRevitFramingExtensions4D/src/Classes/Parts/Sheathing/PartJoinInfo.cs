@@ -208,8 +208,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing
       {
          try
          {
-            Classes.Utils.Utils.Swap(ref startJoinInfo, ref endJoinInfo);
-            Classes.Utils.Utils.Swap(ref partStartPoint, ref partEndPoint);
+            SwapUtills.Swap(ref startJoinInfo, ref endJoinInfo);
+            SwapUtills.Swap(ref partStartPoint, ref partEndPoint);
          }
          catch
          {

@@ -217,7 +217,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     allBeams.AddRange(connectors);
                 }
 
-                var beamsToSplitFromAll = allBeams.FindAll(x => x.SegmentBeam != null && x.SegmentBeam.GetParameterValueAsBooleanNotNullable(GLOBAL_PARAMETERS.SplitPart));
+                var beamsToSplitFromAll = allBeams.FindAll(x => x.SegmentBeam != null && GetParameterValueAsBooleanNotNullable(x.SegmentBeam, GLOBAL_PARAMETERS.SplitPart));
 
                 var leftToRight = GetLeftToRightDirection();
                 // Only members parallel to the left-to-right direction, in either sense, can give
@@ -254,7 +254,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                         if (dividePossitionsFromStart.GetVector(point).IsVectorPointingToSide(frameVectors.BottomToTop)
                             && dividePossitionsFromEnd.GetVector(point).IsVectorPointingToSide(frameVectors.BottomToTop.Negate()))
                         {
-                            var distance = GetDistance(dividePossitionsFromStart, point, frameVectors.BottomToTop);
+                            var distance = dividePossitionsFromStart.GetDistance(point, frameVectors.BottomToTop);
                             var moveRight = Transform.CreateTranslation(bottomToTopDirection * distance);
                             var divisionLineFromStart = firstLine.CreateTransformed(moveRight);
 
@@ -504,7 +504,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 if (externalSplit != null)
                 {
                     var splitPoint = externalSplit.SplitCurve.GetEndPoint(0);
-                    splitDistance = GetDistance(currendDivisionPossitionFromStart, splitPoint, direction);
+                    splitDistance = currendDivisionPossitionFromStart.GetDistance(splitPoint, direction);
                     return splitPoint;
                 }
             }
@@ -540,7 +540,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 }
 
                 var beamsToSplitFromAll = frameVerticals.FindAll(x => x.SegmentBeam != null
-                && x.SegmentBeam.GetParameterValueAsBooleanNotNullable(GLOBAL_PARAMETERS.SplitPart));
+                && GetParameterValueAsBooleanNotNullable(x.SegmentBeam, GLOBAL_PARAMETERS.SplitPart));
                 if (!PartSplitter.NewNRoundSplitingAlgorithm)
                 {
                     foreach (var beam in beamsToSplitFromAll)

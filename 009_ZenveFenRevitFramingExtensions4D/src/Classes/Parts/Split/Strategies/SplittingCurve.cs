@@ -16,7 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
         /// </summary>
         public Element SplitCurveGeneratingElement { get; set; }
 
-        public SplittingCurve(Curve intersectionLine, Curve originalCurve, string tag,bool intersectsOuterProfile = false,Element splitCurveGeneratingElement = null)
+        public SplittingCurve(Curve intersectionLine, Curve originalCurve, string tag = null,bool intersectsOuterProfile = false,Element splitCurveGeneratingElement = null)
         {
             SplitCurve = intersectionLine;
             OriginalCurve = originalCurve;

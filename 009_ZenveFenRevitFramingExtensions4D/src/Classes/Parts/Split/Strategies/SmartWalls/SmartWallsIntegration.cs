@@ -9,6 +9,7 @@ using ZenveFen.WorkshopDrawings.Model;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using Autodesk.Revit.UI;
 using ZenveFen.SplitExtentions.Models;
+using ZenveFen.Utilities.ErrorLogUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.PartIntersections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.SmartWalls
