@@ -16,12 +16,19 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The level the element stands on; for an instance with no level of its own, its host's; null
-        /// when there is none.
+        /// The level the element stands on; for an instance with no level of its own, its host's;
+        /// for a member without either, the level of its reference level parameter when
+        /// useReferenceLevel; null when there is none.
         /// </summary>
-        public static Level GetLevel(this Element element)
+        public static Level GetLevel(this Element element, bool useReferenceLevel = true)
         {
-            return element.Level() ?? ((element as FamilyInstance)?.Host?.Level());
+            Level level = element.Level() ?? ((element as FamilyInstance)?.Host?.Level());
+            if (level == null && useReferenceLevel && element.Document != null)
+            {
+                ElementId referenceLevelId = element.get_Parameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM)?.AsElementId();
+                level = referenceLevelId == null ? null : element.Document.GetElement(referenceLevelId) as Level;
+            }
+            return level;
         }
     }
 }
