@@ -112,7 +112,6 @@ namespace ZenveFen.Geometry
             return instance.FacingOrientation;
         }
 
-        /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
         /// <summary>
         /// The face that the reference points at, with the transform of its element when the element
         /// is an instance (whose faces are given in its type's coordinates); null when it points at
@@ -128,6 +127,7 @@ namespace ZenveFen.Geometry
             return new FaceAndTransfom(face, (element as Instance)?.GetTransform()) { Element = element };
         }
 
+        /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
         public static XYZ GetNormal(this Face face)
         {
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
@@ -150,20 +150,6 @@ namespace ZenveFen.Geometry
         {
             XYZ normal = face.Face.GetNormal();
             return face.T == null ? normal : face.T.OfVector(normal);
-        }
-
-        /// <summary>
-        /// The face that the reference points at, with the transform of the instance it belongs to
-        /// and its element; null when the reference points at no face.
-        /// </summary>
-        public static FaceAndTransfom GetFaceFromReference(Reference reference, Document document)
-        {
-            Element element = document.GetElement(reference);
-            if (!(reference?.GeometryObject is Face face) || element == null)
-            {
-                return null;
-            }
-            return new FaceAndTransfom(face, (element as FamilyInstance)?.GetTransform()) { Element = element };
         }
 
         /// <summary>The origin of a planar face, in the coordinates of the geometry it belongs to; null for other faces.</summary>
