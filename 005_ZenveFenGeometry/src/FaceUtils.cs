@@ -112,7 +112,6 @@ namespace ZenveFen.Geometry
             return instance.FacingOrientation;
         }
 
-        /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
         /// <summary>
         /// The face that the reference points at, with the transform of its element when the element
         /// is an instance (whose faces are given in its type's coordinates); null when it points at
@@ -128,9 +127,29 @@ namespace ZenveFen.Geometry
             return new FaceAndTransfom(face, (element as Instance)?.GetTransform()) { Element = element };
         }
 
+        /// <summary>The face's normal: a planar face's own, else the normal at the middle of its parameters.</summary>
         public static XYZ GetNormal(this Face face)
         {
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
+        }
+
+        /// <summary>The curves of the edges of the loop, in its order.</summary>
+        public static List<Curve> GetEdgesAsCurves(this EdgeArray edges)
+        {
+            return edges.Cast<Edge>().Select(e => e.AsCurve()).ToList();
+        }
+
+        /// <summary>The curves of the edges of all the face's loops.</summary>
+        public static List<Curve> GetEdgesAsCurves(Face face)
+        {
+            return face.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.GetEdgesAsCurves()).ToList();
+        }
+
+        /// <summary>The normal of the face as its transform places it.</summary>
+        public static XYZ GetNormal(this FaceAndTransfom face)
+        {
+            XYZ normal = face.Face.GetNormal();
+            return face.T == null ? normal : face.T.OfVector(normal);
         }
 
         /// <summary>The origin of a planar face, in the coordinates of the geometry it belongs to; null for other faces.</summary>
