@@ -36,7 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             return GetPlateDepth(frame, StudType.BottomStud);
         }
 
-        public static double GetTop_Plate_h(TotalFrame frame)
+        public static double GetTop_Plate_h(this TotalFrame frame)
         {
             return GetPlateDepth(frame, StudType.TopStud);
         }
