@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using ZenveFen.ElementUtils;
 
 namespace ZenveFen.ElementExtentions
 {
@@ -23,6 +24,15 @@ namespace ZenveFen.ElementExtentions
         public UIDocument ActiveUiDocument => UiDoc;
 
         public Document CurrentProjectDocument => Doc;
+
+        /// <summary>The unit system (metric or imperial) of the active document.</summary>
+        public DisplayUnit DisplayUnitSystem => Doc.DisplayUnitSystem;
+
+        /// <summary>Redraws the active view of the active document.</summary>
+        public void RefreshActiveView()
+        {
+            UiDoc?.RefreshActiveView();
+        }
 
         /// <summary>
         /// The number in the active document's project information; empty when there is no

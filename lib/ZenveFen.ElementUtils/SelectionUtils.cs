@@ -79,6 +79,47 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// As the pick in the active document of the running application.
+        /// </summary>
+        public static Element PromptUserToSelectInModel(this UIApplication uiApplication, ObjectType objectType, ISelectionFilter filter, string prompt, bool clearSelection = false)
+        {
+            return uiApplication.ActiveUIDocument.PromptUserToSelectInModel(objectType, filter, prompt, clearSelection);
+        }
+
+        /// <summary>
+        /// Asks the user to pick elements the filter allows, one after another, until count of them
+        /// are picked (with count 0, until the user ends the pick with Escape); Escape ends it early
+        /// and keeps what was picked. An element picked twice counts once. With clearSelection the
+        /// selection is emptied first; with selectPicked the picked elements are selected after.
+        /// </summary>
+        public static List<Element> PromptUserToSelectInModelMultiEscape(this UIDocument uiDocument, ObjectType objectType, ISelectionFilter filter, string prompt,
+            bool clearSelection, int count, bool selectPicked)
+        {
+            if (clearSelection)
+            {
+                uiDocument.ClearSelection();
+            }
+            var picked = new List<Element>();
+            while (count <= 0 || picked.Count < count)
+            {
+                Element element = uiDocument.PromptUserToSelectInModel(objectType, filter, prompt);
+                if (element == null)
+                {
+                    break;
+                }
+                if (picked.All(e => e.Id != element.Id))
+                {
+                    picked.Add(element);
+                }
+            }
+            if (selectPicked)
+            {
+                uiDocument.SelectElements(picked);
+            }
+            return picked;
+        }
+
+        /// <summary>
         /// Asks the user to pick one element the filter allows, and gives the point picked on it;
         /// null (and no point) when the user cancels.
         /// </summary>

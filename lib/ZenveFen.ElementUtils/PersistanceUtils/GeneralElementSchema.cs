@@ -46,6 +46,18 @@ namespace ZenveFen.ElementUtils.PersistanceUtils
             return string.IsNullOrEmpty(text) ? default(T) : Deserialize(text);
         }
 
+        /// <summary>True when the element holds an object of this schema.</summary>
+        public bool HasInfo(Element element)
+        {
+            var schema = Schema.Lookup(_schemaGuid);
+            if (schema == null)
+            {
+                return false;
+            }
+            var entity = element.GetEntity(schema);
+            return entity.IsValid() && !string.IsNullOrEmpty(entity.Get<string>(_fieldName));
+        }
+
         private Schema GetSchema()
         {
             var schema = Schema.Lookup(_schemaGuid);

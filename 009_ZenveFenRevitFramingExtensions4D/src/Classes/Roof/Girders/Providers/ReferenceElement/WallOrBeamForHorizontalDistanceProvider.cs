@@ -5,6 +5,7 @@ using ZenveFen.Common.Filtering.SelectionFilters;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
+using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
