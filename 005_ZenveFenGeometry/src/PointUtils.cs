@@ -47,7 +47,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// As the distance along the direction; the default when a point or the direction is missing.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction, double defaultValue)
+        public static double GetDistance(this XYZ point1, XYZ point2, XYZ direction, double defaultValue)
         {
             return point1 == null || point2 == null || direction == null ? defaultValue : GetDistance(point1, point2, direction);
         }

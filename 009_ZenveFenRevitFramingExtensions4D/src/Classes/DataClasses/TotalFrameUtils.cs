@@ -528,10 +528,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
         public static List<LineBeamAndSegmentUID> GetOpeningBeamsVerticalLinesAndBeams(
-                                        TotalFrame totalWallFrame,
+                                        this TotalFrame totalWallFrame,
                                         Document doc,
                                         FetchOpeningVerticalLinesAndBeamsSettings fetchSettings,
-                                        SheathigNearOpeningsSettings openingSheathingSettings
+                                        SheathigNearOpeningsSettings openingSheathingSettings = null
                                                                                             )
         {
             var vertical = new List<LineBeamAndSegmentUID>();
@@ -1329,6 +1329,52 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Sets the distances from the frame's ends to their nearest studs from the frame width. Of
+        /// the side given, the distance stays and the other end gets the rest that the studs at
+        /// SPLM from it leave (a whole SPLM when nothing is left). With no side, the spacing type
+        /// decides: Start puts the spacing at the left and the rest at the right, End the other way
+        /// round, Both the spacing at both ends; where both ends are set freely, or the studs are
+        /// laid from the middle, nothing changes.
+        /// </summary>
+        public static void RecalculateDGR1(this TotalFrame frame, double frameWidth, FrameSide? fixedSide)
+        {
+            CommonFrameInfo info = frame.CommonWallFrameInfo;
+            FrameSide? side = fixedSide;
+            if (side == null)
+            {
+                switch (info.StudSpacingType)
+                {
+                    case DefaultConfig.Config.SpacingType.Start:
+                        side = FrameSide.Left;
+                        break;
+                    case DefaultConfig.Config.SpacingType.End:
+                        side = FrameSide.Right;
+                        break;
+                    case DefaultConfig.Config.SpacingType.Both:
+                        info.DGL1 = info.Spacing;
+                        info.DGR1 = info.Spacing;
+                        return;
+                    default:
+                        return;
+                }
+                info.SetDGLR(side.Value, info.Spacing);
+            }
+            double fromFirstStud = frameWidth - frame.GetSideOffset(FrameSide.Left) - frame.GetSideOffset(FrameSide.Right)
+                - (side == FrameSide.Left ? info.DGL1 : info.DGR1);
+            double rest = CommonFrameInfo.RecalculateDglrFromSpacing(fromFirstStud, info.SPLM, false,
+                info.ToolsSettings?.AllowFirstLastSpacingBiggerThenStudSpacing ?? false);
+            info.SetDGLR(side == FrameSide.Left ? FrameSide.Right : FrameSide.Left, rest);
+        }
+
+        /// <summary>
+        /// As the other overload, with the width of the frame between its side segments.
+        /// </summary>
+        public static void RecalculateDGR1(this TotalFrame frame, Document doc, List<EndFrameSegment> sideSegments, HostObjectProfileInLayer hostProfile, TotalFrame frameOfSegments)
+        {
+            frame.RecalculateDGR1(GetFrameWidth(doc, sideSegments, hostProfile, frameOfSegments), null);
         }
 
         public static double GetFrameWidth(TotalFrame totalWallFrame, Document doc)

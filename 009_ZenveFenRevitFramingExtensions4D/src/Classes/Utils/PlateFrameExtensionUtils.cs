@@ -72,9 +72,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// <summary>
         /// The flange of the top plate at which a stud stops.
         /// </summary>
-        public static double GetLastConnectableElementFlangeTopPlate(TotalFrame frame, ProfileSegment segment, Document doc, bool takeRealSizeNotRecalculated)
+        public static double GetLastConnectableElementFlangeTopPlate(this TotalFrame frame, ProfileSegment segment, Document doc, bool takeRealSizeNotRecalculated)
         {
             return TopProfileInsertLineCalculator.GetLastConnectableElementFlange(frame, doc, segment, takeRealSizeNotRecalculated);
+        }
+
+        /// <summary>
+        /// The flange of the bottom plate at which a stud stops.
+        /// </summary>
+        public static double GetLastConnectableElementFlangeBottomPlate(this TotalFrame frame, Document doc, ProfileSegment segment, bool takeRealSizeNotRecalculated)
+        {
+            return BottomProfileInsertLineCalculator.GetLastConnectableElementFlange(frame, doc, segment, takeRealSizeNotRecalculated);
         }
 
         private static CustomConnectionBase GetBlock(TotalFrame frame, ProfileSegment segment, StudType plateType)

@@ -17,7 +17,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 
-using FramingTraceUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils.FramingTraceUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 
 using Autodesk.Revit.UI;

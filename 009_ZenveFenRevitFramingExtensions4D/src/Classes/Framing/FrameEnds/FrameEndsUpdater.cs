@@ -60,7 +60,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 					// slot at totalCounter in the manager's beam list is then replaced, so that
 					// list must already have that index.
 					beam = BeamCreator.CreateBeam(frame.GetCreateBeamData(), frameHost.UniqueId, doc, fs, l, insertLine,
-						disallowJoins, shouldRotate90Deg: false);
+						disallowJoins, isProfileBeam: false);
 					segment.ProfileCurve.FramingBeamsMngr.FramingBeams[totalCounter] =
 						new FramingBeam(beam);
 				}

@@ -17,7 +17,6 @@ using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins;
 
-using FramingTraceUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.TraceUtils.FramingTraceUtils;
 using ConfigurationType = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType;
 using StudType = ZenveFen.Revit.FramingExtensions4D.Classes.Mark.StudType;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
@@ -60,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         {
             try
             {
-                if (_ct != ConfigurationType.Main &&
+                if (_ct != ConfigurationType.Wood &&
 
                     GLOBAL_SETTINGS.IsFrameEndSplitsEnabled(_ct, _doc) &&
                     frameEnds.Any(x => x.ConnectionConfig.RecalculateFrameEndOffsetByMainFrame)

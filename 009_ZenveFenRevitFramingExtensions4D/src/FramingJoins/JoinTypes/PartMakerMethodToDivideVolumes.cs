@@ -1,7 +1,0 @@
-namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes
-{
-    public enum PartMakerMethodToDivideVolumes
-    {
-
-    }
-}
