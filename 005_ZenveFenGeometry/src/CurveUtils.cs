@@ -294,6 +294,25 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The length along the arc that a length measured along a parallel arc at radiusOffset
+        /// from it (outwards) takes: both span the same angle.
+        /// </summary>
+        public static double GetDistanceOnArc(Arc arc, double distanceOnOffsetArc, double radiusOffset)
+        {
+            double offsetRadius = arc.Radius + radiusOffset;
+            return Math.Abs(offsetRadius) < 1e-9 ? distanceOnOffsetArc : distanceOnOffsetArc * arc.Radius / offsetRadius;
+        }
+
+        /// <summary>
+        /// The straight distance between two points of the arc that lie the length apart along it
+        /// (the chord).
+        /// </summary>
+        public static double GetLinearDistanceFromArDistance(Arc arc, double distanceOnArc)
+        {
+            return 2 * arc.Radius * Math.Sin(distanceOnArc / (2 * arc.Radius));
+        }
+
+        /// <summary>
         /// The plane of the arc, through its centre.
         /// </summary>
         public static Plane GetArcPlane(Arc arc)

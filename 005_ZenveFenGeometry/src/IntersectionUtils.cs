@@ -120,6 +120,39 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// Every point where the two curves meet; none when they do not.
+        /// </summary>
+        public static List<XYZ> GetIntersectPointsReal(Curve curve1, Curve curve2)
+        {
+            var points = new List<XYZ>();
+            if (curve1 == null || curve2 == null ||
+                curve1.Intersect(curve2, out IntersectionResultArray results) != SetComparisonResult.Overlap || results == null)
+            {
+                return points;
+            }
+            for (int i = 0; i < results.Size; i++)
+            {
+                points.Add(results[i].XYZPoint);
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// True when the two curves, both projected onto the plane, meet, overlap or lie one within
+        /// the other.
+        /// </summary>
+        public static bool IsCurvesIntersectingInAnyWayOnPlane(this Curve curve1, Curve curve2, Plane plane)
+        {
+            if (curve1 == null || curve2 == null || plane == null)
+            {
+                return false;
+            }
+            Curve projected1 = ProjectionUtils.CurveProjectionOnPlane(curve1, plane);
+            Curve projected2 = ProjectionUtils.CurveProjectionOnPlane(curve2, plane);
+            return projected1 != null && projected2 != null && projected1.Intersect(projected2) != SetComparisonResult.Disjoint;
+        }
+
+        /// <summary>
         /// The unbound line where the two planes meet; null when they are parallel.
         /// </summary>
         public static Line PlanePlaneIntersection(Plane plane1, Plane plane2)

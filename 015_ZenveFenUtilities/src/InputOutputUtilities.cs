@@ -12,6 +12,11 @@ namespace ZenveFen.Utilities
             return Directory.Exists(path);
         }
 
+        public static bool FileExists(string path)
+        {
+            return File.Exists(path);
+        }
+
         /// <summary>
         /// Creates the folder with any missing parent folders; an existing folder is left as it is.
         /// </summary>

@@ -89,7 +89,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The first element of the class with that name; null when the document holds none.
         /// </summary>
-        public static T GetElementByName<T>(Document document, string name) where T : Element
+        public static T GetElementByName<T>(this Document document, string name) where T : Element
         {
             return new FilteredElementCollector(document).OfClass(typeof(T)).Cast<T>().FirstOrDefault(e => e.Name == name);
         }

@@ -32,6 +32,22 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         /// <summary>The layers of the host's type inside its core boundary, from the exterior side inwards.</summary>
         public static List<CompoundStructureLayerInfo> GetCoreLayers(HostObject host) => GetAllLayers(host).FindAll(x => x.IsInCoreBoundary);
 
+        /// <summary>
+        /// The host's structural core layer: of the core layers, those with the structure function
+        /// (or all of them when none has it), the thickest; or, when asked, the one nearest the
+        /// exterior or the interior. Null for a host without core layers.
+        /// </summary>
+        public static CompoundStructureLayerInfo GetCoreLayer(this HostObject host, bool preferExteriorLayer = false, bool preferInteriorLayer = false)
+        {
+            List<CompoundStructureLayerInfo> core = GetCoreLayers(host);
+            List<CompoundStructureLayerInfo> structural = core.FindAll(x => x.Layer?.Function == MaterialFunctionAssignment.Structure);
+            List<CompoundStructureLayerInfo> candidates = structural.Count > 0 ? structural : core;
+            if (candidates.Count == 0) return null;
+            if (preferExteriorLayer) return candidates.First();
+            if (preferInteriorLayer) return candidates.Last();
+            return candidates.OrderByDescending(x => x.Layer?.Width ?? 0).First();
+        }
+
         public static Curve GetCoreLayerCurve(this HostObject host) => GetCoreLayerCurve(host, out _);
 
         /// <summary>

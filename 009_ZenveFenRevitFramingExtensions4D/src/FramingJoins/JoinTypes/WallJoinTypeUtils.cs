@@ -77,6 +77,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes
             return joinType == WallJoinType.FS || joinType == WallJoinType.FE || joinType == WallJoinType.FSplitted;
         }
 
+        /// <summary>
+        /// The split end of the other side: the start of a split for its end and the other way
+        /// round; a split that is neither keeps its type.
+        /// </summary>
+        public static WallJoinType GetOppositeFSplittedJoin(this WallJoinType joinType)
+        {
+            switch (joinType)
+            {
+                case WallJoinType.FS:
+                    return WallJoinType.FE;
+                case WallJoinType.FE:
+                    return WallJoinType.FS;
+                default:
+                    return joinType;
+            }
+        }
+
         /// <summary>An end that meets nothing at all.</summary>
         public static bool IsTotalyFreeEnd(this WallJoinType joinType)
         {

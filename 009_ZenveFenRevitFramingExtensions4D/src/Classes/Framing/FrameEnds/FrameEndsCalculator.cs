@@ -16,7 +16,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Geometry.Comparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using static ZenveFen.Messages.Messages;
+using ZenveFen.ElementUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 {
@@ -383,7 +383,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         public static void FlipFsplitedJoinsIfNeeded(FramingHost frameHost,
             DefaultWallFrameInfo defaultFrameInfo, TotalFrame totalWallFrameExternal, EndFrameSegment leftEnd, EndFrameSegment rightEnd)
         {
-            const GLOBAL_PARAMETERS param = GLOBAL_PARAMETERS.ReverseStartEndConnections;
+            string param = GLOBAL_PARAMETERS.ReverseStartEndConnections;
             if (frameHost.ParentHost.GetParameterValueAsBooleanNotNullable(param))
             {
                 if (leftEnd.JoinType.IsFSplittedJoin())

@@ -6,8 +6,16 @@ namespace ZenveFen.ElementUtils.MaterialUtils
     /// <summary>
     /// The materials of elements.
     /// </summary>
-    public static class MaterialUtilities
+    public static class MaterialUtils
     {
+        /// <summary>
+        /// A new material of the name in the document.
+        /// </summary>
+        public static Material CreateMaterial(Document document, string name)
+        {
+            return document.GetElement(Material.Create(document, name)) as Material;
+        }
+
         /// <summary>
         /// The member's structural material; for an element without one, the first of its
         /// materials; null when it has none.
