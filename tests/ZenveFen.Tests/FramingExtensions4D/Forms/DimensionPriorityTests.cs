@@ -1,0 +1,28 @@
+using System.Linq;
+using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority;
+
+namespace ZenveFen.Tests.FramingExtensions4D.Forms
+{
+    public class DimensionPriorityTests
+    {
+        [Fact]
+        public void TheSelectedItem_MovesOnePlaceDownOrUp_AndNotPastEitherEnd()
+        {
+            var priorities = new DimensionableItemPrioritys(true);
+            var order = priorities.Priority.Select(x => x.Item).ToList();
+            var item = priorities.Priority[1];
+            item.IsSelected = true;
+
+            priorities.MoveDown.Execute(null);
+            Assert.Equal(new[] { order[0], order[2], order[1] }, priorities.Priority.Take(3).Select(x => x.Item).ToArray());
+
+            priorities.MoveUp.Execute(null);
+            priorities.MoveUp.Execute(null);
+            Assert.Same(item, priorities.Priority[0]);
+            Assert.False(priorities.MoveUp.CanExecute(null));
+            Assert.True(priorities.MoveDown.CanExecute(null));
+            Assert.Equal(priorities.Priority.Select(x => x.Item).Reverse().ToArray(), priorities.GetPriority().Select(x => x.Item).ToArray());
+        }
+    }
+}
