@@ -256,6 +256,41 @@ namespace ZenveFen.Geometry
                 return null;
             }
 
+            var points = CircleCrossings(arc, plane);
+            var ends = original != null && original.IsBound
+                ? new[] { original.GetEndPoint(0), original.GetEndPoint(1) }
+                : new[] { arc.Evaluate(0.5, true) };
+            return points.OrderBy(p => ends.Min(e => e.DistanceTo(p))).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Where the curve crosses the plane, the crossing nearest the point: a line as the
+        /// overload without the point; an arc where it crosses, or where its circle does when the
+        /// arc is unbound or unbound is asked. Null when they don't cross.
+        /// </summary>
+        public static XYZ CurvePlaneIntersection(Curve curve, Plane plane, XYZ nearPoint, bool unbound)
+        {
+            if (curve is Line)
+            {
+                return CurvePlaneIntersection(curve, plane, unbound);
+            }
+
+            if (!(curve is Arc arc))
+            {
+                return null;
+            }
+
+            var points = CircleCrossings(arc, plane);
+            if (arc.IsBound && !unbound)
+            {
+                points = points.Where(p => arc.Distance(p) < Tolerance).ToList();
+            }
+            return points.OrderBy(p => nearPoint == null ? 0 : p.DistanceTo(nearPoint)).FirstOrDefault();
+        }
+
+        /// <summary>The points where the arc's circle crosses the plane; none when they don't cross.</summary>
+        private static List<XYZ> CircleCrossings(Arc arc, Plane plane)
+        {
             XYZ n = plane.Normal;
             double a = arc.XDirection.DotProduct(n) * arc.Radius;
             double b = arc.YDirection.DotProduct(n) * arc.Radius;
@@ -263,18 +298,14 @@ namespace ZenveFen.Geometry
             double r = Math.Sqrt(a * a + b * b);
             if (r < Tolerance || Math.Abs(c) > r)
             {
-                return null;
+                return new List<XYZ>();
             }
 
             double phase = Math.Atan2(b, a);
             double spread = Math.Acos(Math.Max(-1, Math.Min(1, c / r)));
-            var points = new[] { phase + spread, phase - spread }
+            return new[] { phase + spread, phase - spread }
                 .Select(t => arc.Center + arc.XDirection * (arc.Radius * Math.Cos(t)) + arc.YDirection * (arc.Radius * Math.Sin(t)))
                 .ToList();
-            var ends = original != null && original.IsBound
-                ? new[] { original.GetEndPoint(0), original.GetEndPoint(1) }
-                : new[] { arc.Evaluate(0.5, true) };
-            return points.OrderBy(p => ends.Min(e => e.DistanceTo(p))).First();
         }
 
         /// <summary>The points where the curve meets the face.</summary>

@@ -21,6 +21,41 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The direction a wall's frame runs from its start to its end: along its location curve
+        /// (at the curve's middle); null for a host that is not a wall.
+        /// </summary>
+        public static XYZ GetHostObjectStartToEndDirectionFraming(this HostObject host)
+        {
+            Curve curve = ((host as Wall)?.Location as LocationCurve)?.Curve;
+            return curve?.ComputeDerivatives(0.5, true).BasisX.Normalize();
+        }
+
+        /// <summary>
+        /// The direction a wall's exterior faces at the point of its location curve nearest the
+        /// given one (on an arc wall it turns along the arc); null for a host that is not a wall.
+        /// </summary>
+        public static XYZ GetHostObjectNormalAtPoint(this HostObject host, XYZ point)
+        {
+            Wall wall = host as Wall;
+            Curve curve = (wall?.Location as LocationCurve)?.Curve;
+            if (curve == null || point == null)
+            {
+                return null;
+            }
+            XYZ tangent = curve.ComputeDerivatives(curve.Project(point).Parameter, false).BasisX.Normalize();
+            XYZ normal = XYZ.BasisZ.CrossProduct(tangent).Normalize();
+            return wall.Flipped ? normal.Negate() : normal;
+        }
+
+        /// <summary>
+        /// True for a wall of a curtain wall type.
+        /// </summary>
+        public static bool IsCurtainWall(this HostObject host)
+        {
+            return (host as Wall)?.WallType?.Kind == WallKind.Curtain;
+        }
+
+        /// <summary>
         /// True when the host carries load: a wall or floor whose Structural flag is set. Roofs
         /// and hosts without the flag are not bearing.
         /// </summary>

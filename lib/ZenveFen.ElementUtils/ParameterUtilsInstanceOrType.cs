@@ -65,6 +65,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element's built-in parameter as a yes/no value; false when it lacks it.
+        /// </summary>
+        public static bool GetParameterValueAsBooleanNotNullable(this Element element, BuiltInParameter builtInParameter)
+        {
+            return ToBoolean(element?.GetParameter(builtInParameter));
+        }
+
+        /// <summary>
         /// The element id that the built-in parameter holds; InvalidElementId when there is none.
         /// </summary>
         public static ElementId GetParameterValueAsElementId(this Element element, BuiltInParameter builtInParameter)

@@ -35,6 +35,16 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         public static Curve GetCoreLayerCurve(this HostObject host) => GetCoreLayerCurve(host, out _);
 
         /// <summary>
+        /// The centre line of the host's core and its width, and whether the host has a core.
+        /// </summary>
+        public static Curve GetCoreLayerCurve(this HostObject host, ref double coreWidth, ref bool isCore)
+        {
+            Curve curve = GetCoreLayerCurve(host, out coreWidth);
+            isCore = curve != null;
+            return curve;
+        }
+
+        /// <summary>
         /// The centre line of the host's core (its location line moved to the middle of the core
         /// layers), with the core's width; null and 0 for a host without a location line or core.
         /// </summary>

@@ -19,6 +19,16 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         }
 
         /// <summary>
+        /// The point of the element's geometry that lies farthest along the direction; null when it
+        /// has no geometry.
+        /// </summary>
+        public static XYZ GetMostDistantPointOfElement(this Element element, XYZ direction)
+        {
+            GetMostDistantPoints(element.GetAllPointsInGeometry(), direction, null, null, out XYZ first, out XYZ last);
+            return last;
+        }
+
+        /// <summary>
         /// The points of the element's geometry that lie first and last along the direction; ties are
         /// broken along the normal, then along the third direction.
         /// </summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils;
+using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
@@ -209,7 +211,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     // type is used.
                     if (startEnd == null)
                     {
-                        TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start = EndFrameSegment.PickConnectionConfig(totalWallFrame.GetDefaultFrameInfo().DefaultWallFrame, _coreStartInfo._wall0JoinType).PlatesSplitInfo.CutEndByConnectionAngle;
+                        TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start = EndFrameSegment.PickConnectionConfigFromDefaultConfiguration(totalWallFrame.GetDefaultFrameInfo().DefaultWallFrame, _coreStartInfo._wall0JoinType).PlatesSplitInfo.CutEndByConnectionAngle;
                     }
                     else
                     {
@@ -233,7 +235,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     catch { }
                     if (endEnd == null)
                     {
-                        TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end = EndFrameSegment.PickConnectionConfig(totalWallFrame.GetDefaultFrameInfo().DefaultWallFrame, _coreEndInfo._wall0JoinType).PlatesSplitInfo.CutEndByConnectionAngle;
+                        TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end = EndFrameSegment.PickConnectionConfigFromDefaultConfiguration(totalWallFrame.GetDefaultFrameInfo().DefaultWallFrame, _coreEndInfo._wall0JoinType).PlatesSplitInfo.CutEndByConnectionAngle;
                     }
                     else
                     {

@@ -94,7 +94,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
             if (segment != null)
             {
-                bool cross = ProjectionUtils.LineProjectationOnLine(normalSegmentClosestToPlane.ProfileCurve.GetCurve(), segment.ProfileCurve.GetCurve()) != null;
+                bool cross = ProjectionUtils.LineProjectationOnLine(normalSegmentClosestToPlane.ProfileCurve.GetCurve(), segment.ProfileCurve.GetLine()) != null;
 
                 if (!cross)
                 {
@@ -668,9 +668,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     XYZ nonPlaneEndArcPoint = CurveUtils.GetEndPoint(curve, 1);
 
                     double distanceArcBeginning =
-                        GetDistance(lineStartPoint, nonPlaneStartArcPoint, 0);
+                        PointUtils.GetDistance(lineStartPoint, nonPlaneStartArcPoint, 0);
                     double distanceArcEnd =
-                        GetDistance(lineEndPoint, nonPlaneEndArcPoint, 0);
+                        PointUtils.GetDistance(lineEndPoint, nonPlaneEndArcPoint, 0);
 
                     // The derivative at parameter 0 is negated, so it points out of the arc past
                     // its start. If the move to the new start does not point that way, the

@@ -118,7 +118,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
                 // A mitred corner always makes both walls V types, even when both location lines
                 // are straight.
-                if (wct == WallConnectionType.Corner && wall0.GetLocationCurve().get_JoinType(wall0End) == JoinType.Miter)
+                if (wct == WallConnectionType.Corner && (wall0.Location as LocationCurve).get_JoinType(wall0End) == JoinType.Miter)
                 { SetV(); }
             }
             else if (wallJoinType == WallJoinType.T)
@@ -1206,7 +1206,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 }
                 else
                 {
-                    return _wall0.GetLocationCurve().get_JoinType(_wall0End) == JoinType.Miter;
+                    return (_wall0.Location as LocationCurve).get_JoinType(_wall0End) == JoinType.Miter;
                 }
             }
             return false;

@@ -12,5 +12,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         [Description("Warren")]
         Warren,
+
+        [Description("Diagonal")]
+        Diagonal,
     }
 }

@@ -49,11 +49,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
             if (side == FrameSide.Left)
             {
-                ret = this._analyzerLeft.GetCustomDimension(_fv.LeftToRight, _fv.BottomToTop, excludeFirstDimension: false);
+                ret = this._analyzerLeft.GetCustomDimension(_fv.LeftToRight, _fv.BottomToTop, false);
             }
             else
             {
-                ret = this._analyzerRight.GetCustomDimension(_fv.LeftToRight, _fv.BottomToTop, excludeFirstDimension: false);
+                ret = this._analyzerRight.GetCustomDimension(_fv.LeftToRight, _fv.BottomToTop, false);
             }
 
             ret += GetAdditionalOffset(side);

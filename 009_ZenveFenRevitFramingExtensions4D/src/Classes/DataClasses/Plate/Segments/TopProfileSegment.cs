@@ -6,7 +6,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.JoinedOpening;
-using CoordinateSystem = ZenveFen.Revit.FramingExtensions4D.Frame.CoordinateSystem;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using System.Xml.Serialization;
 using System.Collections.Generic;

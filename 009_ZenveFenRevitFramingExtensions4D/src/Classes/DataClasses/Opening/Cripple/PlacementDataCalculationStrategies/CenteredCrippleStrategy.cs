@@ -1,4 +1,5 @@
 using ZenveFen.Utilities;
+using ZenveFen.Utilities.NumericalUtils;
 using System;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple.PlacementDataCalculationStrategies
@@ -98,7 +99,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple
                 neededCount = (int) Math.Floor(count) + 1;
                 // Length 48 with spacing 16 gives 3 + 1 = 4, which is even, so 3 cripples are
                 // placed at 8, 24 and 40.
-                if (NumberUtils.IsEven(neededCount))
+                if (IntegerUtils.IsEven(neededCount))
                 {
                     neededCount--;
                 }
