@@ -47,9 +47,20 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// As the distance along the direction; the default when a point or the direction is missing.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction, double defaultValue)
+        public static double GetDistance(this XYZ point1, XYZ point2, XYZ direction, double defaultValue)
         {
             return point1 == null || point2 == null || direction == null ? defaultValue : GetDistance(point1, point2, direction);
+        }
+
+        /// <summary>How far the points reach along the vector: from the first of them to the last; 0 for none.</summary>
+        public static double GetDimensionInVector(this List<XYZ> points, XYZ vector)
+        {
+            if (points == null || points.Count == 0)
+            {
+                return 0;
+            }
+            var along = points.Select(p => p.DotProduct(vector.Normalize())).ToList();
+            return along.Max() - along.Min();
         }
 
         /// <summary>
@@ -103,7 +114,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The distance of the points seen from above (their Z left out).
         /// </summary>
-        public static double Get2DDistance(XYZ point1, XYZ point2)
+        public static double Get2DDistance(this XYZ point1, XYZ point2)
         {
             return GetXYZWithZ(point1, 0).DistanceTo(GetXYZWithZ(point2, 0));
         }
@@ -127,7 +138,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The corner of the points' box with the smallest coordinates.
         /// </summary>
-        public static XYZ GetXYZMinFromMany(IEnumerable<XYZ> points)
+        public static XYZ GetXYZMinFromMany(this IEnumerable<XYZ> points)
         {
             return new XYZ(points.Min(x => x.X), points.Min(x => x.Y), points.Min(x => x.Z));
         }
@@ -135,7 +146,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The corner of the points' box with the largest coordinates.
         /// </summary>
-        public static XYZ GetXYZMaxFromMany(IEnumerable<XYZ> points)
+        public static XYZ GetXYZMaxFromMany(this IEnumerable<XYZ> points)
         {
             return new XYZ(points.Max(x => x.X), points.Max(x => x.Y), points.Max(x => x.Z));
         }
