@@ -12,6 +12,23 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
     /// </summary>
     public class BoundingPlanes
     {
+        private static readonly CutPosition[] Positions =
+            { CutPosition.Left, CutPosition.Right, CutPosition.Top, CutPosition.Bottom, CutPosition.Front, CutPosition.Back };
+
+        public BoundingPlanes()
+        {
+        }
+
+        public BoundingPlanes(Plane left, Plane right, Plane top, Plane bottom, Plane front, Plane back)
+        {
+            Left = left;
+            Right = right;
+            Top = top;
+            Bottom = bottom;
+            Front = front;
+            Back = back;
+        }
+
         public Plane Left { get; set; }
 
         public Plane Right { get; set; }
@@ -53,6 +70,41 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
                 case CutPosition.Back: return Back;
                 default: return null;
             }
+        }
+
+        /// <summary>
+        /// The bounding plane whose outward normal is the given direction; null when none is.
+        /// </summary>
+        public Plane FindPlaneByNormal(XYZ normal) =>
+            GetBoundingPlaneByPosition(FindPositionByNormal(normal));
+
+        /// <summary>
+        /// The position of the bounding plane whose outward normal is the given direction; None
+        /// when none is.
+        /// </summary>
+        public CutPosition FindPositionByNormal(XYZ normal) =>
+            Positions.FirstOrDefault(p => normal != null && GetBoundingPlaneByPosition(p)?.Normal.IsAlmostEqualTo(normal) == true);
+
+        /// <summary>
+        /// Whether the point lies within every bounding plane: farther inside than the tolerance,
+        /// or, with onBoundaryToo, also on a plane within the tolerance.
+        /// </summary>
+        public bool IsPointInside(XYZ point, bool onBoundaryToo, double tolerance)
+        {
+            foreach (CutPosition position in Positions)
+            {
+                Plane plane = GetBoundingPlaneByPosition(position);
+                if (plane == null)
+                {
+                    continue;
+                }
+                double outside = (point - plane.Origin).DotProduct(plane.Normal);
+                if (onBoundaryToo ? outside > tolerance : outside > -tolerance)
+                {
+                    return false;
+                }
+            }
+            return true;
         }
 
         /// <summary>

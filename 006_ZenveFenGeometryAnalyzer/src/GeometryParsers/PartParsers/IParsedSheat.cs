@@ -12,11 +12,14 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
 {
     /// <summary>
     /// A parsed sheet part: besides the element contract it carries its profile contour, the frame
-    /// corner points and the cuts found on it. All are settable, so parsers can fill them after
+    /// corner points and the cuts found on it, and its element's UniqueId, by which the element is
+    /// found again after the document changes. All are settable, so parsers can fill them after
     /// construction.
     /// </summary>
     public interface IParsedSheat : IParsedElement
     {
+        string ElementUID { get; set; }
+
         ProfileByVectors ProfileContour { get; set; }
 
         BoundaryPointsByFrame CornerPoints { get; set; }

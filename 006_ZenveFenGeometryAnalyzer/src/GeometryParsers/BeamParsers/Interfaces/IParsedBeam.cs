@@ -10,10 +10,6 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
     /// </summary>
     public interface IParsedBeam : IParsedElement
     {
-        Element E { get; }
-
-        BoundingPlanes BP { get; set; }
-
         List<FaceInfo> Faces { get; }
 
         /// <summary>

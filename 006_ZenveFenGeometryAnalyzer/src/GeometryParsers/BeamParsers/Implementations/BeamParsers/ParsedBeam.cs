@@ -15,7 +15,9 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
             Faces = faces;
         }
 
-        public Element E { get; }
+        public Element E { get; set; }
+
+        public Document Doc => E?.Document;
 
         public BoundingPlanes BP { get; set; }
 
