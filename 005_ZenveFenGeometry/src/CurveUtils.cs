@@ -75,6 +75,18 @@ namespace ZenveFen.Geometry
             return curve.Distance(point) <= tolerance;
         }
 
+        /// <summary>True when the point lies on one of the curves within the tolerance.</summary>
+        public static bool IsPointOnAnyOfCurves(this List<Curve> curves, XYZ point, double tolerance)
+        {
+            return curves.Any(c => c.IsOnCurve(point, tolerance));
+        }
+
+        /// <summary>The end of the curve (0 or 1) nearer to the point; 0 when both are as near.</summary>
+        public static int CloserEndToPoint(this Curve curve, XYZ point)
+        {
+            return curve.GetEndPoint(1).DistanceTo(point) < curve.GetEndPoint(0).DistanceTo(point) ? 1 : 0;
+        }
+
         /// <summary>
         /// True when the point lies on the bound curve within the tolerance, and farther than the
         /// tolerance from both of its ends.
@@ -125,7 +137,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>True when both curves are lines whose directions are parallel (either way) within the tolerance.</summary>
-        public static bool AreParallel(Curve curve1, Curve curve2, double tolerance)
+        public static bool AreParallel(this Curve curve1, Curve curve2, double tolerance)
         {
             var line1 = curve1 as Line;
             var line2 = curve2 as Line;
@@ -291,6 +303,25 @@ namespace ZenveFen.Geometry
             var circle = MakeUnbound(arc);
             var angle = Math.Abs(circle.Project(point2).Parameter - circle.Project(point1).Parameter);
             return arc.Radius * Math.Min(angle, 2 * Math.PI - angle);
+        }
+
+        /// <summary>
+        /// The length along the arc that a length measured along a parallel arc at radiusOffset
+        /// from it (outwards) takes: both span the same angle.
+        /// </summary>
+        public static double GetDistanceOnArc(Arc arc, double distanceOnOffsetArc, double radiusOffset)
+        {
+            double offsetRadius = arc.Radius + radiusOffset;
+            return Math.Abs(offsetRadius) < 1e-9 ? distanceOnOffsetArc : distanceOnOffsetArc * arc.Radius / offsetRadius;
+        }
+
+        /// <summary>
+        /// The straight distance between two points of the arc that lie the length apart along it
+        /// (the chord).
+        /// </summary>
+        public static double GetLinearDistanceFromArDistance(Arc arc, double distanceOnArc)
+        {
+            return 2 * arc.Radius * Math.Sin(distanceOnArc / (2 * arc.Radius));
         }
 
         /// <summary>

@@ -47,9 +47,20 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// As the distance along the direction; the default when a point or the direction is missing.
         /// </summary>
-        public static double GetDistance(XYZ point1, XYZ point2, XYZ direction, double defaultValue)
+        public static double GetDistance(this XYZ point1, XYZ point2, XYZ direction, double defaultValue)
         {
             return point1 == null || point2 == null || direction == null ? defaultValue : GetDistance(point1, point2, direction);
+        }
+
+        /// <summary>How far the points reach along the vector: from the first of them to the last; 0 for none.</summary>
+        public static double GetDimensionInVector(this List<XYZ> points, XYZ vector)
+        {
+            if (points == null || points.Count == 0)
+            {
+                return 0;
+            }
+            var along = points.Select(p => p.DotProduct(vector.Normalize())).ToList();
+            return along.Max() - along.Min();
         }
 
         /// <summary>
