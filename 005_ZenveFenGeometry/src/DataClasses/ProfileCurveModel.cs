@@ -130,6 +130,19 @@ namespace ZenveFen.Geometry.DataClasses
         }
 
         /// <summary>
+        /// The outline as a curve array: its curves one after another around the loop.
+        /// </summary>
+        public CurveArray ToCurveArray()
+        {
+            var array = new CurveArray();
+            foreach (var curve in GetAllCurvesInContiniousManerLikeInCurveArray())
+            {
+                array.Append(curve);
+            }
+            return array;
+        }
+
+        /// <summary>
         /// The point where the line through point along bottomToTop meets the top of the profile;
         /// point itself when no top curve lies across it.
         /// </summary>

@@ -60,6 +60,17 @@ namespace ZenveFen.ElementUtils.GeometryUtils
             return first == null ? 0 : (last - first).DotProduct(direction.Normalize());
         }
 
+        /// <summary>
+        /// The outermost of the points to the left and right (along leftToRight) and at the bottom
+        /// and top (along bottomToTop); all null when there are no points.
+        /// </summary>
+        public static (XYZ Left, XYZ Right, XYZ Bottom, XYZ Top) GetMostDistantPoints(List<XYZ> points, XYZ leftToRight, XYZ bottomToTop)
+        {
+            GetMostDistantPoints(points, leftToRight, bottomToTop, null, out XYZ left, out XYZ right);
+            GetMostDistantPoints(points, bottomToTop, leftToRight, null, out XYZ bottom, out XYZ top);
+            return (left, right, bottom, top);
+        }
+
         private static void GetMostDistantPoints(List<XYZ> points, XYZ direction, XYZ normal, XYZ thirdDirection, out XYZ first, out XYZ last)
         {
             first = null;

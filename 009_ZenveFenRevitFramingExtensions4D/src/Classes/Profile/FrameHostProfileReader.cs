@@ -58,7 +58,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
                     {
                         var elem = CollectorUtils.GetElement(hostObject.Document, id);
                         if (elem?.Category != null && elem.Category.Id.IntegerValue == ((int) BuiltInCategory.OST_Doors))
-                            DeleteElement(elem);
+                            elem.DeleteElement();
                     }
 
                     WallSweepUtils.RemoveSweepsAndReveals(hostObject.ParentHost as Wall);

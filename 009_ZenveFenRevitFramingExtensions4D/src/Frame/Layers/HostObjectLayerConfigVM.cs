@@ -33,6 +33,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Frame.Layers
 
         public double LayerThicknes { get; set; }
 
+        /// <summary>The layer's thickness in the API's units (feet), as LayerThicknes holds it.</summary>
+        public double ThickensApi => LayerThicknes;
+
         public bool IsExteriorFromCore { get; set; }
 
         public bool IsInCoreBoundary { get; set; }
