@@ -17,39 +17,34 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
     /// side, moved out past the trimmers (and kings), over the opening's width and back out on
     /// the right, at the places that the cripple settings give, or where the frame's studs stand
     /// when cripples are aligned with the studs. Each runs from the top of the header to the
-    /// frame's top and carries one beam of the cripple type.
+    /// frame's top and is one beam of the cripple type.
     /// </summary>
-    public class TopCrippleUpdater : ITopCrippleUpdater
+    public class TopCrippleUpdater : CrippleUpdaterBase, ITopCrippleUpdater
     {
-        private readonly WallFramingManager _frameManager;
-        private readonly FrameOpening _fOpening;
-        private readonly IProfileIntersectionProvider _intersectManager;
         private readonly FamilySymbol _crippleSymbol;
         private readonly CrippleStudManager _manager;
         private readonly string _openingUid;
         private readonly double _topOffset;
         private readonly bool _alignWithStuds;
-        private readonly List<VerticalFrameSegment> _studSegments;
 
         public TopCrippleUpdater(WallFramingManager frameManager, FrameOpening fOpening, IProfileIntersectionProvider intersectManager,
             FamilySymbol crippleSymbol, CrippleStudManager manager, string openingUid, double topOffset, bool alignWithStuds,
-            List<VerticalFrameSegment> studSegments)
+            List<VerticalFrameSegment> studSegments, List<VerticalFrameSegment> topCripplesForBottomCrippleAlign)
+            : base(topCripplesForBottomCrippleAlign, studSegments, frameManager.FrameHost, frameManager.Frame, fOpening, intersectManager,
+                frameManager.FrameHostLevel)
         {
-            _frameManager = frameManager;
-            _fOpening = fOpening;
-            _intersectManager = intersectManager;
             _crippleSymbol = crippleSymbol;
             _manager = manager;
             _openingUid = openingUid;
             _topOffset = topOffset;
             _alignWithStuds = alignWithStuds;
-            _studSegments = studSegments;
         }
 
-        private TotalFrame Frame => _frameManager.Frame;
-
-        private Document Doc => _frameManager.FrameHost.Document;
-
+        /// <summary>
+        /// The cripples are the beams of the manager's one left segment (which runs up the
+        /// opening's left side), one beam a cripple; their lines are also handed to the bottom
+        /// cripples, which may align with them.
+        /// </summary>
         public void CreateUpdateTopCripples(bool headerFrameExists)
         {
             if (_manager == null)
@@ -59,23 +54,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             var group = Trimmer.TrimmerUpdater.GetSideGroup(_manager, FrameSide.Left);
             if (!OpeningUpdater.IsTopCripplesAllowed(_fOpening, headerFrameExists) || _crippleSymbol == null)
             {
-                Trimmer.TrimmerUpdater.RemoveSide(group, Doc);
+                Trimmer.TrimmerUpdater.RemoveSide(group, _doc);
                 return;
             }
 
-            var fv = Frame.CommonWallFrameInfo.FrameV;
+            var fv = _frame.CommonWallFrameInfo.FrameV;
             var leftSide = _fOpening.OpeningInfo.GetLeftCurveWithOpeningOffset(fv, _fOpening, false, false);
             _manager.OpeningLeftSideCurve = new ProfileCurve(leftSide);
-            var leftOffset = TopCrippleSegmentsCalculator.GetTopCrippleInitialOffset(_fOpening, Frame, Doc, FrameSide.Left, out _);
-            var rightOffset = TopCrippleSegmentsCalculator.GetTopCrippleInitialOffset(_fOpening, Frame, Doc, FrameSide.Right, out _);
+            var leftOffset = TopCrippleSegmentsCalculator.GetTopCrippleInitialOffset(_fOpening, _frame, _doc, FrameSide.Left, out _);
+            var rightOffset = TopCrippleSegmentsCalculator.GetTopCrippleInitialOffset(_fOpening, _frame, _doc, FrameSide.Right, out _);
             var length = leftOffset + _fOpening.OpeningInfo.Width + rightOffset;
-            var calculator = new TopCrippleSegmentsCalculator(_fOpening, Frame, _intersectManager, Doc, _topOffset);
+            var calculator = new TopCrippleSegmentsCalculator(_fOpening, _frame, _intersectManager, _doc, _topOffset);
 
-            List<VerticalFrameSegment> cripples;
-            if (_alignWithStuds && _studSegments != null && _studSegments.Any())
+            List<Line> lines;
+            if (_alignWithStuds && _verticalSegmenstForCripples != null && _verticalSegmenstForCripples.Any())
             {
                 var zoneStart = leftSide.GetEndPoint(1) - fv.LeftToRight * leftOffset;
-                cripples = _studSegments
+                lines = _verticalSegmenstForCripples
                     .Select(x => x?.ProfileCurve?.GetStartPoint())
                     .Where(x => x != null)
                     .Select(x => (x - zoneStart).DotProduct(fv.LeftToRight))
@@ -83,41 +78,29 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
                     .OrderBy(x => x)
                     .Select(x => calculator.GetCrippleLine(zoneStart + fv.LeftToRight * x))
                     .Where(x => x != null)
-                    .Select((x, i) => new VerticalFrameSegment(x, i, FrameSide.Left))
                     .ToList();
             }
             else
             {
-                cripples = calculator.Calculate(_manager.GetCripplePlacementData(length, Frame, Doc, _fOpening));
+                lines = calculator.Calculate(_manager.GetCripplePlacementData(length, _frame, _doc, _fOpening))
+                    .Select(x => x.ProfileCurve.GetLine()).ToList();
             }
 
-            while (group.Segments.Count > cripples.Count)
+            _manager.ClearNonFirstLeftSegments(_doc);
+            var segment = Trimmer.TrimmerUpdater.SetSideSegment(group, leftSide, FrameSide.Left);
+            AddRemoveCrippleFramingBeams(lines.Count, _fOpening, segment, _doc);
+            for (var j = 0; j < lines.Count; j++)
             {
-                group.Segments.Last()?.RemoveAllBeams(Doc);
-                group.Segments.RemoveAt(group.Segments.Count - 1);
-            }
-            for (var i = 0; i < cripples.Count; i++)
-            {
-                var segment = i < group.Segments.Count ? cripples[i].CloneWithUID(group.Segments[i]) : cripples[i];
-                if (i < group.Segments.Count)
-                {
-                    group.Segments[i] = segment;
-                }
-                else
-                {
-                    group.Segments.Add(segment);
-                }
-                PlaceCripple(segment);
+                PlaceCripple(segment, j, lines[j]);
+                TopCripplesFroBottomCrippleAlign?.Add(new VerticalFrameSegment(lines[j], j, FrameSide.Left));
             }
         }
 
-        private void PlaceCripple(VerticalFrameSegment segment)
+        private void PlaceCripple(VerticalFrameSegment segment, int index, Line line)
         {
-            var line = segment.ProfileCurve.GetLine();
-            segment.RemoveAddSegmentFramingBeams(1, Doc);
-            var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[0];
-            var disallowJoins = Frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
-            var beam = framingBeam.GetBeam(Doc) as FamilyInstance;
+            var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index];
+            var disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+            var beam = framingBeam.GetBeam(_doc) as FamilyInstance;
             if (beam != null && beam.IsBeamLocked())
             {
                 return;
@@ -128,15 +111,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             }
             else
             {
-                beam = BeamCreator.CreateBeam(Frame.GetCreateBeamData(), _frameManager.FrameHost.UniqueId, Doc, _crippleSymbol,
-                    _frameManager.FrameHostLevel, line, disallowJoins, false, _openingUid);
+                beam = BeamCreator.CreateBeam(_frame.GetCreateBeamData(), _frameHost.UniqueId, _doc, _crippleSymbol,
+                    _frameHostLevel, line, disallowJoins, false, _openingUid);
                 if (beam == null)
                 {
                     return;
                 }
-                segment.ProfileCurve.FramingBeamsMngr.FramingBeams[0] = new FramingBeam(beam, framingBeam, "");
+                segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index] = new FramingBeam(beam, framingBeam, "");
             }
-            beam.SetCenterAndOtherCommonParameters(Frame.GetCreateBeamData(), false);
+            beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData(), false);
             OpeningUpdater.OverlayManagerSingelton?.Add(beam, StudType.TopCrippleStud, _openingUid);
         }
     }

@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             bool alignWithStuds, List<VerticalFrameSegment> studSegments)
         {
             return new TopCrippleUpdater(frameManager, fOpening, intersectManager, crippleSymbol, topCrippleManager, openingUid, topOffset,
-                alignWithStuds, studSegments);
+                alignWithStuds, studSegments, OpeningUpdater._topCripplesFroBottomCrippleAllign);
         }
     }
 }
