@@ -5,5 +5,10 @@ namespace ZenveFen.Repository.Configuration
     /// </summary>
     public interface IConfigManagerVM<T>
     {
+        /// <summary>The view model of the configuration selected.</summary>
+        T GetCurentConfigVM();
+
+        /// <summary>Saves the configuration selected and makes it the default.</summary>
+        void SaveAndSetDefaultConfig();
     }
 }

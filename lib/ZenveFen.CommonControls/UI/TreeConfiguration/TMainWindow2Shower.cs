@@ -37,6 +37,17 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration
 
         public bool WasAlreadyOpened { get; set; }
 
-        public IConfigManagerVM<T> ConfigManager { get; set; }
+        private IConfigManagerVM<T> _configManager;
+
+        /// <summary>The manager of the window's configurations; the window's OK saves through it.</summary>
+        public IConfigManagerVM<T> ConfigManager
+        {
+            get => _configManager;
+            set
+            {
+                _configManager = value;
+                Form.SaveConfig = value == null ? (System.Action)null : value.SaveAndSetDefaultConfig;
+            }
+        }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
+using ZenveFen.CommonControls.UI.GetValueViews;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.Extentions.Utilities;

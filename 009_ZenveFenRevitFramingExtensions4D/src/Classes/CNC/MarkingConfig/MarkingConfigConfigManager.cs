@@ -11,6 +11,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
     using ZenveFen.Revit.Extentions.Utilities;
     using Autodesk.Revit.DB;
     using BimCore.Models.Parameters;
+    using CommonControls.UI.GetValueViews;
     using ElementExtentions;
     using Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
     using System;

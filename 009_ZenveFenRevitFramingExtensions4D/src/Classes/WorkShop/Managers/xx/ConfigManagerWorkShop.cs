@@ -3,6 +3,7 @@ using ZenveFen.Common.Model;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Configuration;
+using ZenveFen.ElementExtentions;
 using ZenveFen.Repository.Common;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.Extentions.Utilities;
