@@ -41,7 +41,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>A copy of the configuration's connection for the join that the end makes, for the end to keep.</summary>
         public static RotatableConnectionBase PickConnectionConfig(DefaultWallFrameInfo defaults, EndFrameSegment end)
         {
-            RotatableConnectionBase source = PickConnectionConfigFromDefaultConfiguration(defaults, end?.JoinType ?? WallJoinType.F);
+            return PickConnectionConfig(defaults, end?.JoinType ?? WallJoinType.F);
+        }
+
+        /// <summary>A copy of the configuration's connection for the join, for an end to keep.</summary>
+        public static RotatableConnectionBase PickConnectionConfig(DefaultWallFrameInfo defaults, WallJoinType joinType)
+        {
+            RotatableConnectionBase source = PickConnectionConfigFromDefaultConfiguration(defaults, joinType);
             if (source == null)
             {
                 return null;

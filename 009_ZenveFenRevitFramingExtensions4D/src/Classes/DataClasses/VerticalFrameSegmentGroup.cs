@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// Only this constructor creates the segment list. The parameterless one leaves Segments
         /// null until it is assigned.
         /// </summary>
-        public VerticalFrameSegmentGroup(Frame.FrameSide side, int number)
+        public VerticalFrameSegmentGroup(Frame.FrameSide side, int number = 0)
         {
             _side = side;
             _number = number;

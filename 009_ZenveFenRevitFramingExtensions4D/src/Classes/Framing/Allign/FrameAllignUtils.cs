@@ -55,7 +55,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                             if (totalWoodFrame != null)
                             {
                                 FramingUpdater updater = new FramingUpdater(frameHostWithStud.FrameHost, allignFrame);
-                                WallFramingManager wallFramingMngr = new WallFramingManager(frameHostWithStud.FrameHost, (HostObjectProfileInLayer)allignFrame.LayerInfo.MainLayer, null, null);
+                                WallFramingManager wallFramingMngr = new WallFramingManager(frameHostWithStud.FrameHost, allignFrame.LayerInfo.MainLayer, null, null);
                                 updater._frameManager = wallFramingMngr;
                                 // UpdateStudAllignement needs the manager assigned on the line
                                 // above before it runs.
@@ -297,7 +297,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                         var totalWoodFrame = TotalFrameUtils.GetTotalFramesFromElement(wallFramingMngr.FrameHost).Find(x => x.GetConfigurationType() == ConfigurationType.Wood);
                         if (totalWoodFrame != null)
                         {
-                            WallFramingManager wallFramingMngrMain = new WallFramingManager(wallFramingMngr.FrameHost, (HostObjectProfileInLayer)totalWoodFrame.LayerInfo.MainLayer, null, null);
+                            WallFramingManager wallFramingMngrMain = new WallFramingManager(wallFramingMngr.FrameHost, totalWoodFrame.LayerInfo.MainLayer, null, null);
                             wallFramingMngr.ProfileTopCenterPoint = commonPlane.PointProjectionOnPlane(wallFramingMngrMain.ProfileTopCenterPoint);
                             allignFrame.Frames[0].CommonWallFrameInfo.TopProfileCenterPointDistanceFromStart = PointUtils.GetDistance(startCurveStartPOnPlane, wallFramingMngr.ProfileTopCenterPoint, wallFramingMngr.Frame.CommonWallFrameInfo.FrameV.LeftToRight) - halfBStart;
                         }
