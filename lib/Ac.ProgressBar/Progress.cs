@@ -7,7 +7,8 @@ namespace Ac.ProgressBar
     /// a bar that ProgressInit and ProgressNext move. Hide(false) and Show() hide it for a while
     /// (e.g. behind a message box) and show it again as it was; Show(title, true) starts a new run
     /// and Hide(true) ends it. The user can stop a run with Cancel once ShowCancelButton was
-    /// called; WasTerminatedByUser then stays true until the next run.
+    /// called (or a tool stops it by setting WasTerminatedByUser); WasTerminatedByUser then stays
+    /// true until the next run.
     /// </summary>
     public static class Progress
     {
@@ -21,7 +22,7 @@ namespace Ac.ProgressBar
 
         public static bool IsShown { get; private set; }
 
-        public static bool WasTerminatedByUser { get; private set; }
+        public static bool WasTerminatedByUser { get; set; }
 
         public static void Show()
         {

@@ -133,6 +133,15 @@ namespace ZenveFen.Revit.UnitUtilities
         }
 
         /// <summary>
+        /// A value in Revit's internal units as the document shows it (see CovertFromAPI_Fractional),
+        /// rounded to the decimals given (2 when none) when round is set.
+        /// </summary>
+        public static string ConvertFromApiToVisibleStringValue(double value, Document document, UnitType unitType, bool round, int? decimals)
+        {
+            return CovertFromAPI_Fractional(document, unitType, value, round, decimals ?? 2);
+        }
+
+        /// <summary>
         /// Whether the text is a length in feet and inches or with a fraction (5' 3 1/2", 3/4).
         /// </summary>
         public static bool IsFractionalValue(string text)
