@@ -45,6 +45,12 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).DistanceTo(point);
         }
 
+        /// <summary>The curve's start and end points.</summary>
+        public static List<XYZ> GetEndPoints(this Curve curve)
+        {
+            return new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) };
+        }
+
         /// <summary>
         /// The start and end points of every curve, in the curves' order.
         /// </summary>

@@ -30,6 +30,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             Settings[key] = Serializer.SerializeXml(value);
         }
 
+        /// <summary>As the untyped overload, for a value of the type T.</summary>
+        public void SetSerializedSetting<T>(string key, T value)
+        {
+            SetSerializedSetting(key, (object)value);
+        }
+
         /// <summary>Drops the value stored under the key.</summary>
         public void RemoveSerializedSetting(string key)
         {

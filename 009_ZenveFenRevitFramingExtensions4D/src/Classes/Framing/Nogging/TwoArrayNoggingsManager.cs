@@ -195,7 +195,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                 {
                     // Both arrays stop at the midpoint between the lowest point and the highest
                     // point, where the highest point is projected onto the array line.
-                    case ArrayNoggingsLimitType.All:
+                    case ArrayNoggingsLimitType.MiddleOfFrame:
                         {
                             Line unbounded1 = LineUtils.NewLineUnbound(_lowestP, _arrayBottomToTopDirection);
                             XYZ middlePoint1 = PointUtils.GetMiddlePoint(_lowestP, ProjectionUtils.GetPointProjected(unbounded1, _highestP));
@@ -286,11 +286,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
 
         private void EvaluateFilters()
         {
-            if (_noggingInfo.StructuralFilter != FrameHostStructuralFilter.None)
+            if (_noggingInfo.StructuralFilter != FrameHostStructuralFilter.Always)
             {
-                bool isStructural = _frameHost.ParentHost.IsStructural();
+                bool isStructural = _frameHost.ParentHost.IsBearing();
                 // Structural-only skips non-structural hosts and non-structural-only skips
-                // structural hosts. The filter None leaves _skipAllNoggings false.
+                // structural hosts. The filter Always leaves _skipAllNoggings false.
                 _skipAllNoggings = _noggingInfo.StructuralFilter == FrameHostStructuralFilter.Structural && !isStructural ||
                                    _noggingInfo.StructuralFilter == FrameHostStructuralFilter.NonStructutral && isStructural;
             }
@@ -1435,7 +1435,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
             double rez = 0;
             try
             {
-                if (arrayNoggings.MeasureOffsetsTo != MeasureTo.Nothing)
+                if (arrayNoggings.MeasureOffsetsTo != MeasureTo.Center)
                 {
                     CustomJoinDimensionAnalyzer cjda = new CustomJoinDimensionAnalyzer(block,
                         frame.GetCurrentLayerWidth(), doc);
