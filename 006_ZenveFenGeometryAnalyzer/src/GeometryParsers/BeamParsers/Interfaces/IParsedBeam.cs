@@ -6,11 +6,22 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
 {
     /// <summary>
-    /// A beam whose geometry has been parsed: the element, its bounding planes and its faces.
+    /// A beam whose geometry has been parsed: the element, its bounding planes and its faces, and
+    /// the sizes that its bounding planes give: its length between its end planes, its width
+    /// between its front and back, its height between its top and bottom, and its centre line
+    /// from the start plane to the end plane.
     /// </summary>
     public interface IParsedBeam : IParsedElement
     {
         List<FaceInfo> Faces { get; }
+
+        double L_by_Solids { get; }
+
+        double W_by_Solids { get; }
+
+        double H_by_Solids { get; }
+
+        Curve LC_by_Solids { get; }
 
         /// <summary>
         /// The cuts found on the beam before they are worked out, each with its faces.

@@ -24,5 +24,28 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
         public List<FaceInfo> Faces { get; }
 
         public List<CutInfo> InitialCutouts { get; set; } = new List<CutInfo>();
+
+        public double L_by_Solids => Between(BP.Left, BP.Right);
+
+        public double W_by_Solids => Between(BP.Front, BP.Back);
+
+        public double H_by_Solids => Between(BP.Top, BP.Bottom);
+
+        public Curve LC_by_Solids
+        {
+            get
+            {
+                // The centre of the cross-section, carried to each end plane along the axis.
+                XYZ centre = (BP.Top.Origin + BP.Bottom.Origin) / 2;
+                centre = centre + BP.Front.Normal * (BP.Front.Normal.DotProduct((BP.Front.Origin + BP.Back.Origin) / 2 - centre));
+                XYZ axis = BP.Right.Normal;
+                return Line.CreateBound(centre + axis * axis.DotProduct(BP.Left.Origin - centre),
+                    centre + axis * axis.DotProduct(BP.Right.Origin - centre));
+            }
+        }
+
+        // The distance between two opposite planes.
+        private static double Between(Plane side, Plane opposite) =>
+            System.Math.Abs((side.Origin - opposite.Origin).DotProduct(side.Normal));
     }
 }
