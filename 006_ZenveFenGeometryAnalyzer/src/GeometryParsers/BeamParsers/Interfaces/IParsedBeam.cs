@@ -24,6 +24,11 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
         Curve LC_by_Solids { get; }
 
         /// <summary>
+        /// The beam's corner points in its frame, once they are worked out.
+        /// </summary>
+        BoundaryPointsByFrame CornerPoints { get; set; }
+
+        /// <summary>
         /// The cuts found on the beam before they are worked out, each with its faces.
         /// </summary>
         List<CutInfo> InitialCutouts { get; set; }

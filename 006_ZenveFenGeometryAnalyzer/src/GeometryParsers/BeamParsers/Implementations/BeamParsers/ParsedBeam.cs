@@ -25,6 +25,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
 
         public List<CutInfo> InitialCutouts { get; set; } = new List<CutInfo>();
 
+        public BoundaryPointsByFrame CornerPoints { get; set; }
+
         public double L_by_Solids => Between(BP.Left, BP.Right);
 
         public double W_by_Solids => Between(BP.Front, BP.Back);
