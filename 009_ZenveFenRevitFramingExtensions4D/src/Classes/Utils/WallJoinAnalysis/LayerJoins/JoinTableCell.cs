@@ -19,8 +19,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.Laye
         public CompoundStructureLayerInfo ColumnLayer { get; }
 
         /// <summary>
-        /// Whether the row's layer runs through the column's. A layer passes a layer of no higher
-        /// function number (Structure 1, Substrate 2, ...); a core layer passes only core layers.
+        /// Whether the row's layer runs through the column's. As LayersByPriorityJoiner has it, a
+        /// layer stops at a layer of its own or a higher priority (a function number not above its
+        /// own: Structure 1, Substrate 2, ...) and runs through the others; a core layer runs
+        /// through every layer outside the core.
         /// </summary>
         public bool RowPassesColumn => CanPass(RowLayer, ColumnLayer);
 
@@ -33,9 +35,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.Laye
         {
             if (layer.IsInCoreBoundary && !through.IsInCoreBoundary)
             {
-                return false;
+                return true;
             }
-            return (int)through.Layer.Function <= (int)layer.Layer.Function;
+            return (int)through.Layer.Function > (int)layer.Layer.Function;
         }
     }
 }

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Xunit;
+using ZenveFen.CompoundStructureExtensions.Utilities;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.LayerJoins;
+
+namespace ZenveFen.Tests.FramingExtensions4D
+{
+    public class LayerJoinTests
+    {
+        // Both walls: finish outside, a substrate and a structure layer in the core, finish inside.
+        private static Wall NewWall(Document doc, ElementId typeId, XYZ start, XYZ end)
+        {
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(start, end)) };
+            wall.ChangeTypeId(typeId);
+            doc.AddElement(wall);
+            return wall;
+        }
+
+        [Theory]
+        // A wall meeting the through wall on its exterior side faces its finish, then its substrate.
+        [InlineData(true, MaterialFunctionAssignment.Structure, MaterialFunctionAssignment.Structure)]
+        [InlineData(true, MaterialFunctionAssignment.Substrate, MaterialFunctionAssignment.Substrate)]
+        // From the interior side the structure comes before the substrate.
+        [InlineData(false, MaterialFunctionAssignment.Substrate, MaterialFunctionAssignment.Structure)]
+        public void AtAButtJoint_ACoreLayerRunsThroughTheOtherWallsFinishAndLowerLayers_AndStopsAtItsFirstOfEqualOrHigherPriority(
+            bool fromExteriorSide, MaterialFunctionAssignment layer, MaterialFunctionAssignment stopsAt)
+        {
+            var doc = new Document();
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.1, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
+            }, 1, 2));
+            ElementId typeId = doc.AddElement(type);
+            // The through wall runs along X; its exterior faces +Y.
+            Wall through = NewWall(doc, typeId, XYZ.Zero, new XYZ(10, 0, 0));
+            double side = fromExteriorSide ? 1 : -1;
+            Wall butting = NewWall(doc, typeId, new XYZ(5, 5 * side, 0), new XYZ(5, 0.25 * side, 0));
+            var buttingLayer = HostObjectProfileUtilities.GetAllLayers(butting).Find(x => x.Layer.Function == layer);
+
+            var stop = LayerByPriorityJoinerTableImplementation.GetConnectedLayer(buttingLayer, butting, through,
+                new XYZ(0, -side, 0), XYZ.BasisX, false);
+
+            Assert.NotNull(stop);
+            Assert.Equal(stopsAt, stop.Layer.Function);
+            Assert.True(stop.IsInCoreBoundary);
+        }
+    }
+}
