@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                             }
                             List<Element> elements = GetMembersForCreateAssembly(frameHost);
 
-                            string wallMark = ParameterUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
+                            string wallMark = ElementInfoUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
                             Progress.SetTitle(FramingLocalizationUtils.GetString("messageCreatingAssembly") + ". " + string.Format(FramingLocalizationUtils.GetString("globalMessageWallMark"), wallMark));
                             FrameAssemblyNameValidator validator = new FrameAssemblyNameValidator(frameHost.FrameHost, frameHosts.Count > 1);
                             switch (validator.Validate(wallMark))

@@ -92,7 +92,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
                         {
                             allFrameAssemblyPartsInProject.AddRange(pair.Item2);
                             // Every part in a pair receives the mark of that pair's parent host.
-                            var hostMark = ParameterUtils.GetMark(pair.Item1.ParentHost);
+                            var hostMark = ElementInfoUtils.GetMark(pair.Item1.ParentHost);
                             foreach (var part in pair.Item2)
                             {
                                 SetHostMemberSortMark(hostMark, part);
@@ -151,7 +151,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
                 {
                     if (Progress.IsShown && Progress.WasTerminatedByUser) return Result.Cancelled;
                     // A host missing from the pair gives a null host to GetMark.
-                    var mark = ParameterUtils.GetMark(rels.Item1?.ParentHost);
+                    var mark = ElementInfoUtils.GetMark(rels.Item1?.ParentHost);
                     foreach (var beam in rels.Item2)
                     {
                         try

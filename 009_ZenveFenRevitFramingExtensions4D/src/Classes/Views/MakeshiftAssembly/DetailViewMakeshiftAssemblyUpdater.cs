@@ -97,7 +97,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                         // The counter is 1-based, so the status reads like "1 of 5".
                         Progress.SetStatus(string.Format(FramingLocalizationUtils.GetString("messageUpdatingMultipleSectionViews"), ++i, frameHosts.Count));
                         Progress.SetTitle(FramingLocalizationUtils.GetString("messageUpatingViews") + ". " +
-                                          string.Format(FramingLocalizationUtils.GetString("globalMessagElementMark"), ParameterUtils.GetMark(frameHost.FrameHost.DirectFrameHost)));
+                                          string.Format(FramingLocalizationUtils.GetString("globalMessagElementMark"), ElementInfoUtils.GetMark(frameHost.FrameHost.DirectFrameHost)));
                     }
                     else
                     {
