@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
         PG_CONSTRUCTION = -5000106,
         PG_GEOMETRY = -5000107,
         PG_ELECTRICAL_CIRCUITING = -5000111,
-        PG_DATA = -5000121
+        PG_DATA = -5000121,
+        PG_ELEMENT_ID_PARAM = -5000240
     }
 }

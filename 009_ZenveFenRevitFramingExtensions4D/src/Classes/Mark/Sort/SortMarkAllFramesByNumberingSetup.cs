@@ -8,6 +8,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementUtils;
+using ZenveFen.Repository.Data.Factory.Interfaces;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;
