@@ -18,6 +18,12 @@ namespace ZenveFen.ElementUtils
             return GetVolume(element?.get_Geometry(new Options())) > Tolerance;
         }
 
+        /// <summary>The volume that the solids of the elements' geometry enclose, summed.</summary>
+        public static double CalculateElementsVolume(System.Collections.Generic.IEnumerable<Element> elements)
+        {
+            return elements.Where(e => e != null).Sum(e => GetVolume(e.get_Geometry(new Options())));
+        }
+
         private static double GetVolume(GeometryElement geometry)
         {
             if (geometry == null)

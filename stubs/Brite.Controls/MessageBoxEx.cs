@@ -9,6 +9,11 @@ namespace Brite.Controls
 {
     public static class MessageBoxEx
     {
+        public static string Show(string text, string title, System.Collections.Generic.IList<MessageBoxExButton> buttons, MessageBoxExIcons icon)
+        {
+            return Show(new MessageBoxExInfo { Text = text, Title = title, Buttons = buttons, Icon = icon });
+        }
+
         public static string Show(MessageBoxExInfo info)
         {
             string clicked = null;

@@ -36,6 +36,10 @@ namespace Autodesk.Revit.DB
 
         public ElementId NamingCategoryId { get; set; }
 
+        /// <summary>An assembly of the members can be named by a category that one of them has.</summary>
+        public static bool IsValidNamingCategory(Document document, ElementId namingCategoryId, ICollection<ElementId> assemblyMemberIds) =>
+            namingCategoryId != null && assemblyMemberIds.Select(document.GetElement).Any(m => m?.Category != null && m.Category.Id == namingCategoryId);
+
         /// <summary>
         /// The name of the assembly's type. Setting a name that another assembly type holds
         /// throws, as Revit refuses it.

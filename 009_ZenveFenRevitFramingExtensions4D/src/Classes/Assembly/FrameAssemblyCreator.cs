@@ -33,7 +33,6 @@ using AssemblyInstance = Autodesk.Revit.DB.AssemblyInstance;
 using Element = Autodesk.Revit.DB.Element;
 using View = Autodesk.Revit.DB.View;
 using ZenveFen.Utilities.AppDomainUtils;
-using GLOBAL_SETTINGS = ZenveFen.Repository.REPOSITORY_VALUES_COMMON;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementExtentions;
