@@ -1,17 +1,12 @@
-using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Bindings;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
 {
     /// <summary>
-    /// Lets an assembly transaction commit over the warnings that making an assembly raises;
-    /// errors are left to Revit.
+    /// Lets an assembly transaction commit over the warnings that making an assembly raises, as a
+    /// framing transaction does; errors are left to Revit.
     /// </summary>
-    public class AssemblyFailuresPreprocessor : IFailuresPreprocessor
+    public class AssemblyFailuresPreprocessor : FramingFailuresPreprocessor
     {
-        public FailureProcessingResult PreprocessFailures(FailuresAccessor failuresAccessor)
-        {
-            failuresAccessor.DeleteAllWarnings();
-            return FailureProcessingResult.Continue;
-        }
     }
 }
