@@ -23,6 +23,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
 
         public bool IsValid { get; set; } = true;
 
+        public bool IsPedefinedConfig { get; set; }
+
         public VerticalHolesInfo DetailsOnPlates { get; set; } = new VerticalHolesInfo { StudsType = StudType.DetailsOnHorizontal };
 
         public VerticalHolesInfo HolesOnPlates { get; set; } = new VerticalHolesInfo();
