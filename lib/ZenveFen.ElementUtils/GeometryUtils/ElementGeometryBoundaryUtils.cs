@@ -19,6 +19,16 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         }
 
         /// <summary>
+        /// The point of the element's geometry that lies farthest along the direction; null when it
+        /// has no geometry.
+        /// </summary>
+        public static XYZ GetMostDistantPointOfElement(this Element element, XYZ direction)
+        {
+            GetMostDistantPoints(element.GetAllPointsInGeometry(), direction, null, null, out XYZ first, out XYZ last);
+            return last;
+        }
+
+        /// <summary>
         /// The points of the element's geometry that lie first and last along the direction; ties are
         /// broken along the normal, then along the third direction.
         /// </summary>
@@ -58,6 +68,17 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         {
             GetMostDistantPoints(element.GetAllPointsInGeometry(), direction, null, null, out XYZ first, out XYZ last);
             return first == null ? 0 : (last - first).DotProduct(direction.Normalize());
+        }
+
+        /// <summary>
+        /// The outermost of the points to the left and right (along leftToRight) and at the bottom
+        /// and top (along bottomToTop); all null when there are no points.
+        /// </summary>
+        public static (XYZ Left, XYZ Right, XYZ Bottom, XYZ Top) GetMostDistantPoints(List<XYZ> points, XYZ leftToRight, XYZ bottomToTop)
+        {
+            GetMostDistantPoints(points, leftToRight, bottomToTop, null, out XYZ left, out XYZ right);
+            GetMostDistantPoints(points, bottomToTop, leftToRight, null, out XYZ bottom, out XYZ top);
+            return (left, right, bottom, top);
         }
 
         private static void GetMostDistantPoints(List<XYZ> points, XYZ direction, XYZ normal, XYZ thirdDirection, out XYZ first, out XYZ last)
