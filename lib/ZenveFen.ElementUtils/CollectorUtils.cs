@@ -37,6 +37,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The element of the active document with that integer id; null when there is no active
+        /// document or it holds none.
+        /// </summary>
+        public static Element GetElement(UIApplication uiApplication, int id)
+        {
+            var document = uiApplication?.ActiveUIDocument?.Document;
+            return document == null ? null : GetElement(document, id);
+        }
+
+        /// <summary>
         /// The title block types of the document.
         /// </summary>
         public static List<FamilySymbol> GetTitleBlocksFamilySymbols(Document doc)

@@ -160,6 +160,40 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>The family that this family document edits (see EditFamily).</summary>
+        private Family _editedFamily;
+
+        /// <summary>
+        /// Stand-in: opens a family document that edits the family, a family of this document.
+        /// </summary>
+        public Document EditFamily(Family family)
+        {
+            if (family == null || family.Document != this) throw new ArgumentException("The family is not in this document.");
+            return new Document(family.Name + ".rfa") { IsFamilyDocument = true, _editedFamily = family };
+        }
+
+        /// <summary>
+        /// Stand-in: loads the family that this family document edits into the target document, with
+        /// its name, category, placement and types; a family of that name already there is returned
+        /// as it is.
+        /// </summary>
+        public Family LoadFamily(Document targetDocument)
+        {
+            if (!IsFamilyDocument || _editedFamily == null) throw new InvalidOperationException("This is not a family document.");
+            foreach (Element element in targetDocument._elements.Values)
+            {
+                if (element is Family loaded && loaded.Name == _editedFamily.Name) return loaded;
+            }
+            var family = new Family { Name = _editedFamily.Name, Category = _editedFamily.Category, FamilyPlacementType = _editedFamily.FamilyPlacementType, StructuralMaterialType = _editedFamily.StructuralMaterialType };
+            targetDocument.AddElement(family);
+            foreach (ElementId id in _editedFamily.GetFamilySymbolIds())
+            {
+                Element source = _editedFamily.Document.GetElement(id);
+                targetDocument.AddElement(new FamilySymbol(family) { Name = source.Name, Category = source.Category });
+            }
+            return family;
+        }
+
         /// <summary>
         /// Stand-in: adds the element to the document with the next free id and a unique id, as a
         /// creation call of Revit does; returns the new id.
