@@ -4,6 +4,7 @@ using System.Linq;
 using ZenveFen.CommonControls;
 using ZenveFen.CommonControls.Resources;
 using ZenveFen.CommonControls.UI.GetValueViews;
+using ZenveFen.ElementExtentions;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
