@@ -17,7 +17,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The curves in a curve array, in their order.</summary>
-        public static CurveArray GetCurveArray(IEnumerable<Curve> curves)
+        public static CurveArray GetCurveArray(this IEnumerable<Curve> curves)
         {
             var curveArray = new CurveArray();
             foreach (Curve curve in curves)

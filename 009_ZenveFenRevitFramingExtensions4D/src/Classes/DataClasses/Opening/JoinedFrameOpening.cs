@@ -335,6 +335,38 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return result.Where(x => x != null).ToList();
         }
 
+        /// <summary>
+        /// The kings nearest to the opening on each side: the first king of each side's king
+        /// manager.
+        /// </summary>
+        public void GetMostInsideKingStuds(Document doc, out List<FamilyInstance> left, out List<FamilyInstance> right)
+        {
+            left = FirstSegmentBeams(LeftKingManager?.KingStudManager, FrameSide.Left, doc);
+            right = FirstSegmentBeams(RightKingManager?.KingStudManager, FrameSide.Right, doc);
+        }
+
+        /// <summary>
+        /// The trimmers nearest to the opening on each side: the first trimmer of the side's main
+        /// trimmers at an outer side, of the gap's trimmers at an inner side; none from a manager
+        /// that the filter leaves out.
+        /// </summary>
+        public void GetMostInsideTrimmerStuds(Document doc, out List<FamilyInstance> left, out List<FamilyInstance> right,
+            Predicate<TrimmerStudManager> managerFilter = null)
+        {
+            TrimmerStudManager leftManager = (TrimmerStudManager)LeftMainTrimmerStudsManager ?? LeftTrimmerManager;
+            TrimmerStudManager rightManager = (TrimmerStudManager)RightMainTrimmerStudsManager ?? RightTrimmerManager;
+            left = managerFilter == null || leftManager == null || managerFilter(leftManager)
+                ? FirstSegmentBeams(leftManager, FrameSide.Left, doc) : new List<FamilyInstance>();
+            right = managerFilter == null || rightManager == null || managerFilter(rightManager)
+                ? FirstSegmentBeams(rightManager, FrameSide.Right, doc) : new List<FamilyInstance>();
+        }
+
+        private static List<FamilyInstance> FirstSegmentBeams(TrimmerStudManager manager, FrameSide side, Document doc)
+        {
+            VerticalFrameSegment first = manager == null ? null : (side == FrameSide.Left ? manager.GetLeftSegment() : manager.GetRightSegment());
+            return first?.ProfileCurve?.GetAllBeams(doc, true) ?? new List<FamilyInstance>();
+        }
+
         /// <summary>The members of both sides.</summary>
         public List<FamilyInstance> GetAll(Document doc)
         {

@@ -50,6 +50,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
         /// <summary>The pitch measured on the horizontal plane, for plates that are not rotated by the slope.</summary>
         public double PitchOnZPlane { get; set; }
 
+        /// <summary>The angle between the frame's start-to-end direction and the segment's run.</summary>
+        public double StartEndAngle { get; set; }
+
         /// <summary>Slope (radians) of the roof that the segment carries; zero under a flat top.</summary>
         public double RoofSlope { get; set; }
 
