@@ -33,7 +33,6 @@ using AssemblyInstance = Autodesk.Revit.DB.AssemblyInstance;
 using Element = Autodesk.Revit.DB.Element;
 using View = Autodesk.Revit.DB.View;
 using ZenveFen.Utilities.AppDomainUtils;
-using GLOBAL_SETTINGS = ZenveFen.Repository.REPOSITORY_VALUES_COMMON;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementExtentions;
@@ -130,7 +129,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                             }
                             List<Element> elements = GetMembersForCreateAssembly(frameHost);
 
-                            string wallMark = ParameterUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
+                            string wallMark = ElementInfoUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
                             Progress.SetTitle(FramingLocalizationUtils.GetString("messageCreatingAssembly") + ". " + string.Format(FramingLocalizationUtils.GetString("globalMessageWallMark"), wallMark));
                             FrameAssemblyNameValidator validator = new FrameAssemblyNameValidator(frameHost.FrameHost, frameHosts.Count > 1);
                             switch (validator.Validate(wallMark))
