@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -22,6 +23,9 @@ namespace ZenveFen.Geometry
         public Transform T { get; set; }
 
         public Element Element { get; set; }
+
+        /// <summary>The edges of the face, when they have been read.</summary>
+        public List<Edge> Edges { get; set; }
 
         /// <summary>The face's origin (of a planar face) placed in the project; null for other faces.</summary>
         public XYZ GetOrigin() => Place((Face as PlanarFace)?.Origin);

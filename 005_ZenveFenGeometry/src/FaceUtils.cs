@@ -93,15 +93,43 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The edges of all loops of the face.
         /// </summary>
-        public static IEnumerable<Edge> GetEdges(this Face face)
+        public static List<Edge> GetEdges(this Face face)
         {
+            var edges = new List<Edge>();
             foreach (EdgeArray loop in face.EdgeLoops)
             {
-                foreach (Edge edge in loop)
-                {
-                    yield return edge;
-                }
+                edges.AddRange(loop.Cast<Edge>());
             }
+            return edges;
+        }
+
+        /// <summary>
+        /// The faces of the element's solids as the view shows them, with references; a family's in
+        /// its own coordinates with the instance's transform.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesAll(this Element element, View view)
+        {
+            return GetFacesAll(element, new Options { ComputeReferences = true, View = view }, false);
+        }
+
+        /// <summary>The faces of the element's solids, with references, as GetFacesAll with its transform left out.</summary>
+        public static List<Face> GetFacesAll(this Element element)
+        {
+            return GetFacesAll(element, out _);
+        }
+
+        /// <summary>The planar faces whose outward normal, carried by their transform, points along the direction.</summary>
+        public static List<FaceAndTransfom> FindPlannarFacesByDirection(XYZ direction, List<FaceAndTransfom> faces)
+        {
+            return faces.Where(x => x.Face is PlanarFace planar &&
+                                    (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
+        }
+
+        /// <summary>The middle of the face: the mean of its corners.</summary>
+        public static XYZ GetMiddlePointOfFace(Face face)
+        {
+            List<XYZ> corners = GetPointsOfFaceEadges(face);
+            return corners.Aggregate(XYZ.Zero, (sum, p) => sum + p) / corners.Count;
         }
 
         /// <summary>

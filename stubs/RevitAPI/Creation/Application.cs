@@ -4,5 +4,7 @@ namespace Autodesk.Revit.Creation
 {
     public class Application
     {
+        /// <summary>Options for reading an element's geometry, as Revit's defaults.</summary>
+        public Autodesk.Revit.DB.Options NewGeometryOptions() => new Autodesk.Revit.DB.Options();
     }
 }

@@ -22,5 +22,8 @@ namespace Autodesk.Revit.DB
         public void Append(Face face) => _faces.Add(face);
 
         public IEnumerator GetEnumerator() => _faces.GetEnumerator();
+
+        /// <summary>Steps through the faces from the first.</summary>
+        public IEnumerator ForwardIterator() => _faces.GetEnumerator();
     }
 }

@@ -8,5 +8,7 @@ namespace Autodesk.Revit.DB
         public bool IncludeNonVisibleObjects { get; set; }
 
         public View View { get; set; }
+
+        public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Medium;
     }
 }

@@ -499,7 +499,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         
                         intersectionCurve = LineUtils.NewLineUnbound(pm + FrameHostBottomToTopDirection * INTERSECTION_OFFSET, vector);
                         
-                        intersectionPoints = IntersectionUtils.FindIntersectionsMethodEPP(intersectionCurve, beam1, ref faces, ref eppTransform, null);
+                        intersectionPoints = FindIntersectionsMethodEPP(intersectionCurve, beam1, ref faces, beam1.Document.Application, out eppTransform);
                         if (intersectionPoints != null && intersectionPoints.Count > 1)
                         {
                             // A hit from this fallback probe forces the plane to be built on

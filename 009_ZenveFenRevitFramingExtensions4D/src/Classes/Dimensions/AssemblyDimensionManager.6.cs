@@ -56,7 +56,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     {
                         if (doc.GetElement(intersectionFaces[0].Reference) is FamilySymbol)
                         {
-                            intersectionPoints = IntersectionUtils.FindIntersectionsMethodEPP(c, beamBottom, out intersectionFaces, beamBottom.Document.Application, out t);
+                            intersectionPoints = FindIntersectionsMethodEPP(c, beamBottom, ref intersectionFaces, beamBottom.Document.Application, out t);
                         }
                     }
 
@@ -249,7 +249,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         {
                             if (doc.GetElement(intersectionFaces[0].Reference) is FamilySymbol)
                             {
-                                intersectionPoints = IntersectionUtils.FindIntersectionsMethodEPP(c, beam2, out intersectionFaces, beam2.Document.Application, out t);
+                                intersectionPoints = FindIntersectionsMethodEPP(c, beam2, ref intersectionFaces, beam2.Document.Application, out t);
                             }
                         }
 

@@ -54,6 +54,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
             set { _createView = value; OnPropertyChanged(nameof(CreateView)); }
         }
 
+        /// <summary>Whether the row is selected in the window's list; not kept.</summary>
+        [System.Xml.Serialization.XmlIgnore]
+        public bool IsSelected
+        {
+            get => _isSelected;
+            set { _isSelected = value; OnPropertyChanged(nameof(IsSelected)); }
+        }
+
+        private bool _isSelected;
+
         /// <summary>Whether the view is made as a free section view (a detail view of a host without an assembly).</summary>
         public bool CreateFreeView { get; set; }
 

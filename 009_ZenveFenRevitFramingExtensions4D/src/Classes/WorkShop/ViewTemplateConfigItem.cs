@@ -201,7 +201,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
         /// </summary>
         public View GetViewTemplate(
             Document doc,
-            View v,
+            View v = null,
             AssemblyViewConfigItem itemConfig = null)
         {
             try

@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Xml.Serialization;
-using EntryPoint = ZenveFen.Revit.Extentions.Utilities.EntryPoint;
 using Form = System.Windows.Forms.Form;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
