@@ -1,13 +1,10 @@
 using ZenveFen.Common.Model;
-using ZenveFen.CommonControls.JoinStyle;
 using ZenveFen.ElementExtentions.StorageClasses;
 using ZenveFen.Repository.Common;
-using ZenveFen.Revit.FramingDimensioning.FramingJoinsRb.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes.Utils;
 
 using System.Collections.Generic;
 using System.ComponentModel;

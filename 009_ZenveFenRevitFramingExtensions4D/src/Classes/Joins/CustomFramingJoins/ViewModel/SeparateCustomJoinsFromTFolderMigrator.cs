@@ -2,7 +2,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View.U
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using BimCore.Extentions.GeometryCore.Beams;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,6 @@
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using BimCore.Extentions.GeometryCore.Beams;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
