@@ -16,6 +16,12 @@ namespace ZenveFen.Geometry
             return curves;
         }
 
+        /// <summary>The curves of the curve array, in their order.</summary>
+        public static List<Curve> ConvertCurveArrayToList(this CurveArray curveArray)
+        {
+            return curveArray.ToList();
+        }
+
         /// <summary>The curves in a curve array, in their order.</summary>
         public static CurveArray GetCurveArray(IEnumerable<Curve> curves)
         {

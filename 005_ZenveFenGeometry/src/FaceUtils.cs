@@ -139,6 +139,19 @@ namespace ZenveFen.Geometry
             return edges.Cast<Edge>().Select(e => e.AsCurve()).ToList();
         }
 
+        /// <summary>The loop whose edges are longest together: the outer loop of a face.</summary>
+        public static EdgeArray GetLongestEdgeLoop(this EdgeArrayArray loops)
+        {
+            return loops.Cast<EdgeArray>().OrderByDescending(l => l.Cast<Edge>().Sum(e => e.ApproximateLength)).FirstOrDefault();
+        }
+
+        /// <summary>The loops but the outer one: the loops of the face's openings.</summary>
+        public static List<EdgeArray> GetInnerEdgeLoops(this EdgeArrayArray loops)
+        {
+            var outer = loops.GetLongestEdgeLoop();
+            return loops.Cast<EdgeArray>().Where(l => l != outer).ToList();
+        }
+
         /// <summary>The curves of the edges of all the face's loops.</summary>
         public static List<Curve> GetEdgesAsCurves(Face face)
         {

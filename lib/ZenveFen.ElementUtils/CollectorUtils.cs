@@ -128,7 +128,7 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>The elements (not the types) of the category in the document.</summary>
-        public static List<Element> GetElementsOfCategory(Document doc, BuiltInCategory category)
+        public static List<Element> GetElementsOfCategory(this Document doc, BuiltInCategory category)
         {
             return new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToList();
         }
