@@ -119,6 +119,23 @@ namespace ZenveFen.ElementUtils
             return new FilteredElementCollector(view.Document, view.Id).WhereElementIsNotElementType().ToElements().ToList();
         }
 
+        /// <summary>The elements (not the types) whose bounding boxes meet the box, placed by its transform.</summary>
+        public static List<Element> GetElementsByBoundingBoxXYZ(this Document document, BoundingBoxXYZ box)
+        {
+            XYZ a = box.Transform.OfPoint(box.Min);
+            XYZ b = box.Transform.OfPoint(box.Max);
+            var outline = new Outline(new XYZ(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z)),
+                new XYZ(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z)));
+            return new FilteredElementCollector(document).WhereElementIsNotElementType()
+                .WherePasses(new BoundingBoxIntersectsFilter(outline)).ToElements().ToList();
+        }
+
+        /// <summary>The element's bounding box in the view (in the model with no view); null when it has none.</summary>
+        public static BoundingBoxXYZ GetBoundingBox(this Element element, View view)
+        {
+            return element.get_BoundingBox(view);
+        }
+
         /// <summary>
         /// The element types, not the instances, of the category.
         /// </summary>
