@@ -71,6 +71,18 @@ namespace ZenveFen.Geometry
             return AreParallel(vector, XYZ.BasisZ);
         }
 
+        /// <summary>True for a vector that lies level, square to the vertical.</summary>
+        public static bool IsHorizontal(this XYZ vector)
+        {
+            return System.Math.Abs(vector.Normalize().Z) < Tolerance;
+        }
+
+        /// <summary>True for a vector that is neither level nor vertical.</summary>
+        public static bool IsSlopedButNotVertical(this XYZ vector)
+        {
+            return !vector.IsHorizontal() && !vector.IsVertical();
+        }
+
         /// <summary>
         /// True when the vector has a component along the side direction greater than the tolerance.
         /// </summary>

@@ -25,6 +25,14 @@ namespace ZenveFen.Revit.Extentions.Utilities
         }
 
         /// <summary>Commits the transaction when it is running; returns its status afterwards.</summary>
+        /// <summary>Commits the transaction and starts it again, so that what follows runs in it anew.</summary>
+        public static TransactionStatus CommitAndStartAgain(this Transaction transaction)
+        {
+            var status = transaction.Commit();
+            transaction.Start();
+            return status;
+        }
+
         public static TransactionStatus Commit(Transaction transaction)
         {
             if (GetStatus(transaction) == TransactionStatus.Started)

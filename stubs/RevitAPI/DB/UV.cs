@@ -13,6 +13,10 @@ namespace Autodesk.Revit.DB
 
         public static UV Zero => new UV(0, 0);
 
+        public static UV operator +(UV left, UV right) => new UV(left.U + right.U, left.V + right.V);
+
+        public static UV operator -(UV left, UV right) => new UV(left.U - right.U, left.V - right.V);
+
         public double U { get; }
         public double V { get; }
     }

@@ -136,7 +136,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
                 RegenerateDocument(viewOnSheet.Document);
                 // Returns null when the view has no viewport on this sheet, or when any step
                 // throws.
-                Viewport viewport = GetViewport(viewOnSheet, sheet);
+                Viewport viewport = viewOnSheet.GetViewport(sheet);
                 if (viewport != null)
                 {
                     position = viewport.GetBoxCenter();

@@ -44,7 +44,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             // The view is refreshed so the new viewport's box is current before measuring.
             TransformationUtils.MoveElementToRefresh(neededViewOnSheet);
             // Null when the template view has no viewport on the template sheet.
-            viewportOnTemplateSheet = GetViewport(viewOnTemplateSheet, _templateSheet);
+            viewportOnTemplateSheet = viewOnTemplateSheet.GetViewport(_templateSheet);
             SheetViewAlignmentUtils.ChangeViewPortTypeAndCopyViewPortParameters(newViewPort, viewportOnTemplateSheet, neededViewOnSheet);
             return newViewPort;
         }
