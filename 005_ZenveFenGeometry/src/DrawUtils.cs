@@ -45,6 +45,34 @@ namespace ZenveFen.Geometry
             doc.Create.NewModelCurve(line, sketchPlane);
         }
 
+        /// <summary>Draws the line between the points as a model line.</summary>
+        public static void DrawLine(this Document doc, XYZ start, XYZ end)
+        {
+            doc.DrawLine(LineUtils.NewLineBound(start, end));
+        }
+
+        /// <summary>Draws the twelve edges of the box (its transform applied) as model lines.</summary>
+        public static void DrawBoundingBox(this Document doc, BoundingBoxXYZ box)
+        {
+            Transform t = box.Transform ?? Transform.Identity;
+            var corners = new XYZ[8];
+            for (int i = 0; i < 8; i++)
+            {
+                corners[i] = t.OfPoint(new XYZ((i & 1) == 0 ? box.Min.X : box.Max.X, (i & 2) == 0 ? box.Min.Y : box.Max.Y, (i & 4) == 0 ? box.Min.Z : box.Max.Z));
+            }
+            for (int i = 0; i < 8; i++)
+            {
+                foreach (int bit in new[] { 1, 2, 4 })
+                {
+                    int j = i | bit;
+                    if (j != i && !corners[i].IsAlmostEqualTo(corners[j]))
+                    {
+                        doc.DrawLine(corners[i], corners[j]);
+                    }
+                }
+            }
+        }
+
         /// <summary>
         /// Draws the curve as model lines: a line as it is, another curve by the lines between its
         /// tessellated points.

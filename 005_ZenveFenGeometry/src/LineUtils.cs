@@ -10,6 +10,17 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class LineUtils
     {
+        /// <summary>
+        /// A bound line of the length along the line's direction, centred on its origin (for an
+        /// unbound line, the point it was made through).
+        /// </summary>
+        public static Line MakeBoundLineFromUnbound(this Line line, double length)
+        {
+            XYZ origin = line.Origin;
+            XYZ half = line.Direction.Normalize() * (length / 2);
+            return NewLineBound(origin - half, origin + half);
+        }
+
         public static Line NewLineUnbound(this XYZ origin, XYZ direction)
         {
             return Line.CreateUnbound(origin, direction);

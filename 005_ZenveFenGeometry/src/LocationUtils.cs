@@ -15,6 +15,12 @@ namespace ZenveFen.Geometry
             return (element?.Location as LocationCurve)?.Curve;
         }
 
+        /// <summary>The start of the element's location curve; null when it has none.</summary>
+        public static XYZ GetLocationCurvesStartPoint(this Element element)
+        {
+            return element.GetLocationCurveCurve()?.GetEndPoint(0);
+        }
+
         /// <summary>
         /// The line of an element placed along a straight line; null for any other element.
         /// </summary>

@@ -135,6 +135,12 @@ namespace ZenveFen.Geometry
             return new XYZ(points.Average(x => x.X), points.Average(x => x.Y), points.Average(x => x.Z));
         }
 
+        /// <summary>The outline from the least to the greatest coordinates of the points.</summary>
+        public static Outline GetOutlineFromPoints(this IEnumerable<XYZ> points)
+        {
+            return new Outline(GetXYZMinFromMany(points), GetXYZMaxFromMany(points));
+        }
+
         /// <summary>
         /// The corner of the points' box with the smallest coordinates.
         /// </summary>

@@ -29,6 +29,15 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The transform that gives a point's coordinates along the plane's two directions (and the
+        /// normal that they make): a point of the plane comes out on the XY plane.
+        /// </summary>
+        public static Transform GetTransformToXYPlane(this XYZ xAxis, XYZ yAxis)
+        {
+            return GetTransformToXYZPlane(xAxis, yAxis, xAxis.CrossProduct(yAxis));
+        }
+
+        /// <summary>
         /// The transform that carries the first set of axes onto the second about the origin: a
         /// point given along xFrom, yFrom, zFrom comes out at the same coordinates along xTo, yTo,
         /// zTo.
