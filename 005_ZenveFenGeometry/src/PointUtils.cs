@@ -22,6 +22,12 @@ namespace ZenveFen.Geometry
             return point1.DistanceTo(point2);
         }
 
+        /// <summary>How far apart the points lie.</summary>
+        public static double GetDistance(this XYZ point1, XYZ point2)
+        {
+            return point1.DistanceTo(point2);
+        }
+
         public static bool IsTwoPointsEqual(this XYZ point1, XYZ point2)
         {
             return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);

@@ -33,6 +33,13 @@ namespace ZenveFen.ElementUtils
             new UIDocument(doc).RefreshActiveView();
         }
 
+        /// <summary>Regenerates the document of the view the user works in, then redraws the view.</summary>
+        public static void RegenerateWithRefreshActiveView(this UIDocument uiDocument)
+        {
+            uiDocument.Document.RegenerateDocument();
+            uiDocument.RefreshActiveView();
+        }
+
         /// <summary>Regenerates the document, then redraws its view.</summary>
         public static void RegenerateWithRefreshActiveView(this Document doc)
         {

@@ -72,7 +72,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Repository;
-using RegenerationOption = ZenveFen.ElementUtils.DocumentRefreshUtils.RegenerationOption;
 using Floor = Autodesk.Revit.DB.Floor;
 using Line = Autodesk.Revit.DB.Line;
 using Plane = Autodesk.Revit.DB.Plane;
