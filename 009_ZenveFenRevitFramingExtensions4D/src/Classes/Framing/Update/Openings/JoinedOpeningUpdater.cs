@@ -7,6 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Frame.FrameElements.Opening;
 using System;
@@ -63,6 +64,52 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
         public JoinedOpeningCalculationModel GetCalculationModel()
         {
             return _calculationModel;
+        }
+
+        /// <summary>
+        /// Places the joined opening's top cripples: for each run of cripples over its shared
+        /// headers, the run's manager and placement (PrepareForTopCripleCreation), and the
+        /// cripples at those places from the top of the run's header up to the frame's top, as
+        /// the beams of the manager's left segment. Managers past the runs lose their beams.
+        /// Returns true when the user stopped the work.
+        /// </summary>
+        public bool CreateUpdateTopCrippleStuds(JoinedFrameOpening jOpening)
+        {
+            var runs = GetTopCrippleCreationData(jOpening);
+            for (var counter = 0; counter < runs.Count; counter++)
+            {
+                PrepareForTopCripleCreation(jOpening, runs[counter], counter, out _, out var symbol, out var manager, out var placement);
+                var start = placement?.GeomericInfo?.CrippleZoneStartPoint;
+                var segment = manager?.GetLeftSegment();
+                if (start == null || segment == null || symbol == null)
+                {
+                    continue;
+                }
+                var headerBeams = runs[counter].Header?.Header?.GetAllBeams(_doc, false);
+                var lines = Enumerable.Range(0, placement.NeededCount)
+                    .Select(i => Cripples.Top.TopCrippleSegmentsCalculator.GetCrippleLine(
+                        start + _frameVectors.LeftToRight * (placement.StartOffset + i * placement.Spacing), headerBeams, 0, _frame,
+                        _intersectManager, _doc))
+                    .Where(x => x != null).ToList();
+                CrippleUpdaterBase.AddRemoveCrippleFramingBeams(lines.Count, null, segment, _doc);
+                for (var j = 0; j < lines.Count; j++)
+                {
+                    Cripples.Top.TopCrippleUpdater.PlaceCrippleBeam(_frame, _frameHost, _frameHostLevel, segment, j, lines[j], symbol, jOpening.OpeningUid);
+                }
+                if (Progress.IsShown && Progress.WasTerminatedByUser)
+                {
+                    return true;
+                }
+            }
+            for (var i = runs.Count; i < jOpening.TopCrippleManagers.Count; i++)
+            {
+                DocumentUtils.DeleteElements(jOpening.TopCrippleManagers[i].GetAllBeams(_doc), _doc);
+            }
+            if (jOpening.TopCrippleManagers.Count > runs.Count)
+            {
+                jOpening.TopCrippleManagers.RemoveRange(runs.Count, jOpening.TopCrippleManagers.Count - runs.Count);
+            }
+            return false;
         }
 
         /// <summary>

@@ -58,13 +58,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
         /// </summary>
         public Line GetCrippleLine(XYZ pointOnOpeningTop)
         {
-            var fv = _frame.CommonWallFrameInfo.FrameV;
-            var heights = (_fOpening.GetHeaderBeams(_doc) ?? new List<FamilyInstance>())
+            return GetCrippleLine(pointOnOpeningTop, _fOpening.GetHeaderBeams(_doc), _topOffset, _frame, _intersectManager, _doc);
+        }
+
+        /// <summary>The same over the given header beams.</summary>
+        public static Line GetCrippleLine(XYZ pointOnOpeningTop, List<FamilyInstance> headerBeams, double topOffset, TotalFrame frame,
+            IProfileIntersectionProvider intersectManager, Document doc)
+        {
+            var fv = frame.CommonWallFrameInfo.FrameV;
+            var heights = (headerBeams ?? new List<FamilyInstance>())
                 .Select(x => x?.get_BoundingBox(null)).Where(x => x != null)
                 .SelectMany(box => new[] { box.Min, box.Max })
                 .Select(corner => (corner - pointOnOpeningTop).DotProduct(fv.BottomToTop)).ToList();
-            var bottom = pointOnOpeningTop + fv.BottomToTop * (heights.Any() ? heights.Max() : _topOffset);
-            _intersectManager.ProvideIntersection(_doc, bottom, fv.BottomToTop, out XYZ _, out XYZ top);
+            var bottom = pointOnOpeningTop + fv.BottomToTop * (heights.Any() ? heights.Max() : topOffset);
+            intersectManager.ProvideIntersection(doc, bottom, fv.BottomToTop, out XYZ _, out XYZ top);
             if (top == null || (top - bottom).DotProduct(fv.BottomToTop) <= 1e-6)
             {
                 return null;

@@ -98,29 +98,39 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
 
         private void PlaceCripple(VerticalFrameSegment segment, int index, Line line)
         {
+            PlaceCrippleBeam(_frame, _frameHost, _frameHostLevel, segment, index, line, _crippleSymbol, _openingUid);
+        }
+
+        /// <summary>
+        /// The segment's beam at the index put on the line (made where it is missing, left where it
+        /// is locked) and told to the opening overlay as a top cripple.
+        /// </summary>
+        public static void PlaceCrippleBeam(TotalFrame frame, FramingHost frameHost, Level level, VerticalFrameSegment segment, int index,
+            Line line, FamilySymbol symbol, string openingUid)
+        {
+            var doc = frameHost.Document;
             var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index];
-            var disallowJoins = _frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
-            var beam = framingBeam.GetBeam(_doc) as FamilyInstance;
+            var disallowJoins = frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false;
+            var beam = framingBeam.GetBeam(doc) as FamilyInstance;
             if (beam != null && beam.IsBeamLocked())
             {
                 return;
             }
             if (beam != null)
             {
-                beam.AssignLocationCurve(line, _crippleSymbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
+                beam.AssignLocationCurve(line, symbol, segment.ProfileCurve.FramingBeamsMngr, disallowJoins);
             }
             else
             {
-                beam = BeamCreator.CreateBeam(_frame.GetCreateBeamData(), _frameHost.UniqueId, _doc, _crippleSymbol,
-                    _frameHostLevel, line, disallowJoins, false, _openingUid);
+                beam = BeamCreator.CreateBeam(frame.GetCreateBeamData(), frameHost.UniqueId, doc, symbol, level, line, disallowJoins, false, openingUid);
                 if (beam == null)
                 {
                     return;
                 }
                 segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index] = new FramingBeam(beam, framingBeam, "");
             }
-            beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData(), false);
-            OpeningUpdater.OverlayManagerSingelton?.Add(beam, StudType.TopCrippleStud, _openingUid);
+            beam.SetCenterAndOtherCommonParameters(frame.GetCreateBeamData(), false);
+            OpeningUpdater.OverlayManagerSingelton?.Add(beam, StudType.TopCrippleStud, openingUid);
         }
     }
 }
