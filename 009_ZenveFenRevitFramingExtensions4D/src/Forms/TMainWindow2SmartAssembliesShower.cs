@@ -8,12 +8,9 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using ZenveFen.Revit.FramingExtensions4D.Properties;
-using ZenveFen.Revit.FramingExtensions4D.Views;
 using System;
 using System.Collections.Generic;
 using ZenveFen.Repository.Configuration;
-using ZenveFen.Revit.Extentions.PluginProjectSettings;
-using ZenveFen.Revit.FramingExtensions4D.Settings.General;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {

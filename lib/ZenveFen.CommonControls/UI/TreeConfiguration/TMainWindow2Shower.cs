@@ -37,6 +37,17 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration
 
         public bool WasAlreadyOpened { get; set; }
 
+        /// <summary>
+        /// For a configuration of one node: selects it and collapses the node list, so that its tabs
+        /// fill the window; the splitter is disabled so that the list cannot be dragged open.
+        /// </summary>
+        public void HideTreeView()
+        {
+            Form.listBox.SelectedIndex = 0;
+            Form.grid.ColumnDefinitions[0].Width = new System.Windows.GridLength(0);
+            Form.GridSplitter.IsEnabled = false;
+        }
+
         private IConfigManagerVM<T> _configManager;
 
         /// <summary>The manager of the window's configurations; the window's OK saves through it.</summary>
