@@ -5,6 +5,15 @@ namespace ZenveFen.Geometry
 {
     public static class PlaneUtils
     {
+        /// <summary>
+        /// How far the second plane lies from the first, measured along the first's normal (for
+        /// parallel planes, the distance between them).
+        /// </summary>
+        public static double GetDistanceBetweenPlanes(this Plane plane1, Plane plane2)
+        {
+            return System.Math.Abs((plane2.Origin - plane1.Origin).DotProduct(plane1.Normal));
+        }
+
         private const double Tolerance = 1e-6;
 
         public static bool IsPointOnPlane(this XYZ point, Plane plane)
@@ -29,6 +38,18 @@ namespace ZenveFen.Geometry
         public static Plane GetCurvePlane(Curve curve, XYZ normal)
         {
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
+        }
+
+        /// <summary>How far the other plane's origin lies from the plane, along its normal, without sign.</summary>
+        public static double GetDistanceBetweenPlanes(this Plane plane, Plane other)
+        {
+            return System.Math.Abs(GetDistanceFromPlane(plane, other.Origin));
+        }
+
+        /// <summary>The vector from the plane to the other plane's origin, along the plane's normal.</summary>
+        public static XYZ GetVectorBetweenPlanes(this Plane plane, Plane other)
+        {
+            return plane.Normal.Multiply(GetDistanceFromPlane(plane, other.Origin));
         }
 
         /// <summary>The plane that the planar face lies in.</summary>

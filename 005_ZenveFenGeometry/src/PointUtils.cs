@@ -22,6 +22,12 @@ namespace ZenveFen.Geometry
             return point1.DistanceTo(point2);
         }
 
+        /// <summary>How far apart the points lie.</summary>
+        public static double GetDistance(this XYZ point1, XYZ point2)
+        {
+            return point1.DistanceTo(point2);
+        }
+
         public static bool IsTwoPointsEqual(this XYZ point1, XYZ point2)
         {
             return point1 != null && point2 != null && point1.IsAlmostEqualTo(point2, Tolerance);
@@ -133,6 +139,12 @@ namespace ZenveFen.Geometry
         public static XYZ GetMeanPoint(List<XYZ> points)
         {
             return new XYZ(points.Average(x => x.X), points.Average(x => x.Y), points.Average(x => x.Z));
+        }
+
+        /// <summary>The outline from the least to the greatest coordinates of the points.</summary>
+        public static Outline GetOutlineFromPoints(this IEnumerable<XYZ> points)
+        {
+            return new Outline(GetXYZMinFromMany(points), GetXYZMaxFromMany(points));
         }
 
         /// <summary>
