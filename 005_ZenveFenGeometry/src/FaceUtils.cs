@@ -161,6 +161,13 @@ namespace ZenveFen.Geometry
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
         }
 
+        /// <summary>The face's outward normal where the point projects onto it; at its middle when it does not.</summary>
+        public static XYZ GetNormal(this Face face, XYZ point)
+        {
+            UV uv = point == null ? null : face.Project(point)?.UVPoint;
+            return uv == null ? GetNormal(face) : face.ComputeNormal(uv);
+        }
+
         /// <summary>The curves of the edges of the loop, in its order.</summary>
         public static List<Curve> GetEdgesAsCurves(this EdgeArray edges)
         {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Autodesk.Revit.DB
 {
-    public class ReferenceArray : IEnumerable
+    public class ReferenceArray : IEnumerable<Reference>
     {
         private readonly List<Reference> _items = new List<Reference>();
 
@@ -20,6 +20,8 @@ namespace Autodesk.Revit.DB
 
         public void Clear() => _items.Clear();
 
-        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+        public IEnumerator<Reference> GetEnumerator() => _items.GetEnumerator();
+
+        IEnumerator IEnumerable.GetEnumerator() => _items.GetEnumerator();
     }
 }
