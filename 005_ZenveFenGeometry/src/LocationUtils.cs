@@ -69,6 +69,15 @@ namespace ZenveFen.Geometry
             return line == null ? null : (line.GetEndPoint(1) - line.GetEndPoint(0)).Normalize();
         }
 
+        /// <summary>Sets the curve of an element placed along a curve; does nothing for any other element.</summary>
+        public static void SetLocationCurveCurve(this Element element, Curve curve)
+        {
+            if (element?.Location is LocationCurve location)
+            {
+                location.Curve = curve;
+            }
+        }
+
         /// <summary>
         /// True for an element placed by a point.
         /// </summary>

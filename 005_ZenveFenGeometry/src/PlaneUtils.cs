@@ -43,6 +43,12 @@ namespace ZenveFen.Geometry
             return plane.Normal.Multiply(GetDistanceFromPlane(plane, other.Origin));
         }
 
+        /// <summary>The plane of the view: through its origin, square to its view direction.</summary>
+        public static Plane GetViewPlane(View view)
+        {
+            return Plane.CreateByNormalAndOrigin(view.ViewDirection, view.Origin);
+        }
+
         /// <summary>The plane that the planar face lies in.</summary>
         public static Plane GetPlane(this PlanarFace face)
         {
