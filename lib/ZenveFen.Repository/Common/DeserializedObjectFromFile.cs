@@ -14,5 +14,8 @@ namespace ZenveFen.Repository.Common
         public T Item { get; set; }
 
         public string Path { get; set; }
+
+        /// <summary>The file that the object came from.</summary>
+        public System.IO.FileInfo FileInformation => new System.IO.FileInfo(Path);
     }
 }

@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Co
         /// Builds a fresh connection from a configuration, taking missing types from
         /// lookupTypesFrom.
         /// </summary>
-        public static CustomConnectionBaseBase ConvertToWithTypes(CustomJoinVm from, CustomConnectionBaseBase lookupTypesFrom)
+        public static CustomConnectionBaseBase ConvertToWithTypes(CustomJoinVm from, CustomConnectionBaseBase lookupTypesFrom = null)
         {
             var to = new CustomConnectionBaseBase();
             return ConvertToWithTypes(from, to, lookupTypesFrom);

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 
 using ZenveFen.Common.Model;
 using ZenveFen.CommonControls.UI.GetValueViews;
+using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.Extentions.Utilities;
