@@ -16,8 +16,14 @@ namespace ZenveFen.Geometry
             return curves;
         }
 
+        /// <summary>The curves of the curve array, in their order.</summary>
+        public static List<Curve> ConvertCurveArrayToList(this CurveArray curveArray)
+        {
+            return curveArray.ToList();
+        }
+
         /// <summary>The curves in a curve array, in their order.</summary>
-        public static CurveArray GetCurveArray(IEnumerable<Curve> curves)
+        public static CurveArray GetCurveArray(this IEnumerable<Curve> curves)
         {
             var curveArray = new CurveArray();
             foreach (Curve curve in curves)

@@ -93,15 +93,43 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The edges of all loops of the face.
         /// </summary>
-        public static IEnumerable<Edge> GetEdges(this Face face)
+        public static List<Edge> GetEdges(this Face face)
         {
+            var edges = new List<Edge>();
             foreach (EdgeArray loop in face.EdgeLoops)
             {
-                foreach (Edge edge in loop)
-                {
-                    yield return edge;
-                }
+                edges.AddRange(loop.Cast<Edge>());
             }
+            return edges;
+        }
+
+        /// <summary>
+        /// The faces of the element's solids as the view shows them, with references; a family's in
+        /// its own coordinates with the instance's transform.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesAll(this Element element, View view)
+        {
+            return GetFacesAll(element, new Options { ComputeReferences = true, View = view }, false);
+        }
+
+        /// <summary>The faces of the element's solids, with references, as GetFacesAll with its transform left out.</summary>
+        public static List<Face> GetFacesAll(this Element element)
+        {
+            return GetFacesAll(element, out _);
+        }
+
+        /// <summary>The planar faces whose outward normal, carried by their transform, points along the direction.</summary>
+        public static List<FaceAndTransfom> FindPlannarFacesByDirection(XYZ direction, List<FaceAndTransfom> faces)
+        {
+            return faces.Where(x => x.Face is PlanarFace planar &&
+                                    (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
+        }
+
+        /// <summary>The middle of the face: the mean of its corners.</summary>
+        public static XYZ GetMiddlePointOfFace(Face face)
+        {
+            List<XYZ> corners = GetPointsOfFaceEadges(face);
+            return corners.Aggregate(XYZ.Zero, (sum, p) => sum + p) / corners.Count;
         }
 
         /// <summary>
@@ -133,10 +161,30 @@ namespace ZenveFen.Geometry
             return (face as PlanarFace)?.FaceNormal ?? face.ComputeNormal(new UV(0.5, 0.5));
         }
 
+        /// <summary>The face's outward normal where the point projects onto it; at its middle when it does not.</summary>
+        public static XYZ GetNormal(this Face face, XYZ point)
+        {
+            UV uv = point == null ? null : face.Project(point)?.UVPoint;
+            return uv == null ? GetNormal(face) : face.ComputeNormal(uv);
+        }
+
         /// <summary>The curves of the edges of the loop, in its order.</summary>
         public static List<Curve> GetEdgesAsCurves(this EdgeArray edges)
         {
             return edges.Cast<Edge>().Select(e => e.AsCurve()).ToList();
+        }
+
+        /// <summary>The loop whose edges are longest together: the outer loop of a face.</summary>
+        public static EdgeArray GetLongestEdgeLoop(this EdgeArrayArray loops)
+        {
+            return loops.Cast<EdgeArray>().OrderByDescending(l => l.Cast<Edge>().Sum(e => e.ApproximateLength)).FirstOrDefault();
+        }
+
+        /// <summary>The loops but the outer one: the loops of the face's openings.</summary>
+        public static List<EdgeArray> GetInnerEdgeLoops(this EdgeArrayArray loops)
+        {
+            var outer = loops.GetLongestEdgeLoop();
+            return loops.Cast<EdgeArray>().Where(l => l != outer).ToList();
         }
 
         /// <summary>The curves of the edges of all the face's loops.</summary>

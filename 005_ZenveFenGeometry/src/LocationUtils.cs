@@ -15,6 +15,12 @@ namespace ZenveFen.Geometry
             return (element?.Location as LocationCurve)?.Curve;
         }
 
+        /// <summary>The start of the element's location curve; null when it has none.</summary>
+        public static XYZ GetLocationCurvesStartPoint(this Element element)
+        {
+            return element.GetLocationCurveCurve()?.GetEndPoint(0);
+        }
+
         /// <summary>
         /// The line of an element placed along a straight line; null for any other element.
         /// </summary>
@@ -67,6 +73,15 @@ namespace ZenveFen.Geometry
         {
             var line = GetLocationCurveLine(element);
             return line == null ? null : (line.GetEndPoint(1) - line.GetEndPoint(0)).Normalize();
+        }
+
+        /// <summary>Sets the curve of an element placed along a curve; does nothing for any other element.</summary>
+        public static void SetLocationCurveCurve(this Element element, Curve curve)
+        {
+            if (element?.Location is LocationCurve location)
+            {
+                location.Curve = curve;
+            }
         }
 
         /// <summary>

@@ -31,6 +31,18 @@ namespace ZenveFen.Geometry
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
         }
 
+        /// <summary>The vector from the plane to the other plane's origin, along the plane's normal.</summary>
+        public static XYZ GetVectorBetweenPlanes(this Plane plane, Plane other)
+        {
+            return plane.Normal.Multiply(GetDistanceFromPlane(plane, other.Origin));
+        }
+
+        /// <summary>The plane of the view: through its origin, square to its view direction.</summary>
+        public static Plane GetViewPlane(View view)
+        {
+            return Plane.CreateByNormalAndOrigin(view.ViewDirection, view.Origin);
+        }
+
         /// <summary>The plane that the planar face lies in.</summary>
         public static Plane GetPlane(this PlanarFace face)
         {

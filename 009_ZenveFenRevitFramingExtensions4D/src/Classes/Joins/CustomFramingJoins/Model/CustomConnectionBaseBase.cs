@@ -7,13 +7,12 @@ using System.Xml.Serialization;
 
 using ZenveFen.Common.Model;
 using ZenveFen.CommonControls.UI.GetValueViews;
+using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.Extentions.Utilities;
-using ZenveFen.Revit.FramingDimensioning.FramingJoinsRb.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations.LayeredTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Controlers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model.Database;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Revit.WPFStyles.Base;
