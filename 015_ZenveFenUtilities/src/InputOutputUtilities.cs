@@ -48,6 +48,18 @@ namespace ZenveFen.Utilities
         }
 
         /// <summary>
+        /// Moves the folder, with all it holds, to the new path (a rename when both share a parent);
+        /// a missing source folder is passed over.
+        /// </summary>
+        public static void RenameDirectory(string sourcePath, string destinationPath)
+        {
+            if (!string.IsNullOrWhiteSpace(sourcePath) && Directory.Exists(sourcePath))
+            {
+                Directory.Move(sourcePath, destinationPath);
+            }
+        }
+
+        /// <summary>
         /// Copies the files of the source folder that match the pattern, with those of its
         /// subfolders, into the same places under the destination, making the folders needed. An
         /// existing file is replaced only with overwrite.

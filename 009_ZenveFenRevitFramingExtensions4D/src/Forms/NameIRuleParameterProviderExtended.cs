@@ -14,6 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         private string _name;
         private string _imageResourceName;
         private bool _isVisible;
+        private ObservableCollectionEx<IRuleParameterExtendedProvider> _ruleParamProvider;
 
         /// <summary>
         /// A node built with a visibility other than Visible starts hidden.
@@ -34,7 +35,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             set { _name = value; OnPropertyChanged(nameof(Name)); }
         }
 
-        public ObservableCollectionEx<IRuleParameterExtendedProvider> RuleParamProvider { get; }
+        /// <summary>The node's tabs; the window replaces them when a page is added to the node.</summary>
+        public ObservableCollectionEx<IRuleParameterExtendedProvider> RuleParamProvider
+        {
+            get => _ruleParamProvider;
+            set { _ruleParamProvider = value; OnPropertyChanged(nameof(RuleParamProvider)); }
+        }
 
         public string TAG { get; }
 
