@@ -25,6 +25,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
 
         public bool IsPedefinedConfig { get; set; }
 
+        /// <summary>Whether the frame's details are made again when the frame is updated.</summary>
+        public bool UpdateDetailsWithFrameUpdate { get; set; }
+
         public VerticalHolesInfo DetailsOnPlates { get; set; } = new VerticalHolesInfo { StudsType = StudType.DetailsOnHorizontal };
 
         public VerticalHolesInfo HolesOnPlates { get; set; } = new VerticalHolesInfo();
