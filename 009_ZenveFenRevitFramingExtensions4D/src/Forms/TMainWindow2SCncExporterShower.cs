@@ -6,26 +6,19 @@ using ZenveFen.Common.UI;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.Repository.Configuration;
-using ZenveFen.Revit.DimensioningPatternPresets;
-using ZenveFen.Revit.FramingDimensioning.DimensionElementConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
-using ZenveFen.Revit.FramingExtensions4D.PluginProjectSettings.DimensioningRules;
 using ZenveFen.Revit.FramingExtensions4D.Properties;
-using ZenveFen.Revit.FramingExtensions4D.Views;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Repository;
 using ZenveFen.Revit.Extentions;
-using ZenveFen.Revit.Extentions.Common.Forms;
-using ZenveFen.Revit.Extentions.PluginProjectSettings;
 using ZenveFen.Revit.Extentions.Utilities;
 using static ZenveFen.Revit.Extentions.Utilities.ProgressUtilities;
 using System;
 using Autodesk.Revit.UI;
 using Autodesk.Revit.ApplicationServices;
-using ZenveFen.BimCore.SortAndCope;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms

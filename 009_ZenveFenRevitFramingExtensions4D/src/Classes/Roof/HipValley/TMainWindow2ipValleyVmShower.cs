@@ -47,8 +47,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
         
         // Window size and position are saved to and restored from this file, overriding the sizes
         // set above once one exists.
-        Common.UI.ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(shower.Form, "HipValleyConfigurationWindowSettings.xml");
-        shower.Form.Closing += Common.UI.ConfigurableWindowSettings.formSheathingConfiguration_Closing;
+        ZenveFen.Common.UI.ConfigurabelWindowSettingsAutomatic.BindWindowSettingsToFile(shower.Form, "HipValleyConfigurationWindowSettings.xml");
+        shower.Form.Closing += ZenveFen.Common.UI.ConfigurableWindowSettings.formSheathingConfiguration_Closing;
         bool? dialogResult = shower.Form.ShowDialog();
         
         return dialogResult;
