@@ -40,12 +40,6 @@ namespace ZenveFen.Geometry
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
         }
 
-        /// <summary>How far the other plane's origin lies from the plane, along its normal, without sign.</summary>
-        public static double GetDistanceBetweenPlanes(this Plane plane, Plane other)
-        {
-            return System.Math.Abs(GetDistanceFromPlane(plane, other.Origin));
-        }
-
         /// <summary>The vector from the plane to the other plane's origin, along the plane's normal.</summary>
         public static XYZ GetVectorBetweenPlanes(this Plane plane, Plane other)
         {
