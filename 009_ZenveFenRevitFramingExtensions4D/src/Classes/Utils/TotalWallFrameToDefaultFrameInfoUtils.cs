@@ -1,3 +1,4 @@
+using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.Extentions.BID.WallJoins;
 using ZenveFen.Revit.Extentions.Common.Controls;
 using ZenveFen.Revit.Extentions.Utilities;
