@@ -5,6 +5,15 @@ namespace ZenveFen.Geometry
 {
     public static class PlaneUtils
     {
+        /// <summary>
+        /// How far the second plane lies from the first, measured along the first's normal (for
+        /// parallel planes, the distance between them).
+        /// </summary>
+        public static double GetDistanceBetweenPlanes(this Plane plane1, Plane plane2)
+        {
+            return System.Math.Abs((plane2.Origin - plane1.Origin).DotProduct(plane1.Normal));
+        }
+
         private const double Tolerance = 1e-6;
 
         public static bool IsPointOnPlane(this XYZ point, Plane plane)
