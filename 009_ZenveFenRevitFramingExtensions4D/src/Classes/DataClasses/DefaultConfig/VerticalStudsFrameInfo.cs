@@ -536,7 +536,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 double splm = this.RuleParameters.ToList().Find(x => x.Name == "SPLM")
                     .GetValueDoubleFromDoubleOfFractional(
                     this._doc,
-                    UnitType.UT_Length);
+                    UnitType.UT_Length, 0);
 
                 double allowedMax = splm;
 

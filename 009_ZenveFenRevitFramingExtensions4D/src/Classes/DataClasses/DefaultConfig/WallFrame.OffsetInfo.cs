@@ -67,8 +67,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 // Left, right, top and top sloped offsets are shown negated and negated again when
                 // read back. For example, a stored LeftOffset of -0.5 shows as 0.5. Bottom and
                 // bottom sloped offsets keep their sign.
-                var rpL = new RuleParameterExtended(doc, "LeftOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionWallEndOffsetL"), UnitType.UT_Length, -Offsets.LeftOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
-                var rpR = new RuleParameterExtended(doc, "RightOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionWallEndOffsetR"), UnitType.UT_Length, -Offsets.RightOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
+                var rpL = new RuleParameterExtended(doc, "LeftOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionWallEndOffsetL"), UnitType.UT_Length, -Offsets.LeftOffset, lengthFormat);
+                var rpR = new RuleParameterExtended(doc, "RightOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionWallEndOffsetR"), UnitType.UT_Length, -Offsets.RightOffset, lengthFormat);
                 // Read-only in the dialog, but UpdateFromRuleParameters still writes their values
                 // back, negated.
                 rpL.ReadOnly = true;
@@ -89,7 +89,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 rpBOis.SetDataType(typeof(bool));
                 _ruleParameters.Add(rpBOis);
 
-                var rpBO = new RuleParameterExtended(doc, "BottomOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionBottomOffset"), UnitType.UT_Length, Offsets.BottomOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
+                var rpBO = new RuleParameterExtended(doc, "BottomOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionBottomOffset"), UnitType.UT_Length, Offsets.BottomOffset, lengthFormat);
                 _ruleParameters.Add(rpBO);
 
                 var rpTSO_IS = new RuleParameterExtended() {
@@ -101,7 +101,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 };
                 rpTSO_IS.SetDataType(typeof(bool));
 
-                var rpTSO = new RuleParameterExtended(doc, "TopSlopedOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionTopSlopedOffset"), UnitType.UT_Length, -Offsets.TopSlopedOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
+                var rpTSO = new RuleParameterExtended(doc, "TopSlopedOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionTopSlopedOffset"), UnitType.UT_Length, -Offsets.TopSlopedOffset, lengthFormat);
 
                 var rpBSO_IS = new RuleParameterExtended() {
                     IsVisible = GLOBAL_STATE.FRAME_HOST_TYPE != GLOBAL_STATE.FRAME_HOST_TYPE_WALL_STUDS,
@@ -113,7 +113,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 rpBSO_IS.SetDataType(typeof(bool));
                 _ruleParameters.Add(rpBSO_IS);
 
-                var rpBSO = new RuleParameterExtended(doc, "BottomSlopedOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionBottomSlopedOffset"), UnitType.UT_Length, Offsets.BottomSlopedOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
+                var rpBSO = new RuleParameterExtended(doc, "BottomSlopedOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionBottomSlopedOffset"), UnitType.UT_Length, Offsets.BottomSlopedOffset, lengthFormat);
 
                 // Both sloped values follow EnableTopSlopedOffset. This overrides the visibility
                 // each toggle got in its initializer: a toggle shows only when its value shows and
@@ -135,7 +135,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
                 rpTOis.SetDataType(typeof(bool));
                 _ruleParameters.Add(rpTOis);
 
-                var rpTO = new RuleParameterExtended(doc, "TopOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionFramingTopOffset"), UnitType.UT_Length, -Offsets.TopOffset, lengthFormat, isNullable: true, isOptional: false, defaultValueString: "");
+                var rpTO = new RuleParameterExtended(doc, "TopOffset", groupIdent + Ac.Mui.Localization.GetString("globalCaptionFramingTopOffset"), UnitType.UT_Length, -Offsets.TopOffset, lengthFormat);
                 _ruleParameters.Add(rpTO);
                 _ruleParameters.Add(rpTSO_IS);
                 _ruleParameters.Add(rpTSO);

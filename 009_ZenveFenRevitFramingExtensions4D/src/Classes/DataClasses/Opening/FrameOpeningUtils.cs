@@ -39,11 +39,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Clm = ZenveFen.Geometry.CurveArrayUtils;
-using FrameMngr = ZenveFen.Revit.FramingExtensions4D.Classes.RevitSettingManagers.FrameSettingsManager.WallFramingPreSettingsManager;
 using PrjUtils = ZenveFen.Geometry.ProjectionUtils;
-using RFB = ZenveFen.Revit.FramingExtensions4D.Classes.Settings.RidgeFramingSettings.RidgeFramingBeams;
-using TAN = ZenveFen.ElementUtils.WallUtils.WallAnalysisUtils;
-using WUtls = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FramingStructureExtensions;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {

@@ -3,6 +3,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
+using ZenveFen.CommonControls.UI.GetValueViews;
 using Details;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;

@@ -498,7 +498,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     FramingLocalizationUtils.GetString("labelRotatePlateByHostFace"),
                     _base.RotatePlateByHostFace,
                     isVisible: GLOBAL_STATE.IsFloorRoof(),
-                    readOnly: !_base.FrameLayersByCurrentLayerProfile
+                    isReadOnly: !_base.FrameLayersByCurrentLayerProfile
                     );
                 // The readOnly argument above starts RotatePlateByHostFace locked when frame
                 // layers by profile is off. PropertyChangedMy keeps that rule for later edits.
@@ -662,8 +662,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     nameof(_base.MinimalPlateLength),
                     FramingLocalizationUtils.GetString("globalCaptionMinimalPlateLength"),
                     _base.MinimalPlateLength,
-                    doc: doc,
-                    useDefaultFormula: true);
+                    doc: doc);
                 minimalPlateLengthRule.ToolTipDescription = "DefaultDataTemplateHalfLength";
 
                 _allParameters.Add(minimalPlateLengthRule);
@@ -681,8 +680,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     nameof(_base.MinimalStudCutLength),
                     FramingLocalizationUtils.GetString("globalCaptionMinimalStudCutLength"),
                     _base.MinimalStudCutLength.Value,
-                     doc: doc,
-                     useDefaultFormula: true);
+                     doc: doc);
 
                 _allParameters.Add(rpIa10);
                 // rpIa10 is created before the stud cut length entry and also added before it, so
@@ -748,8 +746,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     nameof(_base.MaximumLengthOfTimberForTopCoverBottomPad),
                     FramingLocalizationUtils.GetString("globalCaptionMaximumLengthOfTimberForTopCoverBottomPad"),
                     _base.MaximumLengthOfTimberForTopCoverBottomPad.Value,
-                    doc: doc,
-                    useDefaultFormula: true);
+                    doc: doc);
                 maximalLengthOfTimberForTopCoverBottomPad.ToolTipDescription = "DefaultDataTemplateHalfLength";
 
                 _allParameters.Add(maximalLengthOfTimberForTopCoverBottomPad);
@@ -784,8 +781,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     nameof(_base.NoggingToPlateLimits.MinimalDistance),
                     FramingLocalizationUtils.GetString("globalCaptionMinimalDistance"),
                     _base.NoggingToPlateLimits.MinimalDistance,
-                    doc: doc,
-                    useDefaultFormula: true));
+                    doc: doc));
 
                 // The two nogging limit entries reach _allParameters only here, in one call. An
                 // entry added to noggingLimits after this line would be missing from
@@ -1211,29 +1207,25 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 nameof(_base.OpeningSizeLimits.MinimumWindowSize),
                 FramingLocalizationUtils.GetString("labelMinimumWindowSize"),
                 _base.OpeningSizeLimits.MinimumWindowSize,
-                doc,
-                useDefaultFormula: true));
+                doc));
 
             parameters.Add(RuleParameterExtended.CreateDoubleLengthParameter(
                 nameof(_base.OpeningSizeLimits.MinimumDoorSize),
                 FramingLocalizationUtils.GetString("labelMinimumDoorSize"),
                 _base.OpeningSizeLimits.MinimumDoorSize,
-                doc,
-                useDefaultFormula: true));
+                doc));
 
             parameters.Add(RuleParameterExtended.CreateDoubleLengthParameter(
                 nameof(_base.OpeningSizeLimits.MinimumGenericOpeningSize),
                 FramingLocalizationUtils.GetString("labelMinimumGenericOpeningSize"),
                 _base.OpeningSizeLimits.MinimumGenericOpeningSize,
-                doc,
-                useDefaultFormula: true));
+                doc));
 
             parameters.Add(RuleParameterExtended.CreateDoubleLengthParameter(
                 nameof(_base.OpeningSizeLimits.MinimumSystemOpeningSize),
                 FramingLocalizationUtils.GetString("labelMinimumSystemOpeningSize"),
                 _base.OpeningSizeLimits.MinimumSystemOpeningSize,
-                doc,
-                useDefaultFormula: true));
+                doc));
 
             // This runs before the boolean below is added, and ios is empty on entry, so exactly
             // the four length entries get this ToolTipDescription. Moving the boolean above this

@@ -7,6 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB.Structure;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Modify

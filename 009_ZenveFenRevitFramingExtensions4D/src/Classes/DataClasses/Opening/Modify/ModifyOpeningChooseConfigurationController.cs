@@ -20,7 +20,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using ZenveFen.ElementUtils.ReflectionUtils;
-using ZenveFen.ElementUtils.SelectionUtils;
+using ZenveFen.ElementUtils;
 using ZenveFen.Common.UI;
 using ZenveFen.CompoundStructureExtensions;
 using Ac.Mui;
@@ -150,7 +150,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Modify
 
             _form.MarkConf = MarkConfig.GetConfig(frame.GetConfigurationType());
            
-             _form.InitDocumentAndBeams(doc, beamCache);
+             _form.InitDocumentAndBeams(doc, beamCache, null);
 
             _form.OpeningConfigOrJoinedOpeningConfigController = new FrameInfoOpeningConfigManagerModifyOpening(_currenInstanceConfig, frame, new BindOpeningConfigToViewHellper(_form, frame.CommonWallFrameInfo.Filter, frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements), frame.GetFrameConfigurationData(frame.CommonWallFrameInfo.GetFrameHost(doc), _currenInstanceConfig.OpeningType), _form, doc, _currenInstanceConfig.ConfigurationName, GLOBAL_STATE.GetCurrentStructuralMaterialType(), beamCache);
             // The WPF view and the window share one manager instance.

@@ -38,6 +38,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
             return position == JoinItemPossition.InternalSide2 || position == JoinItemPossition.ExternalSide2 || position == JoinItemPossition.CenterSide2;
         }
 
+        /// <summary>
+        /// In the bottom trimmer block of a joined opening, side 1 (the left block) is the window
+        /// side and side 2 (the right block) the door side.
+        /// </summary>
+        public static bool IsJoinedBottomTrimmerWindowSide(this JoinItemPossition position)
+        {
+            return IsRidgeHigherSide(position);
+        }
+
+        public static bool IsJoinedBottomTrimmerDoorSide(this JoinItemPossition position)
+        {
+            return IsRidgeLowerSide(position);
+        }
+
         public static string GetRidgeTranslation(JoinItemPossition position)
         {
             return Translate(position, "Ridge", "Higher Side", "Lower Side");

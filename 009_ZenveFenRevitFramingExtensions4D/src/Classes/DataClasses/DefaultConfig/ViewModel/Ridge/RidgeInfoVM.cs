@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using ZenveFen.Utilities.NumericalUtils;
 using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
@@ -74,14 +75,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
       RuleParameterExtended rpCrippleRidgeCount = RuleParameterExtended.CreateIntParameter("TopCrippleRidgeCount", FramingLocalizationUtils.GetString("globalCaptionNumerOfTopCrippleRidges"), ridgeSettings.TopCrippleRidgeCount);
       RuleParameterExtended rpCornerCrippleRidgeCount = RuleParameterExtended.CreateIntParameter("TopCornerCrippleRidgeCount", FramingLocalizationUtils.GetString("globalCaptionNumerOfTopCornerCrippleRidges"), ridgeSettings.TopCornerCrippleRidgeCount);
 
-      RuleParameterExtended rpRotate180 = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180", Ac.Mui.Localization.GetString("globalCaptionRotate180"), ridgeSettings.Rotate180, true, isSteelSpecific: false);
-      RuleParameterExtended rpRotate180Second = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180Second", Ac.Mui.Localization.GetString("globalCaptionRotate180Second"), ridgeSettings.Rotate180Second, true, isSteelSpecific: false);
+      RuleParameterExtended rpRotate180 = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180", Ac.Mui.Localization.GetString("globalCaptionRotate180"), ridgeSettings.Rotate180, true);
+      RuleParameterExtended rpRotate180Second = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180Second", Ac.Mui.Localization.GetString("globalCaptionRotate180Second"), ridgeSettings.Rotate180Second, true);
       // The bottom rows are copies of the top rotate and plates-gap values. The settings keep a
       // single field for each of these, shared by top and bottom.
-      RuleParameterExtended rpRotate180BottomDummy = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180BottomDummy", Ac.Mui.Localization.GetString("globalCaptionRotate180"), ridgeSettings.Rotate180, true, isSteelSpecific: false);
-      RuleParameterExtended rpRotate180SecondBottomDummy = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180SecondBottomDummy", Ac.Mui.Localization.GetString("globalCaptionRotate180Second"), ridgeSettings.Rotate180Second, true, isSteelSpecific: false);
-      RuleParameterExtended rpEnableRidgePlatesGap = RuleParameterExtended.CreateBooleanParameter("enableRidgePlatesGap", Ac.Mui.Localization.GetString("globalCaptionEnableRidgePlatesGap"), ridgeSettings.TopPlatesConnected, true, isSteelSpecific: false);
-      RuleParameterExtended rpEnableRidgePlatesGapBottomDummy = RuleParameterExtended.CreateBooleanParameter("enableRidgePlatesGapBottomDummy", Ac.Mui.Localization.GetString("globalCaptionEnableRidgePlatesGap"), ridgeSettings.TopPlatesConnected, true, isSteelSpecific: false);
+      RuleParameterExtended rpRotate180BottomDummy = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180BottomDummy", Ac.Mui.Localization.GetString("globalCaptionRotate180"), ridgeSettings.Rotate180, true);
+      RuleParameterExtended rpRotate180SecondBottomDummy = RuleParameterExtended.CreateBooleanParameter("ridgeRotate180SecondBottomDummy", Ac.Mui.Localization.GetString("globalCaptionRotate180Second"), ridgeSettings.Rotate180Second, true);
+      RuleParameterExtended rpEnableRidgePlatesGap = RuleParameterExtended.CreateBooleanParameter("enableRidgePlatesGap", Ac.Mui.Localization.GetString("globalCaptionEnableRidgePlatesGap"), ridgeSettings.TopPlatesConnected, true);
+      RuleParameterExtended rpEnableRidgePlatesGapBottomDummy = RuleParameterExtended.CreateBooleanParameter("enableRidgePlatesGapBottomDummy", Ac.Mui.Localization.GetString("globalCaptionEnableRidgePlatesGap"), ridgeSettings.TopPlatesConnected, true);
 
       // The bottom copies are only changed by PropertyChangedMy, which mirrors the top parameter
       // into them.
@@ -212,7 +213,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
           if (rse.Name == "TopRidgeCount")
           {
             //if ridges are to be staggered, must have ridge plate gap so that the ridges appear staggered on elevation
-            int numRidges = rse.GetValueInteger();
+            int numRidges = rse.GetValueInteger(0);
             RuleParameterExtended r = _allParameters.FindParameter("enableRidgePlatesGap");
             if (numRidges.IsOdd() || numRidges == 0)
             {

@@ -6,6 +6,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using System;

@@ -17,7 +17,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Revit.FramingExtensions4D.Properties;
 using Autodesk.Revit.ApplicationServices;
-using ZenveFen.ElementUtils.SelectionUtils;
+using ZenveFen.ElementUtils;
 using Ac.ProgressBar;
 using Ac.Mui;
 
@@ -267,7 +267,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
             // from the edited join.
             FrameConfigurationData j = _frame.GetFrameConfigurationData(_host, WallOpeningType.Window);
             j.OpeningToOpeningJoinType = joinType;
-            _form.InitDocumentAndBeams(doc, beamCache);
+            _form.InitDocumentAndBeams(doc, beamCache, null);
             _form.OpeningConfigOrJoinedOpeningConfigController = new JoinedOpeningConfigManagerModifyJoinedOpening(_joinedOpeningConfigToModify,  j, _form, doc, _joinedOpeningConfigToModify.ConfigurationName, GLOBAL_STATE.GetCurrentStructuralMaterialType(), beamCache,_form);
             _form.WPF.CC = _form.OpeningConfigOrJoinedOpeningConfigController;
         }

@@ -36,6 +36,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         }
 
         /// <summary>
+        /// The type of a group's stored settings; the depth comes from the layer where the group
+        /// uses the core data.
+        /// </summary>
+        public SerializedTypeByDepth(CommonTypeInfoBase info)
+            : base(info.TypeFamilyName, info.TypeName, info.TypeUID, info.Width, info.Depth, info.Rotate180)
+        {
+            IsDepthDefinedByExternalSources = info.UseCoreData;
+        }
+
+        /// <summary>
         /// Whether the depth is the width of the layer the beam is placed in.
         /// </summary>
         public bool IsDepthDefinedByExternalSources { get; set; }
