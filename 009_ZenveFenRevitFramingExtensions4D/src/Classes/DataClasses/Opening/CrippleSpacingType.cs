@@ -12,5 +12,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         MaxSpacing,
         CenteredMaxSpacing,
         CenteredCripple,
+        PanelCount,
+        CentreOnPanel,
+        CentredWithPanelCount,
     }
 }

@@ -3,13 +3,13 @@ using Ac.Mui;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {
-    public class CrippleSpacingTypeUtils
+    public static class CrippleSpacingTypeUtils
     {
         /// <summary>
         /// Maps each spacing mode to its localized caption key; any value not listed falls through
         /// to the placeholder text.
         /// </summary>
-        public static string GetCaption(CrippleSpacingType enu)
+        public static string GetCaption(this CrippleSpacingType enu)
         {
             switch (enu)
             {

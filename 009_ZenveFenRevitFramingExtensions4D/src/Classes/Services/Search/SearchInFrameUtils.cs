@@ -19,7 +19,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
         /// given or else made from the segment. Null when no segment has the uid.
         /// </summary>
         public static VerticalFrameSegment FindVerticalSegmentBySegmentUid(TotalFrame frame, Document doc, string segmentUid,
-            bool includeOpenings, bool includeNoggings, string beamIndexInSegment, List<VerticalFrameSegment> allVerticalRealBeamLines)
+            bool includeOpenings, bool includeNoggings = false, string beamIndexInSegment = null, List<VerticalFrameSegment> allVerticalRealBeamLines = null)
         {
             bool byBeam = !string.IsNullOrWhiteSpace(beamIndexInSegment);
             VerticalFrameSegment line = allVerticalRealBeamLines?.FirstOrDefault(x => x != null && x.TMP_TAG3 == segmentUid

@@ -358,7 +358,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
           ISelectionFilter filt = new VerticalLocationLineSelectionFilter();
           string prompt = FramingLocalizationUtils.GetString("messageSelectVerticalStud");
 
-          if (GLOBAL_STATE.FRAME_HOST_TYPE != FramingHostType.WALL )
+          if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame)
           {
             filt = new VerticalJoistOrStudLineSelectionFilter(_doc);
           }

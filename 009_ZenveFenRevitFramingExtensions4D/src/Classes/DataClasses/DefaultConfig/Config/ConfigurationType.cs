@@ -42,6 +42,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         Floor,
 
         [LocalizationKey("enumValueCustomBoundaryLayers", "Custom Boundary Layers")]
-        CUSTOMBOUNDARYLAYERS
+        CUSTOMBOUNDARYLAYERS,
+
+        [LocalizationKey("enumValueSingleHeader", "Single Header")]
+        SingleHeader,
+
+        [LocalizationKey("enumValuePerimetersAndOpenings", "Perimeters and Openings")]
+        PerimetersAndOpenings
     }
 }

@@ -5,6 +5,7 @@ using Autodesk.Revit.DB.Structure;
 using Ac.Mui;
 using Localization = Ac.Mui.Localization;
 using ZenveFen.CommonControls.UI.GetValueViews;
+using ZenveFen.ElementExtentions;
 using Details;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Repository.Configuration.Interfaces;
@@ -207,7 +208,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
 
       if (x != null)
       {
-        var getValue = new GetValue
+        var getValue = new GetValue(false)
         {
           Title = daq.btSaveAsA.Content.ToString(),
           labelValue = { Content = Localization.GetString("messageEnterConfigurationName") },
@@ -286,7 +287,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
 
     if (x1 != null)
     {
-      var getValue = new GetValue
+      var getValue = new GetValue(false)
       {
         Title = daq.btRenameA.Content.ToString(),
         labelValue = { Content = Localization.GetString("messageEnterConfigurationName") },

@@ -1,3 +1,4 @@
+using ZenveFen.CommonControls.UI.ItemsSelection;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -158,6 +159,35 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.U
             }
 
             rule.ValueString = value;
+        }
+
+        /// <summary>
+        /// Fills the beam type row as <see cref="FillBeamTypes"/> does and gives its combo box the
+        /// same types, the row's value chosen. fillAllBeamsByMaterial lists every type of the
+        /// material, with no family filter; allowMetalAndWoodPlusFilter is taken for the callers'
+        /// sake.
+        /// </summary>
+        public static void FillBeamTypesWithFamilySymbols(Document doc, TypesFilter typesFilter, BeamTypesCahce beamCache,
+            StructuralMaterialType materialType, RuleParameterExtended rule, List<string> familyFilter,
+            ConfigurationType ct, bool strict, bool is2x4 = false, bool window2x = false,
+            bool fillAllBeamsByMaterial = false, bool allowMetalAndWoodPlusFilter = false)
+        {
+            if (rule == null)
+            {
+                return;
+            }
+
+            if (fillAllBeamsByMaterial)
+            {
+                familyFilter = null;
+                strict = false;
+            }
+
+            FillBeamTypes(doc, typesFilter, beamCache, materialType, rule, familyFilter, ct, strict, is2x4, window2x);
+            var items = GetTypesForRule(beamCache, materialType, typesFilter, familyFilter, strict)
+                .Select(fs => new ComboBoxRevitItemModel { TypeUID = fs.UniqueId, Name = fs.Name, FamilyName = fs.Family?.Name ?? fs.FamilyName })
+                .ToList();
+            rule.ComboBoxRevitVMDataContext = new ComboBoxRevitVM(items, rule.ValueString);
         }
 
         /// <summary>

@@ -171,7 +171,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     "rotateBySlope",
                     Localization.GetString("globalCaptionRotateBySlope"),
                     _noggingSettings.RotateBySlope,
-                    GLOBAL_STATE.FRAME_HOST_TYPE != EntityType.Beam || GLOBAL_SETTINGS.OPEN_ALL_TREE));
+                    GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame || GLOBAL_SETTINGS.OPEN_ALL_TREE));
             
             var useShortNogging =
                 RuleParameterExtended.CreateBooleanParameter(

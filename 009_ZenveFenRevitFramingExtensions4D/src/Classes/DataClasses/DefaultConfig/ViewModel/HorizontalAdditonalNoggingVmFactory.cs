@@ -46,12 +46,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 noggingSettings: settings.NoggingSettings.Block
                 , filter: null
                 , extendEnds: extendEndsEnabled
-                , studType: StudType.Common
+                , studType: StudType.HorAdditionalElementStud
                 , configurationType: frame.GetConfigurationType()
                 , isFixedAnglesEnabled: isFixedAnglesEnabled
                 , typesFilter: typesFilter
                 , doc: doc
-                , typeOfNogging: TypeOfNogging.BetweenSupportingStuds
+                , typeOfNogging: TypeOfNogging.HorizontalAdditionalNogging
                 , eventAggregator: eventAggregator
                 , horAdditionalElementVM: horizontalAdditionalElementVm
             );

@@ -110,10 +110,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 bool applyRule = false;    //only when merge
                 CreateRuleParameters(_ruleParameters, doc, lengthFormat, beamCache
-                    , GLOBAL_STATE.GetFamilyFilter(doc, ct, false, false), includeUnits: true, useFirstTypeForFilterSettings: false
-                    , isStrict: GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct, false)
-                    , shouldUseFilter: null, updateValueString: true, applyAllRuleForFirst: false, applyRule, onlyForUIUse: true
-                    , includeOtherPlates: false
+                    , GLOBAL_STATE.GetFamilyFilter(doc, ct, false, false)
+                    , useTypeFilterStrict: GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct, false)
                     );
 
                 try {
@@ -289,7 +287,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 Caption = Localization.GetString("globalCaptionrameHostJoinTypeFilter"),
                 ValueString = Enum.GetName(typeof(WallJoinType), _base.FrameHostJoinTypeFilter),
                 IsVisible = StudTypeUtilities.IsVerticalNoggingSingle(_base.StudsType),
-                ReadOnly = GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wood,
+                ReadOnly = GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame,
             };
             rp.SetDataType(typeof(string));
             foreach (WallJoinType wjt in Enum.GetValues(typeof(WallJoinType))) {
@@ -472,7 +470,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 Name = "rotateBySlope",
                 Caption = Localization.GetString("globalCaptionRotateBySlope"),
                 ValueString = Convert.ToString(_base.RotateBySlope),
-                IsVisible = StudTypeUtilities.IsHorizontalNogging(_base.StudsType) && GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.Wood || GLOBAL_SETTINGS.OPEN_ALL_TREE
+                IsVisible = StudTypeUtilities.IsHorizontalNogging(_base.StudsType) && GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame || GLOBAL_SETTINGS.OPEN_ALL_TREE
             };
             rp.SetDataType(typeof(bool));
 
@@ -1371,7 +1369,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 // The join-type filter is toggled only for wood frame hosts. It was created
                 // read-only for other hosts and stays that way.
-                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.Wood) {
+                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame) {
                     RuleParameters.SetReadOnlyForParameter("ruleFrameHostJoinTypeFilter", readOnly);
                 }
 

@@ -209,7 +209,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             // The frame side is shown only for nogging and support studs, but it is built for
             // every type.
             var pone = new RuleParameterExtended() {
-                IsVisible = additionalElementType == AdditionalElementType.Nogging || additionalElementType == AdditionalElementType.SupportStudVertical,
+                IsVisible = additionalElementType == AdditionalElementType.Horizontal || additionalElementType == AdditionalElementType.SupportStudVertical,
                 Name = "ruleFrameSide",
                 Caption = FramingLocalizationUtils.GetString("globalCaptionFrameSide")
             };

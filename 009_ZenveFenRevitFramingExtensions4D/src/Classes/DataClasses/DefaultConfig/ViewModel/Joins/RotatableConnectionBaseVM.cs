@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         private bool IsLinkToWallVisible()
         {
-            return (GLOBAL_STATE.FRAME_HOST_TYPE == FramingFramingHostType.WallCenterLine) && (ct != ConfigurationType.SingleHeader) && ct != ConfigurationType.WoodLog && !IsCustomJoin(_ruleParameters)
+            return (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame) && (ct != ConfigurationType.SingleHeader) && ct != ConfigurationType.WoodLog && !IsCustomJoin(_ruleParameters)
                    || GLOBAL_SETTINGS.OPEN_ALL_TREE;
         }
 

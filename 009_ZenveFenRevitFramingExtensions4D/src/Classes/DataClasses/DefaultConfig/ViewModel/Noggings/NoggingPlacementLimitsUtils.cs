@@ -19,6 +19,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             }
         }
 
+        /// <summary>Every limit but All takes openings by their length between the from and to lengths.</summary>
+        public static bool UseFromToLimits(this NoggingPlacementLimits limits)
+        {
+            return limits != NoggingPlacementLimits.All;
+        }
+
+        /// <summary>Openings close to each other are taken as one only where noggings go at openings only.</summary>
+        public static bool AllowsOpeningJoining(this NoggingPlacementLimits limits)
+        {
+            return AllowsOnlyOnSomeKindOfOpening(limits);
+        }
+
         /// <summary>The caption that the settings show for the limit.</summary>
         public static string GetCaption(NoggingPlacementLimits limits)
         {

@@ -76,7 +76,7 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
             StudsType = studType;
             // isLeft chooses the draw direction, which is part of the identity and therefore of
             // the configuration folder used for matching.
-            _drawDirection = isLeft ? CustomJoinDrawDirection.ToLeft : CustomJoinDrawDirection.ToRight;
+            _drawDirection = isLeft ? CustomJoinDrawDirection.RightToLeft : CustomJoinDrawDirection.LeftToRight;
             _openingType = openingType;
             _connectionType = connectionType;
         }

@@ -6,6 +6,9 @@ using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using Prism.Events;
+using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings
 {
@@ -17,6 +20,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
   {
     private readonly JoinedBottomTrimmer _joinedBottomTrimmer;
     private bool _isJoinedBottomTrimmerWindowWindow;
+
+    /// <summary>
+    /// Edits the bottom trimmer block of a joined opening (its door and window sides).
+    /// </summary>
+    public JoinedBottomTrimmerCustomVm(JoinedBottomTrimmer joinedBottomTrimmer, bool extendEndsEnabled, bool isInstanceConfiguration,
+      TypesFilter typesFilter, Document doc, IEventAggregator eventAggregator, bool isJoinedBottomTrimmerWindowWindow)
+      : base(joinedBottomTrimmer.DoublePositionJoin.Block, extendEndsEnabled, StudType.BottomTrimmerStud, isInstanceConfiguration,
+        typesFilter, doc, false, eventAggregator, connectionType: WallJoinType.T, isJoinedBottomTrimmerWindowWindow: isJoinedBottomTrimmerWindowWindow)
+    {
+      _joinedBottomTrimmer = joinedBottomTrimmer;
+      _isJoinedBottomTrimmerWindowWindow = isJoinedBottomTrimmerWindowWindow;
+    }
 
     /// <summary>
     /// The join type is set to T, and the extra parameter is added, before the base class builds
