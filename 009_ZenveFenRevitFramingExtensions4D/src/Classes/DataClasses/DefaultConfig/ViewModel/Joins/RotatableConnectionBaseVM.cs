@@ -1092,6 +1092,30 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             }
         }
 
+        /// <summary>
+        /// All the pages of a frame end join in their order: link to wall, side stud offsets,
+        /// blocking, end offsets and the custom join, for the connection given.
+        /// </summary>
+        protected void CreateFrameEndRuleParameters(Document doc, BeamTypesCahce beamCache, ConfigurationType ct, RotatableConnectionBase connectionConfig,
+            WallJoinType endJoinType, DefaultFrameInfo defaultFrameInfo, JoinTypeInfo jti, bool isInstanceConfiguration, bool isVJoin = false, bool isTJoin = false, bool isLJoin = false)
+        {
+            Init(doc, beamCache, ct, connectionConfig, GLOBAL_STATE.GetCurrentStructuralMaterialType(), endJoinType, isInstanceConfiguration);
+            CreateLinkToWallRuleParameters(defaultFrameInfo, isVJoin, isTJoin);
+            CreateSideStudOffsetRuleParameters(jti, connectionConfig.ConnectionJoinType);
+            CreateBlockRuleParameters(jti, isLJoin);
+            CreateFrameEndOffsetRuleParameters();
+            CreateCustomJoinRuleParameters();
+        }
+
+        /// <summary>Writes every page of the join back to its connection.</summary>
+        protected void UpdateFrameEndRuleParameters()
+        {
+            UpdateSideStudOffsetRuleParameters();
+            UpdateBlockRuleParameters();
+            UpdateFrameEndOffsetRuleParameters();
+            UpdateLinkToWallRuleParameters();
+        }
+
         public void CreateCustomJoinRuleParameters()
         {
             var customJoinRuleParameter = new RuleParameterExtended();
