@@ -125,6 +125,18 @@ namespace ZenveFen.Geometry
                                     (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
         }
 
+        /// <summary>
+        /// The planar faces whose normal, carried by the transform (none: as they are), points along
+        /// the direction or against it.
+        /// </summary>
+        public static List<Face> FindFacesByDirectionAndNegate(XYZ direction, Transform transform, List<Face> faces)
+        {
+            XYZ normalized = direction.Normalize();
+            return faces.Where(x => x is PlanarFace planar &&
+                                    (transform ?? Transform.Identity).OfVector(planar.FaceNormal).Normalize() is XYZ n &&
+                                    (n.IsAlmostEqualTo(normalized) || n.IsAlmostEqualTo(normalized.Negate()))).ToList();
+        }
+
         /// <summary>The middle of the face: the mean of its corners.</summary>
         public static XYZ GetMiddlePointOfFace(Face face)
         {

@@ -36,7 +36,7 @@ namespace ZenveFen.ElementUtils
         /// Each element replaced by the lowest instances nested in it (those that nest nothing);
         /// an element that nests nothing stays. Each comes once.
         /// </summary>
-        public static List<Element> GetAllLowestLevelSubcomonents(List<Element> elements)
+        public static List<Element> GetAllLowestLevelSubcomonents(this List<Element> elements)
         {
             var result = new List<Element>();
             foreach (Element element in elements ?? new List<Element>())

@@ -18,6 +18,12 @@ namespace ZenveFen.ElementUtils
             return GetVolume(element?.get_Geometry(new Options())) > Tolerance;
         }
 
+        /// <summary>The volume that the solids of the element's geometry, its family's included, enclose.</summary>
+        public static double GetElementVolume(this Element element)
+        {
+            return GetVolume(element?.get_Geometry(new Options()));
+        }
+
         /// <summary>The volume that the solids of the elements' geometry enclose, summed.</summary>
         public static double CalculateElementsVolume(System.Collections.Generic.IEnumerable<Element> elements)
         {

@@ -8,36 +8,12 @@ using System.Linq;
 
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Aligning;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Details;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Details.OD;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Modify;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Modify.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs.CutOpening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs.S;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs.SAdditional;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Studs.V;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.OnPlate.Holes.N;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.OnPlate.ODetails;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.OnStud.VerticalStudDetail;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.RuleParameters.NonMEP.OutputConfiguration;
-using ZenveFen.Revit.Extentions.Common.Forms.CollectionForms;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.Alignment;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.Alignment.View;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.Alignment.ViewModel;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.Alignment.ViewModel.Joins;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.DefaultFrameEnds;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.DefaultFrameEnds.Classes.DataClasses.DefaultFrameEnds;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.Dimensioning.LJoinV01;
-using ZenveFen.Revit.FramingExtensions4D.FramingJoins.FrameEnds.View.LShapeJoin;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
-using ZenveFen.Revit.FramingExtensions4D.Forms.ViewModel;
 using Autodesk.Revit.DB;
 using System.Data;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
@@ -52,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         /// Builds the settings tree for one wall-end connection. The chained constructor runs
         /// first, so anything it sets is in place before the join view models below are created.
         /// </summary>
-        public DefaultFrameInfoWPF(EndFrameSegment endSegment, TotalFrame frame, Document doc, int mode, MainWindow mainWindow, DefaultConfig.Util.BeamTypesCahce beamCache, FrameHostType ft)
+        public DefaultFrameInfoWPF(EndFrameSegment endSegment, TotalFrame frame, Document doc, int mode, MainWindow mainWindow, Classes.DataClasses.DefaultConfig.Util.BeamTypesCahce beamCache, FrameHostType ft)
             : this(ft, frame.CommonWallFrameInfo.Filter)
         {
             _formWindow = mainWindow;

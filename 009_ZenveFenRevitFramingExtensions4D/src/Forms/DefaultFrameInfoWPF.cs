@@ -22,6 +22,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
+using ZenveFen.Revit.FramingExtensions4D.Forms.VM;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes;
@@ -35,8 +36,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.Configuration.ConfigurationFilters;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
-using AcTools;
-using Element = ZenveFen.ElementUtils.Element;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {

@@ -30,7 +30,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Copy;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
@@ -86,8 +85,6 @@ using MessageBox = System.Windows.MessageBox;
 using Mui = Ac.Mui;
 using Size = System.Windows.Size;
 using TextBox = System.Windows.Controls.TextBox;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.CacheSettings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.AbstractVisibility;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {

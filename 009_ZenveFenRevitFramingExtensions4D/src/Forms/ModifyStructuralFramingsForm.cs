@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Modify;
 
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms

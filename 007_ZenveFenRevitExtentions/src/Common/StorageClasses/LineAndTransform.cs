@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.Extentions.Common.StorageClasses
@@ -23,6 +24,38 @@ namespace ZenveFen.Revit.Extentions.Common.StorageClasses
         public XYZ GetDirection()
         {
             return (T ?? Transform.Identity).OfVector(L.Direction);
+        }
+
+        /// <summary>
+        /// The lines of the instance's geometry (its family's reference lines included) that carry a
+        /// reference and, as placed, run across the direction, each with the instance's transform.
+        /// </summary>
+        public static List<LineAndTransform> GetCenterLine(FamilyInstance instance, XYZ direction)
+        {
+            var result = new List<LineAndTransform>();
+            var options = new Options { ComputeReferences = true, IncludeNonVisibleObjects = true };
+            AddLines(instance?.get_Geometry(options), Transform.Identity, direction.Normalize(), result);
+            return result;
+        }
+
+        private static void AddLines(GeometryElement geometry, Transform transform, XYZ direction, List<LineAndTransform> result)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Line line && line.Reference != null &&
+                    System.Math.Abs(transform.OfVector(line.Direction).Normalize().DotProduct(direction)) < 1e-6)
+                {
+                    result.Add(new LineAndTransform(line, transform));
+                }
+                else if (geometryObject is GeometryInstance geometryInstance)
+                {
+                    AddLines(geometryInstance.GetSymbolGeometry(), transform.Multiply(geometryInstance.Transform), direction, result);
+                }
+            }
         }
     }
 }

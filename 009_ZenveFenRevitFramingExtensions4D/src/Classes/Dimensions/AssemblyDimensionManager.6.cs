@@ -173,7 +173,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 // Any failure here, such as no face opposing vector, is swallowed,
                                 // and the loop still runs its final pass.
-                                Face f = FaceUtils.FindFacesByDirectionAndNegate(vector, null, FaceUtils.GetFacesAll(beamBottom, GLOBAL_STATE.firstTransform)).FirstOrDefault();
+                                Face f = FaceUtils.FindFacesByDirectionAndNegate(vector, null, FaceUtils.GetFacesAll(beamBottom, out Transform firstTransform)).FirstOrDefault();
                                 XYZ p = FaceUtils.GetMiddlePointOfFace(f);
                                 c = LineUtils.NewLineUnbound(p, FrameHostBottomToTopDirection);
                             }
@@ -439,7 +439,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                             if (openingJoined.IsJoinedOpening())
                             {
-                                OpeningInJoinSideTrimmersKings sideTrimmersAndKingsOpening = openingJoined.JoinedOpening.GetLeftRightTrimmersOrKingsOfSingleOpening(counter, null, doc, wallFrame);
+                                JoinedOpeningSideMembers sideTrimmersAndKingsOpening = openingJoined.JoinedOpening.GetLeftRightTrimmersOrKingsOfSingleOpening(counter, null, doc, wallFrame);
 
                                 if (sideTrimmersAndKingsOpening == null)
                                 {

@@ -31,7 +31,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             // Wall hosts use a narrower set: the frame, secondary frame and
                             // sheathing layers get section A, front, back, top elevations and plan
                             // details, and nailers get the same views without section A.
-                            if ((int) GLOBAL_STATE.FRAME_HOST_TYPE == (int)FRAME_HOST.WALL)
+                            if ((int) GLOBAL_STATE.FRAME_HOST_TYPE == (int)FRAME_HOST_TYPE.WALL)
                             {
                                 if (viewLayer == FrameLayerType.Frame || viewLayer.IsSecomdaryFrame()
                                     || viewLayer.IsSheathingOrPaneling())

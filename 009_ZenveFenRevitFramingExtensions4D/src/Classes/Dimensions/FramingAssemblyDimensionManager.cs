@@ -72,14 +72,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions {
                 if(configuration != null) {
                     try {
                         var dimensionRepository = new DimensionGroupEntityRepository(
-                            provider: new QuickProvider<Element>(view),
+                            element: new QuickProvider<Element>(view),
                             schemaProvider: new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")),
-                            mapKeySelector: dg => dg.ID);
+                            idProvider: dg => dg.ID);
 
                         var textNotesRepository = new TextNotesGroupEntityRepository(
-                            provider: new QuickProvider<Element>(view),
+                            element: new QuickProvider<Element>(view),
                             schemaProvider: new TextNoteSchemaProvider(new SchemaFactory("TextNoteRepository")),
-                            mapKeySelector: dg => dg.ID);
+                            idProvider: dg => dg.ID);
 
                         // Old dimensions and text notes are cleared before measuring, so running
                         // the command again on a view replaces its annotations instead of stacking
@@ -130,12 +130,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions {
         private void Dimension(T view, MeasureConfiguration configuration, DimensionGroupEntityRepository dimensionRepository, TextNotesGroupEntityRepository textNotesRepository, List<Element> elementsToDimension, ISmartDimensionsAvailableParameterFilters parametersProvider) {
             try {
                 var elementMeasurer = new ElementMeasurerGeneric(
-                    uiDocument: _uiDoc,
+                    uiDoc: _uiDoc,
                     viewProvider: new QuickProvider<View>(view));
 
                 var systemInfoFactory = new SystemMeasurementInfoFactoryByConfiguration(
                     configuration: configuration,
-                    documentProvider: new QuickProvider<Document>(_uiDoc.Document),
+                    docProvider: new QuickProvider<Document>(_uiDoc.Document),
                     viewProvider: elementMeasurer.ViewProvider,
                     parameterProvider: parametersProvider);
 
@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions {
         private void Dimension(T view, DimensionGroupEntityRepository dimensionRepository, Element element, ElementMeasureRule rule) {
             try {
                 var elementMeasurer = new ElementMeasurerGeneric(
-                    uiDocument: _uiDoc,
+                    uiDoc: _uiDoc,
                     viewProvider: new QuickProvider<View>(view));
 
                 // The first linear dimension type found in the project is used. If there is none,

@@ -361,6 +361,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 ? FirstSegmentBeams(rightManager, FrameSide.Right, doc) : new List<FamilyInstance>();
         }
 
+        /// <summary>
+        /// The members nearest to the opening on each side: its nearest trimmers, or its nearest
+        /// kings when it has no trimmers.
+        /// </summary>
+        public void GetMostInsideTrimmerOrKingStuds(Document doc, out List<FamilyInstance> left, out List<FamilyInstance> right)
+        {
+            GetMostInsideTrimmerStuds(doc, out left, out right);
+            GetMostInsideKingStuds(doc, out List<FamilyInstance> leftKings, out List<FamilyInstance> rightKings);
+            if (left.Count == 0) left = leftKings;
+            if (right.Count == 0) right = rightKings;
+        }
+
         private static List<FamilyInstance> FirstSegmentBeams(TrimmerStudManager manager, FrameSide side, Document doc)
         {
             VerticalFrameSegment first = manager == null ? null : (side == FrameSide.Left ? manager.GetLeftSegment() : manager.GetRightSegment());

@@ -146,7 +146,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
          var assemblyMembers = GetMakeshiftAssemblyMembers<T>(hostAndFrames, framingHost, out var assemblyMemberList);
          var assemblyAndFramesInAssembly = new AssemblyAndFramesInAssembly(null, hostAndFrames);
 
-         ViewDimensionsUpdater.CreateViewDimensions(assemblyMembers, assemblyMemberList, conf, createdViews, framingHost.Document, assemblyAndFramesInAssembly.FrameHostAndFrames);
+         ViewDimensionsUpdater.CreateViewDimensions(assemblyMembers, assemblyMemberList, conf, createdViews, framingHost.Document, new List<WallAndFrames> { assemblyAndFramesInAssembly.FrameHostAndFrames });
       }
 
       /// <summary>

@@ -1,7 +1,6 @@
 using System.Windows;
 using Ac.Mui;
 using Ac.WpfControls;
-using ZenveFen.CommonControls.GraphicSettings;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.Common.UI;
@@ -14,7 +13,6 @@ using ZenveFen.Utilities.AppDomainUtils;
 using Castle.Core.Internal;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts;
-using ZenveFen.Revit.Extentions.Model;
 using Autodesk.Revit.UI;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM

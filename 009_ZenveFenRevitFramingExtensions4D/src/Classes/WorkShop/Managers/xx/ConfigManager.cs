@@ -11,6 +11,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ExtendedData;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using Ac.Mui;
 using ZenveFen.Revit.Extentions.Utilities;
+using ZenveFen.ElementExtentions;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 {
