@@ -57,6 +57,28 @@ namespace ZenveFen.Geometry
             return to.Multiply(from.Inverse);
         }
 
+        /// <summary>
+        /// Turns the element about the point so that its axes xFrom, yFrom, zFrom come onto xTo, yTo,
+        /// zTo (both sets right-handed): first zFrom onto zTo, then about zTo xFrom onto xTo.
+        /// </summary>
+        public static void RotateToXYZPlane(Element element, XYZ xFrom, XYZ yFrom, XYZ zFrom, XYZ xTo, XYZ yTo, XYZ zTo, XYZ point)
+        {
+            XYZ x = xFrom.Normalize();
+            XYZ z = zFrom.Normalize();
+            double angle = z.AngleTo(zTo.Normalize());
+            if (angle > 1e-9)
+            {
+                XYZ axis = z.CrossProduct(zTo).IsZeroLength() ? x : z.CrossProduct(zTo).Normalize();
+                ElementTransformUtils.RotateElement(element.Document, element.Id, Line.CreateUnbound(point, axis), angle);
+                x = Transform.CreateRotation(axis, angle).OfVector(x);
+            }
+            angle = x.AngleOnPlaneTo(xTo, zTo);
+            if (angle > 1e-9 && angle < 2 * System.Math.PI - 1e-9)
+            {
+                ElementTransformUtils.RotateElement(element.Document, element.Id, Line.CreateUnbound(point, zTo), angle);
+            }
+        }
+
         /// <summary>The point turned by the angle (radians) about the axis through origin.</summary>
         public static XYZ GetPointRotated(XYZ point, XYZ origin, XYZ axis, double angle)
         {

@@ -93,5 +93,30 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
             return new FrameVectorBase { LeftToRight = transform.BasisX, BottomToTop = transform.BasisZ, Normal = transform.BasisY };
         }
+
+        /// <summary>
+        /// The wall's directions as a transform at the origin, as FromTransform reads them: BasisX
+        /// along LeftToRight, BasisY along the normal, BasisZ along BottomToTop.
+        /// </summary>
+        public Transform ToTransform()
+        {
+            var transform = Transform.Identity;
+            transform.BasisX = LeftToRight;
+            transform.BasisY = Normal;
+            transform.BasisZ = BottomToTop;
+            return transform;
+        }
+
+        /// <summary>
+        /// The transform of ToTransform seen from the other face: LeftToRight and the normal turned
+        /// back, BottomToTop kept.
+        /// </summary>
+        public Transform ToFlipedFrontViewTransform()
+        {
+            var transform = ToTransform();
+            transform.BasisX = LeftToRight.Negate();
+            transform.BasisY = Normal.Negate();
+            return transform;
+        }
     }
 }

@@ -148,13 +148,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         // parameter is still processed; if the beam-type lookup fails too, the outer catch
         // swallows it.
         try {
-          noggingInfoVm.PropertyChangedMy(noggingInfoVm.RuleParameters.First(x => x.Name == "insertNoggings_Rule"));
+          noggingInfoVm.PropertyChangedMy(noggingInfoVm.RuleParameters.First(x => x.Name == "insertNoggings_Rule"), null);
         } catch {
         }
 
         // The beam-type parameter name is the group name with "ruleBeamType" appended; for a group
         // named "Nog1" it is "Nog1ruleBeamType".
-        noggingInfoVm.PropertyChangedMy(noggingInfoVm.RuleParameters.First(x => x.Name == noggingInfoVm._base1.GroupName + "ruleBeamType"));
+        noggingInfoVm.PropertyChangedMy(noggingInfoVm.RuleParameters.First(x => x.Name == noggingInfoVm._base1.GroupName + "ruleBeamType"), null);
       } catch {
       }
     }

@@ -23,6 +23,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Drawing;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms

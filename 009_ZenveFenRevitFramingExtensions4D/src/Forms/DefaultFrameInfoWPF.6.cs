@@ -292,7 +292,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                     // configuration.
                     PersistDefaultSettings(doc, persistToXML: false);
                     WallPlusConfigRepository.GetCachedConfigurationsRepository(true)
-                        .Persist(frameConfigurationInfo, doc, configurationFileName: configurationFileName);
+                        .Persist(frameConfigurationInfo, doc, configurationName: configurationFileName);
                 }
             }
             catch

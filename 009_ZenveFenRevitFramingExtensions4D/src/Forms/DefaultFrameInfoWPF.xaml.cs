@@ -99,6 +99,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
         /// </summary>
         public Action RefreshStandardNoggingManagers = () => { };
         public Action RefreshVerticalNoggingManagers = () => { };
+
+        /// <summary>Shows or hides the types filter tab, as the tool settings turn the filter on or off.</summary>
+        private void ShowHideTypesFilterTab(bool show) {
+            if (_filterTypesVm != null) _filterTypesVm.IsVisible = show;
+        }
         #endregion // Internal Refresh Methods
     }
 }

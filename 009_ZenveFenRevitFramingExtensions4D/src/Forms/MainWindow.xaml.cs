@@ -199,7 +199,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             {
                 try
                 {
-                    var host = frame.CommonWallFrameInfo.GetFrameHost();
+                    var host = frame.CommonWallFrameInfo.GetFrameHost(doc);
                     if (host != null)
                     {
                         var ht1 = ZenveFen.ElementUtils.HostObjectUtilities.GetHostObjectType(host.ParentHost);
@@ -3423,7 +3423,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             {
                 this.Visibility = Visibility.Hidden;
                 _WPF.VerAdditionalElementInfoVm.UpdateFromRuleParameters(_doc, false);
-                var sec = new VerticalSupportPickElementRecalculateOffset(_WPF.Frame.CommonWallFrameInfo.GetFrameHost(_doc).GetFrameManager(_WPF.Frame),
+                var sec = new VerticalSupportPickElementRecalculateOffset(WallFramingManager.GetFrameManager(_WPF.Frame.CommonWallFrameInfo.GetFrameHost(_doc), _WPF.Frame),
                     _WPF.VerAdditionalElementInfoVm._base1 as AdditionalVerticalAdditionalStudCreateData);
 
                 double offs;

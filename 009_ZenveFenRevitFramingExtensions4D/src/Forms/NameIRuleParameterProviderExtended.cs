@@ -19,7 +19,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         /// <summary>
         /// A node built with a visibility other than Visible starts hidden.
         /// </summary>
-        public NameIRuleParameterProviderExtended(string name, ObservableCollectionEx<IRuleParameterExtendedProvider> ruleParamProvider, string tag, Visibility visibility = Visibility.Visible)
+        public NameIRuleParameterProviderExtended(string name, ObservableCollectionEx<IRuleParameterExtendedProvider> ruleParamProvider, string tag = "", Visibility visibility = Visibility.Visible)
         {
             _name = name;
             RuleParamProvider = ruleParamProvider;
@@ -42,7 +42,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             set { _ruleParamProvider = value; OnPropertyChanged(nameof(RuleParamProvider)); }
         }
 
-        public string TAG { get; }
+        public string TAG { get; set; }
 
         public string ImageResourceName
         {

@@ -137,7 +137,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions {
                     configuration: configuration,
                     docProvider: new QuickProvider<Document>(_uiDoc.Document),
                     viewProvider: elementMeasurer.ViewProvider,
-                    parameterProvider: parametersProvider);
+                    parametersProvider: parametersProvider);
 
                 var measurementManagerFactory = new MeasurementManagerFactoryByConfig(elementMeasurer.ViewProvider);
 

@@ -192,6 +192,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
         public static RevitAssemblyViewType GetViewType(View view) =>
             AssemblyViewInfo.GetPersisted(view)?.AssemblieViewType ?? RevitAssemblyViewType.Invalid;
 
+        /// <summary>The kind of view that the persisted information tells; Invalid for none.</summary>
+        public static RevitAssemblyViewType GetViewType(AssemblyViewInfo info) => info?.AssemblieViewType ?? RevitAssemblyViewType.Invalid;
+
         /// <summary>The kind of layer that the view was made for; NONE for a view not made by an item.</summary>
         public static FrameLayerType GetLayerType(View view) =>
             AssemblyViewInfo.GetPersisted(view)?.LayerType ?? FrameLayerType.NONE;

@@ -55,6 +55,12 @@ namespace ZenveFen.Repository.Repositories.Implementations
             return configs;
         }
 
+        /// <summary>The configurations loaded (those that could be read).</summary>
+        public List<T> GetConfigBaseInfo(bool addToCount = false)
+        {
+            return Configurations.Where(x => x?.Item != null).Select(x => x.Item).ToList();
+        }
+
         /// <summary>The loaded configuration of that name; null when there is none.</summary>
         public T GetConfiguration(string configurationName)
         {

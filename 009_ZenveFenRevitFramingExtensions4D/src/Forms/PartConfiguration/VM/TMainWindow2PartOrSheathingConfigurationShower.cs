@@ -82,7 +82,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 				if( repository == null )
 					{
 					repository =
-						PartConfiguration.PartOrSheathingConfigurationVmRepository<T>.GetRepository();
+						PartOrSheathingConfigurationVmRepository<T>.GetRepository();
 
 					shower.ConfigManager = new PartOrSheathingConfigurationVmConfigManager<T>( shower.Form
 						, uiApp.ActiveUIDocument.Document, repository );

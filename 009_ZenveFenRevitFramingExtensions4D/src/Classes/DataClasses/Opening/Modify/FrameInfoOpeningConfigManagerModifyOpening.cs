@@ -6,6 +6,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 

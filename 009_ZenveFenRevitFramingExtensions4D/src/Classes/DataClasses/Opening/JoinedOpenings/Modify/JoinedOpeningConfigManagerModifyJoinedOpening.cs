@@ -5,6 +5,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
