@@ -16,6 +16,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.VJoin
 
         public FrameJoinMiterType MiterType { get; set; } = FrameJoinMiterType.NonMiter;
 
-        public bool IsVJoinAndMittered => MiterType == FrameJoinMiterType.Miter;
+        public bool IsVJoinAndMittered() => MiterType == FrameJoinMiterType.Miter;
     }
 }
