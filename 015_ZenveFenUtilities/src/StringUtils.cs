@@ -7,6 +7,12 @@ namespace ZenveFen.Utilities
     /// </summary>
     public static class StringUtils
     {
+        /// <summary>True for null, empty or only white space, as string.IsNullOrWhiteSpace.</summary>
+        public static bool IsNullOrWhiteSpace(this string value)
+        {
+            return string.IsNullOrWhiteSpace(value);
+        }
+
         private static readonly char[] InvalidFileNameChars = { '<', '>', ':', '"', '|', '?', '*' };
 
         /// <summary>

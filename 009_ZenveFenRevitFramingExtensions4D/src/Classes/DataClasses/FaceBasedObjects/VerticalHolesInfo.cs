@@ -40,6 +40,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObject
         /// </summary>
         public List<VerticalHolesInfo> AdditionalTabs { get; set; }
 
+        /// <summary>The holes are laid again with each update of the frame, not only by their own command.</summary>
+        public bool UpdateHolesPositions { get; set; }
+
         public bool IncludeOpenings { get; set; } = true;
 
         public bool CutBottom { get; set; }

@@ -16,6 +16,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
     /// </summary>
     public static class FrameDeleter
     {
+        /// <summary>Deletes every member of the frame, the pieces split from them too.</summary>
+        public static void Delete(TotalFrame frame, Document doc)
+        {
+            DeleteElements(frame?.GetAllFrameBeams(doc, true) ?? new List<FamilyInstance>(), doc);
+        }
+
         public static void Delete(NoggingsManager manager, Document doc)
         {
             Delete(manager?.GetAllSegments(), doc);

@@ -24,7 +24,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         {
         }
 
-        public void CreateUpdateHoles(Document doc, HostObjectProfileInLayer wallsProfile, FramingUpdater framingUpdater, List<Extentions.Calculate.Intersections.OrientedXYZBox> openingBoxes, List<Extentions.Calculate.Intersections.OrientedXYZBox> openingBoxesRealHeight)
+        public void CreateUpdateHoles(Document doc, HostObjectProfileInLayer wallsProfile, FramingUpdater framingUpdater, List<Extentions.Calculate.Intersections.OrientedXYZBox> openingBoxes = null, List<Extentions.Calculate.Intersections.OrientedXYZBox> openingBoxesRealHeight = null)
         {
             // If any tab throws, the remaining tabs for this call are not processed.
             try

@@ -8,7 +8,6 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Controller;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.VerticalHoles;
@@ -16,23 +15,18 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details.UpdateHoles;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Placement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Order;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.BeamsRemove;
-using ZenveFen.Revit.FramingExtensions4D.CreateCustomElements.FramingExtentions.Services;
 using ZenveFen.Utilities;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
 using Ac.ProgressBar;
 using ZenveFen.BimCore.Comparers;
-using ZenveFen.BimCore.Extensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using System.Xml.Serialization;
-using ZenveFen.Geometry.ValueObjects.Transforms;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {

@@ -12,13 +12,9 @@ using Autodesk.Revit.UI;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.Extentions.BID.WallJoins.Enums;
-using ZenveFen.Revit.Extentions.CalculationsAndAdjustments;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
-using ZenveFen.Revit.Extentions.Calculate.Measuring;
 using ZenveFen.Revit.Extentions.InsertElements;
-using ZenveFen.Revit.Extentions.Joins;
 using ZenveFen.Geometry.Comparers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Appearance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CurtainWall;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -30,14 +26,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.V
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.AdditionalDetails;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ToolItems;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.AdditionalOpeningUpdaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
@@ -47,14 +41,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameIntersections;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingRules;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Parameters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.Extensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
@@ -67,10 +57,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Serialization.FramingTypes.TJoiners;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplitFromFrameEnds;
@@ -79,56 +66,20 @@ using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Utilities;
-using FramingExtensions.Utility.Enums;
 using Autodesk.Revit.DB.Structure;
-using ZenveFen.GeometryExtensions.OBB.Face;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Extend;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateForNoggingSupport;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service.FrameMixup;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Intersections;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calc.Openings.Full.UpdateRoute;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes.Service;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Water.DesignImport;
-using ZenveFen.ElementUtils.RevitElements.Types;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Split.TJoin;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.SReplacer;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.BetweenOpenings;
-using ZenveFen.Geometry.DataStructures;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Services.Wall.CopePlate;
-using ZenveFen.ElementUtils.RevitElements.UniqueId;
-using ZenveFen.Revit.Extentions.ClickingAndPicking;
-using ZenveFen.Revit.Extentions.Calculate.Geometry.Mesh;
-using ZenveFen.Revit.Extentions.Joins.Wall;
-using ZenveFen.Revit.Extentions.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut.Coping.FramingInfo;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calc.Openings.Full.UpdateRoute.LimitedBox;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.DesignClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.PartialAndFull;
-using ZenveFen.Geometry.BoxUtils.Enums;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.BottomProfile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Loggers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.Calculator;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.PlateInsertPlacementRelatedToOpeningsData;
-using ZenveFen.GeometryExtensions.Intersections.SecondGen.Types;
-using ZenveFen.Geometry.INTERSECTION.ICurve;
-using ZenveFen.GeometryExtensions.Intersections.SecondGen.TypeIntersection.Helpers;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using ZenveFen.Revit.FramingExtensions4D.Classes.UID;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Services.Allign;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Intersections.CurtainWallAndVerticalBoardIntersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes.Nested.RelatedNonSideOpenings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.VerticalHoles;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dialogs.VerticalHoles;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Services.AdditionalElements.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.AddedMaterials;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Services.CustomBoard;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {
@@ -2855,8 +2806,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
             try
             {
-                var frameDeleter = new FrameDeleter(_doc);
-                frameDeleter.Delete(totalWallFrame);
+                FrameDeleter.Delete(totalWallFrame, _doc);
             }
             catch
             {

@@ -16,7 +16,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Settings.SBlock;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FrameElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FrameElements.Limits;

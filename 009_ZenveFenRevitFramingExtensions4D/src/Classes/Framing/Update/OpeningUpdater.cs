@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ac.ProgressBar;
-using ZenveFen.BimCore.Revit.Document.Repository.Utils;
-using ZenveFen.BimCore.Revit.Utils;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Repository.Utils;
-using ZenveFen.Revit.Extentions.Room;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
@@ -46,12 +42,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Comparers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FrameElements.Limits;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.Settings;
-using ZenveFen.Revit.FramingExtensionsBase;
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.MsIIS;
-using ZenveFen.Utilities.WithParameters;
-using ZenveFen.Utils;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update

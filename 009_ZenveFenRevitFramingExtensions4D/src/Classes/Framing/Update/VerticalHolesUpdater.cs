@@ -40,7 +40,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// Any exception silently ends the remaining passes, and changes from earlier passes stay
         /// in place.
         /// </summary>
-        public void CreateUpdateHoles(Document doc, HostObjectProfileInLayer wallsProfile, FramingUpdater framingUpdater, List<OrientedXYZBox> openingBoxes, List<OrientedXYZBox> openingBoxesRealHeight)
+        public void CreateUpdateHoles(Document doc, HostObjectProfileInLayer wallsProfile, FramingUpdater framingUpdater, List<OrientedXYZBox> openingBoxes = null, List<OrientedXYZBox> openingBoxesRealHeight = null)
         {
             try
             {

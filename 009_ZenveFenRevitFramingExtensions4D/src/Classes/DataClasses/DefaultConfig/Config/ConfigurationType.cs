@@ -42,6 +42,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         Floor,
 
         [LocalizationKey("enumValueCustomBoundaryLayers", "Custom Boundary Layers")]
-        CUSTOMBOUNDARYLAYERS
+        CUSTOMBOUNDARYLAYERS,
+
+        [LocalizationKey("enumValuePerimetersAndOpenings", "Perimeters and Openings")]
+        PerimetersAndOpenings
     }
 }

@@ -1,10 +1,8 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
-using ZenveFen.Revit.Extentions.Modify.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Construction;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;

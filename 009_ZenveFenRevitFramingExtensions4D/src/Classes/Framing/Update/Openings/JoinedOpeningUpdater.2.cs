@@ -20,7 +20,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Framing;
 using Ac.ProgressBar;
 using Autodesk.Revit.DB;
 

@@ -1,9 +1,6 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Geometry.Comparers.Doubles;
-using ZenveFen.Revit.FramingExtensions3D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Fake;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.BeforeJoints;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

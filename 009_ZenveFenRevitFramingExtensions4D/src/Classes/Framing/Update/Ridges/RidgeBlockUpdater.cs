@@ -1,14 +1,11 @@
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.Extentions.Calculate.Bounding;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ToolSettings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.CutEndLines;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Miters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;

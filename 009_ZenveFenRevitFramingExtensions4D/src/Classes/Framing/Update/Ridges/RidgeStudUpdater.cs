@@ -23,15 +23,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Elements;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.BeamOrientation;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Utilities;
 using ZenveFen.Utilities.GenericUtils;
 using ZenveFen.Utilities.NumericalUtils;
 using Ac.ProgressBar;
-using ZenveFen.Geometry.InteractiveSelection;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
     /// <summary>

@@ -16,7 +16,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Corners3D15;
-using ZenveFen.Revit.FramingExtensions4D.Ex.State;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 	/// <summary>

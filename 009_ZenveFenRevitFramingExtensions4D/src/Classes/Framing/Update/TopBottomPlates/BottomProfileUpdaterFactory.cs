@@ -16,7 +16,7 @@ public static class BottomProfileUpdaterFactory
     /// Passes the frame to the updater as its own argument, not through frameManager. isBottomPad
     /// and the flange callback go to the updater unchanged.
     /// </summary>
-    public static BottomProfileUpdater Create(TotalFrame frame, WallFramingManager frameManager, FrameSymbols frameSymbols, List<OrientedXYZBox> openingBoxes, List<SegmentSplitInfo> neededTJoinSplits, List<SegmentSplitInfo> neededTopBottomPlateSplits, Func<bool, ProfileSegment, double> setMostLeftAndRightFlangeCallback, bool isBottomPad)
+    public static BottomProfileUpdater Create(TotalFrame frame, WallFramingManager frameManager, FrameSymbols frameSymbols, List<OrientedXYZBox> openingBoxes, List<SegmentSplitInfo> neededTJoinSplits, List<SegmentSplitInfo> neededTopBottomPlateSplits, Func<bool, ProfileSegment, double> setMostLeftAndRightFlangeCallback, bool isBottomPad = false)
     {
         return new BottomProfileUpdater(frame, frameManager, openingBoxes, neededTJoinSplits, neededTopBottomPlateSplits, setMostLeftAndRightFlangeCallback, isBottomPad);
     }

@@ -12,8 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Manipulators.ManipulatorForModifyingOpeningHorizontalExtentions;
-using ZenveFen.Revit.SortAndCope.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
@@ -30,9 +28,6 @@ using System.Linq;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.GetFrameElement;
-using ZenveFen.Revit.FramingExtensions4D.Frame.Constants;
-using ZenveFen.Revit.FramingExtensions4D.Revit.ShowInTaskDialog;
-using ZenveFen.Revit.Viewer;
 using ZenveFen.Utilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Extend

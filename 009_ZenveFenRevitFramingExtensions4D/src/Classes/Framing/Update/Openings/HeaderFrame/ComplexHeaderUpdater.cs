@@ -3,16 +3,13 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.BeamSide;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile.Header;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Grouping;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Headers.RemoveInvalidOverlaysMngr;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Headers.ValidateMngr;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Lengthen;
@@ -22,7 +19,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Opening
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.SelectionSupport;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
-using ZenveFen.Revit.FramingExtensions4D.Classes.GlobalSettingsNS;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 

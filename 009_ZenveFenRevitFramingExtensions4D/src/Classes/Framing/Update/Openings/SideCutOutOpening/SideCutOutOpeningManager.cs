@@ -12,7 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions.Utilities;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Bottom;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using ZenveFen.Collections;
 using ZenveFen.Common;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.Extentions.Model;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
@@ -16,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Opening
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Revit.Creation;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Definition;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
@@ -10,23 +9,17 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ExtensibleSchemas.FrameConfigurationSchemas;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Utils.FramingSettingsUtilitiesClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Curtain.Model;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Layered.Model;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.Revit.WPFStyles.EventsHandlers;
-using ZenveFen.Revit.WPFStyles.Extensions;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
-using static Autodesk.Revit.DB.SpecTypeId;
 
 using System;
 using System.Collections.Specialized;

@@ -17,11 +17,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.NogingConfig;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Layered.Enums;
-using ZenveFen.Revit.WPFStyles.Extensions;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Layered.Model;
-using ZenveFen.Revit.WarpingFramingSettings.Model.CompoundStructures.Curtain.Model;
 using Prism.Events;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 

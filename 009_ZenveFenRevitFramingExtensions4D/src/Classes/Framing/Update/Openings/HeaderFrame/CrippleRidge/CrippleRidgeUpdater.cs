@@ -8,7 +8,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.ProfileOffset;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings;

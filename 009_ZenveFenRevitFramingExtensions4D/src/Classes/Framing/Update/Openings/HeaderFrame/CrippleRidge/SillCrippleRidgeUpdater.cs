@@ -24,7 +24,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
-using SegmentExtension = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile.SegmentExtension;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.HeaderFrame.CrippleRidge
 {
