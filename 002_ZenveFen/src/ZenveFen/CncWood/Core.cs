@@ -416,6 +416,13 @@ namespace ZenveFen.CncWood
                     case "cExportAllTrusses":
                         Result = ExportFrame<Truss>(HostType.TrussMember, true);
                         break;
+                    case "cExportAllRafters":
+                        Result = ExportFrame<WallAndFrames>(HostType.Rafter, true);
+                        break;
+
+                    case "cEHelp":
+                        AppDomainUtils.ConfigAppDomain.ShowHelp();
+                        break;
 
 
                     case "cWritePositionsForCNCMarkings":

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.Common.Ordering.Implementations;
 using ZenveFen.Common.Ordering.Interfaces;
-using ZenveFen.CncWood.BuisnessLogic.Frame.FileModelingProcess.FileNamingPartsProviders;
-using ZenveFen.CncWood.BuisnessLogic.Frame.LayeredFrame.FileNamingPartsProviders;
 using ZenveFen.ElementExtentions;
 using Autodesk.Revit.DB;
 

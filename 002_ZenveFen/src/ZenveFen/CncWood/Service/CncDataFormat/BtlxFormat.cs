@@ -15,6 +15,7 @@ using ZenveFen.Revit.Extentions.Utilities;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using BTLxXml;
+using PartType = BTLxXml.PartType;
 using System;
 using System.Collections.Generic;
 using System.IO;

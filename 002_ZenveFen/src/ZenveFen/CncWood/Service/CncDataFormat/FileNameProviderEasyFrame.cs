@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.BimCore.Models.NamingPartInfo;
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.HundeggerSc1;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Utilities;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZenveFen.CncUtils.Model.FileNamimg.Providers;
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.HundeggerSc1;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 

@@ -25,6 +25,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Utilities;
 using HundeggerScValueObject;
+using PartType = HundeggerScValueObject.PartType;
 using System;
 using System.Collections.Generic;
 using System.IO;

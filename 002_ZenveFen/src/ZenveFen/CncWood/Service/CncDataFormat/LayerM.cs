@@ -8,6 +8,7 @@ using ACG = ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Common.Service.AcLogger;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;

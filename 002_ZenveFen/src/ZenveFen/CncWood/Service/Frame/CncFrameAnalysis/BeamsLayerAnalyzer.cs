@@ -4,8 +4,6 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
-using ZenveFen.CncWood.UnitsOfMesurement;
-using ZenveFen.Utilities.UtilityDataTypes;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis

@@ -2,26 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.ElementExtentions;
-using ZenveFen.CncWood.Frame.ParsedFrame;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CncWood.Utils;
-using ZenveFen.Geometry.Frame;
-using ZenveFen.FrameExtensions;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.CncWood.ExporterConfiguration;
-using ZenveFen.CncWood.Service.CutDetector;
 using ZenveFen.Revit.Extentions.Utilities;
 using static ZenveFen.CncWood.Service.ProgressMessages.ProgressMessagesService;
-using ViewFlatten;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders;
-using X6.CncExport.Core.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesCalculators;
-using ZenveFen.CncWood.WPF.ExportC6._1.ViewModels.DataContexts.C6DataContextMainElements;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
 {

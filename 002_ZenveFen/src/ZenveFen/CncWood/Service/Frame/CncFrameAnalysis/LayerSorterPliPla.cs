@@ -4,7 +4,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Utilities;
-using ElementExtentions.Filters.ElementFilters.Classes.CncElementFilters;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.Revit.Extentions.Utilities;
 using Ac.Mui;

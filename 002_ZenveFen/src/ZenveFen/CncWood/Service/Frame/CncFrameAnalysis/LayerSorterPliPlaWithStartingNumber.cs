@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Utilities;
-using ElementExtentions.Filters.ElementFilters.Classes.CncElementFilters;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis

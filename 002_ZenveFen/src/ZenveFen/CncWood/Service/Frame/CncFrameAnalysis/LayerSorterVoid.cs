@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Utilities;
-using ElementExtentions.Filters.ElementFilters.Classes.CncElementFilters;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis

@@ -16,7 +16,6 @@ using ZenveFen.CncWood.Utils;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D;
-using ElementType=ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.ElementType;
 using ZenveFen.Geometry;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis

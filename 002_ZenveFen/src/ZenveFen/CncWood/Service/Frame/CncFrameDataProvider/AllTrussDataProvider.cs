@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.BimCore.Services.ElementProviders;
 using ZenveFen.Utilities;
 using ZenveFen.BimCore.Models.BimElement;
 using ZenveFen.Revit.Extentions.Utilities;
@@ -12,15 +11,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.ElementUtils;
 using BuiltInCategory = Autodesk.Revit.DB.BuiltInCategory;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Frame.ManufacturingConfig;
-using ZenveFen.Revit.FramingExtensions4D.Classes.AssemblyInfoController;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Element = Autodesk.Revit.DB.Element;
 using MessageBoxUtilities = ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D;
-using Core = ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Core;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
 {

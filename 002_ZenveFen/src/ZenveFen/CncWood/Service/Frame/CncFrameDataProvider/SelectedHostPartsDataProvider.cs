@@ -12,7 +12,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Selection.FrameHost;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI.Selection;
 using MessageBoxUtilities = ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities;
-using ZenveFen.CompoundStructurePartServices;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;

@@ -2,6 +2,7 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.GeometryAnalyzer.Models;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using System.Collections.Generic;
@@ -12,7 +13,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.CncWood.Utils;
 
-namespace ZenveFen.CncWood.Service.Infrastructure.Tools
+namespace ZenveFen.CncWood
 {
     public class HostLayer
     {

@@ -1,4 +1,3 @@
-using ZenveFen.CncWood.UI.Configuration.FileExportConfiguration.Controllers;
 using ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers;
 using ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Models;
 using ZenveFen.CommonControls.UI.TreeConfiguration;
@@ -8,10 +7,7 @@ using Autodesk.Revit.DB;
 using System;
 using System.Windows.Media.Imaging;
 using System.Windows;
-using ZenveFen.Revit.MenuBuilder.Messages;
 using ZenveFen.Repository.Configuration;
-using ZenveFen.Repository.Controllers;
-using ZenveFen.CommonControls.UI.ItemsManagement;
 
 namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration
 {

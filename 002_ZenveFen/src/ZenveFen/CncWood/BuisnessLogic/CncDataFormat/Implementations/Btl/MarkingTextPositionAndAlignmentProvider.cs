@@ -1,4 +1,5 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC;
+using MarkingConfig = ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using System.Collections.Generic;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.Btl {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Service.Infrastructure.Tools;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine
 {

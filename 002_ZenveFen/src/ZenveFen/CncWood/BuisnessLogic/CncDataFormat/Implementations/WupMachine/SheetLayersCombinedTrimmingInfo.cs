@@ -3,7 +3,6 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Service.Infrastructure.Tools;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine

@@ -16,6 +16,7 @@ using ZenveFen.Utilities;
 using ZenveFen.Utilities.Comparers;
 using Autodesk.Revit.DB;
 using BTLxXml;
+using PartType = BTLxXml.PartType;
 
 namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 {
@@ -194,7 +195,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 
                     // Only seat cuts with exactly one cut face are merge candidates; seat cuts
                     // without faces or with several faces pass through unchanged.
-                    var seatCuts = analyzedBeam.Cuts.FindAll(x => x.Type == CutType.Seat && x.CutData.CutFaces != null && x.CutData.CutFaces.Count == 1)?.Cast<SeatCut>()?.ToList();
+                    var seatCuts = analyzedBeam.Cuts.FindAll(x => x.Type == CutType.SeatCut && x.CutData.CutFaces != null && x.CutData.CutFaces.Count == 1)?.Cast<SeatCut>()?.ToList();
                     if (seatCuts?.Count > 1)
                     {
                         // Seat cuts are grouped by centre distance from the start using a

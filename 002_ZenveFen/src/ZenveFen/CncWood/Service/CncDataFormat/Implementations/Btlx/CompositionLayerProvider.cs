@@ -22,18 +22,9 @@ using ZenveFen.Geometry.Extensions;
 using ZenveFen.SplitExtentions.SpecialExtentions.RevitBeam;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Geometry.Extensions.Point;
-using MySolid = ZenveFen.GeometryAnalyzer.ValueObjects.Solid;
-using MySolidExtend = ZenveFen.GeometryAnalyzer.ValueObjects.SolidExtend;
-using MyCurveLoop = ZenveFen.GeometryAnalyzer.ValueObjects.CurveLoop;
-using MyFaceExtend = ZenveFen.GeometryAnalyzer.ValueObjects.FaceExtend;
-using MyBoundingBoxXYZ = ZenveFen.GeometryAnalyzer.ValueObjects.BoundingBoxXYZ;
-using MyPointExtend = ZenveFen.GeometryAnalyzer.ValueObjects.PointExtend;
-using MyPoint = ZenveFen.GeometryAnalyzer.ValueObjects.Point;
 using Plane = Autodesk.Revit.DB.Plane;
-using PlaneExtend = ZenveFen.GeometryAnalyzer.ValueObjects.PlaneExtend;
 using Line = Autodesk.Revit.DB.Line;
 
-using PlaneExtendUtils = ZenveFen.GeometryAnalyzer.Utils.PlaneExtendUtils;
 
 
 using ZenveFen.Geometry;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using BTLxXml;
+using PartType = BTLxXml.PartType;
 using ZenveFen.Revit.FramingExtensions;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.ElementExtentions;
@@ -22,18 +23,9 @@ using ZenveFen.Geometry.Extensions;
 using ZenveFen.SplitExtentions.SpecialExtentions.RevitBeam;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Geometry.Extensions.Point;
-using MySolid = ZenveFen.GeometryAnalyzer.ValueObjects.Solid;
-using MySolidExtend = ZenveFen.GeometryAnalyzer.ValueObjects.SolidExtend;
-using MyCurveLoop = ZenveFen.GeometryAnalyzer.ValueObjects.CurveLoop;
-using MyFaceExtend = ZenveFen.GeometryAnalyzer.ValueObjects.FaceExtend;
-using MyBoundingBoxXYZ = ZenveFen.GeometryAnalyzer.ValueObjects.BoundingBoxXYZ;
-using MyPointExtend = ZenveFen.GeometryAnalyzer.ValueObjects.PointExtend;
-using MyPoint = ZenveFen.GeometryAnalyzer.ValueObjects.Point;
 using Plane = Autodesk.Revit.DB.Plane;
-using PlaneExtend = ZenveFen.GeometryAnalyzer.ValueObjects.PlaneExtend;
 using Line = Autodesk.Revit.DB.Line;
 
-using PlaneExtendUtils = ZenveFen.GeometryAnalyzer.Utils.PlaneExtendUtils;
 
 
 using ZenveFen.Geometry;

@@ -20,6 +20,7 @@ using ZenveFen.Utilities;
 using Autodesk.Revit.DB;
 
 using BTLxXml;
+using PartType = BTLxXml.PartType;
 
 using Path = System.IO.Path;
 using File = System.IO.File;

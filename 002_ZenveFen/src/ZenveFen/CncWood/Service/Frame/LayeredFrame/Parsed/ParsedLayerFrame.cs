@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CommonControls;
-using ZenveFen.GeometryAnalyzer.ComplexBeams.FrameIntersectors;
-using ZenveFen.GeometryAnalyzer.ComplexBeams.FrameIntersectors.BetweenFrameIntersectors.Structure;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using ZenveFen.GeometryAnalyzer.GeometryParsers.Vectors;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts;
 using Autodesk.Revit.DB;

@@ -1,5 +1,4 @@
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
-using ZenveFen.Revit.FramingExtensions4D.UI;
 using static Ac.Mui.Localization;
 
 

@@ -1,7 +1,6 @@
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.ElementExtentions;
-using ZenveFen.Revit.Extentions.Extentions.FramingExtensions.Elements.ViewerObjects;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 
 

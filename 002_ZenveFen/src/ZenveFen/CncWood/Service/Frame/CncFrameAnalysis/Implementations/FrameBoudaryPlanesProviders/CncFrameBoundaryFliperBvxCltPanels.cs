@@ -14,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
-using GeometryUtils=ZenveFen.Geometry.Utils.GeometryUtils;
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders
 {
 	public class CncFrameBoundaryFliperBvxCltPanels : ICncFrameBoundaryFlipProvider

@@ -12,7 +12,6 @@ using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
-using GeometryUtils=ZenveFen.Geometry.Utils.GeometryUtils;
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders
 {
 	public class CncFrameBoundaryFliperWup : ICncFrameBoundaryFlipProvider

@@ -18,7 +18,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
-using GeometryUtils=ZenveFen.Geometry.Utils.GeometryUtils;
 using ZenveFen.GeometryAnalyzer.Utils;
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders
 {

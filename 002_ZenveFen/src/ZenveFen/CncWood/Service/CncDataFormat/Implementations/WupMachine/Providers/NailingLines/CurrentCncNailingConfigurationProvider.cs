@@ -1,6 +1,5 @@
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils.WallAssemblyExtractor;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;

@@ -35,8 +35,6 @@ using Document = Autodesk.Revit.DB.Document;
 using Face = Autodesk.Revit.DB.Face;
 using Wall = Autodesk.Revit.DB.Wall;
 using Solid = Autodesk.Revit.DB.Solid;
-using ViewModel = ZenveFen.Revit.FramingExtensions4D.ViewModel;
-using FramingUtilities = ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FramingUtilities;
 
 
 using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Repository;

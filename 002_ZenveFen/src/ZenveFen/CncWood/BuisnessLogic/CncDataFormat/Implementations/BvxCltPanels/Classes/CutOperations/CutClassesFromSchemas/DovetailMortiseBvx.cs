@@ -1,7 +1,4 @@
 using System;
-using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Enums;
-using ZenveFen.CncWood.BuisnessLogic.DataOperationsRequestors.Implementations.BvxCltPanels.Functions;
-using ZenveFen.CncWood.BuisnessLogic.DataOperationsRequestors.Implementations.BvxCltPanels.Functions.CuttingOperationsSelectors;
 using ZenveFen.GeometryAnalyzer.Enums;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;
