@@ -12,10 +12,30 @@ namespace ZenveFen.Utilities
             return Directory.Exists(path);
         }
 
-        public static bool FileExists(string path)
+        public static bool FileExists(this string path)
         {
             return File.Exists(path);
         }
+
+        /// <summary>
+        /// True when the full path is short enough for the file system (under 260 characters). A
+        /// longer path is refused with PathTooLongException, or, with ignoreFilesOverLength, gives
+        /// false so that the caller skips the file.
+        /// </summary>
+        public static bool CheckFilePathLength(this string path, bool ignoreFilesOverLength = false)
+        {
+            if (path != null && path.Length < MaxPathLength)
+            {
+                return true;
+            }
+            if (ignoreFilesOverLength)
+            {
+                return false;
+            }
+            throw new PathTooLongException(path);
+        }
+
+        private const int MaxPathLength = 260;
 
         /// <summary>
         /// Creates the folder with any missing parent folders; an existing folder is left as it is.

@@ -37,5 +37,19 @@ namespace ZenveFen.Geometry.Extensions
                 (line.GetEndPoint(0) - plane.Origin).DotProduct(plane.Normal) < 0 &&
                 (line.GetEndPoint(1) - plane.Origin).DotProduct(plane.Normal) < 0;
         }
+
+        /// <summary>
+        /// How far the other plane lies from this one along this one's normal (for parallel
+        /// planes, the distance between them).
+        /// </summary>
+        public static double DistanceTo(this Plane plane, Plane other)
+        {
+            return plane.GetDistanceBetweenPlanes(other);
+        }
+
+        public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point)
+        {
+            return ProjectionUtils.PointProjectionOnPlane(plane, point);
+        }
     }
 }

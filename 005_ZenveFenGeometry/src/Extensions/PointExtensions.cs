@@ -44,5 +44,37 @@ namespace ZenveFen.Geometry.Extensions
                 && System.Math.Abs(point1.Y - point2.Y) <= tolerance
                 && System.Math.Abs(point1.Z - point2.Z) <= tolerance;
         }
+
+        /// <summary>
+        /// True when the points are the same within the tolerance.
+        /// </summary>
+        public static bool ArePointsEqual(this XYZ point1, XYZ point2, double tolerance = Tolerance)
+        {
+            return point1.IsAlmostEqualTo(point2, tolerance);
+        }
+
+        /// <summary>
+        /// The line from the point through the other one: bound between them, or unbound.
+        /// </summary>
+        public static Curve NewLine(this XYZ point1, XYZ point2, bool bound)
+        {
+            return bound ? Line.CreateBound(point1, point2) : Line.CreateUnbound(point1, point2 - point1);
+        }
+
+        /// <summary>
+        /// The foot of the perpendicular from the point to the plane.
+        /// </summary>
+        public static XYZ GetOnPlane(this XYZ point, Plane plane)
+        {
+            return ProjectionUtils.PointProjectionOnPlane(plane, point);
+        }
+
+        /// <summary>
+        /// The vector from the point to the other one.
+        /// </summary>
+        public static XYZ GetVector(this XYZ point, XYZ other)
+        {
+            return other - point;
+        }
     }
 }

@@ -476,7 +476,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             // forward. With leaveOnlyOne true, every plate after the first becomes
                             // a HorizontalStud whatever its height. Each demoted member is still
                             // added back to the list, so nothing is lost.
-                            if (leaveOnlyOne || !yPlPrev.IsDoubleEqual(studs[i].CornerPoints.BLPbyFrameBP.Y))
+                            if (leaveOnlyOne || !yPlPrev.IsDoublesEqual(studs[i].CornerPoints.BLPbyFrameBP.Y))
                             {
                                 studs[i].MemberType = ComponentType.HorizontalStud;
                             }

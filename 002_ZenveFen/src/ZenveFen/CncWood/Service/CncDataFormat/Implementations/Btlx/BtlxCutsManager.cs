@@ -229,7 +229,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 						// overlapping marks stay in place. Example: three marks at 100 with
 						// position widths 45: the first stays at 100, the other two each move to
 						// 145 and are flagged, so they are not separated from each other.
-						if(markings[i].Mark.StartX.IsDoubleEqual(markings[j].Mark.StartX))
+						if(markings[i].Mark.StartX.IsDoublesEqual(markings[j].Mark.StartX))
 						{
 							try
 							{
@@ -1719,11 +1719,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 			try{
 				// A label at the very start is moved to the Start position. A Start label placed
 				// at the full left-to-right distance goes back to Default.
-				if(textLabel.HorizontalPosition == BtlMarkingHorizontalPosition.Default && textLabel.StartX.IsDoubleEqual(0))
+				if(textLabel.HorizontalPosition == BtlMarkingHorizontalPosition.Default && textLabel.StartX.IsDoublesEqual(0))
 				{
 					textLabel.HorizontalPosition = BtlMarkingHorizontalPosition.Start;
 				}
-				else if(textLabel.HorizontalPosition == BtlMarkingHorizontalPosition.Start && textLabel.StartX.IsDoubleEqual(parsedBeam.BP.Left.DistanceTo(parsedBeam.BP.Right)))
+				else if(textLabel.HorizontalPosition == BtlMarkingHorizontalPosition.Start && textLabel.StartX.IsDoublesEqual(parsedBeam.BP.Left.DistanceTo(parsedBeam.BP.Right)))
 				{
 					textLabel.HorizontalPosition = BtlMarkingHorizontalPosition.Default;
 				}

@@ -277,12 +277,12 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
             try {
                 double nsW = parsedBeam.NominalW();
                 double nsH = parsedBeam.NominalH();
-                if (!nsW.IsDoubleEqual(0) && !nsH.IsDoubleEqual(0)) {
+                if (!nsW.IsDoublesEqual(0) && !nsH.IsDoublesEqual(0)) {
                     double modelW = parsedBeam.BpOriginalGeometry.Back.DistanceTo(parsedBeam.BpOriginalGeometry.Front);
                     double modelH = parsedBeam.BpOriginalGeometry.Top.DistanceTo(parsedBeam.BpOriginalGeometry.Bottom);
                     double forgeW = parsedBeam.W_by_Solids;
                     double forgeH = parsedBeam.H_by_Solids;
-                    if (!forgeW.IsDoubleEqual(modelW) || !forgeH.IsDoubleEqual(modelH))
+                    if (!forgeW.IsDoublesEqual(modelW) || !forgeH.IsDoublesEqual(modelH))
                         parsedBeam.UseBpOriginalGeometry = true;
                 }
             }
