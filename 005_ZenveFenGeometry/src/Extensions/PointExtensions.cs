@@ -54,11 +54,12 @@ namespace ZenveFen.Geometry.Extensions
         }
 
         /// <summary>
-        /// The line from the point through the other one: bound between them, or unbound.
+        /// Bound, the line from the point to the other one; unbound, the line through the point
+        /// along the direction given as the second argument.
         /// </summary>
-        public static Curve NewLine(this XYZ point1, XYZ point2, bool bound)
+        public static Curve NewLine(this XYZ point, XYZ endOrDirection, bool bound = false)
         {
-            return bound ? Line.CreateBound(point1, point2) : Line.CreateUnbound(point1, point2 - point1);
+            return bound ? Line.CreateBound(point, endOrDirection) : Line.CreateUnbound(point, endOrDirection);
         }
 
         /// <summary>
@@ -67,14 +68,6 @@ namespace ZenveFen.Geometry.Extensions
         public static XYZ GetOnPlane(this XYZ point, Plane plane)
         {
             return ProjectionUtils.PointProjectionOnPlane(plane, point);
-        }
-
-        /// <summary>
-        /// The vector from the point to the other one.
-        /// </summary>
-        public static XYZ GetVector(this XYZ point, XYZ other)
-        {
-            return other - point;
         }
     }
 }

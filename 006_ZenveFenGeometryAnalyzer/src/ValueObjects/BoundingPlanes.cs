@@ -86,6 +86,83 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
             Positions.FirstOrDefault(p => normal != null && GetBoundingPlaneByPosition(p)?.Normal.IsAlmostEqualTo(normal) == true);
 
         /// <summary>
+        /// The bounding plane whose outward normal is the given direction, with its position in
+        /// position; null (and None) when none is.
+        /// </summary>
+        public Plane FindPlaneByNormal(XYZ normal, ref CutPosition position)
+        {
+            position = FindPositionByNormal(normal);
+            return GetBoundingPlaneByPosition(position);
+        }
+
+        /// <summary>
+        /// The bounding plane whose outward normal makes the smallest angle with the direction.
+        /// </summary>
+        public Plane FindPlaneBySmallestAngleToDir(XYZ direction) =>
+            Positions.Select(GetBoundingPlaneByPosition).Where(p => p != null).OrderBy(p => p.Normal.AngleTo(direction)).FirstOrDefault();
+
+        /// <summary>
+        /// The bounding plane nearest to the point.
+        /// </summary>
+        public Plane FindNearestPlaneToPoint(XYZ point) =>
+            Positions.Select(GetBoundingPlaneByPosition).Where(p => p != null)
+                .OrderBy(p => System.Math.Abs((point - p.Origin).DotProduct(p.Normal))).FirstOrDefault();
+
+        /// <summary>
+        /// Moves the bounding plane whose outward normal is the direction by the offset along its
+        /// normal (outwards for a positive offset).
+        /// </summary>
+        public void OffsetPlane(XYZ normal, double offset)
+        {
+            CutPosition position = FindPositionByNormal(normal);
+            Plane plane = GetBoundingPlaneByPosition(position);
+            if (plane == null)
+            {
+                return;
+            }
+            Plane moved = Plane.CreateByNormalAndOrigin(plane.Normal, plane.Origin + plane.Normal * offset);
+            switch (position)
+            {
+                case CutPosition.Left: Left = moved; break;
+                case CutPosition.Right: Right = moved; break;
+                case CutPosition.Top: Top = moved; break;
+                case CutPosition.Bottom: Bottom = moved; break;
+                case CutPosition.Front: Front = moved; break;
+                case CutPosition.Back: Back = moved; break;
+            }
+        }
+
+        /// <summary>The corner points bottom-left, top-left, top-right and bottom-right.</summary>
+        public XYZ BLP { get; set; }
+
+        public XYZ TLP { get; set; }
+
+        public XYZ TRP { get; set; }
+
+        public XYZ BRP { get; set; }
+
+        /// <summary>
+        /// Where the four edges along which the end planes (Left, Right) meet the bottom and top
+        /// planes cross the given plane: bottom-left, top-left, top-right, bottom-right.
+        /// </summary>
+        public List<XYZ> GetCornerPointsOfPlanesIntersectingPlane(Plane plane) =>
+            new List<XYZ>
+            {
+                IntersectPlanes(Left, Bottom, plane), IntersectPlanes(Left, Top, plane),
+                IntersectPlanes(Right, Top, plane), IntersectPlanes(Right, Bottom, plane)
+            };
+
+        private static XYZ IntersectPlanes(Plane p1, Plane p2, Plane p3)
+        {
+            XYZ n23 = p2.Normal.CrossProduct(p3.Normal);
+            XYZ n31 = p3.Normal.CrossProduct(p1.Normal);
+            XYZ n12 = p1.Normal.CrossProduct(p2.Normal);
+            double det = p1.Normal.DotProduct(n23);
+            return (n23 * p1.Normal.DotProduct(p1.Origin) + n31 * p2.Normal.DotProduct(p2.Origin) +
+                    n12 * p3.Normal.DotProduct(p3.Origin)) / det;
+        }
+
+        /// <summary>
         /// Whether the point lies within every bounding plane: farther inside than the tolerance,
         /// or, with onBoundaryToo, also on a plane within the tolerance.
         /// </summary>

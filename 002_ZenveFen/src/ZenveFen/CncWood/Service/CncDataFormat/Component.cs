@@ -388,7 +388,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                 co.Doc = parsedBeam.ParsedBeam.E.Document;
                 co.Name = parsedBeam.ParsedBeam.BeamCNCPartNameOrId();
-                co.CornerPoints = parsedBeam.ParsedBeam.CornerPoints();
+                co.CornerPoints = parsedBeam.ParsedBeam.CornerPoints;
 
                 // The name from the marking rules replaces the part name or id only when it is not
                 // blank.
@@ -1316,7 +1316,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                 // The box is built around the beam's own corner points but aligned to the frame
                 // vectors, so its faces line up with the frame axes even when the beam is skewed.
-                var fvPBP = BoundingPlanes.Create(parsedBeamWC.ParsedBeam.CornerPoints().AllPoints, frameVectors);
+                var fvPBP = BoundingPlanes.Create(parsedBeamWC.ParsedBeam.CornerPoints.AllPoints, frameVectors);
                 Plane planeForProfile = layer.Layers[0].PI;
                 // Only faces lying in the direction of the first layer's plane are kept. Their
                 // edges form the profile that is traced below.

@@ -367,7 +367,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         Length = pb.ParsedBeam.L_by_Solids,
                         Width = pb.ParsedBeam.b(),
                         Height = pb.ParsedBeam.h(),
-                        CornerPoints = pb.ParsedBeam.CornerPoints()
+                        CornerPoints = pb.ParsedBeam.CornerPoints
                     };
 
 

@@ -13,7 +13,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.CncWood.Utils;
 
-namespace ZenveFen.CncWood
+namespace ZenveFen.CncWood.Service.CncDataFormat
 {
     public class HostLayer
     {

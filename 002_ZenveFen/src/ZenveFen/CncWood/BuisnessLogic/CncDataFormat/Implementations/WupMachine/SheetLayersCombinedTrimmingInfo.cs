@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 

@@ -41,7 +41,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
             {
                 PartType btlxElement = new PartType();
                 btlxElement.ParsedBeam = analyzedBeam;
-                btlxElement.CornerPoints = analyzedBeam.ParsedBeam.CornerPoints();
+                btlxElement.CornerPoints = analyzedBeam.ParsedBeam.CornerPoints;
 
                 btlxElement.UID = analyzedBeam.ParsedBeam.BeamCNCPartNumberOrIdInteger();
                 btlxElement.ElementNumber = analyzedBeam.ParsedBeam.BeamCNCPartNumberOrId();
@@ -119,9 +119,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
                 btlxElement.Transformations.Transformation[0].Position.ReferencePoint = new CoordinateType();
                 // Model coordinates are converted to rounded millimetres, measured from the frame
                 // base point.
-                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.X = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints().BLPbyFrameBP.X, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
-                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.Y = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints().BLPbyFrameBP.Y, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
-                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.Z = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints().BLPbyFrameBP.Z, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
+                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.X = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints.BLPbyFrameBP.X, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
+                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.Y = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints.BLPbyFrameBP.Y, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
+                btlxElement.Transformations.Transformation[0].Position.ReferencePoint.Z = MyUnit.ConvertFromApiWithRounding(analyzedBeam.ParsedBeam.CornerPoints.BLPbyFrameBP.Z, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument);
 
                 // Axes come from the right and top face normals, rotated into the XYZ orientation
                 // of the host.

@@ -342,7 +342,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
         }
 
         protected void CalculateBoundaryPoints( IParsedBeam pb, IParsedHost parsedFrame ) {
-            pb.CornerPoints(_boundaryPointsCalculator.Calculate(parsedFrame, pb));
+            pb.CornerPoints = _boundaryPointsCalculator.Calculate(parsedFrame, pb);
         }
 
         public void CollectConnectedBeamsPositionInfo( IParsedHost parsedFrame, FrameLayerM layer,

@@ -8,6 +8,7 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.UnitUtilities;
+using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels.Classes.CutOperations.CutClassesFromSchemas
