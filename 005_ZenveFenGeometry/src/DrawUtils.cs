@@ -34,7 +34,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// Draws the line as a model line, on a sketch plane that holds it.
         /// </summary>
-        public static void DrawLine(this Document doc, Line line)
+        public static ModelLine DrawLine(this Document doc, Line line)
         {
             XYZ start = line.GetEndPoint(0);
             XYZ direction = line.Direction;
@@ -42,13 +42,31 @@ namespace ZenveFen.Geometry
             if (across.GetLength() < 1e-9)
                 across = direction.CrossProduct(XYZ.BasisX);
             var sketchPlane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(across.Normalize(), start));
-            doc.Create.NewModelCurve(line, sketchPlane);
+            return (ModelLine)doc.Create.NewModelCurve(line, sketchPlane);
         }
 
         /// <summary>Draws the line between the points as a model line.</summary>
-        public static void DrawLine(this Document doc, XYZ start, XYZ end)
+        public static ModelLine DrawLine(this Document doc, XYZ start, XYZ end)
         {
-            doc.DrawLine(LineUtils.NewLineBound(start, end));
+            return doc.DrawLine(LineUtils.NewLineBound(start, end));
+        }
+
+        /// <summary>
+        /// Draws the vector as a model line from the point: at the given length along it, or, at
+        /// length 0, to its tip.
+        /// </summary>
+        public static ModelLine DrawVector(Document doc, XYZ point, XYZ vector, double length = 0)
+        {
+            return doc.DrawLine(point, point + (length == 0 ? vector : vector.Normalize() * length));
+        }
+
+        /// <summary>The document that the drawing of the current job goes into, as last loaded.</summary>
+        public static Document Document { get; private set; }
+
+        /// <summary>Loads the document that the drawing of the current job goes into.</summary>
+        public static void LoadDocument(Document doc)
+        {
+            Document = doc;
         }
 
         /// <summary>Draws the twelve edges of the box (its transform applied) as model lines.</summary>

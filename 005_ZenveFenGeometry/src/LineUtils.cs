@@ -166,6 +166,17 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// Moves the start point back by startExtension and the end point on by endExtension, along
+        /// the direction from start to end. A negative value shortens that end.
+        /// </summary>
+        public static void LengthenLine(ref XYZ start, ref XYZ end, double startExtension, double endExtension)
+        {
+            var direction = (end - start).Normalize();
+            start = start - direction * startExtension;
+            end = end + direction * endExtension;
+        }
+
+        /// <summary>
         /// The unit vector at right angles to the line, in the upright plane through it, pointing
         /// up: Z for a level line. A plumb line has none (a zero-length result).
         /// </summary>

@@ -28,6 +28,18 @@ namespace ZenveFen.ElementUtils
             return document.GetElement(id);
         }
 
+        /// <summary>The element that the reference points at; null when the document holds none.</summary>
+        public static Element GetElement(Document document, Reference reference)
+        {
+            return document.GetElement(reference);
+        }
+
+        /// <summary>The first reference plane of the document with that name; null when none has it.</summary>
+        public static ReferencePlane GetRefPlaneByName(string name, Document document)
+        {
+            return document.GetElementsOfClass<ReferencePlane>().FirstOrDefault(x => x.Name == name);
+        }
+
         /// <summary>
         /// The element of the document with that integer id; null when the document holds none.
         /// </summary>

@@ -7,6 +7,15 @@ namespace ZenveFen.ElementUtils
     public static partial class ParameterUtils
     {
         /// <summary>
+        /// Whether the parameter is shown to the user: as its internal definition says; a parameter
+        /// with no internal definition (a shared or project parameter) shows.
+        /// </summary>
+        public static bool IsVisible(Parameter parameter)
+        {
+            return (parameter.Definition as InternalDefinition)?.Visible ?? true;
+        }
+
+        /// <summary>
         /// The element's built-in parameter; null when the element does not have it.
         /// </summary>
         public static Parameter GetParameter(this Element element, BuiltInParameter builtInParameter)

@@ -72,5 +72,41 @@ namespace ZenveFen.ElementUtils
             }
             return result;
         }
+
+        /// <summary>The cells of the curtain grid.</summary>
+        public static List<CurtainCell> GetCurtainGridCell(CurtainGrid curtainGrid)
+        {
+            return curtainGrid.GetCurtainCells().ToList();
+        }
+
+        /// <summary>The U grid lines of the curtain grid (those that run along the wall).</summary>
+        public static List<Element> GetCurtainGridUGridLines(Document doc, CurtainGrid curtainGrid)
+        {
+            return curtainGrid.GetUGridLineIds().Select(doc.GetElement).Where(x => x != null).ToList();
+        }
+
+        /// <summary>The V grid lines of the curtain grid (those that run up the wall).</summary>
+        public static List<Element> GetCurtainGridVGridLines(Document doc, CurtainGrid curtainGrid)
+        {
+            return curtainGrid.GetVGridLineIds().Select(doc.GetElement).Where(x => x != null).ToList();
+        }
+
+        /// <summary>The mullions on the curtain grid.</summary>
+        public static List<Mullion> GetCurtainGridMullions(Document doc, CurtainGrid curtainGrid)
+        {
+            return curtainGrid.GetMullionIds().Select(doc.GetElement).OfType<Mullion>().ToList();
+        }
+
+        /// <summary>The panels in the cells of the curtain grid (walls used as panels are left out).</summary>
+        public static List<FamilyInstance> GetCurtainGridPanels(Document doc, CurtainGrid curtainGrid)
+        {
+            return curtainGrid.GetPanelIds().Select(doc.GetElement).OfType<FamilyInstance>().ToList();
+        }
+
+        /// <summary>The line styles that the model line can take.</summary>
+        public static List<Element> GetLineStyles(ModelLine modelLine)
+        {
+            return modelLine.GetLineStyleIds().Select(modelLine.Document.GetElement).Where(x => x != null).ToList();
+        }
     }
 }

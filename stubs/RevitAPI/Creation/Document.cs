@@ -72,6 +72,26 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
+        /// <summary>Places a non-hosted instance at the point.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.XYZ location, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Structure.StructuralType structuralType) =>
+            NewFamilyInstance(location, symbol, null, null, structuralType);
+
+        /// <summary>Places a line-based instance along the line, hosted by the element of the reference (a plane or face).</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Reference reference, Autodesk.Revit.DB.Line position, Autodesk.Revit.DB.FamilySymbol symbol)
+        {
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationCurve(position.Clone()));
+            instance.Host = _document.GetElement(reference.ElementId);
+            return instance;
+        }
+
+        /// <summary>Makes the instances of the batch, each along its curve on its level; their ids.</summary>
+        public System.Collections.Generic.ICollection<Autodesk.Revit.DB.ElementId> NewFamilyInstances2(System.Collections.Generic.List<FamilyInstanceCreationData> dataList)
+        {
+            var ids = new System.Collections.Generic.List<Autodesk.Revit.DB.ElementId>();
+            foreach (var data in dataList) ids.Add(NewFamilyInstance(data.Curve, data.Symbol, data.Level, data.StructuralType).Id);
+            return ids;
+        }
+
         /// <summary>Places a curve-based instance along the curve, on the level.</summary>
         public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Curve curve, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Level level, Autodesk.Revit.DB.Structure.StructuralType structuralType)
         {
@@ -171,7 +191,7 @@ namespace Autodesk.Revit.Creation
                     throw new Autodesk.Revit.Exceptions.ArgumentException("The curve does not lie on the sketch plane.");
                 }
             }
-            var modelCurve = new Autodesk.Revit.DB.ModelCurve(curve, sketchPlane);
+            var modelCurve = curve is Autodesk.Revit.DB.Line line ? new Autodesk.Revit.DB.ModelLine(line, sketchPlane) : new Autodesk.Revit.DB.ModelCurve(curve, sketchPlane);
             _document.AddElement(modelCurve);
             return modelCurve;
         }

@@ -17,12 +17,16 @@ namespace Autodesk.Revit.DB
             Title = title;
             PathName = pathName;
             Create = new Autodesk.Revit.Creation.Document(this);
+            FamilyCreate = new Autodesk.Revit.Creation.FamilyItemFactory(this);
             ParameterBindings = new BindingMap(this);
             _application.Opened(this);
         }
 
         /// <summary>The creation methods of the document.</summary>
         public Autodesk.Revit.Creation.Document Create { get; }
+
+        /// <summary>The creation methods of a family document.</summary>
+        public Autodesk.Revit.Creation.FamilyItemFactory FamilyCreate { get; }
 
         public View ActiveView { get; set; }
 

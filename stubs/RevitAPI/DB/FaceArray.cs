@@ -24,6 +24,6 @@ namespace Autodesk.Revit.DB
         public IEnumerator GetEnumerator() => _faces.GetEnumerator();
 
         /// <summary>Steps through the faces from the first.</summary>
-        public IEnumerator ForwardIterator() => _faces.GetEnumerator();
+        public FaceArrayIterator ForwardIterator() => new FaceArrayIterator(_faces.GetEnumerator());
     }
 }

@@ -25,6 +25,14 @@ namespace Autodesk.Revit.DB
                               && (view == null || view.Shows(e)));
         }
 
+        /// <summary>Searches only the elements of the ids; Revit refuses an empty set.</summary>
+        public FilteredElementCollector(Document document, ICollection<ElementId> elementIds) : this(document)
+        {
+            if (elementIds == null || elementIds.Count == 0) throw new Autodesk.Revit.Exceptions.ArgumentException("The set of element ids is empty.");
+            var ids = new HashSet<ElementId>(elementIds);
+            _filters.Add(e => ids.Contains(e.Id));
+        }
+
         public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));
 
         public FilteredElementCollector OfCategoryId(ElementId categoryId)

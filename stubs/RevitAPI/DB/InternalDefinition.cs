@@ -11,5 +11,8 @@ namespace Autodesk.Revit.DB
         }
 
         public ElementId Id { get; }
+
+        /// <summary>Whether the parameter is shown to the user.</summary>
+        public bool Visible { get; set; } = true;
     }
 }

@@ -5,6 +5,9 @@ namespace Autodesk.Revit.DB
     {
         public Mullion(MullionType mullionType) : base(mullionType) { }
 
+        /// <summary>The curve the mullion runs along.</summary>
+        public Curve LocationCurve => (Location as LocationCurve)?.Curve;
+
         public MullionType MullionType
         {
             get => Symbol as MullionType;

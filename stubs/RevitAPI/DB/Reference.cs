@@ -25,5 +25,21 @@ namespace Autodesk.Revit.DB
 
         public string ConvertToStableRepresentation(Document document) =>
             (document?.GetElement(ElementId)?.UniqueId ?? ElementId.ToString()) + ":" + ElementReferenceType;
+
+        /// <summary>
+        /// The reference that ConvertToStableRepresentation wrote: its element by unique id (or id) and its kind;
+        /// throws when the string is not one, as Revit does.
+        /// </summary>
+        public static Reference ParseFromStableRepresentation(Document document, string representation)
+        {
+            int colon = representation?.LastIndexOf(':') ?? -1;
+            if (colon < 0) throw new Autodesk.Revit.Exceptions.ArgumentException("The string is not a stable representation of a reference.");
+            string element = representation.Substring(0, colon);
+            Element found = null;
+            foreach (Element e in document.Elements) if (e.UniqueId == element || e.Id.ToString() == element) { found = e; break; }
+            if (found == null || !System.Enum.TryParse(representation.Substring(colon + 1), out ElementReferenceType type))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The string is not a stable representation of a reference.");
+            return new Reference(found.Id, type, null);
+        }
     }
 }

@@ -29,6 +29,9 @@ namespace Autodesk.Revit.DB
         /// <summary>True when the wall's exterior has been turned to the other side of its curve.</summary>
         public bool Flipped { get; set; }
 
+        /// <summary>The curtain grid of a curtain wall; null for other walls.</summary>
+        public CurtainGrid CurtainGrid { get; set; }
+
         public WallType WallType => Document?.GetElement(GetTypeId()) as WallType;
 
         public override GeometryElement get_Geometry(Options options)

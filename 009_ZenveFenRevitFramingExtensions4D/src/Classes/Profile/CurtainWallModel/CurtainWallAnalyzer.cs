@@ -441,7 +441,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel
                     if (gridLine != null && gridLine.ElementId != null
                         && gridLine.CurtainGridLine != null
                         && gridLine.Curve != null
-                        && CurveUtils.IsOnCurve(curve, gridLine.Curve, 0.001))
+                        && ZenveFen.Geometry.Extensions.CurveExtensions.IsOnCurve(curve, gridLine.Curve, 0.001))
                     {
                         isOnGridLine = gridLine;
                         return true;

@@ -745,7 +745,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
                                                                         Line lineForIntersection = LineUtils.NewLineBound(locStartCutLine, locEndCutLine);
 
-                                                                        intersectionPointWithMullionLineAndMullionCenterLine = IntersectionUtils.GetLinesIntersectionPoint(mullionLine, lineForIntersection);
+                                                                        intersectionPointWithMullionLineAndMullionCenterLine = LineUtils.GetLinesIntersectionPoint(mullionLine, lineForIntersection);
                                                                         isMullionLinePeprendicularToMullionCenterLine = LineUtils.IsLinesPerpendicular(mullionLine, lineForIntersection);
                                                                     }
                                                                     catch
@@ -1124,8 +1124,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
                         Plane fRefPlaneGeom = fRefPlane.GetPlane();
 
-                        XYZ xyzStartRefPlaneXYZ = ProjectionUtils.PointProjectionOnPlane(fRefPlaneGeom.Normal, fRefPlaneGeom.Origin, xyzStart);
-                        XYZ xyzEndRefPlaneXYZ = ProjectionUtils.PointProjectionOnPlane(fRefPlaneGeom.Normal, fRefPlaneGeom.Origin, xyzEnd);
+                        XYZ xyzStartRefPlaneXYZ = ProjectionUtils.PointProjectionOnPlane(fRefPlaneGeom, xyzStart);
+                        XYZ xyzEndRefPlaneXYZ = ProjectionUtils.PointProjectionOnPlane(fRefPlaneGeom, xyzEnd);
 
                         curve = LineUtils.NewLineBound(xyzStartRefPlaneXYZ, xyzEndRefPlaneXYZ);
 
@@ -1217,7 +1217,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
                             Line curveInstance = LineUtils.NewLineBound(locStartInstance, locEndInstance);
 
-                            XYZ intersectionPoint = IntersectionUtils.GetLinesIntersectionPoint(curve, curveInstance);
+                            XYZ intersectionPoint = LineUtils.GetLinesIntersectionPoint(curve, curveInstance);
 
                             if (intersectionPoint != null)
                             {

@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.ElementExtentions;
-using ZenveFen.ElementUtils.KeynotingSchedules;
 using XYZ = Autodesk.Revit.DB.XYZ;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Classes
@@ -824,14 +823,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
                     if (currLeftMullionLine != null && currRightMullionLine != null && currDownMullionLine != null)
                     {
-                        XYZ fromLBP = ZenveFen.Geometry.IntersectionUtils.GetLinesIntersectionPoint(currLeftMullionLine, currDownMullionLine);
-                        XYZ toLBP = ZenveFen.Geometry.IntersectionUtils.GetLinesIntersectionPoint(currRightMullionLine, currDownMullionLine);
+                        XYZ fromLBP = ZenveFen.Geometry.LineUtils.GetLinesIntersectionPoint(currLeftMullionLine, currDownMullionLine);
+                        XYZ toLBP = ZenveFen.Geometry.LineUtils.GetLinesIntersectionPoint(currRightMullionLine, currDownMullionLine);
 
                         XYZ toUBP = null;
 
                         if (currUpMullionLine != null)
                         {
-                            toUBP = ZenveFen.Geometry.IntersectionUtils.GetLinesIntersectionPoint(currLeftMullionLine, currUpMullionLine);
+                            toUBP = ZenveFen.Geometry.LineUtils.GetLinesIntersectionPoint(currLeftMullionLine, currUpMullionLine);
                         }
 
                         if (fromLBP != null && toLBP != null)
