@@ -180,7 +180,7 @@ namespace ZenveFen.Utilities.AppDomainUtils
                 }
             }
 
-            string sFullPath = sPath2FileNameFromAppData + @"\" + sFile;
+            string sFullPath = System.IO.Path.Combine(sPath2FileNameFromAppData, sFile);
 
             if (System.IO.File.Exists(sFullPath))
             {
