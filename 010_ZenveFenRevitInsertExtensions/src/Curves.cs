@@ -7,6 +7,7 @@ using ZenveFen.ElementUtils.PartUtilities;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
+using WorkShop = ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using ZenveFen.Utilities;
 using System;
 using System.Collections.Generic;

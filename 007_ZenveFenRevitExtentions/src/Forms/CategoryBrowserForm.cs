@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.Extentions.Forms
         public CategoryBrowserForm(CategoryBrowserController controller)
         {
             _controller = controller;
-            var bottom = new Panel { Dock = DockStyle.Bottom, Height = 30 };
+            var bottom = new System.Windows.Forms.Panel { Dock = DockStyle.Bottom, Height = 30 };
             bottom.Controls.Add(checkBoxKeepOldDimensions);
             bottom.Controls.Add(buttonOk);
             bottom.Controls.Add(buttonCancel);

@@ -1,5 +1,5 @@
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.DetailSettings;
+using static ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.DetailSettings;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Fabrication;
 using Autodesk.Revit.UI;

@@ -78,6 +78,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         FlipMiddle,
         FlipAll,
         FlipBothForward,
-        FlipBothBackward
+        FlipBothBackward,
+        LButtStartLeftRightPoint,
+        LButtStartLeftRightFull,
+        LButtEndLeftRightPoint,
+        LButtEndLeftRightFull,
+        LtStartButt_LeftRightPoint,
+        LtEndButt_LeftRightPoint,
+        DoubleLButtLeftRightFull,
+        DoubleLButtLeftRightPoint,
+        DLt_Straight_LeftRight
     }
 }

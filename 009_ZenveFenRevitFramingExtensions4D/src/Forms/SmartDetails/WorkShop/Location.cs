@@ -38,6 +38,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         LeftRightEnd,
         Up,
         Front,
-        Back
+        Back,
+        DoubleLeftRight,
+        DoubleLeftRightFull,
+        DoubleLeftRightPoint
     }
 }
