@@ -44,5 +44,30 @@ namespace ZenveFen.Geometry.Extensions
                 && System.Math.Abs(point1.Y - point2.Y) <= tolerance
                 && System.Math.Abs(point1.Z - point2.Z) <= tolerance;
         }
+
+        /// <summary>
+        /// True when the points are the same within the tolerance.
+        /// </summary>
+        public static bool ArePointsEqual(this XYZ point1, XYZ point2, double tolerance = Tolerance)
+        {
+            return point1.IsAlmostEqualTo(point2, tolerance);
+        }
+
+        /// <summary>
+        /// Bound, the line from the point to the other one; unbound, the line through the point
+        /// along the direction given as the second argument.
+        /// </summary>
+        public static Curve NewLine(this XYZ point, XYZ endOrDirection, bool bound = false)
+        {
+            return bound ? Line.CreateBound(point, endOrDirection) : Line.CreateUnbound(point, endOrDirection);
+        }
+
+        /// <summary>
+        /// The foot of the perpendicular from the point to the plane.
+        /// </summary>
+        public static XYZ GetOnPlane(this XYZ point, Plane plane)
+        {
+            return ProjectionUtils.PointProjectionOnPlane(plane, point);
+        }
     }
 }

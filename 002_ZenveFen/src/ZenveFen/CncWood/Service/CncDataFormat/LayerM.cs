@@ -8,6 +8,7 @@ using ACG = ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Common.Service.AcLogger;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using Config = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
@@ -366,7 +367,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         Length = pb.ParsedBeam.L_by_Solids,
                         Width = pb.ParsedBeam.b(),
                         Height = pb.ParsedBeam.h(),
-                        CornerPoints = pb.ParsedBeam.CornerPoints()
+                        CornerPoints = pb.ParsedBeam.CornerPoints
                     };
 
 
@@ -475,7 +476,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             // forward. With leaveOnlyOne true, every plate after the first becomes
                             // a HorizontalStud whatever its height. Each demoted member is still
                             // added back to the list, so nothing is lost.
-                            if (leaveOnlyOne || !yPlPrev.IsDoubleEqual(studs[i].CornerPoints.BLPbyFrameBP.Y))
+                            if (leaveOnlyOne || !yPlPrev.IsDoublesEqual(studs[i].CornerPoints.BLPbyFrameBP.Y))
                             {
                                 studs[i].MemberType = ComponentType.HorizontalStud;
                             }
