@@ -44,10 +44,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         [LocalizationKey("enumValueCustomBoundaryLayers", "Custom Boundary Layers")]
         CUSTOMBOUNDARYLAYERS,
 
-        [LocalizationKey("enumValueSingleHeader", "Single Header")]
-        SingleHeader,
-
         [LocalizationKey("enumValuePerimetersAndOpenings", "Perimeters and Openings")]
-        PerimetersAndOpenings
+        PerimetersAndOpenings,
+
+        [LocalizationKey("enumValueSingleHeader", "Single Header")]
+        SingleHeader
     }
 }
