@@ -146,6 +146,29 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The slope of the vector against the plane of the given normal (cutPlaneNormal), as seen
+        /// on the plane of planeNormal: the angle from the trace of that plane to the vector, both
+        /// laid onto the plane of planeNormal, from -pi/2 to pi/2. 0 without a cut plane.
+        /// </summary>
+        public static double GetMinSlopeWithSignOnPlaneV2(XYZ vector, XYZ cutPlaneNormal, XYZ planeNormal)
+        {
+            if (vector == null || cutPlaneNormal == null || planeNormal == null)
+                return 0;
+            var n = planeNormal.Normalize();
+            var v = vector - n * vector.DotProduct(n);
+            var trace = (cutPlaneNormal - n * cutPlaneNormal.DotProduct(n)).CrossProduct(n);
+            if (v.IsZeroLength() || trace.IsZeroLength())
+                return 0;
+            return Math.IEEERemainder(trace.AngleOnPlaneTo(v, n), Math.PI);
+        }
+
+        /// <summary>The same slope as <see cref="GetMinSlopeWithSignOnPlaneV2"/>.</summary>
+        public static double GetMinSlopeWithSignOnPlaneXXX(XYZ vector, XYZ cutPlaneNormal, XYZ planeNormal)
+        {
+            return GetMinSlopeWithSignOnPlaneV2(vector, cutPlaneNormal, planeNormal);
+        }
+
+        /// <summary>
         /// The slope of the curve (start to end) against a level plane: from 0 to pi/2, or, signed,
         /// negative when it runs down.
         /// </summary>

@@ -16,5 +16,22 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
             if (!symbol.IsActive) symbol.Activate();
             return document.Create.NewFamilyInstance(point, symbol, host, level, structuralType);
         }
+
+        /// <summary>
+        /// Places an instance of the type at the point, on the level, with no host.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, XYZ point, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            return NewFamilyInstance(document, point, symbol, null, level, structuralType);
+        }
+
+        /// <summary>
+        /// Places an instance of the type along the curve (a beam), on the level.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(curve, symbol, level, structuralType);
+        }
     }
 }

@@ -29,6 +29,7 @@ using Document = Autodesk.Revit.DB.Document;
 using CreateBeamSettings = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.TotalFrame.CreateBeamSettings;
 using BraceAddPossiton = ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceAddPossiton;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Repository;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.CollectionExtensions;

@@ -17,7 +17,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter
     /// default.
     /// </summary>
     [XmlType("Configuration")]
-    public class ConfigurationVM : INotifyPropertyChanged, IXmlConfiguration
+    public class ConfigurationVM : INotifyPropertyChanged, IXmlConfiguration, IXmlConfigurationWithPersistance<ConfigurationVM>
     {
 
         /// <summary>
