@@ -1,6 +1,8 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.FaceBasedObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Repository.Configuration;
+using ZenveFen.Utilities.SerializationUtils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
 {
@@ -8,7 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
     /// A details configuration of a frame: the details on plates and on studs, the holes in
     /// plates, and the additional details, each with its further tabs.
     /// </summary>
-    public class FrameDetailsConfiguration : IXmlConfigurationBase
+    public class FrameDetailsConfiguration : IXmlConfigurationBase, IXmlConfigurationWithPersistance<FrameDetailsConfiguration>
     {
         public FrameDetailsConfiguration()
         {
@@ -35,5 +37,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
         public VerticalHolesInfo DetailsOnStud { get; set; } = new VerticalHolesInfo { StudsType = StudType.DetailsOnStud };
 
         public AdditionalDetails.AdditionalDetails AdditionalDetails { get; set; } = new AdditionalDetails.AdditionalDetails();
+
+        /// <summary>
+        /// Writes the configuration to "&lt;name&gt;.xml" of the details configurations folder; a
+        /// name given renames it first, and with none its own name is used.
+        /// </summary>
+        public void Persist(string name = "")
+        {
+            if (!string.IsNullOrWhiteSpace(name))
+            {
+                ConfigurationName = name;
+            }
+
+            Serializer.SerializeXml(this, System.IO.Path.Combine(GLOBAL_PARAMETERS.GetFrameDetailsConfigPath(), ConfigurationName + ".xml"));
+        }
     }
 }
