@@ -52,6 +52,9 @@ namespace ZenveFen.Utilities.AppDomainUtils
             return GetFileNameInToolsFolder(FileName, DeleteIfExist ? FileExistsAction.Delete : FileExistsAction.None);
         }
 
+        /// <summary>The product's own folder under AppData: the product folder and, in it, the sub-product folder.</summary>
+        public static string AppMainDataPath => GetApplicationDataAndToolFolder();
+
         public static string GetApplicationDataAndToolFolder()
         {                       
             string sBaseMyAppData= Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);

@@ -54,7 +54,7 @@ namespace ZenveFen.Utilities.SerializationUtils
         /// <summary>
         /// The object written as XML text.
         /// </summary>
-        public static string SerializeXml(object oSerializationObject)
+        public static string SerializeXml(this object oSerializationObject)
         {
             XmlSerializer serializer = new XmlSerializer(oSerializationObject.GetType());
             using (StringWriter writer = new StringWriter())

@@ -109,7 +109,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
 				}
 
 				// Runs after matching so the type info reflects the UniqueIds just assigned.
-				configs.ForEach(x =>
+				configs.ToList().ForEach(x =>
 				{
 					x.Item.UpdateTypeInfo(_doc);
 				});

@@ -28,11 +28,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley.Mark
       }
       if (string.IsNullOrWhiteSpace(name))
       {
-        this.SerializeXmlWithPath(Path.Combine(path, ConfigurationName + ".xml"));
+        ApplicationData.SerializeXmlWithPath(this, Path.Combine(path, ConfigurationName + ".xml"));
       }
       else
       {
-        this.SerializeXmlWithPath(Path.Combine(path, name + ".xml"));
+        ApplicationData.SerializeXmlWithPath(this, Path.Combine(path, name + ".xml"));
       }
     }
   }

@@ -16,6 +16,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley.Mark
     {
     }
 
+    public static HipValleyMarkRepository GetRepository()
+    {
+      return new HipValleyMarkRepository();
+    }
+
     public static string GetPathToConfigs()
     {
       // Resolves beside the parent folder of AppMainDataPath, not inside it.
