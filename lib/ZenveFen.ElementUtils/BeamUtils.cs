@@ -14,6 +14,24 @@ namespace ZenveFen.ElementUtils
     public static class BeamUtils
     {
         /// <summary>
+        /// The structural framing types of the document that beams can be made of, by the material
+        /// of their family: steel, wood, and the others (those of no or another material) each as asked.
+        /// </summary>
+        public static List<FamilySymbol> GetValidBeamTypes(Document doc, bool includeSteel, bool includeWood, bool includeOtherMaterials)
+        {
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).OfCategory(BuiltInCategory.OST_StructuralFraming)
+                .Cast<FamilySymbol>()
+                .Where(x =>
+                {
+                    StructuralMaterialType material = x.Family?.StructuralMaterialType ?? StructuralMaterialType.Undefined;
+                    return material == StructuralMaterialType.Steel ? includeSteel
+                        : material == StructuralMaterialType.Wood ? includeWood
+                        : includeOtherMaterials;
+                })
+                .ToList();
+        }
+
+        /// <summary>
         /// True for a framing instance placed as a beam on a location curve.
         /// </summary>
         public static bool isBeam(FamilyInstance instance)

@@ -5,7 +5,6 @@ using ZenveFen.Common.ValueProviders.Implementations.Parameters;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Common;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Hips;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Sleepers.DTO;
 using System;
 using System.Collections.Generic;

@@ -6,7 +6,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Common;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Sleepers.Persistance;
 using System.Text;
 using Autodesk.Revit.DB;
-using ZenveFen.ElementUtils.ElementFinders;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI.Selection;
 using Ac.Mui;
