@@ -160,6 +160,13 @@ namespace ZenveFen.ElementUtils
             return new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToList();
         }
 
+        /// <summary>The elements (not the types) of the category, those seen in the view where one is given.</summary>
+        public static List<Element> GetElementsOfCategory(this Document doc, Category category, View view)
+        {
+            var collector = view == null ? new FilteredElementCollector(doc) : new FilteredElementCollector(doc, view.Id);
+            return collector.OfCategoryId(category.Id).WhereElementIsNotElementType().ToList();
+        }
+
         /// <summary>
         /// Every element of the document that is of the given class or a class derived from it.
         /// </summary>

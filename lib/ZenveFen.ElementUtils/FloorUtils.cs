@@ -10,5 +10,21 @@ namespace ZenveFen.ElementUtils
 
         /// <summary>Turn the span direction found by 90 degrees clockwise.</summary>
         public static bool RotateRoofSpanDirection90DegreeClockwise;
+
+        /// <summary>
+        /// The turn that stands a floor upright as a wall: its left-to-right direction onto X, its
+        /// bottom-to-top direction onto Z.
+        /// </summary>
+        public static Autodesk.Revit.DB.Transform GetFloorTransformToWallPossiton(Autodesk.Revit.DB.XYZ bottomToTop, Autodesk.Revit.DB.XYZ leftToRight)
+        {
+            var x = leftToRight.Normalize();
+            var z = bottomToTop.Normalize();
+            var y = z.CrossProduct(x);
+            var transform = Autodesk.Revit.DB.Transform.Identity;
+            transform.BasisX = new Autodesk.Revit.DB.XYZ(x.X, y.X, z.X);
+            transform.BasisY = new Autodesk.Revit.DB.XYZ(x.Y, y.Y, z.Y);
+            transform.BasisZ = new Autodesk.Revit.DB.XYZ(x.Z, y.Z, z.Z);
+            return transform;
+        }
     }
 }

@@ -93,6 +93,52 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 JoinFromLeft(topRuns, leftToRight));
         }
 
+        /// <summary>
+        /// As <see cref="GetFaceProfileModel(PlanarFace, XYZ, XYZ, bool)"/>, and gives the face's
+        /// outline as read.
+        /// </summary>
+        public static ProfileCurveModel GetFaceProfileModel(PlanarFace face, XYZ leftToRight, XYZ bottomToTop, out CurveArray profile, bool orientCurves = false)
+        {
+            profile = BaseProfileManager.CalculateProfileFromFace(face);
+            return GetFaceProfileModel(face, leftToRight, bottomToTop, orientCurves);
+        }
+
+        /// <summary>
+        /// The notches that open to the bottom of the profile (doors): each run of bottom curves
+        /// between two points on the profile's lowest level that leaves that level, closed by a line
+        /// along the lowest level. The bottom curves are read from left to right, as an oriented
+        /// profile model gives them.
+        /// </summary>
+        public static List<List<Curve>> CalculateDoorVirtualClosedLoops(ProfileCurveModel profile, XYZ bottomToTop)
+        {
+            var loops = new List<List<Curve>>();
+            var bottom = profile.BottomCurves;
+            if (bottom == null || bottom.Count == 0)
+                return loops;
+            var lowest = bottom.Min(c => LowestOf(c, bottomToTop));
+            System.Func<XYZ, bool> onLowest = p => System.Math.Abs(p.DotProduct(bottomToTop) - lowest) < Tolerance;
+            List<Curve> notch = null;
+            foreach (var curve in bottom)
+            {
+                var liesOnLowest = onLowest(curve.GetEndPoint(0)) && onLowest(curve.GetEndPoint(1));
+                if (notch == null && !liesOnLowest && onLowest(curve.GetEndPoint(0)))
+                    notch = new List<Curve>();
+                if (notch == null || liesOnLowest)
+                {
+                    notch = null;
+                    continue;
+                }
+                notch.Add(curve);
+                if (onLowest(curve.GetEndPoint(1)))
+                {
+                    notch.Add(Line.CreateBound(curve.GetEndPoint(1), notch[0].GetEndPoint(0)));
+                    loops.Add(notch);
+                    notch = null;
+                }
+            }
+            return loops;
+        }
+
         private static bool IsAlong(Curve curve, XYZ direction, XYZ across)
         {
             if (!(curve is Line))

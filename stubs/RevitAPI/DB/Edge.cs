@@ -13,6 +13,12 @@ namespace Autodesk.Revit.DB
 
         public Reference Reference { get; set; }
 
+        /// <summary>Stand-in: the faces the edge bounds, set by the face that made it (0) and its neighbour (1).</summary>
+        internal Face[] Faces { get; } = new Face[2];
+
+        /// <summary>The face on the given side (0 or 1) of the edge; null where the stand-in knows none.</summary>
+        public Face GetFace(int index) => Faces[index];
+
         public double ApproximateLength => _curve.Length;
 
         public Curve AsCurve() => _curve.Clone();

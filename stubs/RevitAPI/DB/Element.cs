@@ -150,6 +150,7 @@ namespace Autodesk.Revit.DB
             copy.UniqueId = string.Empty;
             copy.Document = null;
             copy._parameters = new List<Parameter>();
+            copy._analyticalModel = null;
             foreach (Parameter parameter in _parameters) copy.AddParameter(parameter.CopyStandIn());
             if (Location is LocationCurve curve) copy.Location = new LocationCurve(curve.Curve.Clone());
             else if (Location is LocationPoint point) copy.Location = new LocationPoint(point.Point, point.Rotation);
@@ -197,6 +198,11 @@ namespace Autodesk.Revit.DB
                 + geometry.OfType<GeometryInstance>().SelectMany(g => g.GetInstanceGeometry()).OfType<Solid>().Sum(s => s.Volume);
             return volume / ids.Count;
         }
+
+        /// <summary>The analytical model of a structural member: one kept per element.</summary>
+        public Structure.AnalyticalModel GetAnalyticalModel() => _analyticalModel ?? (_analyticalModel = new Structure.AnalyticalModel(this));
+
+        private Structure.AnalyticalModel _analyticalModel;
 
         public bool IsValidObject { get; internal set; } = true;
 

@@ -70,5 +70,28 @@ namespace Autodesk.Revit.DB
             if (!translation.IsZeroLength()) MoveElement(document, id, translation);
             return new List<ElementId> { id };
         }
+    
+
+        /// <summary>
+        /// Adds copies of the elements of the source document to the destination document, placed by
+        /// the transform (none: where they stand); returns the copies' ids.
+        /// </summary>
+        public static ICollection<ElementId> CopyElements(Document sourceDocument, ICollection<ElementId> elementsToCopy, Document destinationDocument, Transform transform, CopyPasteOptions options)
+        {
+            var ids = new List<ElementId>();
+            foreach (ElementId elementId in elementsToCopy)
+            {
+                Element element = sourceDocument.GetElement(elementId);
+                if (element == null)
+                {
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The element does not exist in the document.");
+                }
+                Element copy = element.CopyStandIn();
+                if (transform != null && copy.Location is LocationPoint point) point.Point = transform.OfPoint(point.Point);
+                else if (transform != null && copy.Location is LocationCurve curve) curve.Curve = curve.Curve.CreateTransformed(transform);
+                ids.Add(destinationDocument.AddElement(copy));
+            }
+            return ids;
+        }
     }
 }

@@ -15,5 +15,12 @@ namespace Autodesk.Revit.DB
                 .Where(i => i.Host != null && i.Host.Id == Id)
                 .Select(i => i.Id)
                 .ToList();
+
+        /// <summary>
+        /// The elements that made the geometry object: the stand-in's geometry is the host's own
+        /// (no insert cuts it), so the host for any object, none for null.
+        /// </summary>
+        public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) =>
+            geometryObject == null ? new List<ElementId>() : new List<ElementId> { Id };
     }
 }

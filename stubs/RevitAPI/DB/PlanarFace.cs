@@ -31,7 +31,7 @@ namespace Autodesk.Revit.DB
             foreach (CurveLoop loop in loops)
             {
                 var edges = new EdgeArray();
-                foreach (Curve curve in loop) edges.Append(new Edge(curve));
+                foreach (Curve curve in loop) { var edge = new Edge(curve); edge.Faces[0] = this; edges.Append(edge); }
                 EdgeLoops.Append(edges);
             }
             List<UV> points = Polygons().SelectMany(p => p).ToList();

@@ -1317,7 +1317,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             var topLine = new TopProfileInsertLineCalculator(frameManager, 0).GetTopInsertCurve(topSegment, insertType);
             var bottomLine = new BottomProfileInsertLineCalculator(frameManager, 0).GetBottomSegmentInsertCurve2(bottomSegment, insertType);
             if (topLine != null && bottomLine != null) {
-               var intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(topLine.MakeUnbound(), bottomLine.MakeUnbound());
+               var intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(topLine), CurveUtils.MakeUnbound(bottomLine));
                if (intersectionPoint != null) {
                   startPlane = PlaneUtils.NewPlane(startPlane.Normal, intersectionPoint);
                   if (topSegment.LengthenAnalyticalLines0.IsDoublesEqual(0)) {
@@ -1391,7 +1391,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             var topLine = new TopProfileInsertLineCalculator(frameManager, 0).GetTopInsertCurve(topSegment, insertType);
             var bottomLine = new BottomProfileInsertLineCalculator(frameManager, 0).GetBottomSegmentInsertCurve2(bottomSegment, insertType);
             if (topLine != null && bottomLine != null) {
-               var intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(topLine.MakeUnbound(), bottomLine.MakeUnbound());
+               var intersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(topLine), CurveUtils.MakeUnbound(bottomLine));
                if (intersectionPoint != null) {
                   startPlane = PlaneUtils.NewPlane(startPlane.Normal, intersectionPoint);
                   if (bottomSegment.LengthenAnalyticalLines0.IsDoublesEqual(0)) {
@@ -1848,7 +1848,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       public static void CloseLines(List<Curve> list, List<ProfileCurvesJoins> areConnected) {
          try {
             for (var i = 0; i < list.Count - 1; i++) {
-               var intersection = list[i].MakeUnbound().GetCurvesIntersectionPoint(list[i+1].MakeUnbound());
+               var intersection = CurveUtils.MakeUnbound(list[i]).GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(list[i+1]));
                if (intersection != null) {
                   bool treatConnected = true;
                   if (areConnected != null && areConnected.Count - 1 >= i) {
@@ -1917,7 +1917,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
          l1 = null;
          try {
             if (c != null && c1 != null) {
-               var intersection = c.MakeUnbound().GetCurvesIntersectionPoint(c1.MakeUnbound());
+               var intersection = CurveUtils.MakeUnbound(c).GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(c1));
                if (intersection != null) {
                   if (firstOnRight) {
                      l = LineUtils.NewLineBound(intersection, c.GetEndPoint(1));

@@ -207,7 +207,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// The wall joined at the end of this wall (nearest the end, within the half widths and
         /// the tolerance) and the direction of its location line; null when none is.
         /// </summary>
-        public static XYZ GetVectorOfConnectingWall(Wall wall, int wallEnd, double tolerance, out Wall connectingWall)
+        public static XYZ GetVectorOfConnectingWall(this Wall wall, int wallEnd, double tolerance, out Wall connectingWall)
         {
             connectingWall = null;
             Curve curve = GetCurve(wall);

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;

@@ -109,8 +109,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                     LineBeamAndSegmentUID horizBeam = new LineBeamAndSegmentUID(elementToSupportLc as Line, horizontalSegment?.UID, elementToSupport, StudType.INVALID);
                     LineBeamAndSegmentUID vertBeam = new LineBeamAndSegmentUID(studLc as Line, verticalSegment?.UID, frameStud, StudType.INVALID);
 
-                    var unboundSupportLc = elementToSupportLc.MakeUnbound();
-                    var unBoundStudLc = studLc.MakeUnbound();
+                    var unboundSupportLc = CurveUtils.MakeUnbound(elementToSupportLc);
+                    var unBoundStudLc = CurveUtils.MakeUnbound(studLc);
 
                     var intPoint = IntersectionUtils.GetCurvesIntersectionPoint(unboundSupportLc, unBoundStudLc);
 

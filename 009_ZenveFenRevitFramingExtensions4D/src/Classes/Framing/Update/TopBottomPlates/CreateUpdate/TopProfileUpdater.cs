@@ -80,8 +80,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         /// rebuilt or nodes may change), the offsets, the uncut plates, the splits, the segments
         /// themselves, the miter planes, and then the beams of each segment.
         /// </summary>
-        public void Update(TopProfileModel current, TopProfileModel needed, bool addStartEndOffset,
-            bool isFinalRoundOfUpdate, bool calledFromCreateFrame, bool isTopPlate, bool canChangeProfileNodes)
+        public void Update(TopProfileModel current, TopProfileModel needed, bool addStartEndOffset = false,
+            bool isFinalRoundOfUpdate = true, bool calledFromCreateFrame = false, bool isTopPlate = true, bool canChangeProfileNodes = false)
         {
             try
             {
