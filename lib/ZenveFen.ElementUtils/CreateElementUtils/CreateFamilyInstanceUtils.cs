@@ -16,5 +16,14 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
             if (!symbol.IsActive) symbol.Activate();
             return document.Create.NewFamilyInstance(point, symbol, host, level, structuralType);
         }
+
+        /// <summary>
+        /// Places an instance of the type along the curve (a beam, a brace), on the level.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(curve, symbol, level, structuralType);
+        }
     }
 }

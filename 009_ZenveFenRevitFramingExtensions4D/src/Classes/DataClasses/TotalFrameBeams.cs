@@ -40,11 +40,32 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return result.Where(x => x != null && x.IsValidObject).Distinct(new ElementIdComparer()).ToList();
         }
 
-        /// <summary>Every member of the frame but those of the kinds excluded.</summary>
-        public List<FamilyInstance> GetBeams(Document doc, List<StudType> excludedStudTypes)
+        /// <summary>
+        /// The members of the frame of the kinds listed. The added elements count by their kind:
+        /// horizontal and upright added elements, their support studs and blocks, as the options
+        /// (the defaults when none) say.
+        /// </summary>
+        public List<FamilyInstance> GetBeams(Document doc, List<StudType> studTypes, Services.GetFrameElement.FrameBeamsOptions options = null)
         {
-            var excluded = new HashSet<StudType>(excludedStudTypes ?? new List<StudType>());
-            return GetAllFrameBeams(doc).Where(x => !excluded.Contains(GetStudTypeOfElement(x))).ToList();
+            var kinds = new HashSet<StudType>(studTypes ?? new List<StudType>());
+            options = options ?? Services.GetFrameElement.FrameBeamsOptions.GetDefaultOptions();
+            var result = GetAllFrameBeams(doc).Where(x => kinds.Contains(GetStudTypeOfElement(x))).ToList();
+            var added = AdditionalElementsManager;
+            if (added != null)
+            {
+                void AddOfKind(StudType kind, IEnumerable<FamilyInstance> beams)
+                {
+                    if (kinds.Contains(kind)) result.AddRange(beams.Where(x => x != null));
+                }
+                AddOfKind(StudType.HorAdditionalElementStud, added.GetAllHorBeams(doc));
+                AddOfKind(options.GetAdditionalStudsAsStuds ? StudType.VerticalStud : StudType.VerAdditionalElementStud,
+                    (added.Vertical ?? new List<AdditionalElement.Vertical.AdditionalVerticalCreateData>()).Where(x => x != null && !(x is AdditionalElement.Vertical.AdditionalVerticalAdditionalStudCreateData)).SelectMany(x => x.GetAllBeams(doc)));
+                AddOfKind(options.GetVerticalAdditionalSupportStudsAsAdditionalStuds ? StudType.VerAdditionalElementStud : StudType.VerAdditionalElementSupportStud,
+                    (added.VerticalSupportStuds ?? new List<AdditionalElement.Vertical.AdditionalVerticalAdditionalStudCreateData>()).Where(x => x != null).SelectMany(x => x.GetAllBeams(doc)));
+                AddOfKind(options.GetVerticalBlocksAsAdditionalStuds ? StudType.VerAdditionalElementStud : StudType.AdditionalVerticalBlock,
+                    added.AdditionalVerticalBlocksManager?.GetAllBeams(doc) ?? new List<FamilyInstance>());
+            }
+            return result.Distinct(new ElementIdComparer()).ToList();
         }
 
         /// <summary>The top and bottom plates, with the covers and pads when asked, to cope other members with.</summary>

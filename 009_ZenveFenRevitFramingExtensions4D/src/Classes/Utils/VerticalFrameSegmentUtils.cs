@@ -16,7 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         public static void SetTopAngleParameters(this Autodesk.Revit.DB.Element beam,
             VerticalFrameSegment segment,
             TotalFrame frame,
-            bool setSpecificSlope)
+            bool forceAdd = false)
         {
             try
             {
@@ -30,9 +30,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 {
                     var v = topSeg.ProfileCurve.GetVector();
                     // The slope is computed before and apart from SetTopSlope, so SLOPE_END is
-                    // written whether or not setSpecificSlope is true.
+                    // written whether or not forceAdd is true.
                     var slopeEnd =  BeamCreator.GetSlope(v, frame.CommonWallFrameInfo.FrameV, frame.IsTopRotateBySlope(topSeg));
-                    if (setSpecificSlope)
+                    if (forceAdd)
                         BeamCreator.SetTopSlope(beam, v, frame.CommonWallFrameInfo.FrameV, frame.IsTopRotateBySlope(topSeg), false, false, true);
                     FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_END, slopeEnd);
                 }
@@ -42,7 +42,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     var v = bottomSeg.ProfileCurve.GetVector();
                     var slopeStart = BeamCreator.GetSlope(v, frame.CommonWallFrameInfo.FrameV, frame.IsBottomRotateBySlope(bottomSeg));
 
-                    if (setSpecificSlope)
+                    if (forceAdd)
                         BeamCreator.SetBottomSlope(beam, v, frame.CommonWallFrameInfo.FrameV, frame.IsBottomRotateBySlope(bottomSeg), false, false, true);
                     // Unlike SLOPE_END, a zero start slope is not written, so the parameter keeps
                     // its previous value.

@@ -1,4 +1,5 @@
 using System.Linq;
+using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.Extentions.Serialization;
@@ -52,7 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
             try {
                 // The first pick also yields the wall and its frames through wafs; the frame and
                 // host used below come from it.
-                var studAndFrameHosts = StudSelectionManager.GetSingleStud(_uiDoc, out var wafs);
+                var studAndFrameHosts = StudSelectionManager.GetSingleStud(_uiDoc, out WallAndFrames wafs);
 
                 if (studAndFrameHosts != null) {
                     //пропускаем дуги

@@ -21,6 +21,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
             PickedBeamUid = pickedBeam?.UniqueId;
         }
 
+        /// <summary>The member of the segment that the end was picked on.</summary>
+        public BracingPickedPointInfo(LineBeamAndSegmentUID pickedSegment)
+            : this(pickedSegment?.SegmentBeam)
+        {
+        }
+
         public string PickedBeamUid { get; set; }
 
         public BracePickedType PickedSegmentType { get; set; }
