@@ -11,5 +11,9 @@ namespace ZenveFen.Revit.FramingExtensions4D
         public const FrameHostType WALL = FrameHostType.WallFrame;
 
         public const FrameHostType FLOOR = FrameHostType.FloorFrame;
+
+        public const FrameHostType BASE_PLATE = FrameHostType.BasePlateFrame;
+
+        public const FrameHostType STRUCTURAL_FRAMING = FrameHostType.StructuralFramingFrame;
     }
 }

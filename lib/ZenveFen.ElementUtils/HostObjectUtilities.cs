@@ -21,6 +21,27 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The direction a host rises: up for a wall; for a floor or roof, up the slope of its
+        /// largest top face (of its bottom faces too, where bottom faces are allowed), along Y
+        /// when that face lies flat.
+        /// </summary>
+        public static XYZ GetHostObjectBottomToTopVector(this HostObject host)
+        {
+            if (host is Wall)
+            {
+                return XYZ.BasisZ;
+            }
+            PlanarFace face = host.get_Geometry(new Options()).OfType<Solid>()
+                .SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(f => f.FaceNormal.Z > 1e-9 || (Is_BottomFaceAllowedInVectorCalculations && f.FaceNormal.Z < -1e-9))
+                .OrderByDescending(f => f.Area)
+                .FirstOrDefault();
+            XYZ normal = face == null ? XYZ.BasisZ : (face.FaceNormal.Z < 0 ? face.FaceNormal.Negate() : face.FaceNormal);
+            XYZ uphill = XYZ.BasisZ.Subtract(normal.Multiply(normal.Z));
+            return uphill.GetLength() < 1e-9 ? XYZ.BasisY : uphill.Normalize();
+        }
+
+        /// <summary>
         /// The direction a wall's frame runs from its start to its end: along its location curve
         /// (at the curve's middle); null for a host that is not a wall.
         /// </summary>

@@ -11,6 +11,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         TrussFrame,
         RafterFrame,
         CltFrame,
-        NONE
+        NONE,
+        BasePlateFrame,
+        StructuralFramingFrame
     }
 }

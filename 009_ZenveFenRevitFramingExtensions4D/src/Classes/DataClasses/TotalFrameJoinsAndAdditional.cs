@@ -69,27 +69,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 return null;
             }
-            bool Holds(IProfileCurve segment) => segment?.ProfileCurve?.FramingBeamsMngr?.IsBeamPresent(studUid) == true;
+            bool Holds(ProfileCurve curve) => curve?.FramingBeamsMngr?.IsBeamPresent(studUid) == true;
 
-            object found = manager.GetAllHorizontal().FirstOrDefault(x => Holds(x.CreatedSegment));
+            object found = manager.GetAllHorizontal().FirstOrDefault(x => Holds(x.CreatedSegment?.ProfileCurve));
             if (found != null)
             {
                 type = AdditionalElementType.Horizontal;
                 return found;
             }
-            found = (manager.VerticalSupportStuds ?? new List<AdditionalVerticalAdditionalStudCreateData>()).FirstOrDefault(x => Holds(x?.CreatedSegment));
+            found = (manager.VerticalSupportStuds ?? new List<AdditionalVerticalAdditionalStudCreateData>()).FirstOrDefault(x => Holds(x?.CreatedSegment?.ProfileCurve));
             if (found != null)
             {
                 type = AdditionalElementType.SupportStudVertical;
                 return found;
             }
-            found = (manager.Vertical ?? new List<AdditionalVerticalCreateData>()).FirstOrDefault(x => Holds(x?.CreatedSegment));
+            found = (manager.Vertical ?? new List<AdditionalVerticalCreateData>()).FirstOrDefault(x => Holds(x?.CreatedSegment?.ProfileCurve));
             if (found != null)
             {
                 type = AdditionalElementType.Vertical;
                 return found;
             }
-            found = manager.AdditionalVerticalBlocksManager?.Blocks?.FirstOrDefault(x => Holds(x?.CreatedSegment));
+            found = manager.AdditionalVerticalBlocksManager?.Blocks?.FirstOrDefault(x => Holds(x?.CreatedSegment?.ProfileCurve));
             if (found != null)
             {
                 type = AdditionalElementType.VerticalBlock;

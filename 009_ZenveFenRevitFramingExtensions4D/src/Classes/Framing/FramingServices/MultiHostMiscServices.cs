@@ -257,7 +257,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 if (ShortWallEndUpdate)
                                 {
                                     FramingUpdater.StartProgress(true);
-                                    framingUpdater.PrepareSplitInfo();
+                                    framingUpdater.PrepareSplitInfo(null);
                                     // The real opening boxes are computed first because
                                     // GetOpeningBoxes takes them as input, and this call also sets
                                     // the protection bounds used afterwards.
@@ -305,7 +305,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 if (ShortWallEndUpdate && seg.ConnectionConfig.PlatesSplitInfo.LengthenIsZero())
                                 {
                                     FramingUpdater.StartProgress(true);
-                                    framingUpdater.UpdateSideSegments(framingUpdater._frame,_shortUpdate:true, ShortWallEndUpdate);
+                                    framingUpdater.UpdateSideSegments(framingUpdater._frame, true, ShortWallEndUpdate);
                                     framingUpdater.GetFrameMarker().SetFrameSideSegmentsMarks(framingUpdater._frame);
                                     ShortUpdate(doc, framingUpdater);
                                     // This is checked after ShortUpdate has already persisted the

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Taskbars;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 
 
