@@ -6,12 +6,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.PlateLayerInfo;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
+using ZenveFen.Revit.FramingExtensions4D.Forms.VM;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Revit.Extentions;
-using ZenveFen.Revit.Extentions.Version;
-using ZenveFen.Revit.Extentions.Version.Exceptions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -25,6 +23,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Drawing;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
