@@ -368,7 +368,7 @@ namespace ZenveFen.Geometry
         /// the plane moves onto it. With extendToPlane, a line wholly in front has its nearer end
         /// brought onto the plane.
         /// </summary>
-        public static Line TrimLineToPlane(Line line, Plane plane, bool extendToPlane)
+        public static Line TrimLineToPlane(this Line line, Plane plane, bool extendToPlane)
         {
             var point = LinePlaneIntersectionPoint(line, plane);
             if (point == null) return line;

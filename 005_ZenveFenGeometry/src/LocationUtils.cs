@@ -85,6 +85,20 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// Sets the curve of an element placed along a curve unless it already lies there; true when
+        /// the curve was set.
+        /// </summary>
+        public static bool SetLocationCurveCurveIfCurvesDiffers(this Element element, Curve curve)
+        {
+            if (element?.Location is LocationCurve location && curve != null && !location.Curve.IsCurvesEqual(curve))
+            {
+                location.Curve = curve;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// True for an element placed by a point.
         /// </summary>
         public static bool IsElementPointBased(Element element)

@@ -42,6 +42,12 @@ namespace ZenveFen.Geometry
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
         }
 
+        /// <summary>True when the vectors lie along one line, pointing either way (as IsParallel).</summary>
+        public static bool IsCollinearVectors(this XYZ vector1, XYZ vector2, double tolerance = 1e-4)
+        {
+            return Extensions.PointExtensions.IsParallel(vector1, vector2, tolerance);
+        }
+
         public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
         {
             return vector1.CrossProduct(vector2);

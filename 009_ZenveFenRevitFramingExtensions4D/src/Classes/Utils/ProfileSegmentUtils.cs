@@ -584,7 +584,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 		/// The same plane operation is applied to the uncut twin, so both stay aligned. The
 		/// callback and flags are passed through, so a callback can run twice.
 		/// </summary>
-		public static void ShothenLenghenSegmentToPlane(Plane startPlane, ProfileSegment segment, bool bothEnds, bool shorthenCloserPointExactly = false, Action<ProfileSegment, bool> onSegmentLengthenedToPlane = null, bool setLengthenPlaneByStartPlane = false)
+		public static void ShothenLenghenSegmentToPlane(Plane startPlane, ProfileSegment segment, bool bothEnds = false, bool shorthenCloserPointExactly = false, Action<ProfileSegment, bool> onSegmentLengthenedToPlane = null, bool setLengthenPlaneByStartPlane = false)
 		{
 			ShothenLenghenSegmentToPlaneBase(startPlane, segment, bothEnds, shorthenCloserPointExactly, onSegmentLengthenedToPlane, setLengthenPlaneByStartPlane);
 

@@ -34,6 +34,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
             _yPlaceTransformMethod = yPlaceTransformMethod;
         }
 
+        /// <summary>For the frame that the manager frames: its current layer width and its document.</summary>
+        public CustomJoinAnalyzer(CustomConnectionBase connection, WallFramingManager frameManager,
+            Func<double, double> xPlaceTransformMethod = null, Func<double, double> yPlaceTransformMethod = null)
+            : this(connection, frameManager.Frame.GetCurrentLayerWidth(), frameManager.FrameHost.Document, xPlaceTransformMethod, yPlaceTransformMethod)
+        {
+        }
+
         public void InitAxis(XYZ xAxis, XYZ yAxis)
         {
             _xAxis = xAxis;
@@ -107,7 +114,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
         /// The members of a join in a T (a block on a line): laid along the x axis and centred on the
         /// origin, the external side along externalAxis, all moved along y by extraTranslationY.
         /// </summary>
-        public List<CustomJoinItemAnalyzed> AnalyzeT(XYZ origin, XYZ xAxis, XYZ yAxis, XYZ externalAxis, double extraTranslationY)
+        public List<CustomJoinItemAnalyzed> AnalyzeT(XYZ origin, XYZ xAxis, XYZ yAxis, XYZ externalAxis, double extraTranslationY = 0)
         {
             InitAxis(xAxis, yAxis);
             var items = Lay(origin, xAxis, yAxis, externalAxis, extraTranslationY, -1);

@@ -65,7 +65,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
             // because the public overload catches the exception.
             leftRidgeBeamsCreated.ForEach(x =>
             {
-                x.AssignLocationCurve(LineUtils.TrimLineToPlane(x.GetLocationCurveLine(), leftRidgePlane, false), dissallowJoins: _disallowJoins);
+                x.AssignLocationCurve(LineUtils.TrimLineToPlane(x.GetLocationCurveLine(), leftRidgePlane, false), null, null, _disallowJoins);
                 // Each side flag marks the trimmed end, so the end slope is recomputed for the cut
                 // end only.
                 x.SetParameterValue(GLOBAL_PARAMETERS.RIGHT_SIDE, true);
@@ -74,7 +74,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
 
             rightRidgeBeamsCreated.ForEach(x =>
             {
-                x.AssignLocationCurve(LineUtils.TrimLineToPlane(x.GetLocationCurveLine(), rightRidgePlane, false), dissallowJoins: _disallowJoins);
+                x.AssignLocationCurve(LineUtils.TrimLineToPlane(x.GetLocationCurveLine(), rightRidgePlane, false), null, null, _disallowJoins);
                 x.SetParameterValue(GLOBAL_PARAMETERS.LEFT_SIDE, true);
                 x.SetParameterValue(GLOBAL_PARAMETERS.SLOPE_START, BeamCreator.GetSlope(x, _frameManager.Frame.CommonWallFrameInfo.FrameV, true));
             });
@@ -98,7 +98,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
                 {
                     // Example: with three center items, indices 1 and 2 are used. With four,
                     // indices 0 and 1 are used.
-                    if (NumberUtils.IsOdd(allRidgesWithCount.Count))
+                    if (IntegerUtils.IsOdd(allRidgesWithCount.Count))
                     {
                         leftRidgeBeam = allRidgesWithCount[1].Item1;
                         rightRidgeBeam = allRidgesWithCount[2].Item1;

@@ -38,6 +38,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
             return position == JoinItemPossition.InternalSide2 || position == JoinItemPossition.ExternalSide2 || position == JoinItemPossition.CenterSide2;
         }
 
+        /// <summary>Side 1: the left side of a stud, the higher side of a simple ridge.</summary>
+        public static bool IsLeftSideStudOrSimpleRidge(this JoinItemPossition position)
+        {
+            return IsRidgeHigherSide(position);
+        }
+
+        /// <summary>Side 2: the right side of a stud, the lower side of a simple ridge.</summary>
+        public static bool IsRightSideStudOrSimpleRidge(this JoinItemPossition position)
+        {
+            return IsRidgeLowerSide(position);
+        }
+
         public static string GetRidgeTranslation(JoinItemPossition position)
         {
             return Translate(position, "Ridge", "Higher Side", "Lower Side");

@@ -10,7 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
     public class PlateSegmentSyncWithNeeded {
         private readonly Document _doc;
         private readonly bool _canChangeProfileNodes;
-        public PlateSegmentSyncWithNeeded(Document doc, bool canChangeProfileNodes) {
+        public PlateSegmentSyncWithNeeded(Document doc, bool canChangeProfileNodes = false) {
             _doc = doc;
             _canChangeProfileNodes = canChangeProfileNodes;
         }
