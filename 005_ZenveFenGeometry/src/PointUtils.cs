@@ -101,6 +101,17 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The rise that a length taken along the source direction gains across it when followed
+        /// along the destination direction instead (distance times the tangent of the angle between
+        /// them): a flat pair gives 0.
+        /// </summary>
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVectorWhenBothArePerpendicular(this double distance, XYZ source, XYZ destination)
+        {
+            var cos = Math.Min(1.0, Math.Abs(source.Normalize().DotProduct(destination.Normalize())));
+            return distance * Math.Tan(Math.Acos(cos));
+        }
+
+        /// <summary>
         /// The extent along the destination direction of a length taken along the source
         /// direction (a sloped line's horizontal span).
         /// </summary>

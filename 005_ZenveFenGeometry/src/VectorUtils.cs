@@ -176,6 +176,12 @@ namespace ZenveFen.Geometry
             return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
         }
 
+        /// <summary>The unit vector seen from above (its Z left out).</summary>
+        public static XYZ Get2DVector(this XYZ vector)
+        {
+            return Get2DVector(XYZ.Zero, vector);
+        }
+
         /// <summary>
         /// The unit vector from the curve's start to its end seen from above (its Z left out).
         /// </summary>

@@ -16,5 +16,15 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
             if (!symbol.IsActive) symbol.Activate();
             return document.Create.NewFamilyInstance(point, symbol, host, level, structuralType);
         }
+
+        /// <summary>
+        /// Places an instance of a face-based type on the face at the location, its direction along
+        /// the reference direction.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(face, location, referenceDirection, symbol);
+        }
     }
 }

@@ -7,8 +7,10 @@ namespace Autodesk.Revit.DB
         PG_IDENTITY_DATA = -5000100,
         PG_CONSTRUCTION = -5000106,
         PG_GEOMETRY = -5000107,
+        PG_MATERIALS = -5000108,
         PG_ELECTRICAL_CIRCUITING = -5000111,
         PG_DATA = -5000121,
+        PG_TEXT = -5000123,
         PG_ELEMENT_ID_PARAM = -5000240
     }
 }

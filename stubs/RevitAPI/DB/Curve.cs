@@ -96,9 +96,11 @@ namespace Autodesk.Revit.DB
             IsBound = true;
         }
 
-        public virtual void MakeUnbound()
+        /// <summary>Makes the curve unbound and gives it back, as the callers chain it.</summary>
+        public virtual Curve MakeUnbound()
         {
             IsBound = false;
+            return this;
         }
     }
 }

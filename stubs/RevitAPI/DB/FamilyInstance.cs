@@ -32,6 +32,12 @@ namespace Autodesk.Revit.DB
         public System.Collections.Generic.IList<Reference> GetReferences(FamilyInstanceReferenceType referenceType) =>
             _familyReferences.FindAll(r => r.Item2 == referenceType).ConvertAll(r => r.Item1);
 
+        /// <summary>Stand-in: whether the instance's work plane can be flipped (a face-based family), as the host set it.</summary>
+        public bool CanFlipWorkPlane { get; set; }
+
+        /// <summary>Whether the instance's work plane is flipped.</summary>
+        public bool IsWorkPlaneFlipped { get; set; }
+
         public Element Host { get; set; }
 
         /// <summary>The instance this one is nested in, as the host set it; null for one placed on its own.</summary>

@@ -11,6 +11,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         TrussFrame,
         RafterFrame,
         CltFrame,
-        NONE
+        NONE,
+
+        /// <summary>The host type whose details face against the datum normal.</summary>
+        SSET
     }
 }

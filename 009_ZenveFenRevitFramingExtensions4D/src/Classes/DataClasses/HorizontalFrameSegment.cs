@@ -51,9 +51,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         public string RightUID { get; set; }
 
-        public double StartAngleTop { get; set; }
+        public double StartAngleTop;
 
-        public double EndAngleTop { get; set; }
+        public double EndAngleTop;
 
         public double StartRimAngleWithGround { get; set; }
 

@@ -10,12 +10,14 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.V
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Details;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {
@@ -44,7 +46,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         private readonly Func<List<NoggingsManager>, List<NoggingsManager>> _filterNoggingManagers;
         private readonly Func<Curve, AdditionalElementCreateData, Curve> _transformAdditionalSplitCrossedStudsCurve;
 
-        public FrameAsCurveModel(NoggingInfo noggingInfo, Document doc, TotalFrame frame, Plane framePlane,
+        public FrameAsCurveModel(NoggingInfo noggingInfo, Document doc, TotalFrame frame, FrameDatumPlane framePlane,
             WallFramingManager frameManager, FramingUpdater framingUpdater, bool useLongNoggings,
             bool ignoreStudsCreatedByOpenings = false, bool calculateTaper = false, bool isSpanFramingEnabled = false,
             bool calculateTopCover = false, bool calculateDetailsExtensions = false,
@@ -56,7 +58,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             _noggingInfo = noggingInfo ?? new NoggingInfo();
             _doc = doc;
             _frame = frame;
-            _framePlane = framePlane;
+            _framePlane = framePlane?.FramePlane;
             _frameManager = frameManager;
             _framingUpdater = framingUpdater;
             _useLongNoggings = useLongNoggings;

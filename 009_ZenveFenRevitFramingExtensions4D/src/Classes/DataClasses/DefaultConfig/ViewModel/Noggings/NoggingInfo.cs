@@ -155,6 +155,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         }
 
         /// <summary>The array other than the one with the number given (1 or 2).</summary>
+        /// <summary>The configuration type of the frame that the noggings are laid in.</summary>
+        public Config.ConfigurationType GetConfigurationType(TotalFrame frame)
+        {
+            return frame.GetConfigurationType();
+        }
+
         public ArrayNoggings GetOtherArray(int arrayNumber)
         {
             return arrayNumber == 1 ? Array2 : Array1;

@@ -20,6 +20,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             this.LengthenType = lengthenType;
         }
 
+        /// <summary>A plane taken as the lengthen of an end, worked out from the profile.</summary>
+        public static implicit operator EndLengthen(Plane plane)
+        {
+            return plane == null ? null : new EndLengthen(plane);
+        }
+
         public EndLengthen(XYZ normal, XYZ origin, EndLengthenType lengthenType = EndLengthenType.AutoCalculatedFromProfile)
         {
             this.Plane = Plane.CreateByNormalAndOrigin(normal, origin);
