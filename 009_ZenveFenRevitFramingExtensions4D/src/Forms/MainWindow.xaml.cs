@@ -30,7 +30,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Copy;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.AdditionalVerticalBlock;
@@ -86,8 +85,6 @@ using MessageBox = System.Windows.MessageBox;
 using Mui = Ac.Mui;
 using Size = System.Windows.Size;
 using TextBox = System.Windows.Controls.TextBox;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.CacheSettings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.AbstractVisibility;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {
@@ -202,7 +199,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             {
                 try
                 {
-                    var host = frame.CommonWallFrameInfo.GetFrameHost();
+                    var host = frame.CommonWallFrameInfo.GetFrameHost(doc);
                     if (host != null)
                     {
                         var ht1 = ZenveFen.ElementUtils.HostObjectUtilities.GetHostObjectType(host.ParentHost);
@@ -3426,7 +3423,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             {
                 this.Visibility = Visibility.Hidden;
                 _WPF.VerAdditionalElementInfoVm.UpdateFromRuleParameters(_doc, false);
-                var sec = new VerticalSupportPickElementRecalculateOffset(_WPF.Frame.CommonWallFrameInfo.GetFrameHost(_doc).GetFrameManager(_WPF.Frame),
+                var sec = new VerticalSupportPickElementRecalculateOffset(WallFramingManager.GetFrameManager(_WPF.Frame.CommonWallFrameInfo.GetFrameHost(_doc), _WPF.Frame),
                     _WPF.VerAdditionalElementInfoVm._base1 as AdditionalVerticalAdditionalStudCreateData);
 
                 double offs;
