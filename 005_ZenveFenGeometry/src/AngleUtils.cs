@@ -87,9 +87,15 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The angle turned from the first vector to the second about the normal, from 0 to 2pi.
         /// </summary>
-        public static double GetAngleOnPlane(XYZ vector1, XYZ vector2, XYZ normal)
+        public static double GetAngleOnPlane(this XYZ vector1, XYZ vector2, XYZ normal)
         {
             return vector1.AngleOnPlaneTo(vector2, normal);
+        }
+
+        /// <summary>The angle between the vectors, from 0 to pi.</summary>
+        public static double GetAngle(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.AngleTo(vector2);
         }
 
         /// <summary>

@@ -202,6 +202,84 @@ namespace ZenveFen.Geometry
             return (offset - line.Direction * offset.DotProduct(line.Direction)).GetLength();
         }
 
+        /// <summary>
+        /// How far the second line lies from the first, measured along the direction (square to the
+        /// first line): positive when the second lies ahead of the first along the direction.
+        /// </summary>
+        public static double GetDistanceBetweenParallelLinesWithSign(this Curve curve1, Curve curve2, XYZ direction)
+        {
+            var distance = curve1.GetDistanceBetweenParallelLines(curve2);
+            return (curve2.GetEndPoint(0) - curve1.GetEndPoint(0)).DotProduct(direction) < 0 ? -distance : distance;
+        }
+
+        /// <summary>True when the curve has the same end points (in either order) as one of the curves.</summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve, List<Curve> curves)
+        {
+            return curves != null && curves.Any(c => c != null && curve.IsCurvesEqualAnyDirection(c));
+        }
+
+        /// <summary>The points where the curves meet the curve, the first point of each meeting.</summary>
+        public static List<XYZ> GetIntersectionsWithCurves(this List<Curve> curves, Curve curve)
+        {
+            return curves.Select(c => c.GetCurvesIntersectionPoint(curve)).Where(p => p != null).ToList();
+        }
+
+        /// <summary>
+        /// The curves with the lines that lie on one line and touch or overlap joined into one line
+        /// between their farthest points; the other curves as they are.
+        /// </summary>
+        public static List<Curve> ConnectecConnectedParallelCurves(this List<Curve> curves)
+        {
+            var result = curves.Where(c => c != null).ToList();
+            bool joined = true;
+            while (joined)
+            {
+                joined = false;
+                for (int i = 0; i < result.Count && !joined; i++)
+                {
+                    for (int j = i + 1; j < result.Count && !joined; j++)
+                    {
+                        Curve a = result[i], b = result[j];
+                        if (a is Line && b is Line && IsCollinearCurves(a, b)
+                            && (a.GetEndPoints().Any(p => b.IsOnCurve(p, PointTolerance)) || b.GetEndPoints().Any(p => a.IsOnCurve(p, PointTolerance))))
+                        {
+                            result[i] = new List<Curve> { a, b }.ConnectToOneLineByMostDistantPoints();
+                            result.RemoveAt(j);
+                            joined = true;
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The curve split in two at the point, when the point lies on it within the tolerance and
+        /// not on one of its ends; null otherwise. With projectPoint the split is made at the foot of
+        /// the point on the curve, else at the point itself.
+        /// </summary>
+        public static List<Curve> SplitCurve(this Curve curve, XYZ point, double tolerance, bool projectPoint)
+        {
+            var projection = curve.Project(point);
+            if (projection == null || projection.Distance > tolerance)
+            {
+                return null;
+            }
+            var at = projectPoint ? projection.XYZPoint : point;
+            if (at.DistanceTo(curve.GetEndPoint(0)) <= tolerance || at.DistanceTo(curve.GetEndPoint(1)) <= tolerance)
+            {
+                return null;
+            }
+            if (curve is Line)
+            {
+                return new List<Curve> { Line.CreateBound(curve.GetEndPoint(0), at), Line.CreateBound(at, curve.GetEndPoint(1)) };
+            }
+            Curve first = curve.Clone(), second = curve.Clone();
+            first.MakeBound(curve.GetEndParameter(0), projection.Parameter);
+            second.MakeBound(projection.Parameter, curve.GetEndParameter(1));
+            return new List<Curve> { first, second };
+        }
+
         /// <summary>The points of the curves, each tessellated, in turn; a point shared by two curves is kept once.</summary>
         public static List<XYZ> TessellatePointsOfCurves(List<Curve> curves)
         {

@@ -125,6 +125,38 @@ namespace ZenveFen.Geometry
                                     (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
         }
 
+        /// <summary>True when the point lies on the face within the tolerance.</summary>
+        public static bool IsOnFace(this Face face, XYZ point, double tolerance)
+        {
+            return PointUtils.IsPointOnFace(face, point, tolerance);
+        }
+
+        /// <summary>
+        /// The largest of the element's planar faces (as placed) whose outward normal points along
+        /// the direction; null when none does.
+        /// </summary>
+        public static FaceAndTransfom GetBiggestFaceAndTransformByDirection(this Element element, XYZ direction)
+        {
+            return FindPlannarFacesByDirection(direction, element.GetFacesAll(new Options(), true))
+                .OrderByDescending(x => x.Face.Area).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The element's planar faces (as placed) that point along the direction and lie in the
+        /// plane of the largest of them.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesOnBiggestFacePlaneAndTransformByDirection(this Element element, XYZ direction)
+        {
+            var faces = FindPlannarFacesByDirection(direction, element.GetFacesAll(new Options(), true));
+            var biggest = faces.OrderByDescending(x => x.Face.Area).FirstOrDefault();
+            if (biggest == null)
+            {
+                return new List<FaceAndTransfom>();
+            }
+            var plane = biggest.GetPlane();
+            return faces.Where(x => x.GetOrigin().IsPointOnPlane(plane, 1e-6)).ToList();
+        }
+
         /// <summary>The middle of the face: the mean of its corners.</summary>
         public static XYZ GetMiddlePointOfFace(Face face)
         {

@@ -21,6 +21,12 @@ namespace ZenveFen.Geometry
             return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
         }
 
+        /// <summary>True when the point lies on the plane within the tolerance.</summary>
+        public static bool IsPointOnPlane(this XYZ point, Plane plane, double tolerance)
+        {
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= tolerance;
+        }
+
         /// <summary>
         /// True when point lies nearer to the plane than otherPoint, whichever side each is on.
         /// </summary>

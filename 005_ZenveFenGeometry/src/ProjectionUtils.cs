@@ -22,6 +22,12 @@ namespace ZenveFen.Geometry
             return point - plane.Normal * distance;
         }
 
+        /// <summary>The foot of the perpendicular from the point to the plane.</summary>
+        public static XYZ PointProjectionOnPlane(this XYZ point, Plane plane)
+        {
+            return PointProjectionOnPlane(plane, point);
+        }
+
         /// <summary>
         /// The foot of the perpendicular from the point to the line, taken as unbound.
         /// </summary>

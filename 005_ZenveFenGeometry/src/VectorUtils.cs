@@ -15,6 +15,18 @@ namespace ZenveFen.Geometry
             return to - from;
         }
 
+        /// <summary>The vector from the curve's start to its end.</summary>
+        public static XYZ GetVector(this Curve curve)
+        {
+            return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1));
+        }
+
+        /// <summary>The unit vector from the curve's start to its end.</summary>
+        public static XYZ Direction(this Curve curve)
+        {
+            return curve.GetVectorOfCurve();
+        }
+
         /// <summary>The unit vector in the plane of the given normal that is perpendicular to the vector.</summary>
         public static XYZ GetPerpendicularVectorToVectorInPlane(XYZ vector, XYZ planeNormal)
         {
@@ -143,6 +155,12 @@ namespace ZenveFen.Geometry
         public static bool AreEqualInAnyDirection(this XYZ vector1, XYZ vector2)
         {
             return vector1.Normalize().IsVectorsEqualAnySideByPointCompare(vector2.Normalize());
+        }
+
+        /// <summary>As AreEqualInAnyDirection, within the tolerance given.</summary>
+        public static bool AreEqualInAnyDirection(this XYZ vector1, XYZ vector2, double tolerance)
+        {
+            return vector1.Normalize().IsVectorsEqualAnySideByPointCompare(vector2.Normalize(), tolerance);
         }
 
         /// <summary>

@@ -66,6 +66,19 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The thickness of the host: a wall's width, else the width of its type's layers; 0 when
+        /// it has none.
+        /// </summary>
+        public static double GetThickness(this HostObject host)
+        {
+            if (host is Wall wall)
+            {
+                return wall.Width;
+            }
+            return host.GetHostObjectType()?.GetCompoundStructure()?.GetWidth() ?? 0;
+        }
+
+        /// <summary>
         /// The type (wall, floor or roof type) of the host; null when it has none.
         /// </summary>
         public static HostObjAttributes GetHostObjectType(this HostObject host)

@@ -24,7 +24,20 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
         /// </summary>
         public static ProfileCurveModel GetFaceProfileModel(PlanarFace face, XYZ leftToRight, XYZ bottomToTop, bool orientCurves = false)
         {
-            var curves = BaseProfileManager.CalculateProfileFromFace(face).ToList();
+            return GetFaceProfileModel(BaseProfileManager.CalculateProfileFromFace(face), leftToRight, bottomToTop, orientCurves);
+        }
+
+        /// <summary>As the face's model; the face's outline is also given back.</summary>
+        public static ProfileCurveModel GetFaceProfileModel(PlanarFace face, XYZ leftToRight, XYZ bottomToTop, out CurveArray profile, bool orientCurves = false)
+        {
+            profile = BaseProfileManager.CalculateProfileFromFace(face);
+            return GetFaceProfileModel(profile, leftToRight, bottomToTop, orientCurves);
+        }
+
+        /// <summary>The model of a closed outline given as its curves in loop order; see the face's model.</summary>
+        public static ProfileCurveModel GetFaceProfileModel(CurveArray profile, XYZ leftToRight, XYZ bottomToTop, bool orientCurves = false)
+        {
+            var curves = profile.ToList();
             var count = curves.Count;
             var starts = curves.Select(c => c.GetEndPoint(0)).ToList();
             var minU = starts.Min(p => p.DotProduct(leftToRight));
@@ -91,6 +104,58 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 OrderUpwards(left, bottomToTop, orientCurves),
                 OrderUpwards(right, bottomToTop, orientCurves),
                 JoinFromLeft(topRuns, leftToRight));
+        }
+
+        /// <summary>
+        /// The notches that open the bottom of the profile (a door cut into a sheet): each run of
+        /// bottom curves that leaves the lowest bottom level and comes back to it, closed by a line
+        /// along that level. Empty when there is no direction or no such notch.
+        /// </summary>
+        public static List<List<Curve>> CalculateDoorVirtualClosedLoops(ProfileCurveModel profile, XYZ bottomToTop)
+        {
+            var loops = new List<List<Curve>>();
+            var bottom = profile?.BottomCurves;
+            if (bottomToTop == null || bottom == null || bottom.Count == 0)
+                return loops;
+            var level = bottom.Min(c => LowestOf(c, bottomToTop));
+            bool OnLevel(XYZ p) => System.Math.Abs(p.DotProduct(bottomToTop) - level) < Tolerance;
+            // The curves are turned to run one after another, whichever way they run on the face.
+            var chain = new List<Curve>();
+            for (int i = 0; i < bottom.Count; i++)
+            {
+                var curve = bottom[i];
+                var joint = i > 0 ? chain[i - 1].GetEndPoint(1) : null;
+                var reverse = joint != null
+                    ? curve.GetEndPoint(1).DistanceTo(joint) < curve.GetEndPoint(0).DistanceTo(joint)
+                    : bottom.Count > 1 && Distance(curve.GetEndPoint(0), bottom[1]) < Distance(curve.GetEndPoint(1), bottom[1]);
+                chain.Add(reverse ? curve.CreateReversed() : curve);
+            }
+            List<Curve> notch = null;
+            foreach (var curve in chain)
+            {
+                XYZ start = curve.GetEndPoint(0), end = curve.GetEndPoint(1);
+                if (notch == null && OnLevel(start) && !OnLevel(end))
+                    notch = new List<Curve>();
+                if (notch == null)
+                    continue;
+                notch.Add(curve);
+                if (OnLevel(end))
+                {
+                    var foot = notch[0].GetEndPoint(0);
+                    if (foot.DistanceTo(end) > Tolerance)
+                    {
+                        notch.Add(Line.CreateBound(end, foot));
+                        loops.Add(notch);
+                    }
+                    notch = null;
+                }
+            }
+            return loops;
+        }
+
+        private static double Distance(XYZ point, Curve curve)
+        {
+            return System.Math.Min(point.DistanceTo(curve.GetEndPoint(0)), point.DistanceTo(curve.GetEndPoint(1)));
         }
 
         private static bool IsAlong(Curve curve, XYZ direction, XYZ across)

@@ -38,7 +38,7 @@ namespace ZenveFen.WorkshopDrawings.Model
             return elements.Select(e => GetFromElementByDirection(e, direction)).ToList();
         }
 
-        public static TwoBoundingPlanes GetFromElementByDirection(Element element, XYZ direction)
+        public static TwoBoundingPlanes GetFromElementByDirection(this Element element, XYZ direction)
         {
             try
             {

@@ -15,6 +15,15 @@ namespace ZenveFen.ElementUtils.CutUtils
         /// </summary>
         public static bool CUT_SPLIT_FACES = true;
 
+        /// <summary>Cuts the element with the voids of the family instance, when it is not cut by them yet.</summary>
+        public static void CutWithVoid(Element element, FamilyInstance cuttingInstance)
+        {
+            if (!InstanceVoidCutUtils.InstanceVoidCutExists(element, cuttingInstance))
+            {
+                InstanceVoidCutUtils.AddInstanceVoidCut(element.Document, element, cuttingInstance);
+            }
+        }
+
         /// <summary>
         /// Takes away every solid cut between a member of the first list and a member of the second
         /// (either way round); a member is never paired with itself.

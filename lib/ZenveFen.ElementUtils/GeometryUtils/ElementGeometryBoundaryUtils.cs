@@ -42,7 +42,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         /// and along the third (min2, max2); ties are broken along the normal.
         /// </summary>
         public static void GetMostDistantPointsOfElement(this Element element, XYZ firstDirection, XYZ normal, XYZ thirdDirection,
-            ref XYZ min1, ref XYZ max1, ref XYZ min2, ref XYZ max2)
+            out XYZ min1, out XYZ max1, out XYZ min2, out XYZ max2)
         {
             var points = element.GetAllPointsInGeometry();
             GetMostDistantPoints(points, firstDirection, normal, thirdDirection, out min1, out max1);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -165,6 +166,31 @@ namespace ZenveFen.ElementUtils.PartUtilities
                 var makers = pieces.Select(id => PartUtils.GetAssociatedPartMaker(doc, id)).Where(m => m != null).Select(m => m.Id).ToList();
                 doc.Delete(pieces.Concat(makers).Concat(new[] { maker.Id }).Distinct().ToList());
             }
+        }
+
+        /// <summary>
+        /// Takes back the divisions that the part came from: the part they started from (its
+        /// top-most part) is whole again, its divided pieces and what divided them are deleted. The
+        /// callback is given the top-most part, which is returned.
+        /// </summary>
+        public static Part ResetSinglePart(this Part part, Action<Part> mostTopPart = null)
+        {
+            var top = part?.GetPartsMostParentPart();
+            var doc = top?.Document;
+            if (doc == null)
+            {
+                return part;
+            }
+            var pieces = PartUtils.GetAssociatedParts(doc, top.Id, true, true).ToList();
+            var makers = pieces.Concat(new[] { top.Id })
+                .Select(id => PartUtils.GetAssociatedPartMaker(doc, id)).Where(m => m != null).Select(m => m.Id);
+            var toDelete = pieces.Concat(makers).Distinct().ToList();
+            if (toDelete.Count > 0)
+            {
+                doc.Delete(toDelete);
+            }
+            mostTopPart?.Invoke(top);
+            return top;
         }
 
         /// <summary>The part's height: the vertical extent of its solids.</summary>

@@ -170,6 +170,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark
             return st == StudType.TopCover || st == StudType.BottomPad;
         }
 
+        /// <summary>
+        /// The plate that a top cover or bottom pad lies on: the top plate or the bottom plate.
+        /// </summary>
+        public static StudType GetTopBottomPlateFromPadCover(this StudType st)
+        {
+            return st == StudType.TopCover ? StudType.TopStud : st == StudType.BottomPad ? StudType.BottomStud : st;
+        }
+
         public static bool IsBottomPlateOrBottomPad(StudType st)
         {
             return st == StudType.BottomStud || st == StudType.BottomPad;

@@ -27,6 +27,7 @@ using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.Utilities;
+using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.ElementUtils.PartUtilities;
@@ -114,8 +115,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
             // be treated as a part end.
             if(frameHost.ParentHost is Wall wall) {
                 CoreConnectionInfo.GetWallStartEndPoints(wall, out int startIndex, out int endIndex);
-                startJoinInfo = WallCoreConnectionUtilities.GetWallJoinTypeExtendedRefactored(frameHost.Document, wall,null, startIndex);
-                endJoinInfo = WallCoreConnectionUtilities.GetWallJoinTypeExtendedRefactored(frameHost.Document, wall, null, endIndex);
+                startJoinInfo = WallCoreConnectionUtilities.GetWallJoinTypeExtendedRefactored(frameHost.Document, wall,null, startIndex, 0);
+                endJoinInfo = WallCoreConnectionUtilities.GetWallJoinTypeExtendedRefactored(frameHost.Document, wall, null, endIndex, 0);
                 if(!WallJoinInfo.Is90DegreeConnection(startJoinInfo)
                     &&!WallJoinInfo.IsZeroOr180DegreeConnection(startJoinInfo)) {
                     startJoinInfo.SetV();
@@ -1374,7 +1375,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
                         markParameters =
                             this._markConf.GetMarkParameters(StudType.Sheeting2);
                     }
-                    markParameters.FramingLayer = FrameLayerType.Sheeting.GetDescription();
+                    markParameters.FramingLayer = Hlp.GetDescription(FrameLayerType.Sheeting);
                     if(isCoreParts) {
                         markParameters = 
                             _markConf.GetMarkParameters(StudType.MainFramePart);

@@ -124,7 +124,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
 
                         // No progress is started here, and dimensions are not recalculated for
                         // this single split.
-                        updater.UpdateFrame(frame, startProgress:false, calculateDimensions:false);
+                        updater.UpdateFrame(frame, startProgress:false);
                     }
                 }
             }

@@ -2684,7 +2684,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
 
-        public static bool IsBuildInPlace(Element element)
+        public static bool IsBuildInPlace(this Element element)
         {
             return FramingParameterUtils.GetParameterValueAsBooleanNotNullable(element, GLOBAL_PARAMETERS.BUILD_IN_PLACE);
         }

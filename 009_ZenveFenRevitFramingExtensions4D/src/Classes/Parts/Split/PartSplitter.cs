@@ -87,7 +87,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 					foreach (WallAndFrames wallAndFrames in selectedWalls)
 					{
 
-						Classes.Parts.Split.Strategies.TConnectedWallsPartCreator.CreatePartsForTConnectedWallToThisWall(wallAndFrames);
+						Classes.Parts.Split.TConnectedWallsPartCreator.CreatePartsForTConnectedWallToThisWall(wallAndFrames);
 
 						Progress.SetStatus(progressCaption + Environment.NewLine + string.Format(Localization.GetString("messageSplitingframeHostParts"),++count, selectedWalls.Count, wallAndFrames.FrameHost.ParentHost.GetMark()));
 
@@ -136,7 +136,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 						{
 
 
-							SelectedFrameHostLayersConfig = FrameHostTypes.HostObjectAttrbutesAndLayerInfo
+							SelectedFrameHostLayersConfig = Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes.HostObjectAttrbutesAndLayerInfo
 								.GetHostObjectLinkInfoUpdatedLightweightVersion(wallAndFrames.FrameHost.ParentHost.GetHostObjectType(), null);
 							if (SelectedFrameHostLayersConfig != null)
 							{
@@ -266,7 +266,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 
 				wallAndFrames.Frames = (hostObject as HostObject).GetTotalFramesFromElement();
 
-				SelectedFrameHostLayersConfig = FrameHostTypes.HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(wallAndFrames.FrameHost
+				SelectedFrameHostLayersConfig = Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes.HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(wallAndFrames.FrameHost
 					.ParentHost.GetHostObjectType(), null);
 				if (SelectedFrameHostLayersConfig != null)
 				{
@@ -1017,7 +1017,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 								// planesBound separates curves ending on the bound planes from
 								// curves that run through the whole span. Both kinds are trimmed
 								// to the bound and used.
-								if (bp.IsLineBetweenBounds(divisionCurvesBit.SplitCurve as Line, ref planesBound))
+								if (bp.IsLineBetweenBounds(divisionCurvesBit.SplitCurve as Line, out planesBound))
 								{
 									if (planesBound)
 									{
@@ -1052,8 +1052,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 									XYZ max2 = null;
 
 									part.GetMostDistantPointsOfElement(FrameHost.Fv.LeftToRight, FrameHost.Fv.Normal,
-										FrameHost.Fv.BottomToTop, ref min1, ref max1,
-											ref min2, ref max2);
+										FrameHost.Fv.BottomToTop, out min1, out max1,
+											out min2, out max2);
 
 									TwoBoundingPlanes bpPartWidth = new TwoBoundingPlanes
 									{
@@ -1153,7 +1153,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 							foreach (SplittingCurve divisionCurvesBit in verticalDivisionCurves)
 							{
 								if (firstFromBotromBoundingPlane.IsLineBetweenBounds(
-									divisionCurvesBit.SplitCurve as Line, ref planesBound))
+									divisionCurvesBit.SplitCurve as Line, out planesBound))
 								{
 									if (planesBound)
 									{
@@ -1187,8 +1187,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 								XYZ max2 = null;
 
 								part.GetMostDistantPointsOfElement(FrameHost.Fv.LeftToRight, FrameHost.Fv.Normal,
-									FrameHost.Fv.BottomToTop, ref min1, ref max1,
-									ref min2, ref max2);
+									FrameHost.Fv.BottomToTop, out min1, out max1,
+									out min2, out max2);
 
 								TwoBoundingPlanes bpPartWidth = new TwoBoundingPlanes
 								{
@@ -1264,7 +1264,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 						XYZ max2 = null;
 
 						part.GetMostDistantPointsOfElement(FrameHost.Fv.LeftToRight, FrameHost.Fv.Normal,
-							FrameHost.Fv.BottomToTop, ref min1, ref max1, ref min2, ref max2);
+							FrameHost.Fv.BottomToTop, out min1, out max1, out min2, out max2);
 
 						TwoBoundingPlanes bpPartWidth = new TwoBoundingPlanes
 						{
@@ -1319,7 +1319,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 
 						foreach (SplittingCurve divisionCurvesBit in horizontalDivisionCurves)
 						{
-							if (partAndItsBound.Bounds.IsLineBetweenBounds(divisionCurvesBit.SplitCurve as Line, ref planesBound, true))
+							if (partAndItsBound.Bounds.IsLineBetweenBounds(divisionCurvesBit.SplitCurve as Line, out planesBound, true))
 							{
 								if (planesBound)
 								{
@@ -1413,7 +1413,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 					bool intersectsBothPlanes = false;
 
 					IEnumerable<TwoBoundingPlanes> crossedBounds = bounds.Where(x =>
-						x.IsLineBetweenBounds(c.OriginalCurve as Line, ref intersectsBothPlanes, true));
+						x.IsLineBetweenBounds(c.OriginalCurve as Line, out intersectsBothPlanes, true));
 
 					if (crossedBounds.Any())
 					{

@@ -145,7 +145,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 			}
 			string answer = MessageBoxExWPF.Show(
 				boxConfig,
-				new MessageBoxWpfTemplates.SmartAssembliesMessageData() { Zero = message, Tag = "Normal" });
+				new Forms.SmartAssemblies.MessageBoxWpfTemplates.SmartAssembliesMessageData() { Zero = message, Tag = "Normal" });
 			if (Progress.IsShown) {
 				Progress.Show(false);
 			}
@@ -405,7 +405,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 
 				// Clone is made through XML serialization; the plane is reassigned afterward so
 				// both halves share the same plane object.
-				SegmentSplitInfo mirroredSplit = SerializationUtils.Serializer.CloneObjectByXmlSerialization(splits[ii]);
+				SegmentSplitInfo mirroredSplit = ZenveFen.Utilities.SerializationUtils.Serializer.CloneObjectByXmlSerialization(splits[ii]);
 				mirroredSplit.SplitPlane = splits[ii].SplitPlane;
 				var mirroredSetting = setting.GetReversed();
 				mirroredSplit.SetSerializedSetting(SettingsConstants.SplitFromAutoSplitPlateSettings, mirroredSetting);

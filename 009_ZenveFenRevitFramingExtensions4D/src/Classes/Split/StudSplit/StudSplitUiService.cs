@@ -126,7 +126,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                     // unchanged.
                     foreach (var studInstance in studInstances)
                     {
-                        var originalingSegment = VerticalFreeNoggingsFromHorSplitter
+                        var originalingSegment = Framing.Nogging.VerticalFreeNoggingsFromHorSplitter
                             .GetVerticalOriginalSegmentFromSplitedStudInstaceUid(_frame, _uiDoc.Document, studInstance.UniqueId, out var tmpTag2);
 
                         if (originalingSegment != null)

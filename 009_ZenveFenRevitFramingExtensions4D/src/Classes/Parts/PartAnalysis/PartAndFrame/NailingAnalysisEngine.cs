@@ -620,7 +620,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             // point, the splitting-edge offset is used instead of
                                             // the side-edge offset. Vertical members use the
                                             // vertical variant.
-                                            if (partEdge.EdgePositionByProfile == EdgePositionInCurveLoop.Opposite)
+                                            if (partEdge.EdgePositionByProfile == PartEdgePosition.Opposite)
                                             {
                                                 var nailLineMoved = kv.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
 
@@ -657,7 +657,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             lastSideLengthenBy = -distToSideEdge;
 
                                             #region Stud specific
-                                            if (partEdge.EdgePositionByProfile == EdgePositionInCurveLoop.Opposite)
+                                            if (partEdge.EdgePositionByProfile == PartEdgePosition.Opposite)
                                             {
                                                 var nailLineMoved = kv.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
 
@@ -762,7 +762,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
             XYZ closesPointInCurves = null;
             ElementGeometryBoundaryUtils.GetMostDistantPointsOfCurves(doc, allCurves, measureVector, ref fartherstPointInCurves, ref closesPointInCurves);
 
-            var ret = PointUtils.GetDistance(fartherstPointInCurves, closesPointInCurves, measureVector, basePoint: 0);
+            var ret = PointUtils.GetDistance(fartherstPointInCurves, closesPointInCurves, measureVector, 0);
 
             return ret;
         }

@@ -8,5 +8,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
         SideEdge,
         Internal,
         InnerLoopEdge,
+        Opposite,
     }
 }

@@ -228,8 +228,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Modify
             {
                 // Returns null if the prompt gives no Part, for example on cancel.
                 var userPartChoice = SelectionUtils.PromptUserToSelectInModel(_uiDoc, ObjectType.Element,
-                    _selectionFilter, caption: FramingLocalizationUtils.GetString("globalCaptionSelectPart"),
-                    isSelectionRequired: true) as Part;
+                    _selectionFilter, FramingLocalizationUtils.GetString("globalCaptionSelectPart")) as Part;
                 if (userPartChoice != null)
                     part = userPartChoice;
 

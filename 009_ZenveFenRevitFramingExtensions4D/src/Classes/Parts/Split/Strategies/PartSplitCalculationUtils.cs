@@ -52,7 +52,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 					if (!divisionOffset.IsDoublesEqual(0))
 					{
 						var offset = Transform.CreateTranslation(btt * divisionOffset);
-						curve = curve.CreateTransformed(offset);
+						curve = (Line)curve.CreateTransformed(offset);
 						var offsetRawPoint = offsetPoint + btt * divisionOffset;
 						// The offset line is kept only while it is still on the maxPnt side of
 						// minPnt; a line at or past minPnt would fall outside the part.
@@ -69,7 +69,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 					{
 						var offset2 = Transform.CreateTranslation(btt * dimensions.Length);
 
-						curve = curve.CreateTransformed(offset2);
+						curve = (Line)curve.CreateTransformed(offset2);
 
 						// offsetPoint advances only on accepted lines, while curve is moved before
 						// the check; this is harmless because the loop breaks right after.

@@ -39,7 +39,7 @@ public class NearestStudFinder : INearestStudFinder
         public NearestStudFinder(TotalFrame frame,Document doc)
         {
             _doc = doc;
-            _studSegments = frame.GetStudAndAdditionalStudSegmentsSortedFromStart(_doc);
+            _studSegments = frame.GetStudAndAdditionalStudSegmentsSortedFromStart(_doc, null);
         }
         
         /// <summary>
@@ -89,7 +89,7 @@ public class NearestVerticalElementFinder : INearestStudFinder
         public NearestVerticalElementFinder(TotalFrame frame,Document doc)
         {
             _doc = doc;
-            _studSegments = frame.GetVerticalSegmentToExtendOpeningsTo(doc);
+            _studSegments = ExtendOpeningUtils.GetVerticalSegmentToExtendOpeningsTo(frame, doc);
         }
         
         public Line FindNearest(XYZ point, XYZ side)

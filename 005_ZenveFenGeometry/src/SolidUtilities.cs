@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.Geometry
+{
+    /// <summary>
+    /// Solids made from profiles: a closed outline of curves swept along a direction.
+    /// </summary>
+    public static class SolidUtilities
+    {
+        /// <summary>
+        /// The closed outline swept from its plane by the depth along the direction; null when there
+        /// is no outline.
+        /// </summary>
+        public static Solid GetInflatedSolid(this List<Curve> curves, XYZ extrusionDir, double depth)
+        {
+            if (curves == null || curves.Count == 0)
+            {
+                return null;
+            }
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(curves) }, extrusionDir, depth);
+        }
+
+        /// <summary>The pieces of the curves that lie inside the solid.</summary>
+        public static List<Curve> TrimCurvesBySolid(this Solid solid, List<Curve> curves)
+        {
+            var options = new SolidCurveIntersectionOptions { ResultType = SolidCurveIntersectionMode.CurveSegmentsInside };
+            var inside = new List<Curve>();
+            foreach (var curve in curves.Where(c => c != null))
+            {
+                var intersection = solid.IntersectWithCurve(curve, options);
+                for (int i = 0; i < intersection.SegmentCount; i++)
+                {
+                    inside.Add(intersection.GetCurveSegment(i));
+                }
+            }
+            return inside;
+        }
+
+        /// <summary>
+        /// The closed outline swept by the depth to both sides of its plane along the direction (a
+        /// solid twice the depth thick, the outline in its middle); null when there is no outline.
+        /// </summary>
+        public static Solid GetInflatedSolidBothSidesOfExtrusionDir(this List<Curve> curves, XYZ extrusionDir, double depth = 1.0)
+        {
+            if (curves == null || curves.Count == 0)
+            {
+                return null;
+            }
+            var back = Transform.CreateTranslation(extrusionDir.Normalize().Negate() * depth);
+            return curves.Select(c => c.CreateTransformed(back)).ToList().GetInflatedSolid(extrusionDir, 2 * depth);
+        }
+    }
+}
