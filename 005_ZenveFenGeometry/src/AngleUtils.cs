@@ -121,6 +121,12 @@ namespace ZenveFen.Geometry
             return Math.Abs(Math.IEEERemainder(angle, Math.PI)) < AngleTolerance;
         }
 
+        /// <summary>True for an angle of 0, pi or 2pi (in radians), within the tolerance.</summary>
+        public static bool Is0Or180Or360Angle(this double angle)
+        {
+            return Is0Or180(angle);
+        }
+
         public static bool IsAngle90(double angle)
         {
             return Math.Abs(angle - Math.PI / 2) < AngleTolerance;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZenveFen.CollectionExtensions
 {
@@ -28,6 +29,14 @@ namespace ZenveFen.CollectionExtensions
                     yield return item;
                 }
             }
+        }
+
+        /// <summary>
+        /// The items that match, in order, as a list.
+        /// </summary>
+        public static List<T> FindAllExt<T>(this IEnumerable<T> source, Func<T, bool> match)
+        {
+            return source.Where(match).ToList();
         }
 
         /// <summary>

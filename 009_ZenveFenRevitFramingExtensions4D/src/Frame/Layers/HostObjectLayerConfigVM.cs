@@ -60,6 +60,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Frame.Layers
 
         public bool? HidePartsOfThisLayer { get; set; } = false;
 
+        /// <summary>Whether the frame of this layer splits the sheathing of the layers beside it.</summary>
+        public bool SplitSheathingByThisLayer { get; set; } = true;
+
         public LayerConfigurationLinking ConfigurationLinkWithLayer { get; set; } = LayerConfigurationLinking.Linking_NoLink;
 
         /// <summary>Set when the user set the configuration to none in the window now open; not kept.</summary>

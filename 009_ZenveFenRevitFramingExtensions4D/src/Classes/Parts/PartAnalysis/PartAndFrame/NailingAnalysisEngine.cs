@@ -518,7 +518,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             var cropped = new List<Curve>();
                                             foreach (var item in ab.NailingSource.NailingCurves)
                                             {
-                                                var proj = item.LineProjectationOnLine(cloned);
+                                                var proj = item.LineProjectationOnLine((Line)cloned);
                                                 if (item != null)
                                                 {
                                                     cropped.Add(proj);
