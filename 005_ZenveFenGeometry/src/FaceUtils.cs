@@ -157,6 +157,18 @@ namespace ZenveFen.Geometry
             return faces.Where(x => x.GetOrigin().IsPointOnPlane(plane, 1e-6)).ToList();
         }
 
+        /// <summary>
+        /// The planar faces whose normal, carried by the transform (none: as they are), points along
+        /// the direction or against it.
+        /// </summary>
+        public static List<Face> FindFacesByDirectionAndNegate(XYZ direction, Transform transform, List<Face> faces)
+        {
+            XYZ normalized = direction.Normalize();
+            return faces.Where(x => x is PlanarFace planar &&
+                                    (transform ?? Transform.Identity).OfVector(planar.FaceNormal).Normalize() is XYZ n &&
+                                    (n.IsAlmostEqualTo(normalized) || n.IsAlmostEqualTo(normalized.Negate()))).ToList();
+        }
+
         /// <summary>The middle of the face: the mean of its corners.</summary>
         public static XYZ GetMiddlePointOfFace(Face face)
         {
