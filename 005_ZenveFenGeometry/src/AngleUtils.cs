@@ -87,9 +87,15 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The angle turned from the first vector to the second about the normal, from 0 to 2pi.
         /// </summary>
-        public static double GetAngleOnPlane(XYZ vector1, XYZ vector2, XYZ normal)
+        public static double GetAngleOnPlane(this XYZ vector1, XYZ vector2, XYZ normal)
         {
             return vector1.AngleOnPlaneTo(vector2, normal);
+        }
+
+        /// <summary>The angle between the vectors, from 0 to pi.</summary>
+        public static double GetAngle(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.AngleTo(vector2);
         }
 
         /// <summary>
@@ -113,6 +119,12 @@ namespace ZenveFen.Geometry
         public static bool Is0Or180(double angle)
         {
             return Math.Abs(Math.IEEERemainder(angle, Math.PI)) < AngleTolerance;
+        }
+
+        /// <summary>True for an angle of 0, pi or 2pi (in radians), within the tolerance.</summary>
+        public static bool Is0Or180Or360Angle(this double angle)
+        {
+            return Is0Or180(angle);
         }
 
         public static bool IsAngle90(double angle)

@@ -12,6 +12,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         RafterFrame,
         CltFrame,
         NONE,
+
+        /// <summary>The host type whose details face against the datum normal.</summary>
+        SSET,
         BasePlateFrame,
         StructuralFramingFrame
     }
