@@ -1,3 +1,4 @@
+using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using ZenveFen.ElementUtils;
@@ -24,6 +25,19 @@ namespace ZenveFen.ElementExtentions
         public UIDocument ActiveUiDocument => UiDoc;
 
         public Document CurrentProjectDocument => Doc;
+
+        /// <summary>The file of the active document; empty when it was never saved.</summary>
+        public string CurrentProjectPath => Doc?.PathName ?? string.Empty;
+
+        /// <summary>The folder of the active document's file.</summary>
+        public string CurrentProjectDirectory => Path.GetDirectoryName(CurrentProjectPath);
+
+        /// <summary>The active document's file name without its extension, or its title when it was never saved.</summary>
+        public string CurrentProjectFileNameWithoutExtension =>
+            string.IsNullOrEmpty(CurrentProjectPath) ? Doc?.Title : Path.GetFileNameWithoutExtension(CurrentProjectPath);
+
+        /// <summary>The name in the active document's project information.</summary>
+        public string ProjectInformationName => Doc?.ProjectInformation?.Name ?? string.Empty;
 
         /// <summary>The unit system (metric or imperial) of the active document.</summary>
         public DisplayUnit DisplayUnitSystem => Doc.DisplayUnitSystem;

@@ -21,5 +21,13 @@ namespace ZenveFen.ElementExtentions
             }
             return valid;
         }
+
+        /// <summary>
+        /// The name with each character that file names can't hold replaced by '_'.
+        /// </summary>
+        public static string FixFileNameValid(string fileName)
+        {
+            return string.Join("_", (fileName ?? string.Empty).Split(Path.GetInvalidFileNameChars()));
+        }
     }
 }

@@ -27,5 +27,15 @@ namespace ZenveFen.Utilities
             }
             return new string(fileName.Select(c => c < ' ' || InvalidFileNameChars.Contains(c) ? '_' : c).ToArray());
         }
+
+        /// <summary>
+        /// Reads the first run of digits in the text into number; false, and number unchanged,
+        /// when the text holds none.
+        /// </summary>
+        public static bool ExtractIntegerFromString(string text, ref int number)
+        {
+            string digits = new string((text ?? string.Empty).SkipWhile(c => !char.IsDigit(c)).TakeWhile(char.IsDigit).ToArray());
+            return digits.Length > 0 && int.TryParse(digits, out number);
+        }
     }
 }

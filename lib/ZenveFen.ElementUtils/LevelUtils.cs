@@ -30,5 +30,11 @@ namespace ZenveFen.ElementUtils
             }
             return level;
         }
+
+        /// <summary>The name of the level the element stands on (see GetLevel); null when there is none.</summary>
+        public static string GetLevelName(this Element element)
+        {
+            return element.GetLevel()?.Name;
+        }
     }
 }

@@ -31,6 +31,44 @@ namespace ZenveFen.Geometry.Extensions
             return Line.CreateBound(plane.Project(line.GetEndPoint(0)), plane.Project(line.GetEndPoint(1)));
         }
 
+        /// <summary>
+        /// Where the line crosses the plane: within its bounds, or anywhere along it with
+        /// asUnbound (an unbound line always so); null when it does not cross or runs parallel.
+        /// </summary>
+        public static XYZ Intersect(this Plane plane, Curve curve, bool asUnbound = false)
+        {
+            XYZ start = curve.IsBound ? curve.GetEndPoint(0) : ((Line)curve).Origin;
+            XYZ direction = curve.IsBound ? curve.GetEndPoint(1) - start : ((Line)curve).Direction;
+            double across = plane.Normal.DotProduct(direction);
+            if (System.Math.Abs(across) < 1e-9)
+            {
+                return null;
+            }
+            double t = plane.Normal.DotProduct(plane.Origin - start) / across;
+            if (!asUnbound && curve.IsBound && (t < -1e-9 || t > 1 + 1e-9))
+            {
+                return null;
+            }
+            return start + direction * t;
+        }
+
+        /// <summary>
+        /// The unbound line where the two planes meet; null when they are parallel.
+        /// </summary>
+        public static Line Intersect(this Plane plane, Plane other)
+        {
+            XYZ direction = plane.Normal.CrossProduct(other.Normal);
+            if (direction.GetLength() < 1e-9)
+            {
+                return null;
+            }
+            double d1 = plane.Normal.DotProduct(plane.Origin);
+            double d2 = other.Normal.DotProduct(other.Origin);
+            XYZ point = (other.Normal.CrossProduct(direction) * d1 + direction.CrossProduct(plane.Normal) * d2) /
+                        direction.DotProduct(direction);
+            return Line.CreateUnbound(point, direction.Normalize());
+        }
+
         private static bool IsBelow(Plane plane, Line line)
         {
             return line.IsBound &&

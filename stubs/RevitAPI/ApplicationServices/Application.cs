@@ -21,6 +21,14 @@ namespace Autodesk.Revit.ApplicationServices
         /// <summary>The shortest curve that Revit makes, in feet (1/32 inch and a little more).</summary>
         public double ShortCurveTolerance => 0.00256026455729167;
 
+        /// <summary>The name of the user signed in to Revit.</summary>
+        public string Username { get; set; } = Environment.UserName;
+
+        /// <summary>The product name and version, as Revit gives it.</summary>
+        public string VersionName { get; set; } = "Autodesk Revit 2018";
+
+        public string VersionNumber { get; set; } = "2018";
+
         /// <summary>The add-in whose code runs now; the host sets it before it calls the add-in.</summary>
         public AddInId ActiveAddInId { get; set; }
 
