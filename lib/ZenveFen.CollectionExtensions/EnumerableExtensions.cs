@@ -31,6 +31,22 @@ namespace ZenveFen.CollectionExtensions
         }
 
         /// <summary>
+        /// The items that match, in the order of the source (as List.FindAll, for any sequence).
+        /// </summary>
+        public static List<T> FindAllExt<T>(this IEnumerable<T> source, Predicate<T> match)
+        {
+            List<T> result = new List<T>();
+            foreach (T item in source)
+            {
+                if (match(item))
+                {
+                    result.Add(item);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
         /// Runs the action on each item, in order.
         /// </summary>
         public static void ForEachExt<T>(this IEnumerable<T> source, Action<T> action)

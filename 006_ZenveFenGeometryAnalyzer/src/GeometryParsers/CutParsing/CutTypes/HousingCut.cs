@@ -2,22 +2,10 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 {
     /// <summary>
     /// A housing: a pocket CutDepth deep into one side, CutLenght long along the beam and CutWidth
-    /// across it, DistanceFromReferenceSide from the side's reference edge.
+    /// across it, DistanceFromReferenceSide from the side's reference edge. The exporters read it
+    /// as the seat cut that it is cut like.
     /// </summary>
-    public class HousingCut : CutBase
+    public class HousingCut : SeatCut
     {
-        public double Angle { get; set; }
-
-        public double Bevel { get; set; }
-
-        public double CutDepth { get; set; }
-
-        public double CutLenght { get; set; }
-
-        public double CutWidth { get; set; }
-
-        public double DistanceFromReferenceSide { get; set; }
-
-        public double RotationAngle { get; set; }
     }
 }
