@@ -42,6 +42,12 @@ namespace ZenveFen.ElementExtentions
         /// <summary>The unit system (metric or imperial) of the active document.</summary>
         public DisplayUnit DisplayUnitSystem => Doc.DisplayUnitSystem;
 
+        /// <summary>Regenerates the active document, then redraws its active view.</summary>
+        public void RegenerateWithRefreshActiveView()
+        {
+            UiDoc.RegenerateWithRefreshActiveView();
+        }
+
         /// <summary>Redraws the active view of the active document.</summary>
         public void RefreshActiveView()
         {

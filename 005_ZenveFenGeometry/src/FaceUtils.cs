@@ -125,6 +125,13 @@ namespace ZenveFen.Geometry
                                     (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
         }
 
+        /// <summary>The middle of the face (see GetMiddlePointOfFace), placed by the transform when one is given.</summary>
+        public static XYZ GetFaceCenter(this Face face, Transform transform = null)
+        {
+            XYZ center = GetMiddlePointOfFace(face);
+            return transform == null ? center : transform.OfPoint(center);
+        }
+
         /// <summary>The middle of the face: the mean of its corners.</summary>
         public static XYZ GetMiddlePointOfFace(Face face)
         {

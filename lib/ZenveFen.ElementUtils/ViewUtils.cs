@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 
 namespace ZenveFen.ElementUtils
 {
@@ -9,6 +10,26 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class ViewUtils
     {
+        /// <summary>Selects the element and shows it in the view the user works in.</summary>
+        public static void ShowAndSelectElement(this Element element)
+        {
+            ShowAndSelectElements(new List<Element> { element });
+        }
+
+        /// <summary>Selects the elements (of one document) and shows them in the view the user works in.</summary>
+        public static void ShowAndSelectElements(this List<Element> elements)
+        {
+            List<Element> shown = elements.Where(e => e != null).ToList();
+            if (shown.Count == 0)
+            {
+                return;
+            }
+            List<ElementId> ids = shown.Select(e => e.Id).ToList();
+            var uiDocument = new UIDocument(shown[0].Document);
+            uiDocument.Selection.SetElementIds(ids);
+            uiDocument.ShowElements(ids);
+        }
+
         /// <summary>
         /// The view types of the detail and section families of the document (only those of the
         /// detail family when detailOnly is set).

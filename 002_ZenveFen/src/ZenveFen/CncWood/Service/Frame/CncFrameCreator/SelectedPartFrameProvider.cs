@@ -21,16 +21,16 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameCreator
                 
                 // Each element is expected to be a Part; the as-cast yields null otherwise.
                 var part = element as Part;
-                var hostElement = PartExtensionMethods.GetPartHost(part);
+                var hostElement = PartUtilities.GetPartsHost(part);
 
                 var cncFrame = CncFrame.CreateCncFrameStructure(docH, hostElement, new List<Element>(), new List<Part>() {part});
                 if (cncFrame != null)
                 {
                     // The back face is found with the negated frame normal; its centre anchors the
                     // inner plane PI.
-                    var backFace = PartExtensionMethods.GetPartFrontFace(part, cncFrame.FrameVectors.Normal.Negate());//BackFace                   
+                    var backFace = PartUtilities.GetPartFrontFace(cncFrame.FrameVectors.Normal.Negate(), part);//BackFace                   
                     cncFrame.Layers[0].PI = PlaneUtils.NewPlane(cncFrame.FrameVectors.Normal.Negate(), FaceUtils.GetFaceCenter(backFace, null));
-                    var frontFace = PartExtensionMethods.GetPartFrontFace(part, cncFrame.FrameVectors.Normal);//FrontFace                   
+                    var frontFace = PartUtilities.GetPartFrontFace(cncFrame.FrameVectors.Normal, part);//FrontFace                   
                     // The outer plane PE uses the frame normal through the front face centre, so
                     // PI and PE face opposite ways.
                     cncFrame.Layers[0].PE = PlaneUtils.NewPlane(cncFrame.FrameVectors.Normal, FaceUtils.GetFaceCenter(frontFace, null));

@@ -78,7 +78,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
 					// the centre of its front face.
 					if (item.ParsedFrame.Frame.HostElement is View)
 					{
-						var parsedHost = new FramingHost(part.GetPartHost());
+						var parsedHost = new FramingHost(part.GetPartsHost());
 						var frameVectors = new FrameVectors(parsedHost);
 						if (frameVectors != null)
 						{
