@@ -15,6 +15,18 @@ namespace ZenveFen.Geometry
             return to - from;
         }
 
+        /// <summary>The vector from the curve's start to its end.</summary>
+        public static XYZ GetVector(this Curve curve)
+        {
+            return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1));
+        }
+
+        /// <summary>The unit vector from the curve's start to its end.</summary>
+        public static XYZ Direction(this Curve curve)
+        {
+            return curve.GetVectorOfCurve();
+        }
+
         /// <summary>The unit vector in the plane of the given normal that is perpendicular to the vector.</summary>
         public static XYZ GetPerpendicularVectorToVectorInPlane(XYZ vector, XYZ planeNormal)
         {
@@ -40,6 +52,12 @@ namespace ZenveFen.Geometry
             var unit1 = vector1.Normalize();
             var unit2 = vector2.Normalize();
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
+        }
+
+        /// <summary>True when the vectors lie along one line, pointing either way (as IsParallel).</summary>
+        public static bool IsCollinearVectors(this XYZ vector1, XYZ vector2, double tolerance = 1e-4)
+        {
+            return Extensions.PointExtensions.IsParallel(vector1, vector2, tolerance);
         }
 
         public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
@@ -145,6 +163,12 @@ namespace ZenveFen.Geometry
             return vector1.Normalize().IsVectorsEqualAnySideByPointCompare(vector2.Normalize());
         }
 
+        /// <summary>As AreEqualInAnyDirection, within the tolerance given.</summary>
+        public static bool AreEqualInAnyDirection(this XYZ vector1, XYZ vector2, double tolerance)
+        {
+            return vector1.Normalize().IsVectorsEqualAnySideByPointCompare(vector2.Normalize(), tolerance);
+        }
+
         /// <summary>
         /// The part of the vector that lies in the plane: the vector less its component along the
         /// plane's normal.
@@ -168,6 +192,12 @@ namespace ZenveFen.Geometry
         public static XYZ Get2DVector(this XYZ from, XYZ to)
         {
             return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
+        }
+
+        /// <summary>The unit vector seen from above (its Z left out).</summary>
+        public static XYZ Get2DVector(this XYZ vector)
+        {
+            return Get2DVector(XYZ.Zero, vector);
         }
 
         /// <summary>

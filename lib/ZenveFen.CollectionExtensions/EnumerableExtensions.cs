@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZenveFen.CollectionExtensions
 {
@@ -31,19 +32,11 @@ namespace ZenveFen.CollectionExtensions
         }
 
         /// <summary>
-        /// The items that match, in the order of the source (as List.FindAll, for any sequence).
+        /// The items that match, in order, as a list.
         /// </summary>
-        public static List<T> FindAllExt<T>(this IEnumerable<T> source, Predicate<T> match)
+        public static List<T> FindAllExt<T>(this IEnumerable<T> source, Func<T, bool> match)
         {
-            List<T> result = new List<T>();
-            foreach (T item in source)
-            {
-                if (match(item))
-                {
-                    result.Add(item);
-                }
-            }
-            return result;
+            return source.Where(match).ToList();
         }
 
         /// <summary>
