@@ -16,5 +16,24 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
             if (!symbol.IsActive) symbol.Activate();
             return document.Create.NewFamilyInstance(point, symbol, host, level, structuralType);
         }
+
+        /// <summary>
+        /// Places an instance of the type along the curve (a beam, a brace), on the level.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(curve, symbol, level, structuralType);
+        }
+
+        /// <summary>
+        /// Places an instance of a face-based type on the face at the location, its direction along
+        /// the reference direction.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Face face, XYZ location, XYZ referenceDirection, FamilySymbol symbol)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(face, location, referenceDirection, symbol);
+        }
     }
 }
