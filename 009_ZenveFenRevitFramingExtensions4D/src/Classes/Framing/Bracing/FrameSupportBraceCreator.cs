@@ -5,6 +5,7 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.FrameSupport.Controller;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate.Common;
@@ -109,8 +110,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                     LineBeamAndSegmentUID horizBeam = new LineBeamAndSegmentUID(elementToSupportLc as Line, horizontalSegment?.UID, elementToSupport, StudType.INVALID);
                     LineBeamAndSegmentUID vertBeam = new LineBeamAndSegmentUID(studLc as Line, verticalSegment?.UID, frameStud, StudType.INVALID);
 
-                    var unboundSupportLc = elementToSupportLc.MakeUnbound();
-                    var unBoundStudLc = studLc.MakeUnbound();
+                    var unboundSupportLc = CurveUtils.MakeUnbound(elementToSupportLc);
+                    var unBoundStudLc = CurveUtils.MakeUnbound(studLc);
 
                     var intPoint = IntersectionUtils.GetCurvesIntersectionPoint(unboundSupportLc, unBoundStudLc);
 
