@@ -14,7 +14,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
     /// One end of a frame: the line of the wall end, how the wall joins there (L, T, V, free...)
     /// and the end configuration its studs are framed with.
     /// </summary>
-    public partial class EndFrameSegment : IProfileCurve
+    public partial class EndFrameSegment : VerticalFrameSegment, IProfileCurve
     {
         public EndFrameSegment()
         {
@@ -31,14 +31,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             UID = Guid.NewGuid().ToString();
         }
 
-        public string UID { get; set; }
-
-        public int Number { get; set; }
-
-        public FrameSide Side { get; set; }
-
-        public ProfileCurve ProfileCurve { get; set; }
-
         public FrameEndType EndType { get; set; }
 
         public WallJoinType JoinType { get; set; }
@@ -46,11 +38,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         public VJoinData VJoinData { get; set; }
 
         public RotatableConnectionBase ConnectionConfig { get; set; }
-
-        /// <summary>Uids of the top and bottom profile segments that the end runs between.</summary>
-        public string TopUID { get; set; }
-
-        public string BottomUID { get; set; }
 
         /// <summary>Angle between this wall and the wall it joins at this end.</summary>
         public double AngleBetweenConnectingWalls { get; set; }
@@ -76,11 +63,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return FrameEndTypeUtils.GetCountInYDirectionFirst(EndType) == 0 &&
                    FrameEndTypeUtils.GetCountInYDirectionLast(EndType) == 0 &&
                    FrameEndTypeUtils.GetCountAndSindeInXDirection(EndType, out _) == 0;
-        }
-
-        public List<FamilyInstance> GetAllBeams(Document doc)
-        {
-            return ProfileCurve?.GetAllBeams(doc, true) ?? new List<FamilyInstance>();
         }
 
         /// <summary>A copy of this end's data that keeps the uid and the placed beams of existing.</summary>

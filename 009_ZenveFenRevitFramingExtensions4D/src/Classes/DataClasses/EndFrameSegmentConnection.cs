@@ -73,11 +73,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         public double GetSideStudOffsetSecond() => ConnectionConfig?.SideStudOffsetSecond ?? 0;
 
-        public FamilyInstance GetFirstFramingBeam(Document doc)
-        {
-            return ProfileCurve?.GetAllBeams(doc).FirstOrDefault();
-        }
-
         /// <summary>The end of the wall's location line (0 or 1) that the end of the frame stands at.</summary>
         public int GetWallEnd(Wall wall)
         {

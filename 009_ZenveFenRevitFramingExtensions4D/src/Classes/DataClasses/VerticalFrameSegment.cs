@@ -23,6 +23,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         {
         }
 
+        /// <summary>
+        /// The member that another segment of the frame (a plate, nogging or opening member) stands
+        /// for where a vertical member is asked for: its line and beams.
+        /// </summary>
+        public VerticalFrameSegment(IProfileCurve segment)
+        {
+            ProfileCurve = segment?.ProfileCurve;
+            UID = Guid.NewGuid().ToString();
+        }
+
         public VerticalFrameSegment(Curve curve, int number, FrameSide side)
         {
             ProfileCurve = new ProfileCurve(curve);
