@@ -53,7 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes
         /// <summary>
         /// The box that the curves' end points span, with those points; null for no curves.
         /// </summary>
-        public static ExtendedOutline GetOutlineho(List<Curve> curves)
+        public static ExtendedOutline GetOutlineho(this List<Curve> curves)
         {
             var points = curves?.Where(x => x != null).SelectMany(x => new[] { x.GetEndPoint(0), x.GetEndPoint(1) }).ToList();
             if (points == null || points.Count == 0)

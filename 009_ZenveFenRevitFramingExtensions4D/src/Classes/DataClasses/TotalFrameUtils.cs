@@ -1011,7 +1011,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                             // With sheathing settings and a cripple panel of the FromOpeningType
                             // kind, only beams parallel to the bottom-to-top direction are kept on
                             // the left side. The right side below has no such filter.
-                            if (openingSheathingSettings != null && topCrippleStudsManager.CriplePanelType == ZenveFen.Revit.FramingExtensions4D.Classes.Cripple.Cripple.CripplePanelType.FromOpeningType)
+                            if (openingSheathingSettings != null && topCrippleStudsManager.CriplePanelType == CrippleType.FromOpeningType)
                             {
                                 if (openingSheathingSettings.BottomToTopDirection.IsVectorsEqualAnySide(beam.GetVectorOfElementLocationLine()))
                                 {

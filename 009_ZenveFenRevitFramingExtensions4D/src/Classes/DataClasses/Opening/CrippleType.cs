@@ -15,5 +15,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         [Description("Diagonal")]
         Diagonal,
+
+        [Description("From Opening Type")]
+        FromOpeningType,
     }
 }

@@ -17,7 +17,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
-using SearchInOpeningUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Opening.SearchInOpeningUtils;
+using SearchInOpeningUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search.SearchInOpeningUtils;
 using ProfileSegmentUtils = ZenveFen.Revit.FramingExtensions4D.Classes.Utils.ProfileSegmentUtils;
 using ProfileSegment = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile.ProfileSegment;
 

@@ -2,6 +2,7 @@ using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.SideCutOutOpening;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.WorkshopDrawings.Model;
 using Autodesk.Revit.DB;
@@ -10,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ProfileUtilities = ZenveFen.WorkshopDrawings.Utilities.ProfileUtilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Profile
 {
