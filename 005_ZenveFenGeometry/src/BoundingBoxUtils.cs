@@ -19,6 +19,15 @@ namespace ZenveFen.Geometry
             return clone;
         }
 
+        /// <summary>Makes min the lowest and max the highest of the two corners, coordinate by coordinate.</summary>
+        public static void FixBBoxMinMax(ref XYZ min, ref XYZ max)
+        {
+            XYZ low = new XYZ(System.Math.Min(min.X, max.X), System.Math.Min(min.Y, max.Y), System.Math.Min(min.Z, max.Z));
+            XYZ high = new XYZ(System.Math.Max(min.X, max.X), System.Math.Max(min.Y, max.Y), System.Math.Max(min.Z, max.Z));
+            min = low;
+            max = high;
+        }
+
         /// <summary>Grows the box by the distance on every side, in all three directions.</summary>
         public static void Expand3(this BoundingBoxXYZ box, double distance)
         {

@@ -71,6 +71,16 @@ namespace ZenveFen.Geometry
             return Intersect(line, solids, ref faces);
         }
 
+        /// <summary>
+        /// As GetIntersections, each point with the face it lies on (held with the element).
+        /// </summary>
+        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Curve curve, Element element)
+        {
+            var faces = new List<Face>();
+            List<XYZ> points = GetIntersections(curve, element, ref faces);
+            return points.Select((point, i) => Tuple.Create(point, new FaceAndTransfom(faces[i], Transform.Identity) { Element = element })).ToList();
+        }
+
         private static List<XYZ> Intersect(Curve curve, List<Solid> solids, ref List<Face> faces)
         {
             var hits = new List<(double Parameter, XYZ Point, Face Face)>();

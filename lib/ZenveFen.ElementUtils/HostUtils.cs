@@ -42,6 +42,21 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The elements inserted in the host (doors, windows, openings...), with the shadow inserts
+        /// when asked; none when the element is no host.
+        /// </summary>
+        public static List<Element> GetInserts(Element host, bool includeShadows)
+        {
+            if (!(host is HostObject hostObject))
+            {
+                return new List<Element>();
+            }
+
+            return hostObject.FindInserts(true, includeShadows, true, true)
+                .Select(x => hostObject.Document.GetElement(x)).Where(x => x != null).ToList();
+        }
+
+        /// <summary>
         /// The inserts that the host reports only as shadows (those that lie in it without cutting
         /// it where they stand, as openings of a joined host do).
         /// </summary>

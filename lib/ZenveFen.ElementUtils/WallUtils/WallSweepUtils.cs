@@ -12,6 +12,15 @@ namespace ZenveFen.ElementUtils.WallUtils
         public static bool CheckForWallSeepsAndReveals { get; set; } = true;
 
         /// <summary>
+        /// Whether sweeps or reveals run along the wall; false while the setting is off.
+        /// </summary>
+        public static bool HasSweepsOrReveals(Wall wall)
+        {
+            return wall != null && CheckForWallSeepsAndReveals
+                   && new FilteredElementCollector(wall.Document).OfClass(typeof(WallSweep)).Cast<WallSweep>().Any(x => x.GetHostIds().Contains(wall.Id));
+        }
+
+        /// <summary>
         /// Deletes the sweeps and reveals along the wall (inside the caller's transaction, which
         /// may roll it back); true when there were any. Nothing is looked for while the setting is
         /// off.

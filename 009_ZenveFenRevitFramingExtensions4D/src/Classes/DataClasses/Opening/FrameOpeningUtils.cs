@@ -9,6 +9,7 @@ using ZenveFen.ElementUtils.SystemOpeningUtils;
 using ZenveFen.ElementUtils.WallUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Comparers;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Repository;
@@ -1248,7 +1249,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 							FrameOpening largestOpenings = frameOpeningsOrderedBySize.First();
 
 							FrameOpening firstSelected =
-								ZenveFen.Utilities.SerializationUtils.Serializer.DeserializeXml(ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml<FrameOpening>(largestOpenings), typeof(FrameOpening), true) as FrameOpening;
+								ZenveFen.Utilities.SerializationUtils.Serializer.DeserializeXml(ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(largestOpenings), typeof(FrameOpening), true) as FrameOpening;
 
 							firstSelected.JoinedOpening = new JoinedFrameOpening() { OpeningsInJoin = new List<FrameOpening>() { largestOpenings } };
 
