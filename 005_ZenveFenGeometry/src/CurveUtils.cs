@@ -123,12 +123,6 @@ namespace ZenveFen.Geometry
                 || (start1.IsAlmostEqualTo(end2, PointTolerance) && end1.IsAlmostEqualTo(start2, PointTolerance));
         }
 
-        /// <summary>True when the curve equals one of the curves, in either direction.</summary>
-        public static bool IsCurvesEqualAnyDirection(this Curve curve, List<Curve> curves)
-        {
-            return curves != null && curves.Any(x => x != null && curve.IsCurvesEqualAnyDirection(x));
-        }
-
         /// <summary>
         /// The curve lengthened by the distance at both ends.
         /// </summary>
