@@ -10,6 +10,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Bounding
         [Localized("buttonDeletexx", "Delete Frame End Elements")]
         DeleteFrameEnd = 0,
         [Localized("buttonDeletexx", "Delete Opening Elements")]
-        DeleteOpeningElements = 1
+        DeleteOpeningElements = 1,
+        [Localized("buttonDeletexx", "Trim Frame End and Adjacent Openings")]
+        TrimFrameEndAndAdjacentOpenings = 2
     }
 }

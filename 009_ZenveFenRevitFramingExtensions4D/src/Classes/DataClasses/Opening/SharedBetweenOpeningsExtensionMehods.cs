@@ -69,7 +69,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             joinedSharedBetwens = joinedSharedBetwens.Distinct().ToList();
 
             Line joinedLine;
-            LineByDirectionComparer lineByDirectionComparer = new LineByDirectionComparer(joinedLinePossitionVector);
+            CurveByDirectionComparer lineByDirectionComparer = new CurveByDirectionComparer(joinedLinePossitionVector);
             // The comparer orders the lines along the position vector, and the one it ranks first
             // goes first to JoinLines, so the join does not depend on which line is the current
             // one.

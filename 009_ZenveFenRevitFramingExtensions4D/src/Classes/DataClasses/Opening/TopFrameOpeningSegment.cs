@@ -1,7 +1,6 @@
 using System;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using Autodesk.Revit.DB;
-using Frame = ZenveFen.Revit.FramingExtensions4D.Classes.FrameModifier.Frame;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 {

@@ -31,6 +31,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
         /// <summary>Whether the members are searched at all; while false nothing is met.</summary>
         public bool CheckIntersections { get; set; }
 
+        /// <summary>
+        /// Noggings that support the openings' cripples from above; they are met as the openings'
+        /// members are, whichever opening is asked for.
+        /// </summary>
+        public List<LineAndFamilyInstance> SupportNoggings { get; set; } = new List<LineAndFamilyInstance>();
+
         /// <summary>Gathers the members to meet, with the opening each belongs to.</summary>
         public void Init()
         {
@@ -66,7 +72,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
             XYZ dir = direction.Normalize();
             PointAndElement best = null;
             double bestDistance = double.MaxValue;
-            foreach (Tuple<FamilyInstance, string> item in _elements)
+            var supportNoggings = (SupportNoggings ?? new List<LineAndFamilyInstance>()).Where(x => x?.Instance != null)
+                .Select(x => Tuple.Create(x.Instance, (string)null));
+            foreach (Tuple<FamilyInstance, string> item in _elements.Concat(supportNoggings))
             {
                 if (!anyOpening && !string.IsNullOrEmpty(openingUid) && item.Item2 != null && item.Item2 != openingUid)
                 {

@@ -10,7 +10,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.V
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.MultiHostMiscServices;
+using static ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.MultiHostMiscServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
@@ -171,7 +171,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
 						// A cancelled or closed dialog counts as Succeeded and leaves the framing
 						// unchanged.
-						if (form.DialogResult is { Value: true })
+						if (form.DialogResult == true)
 						{
 							// The edited settings are saved before the rebuild, so the update
 							// reads the new values.
@@ -203,7 +203,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 									// instead of the whole frame.
 									if (GLOBAL_SETTINGS.UseShortUpdateWerePossible)
 									{
-										FramingUpdater.StartProgress();
+										FramingUpdater.StartProgress(true);
 										Progress.SetComment(Localization.GetString("messageUpdatingAdditionalElements"));
 										framingUpdater.Init(selectedFrame.Frames[0]);
 										if (addVert is AdditionalVerticalAdditionalStudCreateData)
@@ -286,7 +286,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 						form.configGrid.Visibility = System.Windows.Visibility.Collapsed;
 						form.configBorder.Visibility = System.Windows.Visibility.Collapsed;
 						form.ShowDialog();
-						if (form.DialogResult is { Value: true })
+						if (form.DialogResult == true)
 						{
 							selectedFrame.Frames[0].PersistOn(selectedFrame.FrameHost, framingUpdater.MainLayer);
 							isUpdated = framingUpdater.UpdateFrame(selectedFrame.Frames[0], true, persist: false);
@@ -338,7 +338,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 		{
 			try
 			{
-				FramingUpdater.StartProgress();
+				FramingUpdater.StartProgress(true);
 				Progress.SetComment(Ac.Mui.Localization.GetString("messageUpdatingAdditionalElements"));
 				var updater = new AdditionalHorizontalGroupUpdater(framingUpdater);
 				updater.UpdateSingleAdditionalHorizontalAdditionalElement(hor.GroupUid, frame,

@@ -81,7 +81,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                                     GlobalTransaction.CommitTransactionWallPlus();
                                     // Copies the settings declared on the base type only; header
                                     // values are set separately below.
-                                    CopyBaseClassValuesToDerivedClass<DefaultOpeningFrameInfoBase, DefaultOpeningFrameInfoBase>(opening.OpeningSettings, currentOpening.OpeningSettings);
+                                    opening.OpeningSettings.CopyBaseClassValuesToDerivedClass<DefaultOpeningFrameInfoBase, DefaultOpeningFrameInfoBase>(currentOpening.OpeningSettings);
                                     // Header and top support header may be absent on the template;
                                     // any failure here leaves the copied base settings in place
                                     // and carries on.

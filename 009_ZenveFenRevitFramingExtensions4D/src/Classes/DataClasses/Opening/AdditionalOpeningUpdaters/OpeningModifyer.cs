@@ -14,7 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Features;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CalculateFormulasForEnds;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameIntersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;

@@ -310,7 +310,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
                         indexOfStopingElement)
                     {
                         lastElement = firstSegmentWithProfileCurve.ProfileCurve.FramingBeamsMngr
-                            .FramingBeams[indexOfStopingElement].GetAllBeams(doc).FirstOrDefault();
+                            .FramingBeams[indexOfStopingElement].GetBeamAndSplittedBeams(doc, true).FirstOrDefault();
                     }
 
 
