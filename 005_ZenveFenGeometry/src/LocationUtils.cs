@@ -84,6 +84,12 @@ namespace ZenveFen.Geometry
             }
         }
 
+        /// <summary>True when the element is placed along a curve equal to the curve given.</summary>
+        public static bool IsLocationCurveEqualToCurve(this Element element, Curve curve)
+        {
+            return element?.Location is LocationCurve location && curve != null && location.Curve.IsCurvesEqual(curve);
+        }
+
         /// <summary>
         /// Sets the curve of an element placed along a curve unless it already lies there; true when
         /// the curve was set.

@@ -3,6 +3,7 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 
 using System;
+using ZenveFen.Common.UI;
 
 using System.Collections.Generic;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
