@@ -7,7 +7,6 @@ using Autodesk.Revit.UI;
 using ZenveFen.Revit.FramingExtensions4D.Properties;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
-using ZenveFen.Revit.Extentions.CompoundStructure;
 using ZenveFen.Revit.Extentions.UValue;
 using ZenveFen.Revit.Extentions.Utilities;
 
