@@ -45,6 +45,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         CUSTOMBOUNDARYLAYERS,
 
         [LocalizationKey("enumValuePerimetersAndOpenings", "Perimeters and Openings")]
-        PerimetersAndOpenings
+        PerimetersAndOpenings,
+
+        [LocalizationKey("enumValueSingleHeader", "Single Header")]
+        SingleHeader
     }
 }

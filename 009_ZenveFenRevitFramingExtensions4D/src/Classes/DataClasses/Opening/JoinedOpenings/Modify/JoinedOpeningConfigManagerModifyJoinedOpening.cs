@@ -7,6 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningMode
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs;
 using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
 using System;
