@@ -12,6 +12,9 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Openings.CustomJoins;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
@@ -161,6 +164,104 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
             ReTriggerBeamTypesTJoin();
 
             ReInitByConfigurationType(frame.GetConfigurationType());
+        }
+
+        /// <summary>
+        /// Builds the dialog for a joined opening configuration: one tree node, named by the join
+        /// type, whose tabs are the common trimmer, the trimmers of the joined sides, the top
+        /// cripples, the bottom cripples and the bottom trimmer block. The defaults given stand for
+        /// the frame, which a configuration has none of.
+        /// </summary>
+        public DefaultFrameInfoWPF(OpeningOpeningJoinType joinType,
+            DefaultFrameInfo defaultFrameInfo,
+            bool extendEndsEnabled,
+            JoinedOpeningConfig joinedOpeningConfig,
+            Document doc,
+            BeamTypesCahce beamCache,
+            MainWindow mainWindow,
+            FrameHostType ft,
+            ConfigurationType ct,
+            StructuralMaterialType mt,
+            TypesFilter typesFilter)
+            : this(ft, typesFilter) {
+            _formWindow = mainWindow;
+            _defaultsFrameInfo = defaultFrameInfo;
+            _joinedOpeningConfig = joinedOpeningConfig;
+            _doc = doc;
+
+            treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>();
+
+            _joinedTrimmerVM = new JoinedTrimmerVM(_typesFilter, _eventAggregator, doc);
+            _joinedTrimmerVM.CreateRuleParameters(joinedOpeningConfig, doc, beamCache, ct);
+
+            _joinedOpeningVmsManager = new JoindeOpeningVmsManager(_eventAggregator);
+            _joinedOpeningVmsManager.CreateJoinedTrimmerRuleParameters(joinedOpeningConfig.Trimmer, ct, mt, beamCache, doc, _typesFilter, extendEndsEnabled, joinType);
+            _joinedOpeningVmsManager.TopCripple = new CustomTopCrippleVm(joinedOpeningConfig.CrippleSettings, _typesFilter, doc, _eventAggregator);
+            _joinedOpeningVmsManager.TopCripple.CreateRuleParameters(beamCache, ct, mt);
+
+            _joinedBottomTrimmerVm = new JoinedBottomTrimmerVM(_typesFilter);
+            _joinedBottomTrimmerVm.CreateRuleParameters(joinedOpeningConfig, doc, beamCache, ct);
+
+            _joinedBottomTrimmerCustomVm = new JoinedBottomTrimmerCustomVm(joinedOpeningConfig.BottomTrimmer, extendEndsEnabled, false, _typesFilter, doc,
+                _eventAggregator, joinType == OpeningOpeningJoinType.WindowToWindow);
+            _joinedBottomTrimmerCustomVm.CreateCustomJoinRuleParameters(beamCache, ct, mt, false);
+
+            var tabs = new ObservableCollectionEx<IRuleParameterExtendedProvider> { _joinedTrimmerVM };
+            _joinedOpeningVmsManager.GeTrimmerVms().ForEach(tabs.Add);
+            tabs.Add(_joinedOpeningVmsManager.TopCripple);
+            tabs.Add(_joinedBottomTrimmerVm);
+            tabs.Add(_joinedBottomTrimmerCustomVm);
+
+            var treeNode = joinType == OpeningOpeningJoinType.DoorToWindow ? treeInfo.DoorFraming : treeInfo.WindowFraming;
+            treeTabs.Add(new NameIRuleParameterProviderExtended(OpeningOpeningJoinTypeUtils.GetCaption(joinType), tabs, "JoinedOpening") {
+                ImageResourceName = treeNode.ResourceImage
+            });
+
+            ReInitByConfigurationTypeOp(ct);
+        }
+
+        /// <summary>
+        /// Builds the dialog for an opening configuration: one tree node, the window, door or
+        /// opening framing of the configuration's opening type, with the opening view-models as its
+        /// tabs. The defaults given stand for the frame, which a configuration has none of.
+        /// </summary>
+        public DefaultFrameInfoWPF(WallOpeningType openingType,
+            TypesFilter typesFilter,
+            bool extendEndsEnabled,
+            DefaultFrameInfo defaultFrameInfo,
+            FrameInfoOpeningConfig openingConfig,
+            Document doc,
+            BeamTypesCahce beamCache,
+            MainWindow mainWindow,
+            FrameHostType ft,
+            ConfigurationType ct,
+            StructuralMaterialType mt)
+            : this(ft, typesFilter) {
+            _formWindow = mainWindow;
+            _defaultsFrameInfo = defaultFrameInfo;
+            _openingConfig = openingConfig;
+            _doc = doc;
+
+            treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>();
+
+            // The configuration's own rule parameters exist before the view-model manager reads it,
+            // as for an opening's settings.
+            openingConfig.CreateRuleParameters(doc, "", "    ", ct, mt);
+
+            _openingVmsManager = new OpeningVmsManager(_typesFilter, extendEndsEnabled, _eventAggregator);
+            _openingVmsManager.CreateRuleParameters(openingConfig, doc, beamCache, ct, mt, false, false);
+
+            var treeNode = openingType == WallOpeningType.Door ? treeInfo.DoorFraming
+                : openingType == WallOpeningType.Window ? treeInfo.WindowFraming : treeInfo.OpeningFraming;
+            var tag = openingType == WallOpeningType.Door ? "DoorFraming"
+                : openingType == WallOpeningType.Window ? "WindowFraming" : "OpeningFraming";
+            treeTabs.Add(new NameIRuleParameterProviderExtended(treeNode.DisplayName, _openingVmsManager.GetTabs(), tag) {
+                ImageResourceName = treeNode.ResourceImage
+            });
+
+            _openingVmsManager.ReTriggerBeamTypesOpening();
+
+            ReInitByConfigurationTypeOp(ct);
         }
 
         /// <summary>
