@@ -125,6 +125,13 @@ namespace ZenveFen.Geometry
                                     (x.T ?? Transform.Identity).OfVector(planar.FaceNormal).IsAlmostEqualTo(direction.Normalize())).ToList();
         }
 
+        /// <summary>The middle of the face (see GetMiddlePointOfFace), placed by the transform when one is given.</summary>
+        public static XYZ GetFaceCenter(this Face face, Transform transform = null)
+        {
+            XYZ center = GetMiddlePointOfFace(face);
+            return transform == null ? center : transform.OfPoint(center);
+        }
+
         /// <summary>True when the point lies on the face within the tolerance.</summary>
         public static bool IsOnFace(this Face face, XYZ point, double tolerance)
         {

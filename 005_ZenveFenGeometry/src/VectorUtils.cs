@@ -54,6 +54,12 @@ namespace ZenveFen.Geometry
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
         }
 
+        /// <summary>True when the vectors lie along one line, pointing either way (as IsParallel).</summary>
+        public static bool IsCollinearVectors(this XYZ vector1, XYZ vector2, double tolerance = 1e-4)
+        {
+            return Extensions.PointExtensions.IsParallel(vector1, vector2, tolerance);
+        }
+
         public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
         {
             return vector1.CrossProduct(vector2);
@@ -186,6 +192,12 @@ namespace ZenveFen.Geometry
         public static XYZ Get2DVector(this XYZ from, XYZ to)
         {
             return new XYZ(to.X - from.X, to.Y - from.Y, 0).Normalize();
+        }
+
+        /// <summary>The unit vector seen from above (its Z left out).</summary>
+        public static XYZ Get2DVector(this XYZ vector)
+        {
+            return Get2DVector(XYZ.Zero, vector);
         }
 
         /// <summary>
