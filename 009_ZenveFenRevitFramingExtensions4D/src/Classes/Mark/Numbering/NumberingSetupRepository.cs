@@ -4,6 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Repository.Common;
 using ZenveFen.Repository.Configuration;
+using ZenveFen.Repository.Repositories.Implementations;
 using ZenveFen.Repository.Repositories.Interfaces;
 using ZenveFen.Utilities.AppDomainUtils;
 
@@ -13,26 +14,28 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering
     /// The numbering setups saved as XML files in the tool's folder, one folder per unit system
     /// (a metric and an imperial project number by different sort-mark configurations).
     /// </summary>
-    public class NumberingSetupRepository : IConfigurationFilesRepositorySimple<NumberingSetupConfiguration>
+    public class NumberingSetupRepository : GenericRepository<NumberingSetupConfiguration>, IConfigurationFilesRepositorySimple<NumberingSetupConfiguration>
     {
         private readonly string _path;
-        private List<DeserializedObjectFromFile<NumberingSetupConfiguration>> _configurations = new List<DeserializedObjectFromFile<NumberingSetupConfiguration>>();
 
-        public NumberingSetupRepository(string path)
+        public NumberingSetupRepository(string path) : base(false)
         {
             _path = path;
             try
             {
                 Directory.CreateDirectory(_path);
                 DefaultConfigInfo = DefaultConfigurationNameProvider.GetDefaultConfigInfo(_path);
-                ReLoad();
+                Init();
             }
             catch
             {
             }
         }
 
-        public IEnumerable<DeserializedObjectFromFile<NumberingSetupConfiguration>> Configurations => _configurations;
+        public override string GetPath()
+        {
+            return _path;
+        }
 
         public DefaultConfigurationNameProvider DefaultConfigInfo { get; private set; }
 
@@ -45,21 +48,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering
             return new NumberingSetupRepository(path);
         }
 
-        public void ReLoad()
-        {
-            var deserializer = new SerializedTypeProvider(_path);
-            deserializer.ExcludeNames = new List<string> { DefaultConfigurationNameProvider.FileName };
-            _configurations = deserializer.GetObjectsAndFileInfoFromPath<NumberingSetupConfiguration>(false)
-                ?? new List<DeserializedObjectFromFile<NumberingSetupConfiguration>>();
-        }
-
         /// <summary>
         /// The setup the folder names its default, else the first one saved, else a new setup
         /// named "Default"; never null.
         /// </summary>
-        public NumberingSetupConfiguration GetDefaultConfiggg()
+        public new NumberingSetupConfiguration GetDefaultConfiggg()
         {
-            var configurations = _configurations.Where(x => x?.Item != null).Select(x => x.Item).ToList();
+            var configurations = Configurations.Where(x => x?.Item != null).Select(x => x.Item).ToList();
             return configurations.FirstOrDefault(x => x.ConfigurationName == DefaultConfigInfo?.ConfigurationName)
                 ?? configurations.FirstOrDefault()
                 ?? new NumberingSetupConfiguration { ConfigurationName = "Default" };

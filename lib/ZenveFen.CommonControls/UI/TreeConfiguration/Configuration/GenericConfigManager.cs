@@ -19,7 +19,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
     /// shown through the view model that the factory makes of it.
     /// </summary>
     public class GenericConfigManager<T, TVm> : ConfigManagerBase, IConfigManagerVM<TVm>
-        where T : class, IXmlConfiguration, IXmlConfigurationWithPersistance<T>, new()
+        where T : class, IXmlConfiguration, new()
         where TVm : TreeWindowVM
     {
         private readonly GenericRepository<T> _repository;
@@ -78,7 +78,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
         public void btSave_Click(object sender, RoutedEventArgs e)
         {
             var config = cbConfigs.SelectedItem as T;
-            config?.Persist();
+            if (config != null) Persist(config);
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
                 return;
             }
 
-            config.Persist(name);
+            Persist(config, name);
             var copy = _repository.GetConfigurationFromDisk(name);
             if (copy != null)
             {
@@ -104,7 +104,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
                 {
                     configuration.IsPedefinedConfig = false;
                 }
-                copy.Persist();
+                Persist(copy);
             }
 
             _defaultConfigName = name;
@@ -133,7 +133,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
 
             DeleteFile(config.ConfigurationName);
             config.ConfigurationName = name;
-            config.Persist();
+            Persist(config);
             _defaultConfigName = name;
             Reload();
         }
@@ -167,6 +167,24 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
         {
             _form.BindCurrentConfig(GetCurentConfigVM());
             _form.btDeleteA.IsEnabled = !(cbConfigs.SelectedItem is T config) || !IsPredefined(config);
+        }
+
+        /// <summary>
+        /// Saves the configuration (under the name given, else its own) through its own Persist where
+        /// it has one, else as "&lt;name&gt;.xml" of the folder.
+        /// </summary>
+        private void Persist(T config, string name = "")
+        {
+            if (config is IXmlConfigurationWithPersistance<T> persistable)
+            {
+                persistable.Persist(name);
+                return;
+            }
+            System.IO.Directory.CreateDirectory(PathToConfigs);
+            using (var writer = new System.IO.StreamWriter(System.IO.Path.Combine(PathToConfigs, (string.IsNullOrWhiteSpace(name) ? config.ConfigurationName : name) + ".xml"), false))
+            {
+                new System.Xml.Serialization.XmlSerializer(typeof(T)).Serialize(writer, config);
+            }
         }
 
         private static bool IsPredefined(T config)
