@@ -27,18 +27,18 @@ namespace ZenveFen.Revit.Extentions.Common.StorageClasses
         }
 
         /// <summary>
-        /// The lines of the instance's geometry (its family's reference lines included) that carry a
-        /// reference and, as placed, run across the direction, each with the instance's transform.
+        /// The lines of the instance's geometry as placed (its family's reference lines included) that
+        /// carry a reference and run across the direction.
         /// </summary>
         public static List<LineAndTransform> GetCenterLine(FamilyInstance instance, XYZ direction)
         {
             var result = new List<LineAndTransform>();
             var options = new Options { ComputeReferences = true, IncludeNonVisibleObjects = true };
-            AddLines(instance?.get_Geometry(options), Transform.Identity, direction.Normalize(), result);
+            AddLines(instance?.get_Geometry(options), direction.Normalize(), result);
             return result;
         }
 
-        private static void AddLines(GeometryElement geometry, Transform transform, XYZ direction, List<LineAndTransform> result)
+        private static void AddLines(GeometryElement geometry, XYZ direction, List<LineAndTransform> result)
         {
             if (geometry == null)
             {
@@ -47,13 +47,13 @@ namespace ZenveFen.Revit.Extentions.Common.StorageClasses
             foreach (GeometryObject geometryObject in geometry)
             {
                 if (geometryObject is Line line && line.Reference != null &&
-                    System.Math.Abs(transform.OfVector(line.Direction).Normalize().DotProduct(direction)) < 1e-6)
+                    System.Math.Abs(line.Direction.Normalize().DotProduct(direction)) < 1e-6)
                 {
-                    result.Add(new LineAndTransform(line, transform));
+                    result.Add(new LineAndTransform(line, Transform.Identity));
                 }
                 else if (geometryObject is GeometryInstance geometryInstance)
                 {
-                    AddLines(geometryInstance.GetSymbolGeometry(), transform.Multiply(geometryInstance.Transform), direction, result);
+                    AddLines(geometryInstance.GetInstanceGeometry(), direction, result);
                 }
             }
         }

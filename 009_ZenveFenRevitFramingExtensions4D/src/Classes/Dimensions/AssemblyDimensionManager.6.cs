@@ -173,7 +173,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             {
                                 // Any failure here, such as no face opposing vector, is swallowed,
                                 // and the loop still runs its final pass.
-                                Face f = FaceUtils.FindFacesByDirectionAndNegate(vector, null, FaceUtils.GetFacesAll(beamBottom, out Transform firstTransform)).FirstOrDefault();
+                                Face f = FaceUtils.FindFacesByDirectionAndNegate(vector, null, FaceUtils.GetFacesAll(beamBottom, new Options { ComputeReferences = true }, true).Select(x => x.Face).ToList()).FirstOrDefault();
                                 XYZ p = FaceUtils.GetMiddlePointOfFace(f);
                                 c = LineUtils.NewLineUnbound(p, FrameHostBottomToTopDirection);
                             }
