@@ -164,6 +164,37 @@ namespace Autodesk.Revit.DB
             return true;
         }
 
+        /// <summary>
+        /// Stand-in: loads one type of the family file: the family named after the file (loaded
+        /// when it is not yet) gets the type of that name; false when the file does not exist.
+        /// </summary>
+        public bool LoadFamilySymbol(string filename, string symbolName, out FamilySymbol symbol)
+        {
+            symbol = null;
+            if (!System.IO.File.Exists(filename)) return false;
+            string name = System.IO.Path.GetFileNameWithoutExtension(filename);
+            Family family = null;
+            foreach (Element element in _elements.Values)
+            {
+                if (element is Family loaded && loaded.Name == name) family = loaded;
+            }
+            if (family == null)
+            {
+                family = new Family { Name = name };
+                AddElement(family);
+            }
+            foreach (ElementId id in family.GetFamilySymbolIds())
+            {
+                if (GetElement(id) is FamilySymbol existing && existing.Name == symbolName) symbol = existing;
+            }
+            if (symbol == null)
+            {
+                symbol = new FamilySymbol(family) { Name = symbolName };
+                AddElement(symbol);
+            }
+            return true;
+        }
+
         /// <summary>The family that this family document edits (see EditFamily).</summary>
         private Family _editedFamily;
 

@@ -273,7 +273,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
 
 
-                            if (wallUpdater.UpdateStudAlignmentByTwoExternalStuds(uiDoc.Document, wallWithFramesOutput, null, studManager, externalFaceLineOne, externalFaceLineTwo))
+                            if (wallUpdater.UpdateStudAlignmentByTwoExternalStuds(uiDoc.Document, wallWithFramesOutput, null, studManager, externalFaceLineOne, externalFaceLineTwo, false, null))
                             {
                                 return Result.Cancelled;
                             }
