@@ -1,9 +1,11 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
 {
     /// <summary>
-    /// Copies and grows bounding boxes.
+    /// Copies and grows bounding boxes; outlines around boxes and points.
     /// </summary>
     public static class BoundingBoxUtils
     {
@@ -26,5 +28,43 @@ namespace ZenveFen.Geometry
             box.Min = box.Min - offset;
             box.Max = box.Max + offset;
         }
-    }
+    
+
+        public static Outline GetOutline(BoundingBoxXYZ box)
+        {
+            return new Outline(box.Min, box.Max);
+        }
+
+        /// <summary>
+        /// The outline of the element's bounding box (in model space).
+        /// </summary>
+        public static Outline GetOutline(Element element)
+        {
+            return GetOutline(element.get_BoundingBox(null));
+        }
+
+        /// <summary>
+        /// The outline around all the elements' bounding boxes.
+        /// </summary>
+        public static Outline GetOutline(IEnumerable<Element> elements)
+        {
+            var corners = elements.Select(e => e.get_BoundingBox(null)).Where(b => b != null)
+                .SelectMany(b => new[] { b.Min, b.Max }).ToList();
+            return OutlineAround(corners);
+        }
+
+        /// <summary>
+        /// The outline around the two points, whichever corners they are.
+        /// </summary>
+        public static Outline GetOutline(Document document, XYZ point1, XYZ point2)
+        {
+            return OutlineAround(new List<XYZ> { point1, point2 });
+        }
+
+        private static Outline OutlineAround(List<XYZ> points)
+        {
+            return new Outline(new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
+                new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)));
+        }
+}
 }

@@ -296,7 +296,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when both ends of the curve lie at one height.
         /// </summary>
-        public static bool IsHorizontal(Curve curve)
+        public static bool IsHorizontal(this Curve curve)
         {
             return Math.Abs(curve.GetEndPoint(0).Z - curve.GetEndPoint(1).Z) < PointTolerance;
         }
@@ -492,6 +492,19 @@ namespace ZenveFen.Geometry
                 }
             }
             return first == null ? null : Line.CreateBound(first, second);
+        }
+
+        /// <summary>
+        /// The point in the middle of the curve.
+        /// </summary>
+        public static XYZ GetCenter(this Curve curve)
+        {
+            return curve.Evaluate(0.5, true);
+        }
+
+        public static double GetLength(this Curve curve)
+        {
+            return curve.Length;
         }
 }
 }

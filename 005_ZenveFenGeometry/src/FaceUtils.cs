@@ -205,5 +205,62 @@ namespace ZenveFen.Geometry
         {
             return (face as PlanarFace)?.Origin;
         }
-    }
+    
+
+        /// <summary>
+        /// The faces of the element with their transforms, as GetFacesAll gives them with references.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesAndTransformAll(this Element element, bool placed)
+        {
+            return GetFacesAll(element, new Options { ComputeReferences = true }, placed);
+        }
+
+        public static List<FaceAndTransfom> GetFacesAndTransformAll(this IEnumerable<Element> elements)
+        {
+            return elements.SelectMany(e => GetFacesAndTransformAll(e, true)).ToList();
+        }
+
+        /// <summary>
+        /// The faces that the point (in model space) lies on.
+        /// </summary>
+        public static List<FaceAndTransfom> GetFacesOnPoint(this List<FaceAndTransfom> faces, XYZ point)
+        {
+            return faces.Where(f => PointUtils.IsPointOnFace(f.Face, f.T == null ? point : f.T.Inverse.OfPoint(point), 1e-6)).ToList();
+        }
+
+        /// <summary>
+        /// Where the line (in model space) meets the face, in model space.
+        /// </summary>
+        public static List<XYZ> GetIntersections(this FaceAndTransfom face, Line line)
+        {
+            Transform t = face.T ?? Transform.Identity;
+            return IntersectionUtils.GetIntersections(LineInFaceSpace(face, line), face.Face).Select(t.OfPoint).ToList();
+        }
+
+        /// <summary>
+        /// How the line (in model space) meets the face.
+        /// </summary>
+        public static SetComparisonResult Intersect(this FaceAndTransfom face, Line line)
+        {
+            return face.Face.Intersect(LineInFaceSpace(face, line));
+        }
+
+        private static Line LineInFaceSpace(FaceAndTransfom face, Line line)
+        {
+            if (face.T == null)
+            {
+                return line;
+            }
+
+            Transform inverse = face.T.Inverse;
+            return line.IsBound
+                ? Line.CreateBound(inverse.OfPoint(line.GetEndPoint(0)), inverse.OfPoint(line.GetEndPoint(1)))
+                : Line.CreateUnbound(inverse.OfPoint(line.Origin), inverse.OfVector(line.Direction));
+        }
+
+        public static XYZ GetFaceCenter(this Face face)
+        {
+            return GetMiddlePointOfFace(face);
+        }
+}
 }

@@ -369,5 +369,16 @@ namespace ZenveFen.Geometry
 
             return result;
         }
-    }
+    
+
+        /// <summary>
+        /// Where the line meets each face of the element, in model space, with the face.
+        /// </summary>
+        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Line line, Element element, Options options)
+        {
+            return FaceUtils.GetFacesAll(element, options ?? new Options { ComputeReferences = true }, true)
+                .SelectMany(face => face.GetIntersections(line).Select(point => Tuple.Create(point, face)))
+                .ToList();
+        }
+}
 }

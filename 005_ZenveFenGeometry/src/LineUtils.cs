@@ -420,5 +420,86 @@ namespace ZenveFen.Geometry
             double t = (plane.Origin - line.GetEndPoint(0)).DotProduct(plane.Normal) / along;
             return line.GetEndPoint(0) + direction * t;
         }
-    }
+    
+
+        public static bool IsLinesParallel(this Line line1, Line line2)
+        {
+            return VectorUtils.AreParallel(line1.Direction, line2.Direction);
+        }
+
+        /// <summary>
+        /// The shortest distance in space between the two bound lines.
+        /// </summary>
+        public static double Distance3D(this Line line1, Line line2)
+        {
+            return Distance(line1, line2);
+        }
+
+        /// <summary>
+        /// Which side of the line the point lies on, seen from above: 1 to the left of its direction, -1 to
+        /// the right, 0 on the line.
+        /// </summary>
+        public static int PointSide(Line line, XYZ point)
+        {
+            double cross = line.Direction.CrossProduct(point - line.Origin).Z;
+            return Math.Abs(cross) < 1e-9 ? 0 : Math.Sign(cross);
+        }
+
+        public static int GetCurveEndIndexCloserToPoint(this Line line, XYZ point)
+        {
+            return line.CloserEndToPoint(point);
+        }
+
+        /// <summary>
+        /// Of the lines, the one farthest from this one; null when there are none.
+        /// </summary>
+        public static Line GetFarestLine(this Line line, IEnumerable<Line> lines)
+        {
+            return lines.OrderByDescending(l => Distance3D(line, l)).FirstOrDefault();
+        }
+
+        public static IEnumerable<XYZ> GetIntersections(this Line line, Face face)
+        {
+            return IntersectionUtils.GetIntersections(line, face);
+        }
+
+        public static XYZ GetLineMiddle(this Line line)
+        {
+            return GetCenter(line);
+        }
+
+        /// <summary>
+        /// The end with the lower Z (the start when both are level).
+        /// </summary>
+        public static XYZ GetLowestPoint(this Line line)
+        {
+            return line.GetEndPoint(1).Z < line.GetEndPoint(0).Z ? line.GetEndPoint(1) : line.GetEndPoint(0);
+        }
+
+        /// <summary>
+        /// The direction out of the line at the given end (away from the other end).
+        /// </summary>
+        public static XYZ GetVectorOfCurveFromEndPoint(this Line line, int end)
+        {
+            return (line.GetEndPoint(end) - line.GetEndPoint(1 - end)).Normalize();
+        }
+
+        /// <summary>
+        /// The line with its end nearer the point moved out to the point.
+        /// </summary>
+        public static Line LengthenLineToPoint(this Line line, XYZ point)
+        {
+            return line.CloserEndToPoint(point) == 0
+                ? Line.CreateBound(point, line.GetEndPoint(1))
+                : Line.CreateBound(line.GetEndPoint(0), point);
+        }
+
+        /// <summary>
+        /// The line, reversed when it runs against the positive direction of its vector.
+        /// </summary>
+        public static Line MakeLineToPositiveDirection(this Line line)
+        {
+            return line.Direction.IsAlmostEqualTo(line.GetVectorOfCurveByToPositiveDirection()) ? line : line.ReverseLine();
+        }
+}
 }

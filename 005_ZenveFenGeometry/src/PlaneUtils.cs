@@ -91,5 +91,34 @@ namespace ZenveFen.Geometry
             double distance = (point - plane.Origin).DotProduct(plane.Normal.Normalize());
             return includeOnPlane ? distance > -tolerance : distance > tolerance;
         }
+
+        /// <summary>
+        /// The distance of the point from the plane, without sign.
+        /// </summary>
+        public static double DistanceToPlane(Plane plane, XYZ point)
+        {
+            return Math.Abs(PointUtils.GetDistanceToPlaneWithSign(plane, point));
+        }
+
+        public static PlaneSide PointSideOfPlane(Plane plane, XYZ point)
+        {
+            return (PlaneSide)plane.PointSideOfPlane(point);
+        }
+
+        /// <summary>
+        /// 1 when the whole line lies on the normal's side of the plane (or touches it there), -1 when on
+        /// the other side, 0 when it lies on the plane or crosses it.
+        /// </summary>
+        public static int LineSideOfPlane(this Plane plane, Line line)
+        {
+            int side0 = plane.PointSideOfPlane(line.GetEndPoint(0));
+            int side1 = plane.PointSideOfPlane(line.GetEndPoint(1));
+            if (side0 == side1 || side1 == 0)
+            {
+                return side0;
+            }
+
+            return side0 == 0 ? side1 : 0;
+        }
 }
 }

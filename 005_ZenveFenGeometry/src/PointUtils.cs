@@ -181,5 +181,22 @@ namespace ZenveFen.Geometry
         {
             return points.OrderBy(p => p.DotProduct(direction)).ToList();
         }
+
+        /// <summary>
+        /// The distance of the point from the plane, positive on the side its normal points to.
+        /// </summary>
+        public static double GetDistanceToPlaneWithSign(Plane plane, XYZ point)
+        {
+            return (point - plane.Origin).DotProduct(plane.Normal.Normalize());
+        }
+
+        /// <summary>
+        /// 1 when the point lies on the side the plane's normal points to, -1 on the other side, 0 on it.
+        /// </summary>
+        public static int PointSideOfPlane(this Plane plane, XYZ point)
+        {
+            double distance = GetDistanceToPlaneWithSign(plane, point);
+            return Math.Abs(distance) < 1e-9 ? 0 : Math.Sign(distance);
+        }
 }
 }

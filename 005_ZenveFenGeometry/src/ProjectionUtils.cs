@@ -77,10 +77,28 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The line laid onto the plane (its ends projected); null when it stands square to the plane.
         /// </summary>
-        public static Line LineProjectationOnPlane(Plane plane, Line line)
+        public static Line LineProjectationOnPlane(this Plane plane, Line line)
         {
             var start = PointProjectionOnPlane(plane, line.GetEndPoint(0));
             var end = PointProjectionOnPlane(plane, line.GetEndPoint(1));
+            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+        }
+
+        /// <summary>
+        /// The line laid onto the plane along the direction (its ends moved along it to the plane); along
+        /// the plane's normal when the direction lies in the plane.
+        /// </summary>
+        public static Line LineProjectationOnPlane(Plane plane, Line line, XYZ direction)
+        {
+            double across = direction.DotProduct(plane.Normal);
+            if (Math.Abs(across) < 1e-9)
+            {
+                return LineProjectationOnPlane(plane, line);
+            }
+
+            XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1);
+            start = start + direction * ((plane.Origin - start).DotProduct(plane.Normal) / across);
+            end = end + direction * ((plane.Origin - end).DotProduct(plane.Normal) / across);
             return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
         }
 
@@ -106,7 +124,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The point of the face nearest to the point; null when it has none.</summary>
-        public static XYZ GetPointProjected(Face face, XYZ point)
+        public static XYZ GetPointProjected(this Face face, XYZ point)
         {
             return face?.Project(point)?.XYZPoint;
         }

@@ -58,7 +58,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the vectors, of any length, point the same way or opposite ways.
         /// </summary>
-        public static bool AreParallel(XYZ vector1, XYZ vector2)
+        public static bool AreParallel(this XYZ vector1, XYZ vector2)
         {
             return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() < Tolerance;
         }
@@ -230,6 +230,38 @@ namespace ZenveFen.Geometry
             XYZ vector = curve.GetVectorOfCurve();
             double key = Math.Abs(vector.X) > Tolerance ? vector.X : Math.Abs(vector.Y) > Tolerance ? vector.Y : vector.Z;
             return key < 0 ? vector.Negate() : vector;
+        }
+
+        /// <summary>
+        /// Parallel, either way, within the tolerance.
+        /// </summary>
+        public static bool IsCollinearVectors(XYZ vector1, XYZ vector2, double tolerance)
+        {
+            return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() <= tolerance;
+        }
+
+        /// <summary>
+        /// The cross-section axes of a curve-based element: side (level, to the left of its direction) and
+        /// top (up, square to both); X and Y for a vertical one. Left as they are for other elements.
+        /// </summary>
+        public static void GetVectorsOfElementCrossSection(Element element, ref XYZ vectorX, ref XYZ vectorY)
+        {
+            Line line = (element?.Location as LocationCurve)?.Curve as Line;
+            if (line == null)
+            {
+                return;
+            }
+
+            XYZ direction = line.Direction;
+            if (direction.IsVertical())
+            {
+                vectorX = XYZ.BasisX;
+                vectorY = XYZ.BasisY;
+                return;
+            }
+
+            vectorX = XYZ.BasisZ.CrossProduct(direction).Normalize();
+            vectorY = direction.CrossProduct(vectorX).Normalize();
         }
 }
 }

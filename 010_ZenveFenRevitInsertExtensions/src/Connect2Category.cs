@@ -14,14 +14,9 @@ using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.Extentions.InsertElements;
-using ZenveFen.Revit.Extentions.InsertElements.Connectors;
 using ZenveFen.Revit.Extentions.MEP.Common;
-using ZenveFen.Revit.FramingExtensions.Forms.SmartDetails.Data.Element;
 using ZenveFen.Revit.FramingExtensions4D.Common.PickUp;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Data;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules.ConnType;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
-using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Connectors.Vertical;
 using ZenveFen.Utilities;
 
 namespace ZenveFen.Revit.InsertExtensions

@@ -20,6 +20,8 @@ namespace ZenveFen.Revit.InsertExtensions
 	using Autodesk.Revit.DB.Mechanical;
 	using ZenveFen.ElementExtentions;
 	using ZenveFen.ElementUtils;
+	using ZenveFen.ElementUtils.GeometryUtils;
+	using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 	using ZenveFen.ElementUtils.PartUtilities;
 	using ZenveFen.ElementUtils.StorageClasses;
 	using ZenveFen.Geometry;

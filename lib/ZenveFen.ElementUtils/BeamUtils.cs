@@ -257,5 +257,48 @@ namespace ZenveFen.ElementUtils
                         yield return instanceSolid;
             }
         }
-    }
+    
+
+        /// <summary>
+        /// How much of the height the location line lies below the member's top (Z justification): Top 0,
+        /// Center and Origin 0.5, Bottom 1.
+        /// </summary>
+        public static double GetBeamTopZDirectionMoveCoef(Element beam)
+        {
+            return JustificationCoefficient(beam.GetParameterValueAsInteger(BuiltInParameter.Z_JUSTIFICATION, 0));
+        }
+
+        /// <summary>
+        /// How much of the width the location line lies from the member's left side (Y justification):
+        /// Left 0, Center and Origin 0.5, Right 1.
+        /// </summary>
+        public static double GetBeamSideMoveCoef(this Element beam)
+        {
+            return JustificationCoefficient(beam.GetParameterValueAsInteger(BuiltInParameter.Y_JUSTIFICATION, 0));
+        }
+
+        private static double JustificationCoefficient(int justification)
+        {
+            return justification == 0 ? 0 : justification == 1 || justification == 2 ? 0.5 : 1;
+        }
+
+        /// <summary>
+        /// The point of the location line moved to the member's top left edge, along its cross-section
+        /// axes.
+        /// </summary>
+        public static XYZ RecalculateBeamPoint(Element beam, XYZ point)
+        {
+            XYZ side = null, top = null;
+            VectorUtils.GetVectorsOfElementCrossSection(beam, ref side, ref top);
+            return side == null ? point : RecalculateBeamPoint(beam, point, side, top);
+        }
+
+        /// <summary>
+        /// The point moved by the justification offsets along the given side and top directions.
+        /// </summary>
+        public static XYZ RecalculateBeamPoint(Element beam, XYZ point, XYZ side, XYZ top)
+        {
+            return point + side * (GetB(beam) * GetBeamSideMoveCoef(beam)) + top * (GetH(beam) * GetBeamTopZDirectionMoveCoef(beam));
+        }
+}
 }

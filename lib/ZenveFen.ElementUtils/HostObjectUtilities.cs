@@ -131,5 +131,31 @@ namespace ZenveFen.ElementUtils
             var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, arc.Normal, 1);
             return solid.Faces.OfType<CylindricalFace>().FirstOrDefault();
         }
-    }
+    
+
+        /// <summary>
+        /// Up the slope of a roof or floor, in the plane of its top face; Y for a level one.
+        /// </summary>
+        public static XYZ GetHostObjectBottomToTopVector(this Element host)
+        {
+            XYZ normal = GetTopFaceNormal(host);
+            XYZ upSlope = XYZ.BasisZ - normal * XYZ.BasisZ.DotProduct(normal);
+            return upSlope.GetLength() < 1e-9 ? XYZ.BasisY : upSlope.Normalize();
+        }
+
+        /// <summary>
+        /// Across the slope of a roof or floor, level in the plane of its top face; X for a level one.
+        /// </summary>
+        public static XYZ GetHostObjectStartToEndDirection(this Element host)
+        {
+            return GetHostObjectBottomToTopVector(host).CrossProduct(GetTopFaceNormal(host)).Normalize();
+        }
+
+        private static XYZ GetTopFaceNormal(Element host)
+        {
+            PlanarFace top = ZenveFen.Geometry.FaceUtils.GetFacesAll(host).OfType<PlanarFace>()
+                .OrderByDescending(f => f.FaceNormal.Z).FirstOrDefault();
+            return top == null || top.FaceNormal.Z <= 0 ? XYZ.BasisZ : top.FaceNormal.Normalize();
+        }
+}
 }

@@ -260,5 +260,24 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// The built-in parameter's value as a whole number; the default when it is missing or holds no
+        /// whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
+        }
+
+        /// <summary>
+        /// The parameter's number; 0 when it has none.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
+        {
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Double ? parameter.AsDouble() : 0;
+        }
+}
 }

@@ -21,7 +21,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         /// the part from its start to the point, and a copy of it, which is returned, takes the
         /// part from the point to the end. Null when the point falls on an end or past it.
         /// </summary>
-        public static Element SplitElement(Element element, XYZ point)
+        public static Element SplitElement(this Element element, XYZ point)
         {
             LocationCurve location = element.Location as LocationCurve;
             Line line = location?.Curve as Line;
@@ -38,5 +38,29 @@ namespace ZenveFen.ElementUtils.GeometryUtils
             ((LocationCurve)copy.Location).Curve = Line.CreateBound(splitPoint, end);
             return copy;
         }
-    }
+    
+
+        /// <summary>
+        /// The location curve of a framing member moved to its bottom (left) edge; other elements' as it is.
+        /// </summary>
+        public static Curve GetLocationCurveCurveRecalculatedToBottom(this Element element)
+        {
+            Curve curve = LocationUtils.GetLocationCurveCurve(element);
+            if (curve == null || element.Category?.Id.IntegerValue != GlobalConstantsCategories.StructuralFraming)
+            {
+                return curve;
+            }
+
+            XYZ side = null, top = null;
+            VectorUtils.GetVectorsOfElementCrossSection(element, ref side, ref top);
+            if (side == null)
+            {
+                return curve;
+            }
+
+            XYZ down = top * -BeamUtils.GetH(element);
+            return Line.CreateBound(BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(0)) + down,
+                BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(1)) + down);
+        }
+}
 }

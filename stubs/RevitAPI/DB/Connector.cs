@@ -32,6 +32,31 @@ namespace Autodesk.Revit.DB
 
         public XYZ Origin => _curveEnd >= 0 ? ((LocationCurve)Owner.Location).Curve.GetEndPoint(_curveEnd) : _origin;
 
+        /// <summary>
+        /// Stand-in: at the origin, Z pointing out of the owner along its curve, X across it level (or
+        /// along X for a vertical run), Y completing the system; the identity at the origin for a
+        /// connector at a fixed point.
+        /// </summary>
+        public Transform CoordinateSystem
+        {
+            get
+            {
+                Transform system = Transform.CreateTranslation(Origin);
+                if (_curveEnd < 0)
+                {
+                    return system;
+                }
+                Curve curve = ((LocationCurve)Owner.Location).Curve;
+                XYZ z = (curve.GetEndPoint(_curveEnd) - curve.GetEndPoint(1 - _curveEnd)).Normalize();
+                XYZ x = XYZ.BasisZ.CrossProduct(z);
+                x = x.GetLength() < 1e-9 ? XYZ.BasisX : x.Normalize();
+                system.BasisX = x;
+                system.BasisY = z.CrossProduct(x);
+                system.BasisZ = z;
+                return system;
+            }
+        }
+
         public bool IsConnected => _refs.Count > 0;
 
         public ConnectorSet AllRefs => new ConnectorSet(_refs);

@@ -2,15 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZenveFen.CollectionExtensions;
-using ZenveFen.ConnectorTypesUtils;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.Geometry.ClosedCurveUtils;
-using ZenveFen.LinkDocs;
-using ZenveFen.Mep;
 using ZenveFen.MepUtils;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
-using ZenveFen.UnitUtilities.UnitsUtilsExt;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 
