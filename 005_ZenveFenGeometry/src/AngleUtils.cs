@@ -87,9 +87,15 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The angle turned from the first vector to the second about the normal, from 0 to 2pi.
         /// </summary>
-        public static double GetAngleOnPlane(XYZ vector1, XYZ vector2, XYZ normal)
+        public static double GetAngleOnPlane(this XYZ vector1, XYZ vector2, XYZ normal)
         {
             return vector1.AngleOnPlaneTo(vector2, normal);
+        }
+
+        /// <summary>The angle between the vectors, from 0 to pi.</summary>
+        public static double GetAngle(this XYZ vector1, XYZ vector2)
+        {
+            return vector1.AngleTo(vector2);
         }
 
         /// <summary>
@@ -113,6 +119,12 @@ namespace ZenveFen.Geometry
         public static bool Is0Or180(double angle)
         {
             return Math.Abs(Math.IEEERemainder(angle, Math.PI)) < AngleTolerance;
+        }
+
+        /// <summary>True for an angle of 0, pi or 2pi (in radians), within the tolerance.</summary>
+        public static bool Is0Or180Or360Angle(this double angle)
+        {
+            return Is0Or180(angle);
         }
 
         public static bool IsAngle90(double angle)
@@ -143,6 +155,29 @@ namespace ZenveFen.Geometry
                 return GetMinAngle(vector1, vector2);
             double angle = vector1.AngleOnPlaneTo(vector2, normal);
             return signed && angle > Math.PI ? angle - 2 * Math.PI : angle;
+        }
+
+        /// <summary>
+        /// The slope of the vector against the plane of the given normal (cutPlaneNormal), as seen
+        /// on the plane of planeNormal: the angle from the trace of that plane to the vector, both
+        /// laid onto the plane of planeNormal, from -pi/2 to pi/2. 0 without a cut plane.
+        /// </summary>
+        public static double GetMinSlopeWithSignOnPlaneV2(XYZ vector, XYZ cutPlaneNormal, XYZ planeNormal)
+        {
+            if (vector == null || cutPlaneNormal == null || planeNormal == null)
+                return 0;
+            var n = planeNormal.Normalize();
+            var v = vector - n * vector.DotProduct(n);
+            var trace = (cutPlaneNormal - n * cutPlaneNormal.DotProduct(n)).CrossProduct(n);
+            if (v.IsZeroLength() || trace.IsZeroLength())
+                return 0;
+            return Math.IEEERemainder(trace.AngleOnPlaneTo(v, n), Math.PI);
+        }
+
+        /// <summary>The same slope as <see cref="GetMinSlopeWithSignOnPlaneV2"/>.</summary>
+        public static double GetMinSlopeWithSignOnPlaneXXX(XYZ vector, XYZ cutPlaneNormal, XYZ planeNormal)
+        {
+            return GetMinSlopeWithSignOnPlaneV2(vector, cutPlaneNormal, planeNormal);
         }
 
         /// <summary>

@@ -28,6 +28,18 @@ namespace ZenveFen.ElementUtils
             return document.GetElement(id);
         }
 
+        /// <summary>The element that the reference points at; null when the document holds none.</summary>
+        public static Element GetElement(Document document, Reference reference)
+        {
+            return document.GetElement(reference);
+        }
+
+        /// <summary>The first reference plane of the document with that name; null when none has it.</summary>
+        public static ReferencePlane GetRefPlaneByName(string name, Document document)
+        {
+            return document.GetElementsOfClass<ReferencePlane>().FirstOrDefault(x => x.Name == name);
+        }
+
         /// <summary>
         /// The element of the document with that integer id; null when the document holds none.
         /// </summary>
@@ -158,6 +170,13 @@ namespace ZenveFen.ElementUtils
         public static List<Element> GetElementsOfCategory(this Document doc, BuiltInCategory category)
         {
             return new FilteredElementCollector(doc).OfCategory(category).WhereElementIsNotElementType().ToList();
+        }
+
+        /// <summary>The elements (not the types) of the category, those seen in the view where one is given.</summary>
+        public static List<Element> GetElementsOfCategory(this Document doc, Category category, View view)
+        {
+            var collector = view == null ? new FilteredElementCollector(doc) : new FilteredElementCollector(doc, view.Id);
+            return collector.OfCategoryId(category.Id).WhereElementIsNotElementType().ToList();
         }
 
         /// <summary>

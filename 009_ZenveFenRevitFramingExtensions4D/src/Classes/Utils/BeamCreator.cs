@@ -29,6 +29,7 @@ using Document = Autodesk.Revit.DB.Document;
 using CreateBeamSettings = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.TotalFrame.CreateBeamSettings;
 using BraceAddPossiton = ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace.BraceAddPossiton;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Repository;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.CollectionExtensions;
@@ -2684,7 +2685,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
 
-        public static bool IsBuildInPlace(Element element)
+        public static bool IsBuildInPlace(this Element element)
         {
             return FramingParameterUtils.GetParameterValueAsBooleanNotNullable(element, GLOBAL_PARAMETERS.BUILD_IN_PLACE);
         }
