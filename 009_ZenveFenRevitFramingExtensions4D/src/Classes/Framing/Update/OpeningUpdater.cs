@@ -13,7 +13,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Openi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate.FrameJoins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
@@ -230,7 +229,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 		public static FamilySymbol GetTopCrippleSymbol( FrameOpening fOpening, FamilySymbol fs, Document doc, double currentLayerWidth, bool tryToPrioritizeTrimmerFamily = false )
 		{
 			FamilySymbol fsToUse = fs;
-			FamilyDefinition setting = fOpening?.OpeningSettings?.TopCrippleBlock?.CustomConnection?.Definition;
+			CustomConnectionBaseBase setting = fOpening?.OpeningSettings?.TopCrippleBlock?.CustomConnection?.Definition;
 			FamilySymbol setSymbol = setting?.GetFirstSymbol( doc, currentLayerWidth );
 			if( setSymbol != null )
 				fsToUse = setSymbol;
@@ -240,7 +239,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 		public static FamilySymbol GetBottomCrippleSymbol( FrameOpening fOpening, FamilySymbol fs, Document doc, double currentLayerWidth )
 		{
 			FamilySymbol fsToUse = fs;
-			FamilyDefinition setting = fOpening?.OpeningSettings?.BottomCrippleBlock?.CustomConnection?.Definition;
+			CustomConnectionBaseBase setting = fOpening?.OpeningSettings?.BottomCrippleBlock?.CustomConnection?.Definition;
 			FamilySymbol setSymbol = setting?.GetFirstSymbol( doc, currentLayerWidth );
 			if( setSymbol != null )
 				fsToUse = setSymbol;

@@ -21,6 +21,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
             IsDepthDefinedByExternalSources = isDepthDefinedByExternalSources;
         }
 
+        /// <summary>The family type as it stands, its depth its own.</summary>
+        public SerializedTypeByDepth(FamilySymbol fs)
+            : base(fs)
+        {
+        }
+
         /// <summary>
         /// A copy of the stored type; from a plain SerializedType the depth stays the type's own.
         /// </summary>
