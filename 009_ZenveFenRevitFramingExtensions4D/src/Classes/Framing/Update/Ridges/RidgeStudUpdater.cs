@@ -859,11 +859,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                 //top
                 frame?.TopProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new cs<TopProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
                           GroupBy(n => PointUtils.GetDistanceInVerctorWithSign(XYZ.Zero, n.Point, frame.CommonWallFrameInfo.FrameV.BottomToTop),
-                          new ZenveFen.Utilities.Comparers.DoubleEqualityComparer()).OrderBy(n => n.Key).LastOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
+                          new ZenveFen.Utilities.Comparers.DoubleEqualityComparerWithTolerance()).OrderBy(n => n.Key).LastOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
                 //bottom
                 frame?.BottomProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new cs<BottomProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
                           GroupBy(n => PointUtils.GetDistanceInVerctorWithSign(XYZ.Zero, n.Point, frame.CommonWallFrameInfo.FrameV.BottomToTop),
-                          new ZenveFen.Utilities.Comparers.DoubleEqualityComparer()).OrderBy(n => n.Key).FirstOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
+                          new ZenveFen.Utilities.Comparers.DoubleEqualityComparerWithTolerance()).OrderBy(n => n.Key).FirstOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
             }
             catch {
             }
@@ -1042,7 +1042,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
         /// insert line is used. On success it sets topSegmentFound to false. Otherwise the point is
         /// returned unchanged.
         /// </summary>
-        public static  XYZ FixTopRidgePointBetweenSlopedNonSloped(WallFramingManager frameManager, TopProfileNode profileNode, ProfileSegment topSegment, int neededEndPoint, XYZ point, ref bool topSegmentFound) {
+        public static  XYZ FixTopRidgePointBetweenSlopedNonSloped(WallFramingManager frameManager, TopProfileNode profileNode, ProfileSegment topSegment, int neededEnd, XYZ point, ref bool topSegmentFound) {
             XYZ neededEndPoint = point;
             if (!PlatesDifferentBlocksHelper.IsPlatesSymmetrical(frameManager.Frame, StudType.TopStud) && !profileNode.NeedsVerticalStud) {
                 var left = true;
@@ -1052,7 +1052,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                     var parallel2 = topSegment.IsParallel(frameManager.Frame.CommonWallFrameInfo.FrameV.LeftToRight);
                     if (parallel1 != parallel2) {
                         var tp = topSegment.LeftHalfPlane?.Plane;
-                        if (neededEndPoint == 1) tp = topSegment.RightHalfPlane?.Plane;
+                        if (neededEnd == 1) tp = topSegment.RightHalfPlane?.Plane;
                         if (tp!= null) {
                             if (parallel1) {
                                 var curve = new TopProfileInsertLineCalculator(frameManager, 0d).GetTopInsertCurve(secondCurve, PlateInsertLineType.LastConnectableBeamCenter);
@@ -1081,7 +1081,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
         /// Same as the top version, for bottom segments. The symmetry check still passes
         /// StudType.TopStud.
         /// </summary>
-        public static XYZ FixBottomRidgePointBetweenSlopedNonSloped(WallFramingManager frameManager, BottomProfileNode profileNode, ProfileSegment segment, int neededEndPoint, XYZ point, ref bool topSegmentFound) {
+        public static XYZ FixBottomRidgePointBetweenSlopedNonSloped(WallFramingManager frameManager, BottomProfileNode profileNode, ProfileSegment segment, int neededEnd, XYZ point, ref bool topSegmentFound) {
             XYZ neededEndPoint = point;
             if (!PlatesDifferentBlocksHelper.IsPlatesSymmetrical(frameManager.Frame, StudType.TopStud) && !profileNode.NeedsVerticalStud) {
                 var left = true;
@@ -1091,7 +1091,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                     var parallel2 = segment.IsParallel(frameManager.Frame.CommonWallFrameInfo.FrameV.LeftToRight);
                     if (parallel != parallel2) {
                         var tp = segment.LeftHalfPlane?.Plane;
-                        if (neededEndPoint == 1) tp = segment.RightHalfPlane?.Plane;
+                        if (neededEnd == 1) tp = segment.RightHalfPlane?.Plane;
                         if (tp != null) {
                             if (parallel) {
                                 var curve = new BottomProfileInsertLineCalculator(frameManager, 0d).GetBottomSegmentInsertCurve2(secondCurve, PlateInsertLineType.LastConnectableBeamCenter);

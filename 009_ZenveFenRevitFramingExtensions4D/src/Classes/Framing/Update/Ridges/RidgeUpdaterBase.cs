@@ -94,6 +94,69 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 
 
 		/// <summary>
+		/// The ridge's line standing at the end of the top segment's insert line that lies at the
+		/// node (or at the end given), from the height of the ridge's lower end up to that end.
+		/// </summary>
+		protected Line GetInsertCurve(Ridge ridge, TopProfileNode profileNode, ProfileSegment topSegment, XYZ direction, out int neededEndPoint, int givenEndPoint = -1) {
+			var segmentCurve = GetTopSegmentCurve(topSegment);
+			neededEndPoint = givenEndPoint >= 0 ? givenEndPoint : GetNeededEndPontForProfileNode(profileNode, segmentCurve);
+			var top = segmentCurve.GetEndPoint(neededEndPoint);
+			var lower = GetRidgeEnd(ridge, false);
+			return LineUtils.NewLineBound(top + _fv.BottomToTop * (lower - top).DotProduct(_fv.BottomToTop), top);
+		}
+
+		/// <summary>
+		/// The ridge's line standing on the end of the bottom segment's insert line that lies at
+		/// the node (or at the end given), from that end up to the height of the ridge's upper end.
+		/// </summary>
+		protected Line GetInsertCurve(Ridge ridge, BottomProfileNode profileNode, ProfileSegment bottomSegment, XYZ direction, out int neededEndPoint, int givenEndPoint = -1) {
+			var segmentCurve = GetBottomSegmentCurve(bottomSegment);
+			neededEndPoint = givenEndPoint >= 0 ? givenEndPoint : GetNeededEndPontForProfileNode(profileNode, segmentCurve);
+			var bottom = segmentCurve.GetEndPoint(neededEndPoint);
+			var upper = GetRidgeEnd(ridge, true);
+			return LineUtils.NewLineBound(bottom, bottom + _fv.BottomToTop * (upper - bottom).DotProduct(_fv.BottomToTop));
+		}
+
+		/// <summary>
+		/// A ridge stud pushed aside from the node under a sloped top segment: its upper end moves
+		/// along the stud onto the segment's insert line. Kept as it is where they do not meet.
+		/// </summary>
+		protected Line FixTopRidgeCurveWhenPushedToSide(Line line, Curve topSegmentCurve, Ridge ridge) {
+			return MoveEndOntoCurve(line, topSegmentCurve, true);
+		}
+
+		/// <summary>
+		/// A ridge stud pushed aside from the node over a sloped bottom segment: its lower end moves
+		/// along the stud onto the segment's insert line.
+		/// </summary>
+		protected Line FixBottomRidgeCurveWhenPushedToSide(Line line, Curve bottomSegmentCurve, Ridge ridge) {
+			return MoveEndOntoCurve(line, bottomSegmentCurve, false);
+		}
+
+		private Line MoveEndOntoCurve(Line line, Curve curve, bool upperEnd) {
+			if(line == null || curve == null) {
+				return line;
+			}
+			var meeting = CurveUtils.MakeUnbound(line).GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(curve));
+			if(meeting == null) {
+				return line;
+			}
+			var p0 = line.GetEndPoint(0);
+			var p1 = line.GetEndPoint(1);
+			var p1IsUpper = (p1 - p0).DotProduct(_fv.BottomToTop) > 0;
+			var moveP1 = p1IsUpper == upperEnd;
+			return (moveP1 ? LineUtils.NewLineBound(p0, meeting) : LineUtils.NewLineBound(meeting, p1)) ?? line;
+		}
+
+		private XYZ GetRidgeEnd(Ridge ridge, bool upper) {
+			var curve = ridge.ProfileCurve.GetCurve();
+			var p0 = curve.GetEndPoint(0);
+			var p1 = curve.GetEndPoint(1);
+			var p1IsUpper = (p1 - p0).DotProduct(_fv.BottomToTop) > 0;
+			return p1IsUpper == upper ? p1 : p0;
+		}
+
+		/// <summary>
 		/// Returns which end of lcTopSegment (0 or 1) lies at this node. Any exception, a null
 		/// node, or no segment found falls through to 1.
 		/// </summary>
@@ -177,7 +240,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 									}
 
 
-								} else if(GLOBAL_STATE.FRAME_HOST_TYPE == FramingHostType.Wall) {
+								} else if(GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame) {
 									var sp_ = resultSegment.ProfileCurve.GetStartPoint();
 									var ep_ = resultSegment.ProfileCurve.GetEndPoint();
 									var loc = _frame.CommonWallFrameInfo.GetFrameHost(_doc).ParentHost.GetLocationCurveCurve();
