@@ -14,6 +14,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         NONE,
 
         /// <summary>The host type whose details face against the datum normal.</summary>
-        SSET
+        SSET,
+
+        /// <summary>A balloon frame (studs running the full height of the storeys).</summary>
+        Balloon
     }
 }

@@ -42,5 +42,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// the frame counts no such distance.
         /// </summary>
         public double DLR { get; set; }
+
+        /// <summary>
+        /// A copy of this node's place and ridge that keeps the uids and the placed ridge beams of
+        /// existing, so that the beams already in the model stay with the updated node.
+        /// </summary>
+        public T CloneWithUID<T>(T existing) where T : ProfileNode
+        {
+            var clone = (T)MemberwiseClone();
+            clone.UID = existing?.UID ?? UID;
+            if (Ridge != null)
+            {
+                clone.Ridge = new Ridge
+                {
+                    UID = existing?.Ridge?.UID ?? Ridge.UID,
+                    RidgeType = Ridge.RidgeType,
+                    TopUID = Ridge.TopUID,
+                    BottomUID = Ridge.BottomUID,
+                    ProfileCurve = Ridge.ProfileCurve?.CopyWithBeamsOf(existing?.Ridge?.ProfileCurve)
+                };
+            }
+            return clone;
+        }
     }
 }

@@ -22,6 +22,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             DeleteElements(frame?.GetAllFrameBeams(doc, true) ?? new List<FamilyInstance>(), doc);
         }
 
+        /// <summary>Deletes the beams of the node's ridge.</summary>
+        public static void Delete(ProfileNode node, Document doc)
+        {
+            node?.Ridge?.RemoveAllBeams(doc);
+        }
+
         public static void Delete(NoggingsManager manager, Document doc)
         {
             Delete(manager?.GetAllSegments(), doc);

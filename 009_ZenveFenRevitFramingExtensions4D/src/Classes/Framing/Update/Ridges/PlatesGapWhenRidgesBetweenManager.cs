@@ -2,7 +2,6 @@ using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.BeforeJoints;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Utilities.NumericalUtils;
 using Autodesk.Revit.DB;

@@ -15,7 +15,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Updaters;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Corners3D15;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 	/// <summary>
@@ -406,7 +405,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 				// applies only when the node has no left UID.
 				if(nonVerticalSegmentInCornerRidge.UID == profileNode.LeftSegmentUID || profileNode.LeftSegmentUID == null && nonVerticalSegmentInCornerRidge.UID == rightSegment.UID) {
 					isRightRotateBySlopeDirection = false;
-					var newRidgeSegments = _frame.GetTopPlateSegments();
+					var newRidgeSegments = _frame.GetTopPlateSegments().Cast<ProfileSegment>().ToList();
 					if(profileNode is BottomProfileNode) {
 						newRidgeSegments = _frame.GetBottomPlateSegments(true);
 					}
@@ -419,7 +418,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 					} catch {
 					}
 				} else if(nonVerticalSegmentInCornerRidge.UID == profileNode.RightSegmentUID || profileNode.RightSegmentUID == null && nonVerticalSegmentInCornerRidge.UID == leftSegment.UID) {
-					var newRidgeSegments = _frame.GetTopPlateSegments();
+					var newRidgeSegments = _frame.GetTopPlateSegments().Cast<ProfileSegment>().ToList();
 					if(profileNode is BottomProfileNode) {
 						newRidgeSegments = _frame.GetBottomPlateSegments(true);
 					}

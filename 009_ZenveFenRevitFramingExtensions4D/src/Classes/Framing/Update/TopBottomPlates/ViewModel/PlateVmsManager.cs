@@ -10,7 +10,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Utils.FramingSettingsUtilitiesClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;

@@ -1,7 +1,6 @@
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Stepped;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges;
 
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
