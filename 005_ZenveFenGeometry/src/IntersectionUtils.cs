@@ -119,6 +119,12 @@ namespace ZenveFen.Geometry
             return GetCurvesIntersectionPoint(curve1, curve2);
         }
 
+        /// <summary>Where the two curves meet once projected onto the plane (as GetCurvesIntersectionPoint with a plane).</summary>
+        public static XYZ GetCurvesIntersectionPointOnPlane(Plane plane, Curve curve1, Curve curve2)
+        {
+            return GetCurvesIntersectionPoint(curve1, curve2, plane);
+        }
+
         /// <summary>
         /// Every point where the two curves meet; none when they do not.
         /// </summary>

@@ -13,6 +13,12 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class BeamUtils
     {
+        /// <summary>Turns the beam's facing over where its family allows; true when it did.</summary>
+        public static bool FlipFacing(this FamilyInstance beam)
+        {
+            return beam.CanFlipFacing && beam.flipFacing();
+        }
+
         /// <summary>
         /// True for a framing instance placed as a beam on a location curve.
         /// </summary>

@@ -75,6 +75,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         [XmlIgnore]
         public PointAndElement JoinstoOnEnd { get; set; }
 
+        /// <summary>Takes the beam's uid; the tag stays as set.</summary>
+        public void Initalize(Element beam)
+        {
+            UID = beam?.UniqueId;
+        }
+
         public void Initalize(Element beam, string tag)
         {
             UID = beam?.UniqueId;

@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins
         /// <summary>
         /// Writes the member's row in the join (counted from 1) into the beam.
         /// </summary>
-        public static void SetRowParameter(Element beam, CustomJoinItemAnalyzed item)
+        public static void SetRowParameter(this Element beam, CustomJoinItemAnalyzed item)
         {
             if (beam == null || item == null)
             {

@@ -75,7 +75,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                                         // support header is trimmed, and the other beams stay as
                                         // they are.
                                         NewCopingUtilities.MakeCoping4SelectedAutomatic(doc, topSupportBeam, isSteelTool,
-                                            0, ref beams, cutBack: false, copeOther: false);
+                                            0, ref beams);
                                     }
                                 }
 
@@ -273,10 +273,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                                         // frame before it meets the header.
                                         NewCopingUtilities.MakeCoping4SelectedAutomatic(doc, headerFrameStudBeam,
                                             isSteelFrame,
-                                            0, ref headerFrameBeams, cutBack: false, copeOther: false);
+                                            0, ref headerFrameBeams);
                                         NewCopingUtilities.MakeCoping4SelectedAutomatic(doc, headerFrameStudBeam,
                                             isSteelFrame,
-                                            0, ref copeAgainstoOtherBeams, cutBack: false, copeOther: false);
+                                            0, ref copeAgainstoOtherBeams);
                                     }
                                 }
                             }
@@ -297,10 +297,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                                     {
                                         NewCopingUtilities.MakeCoping4SelectedAutomatic(doc, headerFrameStudBeam,
                                             isSteelFrame,
-                                            0, ref headerFrameBeams, cutBack: false, copeOther: false);
+                                            0, ref headerFrameBeams);
                                         NewCopingUtilities.MakeCoping4SelectedAutomatic(doc, headerFrameStudBeam,
                                             isSteelFrame,
-                                            0, ref sillBeams, cutBack: false, copeOther: false);
+                                            0, ref sillBeams);
                                     }
                                 }
                             }
