@@ -18,6 +18,23 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
         }
 
         /// <summary>
+        /// Places an instance of the type at the point, on the level, with no host.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, XYZ point, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            return NewFamilyInstance(document, point, symbol, null, level, structuralType);
+        }
+
+        /// <summary>
+        /// Places an instance of the type along the curve (a beam, a brace), on the level.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Curve curve, FamilySymbol symbol, Level level, StructuralType structuralType)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(curve, symbol, level, structuralType);
+        }
+
+        /// <summary>
         /// Places an instance of a face-based type on the face at the location, its direction along
         /// the reference direction.
         /// </summary>

@@ -15,6 +15,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>The host type whose details face against the datum normal.</summary>
         SSET,
+        BasePlateFrame,
+        StructuralFramingFrame,
 
         /// <summary>A balloon frame (studs running the full height of the storeys).</summary>
         Balloon
