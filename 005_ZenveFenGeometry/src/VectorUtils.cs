@@ -54,12 +54,6 @@ namespace ZenveFen.Geometry
             return unit1.IsAlmostEqualTo(unit2, Tolerance) || unit1.IsAlmostEqualTo(unit2.Negate(), Tolerance);
         }
 
-        /// <summary>True when the vectors lie along one line, pointing either way (as IsParallel).</summary>
-        public static bool IsCollinearVectors(this XYZ vector1, XYZ vector2, double tolerance = 1e-4)
-        {
-            return Extensions.PointExtensions.IsParallel(vector1, vector2, tolerance);
-        }
-
         public static XYZ GetCrossProduct(this XYZ vector1, XYZ vector2)
         {
             return vector1.CrossProduct(vector2);
@@ -265,7 +259,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// Parallel, either way, within the tolerance.
         /// </summary>
-        public static bool IsCollinearVectors(XYZ vector1, XYZ vector2, double tolerance)
+        public static bool IsCollinearVectors(this XYZ vector1, XYZ vector2, double tolerance = 1e-4)
         {
             return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() <= tolerance;
         }
