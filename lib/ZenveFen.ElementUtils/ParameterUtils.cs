@@ -51,7 +51,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// 0 when there is no parameter.
         /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter)
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
         {
             return parameter?.AsDouble() ?? 0;
         }
@@ -289,12 +289,5 @@ namespace ZenveFen.ElementUtils
             return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
         }
 
-        /// <summary>
-        /// The parameter's number; 0 when it has none.
-        /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
-        {
-            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Double ? parameter.AsDouble() : 0;
-        }
 }
 }
