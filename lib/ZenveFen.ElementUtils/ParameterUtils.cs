@@ -49,6 +49,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// 0 when there is no parameter.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
+        {
+            return parameter?.AsDouble() ?? 0;
+        }
+
+        /// <summary>
         /// The value of the element's built-in parameter as its storage holds it; null when the
         /// element lacks the parameter or it has no value.
         /// </summary>
@@ -281,12 +289,5 @@ namespace ZenveFen.ElementUtils
             return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
         }
 
-        /// <summary>
-        /// The parameter's number; 0 when it has none.
-        /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
-        {
-            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Double ? parameter.AsDouble() : 0;
-        }
 }
 }
