@@ -119,6 +119,12 @@ namespace ZenveFen.Geometry
             return GetCurvesIntersectionPoint(curve1, curve2);
         }
 
+        /// <summary>Where the two curves meet once projected onto the plane (as GetCurvesIntersectionPoint with a plane).</summary>
+        public static XYZ GetCurvesIntersectionPointOnPlane(Plane plane, Curve curve1, Curve curve2)
+        {
+            return GetCurvesIntersectionPoint(curve1, curve2, plane);
+        }
+
         /// <summary>
         /// Every point where the two curves meet; none when they do not.
         /// </summary>
@@ -369,5 +375,16 @@ namespace ZenveFen.Geometry
 
             return result;
         }
-    }
+    
+
+        /// <summary>
+        /// Where the line meets each face of the element, in model space, with the face.
+        /// </summary>
+        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Line line, Element element, Options options)
+        {
+            return FaceUtils.GetFacesAll(element, options ?? new Options { ComputeReferences = true }, true)
+                .SelectMany(face => face.GetIntersections(line).Select(point => Tuple.Create(point, face)))
+                .ToList();
+        }
+}
 }

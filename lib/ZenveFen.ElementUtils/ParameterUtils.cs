@@ -51,7 +51,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// 0 when there is no parameter.
         /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter)
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
         {
             return parameter?.AsDouble() ?? 0;
         }
@@ -277,5 +277,17 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// The built-in parameter's value as a whole number; the default when it is missing or holds no
+        /// whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
+        }
+
+}
 }

@@ -16,6 +16,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>The host type whose details face against the datum normal.</summary>
         SSET,
         BasePlateFrame,
-        StructuralFramingFrame
+        StructuralFramingFrame,
+
+        /// <summary>A balloon frame (studs running the full height of the storeys).</summary>
+        Balloon
     }
 }
