@@ -23,6 +23,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.OpeningModel;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
 using ZenveFen.Revit.FramingExtensions4D.Forms.VM;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.FilterTypes;
@@ -123,6 +124,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         public static TypesFilter GetEmptyTypesFilter()
         {
             return new TypesFilter();
+        }
+
+        /// <summary>
+        /// Builds the tree of the assembly views window: one node whose page is an assembly view
+        /// configuration, by which the window shows its assembly view tabs (the configurations
+        /// themselves come from the window's configuration manager). The flag is not read: no caller
+        /// shows what it selects.
+        /// </summary>
+        public DefaultFrameInfoWPF(bool flag, Document doc, FrameHostType ft)
+            : this(ft, GetEmptyTypesFilter())
+        {
+            _doc = doc;
+            treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>
+            {
+                new NameIRuleParameterProviderExtended(Localization.GetString("globalCaptionAssembly", "Assembly"),
+                    new ObservableCollectionEx<IRuleParameterExtendedProvider> { new AssemblyViewConfig() }, "AssemblyViews")
+            };
         }
 
         public FrameDetailsConfiguration DetailsConfiguration { get; set; }

@@ -4,7 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
@@ -17,8 +19,26 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
     /// named, and the sheet template. Kept with the assembly configuration; the templates the items
     /// name are looked up in the document once it is read.
     /// </summary>
-    public class AssemblyViewConfig
+    public class AssemblyViewConfig : IRuleParameterExtendedProvider
     {
+        /// <summary>As the page of the assembly views window's tree node, which the window tells by its type.</summary>
+        [XmlIgnore]
+        public string TAG { get; set; } = "AssemblyViews";
+
+        [XmlIgnore]
+        public string GroupName { get; set; }
+
+        [XmlIgnore]
+        public string DisplayName { get; set; }
+
+        [XmlIgnore]
+        public bool IsVisible { get; set; } = true;
+
+        [XmlIgnore]
+        public StudType StudsType { get; set; }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
         /// <summary>Whether metric and imperial documents keep their configurations in separate folders.</summary>
         public static bool ASSEMBLY_VIEW_CONFIGS_SPARATE_FOR_METRIC_IMPERIAL = false;
 
