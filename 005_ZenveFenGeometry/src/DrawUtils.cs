@@ -91,6 +91,12 @@ namespace ZenveFen.Geometry
             }
         }
 
+        /// <summary>Draws the curve to be seen in the view: as model lines (see DrawCurve).</summary>
+        public static void DrawCurveInView(View view, Curve curve)
+        {
+            DrawCurve(view.Document, curve);
+        }
+
         /// <summary>
         /// Draws the curve as model lines: a line as it is, another curve by the lines between its
         /// tessellated points.

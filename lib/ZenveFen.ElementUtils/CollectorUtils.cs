@@ -61,7 +61,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// The title block types of the document.
         /// </summary>
-        public static List<FamilySymbol> GetTitleBlocksFamilySymbols(Document doc)
+        public static List<FamilySymbol> GetTitleBlocksFamilySymbols(this Document doc)
         {
             return new FilteredElementCollector(doc).OfCategory(BuiltInCategory.OST_TitleBlocks).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>().ToList();
         }
@@ -81,6 +81,72 @@ namespace ZenveFen.ElementUtils
         public static Element GetElementFromDocumentOrLinkedDocuments(this Document document, string uniqueId)
         {
             return document.GetAllDocuments().Select(doc => GetElement(doc, uniqueId)).FirstOrDefault(e => e != null);
+        }
+
+        /// <summary>The elements of the document of that class (its subclasses included).</summary>
+        public static List<Element> GetElementsOfClass(this Document document, Type type)
+        {
+            return new FilteredElementCollector(document).OfClass(type).ToElements().ToList();
+        }
+
+        /// <summary>The types of viewports (the element types of the family "Viewport").</summary>
+        public static List<Element> GetViewPortTypes(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(ElementType)).Cast<ElementType>()
+                .Where(t => t.FamilyName == "Viewport").Cast<Element>().ToList();
+        }
+
+        /// <summary>The types of section heads.</summary>
+        public static List<LineAndTextAttrSymbol> GetAllSectionHeadTypes(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(LineAndTextAttrSymbol)).OfCategory(BuiltInCategory.OST_SectionHeads)
+                .Cast<LineAndTextAttrSymbol>().ToList();
+        }
+
+        /// <summary>The view templates of the document.</summary>
+        public static List<View> GetViewTemplatesInDocument(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>().Where(v => v.IsTemplate).ToList();
+        }
+
+        /// <summary>The drafting views of the document (templates left out).</summary>
+        public static List<View> GetAllDraftingViews(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(View)).Cast<View>()
+                .Where(v => v.ViewType == ViewType.DraftingView && !v.IsTemplate).ToList();
+        }
+
+        /// <summary>The schedules of the document.</summary>
+        public static List<ViewSchedule> GetSchedules(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(ViewSchedule)).Cast<ViewSchedule>().ToList();
+        }
+
+        /// <summary>The annotation categories of the document.</summary>
+        public static List<Category> GetAnnotationCategories(this Document document)
+        {
+            return document.Settings.Categories.Cast<Category>().Where(c => c.CategoryType == CategoryType.Annotation).ToList();
+        }
+
+        /// <summary>The element types of the categories.</summary>
+        public static List<Element> GetElementsOfCategoriesWhereIsElementType(this Document document, IEnumerable<Category> categories)
+        {
+            var ids = new HashSet<ElementId>(categories.Select(c => c.Id));
+            return new FilteredElementCollector(document).WhereElementIsElementType().ToList()
+                .Where(e => e.Category != null && ids.Contains(e.Category.Id)).ToList();
+        }
+
+        /// <summary>The element types of the category.</summary>
+        public static List<Element> GetElementsOfCategoriesWhereIsElementType(this Document document, BuiltInCategory category)
+        {
+            return new FilteredElementCollector(document).OfCategory(category).WhereElementIsElementType().ToList();
+        }
+
+        /// <summary>The elements drawn in the view alone (owned by it).</summary>
+        public static List<Element> GetElementsOfViewViewSpecific(this View view)
+        {
+            return new FilteredElementCollector(view.Document).WhereElementIsNotElementType().ToList()
+                .Where(e => e.OwnerViewId == view.Id).ToList();
         }
 
         /// <summary>

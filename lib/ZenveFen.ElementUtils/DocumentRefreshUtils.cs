@@ -8,9 +8,11 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class DocumentRefreshUtils
     {
-        public static void RegenerateDocument(this Document doc)
+        /// <summary>Regenerates the document; true once it is regenerated.</summary>
+        public static bool RegenerateDocument(this Document doc)
         {
             doc.Regenerate();
+            return true;
         }
 
         /// <summary>

@@ -24,10 +24,10 @@ namespace ZenveFen.ElementUtils
         /// Gives the instance another type; the instance is read again from its document, since
         /// a change of type can give it another id.
         /// </summary>
-        public static void ChangeTypeId(ref FamilyInstance instance, ElementId typeId)
+        public static void ChangeTypeId<T>(ref T instance, ElementId typeId) where T : Element
         {
             ElementId id = instance.ChangeTypeId(typeId);
-            if (id != null && id != ElementId.InvalidElementId && instance.Document.GetElement(id) is FamilyInstance changed)
+            if (id != null && id != ElementId.InvalidElementId && instance.Document.GetElement(id) is T changed)
             {
                 instance = changed;
             }

@@ -85,6 +85,37 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The built-in parameter's value as a whole number; the default when it is missing or holds
+        /// no whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
+        }
+
+        /// <summary>
+        /// Gives the target's built-in parameter the value that the source's has, when the source has
+        /// one and the target's can be written.
+        /// </summary>
+        public static void CopyParameterValue(this Element source, Element target, BuiltInParameter builtInParameter)
+        {
+            var from = source?.get_Parameter(builtInParameter);
+            var to = target?.get_Parameter(builtInParameter);
+            if (from == null || !from.HasValue || to == null || to.IsReadOnly)
+            {
+                return;
+            }
+            switch (from.StorageType)
+            {
+                case StorageType.Double: to.Set(from.AsDouble()); break;
+                case StorageType.Integer: to.Set(from.AsInteger()); break;
+                case StorageType.String: to.Set(from.AsString()); break;
+                case StorageType.ElementId: to.Set(from.AsElementId()); break;
+            }
+        }
+
+        /// <summary>
         /// The built-in parameter's value as a whole number; 0 when it is missing or holds no whole
         /// number.
         /// </summary>

@@ -13,11 +13,46 @@ namespace ZenveFen.ElementUtils
         /// The view types of the detail and section families of the document (only those of the
         /// detail family when detailOnly is set).
         /// </summary>
-        public static List<ViewFamilyType> GetAllViewTypesDetailAndSection(Document doc, bool detailOnly)
+        public static List<ViewFamilyType> GetAllViewTypesDetailAndSection(this Document doc, bool detailOnly)
         {
             return new FilteredElementCollector(doc).OfClass(typeof(ViewFamilyType)).Cast<ViewFamilyType>()
                 .Where(x => x.ViewFamily == ViewFamily.Detail || (!detailOnly && x.ViewFamily == ViewFamily.Section))
                 .ToList();
+        }
+
+        /// <summary>
+        /// True when the view's template governs the parameter: the view has a template (the
+        /// stand-in's templates govern all of their views' parameters).
+        /// </summary>
+        public static bool IsParameterControlledByViewsViewTemplate(this View view, BuiltInParameter parameter)
+        {
+            return view.ViewTemplateId != null && view.ViewTemplateId != ElementId.InvalidElementId;
+        }
+
+        /// <summary>Shows the element in the view the user works in and selects it.</summary>
+        public static void ShowAndSelectElement(this Element element)
+        {
+            new List<Element> { element }.ShowAndSelectElements();
+        }
+
+        /// <summary>Shows the elements (all of one document) in the view the user works in and selects them.</summary>
+        public static void ShowAndSelectElements(this IEnumerable<Element> elements)
+        {
+            var list = elements.Where(e => e != null).ToList();
+            if (list.Count == 0)
+            {
+                return;
+            }
+            var ids = list.Select(e => e.Id).ToList();
+            var uiDocument = new Autodesk.Revit.UI.UIDocument(list[0].Document);
+            uiDocument.ShowElements(ids);
+            uiDocument.Selection.SetElementIds(ids);
+        }
+
+        /// <summary>Sets the view's scale (1 : scale).</summary>
+        public static void SetViewScale(this View view, int scale)
+        {
+            view.Scale = scale;
         }
     }
 }

@@ -8,5 +8,6 @@ namespace ZenveFen.ElementUtils.FamilyUtils
         None,
         RenameExisting,
         DeleteExisting,
+        DoNotOverwriteExisting,
     }
 }

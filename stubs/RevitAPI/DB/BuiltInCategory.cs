@@ -4,6 +4,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInCategory
     {
         INVALID = -1,
+        OST_SectionHeads = -2000200,
         OST_Walls = -2000011,
         OST_Windows = -2000014,
         OST_Doors = -2000023,

@@ -15,6 +15,16 @@ namespace Autodesk.Revit.DB
 
         public string Name { get; set; }
 
+        /// <summary>
+        /// Stand-in: an annotation category for tags, heads, dimensions, text and annotation
+        /// symbols (as the built-in name tells), a model category otherwise.
+        /// </summary>
+        public CategoryType CategoryType =>
+            System.Enum.IsDefined(typeof(BuiltInCategory), Id.IntegerValue)
+            && System.Text.RegularExpressions.Regex.IsMatch(((BuiltInCategory)Id.IntegerValue).ToString(), "(Tags?|Heads|Dimensions|TextNotes|Annotation|Symbols)$")
+                ? CategoryType.Annotation
+                : CategoryType.Model;
+
         /// <summary>Stand-in: the built-in category as the document knows it.</summary>
         public static Category GetCategory(Document document, BuiltInCategory builtInCategory) => new Category(builtInCategory);
     }

@@ -22,6 +22,13 @@ namespace Autodesk.Revit.DB
 
         public bool CropBoxActive { get; set; }
 
+        public bool CropBoxVisible { get; set; } = true;
+
+        /// <summary>Stand-in: the view's extent on paper (its crop box in the plane of the view, by its scale); empty without a crop box.</summary>
+        public BoundingBoxUV Outline => CropBox == null
+            ? new BoundingBoxUV()
+            : new BoundingBoxUV(CropBox.Min.X / Scale, CropBox.Min.Y / Scale, CropBox.Max.X / Scale, CropBox.Max.Y / Scale);
+
         /// <summary>The assembly whose view this is; invalid for a view of the project.</summary>
         public ElementId AssociatedAssemblyInstanceId { get; internal set; } = ElementId.InvalidElementId;
 

@@ -11,6 +11,9 @@ namespace Autodesk.Revit.DB
 
         public ElementId ViewId { get; private set; }
 
+        /// <summary>How the view is turned on the sheet.</summary>
+        public ViewportRotation Rotation { get; set; } = ViewportRotation.None;
+
         /// <summary>
         /// As in Revit, a view can stand on one sheet only, and neither a sheet nor a schedule stands
         /// through a viewport.

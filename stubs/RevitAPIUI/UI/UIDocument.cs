@@ -30,6 +30,8 @@ namespace Autodesk.Revit.UI
         public UIApplication Application { get; internal set; }
 
         /// <summary>Zooms the active view to the elements; the stand-in shows no view, so nothing moves.</summary>
+        public void ShowElements(Element element) => ShowElements(new System.Collections.Generic.List<ElementId> { element.Id });
+
         public void ShowElements(System.Collections.Generic.ICollection<ElementId> elementIds)
         {
         }

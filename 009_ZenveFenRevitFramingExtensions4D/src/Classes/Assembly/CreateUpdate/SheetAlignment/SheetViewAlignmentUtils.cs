@@ -51,9 +51,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             // Draws two 3-unit marker lines, right and up from the given point, to show the
             // computed corner on the sheet.
             DrawCurveInView(newSheet,
-                NewLineBound(new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V, 0), new XYZ(recalculatedTopLeft.U + 3, recalculatedTopLeft.V, 0)));
+                LineUtils.NewLineBound(new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V, 0), new XYZ(recalculatedTopLeft.U + 3, recalculatedTopLeft.V, 0)));
             DrawCurveInView(newSheet,
-                NewLineBound(new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V, 0), new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V + 3, 0)));
+                LineUtils.NewLineBound(new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V, 0), new XYZ(recalculatedTopLeft.U, recalculatedTopLeft.V + 3, 0)));
         }
 
         public static void ChangeViewPortTypeAndCopyViewPortParameters(
@@ -88,7 +88,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
                         {
                             // Across documents ids differ, so the type is matched by name; if no
                             // type has that name the viewport keeps its type.
-                            Element viewPortType = GetViewPortTypes(viewPort.Document).Find(x => x.Name == templateViewPortType.Name);
+                            Element viewPortType = CollectorUtils.GetViewPortTypes(viewPort.Document).Find(x => x.Name == templateViewPortType.Name);
                             if (viewPortType != null) { ChangeTypeId(ref viewPort, viewPortType.Id); }
                         }
                     }
@@ -101,9 +101,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
         {
             // The defaults 20 and 3 are used when the template value cannot be read as an integer;
             // each setting is tried on its own so one failure does not stop the rest.
-            try { SetParameterValue(newViewPort, BuiltInParameter.VIEW_SCALE, GetParameterValueAsInteger(viewPort, BuiltInParameter.VIEW_SCALE, 20)); }
+            try { ParameterUtils.SetParameterValue(newViewPort, BuiltInParameter.VIEW_SCALE, ParameterUtils.GetParameterValueAsInteger(viewPort, BuiltInParameter.VIEW_SCALE, 20)); }
             catch { }
-            try { SetParameterValue(newViewPort, BuiltInParameter.VIEWPORT_ATTR_SHOW_LABEL, GetParameterValueAsInteger(viewPort, BuiltInParameter.VIEWPORT_ATTR_SHOW_LABEL, 3)); }
+            try { ParameterUtils.SetParameterValue(newViewPort, BuiltInParameter.VIEWPORT_ATTR_SHOW_LABEL, ParameterUtils.GetParameterValueAsInteger(viewPort, BuiltInParameter.VIEWPORT_ATTR_SHOW_LABEL, 3)); }
             catch { }
             try
             {
@@ -131,9 +131,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
                 viewOnSheet.CropBox = GetTMpCropBox(savedBox);
                 // Regenerating after each change makes the viewport outline reflect the new crop
                 // before its center is read.
-                RegenerateDocument(viewOnSheet.Document);
+                DocumentRefreshUtils.RegenerateDocument(viewOnSheet.Document);
                 viewOnSheet.CropBoxActive = true;
-                RegenerateDocument(viewOnSheet.Document);
+                DocumentRefreshUtils.RegenerateDocument(viewOnSheet.Document);
                 // Returns null when the view has no viewport on this sheet, or when any step
                 // throws.
                 Viewport viewport = viewOnSheet.GetViewport(sheet);
