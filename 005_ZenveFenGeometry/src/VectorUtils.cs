@@ -21,12 +21,6 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1));
         }
 
-        /// <summary>The unit vector from the curve's start to its end.</summary>
-        public static XYZ Direction(this Curve curve)
-        {
-            return curve.GetVectorOfCurve();
-        }
-
         /// <summary>The unit vector in the plane of the given normal that is perpendicular to the vector.</summary>
         public static XYZ GetPerpendicularVectorToVectorInPlane(XYZ vector, XYZ planeNormal)
         {
