@@ -57,6 +57,13 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>The assembly's type; setting it gives the assembly another type.</summary>
+        public ElementId AssemblyTypeId
+        {
+            get => GetTypeId();
+            set => ChangeTypeId(value);
+        }
+
         public ICollection<ElementId> GetMemberIds() => new List<ElementId>(_memberIds);
 
         public void AddMemberIds(ICollection<ElementId> memberIds)

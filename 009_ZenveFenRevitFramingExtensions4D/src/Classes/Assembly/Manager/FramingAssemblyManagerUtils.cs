@@ -29,6 +29,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager
                 .ToList();
         }
 
+        /// <summary>The assembly instances of the document whose type has that name, in the order of their ids.</summary>
+        public static List<AssemblyInstance> GetAllAssemblyInstancesOfType(this Document document, string assemblyTypeName)
+        {
+            return new FilteredElementCollector(document)
+                .OfClass(typeof(AssemblyInstance))
+                .Cast<AssemblyInstance>()
+                .Where(a => a.AssemblyTypeName == assemblyTypeName)
+                .OrderBy(a => a.Id.IntegerValue)
+                .ToList();
+        }
+
         /// <summary>True when at least one view of the document belongs to the assembly.</summary>
         public static bool IsMainAssemblieByOwningViews(this AssemblyInstance assembly)
         {
