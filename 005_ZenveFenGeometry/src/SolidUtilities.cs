@@ -22,6 +22,29 @@ namespace ZenveFen.Geometry
             return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(curves) }, extrusionDir, depth);
         }
 
+        /// <summary>The solids of the element's geometry that have a volume, placed in the project.</summary>
+        public static List<Solid> GetSolids(this Element element)
+        {
+            var solids = new List<Solid>();
+            var geometry = element?.get_Geometry(new Options());
+            if (geometry == null)
+            {
+                return solids;
+            }
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Solid solid)
+                {
+                    solids.Add(solid);
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    solids.AddRange(instance.GetInstanceGeometry().OfType<Solid>());
+                }
+            }
+            return solids.Where(s => s.Volume > 0).ToList();
+        }
+
         /// <summary>The pieces of the curves that lie inside the solid.</summary>
         public static List<Curve> TrimCurvesBySolid(this Solid solid, List<Curve> curves)
         {

@@ -25,6 +25,30 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The elements of the host's document that the host holds, as getHost tells each element's
+        /// host; with recursive, also those that these hold, at any depth.
+        /// </summary>
+        public static List<Element> GetHostedElements(Element host, System.Func<Element, Element> getHost, bool recursive)
+        {
+            var all = new FilteredElementCollector(host.Document).WhereElementIsNotElementType().ToElements();
+            var hosted = new List<Element>();
+            var hosts = new Queue<ElementId>(new[] { host.Id });
+            while (hosts.Count > 0)
+            {
+                var hostId = hosts.Dequeue();
+                foreach (var element in all.Where(e => getHost(e)?.Id == hostId && hosted.All(h => h.Id != e.Id)))
+                {
+                    hosted.Add(element);
+                    if (recursive)
+                    {
+                        hosts.Enqueue(element.Id);
+                    }
+                }
+            }
+            return hosted;
+        }
+
+        /// <summary>
         /// What the family of the type is hosted by, as the family says; None when it does not say.
         /// </summary>
         public static FamilyHostingBehavior GetFamilyHostingBehavior(this FamilySymbol symbol)

@@ -262,7 +262,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                                             //Create view dimensions
                                             var elementsInAssembly = AssemblyUtils.GetAllAssemblyElements(assembly);
 
-                                            ViewDimensionsUpdater.CreateViewDimensions<View, Element>(elements, elementsInAssembly, conf, allCreatedViews, frameHost.FrameHost.Document, assemblyInfo.FrameHostAndFrames);
+                                            ViewDimensionsUpdater.CreateViewDimensions<View, Element>(elements, elementsInAssembly, conf, allCreatedViews, frameHost.FrameHost.Document, new List<WallAndFrames> { assemblyInfo.FrameHostAndFrames });
                                         }
                                         catch
                                         {
@@ -393,14 +393,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                     try
                     {
                         // get only super components from given element list
-                        List<Element> superComponents = SubComponentsUtils.GetSuperComponents(elements);
+                        List<Element> superComponents = SubComponentsUtils.GetSuperComponents<Element>(elements);
 
                         if (superComponents.Count > 0)
                         {
                             if (Progress.IsShown) Progress.SetComment(Localization.GetString("messageCollectingAssemblyMembers"));
                             // get all sub components of super
                             List<Element> subComponents;
-                            var superSub = FrameAssemblyUtilities.GetSubComponents(elements, host, superComponents, true, true);
+                            var superSub = AssemblyMembersManager.GetSubComponents(elements, new List<FramingHost> { host }, superComponents, true, true);
                             subComponents = superSub;
 
                             CreateAddParts(layerFrames, subComponents);
