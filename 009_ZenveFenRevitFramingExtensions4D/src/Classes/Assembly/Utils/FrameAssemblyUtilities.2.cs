@@ -6,6 +6,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using ZenveFen.CommonControls.Models.Commands;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
-using ZenveFen.ElementUtils.ParameterUtils;
 using ZenveFen.Revit.Extentions.BIDGUI;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
@@ -58,7 +57,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
         private string _modelessDomainName = "";
         private DocumentContainer _docH;
         private List<Control> _managerMenuItems = new List<Control>();
-        private ElementViewController.ElementViewControl _elementViewController;
+        private ZenveFen.Revit.Extentions.BIDGUI.ElementViewController.ElementViewControl _elementViewController;
         private IdenticalFrameHostIsolateCommands _isolateController;
 
 
@@ -79,7 +78,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
 
 
             _docH = new DocumentContainer(uiApp);
-            _elementViewController = new ElementViewController.ElementViewControl(_docH);
+            _elementViewController = new ZenveFen.Revit.Extentions.BIDGUI.ElementViewController.ElementViewControl(_docH);
             _elementViewController.FormDialogType = ZenveFen.Global.FormDialogType.KeepActveWindow;
             // ModelessDomainName is still the empty default at this point; assigning the property
             // later is what pushes the real domain name on to the controller.

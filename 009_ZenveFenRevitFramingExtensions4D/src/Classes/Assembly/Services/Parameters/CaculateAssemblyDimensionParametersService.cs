@@ -1,6 +1,7 @@
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.Geometry;
+using ZenveFen.Revit.Extentions.GravityPoint;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
@@ -43,7 +44,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services.Parameter
             try
             {
                 var elements =
-                    FramedHostObjectSelectionManager.GetSelectedAssembliesOrPrompt(_uiDoc);
+                    FramedHostObjectSelectionManager.GetSelectedAssembliesOrPrompt(_uiDoc, Localization.GetString("messageSelectFrameAssembly"));
                 // With nothing selected or picked, every assembly in the document that passes the
                 // framing-assembly filter is processed instead.
                 if (!elements.Any())

@@ -10,7 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Assembly
 		/// When the flag is true, members of an assembly that has extended data can also be picked,
 		/// not only the assembly itself.
 		/// </summary>
-		public FramingAssemblySelectionFilter(bool allowAssemblyNestedElements)
+		public FramingAssemblySelectionFilter(bool allowAssemblyNestedElements = false)
 		{
 			_allowAssemblyNestedElements = allowAssemblyNestedElements;
 		}
