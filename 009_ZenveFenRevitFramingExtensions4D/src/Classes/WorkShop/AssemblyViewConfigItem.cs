@@ -89,6 +89,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
         /// <summary>Whether an existing view is updated (named, templated, dimensioned and tagged again).</summary>
         public bool UpdateView { get; set; } = true;
 
+        /// <summary>Whether the view gets the grids that cross the frame host.</summary>
+        public bool InsertGrids { get; set; }
+
+        /// <summary>Whether the elements of the other categories (not members, parts or connections) are tagged in the view too.</summary>
+        public bool TagOtherCategories { get; set; }
+
         public string SheetNumberPrefix
         {
             get => _sheetNumberPrefix;
@@ -141,6 +147,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
                 default: return CreateView || CreateFreeView;
             }
         }
+
+        /// <summary>Grids go into a view that asks for them and can show them: not a schedule, sheet, legend or 3D view.</summary>
+        public bool IsGridsInsertable() =>
+            InsertGrids
+            && !AssemblyViewTypeUtiltes.IsSchedule(AssemblieViewType)
+            && AssemblieViewType != RevitAssemblyViewType.Sheet
+            && AssemblieViewType != RevitAssemblyViewType.Legend
+            && AssemblieViewType != RevitAssemblyViewType.TreeDOrtho
+            && AssemblieViewType != RevitAssemblyViewType.Invalid;
 
         /// <summary>Sections, elevations and plan details are dimensioned; schedules, sheets, 3D views and legends are not.</summary>
         public bool IsViewDimensionable() =>

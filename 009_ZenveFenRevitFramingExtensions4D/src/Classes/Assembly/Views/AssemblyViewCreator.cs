@@ -96,7 +96,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views
                                     null == titleBloackId)
                                 {
                                     AssemblyErrorLoger.Log(ReportItemType.TitleBlockNotFoundInCurentProject,
-                                        resultViews, string.Format(ML.SmartAssembliesML.
+                                        resultViews, string.Format(SmartAssembliesML.
                                         GetString(SmartAssemblies.warnTitleBlockNotFoundInCurentProject),
                                         configSheet.TitleBlockFullName));
                                 }
