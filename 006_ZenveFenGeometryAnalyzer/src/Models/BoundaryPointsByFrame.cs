@@ -8,20 +8,8 @@ namespace ZenveFen.GeometryAnalyzer.Models
     /// bounding planes (BLPbyFrameBP ... TCPbyFrameBP), and the corners of a part's outline as the
     /// exporters place them (BottomLeft ... TopCenter).
     /// </summary>
-    public class BoundaryPointsByFrame
+    public class BoundaryPointsByFrame : BoundaryPoints
     {
-        public XYZ BLP { get; set; }
-
-        public XYZ BRP { get; set; }
-
-        public XYZ BCP { get; set; }
-
-        public XYZ TLP { get; set; }
-
-        public XYZ TRP { get; set; }
-
-        public XYZ TCP { get; set; }
-
         public XYZ BLPbyFrameBP { get; set; }
 
         public XYZ BRPbyFrameBP { get; set; }

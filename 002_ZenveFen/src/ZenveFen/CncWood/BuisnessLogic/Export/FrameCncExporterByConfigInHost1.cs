@@ -13,6 +13,7 @@ using ZenveFen.CncWood.Service.Frame;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
 using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
+using CncFrameCreator = ZenveFen.CncWood.Service.Frame.CncFrameCreator;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CncWood.Service.ProgressMessages;

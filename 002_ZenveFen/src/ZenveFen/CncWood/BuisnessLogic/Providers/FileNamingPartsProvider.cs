@@ -1,6 +1,4 @@
 using System.Linq;
-using ZenveFen.BimCore.Filtering;
-using ZenveFen.BimCore.Filtering.Visitors;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.CncWood.Menu;
 using ZenveFen.CncWood.Service.Frame.CncFrameDataProvider;

@@ -1,4 +1,3 @@
-using ZenveFen.CncUtils.Interface;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations;
 using ZenveFen.CncWood.ExporterConfiguration;

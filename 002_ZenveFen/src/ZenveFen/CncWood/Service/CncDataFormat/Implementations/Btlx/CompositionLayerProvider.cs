@@ -3,34 +3,22 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using BTLxXml;
-using ZenveFen.Revit.FramingExtensions;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.ElementExtentions;
 
-using ZenveFen.CompoundStructureExtensions.Extentions;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.GeometryAnalyzer.Models;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;
-using ZenveFen.GeometryAnalyzer.GeometryParsers.RevitElementParsers;
-using ZenveFen.CncUtils.RevitExtentions;
-using ZenveFen.CncUtils.Models;
 using ZenveFen.CncUtils;
-using ZenveFen.Geometry.Extensions.Curves;
-using ZenveFen.Geometry.Extensions.Solids;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry.Extensions;
-using ZenveFen.SplitExtentions.SpecialExtentions.RevitBeam;
 using ZenveFen.Revit.UnitUtilities;
-using ZenveFen.Geometry.Extensions.Point;
 using Plane = Autodesk.Revit.DB.Plane;
 using Line = Autodesk.Revit.DB.Line;
 
 
 
 using ZenveFen.Geometry;
-using ZenveFen.Geometry.Extensions.Vector;
-using ZenveFen.Geometry.Extensions.Transform;
-using ZenveFen.GeometryAnalyzer.GeometryParsers.GeometryAssemblers;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.BoundaryPointsCalculators;
 

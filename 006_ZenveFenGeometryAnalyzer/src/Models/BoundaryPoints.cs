@@ -1,0 +1,23 @@
+using Autodesk.Revit.DB;
+
+namespace ZenveFen.GeometryAnalyzer.Models
+{
+    /// <summary>
+    /// The corner points of an element in model coordinates: bottom and top, left, right and
+    /// centre.
+    /// </summary>
+    public class BoundaryPoints
+    {
+        public XYZ BLP { get; set; }
+
+        public XYZ BRP { get; set; }
+
+        public XYZ BCP { get; set; }
+
+        public XYZ TLP { get; set; }
+
+        public XYZ TRP { get; set; }
+
+        public XYZ TCP { get; set; }
+    }
+}
