@@ -69,6 +69,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The members of the truss whose geometry encloses a volume (the empty ones left out).
+        /// </summary>
+        public static List<FamilyInstance> GetAllNonEmptyTrussMembers(Truss truss)
+        {
+            return truss.Members.Select(id => truss.Document.GetElement(id)).OfType<FamilyInstance>()
+                .Where(member => member.IsNonZeroVolume()).ToList();
+        }
+
+        /// <summary>
         /// The nodes of the members: each point where member ends meet (within 0.001 ft), with every
         /// member that ends there or runs through it. allMembers gets each member with its curve.
         /// </summary>

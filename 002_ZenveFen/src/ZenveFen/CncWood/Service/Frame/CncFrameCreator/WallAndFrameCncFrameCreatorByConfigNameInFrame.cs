@@ -28,7 +28,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameCreator
         public Func<Document, List<TotalFrame>, StructuralMaterialType, List<Element>> TotalFrameMembersExtractor { get; set; }
         public Func<HostObject, CompoundStructureLayerInfo, bool, List<Part>> LayerPartsExtractor { get; set; }
         public IFactory<IValueProvider<Document, List<Element>>, FrameLayerM> StructuralConnectorCollectorForFrameElementsFactory { get; set; } 
-        private StructuralMaterialType _materialType = StructuralMaterialType.Wood_3;
+        private StructuralMaterialType _materialType = StructuralMaterialType.Wood;
        
         public WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType materialType,
             Func<Document, List<TotalFrame>, StructuralMaterialType, List<Element>> totalFrameMembersExtractor,
