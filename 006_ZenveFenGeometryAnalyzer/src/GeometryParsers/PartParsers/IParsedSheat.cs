@@ -25,5 +25,19 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
         BoundaryPointsByFrame CornerPoints { get; set; }
 
         List<ICut> Cuts { get; set; }
+
+        /// <summary>The sheet's length, width and height as its solids give them.</summary>
+        double L_by_Solids { get; }
+
+        double W_by_Solids { get; }
+
+        double H_by_Solids { get; }
+
+        /// <summary>The same, measured along the sheet's position vectors.</summary>
+        double L_by_Solids_PV { get; }
+
+        double W_by_Solids_PV { get; }
+
+        double H_by_Solids_PV { get; }
     }
 }
