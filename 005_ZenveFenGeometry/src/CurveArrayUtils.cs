@@ -6,6 +6,16 @@ namespace ZenveFen.Geometry
 {
     public static class CurveArrayUtils
     {
+        public static List<Curve> ConnectecConnectedParallelCurves(List<Curve> curves)
+        {
+            return Extensions.CurveExtensions.ConnectConnectedParallelCurves(curves);
+        }
+
+        public static List<Curve> OrderCurvesByDirection(List<Curve> curves, XYZ direction, bool descending)
+        {
+            return Extensions.CurveExtensions.OrderCurvesByDirection(curves, direction, descending);
+        }
+
         public static List<Curve> ToList(this CurveArray curveArray)
         {
             var curves = new List<Curve>();

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry.Extensions
@@ -39,6 +41,66 @@ namespace ZenveFen.Geometry.Extensions
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);
+        }
+
+        /// <summary>
+        /// The curves with each run of lines that lie on one line and meet end to end joined into
+        /// a single line, in the order of the list; other curves stay as they are.
+        /// </summary>
+        public static List<Curve> ConnectConnectedParallelCurves(this List<Curve> curves)
+        {
+            List<Curve> result = new List<Curve>(curves);
+            bool joined = true;
+            while (joined)
+            {
+                joined = false;
+                for (int i = 0; i < result.Count && !joined; i++)
+                {
+                    for (int j = i + 1; j < result.Count && !joined; j++)
+                    {
+                        Line line = JoinCollinear(result[i] as Line, result[j] as Line);
+                        if (line != null)
+                        {
+                            result[i] = line;
+                            result.RemoveAt(j);
+                            joined = true;
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The curves ordered by how far their middles lie along the direction (farthest first
+        /// with descending).
+        /// </summary>
+        public static List<Curve> OrderCurvesByDirection(this List<Curve> curves, XYZ direction, bool descending)
+        {
+            return descending
+                ? curves.OrderByDescending(c => c.MiddlePoint().DotProduct(direction)).ToList()
+                : curves.OrderBy(c => c.MiddlePoint().DotProduct(direction)).ToList();
+        }
+
+        private static Line JoinCollinear(Line first, Line second)
+        {
+            if (first == null || second == null || !first.IsBound || !second.IsBound ||
+                !first.Direction.CrossProduct(second.Direction).IsZeroLength())
+            {
+                return null;
+            }
+            XYZ[] ends = { first.GetEndPoint(0), first.GetEndPoint(1), second.GetEndPoint(0), second.GetEndPoint(1) };
+            for (int a = 0; a < 2; a++)
+            {
+                for (int b = 2; b < 4; b++)
+                {
+                    if (ends[a].IsAlmostEqualTo(ends[b]))
+                    {
+                        return Line.CreateBound(ends[1 - a], ends[5 - b]);
+                    }
+                }
+            }
+            return null;
         }
     }
 }
