@@ -14,6 +14,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         NONE,
 
         /// <summary>The host type whose details face against the datum normal.</summary>
-        SSET
+        SSET,
+        BasePlateFrame,
+        StructuralFramingFrame
     }
 }
