@@ -30,14 +30,6 @@ namespace ZenveFen.Geometry.Extensions
             return curve.Evaluate(0.5, true);
         }
 
-        /// <summary>
-        /// The unit vector from the curve's start to its end (for an arc, along its chord).
-        /// </summary>
-        public static XYZ Direction(this Curve curve)
-        {
-            return (curve.GetEndPoint(1) - curve.GetEndPoint(0)).Normalize();
-        }
-
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);
