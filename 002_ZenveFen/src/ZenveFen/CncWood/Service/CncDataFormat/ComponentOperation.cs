@@ -267,6 +267,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         /// PP variant printing only X, Y and depth. Depth is always the given value, with no
         /// fallback to the layer width.
         /// </summary>
+        /// <summary>As the overload below, for a point of the frame's own layer (no layer depth added).</summary>
+        public static ComponentOperation CalculatePPXYDepthOperationForPoint(Document doc, XYZ point, BoundingPlanes boundingPlanes, double depth) =>
+            CalculatePPXYDepthOperationForPoint(doc, point, boundingPlanes, 0, depth);
+
         public static ComponentOperation CalculatePPXYDepthOperationForPoint(Document doc, XYZ point, BoundingPlanes boundingPlanes, double layerDepth, double depth)
         {
             var operation = new ComponentOperation();

@@ -487,7 +487,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                         {
                             Plane left = null;
                             Plane rigth = null;
-                            parsedSheat.BP.FindLeftRightSidePlanesForCutPossition(nearestPlane, ref left, ref rigth);
+                            parsedSheat.BP.FindLeftRightSidePlanesForCutPossition(nearestPlane, out left, out rigth);
                             
                             var drill = new DrillCut();
                             drill.Type = CutType.Drill;

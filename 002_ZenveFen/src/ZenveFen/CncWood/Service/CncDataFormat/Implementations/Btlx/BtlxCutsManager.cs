@@ -346,7 +346,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 				// from the start plane of the beam.
 				var clstPointOrigin = CutParsingHelperUtils.DistanceFromStart(curveMiddle, parsedBeam.ParsedBeam.BP.StartPlaneForDistance);
 				Plane leftSidePlane = null, rightSidePlane = null;
-				parsedBeam.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(pPlane, ref leftSidePlane, ref rightSidePlane);
+				parsedBeam.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(pPlane, out leftSidePlane, out rightSidePlane);
 
 				var width = leftSidePlane.DistanceTo(rightSidePlane);
 				// Labels for bottom positions are pushed across the full side width, and others
@@ -484,7 +484,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 				var horizontalMeasure = rules.MarkNamingRule.TextPositioningRule.HeightOfText;
 				var crossmeasMeasure = rules.MarkNamingRule.TextPositioningRule.TextCrossMeasOffset;
 				Plane leftSidePlane = null, rightSidePlane = null;
-				beamM.BP.FindLeftRightSidePlanesForCutPossition(pPlane, ref leftSidePlane, ref rightSidePlane);
+				beamM.BP.FindLeftRightSidePlanesForCutPossition(pPlane, out leftSidePlane, out rightSidePlane);
 
 				var rsEdgeDist = leftSidePlane.DistanceTo(rightSidePlane);
 				// When the side is narrower than offset plus text height, the text takes the full
@@ -1740,7 +1740,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 				if(pPlane != null)
 				{
 					Plane leftSidePlane = null , rightSidePlane = null;
-					parsedBeam.BP.FindLeftRightSidePlanesForCutPossition(pPlane, ref leftSidePlane, ref rightSidePlane);
+					parsedBeam.BP.FindLeftRightSidePlanesForCutPossition(pPlane, out leftSidePlane, out rightSidePlane);
 					if( leftSidePlane != null && rightSidePlane != null)
 					{
 						var width = leftSidePlane.DistanceTo(rightSidePlane);
@@ -1797,7 +1797,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 									if(hostPlane != null)
 									{
 										Plane leftSidePlane = null , rightSidePlane = null;
-										analyzedBeam.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(faceSide, ref leftSidePlane, ref rightSidePlane);
+										analyzedBeam.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(faceSide, out leftSidePlane, out rightSidePlane);
 										if( leftSidePlane != null && rightSidePlane != null)
 										{	
 											// The detail's own side planes are used where it has

@@ -184,7 +184,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                             // the board centre line misses the batten line, for
                                             // example when the board ends partway across the
                                             // batten.
-                                            x.Item2.BP.FindLeftRightSidePlanesForCutPossition(sL.PE, ref nlLPLocalCorrected, ref nlRPLocalCorrected);
+                                            x.Item2.BP.FindLeftRightSidePlanesForCutPossition(sL.PE, out nlLPLocalCorrected, out nlRPLocalCorrected);
 
                                             var intersections = IntersectionUtils.FindLineIntersectionsReal(projectedLine, new List<Line>() { x.Item1 });
                                             if (intersections.IsNullOrEmptyIList())
@@ -214,7 +214,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                 // The board side planes bound the nailing segment
                                                 // across the batten line, so nails stay within the
                                                 // board width.
-                                                c.ParsedBeamI.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(sL.PE, ref bLC, ref bRC);
+                                                c.ParsedBeamI.ParsedBeam.BP.FindLeftRightSidePlanesForCutPossition(sL.PE, out bLC, out bRC);
 
                                                 if (bLC != null && bRC != null)
                                                 {
