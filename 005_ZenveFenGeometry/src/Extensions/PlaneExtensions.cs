@@ -85,6 +85,14 @@ namespace ZenveFen.Geometry.Extensions
             return plane.GetDistanceBetweenPlanes(other);
         }
 
+        /// <summary>
+        /// How far the other plane lies from this one's origin, measured along the direction.
+        /// </summary>
+        public static double DistanceTo(this Plane plane, Plane other, XYZ direction)
+        {
+            return System.Math.Abs(other.Normal.DotProduct(other.Origin - plane.Origin) / other.Normal.DotProduct(direction.Normalize()));
+        }
+
         public static XYZ PointProjectionOnPlane(this Plane plane, XYZ point)
         {
             return ProjectionUtils.PointProjectionOnPlane(plane, point);

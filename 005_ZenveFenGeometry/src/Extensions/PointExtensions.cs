@@ -63,6 +63,22 @@ namespace ZenveFen.Geometry.Extensions
         }
 
         /// <summary>
+        /// How far the point lies from the plane.
+        /// </summary>
+        public static double DistanceTo(this XYZ point, Plane plane)
+        {
+            return System.Math.Abs((point - plane.Origin).DotProduct(plane.Normal));
+        }
+
+        /// <summary>
+        /// True when the vector lies along the plane's normal, pointing either way.
+        /// </summary>
+        public static bool AreEqualInAnyDirection(this XYZ vector, Plane plane)
+        {
+            return vector.AreEqualInAnyDirection(plane.Normal);
+        }
+
+        /// <summary>
         /// The foot of the perpendicular from the point to the plane.
         /// </summary>
         public static XYZ GetOnPlane(this XYZ point, Plane plane)
