@@ -302,6 +302,14 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
+        /// <summary>
+        /// True when each curve ends where the next starts and the last ends where the first starts.
+        /// </summary>
+        public static bool CheckIfLoopIsClosed(this List<Curve> curves)
+        {
+            return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0))).All(x => x);
+        }
+
         public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
         {
             if (!(curve is Line))

@@ -14,11 +14,12 @@ namespace ZenveFen.Geometry
             return System.Math.Abs((plane2.Origin - plane1.Origin).DotProduct(plane1.Normal));
         }
 
-        private const double Tolerance = 1e-6;
+        /// <summary>How far from a plane a point may lie and still count as on it.</summary>
+        public static double TRESHOLD = 1e-6;
 
         public static bool IsPointOnPlane(this XYZ point, Plane plane)
         {
-            return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= TRESHOLD;
         }
 
         /// <summary>True when the point lies on the plane within the tolerance.</summary>

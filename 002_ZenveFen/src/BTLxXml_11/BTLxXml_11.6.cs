@@ -417,6 +417,9 @@ namespace BTLxXml {
             }
         }
         
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool ConeAngleSpecified { get; set; }
+        
         [System.Xml.Serialization.XmlElement()]
         [System.ComponentModel.DefaultValueAttribute(BooleanType.no)]
         public BooleanType UseFlankAngle {

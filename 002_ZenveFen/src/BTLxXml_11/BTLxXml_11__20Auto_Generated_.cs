@@ -634,6 +634,9 @@ namespace BTLxXml {
             }
         }
         
+        [System.Xml.Serialization.XmlIgnoreAttribute()]
+        public bool DepthSideLapsSpecified { get; set; }
+        
         [System.Xml.Serialization.XmlElementAttribute()]
         [System.ComponentModel.DefaultValueAttribute(LogLapPositionType.symmetric)]
         public LogLapPositionType LapPosition {

@@ -71,6 +71,15 @@ namespace ZenveFen.Geometry.Extensions
         }
 
         /// <summary>
+        /// True when the vector points to the left of the direction, as seen from the side that
+        /// the normal points to.
+        /// </summary>
+        public static bool IsOnLeft(this XYZ vector, XYZ direction, XYZ normal)
+        {
+            return vector.DotProduct(normal.CrossProduct(direction)) > 0;
+        }
+
+        /// <summary>
         /// True when the vector lies along the plane's normal, pointing either way.
         /// </summary>
         public static bool AreEqualInAnyDirection(this XYZ vector, Plane plane)
