@@ -111,7 +111,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The beam's element, and with includeSplittedBeams the elements of its split pieces; only
         /// those that stand in the document.
         /// </summary>
-        public List<FamilyInstance> GetBeamAndSplittedBeams(Document doc, bool includeSplittedBeams)
+        public List<FamilyInstance> GetBeamAndSplittedBeams(Document doc, bool includeSplittedBeams = true)
         {
             var framingBeams = includeSplittedBeams ? GetFramingBeamAndSplittedFramingBeams() : new List<FramingBeam> { this };
             return framingBeams.Select(x => x.GetBeam(doc) as FamilyInstance).Where(x => x != null).ToList();
@@ -153,6 +153,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         public string GetSetting(string name) => _settings?.FirstOrDefault(x => x.Name == name)?.Value;
+
+        public bool HasSetting(string name) => GetSetting(name) != null;
 
         public bool HasStartSplitInfo() => GetSetting(START_SPLIT) == true.ToString();
 

@@ -56,6 +56,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             return res;
         }
 
+        /// <summary>Whether the header has beams standing in the document.</summary>
+        public bool HasAnyBeams(Document doc)
+        {
+            return GetAllBeams(doc).Count > 0;
+        }
+
         /// <summary>
         /// Direction across the header in the frame plane: the segment direction crossed with the
         /// frame normal; null when the segment, its curve or the vector is missing.

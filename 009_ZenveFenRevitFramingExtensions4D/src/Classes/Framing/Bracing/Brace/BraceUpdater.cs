@@ -119,7 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
         #region Parameters of a brace
 
         /// <summary>The cut at the brace's top: the angle between the brace and the member it meets there.</summary>
-        public static void SetBracingTopSlope(FamilyInstance brace, FamilyInstance topMember, TotalFrame frame)
+        public static void SetBracingTopSlope(Element brace, FamilyInstance topMember, TotalFrame frame)
         {
             double? angle = AngleBetween(brace, topMember);
             if (angle.HasValue)
@@ -129,7 +129,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
         }
 
         /// <summary>The cut at the brace's bottom: the angle between the brace and the member it meets there.</summary>
-        public static void SetBracingBottomSlope(FamilyInstance brace, FamilyInstance bottomMember, TotalFrame frame)
+        public static void SetBracingBottomSlope(Element brace, FamilyInstance bottomMember, TotalFrame frame)
         {
             double? angle = AngleBetween(brace, bottomMember);
             if (angle.HasValue)
@@ -139,7 +139,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
         }
 
         /// <summary>The angle (0 to 90 degrees) between the two members' location lines.</summary>
-        private static double? AngleBetween(FamilyInstance a, FamilyInstance b)
+        private static double? AngleBetween(Element a, Element b)
         {
             XYZ va = ((a?.Location as LocationCurve)?.Curve as Line)?.Direction;
             XYZ vb = ((b?.Location as LocationCurve)?.Curve as Line)?.Direction;
