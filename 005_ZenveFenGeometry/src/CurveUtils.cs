@@ -45,6 +45,13 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).DistanceTo(point);
         }
 
+        /// <summary>The arc moved along its normal so that its plane passes through the point.</summary>
+        public static Curve MoveArcOnPlaneWithOrigin(Arc arc, XYZ origin)
+        {
+            var normal = arc.Normal.Normalize();
+            return arc.CreateTransformed(Transform.CreateTranslation(normal * (origin - arc.Center).DotProduct(normal)));
+        }
+
         /// <summary>The curve's start and end points.</summary>
         public static List<XYZ> GetEndPoints(this Curve curve)
         {

@@ -119,6 +119,21 @@ namespace ZenveFen.Geometry
             return GetCurvesIntersectionPoint(curve1, curve2);
         }
 
+        /// <summary>The faces that the curve crosses, each with the first point where it does.</summary>
+        public static List<Tuple<Face, XYZ>> GetIntersectingFaces(Curve curve, List<Face> faces)
+        {
+            var result = new List<Tuple<Face, XYZ>>();
+            foreach (var face in faces ?? new List<Face>())
+            {
+                if (face != null && face.Intersect(curve, out IntersectionResultArray results) == SetComparisonResult.Overlap &&
+                    results != null && results.Size > 0)
+                {
+                    result.Add(Tuple.Create(face, results[0].XYZPoint));
+                }
+            }
+            return result;
+        }
+
         /// <summary>Where the two curves meet once projected onto the plane (as GetCurvesIntersectionPoint with a plane).</summary>
         public static XYZ GetCurvesIntersectionPointOnPlane(Plane plane, Curve curve1, Curve curve2)
         {

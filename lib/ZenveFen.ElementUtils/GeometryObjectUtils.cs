@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.ElementUtils
@@ -25,6 +26,36 @@ namespace ZenveFen.ElementUtils
                     options.DetailLevel = detailLevel;
             }
             return element.get_Geometry(options);
+        }
+    
+        /// <summary>
+        /// The lines of the element's geometry; with placed, a family's lines as placed in the
+        /// project, otherwise in the family's coordinates.
+        /// </summary>
+        public static List<Line> GetLinesAll(this Element element, bool placed)
+        {
+            var lines = new List<Line>();
+            AddLines(element?.get_Geometry(new Options()), placed, lines);
+            return lines;
+        }
+
+        private static void AddLines(GeometryElement geometry, bool placed, List<Line> lines)
+        {
+            if (geometry == null)
+            {
+                return;
+            }
+            foreach (GeometryObject geometryObject in geometry)
+            {
+                if (geometryObject is Line line)
+                {
+                    lines.Add(line);
+                }
+                else if (geometryObject is GeometryInstance instance)
+                {
+                    AddLines(placed ? instance.GetInstanceGeometry() : instance.GetSymbolGeometry(), placed, lines);
+                }
+            }
         }
     }
 }

@@ -3,5 +3,7 @@ namespace Autodesk.Revit.DB
 {
     public abstract class GeometryObject
     {
+        /// <summary>The graphics style (line style, subcategory) the object is drawn with; invalid when none.</summary>
+        public ElementId GraphicsStyleId { get; set; } = ElementId.InvalidElementId;
     }
 }
