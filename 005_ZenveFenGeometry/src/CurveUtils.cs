@@ -254,6 +254,33 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The curves with the lines that lie on one line and touch or overlap (meet end to end or
+        /// cross over each other) joined into one line; the other curves as they are. The lines
+        /// are compared in space, so the document and the normal of their plane change nothing.
+        /// </summary>
+        public static List<Curve> ConnectAllConnectedOrIntersectedParallelCurves(this List<Curve> curves, Document doc, XYZ normal)
+        {
+            return curves.ConnectecConnectedParallelCurves();
+        }
+
+        /// <summary>The end points of all the curves, in order; with distinct, each point once.</summary>
+        public static List<XYZ> GetAllPointsOfCurves(this List<Curve> curves, bool distinct)
+        {
+            var points = new List<XYZ>();
+            foreach (Curve curve in curves.Where(c => c != null))
+            {
+                foreach (XYZ point in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+                {
+                    if (!distinct || !points.Any(p => p.IsAlmostEqualTo(point, PointTolerance)))
+                    {
+                        points.Add(point);
+                    }
+                }
+            }
+            return points;
+        }
+
+        /// <summary>
         /// The curve split in two at the point, when the point lies on it within the tolerance and
         /// not on one of its ends; null otherwise. With projectPoint the split is made at the foot of
         /// the point on the curve, else at the point itself.

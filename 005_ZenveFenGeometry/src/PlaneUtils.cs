@@ -41,7 +41,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The plane of the given normal through the curve's start.</summary>
-        public static Plane GetCurvePlane(Curve curve, XYZ normal)
+        public static Plane GetCurvePlane(this Curve curve, XYZ normal)
         {
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
         }

@@ -99,6 +99,43 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                    || RidgeSettings?.TopCornerCrippleRidgeCount > 0 || RidgeSettings?.BottomCornerCrippleRidgeCount > 0;
         }
 
+        /// <summary>Whether a ridge at a step of the top plates places a stud.</summary>
+        public bool IsTopCornerRidges() => SteppedTopPlateRidge.HasRidges();
+
+        /// <summary>Whether a ridge at a step of the bottom plates places a stud.</summary>
+        public bool IsBottomCornerRidges() => SteppedBottomPlateRidge.HasRidges();
+
+        /// <summary>Whether a top ridge above an opening places a cripple, or the older counts a corner cripple.</summary>
+        public bool IsTopCrippleOrCornerCripple() => CrippleTopPlateRidge.HasRidges() || RidgeSettings?.TopCornerCrippleRidgeCount > 0;
+
+        /// <summary>Whether a bottom ridge under an opening places a cripple, or the older counts a corner cripple.</summary>
+        public bool IsBottomCrippleOrCornerCripple() => CrippledBottomPlateRidge.HasRidges() || RidgeSettings?.BottomCornerCrippleRidgeCount > 0;
+
+        /// <summary>Makes every block of ridges that places no stud place one.</summary>
+        public void SetRidgeCountsToOneIfZero()
+        {
+            foreach (RidgeBlock block in new[] { SteppedTopPlateRidge, SimpleTopPlateRidge, CrippleTopPlateRidge, SteppedBottomPlateRidge, SimpleBottomPlateRidge, CrippledBottomPlateRidge })
+            {
+                block.SetAtLeastOneBeamIfNoBeamsSet();
+            }
+        }
+
+        /// <summary>
+        /// The block of studs of the kind of ridge: at a step of the top or bottom plates, or at a
+        /// plain change of their slope; null for another kind or none.
+        /// </summary>
+        public CustomConnectionBase Pick(RidgeType? ridgeType)
+        {
+            switch (ridgeType)
+            {
+                case RidgeType.SteepedTopRidge: return SteppedTopPlateRidge?.Block;
+                case RidgeType.SteepedBottomRidge: return SteppedBottomPlateRidge?.Block;
+                case RidgeType.NonSteepedTop: return SimpleTopPlateRidge?.Block;
+                case RidgeType.NonSteepedBottom: return SimpleBottomPlateRidge?.Block;
+                default: return null;
+            }
+        }
+
         private static SerializedTypeByDepth GetType(VerticalStudsFrameInfo studs)
         {
             foreach (CustomJoinItemWithType item in studs?.Block?.Definition?.Items ?? new WPFStyles.ObservableCollections.ObservableCollectionEx<CustomJoinItemWithType>())
