@@ -49,14 +49,6 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// 0 when there is no parameter.
-        /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter)
-        {
-            return parameter?.AsDouble() ?? 0;
-        }
-
-        /// <summary>
         /// The value of the element's built-in parameter as its storage holds it; null when the
         /// element lacks the parameter or it has no value.
         /// </summary>
