@@ -45,6 +45,13 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).DistanceTo(point);
         }
 
+        /// <summary>The arc moved along its normal so that its plane passes through the point.</summary>
+        public static Curve MoveArcOnPlaneWithOrigin(Arc arc, XYZ origin)
+        {
+            var normal = arc.Normal.Normalize();
+            return arc.CreateTransformed(Transform.CreateTranslation(normal * (origin - arc.Center).DotProduct(normal)));
+        }
+
         /// <summary>The curve's start and end points.</summary>
         public static List<XYZ> GetEndPoints(this Curve curve)
         {
@@ -251,6 +258,33 @@ namespace ZenveFen.Geometry
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// The curves with the lines that lie on one line and touch or overlap (meet end to end or
+        /// cross over each other) joined into one line; the other curves as they are. The lines
+        /// are compared in space, so the document and the normal of their plane change nothing.
+        /// </summary>
+        public static List<Curve> ConnectAllConnectedOrIntersectedParallelCurves(this List<Curve> curves, Document doc, XYZ normal)
+        {
+            return curves.ConnectecConnectedParallelCurves();
+        }
+
+        /// <summary>The end points of all the curves, in order; with distinct, each point once.</summary>
+        public static List<XYZ> GetAllPointsOfCurves(this List<Curve> curves, bool distinct)
+        {
+            var points = new List<XYZ>();
+            foreach (Curve curve in curves.Where(c => c != null))
+            {
+                foreach (XYZ point in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+                {
+                    if (!distinct || !points.Any(p => p.IsAlmostEqualTo(point, PointTolerance)))
+                    {
+                        points.Add(point);
+                    }
+                }
+            }
+            return points;
         }
 
         /// <summary>
