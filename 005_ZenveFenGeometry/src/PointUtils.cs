@@ -101,6 +101,17 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The rise that a length taken along the source direction gains across it when followed
+        /// along the destination direction instead (distance times the tangent of the angle between
+        /// them): a flat pair gives 0.
+        /// </summary>
+        public static double ConvertDistanceInSrcVectorToDistanceInDestVectorWhenBothArePerpendicular(this double distance, XYZ source, XYZ destination)
+        {
+            var cos = Math.Min(1.0, Math.Abs(source.Normalize().DotProduct(destination.Normalize())));
+            return distance * Math.Tan(Math.Acos(cos));
+        }
+
+        /// <summary>
         /// The extent along the destination direction of a length taken along the source
         /// direction (a sloped line's horizontal span).
         /// </summary>
@@ -180,6 +191,23 @@ namespace ZenveFen.Geometry
         public static List<XYZ> SortPointsInDirection(this List<XYZ> points, XYZ direction)
         {
             return points.OrderBy(p => p.DotProduct(direction)).ToList();
+        }
+
+        /// <summary>
+        /// The distance of the point from the plane, positive on the side its normal points to.
+        /// </summary>
+        public static double GetDistanceToPlaneWithSign(Plane plane, XYZ point)
+        {
+            return (point - plane.Origin).DotProduct(plane.Normal.Normalize());
+        }
+
+        /// <summary>
+        /// 1 when the point lies on the side the plane's normal points to, -1 on the other side, 0 on it.
+        /// </summary>
+        public static int PointSideOfPlane(this Plane plane, XYZ point)
+        {
+            double distance = GetDistanceToPlaneWithSign(plane, point);
+            return Math.Abs(distance) < 1e-9 ? 0 : Math.Sign(distance);
         }
 }
 }

@@ -49,6 +49,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// 0 when there is no parameter.
+        /// </summary>
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
+        {
+            return parameter?.AsDouble() ?? 0;
+        }
+
+        /// <summary>
         /// The value of the element's built-in parameter as its storage holds it; null when the
         /// element lacks the parameter or it has no value.
         /// </summary>
@@ -300,5 +308,17 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// The built-in parameter's value as a whole number; the default when it is missing or holds no
+        /// whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
+        }
+
+}
 }

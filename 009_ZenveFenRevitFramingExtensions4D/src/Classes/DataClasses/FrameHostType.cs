@@ -11,6 +11,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         TrussFrame,
         RafterFrame,
         CltFrame,
-        NONE
+        NONE,
+
+        /// <summary>The host type whose details face against the datum normal.</summary>
+        SSET,
+        BasePlateFrame,
+        StructuralFramingFrame,
+
+        /// <summary>A balloon frame (studs running the full height of the storeys).</summary>
+        Balloon
     }
 }
