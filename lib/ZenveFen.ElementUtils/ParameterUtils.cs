@@ -93,16 +93,6 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The built-in parameter's value as a whole number; the default when it is missing or holds
-        /// no whole number.
-        /// </summary>
-        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
-        {
-            var parameter = element.get_Parameter(builtInParameter);
-            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
-        }
-
-        /// <summary>
         /// Gives the target's built-in parameter the value that the source's has, when the source has
         /// one and the target's can be written.
         /// </summary>

@@ -50,26 +50,6 @@ namespace ZenveFen.ElementUtils
             return view.ViewTemplateId != null && view.ViewTemplateId != ElementId.InvalidElementId;
         }
 
-        /// <summary>Shows the element in the view the user works in and selects it.</summary>
-        public static void ShowAndSelectElement(this Element element)
-        {
-            new List<Element> { element }.ShowAndSelectElements();
-        }
-
-        /// <summary>Shows the elements (all of one document) in the view the user works in and selects them.</summary>
-        public static void ShowAndSelectElements(this IEnumerable<Element> elements)
-        {
-            var list = elements.Where(e => e != null).ToList();
-            if (list.Count == 0)
-            {
-                return;
-            }
-            var ids = list.Select(e => e.Id).ToList();
-            var uiDocument = new Autodesk.Revit.UI.UIDocument(list[0].Document);
-            uiDocument.ShowElements(ids);
-            uiDocument.Selection.SetElementIds(ids);
-        }
-
         /// <summary>Sets the view's scale (1 : scale).</summary>
         public static void SetViewScale(this View view, int scale)
         {
