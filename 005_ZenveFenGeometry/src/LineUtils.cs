@@ -410,7 +410,7 @@ namespace ZenveFen.Geometry
         /// One line over two lines that lie on one line: from the first's start side to the far end,
         /// running as the first does.
         /// </summary>
-        public static Line JoinLines(Line line1, Line line2, XYZ normal)
+        public static Line JoinLines(this Line line1, Line line2, XYZ normal)
         {
             var direction = line1.Direction;
             var points = new[] { line1.GetEndPoint(0), line1.GetEndPoint(1), line2.GetEndPoint(0), line2.GetEndPoint(1) }

@@ -71,6 +71,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         }
 
 
+        /// <summary>Deletes the sill's beams from the document and forgets them.</summary>
+        public void Delete(Document doc)
+        {
+            BottomSegment?.ProfileCurve?.RemoveAllBeams(doc);
+        }
+
         /// <summary>
         /// Direction across the sill in the frame plane: the segment direction crossed with the
         /// frame normal. Returns null if the segment, its curve or the vector is missing.

@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 {
                     // When the trimmer does not pass through the header, the offset comes from the
                     // first king stud. When it does pass through, the middle distance is used.
-                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out var middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Right);
+                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Right);
 
                     if (notPassThrough)
                     {
@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 }
                 else if (topCrippleData.LeftSide.LeftTrimmerManager != null)
                 {
-                    var notPassThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out var left, out var middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
+                    var notPassThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     if (!notPassThrough)
                     {
@@ -140,7 +140,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                     double left = 0d;
                     // The first out value is discarded here, and only the right distance feeds the
                     // offset.
-                    var notPassThrough = topCrippleData.RightSide.RightMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out left, out var right, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
+                    var notPassThrough = topCrippleData.RightSide.RightMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out left, out double right, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     if (notPassThrough)
                     {
@@ -412,14 +412,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
             manager.LeftStuds.Segments.Add(dud);
 
-            manager.ApplyDefaultToTopCrippleManager(crippleSettings);
+            FrameOpeningSettingsApplier.ApplyDefaultToTopCrippleManager(manager, crippleSettings);
 
             // An existing manager gets the settings and the reference curve, but it is not
             // returned. The caller keeps its own reference, and the returned manager is unused in
             // that case.
             if (existing != null)
             {
-                existing.ApplyDefaultToTopCrippleManager(crippleSettings);
+                FrameOpeningSettingsApplier.ApplyDefaultToTopCrippleManager(existing, crippleSettings);
                 existing.OpeningLeftSideCurve = new ProfileCurve(lineToDefineMinimalZOfVerticalStuds);
             }
 

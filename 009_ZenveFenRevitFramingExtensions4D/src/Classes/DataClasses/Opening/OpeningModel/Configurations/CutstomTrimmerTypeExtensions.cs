@@ -21,6 +21,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Opening
                    0;
         }
 
+        /// <summary>Whether the top or bottom trimmer type lays any member on the side.</summary>
+        public static bool HasCount(this CustomTopBottomTrimmerType customType, FrameSide side)
+        {
+            return customType?.GetCustomConnection(side == FrameSide.Left)?.Definition?.GetTotalBeamCount() > 0;
+        }
+
 
     }
 }
