@@ -68,7 +68,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration
                             Progress.SetStatus(string.Format(Localization.GetString("messageMarkingWallFrames"), wallCounter, data.Count, wallAndFrame.FrameHost.ParentHost.Id.IntegerValue.ToString(), wallAndFrame.FrameHost.DirectFrameHost.GetMark()));
                             // Only wood-configured frames are marked. Frames of other
                             // configurations are skipped without a log entry.
-                            foreach (var frame in wallAndFrame.Frames.FindAll(x => x.GetConfigurationType() == Config.ConfigurationType.Wood))
+                            foreach (var frame in wallAndFrame.Frames.FindAll(x => x.GetConfigurationType() == DataClasses.DefaultConfig.Config.ConfigurationType.Wood))
                             {
                                 Progress.SetComment(Localization.GetString("messageCollectingFrames"));
                                 var effectedBeams = frame.GetAllFrameBeams(doc, true);
