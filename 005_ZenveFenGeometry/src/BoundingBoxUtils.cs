@@ -28,7 +28,6 @@ namespace ZenveFen.Geometry
             box.Min = box.Min - offset;
             box.Max = box.Max + offset;
         }
-    
 
         public static Outline GetOutline(BoundingBoxXYZ box)
         {
@@ -66,5 +65,5 @@ namespace ZenveFen.Geometry
             return new Outline(new XYZ(points.Min(p => p.X), points.Min(p => p.Y), points.Min(p => p.Z)),
                 new XYZ(points.Max(p => p.X), points.Max(p => p.Y), points.Max(p => p.Z)));
         }
-}
+    }
 }

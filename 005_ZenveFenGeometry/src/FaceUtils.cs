@@ -256,7 +256,6 @@ namespace ZenveFen.Geometry
         {
             return (face as PlanarFace)?.Origin;
         }
-    
 
         /// <summary>
         /// The faces of the element with their transforms, as GetFacesAll gives them with references.
@@ -313,5 +312,10 @@ namespace ZenveFen.Geometry
         {
             return GetMiddlePointOfFace(face);
         }
-}
+
+        public static List<XYZ> GetPointsOfFaceEadges(this IEnumerable<Face> faces)
+        {
+            return faces.SelectMany(GetPointsOfFaceEadges).ToList();
+        }
+    }
 }

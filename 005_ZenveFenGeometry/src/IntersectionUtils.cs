@@ -369,7 +369,6 @@ namespace ZenveFen.Geometry
 
             return result;
         }
-    
 
         /// <summary>
         /// Where the line meets each face of the element, in model space, with the face.
@@ -380,5 +379,5 @@ namespace ZenveFen.Geometry
                 .SelectMany(face => face.GetIntersections(line).Select(point => Tuple.Create(point, face)))
                 .ToList();
         }
-}
+    }
 }

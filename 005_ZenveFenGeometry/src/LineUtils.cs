@@ -431,7 +431,6 @@ namespace ZenveFen.Geometry
             double t = (plane.Origin - line.GetEndPoint(0)).DotProduct(plane.Normal) / along;
             return line.GetEndPoint(0) + direction * t;
         }
-    
 
         public static bool IsLinesParallel(this Line line1, Line line2)
         {
@@ -512,5 +511,10 @@ namespace ZenveFen.Geometry
         {
             return line.Direction.IsAlmostEqualTo(line.GetVectorOfCurveByToPositiveDirection()) ? line : line.ReverseLine();
         }
-}
+
+        public static bool IsVertical(this Line line)
+        {
+            return line.IsLineVertical();
+        }
+    }
 }

@@ -209,5 +209,10 @@ namespace ZenveFen.Geometry
             double distance = GetDistanceToPlaneWithSign(plane, point);
             return Math.Abs(distance) < 1e-9 ? 0 : Math.Sign(distance);
         }
+
+        public static XYZ GetNearestPoint(this XYZ point, IEnumerable<XYZ> points)
+        {
+            return GetClossetPointTo(point, points);
+        }
 }
 }

@@ -263,14 +263,6 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// Parallel, either way, within the tolerance.
-        /// </summary>
-        public static bool IsCollinearVectors(XYZ vector1, XYZ vector2, double tolerance)
-        {
-            return vector1.Normalize().CrossProduct(vector2.Normalize()).GetLength() <= tolerance;
-        }
-
-        /// <summary>
         /// The cross-section axes of a curve-based element: side (level, to the left of its direction) and
         /// top (up, square to both); X and Y for a vertical one. Left as they are for other elements.
         /// </summary>

@@ -28,6 +28,7 @@ namespace ZenveFen.Revit.InsertExtensions
 	using ZenveFen.MepUtils;
 	using Autodesk.Revit.DB.Structure;
 	using ZenveFen.Revit.Extentions.InsertElements;
+	using ZenveFen.Revit.Extentions.MEP.Common;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;

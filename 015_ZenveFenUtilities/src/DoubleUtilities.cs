@@ -147,5 +147,11 @@ namespace ZenveFen.Utilities
             double min = System.Math.Min(bound1, bound2), max = System.Math.Max(bound1, bound2);
             return value.IsMoreOrEqual(min) && value.IsLessOrEqual(max);
         }
+
+        /// <summary>True when the value is above zero and below the limit, each by more than the tolerance.</summary>
+        public static bool IsMoreThenZeroAndLessThen(this double value, double limit)
+        {
+            return value.IsMoreThenZero() && value < limit - EqualityTolerance;
+        }
     }
 }

@@ -69,12 +69,38 @@ namespace ZenveFen.CollectionExtensions
             return new HashSet<T>(source);
         }
 
+        public static HashSet<T> ToHashSetExt<T>(this IEnumerable<T> source, IEqualityComparer<T> comparer)
+        {
+            return new HashSet<T>(source, comparer);
+        }
+
         /// <summary>
         /// The item as a sequence of one.
         /// </summary>
         public static IEnumerable<T> OfOneExt<T>(this T item)
         {
             yield return item;
+        }
+
+        public static IEnumerable<T> WhereNotNullExt<T>(this IEnumerable<T> source) where T : class
+        {
+            return source.Where(x => x != null);
+        }
+
+        /// <summary>
+        /// The item with the greatest value, and that value; null for an empty sequence.
+        /// </summary>
+        public static Tuple<T, double> GetMax<T>(this IEnumerable<T> source, Func<T, double> selector)
+        {
+            return source.Select(x => Tuple.Create(x, selector(x))).OrderByDescending(x => x.Item2).FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The item with the smallest value, and that value; null for an empty sequence.
+        /// </summary>
+        public static Tuple<T, double> GetMin<T>(this IEnumerable<T> source, Func<T, double> selector)
+        {
+            return source.Select(x => Tuple.Create(x, selector(x))).OrderBy(x => x.Item2).FirstOrDefault();
         }
     }
 }

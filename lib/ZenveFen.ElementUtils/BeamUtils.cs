@@ -275,7 +275,6 @@ namespace ZenveFen.ElementUtils
                         yield return instanceSolid;
             }
         }
-    
 
         /// <summary>
         /// How much of the height the location line lies below the member's top (Z justification): Top 0,
@@ -318,5 +317,5 @@ namespace ZenveFen.ElementUtils
         {
             return point + side * (GetB(beam) * GetBeamSideMoveCoef(beam)) + top * (GetH(beam) * GetBeamTopZDirectionMoveCoef(beam));
         }
-}
+    }
 }

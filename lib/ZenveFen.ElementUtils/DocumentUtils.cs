@@ -101,5 +101,13 @@ namespace ZenveFen.ElementUtils
         {
             element?.Document.Delete(element.Id);
         }
+
+        /// <summary>
+        /// The instances of linked models placed in the document.
+        /// </summary>
+        public static IEnumerable<Element> GetLinkedDocumentsInstances(this Document document)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).ToList();
+        }
     }
 }

@@ -108,5 +108,81 @@ namespace ZenveFen.ElementUtils
             }
             return copings;
         }
+
+        public static BuiltInCategory GetBuiltinCategoryOfElement(this Element element)
+        {
+            return (BuiltInCategory)(element?.Category?.Id.IntegerValue ?? (int)BuiltInCategory.INVALID);
+        }
+
+        public static ElementId GetElementTypeId(this Element element)
+        {
+            return element.GetTypeId();
+        }
+
+        /// <summary>
+        /// The family name of the element's type; empty when it has no type.
+        /// </summary>
+        public static string GetFamilyNameFromElementType(this Element element)
+        {
+            return (element.Document.GetElement(element.GetTypeId()) as ElementType)?.FamilyName ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Whether the element's geometry has any face.
+        /// </summary>
+        public static bool HasFaces(this Element element)
+        {
+            return ZenveFen.Geometry.FaceUtils.GetFacesAll(element).Count > 0;
+        }
+
+        /// <summary>
+        /// The same element: both null, or the same id in the same document.
+        /// </summary>
+        public static bool IsEqual(this Element element, Element other)
+        {
+            if (element == null || other == null)
+            {
+                return element == other;
+            }
+
+            return element.Id == other.Id && element.Document == other.Document;
+        }
+
+        /// <summary>
+        /// The element and the instances it is nested in, innermost first.
+        /// </summary>
+        public static void GetAllSuperComponents(this Element element, ref List<Element> superComponents)
+        {
+            superComponents = new List<Element>();
+            for (Element e = element; e != null; e = (e as FamilyInstance)?.SuperComponent)
+            {
+                superComponents.Add(e);
+            }
+        }
+
+        /// <summary>
+        /// Turns the element about the axis; with regenerate the document is regenerated after.
+        /// </summary>
+        public static void RotateElement(this Element element, Line axis, double angle, bool regenerate)
+        {
+            ElementTransformUtils.RotateElement(element.Document, element.Id, axis, angle);
+            if (regenerate)
+            {
+                element.Document.Regenerate();
+            }
+        }
+
+        public static void ActivateSymbolIfNeeded(this FamilySymbol symbol)
+        {
+            if (!symbol.IsActive)
+            {
+                symbol.Activate();
+            }
+        }
+
+        public static GeometryElement GetInstanceGeometryElementFromGeometryInstance(this GeometryInstance instance)
+        {
+            return instance.GetInstanceGeometry();
+        }
     }
 }

@@ -14,5 +14,20 @@ namespace ZenveFen.ElementUtils
         {
             return new FilteredElementCollector(doc).WherePasses(new BoundingBoxIntersectsFilter(new Outline(point, point)));
         }
+
+        /// <summary>
+        /// A collector of the elements whose bounding box meets the box between the two corners; with
+        /// notElementTypes, of the placed elements only.
+        /// </summary>
+        public static FilteredElementCollector GetFilteredElementCollectorByBoundingBoxXYZ(this Document doc, XYZ min, XYZ max, bool notElementTypes)
+        {
+            var collector = new FilteredElementCollector(doc).WherePasses(new BoundingBoxIntersectsFilter(new Outline(min, max)));
+            return notElementTypes ? collector.WhereElementIsNotElementType() : collector;
+        }
+
+        public static FilteredElementCollector GetFilteredElementCollectorByClass(this Document doc, System.Type type)
+        {
+            return new FilteredElementCollector(doc).OfClass(type);
+        }
     }
 }

@@ -165,7 +165,6 @@ namespace ZenveFen.ElementUtils
             var solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, arc.Normal, 1);
             return solid.Faces.OfType<CylindricalFace>().FirstOrDefault();
         }
-    
 
         /// <summary>
         /// Up the slope of a roof or floor, in the plane of its top face; Y for a level one.
@@ -191,5 +190,5 @@ namespace ZenveFen.ElementUtils
                 .OrderByDescending(f => f.FaceNormal.Z).FirstOrDefault();
             return top == null || top.FaceNormal.Z <= 0 ? XYZ.BasisZ : top.FaceNormal.Normalize();
         }
-}
+    }
 }

@@ -51,7 +51,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// 0 when there is no parameter.
         /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter)
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
         {
             return parameter?.AsDouble() ?? 0;
         }
@@ -277,7 +277,6 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    
 
         /// <summary>
         /// The built-in parameter's value as a whole number; the default when it is missing or holds no
@@ -290,11 +289,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The parameter's number; 0 when it has none.
+        /// The element's built-in parameter, else its type's; null when neither has it.
         /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
+        public static Parameter GetParameter_InstanceOrType(this Element element, BuiltInParameter builtInParameter)
         {
-            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Double ? parameter.AsDouble() : 0;
+            Parameter parameter = element?.get_Parameter(builtInParameter);
+            if (parameter == null && element?.Document != null)
+            {
+                parameter = element.Document.GetElement(element.GetTypeId())?.get_Parameter(builtInParameter);
+            }
+            return parameter;
         }
-}
+    }
 }

@@ -19,6 +19,13 @@ namespace ZenveFen.MepUtils
         public Connector CurveConnector { get; }
         public Connector ElementConnector { get; }
 
+        /// <summary>
+        /// Where the attached element joins the curve: the in-curve connector's place on the curve's
+        /// location line.
+        /// </summary>
+        public XYZ OriginOnParentLocation =>
+            ((LocationCurve)CurveConnector.Owner.Location).Curve.Project(CurveConnector.Origin).XYZPoint;
+
         public void Disconect()
         {
             if (ElementConnector.IsConnectedTo(CurveConnector)) ElementConnector.DisconnectFrom(CurveConnector);

@@ -25,7 +25,7 @@ namespace ZenveFen.MepUtils
         /// <summary>
         /// Connects the open connectors at the point to each other, two by two.
         /// </summary>
-        public static void ConnectAtPoint(Document document, XYZ point)
+        public static void ConnectAtPoint(this Document document, XYZ point)
         {
             List<Connector> open = GetConnectorsAtPoint(document, point);
             for (int i = 0; i + 1 < open.Count; i += 2)

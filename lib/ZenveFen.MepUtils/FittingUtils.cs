@@ -10,7 +10,7 @@ namespace ZenveFen.MepUtils
         /// <summary>
         /// Joins two connectors that face each other on a straight run with a union fitting.
         /// </summary>
-        public static FamilyInstance NewUnionFitting(Document document, Connector first, Connector second, XYZ direction)
+        public static FamilyInstance NewUnionFitting(this Document document, Connector first, Connector second, XYZ direction)
         {
             return document.Create.NewUnionFitting(first, second);
         }

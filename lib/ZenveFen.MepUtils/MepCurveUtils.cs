@@ -13,7 +13,7 @@ namespace ZenveFen.MepUtils
         /// The elements joined along the curve through its in-curve connectors, each with the
         /// connector pair that joins it.
         /// </summary>
-        public static List<ConnectorConnectedToElementConnector> GetMepCurvesSideElementsWithInCurveConnectorType(MEPCurve curve)
+        public static List<ConnectorConnectedToElementConnector> GetMepCurvesSideElementsWithInCurveConnectorType(this MEPCurve curve)
         {
             var result = new List<ConnectorConnectedToElementConnector>();
             foreach (Connector connector in curve.ConnectorManager.Connectors)

@@ -12,7 +12,7 @@ namespace ZenveFen.Revit.Extentions.Utilities
         /// Starts a sub-transaction in the document; null when no transaction is open there to
         /// hold it.
         /// </summary>
-        public static SubTransaction Start(Document doc)
+        public static SubTransaction Start(this Document doc)
         {
             if (doc == null || !doc.IsModifiable)
             {

@@ -4,6 +4,7 @@ using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.GeometryUtils;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.MepUtils;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Utilities;

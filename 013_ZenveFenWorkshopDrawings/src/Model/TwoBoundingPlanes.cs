@@ -316,5 +316,10 @@ namespace ZenveFen.WorkshopDrawings.Model
             
             return curve;
         }
+
+        public bool IsLineBetweenBounds(Line line)
+        {
+            return IsLineBetweenBounds(line, out _);
+        }
     }
 }

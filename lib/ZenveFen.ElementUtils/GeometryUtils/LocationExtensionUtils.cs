@@ -38,7 +38,6 @@ namespace ZenveFen.ElementUtils.GeometryUtils
             ((LocationCurve)copy.Location).Curve = Line.CreateBound(splitPoint, end);
             return copy;
         }
-    
 
         /// <summary>
         /// The location curve of a framing member moved to its bottom (left) edge; other elements' as it is.
@@ -62,5 +61,5 @@ namespace ZenveFen.ElementUtils.GeometryUtils
             return Line.CreateBound(BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(0)) + down,
                 BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(1)) + down);
         }
-}
+    }
 }

@@ -34,5 +34,13 @@ namespace ZenveFen.ElementUtils.MaterialUtils
             var first = element.GetMaterialIds(false).FirstOrDefault();
             return first == null ? null : element.Document.GetElement(first) as Material;
         }
+
+        /// <summary>
+        /// The same material (same id), or both none.
+        /// </summary>
+        public static bool IsMaterialsEqual(this Material material, Material other)
+        {
+            return material?.Id == other?.Id;
+        }
     }
 }

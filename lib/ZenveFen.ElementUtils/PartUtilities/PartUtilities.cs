@@ -257,5 +257,13 @@ namespace ZenveFen.ElementUtils.PartUtilities
                 .SelectMany(f => f.Triangulate().Vertices)
                 .ToList();
         }
+
+        /// <summary>
+        /// The material of the part; null when it has none.
+        /// </summary>
+        public static Material GetPartMaterial(this Part part)
+        {
+            return part.Document.GetElement(GetPartMaterialId(part)) as Material;
+        }
     }
 }

@@ -84,6 +84,14 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
+        /// <summary>Places a line-based instance along the line on the face, hosted by the face's element.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Face face, Autodesk.Revit.DB.Line position, Autodesk.Revit.DB.FamilySymbol symbol)
+        {
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationCurve(position.Clone()));
+            instance.Host = face?.Reference == null ? null : _document.GetElement(face.Reference.ElementId);
+            return instance;
+        }
+
         /// <summary>Makes the instances of the batch, each along its curve on its level; their ids.</summary>
         public System.Collections.Generic.ICollection<Autodesk.Revit.DB.ElementId> NewFamilyInstances2(System.Collections.Generic.List<FamilyInstanceCreationData> dataList)
         {

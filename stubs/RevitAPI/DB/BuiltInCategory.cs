@@ -60,5 +60,6 @@ namespace Autodesk.Revit.DB
         OST_SpecialityEquipment = -2001350,
         OST_StructConnectionProfiles = -2009050,
         OST_TitleBlocks = -2000280,
+        OST_CLines = -2000069,
     }
 }

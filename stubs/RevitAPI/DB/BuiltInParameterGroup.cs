@@ -11,6 +11,7 @@ namespace Autodesk.Revit.DB
         PG_ELECTRICAL_CIRCUITING = -5000111,
         PG_DATA = -5000121,
         PG_TEXT = -5000123,
-        PG_ELEMENT_ID_PARAM = -5000240
+        PG_ELEMENT_ID_PARAM = -5000240,
+        PG_GENERAL = -5000101
     }
 }

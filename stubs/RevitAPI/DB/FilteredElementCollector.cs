@@ -47,6 +47,13 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
+        /// <summary>Keeps the elements placed along a curve (a location curve).</summary>
+        public FilteredElementCollector WhereElementIsCurveDriven()
+        {
+            _filters.Add(e => e.Location is LocationCurve);
+            return this;
+        }
+
         public FilteredElementCollector WhereElementIsNotElementType()
         {
             _filters.Add(e => !(e is ElementType));

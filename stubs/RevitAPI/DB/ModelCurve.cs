@@ -1,7 +1,7 @@
 // Stand-in for Autodesk.Revit.DB.ModelCurve (Revit API): a curve element drawn in the model on a sketch plane.
 namespace Autodesk.Revit.DB
 {
-    public class ModelCurve : Element
+    public class ModelCurve : CurveElement
     {
         internal ModelCurve(Curve curve, SketchPlane sketchPlane)
         {

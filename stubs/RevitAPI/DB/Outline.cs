@@ -12,6 +12,14 @@ namespace Autodesk.Revit.DB
         public XYZ MinimumPoint { get; set; }
         public XYZ MaximumPoint { get; set; }
 
+        /// <summary>Grows (or shrinks) the box about its centre by the factor.</summary>
+        public void Scale(double scaleFactor)
+        {
+            XYZ center = (MinimumPoint + MaximumPoint) / 2;
+            MinimumPoint = center + (MinimumPoint - center) * scaleFactor;
+            MaximumPoint = center + (MaximumPoint - center) * scaleFactor;
+        }
+
         public bool IsEmpty => MinimumPoint.X > MaximumPoint.X || MinimumPoint.Y > MaximumPoint.Y || MinimumPoint.Z > MaximumPoint.Z;
 
         /// <summary>True when the boxes touch or overlap, each grown by the tolerance.</summary>

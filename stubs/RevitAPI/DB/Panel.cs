@@ -6,5 +6,8 @@ namespace Autodesk.Revit.DB
         public Panel(FamilySymbol symbol) : base(symbol)
         {
         }
+
+        /// <summary>The panel's placement, as its instance transform.</summary>
+        public Transform Transform => GetTransform();
     }
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.CreateElementUtils;
 using ZenveFen.Geometry;
+using ZenveFen.Geometry.Extensions;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;

@@ -8,7 +8,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion.Inserters
     /// <summary>
     /// Inserts details across several hosts, choosing the host that owns each insertion point.
     /// </summary>
-    public class SystemDetailInserter : DetailInserterBase
+    public partial class SystemDetailInserter : DetailInserterBase
     {
         private ElementHostSystem _elementHostSystem;
 

@@ -20,7 +20,7 @@ namespace ZenveFen.Revit.InsertExtensions.Intersections.Validators
 		private bool _applyValidation;
 		private XYZ _closestElementFaceNormal;
 
-		public ConnectedElementToSideInsertFaceValidator(XYZ connectedElementFoundOnHostSide, SDRule rule, XYZ closestElementFaceNormal)
+		public ConnectedElementToSideInsertFaceValidator(XYZ connectedElementFoundOnHostSide, SDRule rule, XYZ closestElementFaceNormal = null)
 		{
 		    _closestElementFaceNormal = closestElementFaceNormal;
 
