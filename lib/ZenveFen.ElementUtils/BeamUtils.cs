@@ -13,6 +13,12 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class BeamUtils
     {
+        /// <summary>Turns the beam's facing over where its family allows; true when it did.</summary>
+        public static bool FlipFacing(this FamilyInstance beam)
+        {
+            return beam.CanFlipFacing && beam.flipFacing();
+        }
+
         /// <summary>
         /// The structural framing types of the document that beams can be made of, by the material
         /// of their family: steel, wood, and the others (those of no or another material) each as asked.
