@@ -45,6 +45,13 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).DistanceTo(point);
         }
 
+        /// <summary>The arc moved along its normal so that its plane passes through the point.</summary>
+        public static Curve MoveArcOnPlaneWithOrigin(Arc arc, XYZ origin)
+        {
+            var normal = arc.Normal.Normalize();
+            return arc.CreateTransformed(Transform.CreateTranslation(normal * (origin - arc.Center).DotProduct(normal)));
+        }
+
         /// <summary>The curve's start and end points.</summary>
         public static List<XYZ> GetEndPoints(this Curve curve)
         {
@@ -254,6 +261,33 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The curves with the lines that lie on one line and touch or overlap (meet end to end or
+        /// cross over each other) joined into one line; the other curves as they are. The lines
+        /// are compared in space, so the document and the normal of their plane change nothing.
+        /// </summary>
+        public static List<Curve> ConnectAllConnectedOrIntersectedParallelCurves(this List<Curve> curves, Document doc, XYZ normal)
+        {
+            return curves.ConnectecConnectedParallelCurves();
+        }
+
+        /// <summary>The end points of all the curves, in order; with distinct, each point once.</summary>
+        public static List<XYZ> GetAllPointsOfCurves(this List<Curve> curves, bool distinct)
+        {
+            var points = new List<XYZ>();
+            foreach (Curve curve in curves.Where(c => c != null))
+            {
+                foreach (XYZ point in new[] { curve.GetEndPoint(0), curve.GetEndPoint(1) })
+                {
+                    if (!distinct || !points.Any(p => p.IsAlmostEqualTo(point, PointTolerance)))
+                    {
+                        points.Add(point);
+                    }
+                }
+            }
+            return points;
+        }
+
+        /// <summary>
         /// The curve split in two at the point, when the point lies on it within the tolerance and
         /// not on one of its ends; null otherwise. With projectPoint the split is made at the foot of
         /// the point on the curve, else at the point itself.
@@ -302,6 +336,14 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
+        /// <summary>
+        /// True when each curve ends where the next starts and the last ends where the first starts.
+        /// </summary>
+        public static bool CheckIfLoopIsClosed(this List<Curve> curves)
+        {
+            return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0))).All(x => x);
+        }
+
         public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
         {
             if (!(curve is Line))
