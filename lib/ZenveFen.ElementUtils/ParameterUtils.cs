@@ -277,7 +277,6 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    
 
         /// <summary>
         /// The built-in parameter's value as a whole number; the default when it is missing or holds no
@@ -289,5 +288,17 @@ namespace ZenveFen.ElementUtils
             return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
         }
 
-}
+        /// <summary>
+        /// The element's built-in parameter, else its type's; null when neither has it.
+        /// </summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element?.get_Parameter(builtInParameter);
+            if (parameter == null && element?.Document != null)
+            {
+                parameter = element.Document.GetElement(element.GetTypeId())?.get_Parameter(builtInParameter);
+            }
+            return parameter;
+        }
+    }
 }
