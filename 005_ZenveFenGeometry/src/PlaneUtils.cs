@@ -14,11 +14,12 @@ namespace ZenveFen.Geometry
             return System.Math.Abs((plane2.Origin - plane1.Origin).DotProduct(plane1.Normal));
         }
 
-        private const double Tolerance = 1e-6;
+        /// <summary>How far from a plane a point may lie and still count as on it.</summary>
+        public static double TRESHOLD = 1e-6;
 
         public static bool IsPointOnPlane(this XYZ point, Plane plane)
         {
-            return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= TRESHOLD;
         }
 
         /// <summary>True when the point lies on the plane within the tolerance.</summary>
@@ -41,7 +42,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The plane of the given normal through the curve's start.</summary>
-        public static Plane GetCurvePlane(Curve curve, XYZ normal)
+        public static Plane GetCurvePlane(this Curve curve, XYZ normal)
         {
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
         }

@@ -93,6 +93,27 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// Gives the target's built-in parameter the value that the source's has, when the source has
+        /// one and the target's can be written.
+        /// </summary>
+        public static void CopyParameterValue(this Element source, Element target, BuiltInParameter builtInParameter)
+        {
+            var from = source?.get_Parameter(builtInParameter);
+            var to = target?.get_Parameter(builtInParameter);
+            if (from == null || !from.HasValue || to == null || to.IsReadOnly)
+            {
+                return;
+            }
+            switch (from.StorageType)
+            {
+                case StorageType.Double: to.Set(from.AsDouble()); break;
+                case StorageType.Integer: to.Set(from.AsInteger()); break;
+                case StorageType.String: to.Set(from.AsString()); break;
+                case StorageType.ElementId: to.Set(from.AsElementId()); break;
+            }
+        }
+
+        /// <summary>
         /// The built-in parameter's value as a whole number; 0 when it is missing or holds no whole
         /// number.
         /// </summary>
@@ -277,7 +298,6 @@ namespace ZenveFen.ElementUtils
                 SetParameterValue(element, value.Key, value.Value);
             }
         }
-    
 
         /// <summary>
         /// The built-in parameter's value as a whole number; the default when it is missing or holds no
@@ -289,5 +309,17 @@ namespace ZenveFen.ElementUtils
             return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
         }
 
-}
+        /// <summary>
+        /// The element's built-in parameter, else its type's; null when neither has it.
+        /// </summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element?.get_Parameter(builtInParameter);
+            if (parameter == null && element?.Document != null)
+            {
+                parameter = element.Document.GetElement(element.GetTypeId())?.get_Parameter(builtInParameter);
+            }
+            return parameter;
+        }
+    }
 }

@@ -4,6 +4,7 @@ namespace Autodesk.Revit.DB
     public enum BuiltInCategory
     {
         INVALID = -1,
+        OST_SectionHeads = -2000200,
         OST_Walls = -2000011,
         OST_Windows = -2000014,
         OST_Doors = -2000023,
@@ -60,5 +61,6 @@ namespace Autodesk.Revit.DB
         OST_SpecialityEquipment = -2001350,
         OST_StructConnectionProfiles = -2009050,
         OST_TitleBlocks = -2000280,
+        OST_CLines = -2000069,
     }
 }
