@@ -129,6 +129,27 @@ namespace ZenveFen.Geometry
             return GetCurvesIntersectionPoint(curve1, curve2);
         }
 
+        /// <summary>The faces that the curve crosses, each with the first point where it does.</summary>
+        public static List<Tuple<Face, XYZ>> GetIntersectingFaces(Curve curve, List<Face> faces)
+        {
+            var result = new List<Tuple<Face, XYZ>>();
+            foreach (var face in faces ?? new List<Face>())
+            {
+                if (face != null && face.Intersect(curve, out IntersectionResultArray results) == SetComparisonResult.Overlap &&
+                    results != null && results.Size > 0)
+                {
+                    result.Add(Tuple.Create(face, results[0].XYZPoint));
+                }
+            }
+            return result;
+        }
+
+        /// <summary>Where the two curves meet once projected onto the plane (as GetCurvesIntersectionPoint with a plane).</summary>
+        public static XYZ GetCurvesIntersectionPointOnPlane(Plane plane, Curve curve1, Curve curve2)
+        {
+            return GetCurvesIntersectionPoint(curve1, curve2, plane);
+        }
+
         /// <summary>
         /// Every point where the two curves meet; none when they do not.
         /// </summary>
@@ -378,6 +399,16 @@ namespace ZenveFen.Geometry
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// Where the line meets each face of the element, in model space, with the face.
+        /// </summary>
+        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Line line, Element element, Options options)
+        {
+            return FaceUtils.GetFacesAll(element, options ?? new Options { ComputeReferences = true }, true)
+                .SelectMany(face => face.GetIntersections(line).Select(point => Tuple.Create(point, face)))
+                .ToList();
         }
     }
 }

@@ -14,11 +14,12 @@ namespace ZenveFen.Geometry
             return System.Math.Abs((plane2.Origin - plane1.Origin).DotProduct(plane1.Normal));
         }
 
-        private const double Tolerance = 1e-6;
+        /// <summary>How far from a plane a point may lie and still count as on it.</summary>
+        public static double TRESHOLD = 1e-6;
 
         public static bool IsPointOnPlane(this XYZ point, Plane plane)
         {
-            return Math.Abs(GetDistanceFromPlane(plane, point)) <= Tolerance;
+            return Math.Abs(GetDistanceFromPlane(plane, point)) <= TRESHOLD;
         }
 
         /// <summary>True when the point lies on the plane within the tolerance.</summary>
@@ -41,7 +42,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The plane of the given normal through the curve's start.</summary>
-        public static Plane GetCurvePlane(Curve curve, XYZ normal)
+        public static Plane GetCurvePlane(this Curve curve, XYZ normal)
         {
             return Plane.CreateByNormalAndOrigin(normal, curve.GetEndPoint(0));
         }
@@ -96,6 +97,35 @@ namespace ZenveFen.Geometry
         {
             double distance = (point - plane.Origin).DotProduct(plane.Normal.Normalize());
             return includeOnPlane ? distance > -tolerance : distance > tolerance;
+        }
+
+        /// <summary>
+        /// The distance of the point from the plane, without sign.
+        /// </summary>
+        public static double DistanceToPlane(Plane plane, XYZ point)
+        {
+            return Math.Abs(PointUtils.GetDistanceToPlaneWithSign(plane, point));
+        }
+
+        public static PlaneSide PointSideOfPlane(Plane plane, XYZ point)
+        {
+            return (PlaneSide)plane.PointSideOfPlane(point);
+        }
+
+        /// <summary>
+        /// 1 when the whole line lies on the normal's side of the plane (or touches it there), -1 when on
+        /// the other side, 0 when it lies on the plane or crosses it.
+        /// </summary>
+        public static int LineSideOfPlane(this Plane plane, Line line)
+        {
+            int side0 = plane.PointSideOfPlane(line.GetEndPoint(0));
+            int side1 = plane.PointSideOfPlane(line.GetEndPoint(1));
+            if (side0 == side1 || side1 == 0)
+            {
+                return side0;
+            }
+
+            return side0 == 0 ? side1 : 0;
         }
 }
 }

@@ -20,12 +20,15 @@ namespace ZenveFen.Revit.InsertExtensions
 	using Autodesk.Revit.DB.Mechanical;
 	using ZenveFen.ElementExtentions;
 	using ZenveFen.ElementUtils;
+	using ZenveFen.ElementUtils.GeometryUtils;
+	using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 	using ZenveFen.ElementUtils.PartUtilities;
 	using ZenveFen.ElementUtils.StorageClasses;
 	using ZenveFen.Geometry;
 	using ZenveFen.MepUtils;
 	using Autodesk.Revit.DB.Structure;
 	using ZenveFen.Revit.Extentions.InsertElements;
+	using ZenveFen.Revit.Extentions.MEP.Common;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 	using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;

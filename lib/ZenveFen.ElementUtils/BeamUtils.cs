@@ -13,6 +13,12 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class BeamUtils
     {
+        /// <summary>Turns the beam's facing over where its family allows; true when it did.</summary>
+        public static bool FlipFacing(this FamilyInstance beam)
+        {
+            return beam.CanFlipFacing && beam.flipFacing();
+        }
+
         /// <summary>
         /// The structural framing types of the document that beams can be made of, by the material
         /// of their family: steel, wood, and the others (those of no or another material) each as asked.
@@ -274,6 +280,48 @@ namespace ZenveFen.ElementUtils
                     foreach (Solid instanceSolid in instance.GetInstanceGeometry().OfType<Solid>())
                         yield return instanceSolid;
             }
+        }
+
+        /// <summary>
+        /// How much of the height the location line lies below the member's top (Z justification): Top 0,
+        /// Center and Origin 0.5, Bottom 1.
+        /// </summary>
+        public static double GetBeamTopZDirectionMoveCoef(Element beam)
+        {
+            return JustificationCoefficient(beam.GetParameterValueAsInteger(BuiltInParameter.Z_JUSTIFICATION, 0));
+        }
+
+        /// <summary>
+        /// How much of the width the location line lies from the member's left side (Y justification):
+        /// Left 0, Center and Origin 0.5, Right 1.
+        /// </summary>
+        public static double GetBeamSideMoveCoef(this Element beam)
+        {
+            return JustificationCoefficient(beam.GetParameterValueAsInteger(BuiltInParameter.Y_JUSTIFICATION, 0));
+        }
+
+        private static double JustificationCoefficient(int justification)
+        {
+            return justification == 0 ? 0 : justification == 1 || justification == 2 ? 0.5 : 1;
+        }
+
+        /// <summary>
+        /// The point of the location line moved to the member's top left edge, along its cross-section
+        /// axes.
+        /// </summary>
+        public static XYZ RecalculateBeamPoint(Element beam, XYZ point)
+        {
+            XYZ side = null, top = null;
+            VectorUtils.GetVectorsOfElementCrossSection(beam, ref side, ref top);
+            return side == null ? point : RecalculateBeamPoint(beam, point, side, top);
+        }
+
+        /// <summary>
+        /// The point moved by the justification offsets along the given side and top directions.
+        /// </summary>
+        public static XYZ RecalculateBeamPoint(Element beam, XYZ point, XYZ side, XYZ top)
+        {
+            return point + side * (GetB(beam) * GetBeamSideMoveCoef(beam)) + top * (GetH(beam) * GetBeamTopZDirectionMoveCoef(beam));
         }
     }
 }

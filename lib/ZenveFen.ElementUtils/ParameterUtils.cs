@@ -51,7 +51,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// 0 when there is no parameter.
         /// </summary>
-        public static double GetParameterValueAsDoubleNotNullable(Parameter parameter)
+        public static double GetParameterValueAsDoubleNotNullable(this Parameter parameter)
         {
             return parameter?.AsDouble() ?? 0;
         }
@@ -89,6 +89,27 @@ namespace ZenveFen.ElementUtils
                 case StorageType.String: return parameter.AsString();
                 case StorageType.ElementId: return parameter.AsElementId();
                 default: return null;
+            }
+        }
+
+        /// <summary>
+        /// Gives the target's built-in parameter the value that the source's has, when the source has
+        /// one and the target's can be written.
+        /// </summary>
+        public static void CopyParameterValue(this Element source, Element target, BuiltInParameter builtInParameter)
+        {
+            var from = source?.get_Parameter(builtInParameter);
+            var to = target?.get_Parameter(builtInParameter);
+            if (from == null || !from.HasValue || to == null || to.IsReadOnly)
+            {
+                return;
+            }
+            switch (from.StorageType)
+            {
+                case StorageType.Double: to.Set(from.AsDouble()); break;
+                case StorageType.Integer: to.Set(from.AsInteger()); break;
+                case StorageType.String: to.Set(from.AsString()); break;
+                case StorageType.ElementId: to.Set(from.AsElementId()); break;
             }
         }
 
@@ -276,6 +297,29 @@ namespace ZenveFen.ElementUtils
             {
                 SetParameterValue(element, value.Key, value.Value);
             }
+        }
+
+        /// <summary>
+        /// The built-in parameter's value as a whole number; the default when it is missing or holds no
+        /// whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, BuiltInParameter builtInParameter, int defaultValue)
+        {
+            var parameter = element.get_Parameter(builtInParameter);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
+        }
+
+        /// <summary>
+        /// The element's built-in parameter, else its type's; null when neither has it.
+        /// </summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, BuiltInParameter builtInParameter)
+        {
+            Parameter parameter = element?.get_Parameter(builtInParameter);
+            if (parameter == null && element?.Document != null)
+            {
+                parameter = element.Document.GetElement(element.GetTypeId())?.get_Parameter(builtInParameter);
+            }
+            return parameter;
         }
     }
 }
