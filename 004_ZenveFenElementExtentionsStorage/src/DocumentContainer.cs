@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -14,6 +15,44 @@ namespace ZenveFen.ElementExtentions
         public DocumentContainer(UIApplication uiApp)
         {
             UiApp = uiApp;
+        }
+
+        /// <summary>
+        /// With withLinkedDocuments, AllDocumentsInfo gives the loaded linked models too.
+        /// </summary>
+        public DocumentContainer(UIApplication uiApp, bool withLinkedDocuments) : this(uiApp)
+        {
+            WithLinkedDocuments = withLinkedDocuments;
+        }
+
+        public bool WithLinkedDocuments { get; }
+
+        /// <summary>
+        /// The active document, and (when asked for) each loaded linked model placed in it, with its placement.
+        /// </summary>
+        public IEnumerable<DocumentInfo> AllDocumentsInfo
+        {
+            get
+            {
+                yield return new DocumentInfo(Doc, Transform.Identity);
+                if (!WithLinkedDocuments)
+                {
+                    yield break;
+                }
+
+                foreach (RevitLinkInstance link in new FilteredElementCollector(Doc).OfClass(typeof(RevitLinkInstance)))
+                {
+                    if (link.GetLinkDocument() != null)
+                    {
+                        yield return new DocumentInfo(link.GetLinkDocument(), link.GetTransform());
+                    }
+                }
+            }
+        }
+
+        public void RegenerateDocument()
+        {
+            Doc.Regenerate();
         }
 
         public UIApplication UiApp { get; private set; }

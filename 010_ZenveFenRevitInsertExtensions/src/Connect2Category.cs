@@ -15,7 +15,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.Extentions.MEP.Common;
-using ZenveFen.Revit.FramingExtensions4D.Common.PickUp;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using ZenveFen.Utilities;
 

@@ -25,6 +25,15 @@ namespace ZenveFen.ElementUtils
             return notElementTypes ? collector.WhereElementIsNotElementType() : collector;
         }
 
+        /// <summary>
+        /// A collector of the elements whose bounding box meets the box between the two points (the ends
+        /// of a vertical search line).
+        /// </summary>
+        public static FilteredElementCollector GetFilteredElementCollectorByOutlinePointsVertical(this Document doc, XYZ point1, XYZ point2)
+        {
+            return new FilteredElementCollector(doc).WherePasses(new BoundingBoxIntersectsFilter(ZenveFen.Geometry.BoundingBoxUtils.GetOutline(doc, point1, point2)));
+        }
+
         public static FilteredElementCollector GetFilteredElementCollectorByClass(this Document doc, System.Type type)
         {
             return new FilteredElementCollector(doc).OfClass(type);

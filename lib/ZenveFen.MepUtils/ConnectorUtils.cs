@@ -50,5 +50,14 @@ namespace ZenveFen.MepUtils
             if (element is FamilyInstance instance) return instance.MEPModel?.ConnectorManager;
             return null;
         }
+
+
+        /// <summary>
+        /// Of the connectors, the one nearest the point; null when there are none.
+        /// </summary>
+        public static Connector GetConnectorNearest(IEnumerable<Connector> connectors, XYZ point)
+        {
+            return connectors.OrderBy(c => c.Origin.DistanceTo(point)).FirstOrDefault();
+        }
     }
 }

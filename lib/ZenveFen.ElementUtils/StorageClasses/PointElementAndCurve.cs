@@ -19,5 +19,11 @@ namespace ZenveFen.ElementUtils.StorageClasses
         public Curve Curve { get; private set; }
 
         public Element Element { get; private set; }
+
+        /// <summary>
+        /// The point moved onto the element's recalculated location (e.g. a beam's edge); null when it
+        /// was not recalculated.
+        /// </summary>
+        public XYZ RecalulatedPoint { get; set; }
     }
 }

@@ -57,6 +57,9 @@ namespace Autodesk.Revit.DB
             }
         }
 
+        /// <summary>Stand-in: the start connector of a curve is the primary one, its end connector the secondary one.</summary>
+        public MEPConnectorInfo GetMEPConnectorInfo() => new MEPConnectorInfo(_curveEnd == 0, _curveEnd == 1);
+
         public bool IsConnected => _refs.Count > 0;
 
         public ConnectorSet AllRefs => new ConnectorSet(_refs);

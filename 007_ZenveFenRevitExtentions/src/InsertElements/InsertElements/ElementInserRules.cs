@@ -242,5 +242,32 @@ namespace ZenveFen.Revit.Extentions.InsertElements.InsertElements
                 foreach (Face face in solid.Faces) yield return face;
             }
         }
+
+        /// <summary>
+        /// Gives the inserted instance the slope of the host curve: its "Slope" parameter takes the
+        /// curve's angle from level (radians), when the instance has that parameter.
+        /// </summary>
+        public static void CopySlopeFromHost(FamilyInstance instance, Element host, Curve hostCurve)
+        {
+            Line line = hostCurve as Line;
+            Parameter slope = instance.LookupParameter("Slope");
+            if (line == null || slope == null || slope.IsReadOnly)
+            {
+                return;
+            }
+
+            slope.Set(Math.Asin(Math.Max(-1, Math.Min(1, line.Direction.Z))));
+        }
+
+        /// <summary>
+        /// Cuts the connected element with the instance's voids, where it can be cut.
+        /// </summary>
+        public static void CutConnected(Element connected, FamilyInstance instance)
+        {
+            if (InstanceVoidCutUtils.CanBeCutWithVoid(connected) && InstanceVoidCutUtils.IsVoidInstanceCuttingElement(instance))
+            {
+                InstanceVoidCutUtils.AddInstanceVoidCut(connected.Document, connected, instance);
+            }
+        }
     }
 }

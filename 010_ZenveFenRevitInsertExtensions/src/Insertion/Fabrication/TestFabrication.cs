@@ -1,7 +1,6 @@
 using ZenveFen.ElementUtils;
 using static ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.DetailSettings;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Fabrication;
 using Autodesk.Revit.UI;
 using System.Collections.Generic;
 using System.Linq;
