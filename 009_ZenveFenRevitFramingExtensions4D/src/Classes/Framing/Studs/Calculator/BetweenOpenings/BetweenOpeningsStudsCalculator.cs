@@ -15,7 +15,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.Be
     /// <summary>
     /// Lays the studs of a frame with openings stretch by stretch: between the frame's ends and its
     /// openings, at the stud spacing, counted from the edges that the alignment type names (the
-    /// opening's sides, or its king studs' outer sides or axes). All studs go to the left group.
+    /// opening's sides, or its king studs' outer sides or axes); none stands inside an opening. All
+    /// studs go to the left group.
     /// </summary>
     public class BetweenOpeningsStudsCalculator : BySpacingStudCalculator, IStudsCalculator
     {
@@ -57,7 +58,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.Be
                 double stretchStart = info.DGL1 + frame.GetSideOffset(FrameSide.Left);
                 positions.Add(stretchStart);
                 bool startsAtOpening = false;
-                foreach (var opening in GetOpeningSpans(frame, startPoint, options.AlignmentType))
+                var spans = GetOpeningSpans(frame, startPoint, options.AlignmentType).ToList();
+                foreach (var opening in spans)
                 {
                     LayStretch(positions, stretchStart, opening.Item1, startsAtOpening, true, spacing, info, options);
                     stretchStart = opening.Item2;
@@ -68,7 +70,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.Be
                 positions.Add(stretchEnd);
 
                 var intersectionManager = new IntersectManager(TopBottomProfileDetector.GetFrameFrameHostProfileForStuds(_frameManager), _frameManager.DatumPlane);
-                var points = positions.Where(x => x >= -Tolerance && x <= length + Tolerance)
+                var points = positions.Where(x => x >= -Tolerance && x <= length + Tolerance && !spans.Any(o => x > o.Item1 + Tolerance && x < o.Item2 - Tolerance))
                     .Distinct(new DoubleEqualityComparer())
                     .Select(x => _frameManager.DatumPlane.OffsetPointOnLayerSurface(startPoint, leftToRight, x, false, true))
                     .SelectMany(p => intersectionManager.Intersect(1, spacing, p, leftToRight, _frameManager.FrameHostProfile.ProfilePlane, bottomToTop, 0.01))
