@@ -71,16 +71,6 @@ namespace ZenveFen.Geometry
             return Intersect(line, solids, ref faces);
         }
 
-        /// <summary>
-        /// As GetIntersections, each point with the face it lies on (held with the element).
-        /// </summary>
-        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Curve curve, Element element)
-        {
-            var faces = new List<Face>();
-            List<XYZ> points = GetIntersections(curve, element, ref faces);
-            return points.Select((point, i) => Tuple.Create(point, new FaceAndTransfom(faces[i], Transform.Identity) { Element = element })).ToList();
-        }
-
         private static List<XYZ> Intersect(Curve curve, List<Solid> solids, ref List<Face> faces)
         {
             var hits = new List<(double Parameter, XYZ Point, Face Face)>();
@@ -404,7 +394,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// Where the line meets each face of the element, in model space, with the face.
         /// </summary>
-        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Line line, Element element, Options options)
+        public static List<Tuple<XYZ, FaceAndTransfom>> FindIntersectionsWithFaces(Line line, Element element, Options options = null)
         {
             return FaceUtils.GetFacesAll(element, options ?? new Options { ComputeReferences = true }, true)
                 .SelectMany(face => face.GetIntersections(line).Select(point => Tuple.Create(point, face)))
