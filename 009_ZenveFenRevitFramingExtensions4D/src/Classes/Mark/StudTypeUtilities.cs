@@ -101,9 +101,38 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark
         /// <summary>
         /// Horizontal noggings (either row).
         /// </summary>
-        public static bool IsHorizontalNogging(StudType st)
+        public static bool IsHorizontalNogging(this StudType st)
         {
             return st == StudType.NoggingStud || st == StudType.NoggingStud2;
+        }
+
+        /// <summary>
+        /// The members that an opening is framed with: kings, trimmers, cripples, headers, sills
+        /// and their frames.
+        /// </summary>
+        public static bool IsOpeningElement(this StudType st)
+        {
+            switch (st)
+            {
+                case StudType.KingStud:
+                case StudType.TrimmerStud:
+                case StudType.TopTrimmerStud:
+                case StudType.BottomTrimmerStud:
+                case StudType.TopCrippleStud:
+                case StudType.BottomCripleStud:
+                case StudType.TopCrippleRidgeStud:
+                case StudType.SillStud:
+                case StudType.HeaderStud:
+                case StudType.TopSupportHeaderStud:
+                case StudType.HeaderFrameStud:
+                case StudType.HeaderFrameBottom:
+                case StudType.SillFrameStud:
+                case StudType.SillFrameBottom:
+                case StudType.PreassembledOpening:
+                    return true;
+                default:
+                    return false;
+            }
         }
 
         /// <summary>

@@ -2003,7 +2003,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     }
                     else if (!segment.StartFlange.IsDoublesEqual(-99))
                     {
-                        SetStartData(beam, segment.JoinsToOnStart, segment.JoinsToOnStart != null);
+                        SetStartData(beam, segment.JoinsToOnStart as FamilyInstance, segment.JoinsToOnStart != null);
                         // When there is no valid joined element, the flange comes from the join
                         // item width (Self type) or the segment, and the end data are zeroed
                         // afterwards.
@@ -2026,7 +2026,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     }
                     else if (!segment.EndFlange.IsDoublesEqual(-99))
                     {
-                        SetEndData(beam, segment.JoinsToOnEnd, segment.JoinsToOnEnd != null);
+                        SetEndData(beam, segment.JoinsToOnEnd as FamilyInstance, segment.JoinsToOnEnd != null);
                         if (!CategoryUtils.IsValidElement(segment.JoinsToOnEnd))
                         {
                             if (segment.EndFlangeType == StartFlangeType.Self && item != null)
@@ -2075,7 +2075,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
-        public static void SetAdditionalParameters(AdditionalSettingsBase topSegment, Element beam)
+        public static void SetAdditionalParameters(IAdditionalSettings topSegment, Element beam)
         {
             try
             {

@@ -8,7 +8,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
     /// Named settings kept with a frame item. Serialized settings are stored as XML text and go
     /// with the item into the frame data; plain settings hold any object for the current run only.
     /// </summary>
-    public class AdditionalSerializableSettingsBase
+    public class AdditionalSerializableSettingsBase : IAdditionalSettings
     {
         public SerializableDictionary<string, object> Settings { get; set; } = new SerializableDictionary<string, object>();
 
