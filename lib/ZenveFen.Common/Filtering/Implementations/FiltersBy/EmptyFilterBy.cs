@@ -1,4 +1,6 @@
 using ZenveFen.Common.Filtering.Interfaces;
+using ZenveFen.Common.ValueConverter.Implementations;
+using ZenveFen.Common.ValueConverter.Interfaces;
 using ZenveFen.Common.ValueProviders.Implementations.ParameterValues;
 using ZenveFen.Common.ValueProviders.Interfaces;
 
@@ -14,6 +16,11 @@ namespace ZenveFen.Common.Filtering.Implementations.FiltersBy
         public string Guid { get; set; } = "00000000-0000-0000-0000-000000000000";
 
         public IValueGeterAndSetter<TItem, TParameter, object> ValueProvider { get; set; } = new EmptyValueProvider<TItem, TParameter, object>();
+
+        /// <summary>The criteria is taken as it is written.</summary>
+        public IValueConverter<object, object> CriteriaValueConverterToApi { get; set; } = new EmptyValueConverter();
+
+        public IValueConverter<object, object> CriteriaValueConverterFromApi { get; set; } = new EmptyValueConverter();
 
         public bool Belongs(TItem item)
         {

@@ -18,6 +18,12 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
                 new ParameterValueProvider(e => e.get_Parameter(parameter), isTypeParameter));
         }
 
+        /// <summary>A parameter that holds a value to compare (text, number or id), under a name.</summary>
+        public static bool IsValidParameterForFiltering(Parameter parameter)
+        {
+            return parameter?.Definition != null && !string.IsNullOrEmpty(parameter.Definition.Name) && parameter.StorageType != StorageType.None;
+        }
+
         public static ParameterFilterBy GetParameterFilter(Parameter parameter, Document doc, bool isTypeParameter)
         {
             var name = parameter.Definition.Name;

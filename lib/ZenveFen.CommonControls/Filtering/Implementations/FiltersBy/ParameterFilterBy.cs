@@ -1,5 +1,7 @@
 using Autodesk.Revit.DB;
 using ZenveFen.Common.Filtering.Interfaces;
+using ZenveFen.Common.ValueConverter.Implementations;
+using ZenveFen.Common.ValueConverter.Interfaces;
 using ZenveFen.Common.ValueProviders.Interfaces;
 
 namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
@@ -21,6 +23,11 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
         public string Guid { get; set; }
 
         public IValueGeterAndSetter<Element, Parameter, object> ValueProvider { get; set; }
+
+        /// <summary>The criteria is taken as it is written.</summary>
+        public IValueConverter<object, object> CriteriaValueConverterToApi { get; set; } = new EmptyValueConverter();
+
+        public IValueConverter<object, object> CriteriaValueConverterFromApi { get; set; } = new EmptyValueConverter();
 
         public bool Belongs(Element item)
         {

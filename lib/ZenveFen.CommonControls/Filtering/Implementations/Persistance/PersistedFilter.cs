@@ -11,5 +11,8 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
         public string FilterCriteriaGuid { get; set; }
 
         public string Criteria { get; set; }
+
+        /// <summary>The criteria as the model holds the value (in its internal units), when it differs from the text.</summary>
+        public string CriteriaApi { get; set; }
     }
 }

@@ -95,7 +95,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     Name = "pickElementToOffsetFrom",
                     Command = new RelayCommandWithRS(
                         execute: param => RefreshTypesInComboboxClicked(),
-                        canexecute: param => true),
+                        canExecute: param => true),
                     CommandCaption = Ac.Mui.Localization.GetString("labelActivateTypesFilter"),
                     ReadOnly = isModifyFrame
                 };
