@@ -198,7 +198,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
             try {
                 XYZ direction = null;
-                if (block.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromLineToSelected
+                if (block.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromSelected
                     || block.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromSelectedExternal) {
                     direction = block.Settings.LockToElementSettings.DirectionFromSelected.PickDirection(_frame.CommonWallFrameInfo.FrameV.LeftToRight);
                     // Uses the start of the chosen element's line and the direction stored for the

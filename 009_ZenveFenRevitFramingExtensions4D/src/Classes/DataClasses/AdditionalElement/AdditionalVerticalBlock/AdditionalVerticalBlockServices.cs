@@ -63,7 +63,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
       XYZ selectedPoint2;
       WallAndFrames whf = WallStudSelectionManager.GetSingleFrameFromStud(uiDoc, out selectedStud, out selectedPoint2,
-        allowPickingArcCompltetly: false, prompt: FramingLocalizationUtils.GetString("globalMessageSelectFrameToAddAdditionalStudTo"));
+        promptCaption: FramingLocalizationUtils.GetString("globalMessageSelectFrameToAddAdditionalStudTo"));
       if (whf != null && whf.Frames != null && whf.Frames.Count > 0)
       {
         XYZ selectedPoint = null;
@@ -104,7 +104,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
               // chose an external anchor, since the first pick is then always replaced.
               if (startSegmemtStud == null || additionalVerticalBlock.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromSelectedExternal)
               {
-                if (additionalVerticalBlock.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromSelectedInFrame)
+                if (additionalVerticalBlock.Settings.LockToElementSettings.LockDirectionForm == MeasureDirection.FromSelected)
                 {
                   PickStudFromCurrentFrame(out selectedPoint, out startSegmemtStud, AdditionalElementType.Vertical);
                   if (startSegmemtStud != null)
