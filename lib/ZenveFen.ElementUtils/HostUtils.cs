@@ -28,7 +28,7 @@ namespace ZenveFen.ElementUtils
         /// The elements of the host's document that the host holds, as getHost tells each element's
         /// host; with recursive, also those that these hold, at any depth.
         /// </summary>
-        public static List<Element> GetHostedElements(Element host, System.Func<Element, Element> getHost, bool recursive)
+        public static List<Element> GetHostedElements(this Element host, System.Func<Element, Element> getHost, bool recursive)
         {
             var all = new FilteredElementCollector(host.Document).WhereElementIsNotElementType().ToElements();
             var hosted = new List<Element>();
