@@ -109,5 +109,11 @@ namespace ZenveFen.ElementUtils
         {
             return new FilteredElementCollector(document).OfClass(typeof(RevitLinkInstance)).ToList();
         }
+
+
+        public static Element GetElement(this Document document, int id)
+        {
+            return document.GetElement(new ElementId(id));
+        }
     }
 }

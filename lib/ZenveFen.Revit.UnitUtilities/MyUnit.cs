@@ -167,5 +167,13 @@ namespace ZenveFen.Revit.UnitUtilities
         {
             return UnitUtils.ConvertToInternalUnits(value, DisplayUnitType.DUT_DECIMAL_INCHES);
         }
+
+        /// <summary>
+        /// An angle in degrees as radians (90 gives about 1.5708).
+        /// </summary>
+        public static double DegreesToRadians(this double degrees)
+        {
+            return degrees * System.Math.PI / 180;
+        }
     }
 }

@@ -32,7 +32,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
         public T LayoutLocation { get; protected set; }
 
         public virtual void SetInsertedDetail(Element detail, ElementHost host, SDRule rule, T insertionLocation,
-                                              Face face, Line faceSearchingLine, Element connectedElement, Location? locationDeterminedFromSearchDirection,
+                                              Face face, Line faceSearchingLine, Element connectedElement = null, Location? locationDeterminedFromSearchDirection = null,
                                               DetailsHostEndPointConnectionData hostConnectionData = null
                                               )
         {
@@ -469,7 +469,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
         public LineDetailInsertion(Line layoutLine) : base(layoutLine) { }
 
         public override void SetInsertedDetail(Element detail, ElementHost host, SDRule rule, Line insertionLine,
-                                               Face face, Line faceSearchingLine, Element connectedElement, Location? locationDeterminedFromSearchDirection,
+                                               Face face, Line faceSearchingLine, Element connectedElement = null, Location? locationDeterminedFromSearchDirection = null,
                                                DetailsHostEndPointConnectionData hostConnectionData = null)
         {
             base.SetInsertedDetail(detail, host, rule, insertionLine, face, faceSearchingLine, connectedElement, locationDeterminedFromSearchDirection, hostConnectionData);

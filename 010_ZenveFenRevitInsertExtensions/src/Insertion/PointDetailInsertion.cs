@@ -65,7 +65,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
         /// are given.
         /// </summary>
         public override void SetInsertedDetail(Element detail, ElementHost host, SDRule rule, XYZ insertionLocation,
-                                               Face face, Line faceSearchingLine, Element connectedElement, Location? locationDeterminedFromSearchDirection,
+                                               Face face, Line faceSearchingLine, Element connectedElement = null, Location? locationDeterminedFromSearchDirection = null,
                                                DetailsHostEndPointConnectionData hostConnectionData = null)
         {
             base.SetInsertedDetail(detail, host, rule, insertionLocation, face, faceSearchingLine,

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils.StorageClasses;
 
 namespace ZenveFen.Revit.Extentions.MEP.Common
 {
@@ -45,6 +46,14 @@ namespace ZenveFen.Revit.Extentions.MEP.Common
         public static void AddNewAttachment(Element hanger, Element attachedTo, string connectionType)
         {
             _attachments[hanger.Id] = Tuple.Create(attachedTo.Id, connectionType);
+        }
+
+        /// <summary>
+        /// Records the attachment to the element of a point found on it.
+        /// </summary>
+        public static void AddNewAttachment(Element hanger, PointAndElement attachedTo, string connectionType)
+        {
+            AddNewAttachment(hanger, attachedTo.Element, connectionType);
         }
     }
 }

@@ -5,6 +5,8 @@ using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.CreateElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
