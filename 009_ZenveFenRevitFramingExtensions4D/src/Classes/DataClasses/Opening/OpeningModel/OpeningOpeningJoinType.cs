@@ -7,6 +7,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Opening
     {
         WindowToWindow,
         Invalid,
-        DoorToWindow
+        DoorToWindow,
+        PassThroughBlock
     }
 }

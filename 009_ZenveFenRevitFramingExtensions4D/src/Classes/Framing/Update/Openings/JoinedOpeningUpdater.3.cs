@@ -256,6 +256,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             }
         }
 
+        /// <summary>The cripple settings of the first named join config between the openings under the header.</summary>
+        private static JoinedCrippleSettings PickCrippleSettings(SharedSegmentAndHeaderSimple header)
+        {
+            return PickCrippleSettings(new[] { header });
+        }
+
+        /// <summary>The cripple settings of the first named join config between the openings under the headers; null when none.</summary>
+        private static JoinedCrippleSettings PickCrippleSettings(IEnumerable<SharedSegmentAndHeaderSimple> headers)
+        {
+            return headers.Where(x => x?.SharedSegment?.InBetweens != null)
+                .SelectMany(x => x.SharedSegment.InBetweens)
+                .Select(x => x?.Config)
+                .FirstOrDefault(x => x != null && !string.IsNullOrWhiteSpace(x.ConfigurationName))?.CrippleSettings;
+        }
+
+        /// <summary>The creation record of the top cripples over the header; null when none holds it.</summary>
+        private TopCripleCreationData GetTopCrippleData(JoinedFrameOpening jOpening, SharedSegmentAndHeaderSimple header)
+        {
+            return GetTopCrippleCreationData(jOpening).FirstOrDefault(x => x.ContainedHeaderUids.Contains(header?.Uid));
+        }
+
         /// <summary>
         /// Builds one creation record for each shared header. Headers whose settings ask for
         /// placing by virtual header are held back and grouped into merged runs.
