@@ -93,6 +93,27 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// Gives the target's built-in parameter the value that the source's has, when the source has
+        /// one and the target's can be written.
+        /// </summary>
+        public static void CopyParameterValue(this Element source, Element target, BuiltInParameter builtInParameter)
+        {
+            var from = source?.get_Parameter(builtInParameter);
+            var to = target?.get_Parameter(builtInParameter);
+            if (from == null || !from.HasValue || to == null || to.IsReadOnly)
+            {
+                return;
+            }
+            switch (from.StorageType)
+            {
+                case StorageType.Double: to.Set(from.AsDouble()); break;
+                case StorageType.Integer: to.Set(from.AsInteger()); break;
+                case StorageType.String: to.Set(from.AsString()); break;
+                case StorageType.ElementId: to.Set(from.AsElementId()); break;
+            }
+        }
+
+        /// <summary>
         /// The built-in parameter's value as a whole number; 0 when it is missing or holds no whole
         /// number.
         /// </summary>
