@@ -192,9 +192,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     MitterByParameters.FillMiterByParameterValues(normal, _frame.GetDefaultFrameInfo().RidgeSettings.IsBottomCornerRidges(),
                                 0, _setMostLeftandRightFlangeCallback, _frame, rotateBySlope,
                                 neededBottomProfileModel?.LeftSegmentGroup?.Segments,
-                                neededBottomProfileModel?.RightSegmentGroup?.Segments, isBottomPlateOrPad: true,
-                                mitterTopBottomPlatesFromWallTool: _frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value,
-                                applyMitterOffToWallTool: _frame.CommonWallFrameInfo.ToolsSettings.ApplyMitterOffToWallToolMitterTopBottomPlates);
+                                neededBottomProfileModel?.RightSegmentGroup?.Segments, bottom: true,
+                                mitterPlates: _frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value,
+                                applyMitterOffToWallToolMitterTopBottomPlates: _frame.CommonWallFrameInfo.ToolsSettings.ApplyMitterOffToWallToolMitterTopBottomPlates);
                     
                     // The first and last side segments are the start and end of the frame.
                     // SideSegments must not be empty, or the whole offset step is skipped by the

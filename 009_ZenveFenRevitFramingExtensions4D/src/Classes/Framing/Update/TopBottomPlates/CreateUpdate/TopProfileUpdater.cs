@@ -158,9 +158,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     var normal = _frame.CommonWallFrameInfo.FrameV.BottomToTop;
                     MitterByParameters.FillMiterByParameterValues(normal, _frame.GetDefaultFrameInfo().RidgeSettings.IsTopCornerRidges(),
                         0, _setMostLeftandRightFlangeCallback, _frame, rotateBySlope,
-                        needed.LeftSegmentGroup?.Segments, needed.RightSegmentGroup?.Segments, isBottomPlateOrPad: false,
-                        mitterTopBottomPlatesFromWallTool: _frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value,
-                        applyMitterOffToWallTool: _frame.CommonWallFrameInfo.ToolsSettings.ApplyMitterOffToWallToolMitterTopBottomPlates);
+                        needed.LeftSegmentGroup?.Segments, needed.RightSegmentGroup?.Segments, bottom: false,
+                        mitterPlates: _frame.CommonWallFrameInfo.ToolsSettings.MitterTopBottomPlates.Value,
+                        applyMitterOffToWallToolMitterTopBottomPlates: _frame.CommonWallFrameInfo.ToolsSettings.ApplyMitterOffToWallToolMitterTopBottomPlates);
                     WallFramingManager.SetSlopeTopTriangle(_frame.SideSegments.First(), _frame, needed,
                         _frameManager.NeededBottomProfileModel, _frameHost.Fv, _frameHost.Document);
                     WallFramingManager.SetSlopeTopTriangle(_frame.SideSegments.Last(), _frame, needed,
