@@ -62,6 +62,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
             return _customTypeAnalyzer.GetPassThroughDistanceBottom(doc, out distance, out lastElementsB, side);
         }
 
+        /// <summary>Whether the trimmers of the side pass the header of the stud type, as the pass-through analysis says.</summary>
+        public bool TopCanPassThrough(Document doc, StudType topStudType, FrameSide side)
+        {
+            return GetPassThroughDistanceTop(doc, out _, out double _, topStudType, side);
+        }
+
+        /// <summary>Whether the trimmers of the side pass the sill, as the pass-through analysis says.</summary>
+        public bool BottomCanPassThrough(Document doc, FrameSide side)
+        {
+            return GetPassThroughDistanceBottom(doc, out _, out double _, side);
+        }
+
         public bool GetPassThroughDistanceTop(Document doc, out double distance, out FamilyInstance lastElement, StudType topStudType, FrameSide side)
         {
             return _customTypeAnalyzer.GetPassThroughDistanceTop(doc, out distance, out lastElement, topStudType, side, this);
