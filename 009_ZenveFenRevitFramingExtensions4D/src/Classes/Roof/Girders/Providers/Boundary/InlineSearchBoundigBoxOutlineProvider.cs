@@ -1,4 +1,3 @@
-using Ac.WpfControls.Primitives;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;

@@ -5,7 +5,6 @@ using ZenveFen.Common.ValueProviders.Implementations.Elements;
 using ZenveFen.Common.Filtering.Implementations.Filters.ElementFilters;
 using ZenveFen.Common.Filtering.Implementations.Filters.ParameterFilters;
 using ZenveFen.ElementUtils;
-using ZenveFen.Common.ValueProviders.Implementations.Boxes;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.RafterBeamTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Classes;
@@ -20,7 +19,6 @@ using Ac.Mui;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using System.Linq;
-using ZenveFen.Geometry.Implementations.Points.VectorsAndPoints;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.SideBeams
 {
@@ -68,7 +66,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.Side
             // Keeps a piece only if its curve lies on that line within 0.001 and it shares the
             // picked beam's type. This stops a different section that happens to be collinear from
             // being merged into the run.
-            elements.RemoveAll(x => CurveUtils.IsOnCurve(x.GetLocationCurveCurve(), lc, 0.001) == false || x.GetTypeId().IntegerValue != typeId.IntegerValue);
+            elements.RemoveAll(x => ZenveFen.Geometry.Extensions.CurveExtensions.IsOnCurve(x.GetLocationCurveCurve(), lc, 0.001) == false || x.GetTypeId().IntegerValue != typeId.IntegerValue);
             return elements;
           }
         }
