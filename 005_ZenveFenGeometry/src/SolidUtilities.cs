@@ -22,6 +22,27 @@ namespace ZenveFen.Geometry
             return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(curves) }, extrusionDir, depth);
         }
 
+        /// <summary>
+        /// A cylinder of the radius and height standing on the axis (Z when none is given), its base
+        /// circle centred on the point moved offset along the axis and turned by the angle about it;
+        /// with draw, its base circle is drawn too.
+        /// </summary>
+        public static Solid CreateCylinder(Document doc, XYZ center, double radius, double angle, double height, XYZ axis, bool draw, double offset)
+        {
+            XYZ up = (axis ?? XYZ.BasisZ).Normalize();
+            Plane basePlane = Plane.CreateByNormalAndOrigin(up, center + up * offset);
+            var circle = new List<Curve>
+            {
+                Arc.Create(basePlane.Origin, radius, angle, angle + System.Math.PI, basePlane.XVec, basePlane.YVec),
+                Arc.Create(basePlane.Origin, radius, angle + System.Math.PI, angle + 2 * System.Math.PI, basePlane.XVec, basePlane.YVec)
+            };
+            if (draw)
+            {
+                circle.ForEach(x => DrawUtils.DrawCurve(doc, x));
+            }
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(circle) }, up, height);
+        }
+
         /// <summary>The pieces of the curves that lie inside the solid.</summary>
         public static List<Curve> TrimCurvesBySolid(this Solid solid, List<Curve> curves)
         {

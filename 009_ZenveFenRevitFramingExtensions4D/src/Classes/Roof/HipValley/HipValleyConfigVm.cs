@@ -15,7 +15,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
 	/// XML-persisted hip and valley settings; the fields marked XmlIgnore are rebuilt from the
 	/// document after loading and are never written.
 	/// </summary>
-	public class HipValleyConfigVm : IXmlConfigurationWithPersistance<HipValleyConfigVm>
+	public class HipValleyConfigVm : IXmlConfiguration, IXmlConfigurationWithPersistance<HipValleyConfigVm>
 	{
 		[System.Xml.Serialization.XmlIgnore] public Document Doc;
 
