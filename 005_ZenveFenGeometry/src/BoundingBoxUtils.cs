@@ -9,16 +9,6 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class BoundingBoxUtils
     {
-        /// <summary>
-        /// Orders the two corners so that min holds the smaller and max the larger of each coordinate.
-        /// </summary>
-        public static void FixBBoxMinMax(ref XYZ min, ref XYZ max)
-        {
-            XYZ low = new XYZ(System.Math.Min(min.X, max.X), System.Math.Min(min.Y, max.Y), System.Math.Min(min.Z, max.Z));
-            max = new XYZ(System.Math.Max(min.X, max.X), System.Math.Max(min.Y, max.Y), System.Math.Max(min.Z, max.Z));
-            min = low;
-        }
-
         /// <summary>A box of the same corners, transform and bounds in force.</summary>
         public static BoundingBoxXYZ Clone(this BoundingBoxXYZ box)
         {
