@@ -6,7 +6,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Frame
     /// <summary>The details configurations of frames, kept as XML files in the details configurations folder.</summary>
     public class FrameDetailsConfigurationRepository : GenericRepository<FrameDetailsConfiguration>
     {
-        private FrameDetailsConfigurationRepository() : base(true)
+        protected FrameDetailsConfigurationRepository() : base(true)
         {
         }
 

@@ -17,6 +17,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Utilities.AppDomainUtils;
 using Util;
 
