@@ -8,6 +8,7 @@ using ZenveFen.Repository.Repositories.Interfaces;
 using ZenveFen.Repository.Configuration;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.FramingDimensionConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
