@@ -1064,7 +1064,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// <returns>was Updating stoped by user. Or was error. Result false means that update is successful</returns>
         public bool UpdateFrame(TotalFrame totalWallFrame, bool startProgress = true,
             SegmentSplitInfo splitInfo = null, bool isProfileCenterPointLocked = false,
-            XYZ topProfileCenterPoint = null, bool allignWithGridWasCleared = false)
+            XYZ topProfileCenterPoint = null, bool allignWithGridWasCleared = false, bool persist = true)
         {
             // The update steps below are ordered: side segments, then plate splits, then bottom,
             // pad, top and cover plates, then openings, T-joins, ridges and studs. After that come
@@ -1475,10 +1475,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                         return true;
 
                     _frameManager.OnLayerFrameFinishedOrUpdated();
-                    // The frame state is saved only after a full run. Cancelling at any earlier
-                    // check returns true, and the document keeps the partly updated beams without
-                    // persisting the frame.
-                    PersistChanges();
+                    // The frame state is saved only after a full run, and not when the caller saved
+                    // it itself (persist false). Cancelling at any earlier check returns true, and the
+                    // document keeps the partly updated beams without persisting the frame.
+                    if (persist) PersistChanges();
 
                     if (Progress.IsShown && Progress.WasTerminatedByUser)
                         return true;
