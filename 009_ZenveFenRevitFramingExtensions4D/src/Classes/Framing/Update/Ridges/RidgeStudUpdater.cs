@@ -15,7 +15,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.Miter;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.ProfileCurveModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
