@@ -1,4 +1,5 @@
 using System;
+using ZenveFen.CommonControls.UI.TreeConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
@@ -9,6 +10,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
     /// </summary>
     public class SmartDetailsTabDragDrop
     {
+        /// <summary>
+        /// Lets the rule tabs of the window be dragged and dropped.
+        /// </summary>
+        public SmartDetailsTabDragDrop(TreeConfigMainWindow form)
+        {
+            GongSolutions.Wpf.DragDrop.DragDrop.SetIsDragSource(form.tc, true);
+            GongSolutions.Wpf.DragDrop.DragDrop.SetIsDropTarget(form.tc, true);
+        }
+
         /// <summary>
         /// The kind of the rule, the same for all its numbered copies (LineSideFaces2 to 4 are
         /// LineSideFaces): the rule's class just below LineBasedRule or PointBasedRule.
