@@ -132,6 +132,13 @@ namespace ZenveFen.Geometry
             return transform == null ? center : transform.OfPoint(center);
         }
 
+        /// <summary>True when the curve lies on the face: its ends and its middle.</summary>
+        public static bool IsOnFace(this Face face, Curve curve)
+        {
+            return new[] { curve.GetEndPoint(0), curve.Evaluate(0.5, true), curve.GetEndPoint(1) }
+                .All(p => PointUtils.IsPointOnFace(face, p, 1e-6));
+        }
+
         /// <summary>True when the point lies on the face within the tolerance.</summary>
         public static bool IsOnFace(this Face face, XYZ point, double tolerance)
         {

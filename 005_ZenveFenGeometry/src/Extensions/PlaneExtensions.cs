@@ -69,6 +69,14 @@ namespace ZenveFen.Geometry.Extensions
             return Line.CreateUnbound(point, direction.Normalize());
         }
 
+        /// <summary>
+        /// The curve projected onto the plane.
+        /// </summary>
+        public static Curve Project(this Plane plane, Curve curve)
+        {
+            return curve.CurveProjectionOnPlane(plane);
+        }
+
         private static bool IsBelow(Plane plane, Line line)
         {
             return line.IsBound &&

@@ -75,7 +75,7 @@ private DocumentContainer _docH;
        public FramePartsCncExporterByConfigInParts(
             DocumentContainer docH,
             HostType hostType,
-            bool allFrames,List<string> configurarionParameterNames)
+            bool allFrames,List<string> configurarionParameterNames = null)
 
         {
             _docH = docH;
