@@ -855,7 +855,7 @@ namespace ZenveFen.CncUtils
                         if (largerThenMax)
                         {
                             double maxLog = item.Logs.Max(x => x.memberLenght);
-                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);
                             return false;
                         }
                     }
@@ -1105,7 +1105,7 @@ namespace ZenveFen.CncUtils
                                             // before the check, and a negative result is written
                                             // as 0 unless it is within tolerance of zero.
                                             double rejectSize = exportSettings.LogLenght - exportSettings.SawBladeWidth - wPE.CuttingLenght;
-                                            rejectSize = rejectSize.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
+                                            rejectSize = rejectSize.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
                                             if (rejectSize < 0 && !rejectSize.IsDoublesEqual(0))
                                             {
                                                 rejectSize = 0;
@@ -1168,7 +1168,7 @@ namespace ZenveFen.CncUtils
                                                 // single-file branch: log length minus blade minus
                                                 // cutting length, clamped to 0 when negative.
                                                 double rejectSize = exportSettings.LogLenght - exportSettings.SawBladeWidth - wPE.CuttingLenght;
-                                                rejectSize = rejectSize.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
+                                                rejectSize = rejectSize.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
                                                 if (rejectSize < 0 && !rejectSize.IsDoublesEqual(0))
                                                 {
                                                     rejectSize = 0;
@@ -1230,7 +1230,7 @@ namespace ZenveFen.CncUtils
                                             // blade minus cutting length, clamped to 0 when
                                             // negative.
                                             double rejectSize = exportSettings.LogLenght - exportSettings.SawBladeWidth - wPE.CuttingLenght;
-                                            rejectSize = rejectSize.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
+                                            rejectSize = rejectSize.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
                                             if (rejectSize < 0 && !rejectSize.IsDoublesEqual(0))
                                             {
                                                 rejectSize = 0;
@@ -1289,7 +1289,7 @@ namespace ZenveFen.CncUtils
                                                 // blade minus cutting length, clamped to 0 when
                                                 // negative.
                                                 double rejectSize = exportSettings.LogLenght - exportSettings.SawBladeWidth - wPE.CuttingLenght;
-                                                rejectSize = rejectSize.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
+                                                rejectSize = rejectSize.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument);
                                                 if (rejectSize < 0 && !rejectSize.IsDoublesEqual(0))
                                                 {
                                                     rejectSize = 0;
@@ -1338,7 +1338,7 @@ namespace ZenveFen.CncUtils
                     // 1995 = 6005, so they fit exactly, and the real material used is 2000 + 2000
                     // + 1990 + 2×5 = 6000. Values are converted to the export unit and rounded to
                     // whole numbers before packing.
-                    List<Stock> bins = new List<Stock>() { new Stock((exportSettings.LogLenght + exportSettings.SawBladeWidth).CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals()) };
+                    List<Stock> bins = new List<Stock>() { new Stock((exportSettings.LogLenght + exportSettings.SawBladeWidth).ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals()) };
                     int count = 0;
                     // SortedIndex records each log's position in the list as it was sorted before
                     // this call. The bin ordering (by smallest index) and the item ordering inside
@@ -1351,12 +1351,12 @@ namespace ZenveFen.CncUtils
                         {
                             // The sum uses the same padded, rounded lengths as the items at 1184,
                             // so it matches the total the solver packs.
-                            double sum = lenghtItem.Sum(x => (x.memberLenght + exportSettings.SawBladeWidth).CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals());
+                            double sum = lenghtItem.Sum(x => (x.memberLenght + exportSettings.SawBladeWidth).ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals());
                             List<Item> items = new List<Item>();
-                            lenghtItem.ToList().ForEach(x => items.Add(new Item(x.SortedIndex, x, (x.memberLenght + exportSettings.SawBladeWidth).CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals())));
+                            lenghtItem.ToList().ForEach(x => items.Add(new Item(x.SortedIndex, x, (x.memberLenght + exportSettings.SawBladeWidth).ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals())));
 
                             CuttingStockSolver solver = new CuttingStockSolver(bins, items, sum, false);
-                            solver.SawBladeThickness = exportSettings.SawBladeWidth.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals();
+                            solver.SawBladeThickness = exportSettings.SawBladeWidth.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals();
                             Dictionary<string, List<Bin>> bsp = solver.Solve();
 
                             if (bsp != null && bsp.Count > 0)
@@ -1380,7 +1380,7 @@ namespace ZenveFen.CncUtils
                 }
                 if (cuttingList != null && cuttingList.Count > 0)
                 {
-                    this.ExportBinsToFile(cuttingList, filePath, exportSettings.SawBladeWidth.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals(), barcodeFilePath);
+                    this.ExportBinsToFile(cuttingList, filePath, exportSettings.SawBladeWidth.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals(), barcodeFilePath);
                     return true;
                 }
             }
@@ -1511,11 +1511,11 @@ namespace ZenveFen.CncUtils
                                 double length = item.InstanceElement.GetBeamB();
                                 double diameter = item.InstanceElement.GetBeamH();
                                 double radius = item.InstanceElement.GetParameterValueAsDoubleNotNullable(BuiltInParameter.STRUCTURAL_BEND_DIR_ANGLE);
-                                length = length.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
+                                length = length.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
                                 exportedString += length.ToStringWithZeroDecimals() + ";";
-                                diameter = diameter.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
+                                diameter = diameter.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
                                 exportedString += diameter.ToStringWithZeroDecimals() + ";";
-                                radius = radius.CovertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
+                                radius = radius.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, this._docHolder.CurrentProjectDocument);
                                 exportedString += radius.ToStringWithZeroDecimals() + ";";
                                 exportedString += item.Type_Specification + ";";
                                 _writer.WriteLine(exportedString);

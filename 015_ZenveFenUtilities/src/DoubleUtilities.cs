@@ -12,6 +12,18 @@ namespace ZenveFen.Utilities
             return Math.Abs(value) < Tolerance;
         }
 
+        /// <summary>The number rounded to a whole number (halves away from zero).</summary>
+        public static double ZeroDecimals(this double value)
+        {
+            return Math.Round(value, 0, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>The number written without decimals (rounded, halves away from zero).</summary>
+        public static string ToStringWithZeroDecimals(this double value)
+        {
+            return value.ToString("0", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         private const double EqualityTolerance = 1e-6;
 
         /// <summary>

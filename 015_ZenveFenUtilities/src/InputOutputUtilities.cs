@@ -38,6 +38,47 @@ namespace ZenveFen.Utilities
         private const int MaxPathLength = 260;
 
         /// <summary>
+        /// Creates the folder; when one of that name exists, the first free name with "_1", "_2"...
+        /// added, which path is set to. False when the folder can't be made.
+        /// </summary>
+        public static bool CreateDirectoryWithNumber(ref string path)
+        {
+            try
+            {
+                string candidate = path;
+                for (int number = 1; Directory.Exists(candidate); number++)
+                {
+                    candidate = path + "_" + number;
+                }
+                Directory.CreateDirectory(candidate);
+                path = candidate;
+                return true;
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// True when a file can be written in the folder (a probe file is written and deleted).
+        /// </summary>
+        public static bool CheckWritePermissionsInApplicationDataFolder(this string folder)
+        {
+            try
+            {
+                string probe = Path.Combine(folder, Path.GetRandomFileName());
+                File.WriteAllText(probe, string.Empty);
+                File.Delete(probe);
+                return true;
+            }
+            catch (System.Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
         /// Creates the folder with any missing parent folders; an existing folder is left as it is.
         /// </summary>
         public static void CreateDirectory(string path)

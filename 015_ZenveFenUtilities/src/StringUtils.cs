@@ -13,6 +13,12 @@ namespace ZenveFen.Utilities
             return string.IsNullOrWhiteSpace(value);
         }
 
+        /// <summary>The time now to the minute, as yyyyMMddHHmm.</summary>
+        public static string GetTimeStampWithMinutes()
+        {
+            return System.DateTime.Now.ToString("yyyyMMddHHmm");
+        }
+
         private static readonly char[] InvalidFileNameChars = { '<', '>', ':', '"', '|', '?', '*' };
 
         /// <summary>
