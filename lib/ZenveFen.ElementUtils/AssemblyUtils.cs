@@ -25,6 +25,16 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>The assembly's own axes (its origin and directions).</summary>
+        /// <summary>
+        /// The assembly of the element: the one a view or sheet belongs to, else the one the
+        /// element is a member of; null when there is none.
+        /// </summary>
+        public static AssemblyInstance GetAssemblyFromElement(this Element element)
+        {
+            var id = (element as View)?.AssociatedAssemblyInstanceId ?? element?.AssemblyInstanceId;
+            return id == null || id == ElementId.InvalidElementId ? null : element.Document.GetElement(id) as AssemblyInstance;
+        }
+
         public static Transform GetAssemblyTransform(this AssemblyInstance assembly)
         {
             return assembly.GetTransform();

@@ -61,6 +61,12 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>True when both are the same open document.</summary>
+        /// <summary>The document of the file, opened (the one the application has open already, when it has).</summary>
+        public static Document OpenDocument(Autodesk.Revit.ApplicationServices.Application application, string filePath)
+        {
+            return application.OpenDocumentFile(filePath);
+        }
+
         public static bool IsDocumentsEqual(Document document1, Document document2)
         {
             return document1 != null && document2 != null && ReferenceEquals(document1, document2);

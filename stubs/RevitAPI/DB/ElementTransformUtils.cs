@@ -73,6 +73,20 @@ namespace Autodesk.Revit.DB
     
 
         /// <summary>
+        /// Copies the view-specific elements of the source view into the destination view (of the same
+        /// or another document), placed by the transform; returns the copies' ids.
+        /// </summary>
+        public static ICollection<ElementId> CopyElements(View sourceView, ICollection<ElementId> elementsToCopy, View destinationView, Transform additionalTransform, CopyPasteOptions options)
+        {
+            var ids = CopyElements(sourceView.Document, elementsToCopy, destinationView.Document, additionalTransform, options);
+            foreach (ElementId id in ids)
+            {
+                destinationView.Document.GetElement(id).OwnerViewId = destinationView.Id;
+            }
+            return ids;
+        }
+
+        /// <summary>
         /// Adds copies of the elements of the source document to the destination document, placed by
         /// the transform (none: where they stand); returns the copies' ids.
         /// </summary>

@@ -10,7 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Tr
         {
             // The final false is passed straight to the copy utility; copies are made by element
             // id, so all elements must belong to fromDocument.
-            CopyElementUtils.DuplicateElementsAcrossDocuments(fromDocument, elements.Select(x => x.Id).ToList(), toDocument, false);
+            TransfferBetweenProjects.DuplicateElementsAcrossDocuments(fromDocument, elements.Select(x => x.Id).ToList(), toDocument, false);
         }
     }
 }
