@@ -21,6 +21,12 @@ namespace ZenveFen.Geometry
             return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1));
         }
 
+        /// <summary>The unit vector from the curve's start to its end.</summary>
+        public static XYZ Direction(this Curve curve)
+        {
+            return curve.GetVectorOfCurve();
+        }
+
         /// <summary>The unit vector in the plane of the given normal that is perpendicular to the vector.</summary>
         public static XYZ GetPerpendicularVectorToVectorInPlane(XYZ vector, XYZ planeNormal)
         {
@@ -217,7 +223,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the vector has no length or points the way of the other.
         /// </summary>
-        public static bool IsVectorsEqualOrZero(XYZ vector, XYZ other)
+        public static bool IsVectorsEqualOrZero(this XYZ vector, XYZ other)
         {
             return IsZero(vector) || vector.Normalize().IsAlmostEqualTo(other.Normalize(), Tolerance);
         }

@@ -50,6 +50,16 @@ namespace ZenveFen.ElementUtils
             return view.ViewTemplateId != null && view.ViewTemplateId != ElementId.InvalidElementId;
         }
 
+        /// <summary>
+        /// The viewers of the view (the section, elevation and callout marks that show it in other
+        /// views): the elements of the viewers category that bear the view's name.
+        /// </summary>
+        public static List<Element> GetAllViewersFromView(this View view)
+        {
+            return new FilteredElementCollector(view.Document).OfCategory(BuiltInCategory.OST_Viewers).WhereElementIsNotElementType()
+                .ToElements().Where(e => e.Name == view.Name).ToList();
+        }
+
         /// <summary>Sets the view's scale (1 : scale).</summary>
         public static void SetViewScale(this View view, int scale)
         {

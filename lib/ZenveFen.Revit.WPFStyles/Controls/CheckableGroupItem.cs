@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Controls;
 
 namespace ZenveFen.Revit.WPFStyles.Controls
@@ -10,6 +11,15 @@ namespace ZenveFen.Revit.WPFStyles.Controls
         public CheckableGroupItem()
         {
             IsCheckable = true;
+        }
+
+        /// <summary>Raised when the user checks or unchecks the item; the sender is the new state (a bool).</summary>
+        public event EventHandler CheckChanged;
+
+        protected override void OnClick()
+        {
+            base.OnClick();
+            CheckChanged?.Invoke(IsChecked, EventArgs.Empty);
         }
     }
 }

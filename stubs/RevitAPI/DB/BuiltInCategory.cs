@@ -5,6 +5,7 @@ namespace Autodesk.Revit.DB
     {
         INVALID = -1,
         OST_SectionHeads = -2000200,
+        OST_Viewers = -2000279,
         OST_Walls = -2000011,
         OST_Windows = -2000014,
         OST_Doors = -2000023,
