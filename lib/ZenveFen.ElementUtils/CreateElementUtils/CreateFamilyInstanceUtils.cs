@@ -35,6 +35,15 @@ namespace ZenveFen.ElementUtils.CreateElementUtils
         }
 
         /// <summary>
+        /// Draws an instance of a line-based detail type along the line in the view.
+        /// </summary>
+        public static FamilyInstance NewFamilyInstance(Document document, Line line, FamilySymbol symbol, View view)
+        {
+            if (!symbol.IsActive) symbol.Activate();
+            return document.Create.NewFamilyInstance(line, symbol, view);
+        }
+
+        /// <summary>
         /// Places an instance of a face-based type on the face at the location, its direction along
         /// the reference direction.
         /// </summary>

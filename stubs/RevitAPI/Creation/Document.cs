@@ -110,6 +110,14 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
+        /// <summary>A line-based detail instance of the type along the line, drawn in the view.</summary>
+        public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.Line line, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.View specView)
+        {
+            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationCurve(line.Clone()));
+            instance.OwnerViewId = specView.Id;
+            return instance;
+        }
+
         /// <summary>
         /// The instance parameters that Revit gives a structural member on a line: its join cutbacks
         /// (a negative cutback extends the end), its coping distances (its own, as a cutting beam's and

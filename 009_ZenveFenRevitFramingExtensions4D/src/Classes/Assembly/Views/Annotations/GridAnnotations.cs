@@ -173,7 +173,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Annotations
                                         Line gridLine = LineUtils.NewLineBound(intersectionPoint1,
                                             intersectionPoint2);
 
-                                        var annotationInstance = CreateElementUtils.CreateFamilyInstanceUtils
+                                        var annotationInstance = ZenveFen.ElementUtils.CreateElementUtils.CreateFamilyInstanceUtils
                                             .NewFamilyInstance(frameHost.Document, gridLine, annotation, view);
                                         if (annotationInstance != null)
                                         {
