@@ -51,6 +51,11 @@ namespace Autodesk.Revit.DB
         public static ViewSchedule CreateMaterialTakeoff(Document document, ElementId assemblyInstanceId) =>
             Add(document, new ViewSchedule(), GetAssembly(document, assemblyInstanceId), "Material Takeoff");
 
+        /// <summary>A schedule of the assembly's members of the one category.</summary>
+        public static ViewSchedule CreateSingleCategorySchedule(Document document, ElementId assemblyInstanceId, ElementId scheduleCategoryId) =>
+            Add(document, new ViewSchedule(), GetAssembly(document, assemblyInstanceId),
+                (Category.GetCategory(document, (BuiltInCategory)scheduleCategoryId.IntegerValue)?.Name ?? "Category") + " Schedule");
+
         public static ViewSheet CreateSheet(Document document, ElementId assemblyInstanceId, ElementId titleBlockId)
         {
             AssemblyInstance assembly = GetAssembly(document, assemblyInstanceId);

@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
@@ -25,6 +27,69 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
                 SubComponentsUtils.GetSuperComponents(frameMembers), include_obstructingLayers, include_attachedFramedMembers);
             elements.AddRange(frameMembers);
             return elements.GroupBy(e => e.Id).Select(g => g.First()).ToList();
+        }
+
+        /// <summary>
+        /// Creates for each assembly the views that the configuration asks for, its sheets last
+        /// (with frames given: for the layers of the frames; with onlyIfLayerFramesExist, only for
+        /// the layers that have frames); the views created, and among them by kind the sections
+        /// and elevations, the detail sections A, the schedules and the material take-offs.
+        /// </summary>
+        public static List<View> CreateAllAssemblyViewsGetDetailSectionA(Document doc, List<ElementId> assemblyIds, AssemblyViewConfig config,
+            out List<ViewSection> views, out List<ViewSection> detailViews, out List<ViewSchedule> schedules, out List<ViewSchedule> takeOffs,
+            WallAndFrames layerFrames = null, bool onlyIfLayerFramesExist = false)
+        {
+            views = new List<ViewSection>();
+            detailViews = new List<ViewSection>();
+            schedules = new List<ViewSchedule>();
+            takeOffs = new List<ViewSchedule>();
+            var created = new List<View>();
+            var frames = layerFrames == null ? null : UpdateAssembly.GetLayerTypeToFramesBinding(layerFrames);
+            var items = config.AssemblyViewConfigItems.Where(i => i != null)
+                .OrderBy(i => i.AssemblieViewType == RevitAssemblyViewType.Sheet).ToList();
+            foreach (var assemblyId in assemblyIds)
+            {
+                if (!(doc.GetElement(assemblyId) is AssemblyInstance assembly))
+                {
+                    continue;
+                }
+                var assemblyData = new AssemblyData(assembly);
+                foreach (var item in items.Where(i => IsCreateView(i, frames, WorkshopViewType.AssemblyView, frames != null && onlyIfLayerFramesExist)))
+                {
+                    var view = AssemblyViewCreator.CreateAssemblyView(doc, assemblyId, item, config, assemblyData);
+                    if (view == null)
+                    {
+                        continue;
+                    }
+                    created.Add(view);
+                    if (view is ViewSection section)
+                    {
+                        views.Add(section);
+                        if (item.AssemblieViewType.IsDetailSectionA())
+                        {
+                            detailViews.Add(section);
+                        }
+                    }
+                    else if (view is ViewSchedule schedule)
+                    {
+                        (item.AssemblieViewType == RevitAssemblyViewType.ScheduleMaterialakeoff ? takeOffs : schedules).Add(schedule);
+                    }
+                }
+            }
+            return created;
+        }
+
+        /// <summary>Creates for each assembly the views that the configuration asks for; the views created.</summary>
+        public static List<View> CreateAllAssemblyViewsGetDetailSectionA(Document doc, List<ElementId> assemblyIds, AssemblyViewConfig config)
+        {
+            return CreateAllAssemblyViewsGetDetailSectionA(doc, assemblyIds, config, out _, out _, out _, out _);
+        }
+
+        /// <summary>A schedule of the assembly's members of its naming category.</summary>
+        public static View CreateSingleSchedule(Document doc, ElementId assemblyId, AssemblyViewConfigItem config)
+        {
+            var assembly = doc.GetElement(assemblyId) as AssemblyInstance;
+            return assembly == null ? null : AssemblyViewUtils.CreateSingleCategorySchedule(doc, assemblyId, assembly.NamingCategoryId);
         }
 
         /// <summary>

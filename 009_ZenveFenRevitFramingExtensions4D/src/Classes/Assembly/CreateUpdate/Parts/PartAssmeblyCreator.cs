@@ -59,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts
             {
                 if(Progress.IsShown)
                     Progress.Hide();
-                AssemblyErrorReport.AssemblyErrorLoger.ShowReportIfHasAnyItems();
+                Forms.AssemblyErrorReport.AssemblyErrorLoger.ShowReportIfHasAnyItems();
             }
 
             // Reached only after an exception, which is swallowed, so the result is still
