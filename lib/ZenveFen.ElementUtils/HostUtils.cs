@@ -28,7 +28,7 @@ namespace ZenveFen.ElementUtils
         /// The elements of the host's document that the host holds, as getHost tells each element's
         /// host; with recursive, also those that these hold, at any depth.
         /// </summary>
-        public static List<Element> GetHostedElements(Element host, System.Func<Element, Element> getHost, bool recursive)
+        public static List<Element> GetHostedElements(this Element host, System.Func<Element, Element> getHost, bool recursive)
         {
             var all = new FilteredElementCollector(host.Document).WhereElementIsNotElementType().ToElements();
             var hosted = new List<Element>();
@@ -63,6 +63,21 @@ namespace ZenveFen.ElementUtils
         {
             Parameter parameter = family.get_Parameter(BuiltInParameter.FAMILY_HOSTING_BEHAVIOR);
             return parameter == null ? FamilyHostingBehavior.None : (FamilyHostingBehavior)parameter.AsInteger();
+        }
+
+        /// <summary>
+        /// The elements inserted in the host (doors, windows, openings...), with the shadow inserts
+        /// when asked; none when the element is no host.
+        /// </summary>
+        public static List<Element> GetInserts(Element host, bool includeShadows)
+        {
+            if (!(host is HostObject hostObject))
+            {
+                return new List<Element>();
+            }
+
+            return hostObject.FindInserts(true, includeShadows, true, true)
+                .Select(x => hostObject.Document.GetElement(x)).Where(x => x != null).ToList();
         }
 
         /// <summary>
