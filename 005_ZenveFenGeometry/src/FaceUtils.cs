@@ -263,7 +263,6 @@ namespace ZenveFen.Geometry
         {
             return (face as PlanarFace)?.Origin;
         }
-    
 
         /// <summary>
         /// The faces of the element with their transforms, as GetFacesAll gives them with references.
@@ -320,5 +319,10 @@ namespace ZenveFen.Geometry
         {
             return GetMiddlePointOfFace(face);
         }
-}
+
+        public static List<XYZ> GetPointsOfFaceEadges(this IEnumerable<Face> faces)
+        {
+            return faces.SelectMany(GetPointsOfFaceEadges).ToList();
+        }
+    }
 }

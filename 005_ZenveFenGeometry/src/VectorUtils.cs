@@ -223,7 +223,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the vector has no length or points the way of the other.
         /// </summary>
-        public static bool IsVectorsEqualOrZero(XYZ vector, XYZ other)
+        public static bool IsVectorsEqualOrZero(this XYZ vector, XYZ other)
         {
             return IsZero(vector) || vector.Normalize().IsAlmostEqualTo(other.Normalize(), Tolerance);
         }

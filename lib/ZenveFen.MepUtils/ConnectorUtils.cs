@@ -25,7 +25,7 @@ namespace ZenveFen.MepUtils
         /// <summary>
         /// Connects the open connectors at the point to each other, two by two.
         /// </summary>
-        public static void ConnectAtPoint(Document document, XYZ point)
+        public static void ConnectAtPoint(this Document document, XYZ point)
         {
             List<Connector> open = GetConnectorsAtPoint(document, point);
             for (int i = 0; i + 1 < open.Count; i += 2)
@@ -49,6 +49,15 @@ namespace ZenveFen.MepUtils
             if (element is MEPCurve curve) return curve.ConnectorManager;
             if (element is FamilyInstance instance) return instance.MEPModel?.ConnectorManager;
             return null;
+        }
+
+
+        /// <summary>
+        /// Of the connectors, the one nearest the point; null when there are none.
+        /// </summary>
+        public static Connector GetConnectorNearest(IEnumerable<Connector> connectors, XYZ point)
+        {
+            return connectors.OrderBy(c => c.Origin.DistanceTo(point)).FirstOrDefault();
         }
     }
 }

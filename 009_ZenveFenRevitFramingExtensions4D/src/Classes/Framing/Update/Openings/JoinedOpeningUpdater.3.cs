@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 {
                     // When the trimmer does not pass through the header, the offset comes from the
                     // first king stud. When it does pass through, the middle distance is used.
-                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out var middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Right);
+                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Right);
 
                     if (notPassThrough)
                     {
@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 }
                 else if (topCrippleData.LeftSide.LeftTrimmerManager != null)
                 {
-                    var notPassThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out var left, out var middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
+                    var notPassThrough = topCrippleData.LeftSide.LeftTrimmerManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     if (!notPassThrough)
                     {
@@ -140,7 +140,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                     double left = 0d;
                     // The first out value is discarded here, and only the right distance feeds the
                     // offset.
-                    var notPassThrough = topCrippleData.RightSide.RightMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out left, out var right, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
+                    var notPassThrough = topCrippleData.RightSide.RightMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out left, out double right, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     if (notPassThrough)
                     {
@@ -254,6 +254,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             {
                 // ignored
             }
+        }
+
+        /// <summary>The cripple settings of the first named join config between the openings under the header.</summary>
+        private static JoinedCrippleSettings PickCrippleSettings(SharedSegmentAndHeaderSimple header)
+        {
+            return PickCrippleSettings(new[] { header });
+        }
+
+        /// <summary>The cripple settings of the first named join config between the openings under the headers; null when none.</summary>
+        private static JoinedCrippleSettings PickCrippleSettings(IEnumerable<SharedSegmentAndHeaderSimple> headers)
+        {
+            return headers.Where(x => x?.SharedSegment?.InBetweens != null)
+                .SelectMany(x => x.SharedSegment.InBetweens)
+                .Select(x => x?.Config)
+                .FirstOrDefault(x => x != null && !string.IsNullOrWhiteSpace(x.ConfigurationName))?.CrippleSettings;
+        }
+
+        /// <summary>The creation record of the top cripples over the header; null when none holds it.</summary>
+        private TopCripleCreationData GetTopCrippleData(JoinedFrameOpening jOpening, SharedSegmentAndHeaderSimple header)
+        {
+            return GetTopCrippleCreationData(jOpening).FirstOrDefault(x => x.ContainedHeaderUids.Contains(header?.Uid));
         }
 
         /// <summary>
@@ -412,14 +433,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
             manager.LeftStuds.Segments.Add(dud);
 
-            manager.ApplyDefaultToTopCrippleManager(crippleSettings);
+            FrameOpeningSettingsApplier.ApplyDefaultToTopCrippleManager(manager, crippleSettings);
 
             // An existing manager gets the settings and the reference curve, but it is not
             // returned. The caller keeps its own reference, and the returned manager is unused in
             // that case.
             if (existing != null)
             {
-                existing.ApplyDefaultToTopCrippleManager(crippleSettings);
+                FrameOpeningSettingsApplier.ApplyDefaultToTopCrippleManager(existing, crippleSettings);
                 existing.OpeningLeftSideCurve = new ProfileCurve(lineToDefineMinimalZOfVerticalStuds);
             }
 
