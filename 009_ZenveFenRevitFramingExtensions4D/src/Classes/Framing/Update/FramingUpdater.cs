@@ -1475,11 +1475,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                         return true;
 
                     _frameManager.OnLayerFrameFinishedOrUpdated();
-                    // The frame state is saved only after a full run. Cancelling at any earlier
-                    // check returns true, and the document keeps the partly updated beams without
-                    // persisting the frame. A caller that saved the frame itself passes persist false.
-                    if (persist)
-                        PersistChanges();
+                    // The frame state is saved only after a full run, and not when the caller saved
+                    // it itself (persist false). Cancelling at any earlier check returns true, and the
+                    // document keeps the partly updated beams without persisting the frame.
+                    if (persist) PersistChanges();
 
                     if (Progress.IsShown && Progress.WasTerminatedByUser)
                         return true;
