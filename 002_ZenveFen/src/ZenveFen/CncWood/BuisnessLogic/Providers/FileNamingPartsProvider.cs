@@ -7,6 +7,7 @@ using ZenveFen.Common.Filtering.Implementations;
 using ZenveFen.Common.Filtering.Implementations.Filters;
 using ZenveFen.Common.Filtering.Implementations.Filters.ElementFilters;
 using ZenveFen.Common.Filtering.Interfaces;
+using ZenveFen.Revit.FramingDimensioning.DataAccess.Providers;
 using ZenveFen.BimCore.Enums;
 using ZenveFen.BimCore.Services.ElementFilterProviders;
 using ZenveFen.BimCore.Services.Parameters;

@@ -896,7 +896,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         }
 
 
-                        ZenveFen.Revit.Extentions.Utilities.Serializer.SerializeXml(job.Item2, path);
+                        ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(job.Item2, path);
                         if (InputOutputUtilities.FileExists(path))
                         {
                             resultFlag = true;

@@ -24,6 +24,7 @@ using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Utilities;
+using ZenveFen.Utilities.SerializationUtils;
 using HundeggerScValueObject;
 using PartType = HundeggerScValueObject.PartType;
 using System;

@@ -24,6 +24,7 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers.Faces.ComplexParsers;
 using ZenveFen.Enumerations;
 using ZenveFen.Extensions;
 using ZenveFen.Utilities;
+using ZenveFen.Utilities.SerializationUtils;
 using ZenveFen.Revit.Extentions.Common;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.Extentions;

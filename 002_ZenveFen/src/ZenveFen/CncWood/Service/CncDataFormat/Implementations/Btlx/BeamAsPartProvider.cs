@@ -14,6 +14,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Utilities;
 using ZenveFen.Utilities.Comparers;
+using ZenveFen.Revit.InsertExtensions.Common.EqualityComparers;
 using Autodesk.Revit.DB;
 using BTLxXml;
 using PartType = BTLxXml.PartType;
