@@ -7,5 +7,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
     public class SharedSegmentDatabase
     {
         public List<SharedOpeningSegmentWithInBetweens> SharedSegments { get; set; } = new List<SharedOpeningSegmentWithInBetweens>();
+
+        /// <summary>A segment that openings of the join share, with the uids of those openings.</summary>
+        public class SharedOpeningSegment
+        {
+            public List<string> SharedBetween { get; set; } = new List<string>();
+
+            public FrameOpeningSegment Segment { get; set; }
+        }
     }
 }
