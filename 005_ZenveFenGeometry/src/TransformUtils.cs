@@ -8,6 +8,22 @@ namespace ZenveFen.Geometry
     public static class TransformUtils
     {
         /// <summary>
+        /// True when both transforms are given and have the same origin and the same three basis
+        /// vectors, each compared within the point tolerance.
+        /// </summary>
+        public static bool IsTwoTransformsEqual(Transform transform1, Transform transform2)
+        {
+            if (transform1 == null || transform2 == null)
+            {
+                return false;
+            }
+            return PointUtils.IsTwoPointsEqual(transform1.Origin, transform2.Origin)
+                && PointUtils.IsTwoPointsEqual(transform1.BasisX, transform2.BasisX)
+                && PointUtils.IsTwoPointsEqual(transform1.BasisY, transform2.BasisY)
+                && PointUtils.IsTwoPointsEqual(transform1.BasisZ, transform2.BasisZ);
+        }
+
+        /// <summary>
         /// The point in the coordinates that the transform leads into.
         /// </summary>
         public static XYZ GetBasis(XYZ point, Transform transform)

@@ -11,7 +11,6 @@ using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Annotations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Members;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Manager;
@@ -21,6 +20,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
+using ZenveFen.Revit.FramingExtensions4D.Classes.StartUp;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
@@ -35,7 +35,6 @@ using ZenveFen.Common;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.Repository;
 using CreateUpdate = ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
-using GLOBAL_STATE = ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance.GLOBAL_STATE;
 
 
 
@@ -254,7 +253,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     ref beosToDelete,
                     false,
                     conf.AssemblyViewsConfig.InsertGravityPoint,
-                    GLOBAL_SETTINGS.GravityPointMainLibraryFilesLocation,
+                    FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation(),
                     "Framing Member Mass",
                     "Framing Member Mass",
                     true,
@@ -371,10 +370,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     // apply sheet template
                     CreateUpdate.UpdateAssembly.ApplySheetTemplate(AssemblyInstance, existingViews, conf, true);
 
-                    CreateUpdate.UpdateAssembly.ApplyScheduleTemplate<View>(AssemblyInstance, existingViews,
+                    CreateUpdate.UpdateAssembly.ApplyScheduleTemplate(AssemblyInstance, existingViews,
                    assemblyViewsConfig);
 
-                    CreateUpdate.UpdateAssembly.ApplyTakeOffTemplate<View>(AssemblyInstance, existingViews,
+                    CreateUpdate.UpdateAssembly.ApplyTakeOffTemplate(AssemblyInstance, existingViews,
                   assemblyViewsConfig);
 
 
@@ -721,7 +720,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     {
                         // some how calc geometry has problems translating the floor to vertical frame
                         // calc problems
-                        var ang = frameHost.Fv.BottomToTop.GetXYZWithZ(0).GetRealAngle(frameHost.Fv.BottomToTop);
+                        var ang = AngleUtils.GetRealAngle(frameHost.Fv.BottomToTop.GetXYZWithZ(0), frameHost.Fv.BottomToTop);
 
                         // The angle is non-zero when BottomToTop has a vertical component, meaning
                         // the host is tilted. For example, BottomToTop (0, 0.6, 0.8) against its
