@@ -28,6 +28,7 @@ using ZenveFen.Utilities;
 using ZenveFen.Utilities.GenericUtils;
 using ZenveFen.Utilities.NumericalUtils;
 using Ac.ProgressBar;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.Services.ProfileCurveModel;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
     /// <summary>

@@ -199,7 +199,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Tri
         /// up to the header, the sill, the top support header or the top of the frame; null when
         /// the side can't reach the profile.
         /// </summary>
-        private Line GetTrimmerLine(FrameOpening fOpening, FrameSide side, TrimmerType trimmerType)
+        public Line GetTrimmerLine(FrameOpening fOpening, FrameSide side, TrimmerType trimmerType)
         {
             var fv = _frame.CommonWallFrameInfo.FrameV;
             var edge = side == FrameSide.Left
