@@ -371,10 +371,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     // apply sheet template
                     CreateUpdate.UpdateAssembly.ApplySheetTemplate(AssemblyInstance, existingViews, conf, true);
 
-                    CreateUpdate.UpdateAssembly.ApplyScheduleTemplate<View>(AssemblyInstance, existingViews,
+                    CreateUpdate.UpdateAssembly.ApplyScheduleTemplate(AssemblyInstance, existingViews,
                    assemblyViewsConfig);
 
-                    CreateUpdate.UpdateAssembly.ApplyTakeOffTemplate<View>(AssemblyInstance, existingViews,
+                    CreateUpdate.UpdateAssembly.ApplyTakeOffTemplate(AssemblyInstance, existingViews,
                   assemblyViewsConfig);
 
 
