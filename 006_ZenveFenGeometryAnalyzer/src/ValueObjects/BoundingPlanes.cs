@@ -186,8 +186,8 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         /// <summary>
         /// The two side planes next to the given side plane, or the one at the position (across it,
-        /// as seen on it): left is the
-        /// one whose normal points along the beam's axis crossed with the given plane's normal.
+        /// as seen on it): left is the one whose normal points along the beam's axis crossed with
+        /// the given plane's normal.
         /// Both null when the plane is not a side plane.
         /// </summary>
         public void FindLeftRightSidePlanesForCutPossition(CutPosition sidePosition, out Plane left, out Plane right) =>
