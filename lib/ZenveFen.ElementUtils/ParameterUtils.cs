@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using Autodesk.Revit.DB;
 
@@ -206,6 +208,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The first of the named parameters that the element or its type has; null when it has none
+        /// of them.
+        /// </summary>
+        public static Parameter GetParameter_InstanceOrType(this Element element, List<string> names)
+        {
+            return names?.Select(name => element.GetParameter_InstanceOrType(name)).FirstOrDefault(p => p != null);
+        }
+
+        /// <summary>
         /// The element's parameter of that name, else the one of its type; null when neither has it.
         /// </summary>
         public static Parameter GetParameter_InstanceOrType(this Element element, string name)
@@ -297,6 +308,16 @@ namespace ZenveFen.ElementUtils
             {
                 SetParameterValue(element, value.Key, value.Value);
             }
+        }
+
+        /// <summary>
+        /// The whole number of the element's parameter of that name; the default when it lacks it
+        /// or it holds no whole number.
+        /// </summary>
+        public static int GetParameterValueAsInteger(this Element element, string name, int defaultValue)
+        {
+            var parameter = element.LookupParameter(name);
+            return parameter != null && parameter.HasValue && parameter.StorageType == StorageType.Integer ? parameter.AsInteger() : defaultValue;
         }
 
         /// <summary>
