@@ -246,7 +246,7 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>The curves of the edges of all the face's loops.</summary>
-        public static List<Curve> GetEdgesAsCurves(Face face)
+        public static List<Curve> GetEdgesAsCurves(this Face face)
         {
             return face.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.GetEdgesAsCurves()).ToList();
         }

@@ -241,9 +241,9 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>Whether the lines cross at a right angle; false when the second curve is no line.</summary>
-        public static bool IsLinesPerpendicular(this Line line1, Curve line2)
+        public static bool IsLinesPerpendicular(this Curve line1, Curve line2)
         {
-            return line2 is Line other && VectorUtils.IsVectorsPerpendicular(line1.Direction, other.Direction);
+            return line1 is Line line && line2 is Line other && VectorUtils.IsVectorsPerpendicular(line.Direction, other.Direction);
         }
 
         /// <summary>

@@ -30,6 +30,14 @@ namespace ZenveFen.Geometry.Extensions
             return curve.Evaluate(0.5, true);
         }
 
+        /// <summary>
+        /// True when the curves are the same; with anyDirection also when one runs the other way.
+        /// </summary>
+        public static bool AreEqual(this Curve curve, Curve other, bool anyDirection = false)
+        {
+            return anyDirection ? curve.IsCurvesEqualAnyDirection(other) : curve.IsCurvesEqual(other);
+        }
+
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);

@@ -1314,7 +1314,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
                     // A start point equal to a point already emitted is skipped, so shared corners
                     // of consecutive curves appear once.
-                    if (!insertedPoints.Any(x => PointUtils.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 0))))
+                    if (!insertedPoints.Any(x => PointExtensions.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 0))))
                     {
                         operations.Add(ComponentOperation.CalculatePPOperationForPoint(DocH.Doc, bp, CurveUtils.GetEndPoint(c, 0), layerPlane, direction * layer.Layer.Width, dir * layer.Layer.Width, controlCode, tilVal));
                         insertedPoints.Add(CurveUtils.GetEndPoint(c, 0));
@@ -1324,13 +1324,13 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     {
                         // An arc emits its end as the first of its points that differs from the
                         // last emitted point. The rest of the arc is then skipped via continue.
-                        var point = CurveUtils.GetCurvePoints(c).Find(x => !PointUtils.IsTwoPointsEqualByDoubleComparison(x, insertedPoints.Last()));
+                        var point = CurveUtils.GetCurvePoints(c).Find(x => !PointExtensions.IsTwoPointsEqualByDoubleComparison(x, insertedPoints.Last()));
                         operations.Add(ComponentOperation.CreateArcOperation(DocH.Doc, bp, c as Arc, point, layerPlane, direction * layer.Layer.Width, dir * layer.Layer.Width, controlCode, tilVal, WUPArcType.Invalid));
                         insertedPoints.Add(point);
                         continue;
                     }
 
-                    if (!insertedPoints.Any(x => PointUtils.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 1))))
+                    if (!insertedPoints.Any(x => PointExtensions.IsTwoPointsEqualByDoubleComparison(x, CurveUtils.GetEndPoint(c, 1))))
                     {
                         operations.Add(ComponentOperation.CalculatePPOperationForPoint(DocH.Doc, bp, CurveUtils.GetEndPoint(c, 1), layerPlane, direction * layer.Layer.Width, dir * layer.Layer.Width, controlCode, tilVal));
                         insertedPoints.Add(CurveUtils.GetEndPoint(c, 1));
