@@ -5,6 +5,7 @@ using ZenveFen.Common.Filtering.Implementations.CriteriaComparers.StringComparer
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
 using ZenveFen.Common.Filtering.Interfaces;
 using ZenveFen.Common.Filtering.Model;
+using ZenveFen.CommonControls.Filtering.Implementations.FiltersBy;
 
 namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
 {
@@ -25,6 +26,38 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
         {
             _typesFilter = typesFilter;
             _availableFilters = availableFilters ?? new List<IFilterBy<Element, Parameter, object>>();
+        }
+
+        /// <summary>
+        /// The rules applied with the filters by the type parameters of the document's family types.
+        /// </summary>
+        public TypesFilterInstance(TypesFilter typesFilter, Document doc)
+            : this(typesFilter, GetTypeParameterFilters(doc))
+        {
+        }
+
+        private static List<IFilterBy<Element, Parameter, object>> GetTypeParameterFilters(Document doc)
+        {
+            if (doc == null)
+            {
+                return new List<IFilterBy<Element, Parameter, object>>();
+            }
+
+            return new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).ToElements()
+                .SelectMany(x => x.Parameters)
+                .Where(ElementFilterByFactory.IsValidParameterForFiltering)
+                .GroupBy(x => x.Definition.Name)
+                .Select(x => (IFilterBy<Element, Parameter, object>)ElementFilterByFactory.GetParameterFilter(x.First(), doc, true))
+                .ToList();
+        }
+
+        /// <summary>
+        /// An id of the rules: the same rules give the same id, so that what was filtered by them
+        /// can be kept and found again.
+        /// </summary>
+        public virtual string GetUid()
+        {
+            return string.Join("|", _typesFilter.Filters.Select(x => x.FilterByGuid + ";" + x.FilterCriteriaGuid + ";" + x.Criteria + ";" + x.BooleanOperation));
         }
 
         public virtual bool AllowElement(Element element)
