@@ -36,6 +36,13 @@ namespace ZenveFen.ElementUtils
             return ToDouble(element.GetParameter_InstanceOrType(name));
         }
 
+        /// <summary>As above; parameter is set to the parameter read, null when there is none.</summary>
+        public static double GetParameterValueInstaceOrTypeDoubleNotNulable(this Element element, string name, ref Parameter parameter)
+        {
+            parameter = element.GetParameter_InstanceOrType(name);
+            return ToDouble(parameter);
+        }
+
         public static int GetParameterValueInstaceOrTypeIntNotNulable(this Element element, string name)
         {
             return (int)Math.Round(ToDouble(element.GetParameter_InstanceOrType(name)));

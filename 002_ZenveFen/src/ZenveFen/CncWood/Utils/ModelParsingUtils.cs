@@ -20,6 +20,12 @@ namespace ZenveFen.CncWood.Utils
         /// <summary>
         /// The point's distances inwards from the two planes as its X and Y, with Z 0.
         /// </summary>
+        public static XYZ RecalculatePointByPlanes(Document doc, XYZ point, Plane xPlane, Plane yPlane) =>
+            RecalculatePointByPlanesXY(doc, point, xPlane, yPlane);
+
+        /// <summary>
+        /// The point's distances inwards from the two planes as its X and Y, with Z 0.
+        /// </summary>
         public static XYZ RecalculatePointByPlanesXY(Document doc, XYZ point, Plane xPlane, Plane yPlane)
         {
             XYZ inPlanes = RecalculatePointByPlanes(doc, point, xPlane, yPlane, xPlane);
