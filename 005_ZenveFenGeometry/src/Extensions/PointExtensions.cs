@@ -80,6 +80,16 @@ namespace ZenveFen.Geometry.Extensions
         }
 
         /// <summary>
+        /// How far the point lies from the plane; signed, the distance takes the sign given for the
+        /// side it lies on (inFrontSign where the normal points, behindSign behind the plane).
+        /// </summary>
+        public static double DistanceTo(this XYZ point, Plane plane, bool signed, int inFrontSign, int behindSign)
+        {
+            double along = (point - plane.Origin).DotProduct(plane.Normal);
+            return signed ? System.Math.Abs(along) * (along >= 0 ? inFrontSign : behindSign) : System.Math.Abs(along);
+        }
+
+        /// <summary>
         /// True when the vector lies along the plane's normal, pointing either way.
         /// </summary>
         public static bool AreEqualInAnyDirection(this XYZ vector, Plane plane)
