@@ -83,7 +83,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the point lies on the curve (its bound part, if bound) within the tolerance.
         /// </summary>
-        public static bool IsOnCurve(this Curve curve, XYZ point, double tolerance)
+        public static bool IsOnCurve(this Curve curve, XYZ point, double tolerance = PointTolerance)
         {
             return curve.Distance(point) <= tolerance;
         }
