@@ -98,10 +98,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The frame's lying members with their lines, segments and kinds: plates, headers, sills,
-        /// noggings and the horizontal elements added.
+        /// The frame's lying members with their lines, segments and kinds: plates with their
+        /// covers and pads, headers and sills, noggings and the horizontal elements added.
         /// </summary>
         public List<LineBeamAndSegmentUID> GetHorizontalLinesAndBeams(Document doc)
+        {
+            return GetHorizontalLinesAndBeams(doc, true, true, false, true);
+        }
+
+        /// <summary>
+        /// The frame's lying members of the kinds asked for, with their lines, segments and kinds:
+        /// the plates with their covers and pads, the headers and sills of the openings, the
+        /// braces, and the noggings with the horizontal elements added.
+        /// </summary>
+        public List<LineBeamAndSegmentUID> GetHorizontalLinesAndBeams(Document doc, bool plates, bool openings, bool braces, bool noggings)
         {
             var result = new List<LineBeamAndSegmentUID>();
             void Add(string uid, IEnumerable<FamilyInstance> beams, StudType type)
@@ -116,21 +126,36 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 }
             }
 
-            GetTopPlateSegments().ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.TopStud));
-            GetBottomPlateSegments(false).ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.BottomStud));
-            foreach (var opening in (FrameOpenings ?? new List<Opening.FrameOpening>()).Where(x => x != null))
+            if (plates)
             {
-                Add(opening.OpeningHeader?.TopSegment?.UID, opening.GetHeaderBeams(doc), StudType.HeaderStud);
-                Add(opening.TopSupportHeader?.TopSegment?.UID, opening.GetTopSupportHeaderBeams(doc), StudType.TopSupportHeaderStud);
-                Add(opening.OpeningSill?.BottomSegment?.UID, opening.GetSillBeams(doc), StudType.SillStud);
+                GetTopPlateSegments().ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.TopStud));
+                GetBottomPlateSegments(false).ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.BottomStud));
+                JoinGroups(TopCover?.LeftSegmentGroup?.Segments, TopCover?.RightSegmentGroup?.Segments).ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.TopCover));
+                JoinGroups(BottomPad?.LeftSegmentGroup?.Segments, BottomPad?.RightSegmentGroup?.Segments).ForEach(x => Add(x.UID, x.GetAllBeams(doc), StudType.BottomPad));
             }
-            foreach (var nogging in GetNoggingManagers())
+            if (openings)
             {
-                var type = nogging.Settings?.Settings?.StudsType ?? StudType.NoggingStud;
-                nogging.GetAllSegments().ForEach(x => Add(x.UID, x.ProfileCurve?.GetAllBeams(doc, true), type));
+                foreach (var opening in (FrameOpenings ?? new List<Opening.FrameOpening>()).Where(x => x != null))
+                {
+                    Add(opening.OpeningHeader?.TopSegment?.UID, opening.GetHeaderBeams(doc), StudType.HeaderStud);
+                    Add(opening.TopSupportHeader?.TopSegment?.UID, opening.GetTopSupportHeaderBeams(doc), StudType.TopSupportHeaderStud);
+                    Add(opening.OpeningSill?.BottomSegment?.UID, opening.GetSillBeams(doc), StudType.SillStud);
+                }
             }
-            (AdditionalElementsManager?.GetAllHorizontal() ?? new List<AdditionalElementCreateData>())
-                .ForEach(x => Add(x.CreatedSegment?.UID, x.GetAllBeams(doc), StudType.HorAdditionalElementStud));
+            if (braces)
+            {
+                Add(null, GetBracingBeams(doc), StudType.BracingStud);
+            }
+            if (noggings)
+            {
+                foreach (var nogging in GetNoggingManagers())
+                {
+                    var type = nogging.Settings?.Settings?.StudsType ?? StudType.NoggingStud;
+                    nogging.GetAllSegments().ForEach(x => Add(x.UID, x.ProfileCurve?.GetAllBeams(doc, true), type));
+                }
+                (AdditionalElementsManager?.GetAllHorizontal() ?? new List<AdditionalElementCreateData>())
+                    .ForEach(x => Add(x.CreatedSegment?.UID, x.GetAllBeams(doc), StudType.HorAdditionalElementStud));
+            }
             return result;
         }
     }
