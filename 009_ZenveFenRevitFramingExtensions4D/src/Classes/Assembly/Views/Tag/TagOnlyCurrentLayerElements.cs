@@ -5,6 +5,7 @@ using Ac.ProgressBar;
 using ZenveFen.CollectionExtensions;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions.Tags;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
