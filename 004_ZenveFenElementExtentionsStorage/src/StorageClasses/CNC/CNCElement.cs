@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 {
@@ -54,5 +56,62 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         }
 
         public string FramingMemberType => InstanceElement.GetParameterValueString("Framing Member Type");
+
+        /// <summary>How far the lengthened line reaches back before the location curve's start.</summary>
+        public double startLenght;
+
+        /// <summary>The members that meet this one, each with the point where it meets it.</summary>
+        public List<CNCElement> ConnectedElements = new List<CNCElement>();
+
+        /// <summary>The point on this member's line where it meets the member it is connected to.</summary>
+        public XYZ PointOfInstance;
+
+        /// <summary>
+        /// Sets LenghtenedLine: the location line reaching to the member's real ends, taken from its
+        /// solids with fromGeometry, else from its start and end extension parameters with
+        /// fromExtensionParameters, else the location line itself. A member whose location curve is
+        /// not a line gets none.
+        /// </summary>
+        public void CollectLengheningData(bool fromExtensionParameters, bool fromGeometry)
+        {
+            if (!(CurveOfInstance is Line line) || !line.IsBound)
+            {
+                LenghtenedLine = null;
+                return;
+            }
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            double startExtension = 0;
+            double endExtension = 0;
+            if (fromGeometry)
+            {
+                double reach = line.Length + 100;
+                var probe = Line.CreateBound(start - line.Direction * reach, end + line.Direction * reach);
+                var options = new SolidCurveIntersectionOptions { ResultType = SolidCurveIntersectionMode.CurveSegmentsInside };
+                var along = new List<double>();
+                foreach (var solid in InstanceElement.GetSolids())
+                {
+                    var inside = solid.IntersectWithCurve(probe, options);
+                    for (int i = 0; i < inside.SegmentCount; i++)
+                    {
+                        var segment = inside.GetCurveSegment(i);
+                        along.Add((segment.GetEndPoint(0) - start).DotProduct(line.Direction));
+                        along.Add((segment.GetEndPoint(1) - start).DotProduct(line.Direction));
+                    }
+                }
+                if (along.Count > 0)
+                {
+                    startExtension = -along.Min();
+                    endExtension = along.Max() - line.Length;
+                }
+            }
+            else if (fromExtensionParameters)
+            {
+                startExtension = InstanceElement.get_Parameter(BuiltInParameter.START_EXTENSION)?.AsDouble() ?? 0;
+                endExtension = InstanceElement.get_Parameter(BuiltInParameter.END_EXTENSION)?.AsDouble() ?? 0;
+            }
+            startLenght = startExtension;
+            LenghtenedLine = Line.CreateBound(start - line.Direction * startExtension, end + line.Direction * endExtension);
+        }
     }
 }

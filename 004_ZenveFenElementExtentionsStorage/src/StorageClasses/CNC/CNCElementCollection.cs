@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
+using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementExtentions.StorageClasses.CNC
@@ -114,6 +117,84 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         public static string GetMarkOrId(Element element)
         {
             return OrId(element.GetMark(), element);
+        }
+
+        /// <summary>
+        /// The log with its connected members: the structural framing members whose boxes meet
+        /// the log's and that cross its line; with includeEndToEndOnSameLine also those that lie
+        /// on its line, end to end with it. Each gets the member type and, as its point, the place
+        /// on the log's lengthened line nearest to it. Members parallel to the log beside it (the
+        /// logs above and below) are not connected.
+        /// </summary>
+        public static CNCElement CollectConnectedElementsForLog(Element frameHost, CNCElementType memberType, CNCElement log,
+            bool includeEndToEndOnSameLine)
+        {
+            if (log?.InstanceElement == null)
+            {
+                return log;
+            }
+            if (log.LenghtenedLine == null)
+            {
+                log.CollectLengheningData(false, true);
+            }
+            var logLine = log.LenghtenedLine;
+            var box = log.InstanceElement.get_BoundingBox(null);
+            if (logLine == null || box == null)
+            {
+                return log;
+            }
+            log.ParentElement = log.ParentElement ?? frameHost;
+            log.ConnectedElements = new List<CNCElement>();
+            var members = new FilteredElementCollector(log.InstanceElement.Document)
+                .OfClass(typeof(FamilyInstance))
+                .OfCategory(BuiltInCategory.OST_StructuralFraming)
+                .WherePasses(new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max), 0.01))
+                .Cast<FamilyInstance>()
+                .Where(x => x.Id != log.InstanceElement.Id);
+            foreach (var member in members)
+            {
+                if (!(member.GetLocationCurveCurve() is Line memberLine) || !memberLine.IsBound)
+                {
+                    continue;
+                }
+                XYZ point;
+                if (memberLine.Direction.CrossProduct(logLine.Direction).IsZeroLength())
+                {
+                    bool onSameLine = LineThrough(logLine).Distance(memberLine.GetEndPoint(0)) < 0.01;
+                    if (!includeEndToEndOnSameLine || !onSameLine)
+                    {
+                        continue;
+                    }
+                    var nearestEnd = new[] { memberLine.GetEndPoint(0), memberLine.GetEndPoint(1) }
+                        .OrderBy(x => logLine.Distance(x)).First();
+                    point = LineThrough(logLine).Project(nearestEnd).XYZPoint;
+                }
+                else
+                {
+                    point = NearestPointOnFirstLine(logLine, memberLine);
+                }
+                log.ConnectedElements.Add(new CNCElement(member, memberLine) { MemberType = memberType, PointOfInstance = point });
+            }
+            return log;
+        }
+
+        private static Line LineThrough(Line line)
+        {
+            return Line.CreateUnbound(line.GetEndPoint(0), line.Direction);
+        }
+
+        /// <summary>The point of the first (unbound) line nearest to the second, not parallel, line.</summary>
+        private static XYZ NearestPointOnFirstLine(Line first, Line second)
+        {
+            XYZ u = first.Direction;
+            XYZ v = second.Direction;
+            XYZ w = first.GetEndPoint(0) - second.GetEndPoint(0);
+            double b = u.DotProduct(v);
+            double d = u.DotProduct(w);
+            double e = v.DotProduct(w);
+            double denominator = u.DotProduct(u) * v.DotProduct(v) - b * b;
+            double s = (b * e - v.DotProduct(v) * d) / denominator;
+            return first.GetEndPoint(0) + u * s;
         }
 
         private static string ParameterValue(Element element, string name)
