@@ -3,6 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 {
@@ -12,10 +13,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
     /// </summary>
     public class FramingBeam
     {
-        private const string START_SPLIT = "StartSplit";
-        private const string END_SPLIT = "EndSplit";
-        private const string TJOIN_SIMPLE_START_SPLIT = "TJoinSimpleStartSplit";
-        private const string TJOIN_SIMPLE_END_SPLIT = "TJoinSimpleEndSplit";
+        private static string START_SPLIT => SettingsConstants.StartSplitInfo;
+        private static string END_SPLIT => SettingsConstants.EndSplitInfo;
+        private static string TJOIN_SIMPLE_START_SPLIT => SettingsConstants.SimpleTSplitStartInfo;
+        private static string TJOIN_SIMPLE_END_SPLIT => SettingsConstants.SimpleTSplitEndInfo;
 
         private List<FramingBeam> _splittedBeams = new List<FramingBeam>();
         private List<StringSetting> _settings = new List<StringSetting>();
