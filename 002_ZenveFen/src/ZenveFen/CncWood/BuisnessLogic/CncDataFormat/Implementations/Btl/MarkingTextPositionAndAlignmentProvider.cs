@@ -22,25 +22,25 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.Btl {
         public MarkingTextPositionAndAlignmentProvider() {
             _positionBits = new Dictionary<string, int>();
             // Every "Yes" code is one more than its "No" counterpart with the same placement, for
-            // example Up/Left is 147 with text and 146 without.
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 147);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 163);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 195);
+            // example Top/Left is 147 with text and 146 without.
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 147);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 163);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 195);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 149);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 165);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 197);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 153);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 169);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 201);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 146);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 162);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Up}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 194);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 153);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 169);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.Yes}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 201);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 146);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 162);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Top}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 194);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 148);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 164);
             _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Center}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 196);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 152);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 168);
-            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Down}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 200);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Left}", 152);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Center}", 168);
+            _positionBits.Add($"{MarkingConfig.BtlMarkingTextYesNo.No}{MarkingConfig.BtlMarkingVerticalPosition.Below}{MarkingConfig.BtlMarkingHorizontalPosition.Right}", 200);
         }
         #endregion
 
