@@ -2108,11 +2108,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                 var offset = rules.MarkNamingRule.TextPositioningRule.TextPositionOffset;
 
-                if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.AtStart)
+                if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.Start)
                 {
                     // Positions are in model units before conversion: the offset from the start,
                     // half the length, or the length minus the offset, all across at half the
-                    // width. With length 3000 and offset 100, AtBothEnds puts texts at 100 and
+                    // width. With length 3000 and offset 100, Both puts texts at 100 and
                     // 2900.
                     var text = CreateTextType(offset, beamM.b() / 2, referenceSide, name, rules.MarkNamingRule.TextPositioningRule.TextFontSize, TextPlacementEnumerationType.Center, LeftCenterRightEnumerationType.Left);
                     if (text != null)
@@ -2120,7 +2120,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         return new List<HHTextType> { text };
                     }
                 }
-                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.InMiddle)
+                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.Center)
                 {
                     var text = CreateTextType(beamM.L_by_Solids / 2, beamM.b() / 2, referenceSide, name, rules.MarkNamingRule.TextPositioningRule.TextFontSize, TextPlacementEnumerationType.Center, LeftCenterRightEnumerationType.Center);
                     if (text != null)
@@ -2128,7 +2128,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         return new List<HHTextType> { text };
                     }
                 }
-                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.AtEnd)
+                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.End)
                 {
                     var text = CreateTextType(beamM.L_by_Solids - offset, beamM.b() / 2, referenceSide, name, rules.MarkNamingRule.TextPositioningRule.TextFontSize, TextPlacementEnumerationType.Center, LeftCenterRightEnumerationType.Right);
                     if (text != null)
@@ -2136,7 +2136,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         return new List<HHTextType> { text };
                     }
                 }
-                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.AtBothEnds)
+                else if (rules.MarkNamingRule.TextPositioningRule.TextPlacement == TextPositioningType.Both)
                 {
                     var text_1 = CreateTextType(offset, beamM.b() / 2, referenceSide, name, rules.MarkNamingRule.TextPositioningRule.TextFontSize, TextPlacementEnumerationType.Center, LeftCenterRightEnumerationType.Left);
                     var text_2 = CreateTextType(beamM.L_by_Solids - offset, beamM.b() / 2, referenceSide, name, rules.MarkNamingRule.TextPositioningRule.TextFontSize, TextPlacementEnumerationType.Center, LeftCenterRightEnumerationType.Right);
