@@ -19,5 +19,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations
         public IParsedBeam ParsedBeam { get; set; }
 
         public List<ICut> Cuts { get; set; }
+
+        public List<IParsedBeamWithCuts> HostedDetails { get; set; }
     }
 }

@@ -11,5 +11,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
         IParsedBeam ParsedBeam { get; }
 
         List<ICut> Cuts { get; set; }
+
+        /// <summary>The structural details (connectors) hosted by the beam, once they are found.</summary>
+        List<IParsedBeamWithCuts> HostedDetails { get; set; }
     }
 }
