@@ -6,6 +6,18 @@ namespace ZenveFen.ElementUtils
 {
     public static class HostUtils
     {
+        /// <summary>The elements whose solids cut the element's solid.</summary>
+        public static List<Element> GetSolidCuttingElements(this Element element)
+        {
+            return SolidSolidCutUtils.GetCuttingSolids(element).Select(id => element.Document.GetElement(id)).Where(e => e != null).ToList();
+        }
+
+        /// <summary>The void instances that cut the element.</summary>
+        public static List<Element> GetInstanceVoidCuttingElements(this Element element)
+        {
+            return InstanceVoidCutUtils.GetCuttingVoidInstances(element).Select(id => element.Document.GetElement(id)).Where(e => e != null).ToList();
+        }
+
         /// <summary>
         /// The element that hosts a family instance; null for any other element and for an
         /// instance without a host.
