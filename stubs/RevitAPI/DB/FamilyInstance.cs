@@ -40,6 +40,9 @@ namespace Autodesk.Revit.DB
 
         public Element Host { get; set; }
 
+        /// <summary>The face of the host that a face-based instance stands on; null for others.</summary>
+        public Reference HostFace { get; set; }
+
         /// <summary>The instance this one is nested in, as the host set it; null for one placed on its own.</summary>
         public Element SuperComponent { get; set; }
 
