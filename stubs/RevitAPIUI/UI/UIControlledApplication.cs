@@ -22,6 +22,9 @@ namespace Autodesk.Revit.UI
 
         public ControlledApplication ControlledApplication { get; }
 
+        /// <summary>The add-in being started (Revit reads it from the add-in's manifest); the host sets it.</summary>
+        public Autodesk.Revit.DB.AddInId ActiveAddInId { get; set; }
+
         /// <summary>As in Revit, a tab name can be used once only.</summary>
         public void CreateRibbonTab(string tabName)
         {

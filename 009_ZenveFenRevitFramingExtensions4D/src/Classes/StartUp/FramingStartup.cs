@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using Autodesk.Revit.Attributes;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Ac.Mui;
+using Ac.Products;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.DynamicUpdate;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using ZenveFen.Revit.FramingExtensions4D.Commands;
+using ZenveFen.Utilities.AppDomainUtils;
+
+namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
+{
+    /// <summary>
+    /// The start of a framing tool: a derived class names the host type that it frames and its
+    /// component; OnStartup builds the tool's ribbon panel and registers the framing updaters.
+    /// The commands run as the tool that was started last (one framing tool to a Revit session).
+    /// </summary>
+    [Regeneration(RegenerationOption.Manual)]
+    [Transaction(TransactionMode.Manual)]
+    public abstract class FramingStartup : IExternalApplication
+    {
+        /// <summary>The package that the framing tools are sold and licensed in.</summary>
+        public static Package Package = new Package
+        {
+            Definition = new ProductDefinition { Id = "ZenveFen.Revit.Framing", VersionMajor = 24 }
+        };
+
+        public static InstalledPackage InstalledPackage = new InstalledPackage();
+
+        /// <summary>The tool whose commands the ribbon runs: the one started last.</summary>
+        public static FramingStartup Current;
+
+        public abstract FrameHostType FrameHostType { get; }
+
+        /// <summary>The tool's component: the licence is asked for it and its name titles the panel.</summary>
+        public abstract Component Component { get; }
+
+        /// <summary>Where the tool's family and configuration library is installed ("Framing Library"
+        /// beside the add-in, or the folder that ZENVEFEN_FRAMING_LIBRARY names).</summary>
+        public InstalledComponent InstalledComponent { get; } = new InstalledComponent
+        {
+            LibraryLocation = Environment.GetEnvironmentVariable("ZENVEFEN_FRAMING_LIBRARY")
+                ?? System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(FramingStartup).Assembly.Location), "Framing Library")
+        };
+
+        public Result OnStartup(UIControlledApplication application)
+        {
+            Ac.Mui.Utils.Culture.ResetCurrentCultureToOriginal();
+            Localization.Language = ConfigAppDomain.GetDesiredLanguage("en");
+
+            Current = this;
+            GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType;
+
+            CreateMenu(application);
+
+            GLOBAL_STATE.FRAMING_ASSEMBLIES_DYNAMIC_SETTINGS = new FramingAddinInfo(application.ActiveAddInId, application);
+            FrameCopyTriggerUpdater.RegisterUpdater(application.ActiveAddInId);
+            SmartAssembliesModifiedUpdater.RegisterUpdater(application.ActiveAddInId);
+            return Result.Succeeded;
+        }
+
+        public Result OnShutdown(UIControlledApplication application)
+        {
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// One panel for the tool on the product's tab, and on it one pull-down for each group of
+        /// commands (the last part of their namespace), a button for each command in the order of
+        /// its declaration.
+        /// </summary>
+        private void CreateMenu(UIControlledApplication application)
+        {
+            string tabName = Properties.Resources.ApplicationData_ProductC6;
+            try
+            {
+                application.CreateRibbonTab(tabName);
+            }
+            catch (Autodesk.Revit.Exceptions.ArgumentException)
+            {
+                // Another add-in of the product made the tab already.
+            }
+            RibbonPanel panel = application.CreateRibbonPanel(tabName, Component.DisplayName);
+
+            string path = typeof(FramingCommand).Assembly.Location;
+            foreach (var group in typeof(FramingCommand).Assembly.GetTypes()
+                .Where(t => t.IsSubclassOf(typeof(FramingCommand)))
+                .OrderBy(t => t.MetadataToken)
+                .GroupBy(t => t.Namespace.Substring(t.Namespace.LastIndexOf('.') + 1)))
+            {
+                var pulldown = (PulldownButton)panel.AddItem(new PulldownButtonData(group.Key, Localization.GetString(group.Key)));
+                foreach (Type command in group)
+                {
+                    pulldown.AddPushButton(new PushButtonData(command.FullName, Localization.GetString(command.Name), path, command.FullName));
+                }
+            }
+        }
+    }
+}
