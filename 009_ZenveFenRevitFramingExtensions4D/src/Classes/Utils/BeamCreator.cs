@@ -2075,6 +2075,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
         }
 
+        /// <summary>
+        /// Marks the beam's start and end as extended where the item extends them (at any kind of
+        /// connection that the item names).
+        /// </summary>
+        public static void SetExtendedEnds(this FamilyInstance beam, ExtendEndsData extendEnds)
+        {
+            if (beam == null || extendEnds == null)
+            {
+                return;
+            }
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ExtendStart, extendEnds.ExtendStart != ExtendEndType.None);
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ExtendEnd, extendEnds.ExtendEnd != ExtendEndType.None);
+        }
+
         public static void SetAdditionalParameters(IAdditionalSettings topSegment, Element beam)
         {
             try
