@@ -319,7 +319,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
             // The header flags PL, EL, HV and WIN are always written as false. Only their notation
             // changes with the setting: "0" for numeric, "false" otherwise.
-            var wupBoolean = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.ExportConfig.ProjectInfo.HeaderBooleanValue == HeaderBooleanValue.Number ? "0" : "false";
+            var wupBoolean = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.ExportConfig.ProjectInfo.HeaderBooleanValue == HeaderBooleanValuesType.Numeric ? "0" : "false";
 
             wr.WriteLine($"PL:{wupBoolean};");
             wr.WriteLine($"EL:{wupBoolean};");
