@@ -146,6 +146,9 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses
         XL7,
         XL7Gd75,
         Yekaterina,
-        AMS_XL206
+        AMS_XL206,
+        ЧЗГ1224,
+        ЧЗГ2016,
+        ЧЗГ2514
     }
 }
