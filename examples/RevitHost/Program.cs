@@ -31,6 +31,7 @@ namespace RevitHost
             IExternalApplication application = (IExternalApplication)Activator.CreateInstance(applicationType);
 
             UIControlledApplication controlledApplication = new UIControlledApplication(new ControlledApplication());
+            controlledApplication.ActiveAddInId = new AddInId(applicationType.GUID);
             Result started = application.OnStartup(controlledApplication);
             Console.WriteLine(applicationType.FullName + ".OnStartup: " + started);
             PrintRibbon(controlledApplication);
