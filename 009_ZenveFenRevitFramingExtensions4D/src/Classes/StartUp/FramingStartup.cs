@@ -92,7 +92,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 .OrderBy(t => t.MetadataToken)
                 .GroupBy(t => t.Namespace.Substring(t.Namespace.LastIndexOf('.') + 1)))
             {
-                var pulldown = (PulldownButton)panel.AddItem(new PulldownButtonData(group.Key, Localization.GetString(group.Key)));
+                var pulldown = (PulldownButton)panel.AddItem(new PulldownButtonData(group.Key, Localization.GetString("framingGroup" + group.Key)));
                 foreach (Type command in group)
                 {
                     pulldown.AddPushButton(new PushButtonData(command.FullName, Localization.GetString(command.Name), path, command.FullName));
