@@ -338,6 +338,57 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
+        /// The stretch of the first line that lies across from the second one, the two measured
+        /// along the given direction (acrossDirection, e.g. left to right); unlike GetCommonLine the
+        /// lines need not be parallel (a sloped top plate over a level bottom plate). Both lines are
+        /// taken into the plane of the first (the normal's plane). Null when the stretches share no
+        /// length or the first line runs across the direction; with onSideOnly, also when the
+        /// second line lies, in the middle of the shared stretch, on the other side of the first
+        /// than the side direction points to.
+        /// </summary>
+        public static Line GetCommonLine2(this Line line1, Line line2, XYZ normal, XYZ sideDirection, XYZ acrossDirection, bool onSideOnly)
+        {
+            if (line1 == null || line2 == null || acrossDirection == null || acrossDirection.IsZeroLength())
+            {
+                return null;
+            }
+            XYZ across = acrossDirection.Normalize();
+            XYZ start = line1.GetEndPoint(0);
+            XYZ end = line1.GetEndPoint(1);
+            XYZ n = normal == null || normal.IsZeroLength() ? XYZ.Zero : normal.Normalize();
+            Func<XYZ, XYZ> inPlane = p => p - n * (p - start).DotProduct(n);
+            double s0 = 0;
+            double s1 = (end - start).DotProduct(across);
+            if (Math.Abs(s1) < 1e-6)
+            {
+                return null;
+            }
+            XYZ other0 = inPlane(line2.GetEndPoint(0));
+            XYZ other1 = inPlane(line2.GetEndPoint(1));
+            double a = (other0 - start).DotProduct(across);
+            double b = (other1 - start).DotProduct(across);
+            double from = Math.Max(Math.Min(s0, s1), Math.Min(a, b));
+            double to = Math.Min(Math.Max(s0, s1), Math.Max(a, b));
+            if (to - from <= 1e-6)
+            {
+                return null;
+            }
+            Func<double, XYZ> onLine1 = u => start + (end - start) * (u / s1);
+            if (onSideOnly && sideDirection != null && Math.Abs(b - a) > 1e-9)
+            {
+                double middle = (from + to) / 2;
+                XYZ middleOnLine2 = other0 + (other1 - other0) * ((middle - a) / (b - a));
+                if ((middleOnLine2 - onLine1(middle)).DotProduct(sideDirection) < -1e-6)
+                {
+                    return null;
+                }
+            }
+            XYZ p0 = onLine1(from);
+            XYZ p1 = onLine1(to);
+            return s1 > 0 ? NewLineBound(p0, p1) : NewLineBound(p1, p0);
+        }
+
+        /// <summary>
         /// A bound line between the points, or with bound false the infinite line through them.
         /// </summary>
         public static Line NewLine(XYZ start, XYZ end, bool bound)

@@ -208,7 +208,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
                 else if(block.Settings.LockToElementSettings.LockDirectionForm.IsFromStartOrEnd()) {
                     direction = block.Settings.LockToElementSettings.LockDirectionForm.PickDirection(_frame.CommonWallFrameInfo.FrameV.LeftToRight);
                     // The offset goes in here and is applied again below on the layer surface.
-                    point = AdditionalStudInsertLineCalculator.GetStartPointWhenFromStartEndOfWall(block.Settings.LockToElementSettings.LockDirectionForm, block.Settings.LockToElementSettings.Offset, _updater._frameManager, isForVertical: false);
+                    point = AdditionalStudInsertLineCalculator.GetStartPointWhenFromStartEndOfWall(block.Settings.LockToElementSettings.LockDirectionForm, block.Settings.LockToElementSettings.Offset, _updater._frameManager, false);
                 }
 
                 if (point != null) {

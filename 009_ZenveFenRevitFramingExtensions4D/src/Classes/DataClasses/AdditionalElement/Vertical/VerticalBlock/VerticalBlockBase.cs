@@ -32,7 +32,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 			beam.SetRoofSlope(segment, _frameManager.Frame, item.Item?.JoinItemDefinition?.ExtendEnds, true, true, null, null, rotated, false, useEnzap);
 			if (item != null)
 			{
-				beam.SetInsertLeftRight(item.Item);
+				FrameEndsUpdater.SetInsertLeftRight(beam, item.Item);
 				item.SetRotatedParameters(beam);
 				if (item.Item?.JoinItemDefinition?.Rotate90 == true)
 				{

@@ -61,6 +61,36 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
 
         /// <summary>
+        /// The line of an added stud standing at the point: the point is first brought onto the
+        /// frame's bottom outline (GetStartPointRecalculatedSuchThatItIsInsideFrameProfile), then a
+        /// line bottom to top through it is cut by the host profile; through verticalSegment the
+        /// segment along that line. With a frame polygon, a point outside the frame's ends gives no
+        /// line (null). The symbol is not read (the line is the stud's centre line whatever its
+        /// size).
+        /// </summary>
+        public static Line GetInsertLine(XYZ point, WallFramingManager frameManager, FamilySymbol symbol,
+            out VerticalFrameSegment verticalSegment, FramePolygon framePolygon)
+        {
+            verticalSegment = null;
+            if (point == null || frameManager == null)
+            {
+                return null;
+            }
+            var startPoint = GetStartPointRecalculatedSuchThatItIsInsideFrameProfile(point, frameManager);
+            if (startPoint == null)
+            {
+                return null;
+            }
+            if (framePolygon != null && !framePolygon.IsPointInFrame(startPoint, true, frameManager.DatumPlane, true))
+            {
+                return null;
+            }
+            verticalSegment = frameManager.GetAdditionalVerticalFrameSegment(frameManager.Frame, startPoint);
+            return verticalSegment?.ProfileCurve?.GetCurve() as Line;
+        }
+
+
+        /// <summary>
         /// Moves the start point vertically onto the framed outline. The point is cast upward along
         /// bottom-to-top, and the lowest profile hit, lifted by the bottom offset, becomes the new
         /// start. If nothing is hit or a step throws, the projected point is kept as it is.
