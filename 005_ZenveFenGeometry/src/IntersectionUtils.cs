@@ -140,6 +140,12 @@ namespace ZenveFen.Geometry
             return GetCurvesIntersectionPoint(curve1, curve2, plane);
         }
 
+        /// <summary>Where the line meets each of the other lines, within their bounds (see GetIntersectPointsReal).</summary>
+        public static List<XYZ> FindLineIntersectionsReal(Line line, List<Line> lines)
+        {
+            return lines.SelectMany(other => GetIntersectPointsReal(line, other)).ToList();
+        }
+
         /// <summary>
         /// Every point where the two curves meet; none when they do not.
         /// </summary>
