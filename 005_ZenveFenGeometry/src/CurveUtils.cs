@@ -337,6 +337,27 @@ namespace ZenveFen.Geometry
 
         /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
         /// <summary>
+        /// The chain of the curves that follow on from the curve, each turned to start where the one
+        /// before it ends (within the tolerance); curves that the chain does not reach are left out.
+        /// </summary>
+        public static List<Curve> FindContourLoopAndMakeCurvesDirectionalByStartPoints(this Curve start, List<Curve> curves, double tolerance = PointTolerance)
+        {
+            var chain = new List<Curve> { start };
+            var left = curves.Where(c => !ReferenceEquals(c, start)).ToList();
+            while (true)
+            {
+                XYZ end = chain.Last().GetEndPoint(1);
+                Curve next = left.FirstOrDefault(c => c.GetEndPoint(0).IsAlmostEqualTo(end, tolerance) || c.GetEndPoint(1).IsAlmostEqualTo(end, tolerance));
+                if (next == null)
+                {
+                    return chain;
+                }
+                left.Remove(next);
+                chain.Add(next.GetEndPoint(0).IsAlmostEqualTo(end, tolerance) ? next : next.CreateReversed());
+            }
+        }
+
+        /// <summary>
         /// True when each curve ends where the next starts and the last ends where the first starts.
         /// </summary>
         public static bool CheckIfLoopIsClosed(this List<Curve> curves)
