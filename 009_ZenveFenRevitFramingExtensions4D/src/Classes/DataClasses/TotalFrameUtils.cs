@@ -1104,18 +1104,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The "bottom" in the name is served by the private top-beam helper, which takes the last
         /// beam. Check the helper, not the name, before changing which beam is returned.
         /// </summary>
-        public static List<FamilyInstance> GetTopSegmentMostBottomBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false)
+        public static List<FamilyInstance> GetTopSegmentMostBottomBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false, bool ignoreCenterStuds = false)
         {
-            return GetSegmentMostTopBeam(doc, segment, takeUncutIfNoCutBems);
+            return WithoutCenterStuds(GetSegmentMostTopBeam(doc, segment, takeUncutIfNoCutBems), ignoreCenterStuds);
         }
 
 
         /// <summary>
         /// The "top" in the name is served by the bottom-beam helper, which takes the first beam.
         /// </summary>
-        public static List<FamilyInstance> GetTopSegmentMostTopBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false)
+        public static List<FamilyInstance> GetTopSegmentMostTopBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false, bool ignoreCenterStuds = false)
         {
-            return GetSegmentMostBottomBeam(doc, segment, takeUncutIfNoCutBems);
+            return WithoutCenterStuds(GetSegmentMostBottomBeam(doc, segment, takeUncutIfNoCutBems), ignoreCenterStuds);
         }
 
 
@@ -1181,15 +1181,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
 
 
-        public static List<FamilyInstance> GetBottomSegmentMostTopBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false)
+        /// <summary>The beams without those marked as centred, when asked to ignore them.</summary>
+        private static List<FamilyInstance> WithoutCenterStuds(List<FamilyInstance> beams, bool ignoreCenterStuds)
         {
-            return GetSegmentMostTopBeam(doc, segment, takeUncutIfNoCutBems);
+            return ignoreCenterStuds
+                ? beams.Where(x => !FramingParameterUtils.GetParameterValueAsBooleanNotNullable(x, GLOBAL_PARAMETERS.CENTERED)).ToList()
+                : beams;
+        }
+
+        public static List<FamilyInstance> GetBottomSegmentMostTopBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false, bool ignoreCenterStuds = false)
+        {
+            return WithoutCenterStuds(GetSegmentMostTopBeam(doc, segment, takeUncutIfNoCutBems), ignoreCenterStuds);
         }
 
 
-        public static List<FamilyInstance> GetBottomSegmentMostBottomBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false)
+        public static List<FamilyInstance> GetBottomSegmentMostBottomBeams(Document doc, ProfileSegment segment, Boolean takeUncutIfNoCutBems = false, bool ignoreCenterStuds = false)
         {
-            return GetSegmentMostBottomBeam(doc, segment, takeUncutIfNoCutBems);
+            return WithoutCenterStuds(GetSegmentMostBottomBeam(doc, segment, takeUncutIfNoCutBems), ignoreCenterStuds);
         }
 
 

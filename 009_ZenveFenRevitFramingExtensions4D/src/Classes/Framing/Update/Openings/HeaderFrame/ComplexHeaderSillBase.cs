@@ -14,8 +14,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Headers.RemoveInvalidOverlaysMngr;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Headers.ValidateMngr;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Lengthen;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.OpeningElementUpdaters;
