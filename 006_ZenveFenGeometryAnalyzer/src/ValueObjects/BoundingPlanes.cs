@@ -41,6 +41,19 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         public Plane Back { get; set; }
 
+        /// <summary>
+        /// The sides as a saw sees the beam, as BeamPositionVectorsCalculator names them for a beam
+        /// placed upright: the table side and the one on top across its width (Back, Front), the
+        /// fence side and the one opposite across its height (Bottom, Top).
+        /// </summary>
+        public Plane TableSide => Back;
+
+        public Plane TopSide => Front;
+
+        public Plane FenceSide => Bottom;
+
+        public Plane FenceSideOp => Top;
+
         private Plane _startPlaneForDistance;
 
         /// <summary>
@@ -77,6 +90,18 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         /// </summary>
         public Plane FindPlaneByNormal(XYZ normal) =>
             GetBoundingPlaneByPosition(FindPositionByNormal(normal));
+
+        /// <summary>
+        /// The bounding plane whose outward normal is the given direction, among the side planes
+        /// only (not the end planes Left and Right) when sidePlanesOnly; null when none is.
+        /// </summary>
+        public Plane FindPlaneByNormal(XYZ normal, bool sidePlanesOnly)
+        {
+            CutPosition position = FindPositionByNormal(normal);
+            return sidePlanesOnly && (position == CutPosition.Left || position == CutPosition.Right)
+                ? null
+                : GetBoundingPlaneByPosition(position);
+        }
 
         /// <summary>
         /// The position of the bounding plane whose outward normal is the given direction; None

@@ -32,5 +32,21 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
         /// The cuts found on the beam before they are worked out, each with its faces.
         /// </summary>
         List<CutInfo> InitialCutouts { get; set; }
+
+        /// <summary>
+        /// The bounding planes of the beam's model geometry as first parsed, and whether distances
+        /// are to be taken from them (when the solid's size differs from the nominal one).
+        /// </summary>
+        BoundingPlanes BpOriginalGeometry { get; }
+
+        bool UseBpOriginalGeometry { get; set; }
+
+        /// <summary>The markings found on the beam (empty until they are set), and setting them.</summary>
+        List<MarkingInfo> BeamMarkings();
+
+        void BeamMarkings(List<MarkingInfo> markings);
+
+        /// <summary>The mark of the host that the beam was framed in (its "FM HostMemberSortMark").</summary>
+        string HostMark();
     }
 }

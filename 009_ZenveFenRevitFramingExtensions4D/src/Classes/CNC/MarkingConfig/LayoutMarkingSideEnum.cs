@@ -11,5 +11,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         [LocalizationKey("globalCaptionRight", "Right", "")] Right,
         [LocalizationKey("globalCaptionInner", "Inner", "")] Inner,
         [LocalizationKey("globalCaptionOuter", "Outer", "")] Outer, 
+        [LocalizationKey("globalCaptionTop", "Top", "")] Top,
+        [LocalizationKey("globalCaptionBottom", "Bottom", "")] Bottom,
+        [LocalizationKey("globalCaptionCommon", "Common", "")] Common,
+        [LocalizationKey("globalCaptionBoth", "Both", "")] Both,
+        [LocalizationKey("globalCaptionConcave", "Concave", "")] Concave,
+        [LocalizationKey("globalCaptionConvex", "Convex", "")] Convex,
     }
 }

@@ -8,6 +8,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         HostFrame,
         StructuralFraming,
         StructuralFramingDetails,
-        Parts
+        Parts,
+        General
     }
 }

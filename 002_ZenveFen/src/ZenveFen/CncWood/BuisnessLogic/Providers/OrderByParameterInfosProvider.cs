@@ -37,13 +37,13 @@ namespace ZenveFen.CncWood.BuisnessLogic.Providers
             try
             {
                 List<ParamInfo> orderItemsParamInfos = null;
-                if (_orderItemsForCat == MarkingUiCategory.Frames)
+                if (_orderItemsForCat == MarkingUiCategory.HostFrame)
                 {
                     // Frames call the file-naming collector with both flags false, unlike the
                     // naming provider, which passes true for the first flag.
                     orderItemsParamInfos = FileNamingPartsProvider.CollectFileNamingTextParameters(_docH, false, false);
                 }
-                else if (_orderItemsForCat == MarkingUiCategory.Columns)
+                else if (_orderItemsForCat == MarkingUiCategory.StructuralFraming)
                 {
                     orderItemsParamInfos =
                         MaterialsProvider.CollectStructuralFramingTextAndMaterialParameters(_docH);

@@ -50,9 +50,9 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ElementMarking
 			// consumers can index the dictionary without a missing-key check.
 			ui.TabsUiSettings = new Dictionary<MarkingUiCategory, MarkingTabUISettings>
 			{
-				{ MarkingUiCategory.GeneralElements, CreateGeneralElementsTabsUi() },
-				{ MarkingUiCategory.Details, CreateDetailsTabsUi() },
-				{ MarkingUiCategory.Frames, CreateFrameTabsUi() }
+				{ MarkingUiCategory.StructuralFraming, CreateGeneralElementsTabsUi() },
+				{ MarkingUiCategory.StructuralFramingDetails, CreateDetailsTabsUi() },
+				{ MarkingUiCategory.HostFrame, CreateFrameTabsUi() }
 			};
 			// These three tabs are StarrIx-only, matching the frame naming node set above.
 			ui.AddMaterialTab = Core.SawType == CncType.StarrIx ;

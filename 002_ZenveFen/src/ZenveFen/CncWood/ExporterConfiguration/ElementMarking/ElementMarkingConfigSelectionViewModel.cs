@@ -133,14 +133,14 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ElementMarking
                 var filters = Core.SawType == CncType.Rotex
                               || Core.SawType == CncType.Universal ? FiltersProvider.CollectFrameCltPanelsAvailableFilters(_docH, true) : FiltersProvider.CollectFrameElementAvailableFilters(_docH, true);
 
-                availableFilters.Add(MarkingUiCategory.Frames, filters);
+                availableFilters.Add(MarkingUiCategory.HostFrame, filters);
                 // Only LLCFlex, KL, BF and OneMachine get detail filters. For the rest, the
                 // Details key is still added but maps to null.
                 var detailFilters = Core.SawType == CncType.LLCFlex
                                     || Core.SawType == CncType.KL
                                     || Core.SawType == CncType.BF
                                     || Core.SawType == CncType.OneMachine ? FiltersProvider.CollectFrameDetailsAvailableFilters(_docH) : null;
-                availableFilters.Add(MarkingUiCategory.Details, detailFilters);
+                availableFilters.Add(MarkingUiCategory.StructuralFramingDetails, detailFilters);
                 var namingPartsByCategories = new Dictionary<MarkingUiCategory, List<ZenveFen.BimCore.Models.Parameters.ParamInfo>>();
                 // Naming parts are collected only for OneMachine. Other machines pass an empty
                 // dictionary, never null.

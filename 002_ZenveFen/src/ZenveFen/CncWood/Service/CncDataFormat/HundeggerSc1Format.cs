@@ -51,7 +51,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         {
             DocH = docH;
             _fileNameAndFolderCachedProvider = fileNameAndFolderCachedProvider;
-            _membersOrderingCollectionProvider = new OrderByParameterInfosProvider(docH, Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.Members);
+            _membersOrderingCollectionProvider = new OrderByParameterInfosProvider(docH, Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.StructuralFraming);
         }
 
         public bool FormatDataForPersistance(List<IParsedHost> parsedFrames)

@@ -160,19 +160,19 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
                     switch (this.ParsedHostLayer.Layers[0].FramesConfigType)
                     {
-                        case Config.ConfigurationType.Secondary:
+                        case Config.ConfigurationType.SecondaryFrame:
                             pl = "Secondary Frame";
                             break;
-                        case Config.ConfigurationType.Main:
+                        case Config.ConfigurationType.Wood:
                             pl = "Main Frame";
                             break;
                         case Config.ConfigurationType.HorizontalNailer:
                             pl = "Horizontal Nailers";
                             break;
-                        case Config.ConfigurationType.VerticalNailer:
+                        case Config.ConfigurationType.WoodNailer:
                             pl = "Vertical Nailers";
                             break;
-                        case Config.ConfigurationType.HorizontalSiding:
+                        case Config.ConfigurationType.Siding:
                             pl = "Horizontal Sidings";
                             break;
                         case Config.ConfigurationType.VerticalSiding:
@@ -257,15 +257,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             {
                 switch (this.ParsedHostLayer.Layers[0].FramesConfigType)
                 {
-                    case Config.ConfigurationType.Secondary:
+                    case Config.ConfigurationType.SecondaryFrame:
                         return LayerDesignationType.SecondaryFrame;
-                    case Config.ConfigurationType.Main:
+                    case Config.ConfigurationType.Wood:
                         return LayerDesignationType.MainFrame;
                     case Config.ConfigurationType.HorizontalNailer:
                         return LayerDesignationType.HorizontalNailer;
-                    case Config.ConfigurationType.VerticalNailer:
+                    case Config.ConfigurationType.WoodNailer:
                         return LayerDesignationType.VerticalNailer;
-                    case Config.ConfigurationType.HorizontalSiding:
+                    case Config.ConfigurationType.Siding:
                         return LayerDesignationType.HorizontalSiding;
                     case Config.ConfigurationType.VerticalSiding:
                         return LayerDesignationType.VerticalSiding;

@@ -13,7 +13,20 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
             E = e;
             BP = bp;
             Faces = faces;
+            BpOriginalGeometry = bp;
         }
+
+        private List<MarkingInfo> _beamMarkings = new List<MarkingInfo>();
+
+        public BoundingPlanes BpOriginalGeometry { get; }
+
+        public bool UseBpOriginalGeometry { get; set; }
+
+        public List<MarkingInfo> BeamMarkings() => _beamMarkings;
+
+        public void BeamMarkings(List<MarkingInfo> markings) => _beamMarkings = markings ?? new List<MarkingInfo>();
+
+        public string HostMark() => E?.LookupParameter("FM HostMemberSortMark")?.AsString() ?? string.Empty;
 
         public Element E { get; set; }
 

@@ -48,6 +48,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
         PerimetersAndOpenings,
 
         [LocalizationKey("enumValueSingleHeader", "Single Header")]
-        SingleHeader
+        SingleHeader,
+
+        [LocalizationKey("enumFrameLayerTypeHorizontalNailer", "Horizontal Nailer")]
+        HorizontalNailer,
+
+        [LocalizationKey("enumFrameLayerTypeNailerHorizontalWithDoubleStud", "Horizontal Nailer with Double Stud")]
+        NailerHorizontalWithDoubleStud,
+
+        [LocalizationKey("enumFrameLayerTypeSheathingMembers", "Sheathing Members")]
+        SheathingMembers
     }
 }

@@ -31,7 +31,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
         private Plane _pE;
         private LayerDesignationType _layerDesignation;
         private FrameLayerType _layerTypeFromConfig;
-        private ConfigurationType _framesConfigType = ConfigurationType.None;
+        private ConfigurationType _framesConfigType = ConfigurationType.NONE;
         private bool _isVirtual;
         #endregion
 
@@ -160,25 +160,25 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
             {
                 switch (FramesConfigType)
                 {
-                    case ConfigurationType.Secondary:
+                    case ConfigurationType.SecondaryFrame:
                         return LayerDesignationType.SecondaryFrame;
 
-                    case ConfigurationType.Default:
+                    case ConfigurationType.Wood:
                     case ConfigurationType.NailerHorizontalWithDoubleStud:
                         return LayerDesignationType.MainFrame;
 
                     // A vertical nailer configuration maps to a HorizontalNailer role and a
                     // horizontal one to VerticalNailer; other code relies on this mapping.
-                    case ConfigurationType.NailerVertical:
+                    case ConfigurationType.WoodNailer:
                         return LayerDesignationType.HorizontalNailer;
 
-                    case ConfigurationType.NailerHorizontal:
+                    case ConfigurationType.HorizontalNailer:
                         return LayerDesignationType.VerticalNailer;
 
-                    case ConfigurationType.HorizontalSheating:
+                    case ConfigurationType.Siding:
                         return LayerDesignationType.HorizontalSiding;
 
-                    case ConfigurationType.VerticalSheating:
+                    case ConfigurationType.VerticalSiding:
                         return LayerDesignationType.VerticalSiding;
                 }
             }
@@ -418,7 +418,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
             layer.ParentFrame = frame;
             layer.LayerDesignation = LayerDesignationType.MainFrame;
             layer.LayerTypeFromConfig = FrameLayerType.MainFrame;
-            layer.FramesConfigType = ConfigurationType.Default;
+            layer.FramesConfigType = ConfigurationType.Wood;
 
             layer.LayerElements = frameElements;
             layer.LayerParts = frameParts;

@@ -17,7 +17,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 {
     public class HostLayer
     {
-        public Config.ConfigurationType FramesConfigType = Config.ConfigurationType.Invalid;
+        public Config.ConfigurationType FramesConfigType = Config.ConfigurationType.NONE;
         public CompoundStructureLayerInfo CompoundLayerInfo { get; set; }
         public bool IsExteriorFromCore { get; set; }
         public int RecalculatedLayerIndex { get; set; }
@@ -26,7 +26,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
         public bool IsMain
         {
-            get { return FramesConfigType == Config.ConfigurationType.Main; }
+            get { return FramesConfigType == Config.ConfigurationType.Wood; }
         }
 
         public List<TotalFrame> LayerFramesInfo { get; set; }
@@ -125,27 +125,27 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
                     switch (FramesConfigType)
                     {
-                        case Config.ConfigurationType.Secondary:
+                        case Config.ConfigurationType.SecondaryFrame:
                             result = "Secondary Frame";
                             break;
 
-                        case Config.ConfigurationType.Main:
+                        case Config.ConfigurationType.Wood:
                             result = "Main Frame";
                             break;
 
-                        case Config.ConfigurationType.Nailer_Horizontal:
+                        case Config.ConfigurationType.HorizontalNailer:
                             result = "Horizontal Nailers";
                             break;
 
-                        case Config.ConfigurationType.Nailer_Vertical:
+                        case Config.ConfigurationType.WoodNailer:
                             result = "Vertical Nailers";
                             break;
 
-                        case Config.ConfigurationType.Siding_Horizontal:
+                        case Config.ConfigurationType.Siding:
                             result = "Horizontal Sidings";
                             break;
 
-                        case Config.ConfigurationType.Siding_Vertical:
+                        case Config.ConfigurationType.VerticalSiding:
                             result = "Vertical Sidings";
                             break;
                     }
@@ -233,22 +233,22 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             {
                 switch (FramesConfigType)
                 {
-                    case Config.ConfigurationType.Secondary:
+                    case Config.ConfigurationType.SecondaryFrame:
                         return LayerDesignationType.SecondaryFrame;
 
-                    case Config.ConfigurationType.Main:
+                    case Config.ConfigurationType.Wood:
                         return LayerDesignationType.MainFrame;
 
-                    case Config.ConfigurationType.Nailer_Horizontal:
+                    case Config.ConfigurationType.HorizontalNailer:
                         return LayerDesignationType.HorizontalNailer;
 
-                    case Config.ConfigurationType.Nailer_Vertical:
+                    case Config.ConfigurationType.WoodNailer:
                         return LayerDesignationType.VerticalNailer;
 
-                    case Config.ConfigurationType.Siding_Horizontal:
+                    case Config.ConfigurationType.Siding:
                         return LayerDesignationType.HorizontalSiding;
 
-                    case Config.ConfigurationType.Siding_Vertical:
+                    case Config.ConfigurationType.VerticalSiding:
                         return LayerDesignationType.VerticalSiding;
                 }
             }

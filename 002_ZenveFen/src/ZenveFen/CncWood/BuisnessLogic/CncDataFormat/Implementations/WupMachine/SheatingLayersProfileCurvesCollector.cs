@@ -109,7 +109,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                         frame.FrameVectors.LeftToRight);
 
 
-                                    result.ContourCurves[TrimCategoryEnum.Down][0].AddRange(bottomSideWithoutInnerCotourLoops);
+                                    result.ContourCurves[TrimCategoryEnum.Bottom][0].AddRange(bottomSideWithoutInnerCotourLoops);
                                 }
                             }
                             catch { }
@@ -123,7 +123,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                         frame.FrameVectors.LeftToRight);
 
 
-                                    result.ContourCurves[TrimCategoryEnum.Up][0].AddRange(topSideWithoutInnerCotourLoops);
+                                    result.ContourCurves[TrimCategoryEnum.Top][0].AddRange(topSideWithoutInnerCotourLoops);
                                 }
                             }
                             catch { }
@@ -188,7 +188,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                                             if (connectedGoClockwise.Count == loopSourceCurvesConnected.Count)
                                             {
-                                                result.ContourCurves[TrimCategoryEnum.Contour].Add(connectedGoClockwise);
+                                                result.ContourCurves[TrimCategoryEnum.InnerSideLoop].Add(connectedGoClockwise);
                                             }
                                         }
                                     }
@@ -210,8 +210,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                             {
                                                 if (drillLoop.All(x => x is Arc))
                                                 {
-                                                    if (!result.ContourCurves[TrimCategoryEnum.DrillLoop].Any(loop => loop.AreEqual(drillLoop)))
-                                                        result.ContourCurves[TrimCategoryEnum.DrillLoop].Add(drillLoop);
+                                                    if (!result.ContourCurves[TrimCategoryEnum.RoundLoop].Any(loop => loop.AreEqual(drillLoop)))
+                                                        result.ContourCurves[TrimCategoryEnum.RoundLoop].Add(drillLoop);
                                                 }
                                             }
                                         }
@@ -243,7 +243,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                             {
                                                 if (connectedGoClockwise.All(c => c is Arc))
                                                 {
-                                                    result.ContourCurves[TrimCategoryEnum.DrillLoop].Add(connectedGoClockwise);
+                                                    result.ContourCurves[TrimCategoryEnum.RoundLoop].Add(connectedGoClockwise);
                                                 }
                                                 else
                                                 {
@@ -261,7 +261,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                 if (!analyzedContour.AdditionalCurves.IsNullOrEmptyIList())
                                 {
                                     var connectedCurves = CurveArrayUtils.ConnectecConnectedParallelCurves(analyzedContour.AdditionalCurves);
-                                    result.ContourCurves[TrimCategoryEnum.AdditionalCurves][0].AddRange(connectedCurves);
+                                    result.ContourCurves[TrimCategoryEnum.InternalPartCurves][0].AddRange(connectedCurves);
                                 }
                             }
                             catch { }
@@ -283,8 +283,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                                 // The left edge is stored under Down and the right edge under Up,
                                 // and Left and Right stay empty in this fallback.
-                                result.ContourCurves[TrimCategoryEnum.Down][0].Add(leftDown.NewLine(leftUp, bound: true));
-                                result.ContourCurves[TrimCategoryEnum.Up][0].Add(rightDown.NewLine(rigthUp, bound: true));
+                                result.ContourCurves[TrimCategoryEnum.Bottom][0].Add(leftDown.NewLine(leftUp, bound: true));
+                                result.ContourCurves[TrimCategoryEnum.Top][0].Add(rightDown.NewLine(rigthUp, bound: true));
 
                             }
                         }

@@ -53,17 +53,17 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
             ContourCurves.Add(TrimCategoryEnum.Right, new List<List<Curve>>() { new List<Curve>() });
 
-            ContourCurves.Add(TrimCategoryEnum.Down, new List<List<Curve>>() { new List<Curve>() });
+            ContourCurves.Add(TrimCategoryEnum.Bottom, new List<List<Curve>>() { new List<Curve>() });
 
-            ContourCurves.Add(TrimCategoryEnum.Up, new List<List<Curve>>() { new List<Curve>() });
+            ContourCurves.Add(TrimCategoryEnum.Top, new List<List<Curve>>() { new List<Curve>() });
 
-            ContourCurves.Add(TrimCategoryEnum.Contour, new List<List<Curve>>());
+            ContourCurves.Add(TrimCategoryEnum.InnerSideLoop, new List<List<Curve>>());
 
             ContourCurves.Add(TrimCategoryEnum.InnerLoop, new List<List<Curve>>());
 
-            ContourCurves.Add(TrimCategoryEnum.DrillLoop, new List<List<Curve>>());
+            ContourCurves.Add(TrimCategoryEnum.RoundLoop, new List<List<Curve>>());
 
-            ContourCurves.Add(TrimCategoryEnum.AdditionalCurves, new List<List<Curve>>() { new List<Curve>() });
+            ContourCurves.Add(TrimCategoryEnum.InternalPartCurves, new List<List<Curve>>() { new List<Curve>() });
         }
     }
 }

@@ -782,61 +782,61 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // If index 0 is missing or the category key is absent, the exception ends the
                     // whole loop and returns the records built so far.
                     if (frontTrimConfig.Perform
-                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.FirstCategory][0]))
+                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.Left][0]))
                     {
                         // The call can remove curves from layersTrimCurves[j] for j > i. Each
                         // layer must be processed after all the layers before it.
-                        layerCombinedTrim.LeftSidesCurves = CombineCurvesByTrimCateogryBetweenLayers(frontTrimConfig, TrimCategoryEnum.FirstCategory, layersTrimCurves, i); ;
+                        layerCombinedTrim.LeftSidesCurves = CombineCurvesByTrimCateogryBetweenLayers(frontTrimConfig, TrimCategoryEnum.Left, layersTrimCurves, i); ;
                     }
 
                     if (frontTrimConfig.Perform
-                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.SecondCategory][0]))
+                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.Right][0]))
                     {
-                        layerCombinedTrim.RightSidesCurves = CombineCurvesByTrimCateogryBetweenLayers(frontTrimConfig, TrimCategoryEnum.SecondCategory, layersTrimCurves, i); ;
+                        layerCombinedTrim.RightSidesCurves = CombineCurvesByTrimCateogryBetweenLayers(frontTrimConfig, TrimCategoryEnum.Right, layersTrimCurves, i); ;
                     }
 
                     if (bottomTrimConfig.Perform
-                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.ThirdCategory][0]))
+                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.Bottom][0]))
                     {
-                        layerCombinedTrim.BottomSideCurves = CombineCurvesByTrimCateogryBetweenLayers(bottomTrimConfig, TrimCategoryEnum.ThirdCategory, layersTrimCurves, i); ;
+                        layerCombinedTrim.BottomSideCurves = CombineCurvesByTrimCateogryBetweenLayers(bottomTrimConfig, TrimCategoryEnum.Bottom, layersTrimCurves, i); ;
                     }
 
                     if (bottomTrimConfig.Perform
-                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.FourthCategory][0]))
+                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.Top][0]))
                     {
-                        layerCombinedTrim.TopSideCurves = CombineCurvesByTrimCateogryBetweenLayers(bottomTrimConfig, TrimCategoryEnum.FourthCategory, layersTrimCurves, i); ;
+                        layerCombinedTrim.TopSideCurves = CombineCurvesByTrimCateogryBetweenLayers(bottomTrimConfig, TrimCategoryEnum.Top, layersTrimCurves, i); ;
                     }
 
                     if (innerSideLoopsTrimConfig.Perform)
                     {
                         // Loop categories may hold several loops, and any non-empty one qualifies.
                         // Side categories only test their first list.
-                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.FifthCategory].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
+                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.InnerSideLoop].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
                         {
-                            layerCombinedTrim.InnerSideLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(innerSideLoopsTrimConfig, TrimCategoryEnum.FifthCategory, layersTrimCurves, i); ;
+                            layerCombinedTrim.InnerSideLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(innerSideLoopsTrimConfig, TrimCategoryEnum.InnerSideLoop, layersTrimCurves, i); ;
                         }
                     }
 
                     if (innerLoopsTrimConfig.Perform)
                     {
-                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.SixthCategory].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
+                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.InnerLoop].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
                         {
-                            layerCombinedTrim.InnerLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(innerLoopsTrimConfig, TrimCategoryEnum.SixthCategory, layersTrimCurves, i); ;
+                            layerCombinedTrim.InnerLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(innerLoopsTrimConfig, TrimCategoryEnum.InnerLoop, layersTrimCurves, i); ;
                         }
                     }
 
                     if (roundLoopsTrimConfig.Perform)
                     {
-                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.SeventhCategory].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
+                        if (layersTrimCurves[i].ContourCurves[TrimCategoryEnum.RoundLoop].Any(loop => !CollectionUtils.IsNullOrEmptyIList(loop)))
                         {
-                            layerCombinedTrim.RoundLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(roundLoopsTrimConfig, TrimCategoryEnum.SeventhCategory, layersTrimCurves, i); ;
+                            layerCombinedTrim.RoundLoopsCurves = CombineCurvesByTrimCateogryBetweenLayers(roundLoopsTrimConfig, TrimCategoryEnum.RoundLoop, layersTrimCurves, i); ;
                         }
                     }
 
                     if (internalTrimConfig.Perform
-                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.EigthCategory][0]))
+                        && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.InternalPartCurves][0]))
                     {
-                        layerCombinedTrim.InternalCurves = CombineCurvesByTrimCateogryBetweenLayers(internalTrimConfig, TrimCategoryEnum.EigthCategory, layersTrimCurves, i); ;
+                        layerCombinedTrim.InternalCurves = CombineCurvesByTrimCateogryBetweenLayers(internalTrimConfig, TrimCategoryEnum.InternalPartCurves, layersTrimCurves, i); ;
                     }
 
                     layersCombinedTrim.Add(layerCombinedTrim);

@@ -456,14 +456,14 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
 
                     selectedItem.ElementMarkingVM = new ElementMarkingConfigSelectionViewModel(selectedItem.DocH, selectedItem);
                     selectedItem.AdvancedConfigSelectionVM = new ExporterConfiguration.AdvancedSettingsSelection.AdvancedConfigSelectionViewModel(selectedItem.DocH, selectedItem);
-                    selectedItem.FramesOrderingSetup.OrderByCollectionProvider = new OrderByParameterInfosProvider(_docH, ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.Frames);
+                    selectedItem.FramesOrderingSetup.OrderByCollectionProvider = new OrderByParameterInfosProvider(_docH, ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.HostFrame);
                     // Sets loaded without a member ordering get an empty one, so the provider
                     // below always has a target.
                     if (selectedItem.MembersOrderingSetup == null)
                     {
                         selectedItem.MembersOrderingSetup = new FramesOrderBy();
                     }
-                    selectedItem.MembersOrderingSetup.OrderByCollectionProvider = new OrderByParameterInfosProvider(_docH, ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.Members);
+                    selectedItem.MembersOrderingSetup.OrderByCollectionProvider = new OrderByParameterInfosProvider(_docH, ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.MarkingUiCategory.StructuralFraming);
 
                     return selectedItem;
                 }

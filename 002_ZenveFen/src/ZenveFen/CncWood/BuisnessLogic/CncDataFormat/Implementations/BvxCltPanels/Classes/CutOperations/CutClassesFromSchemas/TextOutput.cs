@@ -138,16 +138,16 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
             // used for UpperSide.
             int textReferenceSide = 2;
             switch (markingSide) {
-                case LayoutMarkingSideEnum.DownSide:
+                case LayoutMarkingSideEnum.Bottom:
                     textReferenceSide = 3;
                     break;
-                case LayoutMarkingSideEnum.LeftSide:
+                case LayoutMarkingSideEnum.Left:
                     textReferenceSide = 1;
                     break;
-                case LayoutMarkingSideEnum.RightSide:
+                case LayoutMarkingSideEnum.Right:
                     textReferenceSide = 4;
                     break;
-                case LayoutMarkingSideEnum.UpperSide:
+                case LayoutMarkingSideEnum.Top:
                     textReferenceSide = 2;
                     break;
             }
