@@ -141,7 +141,7 @@ namespace ZenveFen.CncWood
             {
                 // The global host type is set to WallHost before the filters are collected,
                 // because later steps read this static state.
-                GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallHost;
+                GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
                 var filtersForFrames = FiltersProvider.CollectFrameElementAvailableFilters(docH, true);
                 // Each filter view model gets its own list built from the same filters, so adding
                 // or removing entries in one list does not change the others. The filter objects
@@ -243,7 +243,7 @@ namespace ZenveFen.CncWood
             Result result = Result.Cancelled;
             try
             {
-                GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallHost;
+                GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
                 // The export settings window is shown only when the document has project
                 // information. Otherwise the user gets a message and the result stays Cancelled.
                 if (_doc.ProjectInformation != null)

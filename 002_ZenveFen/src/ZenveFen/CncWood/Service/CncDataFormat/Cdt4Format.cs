@@ -1257,11 +1257,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
 
                     //Get sub frame profiles
-                    var topTrimC = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.ExternalContour);
+                    var topTrimC = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.VerticalPanelTopEnd_Nr4);
 
-                    var bottomTrimC = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.InnerContour);
+                    var bottomTrimC = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.VerticalPanelBottomEnd_Nr5);
 
-                    var additionalTrimCot = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.AdditionalTrim);
+                    var additionalTrimCot = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.HorizontalPanelEnds);
 
                     // Frames are collected from every sub-layer that has any, in layer order.
                     var allSrameHolders = sidingsLayer.Layers.Where(x => x.LayerTotalFrames != null).SelectMany(x => x.LayerTotalFrames).ToList();
@@ -1333,11 +1333,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     // Work starts only when at least one group holds profiles.
                     if (offsetedProfiles.Any(x => !x.IsNullOrEmptyIList()))
                     {
-                        var rightTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningsRight);
+                        var rightTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningSideEdges_Nr2);
 
-                        var bottomTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningsBottom);
+                        var bottomTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningBottomEdge_Nr3);
 
-                        var topTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningsTop);
+                        var topTrimingSettings = analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningTopEdge_Nr1);
 
                         if (!sidingLayer.Layers[0].CompoundLayerStructureInfo.IsExteriorFromCore)
                         {

@@ -917,9 +917,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 // This value is passed as the depth argument of each start-reference operation.
                 var depth = 2;
 
-                var topCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.Top);
-                var bottomCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.Bottom);
-                var sideCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.Sides);
+                var topCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.VerticalPanelTopEnd_Nr4);
+                var bottomCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.VerticalPanelBottomEnd_Nr5);
+                var sideCutConf = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.HorizontalPanelEnds);
 
                 var siUnitsTopCurveTrims = new List<ComponentOperation>();
                 var siUnitsBottomCurveTrims = new List<ComponentOperation>();
@@ -1101,9 +1101,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     Dictionary<double, List<ComponentOperation>> opCmds = new Dictionary<double, List<ComponentOperation>>();
                     if (openings.Any(x => !CollectionUtils.IsNullOrEmptyIList(x)))
                     {
-                        var verticalOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningSides);
-                        var horisontalOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningBottom);
-                        var upperOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningTop);
+                        var verticalOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningSideEdges_Nr2);
+                        var horisontalOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningBottomEdge_Nr3);
+                        var upperOpeningCurves = frameAnalyzerConfig.AdvancedConfig.SidingTrimmingSettings.GetConfig(SidingTrimmingType.OpeningTopEdge_Nr1);
                            
                         var layerPlane =
                             wL.LayerFramesInfo[0].LayerInfo.IsExteriorFromCore ? wL.PE : wL.PI;

@@ -33,9 +33,9 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
 
             switch (GLOBAL_STATE.FRAME_HOST_TYPE)
             {
-                case FrameHostType.Wall: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Walls); break;
-                case FrameHostType.Floor: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Floors); break;
-                case FrameHostType.Roof: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Roofs); break;
+                case FrameHostType.WallFrame: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Walls); break;
+                case FrameHostType.FloorFrame: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Floors); break;
+                case FrameHostType.RoofFrame: mainAndWoodLogFrames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Roofs); break;
                 default: break;
             }
 
@@ -79,7 +79,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
             {
                 // FloorOrRoof gets a rafter-specific message. This case is not one of the switch
                 // cases above, so it always reaches here with an empty result.
-                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.FloorOrRoof)
+                if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.RafterFrame)
                 {
                     ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageNoRafterSystemsForExport"), MessageBoxIcon.Information, true, false);
                 }

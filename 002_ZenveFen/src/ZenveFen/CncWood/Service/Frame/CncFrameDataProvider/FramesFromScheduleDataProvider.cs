@@ -50,12 +50,12 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                         // any other type leaves frames empty.
                         switch (GLOBAL_STATE.FRAME_HOST_TYPE)
                         {
-                            case FrameHostType.Main:
+                            case FrameHostType.WallFrame:
                                 frames = allHostElements
                                     .FindAll(x => x.E?.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Walls)?
                                     .Select(x => x.E).ToList();
                                 break;
-                            case FrameHostType.Flooring:
+                            case FrameHostType.FloorFrame:
                                 frames = allHostElements
                                     .FindAll(x => x.E?.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Floors)?
                                     .Select(x => x.E).ToList();
@@ -64,7 +64,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                                 // limit the result.
                                 frames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Floors);
                                 break;
-                            case FrameHostType.Rof:
+                            case FrameHostType.RoofFrame:
                                 frames = allHostElements
                                     .FindAll(x => x.E?.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Roofs)?
                                     .Select(x => x.E).ToList();
@@ -122,7 +122,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                         // is never matched by the switch above.
                         if (CollectionUtils.IsNullOrEmptyIList(res))
                         {
-                            if(GLOBAL_STATE.FRAME_HOST_TYPE==FrameHostType.Rafter)
+                            if(GLOBAL_STATE.FRAME_HOST_TYPE==FrameHostType.RafterFrame)
                                 MessageBoxUtilities.ShowMessage1(
                                     Ac.Mui.Localization.GetString("messageNoRafterSystemsForExport"), System.Windows.Forms.MessageBoxIcon.Asterisk, true, false);
                             else
