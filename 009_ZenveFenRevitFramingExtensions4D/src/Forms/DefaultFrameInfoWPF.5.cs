@@ -244,10 +244,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
 
             treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>();
 
-            // The configuration's own rule parameters exist before the view-model manager reads it,
-            // as for an opening's settings.
-            openingConfig.CreateRuleParameters(doc, "", "    ", ct, mt);
-
             _openingVmsManager = new OpeningVmsManager(_typesFilter, extendEndsEnabled, _eventAggregator);
             _openingVmsManager.CreateRuleParameters(openingConfig, doc, beamCache, ct, mt, false, false);
 
