@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -22,11 +23,167 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Ridge;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.ViewModel;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Configuration.ConfigurationFilters;
+using ZenveFen.Revit.FramingExtensions4D.Forms.VM;
+using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Forms
 {
     public partial class DefaultFrameInfoWPF
     {
+        /// <summary>
+        /// Builds the framing configuration window's tree from the configuration (mode 0, whose
+        /// values PersistDefaultSettings writes back): the common settings, the wall framing, the
+        /// opening ranges, the L, T, free and V joins, the ridge, the noggings and the bracing, as
+        /// the tree's nodes are tagged.
+        /// </summary>
+        public DefaultFrameInfoWPF(FrameConfigurationInfo configuration, Document doc, BeamTypesCahce beamCache, BeamTypesCahce globalDetails,
+            MainWindow mainWindow, FrameHostType ft, ConfigurationType ct, Action<ConfigurationType, StructuralMaterialType> refreshControls)
+            : this(ft, configuration.DefaultWallFrame.Filter)
+        {
+            _formWindow = mainWindow;
+            _mode = 0;
+            _defaultsFrameInfo = configuration;
+            _doc = doc;
+            _refreshControls = refreshControls;
+
+            ToolSettings toolSettings = configuration.DefaultWallFrame.ToolsSettings;
+            bool extendEndsEnabled = toolSettings.EnableFormulasForWoodElements;
+            StructuralMaterialType mt = GLOBAL_STATE.GetCurrentStructuralMaterialType();
+
+            treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>();
+
+            // The common page holds the configuration type and material that the window's combo
+            // boxes show; its changes go through PropertyChanged.
+            commonSettingsVM = new CommonFramingSettingsVM(configuration.DefaultCommonFramingSettings, _typesFilter, ct) { DisplayName = treeInfo.CommonSettings.DisplayName };
+            commonSettingsVM.CreateRuleParameters(doc, beamCache, ct);
+            commonSettingsVM.RuleParameters.SetPropertyChangedEventHandler(new PropertyChangedEventHandler(PropertyChanged));
+
+            instanceToolSettingsVM = new InstanceToolSettingsVM(toolSettings, ct);
+            instanceToolSettingsVM.CreateRuleParameters(doc, mt, false);
+            typeToolSettingsVM = new TypeToolSettingsVM(toolSettings, doc, ShowHideTypesFilterTab);
+            typeToolSettingsVM.CreateRuleParameters(doc, mt, true);
+            _configurationsFilter = FrameConfigurationsFilterVm.Get();
+
+            // The width tab of the common node stands for the FM type tab.
+            AddTreeNode(treeInfo.CommonSettings, "CommonSettings", new IRuleParameterExtendedProvider[] { commonSettingsVM, typeToolSettingsVM, new CommWindowWidthTab("FM_TYPE") });
+
+            _defaultsFrameInfo.DefaultVerticalStudsInfo.CreateRuleParameters(doc, "", "    ", beamCache, _typesFilter, ct, _eventAggregator, true);
+            _defaultsFrameInfo.DefaultWallOffsetsInfo.CreateRuleParameters(toolSettings, doc, "", "    ");
+            _defaultsFrameInfo.DefaultWallCommonInfo.CreateRuleParameters(doc, "", "    ");
+            _defaultsFrameInfo.DefaultVerticalStudsInfo.PropertyChangedHandler = VerticalStudPropertyChanged;
+            try
+            {
+                RuleParameterExtended rule = _defaultsFrameInfo.DefaultVerticalStudsInfo.RuleParameters.First(x => x.Name == "ruleStudSpacingVM");
+                rule.ValueString = ((VerticalSpacingVM)rule.ValueObject).StudSpacingType.ToString();
+                VerticalStudPropertyChanged(rule, null);
+            }
+            catch { }
+            foreach (RuleParameterExtended param in _defaultsFrameInfo.DefaultWallOffsetsInfo.RuleParameters)
+            {
+                _defaultsFrameInfo.DefaultWallCommonInfo.RuleParameters.Add(param);
+            }
+
+            _filterTypesVm = new FilterTypesVm(_typesFilter, null) { IsVisible = toolSettings.ActivateTypesFilter };
+            _filterTypesVm.CreateCustomJoinRuleParameters(doc, beamCache);
+
+            _plateVmsManager = new PlateVmsManager(doc, _defaultsFrameInfo, _eventAggregator);
+            _plateVmsManager.Create(beamCache, ct, mt, _typesFilter);
+
+            var wallFraming = new List<IRuleParameterExtendedProvider> { _defaultsFrameInfo.DefaultWallCommonInfo, _defaultsFrameInfo.DefaultVerticalStudsInfo };
+            wallFraming.AddRange(_plateVmsManager.GetTabs());
+            wallFraming.Add(_filterTypesVm);
+            wallFraming.Add(instanceToolSettingsVM);
+            AddTreeNode(treeInfo.WallFraming, "WallFraming", wallFraming);
+
+            // Each opening node shows the ranges of its openings and of their joins.
+            AddTreeNode(treeInfo.WindowFraming, "WindowFraming", new IRuleParameterExtendedProvider[] { new CommWindowWidthTab("WindowFraming"), new CommWindowWidthTab("WindowWindowJoin") });
+            AddTreeNode(treeInfo.DoorFraming, "DoorFraming", new IRuleParameterExtendedProvider[] { new CommWindowWidthTab("DoorFraming"), new CommWindowWidthTab("DoorWindowJoin") });
+            AddTreeNode(treeInfo.OpeningFraming, "OpeningFraming", new IRuleParameterExtendedProvider[] { new CommWindowWidthTab("OpeningFraming") });
+
+            lJoinInfoOuter = new LJoinInfoVM(WallJoinType.L, _typesFilter, extendEndsEnabled, _eventAggregator);
+            lJoinInfoOuter.CreateRuleParameters(_defaultsFrameInfo, doc, beamCache, ct);
+            lJoinInfoInternal = new LJoinInfoVM(WallJoinType.LI, _typesFilter, extendEndsEnabled, _eventAggregator);
+            lJoinInfoInternal.CreateRuleParameters(_defaultsFrameInfo, doc, beamCache, ct);
+            AddTreeNode(treeInfo.LConnection, "LConnection", new IRuleParameterExtendedProvider[] { lJoinInfoOuter, lJoinInfoInternal });
+
+            tJoinInfo = new TJoinInfoVM(_typesFilter, extendEndsEnabled, _eventAggregator);
+            tJoinInfo.CreateRuleParameters(_defaultsFrameInfo, doc, beamCache, ct);
+            AddTreeNode(treeInfo.TConnection, "TConnection", new IRuleParameterExtendedProvider[] { tJoinInfo });
+
+            FreeJoinsManager = new FJoinsVmManager();
+            foreach (var joinType in new[] { WallJoinType.F, WallJoinType.FTS, WallJoinType.FS, WallJoinType.FE, WallJoinType.FLE, WallJoinType.FLI, WallJoinType.FTI, WallJoinType.FWS, WallJoinType.FWE })
+            {
+                var fGroup = new FJoinInfoWPF(joinType, _typesFilter, extendEndsEnabled, _eventAggregator);
+                fGroup.CreateRuleParameters(_defaultsFrameInfo, doc, beamCache, ct);
+                FreeJoinsManager.Add(fGroup);
+            }
+            AddTreeNode(treeInfo.FConnection, "FConnection", FreeJoinsManager.ViewModels);
+
+            VJoinsManager = new VJoinsVmManager();
+            foreach (var joinType in new[] { WallJoinType.V, WallJoinType.VI, WallJoinType.VFI, WallJoinType.VFE })
+            {
+                var vGroup = new VJoinInfoWPF(joinType, _typesFilter, extendEndsEnabled, _eventAggregator);
+                vGroup.CreateRuleParameters(_defaultsFrameInfo, doc, beamCache, ct);
+                VJoinsManager.Add(vGroup);
+            }
+            AddTreeNode(treeInfo.VConnection, "VConnection", VJoinsManager.ViewModels);
+
+            _ridgeVmsManager = new RidgeVmsManager(_doc, _defaultsFrameInfo.RidgeSettings, _eventAggregator);
+            _ridgeVmsManager.Create(beamCache, ct, mt);
+            AddTreeNode(treeInfo.Ridge, "Ridge", _ridgeVmsManager.GetTabs());
+
+            // As for a frame, a refresh rebuilds the managers from the configuration's rows.
+            RefreshStandardNoggingManagers = () => { StandartNoggingsManager = CreateNoggingsManager(_defaultsFrameInfo.NoggingsConfiguration, TypeOfNogging.LongNogging, extendEndsEnabled, doc, beamCache, ct, mt); };
+            RefreshVerticalNoggingManagers = () => { VerticalNoggingsManager = CreateNoggingsManager(_defaultsFrameInfo.VerticalNoggingsConfiguration, TypeOfNogging.VerticalNogging, extendEndsEnabled, doc, beamCache, ct, mt); };
+            RefreshStandardNoggingManagers();
+            RefreshVerticalNoggingManagers();
+            VerticalFreeNoggingsManager = CreateNoggingsManager(_defaultsFrameInfo.VerticalFreeNoggingsConfiguration, TypeOfNogging.VerticalFreeNogging, extendEndsEnabled, doc, beamCache, ct, mt);
+            CutOpeningNoggingsManager = CreateNoggingsManager(_defaultsFrameInfo.CutOpeningsConfiguration, TypeOfNogging.CutOpeningsNogging, false, doc, beamCache, ct, mt);
+
+            StandartNoggingsManager.SetTreeNode(AddTreeNode(treeInfo.Nogging, "Nogging", StandartNoggingsManager.ViewModels), null);
+            var verticalNoggings = new List<IRuleParameterExtendedProvider>(VerticalNoggingsManager.ViewModels);
+            verticalNoggings.AddRange(VerticalFreeNoggingsManager.ViewModels);
+            VerticalNoggingsManager.SetTreeNode(AddTreeNode(treeInfo.VerticalNogging, "VerticalNogging", verticalNoggings), null);
+            AddTreeNode(treeInfo.CutOpenings, "CutOpenings", CutOpeningNoggingsManager.ViewModels);
+
+            _bracingInfoVM = new BracingInfoVM(_defaultsFrameInfo.DefaultBracingInfo, _typesFilter, ct, extendEndsEnabled);
+            _bracingInfoVM.CreateRuleParameters(doc, "", beamCache, ct);
+            _bracingCornerInfoVM = new BracingInfoVM(_defaultsFrameInfo.DefaultCornerBracingInfo, _typesFilter, ct, extendEndsEnabled);
+            _bracingCornerInfoVM.CreateRuleParameters(doc, "", beamCache, ct);
+            _bracingGroupInfoVM = new BraceGroupSettingsVM(_defaultsFrameInfo.DefaultBracingGroupSettings, FormShowReason.ModifyTypeConfiguration, _typesFilter, ct, extendEndsEnabled);
+            _bracingGroupInfoVM.CreateRuleParameters(doc, "", beamCache, ct);
+            AddTreeNode(treeInfo.Brace, "Brace", new IRuleParameterExtendedProvider[] { _bracingInfoVM, _bracingCornerInfoVM, _bracingGroupInfoVM });
+
+            ReTriggerBeamTypes(_defaultsFrameInfo);
+            ReInitByConfigurationType(ct);
+        }
+
+        /// <summary>Adds a tree node of the node information's caption and icon, collapsed until the configuration type shows it.</summary>
+        private NameIRuleParameterProviderExtended AddTreeNode(TreeNodeInfoVM nodeInfo, string tag, IEnumerable<IRuleParameterExtendedProvider> tabs)
+        {
+            var node = new NameIRuleParameterProviderExtended(nodeInfo.DisplayName, new ObservableCollectionEx<IRuleParameterExtendedProvider>(tabs), tag, Visibility.Collapsed)
+            {
+                ImageResourceName = nodeInfo.ResourceImage
+            };
+            treeTabs.Add(node);
+            return node;
+        }
+
+        /// <summary>A nogging view-model for each row of noggings of the configuration.</summary>
+        private NoggingInfoVmsManager CreateNoggingsManager(NoggingsConfiguration configuration, TypeOfNogging typeOfNogging, bool extendEndsEnabled,
+            Document doc, BeamTypesCahce beamCache, ConfigurationType ct, StructuralMaterialType mt)
+        {
+            var manager = new NoggingInfoVmsManager();
+            int ind = 1;
+            foreach (NoggingSettings settings in configuration?.Noggings ?? new List<NoggingSettings>())
+            {
+                manager.Add(NoggingVmFactory.CreateStandard(settings, ct, typeOfNogging, ind++, _typesFilter, extendEndsEnabled, doc, _eventAggregator));
+            }
+            manager.CreateRuleParameters(doc, "", beamCache, ct, mt);
+            return manager;
+        }
+
         /// <summary>
         /// Chains to the constructor taking the host type and filter, which always runs first;
         /// _typesFilter and _eventAggregator are used below but never assigned here.

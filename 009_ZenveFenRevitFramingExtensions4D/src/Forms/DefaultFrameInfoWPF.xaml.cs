@@ -100,6 +100,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
         public Action RefreshStandardNoggingManagers = () => { };
         public Action RefreshVerticalNoggingManagers = () => { };
 
+        /// <summary>
+        /// Brings the tree's nodes in line with the tree information: their captions, icons and
+        /// visibility.
+        /// </summary>
+        private void RefreshData() {
+            TreeInfo.SetTo(TreeTabs);
+        }
+
         /// <summary>Shows or hides the types filter tab, as the tool settings turn the filter on or off.</summary>
         private void ShowHideTypesFilterTab(bool show) {
             if (_filterTypesVm != null) _filterTypesVm.IsVisible = show;

@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
@@ -54,6 +55,26 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.VM
         public StudType StudsType { get; set; }
 
         /// <summary>
+        /// Builds the page: the configuration type, the switches that give the common type to all
+        /// studs and to all plates, the common type (group CommonTypeInfoBase) and the plates' type
+        /// (group GroupHorizontalCommonType).
+        /// </summary>
+        public void CreateRuleParameters(Document doc, BeamTypesCahce beamCache, ConfigurationType ct)
+        {
+            RuleParameters = new ObservableCollectionEx<RuleParameterExtended>
+            {
+                RuleParameterExtended.CreateEnumParameter("ruleConfigurationType", Ac.Mui.Localization.GetString("labelConfigurationType"), _settings.ConfigType),
+                RuleParameterExtended.CreateBooleanParameter(UseForAllStudsName, Ac.Mui.Localization.GetString("globalUseForAllFramingElements"), _settings.UseForAllFramingElementsStud),
+                RuleParameterExtended.CreateBooleanParameter(UseForAllPlatesName, Ac.Mui.Localization.GetString("globalUseForAllFramingElements"), _settings.UseForAllFramingElementsPlate)
+            };
+            var familyFilter = GLOBAL_STATE.GetFamilyFilter(doc, ct);
+            var strict = GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct);
+            CreateRuleParameters(RuleParameters, doc, "", beamCache, familyFilter, useTypeFilterStrict: strict, explicitGroupName: CommonGroupName, useExplicitGroup: true);
+            new CommonTypeInfoBaseVM(_settings.HorizontalPlatesTypeInfo, _typesFilter, ct)
+                .CreateRuleParameters(RuleParameters, doc, "", beamCache, familyFilter, useTypeFilterStrict: strict, explicitGroupName: HorizontalGroupName, useExplicitGroup: true);
+        }
+
+        /// <summary>
         /// Locks the shared parameters of an element's page while the switch of its kind (plates
         /// for horizontal elements, studs for the others) is on, and unlocks the editable ones
         /// when it is off;
@@ -94,6 +115,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.VM
             _settings.UseForAllFramingElementsStud = RuleParameters.UpdateBoolean(UseForAllStudsName, _settings.UseForAllFramingElementsStud);
             _settings.UseForAllFramingElementsPlate = RuleParameters.UpdateBoolean(UseForAllPlatesName, _settings.UseForAllFramingElementsPlate);
             UpdateFromRuleParameters(RuleParameters, doc, false, CommonGroupName);
+            new CommonTypeInfoBaseVM(_settings.HorizontalPlatesTypeInfo, _typesFilter, _settings.ConfigType).UpdateFromRuleParameters(RuleParameters, doc, false, HorizontalGroupName);
         }
 
         private void CopyValue(bool horizontal, RuleParameterExtended target, string name)

@@ -28,6 +28,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             CreateFrameEndRuleParameters(doc, beamCache, ct, endSegment.ConnectionConfig, _joinType, frame.GetDefaultFrameInfo(), LJoinTypeInfo, true, isLJoin: true);
         }
 
+        /// <summary>The page of the configuration's L join of this kind: outer, or inner for LI.</summary>
+        public void CreateRuleParameters(DefaultFrameInfo defaultsFrameInfo, Document doc, BeamTypesCahce beamCache, ConfigurationType ct)
+        {
+            var wallFrame = defaultsFrameInfo.DefaultWallFrame;
+            CreateFrameEndRuleParameters(doc, beamCache, ct, _joinType == WallJoinType.LI ? wallFrame.LConnectionConfigInternal : wallFrame.LConnectionConfig,
+                _joinType, defaultsFrameInfo, LJoinTypeInfo, false, isLJoin: true);
+        }
+
         public void UpdateFromRuleParameters(EndFrameSegment endSegment, Document doc)
         {
             UpdateFrameEndRuleParameters();

@@ -27,6 +27,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             CreateFrameEndRuleParameters(doc, beamCache, ct, tJoinInfo.ConnectionConfig, WallJoinType.T, frame.GetDefaultFrameInfo(), TJoinTypeInfo, true, isTJoin: true);
         }
 
+        /// <summary>The page of the configuration's T join.</summary>
+        public void CreateRuleParameters(DefaultFrameInfo defaultsFrameInfo, Document doc, BeamTypesCahce beamCache, ConfigurationType ct)
+        {
+            CreateFrameEndRuleParameters(doc, beamCache, ct, defaultsFrameInfo.DefaultWallFrame.TConnectionConfig, WallJoinType.T, defaultsFrameInfo, TJoinTypeInfo, false, isTJoin: true);
+        }
+
         public void UpdateFromRuleParameters(TJoinInfo tJoinInfo, Document doc)
         {
             UpdateFrameEndRuleParameters();
