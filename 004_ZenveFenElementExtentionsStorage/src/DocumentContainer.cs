@@ -55,6 +55,40 @@ namespace ZenveFen.ElementExtentions
             Doc.Regenerate();
         }
 
+        private SubTransaction _subTransaction;
+
+        /// <summary>Starts a sub-transaction in the document (the active one when none is given).</summary>
+        public void StartSubTransaction(Document doc = null)
+        {
+            _subTransaction = new SubTransaction(doc ?? Doc);
+            _subTransaction.Start();
+        }
+
+        /// <summary>
+        /// Ends the sub-transaction that StartSubTransaction started: commits it, or rolls it back
+        /// when commit is false; then regenerates the document when asked.
+        /// </summary>
+        public void CommitSubTransaction(bool commit = true, bool regenerate = false)
+        {
+            if (_subTransaction == null)
+            {
+                return;
+            }
+            if (commit)
+            {
+                _subTransaction.Commit();
+            }
+            else
+            {
+                _subTransaction.RollBack();
+            }
+            _subTransaction = null;
+            if (regenerate)
+            {
+                RegenerateDocument();
+            }
+        }
+
         public UIApplication UiApp { get; private set; }
 
         public UIDocument UiDoc => UiApp?.ActiveUIDocument;

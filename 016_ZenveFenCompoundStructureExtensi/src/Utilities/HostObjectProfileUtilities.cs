@@ -12,6 +12,9 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
     /// </summary>
     public static class HostObjectProfileUtilities
     {
+        /// <summary>Set by the framing tool while it reads a host's layers.</summary>
+        public static bool IsFramingTool { get; set; }
+
         /// <summary>
         /// The layers of the host's type, from the exterior side inwards. For a wall each layer gets
         /// its centre line: the wall's location line moved towards the exterior or interior to the

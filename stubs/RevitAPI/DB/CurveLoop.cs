@@ -11,6 +11,30 @@ namespace Autodesk.Revit.DB
 
         public static CurveLoop Create(IList<Curve> curves) => new CurveLoop { _curves = curves.ToList() };
 
+        /// <summary>
+        /// The loop offset by the distance, each curve as Curve.CreateOffset moves it about the
+        /// normal; consecutive lines are then cut or stretched to meet where their offsets cross.
+        /// </summary>
+        public static CurveLoop CreateViaOffset(CurveLoop original, double offsetDist, XYZ normal)
+        {
+            List<Curve> moved = original._curves.Select(c => c.CreateOffset(offsetDist, normal)).ToList();
+            int count = moved.Count;
+            var starts = moved.Select(c => c.GetEndPoint(0)).ToList();
+            var ends = moved.Select(c => c.GetEndPoint(1)).ToList();
+            for (int i = 0; i < count; i++)
+            {
+                int next = (i + 1) % count;
+                if (moved[i] is Line a && moved[next] is Line b)
+                {
+                    double cross = a.Direction.CrossProduct(b.Direction).DotProduct(normal);
+                    if (System.Math.Abs(cross) < 1e-9) continue;
+                    double t = (starts[next] - starts[i]).CrossProduct(b.Direction).DotProduct(normal) / cross;
+                    ends[i] = starts[next] = starts[i] + a.Direction * t;
+                }
+            }
+            return Create(moved.Select((c, i) => c is Line ? Line.CreateBound(starts[i], ends[i]) : c).ToList());
+        }
+
         /// <summary>Adds the curve at the end of the loop; it must start where the last one ends.</summary>
         public void Append(Curve curve)
         {

@@ -16,5 +16,9 @@ namespace ZenveFen.CncWood.Utils
 
         public static bool IsLog(this Element element) =>
             BeamAutoParameterFiller.IsLog(element);
+
+        /// <summary>A wooden detail: a structural connection, as the details' naming and filters take them.</summary>
+        public static bool IsDetail(this Element element) =>
+            element?.Category?.Id.IntegerValue == (int)BuiltInCategory.OST_StructConnections;
     }
 }
