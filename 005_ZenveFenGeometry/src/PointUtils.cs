@@ -22,6 +22,13 @@ namespace ZenveFen.Geometry
             return point1.DistanceTo(point2);
         }
 
+        /// <summary>
+        /// The point that lies farthest along both directions together (a box's corner towards
+        /// them); null when there are no points.
+        /// </summary>
+        public static XYZ FindPoint(List<XYZ> points, XYZ direction1, XYZ direction2) =>
+            points?.OrderByDescending(p => p.DotProduct(direction1) + p.DotProduct(direction2)).FirstOrDefault();
+
         /// <summary>How far apart the points lie.</summary>
         public static double GetDistance(this XYZ point1, XYZ point2)
         {

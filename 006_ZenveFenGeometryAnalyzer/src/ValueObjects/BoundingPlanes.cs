@@ -54,6 +54,54 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         public Plane FenceSideOp => Top;
 
+        /// <summary>Whether all six planes are there.</summary>
+        public bool NotEmpty => Left != null && Right != null && Top != null && Bottom != null && Front != null && Back != null;
+
+        /// <summary>The centre line along the length, from the Left plane to the Right plane.</summary>
+        public Curve CenterL => CenterLine(Left, Right, Top, Bottom, Front, Back);
+
+        /// <summary>The centre line along the height, from the Bottom plane to the Top plane.</summary>
+        public Curve CenterH => CenterLine(Bottom, Top, Left, Right, Front, Back);
+
+        private static Curve CenterLine(Plane start, Plane end, Plane a1, Plane a2, Plane b1, Plane b2)
+        {
+            XYZ centre = (a1.Origin + a2.Origin) / 2;
+            centre = centre + b1.Normal * b1.Normal.DotProduct((b1.Origin + b2.Origin) / 2 - centre);
+            XYZ axis = end.Normal;
+            return Line.CreateBound(centre + axis * axis.DotProduct(start.Origin - centre),
+                centre + axis * axis.DotProduct(end.Origin - centre));
+        }
+
+        /// <summary>The eight corners where the end planes, Top or Bottom and Front or Back meet.</summary>
+        public List<XYZ> EndPoints() =>
+            new[] { Left, Right }.SelectMany(e => new[] { Bottom, Top }.SelectMany(h => new[] { Back, Front }
+                .Select(w => IntersectPlanes(e, h, w)))).ToList();
+
+        /// <summary>
+        /// The box around the points square to the frame's directions: Left and Right across
+        /// LeftToRight, Bottom and Top across BottomToTop, Back and Front across the normal (Front
+        /// facing along it); its corners BLP, TLP, TRP, BRP on the Front plane. Null without points
+        /// or vectors.
+        /// </summary>
+        public static BoundingPlanes Create(List<XYZ> points, FrameVectorBase frameVectors)
+        {
+            if (points == null || points.Count == 0 || frameVectors?.Normal == null || frameVectors.LeftToRight == null || frameVectors.BottomToTop == null)
+            {
+                return null;
+            }
+            Plane Bound(XYZ direction) =>
+                Plane.CreateByNormalAndOrigin(direction, points.OrderByDescending(p => p.DotProduct(direction)).First());
+            var bp = new BoundingPlanes(Bound(frameVectors.LeftToRight.Negate()), Bound(frameVectors.LeftToRight),
+                Bound(frameVectors.BottomToTop), Bound(frameVectors.BottomToTop.Negate()),
+                Bound(frameVectors.Normal), Bound(frameVectors.Normal.Negate()));
+            List<XYZ> corners = bp.GetCornerPointsOfPlanesIntersectingPlane(bp.Front);
+            bp.BLP = corners[0];
+            bp.TLP = corners[1];
+            bp.TRP = corners[2];
+            bp.BRP = corners[3];
+            return bp;
+        }
+
         private Plane _startPlaneForDistance;
 
         /// <summary>
