@@ -20,5 +20,7 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         public XYZ TopSide { get; set; }
         public XYZ FenceSide { get; set; }
         public XYZ FenceSideOp { get; set; }
+
+        public PositionVectors Clone() => (PositionVectors)MemberwiseClone();
     }
 }

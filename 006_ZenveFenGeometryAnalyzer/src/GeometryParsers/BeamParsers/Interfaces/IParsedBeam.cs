@@ -41,6 +41,20 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
 
         bool UseBpOriginalGeometry { get; set; }
 
+        /// <summary>
+        /// The bounding planes as first parsed (BPInitial) and as parsed again without a wedge
+        /// detail (BPOriginal), when a wedge cuts the beam.
+        /// </summary>
+        BoundingPlanes BPInitial { get; set; }
+
+        BoundingPlanes BPOriginal { get; set; }
+
+        /// <summary>The beam's faces that lie on each of its bounding planes.</summary>
+        BoundingFaces BF { get; set; }
+
+        /// <summary>The members that meet the beam, with the end of the beam each one meets.</summary>
+        List<ConnectedBeamInfo> ConnectedBeams { get; set; }
+
         /// <summary>The markings found on the beam (empty until they are set), and setting them.</summary>
         List<MarkingInfo> BeamMarkings();
 

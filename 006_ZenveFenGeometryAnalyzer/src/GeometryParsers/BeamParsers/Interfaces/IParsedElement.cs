@@ -14,5 +14,14 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces
         Document Doc { get; }
 
         BoundingPlanes BP { get; set; }
+
+        /// <summary>The outward directions of the element's sides (its saw sides among them).</summary>
+        PositionVectors PV { get; set; }
+
+        /// <summary>
+        /// Its bounding planes as its own position vectors name them, before any adjustment to a
+        /// frame; null when they were not worked out.
+        /// </summary>
+        BoundingPlanes BpByElementPv { get; set; }
     }
 }

@@ -22,6 +22,18 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
 
         public bool UseBpOriginalGeometry { get; set; }
 
+        public BoundingPlanes BPInitial { get; set; }
+
+        public BoundingPlanes BPOriginal { get; set; }
+
+        public PositionVectors PV { get; set; }
+
+        public BoundingPlanes BpByElementPv { get; set; }
+
+        public BoundingFaces BF { get; set; }
+
+        public List<ConnectedBeamInfo> ConnectedBeams { get; set; } = new List<ConnectedBeamInfo>();
+
         public List<MarkingInfo> BeamMarkings() => _beamMarkings;
 
         public void BeamMarkings(List<MarkingInfo> markings) => _beamMarkings = markings ?? new List<MarkingInfo>();
