@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations
 {
@@ -10,26 +10,6 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations
     /// </summary>
     public class JoinedSolidExtractor
     {
-        public List<Solid> Extract(Element e)
-        {
-            var solids = new List<Solid>();
-            GeometryElement geometry = e?.get_Geometry(new Options { ComputeReferences = true });
-            if (geometry == null)
-            {
-                return solids;
-            }
-            foreach (GeometryObject geometryObject in geometry)
-            {
-                if (geometryObject is Solid solid)
-                {
-                    solids.Add(solid);
-                }
-                else if (geometryObject is GeometryInstance geometryInstance)
-                {
-                    solids.AddRange(geometryInstance.GetInstanceGeometry().OfType<Solid>());
-                }
-            }
-            return solids.Where(s => s.Volume > 0).ToList();
-        }
+        public List<Solid> Extract(Element e) => e.GetSolids();
     }
 }
