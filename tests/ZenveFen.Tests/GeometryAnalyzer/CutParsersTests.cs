@@ -11,6 +11,9 @@ using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.Enums;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.BeamParsers;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.BoundingFaceParsers;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.PositionVectorsCalculators;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.PositionVectorsCalculators.PositionVectorsByFrameCorrection;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes;
@@ -281,6 +284,33 @@ namespace ZenveFen.Tests.GeometryAnalyzer
             Assert.Equal(new ICut[] { left, later }, beam.Cuts);
             Assert.Same(right, left.CombinedCut);
             Assert.Null(later.CombinedCut);
+        }
+
+        [Fact]
+        public void BeamParser_NamesTheSawSidesByTheFrame_AndTurnsThemHalfRound()
+        {
+            var frame = new FrameVectorBase { Normal = XYZ.BasisY, LeftToRight = XYZ.BasisX, BottomToTop = XYZ.BasisZ };
+            BeamParser Parser(IPositionVectorsByFrameAdjuster adjuster) => new BeamParser(adjuster)
+            {
+                PositionVectorsCalculatorProvider = new PositionVectorsCalculatorProviderFactory().Provide(),
+                SolidsExtractor = new JoinedSolidExtractor(),
+                BeamFacesCollector = new FaceInfoCollectorWithJoinedFacesCollector(),
+                BoundaryPlanesParser = new BoundingPlanesParser(),
+                BoundaryFacesParserProvider = new BoundingFacesParserProviderFactory(_docH).Provide(),
+                FrameVectors = frame
+            };
+
+            IParsedBeam parsed = Parser(new BeamPositionVectorsByFrameRightAdjuster()).Parse(_beam, Transform.Identity);
+            Assert.True(parsed.BP.FenceSide.Normal.IsAlmostEqualTo(XYZ.BasisY));
+            Assert.True(parsed.BP.TopSide.Normal.IsAlmostEqualTo(XYZ.BasisZ));
+            Assert.Equal(10, parsed.L_by_Solids, 6);
+            Assert.Equal(3, parsed.W_by_Solids, 6);
+            Assert.Single(parsed.BF.GetFacesByPosition(CutPosition.Left));
+            Assert.True(parsed.BpByElementPv.FenceSide.Normal.IsAlmostEqualTo(XYZ.BasisZ.Negate()));
+
+            IParsedBeam turned = Parser(new BeamPositionVectorsByFrameRightAdjusterRotated180()).Parse(_beam, Transform.Identity);
+            Assert.True(turned.BP.FenceSide.Normal.IsAlmostEqualTo(XYZ.BasisY.Negate()));
+            Assert.True(turned.BP.TableSide.Normal.IsAlmostEqualTo(XYZ.BasisZ));
         }
     }
 }
