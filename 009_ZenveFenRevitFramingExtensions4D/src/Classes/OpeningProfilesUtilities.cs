@@ -65,5 +65,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes
             var max = new XYZ(points.Max(x => x.X), points.Max(x => x.Y), points.Max(x => x.Z));
             return new ExtendedOutline(new Outline(min, max), points);
         }
+
+        /// <summary>Records the host edge as one that bounds the opening of the outline (each edge once).</summary>
+        public static void SetStableReference(Element host, ExtendedOutline outline, Edge edge)
+        {
+            var reference = edge?.Reference?.ConvertToStableRepresentation(host.Document);
+            if (reference != null && !outline.StableReferences.Contains(reference))
+            {
+                outline.StableReferences.Add(reference);
+            }
+        }
     }
 }

@@ -32,6 +32,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile
         public SimpleProfileModel Profile { get; set; }
 
         /// <summary>
+        /// The stable representations of the host edges that bound the opening, from which its
+        /// unique id is made where it has any.
+        /// </summary>
+        public List<string> StableReferences { get; set; } = new List<string>();
+
+        /// <summary>
         /// Where an opening of this outline stands, as a window or door does: at the middle of its
         /// bottom edge. Null for an outline without points.
         /// </summary>

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Profile;
@@ -12,7 +14,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// <summary>
         /// An opening found as a hole of the host's profile: its location is the middle of the
         /// outline's bottom, its size that of the outline found in the layer, and its uid is made
-        /// from where it stands, so that it is found again at the next update.
+        /// from the host edges that bound it (or, without them, from where it stands), so that it
+        /// is found again at the next update.
         /// </summary>
         public FrameOpening(ExtendedOutline outline, FamilySymbol framingSymbol, TotalFrame frame, FramingHost frameHost, HostObjectProfileInLayer hostProfile, ProfileCurveModel profileOfOpening)
         {
@@ -22,7 +25,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             XYZ location = outline.GetLocationPoint(fv.BottomToTop, fv.LeftToRight);
             OpeningInfo = new FrameOpeningInfo
             {
-                OpeningUID = string.Format(CultureInfo.InvariantCulture, "ProfileOpening_{0:F4}_{1:F4}_{2:F4}", location.X, location.Y, location.Z),
+                OpeningUID = outline.StableReferences.Any()
+                    ? "ProfileOpening_" + string.Join("_", outline.StableReferences.OrderBy(x => x, StringComparer.Ordinal))
+                    : string.Format(CultureInfo.InvariantCulture, "ProfileOpening_{0:F4}_{1:F4}_{2:F4}", location.X, location.Y, location.Z),
                 LocationPoint = new ZenveFen.Revit.Extentions.Serialization.XYZ(location),
                 ProfileOfOpening = profileOfOpening,
                 ExtendeOutline = outline,

@@ -18,13 +18,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
     {
         #region Beams
 
-        /// <summary>Every member of the opening: headers, sill, their frames, trimmers, kings and cripples.</summary>
-        public List<FamilyInstance> GetAllBeams(Document doc)
+        /// <summary>
+        /// Every member of the opening: headers, sill, their frames, trimmers, kings and cripples;
+        /// the braces of the header and sill, and those of the top support header, where asked.
+        /// </summary>
+        public List<FamilyInstance> GetAllBeams(Document doc, bool getBraceBeams = true, bool getTopSupportBraceBeams = true)
         {
             var result = new List<FamilyInstance>();
-            result.AddRange(GetHeaderAndHeaderFrameBeams(doc, true));
-            result.AddRange(GetTopSupportHeaderBeams(doc));
-            result.AddRange(GetSillAndSillFrameBeams(doc, true));
+            result.AddRange(GetHeaderAndHeaderFrameBeams(doc, getBraceBeams));
+            result.AddRange(GetTopSupportHeaderBeams(doc, getTopSupportBraceBeams));
+            result.AddRange(GetSillAndSillFrameBeams(doc, getBraceBeams));
             result.AddRange(GetTrimerBeams(doc));
             result.AddRange(GetKingBeams(doc));
             result.AddRange(TopTrimmerStudsManager?.GetAllBeams(doc) ?? new List<FamilyInstance>());
