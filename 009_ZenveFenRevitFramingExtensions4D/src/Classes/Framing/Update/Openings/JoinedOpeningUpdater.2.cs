@@ -27,6 +27,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 {
     public partial class JoinedOpeningUpdater : InBetweenBase
     {
+        /// <summary>
+        /// When set, a header between two inner openings gets top trimmers on one side only; off,
+        /// every header of a joined opening gets them on both sides.
+        /// </summary>
+        public static bool PlaceTopTrimmersOnlyOnMostLeftAndRightOpening = false;
+
         private SharedSills GetNewOrUpdatedSharedSills(JoinedFrameOpening jOpening)
         {
             SharedSegmentDatabase sillPool =
@@ -458,6 +464,52 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             catch
             {
 
+            }
+
+            return false;
+        }
+
+        /// <summary>
+        /// The top support headers of the joined opening, made as its headers are (one along each
+        /// shared top segment, the stored pool resized to the needed one and each kept entry
+        /// refreshed), framed with the top support block of the opening that owns the segment.
+        /// </summary>
+        private bool CreateUpdateOpeningTopSupportHeader(JoinedFrameOpening jOpening, StudType studType)
+        {
+            try
+            {
+                var needed = new SharedHeaders();
+                foreach (var item in _calculationModel.CalculateHeaderPool(_doc, studType).SharedSegments)
+                {
+                    var settings = jOpening.GetHeaderConfiguration(item, _frame, _frameHost);
+                    var entry = needed.AddSharedSegment(item, settings, _doc, _frame.CommonWallFrameInfo.FrameV, _frame.GetCurrentLayerWidth());
+                    entry.SetHeaderSettings(new OpeningHeaderSettings
+                    {
+                        CustomConnection = settings.CustommTopSupportHeaderType,
+                        HeaderType = settings.TopSupportHeaderType,
+                        IsSkylightLike = entry.HeaderSettings.IsSkylightLike,
+                        RotateBySlope = entry.HeaderSettings.RotateBySlope
+                    });
+                }
+
+                if (jOpening.TopSupportPool != null && jOpening.TopSupportPool.SharedSegments.Any())
+                {
+                    CreateUpdateOpeningHeader(jOpening, jOpening.TopSupportPool.SharedSegments, needed);
+                    needed = jOpening.TopSupportPool;
+                }
+
+                foreach (var item in needed.SharedSegments)
+                {
+                    CreateUpdateOpeningHeader(jOpening.OpeningUid, studType, item.Header, item);
+                    if (Progress.IsShown && Progress.WasTerminatedByUser)
+                    {
+                        return true;
+                    }
+                }
+                jOpening.TopSupportPool = needed;
+            }
+            catch
+            {
             }
 
             return false;
