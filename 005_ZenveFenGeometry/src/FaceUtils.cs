@@ -139,6 +139,15 @@ namespace ZenveFen.Geometry
                 .All(p => PointUtils.IsPointOnFace(face, p, 1e-6));
         }
 
+        /// <summary>
+        /// True when enough of the curve lies on the face: at least 9 of 11 points evenly along it.
+        /// </summary>
+        public static bool IsOnFaceByNumberOfPoints(this Face face, Curve curve)
+        {
+            return face != null && curve != null &&
+                   Enumerable.Range(0, 11).Count(i => PointUtils.IsPointOnFace(face, curve.Evaluate(i / 10.0, true), 1e-6)) >= 9;
+        }
+
         /// <summary>True when the point lies on the face within the tolerance.</summary>
         public static bool IsOnFace(this Face face, XYZ point, double tolerance)
         {

@@ -6,6 +6,9 @@ namespace ZenveFen.Geometry.Extensions
 {
     public static class CurveExtensions
     {
+        /// <summary>The loop's curves, in order.</summary>
+        public static List<Curve> ConvertToList(this CurveLoop loop) => loop.ToList();
+
         /// <summary>
         /// True when the curve lies on the other one: both of its ends and its middle are on it within
         /// the tolerance.
