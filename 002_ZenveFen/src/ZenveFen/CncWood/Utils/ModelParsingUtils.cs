@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
+using ZenveFen.GeometryAnalyzer.ValueObjects;
 
 namespace ZenveFen.CncWood.Utils
 {
@@ -54,5 +58,39 @@ namespace ZenveFen.CncWood.Utils
             }
             return new XYZ(coordinates[0], coordinates[1], coordinates[2]);
         }
+
+        /// <summary>
+        /// The bounding planes of a frame's main members: Left, Right, Bottom and Top square to the
+        /// frame's LeftToRight and BottomToTop round the corners of the members' solids; Front and
+        /// Back the given planes, with correctFrontAndBackDirections each turned to face away from
+        /// the other. Null without members, planes or vectors.
+        /// </summary>
+        public static BoundingPlanes DefineBoundingPlanesByMainFrame(List<Element> elements, Plane front, Plane back,
+            FrameVectorBase frameVectors, bool correctFrontAndBackDirections)
+        {
+            List<XYZ> points = elements?.SelectMany(e => e.GetSolids()).SelectMany(s => s.Faces.Cast<Face>())
+                .SelectMany(f => f.GetPointsOfFaceEadges()).ToList();
+            BoundingPlanes bp = BoundingPlanes.Create(points, frameVectors);
+            if (bp == null || front == null || back == null)
+            {
+                return null;
+            }
+            if (correctFrontAndBackDirections)
+            {
+                XYZ frontOutwards = (front.Origin - back.Origin).DotProduct(front.Normal) >= 0 ? front.Normal : front.Normal.Negate();
+                front = Plane.CreateByNormalAndOrigin(frontOutwards, front.Origin);
+                back = Plane.CreateByNormalAndOrigin(frontOutwards.Negate(), back.Origin);
+            }
+            bp.Front = front;
+            bp.Back = back;
+            return bp;
+        }
+
+        /// <summary>
+        /// The bounding planes of a planar face square to the frame's vectors, as BoundingPlanes.Create
+        /// gives them round the face's edge points (Front and Back both in the face's plane).
+        /// </summary>
+        public static BoundingPlanes DefineBoundingPlanesForFace(Face face, FrameVectorBase frameVectors) =>
+            face == null ? null : BoundingPlanes.Create(face.GetPointsOfFaceEadges(), frameVectors);
     }
 }
