@@ -3,15 +3,11 @@ using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.CommonControls.UI.ItemsSelection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Revit.WPFStyles.Base;
-using ZenveFen.CncUtils.Model.Config;
 using System.Collections.Generic;
 using ZenveFen.CncUtils.Model.FileNamimg.Providers;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.BimCore.Models.NamingPartInfo;
-using ZenveFen.CncUtils.Model.NamingInfo;
-using ZenveFen.Revit.FramingExtensions4D.Classes.NestingCNC;
 using Autodesk.Revit.DB;
-using ZenveFen.Revit.FramingExtensions4D.Views;
 
 namespace ZenveFen.CncWood.ExporterConfiguration.FileNamings
 {

@@ -8,7 +8,6 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.Cuts;
 using ZenveFen.GeometryAnalyzer.Models;
-using ZenveFen.Ac4Revit2018.Common.Database;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis {
   /// <summary>

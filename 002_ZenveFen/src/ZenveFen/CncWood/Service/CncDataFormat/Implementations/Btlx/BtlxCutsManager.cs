@@ -19,7 +19,6 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.Extensions;
 using Autodesk.Revit.DB;
 using BTLxXml;
 using Face = Autodesk.Revit.DB.Face;

@@ -3,8 +3,6 @@ using ZenveFen.CommonControls.UI.TreeConfiguration.Classes;
 using ZenveFen.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
 using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
-using ZenveFen.CncWood.ExporterConfiguration.Views.Templates;
-using ZenveFen.CncWood.UI.Configuration.FileExportConfiguration.Models.FileNaming;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;

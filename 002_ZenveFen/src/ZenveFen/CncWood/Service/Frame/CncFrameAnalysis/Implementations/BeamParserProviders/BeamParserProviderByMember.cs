@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using ZenveFen.Common.Exceptions;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using ZenveFen.Common.Exceptions;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
