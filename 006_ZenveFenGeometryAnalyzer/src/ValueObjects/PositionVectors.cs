@@ -21,6 +21,9 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         public XYZ FenceSide { get; set; }
         public XYZ FenceSideOp { get; set; }
 
+        /// <summary>The normal of a profile read along these vectors: its front direction.</summary>
+        public XYZ N => Front;
+
         public PositionVectors Clone() => (PositionVectors)MemberwiseClone();
     }
 }

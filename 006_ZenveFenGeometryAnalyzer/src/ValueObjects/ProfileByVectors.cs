@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.GeometryAnalyzer.Analyzers;
 
 namespace ZenveFen.GeometryAnalyzer.ValueObjects
 {
@@ -17,5 +19,25 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         public List<Curve> ContourLoop { get; set; }
 
         public List<List<Curve>> AdditionalInnerClosedLoops { get; set; } = new List<List<Curve>>();
+
+        /// <summary>The directions the profile is read along (Right, Top, and its plane's normal N).</summary>
+        public PositionVectors PV { get; set; }
+
+        /// <summary>The closed loops inside the outer loop (the profile's openings).</summary>
+        public List<List<Curve>> InnerClosedLoops { get; set; } = new List<List<Curve>>();
+
+        /// <summary>The openings and the additional loops together.</summary>
+        public List<List<Curve>> AllInnerClosedLoops => InnerClosedLoops.Concat(AdditionalInnerClosedLoops).ToList();
+
+        /// <summary>
+        /// The outer loop running clockwise (seen with PV.Right to the right and PV.Top up) from
+        /// its lowest point on the left side.
+        /// </summary>
+        public List<Curve> ContourLoopStartingFromLeftSide =>
+            CurvesAnalyzer.MakeCurvesGoClockwiseByLowestLeftPoint(null, ContourLoop, PV.Right, PV.Top, 1e-6);
+
+        /// <summary>The same loop, run the other way round from the same point.</summary>
+        public List<Curve> ContourLoopStartingFromLeftSideCounterclockwise =>
+            Enumerable.Reverse(ContourLoopStartingFromLeftSide).Select(c => c.CreateReversed()).ToList();
     }
 }
