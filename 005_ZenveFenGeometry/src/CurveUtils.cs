@@ -365,6 +365,12 @@ namespace ZenveFen.Geometry
             return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0))).All(x => x);
         }
 
+        /// <summary>The same within the tolerance; the document is where a check would draw, and nothing is drawn.</summary>
+        public static bool CheckIfLoopIsClosed(this List<Curve> curves, Document doc, double tolerance)
+        {
+            return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0), tolerance)).All(x => x);
+        }
+
         public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
         {
             if (!(curve is Line))

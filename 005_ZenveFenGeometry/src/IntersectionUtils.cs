@@ -146,6 +146,9 @@ namespace ZenveFen.Geometry
             return lines.SelectMany(other => GetIntersectPointsReal(line, other)).ToList();
         }
 
+        /// <summary>The same; the document is where a check would draw, and nothing is drawn.</summary>
+        public static List<XYZ> FindLineIntersectionsReal(Line line, List<Line> lines, Document doc) => FindLineIntersectionsReal(line, lines);
+
         /// <summary>
         /// Every point where the two curves meet; none when they do not.
         /// </summary>

@@ -79,6 +79,9 @@ namespace ZenveFen.Geometry.Extensions
             return vector.DotProduct(normal.CrossProduct(direction)) > 0;
         }
 
+        /// <summary>The same, as seen from the side that the plane faces.</summary>
+        public static bool IsOnLeft(this XYZ vector, XYZ direction, Plane plane) => vector.IsOnLeft(direction, plane.Normal);
+
         /// <summary>
         /// How far the point lies from the plane; signed, the distance takes the sign given for the
         /// side it lies on (inFrontSign where the normal points, behindSign behind the plane).

@@ -148,7 +148,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
             return "";
         }
 
-        public string GenerateMaterialName(Element element, string defaultName)
+        public string GenerateMaterialName(Element element, string defaultName = null)
         {
             var retVal = "";
             try
@@ -181,7 +181,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         /// Same contract as GenerateMaterialName. A null element, a null rule, an exception or a
         /// blank result all return defaultName.
         /// </summary>
-        public string GenerateMemberTypeName(Element element, string defaultName)
+        public string GenerateMemberTypeName(Element element, string defaultName = null)
         {
             var retVal = "";
             try
@@ -209,7 +209,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         /// <summary>
         /// Same contract as GenerateMaterialName, applied to the member type id rule.
         /// </summary>
-        public string GenerateMemberTypeIdName(Element element, string defaultName)
+        public string GenerateMemberTypeIdName(Element element, string defaultName = null)
         {
             var retVal = "";
             try
