@@ -145,15 +145,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         }
 
         /// <summary>
-        /// Any command type other than CounterCutExcluded falls back to the PSG start cut.
+        /// Any command type other than PAF (the counter cut) falls back to the PSG start cut.
         /// </summary>
         internal static ComponentOperation CreateStartOperationRef(TrimmingOperationType commandType, int referenceSide=2)
         {
             switch (commandType)
             {
-                case TrimmingOperationType.StartingCur:
+                case TrimmingOperationType.PSG:
                     return CreateStartCutOperation(referenceSide);
-                case TrimmingOperationType.CounterCutExcluded:
+                case TrimmingOperationType.PAF:
                     return CreateCountersingCutOperation(referenceSide);
             }
             return CreateStartCutOperation(referenceSide);
@@ -1035,7 +1035,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     {
                         var doc = parsedBeam.ParsedBeam.E.Document;
                         var GCodeList = new List<ComponentOperation>();
-                        GCodeList.Add(CreateStartOperationRef(TrimmingOperationType.CounterCutExcluded,referenceSide));
+                        GCodeList.Add(CreateStartOperationRef(TrimmingOperationType.PAF,referenceSide));
 
                         ComponentOperation mp = new ComponentOperation();
                         mp.OperationType = ComponentOperationType.MP;

@@ -530,7 +530,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
                     case LayerDesignationType.MainFrame:
                         configItem = frameAnalyzerConfig.AdvancedConfig.ElementIdNameSettings.ConfigItems.Find(x => x.HostLayerType == ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.HostNamingLayerType.MainFrame);
-                        if (configItem.NameType != ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCPartNameAndNumber)
+                        if (configItem.NameType != ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCMark)
                         {
                             string newName = GetNameByElementIdNameType(configItem.NameType, c, frameAnalyzerConfig);
                             if (!string.IsNullOrWhiteSpace(newName))
@@ -541,7 +541,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         break;
                     case LayerDesignationType.SecondaryFrame:
                         configItem = frameAnalyzerConfig.AdvancedConfig.ElementIdNameSettings.ConfigItems.Find(x => x.HostLayerType == ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.HostNamingLayerType.LocalFrame);
-                        if (configItem.NameType != ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCPartNameAndNumber)
+                        if (configItem.NameType != ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCMark)
                         {
                             string newName = GetNameByElementIdNameType(configItem.NameType, c, frameAnalyzerConfig);
                             if (!string.IsNullOrWhiteSpace(newName))
@@ -613,7 +613,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 			if (nameType != ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.None)
 			{
 				Element e = null;
-				if (nameType == ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.MaterialTypeName)
+				if (nameType == ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.MaterialName)
 				{
 					if (c.Part != null)
 					{
@@ -640,7 +640,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 				{
 					switch (nameType)
 					{
-						case ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCPartNameAndNumber:
+						case ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.CNCMark:
 							StringBuilder sb = new StringBuilder();
 							if (frameAnalyzerConfig.ExportConfig.IncludeCNCPartName)
 							{
@@ -662,7 +662,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 								c.MarkingLabel = retName0;
 							}
 							return retName0;
-						case ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.MaterialTypeName:
+						case ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.ElementIdNameType.MaterialName:
 							if (c.ParsedBeamI != null)
 							{
 								c.MarkingLabel = e.Name;
