@@ -104,7 +104,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
         }
 
         /// <summary>Where the split's plane crosses the line (distance from its start), with the split; null outside its ends.</summary>
-        private static Tuple<double, SegmentSplitInfo, bool> Cut(Line line, SegmentSplitInfo split, bool isTJoin)
+        internal static Tuple<double, SegmentSplitInfo, bool> Cut(Line line, SegmentSplitInfo split, bool isTJoin)
         {
             var plane = split.SplitPlane.FramePlane;
             double along = plane.Normal.DotProduct(line.Direction);
@@ -120,7 +120,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
             return Tuple.Create(distance, split, isTJoin);
         }
 
-        private static void SplitBeam(Document doc, FramingBeam beam, Line line, List<Tuple<double, SegmentSplitInfo, bool>> cuts)
+        internal static void SplitBeam(Document doc, FramingBeam beam, Line line, List<Tuple<double, SegmentSplitInfo, bool>> cuts)
         {
             var existing = beam.SplittedBeams ?? new List<FramingBeam>();
             var pieces = new List<FramingBeam>();

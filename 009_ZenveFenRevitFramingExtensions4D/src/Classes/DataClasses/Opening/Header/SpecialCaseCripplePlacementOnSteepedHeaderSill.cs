@@ -33,7 +33,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Header
         /// the width of the last header or sill item with a positive count. Example: stud 0.15 and
         /// item 0.1 give 0.125, minus 0.0001 gives 0.1249. Any failure leaves the sum built so far.
         /// </summary>
-        private double GetLengthenDistance(TotalFrame frame, FrameOpening fOpening, Document doc, bool isHeader)
+        internal static double GetLengthenDistance(TotalFrame frame, FrameOpening fOpening, Document doc, bool isHeader)
         {
             var result = 0.0;
 

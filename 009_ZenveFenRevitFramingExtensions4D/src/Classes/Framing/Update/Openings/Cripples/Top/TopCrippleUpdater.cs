@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
@@ -131,6 +133,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             }
             beam.SetCenterAndOtherCommonParameters(frame.GetCreateBeamData(), false);
             OpeningUpdater.OverlayManagerSingelton?.Add(beam, StudType.TopCrippleStud, openingUid);
+        }
+
+        /// <summary>
+        /// Where a cripple that rises from the point starts on the opening's header frame: the
+        /// nearest point of the frame straight below or above it, kept as the beam's start join.
+        /// Nothing (null) when the opening has no header frame or the frame lies not across it.
+        /// </summary>
+        public static PointAndElement GetStartIntersectionWithHeaderFrameIfNeeded(Document doc, FrameOpening fOpening, XYZ studAttachPoint,
+            FrameVectorBase fv, FramingBeam framingBeam, SharedSegmentAndHeader header, string openingUid, TotalFrame frame)
+        {
+            var start = fOpening?.HeaderFrame?.GetIntersection(fOpening, fv, doc, studAttachPoint, false, frame);
+            if (start != null && framingBeam != null)
+            {
+                framingBeam.JoinstoOnStart = start;
+            }
+            return start;
         }
     }
 }
