@@ -39,9 +39,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
         ConnectedLayerOppositeSideCenter = 8,
 
         /// <summary>
-        /// No fixed position: the item is placed by its alignment. The next free value is 10.
+        /// No fixed position: the item is placed by its alignment.
         /// </summary>
         [LocalizationKeyAttribute("globalCaptionNone", "None")]
-        None = 9
+        None = 9,
+
+        /// <summary>
+        /// At the left of the member; between ridges it counts with the right side's members. The
+        /// next free value is 11.
+        /// </summary>
+        [LocalizationKeyAttribute("globalCaptionLeft", "Left")]
+        Left = 10
     }
 }
