@@ -27,7 +27,6 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Features;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.VerticalFreeNoggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Utilities;
 
