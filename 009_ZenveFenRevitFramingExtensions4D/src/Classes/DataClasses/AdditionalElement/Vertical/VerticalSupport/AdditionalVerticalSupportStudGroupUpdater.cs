@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical.VerticalSupport
 {
@@ -19,6 +20,30 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
         public AdditionalVerticalSupportStudGroupUpdater(FramingUpdater framingUpdater)
         {
             _framingUpdater = framingUpdater;
+        }
+
+        /// <summary>
+        /// Old stud families take their start angle at the bottom face whichever way the stud was
+        /// drawn: a stud drawn from its top down gets its start and end slope angles swapped.
+        /// </summary>
+        public static void FixOldAdditionalStudFamilyStartEndAngleSituation(TotalFrame frame, Element beam)
+        {
+            var line = (beam?.Location as LocationCurve)?.Curve as Line;
+            var bottomToTop = frame?.CommonWallFrameInfo?.FrameV?.BottomToTop;
+            if (line == null || bottomToTop == null || line.Direction.DotProduct(bottomToTop) >= 0)
+            {
+                return;
+            }
+            var start = FramingParameterUtils.GetParameterValueAsDoubleNotNullable(beam, GLOBAL_PARAMETERS.SLOPE_START);
+            var end = FramingParameterUtils.GetParameterValueAsDoubleNotNullable(beam, GLOBAL_PARAMETERS.SLOPE_END);
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_START, end);
+            FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.SLOPE_END, start);
+        }
+
+        /// <summary>The same for a stud of the frame that is not an added one (a T join's).</summary>
+        public static void FixOldAdditionalStudFamilyStartEndAngleSituationNonAdditionsStud(TotalFrame frame, Element beam)
+        {
+            FixOldAdditionalStudFamilyStartEndAngleSituation(frame, beam);
         }
 
         public void UpdateSupportStuds(List<OrientedXYZBox> openingBoxes,
