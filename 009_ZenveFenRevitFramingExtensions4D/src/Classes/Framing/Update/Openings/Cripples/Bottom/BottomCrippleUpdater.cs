@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
@@ -27,6 +30,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
         private readonly double _bottomOffset;
         private readonly bool _alignWithStuds;
         private readonly CustomConnectionBase _block;
+        private readonly FamilySymbol _crippleSymbol;
 
         public BottomCrippleUpdater(WallFramingManager frameManager, FrameOpening fOpening, IProfileIntersectionProvider intersectManager,
             CrippleStudManager manager, string openingUid, double bottomOffset, bool alignWithStuds, List<VerticalFrameSegment> studSegments,
@@ -38,6 +42,53 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             _bottomOffset = bottomOffset;
             _alignWithStuds = alignWithStuds;
             _block = block;
+        }
+
+        /// <summary>
+        /// An updater of single bottom cripples (those at the sides of side cut-out openings), laid
+        /// with the symbol given.
+        /// </summary>
+        public BottomCrippleUpdater(FramingHost frameHost, TotalFrame frame, FrameOpening fOpening, IProfileIntersectionProvider intersectManager,
+            Level level, FamilySymbol crippleSymbol)
+            : base(null, null, frameHost, frame, fOpening, intersectManager, level)
+        {
+            _crippleSymbol = crippleSymbol;
+            _openingUid = fOpening?.OpeningInfo?.OpeningUID;
+        }
+
+        public static BottomCrippleUpdater GetBottomCrippleUpdater(FramingHost frameHost, TotalFrame frame, FrameOpening fOpening,
+            IProfileIntersectionProvider intersectManager, Level level, FamilySymbol crippleSymbol)
+        {
+            return new BottomCrippleUpdater(frameHost, frame, fOpening, intersectManager, level, crippleSymbol);
+        }
+
+        /// <summary>
+        /// The line of a single bottom cripple under the point on the opening's bottom: from the
+        /// frame's profile below up to the underside of the sill's beams (the bottom offset under
+        /// the opening where there are none); the end point moved to its top. It meets nothing at an
+        /// angle and is not extended. No line where the frame leaves no length below.
+        /// </summary>
+        public Line GetBottomCrippleInsertLine(VerticalFrameSegment segment, SharedSegmentAndSill sill, string openingUid, XYZ bottomToTop,
+            double bottomOffset, int index, XYZ pointOnOpeningBottom, ref double angle, ref XYZ endPoint, ref double extensionOnEnd,
+            out PointAndElement pointAndElement)
+        {
+            pointAndElement = null;
+            angle = 0;
+            extensionOnEnd = 0;
+            var line = GetCrippleLine(pointOnOpeningBottom, _frame.CommonWallFrameInfo.FrameV, bottomOffset);
+            if (line != null)
+            {
+                endPoint = line.GetEndPoint(1);
+            }
+            return line;
+        }
+
+        public FamilyInstance CreateUpdateBottomCrippleBeam(CrippleStudManager manager, VerticalFrameSegment segment, SharedSegmentAndSill sill,
+            XYZ leftToRight, string openingUid, int index, Line insertLine, double angle, double extensionOnEnd,
+            Action<FamilyInstance, FramingBeam> afterCreateBeam)
+        {
+            return Top.TopCrippleUpdater.PlaceCrippleBeam(_frame, _frameHost, _frameHostLevel, segment, index, insertLine, _crippleSymbol, openingUid,
+                afterCreateBeam, StudType.BottomCripleStud);
         }
 
         public void CreateUpdateBottomCrippleStuds(bool headerFrameExists)
@@ -86,7 +137,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             }
             var fv = _frame.CommonWallFrameInfo.FrameV;
             var lines = distancesAlongSill
-                .Select(d => GetCrippleLine(sillLine.GetEndPoint(0) + sillLine.Direction * d, fv))
+                .Select(d => GetCrippleLine(sillLine.GetEndPoint(0) + sillLine.Direction * d, fv, _bottomOffset))
                 .Where(x => x != null).ToList();
 
             _manager.ClearNonFirstLeftSegments(_doc);
@@ -124,13 +175,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
         /// From where the frame's profile is met below the point up to the underside of the sill's
         /// beams (the bottom offset under the opening where there are none); null without length.
         /// </summary>
-        private Line GetCrippleLine(XYZ pointOnOpeningBottom, GeometryAnalyzer.ValueObjects.FrameVectorBase fv)
+        private Line GetCrippleLine(XYZ pointOnOpeningBottom, GeometryAnalyzer.ValueObjects.FrameVectorBase fv, double bottomOffset)
         {
             var heights = (_fOpening.GetSillBeams(_doc) ?? new List<FamilyInstance>())
                 .Select(x => x?.get_BoundingBox(null)).Where(x => x != null)
                 .SelectMany(box => new[] { box.Min, box.Max })
                 .Select(corner => (corner - pointOnOpeningBottom).DotProduct(fv.BottomToTop)).ToList();
-            var top = pointOnOpeningBottom + fv.BottomToTop * (heights.Any() ? heights.Min() : -_bottomOffset);
+            var top = pointOnOpeningBottom + fv.BottomToTop * (heights.Any() ? heights.Min() : -bottomOffset);
             _intersectManager.ProvideIntersection(_doc, top, fv.BottomToTop, out XYZ bottom, out XYZ _);
             if (bottom == null || (top - bottom).DotProduct(fv.BottomToTop) <= 1e-6)
             {

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
@@ -104,11 +105,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
         }
 
         /// <summary>
-        /// The segment's beam at the index put on the line (made where it is missing, left where it
-        /// is locked) and told to the opening overlay as a top cripple.
+        /// The segment's beam at the index put on the line (made where it is missing, when it is
+        /// made handed with its framing beam to afterCreateBeam; left where it is locked, and then
+        /// none is given back) and told to the opening overlay as a cripple of the stud type (a top
+        /// cripple by default).
         /// </summary>
-        public static void PlaceCrippleBeam(TotalFrame frame, FramingHost frameHost, Level level, VerticalFrameSegment segment, int index,
-            Line line, FamilySymbol symbol, string openingUid)
+        public static FamilyInstance PlaceCrippleBeam(TotalFrame frame, FramingHost frameHost, Level level, VerticalFrameSegment segment, int index,
+            Line line, FamilySymbol symbol, string openingUid, Action<FamilyInstance, FramingBeam> afterCreateBeam = null,
+            StudType studType = StudType.TopCrippleStud)
         {
             var doc = frameHost.Document;
             var framingBeam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index];
@@ -116,7 +120,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
             var beam = framingBeam.GetBeam(doc) as FamilyInstance;
             if (beam != null && beam.IsBeamLocked())
             {
-                return;
+                return null;
             }
             if (beam != null)
             {
@@ -127,12 +131,46 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
                 beam = BeamCreator.CreateBeam(frame.GetCreateBeamData(), frameHost.UniqueId, doc, symbol, level, line, disallowJoins, false, openingUid);
                 if (beam == null)
                 {
-                    return;
+                    return null;
                 }
                 segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index] = new FramingBeam(beam, framingBeam, "");
+                afterCreateBeam?.Invoke(beam, segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index]);
             }
             beam.SetCenterAndOtherCommonParameters(frame.GetCreateBeamData(), false);
-            OpeningUpdater.OverlayManagerSingelton?.Add(beam, StudType.TopCrippleStud, openingUid);
+            OpeningUpdater.OverlayManagerSingelton?.Add(beam, studType, openingUid);
+            return beam;
+        }
+
+        /// <summary>
+        /// An updater of single top cripples (those at the sides of side cut-out openings), laid
+        /// with the symbol given and kept in the manager's segments.
+        /// </summary>
+        public TopCrippleUpdater(FramingHost frameHost, TotalFrame frame, FrameOpening fOpening, IProfileIntersectionProvider intersectManager,
+            Level level, FamilySymbol crippleSymbol, CrippleStudManager manager)
+            : base(null, null, frameHost, frame, fOpening, intersectManager, level)
+        {
+            _crippleSymbol = crippleSymbol;
+            _manager = manager;
+            _openingUid = fOpening?.OpeningInfo?.OpeningUID;
+        }
+
+        public static TopCrippleUpdater GetTopCrippleUpdater(FramingHost frameHost, TotalFrame frame, FrameOpening fOpening,
+            IProfileIntersectionProvider intersectManager, Level level, FamilySymbol crippleSymbol, SharedSegmentAndHeader header,
+            CrippleStudManager manager)
+        {
+            return new TopCrippleUpdater(frameHost, frame, fOpening, intersectManager, level, crippleSymbol, manager);
+        }
+
+        /// <summary>Where a cripple runs up from a point on the opening's top, over the header's beams (or the top offset given).</summary>
+        public TopCrippleInsertLineProvider GetLineProvider(string openingUid, double topOffset)
+        {
+            return new TopCrippleInsertLineProvider(new TopCrippleSegmentsCalculator(_fOpening, _frame, _intersectManager, _doc, topOffset));
+        }
+
+        public FamilyInstance CreateUpdateTopCrippleBeam(VerticalFrameSegment segment, int index, ref Line insertLine, string openingUid,
+            Action<FamilyInstance, FramingBeam> afterCreateBeam)
+        {
+            return PlaceCrippleBeam(_frame, _frameHost, _frameHostLevel, segment, index, insertLine, _crippleSymbol, openingUid, afterCreateBeam);
         }
 
         /// <summary>
