@@ -518,11 +518,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.ROOF_SLOPE, GetSlope(element, fv, true));
         }
 
-        internal static void SetRoofSlope(this Element beam, VerticalFrameSegment segment, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, bool attachesToTop = true, ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useNewDetection = true)
+        internal static void SetRoofSlope(this Element beam, VerticalFrameSegment segment, TotalFrame frame, ExtendEndsData extendEndsSettings, bool attacesToBottom, bool attachesToTop = true, ProfileSegment externalElementConnectingOnTop = null, ProfileSegment externalElementConnectingOnBottom = null, bool setTopBottomSlopeWithMinusSign = false, bool miterEnds = false, bool useEnzap = true, bool isCripple = false, bool forceAndRemoveRoofSlope = false, bool dontSetXYProjectionStartAndEnd = false, ProfileSegment topChordConnectionFromHere = null, ProfileSegment topChordConnectionFromOpposite = null, bool isRotate90 = false)
         {
             try
             {
-                SetRoofSlope(beam, frame, extendEndsSettings, attacesToBottom, segment.BottomUID, attachesToTop, segment.TopUID, externalElementConnectingOnTop, externalElementConnectingOnBottom, setTopBottomSlopeWithMinusSign, miterEnds, useNewDetection);
+                // The XY projections (the _SF slopes) keep their values when asked; a chord connecting on top stands for the top element;
+                // a beam rotated by 90 takes its slopes with the minus sign; a cripple, or a forced call, takes no attached roof slope.
+                var projections = dontSetXYProjectionStartAndEnd ? new[] { GLOBAL_PARAMETERS.SLOPE_START_ON_Z_PLANE, GLOBAL_PARAMETERS.SLOPE_END_ON_Z_PLANE }.Select(x => Tuple.Create(x, FramingParameterUtils.GetParameterValueAsDoubleNotNullable(beam, x))).ToArray() : new Tuple<string, double>[0];
+                SetRoofSlope(beam, frame, extendEndsSettings, attacesToBottom, segment.BottomUID, attachesToTop, segment.TopUID, topChordConnectionFromHere ?? topChordConnectionFromOpposite ?? externalElementConnectingOnTop, externalElementConnectingOnBottom, setTopBottomSlopeWithMinusSign || isRotate90, miterEnds, useEnzap);
+                foreach (var projection in projections)
+                {
+                    FramingParameterUtils.SetParameterValue(beam, projection.Item1, projection.Item2);
+                }
+                if (isCripple || forceAndRemoveRoofSlope)
+                {
+                    FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROOF_SLOPE2, 0);
+                }
             }
             catch
             {
@@ -1524,16 +1535,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
             FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.START_FLANGE, connectedElementsB);
         }
-        public static void SetStartData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
+        public static void SetStartData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation = true, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false, bool setAngles = true, bool setSlope = false, bool setVertical = false, bool setCut = true, bool setOffset = true)
         {
             try
             {
                 // With the orientation check the flange is computed even for a null element,
                 // giving 0.
-                if (connectsTo != null || checkConnectionOrientation)
+                // Each part only where asked: the angles (flange and tf), the slope (the rim slope along the member joined),
+                // the vertical (the extension), the cut offset and the offset.
+                if (setAngles && (connectsTo != null || checkConnectionOrientation))
                 {
                     var flange = CalculateFlange(beam, connectsTo, checkConnectionOrientation);
                     SetStartFlange(beam, flange, setMinusFlange);
+                }
+                if (setSlope && connectsTo?.GetLocationCurveCurve() is Curve curve)
+                {
+                    SetStartRimSlope(beam, curve.GetVectorOfCurve().SlopeAngle());
                 }
                 // A non-short-circuit & is used here. Both operands are plain booleans, so the
                 // result is the same as &&.
@@ -1545,12 +1562,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             catch
             {
             }
-            SetStartTF(beam, connectsTo);
-            SetStartOffset(beam, connectsTo, setZerosIfNoConnectingElement);
-            SetStartCutOffset(beam, connectsTo, setZerosIfNoConnectingElement);
+            if (setAngles) SetStartTF(beam, connectsTo);
+            if (setOffset) SetStartOffset(beam, connectsTo, setZerosIfNoConnectingElement);
+            if (setCut) SetStartCutOffset(beam, connectsTo, setZerosIfNoConnectingElement);
             // The extension is computed from the joined element only when requested or in the
             // steel tool. Otherwise it is reset to zero.
-            if (setExtension || GLOBAL_STATE.IsSteelTool())
+            if (setExtension || setVertical || GLOBAL_STATE.IsSteelTool())
             {
                 SetStartExtension(beam, connectsTo, setZerosIfNoConnectingElement);
             }
@@ -1599,27 +1616,49 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             SetEndExtension(beam, connectsTo);
         }
 
-        public static void SetEndData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false)
+        public static void SetEndData(this Element beam, FamilyInstance connectsTo, bool checkConnectionOrientation = true, bool setFlangeToZeroIfNotConnectingElement = false, bool setZerosIfNoConnectingElement = false, bool setMinusFlange = false, bool setExtension = false, bool setAngles = true, bool setSlope = false, bool setVertical = false, bool setCut = true, bool setOffset = true)
         {
-            if (connectsTo != null || checkConnectionOrientation)
+            if (setAngles && (connectsTo != null || checkConnectionOrientation))
             {
                 var flange = CalculateFlange(beam, connectsTo, checkConnectionOrientation);
                 SetEndFlange(beam, flange, setMinusFlange);
+            }
+            if (setSlope && connectsTo?.GetLocationCurveCurve() is Curve curve)
+            {
+                SetEndRimSlope(beam, curve.GetVectorOfCurve().SlopeAngle());
             }
             if (connectsTo == null & setFlangeToZeroIfNotConnectingElement)
             {
                 SetEndFlange(beam, 0);
             }
-            SetEndOffset(beam, connectsTo, setZerosIfNoConnectingElement);
-            SetEndCutOffset(beam, connectsTo, setZerosIfNoConnectingElement);
-            SetEndTF(beam, connectsTo);
-            if (setExtension || GLOBAL_STATE.IsSteelTool())
+            if (setOffset) SetEndOffset(beam, connectsTo, setZerosIfNoConnectingElement);
+            if (setCut) SetEndCutOffset(beam, connectsTo, setZerosIfNoConnectingElement);
+            if (setAngles) SetEndTF(beam, connectsTo);
+            if (setExtension || setVertical || GLOBAL_STATE.IsSteelTool())
             {
                 SetEndExtension(beam, connectsTo, setZerosIfNoConnectingElement);
             }
             else
             {
                 SetEndExtension(beam, null, true);
+            }
+        }
+
+        /// <summary>The beam's parameters of one end (named "Start ..." or "End ...") take the values of the source's same parameters.</summary>
+        public static void CopyParameters(this Element beam, Element source, bool start)
+        {
+            if (beam == null || source == null)
+            {
+                return;
+            }
+            var names = beam.Parameters.Cast<Parameter>().Where(x => !x.IsReadOnly && x.Definition?.Name?.StartsWith(start ? "Start " : "End ") == true).Select(x => x.Definition.Name).ToList();
+            foreach (var name in names)
+            {
+                var value = ParameterUtils.GetParameterValue(source, name);
+                if (value != null)
+                {
+                    FramingParameterUtils.SetParameterValue(beam, name, value);
+                }
             }
         }
 
