@@ -70,16 +70,11 @@ using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Extend;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes.Service;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator.BetweenOpenings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningTypes.Nested.RelatedNonSideOpenings;
-using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details.VerticalHoles;
 using Autodesk.Revit.DB.ExtensibleStorage;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Dialogs.VerticalHoles;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 {
