@@ -317,7 +317,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 {
                     // For facade configurations, the host's openings are joined before the wall is
                     // framed.
-                    if (defaultSettings.DefaultCommonFramingSettings.ConfigType == MaterialConfigType.FacadeConfig)
+                    if (defaultSettings.DefaultCommonFramingSettings.ConfigType == DataClasses.DefaultConfig.Config.ConfigurationType.PerimetersAndOpenings)
                     {
                         JoinedOpeningManager.AutoJoinFrameHostOpenings(frameHost, _uiDoc);
                     }

@@ -342,7 +342,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     // visibility, dimensions, grid annotations and templates.
                     existingViews = CollectorUtils.GetAllAssemblyViews(AssemblyInstance);
 
-                    CreateUpdate.UpdateAssembly.ApplyVisibilityForViews(AssemblyWithFrames, assemblyViewsConfig,
+                    CreateUpdate.UpdateAssembly.ApplyVisibilityForViews(new AssemblyAndFramesInAssembly(AssemblyInstance, AssemblyWithFrames.FrameHostAndFrames.FirstOrDefault()), assemblyViewsConfig,
                         assemblyDoc, existingViews);
 
                     ViewDimensionsUpdater.CreateViewDimensions<View, Element>(allBeams, assemblyMembers, conf, existingViews,
