@@ -281,7 +281,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// allowArcFrameHosts is false, the whole result is an empty list, not only that stud's
         /// entry.
         /// </summary>
-        public static List<FrameHostAndStudsWithFrame> GetSelectedStudsWithFramePairs(UIDocument uiDoc, ISelectionFilter studFilter = null, string promptCaption = "", Func<TotalFrame, Element, bool> belongsToFramePredicate = null, bool allowArcFrameHosts = false, bool allowPreselectedElements = true)
+        public static List<FrameHostAndStudsWithFrame> GetSelectedStudsWithFramePairs(UIDocument uiDoc, ISelectionFilter studFilter = null, string promptCaption = "", Func<TotalFrame, Element, bool> belongsToFramePredicate = null, bool allowArcFrameHosts = false, bool allowPreselectedElements = true, bool associatedElementsRemove = false)
         {
             List<FrameHostAndStudsWithFrame> frameHostAndStudsWithFrames = new List<FrameHostAndStudsWithFrame>();
 
@@ -356,6 +356,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             }
             catch
             {
+            }
+
+            // With associatedElementsRemove the studs gathered into frames leave the selection.
+            if (associatedElementsRemove)
+            {
+                var associated = frameHostAndStudsWithFrames.SelectMany(x => x.StudsInFrames).SelectMany(x => x.Item1).Select(x => x.Id).ToList();
+                uiDoc.Selection.SetElementIds(uiDoc.Selection.GetElementIds().Where(x => !associated.Contains(x)).ToList());
             }
 
             return frameHostAndStudsWithFrames;

@@ -154,7 +154,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
                 return false;
             }
 
-            if (joinDefinitionItems[currentIndex].JoinItemDefinition.Position == WallPosition.Outside)
+            if (joinDefinitionItems[currentIndex].JoinItemDefinition.Position == JoinItemPossition.ConnectedLayerOppositeSideCenter)
             {
                 return true;
             }
@@ -182,7 +182,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
                 return false;
             }
 
-            if (joinDefinitionItems[currentIndex + 1].JoinItemDefinition.Position == WallPosition.Outside && joinDefinitionItems[currentIndex + 1].JoinItemDefinition.Position == WallPosition.Outside)
+            if (joinDefinitionItems[currentIndex + 1].JoinItemDefinition.Position == JoinItemPossition.ConnectedLayerOppositeSideCenter && joinDefinitionItems[currentIndex + 1].JoinItemDefinition.Position == JoinItemPossition.ConnectedLayerOppositeSideCenter)
             {
                 bool cannot = (joinDefinitionItems[currentIndex + 1].JoinItemDefinition.AllignType == JoinItemAllignType.AttachToPrevious || joinDefinitionItems[currentIndex + 1].JoinItemDefinition.AllignType == JoinItemAllignType.JoinWithPrevious);
                 if (cannot)
@@ -204,7 +204,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         /// </summary>
         public static bool CanHaveNone(ObservableCollectionEx<CustomJoinItemWithType> joinDefinitionItems, int currentIndex)
         {
-            if (currentIndex == 0 || joinDefinitionItems[currentIndex].JoinItemDefinition.Position != WallPosition.Outside)
+            if (currentIndex == 0 || joinDefinitionItems[currentIndex].JoinItemDefinition.Position != JoinItemPossition.ConnectedLayerOppositeSideCenter)
             {
                 return true;
             }
