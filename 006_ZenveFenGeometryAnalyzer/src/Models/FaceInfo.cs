@@ -27,6 +27,26 @@ namespace ZenveFen.GeometryAnalyzer.Models
 
         public XYZ N { get; }
 
+        /// <summary>The edges of all the face's loops, as the face holds them (not placed).</summary>
+        public EdgeArray EdgesAll
+        {
+            get
+            {
+                var edges = new EdgeArray();
+                foreach (EdgeArray loop in F.EdgeLoops)
+                {
+                    foreach (Edge edge in loop)
+                    {
+                        edges.Append(edge);
+                    }
+                }
+                return edges;
+            }
+        }
+
+        /// <summary>The edges of all the face's loops as curves placed by the transform.</summary>
+        public List<Curve> EdgesAllAsCurves => EdgesAll.Cast<Edge>().Select(e => e.AsCurve().CreateTransformed(T)).ToList();
+
         /// <summary>
         /// The faces with their transforms; an empty list for null.
         /// </summary>

@@ -16,6 +16,9 @@ namespace ZenveFen.GeometryAnalyzer.Models
         /// </summary>
         public IParsedBeam Beam { get; set; }
 
+        /// <summary>The UniqueId of the member whose position is marked (Beam's element).</summary>
+        public string MarkedUID => Beam?.E?.UniqueId;
+
         /// <summary>
         /// The end of the meeting member that touches the marked beam.
         /// </summary>
