@@ -102,6 +102,26 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
             return bp;
         }
 
+        /// <summary>
+        /// The edge along the beam where the table side meets the side opposite the fence, from
+        /// the Left plane to the Right plane; set by CalculateBoundingSideLines.
+        /// </summary>
+        public Curve TableFenceOpositeL { get; private set; }
+
+        public void CalculateBoundingSideLines()
+        {
+            TableFenceOpositeL = Line.CreateBound(IntersectPlanes(TableSide, FenceSideOp, Left), IntersectPlanes(TableSide, FenceSideOp, Right));
+        }
+
+        /// <summary>
+        /// The two side planes next to the side plane at the position, that run across it (left
+        /// and right of it, as FindLeftRightSidePlanesForCutPossition gives them).
+        /// </summary>
+        public void GetCrossMessPlanes(CutPosition position, ref Plane first, ref Plane second)
+        {
+            FindLeftRightSidePlanesForCutPossition(position, out first, out second);
+        }
+
         private Plane _startPlaneForDistance;
 
         /// <summary>
