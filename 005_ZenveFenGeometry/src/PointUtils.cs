@@ -29,6 +29,22 @@ namespace ZenveFen.Geometry
         public static XYZ FindPoint(List<XYZ> points, XYZ direction1, XYZ direction2) =>
             points?.OrderByDescending(p => p.DotProduct(direction1) + p.DotProduct(direction2)).FirstOrDefault();
 
+        /// <summary>
+        /// The points ordered by the angle at which they lie round their centroid, turning about
+        /// the normal from the direction (0 to a full turn).
+        /// </summary>
+        public static List<XYZ> OrderPointsByCentroid(this List<XYZ> points, XYZ normal, XYZ direction)
+        {
+            XYZ centroid = points.Aggregate(XYZ.Zero, (sum, p) => sum + p) / points.Count;
+            return points.OrderBy(p =>
+            {
+                XYZ offset = p - centroid;
+                offset = offset - normal * offset.DotProduct(normal);
+                double angle = offset.IsZeroLength() ? 0 : direction.AngleOnPlaneTo(offset, normal);
+                return angle;
+            }).ToList();
+        }
+
         /// <summary>How far apart the points lie.</summary>
         public static double GetDistance(this XYZ point1, XYZ point2)
         {

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.GeometryAnalyzer.Models
@@ -19,5 +21,8 @@ namespace ZenveFen.GeometryAnalyzer.Models
         public XYZ TRP { get; set; }
 
         public XYZ TCP { get; set; }
+
+        /// <summary>Those of the six points that are set.</summary>
+        public List<XYZ> AllPoints => new[] { BLP, BRP, BCP, TLP, TRP, TCP }.Where(p => p != null).ToList();
     }
 }
