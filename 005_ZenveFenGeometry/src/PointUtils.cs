@@ -200,7 +200,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// True when the point lies on the face within the tolerance.
         /// </summary>
-        public static bool IsPointOnFace(Face face, XYZ point, double tolerance)
+        public static bool IsPointOnFace(this Face face, XYZ point, double tolerance)
         {
             var projection = face?.Project(point);
             return projection != null && projection.Distance <= tolerance;

@@ -9,6 +9,9 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class SolidUtilities
     {
+        /// <summary>The faces of the solid.</summary>
+        public static List<Face> GetSolidFaces(this Solid solid) => solid.Faces.Cast<Face>().ToList();
+
         /// <summary>
         /// The closed outline swept from its plane by the depth along the direction; null when there
         /// is no outline.

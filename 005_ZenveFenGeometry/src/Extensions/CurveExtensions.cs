@@ -6,6 +6,23 @@ namespace ZenveFen.Geometry.Extensions
 {
     public static class CurveExtensions
     {
+        /// <summary>The angle that the arc sweeps, from its start to its end parameter.</summary>
+        public static double GetArcAngle(this Arc arc) => arc.GetEndParameter(1) - arc.GetEndParameter(0);
+
+        /// <summary>
+        /// The curves each turned round; with reverseOrder, in the opposite order too (so a loop
+        /// runs the other way).
+        /// </summary>
+        public static List<Curve> RevereseCurves(this List<Curve> curves, bool reverseOrder)
+        {
+            List<Curve> reversed = curves.Select(c => c.CreateReversed()).ToList();
+            if (reverseOrder)
+            {
+                reversed.Reverse();
+            }
+            return reversed;
+        }
+
         /// <summary>The loop's curves, in order.</summary>
         public static List<Curve> ConvertToList(this CurveLoop loop) => loop.ToList();
 

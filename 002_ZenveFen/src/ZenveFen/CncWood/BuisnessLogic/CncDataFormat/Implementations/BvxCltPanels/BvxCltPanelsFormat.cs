@@ -358,7 +358,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                             // all arcs share one radius. Any other loop is always written as an
                             // inline.
                             if (innerClosedLoop.All(x => x is Arc) &&
-                                innerClosedLoop.IsClosedLoop() &&
+                                innerClosedLoop.CheckIfLoopIsClosed() &&
                                 innerClosedLoop.All(x => (x as Arc).Radius.IsDoublesEqual((innerClosedLoop[0] as Arc).Radius)))
                             {
                                 // Holes below the minimal drill radius are dropped entirely: no

@@ -652,7 +652,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     XYZ pathMiddlePoint = curvesToTrim
                         .Select(x => x.TrimCurve)
                         .ToList()
-                        .GetAllPoints()
+                        .GetEndPoints()
                         .GetDistinctPoints()
                         .GetMiddlePoint();
 
