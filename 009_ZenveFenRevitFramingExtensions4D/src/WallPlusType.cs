@@ -8,6 +8,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
         Wood = 0,
         Steel = 1,
         WoodAndSteel = 2,
-        Concrete = 3
+        Concrete = 3,
+        Invalid = -1
     }
 }

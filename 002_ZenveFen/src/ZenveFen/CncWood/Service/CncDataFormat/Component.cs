@@ -470,13 +470,13 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     {
                         if (layer.Layers.Any(l => l.MemberIsBottomPad(parsedBeam.ParsedBeam.E)) &&
                             co.TypeOfComponent == ComponentType.BottomStud &&
-                            frameAnalyzerConfig.AdvancedConfig.MainFrameConfig.PadsSettings.BottomPadsAs != BottomPadType.BottomPad)
+                            frameAnalyzerConfig.AdvancedConfig.MainFrameConfig.PadsSettings.BottomPadsAs != BottomPadType.UG)
                         {
                             co.TypeOfComponent = ComponentType.HorizontalStud;
                         }
                         if (layer.Layers.Any(l => l.MemberIsTopPad(parsedBeam.ParsedBeam.E)) &&
                            co.TypeOfComponent == ComponentType.TopStud &&
-                           frameAnalyzerConfig.AdvancedConfig.MainFrameConfig.PadsSettings.TopPadsAs != TopPadType.TopPad)
+                           frameAnalyzerConfig.AdvancedConfig.MainFrameConfig.PadsSettings.TopPadsAs != TopPadType.OG)
                         {
                             co.TypeOfComponent = ComponentType.HorizontalStud;
                         }
