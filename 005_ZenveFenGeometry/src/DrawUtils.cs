@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -113,6 +114,12 @@ namespace ZenveFen.Geometry
             {
                 doc.DrawLine(LineUtils.NewLineBound(points[i - 1], points[i]));
             }
+        }
+
+        /// <summary>Draws each of the curves as DrawCurve does.</summary>
+        public static void DrawCurveArray(Document doc, List<Curve> curves)
+        {
+            curves?.ForEach(c => DrawCurve(doc, c));
         }
 
         /// <summary>
