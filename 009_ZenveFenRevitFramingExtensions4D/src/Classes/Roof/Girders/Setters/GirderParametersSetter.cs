@@ -7,7 +7,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Models;
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Setters;
 
 /// <summary>
-/// Writes onto an inserted girder the parameter values that the provider gives for its insertion data.
+/// The document and the provider of the parameter values of an inserted girder, that the girder inserter and updater are given.
 /// </summary>
 public class GirderParametersSetter
 {
@@ -18,21 +18,5 @@ public class GirderParametersSetter
     {
         _docH = docH;
         _parametersProvider = parametersProvider;
-    }
-
-    /// <summary>Sets each value on the girder instance of the data; nothing without an instance.</summary>
-    public void SetParameters(GirderInsertionData insertionData)
-    {
-        if (insertionData?.GirderInstance == null)
-        {
-            return;
-        }
-        foreach (ValueAndParamInfo value in _parametersProvider.Provide(insertionData) ?? new List<ValueAndParamInfo>())
-        {
-            if (value?.P != null)
-            {
-                value.P[insertionData.GirderInstance] = value.Value;
-            }
-        }
     }
 }
