@@ -10,6 +10,9 @@ namespace ZenveFen.Geometry
     /// </summary>
     public static class LineUtils
     {
+        /// <summary>The host application's short-curve tolerance, as a command sets it when it starts.</summary>
+        public static double ShortCurveTolerance { get; set; } = 1.0 / 256.0;
+
         /// <summary>
         /// A bound line of the length along the line's direction, centred on its origin (for an
         /// unbound line, the point it was made through).
