@@ -92,6 +92,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
+        /// The depth of the member's section: its type's "d", or its height "h"; 0 for a type with
+        /// neither.
+        /// </summary>
+        public static double GetBeamD(Element beam)
+        {
+            return Convert.ToDouble(TypeOf(beam)?.GetValue("d", "h") ?? 0.0);
+        }
+
+        /// <summary>
         /// The width of the member's section (see <see cref="GetBeamB"/>).
         /// </summary>
         public static double GetB(Element beam)
