@@ -19,13 +19,21 @@ namespace ZenveFen.GeometryAnalyzer.Models
             N = transform.OfVector(face.FaceNormal).Normalize();
         }
 
+        /// <summary>A face given part by part: its element, face, transform and normal.</summary>
+        public FaceInfo()
+        {
+        }
+
         public string GUID { get; } = Guid.NewGuid().ToString();
 
-        public PlanarFace F { get; }
+        /// <summary>The element the face belongs to, when it was given.</summary>
+        public Element E { get; set; }
 
-        public Transform T { get; }
+        public PlanarFace F { get; set; }
 
-        public XYZ N { get; }
+        public Transform T { get; set; }
+
+        public XYZ N { get; set; }
 
         /// <summary>The edges of all the face's loops, as the face holds them (not placed).</summary>
         public EdgeArray EdgesAll
