@@ -1,3 +1,6 @@
+using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils.StorageClasses;
+
 namespace ZenveFen.CncWood.Utils
 {
     /// <summary>
@@ -33,6 +36,19 @@ namespace ZenveFen.CncWood.Utils
                 case LayerDesignationType.Insulation: return ComponentType.Insulation;
                 default: return ComponentType.Invalid;
             }
+        }
+
+        /// <summary>
+        /// The kind of member that the element is, for its marking rules: a detail, a log, a plate
+        /// or a stud (in that order, as the members' usage tells them apart); None for any other.
+        /// </summary>
+        public static CNCElementType DefineCncElementType(Element element)
+        {
+            if (element.IsDetail()) return CNCElementType.Detail;
+            if (element.IsLog()) return CNCElementType.Log;
+            if (element.IsPlateByContains()) return CNCElementType.Plate;
+            if (element.IsStudByContainsOrEmptyUsage()) return CNCElementType.Stud;
+            return CNCElementType.None;
         }
     }
 }
