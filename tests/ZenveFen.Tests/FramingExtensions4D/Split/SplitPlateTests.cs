@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
+
+namespace ZenveFen.Tests.FramingExtensions4D.Split
+{
+    public class SplitPlateTests
+    {
+        [Fact]
+        public void ABottomPlateIsCutWhereABottomSplitPlaneCrossesIt_AndATopOnlySplitLeavesIt()
+        {
+            var doc = new Document();
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            doc.AddElement(wall);
+            var host = new FramingHost(wall);
+            var plate = new FramingBeam();
+            var segment = new BottomProfileSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            segment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(plate);
+            var profile = new BottomProfileModelBase();
+            profile.LeftSegmentGroup.Segments.Add(segment);
+            SegmentSplitInfo SplitAt(double x, string side)
+            {
+                var split = new SegmentSplitInfo { SplitPlane = new FrameDatumPlane(host, Plane.CreateByNormalAndOrigin(XYZ.BasisX, new XYZ(x, 0, 0))) };
+                split.Settings[side] = true;
+                return split;
+            }
+
+            SplitPlateUtilities.CalculateSplits(doc, profile, null,
+                new List<SegmentSplitInfo> { SplitAt(4, SettingsConstants.SplitBottom), SplitAt(7, SettingsConstants.SplitTop) }, 0, 0, null, StudType.BottomStud);
+
+            Assert.Equal(new[] { 4.0, 6.0 }, plate.SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
+            Assert.True(plate.SplittedBeams[0].HasEndSplitInfo() && !plate.SplittedBeams[0].HasStartSplitInfo());
+            Assert.True(plate.SplittedBeams[1].HasStartSplitInfo() && !plate.SplittedBeams[1].HasEndSplitInfo());
+        }
+    }
+}
