@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using Autodesk.Revit.DB;
+using Xunit;
+using ZenveFen.Revit.Extentions.Calculate.Intersections;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+using ZenveFen.Tests.SortAndCope;
+
+namespace ZenveFen.Tests.FramingExtensions4D.Framing
+{
+    /// <summary>The framing over and in an opening of a wall frame that stands in the XZ plane.</summary>
+    public class OpeningFramingTests
+    {
+        [Fact]
+        public void ATopCripple_RunsFromTheTopOfTheHeader_UpToTheSlopedTopOfTheFrame()
+        {
+            var doc = new Document();
+            var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { FrameV = FrameVectors.Create(XYZ.BasisY, XYZ.BasisX, XYZ.BasisZ) } };
+            // 20 long, 8 high at its start rising to 12 at its end.
+            var corners = new[] { XYZ.Zero, new XYZ(20, 0, 0), new XYZ(20, 0, 12), new XYZ(0, 0, 8) };
+            var profile = new List<Curve>();
+            for (int i = 0; i < 4; i++) profile.Add(Line.CreateBound(corners[i], corners[(i + 1) % 4]));
+            var intersect = new ProfileIntersectionProvider(profile, null);
+            FamilyInstance header = StandInFraming.Member(doc, StandInFraming.FramingType(doc, 200, 300), new XYZ(4, 0, 7), new XYZ(8, 0, 7));
+            var openingTop = new XYZ(6, 0, 6.5);
+
+            Line cripple = TopCrippleSegmentsCalculator.GetCrippleLine(openingTop, new List<FamilyInstance> { header }, 0.25, frame, intersect, doc);
+            Line noHeader = TopCrippleSegmentsCalculator.GetCrippleLine(openingTop, null, 0.25, frame, intersect, doc);
+
+            Assert.True(cripple.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 7 + 150 * StandInFraming.Mm)));
+            Assert.True(cripple.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 9.2)));
+            Assert.True(noHeader.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 6.75)));
+        }
+
+        [Fact]
+        public void AStudThroughAnOpeningsBox_IsCaughtWithTheOpening_AndOneBesideItIsNot()
+        {
+            // An opening 4 to 8 along a wall on the X axis, 1 thick, its box widened by 0.5 past its end.
+            OrientedXYZBox box = OrientedXyzBoxUtils.GetBox(new Document(), XYZ.BasisX, new XYZ(4, 0, 0), new XYZ(8, 0, 0), 0.5, 0.5, XYZ.BasisY);
+            box.OpeningUID = "window";
+            var boxes = new List<OrientedXYZBox> { box };
+
+            Assert.True(Line.CreateBound(new XYZ(8.25, 0, 0), new XYZ(8.25, 0, 10)).IsLineIntersectingBoxes(boxes, out string uid));
+            Assert.Equal("window", uid);
+            Assert.False(Line.CreateBound(new XYZ(9, 0, 0), new XYZ(9, 0, 10)).IsLineIntersectingBoxes(boxes, out uid));
+            Assert.Equal("", uid);
+        }
+    }
+}
