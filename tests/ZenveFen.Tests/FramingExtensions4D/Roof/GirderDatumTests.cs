@@ -4,8 +4,10 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.ElementExtentions;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Enums;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Models;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.Boundary;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.GirderLocation;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.SideBeams;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Roof
@@ -59,6 +61,31 @@ namespace ZenveFen.Tests.FramingExtensions4D.Roof
             Assert.Same(asPicked.FromBeam, swapped.FromBeam);
             Assert.Same(asPicked.ToBeam, swapped.ToBeam);
             Assert.NotSame(asPicked.FromBeam, asPicked.ToBeam);
+        }
+
+        [Fact]
+        public void AGirder_SpansTheRafters_ADistanceBelowTheRidgeTop_OrBackFromItsEnd()
+        {
+            var docH = NewDocH();
+            var sides = new GirderSideBeams { FromBeam = Rafter(0), ToBeam = Rafter(4) };
+            PlaneDatum datum = new GirderPlaneDatumProvider(docH).Provide(sides);
+            var data = new GirderInsertionData
+            {
+                SideBeams = sides, Datum = datum, RidgeBoundary = new RidgeBoundaryProvider(docH).Provide(Tuple.Create(sides, datum)),
+                Position = PositionBy.VerticalDistanceFromTopRidge, VerticalDistanceFromTopRidge = 1, HorizontalDistanceFromTopRidge = 2
+            };
+            var provider = new GirderLocationCalculationProvider(docH);
+
+            Curve below = provider.Provide(data).LC;
+            data.Position = PositionBy.HorizontalDistanceFromTopRidge;
+            Curve back = provider.Provide(data).LC;
+
+            // 1 below the ridge top (5 high) the rafters stand 4 high, 4 / tan 30° along.
+            Assert.True(below.GetEndPoint(0).IsAlmostEqualTo(new XYZ(4 * Math.Sqrt(3), 0, 4)));
+            Assert.True(below.GetEndPoint(1).IsAlmostEqualTo(new XYZ(4 * Math.Sqrt(3), 4, 4)));
+            double x = 10 * Math.Cos(Slope) - 2;
+            Assert.True(back.GetEndPoint(0).IsAlmostEqualTo(new XYZ(x, 0, x * Math.Tan(Slope))));
+            Assert.True(back.GetEndPoint(1).IsAlmostEqualTo(new XYZ(x, 4, x * Math.Tan(Slope))));
         }
     }
 }
