@@ -5,6 +5,7 @@ using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using System;
 using System.IO;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;

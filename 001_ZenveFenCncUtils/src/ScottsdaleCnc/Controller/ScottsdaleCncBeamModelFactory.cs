@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
+using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;

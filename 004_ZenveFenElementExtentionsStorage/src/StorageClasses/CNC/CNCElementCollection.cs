@@ -120,6 +120,26 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         }
 
         /// <summary>
+        /// The member's label against the frame's left-to-right direction: "INVERTED" when its
+        /// face points the frame's way (or the vectors can't be had), else "NORMAL"; the other one
+        /// with isInverse.
+        /// </summary>
+        public string GetLabel(CNCElement member, XYZ leftToRightVector, bool isInverse)
+        {
+            bool inverted = true;
+            try
+            {
+                var vecO = leftToRightVector.CrossProduct(UpDirection);
+                var vecOfE = member.InstanceElement.GetVectorOfElementLocationLine().CrossProduct(member.InstanceElement.FacingOrientation).Negate();
+                inverted = vecOfE.IsVectorsEqual(vecO);
+            }
+            catch
+            {
+            }
+            return inverted != isInverse ? "INVERTED" : "NORMAL";
+        }
+
+        /// <summary>
         /// The log with its connected members: the structural framing members whose boxes meet
         /// the log's and that cross its line; with includeEndToEndOnSameLine also those that lie
         /// on its line, end to end with it. Each gets the member type and, as its point, the place

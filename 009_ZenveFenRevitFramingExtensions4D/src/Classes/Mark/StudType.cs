@@ -61,6 +61,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark
         AdditionalVerticalBlock = 47,
         WallStartSegmentStud = 48, //vertical stud as wall start segment - Main frame pard
         WallEndSegmentStud = 49, //vertical stud as wall end segment - Main frame pard
-        VerticalBlockStud = 50
+        VerticalBlockStud = 50,
+        Chord = 51, //truss frame members
+        Top = 52,
+        Bottom = 53
     }
 }
