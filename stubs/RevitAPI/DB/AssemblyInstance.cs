@@ -26,6 +26,7 @@ namespace Autodesk.Revit.DB
             type.Name = "Assembly " + type.Id.IntegerValue;
             var assembly = new AssemblyInstance
             {
+                Category = new Category(BuiltInCategory.OST_Assemblies),
                 NamingCategoryId = namingCategoryId,
                 TypeId = type.Id,
             };

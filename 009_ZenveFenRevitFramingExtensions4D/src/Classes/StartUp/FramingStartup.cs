@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -53,7 +54,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             Localization.Language = ConfigAppDomain.GetDesiredLanguage("en");
 
             Current = this;
-            GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType;
 
             CreateMenu(application);
 
@@ -87,7 +87,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             RibbonPanel panel = application.CreateRibbonPanel(tabName, Component.DisplayName);
 
             string path = typeof(FramingCommand).Assembly.Location;
-            foreach (var group in typeof(FramingCommand).Assembly.GetTypes()
+            Type[] types;
+            try
+            {
+                types = typeof(FramingCommand).Assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                // Types that can't load in this host (WPF windows where no WPF runs) are not commands.
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            foreach (var group in types
                 .Where(t => t.IsSubclassOf(typeof(FramingCommand)))
                 .OrderBy(t => t.MetadataToken)
                 .GroupBy(t => t.Namespace.Substring(t.Namespace.LastIndexOf('.') + 1)))
