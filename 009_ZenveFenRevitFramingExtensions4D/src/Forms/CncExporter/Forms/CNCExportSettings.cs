@@ -16,6 +16,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.Forms
         AscAscplasterStrapLocaltionAngle,
         AscPackAscAjustablePlateAscOpening,
         AscHaflLogsAscTopLogsAscOpeningCutsAscLogsAngleCutAscStickingLogs,
+        Length,
+        None,
+        HeartShake,
     }
 
     /// <summary>
