@@ -35,7 +35,7 @@ namespace Autodesk.Revit.Creation
             var type = new Autodesk.Revit.DB.GroupType();
             _document.AddElement(type);
             type.Name = "Group " + type.Id.IntegerValue;
-            var group = new Autodesk.Revit.DB.Group(elementIds) { GroupType = type };
+            var group = new Autodesk.Revit.DB.Group(elementIds) { GroupType = type, Category = new Autodesk.Revit.DB.Category(Autodesk.Revit.DB.BuiltInCategory.OST_IOSModelGroups) };
             _document.AddElement(group);
             foreach (var id in elementIds)
             {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
 using ZenveFen.Tests.SortAndCope;
 
@@ -34,6 +35,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Null(doc.GetElement(assembly.Id));
             Assert.Same(a, doc.GetElement(a.Id));
             Assert.Same(b, doc.GetElement(b.Id));
+        }
+
+        [Fact]
+        public void SelectHostsInGroup_SelectsTheSelectedGroupsWalls_AndNotItsOtherMembers()
+        {
+            var doc = new Document();
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            doc.AddElement(wall);
+            FamilyInstance beam = StandInFraming.Member(doc, StandInFraming.FramingType(doc, 45, 145), new XYZ(0, 2, 0), new XYZ(10, 2, 0));
+            Group group;
+            using (var t = new Transaction(doc, "group"))
+            {
+                t.Start();
+                group = doc.Create.NewGroup(new List<ElementId> { wall.Id, beam.Id });
+                t.Commit();
+            }
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, group);
+
+            Result result = new HostInGroupSelector(uiApp.ActiveUIDocument).PromptToSelectHostObejectsInGroup();
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { wall.Id }, uiApp.ActiveUIDocument.Selection.GetElementIds());
         }
     }
 }
