@@ -178,5 +178,16 @@ namespace ZenveFen.ElementUtils
             Parameter metal = trussType?.LookupParameter("Metal Truss");
             return metal != null && metal.AsInteger() == 1;
         }
+
+        /// <summary>
+        /// The face-based family instances of the document that stand on a face of the host or of
+        /// one of the members of ids (ids null: of the host alone).
+        /// </summary>
+        public static List<FamilyInstance> GetFaceBasedHostedElements(Document document, Element host, List<ElementId> ids)
+        {
+            return new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Where(x => x.HostFace != null && x.Host != null && (x.Host.Id == host?.Id || (ids != null && ids.Contains(x.Host.Id))))
+                .ToList();
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ZenveFen.CncUtils.CommonUtilities;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementUtils;
