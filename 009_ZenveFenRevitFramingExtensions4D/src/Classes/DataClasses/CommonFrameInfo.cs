@@ -117,11 +117,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// The distance from a frame end to its nearest stud. Given a spacing (isSpacing), that
-        /// spacing, kept within the stud spacing unless the first and last spacing may be bigger.
-        /// Given the length that the studs at splm fill from the other end, what is left of it
-        /// (a whole splm when nothing is left); where the first and last spacing may be bigger, a
-        /// short rest (under splm × (AllowedSpacingCoef - 1)) joins the spacing next to it.
+        /// The distance from a frame end to its nearest stud: what is left of the length that the
+        /// studs at splm fill from the other end. When nothing is left, 0 for a spacing (isSpacing:
+        /// the callers then fall back to splm themselves) and a whole splm otherwise; where the first
+        /// and last spacing may be bigger, a short rest (under splm × (AllowedSpacingCoef - 1))
+        /// joins the spacing next to it.
         /// </summary>
         public static double RecalculateDglrFromSpacing(double distance, double splm, bool isSpacing, bool allowFirstLastSpacingBiggerThenStudSpacing)
         {
@@ -130,15 +130,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 return distance;
             }
 
-            if (isSpacing)
-            {
-                return allowFirstLastSpacingBiggerThenStudSpacing ? distance : Math.Min(distance, splm);
-            }
-
             double rest = distance % splm;
             if (rest < 1e-9 || splm - rest < 1e-9)
             {
-                return splm;
+                return isSpacing ? 0 : splm;
             }
 
             if (allowFirstLastSpacingBiggerThenStudSpacing && rest < splm * (AllowedSpacingCoef - 1) && distance > splm)
