@@ -27,6 +27,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 		}
 
 		/// <summary>
+		/// The position vectors of a profile lying in the frame with the given normal: Left and
+		/// Right against and along LeftToRight, Bottom and Top along BottomToTop, Back and Front
+		/// against and along the normal.
+		/// </summary>
+		public PositionVectors GetPV(XYZ normal) {
+			return new PositionVectors {
+				Left = LeftToRight.Negate(), Right = LeftToRight,
+				Bottom = BottomToTop.Negate(), Top = BottomToTop,
+				Back = normal.Negate(), Front = normal
+			};
+		}
+
+		/// <summary>
 		/// Normal is taken as the external side and flipped by Rotate180. An explicit possition
 		/// overrides the nogging AddToSide setting. ToInternalSide then flips it again.
 		/// </summary>
