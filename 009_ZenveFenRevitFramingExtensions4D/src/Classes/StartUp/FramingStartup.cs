@@ -87,20 +87,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             RibbonPanel panel = application.CreateRibbonPanel(tabName, Component.DisplayName);
 
             string path = typeof(FramingCommand).Assembly.Location;
-            Type[] types;
-            try
-            {
-                types = typeof(FramingCommand).Assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException ex)
-            {
-                // Types that can't load in this host (WPF windows where no WPF runs) are not commands.
-                types = ex.Types.Where(t => t != null).ToArray();
-            }
-            foreach (var group in types
-                .Where(t => t.IsSubclassOf(typeof(FramingCommand)))
-                .OrderBy(t => t.MetadataToken)
-                .GroupBy(t => t.Namespace.Substring(t.Namespace.LastIndexOf('.') + 1)))
+            foreach (var group in CommandTypes.GroupBy(t => t.Namespace.Substring(t.Namespace.LastIndexOf('.') + 1)))
             {
                 var pulldown = (PulldownButton)panel.AddItem(new PulldownButtonData(group.Key, Localization.GetString("framingGroup" + group.Key)));
                 foreach (Type command in group)
@@ -109,5 +96,86 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 }
             }
         }
+
+        /// <summary>The commands, one a job, in the order of their buttons; the last part of a command's namespace is its pull-down.</summary>
+        private static readonly Type[] CommandTypes =
+        {
+            typeof(Commands.Frame.cFrameLayers),
+            typeof(Commands.Frame.cFrameIdentical),
+            typeof(Commands.Frame.cUpdateIdenticalHosts),
+            typeof(Commands.Frame.cUpdateIdenticalByLink),
+            typeof(Commands.Frame.cDeleteIdenticalFrames),
+            typeof(Commands.Frame.cFindWithSameProfile),
+            typeof(Commands.Frame.cAddCopiedElement),
+            typeof(Commands.Frame.cChangeFramingParameters),
+            typeof(Commands.Frame.cChangeWallJoin),
+            typeof(Commands.Frame.cModifyAdditionalElement),
+            typeof(Commands.Frame.cSaveConfigFromFrame),
+            typeof(Commands.Frame.cCalculateMass),
+            typeof(Commands.Copy.cCopyFrame),
+            typeof(Commands.Copy.cCopyToSimilar),
+            typeof(Commands.Copy.cCopyGroup),
+            typeof(Commands.Copy.cCopySingleGroupItem),
+            typeof(Commands.Copy.cDeleteGroupFrames),
+            typeof(Commands.Copy.cSelectHostsInGroup),
+            typeof(Commands.Assemblies.cCreateAssembly),
+            typeof(Commands.Assemblies.cCreateAssemblyForSimilar),
+            typeof(Commands.Assemblies.cDisassembleAssemblyForSimilar),
+            typeof(Commands.Assemblies.cUpdateAssembly),
+            typeof(Commands.Assemblies.cCreateFrameHostAssemblies),
+            typeof(Commands.Assemblies.cCreatePartAssembly),
+            typeof(Commands.Assemblies.cDisassembleAnyAssembly),
+            typeof(Commands.Assemblies.cFrameAssemblies),
+            typeof(Commands.Assemblies.cCalculateAssemblyDimensionParameters),
+            typeof(Commands.Assemblies.cCreateMakeshiftAssembly),
+            typeof(Commands.Assemblies.cDeleteMakeshiftAssembly),
+            typeof(Commands.Assemblies.cUpdateMakeshiftAssembly),
+            typeof(Commands.Openings.cModifyJoinedOpening),
+            typeof(Commands.Openings.cModifySubOpeningOfJoinedOpening),
+            typeof(Commands.Openings.cReverseOpeningDeleteType),
+            typeof(Commands.Openings.cAddVerticalBlock),
+            typeof(Commands.Openings.cAddExternalAsAdditional),
+            typeof(Commands.Openings.cDeleteExternalAdditional),
+            typeof(Commands.Bracing.cBracingBetweenTwo),
+            typeof(Commands.Bracing.cBracingBetweenFour),
+            typeof(Commands.Bracing.cAddCornerBrace),
+            typeof(Commands.Bracing.cModifyBrace),
+            typeof(Commands.Bracing.cDeleteBrace),
+            typeof(Commands.Bracing.cModifyBraceGroup),
+            typeof(Commands.Bracing.cDeleteBraceGroup),
+            typeof(Commands.Bracing.cCutBeamEnds),
+            typeof(Commands.Align.cAllignStudsBySelectedStud),
+            typeof(Commands.Align.cAllignStudsByExternalStud),
+            typeof(Commands.Align.cAllignStudsByExternalFaceAndStudFace),
+            typeof(Commands.Align.cAllignStudsByTwoFaces),
+            typeof(Commands.Align.cAllignStudsByTwoExternalStuds),
+            typeof(Commands.Align.cAllignVerticalSiding),
+            typeof(Commands.Align.cAllignCripples),
+            typeof(Commands.Align.cAlignNoggingsWithFace),
+            typeof(Commands.Align.cAlignNoggingsFaceWithFace),
+            typeof(Commands.Split.cSplitTopBottomPlate),
+            typeof(Commands.Split.cDeleteTopBottomPlateSplits),
+            typeof(Commands.Split.cAutoSplitTopBottomPlates),
+            typeof(Commands.Split.cAutoSplitAllFramesTopBottomPlates),
+            typeof(Commands.Split.cSplitNogging),
+            typeof(Commands.Split.cDeleteNoggingSplits),
+            typeof(Commands.Split.cSplitStud),
+            typeof(Commands.Split.cDeleteStudSplit),
+            typeof(Commands.Split.cModifyPartSplit),
+            typeof(Commands.Parts.cApplySheathing),
+            typeof(Commands.Parts.cResetParts),
+            typeof(Commands.Parts.cSelectPartsByLayer),
+            typeof(Commands.Parts.cSelectPartsByLayerInLevel),
+            typeof(Commands.Parts.cSelectPartsByLayerInProject),
+            typeof(Commands.Parts.cDrawNailingLines),
+            typeof(Commands.Marks.cSortMarkFramingAndPart),
+            typeof(Commands.Settings.cFramingConfiguration),
+            typeof(Commands.Settings.cWorkshopDrawingConfig),
+            typeof(Commands.Settings.cPartConfiguration),
+            typeof(Commands.Settings.cSheathingConfiguration),
+            typeof(Commands.Settings.cTemplateFilesPathConfiguration),
+            typeof(Commands.Settings.cLoadAnnotationSymbols),
+            typeof(Commands.Settings.cTransferWallTypes)
+        };
     }
 }
