@@ -9,6 +9,10 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 	public class FrameVectors : FrameVectorBase {
+		/// <summary>Set when the vectors were mirrored to view the frame from its other face.</summary>
+		public bool Fliped { get; set; }
+		/// <summary>The transform the frame's members are parsed with; none applied by default.</summary>
+		public Transform AppliedTransform { get; set; } = Transform.Identity;
 		public FrameVectors() : base() {
 		}
 		public FrameVectors(Autodesk.Revit.DB.HostObject frameFrameHost):base(frameFrameHost) {

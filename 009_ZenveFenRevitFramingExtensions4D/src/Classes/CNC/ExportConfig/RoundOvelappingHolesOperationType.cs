@@ -10,6 +10,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         [LocalizationKey("globalCaptionKB", "KB", "")]
         KB = 0,
         [LocalizationKey("globalCaptionMP", "MP", "")]
-        MP = 1
+        MP = 1,
+
+        // The names the CNC exporter reads MP by: round holes drilled (MP), not routed.
+        ConvertToHoles = MP,
+        RoundHolePerform = MP
     }
 }

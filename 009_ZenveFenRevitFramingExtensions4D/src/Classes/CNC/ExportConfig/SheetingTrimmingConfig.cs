@@ -10,6 +10,49 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     {
         public List<SheetingTrimmingConfigItem> ConfigItems { get; set; } = new List<SheetingTrimmingConfigItem>();
 
+        /// <summary>How inner loops of arcs only (round holes) are cut.</summary>
+        public RoundOvelappingHolesOperationType OvelerlappingRoundHolesCommandType { get; set; }
+
+        /// <summary>Round holes wider than this diameter are cut with LargeRoundHolesCommandType, the others with RoundHolesCommandType.</summary>
+        public double LargeRoundHolesDiameter { get; set; }
+
+        public RoundOvelappingHolesOperationType LargeRoundHolesCommandType { get; set; }
+
+        public RoundOvelappingHolesOperationType RoundHolesCommandType { get; set; }
+
+        /// <summary>Round holes on the sheet's edge are trimmed as inner loops.</summary>
+        public bool TreatRoundEdgeHolesAsInner { get; set; }
+
+        /// <summary>The item of the kind of edge that curves of this trim category are cut by.</summary>
+        public SheetingTrimmingConfigItem CombineCurvesForSide(TrimCategoryEnum trimCategory)
+        {
+            SheetingTrimmingType type;
+            switch (trimCategory)
+            {
+                case TrimCategoryEnum.Left:
+                case TrimCategoryEnum.Right:
+                    type = SheetingTrimmingType.LeftRightSides;
+                    break;
+                case TrimCategoryEnum.Bottom:
+                case TrimCategoryEnum.Top:
+                    type = SheetingTrimmingType.UpperLowerSides;
+                    break;
+                case TrimCategoryEnum.InnerSideLoop:
+                    type = SheetingTrimmingType.InnerSideCurves;
+                    break;
+                case TrimCategoryEnum.InnerLoop:
+                    type = SheetingTrimmingType.InnerLoops;
+                    break;
+                case TrimCategoryEnum.RoundLoop:
+                    type = SheetingTrimmingType.RoundLoops;
+                    break;
+                default:
+                    type = SheetingTrimmingType.Internal;
+                    break;
+            }
+            return ConfigItems.Find(x => x.TrimmingType == type);
+        }
+
         /// <summary>
         /// One item per kind of edge, all trimmed with PSG and no tilt: opening edges and holes
         /// with control code 121, the sheet's ends, sides and inner edges with 211.

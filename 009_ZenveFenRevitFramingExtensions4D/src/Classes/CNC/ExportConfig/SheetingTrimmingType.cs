@@ -10,6 +10,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         SheetingSides_Nr3 = 2,
         SheetingHoles_Nr4 = 3,
         SheetingHoles_Nr5 = 4,
-        InternalSheatingEdges_Nr6 = 5
+        InternalSheatingEdges_Nr6 = 5,
+
+        // The names the CNC exporter reads the same kinds of edge by.
+        InnerLoops = OpeningEdges_Nr1,
+        BottomSide = SheetingEnds_Nr2,
+        UpperLowerSides = SheetingEnds_Nr2,
+        FrontSide = SheetingSides_Nr3,
+        LeftRightSides = SheetingSides_Nr3,
+        InnerCounterLoops = SheetingHoles_Nr4,
+        RoundLoops = SheetingHoles_Nr4,
+        InnerCounterSideLoops = SheetingHoles_Nr5,
+        InnerSideCurves = SheetingHoles_Nr5,
+        TableSawCut = InternalSheatingEdges_Nr6,
+        Internal = InternalSheatingEdges_Nr6,
+        ProfilePointTrim = 6
     }
 }

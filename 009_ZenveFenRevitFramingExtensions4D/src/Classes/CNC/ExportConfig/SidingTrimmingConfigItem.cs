@@ -16,6 +16,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 
         public double TiltAngle { get; set; }
 
+        /// <summary>The blocked area kept free around the cut; 0 makes none.</summary>
+        public double BlockedAreaOffset { get; set; }
+
         /// <summary>XmlSerializer needs a parameterless constructor to load saved files.</summary>
         public SidingTrimmingConfigItem()
         {

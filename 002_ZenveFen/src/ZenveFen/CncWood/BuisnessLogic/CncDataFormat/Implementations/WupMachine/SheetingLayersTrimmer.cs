@@ -16,7 +16,6 @@ using ZenveFen.CncWood.Utils;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Geometry.Extensions;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig.SheetingTrimmingClasses;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Items;
 using ZenveFen.Geometry.Comparers;
