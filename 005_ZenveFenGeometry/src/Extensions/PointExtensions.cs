@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry.Extensions
@@ -106,6 +107,20 @@ namespace ZenveFen.Geometry.Extensions
         public static XYZ GetOnPlane(this XYZ point, Plane plane)
         {
             return ProjectionUtils.PointProjectionOnPlane(plane, point);
+        }
+
+        /// <summary>
+        /// The point moved along the direction onto the plane; the foot of the perpendicular when the
+        /// direction runs parallel to the plane.
+        /// </summary>
+        public static XYZ GetOnPlane(this XYZ point, Plane plane, XYZ direction)
+        {
+            double along = direction.DotProduct(plane.Normal);
+            if (Math.Abs(along) < 1e-9)
+            {
+                return point.GetOnPlane(plane);
+            }
+            return point + direction * (plane.Normal.DotProduct(plane.Origin - point) / along);
         }
     }
 }

@@ -34,6 +34,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 
         public double Rotation { get; set; }
 
+        public SlotBoundig SlotBoundig { get; set; }
+
         public Curve WidthCurve { get; set; }
     }
 }
