@@ -233,7 +233,7 @@ namespace ZenveFen.ElementUtils
         /// A text parameter as it is, any other as Revit shows it; the default when there is no
         /// parameter or it holds nothing.
         /// </summary>
-        public static string GetParameterValueAsStringNotNullable(this Parameter parameter, string defaultValue)
+        public static string GetParameterValueAsStringNotNullable(this Parameter parameter, string defaultValue = "")
         {
             if (parameter == null || !parameter.HasValue) return defaultValue;
             return (parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString()) ?? defaultValue;

@@ -32,6 +32,9 @@ namespace ZenveFen.ElementUtils.PartUtilities
             return frontFace;
         }
 
+        /// <summary>The part's front face towards the normal; see GetPartFrontFace(normal, part).</summary>
+        public static PlanarFace GetPartFrontFace(this Part part, XYZ normal) => GetPartFrontFace(normal, part);
+
         /// <summary>
         /// Of the faces (in coordinates that the transform places), the planar face that faces the
         /// given normal; where several do, the largest. Null when none does.

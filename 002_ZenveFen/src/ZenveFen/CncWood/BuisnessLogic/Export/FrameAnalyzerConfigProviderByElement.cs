@@ -74,7 +74,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             _pathToConfigs = Core.GetActiveConfigurationsLocation();
 
             _exportConfigurationRepository = new ExportConfigRepository(_pathToConfigs);
-            _exportConfigs = _exportConfigurationRepository.GetConfigBaseInfo(forceRefreshCache: false);
+            _exportConfigs = _exportConfigurationRepository.GetConfigBaseInfo(false);
             // The null-conditional makes this false when Configurations is null, so a default is
             // created only for an existing but empty set.
             if(_exportConfigurationRepository.Configurations?.Count() == 0) 
@@ -91,7 +91,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             _pathToAdvancedConfigs = Path.Combine(_pathToConfigs, "CNC Configurations");
 
             _advancedConfigRepository = new AdvancedConfigRepository(_pathToAdvancedConfigs);
-            _advancedConfigs = _advancedConfigRepository.GetConfigBaseInfo(forceRefreshCache: false);
+            _advancedConfigs = _advancedConfigRepository.GetConfigBaseInfo(false);
             if(_advancedConfigRepository.Configurations?.Count() == 0) 
             {
                 var defaultConfig = new AdvancedConfigVM() { ConfigurationName = "-- Select Configuration --" };
@@ -153,7 +153,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 {
                     // Attaches the document before any naming parts are filled from it.
                     exportConfig.DocH = _docH;
-                    result = new FrameAnalyzerConfiguration(_docH, showElementOwners: false);
+                    result = new FrameAnalyzerConfiguration(_docH, false);
                     result.ExportConfig = exportConfig;
 
                     // The marking configuration is loaded from the directory that belongs to this
@@ -186,7 +186,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                         // runs first fills it.
                         if (_availableFilters == null) 
                         {
-                            _availableFilters = FiltersProvider.CollectFrameElementAvailableFilters(_docH, showElementOwners: true);
+                            _availableFilters = FiltersProvider.CollectFrameElementAvailableFilters(_docH, true);
                         }
 
                         result.FrameElementsFiltering = FilteringRulesConverterToFilter<Element, Parameter>.ConstructFilter(
@@ -230,7 +230,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                             {
                                 if(_availableFilters == null) 
                                 {
-                                    _availableFilters = FiltersProvider.CollectFrameElementAvailableFilters(_docH, showElementOwners: true);
+                                    _availableFilters = FiltersProvider.CollectFrameElementAvailableFilters(_docH, true);
                                 }
 
                                 if (result.AdvancedConfig.SidingNailingSettings.FilterRules != null) 
@@ -267,7 +267,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                 // their own, independently of the element filters.
                                 if (_availablepartsFilters == null)
                                 {
-                                    _availablepartsFilters = FiltersProvider.CollectFramePartAvailableFilters(_docH, showElementOwners: true);
+                                    _availablepartsFilters = FiltersProvider.CollectFramePartAvailableFilters(_docH, true);
                                 }
 
                                 if (result.AdvancedConfig.SheatingInteriorNailingSettings.PartsFilterRules != null)

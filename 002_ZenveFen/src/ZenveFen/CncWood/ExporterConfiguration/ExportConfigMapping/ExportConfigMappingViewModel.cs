@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using ZenveFen.BimCore.Configs;
 using ZenveFen.BimCore.Models.Parameters;
 using ZenveFen.Common.ValueProviders.Implementations.ParameterValues.String;
 using ZenveFen.Common.ValueProviders.Implementations.Parameters;

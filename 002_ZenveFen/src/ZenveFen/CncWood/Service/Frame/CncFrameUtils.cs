@@ -22,7 +22,6 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
-using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.HelperClasses;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.BoundingFaceParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.MarkingInfoCollectors;
@@ -36,7 +35,6 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Repository.Data.Factory.Interfaces;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using Autodesk.Revit.DB;
-using Core = ZenveFen.ElementExtentions.DocumentCoreBase.Core;
 
 namespace ZenveFen.CncWood.Service.Frame
 {
@@ -127,7 +125,7 @@ namespace ZenveFen.CncWood.Service.Frame
         /// implement ICncFrameStructureFactory&lt;T&gt;, so callers must expect a null result for
         /// an unsupported T.
         /// </summary>
-        public static ICncFrameStructureFactory<T> CreateFrameFactory<T>(DocumentContainer docH, HostType hostType, FrameAnalyzerConfiguration frameAnalyzerConfig)
+        public static ICncFrameStructureFactory<T> CreateFrameFactory<T>(DocumentContainer docH, HostType hostType, FrameAnalyzerConfiguration frameAnalyzerConfig = null)
         {
             ICncFrameStructureFactory<T> result = null;
             // Created once and passed to every branch that takes it. Which elements it supplies
@@ -210,7 +208,7 @@ namespace ZenveFen.CncWood.Service.Frame
         /// selects the beam boundary-points calculator.
         /// </summary>
         public static ICncHostFrameAnalyzer CreateHostFrameAnalyzer(CncType sawType, DocumentContainer docH, HostType hostType,
-            FrameAnalyzerConfiguration frameAnalyzerConfig, bool setFramesCountStatus)
+            FrameAnalyzerConfiguration frameAnalyzerConfig, bool setFramesCountStatus = true)
         {
             switch (sawType)
             {

@@ -13,9 +13,7 @@ using ZenveFen.BimCore.Services.ElementProviders;
 using ZenveFen.ElementUtils;
 using BuiltInCategory = Autodesk.Revit.DB.BuiltInCategory;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Frame.ManufacturingConfig;
 using Element = Autodesk.Revit.DB.Element;
-using ZenveFen.Revit.FramingExtensions4D.Classes.AssemblyInfoController;
 using MessageBoxUtilities = ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
@@ -40,7 +38,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                 // empty list.
                 if (docH.Doc.ActiveView.ViewType == Autodesk.Revit.DB.ViewType.Schedule)
                 {
-                    ProgressUtilities.Show(ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Core.CommandName, true);
+                    ProgressUtilities.Show(Core.CommandName, true);
                     ProgressUtilities.SetStatus(ProgressMessagesService.GetMessage("AllFramesExtraction"));
 
                     var allHostElements = new ScheduleElementsProvider(docH).Provide(docH.Doc.ActiveView as ViewSchedule)?.ToList();
