@@ -20,10 +20,8 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Common;
-using ZenveFen.Revit.Extentions.Ui;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.StructuralProperties;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportReport;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
@@ -36,7 +34,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
-using ZenveFen.Revit.Extentions.Selection.Common;
 using ZenveFen.Utilities;
 using HostType = ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType;
 

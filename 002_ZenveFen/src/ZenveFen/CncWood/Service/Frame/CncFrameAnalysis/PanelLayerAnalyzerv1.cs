@@ -5,7 +5,6 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Geometry.CurveAnalyzers;
 using ZenveFen.Geometry.Extensions;
 using ZenveFen.Utilities;
 using ZenveFen.ElementUtils.PartUtilities;

@@ -9,12 +9,7 @@ using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.ProgressMessages;
 using ZenveFen.CncWood.Utils;
-using ZenveFen.CncUtils.HoleModelAnalyzers2.FramePartAnalyzers2;
-using ZenveFen.EasyFrameMic2Ezf.Service.FrameTransformationObject.ErrorNotifiers;
-using ZenveFen.EasyFrameMic2Ezf.Service.HoleModelAnalyzers.FramePartAnalyzers.ErrorNotifiers;
-using ZenveFen.ElementExtentions.Classes;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
-using ZenveFen.ElementUtils.StructuralConnections;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Repository.Data.Factory.Interfaces;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils;
@@ -25,8 +20,6 @@ using ZenveFen.CncWood.ExporterConfiguration;
 using System.Linq;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Geometry;
-using ZenveFen.Ac4Revit2018.Common.Database;
-using ZenveFen.ElementUtils.StructuralConnections.Connectors.Abstract;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameCreator {
   /// <summary>

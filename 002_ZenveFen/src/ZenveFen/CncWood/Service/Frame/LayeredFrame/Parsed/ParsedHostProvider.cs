@@ -14,7 +14,6 @@ using ElementId = Autodesk.Revit.DB.ElementId;
 using ZenveFen.Utilities;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Utilities;
-using Core = ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Core;
 using ZenveFen.GeometryAnalyzer.GeometryParsers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 using LayerWithLayerLinkInfoAndParts = ZenveFen.Revit.FramingExtensions4D.Classes.Parts.LayerWithLayerLinkInfoAndParts;

@@ -1,5 +1,4 @@
 using Autodesk.Revit.DB;
-using ZenveFen.Common.Exceptions;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Utils;
@@ -10,7 +9,6 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.Posi
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.PositionVectorsCalculators.PositionVectorsByFrameCorrection;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Essence;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Utilities;

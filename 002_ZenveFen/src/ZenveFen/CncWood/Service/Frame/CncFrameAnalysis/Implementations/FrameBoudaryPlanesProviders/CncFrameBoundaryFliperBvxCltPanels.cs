@@ -12,7 +12,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders
 {

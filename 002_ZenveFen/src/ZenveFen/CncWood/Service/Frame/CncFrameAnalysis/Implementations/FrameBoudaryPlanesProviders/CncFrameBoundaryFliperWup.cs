@@ -11,7 +11,6 @@ using ZenveFen.Geometry;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameBoudaryPlanesProviders
 {
 	public class CncFrameBoundaryFliperWup : ICncFrameBoundaryFlipProvider

@@ -14,7 +14,6 @@ using ZenveFen.Geometry.Extensions;
 using ZenveFen.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.GeometryServices;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;

@@ -4,9 +4,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer.CutParsers;
 using ZenveFen.CncWood.BuisnessLogic.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer.MemberModelProviders;
-using ZenveFen.CncWood.Core;
 using ZenveFen.CncWood.ExporterConfiguration;
-using ZenveFen.CncWood.ExporterConfiguration.Entities.Frame.AdvancedSettings;
 using ZenveFen.CncWood.Service.DataService;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.BeamParserProviders;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
@@ -34,7 +32,6 @@ using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Utilities;
-using ZenveFen.Utilities.Extensions;
 using PointUtils = ZenveFen.Geometry.PointUtils;
 
 namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer {
