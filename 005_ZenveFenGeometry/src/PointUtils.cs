@@ -92,6 +92,18 @@ namespace ZenveFen.Geometry
             return along.Max() - along.Min();
         }
 
+        /// <summary>The points, each place once (points that are almost equal count as one), in their order.</summary>
+        public static List<XYZ> GetDistinctPoints(List<XYZ> points)
+        {
+            var result = new List<XYZ>();
+            foreach (var point in points)
+            {
+                if (point != null && !result.Any(p => p.IsAlmostEqualTo(point)))
+                    result.Add(point);
+            }
+            return result;
+        }
+
         /// <summary>
         /// The point halfway between the two.
         /// </summary>

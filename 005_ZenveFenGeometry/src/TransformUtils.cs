@@ -1,3 +1,4 @@
+using System;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry
@@ -42,6 +43,30 @@ namespace ZenveFen.Geometry
             toAxes.BasisY = yAxis.Normalize();
             toAxes.BasisZ = zAxis.Normalize();
             return toAxes.Inverse;
+        }
+
+        /// <summary>
+        /// The rotation (about the origin) that turns the direction onto the X axis by the shortest
+        /// way; identity when it already points along X.
+        /// </summary>
+        public static Transform GetTransformToXPlane(XYZ xDirection)
+        {
+            XYZ x = xDirection.Normalize();
+            XYZ axis = x.CrossProduct(XYZ.BasisX);
+            if (axis.IsZeroLength())
+            {
+                return x.DotProduct(XYZ.BasisX) > 0 ? Transform.Identity : Transform.CreateRotation(XYZ.BasisZ, Math.PI);
+            }
+            return Transform.CreateRotation(axis.Normalize(), x.AngleTo(XYZ.BasisX));
+        }
+
+        /// <summary>
+        /// The transform that gives a point's coordinates with the first direction along X and the
+        /// second along Z: the plane of the two comes out as the XZ plane.
+        /// </summary>
+        public static Transform GetTransformToXZPlane(XYZ xAxis, XYZ zAxis)
+        {
+            return GetTransformToXYZPlane(xAxis, zAxis.CrossProduct(xAxis), zAxis);
         }
 
         /// <summary>

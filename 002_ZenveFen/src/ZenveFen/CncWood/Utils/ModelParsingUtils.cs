@@ -92,5 +92,23 @@ namespace ZenveFen.CncWood.Utils
         /// </summary>
         public static BoundingPlanes DefineBoundingPlanesForFace(Face face, FrameVectorBase frameVectors) =>
             face == null ? null : BoundingPlanes.Create(face.GetPointsOfFaceEadges(), frameVectors);
+    
+        /// <summary>
+        /// Turns the frame a quarter clockwise (seen against its normal), in place: what ran up now
+        /// runs to the right, and what ran to the right now runs down.
+        /// </summary>
+        public static void SwapTopWithSideAndNegate(FrameVectorBase frameVectors)
+        {
+            XYZ leftToRight = frameVectors.LeftToRight;
+            frameVectors.LeftToRight = frameVectors.BottomToTop;
+            frameVectors.BottomToTop = leftToRight.Negate();
+        }
+
+        /// <summary>Turns the frame half round about its normal, in place: right and up both reverse.</summary>
+        public static void NegateTopAndSide(FrameVectorBase frameVectors)
+        {
+            frameVectors.LeftToRight = frameVectors.LeftToRight.Negate();
+            frameVectors.BottomToTop = frameVectors.BottomToTop.Negate();
+        }
     }
 }
