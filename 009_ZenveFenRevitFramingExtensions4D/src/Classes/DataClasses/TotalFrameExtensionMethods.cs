@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
@@ -5,6 +8,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPlates.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Utilities;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
@@ -140,7 +144,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         #endregion
 
-
-
+        /// <summary>
+        /// The frame's top plates that are placed separately from the panel: those marked "Build in
+        /// Place" (built on site, not with the frame).
+        /// </summary>
+        public static List<Element> GetAllSeparatelyPlacedElementsForCnc(this TotalFrame frame, Document doc)
+        {
+            return frame.GetAllTopPlateBeams(doc, true).Where(BeamCreator.IsBuildInPlace).Cast<Element>().ToList();
+        }
     }
 }

@@ -75,7 +75,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
             // a framed host or a framed part.
             if (CollectionUtils.IsNullOrEmptyIList(selectedFrames))
             {
-                var hostObjectFilterForPromt = new FramedHostObjectSelectionFilter(selFilterForHostWithPartsWise: false);
+                var hostObjectFilterForPromt = new FramedHostObjectSelectionFilter(checkPartsForFrame: false);
                 var selFilter = new LogicalAndSelectionFilter(hostObjectFilterForPromt, hostFilter);
 
                 var selFilters = new ISelectionFilter[]
@@ -89,7 +89,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                 //Если не выбралось части и хосты с предварительно выбранными фрагментами, а из частей не удалось получить фреймы, 
                 //выбирем в ручную.
                 var el = SelectionUtils.PromptUserToSelectInModel(_docH.UiDoc, Autodesk.Revit.UI.Selection.ObjectType.Element, comaSelFilter,
-                                                                                                Ac.Mui.Localization.GetString("messagePleaseSelectHostObjectOrPart"), onlyReferences: true);
+                                                                                                Ac.Mui.Localization.GetString("messagePleaseSelectHostObjectOrPart"));
                 // If the user makes no selection, the result is an empty list.
                 if (el != null)
                 {
