@@ -79,7 +79,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             }
             
             _frameAnalyzerConfigProviderByElement = new FrameAnalyzerConfigProviderByElement(_docH, _configurarionParameterNames);
-            _orderByCollectionProvider = new OrderByParameterInfosProvider(_docH, MarkingUiCategory.UiCategory);
+            _orderByCollectionProvider = new OrderByParameterInfosProvider(_docH, MarkingUiCategory.HostFrame);
             // The output format is fixed here from the saw type, the host type and the all-frames
             // flag. Assigning CncFormat afterwards replaces the format that Export uses for
             // formatting and persisting.
