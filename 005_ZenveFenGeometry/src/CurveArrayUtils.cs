@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ZenveFen.Geometry
 {
@@ -11,9 +12,16 @@ namespace ZenveFen.Geometry
             return Extensions.CurveExtensions.ConnectConnectedParallelCurves(curves);
         }
 
-        public static List<Curve> OrderCurvesByDirection(List<Curve> curves, XYZ direction, bool descending)
+        /// <summary>
+        /// The curves ordered along the direction; curves at the same place, the shorter first
+        /// unless shortCurvesFirst is false.
+        /// </summary>
+        public static List<Curve> OrderCurvesByDirection(List<Curve> curves, XYZ direction, bool descending = false, bool shortCurvesFirst = true)
         {
-            return Extensions.CurveExtensions.OrderCurvesByDirection(curves, direction, descending);
+            var ordered = descending
+                ? curves.OrderByDescending(c => System.Math.Round(Extensions.CurveExtensions.MiddlePoint(c).DotProduct(direction), 6))
+                : curves.OrderBy(c => System.Math.Round(Extensions.CurveExtensions.MiddlePoint(c).DotProduct(direction), 6));
+            return (shortCurvesFirst ? ordered.ThenBy(c => c.Length) : ordered.ThenByDescending(c => c.Length)).ToList();
         }
 
         public static List<Curve> ToList(this CurveArray curveArray)

@@ -14,7 +14,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
     public static class CurvesAnalyzer
     {
         public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPoint(Document doc, List<Curve> curves, XYZ right, XYZ up,
-            double tolerance, bool includeGap = false) =>
+            double tolerance = 0.0001, bool includeGap = false) =>
             Order(curves, right, up, tolerance, false);
 
         public static List<Curve> MakeCurvesGoClockwiseByLowestLeftPointIncludingGap(Document doc, List<Curve> curves, XYZ right, XYZ up,

@@ -17,7 +17,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         {
             var conf = new ElementIdNameConfig();
             foreach (HostNamingLayerType layerType in Enum.GetValues(typeof(HostNamingLayerType)).Cast<HostNamingLayerType>()
-                .Where(t => t != HostNamingLayerType.Invalid))
+                .Where(t => t != HostNamingLayerType.Invalid).Distinct())
             {
                 conf.ConfigItems.Add(new ElementIdNameConfigItem(layerType, ElementIdNameType.None));
             }

@@ -16,6 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         Sheeting = 8,
         Membrane = 9,
         NailersMarking = 10,
-        Panel = 11
+        Panel = 11,
+        LocalFrame = SecondaryFrame
     }
 }

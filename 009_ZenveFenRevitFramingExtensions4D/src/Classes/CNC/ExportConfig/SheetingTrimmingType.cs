@@ -24,6 +24,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         InnerSideCurves = SheetingHoles_Nr5,
         TableSawCut = InternalSheatingEdges_Nr6,
         Internal = InternalSheatingEdges_Nr6,
-        ProfilePointTrim = 6
+        ProfilePointTrim = 6,
+
+        // The names the CDT 4 writer reads them by (the inner loops, the round loops, the inner
+        // contour curves of the profile, the bottom and top sides, the left and right sides).
+        ExternalContour = OpeningEdges_Nr1,
+        InnerContour = SheetingHoles_Nr4,
+        ProfileByV = SheetingHoles_Nr5,
+        Openings = SheetingEnds_Nr2,
+        AdditionalTrim = SheetingSides_Nr3
     }
 }

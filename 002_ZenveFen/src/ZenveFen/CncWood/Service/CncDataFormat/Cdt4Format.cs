@@ -15,7 +15,6 @@ using ZenveFen.CncWood.Utils;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementUtils;
-using ZenveFen.GeometryAnalyzer.Analysers.Roofs.Services;
 using ZenveFen.GeometryAnalyzer.Analyzers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.ValueObjects;

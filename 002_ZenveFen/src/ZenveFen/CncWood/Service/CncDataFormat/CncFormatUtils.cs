@@ -2,14 +2,11 @@ using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using Autodesk.Revit.DB;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels;
-using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.CutTypeNaming;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
-using ZenveFen.Revit.Extentions.InsertElements.ByCategory.CategoryProviders.RoofTruss;
 using Ac.Mui;
 using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx;
-using ZenveFen.CncWood.Service.SheatingNode;
 
 namespace ZenveFen.CncWood.Service.CncDataFormat
 {

@@ -24,7 +24,7 @@ using ZenveFen.CncWood.Utils;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
-using Component = ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Component;
+using Component = ZenveFen.CncWood.Service.CncDataFormat.Component;
 
 namespace ZenveFen.CncWood.Service.CncDataFormat
 {

@@ -68,7 +68,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         /// Only studs, nailers and sidings are touched; any other MemberType keeps its sizes. Each
         /// swap runs at most once per call, so calling it twice reverses the swaps.
         /// </summary>
-        internal void SwapDimmensionsIfNeeded(bool swapLwithHForStuds=false)
+        internal void SwapDimmensionsIfNeeded(bool syncMember=false)
         {
             // For studs the width/height swap runs before the optional length/width swap, so the
             // second swap trades Length with the already swapped Width.
@@ -87,7 +87,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 }
                 // The length/width swap applies to studs only when the caller asks for it, and
                 // only when the location line runs along the frame's top or bottom normal.
-                if(swapLwithHForStuds && ( MemberGeometryParser.ParsedBeam.LoctionLineDirection().IsAlmostEqualTo(ParentHost.FramedHost.BP.Top.Normal) ||
+                if(syncMember && ( MemberGeometryParser.ParsedBeam.LoctionLineDirection().IsAlmostEqualTo(ParentHost.FramedHost.BP.Top.Normal) ||
                    MemberGeometryParser.ParsedBeam.LoctionLineDirection().IsAlmostEqualTo(ParentHost.FramedHost.BP.Bottom.Normal)))
                 {
                     //Make the L dimension to be the vertical dimension if needed

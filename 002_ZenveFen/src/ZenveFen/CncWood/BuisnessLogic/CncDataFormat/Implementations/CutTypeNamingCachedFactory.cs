@@ -5,7 +5,6 @@ using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btl;
 using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btl.CutNamings;
 using ZenveFen.CncWood.Service.CncDataFormat.Interfaces;
 using ZenveFen.ElementExtentions;
-using ZenveFen.ElementExtentions.Parameters;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Utilities;

@@ -6,7 +6,6 @@ using Autodesk.Revit.UI;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Service.Frame.ValueObjects;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.Extensions;
 using ZenveFen.GeometryAnalyzer.Analyzers;

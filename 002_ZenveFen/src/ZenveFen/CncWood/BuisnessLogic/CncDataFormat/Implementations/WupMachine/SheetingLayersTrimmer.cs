@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.Export;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Utilities;
@@ -17,7 +16,6 @@ using ZenveFen.ElementUtils;
 using ZenveFen.Revit.UnitUtilities;
 using ZenveFen.Geometry.Extensions;
 using ZenveFen.CncWood.ExporterConfiguration;
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed.Items;
 using ZenveFen.Geometry.Comparers;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachine

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Automation.Peers;
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Analyzers;
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Analyzers.Configs;
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Analyzers.StyleIds;
-using ZenveFen.CncWood.Service.Frame.LayeredFrame.Exporter.Modules;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CompoundStructureExtensions;
 using ZenveFen.Common.ValueProviders.Interfaces;

@@ -5,11 +5,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 
 using ZenveFen.Common.ValueProviders.Interfaces;
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Repository.Cabinet25D.Extentions;
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Repository.Extensions;
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.VectorForNailingLines;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Service.Frame.parser.PartParsers.Implilcation;
 using ZenveFen.Common.Filtering.Implementations.Filters;
 using ZenveFen.CompoundStructureExtensions.Classes;
 
@@ -23,9 +19,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartPositions;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
-using ZenveFen.Revit.FramingExtensions4D.ViewModel.Assembly.PartVm;
 using ZenveFen.Utilities;
 
 
@@ -37,7 +31,6 @@ using Wall = Autodesk.Revit.DB.Wall;
 using Solid = Autodesk.Revit.DB.Solid;
 
 
-using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Repository;
 
 namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Providers.NailingLines
 {
