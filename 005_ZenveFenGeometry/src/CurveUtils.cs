@@ -649,6 +649,48 @@ namespace ZenveFen.Geometry
             return curve.Evaluate(0.5, true);
         }
 
+        /// <summary>The middle of the curves' distinct end points (their average).</summary>
+        public static XYZ GetCenter(this List<Curve> curves)
+        {
+            return curves.GetEndPoints().GetDistinctPoints().GetMiddlePoint();
+        }
+
+        /// <summary>
+        /// The points of the curve: its start and end, with the point in its middle between them
+        /// when asked, or all the points of its tessellation when asked.
+        /// </summary>
+        public static List<XYZ> GetCurvePoints(this Curve curve, bool tessellate = false, bool includeMiddlePoint = false)
+        {
+            if (tessellate)
+            {
+                return curve.Tessellate().ToList();
+            }
+            return includeMiddlePoint
+                ? new List<XYZ> { curve.GetEndPoint(0), curve.Evaluate(0.5, true), curve.GetEndPoint(1) }
+                : new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) };
+        }
+
+        /// <summary>
+        /// Whether the curves make a rectangle: four lines, each at a right angle to the next.
+        /// </summary>
+        public static bool IsRectangular(this List<Curve> curves)
+        {
+            if (curves == null || curves.Count != 4 || curves.Any(c => !(c is Line)))
+            {
+                return false;
+            }
+            for (int i = 0; i < 4; i++)
+            {
+                var direction = ((Line)curves[i]).Direction;
+                var next = ((Line)curves[(i + 1) % 4]).Direction;
+                if (Math.Abs(direction.Normalize().DotProduct(next.Normalize())) > 1e-6)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         public static double GetLength(this Curve curve)
         {
             return curve.Length;

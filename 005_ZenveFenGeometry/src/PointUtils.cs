@@ -100,6 +100,30 @@ namespace ZenveFen.Geometry
             return (point1 + point2) / 2;
         }
 
+        /// <summary>The point in the middle of the points (their average); null without points.</summary>
+        public static XYZ GetMiddlePoint(this List<XYZ> points)
+        {
+            if (points == null || points.Count == 0)
+            {
+                return null;
+            }
+            return points.Aggregate(XYZ.Zero, (sum, p) => sum + p) / points.Count;
+        }
+
+        /// <summary>The points, each once: a point equal to one before it is left out.</summary>
+        public static List<XYZ> GetDistinctPoints(this List<XYZ> points)
+        {
+            var distinct = new List<XYZ>();
+            foreach (var point in points)
+            {
+                if (!distinct.Any(p => p.IsTwoPointsEqual(point)))
+                {
+                    distinct.Add(point);
+                }
+            }
+            return distinct;
+        }
+
         /// <summary>How far the second point lies from the first along the vector; negative when it lies back.</summary>
         public static double GetDistanceInVerctorWithSign(this XYZ point1, XYZ point2, XYZ vector)
         {

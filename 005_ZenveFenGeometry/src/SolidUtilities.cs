@@ -69,6 +69,12 @@ namespace ZenveFen.Geometry
             return solids.Where(s => s.Volume > 0).ToList();
         }
 
+        /// <summary>The element's solids that have a volume (see GetSolids), moved by the transform.</summary>
+        public static List<Solid> GetVisibleSolids(this Element element, Transform transform)
+        {
+            return element.GetSolids().Select(s => transform == null || transform.IsIdentity ? s : SolidUtils.CreateTransformed(s, transform)).ToList();
+        }
+
         /// <summary>The pieces of the curves that lie inside the solid.</summary>
         public static List<Curve> TrimCurvesBySolid(this Solid solid, List<Curve> curves)
         {

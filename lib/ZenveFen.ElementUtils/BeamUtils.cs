@@ -13,6 +13,15 @@ namespace ZenveFen.ElementUtils
     /// </summary>
     public static class BeamUtils
     {
+        /// <summary>
+        /// Whether the beam is of an I-section type: its type has the chord height ("FM tf") and
+        /// web width ("tw") that an I-section is described by.
+        /// </summary>
+        public static bool IsIBeam(FamilyInstance beam)
+        {
+            return beam?.Symbol?.LookupParameter("FM tf") != null && beam.Symbol.LookupParameter("tw") != null;
+        }
+
         /// <summary>Turns the beam's facing over where its family allows; true when it did.</summary>
         public static bool FlipFacing(this FamilyInstance beam)
         {

@@ -91,6 +91,12 @@ namespace ZenveFen.Geometry.Extensions
             return result;
         }
 
+        /// <summary>Draws the curve into the document as DrawUtils.DrawCurve does.</summary>
+        public static void DrawCurve(this Curve curve, Document doc)
+        {
+            DrawUtils.DrawCurve(doc, curve);
+        }
+
         /// <summary>
         /// The curves ordered by how far their middles lie along the direction (farthest first
         /// with descending).

@@ -31,6 +31,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Frame.Layers
         [XmlIgnore]
         public NamesInDictionary DicNames => new NamesInDictionary(LayerKey);
 
+        /// <summary>Whether the layer framed lies outside the core; false without a layer.</summary>
+        public bool IsExteriorFromCore => MainLayer?.IsExteriorFromCore ?? false;
+
         /// <summary>The width of the layer framed; 0 without a layer.</summary>
         public double GetCurrentLayerWidth()
         {

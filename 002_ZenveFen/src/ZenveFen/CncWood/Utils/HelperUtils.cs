@@ -1,12 +1,20 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.CncWood.Utils
 {
     /// <summary>
     /// The kinds of component that the exporters write, as the layers and members give them.
     /// </summary>
-    public static class HelperUtils
+    public static partial class HelperUtils
     {
         public static bool IsNailer(ComponentType type)
         {
@@ -36,6 +44,24 @@ namespace ZenveFen.CncWood.Utils
                 case LayerDesignationType.Insulation: return ComponentType.Insulation;
                 default: return ComponentType.Invalid;
             }
+        }
+
+        /// <summary>
+        /// The component that a framing member is: a bottom or top plate of one of the layer's
+        /// frames is a bottom or top stud; any other member a vertical stud when it runs along
+        /// the frame's bottom-to-top, else a horizontal one (the two swapped for a frame exported
+        /// rotated by 90 degrees).
+        /// </summary>
+        public static ComponentType DefineComponentType(IParsedBeam beam, Element host, List<TotalFrame> layerTotalFrames,
+            FrameVectors frameVectors, bool rotated90Clockwise)
+        {
+            StudType studType = layerTotalFrames?.Where(f => f != null).Select(f => f.GetStudTypeOfElement(beam.E))
+                .FirstOrDefault(t => t != StudType.INVALID) ?? StudType.INVALID;
+            if (studType == StudType.BottomStud) return ComponentType.BottomStud;
+            if (studType == StudType.TopStud) return ComponentType.TopStud;
+            bool vertical = beam.LoctionLineDirection().IsAlmostEqualTo(frameVectors.BottomToTop) ||
+                            beam.LoctionLineDirection().IsAlmostEqualTo(frameVectors.BottomToTop.Negate());
+            return vertical != rotated90Clockwise ? ComponentType.VerticalStud : ComponentType.HorizontalStud;
         }
 
         /// <summary>

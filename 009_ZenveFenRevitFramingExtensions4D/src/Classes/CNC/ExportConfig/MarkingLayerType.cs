@@ -7,5 +7,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
     {
         VerticalNailers_Nr1 = 0,
         HorizontalNailers_Nr2 = 1,
+
+        // The names the CNC exporter reads them by.
+        VerticalNailers = VerticalNailers_Nr1,
+        HorizontalNailers = HorizontalNailers_Nr2,
     }
 }

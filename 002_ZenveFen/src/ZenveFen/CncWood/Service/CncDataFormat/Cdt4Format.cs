@@ -461,7 +461,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                 $":{FormatValue(analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig, subFrame.BLPbyFrameBP.X.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument, 2))}" +            //SUBFRAME X                                       
                                 $":{FormatValue(analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig, subFrame.BLPbyFrameBP.Y.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument, 2))}" +            //SUBFRAME Y
                                 $":{FormatValue(analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig, subFrame.BLPbyFrameBP.Z.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument, 2))}" +            //SUBFRAME Z 
-                                $":{subFrame.SubFrame.UID};");                                             //SUB FRAME NAME                  
+                                $":{subFrame.SubFrame.OpeningInfo.OpeningUID};");                                             //SUB FRAME NAME                  
 
                             WriteMembers(wr, subFrame.Members, analyzedFrame.FramedHost.Frame.FrameAnalyzerConfig);
 

@@ -155,7 +155,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
         /// <summary>
         /// lines are oriented by they are going from left-> right and bottom-> up. 
         /// </summary>
-        public static List<NailingCurve> GetNailingCurvesSorted(PartNailingInfo partAndnailingCurves, FramingHost frameHost)
+        public static List<NailingCurve> GetNailingCurvesSorted(this PartNailingInfo partAndnailingCurves, FramingHost frameHost)
         {
             List<NailingCurve> nailingLines = new List<NailingCurve>();
             try

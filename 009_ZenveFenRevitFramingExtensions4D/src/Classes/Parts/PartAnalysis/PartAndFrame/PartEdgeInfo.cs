@@ -8,7 +8,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
     public enum PartEdgeType
     {
         FreeSideEdge,
-        SideEdgeJoinsWithOtherPart
+        SideEdgeJoinsWithOtherPart,
+
+        // The kinds of edge that the CNC exporter's nailing lines take other offsets from.
+        TopCross,
+        Bottom
     }
 
     /// <summary>

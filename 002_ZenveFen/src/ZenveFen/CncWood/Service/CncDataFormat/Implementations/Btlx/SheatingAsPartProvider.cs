@@ -61,7 +61,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					part.AssemblyNumber = "";
 					part.Storey = "";
 					part.Group = "";
-					part.StoreyType = parsedHost.Frame.HostElement.DefineElementStoreyType();
+					part.StoreyType = BtlxFormat.DefineElementStoreyType(parsedHost.Frame.HostElement);
 					part.ModuleNumber = "";
 					part.Package = "";
 					part.Material = "";

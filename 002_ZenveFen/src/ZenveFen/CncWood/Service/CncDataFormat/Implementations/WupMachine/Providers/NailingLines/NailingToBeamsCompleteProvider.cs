@@ -30,7 +30,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                 // calculation is attempted and null is returned.
                 if (item?.Host != null && item?.Layer != null && item?.Config != null)
                 {
-                    var appliedNailingConfig = new CurrentCncNailingConfiguration();
+                    CurrentCncNailingConfiguration appliedNailingConfig;
                     var nailingConfiguration = item.Config;
                     // Only the first entry of item.Layer.Layers is used for the compound layer
                     // structure; an empty Layers list throws here and is swallowed below, so the
