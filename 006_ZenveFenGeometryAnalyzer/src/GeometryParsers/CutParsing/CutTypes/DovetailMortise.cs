@@ -29,6 +29,12 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes
 
         public double Offset { get; set; }
 
+        /// <summary>
+        /// The edge of the side that the mortise is measured across from: 0 the lower (Qmin), 1
+        /// the upper (Qmax), as the Hundegger file numbers them.
+        /// </summary>
+        public int ReferenceEdge { get; set; }
+
         public VectorDirection Orientation { get; set; }
 
         public double Rotation { get; set; }

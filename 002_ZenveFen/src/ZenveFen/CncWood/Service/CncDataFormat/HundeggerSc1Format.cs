@@ -2039,7 +2039,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     Depth = cI.CutDepth.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument),
                     AddDepth = cI.AddDepth.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument),
                     MiddlePlane = cI.MiddlePlane.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument),
-                    ReferenceEdge = cI.ReferenceEdge,
+                    ReferenceEdge = (ReferenceEdgeEnumerationType)cI.ReferenceEdge,
                     Rotation = cI.Rotation.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, DocH.CurrentProjectDocument),
                     Width = cI.CutWidth.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument),
                     Cone = cI.Cone.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, DocH.CurrentProjectDocument)
