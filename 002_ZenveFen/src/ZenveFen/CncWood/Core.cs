@@ -38,6 +38,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.Revit.WPFStyles.Base;
@@ -534,7 +536,7 @@ namespace ZenveFen.CncWood
                     var cncFrameFactoryForExport = CncFrameUtils.CreateFrameFactory<T>(docH,
                         hostType, analyzerConfig);
                     var hostFrameAnalyzer = CncFrameUtils.CreateHostFrameAnalyzer(SawType, docH,
-                        hostType, analyzerConfig);
+                        hostType, analyzerConfig, true);
                     // The analyzer receives the same configuration object as the factory and the
                     // exporter, so all three see one set of settings.
                     hostFrameAnalyzer.FrameAnalyzerConfig = analyzerConfig;
@@ -611,7 +613,7 @@ namespace ZenveFen.CncWood
 
         private ViewModelResult SelectConfiguration(DocumentContainer docH, HostType hostType, bool allFrames)
         {
-            IConfigurationSelectionViewModel<ExportConfiguration> expConfigSelectionVm = new ExportConfigSelectionViewModel(docH);
+            IConfigurationSelectionViewModel<ExportConfiguration> expConfigSelectionVm = new ExportConfigSelectionViewModel(docH, false, false);
             var selectConfigRes = new ConfigSelectionViewShower<ExportConfiguration>().ShowConfigSelection(expConfigSelectionVm,
                 Localization.GetString("labelSelectConfiguration"));
             return selectConfigRes;
