@@ -71,20 +71,26 @@ namespace ZenveFen.Revit.MenuBuilder
         }
 
         /// <summary>
-        /// A button whose image can't be made shows its text alone.
+        /// A button whose image can't be made shows its text alone; also where the imaging library
+        /// itself can't be loaded, which fails as SetImageSources is compiled, inside the try.
         /// </summary>
         private static void SetImages(ButtonData data, Image largeImage, Image smallImage)
         {
             try
             {
-                if (largeImage != null)
-                    data.LargeImage = ToImageSource(largeImage);
-                if (smallImage != null)
-                    data.Image = ToImageSource(smallImage);
+                SetImageSources(data, largeImage, smallImage);
             }
             catch (Exception)
             {
             }
+        }
+
+        private static void SetImageSources(ButtonData data, Image largeImage, Image smallImage)
+        {
+            if (largeImage != null)
+                data.LargeImage = ToImageSource(largeImage);
+            if (smallImage != null)
+                data.Image = ToImageSource(smallImage);
         }
 
         private static ImageSource ToImageSource(Image image)

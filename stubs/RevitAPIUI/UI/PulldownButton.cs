@@ -16,7 +16,7 @@ namespace Autodesk.Revit.UI
         /// <summary>As in Revit, the item's name must be unique within the button.</summary>
         public PushButton AddPushButton(PushButtonData buttonData)
         {
-            if (_items.Any(i => i.Name == buttonData.Name))
+            if (_items.Any(i => i != null && i.Name == buttonData.Name))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The button has an item named " + buttonData.Name + " already.");
             PushButton button = new PushButton(buttonData);
             _items.Add(button);
