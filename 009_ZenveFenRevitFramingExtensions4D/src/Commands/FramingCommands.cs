@@ -117,4 +117,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Commands.Settings
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cTemplateFilesPathConfiguration : FramingCommand { }
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cLoadAnnotationSymbols : FramingCommand { }
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cTransferWallTypes : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cModifyStructuralFramingTypes : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cModifyStructuralConnectionTypes : FramingCommand { }
 }

@@ -230,6 +230,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 case "cTemplateFilesPathConfiguration": return TemplateProjectLocationService.TempalteFilesPathConfiguration(uiApp, caption);
                 case "cLoadAnnotationSymbols": return TemplateProjectLocationService.LoadAnnotationSymbols(doc, caption);
                 case "cTransferWallTypes": return new TransferWallTypes(doc, caption).PromptToTransfer();
+                case "cModifyStructuralFramingTypes": return ModifyStructuralFramingsForm.ModifyStructuralFramingTypes(uiApp);
+                case "cModifyStructuralConnectionTypes": return ModifyStructuralConnectionsForm.ModifyStructuralConnectionTypes(uiApp);
                 default: return Result.Succeeded;
             }
         }

@@ -175,7 +175,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             typeof(Commands.Settings.cSheathingConfiguration),
             typeof(Commands.Settings.cTemplateFilesPathConfiguration),
             typeof(Commands.Settings.cLoadAnnotationSymbols),
-            typeof(Commands.Settings.cTransferWallTypes)
+            typeof(Commands.Settings.cTransferWallTypes),
+            typeof(Commands.Settings.cModifyStructuralFramingTypes),
+            typeof(Commands.Settings.cModifyStructuralConnectionTypes)
         };
     }
 }
