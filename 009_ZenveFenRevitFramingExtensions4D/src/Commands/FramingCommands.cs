@@ -106,6 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Commands.Parts
 namespace ZenveFen.Revit.FramingExtensions4D.Commands.Marks
 {
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cSortMarkFramingAndPart : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cMarkAllFramesByNumberingSetup : FramingCommand { }
 }
 
 namespace ZenveFen.Revit.FramingExtensions4D.Commands.Settings

@@ -31,7 +31,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             RibbonPanel panel = Assert.Single(application.GetRibbonPanels("ZenveFen"), p => p.Name == panelName);
             var classes = panel.GetItems().Cast<PulldownButton>().SelectMany(p => p.GetItems()).Select(b => b.ClassName).ToList();
-            Assert.Equal(78, classes.Distinct().Count());
+            Assert.Equal(79, classes.Distinct().Count());
             Assert.Contains(typeof(ZenveFen.Revit.FramingExtensions4D.Commands.Frame.cFrameLayers).FullName, classes);
             Assert.True(UpdaterRegistry.IsUpdaterRegistered(new FrameCopyTriggerUpdater(application.ActiveAddInId).GetUpdaterId()));
             Assert.True(UpdaterRegistry.IsUpdaterRegistered(new SmartAssembliesModifiedUpdater(application.ActiveAddInId).GetUpdaterId()));

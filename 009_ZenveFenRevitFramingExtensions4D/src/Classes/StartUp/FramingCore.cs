@@ -222,6 +222,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 // Marks
                 case "cSortMarkFramingAndPart":
                     return FramingSortMarkUtils.SortMarkFramingAndPart(doc, libraryPath, FramingSortMarkUtils.FrameSortType.ById, false, caption, ValidFrameHostTypes.GetValidFrameHostTypes());
+                case "cMarkAllFramesByNumberingSetup": return new SortMarkAllFramesByNumberingSetup(doc, libraryPath).SortMark(caption);
                 // Settings
                 case "cFramingConfiguration": return MultiHostMiscServices.OpenFramingConfigurationWindow(doc);
                 case "cWorkshopDrawingConfig": return MultiHostMiscServices.ShowWorkshopDrawingConfig(doc, caption);

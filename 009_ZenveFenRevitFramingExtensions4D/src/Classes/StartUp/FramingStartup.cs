@@ -169,6 +169,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             typeof(Commands.Parts.cSelectPartsByLayerInProject),
             typeof(Commands.Parts.cDrawNailingLines),
             typeof(Commands.Marks.cSortMarkFramingAndPart),
+            typeof(Commands.Marks.cMarkAllFramesByNumberingSetup),
             typeof(Commands.Settings.cFramingConfiguration),
             typeof(Commands.Settings.cWorkshopDrawingConfig),
             typeof(Commands.Settings.cPartConfiguration),
