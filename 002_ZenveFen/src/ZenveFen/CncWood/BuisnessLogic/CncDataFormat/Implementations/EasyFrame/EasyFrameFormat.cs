@@ -7,49 +7,26 @@ using System.Runtime.ConstrainedExecution;
 using System.Text;
 
 using ZenveFen.CncWood.Service.CncDataFormat;
-using ZenveFen.CncWood.Service.Configurations.Implementations.FileNameProviders;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.Collections;
-using ZenveFen.CommonControls.InputAndEditHelpers;
-using ZenveFen.CommonControls.ViewModels;
 using ZenveFen.CompoundStructureExtensions;
-using ZenveFen.CompoundStructureExtensions.CLT;
 using ZenveFen.ElementExtentions;
-using ZenveFen.Revit.TSlabBlockPartition.CompoundLayerStructureFramer;
-using ZenveFen.Geometry.GeometryObjects.LineSystems;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.Cuts;
-using ZenveFen.GeometryAnalyzer.GeometryParsers.Faces.ComplexParsers;
 
-using ZenveFen.Enumerations;
-using ZenveFen.Extensions;
 using ZenveFen.Utilities;
 using ZenveFen.Utilities.SerializationUtils;
 using ZenveFen.Revit.Extentions.Common;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.Extentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
-using ZenveFen.Revit.FramingExtensions4D.Classes.ExtraIntersectionElements;
-using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.DataFormat.Bases;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame.Config.BTLx.Export;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame.Config.CNC;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame.Config.CNC.Marks;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame.LayeredFrame;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Frame.Marking;
 
 using ParamInfo = ZenveFen.BimCore.Models.Parameters.ParamInfo;
 using StringUtils = ZenveFen.Utilities.StringUtils;
 
 using ZenveFen.BimCore.Models.Parameters;
-using ZenveFen.BimCore.Models.Parameters.Revit;
-using ZenveFen.BimCore.Providers;
-using Autodesk.Revit.DB.Visual;
-using ZenveFen.CncWood.Service.Export.Data.Formats.BtlxExportUtils;
 using EasyFrameEzf.EasyFrameEzf;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Interfaces;
-using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Interfaces.IFormater;
 using ZenveFen.Common.ValueProviders.Interfaces;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
