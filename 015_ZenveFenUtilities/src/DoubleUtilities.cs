@@ -12,6 +12,12 @@ namespace ZenveFen.Utilities
             return Math.Abs(value) < Tolerance;
         }
 
+        /// <summary>A length given in feet, the model's own unit: the number as it is.</summary>
+        public static double Feet(this double value)
+        {
+            return value;
+        }
+
         /// <summary>The number rounded to a whole number (halves away from zero).</summary>
         public static double ZeroDecimals(this double value)
         {

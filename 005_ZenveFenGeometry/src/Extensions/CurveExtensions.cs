@@ -97,6 +97,12 @@ namespace ZenveFen.Geometry.Extensions
             DrawUtils.DrawCurve(doc, curve);
         }
 
+        /// <summary>Draws each of the curves into the document, as DrawCurve does.</summary>
+        public static void DrawProfile(this List<Curve> curves, Document doc)
+        {
+            curves?.ForEach(c => c?.DrawCurve(doc));
+        }
+
         /// <summary>
         /// The curves ordered by how far their middles lie along the direction (farthest first
         /// with descending).

@@ -50,5 +50,20 @@ namespace ZenveFen.GeometryAnalyzer.Models
         /// The edges of all the faces.
         /// </summary>
         public List<Edge> AllFacesEdges => AllFaces.SelectMany(fi => fi.F.EdgeLoops.Cast<EdgeArray>().SelectMany(loop => loop.Cast<Edge>())).ToList();
+
+        /// <summary>
+        /// Whether the face makes a clean plane cut: it lies in the plane of one of the faces given
+        /// (facing the same way, its plane no farther than the tolerance from theirs).
+        /// </summary>
+        public static bool CheckIfFacePlaneCutIsClean(FaceInfo face, List<FaceInfo> faces, double tolerance)
+        {
+            if (face?.F == null || faces == null)
+            {
+                return false;
+            }
+            XYZ origin = face.T.OfPoint(face.F.Origin);
+            return faces.Any(f => f?.F != null && f.N.IsAlmostEqualTo(face.N)
+                && System.Math.Abs((f.T.OfPoint(f.F.Origin) - origin).DotProduct(f.N)) < tolerance);
+        }
     }
 }

@@ -29,6 +29,9 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         /// <summary>The openings and the additional loops together.</summary>
         public List<List<Curve>> AllInnerClosedLoops => InnerClosedLoops.Concat(AdditionalInnerClosedLoops).ToList();
 
+        /// <summary>All the profile's curves: the outer loop's, then those of the loops inside it.</summary>
+        public List<Curve> Profile => (ContourLoop ?? new List<Curve>()).Concat(AllInnerClosedLoops.SelectMany(l => l)).ToList();
+
         /// <summary>
         /// The outer loop running clockwise (seen with PV.Right to the right and PV.Top up) from
         /// its lowest point on the left side.

@@ -10,6 +10,7 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementUtils;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
+using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces.CuttingDetailFacesParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
