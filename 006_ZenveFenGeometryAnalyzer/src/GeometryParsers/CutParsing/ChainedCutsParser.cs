@@ -23,8 +23,14 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing
 
         public List<ICut> AnalyzeElementForCuts(IParsedElement element)
         {
+            return AnalyzeCuts(element, (element as IParsedBeam)?.InitialCutouts);
+        }
+
+        /// <summary>The cuts that the parsers work out of the possible cuts found on the element, the first parser that gives any for each.</summary>
+        public List<ICut> AnalyzeCuts(IParsedElement element, List<CutInfo> cutInfos)
+        {
             var cuts = new List<ICut>();
-            foreach (CutInfo cutInfo in (element as IParsedBeam)?.InitialCutouts ?? new List<CutInfo>())
+            foreach (CutInfo cutInfo in cutInfos ?? new List<CutInfo>())
             {
                 List<ICut> parsed = _parsers.Select(p => p.Calculate(element, cutInfo)).FirstOrDefault(c => c?.Count > 0);
                 if (parsed != null)

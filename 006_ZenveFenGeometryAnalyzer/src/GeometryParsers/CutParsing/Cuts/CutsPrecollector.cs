@@ -17,13 +17,21 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
     {
         private const double Tolerance = 1e-6;
 
+        private readonly bool _anyElement;
+
         public CutsPrecollector(DocumentContainer docH)
         {
         }
 
+        /// <summary>With anyElement, the bounding planes of any parsed element (a part's too) bound it; else only a beam's do.</summary>
+        public CutsPrecollector(DocumentContainer docH, bool anyElement)
+        {
+            _anyElement = anyElement;
+        }
+
         public List<CutInfo> CollectPossibleCuts(IParsedElement parsedElement, List<FaceInfo> allFacesCur)
         {
-            BoundingPlanes bp = (parsedElement as IParsedBeam)?.BP;
+            BoundingPlanes bp = _anyElement ? parsedElement?.BP : (parsedElement as IParsedBeam)?.BP;
             var bounding = new List<Plane> { bp?.Left, bp?.Right }.Concat(bp?.SidePlanes ?? new List<Plane>()).Where(p => p != null).ToList();
             List<FaceInfo> cutFaces = (allFacesCur ?? new List<FaceInfo>()).Where(f => !bounding.Any(p => LiesOn(f, p))).ToList();
 
