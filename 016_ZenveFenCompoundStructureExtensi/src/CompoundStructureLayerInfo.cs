@@ -32,14 +32,20 @@ namespace ZenveFen.CompoundStructureExtensions.Classes
         public bool IsExteriorFromCore { get; set; }
 
         public bool IsStructuralMaterialIndexInCoreBoundary { get; }
+        [XmlIgnore]
         public CompoundStructureLayer Layer { get; set; }
 
+        [XmlIgnore]
         public Curve CenterCurve { get; set; }
         public double WallThickness { get; set; }
         public double DistanceFromExternalToCenter { get; set; }
         public double DistanceFromInternalToCenter { get; set; }
         [XmlIgnore]
         public int LayerIndex = -1;
+
+        public CompoundStructureLayerInfo()
+        {
+        }
 
         /// <summary>
         /// The internal distance is derived as the remainder of the wall width. Example: a width of

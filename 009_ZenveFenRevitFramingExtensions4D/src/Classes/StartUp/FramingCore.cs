@@ -102,6 +102,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
 
                 UIDocument uiDoc = uiApp.ActiveUIDocument;
                 GLOBAL_STATE.FRAME_HOST_TYPE = tool.FrameHostType;
+                // The framing tools frame timber; left at WoodAndSteel, no tool kind holds and the
+                // jobs look for steel framing types.
+                GLOBAL_STATE.WPT = WallPlusType.Wood;
                 string libraryPath = FramingStartupUtils.InitalizeAppDomain(uiDoc.Document, Properties.Resources.ApplicationData_SubProductC6,
                     ConfigAppDomain.GetHelpAdress(tool.Component), tool.Component, tool.InstalledComponent);
                 FramingStartupUtils.SetOptimizationFlags();
