@@ -27,6 +27,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using UnitType = Autodesk.Revit.DB.UnitType;
+using DefaultConfig = ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 
 namespace ZenveFen.CncUtils
 {
@@ -292,7 +293,7 @@ namespace ZenveFen.CncUtils
                     // so these files are kept apart from the others.
                     if (cncType.IsHowick())
                     {
-                        if (wallFrame.GetConfigurationType() == DefaultConfig.Config.ConfigurationType.HouseWithDropIn)
+                        if (wallFrame.GetConfigurationType() == DefaultConfig.Config.ConfigurationType.SecondaryFrame)
                         {
                             exportName += "-Sec";
                         }
@@ -758,12 +759,12 @@ namespace ZenveFen.CncUtils
                     Progress.SetStatus(String.Format(Localization.GetString("messageAnalizingFrames"), count1++, selectedWalls.Count, wallAndFrame.FrameHost.DirectFrameHost.Id.IntegerValue.ToString()));
                     if (wallAndFrame != null)
                     {
-                        // Only TopDown frames are collected as log walls. Other configurations on
+                        // Only WoodLog frames are collected as log walls. Other configurations on
                         // the same host are skipped without a message.
-                        foreach (TotalFrame frame in wallAndFrame.Frames.FindAll(x => x.GetConfigurationType() == DefaultConfig.Config.ConfigurationType.TopDown))
+                        foreach (TotalFrame frame in wallAndFrame.Frames.FindAll(x => x.GetConfigurationType() == DefaultConfig.Config.ConfigurationType.WoodLog))
                         {
                             // Each frame becomes its own CNCWallFrame entry, so a host with two
-                            // TopDown frames appears twice in WallsForExport.
+                            // WoodLog frames appears twice in WallsForExport.
                             var data = new CncUtils.WallPlusExport.CNCWallFrame(wallAndFrame.FrameHost.DirectFrameHost, new List<TotalFrame>() { frame }, this._elementIdentityFormater, this._fileNameFormater);
                             data.exportFileFormat = cncConfig.ExportFileFormat;
                             data.GetCncCommandInfo = cncConfig.GetCncCommandInfo;

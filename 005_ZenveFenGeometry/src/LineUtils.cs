@@ -570,5 +570,37 @@ namespace ZenveFen.Geometry
         {
             return line.IsLineVertical();
         }
+
+        /// <summary>
+        /// The line cut back (or lengthened) to the curves that cross it, seen along the normal: for
+        /// each curve, the end of the line nearer to where the curve crosses it moves there. Curves
+        /// that run along the line leave it as it is.
+        /// </summary>
+        public static Line TrimmLineToCurvesV2(Line line, List<Line> curves, XYZ normal)
+        {
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            XYZ direction = line.Direction;
+            foreach (var curve in curves)
+            {
+                XYZ curveStart = curve.GetEndPoint(0) - normal * normal.DotProduct(curve.GetEndPoint(0) - start);
+                XYZ curveDirection = curve.Direction - normal * normal.DotProduct(curve.Direction);
+                double across = direction.CrossProduct(curveDirection).DotProduct(normal);
+                if (System.Math.Abs(across) < 1e-9)
+                {
+                    continue;
+                }
+                XYZ crossing = start + direction * ((curveStart - start).CrossProduct(curveDirection).DotProduct(normal) / across);
+                if (crossing.DistanceTo(start) < crossing.DistanceTo(end))
+                {
+                    start = crossing;
+                }
+                else
+                {
+                    end = crossing;
+                }
+            }
+            return Line.CreateBound(start, end);
+        }
     }
 }

@@ -299,5 +299,38 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
             left = across.FirstOrDefault(sp => sp.Normal.DotProduct(leftDirection) > 0);
             right = across.FirstOrDefault(sp => sp.Normal.DotProduct(leftDirection) < 0);
         }
+
+        /// <summary>
+        /// The beam's four edges along its length, from the Left plane to the Right plane, as the
+        /// side planes meet before any cut.
+        /// </summary>
+        public List<Line> BeamUncutedLines =>
+            new[] { Bottom, Top }.SelectMany(h => new[] { Back, Front }
+                .Select(w => Line.CreateBound(IntersectPlanes(Left, h, w), IntersectPlanes(Right, h, w)))).ToList();
+
+        /// <summary>
+        /// Whether the line crosses one of the side planes at a point within the planes
+        /// perpendicular to it (the beam's other sides and ends), by the tolerance.
+        /// </summary>
+        public bool LineIntersectsSidePlaneInBoundsOfPerpendicularPlanes(Document doc, Line line, double tolerance)
+        {
+            XYZ start = line.GetEndPoint(0);
+            XYZ end = line.GetEndPoint(1);
+            foreach (Plane plane in SidePlanes)
+            {
+                double atStart = (start - plane.Origin).DotProduct(plane.Normal);
+                double atEnd = (end - plane.Origin).DotProduct(plane.Normal);
+                if (atStart * atEnd > 0 || System.Math.Abs(atStart - atEnd) < 1e-9)
+                {
+                    continue;
+                }
+                XYZ crossing = start + (end - start) * (atStart / (atStart - atEnd));
+                if (IsPointInside(crossing, true, tolerance))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

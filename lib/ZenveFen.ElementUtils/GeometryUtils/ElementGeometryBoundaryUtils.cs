@@ -57,7 +57,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         }
 
         /// <summary>The point of the elements' geometry that lies first along the direction; null when they have none.</summary>
-        public static XYZ GetFirstPointByDirection(List<Element> elements, XYZ direction)
+        public static XYZ GetFirstPointByDirection<T>(List<T> elements, XYZ direction) where T : Element
         {
             GetMostDistantPoints(elements.GetAllPointsInGeometry(), direction, null, null, out XYZ first, out XYZ _);
             return first;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.Connections;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
@@ -21,6 +22,20 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 
         public CNCElement(FamilyInstance instance, Curve curve) : base(instance, curve)
         {
+        }
+
+        /// <summary>The member as found, with its connections and operations.</summary>
+        protected CNCElement(CNCElement member) : base(member.InstanceElement, member.CurveOfInstance)
+        {
+            ParentElement = member.ParentElement;
+            MemberType = member.MemberType;
+            RawCommandsAndDistances = member.RawCommandsAndDistances;
+            LenghtenedLine = member.LenghtenedLine;
+            startLenght = member.startLenght;
+            ConnectedElements = member.ConnectedElements;
+            PointOfInstance = member.PointOfInstance;
+            TypeOfConnection = member.TypeOfConnection;
+            ExternalCommandCode = member.ExternalCommandCode;
         }
 
         /// <summary>The frame's host (a wall, floor, roof or truss).</summary>
@@ -65,6 +80,15 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 
         /// <summary>The point on this member's line where it meets the member it is connected to.</summary>
         public XYZ PointOfInstance;
+
+        /// <summary>As a connected element: how the member it is connected to meets it.</summary>
+        public CncConnectionType TypeOfConnection;
+
+        /// <summary>
+        /// As a connected element: the operation it brings onto the member it is connected to (its
+        /// own "CNC Command"); null when it has none.
+        /// </summary>
+        public string ExternalCommandCode;
 
         /// <summary>
         /// Sets LenghtenedLine: the location line reaching to the member's real ends, taken from its

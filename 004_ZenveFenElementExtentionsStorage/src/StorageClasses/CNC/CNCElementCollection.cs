@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.Connections;
 using ZenveFen.ElementUtils;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
@@ -196,6 +199,217 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
                 log.ConnectedElements.Add(new CNCElement(member, memberLine) { MemberType = memberType, PointOfInstance = point });
             }
             return log;
+        }
+
+        /// <summary>The unit the operations' distances are written in, as the commands were collected.</summary>
+        protected DisplayUnitType _dutForExport = DisplayUnitType.DUT_MILLIMETERS;
+
+        /// <summary>Takes a member with its connections into the frame's lists; a plain collection keeps none.</summary>
+        public virtual void AddCalculatedMember(CNCElementType memberType, CNCElement member)
+        {
+        }
+
+        /// <summary>
+        /// Each member with the members of allMembers that it meets (their boxes touch, or, with
+        /// IncludeEndToEndOnSameLineConnection, they lie end to end on its line) and the hosted
+        /// elements that stand on it; each connected one with the point where it meets the member,
+        /// how it meets it, and its own "CNC Command" as the operation it brings. The member then
+        /// goes into the frame as memberType.
+        /// </summary>
+        public void CollectedConnectedMembersForFramingElements(List<FamilyInstance> hosted, List<CNCElement> allMembers, List<CNCElement> members,
+            CNCElementType memberType = CNCElementType.CalculatedMapped)
+        {
+            foreach (var member in members)
+            {
+                member.ParentElement = member.ParentElement ?? ParentElement;
+                member.ConnectedElements = new List<CNCElement>();
+                if (member.CurveOfInstance is Line line)
+                {
+                    foreach (var other in allMembers.Where(x => x.InstanceElement.Id != member.InstanceElement.Id))
+                    {
+                        var connected = Connection(member.InstanceElement, line, other.InstanceElement, other.CurveOfInstance as Line);
+                        if (connected != null)
+                        {
+                            connected.MemberType = other.MemberType;
+                            member.ConnectedElements.Add(connected);
+                        }
+                    }
+                    foreach (var element in (hosted ?? new List<FamilyInstance>()).Where(x => x.Host?.Id == member.InstanceElement.Id))
+                    {
+                        var point = element.GetLocationPointPoint();
+                        if (point != null)
+                        {
+                            member.ConnectedElements.Add(new CNCElement(element, element.GetLocationCurveCurve())
+                            {
+                                PointOfInstance = LineThrough(line).Project(point).XYZPoint,
+                                ExternalCommandCode = ParameterValue(element, "CNC Command")
+                            });
+                        }
+                    }
+                }
+                AddCalculatedMember(memberType, member);
+            }
+        }
+
+        /// <summary>
+        /// The logs, each with the members connected to it as CollectConnectedElementsForLog finds
+        /// them and the operations they bring; each log then goes into the frame as memberType.
+        /// </summary>
+        public void CollectedConnectedMembersForFramingElements(List<CNCElement> members, CNCElementType memberType)
+        {
+            foreach (var member in members)
+            {
+                CollectConnectedElementsForLog(ParentElement, memberType, member, IncludeEndToEndOnSameLineConnection?.Invoke() ?? false);
+                member.ConnectedElements?.ForEach(x => x.ExternalCommandCode = ParameterValue(x.InstanceElement, "CNC Command"));
+                AddCalculatedMember(memberType, member);
+            }
+        }
+
+        /// <summary>
+        /// The other member connected to the member when their boxes touch: at the point of the
+        /// member's line nearest to the other's, and how their ends meet (an end meets the other
+        /// member when it lies in its box). Parallel members only end to end on one line, with
+        /// IncludeEndToEndOnSameLineConnection.
+        /// </summary>
+        private CNCElement Connection(FamilyInstance instance, Line line, FamilyInstance other, Line otherLine)
+        {
+            var box = instance.get_BoundingBox(null);
+            var otherBox = other.get_BoundingBox(null);
+            if (otherLine == null || box == null || otherBox == null || !BoxesMeet(box, otherBox))
+            {
+                return null;
+            }
+            XYZ point;
+            if (line.Direction.CrossProduct(otherLine.Direction).IsZeroLength())
+            {
+                if (!(IncludeEndToEndOnSameLineConnection?.Invoke() ?? false) || LineThrough(line).Distance(otherLine.GetEndPoint(0)) > 0.01)
+                {
+                    return null;
+                }
+                point = LineThrough(line).Project(new[] { otherLine.GetEndPoint(0), otherLine.GetEndPoint(1) }.OrderBy(x => line.Distance(x)).First()).XYZPoint;
+            }
+            else
+            {
+                point = NearestPointOnFirstLine(line, otherLine);
+            }
+            bool endInOther = EndInBox(line, otherBox);
+            bool otherEndInMember = EndInBox(otherLine, box);
+            return new CNCElement(other, otherLine)
+            {
+                PointOfInstance = point,
+                TypeOfConnection = endInOther && otherEndInMember ? CncConnectionType.END_TO_END
+                    : endInOther ? CncConnectionType.ENDPOINT_TO_MIDDLE
+                    : otherEndInMember ? CncConnectionType.MIDDLE_TO_ENDPOINT
+                    : CncConnectionType.MIDDLE_TO_MIDDLE,
+                ExternalCommandCode = ParameterValue(other, "CNC Command")
+            };
+        }
+
+        private const double BoxTolerance = 0.01;
+
+        private static bool BoxesMeet(BoundingBoxXYZ a, BoundingBoxXYZ b)
+        {
+            return a.Min.X <= b.Max.X + BoxTolerance && b.Min.X <= a.Max.X + BoxTolerance
+                && a.Min.Y <= b.Max.Y + BoxTolerance && b.Min.Y <= a.Max.Y + BoxTolerance
+                && a.Min.Z <= b.Max.Z + BoxTolerance && b.Min.Z <= a.Max.Z + BoxTolerance;
+        }
+
+        private static bool EndInBox(Line line, BoundingBoxXYZ box)
+        {
+            return new[] { line.GetEndPoint(0), line.GetEndPoint(1) }.Any(p =>
+                p.X >= box.Min.X - BoxTolerance && p.X <= box.Max.X + BoxTolerance
+                && p.Y >= box.Min.Y - BoxTolerance && p.Y <= box.Max.Y + BoxTolerance
+                && p.Z >= box.Min.Z - BoxTolerance && p.Z <= box.Max.Z + BoxTolerance);
+        }
+
+        /// <summary>
+        /// The members' operations: at each connection, the operation the connected element brings,
+        /// else the configured dimple (DimpleOrIndentOrHoleXy), at its distance from the member's
+        /// (lengthened) start, in order along the member; a frame member's command line written in
+        /// dut. With chamferEnds, a log is marked as needing the additional cut.
+        /// </summary>
+        public void CollectTrussFramingElementCommands<T>(List<T> members, DisplayUnitType dut, CNCElementType memberType = CNCElementType.Generic,
+            bool chamferEnds = false) where T : CNCElement
+        {
+            _dutForExport = dut;
+            var dimpleCode = GetCncCommandInfo?.Invoke(CncCommand.DimpleOrIndentOrHoleXy)?.CommandCode;
+            foreach (var member in members)
+            {
+                member.RawCommandsAndDistances = new List<Tuple<double, string>>();
+                if (member.CurveOfInstance is Line line)
+                {
+                    var start = line.GetEndPoint(0) - line.Direction * member.startLenght;
+                    foreach (var connected in member.ConnectedElements.Where(x => x.PointOfInstance != null))
+                    {
+                        var code = string.IsNullOrWhiteSpace(connected.ExternalCommandCode) ? dimpleCode : connected.ExternalCommandCode;
+                        if (!string.IsNullOrWhiteSpace(code))
+                        {
+                            member.RawCommandsAndDistances.Add(new Tuple<double, string>((connected.PointOfInstance - start).DotProduct(line.Direction), code));
+                        }
+                    }
+                }
+                member.RawCommandsAndDistances = member.RawCommandsAndDistances.OrderBy(x => x.Item1).ToList();
+                if (member is WallFrameElement frameElement)
+                {
+                    frameElement.CommandsString = CommandsText(member);
+                    frameElement.AdditionalCutNeeded = memberType == CNCElementType.Log && chamferEnds;
+                }
+            }
+        }
+
+        /// <summary>"code,distance," for each operation, the distance in the export unit without decimals.</summary>
+        protected string CommandsText(CNCElement member)
+        {
+            return string.Concat((member.RawCommandsAndDistances ?? new List<Tuple<double, string>>()).Select(x => x.Item2 + "," + ToExportUnits(x.Item1) + ","));
+        }
+
+        private string ToExportUnits(double length)
+        {
+            return UnitUtils.ConvertFromInternalUnits(length, _dutForExport).ToString("0", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The members as the export's destination takes them: as files, a line a member with its
+        /// sort mark, length and operations (appended for the single-file formats); as comments, its
+        /// operations in its comments; else its count of screws.
+        /// </summary>
+        public void ExportData<T>(List<T> members, ref string filePath, string exportFolder, CncType cncType) where T : CNCElement
+        {
+            if (CncExportDestination == TypeOfCncExport.AsComment)
+            {
+                members.ForEach(x => x.InstanceElement.SetParameterValue("Comments", CommandsText(x)));
+                return;
+            }
+            if (CncExportDestination == TypeOfCncExport.CalculateScrews)
+            {
+                ExportCalculateSrews(members);
+                return;
+            }
+            bool append = exportFileFormat == CncExportFileFormat.Append || exportFileFormat == CncExportFileFormat.csvAsciiCrLfSingleFile;
+            using (var writer = new StreamWriter(filePath, append))
+            {
+                foreach (var member in members.Where(x => !string.IsNullOrWhiteSpace(x.FM_SortMark)))
+                {
+                    writer.WriteLine(member.FM_SortMark + "," + ToExportUnits(member.memberLenght) + "," + CommandsText(member).TrimEnd(','));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each member's count of screws, its operations times ScrewCountCoeficient, into its
+        /// parameter that the NumberOfScrews command names; nothing without that command.
+        /// </summary>
+        public void ExportCalculateSrews<T>(List<T> members) where T : CNCElement
+        {
+            var parameterName = GetCncCommandInfo?.Invoke(CncCommand.NumberOfScrews)?.CommandCode;
+            if (string.IsNullOrWhiteSpace(parameterName))
+            {
+                return;
+            }
+            foreach (var member in members)
+            {
+                member.InstanceElement.SetParameterValue(parameterName, (member.RawCommandsAndDistances?.Count ?? 0) * ScrewCountCoeficient);
+            }
         }
 
         private static Line LineThrough(Line line)

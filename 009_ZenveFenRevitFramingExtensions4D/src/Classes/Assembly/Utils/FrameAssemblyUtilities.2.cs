@@ -16,6 +16,26 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
     public static partial class FrameAssemblyUtilities
     {
         /// <summary>
+        /// The members of the category that another frame links to this host ("Link to Connected
+        /// Wall"): those whose boxes meet the host's; the host's own elements and members only with
+        /// includeOwn.
+        /// </summary>
+        public static List<T> GetLinkedToWall<T>(HostObject host, List<Element> elements, List<T> members, BuiltInCategory category, bool includeOwn) where T : Element
+        {
+            var box = host?.get_BoundingBox(null);
+            if (box == null)
+            {
+                return new List<T>();
+            }
+            var own = new HashSet<ElementId>((elements ?? new List<Element>()).Select(x => x.Id).Concat((members ?? new List<T>()).Select(x => x.Id)));
+            return new FilteredElementCollector(host.Document).OfCategory(category)
+                .WherePasses(new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max), 0.01))
+                .OfType<T>()
+                .Where(x => (includeOwn || !own.Contains(x.Id)) && x.GetParameterValueAsBooleanNotNullableInstanceOrType(GLOBAL_PARAMETERS.LINK_TO_WALL))
+                .ToList();
+        }
+
+        /// <summary>
         /// The elements of the host's frames as a frame assembly holds them: the frame members with
         /// what AssemblyMembersManager.GetSubComponents adds to them, each once.
         /// </summary>

@@ -8,11 +8,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort.Number
         public ElementAndNumber(Element element, int number)
         {
             Element = element;
-            Number = number;
+            NumberInt = number;
         }
 
         public Element Element { get; }
 
-        public int Number { get; }
+        public int NumberInt { get; }
     }
 }
