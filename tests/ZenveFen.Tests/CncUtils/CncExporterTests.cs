@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.CncUtils;
+using ZenveFen.CncUtils.ScottsdaleCnc;
+using ZenveFen.CncUtils.WallPlusExport;
+using ZenveFen.ElementExtentions.StorageClasses.CNC;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.ElementUtils.StorageClasses;
+using ZenveFen.Geometry;
+using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.Forms;
+using static ZenveFen.Tests.CncUtils.StandInCncFrame;
+
+namespace ZenveFen.Tests.CncUtils
+{
+    /// <summary>
+    /// The CNC export of a frame as CncExporter runs it: the members found with their connections,
+    /// their operations placed where the others meet them, and the machine's file written.
+    /// </summary>
+    public class CncExporterTests
+    {
+        [Fact]
+        public void ExportTruss_ToHowick_WritesTheChordsAndWebsWithADimpleWhereTheyMeet()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out _);
+            string folder = NewExportFolder();
+
+            bool exported = Exporter(document, folder).ExportTruss(truss, Config(CncType.Howick), CncType.Howick);
+
+            Assert.True(exported);
+            string[] files = Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).ToArray();
+            Assert.Equal(new[] { "globalConstantTruss_T1_globalConstantChords-0.95.csv", "globalConstantTruss_T1_globalConstantWebs-0.95.csv" }, files.Select(Path.GetFileName));
+            Assert.Equal(new[] { "UNIT,MILLIMETRE", "PROFILE,DEFAULT_PROFILE", "FRAMESET,T1,P-7", "COMPONENT,B1,NORMAL,1,3000.00,DIMPLE,1500.00" }, File.ReadAllLines(files[0]));
+            Assert.Equal("COMPONENT,W1,INVERTED,1,1000.00,DIMPLE,0.00", File.ReadAllLines(files[1]).Last());
+        }
+
+        [Fact]
+        public void ScottsdaleExportTruss_WritesEachMemberWithItsCornersAndTheOperationsThatCarryACode()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out FamilyInstance chord);
+            chord.AddParameter(new Parameter("CNC Command", StorageType.String, "SERVICE"));
+            string folder = NewExportFolder();
+            string file = Path.Combine(folder, "T1.txt");
+
+            bool exported = new ScottsdaleCncExporter(truss, Config(CncType.Harvey_2x8_2x12), Exporter(document, folder)).ExportTruss(file);
+
+            Assert.True(exported);
+            Assert.Equal(new[]
+            {
+                "mm", "10.2", "T1", "1",
+                "B1", "Chord", "\t0.000", "\t0.000", "\t3000.000", "\t0.000", "\t3000.000", "\t0.000", "\t0.000", "\t0.000",
+                "T1", "W1", "Web", "\t1520.500", "\t0.000", "\t1520.500", "\t1000.000", "\t1479.500", "\t1000.000", "\t1479.500", "\t0.000",
+                "T1", "W1", "SERVICE", "\t1520.500", "\t0.000",
+            }, File.ReadAllLines(file));
+        }
+
+        /// <summary>
+        /// In one file the logs are sorted shortest first and packed longest first into 6000 mm
+        /// logs (5 mm saw cuts); each line holds a stock length's logs in sorted order and what is
+        /// left of it.
+        /// </summary>
+        [Fact]
+        public void ExportDataByWall_PacksTheLogsIntoStockLengths_ALineAStockLengthWithWhatIsLeftOfIt()
+        {
+            var exportedFiles = new List<string>();
+
+            ExportLogs(new[] { 2500.0, 2000, 3000, 1400 }, ref exportedFiles);
+
+            Assert.Equal(new[]
+            {
+                "C1,L4,DRILL,100,C1,L2,DRILL,100,2590;;;;;;",
+                "C1,L1,DRILL,100,C1,L3,DRILL,100,490;;;;;;",
+            }, File.ReadAllLines(exportedFiles.Single()));
+        }
+
+        [Fact]
+        public void ExportDataByWall_OfALogLongerThanTheStockLength_WritesNoLogsFile()
+        {
+            var exportedFiles = new List<string>();
+
+            ExportLogs(new[] { 2500.0, 6500 }, ref exportedFiles);
+
+            Assert.Empty(exportedFiles);
+        }
+
+        /// <summary>A wall's logs of the lengths (mm), each drilled 100 mm from its start, exported to one file packed.</summary>
+        private static void ExportLogs(double[] lengths, ref List<string> exportedFiles)
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            FamilySymbol log = Section(document, "Log", 0);
+            string folder = NewExportFolder();
+            CncExporter exporter = Exporter(document, folder);
+            var frame = new CNCWallFrame(wall) { _docHolder = exporter._docHolder };
+            for (int i = 0; i < lengths.Length; i++)
+            {
+                FamilyInstance member = Member(document, log, new XYZ(0, 0, 200 * i), new XYZ(lengths[i], 0, 200 * i), "L" + (i + 1), "Log");
+                foreach (var (name, value) in new[] { ("Priority", "1"), ("Crown", "1"), ("Number in Crown", (i + 1).ToString()), ("Crown Name", "C1"), ("FM HostMemberSortMark", "W1") })
+                {
+                    member.AddParameter(new Parameter(name, StorageType.String, value));
+                }
+                var cncLog = new CNCElement(member, member.GetLocationCurveCurve());
+                cncLog.ConnectedElements.Add(new CNCElement { PointOfInstance = new XYZ(100 * Mm, 0, 200 * i), ExternalCommandCode = "DRILL" });
+                frame.AddCalculatedMember(CNCElementType.Log, cncLog);
+            }
+            frame.CollectTrussFramingElementCommands(frame.Logs, DisplayUnitType.DUT_MILLIMETERS, CNCElementType.Log);
+            exporter.WallsForExport.Add(frame);
+            Assert.True(exporter.CheckLogsForSortByWallsParametersAndSort(true));
+            exporter.ExportDataByWall(new CNCExportSettings { SingleFile = true, OptimiseAndGroup = true, LogLenght = 6000 * Mm, SawBladeWidth = 5 * Mm }, ref exportedFiles);
+        }
+
+        private static Truss Truss(Document document, FamilySymbol section, out FamilyInstance chord)
+        {
+            Truss truss = new Truss { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(3000 * Mm, 0, 0))) };
+            truss.AddParameter(new Parameter("FM SortMark", StorageType.String, "T1"));
+            document.AddElement(truss);
+            chord = Member(document, section, XYZ.Zero, new XYZ(3000, 0, 0), "B1", "Bottom Chord");
+            FamilyInstance web = Member(document, section, new XYZ(1500, 0, 0), new XYZ(1500, 0, 1000), "W1", "Web");
+            foreach (FamilyInstance member in new[] { chord, web })
+            {
+                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, "T1"));
+            }
+            truss.AddMember(chord.Id, TrussMemberType.BottomChord);
+            truss.AddMember(web.Id, TrussMemberType.Web);
+            return truss;
+        }
+
+        private static CncConfig Config(CncType cncType)
+        {
+            var config = new CncConfig { CNC_Type = cncType, ExportFileFormat = CncExportFileFormat.csvAsciiCrLfSingleFile };
+            config.CncCommands.Add(new CncCommandInfo(CncCommand.DimpleOrIndentOrHoleXy, "DIMPLE", 0, 0, 0));
+            return config;
+        }
+
+        private static CncExporter Exporter(Document document, string folder)
+        {
+            var uiApp = new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(document) };
+            return new CncExporter(uiApp, customExportPath: folder);
+        }
+    }
+}
