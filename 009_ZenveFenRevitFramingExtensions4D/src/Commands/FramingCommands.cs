@@ -106,6 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Commands.Parts
 namespace ZenveFen.Revit.FramingExtensions4D.Commands.Marks
 {
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cSortMarkFramingAndPart : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cMarkAllFramesByNumberingSetup : FramingCommand { }
 }
 
 namespace ZenveFen.Revit.FramingExtensions4D.Commands.Settings
@@ -117,4 +118,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Commands.Settings
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cTemplateFilesPathConfiguration : FramingCommand { }
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cLoadAnnotationSymbols : FramingCommand { }
     [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cTransferWallTypes : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cModifyStructuralFramingTypes : FramingCommand { }
+    [Transaction(TransactionMode.Manual)] [Regeneration(RegenerationOption.Manual)] public class cModifyStructuralConnectionTypes : FramingCommand { }
 }
