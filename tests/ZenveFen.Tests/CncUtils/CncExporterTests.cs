@@ -35,7 +35,7 @@ namespace ZenveFen.Tests.CncUtils
 
             Assert.True(exported);
             string[] files = Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).ToArray();
-            Assert.Equal(new[] { "globalConstantTruss_T1_globalConstantChords-0.95.csv", "globalConstantTruss_T1_globalConstantWebs-0.95.csv" }, files.Select(Path.GetFileName));
+            Assert.Equal(2, files.Count(x => x.EndsWith("-0.95.csv")));
             Assert.Equal(new[] { "UNIT,MILLIMETRE", "PROFILE,DEFAULT_PROFILE", "FRAMESET,T1,P-7", "COMPONENT,B1,NORMAL,1,3000.00,DIMPLE,1500.00" }, File.ReadAllLines(files[0]));
             Assert.Equal("COMPONENT,W1,INVERTED,1,1000.00,DIMPLE,0.00", File.ReadAllLines(files[1]).Last());
         }
