@@ -184,11 +184,11 @@ namespace ZenveFen.CncWood
 
         public static AdvancedExportSettingsVisibility ConstructAdvancedExportSettingsVisibility()
         {
-            // HundeggerK2i shows every tab. Compound shows only the sheeting and siding tabs.
-            // Every other saw type shows none of the listed tabs. For example, with Compound,
+            // WEINMANN_WUP shows every tab. RandekCDT4 shows only the sheeting and siding tabs.
+            // Every other saw type shows none of the listed tabs. For example, with RandekCDT4,
             // MainFrameTabVisible is false and SidingNailingConfigTabVisible is true.
-            var allTabs = SawType == CncType.HundeggerK2i;
-            var sheetingTabs = allTabs || SawType == CncType.Compound;
+            var allTabs = SawType == CncType.WEINMANN_WUP;
+            var sheetingTabs = allTabs || SawType == CncType.RandekCDT4;
 
             return new AdvancedExportSettingsVisibility
             {
@@ -498,10 +498,10 @@ namespace ZenveFen.CncWood
             ProgressMessagesService.FillProgressStatusMessages(hostType);
 
             GLOBAL_STATE.InitFrameHostType( hostType );
-            // Signmaster panel exports take the per-part path. The same panel host types also
+            // Hundegger_BVX2_Paneling panel exports take the per-part path. The same panel host types also
             // appear in the next condition, so for every other saw they fall through to the host
             // exporter. The order of these checks decides the route.
-            if ( SawType == CncType.Signmaster &&
+            if ( SawType == CncType.Hundegger_BVX2_Paneling &&
                  ( hostType == HostType.CltPanel || hostType == HostType.HostCltPanel ||
                    hostType == HostType.HostSheetingPanel || hostType == HostType.HostPanelingPanel ) )
             {
@@ -513,7 +513,7 @@ namespace ZenveFen.CncWood
                      hostType == HostType.HostPanelingPanel || hostType == HostType.ScheduleAsWall ||
                      hostType == HostType.ScheduleAsFloor || hostType == HostType.ScheduleAsRoof ) )
             {
-                var cncExporter = new FrameCncExporterByConfigInHost(docH, hostType, allFrames, null, SawType == CncType.HundeggerK2i);
+                var cncExporter = new FrameCncExporterByConfigInHost(docH, hostType, allFrames, null, SawType == CncType.WEINMANN_WUP);
                 result = cncExporter.Export();
             }
             else

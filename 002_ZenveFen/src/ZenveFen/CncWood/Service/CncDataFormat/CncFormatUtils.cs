@@ -21,25 +21,25 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             var fileNameAndFolderProvider = new FileNameAndFolderCachedProvider(docH, hostExporterType); // кэшированная версия нужна для того, чтобы не создавать папки и не обращаться к документу лишний раз
             switch (sawType)
             {
-                case CncType.IMSwzsDotNetSc1:
+                case CncType.Hundegger_BVX:
                     return new HundeggerSc1Format(docH, fileNameAndFolderProvider);
-                case CncType.BvxCltPanelsXml:
+                case CncType.Hundegger_BVX2_Paneling:
                     return new BvxCltPanelsFormat(docH, fileNameAndFolderProvider);
-                case CncType.Btlx:
+                case CncType.WEINMANN_BTLx:
                     // Beams and sheathing each get their own BtlxCutsManager.
                     return new BtlxFormat(docH, new BeamAsPartProvider(docH, new BtlxCutsManager(docH)), new SheatingAsPartProvider(docH, new BtlxCutsManager(docH)), fileNameAndFolderProvider);
-                case CncType.IMSwzsWupBtl:
+                case CncType.WEINMANN_BTL:
                 // Both BTL machine variants share one format class.
-                case CncType.IMSwzsAlfBtl:
+                case CncType.WEINMANN_BTL_CLT:
                     return new BtlFormat(docH, new CutTypeNamingCachedFactory(), fileNameAndFolderProvider);
-                case CncType.IMSwzsDotNetRcs:
+                case CncType.Randek:
                     return new RandekRCSFormat(docH, fileNameAndFolderProvider);
-                case CncType.IMSwzsWupEasyFrame:
-                case CncType.IMSwzsWupWIJwithRob:
+                case CncType.WEINMANN_WUP:
+                case CncType.WEINMANN_WUP_ST:
                     return new WupFormat(docH, fileNameAndFolderProvider);
-                case CncType.Cdt4:
+                case CncType.RandekCDT4:
                     return new Cdt4Format(docH, fileNameAndFolderProvider);
-                case CncType.IMSwzsWupEasyFrame500:
+                case CncType.EasyFrame:
                     return new EasyFrameFormat(docH, fileNameAndFolderProvider);
                 default:
                     // Any CncType not listed here has no exporter and throws.

@@ -138,12 +138,12 @@ namespace ZenveFen.CncWood.Service.Frame
             {
                 case HostType.SelectedBeam:
                     // The beam-frame vector provider depends on the global Core.SawType, not on
-                    // any parameter: MachineWup and Vollmer get the XYZ-based vectors, and every
+                    // any parameter: WEINMANN_WUP and WEINMANN_WUP_ST get the XYZ-based vectors, and every
                     // other saw type gets the default ones.
                     switch (Core.SawType)
                     {
-                        case CncType.MachineWup:
-                        case CncType.Vollmer:
+                        case CncType.WEINMANN_WUP:
+                        case CncType.WEINMANN_WUP_ST:
                             result = new SelectedBeamsFrameProvider(new FrameVectorsProviderForSelectedBeamByXYZBase()) as 
                                 ICncFrameStructureFactory<T>;
                             break;
@@ -187,7 +187,7 @@ namespace ZenveFen.CncWood.Service.Frame
         }
 
         /// <summary>
-        /// Only Hundegger, Hsd, Stiefelmayer and EasyFrame pick up structural connections for a
+        /// Only Hundegger_BVX, WEINMANN_BTLx, WEINMANN_BTL and EasyFrame pick up structural connections for a
         /// frame layer. Every other saw type gets a factory whose providers yield no elements, so
         /// connectors are left out of their export rather than causing a failure.
         /// </summary>
@@ -195,8 +195,8 @@ namespace ZenveFen.CncWood.Service.Frame
         {
             IFactory<IValueProvider<Document, List<Element>>, LayeredFrame.FrameLayerM> result = new EmptyElementsProviderFactory();
 
-            if (Core.SawType == CncType.Hundegger || Core.SawType == CncType.Hsd
-                || Core.SawType == CncType.Stiefelmayer || Core.SawType == CncType.EasyFrame)
+            if (Core.SawType == CncType.Hundegger_BVX || Core.SawType == CncType.WEINMANN_BTLx
+                || Core.SawType == CncType.WEINMANN_BTL || Core.SawType == CncType.EasyFrame)
             {
                 result = new StructuralConnectionsForFrameLayerProviderFactory();
             }
@@ -206,7 +206,7 @@ namespace ZenveFen.CncWood.Service.Frame
 
         /// <summary>
         /// Builds the analyzer for each supported saw type; any type without a case here throws
-        /// NotImplementedException. hostType is used only on the MachineWup/Vollmer path, where it
+        /// NotImplementedException. hostType is used only on the WEINMANN_WUP/WEINMANN_WUP_ST path, where it
         /// selects the beam boundary-points calculator.
         /// </summary>
         public static ICncHostFrameAnalyzer CreateHostFrameAnalyzer(CncType sawType, DocumentContainer docH, HostType hostType,
@@ -214,20 +214,20 @@ namespace ZenveFen.CncWood.Service.Frame
         {
             switch (sawType)
             {
-                case CncType.Hundegger:
+                case CncType.Hundegger_BVX:
                     return CreateHundeggerLayeredFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
-                case CncType.CltMachine:
+                case CncType.Hundegger_BVX2_Paneling:
                     return CreateBvxCltLayeredFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
-                case CncType.Hsd:
-                case CncType.Stiefelmayer:
-                case CncType.Fravezzi:
+                case CncType.WEINMANN_BTLx:
+                case CncType.WEINMANN_BTL:
+                case CncType.WEINMANN_BTL_CLT:
                     return CreateBTLXLayeredFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
                 case CncType.Randek:
                     return CreateRandekFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
-                case CncType.MachineWup:
-                case CncType.Vollmer:
+                case CncType.WEINMANN_WUP:
+                case CncType.WEINMANN_WUP_ST:
                     return CreateWupLayeredFrameAnalyzer(docH, hostType, frameAnalyzerConfig, setFramesCountStatus);
-                case CncType.Mpc:
+                case CncType.RandekCDT4:
                     return CreateCdt4LayeredFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
                 case CncType.EasyFrame:
                     return CreateEasyFrameLayeredFrameAnalyzer(docH, frameAnalyzerConfig, setFramesCountStatus);
@@ -237,7 +237,7 @@ namespace ZenveFen.CncWood.Service.Frame
         }
 
         /// <summary>
-        /// Hundegger is the only configuration here that passes SetStartPlaneAsRight; every other
+        /// Hundegger_BVX is the only configuration here that passes SetStartPlaneAsRight; every other
         /// analyzer uses SetStartPlaneAsLeft, which changes which beam end counts as the start.
         /// Both the layer sorter and the panel analyzer are the Void variants.
         /// </summary>
@@ -588,9 +588,9 @@ namespace ZenveFen.CncWood.Service.Frame
         }
 
         /// <summary>
-        /// Chooses the bounding-plane provider for each saw type. Hsd, Stiefelmayer, Fravezzi and
+        /// Chooses the bounding-plane provider for each saw type. WEINMANN_BTLx, WEINMANN_BTL, WEINMANN_BTL_CLT and
         /// EasyFrame pass no flipper and set the fourth argument true except for SelectedOneBeam.
-        /// MachineWup, Mpc and Vollmer use the Wup flipper, and CltMachine uses the CLT panel
+        /// WEINMANN_WUP, RandekCDT4 and WEINMANN_WUP_ST use the Wup flipper, and Hundegger_BVX2_Paneling uses the CLT panel
         /// flipper, which also receives hostType. Both flipper branches pass false for both flags,
         /// and every other saw type passes no flipper, false and true.
         /// </summary>
@@ -599,17 +599,17 @@ namespace ZenveFen.CncWood.Service.Frame
         {
             switch (sawType)
             {
-                case CncType.Hsd:
-                case CncType.Stiefelmayer:
-                case CncType.Fravezzi:
+                case CncType.WEINMANN_BTLx:
+                case CncType.WEINMANN_BTL:
+                case CncType.WEINMANN_BTL_CLT:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, null, 
                         hostType != HostType.SelectedOneBeam, true, hostType);
-                case CncType.MachineWup:
-                case CncType.Mpc:
-                case CncType.Vollmer:
+                case CncType.WEINMANN_WUP:
+                case CncType.RandekCDT4:
+                case CncType.WEINMANN_WUP_ST:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, new CncFrameBoundaryFliperWup(docH),
                         false, false, hostType);
-                case CncType.CltMachine:
+                case CncType.Hundegger_BVX2_Paneling:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, 
                         new CncFrameBoundaryFliperBvxCltPanels(docH, hostType), false, false, hostType);
                 case CncType.EasyFrame:

@@ -35,12 +35,12 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
 
                 List<CutTypeNaming> cutNamings;
                 CutTypeNamingType cutTypeNamingType;
-                // Only Homag_1 and WoodRob get a provider; every other machine type leaves it
+                // Only WEINMANN_BTL and WEINMANN_BTL_CLT get a provider; every other machine type leaves it
                 // null, and that null is cached.
                 switch (Core.SawType)
                 {
-                    case CncType.Homag_1:
-                    case CncType.WoodRob:
+                    case CncType.WEINMANN_BTL:
+                    case CncType.WEINMANN_BTL_CLT:
                         cutNamings = frameAnalyzerConfig?.ExportConfig?.CutsNaming?.Namings;
                         // With no naming settings the naming type falls back to the enum's default
                         // value.

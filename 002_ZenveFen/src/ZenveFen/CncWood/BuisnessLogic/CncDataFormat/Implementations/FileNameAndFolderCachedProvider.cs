@@ -76,11 +76,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                     // and cached for that GUID.
                     switch (Core.SawType)
                     {
-                        case CncType.Hundegger:
-                        case CncType.Prodima_1:
+                        case CncType.Hundegger_BVX:
+                        case CncType.Hundegger_BVX2_Paneling:
                             if (fileNameProvider == null)
                             {
-                                // Hundegger and Prodima_1 share the same naming wrapper around the
+                                // Hundegger_BVX and Hundegger_BVX2_Paneling share the same naming wrapper around the
                                 // generic file-name provider.
                                 fileNameProvider = new FileNameProviderHundeger(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
                             }
@@ -92,8 +92,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                             }
                             break;
 
-                        case CncType.Homag_1:
-                        case CncType.WoodRob:
+                        case CncType.WEINMANN_BTL:
+                        case CncType.WEINMANN_BTL_CLT:
                             if (fileNameProvider == null)
                             {
                                 fileNameProvider = new FileNameProviderBtl(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
@@ -105,7 +105,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                             }
                             break;
 
-                        case CncType.Btlx:
+                        case CncType.WEINMANN_BTLx:
                             if (fileNameProvider == null)
                             {
                                 fileNameProvider = new FileNameProviderBtlx(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
@@ -117,22 +117,22 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                             break;
 
 
-                        case CncType.RandekRCS:
+                        case CncType.Randek:
                             if (fileNameProvider == null)
                             {
                                 fileNameProvider = new FileNameProviderRandekRCS(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
                             }
                             if (_folderCreator == null)
                             {
-                                // RandekRCS is the only machine type with its own folder creator;
+                                // Randek is the only machine type with its own folder creator;
                                 // all others use the Wup one.
                                 _folderCreator = new FolderCreatorRandekRCS(_docH, _hostType, frameAnalyzerConfig);
                             }
                             break;
 
 
-                        case CncType.Hbearth:
-                        case CncType.IBearth_1080:
+                        case CncType.WEINMANN_WUP:
+                        case CncType.WEINMANN_WUP_ST:
                             if (fileNameProvider == null)
                             {
                                 fileNameProvider = new FileNameProviderWup(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
@@ -143,7 +143,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                             }
                             break;
 
-                        case CncType.Claus_RG_1000:
+                        case CncType.RandekCDT4:
                             if (fileNameProvider == null)
                             {
                                 fileNameProvider = new FileNameProviderCdt4(new FileNameProvider(frameAnalyzerConfig.ExportConfig.FileNamingConfig));
@@ -154,10 +154,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations
                             }
                             break;
 
-                        case CncType.Easyframe:
+                        case CncType.EasyFrame:
                             if (fileNameProvider == null)
                             {
-                                // Easyframe names files from the by-parameter naming settings
+                                // EasyFrame names files from the by-parameter naming settings
                                 // rather than FileNamingConfig, so those settings must be present
                                 // for this type.
                                 fileNameProvider = new FileNameProviderEasyFrame(frameAnalyzerConfig.ExportConfig.FileNamingConfigByParams.FileNamingByParams);
