@@ -225,6 +225,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 // Marks
                 case "cSortMarkFramingAndPart":
                     return FramingSortMarkUtils.SortMarkFramingAndPart(doc, libraryPath, FramingSortMarkUtils.FrameSortType.ById, false, caption, ValidFrameHostTypes.GetValidFrameHostTypes());
+                case "cMarkAllFramesByNumberingSetup": return new SortMarkAllFramesByNumberingSetup(doc, libraryPath).SortMark(caption);
                 // Settings
                 case "cFramingConfiguration": return MultiHostMiscServices.OpenFramingConfigurationWindow(doc);
                 case "cWorkshopDrawingConfig": return MultiHostMiscServices.ShowWorkshopDrawingConfig(doc, caption);
@@ -233,6 +234,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 case "cTemplateFilesPathConfiguration": return TemplateProjectLocationService.TempalteFilesPathConfiguration(uiApp, caption);
                 case "cLoadAnnotationSymbols": return TemplateProjectLocationService.LoadAnnotationSymbols(doc, caption);
                 case "cTransferWallTypes": return new TransferWallTypes(doc, caption).PromptToTransfer();
+                case "cModifyStructuralFramingTypes": return ModifyStructuralFramingsForm.ModifyStructuralFramingTypes(uiApp);
+                case "cModifyStructuralConnectionTypes": return ModifyStructuralConnectionsForm.ModifyStructuralConnectionTypes(uiApp);
                 default: return Result.Succeeded;
             }
         }

@@ -169,13 +169,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
             typeof(Commands.Parts.cSelectPartsByLayerInProject),
             typeof(Commands.Parts.cDrawNailingLines),
             typeof(Commands.Marks.cSortMarkFramingAndPart),
+            typeof(Commands.Marks.cMarkAllFramesByNumberingSetup),
             typeof(Commands.Settings.cFramingConfiguration),
             typeof(Commands.Settings.cWorkshopDrawingConfig),
             typeof(Commands.Settings.cPartConfiguration),
             typeof(Commands.Settings.cSheathingConfiguration),
             typeof(Commands.Settings.cTemplateFilesPathConfiguration),
             typeof(Commands.Settings.cLoadAnnotationSymbols),
-            typeof(Commands.Settings.cTransferWallTypes)
+            typeof(Commands.Settings.cTransferWallTypes),
+            typeof(Commands.Settings.cModifyStructuralFramingTypes),
+            typeof(Commands.Settings.cModifyStructuralConnectionTypes)
         };
     }
 }
