@@ -7,7 +7,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Views;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.CustomViews;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
@@ -142,28 +141,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
                 return true;
             }
             return frames != null && frames.TryGetValue(item.LayerType, out var layerFrames) && layerFrames != null && layerFrames.Count > 0;
-        }
-    
-        /// <summary>
-        /// The members of the category, of the other walls' frames, that are linked to the connected
-        /// wall ("Link to Connected Wall") and whose bounding boxes meet the host's: the members that
-        /// the host takes from the walls joined to it. The host's own elements stay out, unless
-        /// withOwnLinked, when its own members so flagged are kept too.
-        /// </summary>
-        public static List<T> GetLinkedToWall<T>(HostObject host, List<Element> hostElements, List<T> hostMembers,
-            BuiltInCategory category, bool withOwnLinked) where T : Element
-        {
-            var box = host?.get_BoundingBox(null);
-            if (box == null)
-            {
-                return new List<T>();
-            }
-            var own = new HashSet<int>((hostElements ?? new List<Element>()).Concat(hostMembers ?? new List<T>())
-                .Where(e => e != null).Select(e => e.Id.IntegerValue));
-            return host.Document.GetElementsByBoundingBoxXYZ(box).OfType<T>()
-                .Where(e => e.Category?.Id.IntegerValue == (int)category && BeamCreator.IsLinkToConnectedWall(e)
-                    && (withOwnLinked || !own.Contains(e.Id.IntegerValue)))
-                .ToList();
         }
     }
 }
