@@ -40,6 +40,20 @@ namespace ZenveFen.Tests.CncUtils
             Assert.Equal("COMPONENT,W1,INVERTED,1,1000.00,DIMPLE,0.00", File.ReadAllLines(files[1]).Last());
         }
 
+        /// <summary>A machine without an exporter of its own takes the general file: a line a member with its length and operations.</summary>
+        [Fact]
+        public void ExportTruss_ToAGenericMachine_WritesAMemberALineWithItsLengthAndOperations()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out _);
+            string folder = NewExportFolder();
+
+            Exporter(document, folder).ExportTruss(truss, Config(CncType.Generic), CncType.Generic);
+
+            Assert.Equal(new[] { "B1,3000,DIMPLE,1500", "W1,1000,DIMPLE,0" },
+                Directory.GetFiles(folder, "*.txt", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines));
+        }
+
         [Fact]
         public void ScottsdaleExportTruss_WritesEachMemberWithItsCornersAndTheOperationsThatCarryACode()
         {

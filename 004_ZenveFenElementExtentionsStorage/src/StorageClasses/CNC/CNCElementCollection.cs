@@ -219,6 +219,9 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         public void CollectedConnectedMembersForFramingElements(List<FamilyInstance> hosted, List<CNCElement> allMembers, List<CNCElement> members,
             CNCElementType memberType = CNCElementType.CalculatedMapped)
         {
+            var boxes = new Dictionary<ElementId, BoundingBoxXYZ>();
+            BoundingBoxXYZ Box(FamilyInstance instance) =>
+                boxes.TryGetValue(instance.Id, out var box) ? box : boxes[instance.Id] = instance.get_BoundingBox(null);
             foreach (var member in members)
             {
                 member.ParentElement = member.ParentElement ?? ParentElement;
@@ -227,7 +230,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
                 {
                     foreach (var other in allMembers.Where(x => x.InstanceElement.Id != member.InstanceElement.Id))
                     {
-                        var connected = Connection(member.InstanceElement, line, other.InstanceElement, other.CurveOfInstance as Line);
+                        var connected = Connection(line, Box(member.InstanceElement), other.InstanceElement, other.CurveOfInstance as Line, Box(other.InstanceElement));
                         if (connected != null)
                         {
                             connected.MemberType = other.MemberType;
@@ -271,10 +274,8 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         /// member when it lies in its box). Parallel members only end to end on one line, with
         /// IncludeEndToEndOnSameLineConnection.
         /// </summary>
-        private CNCElement Connection(FamilyInstance instance, Line line, FamilyInstance other, Line otherLine)
+        private CNCElement Connection(Line line, BoundingBoxXYZ box, FamilyInstance other, Line otherLine, BoundingBoxXYZ otherBox)
         {
-            var box = instance.get_BoundingBox(null);
-            var otherBox = other.get_BoundingBox(null);
             if (otherLine == null || box == null || otherBox == null || !BoxesMeet(box, otherBox))
             {
                 return null;
