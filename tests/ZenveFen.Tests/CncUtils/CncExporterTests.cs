@@ -12,6 +12,9 @@ using ZenveFen.ElementExtentions.StorageClasses.CNC;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.Geometry;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.Forms;
 using static ZenveFen.Tests.CncUtils.StandInCncFrame;
@@ -25,19 +28,28 @@ namespace ZenveFen.Tests.CncUtils
     public class CncExporterTests
     {
         [Fact]
-        public void ExportTruss_ToHowick_WritesTheChordsAndWebsWithADimpleWhereTheyMeet()
+        public void ExportWall_ToHowick_WritesThePlatesAndStudsWithADimpleWhereTheyMeet()
         {
             Document document = Project("P-7");
-            Truss truss = Truss(document, Section(document, "C89", 0.95), out _);
+            Wall wall = Wall(document, "W1");
+            var frame = new TotalFrame();
+            var plates = new BottomProfileSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(XYZ.Zero, new XYZ(3000 * Mm, 0, 0))) };
+            plates.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(Member(document, Section(document, "C89", 0.95, "Bottom Plate"), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate")));
+            frame.BottomLeftProfileSegmentGroup.Segments.Add(plates);
+            var studs = new VerticalFrameSegment(Line.CreateBound(XYZ.Zero, new XYZ(0, 0, 2400 * Mm)));
+            FamilySymbol stud = Section(document, "C89S", 0.95, "Stud");
+            foreach (var (x, mark) in new[] { (500.0, "S1"), (2500.0, "S2") })
+            {
+                studs.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(Member(document, stud, new XYZ(x, 0, 0), new XYZ(x, 0, 2400), mark, "Stud")));
+            }
+            frame.VerticalSegmentGroups = new List<VerticalFrameSegmentGroup> { new VerticalFrameSegmentGroup { Segments = new List<VerticalFrameSegment> { studs } } };
             string folder = NewExportFolder();
 
-            bool exported = Exporter(document, folder).ExportTruss(truss, Config(CncType.Howick), CncType.Howick);
+            Assert.True(Exporter(document, folder).ExportWall(wall, frame, Config(CncType.Howick), CncType.Howick));
 
-            Assert.True(exported);
             string[] files = Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).ToArray();
-            Assert.Equal(2, files.Count(x => x.EndsWith("-0.95.csv")));
-            Assert.Equal(new[] { "UNIT,MILLIMETRE", "PROFILE,DEFAULT_PROFILE", "FRAMESET,T1,P-7", "COMPONENT,B1,NORMAL,1,3000.00,DIMPLE,1500.00" }, File.ReadAllLines(files[0]));
-            Assert.Equal("COMPONENT,W1,INVERTED,1,1000.00,DIMPLE,0.00", File.ReadAllLines(files[1]).Last());
+            Assert.Equal(new[] { "UNIT,MILLIMETRE", "PROFILE,DEFAULT_PROFILE", "FRAMESET,W1,P-7", "COMPONENT,P1,NORMAL,1,3000.00,DIMPLE,500.00,DIMPLE,2500.00" }, File.ReadAllLines(files[0]));
+            Assert.Equal(new[] { "COMPONENT,S1,INVERTED,1,2400.00,DIMPLE,0.00", "COMPONENT,S2,INVERTED,1,2400.00,DIMPLE,0.00" }, File.ReadAllLines(files[1]).Skip(3));
         }
 
         /// <summary>A machine without an exporter of its own takes the general file: a line a member with its length and operations.</summary>

@@ -33,8 +33,8 @@ namespace ZenveFen.Tests.CncUtils
             return wall;
         }
 
-        /// <summary>A steel section of the name with the flange thickness tf (mm).</summary>
-        public static FamilySymbol Section(Document document, string name, double tfMm)
+        /// <summary>A steel section of the name with the flange thickness tf (mm), and what its members are used as.</summary>
+        public static FamilySymbol Section(Document document, string name, double tfMm, string usage = null)
         {
             Family family = new Family { Name = "C-Section" };
             document.AddElement(family);
@@ -42,6 +42,7 @@ namespace ZenveFen.Tests.CncUtils
             symbol.AddParameter(new Parameter("b", StorageType.Double, 41 * Mm));
             symbol.AddParameter(new Parameter("h", StorageType.Double, 89 * Mm));
             symbol.AddParameter(new Parameter("tf", StorageType.Double, tfMm * Mm));
+            symbol.AddParameter(new Parameter("Usage", StorageType.String, usage));
             document.AddElement(symbol);
             return symbol;
         }
