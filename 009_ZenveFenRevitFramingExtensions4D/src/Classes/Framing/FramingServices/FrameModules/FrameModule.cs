@@ -21,5 +21,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Fra
         public string FmModuleType { get; }
 
         public FrameModuleSide Side { get; }
+
+        /// <summary>The module's members as elements.</summary>
+        public List<Element> GetAllElements() => Elements.ConvertAll(x => (Element)x);
     }
 }
