@@ -75,6 +75,12 @@ namespace ZenveFen.Geometry
             return element.GetSolids().Select(s => transform == null || transform.IsIdentity ? s : SolidUtils.CreateTransformed(s, transform)).ToList();
         }
 
+        /// <summary>The pieces of each run of curves that lie inside the solid; the runs left with none drop out.</summary>
+        public static List<List<Curve>> TrimCurvesBySolid(this Solid solid, List<List<Curve>> runs)
+        {
+            return runs.Select(solid.TrimCurvesBySolid).Where(r => r.Count > 0).ToList();
+        }
+
         /// <summary>The pieces of the curves that lie inside the solid.</summary>
         public static List<Curve> TrimCurvesBySolid(this Solid solid, List<Curve> curves)
         {

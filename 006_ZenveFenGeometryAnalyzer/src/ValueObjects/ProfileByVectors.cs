@@ -26,6 +26,12 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         /// <summary>The closed loops inside the outer loop (the profile's openings).</summary>
         public List<List<Curve>> InnerClosedLoops { get; set; } = new List<List<Curve>>();
 
+        /// <summary>
+        /// The runs of the outer loop that leave its bounding box's sides (the notches cut into the
+        /// outline), each run in the loop's order.
+        /// </summary>
+        public List<List<Curve>> InnerContourCurves { get; set; } = new List<List<Curve>>();
+
         /// <summary>The openings and the additional loops together.</summary>
         public List<List<Curve>> AllInnerClosedLoops => InnerClosedLoops.Concat(AdditionalInnerClosedLoops).ToList();
 
