@@ -58,6 +58,13 @@ namespace ZenveFen.Geometry.Extensions
             return anyDirection ? curve.IsCurvesEqualAnyDirection(other) : curve.IsCurvesEqual(other);
         }
 
+        /// <summary>True when the loops hold the same curves (in any order, each either way round).</summary>
+        public static bool AreEqual(this List<Curve> loop, List<Curve> other)
+        {
+            return loop != null && other != null && loop.Count == other.Count
+                && loop.All(c => other.Any(o => c.AreEqual(o, true))) && other.All(o => loop.Any(c => o.AreEqual(c, true)));
+        }
+
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);
