@@ -147,8 +147,10 @@ namespace Autodesk.Revit.DB
         internal IEnumerable<Element> Elements => _elements.Values;
 
         /// <summary>
-        /// Stand-in: loads the family file as a family named after it (no types); false when the
-        /// file does not exist or a family of that name is loaded already.
+        /// Stand-in: loads the family file as a family named after it; false when the file does not
+        /// exist or a family of that name is loaded already. A stand-in family document (XML: a
+        /// Family of a Category and StructuralMaterialType, holding Types, each with Parameters of
+        /// a Text or a length in Millimetres) gives the family those types; other files none.
         /// </summary>
         public bool LoadFamily(string filename, out Family family)
         {
@@ -160,7 +162,25 @@ namespace Autodesk.Revit.DB
                 if (element is Family loaded && loaded.Name == name) return false;
             }
             family = new Family { Name = name };
+            System.Xml.Linq.XElement root = null;
+            try { root = System.Xml.Linq.XElement.Load(filename); } catch (System.Xml.XmlException) { }
+            if (root?.Name == "Family")
+            {
+                family.Category = new Category((BuiltInCategory)Enum.Parse(typeof(BuiltInCategory), (string)root.Attribute("Category")));
+                family.StructuralMaterialType = (Structure.StructuralMaterialType)Enum.Parse(typeof(Structure.StructuralMaterialType), (string)root.Attribute("StructuralMaterialType") ?? "Undefined");
+            }
             AddElement(family);
+            foreach (System.Xml.Linq.XElement type in root?.Name == "Family" ? root.Elements("Type") : Enumerable.Empty<System.Xml.Linq.XElement>())
+            {
+                var symbol = new FamilySymbol(family) { Name = (string)type.Attribute("Name"), Category = family.Category };
+                foreach (System.Xml.Linq.XElement parameter in type.Elements("Parameter"))
+                {
+                    symbol.AddParameter(parameter.Attribute("Text") != null
+                        ? new Parameter((string)parameter.Attribute("Name"), StorageType.String, (string)parameter.Attribute("Text"))
+                        : new Parameter((string)parameter.Attribute("Name"), StorageType.Double, (double)parameter.Attribute("Millimetres") / 304.8));
+                }
+                AddElement(symbol);
+            }
             return true;
         }
 

@@ -17,14 +17,23 @@ namespace Autodesk.Revit.UI
 
         public Application Application { get; }
 
-        /// <summary>Stand-in: the document open in the active view, as the host set it.</summary>
+        /// <summary>The active document of each session, which every UIApplication of the session shares.</summary>
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Application, UIDocument> SessionActive =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<Application, UIDocument>();
+
+        /// <summary>Stand-in: the document open in the active view, as the host set it (here or on another UIApplication of the session).</summary>
         public UIDocument ActiveUIDocument
         {
-            get => _activeUIDocument;
+            get => _activeUIDocument ?? (Application != null && SessionActive.TryGetValue(Application, out UIDocument active) ? active : null);
             set
             {
                 _activeUIDocument = value;
                 if (value != null) value.Application = this;
+                if (Application != null)
+                {
+                    SessionActive.Remove(Application);
+                    if (value != null) SessionActive.Add(Application, value);
+                }
             }
         }
 
