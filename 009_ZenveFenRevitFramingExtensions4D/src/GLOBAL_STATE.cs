@@ -240,44 +240,44 @@ namespace ZenveFen.Revit.FramingExtensions4D
         }
 
         /// <summary>
-        /// Each Ar* value maps to the same frame type as its plain counterpart. An unmatched value
+        /// Each ScheduleAs* value maps to the same frame type as its plain counterpart. An unmatched value
         /// leaves FRAME_HOST_TYPE unchanged.
         /// </summary>
         public static void InitFrameHostType(HostType hostType)
         {
-            if (hostType == HostType.Walls)
+            if (hostType == HostType.WallHost)
             {
                 FRAME_HOST_TYPE = FrameHostType.WallFrame;
             }
-            if (hostType == HostType.Roofs)
+            if (hostType == HostType.RoofHost)
             {
                 FRAME_HOST_TYPE = FrameHostType.RoofFrame;
             }
-            if (hostType == HostType.Floors)
+            if (hostType == HostType.FloorHost)
             {
                 FRAME_HOST_TYPE = FrameHostType.FloorFrame;
             }
-            if (hostType == HostType.Trusses)
+            if (hostType == HostType.TrussMember)
             {
                 FRAME_HOST_TYPE = FrameHostType.TrussFrame;
             }
-            if (hostType == HostType.Rafters)
+            if (hostType == HostType.Rafter)
             {
                 FRAME_HOST_TYPE = FrameHostType.RafterFrame;
             }
-            if (hostType == HostType.CLT)
+            if (hostType == HostType.CltPanel)
             {
                 FRAME_HOST_TYPE = FrameHostType.CltFrame;
             }
-            if (hostType == HostType.ArWalls)
+            if (hostType == HostType.ScheduleAsWall)
             {
                 FRAME_HOST_TYPE = FrameHostType.WallFrame;
             }
-            if (hostType == HostType.ArFloors)
+            if (hostType == HostType.ScheduleAsFloor)
             {
                 FRAME_HOST_TYPE = FrameHostType.FloorFrame;
             }
-            if (hostType == HostType.ArRoofs)
+            if (hostType == HostType.ScheduleAsRoof)
             {
                 FRAME_HOST_TYPE = FrameHostType.RoofFrame;
             }

@@ -519,11 +519,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             foreach (var e in framesForExport)
             {
                 var exportLayerType = e.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportLayers;
-                if (_hostType == HostType.Sheet)
+                if (_hostType == HostType.HostSheetingPanel)
                 {
                     exportLayerType = ExporteLayersType.SheetingPanels;
                 }
-                else if (_hostType == HostType.Panel)
+                else if (_hostType == HostType.HostPanelingPanel)
                 {
                     exportLayerType = ExporteLayersType.PanelingPanels;
                 }

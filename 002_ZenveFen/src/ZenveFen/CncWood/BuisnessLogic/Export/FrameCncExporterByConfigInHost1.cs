@@ -530,11 +530,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 ExporteLayersType exporteLayersType = frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportLayers;
                 // For sheathing hosts the layer type is forced from the host type, and the config
                 // setting is ignored.
-                if (_hostType == HostType.Sheathing1)
+                if (_hostType == HostType.HostSheetingPanel)
                 {
                     exporteLayersType = ExporteLayersType.SheetingPanels;
                 }
-                else if (_hostType == HostType.Sheathing2)
+                else if (_hostType == HostType.HostPanelingPanel)
                 {
                     exporteLayersType = ExporteLayersType.PanelingPanels;
                 }

@@ -131,7 +131,7 @@ private DocumentContainer _docH;
                         // configuration.
                         framesForExport = FilterOutFrameLayers(framesForExport);
 
-                        if (_hostType == HostType.WallSkinCLTPanel)
+                        if (_hostType == HostType.HostCltPanel)
                         {
                             // These host-specific checks count as Succeeded rather than Cancelled,
                             // because finding nothing to export is reported to the user, not
@@ -142,7 +142,7 @@ private DocumentContainer _docH;
                                 return Result.Succeeded;
                             }
                         }
-                        if (_hostType == HostType.WallPanel)
+                        if (_hostType == HostType.HostPanelingPanel)
                         {
                             if (framesForExport.All(x => CollectionUtils.IsNullOrEmptyIList(x.FrameAllParts)))
                             {
@@ -150,7 +150,7 @@ private DocumentContainer _docH;
                                 return Result.Succeeded;
                             }
                         }
-                        if (_hostType == HostType.Sheathing)
+                        if (_hostType == HostType.HostSheetingPanel)
                         {
                             if (framesForExport.All(x => CollectionUtils.IsNullOrEmptyIList(x.FrameAllParts)))
                             {
@@ -554,11 +554,11 @@ private DocumentContainer _docH;
                 // export their fixed panel layers. Other hosts use the layers from their own
                 // configuration and default to the main frame when no configuration is present.
                 var exportLayers = ExporteLayersType.MainFrame;
-                if (_hostType == HostType.Sheathing)
+                if (_hostType == HostType.HostSheetingPanel)
                 {
                     exportLayers = ExporteLayersType.SheetingPanels;
                 }
-                else if (_hostType == HostType.WallPanel)
+                else if (_hostType == HostType.HostPanelingPanel)
                 {
                     exportLayers = ExporteLayersType.PanelingPanels;
                 }

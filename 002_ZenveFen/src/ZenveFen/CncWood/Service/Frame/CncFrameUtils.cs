@@ -46,7 +46,7 @@ namespace ZenveFen.CncWood.Service.Frame
         /// Picks the provider that collects the elements to export for the given host type. The
         /// "as" cast returns null instead of throwing when the concrete provider does not implement
         /// ICncFrameDataProvider&lt;T&gt;, so a null result means T does not match the chosen
-        /// provider. allFrames only matters for QuickTruss and the default branch, and
+        /// provider. allFrames only matters for TrussMember and the default branch, and
         /// exportAsMultiSelect only matters for the default branch.
         /// </summary>
         public static ICncFrameDataProvider<T> CreateFrameDataProvider<T>(DocumentContainer docH, HostType hostType, bool exportAsMultiSelect, bool allFrames)
@@ -55,16 +55,16 @@ namespace ZenveFen.CncWood.Service.Frame
 
             switch (hostType)
             {
-                case HostType.SelectedBeam:
+                case HostType.Frame:
                     result = new SelectedBeamDataProvider(Core.Material) as ICncFrameDataProvider<T>;
                     break;
-                case HostType.SelectedOneBeam:
+                case HostType.CltPanel:
                     result = new SelectedPartDataProvider() as ICncFrameDataProvider<T>;
                     break;
-                case HostType.SelectedHost:
+                case HostType.HostCltPanel:
                     result = new SelectedHostPartsDataProvider(docH) as ICncFrameDataProvider<T>;
                     break;
-                case HostType.QuickTruss:
+                case HostType.TrussMember:
                     if (allFrames)
                     {
                         result = new AllTrussDataProvider() as ICncFrameDataProvider<T>;
@@ -74,29 +74,29 @@ namespace ZenveFen.CncWood.Service.Frame
                         result = new TrussDataProvider() as ICncFrameDataProvider<T>;
                     }
                     break;
-                case HostType.BeamSchedule:                   
-                    // Keep this filter in step with the BeamSchedule filter in CreateFrameFactory.
+                case HostType.ScheduleAsWallFrame:                   
+                    // Keep this filter in step with the ScheduleAsWallFrame filter in CreateFrameFactory.
                     // Both accept only structural framing and columns of Core.Material with
                     // non-zero volume, so the data read and the frames built describe the same set
                     // of elements.
                     result = new ScheduleViewDataProvider(new BeamSelectionFilter(new List<BuiltInCategory>() { BuiltInCategory.OST_StructuralFraming, BuiltInCategory.OST_StructuralColumns},
                         Core.Material, VolumeUtils.IsNonZeroVolume)) as ICncFrameDataProvider<T>;
                     break;
-                case HostType.PartSchedule:
+                case HostType.ScheduleAsWallPanel:
                     // Uses the same selection filter, with the same false argument, as the
-                    // PartSchedule branch of CreateFrameFactory; change both together.
+                    // ScheduleAsWallPanel branch of CreateFrameFactory; change both together.
                     result = new ScheduleViewDataProvider(new SelectionFilterWithIFilter(SelectedPartDataProvider.ConstructSelectionFilter(
                                                                 docH, false))) as ICncFrameDataProvider<T>;
                     break;
                 // The three schedule-driven frame host types share one provider type, so whatever
                 // tells them apart is not decided here.
-                case HostType.FramesFromSchedule:
+                case HostType.ScheduleAsWall:
                     result = new FramesFromScheduleDataProvider() as ICncFrameDataProvider<T>;
                     break;
-                case HostType.FramesOnLevelFromSchedule:
+                case HostType.ScheduleAsFloor:
                     result = new FramesFromScheduleDataProvider() as ICncFrameDataProvider<T>;
                     break;
-                case HostType.FramesFromBeamSchedule:
+                case HostType.ScheduleAsRoof:
                     result = new FramesFromScheduleDataProvider() as ICncFrameDataProvider<T>;
                     break;
                 default:
@@ -136,7 +136,7 @@ namespace ZenveFen.CncWood.Service.Frame
 
             switch (hostType)
             {
-                case HostType.SelectedBeam:
+                case HostType.Frame:
                     // The beam-frame vector provider depends on the global Core.SawType, not on
                     // any parameter: WEINMANN_WUP and WEINMANN_WUP_ST get the XYZ-based vectors, and every
                     // other saw type gets the default ones.
@@ -153,13 +153,13 @@ namespace ZenveFen.CncWood.Service.Frame
                             break;
                     }                    
                     break;
-                case HostType.SelectedOneBeam:
+                case HostType.CltPanel:
                     result = new SelectedPartFrameProvider() as ICncFrameStructureFactory<T>;
                     break;
-                case HostType.QuickTruss:
+                case HostType.TrussMember:
                     result = new TrussCncFrameProvider(matElementProvider) as ICncFrameStructureFactory<T>;
                     break;
-                case HostType.BeamSchedule:
+                case HostType.ScheduleAsWallFrame:
                     var filterBeamsSchedule = new CompositeElementAndFilter<Element>();
                     filterBeamsSchedule.Filters.Add(new ElementsCategoryFilter(
                         new List<int>() { (int)BuiltInCategory.OST_StructuralFraming,
@@ -173,7 +173,7 @@ namespace ZenveFen.CncWood.Service.Frame
                     result = new ScheduleViewCncFrameProvider(new ScheduleElementsProvider(docH), 
                         filterBeamsSchedule, matElementProvider) as ICncFrameStructureFactory<T>;
                     break;
-                case HostType.PartSchedule:
+                case HostType.ScheduleAsWallPanel:
                     result = new ScheduleViewCncFrameProvider(new ScheduleElementsProvider(docH),
                         SelectedPartDataProvider.ConstructSelectionFilter(
                                                                 docH, false), matElementProvider) as ICncFrameStructureFactory<T>;
@@ -510,16 +510,16 @@ namespace ZenveFen.CncWood.Service.Frame
         }
 
         /// <summary>
-        /// BeamSchedule, PartSchedule and SelectedBeam use the schedule calculator; every other
-        /// host type, including SelectedOneBeam, uses the frame-based one.
+        /// ScheduleAsWallFrame, ScheduleAsWallPanel and Frame use the schedule calculator; every other
+        /// host type, including CltPanel, uses the frame-based one.
         /// </summary>
         private static IBeamBoundaryPointsCalculatorByFrame GetBoundaryPointsCalculatorByHostType(HostType hostType)
         {
             switch (hostType)
             {
-                case HostType.BeamSchedule:
-                case HostType.PartSchedule:
-                case HostType.SelectedBeam:
+                case HostType.ScheduleAsWallFrame:
+                case HostType.ScheduleAsWallPanel:
+                case HostType.Frame:
                     return new BeamBoundaryPointsCalculatorForSchedule();
                 default:
                     return new BeamBoundaryPointsCalculatorByFrame();
@@ -589,7 +589,7 @@ namespace ZenveFen.CncWood.Service.Frame
 
         /// <summary>
         /// Chooses the bounding-plane provider for each saw type. WEINMANN_BTLx, WEINMANN_BTL, WEINMANN_BTL_CLT and
-        /// EasyFrame pass no flipper and set the fourth argument true except for SelectedOneBeam.
+        /// EasyFrame pass no flipper and set the fourth argument true except for CltPanel.
         /// WEINMANN_WUP, RandekCDT4 and WEINMANN_WUP_ST use the Wup flipper, and Hundegger_BVX2_Paneling uses the CLT panel
         /// flipper, which also receives hostType. Both flipper branches pass false for both flags,
         /// and every other saw type passes no flipper, false and true.
@@ -603,7 +603,7 @@ namespace ZenveFen.CncWood.Service.Frame
                 case CncType.WEINMANN_BTL:
                 case CncType.WEINMANN_BTL_CLT:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, null, 
-                        hostType != HostType.SelectedOneBeam, true, hostType);
+                        hostType != HostType.CltPanel, true, hostType);
                 case CncType.WEINMANN_WUP:
                 case CncType.RandekCDT4:
                 case CncType.WEINMANN_WUP_ST:
@@ -614,7 +614,7 @@ namespace ZenveFen.CncWood.Service.Frame
                         new CncFrameBoundaryFliperBvxCltPanels(docH, hostType), false, false, hostType);
                 case CncType.EasyFrame:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, null, 
-                        hostType != HostType.SelectedOneBeam, true, hostType);
+                        hostType != HostType.CltPanel, true, hostType);
                 default:
                     return new ParsedFrameBoundingPlanesProvider(docH, frameAnalyzerConfig, null, false, true, hostType);
             }
