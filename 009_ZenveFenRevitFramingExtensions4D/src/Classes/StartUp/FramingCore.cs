@@ -6,6 +6,7 @@ using Ac.Mui;
 using Ac.Mui.Utils;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.Extentions.Licencing;
+using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Actions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
@@ -107,6 +108,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 GLOBAL_STATE.WPT = WallPlusType.Wood;
                 string libraryPath = FramingStartupUtils.InitalizeAppDomain(uiDoc.Document, Properties.Resources.ApplicationData_SubProductC6,
                     ConfigAppDomain.GetHelpAdress(tool.Component), tool.Component, tool.InstalledComponent);
+                // The library's configurations go to the user's folders of them that have none yet.
+                string installedLibrary = LibraryUtilities.GetInstalledLibraryLocation(tool.InstalledComponent.LibraryLocation);
+                CopyFilesFromLibraryService.CopyFramingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopySheathingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyPanelingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyHipValleyConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyHipValleyMarkConfigurationFiles(LibraryUtilities.GetLibraryLocation(DisplayUnit.METRIC, installedLibrary, false));
+                CopyFilesFromLibraryService.CopyWorkshopConfigurations(installedLibrary);
                 FramingStartupUtils.SetOptimizationFlags();
                 GLOBAL_SETTINGS.SetStaticDocument(uiDoc.Document);
 
