@@ -22,7 +22,7 @@ namespace Autodesk.Revit.DB
                 document.AddElement(maker);
                 foreach (var layer in LayerGeometries(host))
                 {
-                    var part = new Part(new[] { hostId }) { PartMaker = maker, Category = new Category(BuiltInCategory.OST_Parts) };
+                    var part = new Part(new[] { hostId }) { PartMaker = maker, Category = new Category(BuiltInCategory.OST_Parts), LevelId = host.LevelId };
                     part.SetGeometry(layer.Key);
                     if (layer.Value != ElementId.InvalidElementId) part.SetMaterialIds(layer.Value);
                     part.AddParameter(new Parameter(BuiltInParameter.DPART_ORIGINAL_CATEGORY_ID, StorageType.ElementId, host.Category?.Id ?? ElementId.InvalidElementId));

@@ -5,6 +5,8 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.FramingExtensions4D
@@ -42,6 +44,60 @@ namespace ZenveFen.Tests.FramingExtensions4D
             AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
             Assert.Equal(new[] { wall.Id }, assembly.GetMemberIds());
             Assert.Equal("W1", assembly.AssemblyTypeName);
+        }
+
+        /// <summary>A wall type of a finish, a structure layer and a finish, its layers configured as the tool's defaults give.</summary>
+        private static WallType ConfiguredWallType(Document doc)
+        {
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
+            }, 1, 1));
+            doc.AddElement(type);
+            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
+            return type;
+        }
+
+        private static Wall WallWithParts(Document doc, WallType type, Level level, double y)
+        {
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, level.Elevation), new XYZ(10, y, level.Elevation))), LevelId = level.Id, Width = 0.4, Height = 8 };
+            wall.ChangeTypeId(type.Id);
+            doc.AddElement(wall);
+            PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            return wall;
+        }
+
+        private static Part StructurePart(Wall wall) => PartUtils.GetAssociatedParts(wall.Document, wall.Id, false, false)
+            .Select(id => (Part)wall.Document.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).ElementAt(1);
+
+        [Theory]
+        [InlineData("host")]
+        [InlineData("level")]
+        [InlineData("project")]
+        public void SelectPartsByLayer_SelectsTheStructureLayersPartsOfTheScope_AndNoFinish(string scope)
+        {
+            var doc = new Document();
+            var ground = new Level { Elevation = 0 };
+            var first = new Level { Elevation = 10 };
+            doc.AddElement(ground);
+            doc.AddElement(first);
+            WallType type = ConfiguredWallType(doc);
+            Wall picked = WallWithParts(doc, type, ground, 0);
+            Wall sameLevel = WallWithParts(doc, type, ground, 5);
+            Wall otherLevel = WallWithParts(doc, type, first, 0);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, StructurePart(picked));
+            var manager = new PartSelectionManager(uiApp.ActiveUIDocument);
+
+            Result result = scope == "host" ? manager.SelectPartsByLayer() : scope == "level" ? manager.SelectPartsByLayerInLevel() : manager.SelectPartsByLayerInProject();
+
+            Assert.Equal(Result.Succeeded, result);
+            var expected = new List<Wall> { picked };
+            if (scope != "host") expected.Add(sameLevel);
+            if (scope == "project") expected.Add(otherLevel);
+            Assert.Equal(expected.Select(w => StructurePart(w).Id).OrderBy(id => id.IntegerValue), uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
         }
     }
 }
