@@ -6,6 +6,7 @@ using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 
@@ -46,13 +47,13 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal("W1", assembly.AssemblyTypeName);
         }
 
-        /// <summary>A wall type of a finish, a structure layer and a finish, its layers configured as the tool's defaults give.</summary>
+        /// <summary>A wall type of a sheathing (exterior, +Y), a structure layer and a finish, its layers configured as the tool's defaults give.</summary>
         private static WallType ConfiguredWallType(Document doc)
         {
             var type = new WallType();
             type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
             {
-                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId),
                 new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
                 new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
             }, 1, 1));
@@ -98,6 +99,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
             if (scope != "host") expected.Add(sameLevel);
             if (scope == "project") expected.Add(otherLevel);
             Assert.Equal(expected.Select(w => StructurePart(w).Id).OrderBy(id => id.IntegerValue), uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
+        }
+
+        [Fact]
+        public void ResetParts_TakesBackTheDivisionOfTheSelectedWallsSheathing()
+        {
+            var doc = new Document();
+            var level = new Level();
+            doc.AddElement(level);
+            Wall wall = WallWithParts(doc, ConfiguredWallType(doc), level, 0);
+            Part sheathing = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).Last();
+            SketchPlane plane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+            PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id);
+            Assert.Equal(2, PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false).Count);
+            doc.ActiveView = new View();
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Empty(PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false));
+            Assert.Null(PartUtils.GetAssociatedPartMaker(doc, sheathing.Id));
+            Assert.Same(sheathing, doc.GetElement(sheathing.Id));
         }
     }
 }
