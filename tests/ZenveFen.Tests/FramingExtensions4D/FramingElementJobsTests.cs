@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
@@ -62,13 +63,29 @@ namespace ZenveFen.Tests.FramingExtensions4D
             return type;
         }
 
-        private static Wall WallWithParts(Document doc, WallType type, Level level, double y)
+        private static Wall WallWithParts(Document doc, WallType type, Level level, double y) =>
+            TypedWall(doc, type, level, new XYZ(0, y, level.Elevation), new XYZ(10, y, level.Elevation), true);
+
+        private static Wall TypedWall(Document doc, WallType type, Level level, XYZ start, XYZ end, bool withParts = false)
         {
-            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(new XYZ(0, y, level.Elevation), new XYZ(10, y, level.Elevation))), LevelId = level.Id, Width = 0.4, Height = 8 };
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(start, end)), LevelId = level.Id, Width = 0.4, Height = 8 };
             wall.ChangeTypeId(type.Id);
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_BASE_OFFSET, StorageType.Double, 0.0));
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_HEIGHT_TYPE, StorageType.ElementId, ElementId.InvalidElementId));
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, wall.Height));
             doc.AddElement(wall);
-            PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            if (withParts) PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
             return wall;
+        }
+
+        /// <summary>The four walls of a room 10 by 6 (feet), joined at its corners, drawn clockwise from the south wall.</summary>
+        private static Wall[] Room(Document doc)
+        {
+            var level = new Level();
+            doc.AddElement(level);
+            WallType type = ConfiguredWallType(doc);
+            var corners = new[] { XYZ.Zero, new XYZ(0, 6, 0), new XYZ(10, 6, 0), new XYZ(10, 0, 0) };
+            return Enumerable.Range(0, 4).Select(i => TypedWall(doc, type, level, corners[i], corners[(i + 1) % 4])).ToArray();
         }
 
         private static Part StructurePart(Wall wall) => PartUtils.GetAssociatedParts(wall.Document, wall.Id, false, false)
@@ -121,6 +138,19 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Empty(PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false));
             Assert.Null(PartUtils.GetAssociatedPartMaker(doc, sheathing.Id));
             Assert.Same(sheathing, doc.GetElement(sheathing.Id));
+        }
+
+        [Fact]
+        public void FindWithSameProfile_SelectsTheOppositeWallOfTheRoom_AndNotTheShorterOnes()
+        {
+            var doc = new Document();
+            Wall[] room = Room(doc);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, room[1]);
+
+            Result result = FrameHostSameProfileFinder.FindWithSameProfile(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { room[1].Id, room[3].Id }, uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
         }
     }
 }

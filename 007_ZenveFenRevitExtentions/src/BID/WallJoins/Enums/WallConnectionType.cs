@@ -12,9 +12,10 @@ namespace ZenveFen.Revit.Extentions.BID.WallJoins.Enums
         WallCenterLine,
         NotConnected,
         NotConnectedT,
-        L,
-        T,
-        No,
-        Angle
+        Angle,
+        // The joins found by the walls' ends (L, T, none) are read as Corner, WallCenterLine, NoConnection.
+        L = Corner,
+        T = WallCenterLine,
+        No = NoConnection,
     }
 }
