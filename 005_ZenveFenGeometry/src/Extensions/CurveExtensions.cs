@@ -58,6 +58,13 @@ namespace ZenveFen.Geometry.Extensions
             return anyDirection ? curve.IsCurvesEqualAnyDirection(other) : curve.IsCurvesEqual(other);
         }
 
+        /// <summary>True when the loops hold the same curves (in any order, each either way round).</summary>
+        public static bool AreEqual(this List<Curve> loop, List<Curve> other)
+        {
+            return loop != null && other != null && loop.Count == other.Count
+                && loop.All(c => other.Any(o => c.AreEqual(o, true))) && other.All(o => loop.Any(c => o.AreEqual(c, true)));
+        }
+
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);
@@ -89,6 +96,18 @@ namespace ZenveFen.Geometry.Extensions
                 }
             }
             return result;
+        }
+
+        /// <summary>Draws the curve into the document as DrawUtils.DrawCurve does.</summary>
+        public static void DrawCurve(this Curve curve, Document doc)
+        {
+            DrawUtils.DrawCurve(doc, curve);
+        }
+
+        /// <summary>Draws each of the curves into the document, as DrawCurve does.</summary>
+        public static void DrawProfile(this List<Curve> curves, Document doc)
+        {
+            curves?.ForEach(c => c?.DrawCurve(doc));
         }
 
         /// <summary>

@@ -26,8 +26,17 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         /// <summary>The closed loops inside the outer loop (the profile's openings).</summary>
         public List<List<Curve>> InnerClosedLoops { get; set; } = new List<List<Curve>>();
 
+        /// <summary>
+        /// The runs of the outer loop that leave its bounding box's sides (the notches cut into the
+        /// outline), each run in the loop's order.
+        /// </summary>
+        public List<List<Curve>> InnerContourCurves { get; set; } = new List<List<Curve>>();
+
         /// <summary>The openings and the additional loops together.</summary>
         public List<List<Curve>> AllInnerClosedLoops => InnerClosedLoops.Concat(AdditionalInnerClosedLoops).ToList();
+
+        /// <summary>All the profile's curves: the outer loop's, then those of the loops inside it.</summary>
+        public List<Curve> Profile => (ContourLoop ?? new List<Curve>()).Concat(AllInnerClosedLoops.SelectMany(l => l)).ToList();
 
         /// <summary>
         /// The outer loop running clockwise (seen with PV.Right to the right and PV.Top up) from

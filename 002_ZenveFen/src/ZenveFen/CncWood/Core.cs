@@ -38,6 +38,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.CncNailing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.View;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using ZenveFen.Revit.WPFStyles;
 using ZenveFen.Revit.WPFStyles.Base;
@@ -182,11 +184,11 @@ namespace ZenveFen.CncWood
 
         public static AdvancedExportSettingsVisibility ConstructAdvancedExportSettingsVisibility()
         {
-            // HundeggerK2i shows every tab. Compound shows only the sheeting and siding tabs.
-            // Every other saw type shows none of the listed tabs. For example, with Compound,
+            // WEINMANN_WUP shows every tab. RandekCDT4 shows only the sheeting and siding tabs.
+            // Every other saw type shows none of the listed tabs. For example, with RandekCDT4,
             // MainFrameTabVisible is false and SidingNailingConfigTabVisible is true.
-            var allTabs = SawType == CncType.HundeggerK2i;
-            var sheetingTabs = allTabs || SawType == CncType.Compound;
+            var allTabs = SawType == CncType.WEINMANN_WUP;
+            var sheetingTabs = allTabs || SawType == CncType.RandekCDT4;
 
             return new AdvancedExportSettingsVisibility
             {
@@ -496,10 +498,10 @@ namespace ZenveFen.CncWood
             ProgressMessagesService.FillProgressStatusMessages(hostType);
 
             GLOBAL_STATE.InitFrameHostType( hostType );
-            // Signmaster panel exports take the per-part path. The same panel host types also
+            // Hundegger_BVX2_Paneling panel exports take the per-part path. The same panel host types also
             // appear in the next condition, so for every other saw they fall through to the host
             // exporter. The order of these checks decides the route.
-            if ( SawType == CncType.Signmaster &&
+            if ( SawType == CncType.Hundegger_BVX2_Paneling &&
                  ( hostType == HostType.CltPanel || hostType == HostType.HostCltPanel ||
                    hostType == HostType.HostSheetingPanel || hostType == HostType.HostPanelingPanel ) )
             {
@@ -511,7 +513,7 @@ namespace ZenveFen.CncWood
                      hostType == HostType.HostPanelingPanel || hostType == HostType.ScheduleAsWall ||
                      hostType == HostType.ScheduleAsFloor || hostType == HostType.ScheduleAsRoof ) )
             {
-                var cncExporter = new FrameCncExporterByConfigInHost(docH, hostType, allFrames, null, SawType == CncType.HundeggerK2i);
+                var cncExporter = new FrameCncExporterByConfigInHost(docH, hostType, allFrames, null, SawType == CncType.WEINMANN_WUP);
                 result = cncExporter.Export();
             }
             else
@@ -534,7 +536,7 @@ namespace ZenveFen.CncWood
                     var cncFrameFactoryForExport = CncFrameUtils.CreateFrameFactory<T>(docH,
                         hostType, analyzerConfig);
                     var hostFrameAnalyzer = CncFrameUtils.CreateHostFrameAnalyzer(SawType, docH,
-                        hostType, analyzerConfig);
+                        hostType, analyzerConfig, true);
                     // The analyzer receives the same configuration object as the factory and the
                     // exporter, so all three see one set of settings.
                     hostFrameAnalyzer.FrameAnalyzerConfig = analyzerConfig;
@@ -611,7 +613,7 @@ namespace ZenveFen.CncWood
 
         private ViewModelResult SelectConfiguration(DocumentContainer docH, HostType hostType, bool allFrames)
         {
-            IConfigurationSelectionViewModel<ExportConfiguration> expConfigSelectionVm = new ExportConfigSelectionViewModel(docH);
+            IConfigurationSelectionViewModel<ExportConfiguration> expConfigSelectionVm = new ExportConfigSelectionViewModel(docH, false, false);
             var selectConfigRes = new ConfigSelectionViewShower<ExportConfiguration>().ShowConfigSelection(expConfigSelectionVm,
                 Localization.GetString("labelSelectConfiguration"));
             return selectConfigRes;

@@ -6,6 +6,7 @@ using Ac.Mui;
 using Ac.Mui.Utils;
 using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.Extentions.Licencing;
+using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Actions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
@@ -102,8 +103,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
 
                 UIDocument uiDoc = uiApp.ActiveUIDocument;
                 GLOBAL_STATE.FRAME_HOST_TYPE = tool.FrameHostType;
+                // The framing tools frame timber; left at WoodAndSteel, no tool kind holds and the
+                // jobs look for steel framing types.
+                GLOBAL_STATE.WPT = WallPlusType.Wood;
                 string libraryPath = FramingStartupUtils.InitalizeAppDomain(uiDoc.Document, Properties.Resources.ApplicationData_SubProductC6,
                     ConfigAppDomain.GetHelpAdress(tool.Component), tool.Component, tool.InstalledComponent);
+                // The library's configurations go to the user's folders of them that have none yet.
+                string installedLibrary = LibraryUtilities.GetInstalledLibraryLocation(tool.InstalledComponent.LibraryLocation);
+                CopyFilesFromLibraryService.CopyFramingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopySheathingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyPanelingConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyHipValleyConfigurationFiles(libraryPath);
+                CopyFilesFromLibraryService.CopyHipValleyMarkConfigurationFiles(LibraryUtilities.GetLibraryLocation(DisplayUnit.METRIC, installedLibrary, false));
+                CopyFilesFromLibraryService.CopyWorkshopConfigurations(installedLibrary);
                 FramingStartupUtils.SetOptimizationFlags();
                 GLOBAL_SETTINGS.SetStaticDocument(uiDoc.Document);
 
@@ -222,6 +234,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 // Marks
                 case "cSortMarkFramingAndPart":
                     return FramingSortMarkUtils.SortMarkFramingAndPart(doc, libraryPath, FramingSortMarkUtils.FrameSortType.ById, false, caption, ValidFrameHostTypes.GetValidFrameHostTypes());
+                case "cMarkAllFramesByNumberingSetup": return new SortMarkAllFramesByNumberingSetup(doc, libraryPath).SortMark(caption);
                 // Settings
                 case "cFramingConfiguration": return MultiHostMiscServices.OpenFramingConfigurationWindow(doc);
                 case "cWorkshopDrawingConfig": return MultiHostMiscServices.ShowWorkshopDrawingConfig(doc, caption);
@@ -230,6 +243,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 case "cTemplateFilesPathConfiguration": return TemplateProjectLocationService.TempalteFilesPathConfiguration(uiApp, caption);
                 case "cLoadAnnotationSymbols": return TemplateProjectLocationService.LoadAnnotationSymbols(doc, caption);
                 case "cTransferWallTypes": return new TransferWallTypes(doc, caption).PromptToTransfer();
+                case "cModifyStructuralFramingTypes": return ModifyStructuralFramingsForm.ModifyStructuralFramingTypes(uiApp);
+                case "cModifyStructuralConnectionTypes": return ModifyStructuralConnectionsForm.ModifyStructuralConnectionTypes(uiApp);
                 default: return Result.Succeeded;
             }
         }
