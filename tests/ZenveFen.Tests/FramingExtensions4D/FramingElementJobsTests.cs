@@ -1,0 +1,156 @@
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Classes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using ZenveFen.Tests.SortAndCope;
+
+namespace ZenveFen.Tests.FramingExtensions4D
+{
+    /// <summary>
+    /// The framing jobs that work on plain elements (hosts, assemblies, groups, parts, views), as
+    /// FramingCore runs them once the licence is granted.
+    /// </summary>
+    public class FramingElementJobsTests
+    {
+        private static Wall PlainWall(Document doc, string mark)
+        {
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
+            doc.AddElement(wall);
+            return wall;
+        }
+
+        [Fact]
+        public void CreateFrameHostAssemblies_MakesAnAssemblyOfTheSelectedWall_NamedByItsMark()
+        {
+            var doc = new Document();
+            Wall wall = PlainWall(doc, "W1");
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = new FrameHostAssemblyCreator(uiApp.ActiveUIDocument).CreateFrameHostAssemblies();
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
+            Assert.Equal(new[] { wall.Id }, assembly.GetMemberIds());
+            Assert.Equal("W1", assembly.AssemblyTypeName);
+        }
+
+        /// <summary>A wall type of a sheathing (exterior, +Y), a structure layer and a finish, its layers configured as the tool's defaults give.</summary>
+        private static WallType ConfiguredWallType(Document doc)
+        {
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
+            }, 1, 1));
+            doc.AddElement(type);
+            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
+            return type;
+        }
+
+        private static Wall WallWithParts(Document doc, WallType type, Level level, double y) =>
+            TypedWall(doc, type, level, new XYZ(0, y, level.Elevation), new XYZ(10, y, level.Elevation), true);
+
+        private static Wall TypedWall(Document doc, WallType type, Level level, XYZ start, XYZ end, bool withParts = false)
+        {
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(start, end)), LevelId = level.Id, Width = 0.4, Height = 8 };
+            wall.ChangeTypeId(type.Id);
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_BASE_OFFSET, StorageType.Double, 0.0));
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_HEIGHT_TYPE, StorageType.ElementId, ElementId.InvalidElementId));
+            wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, wall.Height));
+            doc.AddElement(wall);
+            if (withParts) PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            return wall;
+        }
+
+        /// <summary>The four walls of a room 10 by 6 (feet), joined at its corners, drawn clockwise from the south wall.</summary>
+        private static Wall[] Room(Document doc)
+        {
+            var level = new Level();
+            doc.AddElement(level);
+            WallType type = ConfiguredWallType(doc);
+            var corners = new[] { XYZ.Zero, new XYZ(0, 6, 0), new XYZ(10, 6, 0), new XYZ(10, 0, 0) };
+            return Enumerable.Range(0, 4).Select(i => TypedWall(doc, type, level, corners[i], corners[(i + 1) % 4])).ToArray();
+        }
+
+        private static Part StructurePart(Wall wall) => PartUtils.GetAssociatedParts(wall.Document, wall.Id, false, false)
+            .Select(id => (Part)wall.Document.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).ElementAt(1);
+
+        [Theory]
+        [InlineData("host")]
+        [InlineData("level")]
+        [InlineData("project")]
+        public void SelectPartsByLayer_SelectsTheStructureLayersPartsOfTheScope_AndNoFinish(string scope)
+        {
+            var doc = new Document();
+            var ground = new Level { Elevation = 0 };
+            var first = new Level { Elevation = 10 };
+            doc.AddElement(ground);
+            doc.AddElement(first);
+            WallType type = ConfiguredWallType(doc);
+            Wall picked = WallWithParts(doc, type, ground, 0);
+            Wall sameLevel = WallWithParts(doc, type, ground, 5);
+            Wall otherLevel = WallWithParts(doc, type, first, 0);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, StructurePart(picked));
+            var manager = new PartSelectionManager(uiApp.ActiveUIDocument);
+
+            Result result = scope == "host" ? manager.SelectPartsByLayer() : scope == "level" ? manager.SelectPartsByLayerInLevel() : manager.SelectPartsByLayerInProject();
+
+            Assert.Equal(Result.Succeeded, result);
+            var expected = new List<Wall> { picked };
+            if (scope != "host") expected.Add(sameLevel);
+            if (scope == "project") expected.Add(otherLevel);
+            Assert.Equal(expected.Select(w => StructurePart(w).Id).OrderBy(id => id.IntegerValue), uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
+        }
+
+        [Fact]
+        public void ResetParts_TakesBackTheDivisionOfTheSelectedWallsSheathing()
+        {
+            var doc = new Document();
+            var level = new Level();
+            doc.AddElement(level);
+            Wall wall = WallWithParts(doc, ConfiguredWallType(doc), level, 0);
+            Part sheathing = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).Last();
+            SketchPlane plane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+            PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id);
+            Assert.Equal(2, PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false).Count);
+            doc.ActiveView = new View();
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Empty(PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false));
+            Assert.Null(PartUtils.GetAssociatedPartMaker(doc, sheathing.Id));
+            Assert.Same(sheathing, doc.GetElement(sheathing.Id));
+        }
+
+        [Fact]
+        public void FindWithSameProfile_SelectsTheOppositeWallOfTheRoom_AndNotTheShorterOnes()
+        {
+            var doc = new Document();
+            Wall[] room = Room(doc);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, room[1]);
+
+            Result result = FrameHostSameProfileFinder.FindWithSameProfile(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { room[1].Id, room[3].Id }, uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
+        }
+    }
+}
