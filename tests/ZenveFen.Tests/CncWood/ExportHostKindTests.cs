@@ -1,0 +1,29 @@
+using Xunit;
+using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+
+namespace ZenveFen.Tests.CncWood
+{
+    public class ExportHostKindTests
+    {
+        /// <summary>The CNC export of floors reads their frames as floor frames (Core names the kind of host it exports).</summary>
+        [Fact]
+        public void AFloorExport_SetsTheFrameHostTypeToFloors()
+        {
+            var before = GLOBAL_STATE.FRAME_HOST_TYPE;
+            try
+            {
+                GLOBAL_STATE.FRAME_HOST_TYPE = FrameHostType.WallFrame;
+
+                GLOBAL_STATE.InitFrameHostType(HostType.FloorHost);
+
+                Assert.Equal(FrameHostType.FloorFrame, GLOBAL_STATE.FRAME_HOST_TYPE);
+            }
+            finally
+            {
+                GLOBAL_STATE.FRAME_HOST_TYPE = before;
+            }
+        }
+    }
+}
