@@ -141,6 +141,13 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
             {
                 ProfileByV.BP = bp;
             }
+            foreach (var list in new[] { BottomSide, TopSide, LeftSide, RightSide })
+            {
+                list.Clear();
+            }
+            InnerContourCurves = new List<List<Curve>>();
+            InnerLoops = new List<List<Curve>>();
+            RoundLoops = new List<List<Curve>>();
             SplitOutline(ProfileByV.ContourLoop);
             ProfileByV.InnerContourCurves = InnerContourCurves;
             foreach (var loop in ProfileByV.InnerClosedLoops)
