@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Calculation;
 using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.FramingExtensions4D
@@ -57,6 +58,30 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { wall.Id }, uiApp.ActiveUIDocument.Selection.GetElementIds());
+        }
+
+        [Fact]
+        public void CalculateMass_WritesEachMemberOfTheSelectedWallsFrameItsMass()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            var timber = new Material { Name = "Timber", StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id };
+            doc.AddElement(timber);
+            foreach (FamilyInstance member in new[] { stud, plate })
+            {
+                member.StructuralMaterialId = timber.Id;
+                member.AddParameter(new Parameter("Framing Member Mass", StorageType.Double, 0.0));
+            }
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = FrameElementMassCalculatorService.PromptToCalculalateMassForFrameElements(uiApp.ActiveUIDocument, "Mass");
+
+            Assert.Equal(Result.Succeeded, result);
+            foreach (FamilyInstance member in new[] { stud, plate })
+            {
+                Assert.Equal(14 * member.GetMaterialVolume(timber.Id), member.LookupParameter("Framing Member Mass").AsDouble(), 9);
+            }
+            Assert.True(plate.GetMaterialVolume(timber.Id) > stud.GetMaterialVolume(timber.Id));
         }
     }
 }

@@ -1,36 +1,22 @@
-using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Xunit;
-using ZenveFen.CompoundStructureExtensions.Classes;
-using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Framing
 {
-    /// <summary>The record of the layers that a host keeps frames for, by which its frames are found again.</summary>
+    /// <summary>A frame kept on its host, as the jobs find it there again.</summary>
     public class FrameStorageTests
     {
         [Fact]
-        public void TheLayersAWallKeepsFramesFor_AreReadBackAndFoundAsTheWallsLayers()
+        public void AFrameKeptOnAWall_IsFoundAgainAsTheFrameOfItsLayer_WithItsMembers()
         {
             var doc = new Document();
-            var type = new WallType();
-            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
-            doc.AddElement(type);
-            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5 };
-            wall.ChangeTypeId(type.Id);
-            doc.AddElement(wall);
-            CompoundStructureLayerInfo layer = HostObjectProfileUtilities.GetAllLayers(wall)[0];
-            var kept = new LayerFrames();
-            kept.FramedLayers.Add(new HostObjectLayerForConfig(doc, layer));
-            var map = new Dictionary<string, string>();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
 
-            TotalFrameUtils.SaveLayerFramesToStringMap(map, kept);
-
-            HostObjectLayerForConfig read = Assert.Single(TotalFrameUtils.GetLayerFramesInfo(map).FramedLayers);
-            Assert.Equal(kept.FramedLayers[0].LayerKey, read.LayerKey);
-            Assert.True(LayerComparer.IsEqual(doc, read, layer));
+            TotalFrame read = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(new FramingHost(wall), FramedWall.Layer(wall)));
+            Assert.Equal(new[] { stud.Id, plate.Id }, read.GetAllFrameBeams(doc).Select(x => x.Id).OrderBy(x => x.IntegerValue));
         }
     }
 }

@@ -1,0 +1,52 @@
+using Autodesk.Revit.DB;
+using ZenveFen.CompoundStructureExtensions.Classes;
+using ZenveFen.CompoundStructureExtensions.Utilities;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Frame;
+using ZenveFen.Tests.SortAndCope;
+
+namespace ZenveFen.Tests.FramingExtensions4D
+{
+    /// <summary>
+    /// A wall 10 ft long of one 0.5 ft structure layer, with a frame kept on it for that layer as
+    /// the framing keeps one: a stud 8 ft high at 2 ft and a bottom plate along the wall (45x145).
+    /// The frame is put together here, not framed: a framing configuration, and the wall ends,
+    /// openings and T joins of a frame, hold 009's WPF-typed join items, which can't be loaded
+    /// under Mono; the frame has none of them.
+    /// </summary>
+    internal static class FramedWall
+    {
+        public static Wall Create(Document doc, out FamilyInstance stud, out FamilyInstance plate)
+        {
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
+            doc.AddElement(type);
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
+            wall.ChangeTypeId(type.Id);
+            doc.AddElement(wall);
+            FamilySymbol timber = StandInFraming.FramingType(doc, 45, 145);
+            stud = StandInFraming.Member(doc, timber, new XYZ(2, 0, 0), new XYZ(2, 0, 8));
+            plate = StandInFraming.Member(doc, timber, XYZ.Zero, new XYZ(10, 0, 0));
+            var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { WallUID = wall.UniqueId }, SideSegments = null, FrameOpenings = null, TJoinsManger = null };
+            var studs = new VerticalFrameSegmentGroup(FrameSide.Left);
+            studs.Segments.Add(new VerticalFrameSegment(Line.CreateBound(new XYZ(2, 0, 0), new XYZ(2, 0, 8))));
+            studs.Segments[0].ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(stud));
+            frame.VerticalSegmentGroups.Add(studs);
+            var bottom = new BottomProfileSegment(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), 0, FrameSide.Left);
+            bottom.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(plate));
+            frame.BottomLeftProfileSegmentGroup.Segments.Add(bottom);
+            using (var t = new Transaction(doc, "frame"))
+            {
+                t.Start();
+                frame.PersistOn(new FramingHost(wall), Layer(wall));
+                t.Commit();
+            }
+            return wall;
+        }
+
+        /// <summary>The wall's layer that the frame is kept for.</summary>
+        public static CompoundStructureLayerInfo Layer(Wall wall) => HostObjectProfileUtilities.GetAllLayers(wall)[0];
+    }
+}
