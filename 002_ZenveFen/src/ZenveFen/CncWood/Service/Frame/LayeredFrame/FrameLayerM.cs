@@ -193,6 +193,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
                 case FrameLayerType.Secondary:
                     return LayerDesignationType.SecondaryFrame;
 
+                case FrameLayerType.Frame:
                 case FrameLayerType.MainFrame:
                     return LayerDesignationType.MainFrame;
 

@@ -73,6 +73,16 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed
                         return new ParsedHost() { DocH = docH };
                     }
                 case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Usa4with4:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Hundegger_BVX:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Hundegger_BVX2_Paneling:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTLx:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTL:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTL_CLT:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Randek:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_WUP:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_WUP_ST:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.RandekCDT4:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.EasyFrame:
                     {
                         return new ParsedHost() { DocH = docH };
                     }

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Xunit;
+using EasyFrameEzf.EasyFrameEzf;
+using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.Frame;
+using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
+using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
+using ZenveFen.CncWood.Utils;
+using ZenveFen.ElementExtentions;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
+using ZenveFen.Tests.FramingExtensions4D;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using ZenveFen.Tests.SortAndCope;
+using ZenveFen.Utilities.SerializationUtils;
+
+namespace ZenveFen.Tests.CncWood
+{
+    public class EasyFrameFileTests
+    {
+        // The framed wall (a stud and a bottom plate) exported as the frame exporter joins the steps
+        // for the EasyFrame saw, into the folder of the project's file, and the file read back.
+        [Fact]
+        public void WallFrameIsWrittenAsABatchWithOnePartPerMember()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "EasyFrameFileTests");
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            var doc = new Document("Frames", Path.Combine(folder, "Frames.rvt"));
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            stud.StructuralMaterialType = plate.StructuralMaterialType = StructuralMaterialType.Wood;
+            var wallType = (WallType)doc.GetElement(wall.GetTypeId());
+            new HostObjectAttrbutesAndLayerInfo(wallType).PersistOn(wallType);
+            var docH = new DocumentContainer(StandInFraming.Open(doc));
+            // The saw of the session (Core.SawType, internal) chooses the parsed host and the file naming.
+            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
+            object saw = sawType.GetValue(null);
+            sawType.SetValue(null, CncType.EasyFrame);
+            try
+            {
+                var config = new FrameAnalyzerConfiguration(docH);
+                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
+                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
+                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
+                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(CncType.EasyFrame, docH, HostType.WALL, config, false);
+                analyzer.FrameAnalyzerConfig = config;
+                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
+                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, CncType.EasyFrame, HostType.WALL, config);
+                var format = CncFormatUtils.CreateMachineCncDataFormat(CncType.EasyFrame, HostType.WALL, docH, false);
+
+                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
+                Assert.True(format.PersistData());
+            }
+            finally
+            {
+                sawType.SetValue(null, saw);
+            }
+
+            string file = Assert.Single(Directory.GetFiles(Path.Combine(folder, "WALL"), "*.ezf"));
+            var batch = (Batch)Serializer.DeserializeXml(typeof(Batch), file, false, false);
+            var parts = Assert.Single(Assert.Single(Assert.Single(batch.Jobs).Bundles).BuildingComponents).Parts;
+            Assert.Equal(new[] { stud.UniqueId.ToLower(), plate.UniqueId.ToLower() }, parts.Select(p => p.PartUniqueId));
+            // Sizes in inches: the plate 10 ft long, the members 45 mm thick.
+            Assert.Equal(120, parts[1].ComponentLength, 3);
+            Assert.All(parts, p => Assert.Equal(1.772, p.Thickness, 3));
+        }
+    }
+}
