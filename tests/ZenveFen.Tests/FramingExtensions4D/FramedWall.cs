@@ -3,6 +3,8 @@ using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Tests.SortAndCope;
@@ -11,14 +13,15 @@ namespace ZenveFen.Tests.FramingExtensions4D
 {
     /// <summary>
     /// A wall 10 ft long of one 0.5 ft structure layer, with a frame kept on it for that layer as
-    /// the framing keeps one: a stud 8 ft high at 2 ft and a bottom plate along the wall (45x145).
+    /// the framing keeps one: a stud 8 ft high at 2 ft, a bottom plate along the wall and a brace
+    /// from the wall's start up to (4, 0, 8), all 45x145.
     /// The frame is put together here, not framed: a framing configuration, and the wall ends,
     /// openings and T joins of a frame, hold 009's WPF-typed join items, which can't be loaded
     /// under Mono; the frame has none of them.
     /// </summary>
     internal static class FramedWall
     {
-        public static Wall Create(Document doc, out FamilyInstance stud, out FamilyInstance plate)
+        public static Wall Create(Document doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace)
         {
             var type = new WallType();
             type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
@@ -29,6 +32,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             FamilySymbol timber = StandInFraming.FramingType(doc, 45, 145);
             stud = StandInFraming.Member(doc, timber, new XYZ(2, 0, 0), new XYZ(2, 0, 8));
             plate = StandInFraming.Member(doc, timber, XYZ.Zero, new XYZ(10, 0, 0));
+            brace = StandInFraming.Member(doc, timber, XYZ.Zero, new XYZ(4, 0, 8));
             var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { WallUID = wall.UniqueId }, SideSegments = null, FrameOpenings = null, TJoinsManger = null };
             var studs = new VerticalFrameSegmentGroup(FrameSide.Left);
             studs.Segments.Add(new VerticalFrameSegment(Line.CreateBound(new XYZ(2, 0, 0), new XYZ(2, 0, 8))));
@@ -37,9 +41,16 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var bottom = new BottomProfileSegment(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), 0, FrameSide.Left);
             bottom.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(plate));
             frame.BottomLeftProfileSegmentGroup.Segments.Add(bottom);
+            var diagonal = new DiagonalFrameSegment(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 8)), 0, FrameSide.Left, BraceAddPossiton.ToExternalSide, false, null);
+            diagonal.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(brace));
+            frame.BracingManager = new BracingManager();
+            frame.BracingManager.Braces.Add(diagonal);
             using (var t = new Transaction(doc, "frame"))
             {
                 t.Start();
+                StudInfo.PersistOn(stud, wall.UniqueId);
+                StudInfo.PersistOn(plate, wall.UniqueId);
+                StudInfo.PersistOn(brace, wall.UniqueId);
                 frame.PersistOn(new FramingHost(wall), Layer(wall));
                 t.Commit();
             }

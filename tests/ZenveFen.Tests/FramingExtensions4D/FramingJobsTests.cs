@@ -4,6 +4,7 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Calculation;
 using ZenveFen.Tests.SortAndCope;
 
@@ -64,7 +65,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void CalculateMass_WritesEachMemberOfTheSelectedWallsFrameItsMass()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
             var timber = new Material { Name = "Timber", StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id };
             doc.AddElement(timber);
             foreach (FamilyInstance member in new[] { stud, plate })
@@ -82,6 +83,21 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 Assert.Equal(14 * member.GetMaterialVolume(timber.Id), member.LookupParameter("Framing Member Mass").AsDouble(), 9);
             }
             Assert.True(plate.GetMaterialVolume(timber.Id) > stud.GetMaterialVolume(timber.Id));
+        }
+
+        [Fact]
+        public void DeleteBrace_DeletesTheSelectedBraceOfTheFrame_AndKeepsItsOtherMembers()
+        {
+            var doc = new Document();
+            FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, brace);
+
+            Result result = MultiHostBracingService.PromptToDeleteBrace(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(brace.Id));
+            Assert.Same(stud, doc.GetElement(stud.Id));
+            Assert.Same(plate, doc.GetElement(plate.Id));
         }
     }
 }

@@ -13,10 +13,10 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
         public void AFrameKeptOnAWall_IsFoundAgainAsTheFrameOfItsLayer_WithItsMembers()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
 
             TotalFrame read = Assert.Single(TotalFrameUtils.GetTotalFramesFromElement(new FramingHost(wall), FramedWall.Layer(wall)));
-            Assert.Equal(new[] { stud.Id, plate.Id }, read.GetAllFrameBeams(doc).Select(x => x.Id).OrderBy(x => x.IntegerValue));
+            Assert.Equal(new[] { stud.Id, plate.Id, brace.Id }, read.GetAllFrameBeams(doc).Select(x => x.Id).OrderBy(x => x.IntegerValue));
         }
     }
 }
