@@ -6,6 +6,7 @@ using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Interfaces;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
@@ -47,16 +48,23 @@ namespace ZenveFen.CncWood.Utils
         }
 
         /// <summary>
-        /// The component that a framing member is: a bottom or top plate of one of the layer's
-        /// frames is a bottom or top stud; any other member a vertical stud when it runs along
-        /// the frame's bottom-to-top, else a horizontal one (the two swapped for a frame exported
-        /// rotated by 90 degrees).
+        /// The component that a framing member is: a member of a nailer or siding frame is that
+        /// nailer or siding; a bottom or top plate of one of the layer's frames is a bottom or top
+        /// stud; any other member a vertical stud when it runs along the frame's bottom-to-top,
+        /// else a horizontal one (the two swapped for a frame exported rotated by 90 degrees).
         /// </summary>
         public static ComponentType DefineComponentType(IParsedBeam beam, Element host, List<TotalFrame> layerTotalFrames,
             FrameVectors frameVectors, bool rotated90Clockwise)
         {
-            StudType studType = layerTotalFrames?.Where(f => f != null).Select(f => f.GetStudTypeOfElement(beam.E))
-                .FirstOrDefault(t => t != StudType.INVALID) ?? StudType.INVALID;
+            var frames = layerTotalFrames?.Where(f => f != null).ToList() ?? new List<TotalFrame>();
+            switch (frames.Select(f => f.GetConfigurationType()).FirstOrDefault())
+            {
+                case ConfigurationType.WoodNailer: return ComponentType.VerticalNailer;
+                case ConfigurationType.HorizontalNailer: return ComponentType.HorizontalNailer;
+                case ConfigurationType.Siding: return ComponentType.HorizontalSiding;
+                case ConfigurationType.VerticalSiding: return ComponentType.VerticalSiding;
+            }
+            StudType studType = frames.Select(f => f.GetStudTypeOfElement(beam.E)).FirstOrDefault(t => t != StudType.INVALID);
             if (studType == StudType.BottomStud) return ComponentType.BottomStud;
             if (studType == StudType.TopStud) return ComponentType.TopStud;
             bool vertical = beam.LoctionLineDirection().IsAlmostEqualTo(frameVectors.BottomToTop) ||
