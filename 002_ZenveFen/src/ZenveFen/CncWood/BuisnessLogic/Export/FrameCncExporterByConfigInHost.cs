@@ -20,10 +20,8 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Common;
-using ZenveFen.Revit.Extentions.Ui;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.StructuralProperties;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportReport;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
@@ -36,7 +34,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
-using ZenveFen.Revit.Extentions.Selection.Common;
 using ZenveFen.Utilities;
 using HostType = ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration.HostType;
 
@@ -82,7 +79,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             }
             
             _frameAnalyzerConfigProviderByElement = new FrameAnalyzerConfigProviderByElement(_docH, _configurarionParameterNames);
-            _orderByCollectionProvider = new OrderByParameterInfosProvider(_docH, MarkingUiCategory.UiCategory);
+            _orderByCollectionProvider = new OrderByParameterInfosProvider(_docH, MarkingUiCategory.HostFrame);
             // The output format is fixed here from the saw type, the host type and the all-frames
             // flag. Assigning CncFormat afterwards replaces the format that Export uses for
             // formatting and persisting.
@@ -519,11 +516,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             foreach (var e in framesForExport)
             {
                 var exportLayerType = e.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportLayers;
-                if (_hostType == HostType.Sheet)
+                if (_hostType == HostType.HostSheetingPanel)
                 {
                     exportLayerType = ExporteLayersType.SheetingPanels;
                 }
-                else if (_hostType == HostType.Panel)
+                else if (_hostType == HostType.HostPanelingPanel)
                 {
                     exportLayerType = ExporteLayersType.PanelingPanels;
                 }

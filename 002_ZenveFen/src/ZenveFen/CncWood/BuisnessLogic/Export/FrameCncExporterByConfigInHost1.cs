@@ -5,8 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using Ac.Mui;
-using ZenveFen.CncUtils.UserConfigurationStorage;
-using ZenveFen.CncUtils.UserConfigurationStorage.Topics;
 using ZenveFen.CncWood.Service;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Frame;
@@ -17,32 +15,21 @@ using CncFrameCreator = ZenveFen.CncWood.Service.Frame.CncFrameCreator;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CncWood.Service.ProgressMessages;
-using ZenveFen.CncWood.UserControls.Utilities;
 using ZenveFen.CncWood.Utils;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.ExporterConfiguration.ConfigSelection.View;
 using ZenveFen.CncWood.ExporterConfiguration.ConfigSelection.ViewModel;
 using ZenveFen.CncWood.ExporterConfiguration.ExportConfigMapping;
-using ZenveFen.Common.Common;
-using ZenveFen.Common.Core;
-using ZenveFen.Common.Interface;
-using ZenveFen.Common.Ordering.DependenceResolver;
 using ZenveFen.Common.Ordering.Implementations;
 using ZenveFen.Common.Ordering.Interfaces;
 using ZenveFen.Common.Ordering.Providers;
-using ZenveFen.Common.ProcessItems;
-using ZenveFen.Common.ProcessItems.Implementations;
-using ZenveFen.Common.UI.Utilities;
-using ZenveFen.Common.ValueConditions.Interfaces;
 using ZenveFen.Common.ValueProviders.Implementations;
 using ZenveFen.Common.ValueProviders.Interfaces;
 using ZenveFen.CommonControls.UI.RepositoriesUI.RepositoryManager.ViewModels;
 using ZenveFen.ElementExtentions;
-using ZenveFen.ElementExtentions.AlphanumSorting;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils;
 using ZenveFen.Revit.Extentions.Common;
-using ZenveFen.Revit.Extentions.InsertElements.ByCategory.Model;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.Extentions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportReport;
@@ -530,11 +517,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 ExporteLayersType exporteLayersType = frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportLayers;
                 // For sheathing hosts the layer type is forced from the host type, and the config
                 // setting is ignored.
-                if (_hostType == HostType.Sheathing1)
+                if (_hostType == HostType.HostSheetingPanel)
                 {
                     exporteLayersType = ExporteLayersType.SheetingPanels;
                 }
-                else if (_hostType == HostType.Sheathing2)
+                else if (_hostType == HostType.HostPanelingPanel)
                 {
                     exporteLayersType = ExporteLayersType.PanelingPanels;
                 }
