@@ -36,7 +36,6 @@ using g = ZenveFen.Revit.Extentions.Common;
 using ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Providers.NailingLines;
-using ZenveFen.Geometry.EdgeAnalysers;
 using Autodesk.Revit.UI;
 
 namespace ZenveFen.CncWood.Service.CncDataFormat
