@@ -58,6 +58,16 @@ namespace ZenveFen.Geometry.Extensions
             return anyDirection ? curve.IsCurvesEqualAnyDirection(other) : curve.IsCurvesEqual(other);
         }
 
+        /// <summary>
+        /// True when the two lists hold the same curves, in any order and either way round.
+        /// </summary>
+        public static bool AreEqual(this List<Curve> curves, List<Curve> other)
+        {
+            return curves != null && other != null && curves.Count == other.Count &&
+                   curves.All(c => other.Any(o => c.AreEqual(o, true))) &&
+                   other.All(o => curves.Any(c => o.AreEqual(c, true)));
+        }
+
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
         {
             return curve.CurveProjectionOnPlane(plane);
