@@ -999,7 +999,7 @@ namespace BTLxXml
             this._processingGroup = new System.Collections.Generic.List<ProcessingGroupType>();
         }
 
-        [XmlElement("ProcessingGroup", Order = 0)]
+        [XmlElement("ProcessingGroup")]
         public System.Collections.Generic.List<ProcessingGroupType> ProcessingGroup
         {
             get

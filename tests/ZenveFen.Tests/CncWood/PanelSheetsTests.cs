@@ -1,10 +1,13 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.ApplicationServices;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
+using BTLxXml;
 using Xunit;
 using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
@@ -15,14 +18,16 @@ using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.MachineCutsParsers;
 using ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
+using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+using ZenveFen.Utilities.SerializationUtils;
 
 namespace ZenveFen.Tests.CncWood
 {
     /// <summary>
     /// Sheets of a layer lying in the XY plane, their front towards Z, in a frame that runs X right
-    /// and Y up: the layer's contour as the panel analyzer reads it, and the sheets as the CLT
-    /// machine parses them.
+    /// and Y up: the layer's contour as the panel analyzer reads it, the sheets as the CLT machine
+    /// parses them, and the BTLx file that they are written to.
     /// </summary>
     public class PanelSheetsTests
     {
@@ -105,6 +110,50 @@ namespace ZenveFen.Tests.CncWood
             Assert.Same(sheets[1].BP.Left, sheets[1].BP.StartPlaneForDistance);
             Assert.Single(sheets[1].ProfileContour.InnerClosedLoops);
             Assert.Empty(sheets[0].ProfileContour.InnerClosedLoops);
+        }
+
+        // The BTLx machine's file of a wall's sheathing layer: two sheets written as its parts,
+        // and read back as the machine reads the file.
+        [Fact]
+        public void SheathingSheetsAreWrittenToTheBtlxFileAsItsParts()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "btlx" + System.Guid.NewGuid().ToString("N"));
+            _document.PathName = Path.Combine(folder, "project.rvt");
+            var sheets = new List<Part> { Sheet(0.5, Loop(0, 0, 2, 0, 2, 3, 0, 3)), Sheet(0.5, Loop(2, 0, 6, 0, 6, 3, 2, 3), Loop(3, 1, 3, 2, 4, 2, 4, 1)) };
+            var frameVectors = FrameVectors.Create(XYZ.BasisZ, XYZ.BasisX, XYZ.BasisY);
+            var config = new FrameAnalyzerConfiguration(_docH, false) { ExportConfig = new ExportConfiguration() };
+            var host = new ParsedHost
+            {
+                DocH = _docH, FrameVectors = frameVectors, BP = BoundingPlanes.Create(new List<XYZ> { XYZ.Zero, new XYZ(6, 3, 0.5) }, frameVectors),
+                Frame = new CncFrame { HostElement = new Wall(), DocH = _docH, FrameVectors = frameVectors, FrameAnalyzerConfig = config }
+            };
+            var layer = new FrameLayerM { LayerParts = sheets, PE = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, 0.5)) };
+            var provider = new LayerParsedSheatsWithCutsProvider(_docH, config,
+                new PartParserProvider(_docH, BoundingPlanes.SetStartPlaneAsLeft, new CutsPrecollector(_docH, true),
+                    BTLXCutsParser.CreateBTLXCutsParserForSheats(_docH, CncType.WEINMANN_BTLx), new PositionVectorsAppliedTransformCalculatorXYZ(), true),
+                new PanelBoundaryPointsCalculatorByFrame());
+            host.ParsedLayers.Add(new ParsedLayerPaneling { LayerIndex = 1, Layers = new List<FrameLayerM> { layer }, Sheets = provider.Provide(new BeamsLayerAnalyzerArgs(host, layer)).ToList() });
+            // The saw that the export runs for (Core, internal to the exporter, holds it).
+            var sawType = typeof(ICncFormat).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
+            object before = sawType.GetValue(null);
+            sawType.SetValue(null, CncType.WEINMANN_BTLx);
+            try
+            {
+                ICncFormat format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_BTLx, HostType.WALL, _docH, false);
+                Assert.True(format.FormatDataForPersistance(new List<IParsedHost> { host }));
+                Assert.True(format.PersistData());
+
+                string file = Assert.Single(Directory.GetFiles(folder, "*.btlx", SearchOption.AllDirectories));
+                var read = (BTLx)Serializer.DeserializeXml(File.ReadAllText(file), typeof(BTLx), false);
+                // 2 and 4 feet long, in millimetres.
+                Assert.Equal(new[] { 609.6, 1219.2 }, read.Project.Parts.Part.Select(p => System.Math.Round(p.Length, 1)).OrderBy(l => l));
+                Assert.All(read.Project.Parts.Part, p => Assert.Equal(StoreyType.wall, p.StoreyType));
+            }
+            finally
+            {
+                sawType.SetValue(null, before);
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
