@@ -24,7 +24,7 @@ namespace ZenveFen.Tests.CncWood
 {
     public class EasyFrameFileTests
     {
-        // The framed wall (a stud and a bottom plate) exported as the frame exporter joins the steps
+        // The framed wall (a stud, a bottom plate and a brace) exported as the frame exporter joins the steps
         // for the EasyFrame saw, into the folder of the project's file, and the file read back.
         [Fact]
         public void WallFrameIsWrittenAsABatchWithOnePartPerMember()
@@ -32,8 +32,8 @@ namespace ZenveFen.Tests.CncWood
             string folder = Path.Combine(Path.GetTempPath(), "EasyFrameFileTests");
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
             var doc = new Document("Frames", Path.Combine(folder, "Frames.rvt"));
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
-            stud.StructuralMaterialType = plate.StructuralMaterialType = StructuralMaterialType.Wood;
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
             var wallType = (WallType)doc.GetElement(wall.GetTypeId());
             new HostObjectAttrbutesAndLayerInfo(wallType).PersistOn(wallType);
             var docH = new DocumentContainer(StandInFraming.Open(doc));
@@ -64,7 +64,7 @@ namespace ZenveFen.Tests.CncWood
             string file = Assert.Single(Directory.GetFiles(Path.Combine(folder, "WALL"), "*.ezf"));
             var batch = (Batch)Serializer.DeserializeXml(typeof(Batch), file, false, false);
             var parts = Assert.Single(Assert.Single(Assert.Single(batch.Jobs).Bundles).BuildingComponents).Parts;
-            Assert.Equal(new[] { stud.UniqueId.ToLower(), plate.UniqueId.ToLower() }, parts.Select(p => p.PartUniqueId));
+            Assert.Equal(new[] { stud, plate, brace }.Select(m => m.UniqueId.ToLower()), parts.Select(p => p.PartUniqueId));
             // Sizes in inches: the plate 10 ft long, the members 45 mm thick.
             Assert.Equal(120, parts[1].ComponentLength, 3);
             Assert.All(parts, p => Assert.Equal(1.772, p.Thickness, 3));
