@@ -342,7 +342,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     // skip is true for every framing type except sheathing, paneling, siding and
                     // None.
                     var skip = !cWallCandidateLayerConfig.FramingLayerType.IsSheathingOrPaneling() &&
-                        !cWallCandidateLayerConfig.FramingLayerType.IsSiding() && cWallCandidateLayerConfig.FramingLayerType != FrameLayerType.None;
+                        !cWallCandidateLayerConfig.FramingLayerType.IsSiding() && cWallCandidateLayerConfig.FramingLayerType != FrameLayerType.NONE;
                     layerFound = cWallCandidateLayerConfig.IsInCoreBoundary && IsTJoinAllowedWithoutSplits(cWallCandidateLayerConfig.FramingLayerType);
                     // Layers outside the base layer that are core frame or log, or whose type
                     // gives skip, end the scan with false.

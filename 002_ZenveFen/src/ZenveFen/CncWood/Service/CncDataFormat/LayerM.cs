@@ -187,22 +187,22 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         case FrameLayerType.Sheathing:
                             pl = "Sheathing";
                             break;
-                        case FrameLayerType.Panel:
+                        case FrameLayerType.Paneling:
                             pl = "Paneling";
                             break;
-                        case FrameLayerType.Secondary:
+                        case FrameLayerType.SecondaryFrame:
                             pl = "Secondary Frame";
                             break;
-                        case FrameLayerType.Main:
+                        case FrameLayerType.Frame:
                             pl = "Main Frame";
                             break;
-                        case FrameLayerType.HorizontalNailerFirstLayer:
+                        case FrameLayerType.HorizontalNailer:
                             pl = "Horizontal Nailers";
                             break;
-                        case FrameLayerType.VerticalNailerFirstLayer:
+                        case FrameLayerType.Nailer:
                             pl = "Vertical Nailers";
                             break;
-                        case FrameLayerType.HorizontalSiding:
+                        case FrameLayerType.Siding:
                             pl = "Horizontal Sidings";
                             break;
                         case FrameLayerType.VerticalSiding:
@@ -275,17 +275,17 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 case FrameLayerType.Sheating:
                 case FrameLayerType.Sheathing:
                     return LayerDesignationType.Sheathing;
-                case FrameLayerType.Panel:
+                case FrameLayerType.Paneling:
                     return LayerDesignationType.Panel;
-                case FrameLayerType.Secondary:
+                case FrameLayerType.SecondaryFrame:
                     return LayerDesignationType.SecondaryFrame;
-                case FrameLayerType.Main:
+                case FrameLayerType.Frame:
                     return LayerDesignationType.MainFrame;
-                case FrameLayerType.HorizontalNailerFirstLayer:
+                case FrameLayerType.HorizontalNailer:
                     return LayerDesignationType.HorizontalNailer;
-                case FrameLayerType.VerticalNailerFirstLayer:
+                case FrameLayerType.Nailer:
                     return LayerDesignationType.VerticalNailer;
-                case FrameLayerType.HorizontalSiding:
+                case FrameLayerType.Siding:
                     return LayerDesignationType.HorizontalSiding;
                 case FrameLayerType.VerticalSiding:
                     return LayerDesignationType.VerticalSiding;

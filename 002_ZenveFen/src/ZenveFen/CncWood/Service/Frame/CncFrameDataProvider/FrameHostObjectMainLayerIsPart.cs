@@ -79,7 +79,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                             &&
                             (
                             x.LayerWithLinkInfo.Layer?.FrameLayerType?.ToLower() == "frame"
-                            || x.LayerWithLinkInfo.LayerWithLinkInfo?.FramingLayerType == FrameLayerType.FrameLayer
+                            || x.LayerWithLinkInfo.LayerWithLinkInfo?.FramingLayerType == FrameLayerType.Frame
                             ));
                         
                     if (mainPartLayer != null)

@@ -190,7 +190,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
                 case FrameLayerType.Sheathing:
                     return LayerDesignationType.Sheathing;
 
-                case FrameLayerType.Secondary:
+                case FrameLayerType.SecondaryFrame:
                     return LayerDesignationType.SecondaryFrame;
 
                 case FrameLayerType.Frame:
@@ -200,10 +200,10 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
                 case FrameLayerType.HorizontalNailer:
                     return LayerDesignationType.HorizontalNailer;
 
-                case FrameLayerType.VerticalNailer:
+                case FrameLayerType.Nailer:
                     return LayerDesignationType.VerticalNailer;
 
-                case FrameLayerType.HorizontalSiding:
+                case FrameLayerType.Siding:
                     return LayerDesignationType.HorizontalSiding;
 
                 case FrameLayerType.VerticalSiding:
@@ -418,7 +418,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
             layer.DocH = frame.DocH;
             layer.ParentFrame = frame;
             layer.LayerDesignation = LayerDesignationType.MainFrame;
-            layer.LayerTypeFromConfig = FrameLayerType.MainFrame;
+            layer.LayerTypeFromConfig = FrameLayerType.Frame;
             layer.FramesConfigType = ConfigurationType.Wood;
 
             layer.LayerElements = frameElements;

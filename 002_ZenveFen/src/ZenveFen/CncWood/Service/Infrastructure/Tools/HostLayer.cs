@@ -51,7 +51,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
         public Autodesk.Revit.DB.Plane PE { get; set; }
 
-        LayerDesignationType _hostLayerType;
+        LayerDesignationType _hostLayerType = LayerDesignationType.Unknown;
         public LayerDesignationType LayerType
         {
             get
@@ -68,7 +68,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             }
         }
 
-        LayerDesignationType _hostLayerTypeByConfig;
+        LayerDesignationType _hostLayerTypeByConfig = LayerDesignationType.Unknown;
         public LayerDesignationType LayerTypeByConfig
         {
             get
@@ -160,15 +160,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             result = "Sheathing";
                             break;
 
-                        case FrameLayerType.Pan:
+                        case FrameLayerType.Paneling:
                             result = "Paneling";
                             break;
 
-                        case FrameLayerType.VerticalFrame:
+                        case FrameLayerType.SecondaryFrame:
                             result = "Secondary Frame";
                             break;
 
-                        case FrameLayerType.Structural:
+                        case FrameLayerType.Frame:
                             result = "Main Frame";
                             break;
 
@@ -176,11 +176,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             result = "Horizontal Nailers";
                             break;
 
-                        case FrameLayerType.VerticalNailer:
+                        case FrameLayerType.Nailer:
                             result = "Vertical Nailers";
                             break;
 
-                        case FrameLayerType.HorizontalSiding:
+                        case FrameLayerType.Siding:
                             result = "Horizontal Sidings";
                             break;
 
@@ -259,23 +259,23 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 case FrameLayerType.Sheathing:
                     return LayerDesignationType.Sheathing;
 
-                case FrameLayerType.Pan:
-                    // Pan maps to Panel, while the Panel frame type maps to Sheathing.
+                case FrameLayerType.Paneling:
+                    // Paneling maps to Panel, while the Panel frame type maps to Sheathing.
                     return LayerDesignationType.Panel;
 
-                case FrameLayerType.VerticalFrame:
+                case FrameLayerType.SecondaryFrame:
                     return LayerDesignationType.SecondaryFrame;
 
-                case FrameLayerType.Structural:
+                case FrameLayerType.Frame:
                     return LayerDesignationType.MainFrame;
 
                 case FrameLayerType.HorizontalNailer:
                     return LayerDesignationType.HorizontalNailer;
 
-                case FrameLayerType.VerticalNailer:
+                case FrameLayerType.Nailer:
                     return LayerDesignationType.VerticalNailer;
 
-                case FrameLayerType.HorizontalSiding:
+                case FrameLayerType.Siding:
                     return LayerDesignationType.HorizontalSiding;
 
                 case FrameLayerType.VerticalSiding:

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using Xunit;
+using ZenveFen.CncWood;
+using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
+using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
+
+namespace ZenveFen.Tests.CncWood
+{
+    /// <summary>
+    /// A layer's kind as the host type configuration sets it gives the same role in the parsed frame
+    /// layer, the exported layer and the host layer of the WUP export.
+    /// </summary>
+    public class LayerDesignationTests
+    {
+        [Theory]
+        [InlineData(FrameLayerType.Frame, LayerDesignationType.MainFrame)]
+        [InlineData(FrameLayerType.SecondaryFrame, LayerDesignationType.SecondaryFrame)]
+        [InlineData(FrameLayerType.Paneling, LayerDesignationType.Panel)]
+        [InlineData(FrameLayerType.Nailer, LayerDesignationType.VerticalNailer)]
+        [InlineData(FrameLayerType.Siding, LayerDesignationType.HorizontalSiding)]
+        public void ConfiguredLayerType_GivesOneRole_InEachLayerModel(FrameLayerType configured, LayerDesignationType role)
+        {
+            var frameLayer = new FrameLayerM { ParentFrame = new CncFrame(), LayerTypeFromConfig = configured };
+            var layer = new LayerM { ParsedHostLayer = new ParsedLayerFrame { Layers = new List<FrameLayerM> { frameLayer } } };
+
+            Assert.Equal(role, frameLayer.DefineLayerType(true));
+            Assert.Equal(role, layer.DefineLayerType(true));
+            Assert.Equal(role, new HostLayer { LayerTypeFromConfig = configured }.LayerTypeByConfig);
+        }
+    }
+}
