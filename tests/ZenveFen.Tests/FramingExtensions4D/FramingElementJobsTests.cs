@@ -5,6 +5,8 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
@@ -151,6 +153,34 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { room[1].Id, room[3].Id }, uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
+        }
+
+        [Fact]
+        public void DeleteGroupFrames_DeletesTheFrameOfTheSelectedGroupsWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            Group group;
+            using (var t = new Transaction(doc, "group"))
+            {
+                t.Start();
+                group = doc.Create.NewGroup(new List<ElementId> { wall.Id });
+                t.Commit();
+            }
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, group);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = new GroupDeleter(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup("Delete");
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(stud.Id));
+            Assert.Null(doc.GetElement(plate.Id));
+            Assert.Same(wall, doc.GetElement(wall.Id));
         }
     }
 }

@@ -77,13 +77,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             WriteMap(frameHost, map);
         }
 
-        /// <summary>Takes the frame of this frame's layer off the host; with no framed layer left, the host keeps no frame data.</summary>
+        /// <summary>Deletes the frame's members and takes the frame of this frame's layer off the host; with no framed layer left, the host keeps no frame data.</summary>
         public void DeleteFrameFrom(FramingHost frameHost)
         {
             if (frameHost == null || LayerInfo == null)
             {
                 return;
             }
+            Framing.FramingServices.FrameDeleter.Delete(this, frameHost.Document);
             IDictionary<string, string> map = ReadMap(frameHost);
             LayerFrames layers = TotalFrameUtils.GetLayerFramesInfo(map);
             TotalFrameUtils.DeleteLayerFromStringMap(map, LayerInfo);
