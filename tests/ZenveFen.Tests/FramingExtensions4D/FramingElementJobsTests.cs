@@ -10,6 +10,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 
@@ -180,6 +184,64 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(stud.Id));
             Assert.Null(doc.GetElement(plate.Id));
+            Assert.Same(wall, doc.GetElement(wall.Id));
+        }
+
+        /// <summary>A framed wall, its layers configured, in a document that has a detail view type; the configuration asks for a free detail section.</summary>
+        private static Wall FramedWallForViews(Document doc, out DefaultWorkShopmanager configuration)
+        {
+            Wall wall = FramedWall.Create(doc, out _, out _);
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            doc.AddElement(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
+            configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA).CreateFreeView = true;
+            return wall;
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_MakesTheFreeDetailViewsTheConfigurationAsksFor_OfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration);
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
+            Assert.Equal(ViewType.Detail, view.ViewType);
+        }
+
+        [Fact]
+        public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            using (var t = new Transaction(doc, "views"))
+            {
+                t.Start();
+                DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration);
+                t.Commit();
+            }
+            View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument);
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(view.Id));
             Assert.Same(wall, doc.GetElement(wall.Id));
         }
     }
