@@ -163,7 +163,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void DeleteGroupFrames_DeletesTheFrameOfTheSelectedGroupsWall()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate);
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
             Group group;
             using (var t = new Transaction(doc, "group"))
             {
@@ -190,7 +190,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         /// <summary>A framed wall, its layers configured, in a document that has a detail view type; the configuration asks for a free detail section.</summary>
         private static Wall FramedWallForViews(Document doc, out DefaultWorkShopmanager configuration)
         {
-            Wall wall = FramedWall.Create(doc, out _, out _);
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
             new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
             doc.AddElement(new ViewFamilyType { ViewFamily = ViewFamily.Detail });
             configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
