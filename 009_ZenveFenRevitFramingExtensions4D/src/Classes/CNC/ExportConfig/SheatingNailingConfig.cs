@@ -122,7 +122,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
             yield return new CncNailingConfigItem(NailingLineOffsetType.NailingSpacingExterior, spacing, spacing, spacing);
             yield return new CncNailingConfigItem(NailingLineOffsetType.NailingSpacingInterior, spacing, spacing, spacing);
             yield return new CncNailingConfigItem(NailingLineOffsetType.OffsetFromLayer, 1, 1, 1, StorageEnum.Integer);
-            yield return new CncNailingConfigItem(NailingLineOffsetType.NailingToolIndex, 1, 1, 1, StorageEnum.Integer);
         }
     }
 }

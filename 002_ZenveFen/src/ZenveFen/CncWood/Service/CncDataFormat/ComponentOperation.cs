@@ -1556,7 +1556,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 }
 
                 var nti = nailsConfig.NailingConfiguration.ConfigItems.Find(x =>
-                    x.NailingOffsetType == NailingLineOffsetType.NailingToolIndex);
+                    x.NailingOffsetType == NailingLineOffsetType.NailingDeviceIndex);
                 if (nti != null)
                 {
                     try

@@ -190,11 +190,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 			}
 
 			// Moving overlaps is decided by the marking config of the host beam's element type.
-			// Beams of type No are never adjusted.
+			// Beams of type None are never adjusted.
 			if (!ret.IsNullOrEmptyIList())
 			{
 				var beamType = HelperUtils.DefineCncElementType(analyzedBeam.ParsedBeam.E);
-				if (beamType != CNCElementType.No)
+				if (beamType != CNCElementType.None)
 				{
 					var markingConfig = parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.GetMarkingConfigForElementType(beamType);
 					if(markingConfig != null && markingConfig.CommonNamingRule.MoveOverlappingPositionMarks)
