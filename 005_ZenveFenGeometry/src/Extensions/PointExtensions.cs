@@ -85,9 +85,11 @@ namespace ZenveFen.Geometry.Extensions
 
         /// <summary>
         /// How far the point lies from the plane; signed, the distance takes the sign given for the
-        /// side it lies on (inFrontSign where the normal points, behindSign behind the plane).
+        /// side it lies on (behindSign behind the plane, within bounding planes whose normals point
+        /// out, as the EasyFrame part outlines measure from the frame's faces; inFrontSign where the
+        /// normal points).
         /// </summary>
-        public static double DistanceTo(this XYZ point, Plane plane, bool signed, int inFrontSign, int behindSign)
+        public static double DistanceTo(this XYZ point, Plane plane, bool signed, int behindSign, int inFrontSign)
         {
             double along = (point - plane.Origin).DotProduct(plane.Normal);
             return signed ? System.Math.Abs(along) * (along >= 0 ? inFrontSign : behindSign) : System.Math.Abs(along);

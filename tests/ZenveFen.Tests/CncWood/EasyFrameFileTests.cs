@@ -68,6 +68,8 @@ namespace ZenveFen.Tests.CncWood
             // Sizes in inches: the plate 10 ft long, the members 45 mm thick.
             Assert.Equal(120, parts[1].ComponentLength, 3);
             Assert.All(parts, p => Assert.Equal(1.772, p.Thickness, 3));
+            // The elevation X runs from the frame's left face into the frame: no member lies left of it.
+            Assert.All(parts.SelectMany(p => p.ElevationPoints), pt => Assert.True(pt.X >= 0, pt.X.ToString()));
         }
     }
 }
