@@ -1,10 +1,16 @@
 using System.Collections.Generic;
+using Autodesk.Revit.DB;
 using Xunit;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.CncWood;
 using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.Frame.CncFrameDataProvider;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
+using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
+using ZenveFen.Tests.FramingExtensions4D;
+using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.CncWood
 {
@@ -28,6 +34,19 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(role, frameLayer.DefineLayerType(true));
             Assert.Equal(role, layer.DefineLayerType(true));
             Assert.Equal(role, new HostLayer { LayerTypeFromConfig = configured }.LayerTypeByConfig);
+        }
+
+        // The exporter's pick of framed hosts takes a wall whose structure layer, configured with the
+        // tool's default kind (Frame), has parts.
+        [Fact]
+        public void HostPick_TakesAWallWhoseFrameLayerHasParts()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+
+            Assert.True(new FrameHostObjectMainLayerIsPart(new DocumentContainer(StandInFraming.Open(doc))).AllowElement(wall));
         }
     }
 }

@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Xunit;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.CompoundStructureExtensions.Utilities;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.LayerJoins;
 
 namespace ZenveFen.Tests.FramingExtensions4D
@@ -48,6 +51,30 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.NotNull(stop);
             Assert.Equal(stopsAt, stop.Layer.Function);
             Assert.True(stop.IsInCoreBoundary);
+        }
+
+        // A frame layer meeting a T-joining wall across layers configured as of no kind (NONE) may be
+        // joined without a split, as across sheathing and siding layers.
+        [Fact]
+        public void TJoinWithGap_PassesLayersOfNoKind_ToTheFrameLayer()
+        {
+            var doc = new Document();
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
+            }, 1, 1));
+            ElementId typeId = doc.AddElement(type);
+            var config = new HostObjectAttrbutesAndLayerInfo(type);
+            config.LayerInfo.FindAll(l => l.FramingLayerType == FrameLayerType.Siding).ForEach(l => l.FramingLayerType = FrameLayerType.NONE);
+            config.PersistOn(type);
+            Wall wall = NewWall(doc, typeId, XYZ.Zero, new XYZ(10, 0, 0));
+            Wall tWall = NewWall(doc, typeId, new XYZ(5, 5, 0), new XYZ(5, 0.25, 0));
+            var frameLayer = HostObjectProfileUtilities.GetAllLayers(wall).Find(x => x.Layer.Function == MaterialFunctionAssignment.Structure);
+
+            Assert.True(LayerJoinUtilities.IsTjoinNeededForTwithGap(wall, tWall, frameLayer, new WallAndInteger(tWall, 0), XYZ.BasisZ));
         }
     }
 }
