@@ -561,11 +561,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
             else if (e.PropertyName == "ConnectionType")
             {
                 // These layout directions depend on the previous connection, so a new connection
-                // type moves the X layout back to Center before the default direction is set.
+                // type moves the X layout back to the centre (Default) before the default direction is set.
                 if (XAxis.LayoutDirection == LayoutDirection.ConnectedEnd ||
                     XAxis.LayoutDirection == LayoutDirection.ConnectionCenter)
                 {
-                    XAxis.LayoutDirection = LayoutDirection.Center;
+                    XAxis.LayoutDirection = LayoutDirection.Default;
                 }
                 SmartDetailsConfiguration.SetDefaultConnectionDirectionValue(
                     this, Enum.GetValues(typeof(ConnectionDirection)));
