@@ -288,7 +288,7 @@ namespace ZenveFen.CncUtils.HowickV2
 
 		protected void SetExportFileFormat()
 		{
-			if (_cncElementCollection.exportFileFormat == CncExportFileFormat.Undefined)
+			if (_cncElementCollection.exportFileFormat == CncExportFileFormat.Default)
 			{
 				_cncElementCollection.exportFileFormat = CncExportFileFormat.csvAsciiCrLfSingleFile;
 			}

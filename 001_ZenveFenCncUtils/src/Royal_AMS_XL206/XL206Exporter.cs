@@ -225,7 +225,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 
 		protected void SetExportFileFormat()
 		{
-			if (_cncElementCollection.exportFileFormat == CncExportFileFormat.Unset) {
+			if (_cncElementCollection.exportFileFormat == CncExportFileFormat.Default) {
 				_cncElementCollection.exportFileFormat = CncExportFileFormat.CreateNew;
 			}
 		}

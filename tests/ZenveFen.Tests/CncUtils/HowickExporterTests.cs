@@ -44,5 +44,22 @@ namespace ZenveFen.Tests.CncUtils
                 "COMPONENT,S1,INVERTED,1,2400.00,LIP_CUT,45.00",
             }, File.ReadAllLines(filePath));
         }
+
+        // A configuration that names no file format (its default) writes the CSV file of the saw.
+        [Fact]
+        public void ExportData_WithNoFileFormatSet_WritesACsvFile()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            var members = new List<CNCElement> { CncMember(wall, Member(document, Section(document, "C89", 0.95), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate")) };
+            CNCElementCollection frame = Frame(wall, default(CncExportFileFormat));
+            frame.GetCncCommandInfo = command => new CncCommandInfo(command, command.ToString(), 0, 0, 0);
+            string folder = NewExportFolder();
+            string filePath = Path.Combine(folder, "Wall_W1.txt");
+
+            HowickExporterFactory.Create(frame, CncType.Howick, document, null, false, false).ExportData(members, ref filePath, folder, CncType.Howick);
+
+            Assert.Equal(Path.Combine(folder, "Wall_W1-0.95.csv"), filePath);
+        }
     }
 }

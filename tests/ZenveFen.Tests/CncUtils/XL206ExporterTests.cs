@@ -90,5 +90,20 @@ namespace ZenveFen.Tests.CncUtils
             Assert.Equal(Path.Combine(folder, "Wall_W1.txt"), filePath);
             Assert.Empty(Directory.GetFiles(folder));
         }
+
+        // A configuration that names no file format (its default) writes a new CSV file.
+        [Fact]
+        public void ExportData_WithNoFileFormatSet_WritesANewCsvFile()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            var members = new List<CNCElement> { CncMember(wall, Member(document, Section(document, "C89", 0.95), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate")) };
+            string folder = NewExportFolder();
+            string filePath = Path.Combine(folder, "Wall_W1.txt");
+
+            new XL206Exporter(Frame(wall, default(CncExportFileFormat))).ExportData(members, ref filePath, folder, CncType.AMS_XL206);
+
+            Assert.Equal(Path.Combine(folder, "Wall_W1-0.95.csv"), filePath);
+        }
     }
 }
