@@ -236,14 +236,20 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         /// <summary>
         /// Where the four edges along which the end planes (Left, Right) meet the bottom and top
-        /// planes cross the given plane: bottom-left, top-left, top-right, bottom-right.
+        /// planes cross the given plane: bottom-left, top-left, top-right, bottom-right. For a plane
+        /// along the bottom or top (a beam's corners on its bottom), the front and back planes stand
+        /// for the bottom and top.
         /// </summary>
-        public List<XYZ> GetCornerPointsOfPlanesIntersectingPlane(Plane plane) =>
-            new List<XYZ>
+        public List<XYZ> GetCornerPointsOfPlanesIntersectingPlane(Plane plane)
+        {
+            bool alongBottom = System.Math.Abs(plane.Normal.DotProduct(Bottom.Normal)) > 0.999;
+            Plane bottom = alongBottom ? Front : Bottom, top = alongBottom ? Back : Top;
+            return new List<XYZ>
             {
-                IntersectPlanes(Left, Bottom, plane), IntersectPlanes(Left, Top, plane),
-                IntersectPlanes(Right, Top, plane), IntersectPlanes(Right, Bottom, plane)
+                IntersectPlanes(Left, bottom, plane), IntersectPlanes(Left, top, plane),
+                IntersectPlanes(Right, top, plane), IntersectPlanes(Right, bottom, plane)
             };
+        }
 
         private static XYZ IntersectPlanes(Plane p1, Plane p2, Plane p3)
         {

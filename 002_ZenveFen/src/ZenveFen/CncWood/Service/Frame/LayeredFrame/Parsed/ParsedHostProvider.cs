@@ -40,39 +40,39 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed
             // which branch runs, though each branch builds the same object.
             switch (Core.SawType)
             {
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.PrizmLine:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Hundegger_BVX:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Prizma:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Hundegger_BVX2_Paneling:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Pentagon:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTLx:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                // Yekaterina and Lira share one branch; any saw needing a distinct host must be
+                // WEINMANN_BTL and WEINMANN_BTL_CLT share one branch; any saw needing a distinct host must be
                 // split out here.
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Yekaterina:
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Lira:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTL:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_BTL_CLT:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.VisbyLine:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Randek:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Julia:
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Washington:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_WUP:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.WEINMANN_WUP_ST:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.SharpiroRiba:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.RandekCDT4:
                     {
                         return new ParsedHost() { DocH = docH };
                     }
-                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.Usa4with4:
+                case ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.CncType.EasyFrame:
                     {
                         return new ParsedHost() { DocH = docH };
                     }

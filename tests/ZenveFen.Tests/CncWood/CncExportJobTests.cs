@@ -1,0 +1,125 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.CncWood.Applications;
+using ZenveFen.CncWood.BuisnessLogic.Providers;
+using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.Export;
+using ZenveFen.CncWood.Service.Frame;
+using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
+using ZenveFen.ElementExtentions;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using ZenveFen.Tests.Utilities;
+using static ZenveFen.Tests.SortAndCope.StandInFraming;
+
+namespace ZenveFen.Tests.CncWood
+{
+    /// <summary>
+    /// The CNC export jobs as Core runs them once the licence is granted and the export configuration
+    /// is chosen (the choosing dialog is WPF, and so is the configuration's export folder setting: the
+    /// files go to the project's folder), on a stand-in project, reading the written file back.
+    /// </summary>
+    public class CncExportJobTests : AppDataTestBase, IDisposable
+    {
+        private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
+        private readonly object _sawBefore = CoreSawType;
+
+        private static object CoreSawType
+        {
+            get => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").GetValue(null);
+            set => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").SetValue(null, value);
+        }
+
+        public new void Dispose()
+        {
+            CoreSawType = _sawBefore;
+            if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
+            base.Dispose();
+        }
+
+        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking a 45x145 beam.</summary>
+        private DocumentContainer ProjectWithBeamPicked(bool saved)
+        {
+            var document = new Document("House");
+            document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006317), "Project Name", StorageType.String, "House"));
+            document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006316), "Project Number", StorageType.String, "P-7"));
+            if (saved)
+            {
+                Directory.CreateDirectory(_projectFolder);
+                document.PathName = Path.Combine(_projectFolder, "House.rvt");
+            }
+            FamilyInstance beam = Member(document, FramingType(document, 45, 145), XYZ.Zero, new XYZ(10, 0, 0));
+            beam.StructuralMaterialType = StructuralMaterialType.Wood;
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(beam));
+            return new DocumentContainer(uiApp);
+        }
+
+        /// <summary>Core's work for an export of picked members (Core.ExportFrame once the configuration is chosen).</summary>
+        private static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
+        {
+            CoreSawType = saw;
+            var analyzerConfig = new FrameAnalyzerConfiguration(docH, true);
+            analyzerConfig.ExportConfig = ExportConfiguration.ManageConfigBySaw(analyzerConfig.ExportConfig);
+            Assert.True(analyzerConfig.ExportConfig.CheckIfProjectInformationAvailableAndParametersAreSetAndExist());
+            var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(saw, docH, hostType, analyzerConfig, true);
+            analyzer.FrameAnalyzerConfig = analyzerConfig;
+            analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
+            analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, saw, hostType, analyzerConfig);
+            return new FrameCncExporter<T>(docH, analyzerConfig, new OrderByParameterInfosProvider(docH, MarkingUiCategory.General))
+            {
+                FrameDataProvider = CncFrameUtils.CreateFrameDataProvider<T>(docH, hostType, analyzerConfig.ExportConfig.AssemblyStationConfig.ExportAsMultiPanelInOneFile, false),
+                FrameFactoryForExport = CncFrameUtils.CreateFrameFactory<T>(docH, hostType, analyzerConfig),
+                HostFrameAnalyzer = analyzer,
+                CncFormat = CncFormatUtils.CreateMachineCncDataFormat(saw, hostType, docH, false)
+            }.ExportData();
+        }
+
+        /// <summary>Runs the export, closing the list of the files written that it shows at the end.</summary>
+        private static Result WithTheListOfExportedFilesClosed(Func<Result> export)
+        {
+            var closer = new System.Windows.Forms.Timer { Interval = 50 };
+            closer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(f => f.Close());
+            closer.Start();
+            try
+            {
+                return export();
+            }
+            finally
+            {
+                closer.Stop();
+            }
+        }
+
+        [Fact]
+        public void ExportBeam_WritesThePickedBeamToTheHundeggerFile_InTheProjectsFolder()
+        {
+            DocumentContainer docH = ProjectWithBeamPicked(saved: true);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
+            XElement part = XDocument.Load(file).Descendants("PartType").Single();
+            Assert.Equal(new[] { "45", "145" }, new[] { (string)part.Attribute("Width"), (string)part.Attribute("Height") });
+            Assert.Contains(XDocument.Load(file).Descendants("AttDefType"), a => (string)a.Attribute("Title") == "Project Name" && (string)a.Attribute("Hint") == "House");
+        }
+
+        [Fact]
+        public void ExportBeam_OfAProjectNeverSaved_WritesNothing_ForItHasNoFolder()
+        {
+            DocumentContainer docH = ProjectWithBeamPicked(saved: false);
+
+            Assert.Equal(Result.Cancelled, ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
+            Assert.False(Directory.Exists(_projectFolder));
+        }
+    }
+}
