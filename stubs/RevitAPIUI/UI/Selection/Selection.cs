@@ -1,6 +1,6 @@
 // Stand-in for Autodesk.Revit.UI.Selection.Selection (Revit API): the ids of the elements the user selected,
-// and what the user picks when asked. The selection and the picks belong to the document, so that every
-// UIDocument of one document sees what is selected and picks what the host set for it.
+// and what the user picks when asked. The picks belong to the document, so that every UIDocument of one
+// document picks what the host set for it.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
@@ -11,9 +11,7 @@ namespace Autodesk.Revit.UI.Selection
     {
         private static readonly ConditionalWeakTable<Document, Queue<Reference>> PicksOfDocuments = new ConditionalWeakTable<Document, Queue<Reference>>();
 
-        private static readonly ConditionalWeakTable<Document, List<ElementId>> SelectionsOfDocuments = new ConditionalWeakTable<Document, List<ElementId>>();
-
-        private readonly List<ElementId> _elementIds;
+        private List<ElementId> _elementIds = new List<ElementId>();
         private readonly Queue<Reference> _picks;
         private readonly Document _document;
 
@@ -25,16 +23,13 @@ namespace Autodesk.Revit.UI.Selection
         {
             _document = document;
             _picks = document == null ? new Queue<Reference>() : PicksOfDocuments.GetOrCreateValue(document);
-            _elementIds = document == null ? new List<ElementId>() : SelectionsOfDocuments.GetOrCreateValue(document);
         }
 
         public ICollection<ElementId> GetElementIds() => new List<ElementId>(_elementIds);
 
         public void SetElementIds(ICollection<ElementId> elementIds)
         {
-            var ids = new List<ElementId>(elementIds);
-            _elementIds.Clear();
-            _elementIds.AddRange(ids);
+            _elementIds = new List<ElementId>(elementIds);
         }
 
         /// <summary>Stand-in: the host sets what the user will pick next, in turn.</summary>
