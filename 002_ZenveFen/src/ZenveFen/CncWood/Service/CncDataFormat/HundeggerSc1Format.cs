@@ -1395,11 +1395,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                 var middlePoint = curvesPerpR.FirstOrDefault().GetMiddlePointOfCurve();
                 var lengthMeas = CutParsingHelperUtils.DistanceFromStart(middlePoint, parsedBeam.ParsedBeam.BP.StartPlaneForDistance);
-                var crossM = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? parsedBeam.ParsedBeam.W_by_Solids : 0;
+                var crossM = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? parsedBeam.ParsedBeam.W_by_Solids : 0;
 
                 if (referenceSide == 4)
                 {
-                    crossM = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? 0 : parsedBeam.ParsedBeam.W_by_Solids;
+                    crossM = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? 0 : parsedBeam.ParsedBeam.W_by_Solids;
                 }
 
                 if (middlePoint != null)
@@ -1411,20 +1411,20 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         // bounding plane, measured from the far edge on front or top and from the
                         // near edge otherwise. Side 4 swaps this. With width 90 and offset 20,
                         // front on side 2 gives 70 and side 4 gives 20.
-                        crossM = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? parsedBeam.ParsedBeam.W_by_Solids - distProf : 0 + distProf;
+                        crossM = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? parsedBeam.ParsedBeam.W_by_Solids - distProf : 0 + distProf;
                         if (referenceSide == 4)
                         {
-                            crossM = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? 0 + distProf : parsedBeam.ParsedBeam.W_by_Solids - distProf;
+                            crossM = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? 0 + distProf : parsedBeam.ParsedBeam.W_by_Solids - distProf;
                         }
                     }
                     catch { }
                 }
 
                 // Text aligns right on front or top and left otherwise. Side 4 mirrors this.
-                var alignment = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? TextPlacementEnumerationType.Right : TextPlacementEnumerationType.Left;
+                var alignment = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? TextPlacementEnumerationType.Right : TextPlacementEnumerationType.Left;
                 if (referenceSide == 4)
                 {
-                    alignment = mi.Position == CutPosition.CenterFront || mi.Position == CutPosition.TopCut ? TextPlacementEnumerationType.Left : TextPlacementEnumerationType.Right;
+                    alignment = mi.Position == CutPosition.Front || mi.Position == CutPosition.Top ? TextPlacementEnumerationType.Left : TextPlacementEnumerationType.Right;
                 }
 
                 var labelConfig = ((mi.Beam?.E).IsStudByContainsOrEmptyUsage() || mi.MarkType == MarkingInfoType.StudPosition) ? frameAnalyzerConfig.MarkingConfig.StudsMarkingRules.PositionNamingRule.TextPositioningRule.TextFontSize : frameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.PositionNamingRule.TextPositioningRule.TextFontSize;
