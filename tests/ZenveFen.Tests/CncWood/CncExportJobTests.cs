@@ -114,6 +114,19 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void ExportBeam_ToBtlx_WritesThePickedBeamAsAPart()
+        {
+            DocumentContainer docH = ProjectWithBeamPicked(saved: true);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
+            XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
+            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
+        }
+
+        [Fact]
         public void ExportBeam_OfAProjectNeverSaved_WritesNothing_ForItHasNoFolder()
         {
             DocumentContainer docH = ProjectWithBeamPicked(saved: false);
