@@ -22,6 +22,7 @@ namespace Autodesk.Revit.DB
         OST_Parts = -2000269,
         OST_Views = -2000279,
         OST_TextNotes = -2000300,
+        OST_Schedules = -2000573,
         OST_Materials = -2000700,
         OST_Sheets = -2003100,
         OST_ElectricalEquipment = -2001040,

@@ -6,6 +6,7 @@ namespace Autodesk.Revit.DB
         public ViewSchedule()
         {
             ViewType = ViewType.Schedule;
+            Category = new Category(BuiltInCategory.OST_Schedules);
         }
     }
 }

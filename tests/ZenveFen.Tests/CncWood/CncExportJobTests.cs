@@ -32,7 +32,7 @@ namespace ZenveFen.Tests.CncWood
         private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
 
-        private static object CoreSawType
+        internal static object CoreSawType
         {
             get => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").GetValue(null);
             set => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").SetValue(null, value);
@@ -45,17 +45,24 @@ namespace ZenveFen.Tests.CncWood
             base.Dispose();
         }
 
-        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking a 45x145 beam.</summary>
-        private DocumentContainer ProjectWithBeamPicked(bool saved)
+        /// <summary>A project with its name and number, saved in the folder (never saved without one).</summary>
+        internal static Document Project(string folder)
         {
             var document = new Document("House");
             document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006317), "Project Name", StorageType.String, "House"));
             document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006316), "Project Number", StorageType.String, "P-7"));
-            if (saved)
+            if (folder != null)
             {
-                Directory.CreateDirectory(_projectFolder);
-                document.PathName = Path.Combine(_projectFolder, "House.rvt");
+                Directory.CreateDirectory(folder);
+                document.PathName = Path.Combine(folder, "House.rvt");
             }
+            return document;
+        }
+
+        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking a 45x145 beam.</summary>
+        private DocumentContainer ProjectWithBeamPicked(bool saved)
+        {
+            Document document = Project(saved ? _projectFolder : null);
             FamilyInstance beam = Member(document, FramingType(document, 45, 145), XYZ.Zero, new XYZ(10, 0, 0));
             beam.StructuralMaterialType = StructuralMaterialType.Wood;
             UIApplication uiApp = Open(document);
@@ -64,7 +71,7 @@ namespace ZenveFen.Tests.CncWood
         }
 
         /// <summary>Core's work for an export of picked members (Core.ExportFrame once the configuration is chosen).</summary>
-        private static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
+        internal static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
         {
             CoreSawType = saw;
             var analyzerConfig = new FrameAnalyzerConfiguration(docH, true);
@@ -84,7 +91,7 @@ namespace ZenveFen.Tests.CncWood
         }
 
         /// <summary>Runs the export, closing the list of the files written that it shows at the end.</summary>
-        private static Result WithTheListOfExportedFilesClosed(Func<Result> export)
+        internal static Result WithTheListOfExportedFilesClosed(Func<Result> export)
         {
             var closer = new System.Windows.Forms.Timer { Interval = 50 };
             closer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(f => f.Close());
