@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -9,6 +10,7 @@ using Xunit;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Tests.FramingExtensions4D;
 using ZenveFen.Tests.Utilities;
 using static ZenveFen.Tests.CncWood.CncExportJobTests;
 using static ZenveFen.Tests.SortAndCope.StandInFraming;
@@ -40,6 +42,23 @@ namespace ZenveFen.Tests.CncWood
             return new DocumentContainer(Open(document));
         }
 
+        /// <summary>The project with a framed wall (10 ft long, 8 ft high, one 0.5 ft layer) made into parts.</summary>
+        private Document ProjectWithWallParts()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = FramedWall.Create(document, out _, out _, out _);
+            PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
+            return document;
+        }
+
+        /// <summary>The one BTLx file written: its parts' length, height and width (mm).</summary>
+        private string[][] BtlxParts()
+        {
+            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
+            return XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com"))
+                .Select(p => new[] { "Length", "Height", "Width" }.Select(a => (string)p.Attribute(a)).ToArray()).ToArray();
+        }
+
         [Fact]
         public void ExportScheduleBeams_WritesTheScheduledBeamsToTheBtlxFile()
         {
@@ -52,10 +71,31 @@ namespace ZenveFen.Tests.CncWood
             Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallFrame, CncType.WEINMANN_BTLx));
 
             Assert.Equal(Result.Succeeded, result);
-            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
-            var parts = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).ToList();
-            Assert.Equal(2, parts.Count);
-            Assert.All(parts, p => Assert.Equal("3048", (string)p.Attribute("Length")));
+            Assert.Equal(new[] { new[] { "3048", "145", "45" }, new[] { "3048", "145", "45" } }, BtlxParts());
+        }
+
+        [Fact]
+        public void ExportSchedulePanels_WritesTheScheduledPartsToTheBtlxFile_NotTheMembers()
+        {
+            DocumentContainer docH = OpenOnSchedule(ProjectWithWallParts());
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallPanel, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { new[] { "3048", "2438.4", "152.4" } }, BtlxParts());
+        }
+
+        [Fact]
+        public void ExportCltPanel_WritesThePickedPartToTheBtlxFile()
+        {
+            Document document = ProjectWithWallParts();
+            UIApplication uiApp = Open(document);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(new FilteredElementCollector(document).OfClass(typeof(Part)).First()));
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(new DocumentContainer(uiApp), HostType.CltPanel, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { new[] { "3048", "2438.4", "152.4" } }, BtlxParts());
         }
     }
 }
