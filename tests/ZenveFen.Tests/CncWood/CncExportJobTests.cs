@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -45,8 +46,8 @@ namespace ZenveFen.Tests.CncWood
             base.Dispose();
         }
 
-        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking a 45x145 beam.</summary>
-        private DocumentContainer ProjectWithBeamPicked(bool saved)
+        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking the element that pick adds.</summary>
+        private DocumentContainer Project(bool saved, Func<Document, Element> pick)
         {
             var document = new Document("House");
             document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006317), "Project Name", StorageType.String, "House"));
@@ -56,12 +57,20 @@ namespace ZenveFen.Tests.CncWood
                 Directory.CreateDirectory(_projectFolder);
                 document.PathName = Path.Combine(_projectFolder, "House.rvt");
             }
-            FamilyInstance beam = Member(document, FramingType(document, 45, 145), XYZ.Zero, new XYZ(10, 0, 0));
-            beam.StructuralMaterialType = StructuralMaterialType.Wood;
             UIApplication uiApp = Open(document);
-            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(beam));
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(pick(document)));
             return new DocumentContainer(uiApp);
         }
+
+        /// <summary>A wooden 45x145 member from a to b.</summary>
+        private static FamilyInstance WoodenMember(Document document, XYZ a, XYZ b)
+        {
+            FamilyInstance member = Member(document, FramingType(document, 45, 145), a, b);
+            member.StructuralMaterialType = StructuralMaterialType.Wood;
+            return member;
+        }
+
+        private static Element Beam(Document document) => WoodenMember(document, XYZ.Zero, new XYZ(10, 0, 0));
 
         /// <summary>Core's work for an export of picked members (Core.ExportFrame once the configuration is chosen).</summary>
         private static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
@@ -102,7 +111,7 @@ namespace ZenveFen.Tests.CncWood
         [Fact]
         public void ExportBeam_WritesThePickedBeamToTheHundeggerFile_InTheProjectsFolder()
         {
-            DocumentContainer docH = ProjectWithBeamPicked(saved: true);
+            DocumentContainer docH = Project(true, Beam);
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
 
@@ -116,7 +125,7 @@ namespace ZenveFen.Tests.CncWood
         [Fact]
         public void ExportBeam_ToBtlx_WritesThePickedBeamAsAPart()
         {
-            DocumentContainer docH = ProjectWithBeamPicked(saved: true);
+            DocumentContainer docH = Project(true, Beam);
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.WEINMANN_BTLx));
 
@@ -127,9 +136,34 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void ExportTrussBeams_WritesEachMemberOfThePickedTruss()
+        {
+            var members = new List<ElementId>();
+            DocumentContainer docH = Project(true, document =>
+            {
+                var truss = new Truss { TrussType = new TrussType(), Category = new Category(BuiltInCategory.OST_StructuralTruss), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+                document.AddElement(truss.TrussType);
+                document.AddElement(truss);
+                foreach (var (a, b) in new[] { (XYZ.Zero, new XYZ(10, 0, 0)), (XYZ.Zero, new XYZ(5, 0, 3)), (new XYZ(5, 0, 3), new XYZ(10, 0, 0)) })
+                {
+                    members.Add(WoodenMember(document, a, b).Id);
+                    truss.AddMember(members.Last(), TrussMemberType.Web);
+                }
+                return truss;
+            });
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Truss>(docH, HostType.TrussMember, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
+            Assert.Equal(members.Select(m => m.IntegerValue.ToString()),
+                XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Select(p => (string)p.Attribute("ElementNumber")).OrderBy(n => int.Parse(n)));
+        }
+
+        [Fact]
         public void ExportBeam_OfAProjectNeverSaved_WritesNothing_ForItHasNoFolder()
         {
-            DocumentContainer docH = ProjectWithBeamPicked(saved: false);
+            DocumentContainer docH = Project(false, Beam);
 
             Assert.Equal(Result.Cancelled, ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
             Assert.False(Directory.Exists(_projectFolder));

@@ -31,8 +31,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
         public string UniqueId => DirectFrameHost.UniqueId;
 
-        /// <summary>The directions of the frame, those of the parent host; read once.</summary>
-        public FrameVectors Fv => _fv ?? (_fv = new FrameVectors(ParentHost));
+        /// <summary>
+        /// The directions of the frame, those of the parent host; a truss (which the CNC export frames
+        /// by its members) runs left to right along its location line and rises upwards. Read once.
+        /// </summary>
+        public FrameVectors Fv => _fv ?? (_fv = DirectFrameHost is Autodesk.Revit.DB.Structure.Truss ? TrussVectors() : new FrameVectors(ParentHost));
+
+        private FrameVectors TrussVectors()
+        {
+            XYZ leftToRight = ((DirectFrameHost.Location as LocationCurve).Curve as Line).Direction;
+            return FrameVectors.Create(leftToRight.CrossProduct(XYZ.BasisZ), leftToRight, XYZ.BasisZ);
+        }
 
         public bool IsPart() => DirectFrameHost is Part;
 
