@@ -161,6 +161,23 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void ExportScheduleBeams_WritesTheMembersOfTheOpenSchedule()
+        {
+            Element beam = null;
+            DocumentContainer docH = Project(true, document => beam = Beam(document));
+            var schedule = new ViewSchedule { Name = "Beams", Category = new Category(BuiltInCategory.OST_Views) };
+            docH.Doc.AddElement(schedule);
+            docH.Doc.ActiveView = schedule;
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallFrame, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
+            XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
+            Assert.Equal(beam.Id.IntegerValue.ToString(), (string)part.Attribute("ElementNumber"));
+        }
+
+        [Fact]
         public void ExportBeam_OfAProjectNeverSaved_WritesNothing_ForItHasNoFolder()
         {
             DocumentContainer docH = Project(false, Beam);
