@@ -3,12 +3,15 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
@@ -243,6 +246,54 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(view.Id));
             Assert.Same(wall, doc.GetElement(wall.Id));
+        }
+
+        /// <summary>
+        /// A room 10 by 6 ft of FramedWall's type, drawn from (0, 0) anticlockwise, its walls joined
+        /// at the corners: FramedWall's wall, and opposite it a twin framed alike (its members stay
+        /// where FramedWall puts them).
+        /// </summary>
+        private static Wall FramedRoom(Document doc, out FamilyInstance stud, out Wall twin, out FamilyInstance twinStud)
+        {
+            Wall framed = FramedWall.Create(doc, out stud, out _, out _);
+            twin = FramedWall.Create(doc, out twinStud, out _, out _);
+            twin.ChangeTypeId(framed.GetTypeId());
+            ((LocationCurve)twin.Location).Curve = Line.CreateBound(new XYZ(10, 6, 0), new XYZ(0, 6, 0));
+            var walls = new List<Wall> { framed, twin };
+            foreach (var ends in new[] { new[] { new XYZ(10, 0, 0), new XYZ(10, 6, 0) }, new[] { new XYZ(0, 6, 0), XYZ.Zero } })
+            {
+                var side = new Wall { Category = framed.Category, Location = new LocationCurve(Line.CreateBound(ends[0], ends[1])), Width = framed.Width, Height = framed.Height };
+                side.ChangeTypeId(framed.GetTypeId());
+                doc.AddElement(side);
+                walls.Add(side);
+            }
+            foreach (Wall wall in walls)
+            {
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_BASE_OFFSET, StorageType.Double, 0.0));
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_HEIGHT_TYPE, StorageType.ElementId, ElementId.InvalidElementId));
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, wall.Height));
+                wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W" + wall.Id.IntegerValue));
+            }
+            return framed;
+        }
+
+        [Fact]
+        public void CreateAssemblyForSimilar_MakesAnAssemblyForTheSelectedFramedWall_AndForTheFramedWallOppositeItOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out _, out FamilyInstance twinStud);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            var t = new Transaction(doc, "job");
+            t.Start();
+            GlobalTransaction.Transaction = t;
+
+            Result result = AssemblyCreatorForSimmilar.PromptToCreateAssemblyForSimilar(uiApp.ActiveUIDocument, new FrameAssemblyCreator(uiApp).CreateAssemblyMock);
+
+            Assert.Equal(Result.Succeeded, result);
+            var assemblies = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToList();
+            Assert.Equal(2, assemblies.Count);
+            Assert.Contains(assemblies, a => a.GetMemberIds().Contains(stud.Id));
+            Assert.Contains(assemblies, a => a.GetMemberIds().Contains(twinStud.Id));
         }
     }
 }
