@@ -1,4 +1,5 @@
 // Stand-in for Autodesk.Revit.UI.UIDocument (Revit API): a document as the user interface shows it, with its selection.
+using System.Runtime.CompilerServices;
 using Autodesk.Revit.DB;
 
 namespace Autodesk.Revit.UI
@@ -8,8 +9,11 @@ namespace Autodesk.Revit.UI
         public UIDocument(Document document)
         {
             Document = document;
-            Selection = new Selection.Selection(document);
+            Selection = Selections.GetValue(document, d => new Selection.Selection(d));
         }
+
+        /// <summary>Stand-in: the user's selection is that of the document, whichever UIDocument reads it.</summary>
+        private static readonly ConditionalWeakTable<Document, Selection.Selection> Selections = new ConditionalWeakTable<Document, Selection.Selection>();
 
         public Document Document { get; }
 

@@ -27,7 +27,7 @@ namespace ZenveFen.Tests.BimCore
 
             Assert.Equal(new[] { wall1, wall2 }, selected.Select(x => x.E));
             Assert.Equal(new[] { walls }, CategoryUtils.GetCategories(selected));
-            Assert.Empty(CategoryUtils.GetCategories(SelectionUtils.GetValidSelectedElements(new UIDocument(doc))));
+            Assert.Empty(CategoryUtils.GetCategories(SelectionUtils.GetValidSelectedElements(new UIDocument(new Document()))));
         }
     }
 }

@@ -7,6 +7,7 @@ using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
@@ -294,6 +295,55 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(2, assemblies.Count);
             Assert.Contains(assemblies, a => a.GetMemberIds().Contains(stud.Id));
             Assert.Contains(assemblies, a => a.GetMemberIds().Contains(twinStud.Id));
+        }
+
+        [Fact]
+        public void DeleteIdenticalFrames_DeletesTheSelectedWallsFrame_AndThatOfTheWallOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out Wall twin, out FamilyInstance twinStud);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = SimilarHostDelter.PromptToDeleteIdenticalFrames(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame, "Delete");
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(stud.Id));
+            Assert.Null(doc.GetElement(twinStud.Id));
+            Assert.Empty(WallAndFrames.Get(twin).Frames);
+        }
+
+        [Fact]
+        public void DisassembleAssemblyForSimilar_TakesApartTheSelectedFramesAssembly_AndThatOfTheFrameOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out Wall twin, out _);
+            var assemblies = new List<AssemblyInstance>();
+            using (var t = new Transaction(doc, "assemblies"))
+            {
+                t.Start();
+                foreach (Wall framed in new[] { wall, twin })
+                    assemblies.Add(AssemblyInstance.Create(doc, WallAndFrames.Get(framed).GetAllFrameBeams(doc).Select(m => m.Id).ToList(), stud.Category.Id));
+                t.Commit();
+            }
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assemblies[0]);
+
+            Result result;
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                result = AssemblyCreatorForSimmilar.PromptToDisassembleAssemblyForSimilar(uiApp.ActiveUIDocument);
+                t.Commit();
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(assemblies, a => Assert.Null(doc.GetElement(a.Id)));
+            Assert.Same(stud, doc.GetElement(stud.Id));
         }
     }
 }
