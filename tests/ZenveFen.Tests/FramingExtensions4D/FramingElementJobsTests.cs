@@ -29,6 +29,18 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// </summary>
     public class FramingElementJobsTests
     {
+        /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
+        private static Result InTransaction(Document doc, System.Func<Result> job)
+        {
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                Result result = job();
+                t.Commit();
+                return result;
+            }
+        }
+
         private static Wall PlainWall(Document doc, string mark)
         {
             var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
@@ -44,13 +56,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = PlainWall(doc, "W1");
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = new FrameHostAssemblyCreator(uiApp.ActiveUIDocument).CreateFrameHostAssemblies();
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => new FrameHostAssemblyCreator(uiApp.ActiveUIDocument).CreateFrameHostAssemblies());
 
             Assert.Equal(Result.Succeeded, result);
             AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
@@ -177,13 +183,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, group);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = new GroupDeleter(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup("Delete");
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => new GroupDeleter(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup("Delete"));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(stud.Id));
@@ -209,13 +209,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration);
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
 
             Assert.Equal(Result.Succeeded, result);
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
@@ -227,22 +221,11 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
-            using (var t = new Transaction(doc, "views"))
-            {
-                t.Start();
-                DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration);
-                t.Commit();
-            }
+            InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration));
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument);
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(view.Id));
@@ -304,13 +287,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = FramedRoom(doc, out FamilyInstance stud, out Wall twin, out FamilyInstance twinStud);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = SimilarHostDelter.PromptToDeleteIdenticalFrames(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame, "Delete");
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => SimilarHostDelter.PromptToDeleteIdenticalFrames(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame, "Delete"));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(stud.Id));
@@ -333,13 +310,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assemblies[0]);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = AssemblyCreatorForSimmilar.PromptToDisassembleAssemblyForSimilar(uiApp.ActiveUIDocument);
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => AssemblyCreatorForSimmilar.PromptToDisassembleAssemblyForSimilar(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.All(assemblies, a => Assert.Null(doc.GetElement(a.Id)));
