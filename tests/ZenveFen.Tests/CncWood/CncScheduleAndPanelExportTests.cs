@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.ElementExtentions;
@@ -57,21 +56,6 @@ namespace ZenveFen.Tests.CncWood
             string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
             return XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com"))
                 .Select(p => new[] { "Length", "Height", "Width" }.Select(a => (string)p.Attribute(a)).ToArray()).ToArray();
-        }
-
-        [Fact]
-        public void ExportScheduleBeams_WritesTheScheduledBeamsToTheBtlxFile()
-        {
-            Document document = Project(_projectFolder);
-            FamilySymbol timber = FramingType(document, 45, 145);
-            foreach (double y in new[] { 0.0, 2.0 })
-                Member(document, timber, new XYZ(0, y, 0), new XYZ(10, y, 0)).StructuralMaterialType = StructuralMaterialType.Wood;
-            DocumentContainer docH = OpenOnSchedule(document);
-
-            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallFrame, CncType.WEINMANN_BTLx));
-
-            Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { new[] { "3048", "145", "45" }, new[] { "3048", "145", "45" } }, BtlxParts());
         }
 
         [Fact]

@@ -3,12 +3,16 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using ZenveFen.Revit.Extentions.InsertElements;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
@@ -25,6 +29,18 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// </summary>
     public class FramingElementJobsTests
     {
+        /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
+        private static Result InTransaction(Document doc, System.Func<Result> job)
+        {
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                Result result = job();
+                t.Commit();
+                return result;
+            }
+        }
+
         private static Wall PlainWall(Document doc, string mark)
         {
             var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
@@ -40,13 +56,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = PlainWall(doc, "W1");
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = new FrameHostAssemblyCreator(uiApp.ActiveUIDocument).CreateFrameHostAssemblies();
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => new FrameHostAssemblyCreator(uiApp.ActiveUIDocument).CreateFrameHostAssemblies());
 
             Assert.Equal(Result.Succeeded, result);
             AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
@@ -173,13 +183,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, group);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = new GroupDeleter(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup("Delete");
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => new GroupDeleter(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup("Delete"));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(stud.Id));
@@ -205,13 +209,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration);
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
 
             Assert.Equal(Result.Succeeded, result);
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
@@ -223,26 +221,100 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
-            using (var t = new Transaction(doc, "views"))
-            {
-                t.Start();
-                DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration);
-                t.Commit();
-            }
+            InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration));
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result;
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                result = DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument);
-                t.Commit();
-            }
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(view.Id));
             Assert.Same(wall, doc.GetElement(wall.Id));
+        }
+
+        /// <summary>
+        /// A room 10 by 6 ft of FramedWall's type, drawn from (0, 0) anticlockwise, its walls joined
+        /// at the corners: FramedWall's wall, and opposite it a twin framed alike (its members stay
+        /// where FramedWall puts them).
+        /// </summary>
+        private static Wall FramedRoom(Document doc, out FamilyInstance stud, out Wall twin, out FamilyInstance twinStud)
+        {
+            Wall framed = FramedWall.Create(doc, out stud, out _, out _);
+            twin = FramedWall.Create(doc, out twinStud, out _, out _);
+            twin.ChangeTypeId(framed.GetTypeId());
+            ((LocationCurve)twin.Location).Curve = Line.CreateBound(new XYZ(10, 6, 0), new XYZ(0, 6, 0));
+            var walls = new List<Wall> { framed, twin };
+            foreach (var ends in new[] { new[] { new XYZ(10, 0, 0), new XYZ(10, 6, 0) }, new[] { new XYZ(0, 6, 0), XYZ.Zero } })
+            {
+                var side = new Wall { Category = framed.Category, Location = new LocationCurve(Line.CreateBound(ends[0], ends[1])), Width = framed.Width, Height = framed.Height };
+                side.ChangeTypeId(framed.GetTypeId());
+                doc.AddElement(side);
+                walls.Add(side);
+            }
+            foreach (Wall wall in walls)
+            {
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_BASE_OFFSET, StorageType.Double, 0.0));
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_HEIGHT_TYPE, StorageType.ElementId, ElementId.InvalidElementId));
+                wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, wall.Height));
+                wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W" + wall.Id.IntegerValue));
+            }
+            return framed;
+        }
+
+        [Fact]
+        public void CreateAssemblyForSimilar_MakesAnAssemblyForTheSelectedFramedWall_AndForTheFramedWallOppositeItOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out _, out FamilyInstance twinStud);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            var t = new Transaction(doc, "job");
+            t.Start();
+            GlobalTransaction.Transaction = t;
+
+            Result result = AssemblyCreatorForSimmilar.PromptToCreateAssemblyForSimilar(uiApp.ActiveUIDocument, new FrameAssemblyCreator(uiApp).CreateAssemblyMock);
+
+            Assert.Equal(Result.Succeeded, result);
+            var assemblies = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToList();
+            Assert.Equal(2, assemblies.Count);
+            Assert.Contains(assemblies, a => a.GetMemberIds().Contains(stud.Id));
+            Assert.Contains(assemblies, a => a.GetMemberIds().Contains(twinStud.Id));
+        }
+
+        [Fact]
+        public void DeleteIdenticalFrames_DeletesTheSelectedWallsFrame_AndThatOfTheWallOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out Wall twin, out FamilyInstance twinStud);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => SimilarHostDelter.PromptToDeleteIdenticalFrames(uiApp.ActiveUIDocument, new MultiHostFrameDeleter(doc).DeleteFrame, "Delete"));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(stud.Id));
+            Assert.Null(doc.GetElement(twinStud.Id));
+            Assert.Empty(WallAndFrames.Get(twin).Frames);
+        }
+
+        [Fact]
+        public void DisassembleAssemblyForSimilar_TakesApartTheSelectedFramesAssembly_AndThatOfTheFrameOfTheSameProfile()
+        {
+            var doc = new Document();
+            Wall wall = FramedRoom(doc, out FamilyInstance stud, out Wall twin, out _);
+            var assemblies = new List<AssemblyInstance>();
+            using (var t = new Transaction(doc, "assemblies"))
+            {
+                t.Start();
+                foreach (Wall framed in new[] { wall, twin })
+                    assemblies.Add(AssemblyInstance.Create(doc, WallAndFrames.Get(framed).GetAllFrameBeams(doc).Select(m => m.Id).ToList(), stud.Category.Id));
+                t.Commit();
+            }
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assemblies[0]);
+
+            Result result = InTransaction(doc, () => AssemblyCreatorForSimmilar.PromptToDisassembleAssemblyForSimilar(uiApp.ActiveUIDocument));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(assemblies, a => Assert.Null(doc.GetElement(a.Id)));
+            Assert.Same(stud, doc.GetElement(stud.Id));
         }
     }
 }
