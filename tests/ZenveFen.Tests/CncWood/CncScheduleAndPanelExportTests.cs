@@ -32,15 +32,6 @@ namespace ZenveFen.Tests.CncWood
             base.Dispose();
         }
 
-        /// <summary>The project opened with a schedule as its active view (a schedule lists what the project holds).</summary>
-        private static DocumentContainer OpenOnSchedule(Document document)
-        {
-            var schedule = new ViewSchedule();
-            document.AddElement(schedule);
-            document.ActiveView = schedule;
-            return new DocumentContainer(Open(document));
-        }
-
         /// <summary>The project with a framed wall (10 ft long, 8 ft high, one 0.5 ft layer) made into parts.</summary>
         private Document ProjectWithWallParts()
         {
@@ -61,7 +52,11 @@ namespace ZenveFen.Tests.CncWood
         [Fact]
         public void ExportSchedulePanels_WritesTheScheduledPartsToTheBtlxFile_NotTheMembers()
         {
-            DocumentContainer docH = OpenOnSchedule(ProjectWithWallParts());
+            Document document = ProjectWithWallParts();
+            var schedule = new ViewSchedule();
+            document.AddElement(schedule);
+            document.ActiveView = schedule;
+            var docH = new DocumentContainer(Open(document));
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallPanel, CncType.WEINMANN_BTLx));
 
