@@ -82,6 +82,6 @@ namespace Autodesk.Revit.DB
         /// <summary>Stand-in: whether the view shows the element: it is not hidden in it, nor left out of its temporary isolation.</summary>
         internal bool Hides(Element element) => _hidden.Contains(element.Id);
 
-        internal bool Shows(Element element) => !_hidden.Contains(element.Id) && (_isolated == null || _isolated.Contains(element.Id));
+        internal virtual bool Shows(Element element) => !_hidden.Contains(element.Id) && (_isolated == null || _isolated.Contains(element.Id));
     }
 }

@@ -8,5 +8,8 @@ namespace Autodesk.Revit.DB
             ViewType = ViewType.Schedule;
             Category = new Category(BuiltInCategory.OST_Schedules);
         }
+
+        /// <summary>A schedule lists the elements of categories (not families, makers or stored data).</summary>
+        internal override bool Shows(Element element) => element.Category != null && base.Shows(element);
     }
 }
