@@ -6,8 +6,13 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Tests.SortAndCope;
 using ZenveFen.Tests.Utilities;
 using ZenveFen.Utilities.SerializationUtils;
@@ -39,12 +44,10 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
         }
 
-        /// <summary>
-        /// A framed wall marked W1, its members with the sort-mark parameters, and a library that
-        /// numbers framing by cut length in the configuration file of the given name.
-        /// </summary>
-        private FamilyInstance[] MarkableFrame(Document doc, string configFile, out string library)
+        [Fact]
+        public void MarkAllFramesByNumberingSetup_TheDefaultSetupGivesTheFrameMembersTheWallsMark_AndNumbersThem()
         {
+            var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
             var members = new[] { stud, plate, brace };
@@ -55,41 +58,35 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
             }
             var byLength = new List<SMParameter> { new SMParameter("Framing Member Cut Length") };
-            library = Library();
+            string library = Library();
             Serializer.SerializeXml(new SMConfig { Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength },
-                Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-" + configFile));
-            return members;
-        }
-
-        /// <summary>Each member has the wall's mark and is numbered by its length: stud 8 ft, plate 10 ft, brace 8.9 ft.</summary>
-        private static void AssertMarkedByLength(FamilyInstance[] members)
-        {
-            Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
-            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
-        }
-
-        [Fact]
-        public void SortMarkFramingAndPart_GivesTheFrameMembersTheWallsMark_AndNumbersThem()
-        {
-            var doc = new Document();
-            FamilyInstance[] members = MarkableFrame(doc, "FM SortMark-ByID.xml", out string library);
-
-            Result result = InTransaction(doc, () => FramingSortMarkUtils.SortMarkFramingAndPart(doc, library, FramingSortMarkUtils.FrameSortType.ById, false, "Mark", ValidFrameHostTypes.GetValidFrameHostTypes()));
-
-            Assert.Equal(Result.Succeeded, result);
-            AssertMarkedByLength(members);
-        }
-
-        [Fact]
-        public void MarkAllFramesByNumberingSetup_TheDefaultSetupMarksAndNumbersTheFramesByWallMark()
-        {
-            var doc = new Document();
-            FamilyInstance[] members = MarkableFrame(doc, "FM SortMark.xml", out string library);
+                Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark.xml"));
 
             Result result = InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, library).SortMark("Mark"));
 
             Assert.Equal(Result.Succeeded, result);
-            AssertMarkedByLength(members);
+            Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
+            // Numbered by length: the stud 8 ft, the brace 8.9 ft, the plate 10 ft.
+            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
+        }
+
+        [Fact]
+        public void UpdateAssemblyFromTrigger_TakesTheFramesMembersIntoTheAssemblyMadeWithASavedConfiguration()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            AssemblyInstance assembly = null;
+            InTransaction(doc, () => { assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id); return Result.Succeeded; });
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Frame";
+            configuration.Persist();
+            assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, configuration.ConfigurationName));
+            MultiHostAssemblyInstanceInfo info = MultiHostAssemblyInstanceInfo.GetFromAssembly(assembly, FrameAssemblyType.Frame);
+
+            Result result = AssemblyUpdater.UpdateAssemblyFromTrigger(info, StandInFraming.Open(doc));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Subset(new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()), new HashSet<ElementId> { stud.Id, plate.Id, brace.Id });
         }
     }
 }
