@@ -33,17 +33,6 @@ namespace ZenveFen.Tests.FramingExtensions4D
             return folder;
         }
 
-        private static Result InTransaction(Document doc, System.Func<Result> job)
-        {
-            using (var t = new Transaction(doc, "job"))
-            {
-                t.Start();
-                Result result = job();
-                t.Commit();
-                return result;
-            }
-        }
-
         [Fact]
         public void MarkAllFramesByNumberingSetup_TheDefaultSetupGivesTheFrameMembersTheWallsMark_AndNumbersThem()
         {
@@ -62,7 +51,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Serializer.SerializeXml(new SMConfig { Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength },
                 Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark.xml"));
 
-            Result result = InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, library).SortMark("Mark"));
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, library).SortMark("Mark"));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
@@ -76,7 +65,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             AssemblyInstance assembly = null;
-            InTransaction(doc, () => { assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id); return Result.Succeeded; });
+            FramingElementJobsTests.InTransaction(doc, () => { assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id); return Result.Succeeded; });
             DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
             configuration.ConfigurationName = "Frame";
             configuration.Persist();

@@ -30,7 +30,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
     public class FramingElementJobsTests
     {
         /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
-        private static Result InTransaction(Document doc, System.Func<Result> job)
+        internal static Result InTransaction(Document doc, System.Func<Result> job)
         {
             using (var t = new Transaction(doc, "job"))
             {
