@@ -11,7 +11,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
+using ZenveFen.Utilities.AppDomainUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
@@ -315,6 +318,35 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.All(assemblies, a => Assert.Null(doc.GetElement(a.Id)));
             Assert.Same(stud, doc.GetElement(stud.Id));
+        }
+
+        [Fact]
+        public void SortMarkFramingAndPart_GivesTheFramesMembersTheirHostsMark_AndNumbersThemByTheLibrarysConfiguration()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W7"));
+            var members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members)
+            {
+                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter("Cut Length", StorageType.Double, ((LocationCurve)member.Location).Curve.Length));
+            }
+            string library = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fj-sortmark-library");
+            System.IO.Directory.CreateDirectory(library);
+            ApplicationData.SerializeXmlWithPath(new SMConfig
+            {
+                Prefix = "F", Digits = 2,
+                CompareParameters = new List<SMParameter> { new SMParameter("Cut Length") },
+                SortParameters = new List<SMParameter> { new SMParameter("Cut Length") },
+            }, System.IO.Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark-ByID.xml"));
+
+            Result result = InTransaction(doc, () => FramingSortMarkUtils.SortMarkFramingAndPart(doc, library, FramingSortMarkUtils.FrameSortType.ById, false, "Sort", ValidFrameHostTypes.GetValidFrameHostTypes()));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(members, m => Assert.Equal("W7", m.LookupParameter("FM HostMemberSortMark").AsString()));
+            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
         }
     }
 }
