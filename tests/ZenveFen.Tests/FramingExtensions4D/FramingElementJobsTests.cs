@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.Extentions.InsertElements;
+using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
@@ -203,6 +204,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
             configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
             configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA).CreateFreeView = true;
             return wall;
+        }
+
+        [Fact]
+        public void CreateMakeshiftAssembly_MakesTheFreeDetailViewsTheSavedConfigurationAsksFor_OfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            configuration.Persist();
+            string saved = System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), configuration.ConfigurationName + ".xml");
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            try
+            {
+                Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyCreator.PromptToCreateMakeshiftAssembly(uiApp.ActiveUIDocument));
+
+                Assert.Equal(Result.Succeeded, result);
+                View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
+                Assert.Equal(ViewType.Detail, view.ViewType);
+            }
+            finally
+            {
+                System.IO.File.Delete(saved);
+            }
         }
 
         [Fact]
