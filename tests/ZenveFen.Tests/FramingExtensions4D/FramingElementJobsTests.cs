@@ -11,6 +11,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
@@ -370,6 +371,36 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.All(members, m => Assert.Equal("W7", m.LookupParameter("FM HostMemberSortMark").AsString()));
             Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
+        }
+
+        [Fact]
+        public void UpdateAssembly_TakesTheFramesMembersIntoTheSelectedFramingAssembly()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Shop";
+            configuration.Persist();
+            AssemblyInstance assembly = null;
+            InTransaction(doc, () =>
+            {
+                assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id);
+                new FrameAssemblyInfo(configuration.GetConfigurationData()).Perist(assembly);
+                assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Shop"));
+                return Result.Succeeded;
+            });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
+            try
+            {
+                Result result = InTransaction(doc, () => new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly());
+
+                Assert.Equal(Result.Succeeded, result);
+                Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()));
+            }
+            finally
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Shop.xml"));
+            }
         }
     }
 }
