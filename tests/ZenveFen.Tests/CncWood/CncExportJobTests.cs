@@ -118,7 +118,7 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(Result.Succeeded, result);
             string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
             XElement part = XDocument.Load(file).Descendants("PartType").Single();
-            Assert.Equal(new[] { "45", "145" }, new[] { (string)part.Attribute("Width"), (string)part.Attribute("Height") });
+            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
             Assert.Contains(XDocument.Load(file).Descendants("AttDefType"), a => (string)a.Attribute("Title") == "Project Name" && (string)a.Attribute("Hint") == "House");
         }
 

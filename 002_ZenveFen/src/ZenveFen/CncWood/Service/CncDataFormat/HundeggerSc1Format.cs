@@ -804,6 +804,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 // Dimensions come from the solid geometry, not from type parameters, so they
                 // follow the actual cut body.
                 part.Length = analyzedBeam.ParsedBeam.L_by_Solids.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument);
+                part.LengthSpecified = true;
                 part.Width = analyzedBeam.ParsedBeam.W_by_Solids.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument);
                 part.Height = analyzedBeam.ParsedBeam.H_by_Solids.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.CurrentProjectDocument);
 
