@@ -33,7 +33,7 @@ namespace ZenveFen.Tests.CncWood
         private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
 
-        private static object CoreSawType
+        internal static object CoreSawType
         {
             get => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").GetValue(null);
             set => typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType").SetValue(null, value);
@@ -46,17 +46,24 @@ namespace ZenveFen.Tests.CncWood
             base.Dispose();
         }
 
-        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking the element that pick adds.</summary>
-        private DocumentContainer Project(bool saved, Func<Document, Element> pick)
+        /// <summary>A project with its name and number, saved in the folder (never saved without one).</summary>
+        internal static Document Project(string folder)
         {
             var document = new Document("House");
             document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006317), "Project Name", StorageType.String, "House"));
             document.ProjectInformation.AddParameter(new Parameter((BuiltInParameter)(-1006316), "Project Number", StorageType.String, "P-7"));
-            if (saved)
+            if (folder != null)
             {
-                Directory.CreateDirectory(_projectFolder);
-                document.PathName = Path.Combine(_projectFolder, "House.rvt");
+                Directory.CreateDirectory(folder);
+                document.PathName = Path.Combine(folder, "House.rvt");
             }
+            return document;
+        }
+
+        /// <summary>A project with its name and number, saved in its folder (or never saved), the user picking the element that pick adds.</summary>
+        private DocumentContainer Project(bool saved, Func<Document, Element> pick)
+        {
+            Document document = Project(saved ? _projectFolder : null);
             UIApplication uiApp = Open(document);
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(pick(document)));
             return new DocumentContainer(uiApp);
@@ -73,7 +80,7 @@ namespace ZenveFen.Tests.CncWood
         private static Element Beam(Document document) => WoodenMember(document, XYZ.Zero, new XYZ(10, 0, 0));
 
         /// <summary>Core's work for an export of picked members (Core.ExportFrame once the configuration is chosen).</summary>
-        private static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
+        internal static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
         {
             CoreSawType = saw;
             var analyzerConfig = new FrameAnalyzerConfiguration(docH, true);
@@ -93,7 +100,7 @@ namespace ZenveFen.Tests.CncWood
         }
 
         /// <summary>Runs the export, closing the list of the files written that it shows at the end.</summary>
-        private static Result WithTheListOfExportedFilesClosed(Func<Result> export)
+        internal static Result WithTheListOfExportedFilesClosed(Func<Result> export)
         {
             var closer = new System.Windows.Forms.Timer { Interval = 50 };
             closer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(f => f.Close());
@@ -118,7 +125,7 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(Result.Succeeded, result);
             string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
             XElement part = XDocument.Load(file).Descendants("PartType").Single();
-            Assert.Equal(new[] { "45", "145" }, new[] { (string)part.Attribute("Width"), (string)part.Attribute("Height") });
+            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
             Assert.Contains(XDocument.Load(file).Descendants("AttDefType"), a => (string)a.Attribute("Title") == "Project Name" && (string)a.Attribute("Hint") == "House");
         }
 
