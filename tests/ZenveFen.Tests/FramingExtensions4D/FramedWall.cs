@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CompoundStructureExtensions.Classes;
 using ZenveFen.CompoundStructureExtensions.Utilities;
@@ -15,18 +17,21 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// A wall 10 ft long of one 0.5 ft structure layer, with a frame kept on it for that layer as
     /// the framing keeps one: a stud 8 ft high at 2 ft, a bottom plate along the wall and a brace
     /// from the wall's start up to (4, 0, 8), all 45x145.
+    /// A sheathing layer, when given, lies on the structure's interior side.
     /// The frame is put together here, not framed: a framing configuration, and the wall ends,
     /// openings and T joins of a frame, hold 009's WPF-typed join items, which can't be loaded
     /// under Mono; the frame has none of them.
     /// </summary>
     internal static class FramedWall
     {
-        public static Wall Create(Document doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace)
+        public static Wall Create(Document doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace, CompoundStructureLayer sheathing = null)
         {
             var type = new WallType();
-            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new[] { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
+            var layers = new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) };
+            if (sheathing != null) layers.Add(sheathing);
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(layers, 0, 0));
             doc.AddElement(type);
-            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = layers.Sum(l => l.Width), Height = 8 };
             wall.ChangeTypeId(type.Id);
             doc.AddElement(wall);
             FamilySymbol timber = StandInFraming.FramingType(doc, 45, 145);

@@ -11,8 +11,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 using ZenveFen.Tests.Utilities;
 using ZenveFen.Utilities.SerializationUtils;
@@ -76,6 +78,24 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Subset(new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()), new HashSet<ElementId> { stud.Id, plate.Id, brace.Id });
+        }
+
+        [Fact]
+        public void DrawNailingLines_DrawsALineOnTheSheathingAlongTheStudOfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => CncNailingCalculator.PromptToDrawNailingLines(uiApp.ActiveUIDocument));
+
+            Assert.Equal(Result.Succeeded, result);
+            // One line, up the stud at 2 ft, on the sheathing's face 0.275 ft in from the wall's line.
+            Curve line = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(ModelCurve)).Cast<ModelCurve>()).GeometryCurve;
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, -0.275, 0)));
+            Assert.True(line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, -0.275, 8)));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Utilities.SerializationUtils;
 
@@ -24,8 +25,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         /// <summary>
         /// Gives each framed layer the host type's layer as the type has it now: the one with the
-        /// same id, else the one with the same function and material. A layer the type no longer
-        /// has keeps what was kept.
+        /// same id, else the one with the same function and material; a layer read back (its type
+        /// layer is not kept) takes the type's layer that lies where it lay. A layer the type no
+        /// longer has keeps what was kept.
         /// </summary>
         public void RefreshLayers(HostObjAttributes hostObjectType)
         {
@@ -40,6 +42,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 CompoundStructureLayer stored = framed?.MainLayer?.Layer;
                 if (stored == null)
                 {
+                    if (framed?.MainLayer != null)
+                    {
+                        framed.MainLayer.Layer = HostObjectProfileUtilities.GetAllLayers(hostObjectType)
+                            .FirstOrDefault(l => LayerComparer.IsEqual(null, framed.MainLayer, l))?.Layer;
+                    }
                     continue;
                 }
 
