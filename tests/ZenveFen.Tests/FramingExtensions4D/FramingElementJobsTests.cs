@@ -244,13 +244,15 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
-        public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheSelectedFramedWall()
+        public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheFramedWallOfTheSelectedWindow()
         {
             var doc = new Document();
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration));
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
-            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            var window = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_Windows), Host = wall };
+            doc.AddElement(window);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, window);
 
             Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument));
 

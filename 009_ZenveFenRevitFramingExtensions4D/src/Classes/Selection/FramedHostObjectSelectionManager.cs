@@ -195,7 +195,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                             if (opening?.Host is Wall)
                             {
                                 var tmpWallObj = opening.Host as Wall;
-                                if (TotalFrameUtils.HasFrameInfo(tmpWall) && !existingWalls.Any(x => x != null && x.Id == tmpWallObj.Id))
+                                if (TotalFrameUtils.HasFrameInfo(tmpWallObj) && !existingWalls.Any(x => x != null && x.Id == tmpWallObj.Id))
                                 {
                                     existingWalls.Add(tmpWallObj);
                                 }
