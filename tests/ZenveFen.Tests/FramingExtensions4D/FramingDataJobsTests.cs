@@ -12,8 +12,10 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 using ZenveFen.Tests.Utilities;
@@ -96,6 +98,37 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Curve line = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(ModelCurve)).Cast<ModelCurve>()).GeometryCurve;
             Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, -0.275, 0)));
             Assert.True(line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, -0.275, 8)));
+        }
+
+        [Fact]
+        public void ApplySheathing_OffsetsTheTopAndBottomOfTheSheathingOfTheSelectedFramedWall_AsItsConfigurationLaysItOut()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            var board = new SheathingConfigurationVM { ConfigurationName = "Board" };
+            foreach (var sheet in new[] { board.SheatingDimensionSettings.Vertical, board.SheatingDimensionSettings.Horizontal })
+            {
+                sheet.Length = 8;
+                sheet.Width = 4;
+            }
+            board.SheatingLayoutSettings.InnerSheathing.FirstLayer.TopOffset = 0.1;
+            board.SheatingLayoutSettings.InnerSheathing.FirstLayer.BottomOffset = 0.05;
+            board.Persist();
+            var layers = new HostObjectAttrbutesAndLayerInfo(wall.WallType);
+            layers.LayerInfo.ForEach(l => l.SheathingConfigurationName = "Board");
+            layers.PersistOn(wall.WallType);
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
+            doc.ActiveView = new View();
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new SheathingManager(doc).ApplySheathing(uiApp.ActiveUIDocument, "Sheathing"));
+
+            Assert.Equal(Result.Succeeded, result);
+            // The sheathing, on the interior side: its top raised 0.1 ft, its bottom lowered 0.05 ft; the structure's part stays.
+            Part[] parts = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).ToArray();
+            double Offset(Part part, double normalZ) => part.get_Geometry(new Options()).OfType<Solid>().SelectMany(x => x.Faces.Cast<PlanarFace>())
+                .Where(f => Math.Abs(f.FaceNormal.Z - normalZ) < 1e-9).Sum(f => part.GetFaceOffset(f));
+            Assert.Equal(new[] { 0.1, -0.05, 0, 0 }, new[] { Offset(parts[0], 1), Offset(parts[0], -1), Offset(parts[1], 1), Offset(parts[1], -1) });
         }
     }
 }
