@@ -4,14 +4,19 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.Extentions.InsertElements;
+using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHosts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
+using ZenveFen.Utilities.AppDomainUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
@@ -30,7 +35,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
     public class FramingElementJobsTests
     {
         /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
-        private static Result InTransaction(Document doc, System.Func<Result> job)
+        internal static Result InTransaction(Document doc, System.Func<Result> job)
         {
             using (var t = new Transaction(doc, "job"))
             {
@@ -203,6 +208,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void CreateMakeshiftAssembly_MakesTheFreeDetailViewsTheSavedConfigurationAsksFor_OfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            configuration.Persist();
+            string saved = System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), configuration.ConfigurationName + ".xml");
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            try
+            {
+                Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyCreator.PromptToCreateMakeshiftAssembly(uiApp.ActiveUIDocument));
+
+                Assert.Equal(Result.Succeeded, result);
+                View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
+                Assert.Equal(ViewType.Detail, view.ViewType);
+            }
+            finally
+            {
+                System.IO.File.Delete(saved);
+            }
+        }
+
+        [Fact]
         public void UpdateMakeshiftAssembly_MakesTheFreeDetailViewsTheConfigurationAsksFor_OfTheSelectedFramedWall()
         {
             var doc = new Document();
@@ -217,13 +244,15 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
-        public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheSelectedFramedWall()
+        public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheFramedWallOfTheSelectedWindow()
         {
             var doc = new Document();
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration));
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
-            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            var window = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_Windows), Host = wall };
+            doc.AddElement(window);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, window);
 
             Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyDeleter.PromptToDeleteMakeshiftAssembly(uiApp.ActiveUIDocument));
 
@@ -315,6 +344,65 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.All(assemblies, a => Assert.Null(doc.GetElement(a.Id)));
             Assert.Same(stud, doc.GetElement(stud.Id));
+        }
+
+        [Fact]
+        public void SortMarkFramingAndPart_GivesTheFramesMembersTheirHostsMark_AndNumbersThemByTheLibrarysConfiguration()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W7"));
+            var members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members)
+            {
+                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter("Cut Length", StorageType.Double, ((LocationCurve)member.Location).Curve.Length));
+            }
+            string library = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fj-sortmark-library");
+            System.IO.Directory.CreateDirectory(library);
+            ApplicationData.SerializeXmlWithPath(new SMConfig
+            {
+                Prefix = "F", Digits = 2,
+                CompareParameters = new List<SMParameter> { new SMParameter("Cut Length") },
+                SortParameters = new List<SMParameter> { new SMParameter("Cut Length") },
+            }, System.IO.Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark-ByID.xml"));
+
+            Result result = InTransaction(doc, () => FramingSortMarkUtils.SortMarkFramingAndPart(doc, library, FramingSortMarkUtils.FrameSortType.ById, false, "Sort", ValidFrameHostTypes.GetValidFrameHostTypes()));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(members, m => Assert.Equal("W7", m.LookupParameter("FM HostMemberSortMark").AsString()));
+            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
+        }
+
+        [Fact]
+        public void UpdateAssembly_TakesTheFramesMembersIntoTheSelectedFramingAssembly()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Shop";
+            configuration.Persist();
+            AssemblyInstance assembly = null;
+            InTransaction(doc, () =>
+            {
+                assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id);
+                new FrameAssemblyInfo(configuration.GetConfigurationData()).Perist(assembly);
+                assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Shop"));
+                return Result.Succeeded;
+            });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
+            try
+            {
+                Result result = InTransaction(doc, () => new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly());
+
+                Assert.Equal(Result.Succeeded, result);
+                Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()));
+            }
+            finally
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Shop.xml"));
+            }
         }
     }
 }

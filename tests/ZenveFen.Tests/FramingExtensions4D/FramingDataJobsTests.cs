@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
+using ZenveFen.Revit.FramingExtensions4D;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
+using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
+using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using ZenveFen.Tests.SortAndCope;
+using ZenveFen.Tests.Utilities;
+using ZenveFen.Utilities.SerializationUtils;
+
+namespace ZenveFen.Tests.FramingExtensions4D
+{
+    /// <summary>
+    /// The framing jobs on a frame's data, marks, template project and parts, as FramingCore runs
+    /// them once the licence is granted.
+    /// </summary>
+    public class FramingDataJobsTests : AppDataTestBase
+    {
+        /// <summary>A library folder of this test only, under its AppData folder.</summary>
+        private string Library()
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Product, "Library");
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void MarkAllFramesByNumberingSetup_TheDefaultSetupGivesTheFrameMembersTheWallsMark_AndNumbersThem()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
+            var members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members)
+            {
+                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter("Framing Member Cut Length", StorageType.Double, 0.0));
+                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
+            }
+            var byLength = new List<SMParameter> { new SMParameter("Framing Member Cut Length") };
+            string library = Library();
+            Serializer.SerializeXml(new SMConfig { Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength },
+                Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark.xml"));
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, library).SortMark("Mark"));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
+            // Numbered by length: the stud 8 ft, the brace 8.9 ft, the plate 10 ft.
+            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
+        }
+
+        [Fact]
+        public void UpdateAssemblyFromTrigger_TakesTheFramesMembersIntoTheAssemblyMadeWithASavedConfiguration()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            AssemblyInstance assembly = null;
+            FramingElementJobsTests.InTransaction(doc, () => { assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id); return Result.Succeeded; });
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Frame";
+            configuration.Persist();
+            assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, configuration.ConfigurationName));
+            MultiHostAssemblyInstanceInfo info = MultiHostAssemblyInstanceInfo.GetFromAssembly(assembly, FrameAssemblyType.Frame);
+
+            Result result = AssemblyUpdater.UpdateAssemblyFromTrigger(info, StandInFraming.Open(doc));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Subset(new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()), new HashSet<ElementId> { stud.Id, plate.Id, brace.Id });
+        }
+
+        [Fact]
+        public void DrawNailingLines_DrawsALineOnTheSheathingAlongTheStudOfTheSelectedFramedWall()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => CncNailingCalculator.PromptToDrawNailingLines(uiApp.ActiveUIDocument));
+
+            Assert.Equal(Result.Succeeded, result);
+            // One line, up the stud at 2 ft, on the sheathing's face 0.275 ft in from the wall's line.
+            Curve line = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(ModelCurve)).Cast<ModelCurve>()).GeometryCurve;
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, -0.275, 0)));
+            Assert.True(line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, -0.275, 8)));
+        }
+
+        [Fact]
+        public void ApplySheathing_OffsetsTheTopAndBottomOfTheSheathingOfTheSelectedFramedWall_AsItsConfigurationLaysItOut()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            var board = new SheathingConfigurationVM { ConfigurationName = "Board" };
+            foreach (var sheet in new[] { board.SheatingDimensionSettings.Vertical, board.SheatingDimensionSettings.Horizontal })
+            {
+                sheet.Length = 8;
+                sheet.Width = 4;
+            }
+            board.SheatingLayoutSettings.InnerSheathing.FirstLayer.TopOffset = 0.1;
+            board.SheatingLayoutSettings.InnerSheathing.FirstLayer.BottomOffset = 0.05;
+            board.Persist();
+            var layers = new HostObjectAttrbutesAndLayerInfo(wall.WallType);
+            layers.LayerInfo.ForEach(l => l.SheathingConfigurationName = "Board");
+            layers.PersistOn(wall.WallType);
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
+            doc.ActiveView = new View();
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new SheathingManager(doc).ApplySheathing(uiApp.ActiveUIDocument, "Sheathing"));
+
+            Assert.Equal(Result.Succeeded, result);
+            // The sheathing, on the interior side: its top raised 0.1 ft, its bottom lowered 0.05 ft; the structure's part stays.
+            Part[] parts = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).ToArray();
+            double Offset(Part part, double normalZ) => part.get_Geometry(new Options()).OfType<Solid>().SelectMany(x => x.Faces.Cast<PlanarFace>())
+                .Where(f => Math.Abs(f.FaceNormal.Z - normalZ) < 1e-9).Sum(f => part.GetFaceOffset(f));
+            Assert.Equal(new[] { 0.1, -0.05, 0, 0 }, new[] { Offset(parts[0], 1), Offset(parts[0], -1), Offset(parts[1], 1), Offset(parts[1], -1) });
+        }
+    }
+}
