@@ -5,16 +5,13 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
-using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Xunit;
 using ZenveFen.CncWood.BuisnessLogic.Export;
 using ZenveFen.CncWood.Service.Frame;
-using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
-using ZenveFen.CncWood.Utils;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
@@ -28,8 +25,9 @@ using static ZenveFen.Tests.SortAndCope.StandInFraming;
 namespace ZenveFen.Tests.CncWood
 {
     /// <summary>
-    /// The schedule and panel exports as Core runs them once the licence is granted and the
-    /// configuration chosen, on a stand-in project, reading the written file back.
+    /// The panel exports as Core runs them for the saw whose menu offers them (the Hundegger panel
+    /// machine) once the licence is granted and the configuration chosen, on a stand-in project,
+    /// reading the written file back.
     /// </summary>
     public class CncScheduleAndPanelExportTests : AppDataTestBase, IDisposable
     {
@@ -43,8 +41,11 @@ namespace ZenveFen.Tests.CncWood
             base.Dispose();
         }
 
-        /// <summary>The project with a wall (10 ft long, 8 ft high, of one 0.5 ft structure layer, configured as the tool's defaults give) made into a part.</summary>
-        private Document ProjectWithWallPart(out Wall wall)
+        /// <summary>
+        /// The project with a wall (10 ft long, 8 ft high, of one 0.5 ft structure layer, configured as the
+        /// tool's defaults give) made into a part sort-marked P1.
+        /// </summary>
+        private Document ProjectWithWallPart(out Wall wall, out Part part)
         {
             Document document = Project(_projectFolder);
             var type = new WallType();
@@ -55,75 +56,79 @@ namespace ZenveFen.Tests.CncWood
             wall.ChangeTypeId(type.Id);
             document.AddElement(wall);
             PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
+            part = new FilteredElementCollector(document).OfClass(typeof(Part)).Cast<Part>().Single();
+            part.AddParameter(new Parameter("FM SortMark", StorageType.String, "P1"));
             return document;
         }
 
         /// <summary>
-        /// Core's work for an export of framed hosts (FrameCncExporterByConfigInHost.Export, one configuration
-        /// chosen for all): its steps but the choice and the reports of members left out, which are WPF.
+        /// Core's work for the panel machine's export of parts (FramePartsCncExporterByConfigInParts.Export, one
+        /// configuration chosen for all): its steps, but the choice and the reports on members, which are WPF.
         /// </summary>
-        private static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
+        private static Result ExportParts<T>(DocumentContainer docH, HostType hostType)
         {
-            CoreSawType = saw;
+            CoreSawType = CncType.Hundegger_BVX2_Paneling;
             GLOBAL_STATE.InitFrameHostType(hostType);
-            var exporter = new FrameCncExporterByConfigInHost(docH, hostType, false, null, saw == CncType.WEINMANN_WUP);
+            var exporter = new FramePartsCncExporterByConfigInParts<T>(docH, hostType, false);
             object Step(string name, params object[] args) =>
-                typeof(FrameCncExporterByConfigInHost).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, args);
-            var frames = CncFrameUtils.CreateFrameDataProvider<WallAndFrames>(docH, hostType, true, false).Provide(docH);
-            var framesForExport = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
-                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
-                .CreateCncFrameStructure(docH, (List<WallAndFramesWithConfig>)Step("CollectConfigsForFrames", ViewModelResult.Ok, frames));
-            framesForExport = (List<CncFrame>)Step("FilterOutFrameLayers", Step("OrderFrameHost", framesForExport));
-            if (saw == CncType.WEINMANN_WUP) Step("CollectConfigsForParts", framesForExport);
-            var analysed = (List<IParsedHost>)Step("AnalyzeFrames", framesForExport);
-            return analysed.Count > 0 && exporter.CncFormat.FormatDataForPersistance(analysed) && exporter.CncFormat.PersistData() ? Result.Succeeded : Result.Cancelled;
+                typeof(FramePartsCncExporterByConfigInParts<T>).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, args);
+            List<CncFrame> frames = CncFrameUtils.CreateFrameFactory<T>(docH, hostType)
+                .CreateCncFrameStructure(docH, CncFrameUtils.CreateFrameDataProvider<T>(docH, hostType, true, false).Provide(docH));
+            frames = (List<CncFrame>)Step("FilterOutFrameLayers", frames);
+            frames = (List<CncFrame>)Step("GenerateMainFrameAnalyzerConfiguration", Step("CollectConfigsForFramesParts", ViewModelResult.Ok, frames));
+            var parsed = (List<IParsedHost>)Step("AnalyzeFrames", Step("OrderFrameHost", frames));
+            return exporter.CncFormat.FormatDataForPersistance(parsed) && exporter.CncFormat.PersistData() ? Result.Succeeded : Result.Cancelled;
         }
 
-        /// <summary>The one BTLx file written: its parts' length, height and width (mm).</summary>
-        private string[][] BtlxParts()
+        /// <summary>The panels of the one BVX file written: the name, and the length and height of the outline (mm).</summary>
+        private object[][] BvxPanels()
         {
-            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
-            return XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com"))
-                .Select(p => new[] { "Length", "Height", "Width" }.Select(a => (string)p.Attribute(a)).ToArray()).ToArray();
+            string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
+            return XDocument.Load(file).Descendants("PolygonalPart").Select(p => new object[]
+            {
+                (string)p.Attribute("Name"), p.Element("Outline").Elements().Max(e => (double)e.Attribute("X")), p.Element("Outline").Elements().Max(e => (double)e.Attribute("Y"))
+            }).ToArray();
         }
+
+        private static readonly object[][] WallPanel = { new object[] { "P1", 3048.0, 2438.4 } };
 
         [Fact]
-        public void ExportSchedulePanels_WritesTheScheduledPartsToTheBtlxFile()
+        public void ExportSchedulePanels_WritesTheScheduledPartsToTheBvxFile()
         {
-            Document document = ProjectWithWallPart(out _);
+            Document document = ProjectWithWallPart(out _, out _);
             var schedule = new ViewSchedule();
             document.AddElement(schedule);
             document.ActiveView = schedule;
             var docH = new DocumentContainer(Open(document));
 
-            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallPanel, CncType.WEINMANN_BTLx));
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<View>(docH, HostType.ScheduleAsWallPanel, CncType.Hundegger_BVX2_Paneling));
 
             Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { new[] { "3048", "2438.4", "152.4" } }, BtlxParts());
+            Assert.Equal(WallPanel, BvxPanels());
         }
 
         [Fact]
-        public void ExportCltPanel_WritesThePickedPartToTheBtlxFile()
+        public void ExportCltPanel_WritesThePickedPartToTheBvxFile()
         {
-            Document document = ProjectWithWallPart(out _);
+            Document document = ProjectWithWallPart(out _, out Part part);
             UIApplication uiApp = Open(document);
-            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(new FilteredElementCollector(document).OfClass(typeof(Part)).First()));
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(part));
 
-            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(new DocumentContainer(uiApp), HostType.CltPanel, CncType.WEINMANN_BTLx));
+            Result result = WithTheListOfExportedFilesClosed(() => ExportParts<Element>(new DocumentContainer(uiApp), HostType.CltPanel));
 
             Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { new[] { "3048", "2438.4", "152.4" } }, BtlxParts());
+            Assert.Equal(WallPanel, BvxPanels());
         }
-    
-        [Fact]
-        public void ExportHostCltPanels_WritesThePartOfTheSelectedWallToTheBtlxFile()
-        {
-            Document document = ProjectWithWallPart(out Wall wall);
 
-            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.HostCltPanel, CncType.WEINMANN_BTLx));
+        [Fact]
+        public void ExportHostCltPanels_WritesThePartOfTheSelectedWallToTheBvxFile()
+        {
+            Document document = ProjectWithWallPart(out Wall wall, out _);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportParts<WallAndFrames>(new DocumentContainer(OpenWithSelected(document, wall)), HostType.HostCltPanel));
 
             Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { new[] { "3048", "2438.4", "152.4" } }, BtlxParts());
+            Assert.Equal(WallPanel, BvxPanels());
         }
     }
 }
