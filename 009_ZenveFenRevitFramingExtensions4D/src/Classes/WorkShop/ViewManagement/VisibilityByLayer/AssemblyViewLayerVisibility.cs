@@ -241,8 +241,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                         {
                             var result = ElementsToHide[layerType].ToList();
 
-                            if (layerType == FrameLayerType.Sheeting2 && ElementsToHide.ContainsKey(FrameLayerType.Sheeting))
-                                result.AddRange(ElementsToHide[FrameLayerType.Sheeting]);
+                            if (layerType == FrameLayerType.Sheeting2 && ElementsToHide.ContainsKey(FrameLayerType.Sheathing))
+                                result.AddRange(ElementsToHide[FrameLayerType.Sheathing]);
 
                             return result;
                         }
@@ -257,8 +257,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                     {
                         var result = ElementsToHideInversed[layerType].ToList();
 
-                        if (ElementsToHideInversed.ContainsKey(FrameLayerType.Sheeting))
-                            result.AddRange(ElementsToHideInversed[FrameLayerType.Sheeting]);
+                        if (ElementsToHideInversed.ContainsKey(FrameLayerType.Sheathing))
+                            result.AddRange(ElementsToHideInversed[FrameLayerType.Sheathing]);
 
 
                         return result;
@@ -469,8 +469,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                         {
                             var result = ElementsToHide[layerType].ToList();
 
-                            if (layerType == FrameLayerType.Sheeting2 && ElementsToHide.ContainsKey(FrameLayerType.Sheeting))
-                                result.AddRange(ElementsToHide[FrameLayerType.Sheeting]);
+                            if (layerType == FrameLayerType.Sheeting2 && ElementsToHide.ContainsKey(FrameLayerType.Sheathing))
+                                result.AddRange(ElementsToHide[FrameLayerType.Sheathing]);
 
                             return result;
                         }
@@ -485,8 +485,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                     {
                         var result = ElementsToHideInversed[layerType].ToList();
 
-                        if (ElementsToHideInversed.ContainsKey(FrameLayerType.Sheeting))
-                            result.AddRange(ElementsToHideInversed[FrameLayerType.Sheeting]);
+                        if (ElementsToHideInversed.ContainsKey(FrameLayerType.Sheathing))
+                            result.AddRange(ElementsToHideInversed[FrameLayerType.Sheathing]);
 
 
                         return result;
