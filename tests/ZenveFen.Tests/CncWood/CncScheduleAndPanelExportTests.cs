@@ -18,6 +18,7 @@ using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.WPFStyles.Base;
+using ZenveFen.Tests.FramingExtensions4D;
 using ZenveFen.Tests.Utilities;
 using static ZenveFen.Tests.CncWood.CncExportJobTests;
 using static ZenveFen.Tests.SortAndCope.StandInFraming;
@@ -80,17 +81,17 @@ namespace ZenveFen.Tests.CncWood
             return exporter.CncFormat.FormatDataForPersistance(parsed) && exporter.CncFormat.PersistData() ? Result.Succeeded : Result.Cancelled;
         }
 
-        /// <summary>The panels of the one BVX file written: the name, and the length and height of the outline (mm).</summary>
+        /// <summary>The panels of the one BVX file written: the name, the length and height of the outline and the thickness (mm).</summary>
         private object[][] BvxPanels()
         {
             string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
             return XDocument.Load(file).Descendants("PolygonalPart").Select(p => new object[]
             {
-                (string)p.Attribute("Name"), p.Element("Outline").Elements().Max(e => (double)e.Attribute("X")), p.Element("Outline").Elements().Max(e => (double)e.Attribute("Y"))
+                (string)p.Attribute("Name"), p.Element("Outline").Elements().Max(e => (double)e.Attribute("X")), p.Element("Outline").Elements().Max(e => (double)e.Attribute("Y")), (double)p.Attribute("Thickness")
             }).ToArray();
         }
 
-        private static readonly object[][] WallPanel = { new object[] { "P1", 3048.0, 2438.4 } };
+        private static readonly object[][] WallPanel = { new object[] { "P1", 3048.0, 2438.4, 152.4 } };
 
         [Fact]
         public void ExportSchedulePanels_WritesTheScheduledPartsToTheBvxFile()
@@ -129,6 +130,22 @@ namespace ZenveFen.Tests.CncWood
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(WallPanel, BvxPanels());
+        }
+
+        [Fact]
+        public void ExportHostSheetingPanels_WritesTheSheathingPartOfTheSelectedWallToTheBvxFile()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = FramedWall.Create(document, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
+            foreach (Part part in new FilteredElementCollector(document).OfClass(typeof(Part)))
+                part.AddParameter(new Parameter("FM SortMark", StorageType.String, "S1"));
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportParts<WallAndFrames>(new DocumentContainer(OpenWithSelected(document, wall)), HostType.HostSheetingPanel));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { new object[] { "S1", 3048.0, 2438.4, 15.24 } }, BvxPanels());
         }
     }
 }

@@ -33,7 +33,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
 
         double H_by_Solids { get; }
 
-        /// <summary>The same, measured along the sheet's position vectors.</summary>
+        /// <summary>The same along the sheet's position vectors, as it lies on the machine: the width in its face, the height its thickness.</summary>
         double L_by_Solids_PV { get; }
 
         double W_by_Solids_PV { get; }

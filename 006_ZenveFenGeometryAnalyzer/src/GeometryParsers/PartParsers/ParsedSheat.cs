@@ -10,7 +10,9 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
     /// A sheet part as a layer's parser finds it: its element (and UniqueId), bounding planes,
     /// profile contour, corner points in the frame and cuts. Its sizes are the distances between
     /// its opposite bounding planes: length between Left and Right, width between Front and Back,
-    /// height between Top and Bottom; or between the planes that its position vectors face.
+    /// height between Top and Bottom; or, along its position vectors, as the sheet lies on the
+    /// machine: length between Left and Right, width in its face between Top and Bottom, height
+    /// (its thickness) between Front and Back.
     /// </summary>
     public class ParsedSheat : IParsedSheat
     {
@@ -46,9 +48,9 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.PartParsers
 
         public double L_by_Solids_PV => Between(BP.FindPlaneByNormal(PV?.Left), BP.FindPlaneByNormal(PV?.Right));
 
-        public double W_by_Solids_PV => Between(BP.FindPlaneByNormal(PV?.Front), BP.FindPlaneByNormal(PV?.Back));
+        public double W_by_Solids_PV => Between(BP.FindPlaneByNormal(PV?.Top), BP.FindPlaneByNormal(PV?.Bottom));
 
-        public double H_by_Solids_PV => Between(BP.FindPlaneByNormal(PV?.Top), BP.FindPlaneByNormal(PV?.Bottom));
+        public double H_by_Solids_PV => Between(BP.FindPlaneByNormal(PV?.Front), BP.FindPlaneByNormal(PV?.Back));
 
         // The distance between two opposite planes; 0 when one is missing.
         private static double Between(Plane side, Plane opposite) =>

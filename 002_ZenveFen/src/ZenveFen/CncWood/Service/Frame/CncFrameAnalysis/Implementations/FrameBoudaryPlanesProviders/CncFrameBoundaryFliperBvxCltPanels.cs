@@ -53,12 +53,12 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameB
 			fv.Fliped = true;
 
 			var frameLayer = frame.Layers.Find(x => x.IsMain && !CollectionUtils.IsNullOrEmptyIList(x.LayerMainElements));
-			// Fallback order: complex walls and floors take any layer with main elements; other
+			// Fallback order: host sheeting and paneling panels take any layer with main elements; other
 			// hosts take a main layer with excluded elements, then a main layer with parts. If
 			// none match, frameLayer stays null and the next line throws.
 			if (frameLayer == null)
 			{
-				if (_hostType == HostType.COMPLEX_WALL || _hostType == HostType.COMPLEX_FLOOR)
+				if (_hostType == HostType.HostSheetingPanel || _hostType == HostType.HostPanelingPanel)
 					frameLayer = frame.Layers.Find(x => !CollectionUtils.IsNullOrEmptyIList(x.LayerMainElements));
 				else
 				{

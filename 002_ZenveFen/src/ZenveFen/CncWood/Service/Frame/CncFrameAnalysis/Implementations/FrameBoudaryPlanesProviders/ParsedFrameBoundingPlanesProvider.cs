@@ -94,7 +94,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameB
 			var frameLayer = frame.Layers.Find(x => x.IsMain && !CollectionUtils.IsNullOrEmptyIList(x.LayerMainElements));
 			if (frameLayer == null)
 			{
-				if (_hostType == HostType.COMPLEX_WALL || _hostType == HostType.COMPLEX_FLOOR)
+				if (_hostType == HostType.HostSheetingPanel || _hostType == HostType.HostPanelingPanel)
 					frameLayer = frame.Layers.Find(x =>  !CollectionUtils.IsNullOrEmptyIList(x.LayerMainElements));
 				else
 				{
