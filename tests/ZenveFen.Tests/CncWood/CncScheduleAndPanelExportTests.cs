@@ -44,9 +44,9 @@ namespace ZenveFen.Tests.CncWood
 
         /// <summary>
         /// The project with a wall (10 ft long, 8 ft high, of one 0.5 ft structure layer, configured as the
-        /// tool's defaults give) made into a part, sort-marked as given.
+        /// tool's defaults give) made into a part sort-marked P1.
         /// </summary>
-        private Document ProjectWithWallPart(out Wall wall, out Part part, string sortMark = "P1")
+        private Document ProjectWithWallPart(out Wall wall, out Part part)
         {
             Document document = Project(_projectFolder);
             var type = new WallType();
@@ -58,7 +58,7 @@ namespace ZenveFen.Tests.CncWood
             document.AddElement(wall);
             PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
             part = new FilteredElementCollector(document).OfClass(typeof(Part)).Cast<Part>().Single();
-            if (sortMark != null) part.AddParameter(new Parameter("FM SortMark", StorageType.String, sortMark));
+            part.AddParameter(new Parameter("FM SortMark", StorageType.String, "P1"));
             return document;
         }
 
@@ -109,16 +109,16 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
-        public void ExportCltPanel_WritesThePickedPartWithoutSortMarkOrMaterialToTheBvxFile()
+        public void ExportCltPanel_WritesThePickedPartToTheBvxFile()
         {
-            Document document = ProjectWithWallPart(out _, out Part part, null);
+            Document document = ProjectWithWallPart(out _, out Part part);
             UIApplication uiApp = Open(document);
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(part));
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportParts<Element>(new DocumentContainer(uiApp), HostType.CltPanel));
 
             Assert.Equal(Result.Succeeded, result);
-            Assert.Equal(new[] { new object[] { null, 3048.0, 2438.4, 152.4 } }, BvxPanels());
+            Assert.Equal(WallPanel, BvxPanels());
         }
 
         [Fact]

@@ -306,11 +306,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     //FM_SortMark
                     var fm_SortMark = CNCElementCollection.GetFM_SortMark(ph.E);
                     // Without a sort mark, the name falls back to the material name, then to the
-                    // layer function (none in a frame of picked or scheduled parts, which has no layer info).
+                    // layer function.
                     if (string.IsNullOrWhiteSpace(fm_SortMark))
                     {
                         fm_SortMark = materialEl != null ? materialEl.Name :
-                                   layer.Layers[0].CompoundLayerStructureInfo?.Layer?.Function.ToString();
+                                   layer.Layers[0].CompoundLayerStructureInfo.Layer.Function.ToString();
                     }
 
                     part.Name = fm_SortMark;
