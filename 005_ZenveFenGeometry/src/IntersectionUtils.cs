@@ -202,7 +202,7 @@ namespace ZenveFen.Geometry
 
         /// <summary>
         /// The point where the line crosses the plane; with unbound, where its endless extension
-        /// does. Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
+        /// does (an unbound line always). Null when the curve is no line, is parallel to the plane, or (bound) ends before it.
         /// </summary>
         public static XYZ CurvePlaneIntersection(this Curve curve, Plane plane, bool unbound = false)
         {
@@ -211,7 +211,7 @@ namespace ZenveFen.Geometry
             {
                 return null;
             }
-            if (!unbound)
+            if (!unbound && line.IsBound)
             {
                 return LinePlaneIntersectionRealNotProjection(plane, line);
             }

@@ -5,8 +5,8 @@ namespace ZenveFen.GeometryAnalyzer.Models
     /// <summary>
     /// The corner points of an element, measured in its frame: the bottom and top left, right and
     /// centre points in model coordinates (BLP ... TCP), the same points measured from the frame's
-    /// bounding planes (BLPbyFrameBP ... TCPbyFrameBP), and the corners of a part's outline as the
-    /// exporters place them (BottomLeft ... TopCenter).
+    /// bounding planes (BLPbyFrameBP ... TCPbyFrameBP), which the WUP exporter names BottomLeft ...
+    /// TopCenter.
     /// </summary>
     public class BoundaryPointsByFrame : BoundaryPoints
     {
@@ -22,16 +22,16 @@ namespace ZenveFen.GeometryAnalyzer.Models
 
         public XYZ TCPbyFrameBP { get; set; }
 
-        public XYZ BottomLeft { get; set; }
+        public XYZ BottomLeft { get => BLPbyFrameBP; set => BLPbyFrameBP = value; }
 
-        public XYZ BottomRight { get; set; }
+        public XYZ BottomRight { get => BRPbyFrameBP; set => BRPbyFrameBP = value; }
 
-        public XYZ BottomCenter { get; set; }
+        public XYZ BottomCenter { get => BCPbyFrameBP; set => BCPbyFrameBP = value; }
 
-        public XYZ TopLeft { get; set; }
+        public XYZ TopLeft { get => TLPbyFrameBP; set => TLPbyFrameBP = value; }
 
-        public XYZ TopRight { get; set; }
+        public XYZ TopRight { get => TRPbyFrameBP; set => TRPbyFrameBP = value; }
 
-        public XYZ TopCenter { get; set; }
+        public XYZ TopCenter { get => TCPbyFrameBP; set => TCPbyFrameBP = value; }
     }
 }

@@ -64,12 +64,11 @@ namespace ZenveFen.Tests.GeometryAnalyzer
 
             List<CutInfo> possible = new CutsPrecollector(_docH).CollectPossibleCuts(beam, beam.Faces);
 
-            // Each notch is one possible cut of its two walls and its seat.
-            Assert.Equal(3, possible.Count);
-            Assert.All(possible, c => Assert.Equal(3, c.AllFaces.Count));
+            // Each notch is one possible cut of its two walls and its seat; each square end, one of its face.
+            Assert.Equal(new[] { 1, 1, 3, 3, 3 }, possible.Select(c => c.AllFaces.Count).OrderBy(n => n));
             beam.InitialCutouts = possible;
             List<SeatCut> laps = BTLXCutsParser.CreateBTLXCutsParser(_docH, CncType.Btlx).AnalyzeElementForCuts(beam)
-                .Select(c => Assert.IsType<SeatCut>(c)).OrderBy(l => l.DistanceFromStart1).ThenBy(l => l.Position).ToList();
+                .Where(c => c.Type != CutType.Cut).Select(c => Assert.IsType<SeatCut>(c)).OrderBy(l => l.DistanceFromStart1).ThenBy(l => l.Position).ToList();
             Assert.Equal(new[] { CutPosition.Top, CutPosition.Bottom, CutPosition.Top }, laps.Select(l => l.Position).ToArray());
             Assert.Equal(new[] { 0.5, 1, 0.5 }, laps.Select(l => System.Math.Round(l.CutDepth, 9)).ToArray());
             Assert.Equal(new[] { 4.0, 4, 8 }, laps.Select(l => System.Math.Round(l.DistanceFromStart1, 9)).ToArray());

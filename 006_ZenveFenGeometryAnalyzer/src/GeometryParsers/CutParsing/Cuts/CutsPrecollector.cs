@@ -10,8 +10,8 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
 {
     /// <summary>
-    /// Collects the cuts left in a beam's own solid: its faces that lie on none of its bounding
-    /// planes, grouped into one possible cut for each set of such faces joined by their edges.
+    /// Collects the cuts left in a beam's own solid: its faces that lie on none of its side planes
+    /// (its ends are its end cuts, square ones too), grouped into one possible cut for each set of such faces joined by their edges.
     /// </summary>
     public class CutsPrecollector : ICutsPrecollector
     {
@@ -23,7 +23,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
         {
         }
 
-        /// <summary>With anyElement, the bounding planes of any parsed element (a part's too) bound it; else only a beam's do.</summary>
+        /// <summary>With anyElement, the bounding planes of any parsed element (a part's too, its end planes included) bound it; else only a beam's side planes do.</summary>
         public CutsPrecollector(DocumentContainer docH, bool anyElement)
         {
             _anyElement = anyElement;
@@ -32,7 +32,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
         public List<CutInfo> CollectPossibleCuts(IParsedElement parsedElement, List<FaceInfo> allFacesCur)
         {
             BoundingPlanes bp = _anyElement ? parsedElement?.BP : (parsedElement as IParsedBeam)?.BP;
-            var bounding = new List<Plane> { bp?.Left, bp?.Right }.Concat(bp?.SidePlanes ?? new List<Plane>()).Where(p => p != null).ToList();
+            var bounding = (_anyElement ? new List<Plane> { bp?.Left, bp?.Right } : new List<Plane>()).Concat(bp?.SidePlanes ?? new List<Plane>()).Where(p => p != null).ToList();
             List<FaceInfo> cutFaces = (allFacesCur ?? new List<FaceInfo>()).Where(f => !bounding.Any(p => LiesOn(f, p))).ToList();
 
             var cuts = new List<CutInfo>();

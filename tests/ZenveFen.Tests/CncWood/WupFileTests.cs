@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using Xunit;
+using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.Frame;
+using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
+using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
+using ZenveFen.CncWood.Utils;
+using ZenveFen.ElementExtentions;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
+using ZenveFen.Tests.FramingExtensions4D;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
+using ZenveFen.Tests.SortAndCope;
+
+namespace ZenveFen.Tests.CncWood
+{
+    public class WupFileTests
+    {
+        // The framed wall (a stud, a bottom plate and a brace) with its sheathing parts, exported as the frame
+        // exporter joins the steps for the WEINMANN WUP saw, into the folder of the project's file, and read back.
+        [Fact]
+        public void FramedWallIsWrittenWithARowPerMemberAndSheet()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "WupFileTests");
+            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            var doc = new Document("Frames", Path.Combine(folder, "Frames.rvt"));
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace,
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
+            stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
+            var docH = new DocumentContainer(StandInFraming.Open(doc));
+            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
+            object saw = sawType.GetValue(null);
+            sawType.SetValue(null, CncType.WEINMANN_WUP);
+            try
+            {
+                var config = new FrameAnalyzerConfiguration(docH);
+                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
+                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
+                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
+                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(CncType.WEINMANN_WUP, docH, HostType.WALL, config, false);
+                analyzer.FrameAnalyzerConfig = config;
+                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
+                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, CncType.WEINMANN_WUP, HostType.WALL, config);
+                var format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_WUP, HostType.WALL, docH, false);
+
+                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
+                Assert.True(format.PersistData());
+            }
+            finally
+            {
+                sawType.SetValue(null, saw);
+            }
+
+            // The first row of each code, its values (mm); a member's are length, height, thickness, x, y of its bottom left.
+            Dictionary<string, string[]> rows = File.ReadAllLines(Assert.Single(Directory.GetFiles(folder, "*.wup", SearchOption.AllDirectories)))
+                .Where(l => !l.StartsWith("TXT")).Select(l => l.TrimEnd(';').Split(new[] { ' ' }, 2)).GroupBy(r => r[0]).ToDictionary(g => g.Key, g => g.First()[1].Split(','));
+            // The brace's foot reaches 64.85 left of the plate's start: the frame's left.
+            Assert.Equal(new[] { "3048", "145", "45", "64.85", "0" }, rows["UG"].Take(5));
+            Assert.Equal(new[] { "2438.4", "45", "145", "651.95", "72.5" }, rows["QS"].Take(5));
+            Assert.Equal(2726, double.Parse(rows["BT4"][0]), 0);
+            Assert.Equal(new[] { "3048", "2438.4", "15.24", "64.85", "72.5" }, rows["PLI1"].Take(5));
+            // The sheet nailed along the stud's centre line, its whole height.
+            Assert.Equal(new[] { 674.45, 72.5, 674.45, 2510.9 }, rows["NR"].Take(4).Select(v => System.Math.Round(double.Parse(v), 2)));
+        }
+    }
+}
