@@ -24,6 +24,35 @@ namespace ZenveFen.Tests.CncWood
 {
     public class EasyFrameFileTests
     {
+        /// <summary>The wall exported as the frame exporter joins the steps for the saw, into the folder of the project's file.</summary>
+        internal static void ExportWall(Document doc, Wall wall, CncType saw)
+        {
+            var docH = new DocumentContainer(StandInFraming.Open(doc));
+            // The saw of the session (Core.SawType, internal) chooses the parsed host and the file naming.
+            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
+            object before = sawType.GetValue(null);
+            sawType.SetValue(null, saw);
+            try
+            {
+                var config = new FrameAnalyzerConfiguration(docH);
+                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
+                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
+                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
+                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(saw, docH, HostType.WALL, config, false);
+                analyzer.FrameAnalyzerConfig = config;
+                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
+                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, saw, HostType.WALL, config);
+                var format = CncFormatUtils.CreateMachineCncDataFormat(saw, HostType.WALL, docH, false);
+
+                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
+                Assert.True(format.PersistData());
+            }
+            finally
+            {
+                sawType.SetValue(null, before);
+            }
+        }
+
         // The framed wall (a stud, a bottom plate and a brace) exported as the frame exporter joins the steps
         // for the EasyFrame saw, into the folder of the project's file, and the file read back.
         [Fact]
@@ -36,30 +65,7 @@ namespace ZenveFen.Tests.CncWood
             stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
             var wallType = (WallType)doc.GetElement(wall.GetTypeId());
             new HostObjectAttrbutesAndLayerInfo(wallType).PersistOn(wallType);
-            var docH = new DocumentContainer(StandInFraming.Open(doc));
-            // The saw of the session (Core.SawType, internal) chooses the parsed host and the file naming.
-            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
-            object saw = sawType.GetValue(null);
-            sawType.SetValue(null, CncType.EasyFrame);
-            try
-            {
-                var config = new FrameAnalyzerConfiguration(docH);
-                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
-                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
-                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
-                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(CncType.EasyFrame, docH, HostType.WALL, config, false);
-                analyzer.FrameAnalyzerConfig = config;
-                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
-                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, CncType.EasyFrame, HostType.WALL, config);
-                var format = CncFormatUtils.CreateMachineCncDataFormat(CncType.EasyFrame, HostType.WALL, docH, false);
-
-                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
-                Assert.True(format.PersistData());
-            }
-            finally
-            {
-                sawType.SetValue(null, saw);
-            }
+            ExportWall(doc, wall, CncType.EasyFrame);
 
             string file = Assert.Single(Directory.GetFiles(Path.Combine(folder, "WALL"), "*.ezf"));
             var batch = (Batch)Serializer.DeserializeXml(typeof(Batch), file, false, false);

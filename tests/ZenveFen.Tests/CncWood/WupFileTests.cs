@@ -4,20 +4,10 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
-using Xunit;
-using ZenveFen.CncWood.ExporterConfiguration;
-using ZenveFen.CncWood.Service.CncDataFormat;
-using ZenveFen.CncWood.Service.Frame;
-using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
-using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
-using ZenveFen.CncWood.Utils;
-using ZenveFen.ElementExtentions;
-using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
-using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
-using ZenveFen.Tests.FramingExtensions4D;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
-using ZenveFen.Tests.SortAndCope;
+using Xunit;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.Tests.FramingExtensions4D;
 
 namespace ZenveFen.Tests.CncWood
 {
@@ -36,29 +26,7 @@ namespace ZenveFen.Tests.CncWood
             stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
             new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
             FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
-            var docH = new DocumentContainer(StandInFraming.Open(doc));
-            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
-            object saw = sawType.GetValue(null);
-            sawType.SetValue(null, CncType.WEINMANN_WUP);
-            try
-            {
-                var config = new FrameAnalyzerConfiguration(docH);
-                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
-                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
-                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
-                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(CncType.WEINMANN_WUP, docH, HostType.WALL, config, false);
-                analyzer.FrameAnalyzerConfig = config;
-                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
-                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, CncType.WEINMANN_WUP, HostType.WALL, config);
-                var format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_WUP, HostType.WALL, docH, false);
-
-                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
-                Assert.True(format.PersistData());
-            }
-            finally
-            {
-                sawType.SetValue(null, saw);
-            }
+            EasyFrameFileTests.ExportWall(doc, wall, CncType.WEINMANN_WUP);
 
             // The first row of each code, its values (mm); a member's are length, height, thickness, x, y of its bottom left.
             Dictionary<string, string[]> rows = File.ReadAllLines(Assert.Single(Directory.GetFiles(folder, "*.wup", SearchOption.AllDirectories)))
