@@ -16,6 +16,7 @@ using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.WPFStyles.Base;
 using ZenveFen.Tests.FramingExtensions4D;
@@ -34,10 +35,12 @@ namespace ZenveFen.Tests.CncWood
     {
         private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncSchedule_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
+        private readonly FrameHostType _hostTypeBefore = GLOBAL_STATE.FRAME_HOST_TYPE;
 
         public new void Dispose()
         {
             CoreSawType = _sawBefore;
+            GLOBAL_STATE.FRAME_HOST_TYPE = _hostTypeBefore;
             if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
             base.Dispose();
         }
