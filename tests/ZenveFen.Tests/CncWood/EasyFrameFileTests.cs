@@ -29,9 +29,8 @@ namespace ZenveFen.Tests.CncWood
         {
             var docH = new DocumentContainer(StandInFraming.Open(doc));
             // The saw of the session (Core.SawType, internal) chooses the parsed host and the file naming.
-            var sawType = typeof(CncFormatUtils).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
-            object before = sawType.GetValue(null);
-            sawType.SetValue(null, saw);
+            object before = CncExportJobTests.CoreSawType;
+            CncExportJobTests.CoreSawType = saw;
             try
             {
                 var config = new FrameAnalyzerConfiguration(docH);
@@ -49,7 +48,7 @@ namespace ZenveFen.Tests.CncWood
             }
             finally
             {
-                sawType.SetValue(null, before);
+                CncExportJobTests.CoreSawType = before;
             }
         }
 

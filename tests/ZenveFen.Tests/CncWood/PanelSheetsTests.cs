@@ -134,9 +134,8 @@ namespace ZenveFen.Tests.CncWood
                 new PanelBoundaryPointsCalculatorByFrame());
             host.ParsedLayers.Add(new ParsedLayerPaneling { LayerIndex = 1, Layers = new List<FrameLayerM> { layer }, Sheets = provider.Provide(new BeamsLayerAnalyzerArgs(host, layer)).ToList() });
             // The saw that the export runs for (Core, internal to the exporter, holds it).
-            var sawType = typeof(ICncFormat).Assembly.GetType("ZenveFen.CncWood.Core").GetField("SawType");
-            object before = sawType.GetValue(null);
-            sawType.SetValue(null, CncType.WEINMANN_BTLx);
+            object before = CncExportJobTests.CoreSawType;
+            CncExportJobTests.CoreSawType = CncType.WEINMANN_BTLx;
             try
             {
                 ICncFormat format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_BTLx, HostType.WALL, _docH, false);
@@ -151,7 +150,7 @@ namespace ZenveFen.Tests.CncWood
             }
             finally
             {
-                sawType.SetValue(null, before);
+                CncExportJobTests.CoreSawType = before;
                 Directory.Delete(folder, true);
             }
         }
