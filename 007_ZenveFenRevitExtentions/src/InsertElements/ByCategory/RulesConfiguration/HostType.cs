@@ -2,7 +2,7 @@ namespace ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration
 {
     /// <summary>
     /// What a rule or an export works on: a kind of host (wall, floor, roof and their frames or
-    /// panels), of member, of schedule, or of selection.
+    /// panels), of member, or of schedule.
     /// </summary>
     public enum HostType
     {
@@ -37,13 +37,9 @@ namespace ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration
         Part,
         Truss,
         TrussMember,
-        QuickTruss,
         Rafter,
         CURVEBASEDFRAMINGWITHROOFTRUSS,
         INSTANCE,
-        SelectedBeam,
-        SelectedOneBeam,
-        SelectedHost,
         SCHEDULEVIEW,
         STRUCTURALSCHEDULEVIEW,
         ScheduleBeam,
@@ -52,20 +48,6 @@ namespace ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration
         ScheduleAsFloor,
         ScheduleAsRoof,
         ScheduleAsWallFrame,
-        ScheduleAsWallPanel,
-        BeamSchedule,
-        PartSchedule,
-        FramesFromSchedule,
-        FramesOnLevelFromSchedule,
-        FramesFromBeamSchedule,
-        Walls,
-        Floors,
-        Roofs,
-        Trusses,
-        Rafters,
-        CLT,
-        ArWalls,
-        ArFloors,
-        ArRoofs
+        ScheduleAsWallPanel
     }
 }
