@@ -310,17 +310,13 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 
         private static bool BoxesMeet(BoundingBoxXYZ a, BoundingBoxXYZ b)
         {
-            return a.Min.X <= b.Max.X + BoxTolerance && b.Min.X <= a.Max.X + BoxTolerance
-                && a.Min.Y <= b.Max.Y + BoxTolerance && b.Min.Y <= a.Max.Y + BoxTolerance
-                && a.Min.Z <= b.Max.Z + BoxTolerance && b.Min.Z <= a.Max.Z + BoxTolerance;
+            return new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), BoxTolerance);
         }
 
         private static bool EndInBox(Line line, BoundingBoxXYZ box)
         {
-            return new[] { line.GetEndPoint(0), line.GetEndPoint(1) }.Any(p =>
-                p.X >= box.Min.X - BoxTolerance && p.X <= box.Max.X + BoxTolerance
-                && p.Y >= box.Min.Y - BoxTolerance && p.Y <= box.Max.Y + BoxTolerance
-                && p.Z >= box.Min.Z - BoxTolerance && p.Z <= box.Max.Z + BoxTolerance);
+            var outline = new Outline(box.Min, box.Max);
+            return outline.Contains(line.GetEndPoint(0), BoxTolerance) || outline.Contains(line.GetEndPoint(1), BoxTolerance);
         }
 
         /// <summary>
