@@ -180,21 +180,10 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
                 {
                     continue;
                 }
-                XYZ point;
-                if (memberLine.Direction.CrossProduct(logLine.Direction).IsZeroLength())
+                XYZ point = ConnectionPoint(logLine, memberLine, includeEndToEndOnSameLine);
+                if (point == null)
                 {
-                    bool onSameLine = LineThrough(logLine).Distance(memberLine.GetEndPoint(0)) < 0.01;
-                    if (!includeEndToEndOnSameLine || !onSameLine)
-                    {
-                        continue;
-                    }
-                    var nearestEnd = new[] { memberLine.GetEndPoint(0), memberLine.GetEndPoint(1) }
-                        .OrderBy(x => logLine.Distance(x)).First();
-                    point = LineThrough(logLine).Project(nearestEnd).XYZPoint;
-                }
-                else
-                {
-                    point = NearestPointOnFirstLine(logLine, memberLine);
+                    continue;
                 }
                 log.ConnectedElements.Add(new CNCElement(member, memberLine) { MemberType = memberType, PointOfInstance = point });
             }
@@ -280,18 +269,10 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
             {
                 return null;
             }
-            XYZ point;
-            if (line.Direction.CrossProduct(otherLine.Direction).IsZeroLength())
+            XYZ point = ConnectionPoint(line, otherLine, IncludeEndToEndOnSameLineConnection?.Invoke() ?? false);
+            if (point == null)
             {
-                if (!(IncludeEndToEndOnSameLineConnection?.Invoke() ?? false) || LineThrough(line).Distance(otherLine.GetEndPoint(0)) > 0.01)
-                {
-                    return null;
-                }
-                point = LineThrough(line).Project(new[] { otherLine.GetEndPoint(0), otherLine.GetEndPoint(1) }.OrderBy(x => line.Distance(x)).First()).XYZPoint;
-            }
-            else
-            {
-                point = NearestPointOnFirstLine(line, otherLine);
+                return null;
             }
             bool endInOther = EndInBox(line, otherBox);
             bool otherEndInMember = EndInBox(otherLine, box);
@@ -407,6 +388,25 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
             {
                 member.InstanceElement.SetParameterValue(parameterName, (member.RawCommandsAndDistances?.Count ?? 0) * ScrewCountCoeficient);
             }
+        }
+
+        /// <summary>
+        /// Where the other member meets the member's line: the point of the line nearest to it; a
+        /// parallel one only end to end on the same line (its nearer end), and only with
+        /// includeEndToEndOnSameLine, else null.
+        /// </summary>
+        private static XYZ ConnectionPoint(Line line, Line other, bool includeEndToEndOnSameLine)
+        {
+            if (!other.Direction.CrossProduct(line.Direction).IsZeroLength())
+            {
+                return NearestPointOnFirstLine(line, other);
+            }
+            if (!includeEndToEndOnSameLine || LineThrough(line).Distance(other.GetEndPoint(0)) >= 0.01)
+            {
+                return null;
+            }
+            var nearestEnd = new[] { other.GetEndPoint(0), other.GetEndPoint(1) }.OrderBy(x => line.Distance(x)).First();
+            return LineThrough(line).Project(nearestEnd).XYZPoint;
         }
 
         private static Line LineThrough(Line line)
