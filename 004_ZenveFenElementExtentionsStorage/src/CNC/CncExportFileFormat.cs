@@ -7,8 +7,6 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
     public enum CncExportFileFormat
     {
         Default,
-        Undefined,
-        Unset,
         Txt,
         Csv,
         csvAsciiCrLfSingleFile,
