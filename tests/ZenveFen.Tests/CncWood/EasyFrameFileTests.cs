@@ -19,10 +19,11 @@ using ZenveFen.Tests.FramingExtensions4D;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 using ZenveFen.Utilities.SerializationUtils;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
-    public class EasyFrameFileTests
+    public class EasyFrameFileTests : AppDataTestBase
     {
         /// <summary>The wall exported as the frame exporter joins the steps for the saw, into the folder of the project's file.</summary>
         internal static void ExportWall(Document doc, Wall wall, CncType saw)

@@ -21,6 +21,7 @@ using ZenveFen.GeometryAnalyzer.ValueObjects;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Utilities.SerializationUtils;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
@@ -29,7 +30,7 @@ namespace ZenveFen.Tests.CncWood
     /// and Y up: the layer's contour as the panel analyzer reads it, the sheets as the CLT machine
     /// parses them, and the BTLx file that they are written to.
     /// </summary>
-    public class PanelSheetsTests
+    public class PanelSheetsTests : AppDataTestBase
     {
         private readonly Document _document = new Document();
         private readonly DocumentContainer _docH;

@@ -8,10 +8,11 @@ using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Xunit;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Tests.FramingExtensions4D;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
-    public class WupFileTests
+    public class WupFileTests : AppDataTestBase
     {
         // The framed wall (a stud, a bottom plate and a brace) with its sheathing parts, exported as the frame
         // exporter joins the steps for the WEINMANN WUP saw, into the folder of the project's file, and read back.

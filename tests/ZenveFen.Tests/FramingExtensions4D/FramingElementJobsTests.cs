@@ -25,6 +25,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.FramingExtensions4D
 {
@@ -32,7 +33,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// The framing jobs that work on plain elements (hosts, assemblies, groups, parts, views), as
     /// FramingCore runs them once the licence is granted.
     /// </summary>
-    public class FramingElementJobsTests
+    public class FramingElementJobsTests : AppDataTestBase
     {
         /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
         internal static Result InTransaction(Document doc, System.Func<Result> job)

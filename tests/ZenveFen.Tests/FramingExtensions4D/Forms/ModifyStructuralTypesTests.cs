@@ -5,11 +5,12 @@ using Xunit;
 using ZenveFen.Revit.Extentions.UValue;
 using ZenveFen.Revit.FramingExtensions4D.Forms;
 using ZenveFen.Tests.SortAndCope;
+using ZenveFen.Tests.Utilities;
 using ZenveFen.Utilities.AppDomainUtils;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Forms
 {
-    public class ModifyStructuralTypesTests
+    public class ModifyStructuralTypesTests : AppDataTestBase
     {
         [Fact]
         public void ModifyStructuralConnectionTypes_WritesTheValueChangedInTheDialogToTheType()
