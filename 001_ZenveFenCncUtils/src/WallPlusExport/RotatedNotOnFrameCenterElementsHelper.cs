@@ -37,8 +37,8 @@ namespace ZenveFen.CncUtils.WallPlusExport
             {
                 if (element.CurveOfInstance is Line line)
                 {
-                    var start = Project(line.GetEndPoint(0));
-                    var end = Project(line.GetEndPoint(1));
+                    var start = ProjectionUtils.PointProjectionOnPlane(_framePlane, line.GetEndPoint(0));
+                    var end = ProjectionUtils.PointProjectionOnPlane(_framePlane, line.GetEndPoint(1));
                     if ((!start.IsAlmostEqualTo(line.GetEndPoint(0)) || !end.IsAlmostEqualTo(line.GetEndPoint(1))) && start.DistanceTo(end) > 0.001)
                     {
                         element.CurveOfInstance = Line.CreateBound(start, end);
@@ -46,11 +46,6 @@ namespace ZenveFen.CncUtils.WallPlusExport
                 }
             }
             return elements;
-        }
-
-        private XYZ Project(XYZ point)
-        {
-            return point - _framePlane.Normal * _framePlane.Normal.DotProduct(point - _framePlane.Origin);
         }
     }
 }
