@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 
 namespace ZenveFen.GeometryAnalyzer.Analyzers
@@ -28,7 +29,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 {
                     continue;
                 }
-                var twin = free.FirstOrDefault(f => SameEnds(f, c));
+                var twin = free.FirstOrDefault(f => f.IsCurvesEqualAnyDirection(c, 1e-4));
                 if (twin != null)
                 {
                     free.Remove(twin);
@@ -119,12 +120,6 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
             }
             XYZ start = curve.GetEndPoint(0);
             return curve.CreateTransformed(Transform.CreateTranslation(Project(start) - start));
-        }
-
-        private static bool SameEnds(Curve a, Curve b)
-        {
-            XYZ a0 = a.GetEndPoint(0), a1 = a.GetEndPoint(1), b0 = b.GetEndPoint(0), b1 = b.GetEndPoint(1);
-            return (a0.IsAlmostEqualTo(b0, 1e-4) && a1.IsAlmostEqualTo(b1, 1e-4)) || (a0.IsAlmostEqualTo(b1, 1e-4) && a1.IsAlmostEqualTo(b0, 1e-4));
         }
 
         private static double Extent(List<Curve> loop, XYZ direction)
