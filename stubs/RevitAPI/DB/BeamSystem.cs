@@ -11,11 +11,5 @@ namespace Autodesk.Revit.DB
         {
             return new List<ElementId>(_beamIds);
         }
-
-        /// <summary>Stand-in: the host makes the beam one of the system's.</summary>
-        public void AddBeam(ElementId beamId)
-        {
-            _beamIds.Add(beamId);
-        }
     }
 }
