@@ -2,9 +2,11 @@ using Xunit;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
+    [Collection(AppDomainSettingsCollection.Name)] // GLOBAL_STATE.FRAME_HOST_TYPE is shared by the run, as the CLT panel export tests' settings are
     public class ExportHostKindTests
     {
         /// <summary>The CNC export of floors reads their frames as floor frames (Core names the kind of host it exports).</summary>

@@ -3,9 +3,11 @@ using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.FramingExtensions4D
 {
+    [Collection(AppDomainSettingsCollection.Name)] // GLOBAL_STATE.FRAME_HOST_TYPE is shared by the run, as the CLT panel export tests' settings are
     public class ToolCategoryTests
     {
         [Theory]

@@ -9,9 +9,11 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.VisibilityByLayer;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
+using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Assembly
 {
+    [Collection(AppDomainSettingsCollection.Name)] // GLOBAL_STATE.FRAME_HOST_TYPE is shared by the run, as the CLT panel export tests' settings are
     public class SheathingViewVisibilityTests
     {
         // A sheathing (exterior), a structure and a second sheathing layer; each layer has its part.
