@@ -15,7 +15,7 @@ namespace ZenveFen.GeometryAnalyzer.Utils
         /// The bounding planes round the corners of the members' solids, square to the frame's
         /// vectors (see BoundingPlanes.Create); null without members or vectors.
         /// </summary>
-        public static BoundingPlanes DefineBoundingPlanesByMainFrame(List<FamilyInstance> members, FrameVectorBase frameVectors)
+        public static BoundingPlanes DefineBoundingPlanesByMainFrame(IEnumerable<Element> members, FrameVectorBase frameVectors)
         {
             List<XYZ> points = members?.SelectMany(e => e.GetSolids()).SelectMany(s => s.Faces.Cast<Face>())
                 .SelectMany(f => f.GetPointsOfFaceEadges()).ToList();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Geometry;
+using ZenveFen.GeometryAnalyzer.Utils;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
 
 namespace ZenveFen.CncWood.Utils
@@ -68,9 +69,7 @@ namespace ZenveFen.CncWood.Utils
         public static BoundingPlanes DefineBoundingPlanesByMainFrame(List<Element> elements, Plane front, Plane back,
             FrameVectorBase frameVectors, bool correctFrontAndBackDirections)
         {
-            List<XYZ> points = elements?.SelectMany(e => e.GetSolids()).SelectMany(s => s.Faces.Cast<Face>())
-                .SelectMany(f => f.GetPointsOfFaceEadges()).ToList();
-            BoundingPlanes bp = BoundingPlanes.Create(points, frameVectors);
+            BoundingPlanes bp = ElementsBoundaryByFrameVectorsUtils.DefineBoundingPlanesByMainFrame(elements, frameVectors);
             if (bp == null || front == null || back == null)
             {
                 return null;
