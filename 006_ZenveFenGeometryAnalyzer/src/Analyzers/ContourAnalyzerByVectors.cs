@@ -227,9 +227,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
         private static bool ShareAnEdge(FaceInfo a, FaceInfo b)
         {
             var edgesOfB = b.EdgesAllAsCurves;
-            return a.EdgesAllAsCurves.Any(ea => edgesOfB.Any(eb =>
-                (ea.GetEndPoint(0).IsAlmostEqualTo(eb.GetEndPoint(0)) && ea.GetEndPoint(1).IsAlmostEqualTo(eb.GetEndPoint(1))) ||
-                (ea.GetEndPoint(0).IsAlmostEqualTo(eb.GetEndPoint(1)) && ea.GetEndPoint(1).IsAlmostEqualTo(eb.GetEndPoint(0)))));
+            return a.EdgesAllAsCurves.Any(ea => edgesOfB.Any(eb => ea.IsCurvesEqualAnyDirection(eb, 1e-9)));
         }
     }
 }
