@@ -13,6 +13,8 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Peristance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
@@ -195,6 +197,32 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Null(doc.GetElement(stud.Id));
             Assert.Null(doc.GetElement(plate.Id));
             Assert.Same(wall, doc.GetElement(wall.Id));
+        }
+
+        [Fact]
+        public void CreatePartAssembly_MakesAnAssemblyOfTheSelectedFramedPart_AndItsFramesMembers()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            Part part = null;
+            InTransaction(doc, () =>
+            {
+                PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+                part = (Part)doc.GetElement(PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Single());
+                // The part is framed: it keeps the frame that FramedWall kept on the wall.
+                part.SetEntity(wall.GetEntity(WallFrameDataPerisistance.GetSchema()));
+                part.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "P1"));
+                return Result.Succeeded;
+            });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, part);
+
+            // Run with no transaction open: the assembly is made in transaction groups of its own.
+            Result result = new PartAssmeblyCreator(uiApp).CreatePartAssembly();
+
+            Assert.Equal(Result.Succeeded, result);
+            AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
+            Assert.Equal(new[] { stud.Id, plate.Id, brace.Id, part.Id }.OrderBy(id => id.IntegerValue), assembly.GetMemberIds().OrderBy(id => id.IntegerValue));
         }
 
         /// <summary>A framed wall, its layers configured, in a document that has a detail view type; the configuration asks for a free detail section.</summary>

@@ -176,12 +176,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 case "cDeleteGroupFrames": return new GroupDeleter(uiDoc, new MultiHostFrameDeleter(doc).DeleteFrame).PromptToCopyGroup(caption);
                 case "cSelectHostsInGroup": return new HostInGroupSelector(uiDoc).PromptToSelectHostObejectsInGroup();
                 // Assemblies
-                case "cCreateAssembly": return new FrameAssemblyCreator(uiApp).CreateAssembly();
+                // These two make the assembly in transaction groups of their own, which can't start
+                // while the command's transaction is open: it is committed first, as CreateAssemblyMock does.
+                case "cCreateAssembly": GlobalTransaction.CommitOnlyTransaction(); return new FrameAssemblyCreator(uiApp).CreateAssembly();
                 case "cCreateAssemblyForSimilar": return AssemblyCreatorForSimmilar.PromptToCreateAssemblyForSimilar(uiDoc, new FrameAssemblyCreator(uiApp).CreateAssemblyMock);
                 case "cDisassembleAssemblyForSimilar": return AssemblyCreatorForSimmilar.PromptToDisassembleAssemblyForSimilar(uiDoc);
                 case "cUpdateAssembly": return new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly();
                 case "cCreateFrameHostAssemblies": return new FrameHostAssemblyCreator(uiDoc).CreateFrameHostAssemblies();
-                case "cCreatePartAssembly": return new PartAssmeblyCreator(uiApp).CreatePartAssembly();
+                case "cCreatePartAssembly": GlobalTransaction.CommitOnlyTransaction(); return new PartAssmeblyCreator(uiApp).CreatePartAssembly();
                 case "cDisassembleAnyAssembly": return new AssemblyDissassembler(uiDoc).PrompToDisassembleAnyAssembly();
                 case "cFrameAssemblies": return new AssemblyFramer(uiDoc, tr).FrameAssemlies();
                 case "cCalculateAssemblyDimensionParameters": return new CaculateAssemblyDimensionParametersService(uiDoc).PromptToCalculateAssemblyDimensionParameters(caption);
