@@ -1,6 +1,9 @@
 using System.IO;
+using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.ElementExtentions;
+using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using ZenveFen.Tests.Utilities;
 using ZenveFen.Utilities.AppDomainUtils;
@@ -9,7 +12,8 @@ namespace ZenveFen.Tests.CncWood
 {
     /// <summary>
     /// The configuration location (what cConfigureConfigurationPaths' window saves): where the
-    /// exporter keeps and reads its configurations.
+    /// exporter keeps and reads its configurations; and the advanced configuration that
+    /// cAdvancedConfiguration's window saves there.
     /// </summary>
     public class CncConfigurationLocationTests : AppDataTestBase
     {
@@ -25,6 +29,23 @@ namespace ZenveFen.Tests.CncWood
             settings.Persist();
 
             Assert.Equal(office, ExportConfigRepository.GetPath());
+        }
+
+        [Fact]
+        public void TheAdvancedConfigurationSavedAsTheDefault_IsTheOneTheExportReads()
+        {
+            // The folder that Core gives the advanced configuration window.
+            string folder = Path.Combine(ExportConfigRepository.GetPath(), "CNC Configurations");
+            new AdvancedConfigVM { ConfigurationName = "Office" }.Persist("", folder);
+            new AdvancedConfigVM { ConfigurationName = "Site" }.Persist("", folder);
+            // As the window keeps the one chosen when it closes.
+            var repository = new AdvancedConfigRepository(AdvancedConfigVM.GetPath(folder));
+            repository.DefaultConfigInfo.ConfigurationName = "Site";
+            repository.DefaultConfigInfo.Persist();
+
+            var exportConfig = new FrameAnalyzerConfiguration(new DocumentContainer(SortAndCope.StandInFraming.Open(new Document("House"))));
+
+            Assert.Equal("Site", exportConfig.AdvancedConfig.ConfigurationName);
         }
     }
 }

@@ -2,22 +2,35 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Xunit;
+using Ac.Mui;
+using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.CncWood.Applications;
+using ZenveFen.CncWood.BuisnessLogic.Export;
 using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Export;
 using ZenveFen.CncWood.Service.Frame;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Interfaces;
+using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
+using ZenveFen.CncWood.Utils;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
+using ZenveFen.Revit.WPFStyles.Base;
+using ZenveFen.Tests.FramingExtensions4D;
 using ZenveFen.Tests.Utilities;
 using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
@@ -32,6 +45,7 @@ namespace ZenveFen.Tests.CncWood
     {
         private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
+        private readonly FrameHostType _hostTypeBefore = GLOBAL_STATE.FRAME_HOST_TYPE;
 
         internal static object CoreSawType
         {
@@ -42,6 +56,7 @@ namespace ZenveFen.Tests.CncWood
         public new void Dispose()
         {
             CoreSawType = _sawBefore;
+            GLOBAL_STATE.FRAME_HOST_TYPE = _hostTypeBefore;
             if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
             base.Dispose();
         }
@@ -79,10 +94,34 @@ namespace ZenveFen.Tests.CncWood
 
         private static Element Beam(Document document) => WoodenMember(document, XYZ.Zero, new XYZ(10, 0, 0));
 
-        /// <summary>Core's work for an export of picked members (Core.ExportFrame once the configuration is chosen).</summary>
-        internal static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw)
+        /// <summary>A truss of three wooden members, whose ids it adds to members.</summary>
+        private static Truss WoodenTruss(Document document, List<ElementId> members)
+        {
+            var truss = new Truss { TrussType = new TrussType(), Category = new Category(BuiltInCategory.OST_StructuralTruss), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            document.AddElement(truss.TrussType);
+            document.AddElement(truss);
+            foreach (var (a, b) in new[] { (XYZ.Zero, new XYZ(10, 0, 0)), (XYZ.Zero, new XYZ(5, 0, 3)), (new XYZ(5, 0, 3), new XYZ(10, 0, 0)) })
+            {
+                members.Add(WoodenMember(document, a, b).Id);
+                truss.AddMember(members.Last(), TrussMemberType.Web);
+            }
+            return truss;
+        }
+
+        /// <summary>The ElementNumber of each part of the BTLx files written (as many as files), in order.</summary>
+        private string[] BtlxPartNumbers(int files = 1)
+        {
+            string[] written = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories);
+            Assert.Equal(files, written.Length);
+            return written.SelectMany(f => XDocument.Load(f).Descendants(XName.Get("Part", "http://www.design2machine.com")))
+                .Select(p => (string)p.Attribute("ElementNumber")).OrderBy(int.Parse).ToArray();
+        }
+
+        /// <summary>Core's work for an export of picked members, or of all (Core.ExportFrame once the configuration is chosen).</summary>
+        internal static Result ExportPicked<T>(DocumentContainer docH, HostType hostType, CncType saw, bool allFrames = false)
         {
             CoreSawType = saw;
+            GLOBAL_STATE.InitFrameHostType(hostType);
             var analyzerConfig = new FrameAnalyzerConfiguration(docH, true);
             analyzerConfig.ExportConfig = ExportConfiguration.ManageConfigBySaw(analyzerConfig.ExportConfig);
             Assert.True(analyzerConfig.ExportConfig.CheckIfProjectInformationAvailableAndParametersAreSetAndExist());
@@ -92,11 +131,29 @@ namespace ZenveFen.Tests.CncWood
             analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, saw, hostType, analyzerConfig);
             return new FrameCncExporter<T>(docH, analyzerConfig, new OrderByParameterInfosProvider(docH, MarkingUiCategory.General))
             {
-                FrameDataProvider = CncFrameUtils.CreateFrameDataProvider<T>(docH, hostType, analyzerConfig.ExportConfig.AssemblyStationConfig.ExportAsMultiPanelInOneFile, false),
+                FrameDataProvider = CncFrameUtils.CreateFrameDataProvider<T>(docH, hostType, analyzerConfig.ExportConfig.AssemblyStationConfig.ExportAsMultiPanelInOneFile, allFrames),
                 FrameFactoryForExport = CncFrameUtils.CreateFrameFactory<T>(docH, hostType, analyzerConfig),
                 HostFrameAnalyzer = analyzer,
-                CncFormat = CncFormatUtils.CreateMachineCncDataFormat(saw, hostType, docH, false)
+                CncFormat = CncFormatUtils.CreateMachineCncDataFormat(saw, hostType, docH, allFrames)
             }.ExportData();
+        }
+
+        /// <summary>
+        /// Core's work for an export of the selected framed hosts (FrameCncExporterByConfigInHost.Export, one configuration
+        /// chosen for all): its steps, but the choice and the three checks that may show the report on members (WPF's Visibility).
+        /// </summary>
+        private static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
+        {
+            CoreSawType = saw;
+            GLOBAL_STATE.InitFrameHostType(hostType);
+            var exporter = new FrameCncExporterByConfigInHost(docH, hostType, false, null);
+            object Step(string name, object arg) =>
+                typeof(FrameCncExporterByConfigInHost).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, name == "CollectConfigsForFrames" ? new[] { ViewModelResult.Ok, arg } : new[] { arg });
+            var withConfig = (List<WallAndFramesWithConfig>)Step("CollectConfigsForFrames", CncFrameUtils.CreateFrameDataProvider<WallAndFrames>(docH, hostType, true, false).Provide(docH));
+            List<CncFrame> frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
+                FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory()).CreateCncFrameStructure(docH, withConfig);
+            var parsed = (List<IParsedHost>)Step("AnalyzeFrames", Step("FilterOutFrameLayers", Step("OrderFrameHost", frames)));
+            return exporter.CncFormat.FormatDataForPersistance(parsed) && exporter.CncFormat.PersistData() ? Result.Succeeded : Result.Cancelled;
         }
 
         /// <summary>Runs the export, closing the list of the files written that it shows at the end.</summary>
@@ -146,25 +203,64 @@ namespace ZenveFen.Tests.CncWood
         public void ExportTrussBeams_WritesEachMemberOfThePickedTruss()
         {
             var members = new List<ElementId>();
-            DocumentContainer docH = Project(true, document =>
-            {
-                var truss = new Truss { TrussType = new TrussType(), Category = new Category(BuiltInCategory.OST_StructuralTruss), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
-                document.AddElement(truss.TrussType);
-                document.AddElement(truss);
-                foreach (var (a, b) in new[] { (XYZ.Zero, new XYZ(10, 0, 0)), (XYZ.Zero, new XYZ(5, 0, 3)), (new XYZ(5, 0, 3), new XYZ(10, 0, 0)) })
-                {
-                    members.Add(WoodenMember(document, a, b).Id);
-                    truss.AddMember(members.Last(), TrussMemberType.Web);
-                }
-                return truss;
-            });
+            DocumentContainer docH = Project(true, document => WoodenTruss(document, members));
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Truss>(docH, HostType.TrussMember, CncType.WEINMANN_BTLx));
 
             Assert.Equal(Result.Succeeded, result);
-            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
-            Assert.Equal(members.Select(m => m.IntegerValue.ToString()),
-                XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Select(p => (string)p.Attribute("ElementNumber")).OrderBy(n => int.Parse(n)));
+            Assert.Equal(members.Select(m => m.IntegerValue.ToString()), BtlxPartNumbers());
+        }
+
+        [Fact]
+        public void ExportAllTrusses_WritesAFileForEachTrussOfTheModel_NonePicked()
+        {
+            var members = new List<ElementId>();
+            Document document = Project(_projectFolder);
+            WoodenTruss(document, members);
+            WoodenTruss(document, members);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Truss>(new DocumentContainer(Open(document)), HostType.TrussMember, CncType.WEINMANN_BTLx, true));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(members.Select(m => m.IntegerValue.ToString()), BtlxPartNumbers(2));
+        }
+
+        [Fact]
+        public void ExportAllRafters_SaysThereIsNoRafterSystemToExport_AndWritesNothing()
+        {
+            Document document = Project(_projectFolder);
+            Beam(document); // a beam, no rafter system
+            string shown = null; // the text of the message box shown (Mono's keeps it in msgbox_text)
+            var answer = new System.Windows.Forms.Timer { Interval = 50 };
+            answer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList().ForEach(f =>
+            {
+                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+                f.Close();
+            });
+            answer.Start();
+
+            Result result = ExportPicked<WallAndFrames>(new DocumentContainer(Open(document)), HostType.Rafter, CncType.WEINMANN_BTLx, true);
+
+            answer.Stop();
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Equal(Localization.GetString("messageNoRafterSystemsForExport"), shown ?? "none shown");
+            Assert.Empty(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void ExportWallBeams_WritesTheMembersOfTheSelectedWallsFrame()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = FramedWall.Create(document, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            wall.AddParameter(new Parameter("FM SortMark", StorageType.String, "W1"));
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal("W1.btlx", Path.GetFileName(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single()));
+            Assert.Equal(new[] { stud, plate, brace }.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
         }
 
         [Fact]
