@@ -11,8 +11,8 @@ using Autodesk.Revit.UI;
 namespace RevitHost
 {
     /// <summary>
-    /// RevitHost ADDIN.dll APPLICATION-CLASS [COMMAND]
-    /// Starts the add-in's IExternalApplication against the Revit stand-in and prints the ribbon it
+    /// RevitHost [--set CLASS.FIELD=VALUE]... ADDIN.dll APPLICATION-CLASS [COMMAND]
+    /// Sets the add-in's static fields as a build of it would (the CNC Exporter's saw), starts the add-in's IExternalApplication against the Revit stand-in and prints the ribbon it
     /// built; given a command (the class name, or the name or caption of its button), runs its Execute
     /// on a stand-in document of two framing members in a T, both selected and picked.
     /// </summary>
@@ -20,13 +20,27 @@ namespace RevitHost
     {
         public static int Main(string[] args)
         {
+            List<string> settings = new List<string>();
+            while (args.Length > 1 && args[0] == "--set")
+            {
+                settings.Add(args[1]);
+                args = args.Skip(2).ToArray();
+            }
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: RevitHost ADDIN.dll APPLICATION-CLASS [COMMAND]");
+                Console.Error.WriteLine("usage: RevitHost [--set CLASS.FIELD=VALUE]... ADDIN.dll APPLICATION-CLASS [COMMAND]");
                 return 2;
             }
 
             Assembly addIn = Assembly.LoadFrom(Path.GetFullPath(args[0]));
+            foreach (string setting in settings)
+            {
+                string name = setting.Substring(0, setting.IndexOf('='));
+                FieldInfo field = addIn.GetType(name.Substring(0, name.LastIndexOf('.')), true)
+                    .GetField(name.Substring(name.LastIndexOf('.') + 1), BindingFlags.Public | BindingFlags.Static);
+                string value = setting.Substring(name.Length + 1);
+                field.SetValue(null, field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType));
+            }
             Type applicationType = addIn.GetType(args[1], true);
             IExternalApplication application = (IExternalApplication)Activator.CreateInstance(applicationType);
 

@@ -100,10 +100,7 @@ namespace ZenveFen.Geometry.Extensions
 
         private static bool Meet(BoundingBoxXYZ box, BoundingBoxXYZ other)
         {
-            return other != null &&
-                box.Min.X <= other.Max.X + Tolerance && other.Min.X <= box.Max.X + Tolerance &&
-                box.Min.Y <= other.Max.Y + Tolerance && other.Min.Y <= box.Max.Y + Tolerance &&
-                box.Min.Z <= other.Max.Z + Tolerance && other.Min.Z <= box.Max.Z + Tolerance;
+            return other != null && new Outline(box.Min, box.Max).Intersects(new Outline(other.Min, other.Max), Tolerance);
         }
     }
 }

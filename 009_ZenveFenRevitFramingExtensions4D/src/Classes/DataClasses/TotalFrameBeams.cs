@@ -245,10 +245,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 return false;
             }
-            double d = Math.Max(distance, 1e-6);
-            return boxA.Min.X <= boxB.Max.X + d && boxB.Min.X <= boxA.Max.X + d
-                   && boxA.Min.Y <= boxB.Max.Y + d && boxB.Min.Y <= boxA.Max.Y + d
-                   && boxA.Min.Z <= boxB.Max.Z + d && boxB.Min.Z <= boxA.Max.Z + d;
+            return new Outline(boxA.Min, boxA.Max).Intersects(new Outline(boxB.Min, boxB.Max), Math.Max(distance, 1e-6));
         }
 
         /// <summary>

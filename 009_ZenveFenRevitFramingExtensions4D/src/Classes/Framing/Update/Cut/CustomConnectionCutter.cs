@@ -91,9 +91,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
                 return false;
             }
 
-            return a.Min.X <= b.Max.X + tolerance && b.Min.X <= a.Max.X + tolerance
-                   && a.Min.Y <= b.Max.Y + tolerance && b.Min.Y <= a.Max.Y + tolerance
-                   && a.Min.Z <= b.Max.Z + tolerance && b.Min.Z <= a.Max.Z + tolerance;
+            return new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), tolerance);
         }
 
         private static bool IsValid(FamilyInstance beam)

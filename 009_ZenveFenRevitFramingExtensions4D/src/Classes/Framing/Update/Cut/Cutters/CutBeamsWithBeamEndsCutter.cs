@@ -39,9 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut.Cutters
 
         private static bool Meet(BoundingBoxXYZ a, BoundingBoxXYZ b)
         {
-            return a.Min.X <= b.Max.X + MeetTolerance && b.Min.X <= a.Max.X + MeetTolerance
-                   && a.Min.Y <= b.Max.Y + MeetTolerance && b.Min.Y <= a.Max.Y + MeetTolerance
-                   && a.Min.Z <= b.Max.Z + MeetTolerance && b.Min.Z <= a.Max.Z + MeetTolerance;
+            return new Outline(a.Min, a.Max).Intersects(new Outline(b.Min, b.Max), MeetTolerance);
         }
     }
 }
