@@ -172,6 +172,27 @@ namespace ZenveFen.Tests.CncWood
             }
         }
 
+        /// <summary>Runs the job, closing the windows that it shows; and the text of the message box shown (Mono's keeps it in msgbox_text).</summary>
+        private static (Result, string) WithTheMessageShown(Func<Result> job)
+        {
+            string shown = null;
+            var closer = new System.Windows.Forms.Timer { Interval = 50 };
+            closer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList().ForEach(f =>
+            {
+                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f) ?? shown;
+                f.Close();
+            });
+            closer.Start();
+            try
+            {
+                return (job(), shown ?? "none shown");
+            }
+            finally
+            {
+                closer.Stop();
+            }
+        }
+
         [Fact]
         public void ExportBeam_WritesThePickedBeamToTheHundeggerFile_InTheProjectsFolder()
         {
@@ -230,20 +251,33 @@ namespace ZenveFen.Tests.CncWood
         {
             Document document = Project(_projectFolder);
             Beam(document); // a beam, no rafter system
-            string shown = null; // the text of the message box shown (Mono's keeps it in msgbox_text)
-            var answer = new System.Windows.Forms.Timer { Interval = 50 };
-            answer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Visible).ToList().ForEach(f =>
-            {
-                shown = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
-                f.Close();
-            });
-            answer.Start();
 
-            Result result = ExportPicked<WallAndFrames>(new DocumentContainer(Open(document)), HostType.Rafter, CncType.WEINMANN_BTLx, true);
+            (Result result, string shown) = WithTheMessageShown(() => ExportPicked<WallAndFrames>(new DocumentContainer(Open(document)), HostType.Rafter, CncType.WEINMANN_BTLx, true));
 
-            answer.Stop();
             Assert.Equal(Result.Cancelled, result);
-            Assert.Equal(Localization.GetString("messageNoRafterSystemsForExport"), shown ?? "none shown");
+            Assert.Equal(Localization.GetString("messageNoRafterSystemsForExport"), shown);
+            Assert.Empty(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories));
+        }
+
+        [Fact]
+        public void ExportAllWalls_InAModelWithoutWalls_SaysThereAreNoFramesToExport()
+        {
+            Document document = Project(_projectFolder);
+            Beam(document);
+            CoreSawType = CncType.WEINMANN_BTLx;
+            Type core = typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core");
+            object export = Activator.CreateInstance(core, true);
+            core.GetField("action").SetValue(export, "cExportAllWalls");
+            core.GetField("uiApp").SetValue(export, Open(document));
+
+            (Result result, string shown) = WithTheMessageShown(() =>
+            {
+                core.GetMethod("StartProtected").Invoke(export, null);
+                return (Result)core.GetField("Result").GetValue(export);
+            });
+
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Equal(Localization.GetString("messageNoFramesForExport"), shown);
             Assert.Empty(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories));
         }
 
