@@ -1,7 +1,8 @@
 namespace ZenveFen.Revit.WPFStyles.Base
 {
     /// <summary>
-    /// How a dialog's view model ended: the button that closed it, or the choice made in it.
+    /// How a dialog's view model ended: the button that closed it, or the choice made in it. A dialog
+    /// closed without OK is one result, under each name its callers read it by.
     /// </summary>
     public enum ViewModelResult
     {
@@ -10,9 +11,9 @@ namespace ZenveFen.Revit.WPFStyles.Base
         OK,
         Windows_Ok,
         Cancel,
-        Closed,
-        Exit,
-        DialogFalse,
+        Closed = Cancel,
+        Exit = Cancel,
+        DialogFalse = Cancel,
         SelectConfigByParameter,
         ConfigurationByParameter,
         Config_For_Elements,
