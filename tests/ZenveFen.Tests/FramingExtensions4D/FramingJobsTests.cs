@@ -5,6 +5,7 @@ using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Calculation;
 using ZenveFen.Tests.SortAndCope;
 
@@ -98,6 +99,22 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Null(doc.GetElement(brace.Id));
             Assert.Same(stud, doc.GetElement(stud.Id));
             Assert.Same(plate, doc.GetElement(plate.Id));
+        }
+
+        [Fact]
+        public void CheckIfResultCanceled_ACancelledJobCountsAsDone_OnlyAfterTheMessageThatTypeCreationIsDisabled()
+        {
+            try
+            {
+                Assert.Equal(Result.Cancelled, MultiHostMiscServices.CheckIfResultCanceled(Result.Cancelled));
+                FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation = true;
+                Assert.Equal(Result.Succeeded, MultiHostMiscServices.CheckIfResultCanceled(Result.Cancelled));
+                Assert.Equal(Result.Failed, MultiHostMiscServices.CheckIfResultCanceled(Result.Failed));
+            }
+            finally
+            {
+                FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation = false;
+            }
         }
     }
 }
