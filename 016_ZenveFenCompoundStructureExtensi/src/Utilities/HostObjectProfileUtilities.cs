@@ -18,13 +18,36 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         /// <summary>
         /// The layers of the host's type, from the exterior side inwards. For a wall each layer gets
         /// its centre line: the wall's location line moved towards the exterior or interior to the
-        /// middle of the layer.
+        /// middle of the layer; for a floor or roof, its middle line moved so from its top.
         /// </summary>
         public static List<CompoundStructureLayerInfo> GetAllLayers(this HostObject host)
         {
             Curve locationCurve = (host?.Location as LocationCurve)?.Curve;
             XYZ exterior = (host as Wall)?.Orientation;
+            if (host is CeilingAndFloor || host is RoofBase)
+                locationCurve = GetMiddleLine(host, out exterior);
             return GetLayers(host.GetHostObjectType(), locationCurve, exterior);
+        }
+
+        /// <summary>
+        /// A floor's or roof's line as a wall's location line is: along the bottom edge of its largest
+        /// top face, from left to right (across the slope, the frame's left to right), halfway through
+        /// the host's thickness; its exterior is the top face's normal. Null without a top face.
+        /// </summary>
+        private static Curve GetMiddleLine(HostObject host, out XYZ exterior)
+        {
+            exterior = null;
+            PlanarFace top = HostObjectUtils.GetTopFaces(host).Select(r => host.GetGeometryObjectFromReference(r)).OfType<PlanarFace>()
+                .OrderByDescending(f => f.Area).FirstOrDefault();
+            if (top == null) return null;
+            exterior = top.FaceNormal;
+            XYZ bottomToTop = host.GetHostObjectBottomToTopVector();
+            XYZ leftToRight = bottomToTop.CrossProduct(exterior).Normalize();
+            List<XYZ> corners = top.GetEdgesAsCurveLoops().SelectMany(l => l).Select(c => c.GetEndPoint(0)).ToList();
+            double left = corners.Min(p => p.DotProduct(leftToRight)), bottom = corners.Min(p => p.DotProduct(bottomToTop));
+            XYZ start = corners[0] + leftToRight * (left - corners[0].DotProduct(leftToRight)) + bottomToTop * (bottom - corners[0].DotProduct(bottomToTop))
+                - exterior * (host.GetThickness() / 2);
+            return Line.CreateBound(start, start + leftToRight * (corners.Max(p => p.DotProduct(leftToRight)) - left));
         }
 
         /// <summary>The layers of the type, from the exterior side inwards, without centre lines.</summary>

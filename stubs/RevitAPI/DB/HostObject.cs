@@ -22,5 +22,19 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public ICollection<ElementId> GetGeneratingElementIds(GeometryObject geometryObject) =>
             geometryObject == null ? new List<ElementId>() : new List<ElementId> { Id };
+
+        /// <summary>
+        /// Stand-in: the solid of a floor or roof: its top's loops swept down, square to their plane,
+        /// by its type's thickness; none without layers.
+        /// </summary>
+        protected GeometryElement Slab(IList<CurveLoop> top)
+        {
+            double thickness = (Document?.GetElement(GetTypeId()) as HostObjAttributes)?.GetCompoundStructure()?.GetWidth() ?? 0;
+            if (thickness <= 0) return new GeometryElement(new GeometryObject[0]);
+            List<XYZ> points = top[0].SelectMany(c => c.Tessellate()).ToList();
+            XYZ up = points.Select(p => (points[1] - points[0]).CrossProduct(p - points[0])).First(n => n.GetLength() > 1e-9).Normalize();
+            if (up.Z < 0) up = up.Negate();
+            return new GeometryElement(new GeometryObject[] { GeometryCreationUtilities.CreateExtrusionGeometry(top, up.Negate(), thickness) });
+        }
     }
 }

@@ -26,5 +26,14 @@ namespace Autodesk.Revit.DB
                 .Select(f => f.Reference ?? new Reference(hostObject.Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, f))
                 .ToList();
         }
+
+        /// <summary>References to the faces of a floor's or roof's geometry that face upwards.</summary>
+        public static IList<Reference> GetTopFaces(HostObject hostObject) =>
+            hostObject.get_Geometry(new Options { ComputeReferences = true })
+                .OfType<Solid>()
+                .SelectMany(s => s.Faces.Cast<Face>())
+                .Where(f => f.ComputeNormal(new UV(0.5, 0.5)).Z > 1e-9)
+                .Select(f => f.Reference ?? new Reference(hostObject.Id, ElementReferenceType.REFERENCE_TYPE_SURFACE, f))
+                .ToList();
     }
 }

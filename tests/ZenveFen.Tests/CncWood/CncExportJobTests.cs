@@ -22,6 +22,7 @@ using ZenveFen.CncWood.Service.Frame.CncFrameCreator;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.CncWood.Utils;
+using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
@@ -106,6 +107,33 @@ namespace ZenveFen.Tests.CncWood
                 truss.AddMember(members.Last(), TrussMemberType.Web);
             }
             return truss;
+        }
+
+        /// <summary>
+        /// A flat floor or roof, 10 x 8 ft of one 0.5 ft structure layer below its top (from the origin), its wooden
+        /// members framed as FramedWall frames its wall, the wall's plane laid halfway through it (the stand-in's
+        /// members can't be turned about their axis, as a sloping roof's plates would be).
+        /// </summary>
+        private static HostObject FramedFloorOrRoof(Document document, bool roof, out FamilyInstance[] members)
+        {
+            HostObjAttributes type = roof ? new RoofType() : (HostObjAttributes)new FloorType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
+            document.AddElement(type);
+            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
+            XYZ[] corners = { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 8, 0), new XYZ(0, 8, 0) };
+            var top = new List<CurveLoop> { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList()) };
+            HostObject host = roof ? new RoofBase { Profile = top, Category = new Category(BuiltInCategory.OST_Roofs) } : (HostObject)new Floor { Profile = top, Category = new Category(BuiltInCategory.OST_Floors) };
+            host.ChangeTypeId(type.Id);
+            document.AddElement(host);
+            host.AddParameter(new Parameter("FM SortMark", StorageType.String, "H1"));
+            Transform toHost = Transform.Identity;
+            toHost.BasisY = XYZ.BasisZ;
+            toHost.BasisZ = XYZ.BasisY;
+            toHost.Origin = new XYZ(0, 0, -0.25);
+            FramedWall.Frame(document, host, HostObjectProfileUtilities.GetAllLayers(host)[0], toHost, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members) member.StructuralMaterialType = StructuralMaterialType.Wood;
+            return host;
         }
 
         /// <summary>The ElementNumber of each part of the BTLx files written (as many as files), in order.</summary>
@@ -295,6 +323,20 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal("W1.btlx", Path.GetFileName(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single()));
             Assert.Equal(new[] { stud, plate, brace }.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
+        }
+
+        [Theory]
+        [InlineData(HostType.FloorHost)]
+        [InlineData(HostType.RoofHost)]
+        public void ExportFloorAndRoofBeams_WriteTheMembersOfTheSelectedHostsFrame(HostType hostType)
+        {
+            Document document = Project(_projectFolder);
+            HostObject host = FramedFloorOrRoof(document, hostType == HostType.RoofHost, out FamilyInstance[] members);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, host)), hostType, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(members.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
         }
 
         [Fact]

@@ -34,32 +34,42 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = layers.Sum(l => l.Width), Height = 8 };
             wall.ChangeTypeId(type.Id);
             doc.AddElement(wall);
+            Frame(doc, wall, Layer(wall), Transform.Identity, out stud, out plate, out brace);
+            return wall;
+        }
+
+        /// <summary>
+        /// Keeps on the host, for the layer, the frame that Create keeps on its wall, the members and
+        /// segments placed by the transform from the wall's plane (x along it, z upwards).
+        /// </summary>
+        public static void Frame(Document doc, HostObject host, CompoundStructureLayerInfo layer, Transform toHost, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace)
+        {
+            XYZ At(XYZ point) => toHost.OfPoint(point);
             FamilySymbol timber = StandInFraming.FramingType(doc, 45, 145);
-            stud = StandInFraming.Member(doc, timber, new XYZ(2, 0, 0), new XYZ(2, 0, 8));
-            plate = StandInFraming.Member(doc, timber, XYZ.Zero, new XYZ(10, 0, 0));
-            brace = StandInFraming.Member(doc, timber, XYZ.Zero, new XYZ(4, 0, 8));
-            var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { WallUID = wall.UniqueId }, SideSegments = null, FrameOpenings = null, TJoinsManger = null };
+            stud = StandInFraming.Member(doc, timber, At(new XYZ(2, 0, 0)), At(new XYZ(2, 0, 8)));
+            plate = StandInFraming.Member(doc, timber, At(XYZ.Zero), At(new XYZ(10, 0, 0)));
+            brace = StandInFraming.Member(doc, timber, At(XYZ.Zero), At(new XYZ(4, 0, 8)));
+            var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { WallUID = host.UniqueId }, SideSegments = null, FrameOpenings = null, TJoinsManger = null };
             var studs = new VerticalFrameSegmentGroup(FrameSide.Left);
-            studs.Segments.Add(new VerticalFrameSegment(Line.CreateBound(new XYZ(2, 0, 0), new XYZ(2, 0, 8))));
+            studs.Segments.Add(new VerticalFrameSegment(Line.CreateBound(At(new XYZ(2, 0, 0)), At(new XYZ(2, 0, 8)))));
             studs.Segments[0].ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(stud));
             frame.VerticalSegmentGroups.Add(studs);
-            var bottom = new BottomProfileSegment(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0)), 0, FrameSide.Left);
+            var bottom = new BottomProfileSegment(Line.CreateBound(At(XYZ.Zero), At(new XYZ(10, 0, 0))), 0, FrameSide.Left);
             bottom.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(plate));
             frame.BottomLeftProfileSegmentGroup.Segments.Add(bottom);
-            var diagonal = new DiagonalFrameSegment(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 8)), 0, FrameSide.Left, BraceAddPossiton.ToExternalSide, false, null);
+            var diagonal = new DiagonalFrameSegment(Line.CreateBound(At(XYZ.Zero), At(new XYZ(4, 0, 8))), 0, FrameSide.Left, BraceAddPossiton.ToExternalSide, false, null);
             diagonal.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(brace));
             frame.BracingManager = new BracingManager();
             frame.BracingManager.Braces.Add(diagonal);
             using (var t = new Transaction(doc, "frame"))
             {
                 t.Start();
-                StudInfo.PersistOn(stud, wall.UniqueId);
-                StudInfo.PersistOn(plate, wall.UniqueId);
-                StudInfo.PersistOn(brace, wall.UniqueId);
-                frame.PersistOn(new FramingHost(wall), Layer(wall));
+                StudInfo.PersistOn(stud, host.UniqueId);
+                StudInfo.PersistOn(plate, host.UniqueId);
+                StudInfo.PersistOn(brace, host.UniqueId);
+                frame.PersistOn(new FramingHost(host), layer);
                 t.Commit();
             }
-            return wall;
         }
 
         /// <summary>The wall's layer that the frame is kept for.</summary>
