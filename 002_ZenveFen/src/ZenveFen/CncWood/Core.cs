@@ -536,7 +536,7 @@ namespace ZenveFen.CncWood
                     var cncFrameFactoryForExport = CncFrameUtils.CreateFrameFactory<T>(docH,
                         hostType, analyzerConfig);
                     var hostFrameAnalyzer = CncFrameUtils.CreateHostFrameAnalyzer(SawType, docH,
-                        hostType, analyzerConfig, true);
+                        hostType, analyzerConfig);
                     // The analyzer receives the same configuration object as the factory and the
                     // exporter, so all three see one set of settings.
                     hostFrameAnalyzer.FrameAnalyzerConfig = analyzerConfig;
