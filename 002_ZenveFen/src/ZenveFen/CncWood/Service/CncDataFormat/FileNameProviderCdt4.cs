@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 namespace ZenveFen.CncWood.Service.CncDataFormat
 {
     /// <summary>
-    /// Names Claus RG 1000 (CDT 4) files as FileNameProviderWup names wup files, with the extension ".cdt".
+    /// Names Randek CDT 4 files as FileNameProviderWup names wup files, with the extension ".cdt".
     /// </summary>
     public class FileNameProviderCdt4 : FileNameProviderWup
     {

@@ -4,7 +4,7 @@ using Autodesk.Revit.DB;
 namespace ZenveFen.CncWood.Service.CncDataFormat
 {
     /// <summary>
-    /// Names Hundegger and Prodima files as FileNameProviderWup names wup files, with the extension ".bvn".
+    /// Names Hundegger BVX (and BVX2 paneling) files as FileNameProviderWup names wup files, with the extension ".bvn".
     /// </summary>
     public class FileNameProviderHundeger : FileNameProviderWup
     {
