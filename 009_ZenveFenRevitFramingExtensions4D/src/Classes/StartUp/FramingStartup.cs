@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -71,7 +70,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
         /// <summary>
         /// One panel for the tool on the product's tab, and on it one pull-down for each group of
         /// commands (the last part of their namespace), a button for each command in the order of
-        /// its declaration.
+        /// CommandTypes.
         /// </summary>
         private void CreateMenu(UIControlledApplication application)
         {
