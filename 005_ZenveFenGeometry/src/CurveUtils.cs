@@ -661,13 +661,7 @@ namespace ZenveFen.Geometry
         /// </summary>
         public static List<XYZ> GetCurvePoints(this Curve curve, bool tessellate = false, bool includeMiddlePoint = false)
         {
-            if (tessellate)
-            {
-                return curve.Tessellate().ToList();
-            }
-            return includeMiddlePoint
-                ? new List<XYZ> { curve.GetEndPoint(0), curve.Evaluate(0.5, true), curve.GetEndPoint(1) }
-                : new List<XYZ> { curve.GetEndPoint(0), curve.GetEndPoint(1) };
+            return new[] { curve }.GetPointsOfCurves(withMiddlePoints: includeMiddlePoint, tessellate: tessellate);
         }
 
         /// <summary>
