@@ -107,7 +107,7 @@ namespace ZenveFen.Geometry
             {
                 return null;
             }
-            return points.Aggregate(XYZ.Zero, (sum, p) => sum + p) / points.Count;
+            return GetMeanPoint(points);
         }
 
         /// <summary>The points, each once: a point equal to one before it is left out.</summary>
