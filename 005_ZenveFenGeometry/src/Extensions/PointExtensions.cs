@@ -1,4 +1,3 @@
-using System;
 using Autodesk.Revit.DB;
 
 namespace ZenveFen.Geometry.Extensions
@@ -117,12 +116,7 @@ namespace ZenveFen.Geometry.Extensions
         /// </summary>
         public static XYZ GetOnPlane(this XYZ point, Plane plane, XYZ direction)
         {
-            double along = direction.DotProduct(plane.Normal);
-            if (Math.Abs(along) < 1e-9)
-            {
-                return point.GetOnPlane(plane);
-            }
-            return point + direction * (plane.Normal.DotProduct(plane.Origin - point) / along);
+            return IntersectionUtils.LinePlaneIntersection(plane, Line.CreateUnbound(point, direction)) ?? point.GetOnPlane(plane);
         }
     }
 }
