@@ -24,7 +24,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
             var free = new List<Curve>();
             foreach (var curve in curves.Where(c => c != null))
             {
-                var c = projectOnPlane ? OnPlane(curve, plane) : curve;
+                var c = projectOnPlane ? ProjectionUtils.CurveProjectionOnPlane(curve, plane) : curve;
                 if (c == null)
                 {
                     continue;
@@ -107,19 +107,6 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                     : loop[i]);
             }
             return result;
-        }
-
-        private static Curve OnPlane(Curve curve, Plane plane)
-        {
-            XYZ normal = plane.Normal.Normalize();
-            XYZ Project(XYZ p) => p - normal * normal.DotProduct(p - plane.Origin);
-            if (curve is Line)
-            {
-                XYZ a = Project(curve.GetEndPoint(0)), b = Project(curve.GetEndPoint(1));
-                return a.DistanceTo(b) > Tolerance ? Line.CreateBound(a, b) : null;
-            }
-            XYZ start = curve.GetEndPoint(0);
-            return curve.CreateTransformed(Transform.CreateTranslation(Project(start) - start));
         }
 
         private static double Extent(List<Curve> loop, XYZ direction)
