@@ -320,23 +320,7 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         /// </summary>
         public bool LineIntersectsSidePlaneInBoundsOfPerpendicularPlanes(Document doc, Line line, double tolerance)
         {
-            XYZ start = line.GetEndPoint(0);
-            XYZ end = line.GetEndPoint(1);
-            foreach (Plane plane in SidePlanes)
-            {
-                double atStart = (start - plane.Origin).DotProduct(plane.Normal);
-                double atEnd = (end - plane.Origin).DotProduct(plane.Normal);
-                if (atStart * atEnd > 0 || System.Math.Abs(atStart - atEnd) < 1e-9)
-                {
-                    continue;
-                }
-                XYZ crossing = start + (end - start) * (atStart / (atStart - atEnd));
-                if (IsPointInside(crossing, true, tolerance))
-                {
-                    return true;
-                }
-            }
-            return false;
+            return SidePlanes.Select(plane => line.CurvePlaneIntersection(plane)).Any(crossing => crossing != null && IsPointInside(crossing, true, tolerance));
         }
     }
 }
