@@ -197,7 +197,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
 
         private static bool IsOn(Curve curve, Plane plane) =>
             plane != null && new[] { curve.GetEndPoint(0), curve.GetEndPoint(1), curve.Evaluate(0.5, true) }
-                .All(p => System.Math.Abs(PointUtils.GetDistanceToPlaneWithSign(plane, p)) < Tolerance);
+                .All(p => p.IsPointOnPlane(plane, Tolerance));
 
         private static ContourAnalyzerByVectors Create(Document doc, Plane plane, List<FaceInfo> faces, XYZ leftToRight, XYZ bottomToTop)
         {
