@@ -11,7 +11,6 @@ namespace ZenveFen.Geometry
     public static class ProjectionUtils
     {
         private const double Tolerance = 1e-6;
-        private const double ShortCurveTolerance = 1.0 / 256.0;
 
         /// <summary>
         /// The foot of the perpendicular from the point to the plane.
@@ -75,7 +74,7 @@ namespace ZenveFen.Geometry
                 startParameter = Math.Max(line.GetEndParameter(0), Math.Min(line.GetEndParameter(1), startParameter));
                 endParameter = Math.Max(line.GetEndParameter(0), Math.Min(line.GetEndParameter(1), endParameter));
             }
-            if (Math.Abs(endParameter - startParameter) < ShortCurveTolerance)
+            if (Math.Abs(endParameter - startParameter) < LineUtils.ShortCurveTolerance)
                 return null;
             return Line.CreateBound(line.Origin + line.Direction * startParameter, line.Origin + line.Direction * endParameter);
         }
@@ -87,7 +86,7 @@ namespace ZenveFen.Geometry
         {
             var start = PointProjectionOnPlane(plane, line.GetEndPoint(0));
             var end = PointProjectionOnPlane(plane, line.GetEndPoint(1));
-            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+            return start.DistanceTo(end) < LineUtils.ShortCurveTolerance ? null : Line.CreateBound(start, end);
         }
 
         /// <summary>
@@ -105,7 +104,7 @@ namespace ZenveFen.Geometry
             XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1);
             start = start + direction * ((plane.Origin - start).DotProduct(plane.Normal) / across);
             end = end + direction * ((plane.Origin - end).DotProduct(plane.Normal) / across);
-            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+            return start.DistanceTo(end) < LineUtils.ShortCurveTolerance ? null : Line.CreateBound(start, end);
         }
 
         /// <summary>
@@ -121,7 +120,7 @@ namespace ZenveFen.Geometry
             }
             var start = PointProjectionOnPlane(plane, curve.GetEndPoint(0));
             var end = PointProjectionOnPlane(plane, curve.GetEndPoint(1));
-            return start.DistanceTo(end) < ShortCurveTolerance ? null : Line.CreateBound(start, end);
+            return start.DistanceTo(end) < LineUtils.ShortCurveTolerance ? null : Line.CreateBound(start, end);
         }
 
         public static List<Curve> CurvesProjectionOnPlane(Plane plane, List<Curve> curves)
