@@ -65,16 +65,8 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 return null;
             }
             var outer = loops.OrderByDescending(l => Extent(l, pv.Right) * Extent(l, pv.Top)).First();
-            var points = outer.SelectMany(c => c.Tessellate()).ToList();
-            Plane Bound(XYZ direction) =>
-                Plane.CreateByNormalAndOrigin(direction, points.OrderByDescending(p => p.DotProduct(direction)).First());
-            var bp = new BoundingPlanes(Bound(pv.Left), Bound(pv.Right), Bound(pv.Top), Bound(pv.Bottom),
-                Plane.CreateByNormalAndOrigin(pv.Front, plane.Origin), Plane.CreateByNormalAndOrigin(pv.Back, plane.Origin));
-            List<XYZ> corners = bp.GetCornerPointsOfPlanesIntersectingPlane(bp.Front);
-            bp.BLP = corners[0];
-            bp.TLP = corners[1];
-            bp.TRP = corners[2];
-            bp.BRP = corners[3];
+            var bp = BoundingPlanes.Create(outer.SelectMany(c => c.Tessellate()).Select(p => ProjectionUtils.PointProjectionOnPlane(plane, p)).ToList(),
+                FrameVectorBase.Create(pv.Front, pv.Right, pv.Top));
             return new ProfileByVectors
             {
                 P = plane,
