@@ -62,7 +62,7 @@ namespace ZenveFen.Geometry.Extensions
         public static bool AreEqual(this List<Curve> loop, List<Curve> other)
         {
             return loop != null && other != null && loop.Count == other.Count
-                && loop.All(c => other.Any(o => c.AreEqual(o, true))) && other.All(o => loop.Any(c => o.AreEqual(c, true)));
+                && loop.All(c => c.IsCurvesEqualAnyDirection(other)) && other.All(o => o.IsCurvesEqualAnyDirection(loop));
         }
 
         public static Curve ProjectionOnPlane(this Curve curve, Plane plane)
