@@ -37,14 +37,10 @@ using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
 namespace ZenveFen.Tests.CncWood
 {
-    /// <summary>
-    /// The CNC export jobs as Core runs them once the licence is granted and the export configuration
-    /// is chosen (the choosing dialog is WPF, and so is the configuration's export folder setting: the
-    /// files go to the project's folder), on a stand-in project, reading the written file back.
-    /// </summary>
-    public class CncExportJobTests : AppDataTestBase, IDisposable
+    /// <summary>An export into a project folder of the test's own; the saw (Core.SawType) and the frame host type are put back as they were found.</summary>
+    public abstract class CncExportTestBase : AppDataTestBase, IDisposable
     {
-        private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
+        protected readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
         private readonly FrameHostType _hostTypeBefore = GLOBAL_STATE.FRAME_HOST_TYPE;
 
@@ -61,6 +57,15 @@ namespace ZenveFen.Tests.CncWood
             if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
             base.Dispose();
         }
+    }
+
+    /// <summary>
+    /// The CNC export jobs as Core runs them once the licence is granted and the export configuration
+    /// is chosen (the choosing dialog is WPF, and so is the configuration's export folder setting: the
+    /// files go to the project's folder), on a stand-in project, reading the written file back.
+    /// </summary>
+    public class CncExportJobTests : CncExportTestBase
+    {
 
         /// <summary>A project with its name and number, saved in the folder (never saved without one).</summary>
         internal static Document Project(string folder)

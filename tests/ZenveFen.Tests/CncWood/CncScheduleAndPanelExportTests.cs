@@ -31,20 +31,8 @@ namespace ZenveFen.Tests.CncWood
     /// machine) once the licence is granted and the configuration chosen, on a stand-in project,
     /// reading the written file back.
     /// </summary>
-    public class CncScheduleAndPanelExportTests : AppDataTestBase, IDisposable
+    public class CncScheduleAndPanelExportTests : CncExportTestBase
     {
-        private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncSchedule_" + Guid.NewGuid().ToString("N"));
-        private readonly object _sawBefore = CoreSawType;
-        private readonly FrameHostType _hostTypeBefore = GLOBAL_STATE.FRAME_HOST_TYPE;
-
-        public new void Dispose()
-        {
-            CoreSawType = _sawBefore;
-            GLOBAL_STATE.FRAME_HOST_TYPE = _hostTypeBefore;
-            if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
-            base.Dispose();
-        }
-
         /// <summary>
         /// The project with a wall (10 ft long, 8 ft high, of one 0.5 ft structure layer, configured as the
         /// tool's defaults give) made into a part sort-marked P1.

@@ -29,11 +29,31 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// </summary>
     public class FramingDataJobsTests : AppDataTestBase
     {
-        /// <summary>A library folder of this test only, under its AppData folder.</summary>
-        private string Library()
+        /// <summary>
+        /// FramedWall's members (stud, plate, brace) of the wall marked mark, with the sort mark parameters and the length
+        /// parameter (of the value that length gives).
+        /// </summary>
+        internal static FamilyInstance[] MarkableMembers(Document doc, string mark, string lengthParameter, Func<FamilyInstance, double> length)
         {
-            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), Product, "Library");
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
+            var members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members)
+            {
+                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
+                member.AddParameter(new Parameter(lengthParameter, StorageType.Double, length(member)));
+                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
+            }
+            return members;
+        }
+
+        /// <summary>A library folder of the test only, under its AppData folder, holding the sort mark configuration file: F and two digits, by the length parameter.</summary>
+        internal static string SortMarkLibrary(string product, string configFile, string lengthParameter)
+        {
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), product, "Library");
             Directory.CreateDirectory(folder);
+            var byLength = new List<SMParameter> { new SMParameter(lengthParameter) };
+            Serializer.SerializeXml(new SMConfig { Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength }, Path.Combine(folder, configFile));
             return folder;
         }
 
@@ -41,19 +61,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void MarkAllFramesByNumberingSetup_TheDefaultSetupGivesTheFrameMembersTheWallsMark_AndNumbersThem()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
-            var members = new[] { stud, plate, brace };
-            foreach (FamilyInstance member in members)
-            {
-                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
-                member.AddParameter(new Parameter("Framing Member Cut Length", StorageType.Double, 0.0));
-                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
-            }
-            var byLength = new List<SMParameter> { new SMParameter("Framing Member Cut Length") };
-            string library = Library();
-            Serializer.SerializeXml(new SMConfig { Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength },
-                Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark.xml"));
+            FamilyInstance[] members = MarkableMembers(doc, "W1", "Framing Member Cut Length", m => 0.0);
+            string library = SortMarkLibrary(Product, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark.xml", "Framing Member Cut Length");
 
             Result result = FramingElementJobsTests.InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, library).SortMark("Mark"));
 

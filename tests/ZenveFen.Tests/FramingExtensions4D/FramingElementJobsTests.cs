@@ -17,8 +17,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Peristance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
-using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
-using ZenveFen.Utilities.AppDomainUtils;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
@@ -379,23 +377,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void SortMarkFramingAndPart_GivesTheFramesMembersTheirHostsMark_AndNumbersThemByTheLibrarysConfiguration()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W7"));
-            var members = new[] { stud, plate, brace };
-            foreach (FamilyInstance member in members)
-            {
-                member.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, ""));
-                member.AddParameter(new Parameter("FM SortMark", StorageType.String, ""));
-                member.AddParameter(new Parameter("Cut Length", StorageType.Double, ((LocationCurve)member.Location).Curve.Length));
-            }
-            string library = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fj-sortmark-library");
-            System.IO.Directory.CreateDirectory(library);
-            ApplicationData.SerializeXmlWithPath(new SMConfig
-            {
-                Prefix = "F", Digits = 2,
-                CompareParameters = new List<SMParameter> { new SMParameter("Cut Length") },
-                SortParameters = new List<SMParameter> { new SMParameter("Cut Length") },
-            }, System.IO.Path.Combine(library, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark-ByID.xml"));
+            FamilyInstance[] members = FramingDataJobsTests.MarkableMembers(doc, "W7", "Cut Length", m => ((LocationCurve)m.Location).Curve.Length);
+            string library = FramingDataJobsTests.SortMarkLibrary(Product, "PelreLia.Revit.BID.SortMark.Config.SMConfig-Structural Framing-FM SortMark-ByID.xml", "Cut Length");
 
             Result result = InTransaction(doc, () => FramingSortMarkUtils.SortMarkFramingAndPart(doc, library, FramingSortMarkUtils.FrameSortType.ById, false, "Sort", ValidFrameHostTypes.GetValidFrameHostTypes()));
 
