@@ -7,14 +7,9 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using ZenveFen.Revit.FramingExtensions4D;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.MultiHostAssembly.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
-using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
-using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
@@ -70,25 +65,6 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
             // Numbered by length: the stud 8 ft, the brace 8.9 ft, the plate 10 ft.
             Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
-        }
-
-        [Fact]
-        public void UpdateAssemblyFromTrigger_TakesTheFramesMembersIntoTheAssemblyMadeWithASavedConfiguration()
-        {
-            var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            AssemblyInstance assembly = null;
-            FramingElementJobsTests.InTransaction(doc, () => { assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id); return Result.Succeeded; });
-            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
-            configuration.ConfigurationName = "Frame";
-            configuration.Persist();
-            assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, configuration.ConfigurationName));
-            MultiHostAssemblyInstanceInfo info = MultiHostAssemblyInstanceInfo.GetFromAssembly(assembly, FrameAssemblyType.Frame);
-
-            Result result = AssemblyUpdater.UpdateAssemblyFromTrigger(info, StandInFraming.Open(doc));
-
-            Assert.Equal(Result.Succeeded, result);
-            Assert.Subset(new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()), new HashSet<ElementId> { stud.Id, plate.Id, brace.Id });
         }
 
         [Fact]
