@@ -47,7 +47,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
         }
 
-        private static Wall PlainWall(Document doc, string mark)
+        internal static Wall PlainWall(Document doc, string mark)
         {
             var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));

@@ -14,18 +14,11 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// </summary>
     public class FramingJobMistakesTests
     {
-        private static Wall PlainWall(Document doc)
-        {
-            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
-            doc.AddElement(wall);
-            return wall;
-        }
-
         [Fact]
         public void DeleteTopBottomPlateSplits_OnAHostThatIsNotFramed_ChangesNothing()
         {
             var doc = new Document();
-            Wall wall = PlainWall(doc);
+            Wall wall = FramingElementJobsTests.PlainWall(doc, "W1");
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
             Result result = TopBottomPlateSplitManager.PromtToDeleteSplits(uiApp.ActiveUIDocument);
@@ -39,7 +32,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void FindWithSameProfile_WithNothingSelected_SelectsNothing()
         {
             var doc = new Document();
-            PlainWall(doc);
+            FramingElementJobsTests.PlainWall(doc, "W1");
             UIApplication uiApp = StandInFraming.Open(doc);
 
             Result result = FrameHostSameProfileFinder.FindWithSameProfile(uiApp.ActiveUIDocument);
