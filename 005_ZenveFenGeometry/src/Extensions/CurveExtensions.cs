@@ -104,10 +104,10 @@ namespace ZenveFen.Geometry.Extensions
             DrawUtils.DrawCurve(doc, curve);
         }
 
-        /// <summary>Draws each of the curves into the document, as DrawCurve does.</summary>
+        /// <summary>Draws each of the curves into the document, as DrawUtils.DrawCurveArray does.</summary>
         public static void DrawProfile(this List<Curve> curves, Document doc)
         {
-            curves?.ForEach(c => c?.DrawCurve(doc));
+            DrawUtils.DrawCurveArray(doc, curves);
         }
 
         /// <summary>
