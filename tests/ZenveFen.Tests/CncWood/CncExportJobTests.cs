@@ -241,19 +241,6 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
-        public void ExportBeam_ToBtlx_WritesThePickedBeamAsAPart()
-        {
-            DocumentContainer docH = Project(true, Beam);
-
-            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.WEINMANN_BTLx));
-
-            Assert.Equal(Result.Succeeded, result);
-            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
-            XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
-            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
-        }
-
-        [Fact]
         public void ExportTrussBeams_WritesEachMemberOfThePickedTruss()
         {
             var members = new List<ElementId>();
@@ -359,6 +346,7 @@ namespace ZenveFen.Tests.CncWood
             string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
             XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
             Assert.Equal(beam.Id.IntegerValue.ToString(), (string)part.Attribute("ElementNumber"));
+            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
         }
 
         [Fact]
