@@ -23,34 +23,26 @@ using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
-    public class EasyFrameFileTests : AppDataTestBase
+    public class EasyFrameFileTests : CncExportTestBase
     {
-        /// <summary>The wall exported as the frame exporter joins the steps for the saw, into the folder of the project's file.</summary>
+        /// <summary>The wall exported as the frame exporter joins the steps for the saw, into the folder of the project's file (the test's base puts the saw back).</summary>
         internal static void ExportWall(Document doc, Wall wall, CncType saw)
         {
             var docH = new DocumentContainer(StandInFraming.Open(doc));
             // The saw of the session (Core.SawType, internal) chooses the parsed host and the file naming.
-            object before = CncExportJobTests.CoreSawType;
-            CncExportJobTests.CoreSawType = saw;
-            try
-            {
-                var config = new FrameAnalyzerConfiguration(docH);
-                var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
-                    FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
-                    .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
-                var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(saw, docH, HostType.WALL, config, false);
-                analyzer.FrameAnalyzerConfig = config;
-                analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
-                analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, saw, HostType.WALL, config);
-                var format = CncFormatUtils.CreateMachineCncDataFormat(saw, HostType.WALL, docH, false);
+            CoreSawType = saw;
+            var config = new FrameAnalyzerConfiguration(docH);
+            var frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
+                FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory())
+                .CreateCncFrameStructure(docH, new List<WallAndFramesWithConfig> { new WallAndFramesWithConfig(new WallAndFrames(wall), config) });
+            var analyzer = CncFrameUtils.CreateHostFrameAnalyzer(saw, docH, HostType.WALL, config, false);
+            analyzer.FrameAnalyzerConfig = config;
+            analyzer.RotationCalculatorProvider = new RotationCalculatorFactory().Construct();
+            analyzer.HostBoundingPlanesProvider = CncFrameUtils.CreateHostBoundingPlanesProvider(docH, saw, HostType.WALL, config);
+            var format = CncFormatUtils.CreateMachineCncDataFormat(saw, HostType.WALL, docH, false);
 
-                Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
-                Assert.True(format.PersistData());
-            }
-            finally
-            {
-                CncExportJobTests.CoreSawType = before;
-            }
+            Assert.True(format.FormatDataForPersistance(analyzer.Analyze(frames)));
+            Assert.True(format.PersistData());
         }
 
         // The framed wall (a stud, a bottom plate and a brace) exported as the frame exporter joins the steps
@@ -58,8 +50,7 @@ namespace ZenveFen.Tests.CncWood
         [Fact]
         public void WallFrameIsWrittenAsABatchWithOnePartPerMember()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "EasyFrameFileTests");
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            string folder = _projectFolder;
             var doc = new Document("Frames", Path.Combine(folder, "Frames.rvt"));
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;

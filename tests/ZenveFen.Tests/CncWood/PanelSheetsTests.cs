@@ -30,7 +30,7 @@ namespace ZenveFen.Tests.CncWood
     /// and Y up: the layer's contour as the panel analyzer reads it, the sheets as the CLT machine
     /// parses them, and the BTLx file that they are written to.
     /// </summary>
-    public class PanelSheetsTests : AppDataTestBase
+    public class PanelSheetsTests : CncExportTestBase
     {
         private readonly Document _document = new Document();
         private readonly DocumentContainer _docH;
@@ -118,8 +118,7 @@ namespace ZenveFen.Tests.CncWood
         [Fact]
         public void SheathingSheetsAreWrittenToTheBtlxFileAsItsParts()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "btlx" + System.Guid.NewGuid().ToString("N"));
-            _document.PathName = Path.Combine(folder, "project.rvt");
+            _document.PathName = Path.Combine(_projectFolder, "project.rvt");
             var sheets = new List<Part> { Sheet(0.5, Loop(0, 0, 2, 0, 2, 3, 0, 3)), Sheet(0.5, Loop(2, 0, 6, 0, 6, 3, 2, 3), Loop(3, 1, 3, 2, 4, 2, 4, 1)) };
             var frameVectors = FrameVectors.Create(XYZ.BasisZ, XYZ.BasisX, XYZ.BasisY);
             var config = new FrameAnalyzerConfiguration(_docH, false) { ExportConfig = new ExportConfiguration() };
@@ -135,25 +134,16 @@ namespace ZenveFen.Tests.CncWood
                 new PanelBoundaryPointsCalculatorByFrame());
             host.ParsedLayers.Add(new ParsedLayerPaneling { LayerIndex = 1, Layers = new List<FrameLayerM> { layer }, Sheets = provider.Provide(new BeamsLayerAnalyzerArgs(host, layer)).ToList() });
             // The saw that the export runs for (Core, internal to the exporter, holds it).
-            object before = CncExportJobTests.CoreSawType;
-            CncExportJobTests.CoreSawType = CncType.WEINMANN_BTLx;
-            try
-            {
-                ICncFormat format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_BTLx, HostType.WALL, _docH, false);
-                Assert.True(format.FormatDataForPersistance(new List<IParsedHost> { host }));
-                Assert.True(format.PersistData());
+            CoreSawType = CncType.WEINMANN_BTLx;
+            ICncFormat format = CncFormatUtils.CreateMachineCncDataFormat(CncType.WEINMANN_BTLx, HostType.WALL, _docH, false);
+            Assert.True(format.FormatDataForPersistance(new List<IParsedHost> { host }));
+            Assert.True(format.PersistData());
 
-                string file = Assert.Single(Directory.GetFiles(folder, "*.btlx", SearchOption.AllDirectories));
-                var read = (BTLx)Serializer.DeserializeXml(File.ReadAllText(file), typeof(BTLx), false);
-                // 2 and 4 feet long, in millimetres.
-                Assert.Equal(new[] { 609.6, 1219.2 }, read.Project.Parts.Part.Select(p => System.Math.Round(p.Length, 1)).OrderBy(l => l));
-                Assert.All(read.Project.Parts.Part, p => Assert.Equal(StoreyType.wall, p.StoreyType));
-            }
-            finally
-            {
-                CncExportJobTests.CoreSawType = before;
-                Directory.Delete(folder, true);
-            }
+            string file = Assert.Single(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories));
+            var read = (BTLx)Serializer.DeserializeXml(File.ReadAllText(file), typeof(BTLx), false);
+            // 2 and 4 feet long, in millimetres.
+            Assert.Equal(new[] { 609.6, 1219.2 }, read.Project.Parts.Part.Select(p => System.Math.Round(p.Length, 1)).OrderBy(l => l));
+            Assert.All(read.Project.Parts.Part, p => Assert.Equal(StoreyType.wall, p.StoreyType));
         }
     }
 }

@@ -12,15 +12,14 @@ using ZenveFen.Tests.Utilities;
 
 namespace ZenveFen.Tests.CncWood
 {
-    public class WupFileTests : AppDataTestBase
+    public class WupFileTests : CncExportTestBase
     {
         // The framed wall (a stud, a bottom plate and a brace) with its sheathing parts, exported as the frame
         // exporter joins the steps for the WEINMANN WUP saw, into the folder of the project's file, and read back.
         [Fact]
         public void FramedWallIsWrittenWithARowPerMemberAndSheet()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "WupFileTests");
-            if (Directory.Exists(folder)) Directory.Delete(folder, true);
+            string folder = _projectFolder;
             var doc = new Document("Frames", Path.Combine(folder, "Frames.rvt"));
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace,
                 new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
