@@ -24,7 +24,7 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
             var free = new List<Curve>();
             foreach (var curve in curves.Where(c => c != null))
             {
-                var c = projectOnPlane ? OnPlane(curve, plane) : curve;
+                var c = projectOnPlane ? ProjectionUtils.CurveProjectionOnPlane(curve, plane) : curve;
                 if (c == null)
                 {
                     continue;
@@ -65,16 +65,8 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 return null;
             }
             var outer = loops.OrderByDescending(l => Extent(l, pv.Right) * Extent(l, pv.Top)).First();
-            var points = outer.SelectMany(c => c.Tessellate()).ToList();
-            Plane Bound(XYZ direction) =>
-                Plane.CreateByNormalAndOrigin(direction, points.OrderByDescending(p => p.DotProduct(direction)).First());
-            var bp = new BoundingPlanes(Bound(pv.Left), Bound(pv.Right), Bound(pv.Top), Bound(pv.Bottom),
-                Plane.CreateByNormalAndOrigin(pv.Front, plane.Origin), Plane.CreateByNormalAndOrigin(pv.Back, plane.Origin));
-            List<XYZ> corners = bp.GetCornerPointsOfPlanesIntersectingPlane(bp.Front);
-            bp.BLP = corners[0];
-            bp.TLP = corners[1];
-            bp.TRP = corners[2];
-            bp.BRP = corners[3];
+            var bp = BoundingPlanes.Create(outer.SelectMany(c => c.Tessellate()).Select(p => ProjectionUtils.PointProjectionOnPlane(plane, p)).ToList(),
+                FrameVectorBase.Create(pv.Front, pv.Right, pv.Top));
             return new ProfileByVectors
             {
                 P = plane,
@@ -107,19 +99,6 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                     : loop[i]);
             }
             return result;
-        }
-
-        private static Curve OnPlane(Curve curve, Plane plane)
-        {
-            XYZ normal = plane.Normal.Normalize();
-            XYZ Project(XYZ p) => p - normal * normal.DotProduct(p - plane.Origin);
-            if (curve is Line)
-            {
-                XYZ a = Project(curve.GetEndPoint(0)), b = Project(curve.GetEndPoint(1));
-                return a.DistanceTo(b) > Tolerance ? Line.CreateBound(a, b) : null;
-            }
-            XYZ start = curve.GetEndPoint(0);
-            return curve.CreateTransformed(Transform.CreateTranslation(Project(start) - start));
         }
 
         private static double Extent(List<Curve> loop, XYZ direction)

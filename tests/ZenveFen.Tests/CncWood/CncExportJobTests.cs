@@ -37,14 +37,10 @@ using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
 namespace ZenveFen.Tests.CncWood
 {
-    /// <summary>
-    /// The CNC export jobs as Core runs them once the licence is granted and the export configuration
-    /// is chosen (the choosing dialog is WPF, and so is the configuration's export folder setting: the
-    /// files go to the project's folder), on a stand-in project, reading the written file back.
-    /// </summary>
-    public class CncExportJobTests : AppDataTestBase, IDisposable
+    /// <summary>An export into a project folder of the test's own; the saw (Core.SawType) and the frame host type are put back as they were found.</summary>
+    public abstract class CncExportTestBase : AppDataTestBase, IDisposable
     {
-        private readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
+        protected readonly string _projectFolder = Path.Combine(Path.GetTempPath(), "ZenveFenCncExport_" + Guid.NewGuid().ToString("N"));
         private readonly object _sawBefore = CoreSawType;
         private readonly FrameHostType _hostTypeBefore = GLOBAL_STATE.FRAME_HOST_TYPE;
 
@@ -61,6 +57,15 @@ namespace ZenveFen.Tests.CncWood
             if (Directory.Exists(_projectFolder)) Directory.Delete(_projectFolder, true);
             base.Dispose();
         }
+    }
+
+    /// <summary>
+    /// The CNC export jobs as Core runs them once the licence is granted and the export configuration
+    /// is chosen (the choosing dialog is WPF, and so is the configuration's export folder setting: the
+    /// files go to the project's folder), on a stand-in project, reading the written file back.
+    /// </summary>
+    public class CncExportJobTests : CncExportTestBase
+    {
 
         /// <summary>A project with its name and number, saved in the folder (never saved without one).</summary>
         internal static Document Project(string folder)
@@ -236,19 +241,6 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
-        public void ExportBeam_ToBtlx_WritesThePickedBeamAsAPart()
-        {
-            DocumentContainer docH = Project(true, Beam);
-
-            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.WEINMANN_BTLx));
-
-            Assert.Equal(Result.Succeeded, result);
-            string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
-            XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
-            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
-        }
-
-        [Fact]
         public void ExportTrussBeams_WritesEachMemberOfThePickedTruss()
         {
             var members = new List<ElementId>();
@@ -354,6 +346,7 @@ namespace ZenveFen.Tests.CncWood
             string file = Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single();
             XElement part = XDocument.Load(file).Descendants(XName.Get("Part", "http://www.design2machine.com")).Single();
             Assert.Equal(beam.Id.IntegerValue.ToString(), (string)part.Attribute("ElementNumber"));
+            Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
         }
 
         [Fact]
