@@ -111,7 +111,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         public BraceGroupManager BracingGroupManager { get; set; }
 
-        public FrameSplits SplitsOfFrame { get; set; }
+        public FrameSplits SplitsOfFrame { get; set; } = new FrameSplits();
 
         public FrameDataExtension ExternalAdditionalFrameElements { get; set; }
 

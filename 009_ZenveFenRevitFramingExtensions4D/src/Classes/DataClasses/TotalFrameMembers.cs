@@ -258,7 +258,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// The stud (or, with includeOpenings, the opening member; with includeNoggings, the
         /// vertical nogging) whose segment has the uid.
         /// </summary>
-        public VerticalFrameSegment FindVerticalSegmentBySegmentUid(Document doc, string segmentUid, bool includeOpenings, bool includeNoggings, string beamIndexInSegment = null)
+        public VerticalFrameSegment FindVerticalSegmentBySegmentUid(Document doc, string segmentUid, bool includeOpenings, bool includeNoggings)
         {
             var segments = new List<VerticalFrameSegment>();
             segments.AddRange((VerticalSegmentGroups ?? new List<VerticalFrameSegmentGroup>()).Where(x => x?.Segments != null).SelectMany(x => x.Segments));

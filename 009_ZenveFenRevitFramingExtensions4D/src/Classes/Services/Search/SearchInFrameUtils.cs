@@ -18,7 +18,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
         /// asked); given a beam number, the line of that beam alone, taken from the beam lines
         /// given or else made from the segment. Null when no segment has the uid.
         /// </summary>
-        public static VerticalFrameSegment FindVerticalSegmentBySegmentUid(TotalFrame frame, Document doc, string segmentUid,
+        public static VerticalFrameSegment FindVerticalSegmentBySegmentUid(this TotalFrame frame, Document doc, string segmentUid,
             bool includeOpenings, bool includeNoggings = false, string beamIndexInSegment = null, List<VerticalFrameSegment> allVerticalRealBeamLines = null)
         {
             bool byBeam = !string.IsNullOrWhiteSpace(beamIndexInSegment);
@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                 return line;
             }
 
-            VerticalFrameSegment segment = frame?.FindVerticalSegmentBySegmentUid(doc, segmentUid, includeOpenings, includeNoggings, beamIndexInSegment);
+            VerticalFrameSegment segment = frame?.FindVerticalSegmentBySegmentUid(doc, segmentUid, includeOpenings, includeNoggings);
             if (segment == null || !byBeam)
             {
                 return segment;
