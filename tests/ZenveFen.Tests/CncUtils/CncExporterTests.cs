@@ -90,7 +90,7 @@ namespace ZenveFen.Tests.CncUtils
         /// <summary>
         /// In one file the logs are sorted shortest first and packed longest first into 6000 mm
         /// logs (5 mm saw cuts); each line holds a stock length's logs in sorted order and what is
-        /// left of it.
+        /// left of it. The file is named by the export folder and the text of its logs' key.
         /// </summary>
         [Fact]
         public void ExportDataByWall_PacksTheLogsIntoStockLengths_ALineAStockLengthWithWhatIsLeftOfIt()
@@ -99,6 +99,7 @@ namespace ZenveFen.Tests.CncUtils
 
             ExportLogs(new[] { 2500.0, 2000, 3000, 1400 }, ref exportedFiles);
 
+            Assert.EndsWith("_Logs.txt", exportedFiles.Single());
             Assert.Equal(new[]
             {
                 "C1,L4,DRILL,100,C1,L2,DRILL,100,2590;;;;;;",
