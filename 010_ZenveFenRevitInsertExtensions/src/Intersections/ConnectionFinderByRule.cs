@@ -116,11 +116,13 @@ namespace ZenveFen.Revit.InsertExtensions.Intersections
                     }
 
                 case ConnectionDirection.LStart:
+                case ConnectionDirection.LtStartButt_LeftRightPoint:
                     {
                         return GetConnectedElements(_lConnectionStart, ConnectionDirection.LStart);
                     }
 
                 case ConnectionDirection.LEnd:
+                case ConnectionDirection.LtEndButt_LeftRightPoint:
                     {
                         return GetConnectedElements(_lConnectionEnd, ConnectionDirection.LEnd);
                     }
