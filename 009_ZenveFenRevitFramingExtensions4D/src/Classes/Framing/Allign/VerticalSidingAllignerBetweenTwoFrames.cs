@@ -1,13 +1,14 @@
 using System;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
 {
     /// <summary>
     /// Lines the vertical siding of one frame up with that of another, parallel frame: the siding
-    /// laid from the frame's start moves along the frame so that the board picked in it stands in
-    /// line with the board picked in the other frame.
+    /// array that the board picked in it belongs to moves along the frame so that this board stands
+    /// in line with the board picked in the other frame.
     /// </summary>
     public class VerticalSidingAllignerBetweenTwoFrames
     {
@@ -23,30 +24,32 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
         }
 
         /// <summary>
-        /// Moves the first board of the frame to align (its distance from the frame's start, kept
-        /// within one spacing) by how far the two picked boards stand apart along the frame; false
-        /// when they stand in line already or a board has no location line.
+        /// Moves the array of boards that the board to align belongs to (its offset, by less than one
+        /// spacing) by how far the two picked boards stand apart along the frame; false when they
+        /// stand in line already, a board has no location line or no array of the frame holds it.
         /// </summary>
         public bool Allign()
         {
             XYZ alignTo = ((_sidingAlignTo?.Location as LocationCurve)?.Curve)?.GetEndPoint(0);
             XYZ toAlign = ((_sidingToAlign?.Location as LocationCurve)?.Curve)?.GetEndPoint(0);
-            var info = _frameToAlign?.CommonWallFrameInfo;
-            if (alignTo == null || toAlign == null || info == null)
+            ArrayNoggings array = NoggingsManagerUtils.GetArraySettingsByBeam(NoggingsManagerUtils.GetNoggingManagerByBeam(_frameToAlign, _sidingToAlign), _sidingToAlign);
+            if (alignTo == null || toAlign == null || array == null)
             {
                 return false;
             }
-            double shift = (alignTo - toAlign).DotProduct(info.FrameV.LeftToRight);
+            // The boards are laid along the frame from its start (or from its end), as
+            // TwoArrayNoggingsManager lays vertical noggings.
+            XYZ arrayFrom = _frameToAlign.CommonWallFrameInfo.StartToEndDirection.GetXYZ();
+            if (ArrayFromTopBottomUtils.IsFromTop(array.ArrayDirection))
+            {
+                arrayFrom = arrayFrom.Negate();
+            }
+            double shift = (alignTo - toAlign).DotProduct(arrayFrom);
             if (Math.Abs(shift) < 1e-9)
             {
                 return false;
             }
-            double first = info.DGL1 + shift;
-            if (info.SPLM > 0)
-            {
-                first = (first % info.SPLM + info.SPLM) % info.SPLM;
-            }
-            info.DGL1 = first;
+            array.Offset += shift % array.Spacing;
             return true;
         }
     }
