@@ -12,8 +12,8 @@ namespace ZenveFen.ElementUtils
         public static bool RotateRoofSpanDirection90DegreeClockwise;
 
         /// <summary>
-        /// The turn that stands a floor upright as a wall: its left-to-right direction onto X, its
-        /// bottom-to-top direction onto Z.
+        /// The position of a floor stood upright as a wall, taken back to the model: X onto its
+        /// left-to-right direction, Z onto its bottom-to-top direction; the inverse stands it upright.
         /// </summary>
         public static Autodesk.Revit.DB.Transform GetFloorTransformToWallPossiton(Autodesk.Revit.DB.XYZ bottomToTop, Autodesk.Revit.DB.XYZ leftToRight)
         {
@@ -21,9 +21,9 @@ namespace ZenveFen.ElementUtils
             var z = bottomToTop.Normalize();
             var y = z.CrossProduct(x);
             var transform = Autodesk.Revit.DB.Transform.Identity;
-            transform.BasisX = new Autodesk.Revit.DB.XYZ(x.X, y.X, z.X);
-            transform.BasisY = new Autodesk.Revit.DB.XYZ(x.Y, y.Y, z.Y);
-            transform.BasisZ = new Autodesk.Revit.DB.XYZ(x.Z, y.Z, z.Z);
+            transform.BasisX = x;
+            transform.BasisY = y;
+            transform.BasisZ = z;
             return transform;
         }
     }

@@ -5,6 +5,7 @@ using System.Linq;
 using ZenveFen.ElementUtils;
 using ZenveFen.Geometry;
 using ZenveFen.Geometry.DataClasses;
+using ZenveFen.GeometryAnalyzer.ValueObjects;
 
 namespace ZenveFen.GeometryAnalyzer.Analyzers
 {
@@ -122,16 +123,17 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
         }
 
         /// <summary>
-        /// The profile's end points that lie highest once the transform has moved them (a floor
-        /// turned upright as a wall), as they are, each once.
+        /// The profile's end points that lie highest in the position that the transform takes back
+        /// to the model (a floor stood upright as a wall), as they are in that position, each once.
         /// </summary>
         public static List<XYZ> GetMaxZProfilePointsFloor(CurveArray profile, Transform transform)
         {
             var points = new List<XYZ>();
+            var toWall = transform.Inverse;
             foreach (Curve curve in profile)
             {
-                points.Add(curve.GetEndPoint(0));
-                points.Add(curve.GetEndPoint(1));
+                points.Add(toWall.OfPoint(curve.GetEndPoint(0)));
+                points.Add(toWall.OfPoint(curve.GetEndPoint(1)));
             }
 
             if (points.Count == 0)
@@ -139,9 +141,9 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
                 return points;
             }
 
-            double top = points.Max(x => transform.OfPoint(x).Z);
+            double top = points.Max(x => x.Z);
             var highest = new List<XYZ>();
-            foreach (var point in points.Where(x => Math.Abs(transform.OfPoint(x).Z - top) < Tolerance))
+            foreach (var point in points.Where(x => Math.Abs(x.Z - top) < Tolerance))
             {
                 if (!highest.Any(x => x.IsAlmostEqualTo(point, Tolerance)))
                 {
@@ -193,12 +195,12 @@ namespace ZenveFen.GeometryAnalyzer.Analyzers
         private const double Tolerance = 1e-6;
 
         /// <summary>
-        /// The host's largest flat face turned along the plane's normal (else a wall's facing, else
-        /// up).
+        /// The host's largest flat face turned along the plane's normal (else the host's own, as
+        /// FrameVectorBase takes it: a wall's facing, a floor's or roof's top face).
         /// </summary>
         private static PlanarFace GetProfileFace(HostObject host, Plane plane)
         {
-            XYZ normal = plane?.Normal ?? (host as Wall)?.Orientation ?? XYZ.BasisZ;
+            XYZ normal = plane?.Normal ?? new FrameVectorBase(host).Normal;
             return host.get_Geometry(new Options()).OfType<Solid>()
                 .SelectMany(x => x.Faces.OfType<PlanarFace>())
                 .Where(x => Math.Abs(Math.Abs(x.FaceNormal.DotProduct(normal.Normalize())) - 1) < Tolerance)

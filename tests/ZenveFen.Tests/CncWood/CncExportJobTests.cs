@@ -114,6 +114,20 @@ namespace ZenveFen.Tests.CncWood
             return truss;
         }
 
+        /// <summary>A floor or roof of one 0.5 ft structure layer below its top, whose corners are given (in one plane).</summary>
+        internal static HostObject FloorOrRoof(Document document, bool roof, params XYZ[] corners)
+        {
+            HostObjAttributes type = roof ? new RoofType() : (HostObjAttributes)new FloorType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
+            document.AddElement(type);
+            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
+            var top = new List<CurveLoop> { CurveLoop.Create(Enumerable.Range(0, corners.Length).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % corners.Length])).ToList()) };
+            HostObject host = roof ? new RoofBase { Profile = top, Category = new Category(BuiltInCategory.OST_Roofs) } : (HostObject)new Floor { Profile = top, Category = new Category(BuiltInCategory.OST_Floors) };
+            host.ChangeTypeId(type.Id);
+            document.AddElement(host);
+            return host;
+        }
+
         /// <summary>
         /// A flat floor or roof, 10 x 8 ft of one 0.5 ft structure layer below its top (from the origin), its wooden
         /// members framed as FramedWall frames its wall, the wall's plane laid halfway through it (the stand-in's
@@ -121,15 +135,7 @@ namespace ZenveFen.Tests.CncWood
         /// </summary>
         private static HostObject FramedFloorOrRoof(Document document, bool roof, out FamilyInstance[] members)
         {
-            HostObjAttributes type = roof ? new RoofType() : (HostObjAttributes)new FloorType();
-            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer> { new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 0));
-            document.AddElement(type);
-            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
-            XYZ[] corners = { XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 8, 0), new XYZ(0, 8, 0) };
-            var top = new List<CurveLoop> { CurveLoop.Create(Enumerable.Range(0, 4).Select(i => (Curve)Line.CreateBound(corners[i], corners[(i + 1) % 4])).ToList()) };
-            HostObject host = roof ? new RoofBase { Profile = top, Category = new Category(BuiltInCategory.OST_Roofs) } : (HostObject)new Floor { Profile = top, Category = new Category(BuiltInCategory.OST_Floors) };
-            host.ChangeTypeId(type.Id);
-            document.AddElement(host);
+            HostObject host = FloorOrRoof(document, roof, XYZ.Zero, new XYZ(10, 0, 0), new XYZ(10, 8, 0), new XYZ(0, 8, 0));
             host.AddParameter(new Parameter("FM SortMark", StorageType.String, "H1"));
             Transform toHost = Transform.Identity;
             toHost.BasisY = XYZ.BasisZ;
