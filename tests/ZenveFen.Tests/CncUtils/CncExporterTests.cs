@@ -66,6 +66,23 @@ namespace ZenveFen.Tests.CncUtils
                 Directory.GetFiles(folder, "*.txt", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines));
         }
 
+        /// <summary>HowickV2 writes each member's truss coordinates (start X,Y, end X,Y) after its section and grade, before its operations.</summary>
+        [Fact]
+        public void ExportTruss_ToHowickV2_WritesEachMembersCoordinatesBeforeItsOperations()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out _);
+            string folder = NewExportFolder();
+
+            Assert.True(Exporter(document, folder).ExportTruss(truss, Config(CncType.HowickV2), CncType.HowickV2));
+
+            Assert.Equal(new[]
+            {
+                "COMPONENT,B1,NORMAL,1,3000.00,C,89.00,41.00,0.95,none,0.00,0.00,3000.00,0.00,DIMPLE,1500.00",
+                "COMPONENT,W1,INVERTED,1,1000.00,C,89.00,41.00,0.95,none,1500.00,0.00,1500.00,1000.00,DIMPLE,0.00",
+            }, Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines).Where(x => x.StartsWith("COMPONENT")));
+        }
+
         [Fact]
         public void ScottsdaleExportTruss_WritesEachMemberWithItsCornersAndTheOperationsThatCarryACode()
         {

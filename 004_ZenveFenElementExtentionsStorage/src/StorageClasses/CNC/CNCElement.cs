@@ -46,8 +46,13 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
         /// <summary>The machine operations: each a distance from the member's start and the command code.</summary>
         public List<Tuple<double, string>> RawCommandsAndDistances;
 
-        /// <summary>The location line with the member's ends lengthened to its real ends.</summary>
-        public Line LenghtenedLine;
+        /// <summary>
+        /// The location line with the member's ends lengthened to its real ends; the location line
+        /// itself until CollectLengheningData sets it.
+        /// </summary>
+        public Line LenghtenedLine { get => _lenghtenedLine ?? CurveOfInstance as Line; set => _lenghtenedLine = value; }
+
+        internal Line _lenghtenedLine;
 
         /// <summary>
         /// The length the machine cuts: that of the lengthened line, else that of the location

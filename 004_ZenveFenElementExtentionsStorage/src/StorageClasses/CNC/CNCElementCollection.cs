@@ -156,7 +156,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
             {
                 return log;
             }
-            if (log.LenghtenedLine == null)
+            if (log._lenghtenedLine == null)
             {
                 log.CollectLengheningData(false, true);
             }
