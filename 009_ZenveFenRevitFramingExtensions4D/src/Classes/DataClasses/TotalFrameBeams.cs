@@ -49,7 +49,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         {
             var kinds = new HashSet<StudType>(studTypes ?? new List<StudType>());
             options = options ?? Services.GetFrameElement.FrameBeamsOptions.GetDefaultOptions();
-            var result = GetAllFrameBeams(doc).Where(x => kinds.Contains(GetStudTypeOfElement(x))).ToList();
+            var result = GetAllFrameBeams(doc).Except(GetAllAditionalElementsVerticalAndHorizontal(doc), new ElementIdComparer()).Where(x => kinds.Contains(GetStudTypeOfElement(x))).ToList();
             var added = AdditionalElementsManager;
             if (added != null)
             {

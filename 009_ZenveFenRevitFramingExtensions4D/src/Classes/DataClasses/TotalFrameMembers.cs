@@ -8,6 +8,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
@@ -180,19 +181,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 return StudType.INVALID;
             }
-            if (GetTopPlateSegments().Any(x => Holds(x, uid))) return StudType.TopStud;
-            if (GetBottomPlateSegments(false).Any(x => Holds(x, uid))) return StudType.BottomStud;
-            if (SideSegments?.Any(x => x?.ProfileCurve?.FramingBeamsMngr?.IsBeamPresent(uid) == true) == true) return StudType.WallEndStud;
-            if (VerticalSegmentGroups?.Any(g => g?.Segments?.Any(x => x?.ProfileCurve?.FramingBeamsMngr?.IsBeamPresent(uid) == true) == true) == true) return StudType.VerticalStud;
-            if (FindTJoinByStud(uid) != null) return StudType.TJoinStud;
-            NoggingsManager nogging = GetNoggingManagers().FirstOrDefault(x => x.GetAllSegments().Any(s => s?.ProfileCurve?.FramingBeamsMngr?.IsBeamPresent(uid) == true));
-            if (nogging != null) return nogging.Settings?.Settings?.StudsType ?? StudType.NoggingStud;
-            return StudType.INVALID;
-        }
-
-        private static bool Holds(ProfileSegment segment, string uid)
-        {
-            return segment?.ProfileCurve?.FramingBeamsMngr?.IsBeamPresent(uid) == true;
+            this.FindAnySegmentByBeamUid(uid, out StudType studType);
+            return studType;
         }
 
         /// <summary>The nogging set whose pieces hold the beam.</summary>

@@ -72,6 +72,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             Write(map, names.BracingGroupManager, BracingGroupManager);
             Write(map, names.SplitsOfFrame, SplitsOfFrame);
             Write(map, names.ExternalAdditionalFrameElements, ExternalAdditionalFrameElements);
+            Write(map, names.AdditionalElementsManager, AdditionalElementsManager);
+            Write(map, names.AdditionalDetailsManager, AdditionalDetailsManager);
+            Write(map, names.VerticalHoleManager, VerticalHoleManager);
+            Write(map, names.DetailsOnStudsJoistsManager, DetailsOnStudsJoistsManager);
+            Write(map, names.DetailsOnHorizontalManager, DetailsOnHorizontalManager);
+            Write(map, names.FrameDetailsId, FrameDetailsId);
+            Write(map, names.VerticalNoggingManager, VerticalNoggingManager);
+            Write(map, names.VerticalFreeNoggingManager, VerticalFreeNoggingManager);
+            Write(map, names.CutOpeningsManager, CutOpeningsManager);
 
             TotalFrameUtils.SaveLayerFramesToStringMap(map, layers);
             WriteMap(frameHost, map);
@@ -151,7 +160,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                     CommonWallFrameInfo.SameStartEndOffset = studs.SameStartEndOffset;
                     CommonWallFrameInfo.StudSpacingType = studs.StudSpacingType;
                     CommonWallFrameInfo.Spacing = studs.Spacing;
+                    CommonWallFrameInfo.SPLM = studs.SPLM;
                 }
+                CommonWallFrameInfo.ToolsSettings = defaults.DefaultWallFrame.ToolsSettings;
                 if (defaults is FrameConfigurationInfo configuration)
                 {
                     CommonWallFrameInfo.InitialConfigurationName = configuration.ConfigurationName;

@@ -9,7 +9,6 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Confi
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mark
@@ -132,8 +131,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
         /// <summary>The kind of member the frame holds the beam as (its openings' members included).</summary>
         private static StudType KindOf(TotalFrame frame, FamilyInstance beam)
         {
-            frame.FindAnySegmentByBeamUid(beam.UniqueId, out StudType studType);
-            return studType != StudType.INVALID ? studType : frame.GetStudTypeOfElement(beam);
+            return frame.GetStudTypeOfElement(beam);
         }
 
         /// <summary>Marks every member of the frame by the kind the frame holds it as.</summary>
