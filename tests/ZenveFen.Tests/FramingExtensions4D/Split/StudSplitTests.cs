@@ -1,8 +1,6 @@
 using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
-using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit;
@@ -12,9 +10,10 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
 {
     /// <summary>
     /// Split Stud and Delete Stud Split, from after Split Stud's settings dialog (WPF) up to the
-    /// frame's update, which reaches the framing configuration (WPF): the split is recorded as
-    /// PromptToSplitStud records it, the update's stud lines are taken as the nogging update
-    /// takes them, and the split is removed by the beam number that the pieces record.
+    /// frame's update, which reaches WPF types (the framing configuration, the join items of the
+    /// lines to split): the split is recorded as PromptToSplitStud records it, the beam to split is
+    /// the first of the segment to split (as VerticalFreeNoggingsFromHorSplitter takes it), and the
+    /// split is removed by that beam's number, which the pieces record.
     /// </summary>
     public class StudSplitTests
     {
@@ -29,14 +28,14 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             segment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(second));
             segment.TMP_TAG2 = SearchInFrameUtils.GetBeamNumberInSegment(frame, second.UniqueId, doc);
             new StudSplitter(frame, doc).AddStudToSplitedStuds(segment, new StudSplitSettings());
-            var profile = new CalculatedOutterProfile();
+            StudSplitInstance split = Assert.Single(frame.SplitsOfFrame.StudSplits.Splits);
 
-            ElementToSplitInfo line = Assert.Single(new VerticalFreeNoggingsFromHorSplitter(new FramingHost(wall), frame,
-                Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero)).GetSplitedStudsLines(ref profile));
-            frame.SplitsOfFrame.StudSplits.RevoveAllSplitsForOriginalStud(line.SegmentUID,
-                SearchInFrameUtils.GetBeamNumberInSegment(frame, line.SegmentBeamUID, doc));
+            VerticalFrameSegment toSplit = split.GetSegmentToSplit(frame, doc);
+            FamilyInstance beam = toSplit.GetAllBeams(doc)[0];
+            frame.SplitsOfFrame.StudSplits.RevoveAllSplitsForOriginalStud(StudSplitter.GetStudSegmentUid(toSplit),
+                SearchInFrameUtils.GetBeamNumberInSegment(frame, beam.UniqueId, doc));
 
-            Assert.Same(second, line.SegmentBeam);
+            Assert.Same(second, beam);
             Assert.Empty(frame.SplitsOfFrame.StudSplits.Splits);
         }
     }
