@@ -1,11 +1,19 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
+using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.Calculation;
 using ZenveFen.Tests.SortAndCope;
 
@@ -99,6 +107,40 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Null(doc.GetElement(brace.Id));
             Assert.Same(stud, doc.GetElement(stud.Id));
             Assert.Same(plate, doc.GetElement(plate.Id));
+        }
+
+        [Fact]
+        public void AddCopiedElement_ToAFrameReadBackFromItsHost_AddsTheCopyToTheFramesCopiedElements()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            FamilyInstance copy = StandInFraming.Member(doc, stud.Symbol, new XYZ(3, 0, 0), new XYZ(3, 0, 8));
+
+            // The step of Add Copied Element before it stores the frame, which reaches the frame ends' WPF-typed join items.
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                StudInfo.GetStudInfoFromElement(stud).PersistOn(copy); // a copy keeps its source's stud info
+                typeof(AddCopiedElementService).GetMethod("AddCopiedElement", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { frame, copy });
+                t.Commit();
+            }
+
+            Assert.Equal(new[] { copy }, frame.ExternalAdditionalFrameElements.GetAllBeams(doc));
+        }
+
+        [Fact]
+        public void ReverseOpeningFrameEnd_FlipsAnOpeningAsItStarts_ToDeleteOpeningElements_AndBack()
+        {
+            // The flip of Reverse Opening Frame End; the job stores the opening on its host, which reaches WPF-typed join items.
+            MethodInfo flip = typeof(ReverseOpeningFrameEndIntersectionService).GetMethod("Flip", BindingFlags.NonPublic | BindingFlags.Instance);
+            var service = new ReverseOpeningFrameEndIntersectionService(null);
+            var opening = new FrameOpening();
+
+            var flipped = (OpeningFrameEndIntersectsResolveType)flip.Invoke(service, new object[] { opening.InstanceSettings.FrameEndIntersectionResolveType });
+
+            Assert.Equal(OpeningFrameEndIntersectsResolveType.DeleteOpeningElements, flipped);
+            Assert.Equal(opening.InstanceSettings.FrameEndIntersectionResolveType, flip.Invoke(service, new object[] { flipped }));
         }
 
         [Fact]

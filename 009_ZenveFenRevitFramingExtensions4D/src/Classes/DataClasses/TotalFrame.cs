@@ -113,7 +113,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
 
         public FrameSplits SplitsOfFrame { get; set; } = new FrameSplits();
 
-        public FrameDataExtension ExternalAdditionalFrameElements { get; set; }
+        public FrameDataExtension ExternalAdditionalFrameElements { get; set; } = new FrameDataExtension();
 
         public DefaultFrameInfo GetDefaultFrameInfo() => DefaultFrameInfo;
 

@@ -106,6 +106,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 // The framing tools frame timber; left at WoodAndSteel, no tool kind holds and the
                 // jobs look for steel framing types.
                 GLOBAL_STATE.WPT = WallPlusType.Wood;
+                // The copy jobs rebuild the assemblies that they take apart through it; the command's end clears it.
+                GLOBAL_STATE.CreateAssemblyCalback = new FrameAssemblyCreator(uiApp).CreateAssemblyMock;
                 string libraryPath = FramingStartupUtils.InitalizeAppDomain(uiDoc.Document, Properties.Resources.ApplicationData_SubProductC6,
                     ConfigAppDomain.GetHelpAdress(tool.Component), tool.Component, tool.InstalledComponent);
                 // The library's configurations go to the user's folders of them that have none yet.

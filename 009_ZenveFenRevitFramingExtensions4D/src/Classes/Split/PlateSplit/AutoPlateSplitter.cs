@@ -37,10 +37,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 						TotalFrame enumerable = wallAndFrame.Frames.First();
 						WallFramingManager frameMngr = WallFramingManager.GetFrameManager(wallAndFrame.FrameHost, enumerable);
 
-						// False from the update is reported as Cancelled; errors are swallowed and
-						// reported as Succeeded.
-						bool commited = AutoSplitAndUpdate(frameMngr, true);
-						if (!commited) {
+						// True from the update (stopped, or an error in it) is reported as Cancelled;
+						// other errors are swallowed and reported as Succeeded.
+						bool stopped = AutoSplitAndUpdate(frameMngr, true);
+						if (stopped) {
 							return Result.Cancelled;
 						}
 					}
@@ -97,12 +97,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 									frame.SplitsOfFrame.Splits.AddRange(splits);
 
 									var frameUpdater = new FramingUpdater(wallAndFrames.FrameHost, frame);
-									bool commited = frameUpdater.UpdateFrame(frame, false, null, false, null, false);
-									// A committed update ends the whole batch with success;
+									bool stopped = frameUpdater.UpdateFrame(frame, false, null, false, null, false);
+									// A stopped update ends the whole batch as cancelled;
 									// otherwise the pending transaction is committed and the loop
 									// continues.
-									if (commited) {
-										return Result.Succeeded;
+									if (stopped) {
+										return Result.Cancelled;
 									} else {
 										GlobalTransaction.CommitTransactionWallPlus();
 									}
@@ -112,6 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 							isAllArcFrames = true;
 						}
 					}
+					return Result.Succeeded;
 				}
 			} catch { } finally {
 				if (Progress.IsShown) {

@@ -34,7 +34,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 	{
 		/// <summary>
 		/// Returns Succeeded when the dialog is cancelled or the rebuild finishes, and Failed when
-		/// nothing matching the stud is found, the rebuild reports false, or any exception is
+		/// nothing matching the stud is found, the rebuild is stopped or fails, or any exception is
 		/// thrown.
 		/// </summary>
 		public static Result PromptToAdditionalElement(WallAndFrames selectedFrame, Element selectedStud,
@@ -183,8 +183,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 									UpdateSingleHorAdditionalGroup(framingUpdater, addHor,
 										selectedFrame.Frames[0], selectedFrame.FrameHost, oldIsCrossedStuds);
 									// isUpdated becomes true only when the progress window is
-									// still shown and the user stopped it. Otherwise this path
-									// returns Failed even when the update finished.
+									// still shown and the user stopped it.
 									isUpdated = Progress.IsShown && Progress.WasTerminatedByUser;
 								}
 								finally
@@ -260,7 +259,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 								isUpdated = framingUpdater.UpdateFrame(selectedFrame.Frames[0], true, persist: false);
 							}
 
-							if (isUpdated)
+							if (!isUpdated)
 							{
 								return Result.Succeeded;
 							}
@@ -290,7 +289,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 						{
 							selectedFrame.Frames[0].PersistOn(selectedFrame.FrameHost, framingUpdater.MainLayer);
 							isUpdated = framingUpdater.UpdateFrame(selectedFrame.Frames[0], true, persist: false);
-							if (isUpdated)
+							if (!isUpdated)
 							{
 								return Result.Succeeded;
 							}

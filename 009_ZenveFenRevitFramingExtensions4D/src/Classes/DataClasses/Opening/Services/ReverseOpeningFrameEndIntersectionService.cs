@@ -62,8 +62,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Service
         }
 
         /// <summary>
-        /// Maps TrimFrameEndAndAdjacentOpenings to DeleteOpeningElements and every other value to
-        /// DeleteFrameEnd, so repeated flips never lead back to trimming.
+        /// Maps TrimFrameEndAndAdjacentOpenings (the same value as DeleteFrameEnd) to
+        /// DeleteOpeningElements and every other value to DeleteFrameEnd, so each flip reverses the last.
         /// </summary>
         OpeningFrameEndIntersectsResolveType Flip(OpeningFrameEndIntersectsResolveType resolveType)
         {
