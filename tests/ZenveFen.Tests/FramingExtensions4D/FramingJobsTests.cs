@@ -5,6 +5,15 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.MiddleStudRidge;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
@@ -141,6 +150,35 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(OpeningFrameEndIntersectsResolveType.DeleteOpeningElements, flipped);
             Assert.Equal(opening.InstanceSettings.FrameEndIntersectionResolveType, flip.Invoke(service, new object[] { flipped }));
+        }
+
+        [Fact]
+        public void ModifyBrace_TheBraceUpdatedAfterTheDialog_HasTheNewTypeAndOffsets()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            var host = new FramingHost(wall);
+            // What a framed frame has and FramedWall's (put together, not framed) lacks: its vectors, tool settings and
+            // configuration, the ridge settings set as ProfileTopCenterPointTests sets them (migrating them reaches WPF types).
+            frame.DefaultFrameInfo = new DefaultFrameInfo { RidgeSettings = new FrameRidgeSettings { MiddleStudRidge = new MiddleStudBlock() } };
+            frame.CommonWallFrameInfo.FrameV = host.Fv;
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            DiagonalFrameSegment segment = frame.BracingManager.Braces[0];
+            segment.StartInfo = new BracingPickedPointInfo(plate) { PickedSegmentType = BracePickedType.Horizontal, IntersectionPoint = XYZ.Zero };
+            segment.EndInfo = new BracingPickedPointInfo(stud) { PickedSegmentType = BracePickedType.Vertical, IntersectionPoint = new XYZ(2, 0, 8) };
+            // What the dialog writes: another type, and offsets off the corners.
+            FamilySymbol newType = StandInFraming.FramingType(doc, 45, 95);
+            segment.BracingSettings = new BracingInfo { TypeUID = newType.UniqueId, HorizontalOffset = 0.5, VerticalOffset = 1 };
+            segment.SetBraceSettings(frame);
+            WallFramingManager manager = WallFramingManager.GetFrameManager(host, frame);
+
+            bool stopped = new BraceUpdater(manager).UpdateBraceSegment(segment, frame, FrameBoxes.GetOpeningBoxesNoHeightWidth(manager), out bool needDeletion);
+
+            Assert.False(stopped || needDeletion);
+            Assert.Equal(newType.Id, brace.GetTypeId());
+            Line line = (Line)((LocationCurve)brace.Location).Curve;
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0.5, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 7)));
         }
 
         [Fact]

@@ -53,9 +53,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
         }
 
         /// <summary>
-        /// Moves the brace's ends onto its members as they now stand and places its beam on the
-        /// new line. needDeletion when a member is gone or the line crosses an opening. True when
-        /// the user stopped the work.
+        /// Moves the brace's ends onto its members as they now stand and places its beam, of the
+        /// type of its settings and held off the corners by their offsets, on the new line.
+        /// needDeletion when a member is gone or the line crosses an opening. True when the user
+        /// stopped the work.
         /// </summary>
         public bool UpdateBraceSegment(DiagonalFrameSegment brace, TotalFrame frame, List<OrientedXYZBox> openingBoxes, out bool needDeletion)
         {
@@ -78,7 +79,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
                 needDeletion = true;
                 return false;
             }
-            Line line = Line.CreateBound(start, end);
+            // The brace's settings, as adding a brace applies them: its type, its ends moved off
+            // the corners by the offsets (the ends kept are those on the members), its side.
+            BracingInfo settings = brace.GetBraceSettings(frame);
+            FamilySymbol symbol = BraceUtils.GetBraceSymbol(settings, frame, startMember, brace.StartInfo.PickedSegmentType == BracePickedType.Horizontal);
+            brace.StartInfo.GetCornerBeams(Doc, out var bottomLeft, out var bottomRight);
+            brace.EndInfo.GetCornerBeams(Doc, out var topLeft, out var topRight);
+            XYZ lineStart = start;
+            XYZ lineEnd = end;
+            BracingManager.ApplyBraceOffsets(frame, end - start, frame.CommonWallFrameInfo.FrameV.LeftToRight, brace.StartInfo, brace.EndInfo, ref lineStart, ref lineEnd,
+                bottomLeft, bottomRight, topLeft, topRight, settings, brace.BraceDrawDirectionIsFromTopToBottom);
+            Line line = Line.CreateBound(lineStart, lineEnd);
             if (openingBoxes != null && OrientedXyzBoxUtils.IsLineIntersectingBoxes(line, openingBoxes, false))
             {
                 needDeletion = true;
@@ -93,8 +104,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace
                 {
                     continue;
                 }
-                UtilsWallPlus.AssignLocationCurve(beam, line, beam.Symbol, brace.ProfileCurve.FramingBeamsMngr,
+                UtilsWallPlus.AssignLocationCurve(beam, line, symbol, brace.ProfileCurve.FramingBeamsMngr,
                     frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins ?? false);
+                SetLeftRightAndSideOffsetAndRotate(beam, brace, frame, startMember.Symbol, settings);
                 UpdateBraceParameters(beam, brace, frame, frame.CommonWallFrameInfo.FrameV);
             }
             return Progress.IsShown && Progress.WasTerminatedByUser;
