@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
@@ -11,9 +12,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
     {
         /// <summary>
         /// What an end of a brace picked on a member knows: the member and whether it lies along
-        /// the frame or stands upright, the point on it, the member of the other kind that it
-        /// meets nearest there (a plate for a stud, a stud for a plate), and the side of the
-        /// member the brace was drawn to.
+        /// the frame or stands upright, the member of the other kind that it meets nearest the
+        /// picked point (a plate for a stud, a stud for a plate), the point where the two cross
+        /// (the picked point when there is no such member), and the side of the member the brace
+        /// was drawn to.
         /// </summary>
         public static BracingPickedPointInfo GetBraceEndInfo(Document doc, XYZ pickedPoint, TotalFrame frame, Curve memberCurve, bool isHorizontal, Plane plane,
             XYZ sideVector, LineBeamAndSegmentUID pickedBeam, BracingInfo braceSettings)
@@ -37,6 +39,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing
                 }
             }
             info.ClosestIntersectingSegment = isHorizontal ? NearestVertical(frame, doc, pickedPoint) : NearestPlate(frame, doc, pickedPoint);
+            // The end stands where the picked member crosses that member (both taken endless on the
+            // plane), as FrameSupportBraceCreator takes it; the brace's offsets move it off there.
+            Line other = info.ClosestIntersectingSegment?.SegmentLine;
+            if (other != null)
+            {
+                info.IntersectionPoint = IntersectionUtils.GetCurvesIntersectionPoint(CurveUtils.MakeUnbound(memberCurve), CurveUtils.MakeUnbound(other), plane) ?? pickedPoint;
+            }
             return info;
         }
 
