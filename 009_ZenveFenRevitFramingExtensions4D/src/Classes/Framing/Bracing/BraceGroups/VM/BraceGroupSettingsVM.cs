@@ -15,8 +15,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
 {
     /// <summary>
     /// The page of a brace group: the braces' type, the type of the horizontals between them
-    /// (its parameters named with the HorizontalTypeVm group), and how the braces are spaced and
-    /// held off the plates.
+    /// (its parameters named with the HorizontalTypeVm group), how the braces are spaced and held
+    /// off the plates and each other, which members are added, and (for a group of the frame) its
+    /// deletion.
     /// </summary>
     public class BraceGroupSettingsVM : CommonTypeInfoBaseVM, IRuleParameterExtendedProvider
     {
@@ -79,6 +80,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
             RuleParameters.Add(Length(doc, "ruleStartOffset", "globalCaptionStartOffset", "Start offset", _settings.StartOffset, lengthFormat));
             RuleParameters.Add(Length(doc, "ruleEndOffset", "globalCaptionEndOffset", "End offset", _settings.EndOffset, lengthFormat));
             RuleParameters.Add(Length(doc, "ruleOffsetFromPlate", "globalCaptionOffsetFromPlate", "Offset from plate", _settings.OffsetFromPlate, lengthFormat));
+            RuleParameters.Add(Length(doc, "ruleOffsetBetweenDiagonals", "globalCaptionOffsetBetweenDiagonals", "Offset between diagonals", _settings.OffsetBetweenDiagonals, lengthFormat));
+            RuleParameters.Add(Flag("ruleMeasureFromBottomPlateAxis", "globalCaptionMeasureFromBottomPlateAxis", "Measure from bottom plate axis", _settings.MeasureFromBottomPlateAxis));
+            RuleParameters.Add(Flag("ruleAddDiagonalBracing", "globalCaptionAddDiagonalBracing", "Add diagonal bracing", _settings.AddDiagonalBracing));
+            RuleParameters.Add(Flag("ruleAddLastDiagonal", "globalCaptionAddLastDiagonal", "Add last diagonal", _settings.AddLastDiagonal));
+            RuleParameters.Add(Flag("ruleAddBridgingNogging", "globalCaptionAddBridgingNogging", "Add bridging nogging", _settings.AddBridgingNogging));
+            RuleParameters.Add(Flag("ruleAddEverySecondHorizontal", "globalCaptionAddEverySecondHorizontal", "Add every second horizontal", _settings.AddEverySecondHorizontal));
+            RuleParameters.Add(Flag("ruleEverySecondHorizontalStartsFromEvenNumber", "globalCaptionEverySecondHorizontalStartsFromEvenNumber", "Every second horizontal starts from an even number", _settings.EverySecondHorizontalStartsFromEvenNumber));
+            RuleParameters.Add(Flag("ruleAddHorizontalAsInvisible", "globalCaptionAddHorizontalAsInvisible", "Add horizontal as invisible", _settings.AddHorizontalAsInvisible));
+            // Delete is offered only when editing a group of the frame, as the added elements offer it.
+            if (ShowReason == FormShowReason.ModifyInstanceConfiguration)
+            {
+                RuleParameters.Add(Flag("deledeGroupRule", "buttonDelete", "Delete", _settings.DeleteGroup));
+            }
         }
 
         public void UpdateFromRuleParameters(Document doc)
@@ -96,11 +110,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
             _settings.StartOffset = LengthValue(doc, "ruleStartOffset", _settings.StartOffset);
             _settings.EndOffset = LengthValue(doc, "ruleEndOffset", _settings.EndOffset);
             _settings.OffsetFromPlate = LengthValue(doc, "ruleOffsetFromPlate", _settings.OffsetFromPlate);
+            _settings.OffsetBetweenDiagonals = LengthValue(doc, "ruleOffsetBetweenDiagonals", _settings.OffsetBetweenDiagonals);
+            _settings.MeasureFromBottomPlateAxis = RuleParameters.UpdateBoolean("ruleMeasureFromBottomPlateAxis", _settings.MeasureFromBottomPlateAxis);
+            _settings.AddDiagonalBracing = RuleParameters.UpdateBoolean("ruleAddDiagonalBracing", _settings.AddDiagonalBracing);
+            _settings.AddLastDiagonal = RuleParameters.UpdateBoolean("ruleAddLastDiagonal", _settings.AddLastDiagonal);
+            _settings.AddBridgingNogging = RuleParameters.UpdateBoolean("ruleAddBridgingNogging", _settings.AddBridgingNogging);
+            _settings.AddEverySecondHorizontal = RuleParameters.UpdateBoolean("ruleAddEverySecondHorizontal", _settings.AddEverySecondHorizontal);
+            _settings.EverySecondHorizontalStartsFromEvenNumber = RuleParameters.UpdateBoolean("ruleEverySecondHorizontalStartsFromEvenNumber", _settings.EverySecondHorizontalStartsFromEvenNumber);
+            _settings.AddHorizontalAsInvisible = RuleParameters.UpdateBoolean("ruleAddHorizontalAsInvisible", _settings.AddHorizontalAsInvisible);
+            _settings.DeleteGroup = RuleParameters.UpdateBoolean("deledeGroupRule", _settings.DeleteGroup);
         }
 
         private static RuleParameterExtended Length(Document doc, string name, string captionKey, string caption, double value, string lengthFormat)
         {
             return new RuleParameterExtended(doc, name, Localization.GetString(captionKey, caption), UnitType.UT_Length, value, lengthFormat, true) { ValidationCallback = Validator.ValidateDouble };
+        }
+
+        private static RuleParameterExtended Flag(string name, string captionKey, string caption, bool value)
+        {
+            var flag = new RuleParameterExtended { Name = name, Caption = Localization.GetString(captionKey, caption), ValueString = Convert.ToString(value) };
+            flag.SetDataType(typeof(bool));
+            return flag;
         }
 
         private double LengthValue(Document doc, string name, double current)
