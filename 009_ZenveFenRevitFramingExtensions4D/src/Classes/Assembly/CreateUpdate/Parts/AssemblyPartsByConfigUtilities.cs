@@ -61,11 +61,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts
                 .ToList();
         }
 
-        /// <summary>The layers configured as sheathing, with their parts; with onlyWithParts, those that have parts.</summary>
+        /// <summary>
+        /// The layers configured as sheathing, and those given a sheathing configuration (panelled
+        /// by it, as ModifyPartSplit reads them), with their parts; with onlyWithParts, those that
+        /// have parts.
+        /// </summary>
         public static List<LayerWithLayerLinkInfoAndParts> GetSheathingPartsWithLinkInfo(FramingHost frameHost, bool onlyWithParts)
         {
             return GetLayersWithLayerConfigAndParts(frameHost, true)
-                .Where(l => l.LayerWithLinkInfo.LayerWithLinkInfo.FramingLayerType.IsSheathing())
+                .Where(l => l.LayerWithLinkInfo.LayerWithLinkInfo.FramingLayerType.IsSheathing() || l.LayerWithLinkInfo.LayerWithLinkInfo.HasSheathingConfigAssigned())
                 .Where(l => !onlyWithParts || l.Parts.Count > 0)
                 .ToList();
         }
