@@ -15,11 +15,12 @@ namespace ZenveFen.Geometry.Extensions
         /// <summary>
         /// The line projected onto the plane: bound lines by their end points, unbound ones by origin
         /// and direction. Without projectIfBottom, a line that lies wholly below the plane (against
-        /// its normal) is given back as it is.
+        /// its normal) is given back as it is; so is a line square to the plane, whose projection
+        /// is a point (an element seen end-on keeps its direction along the view).
         /// </summary>
         public static Line Project(this Plane plane, Line line, bool projectIfBottom = true)
         {
-            if (!projectIfBottom && IsBelow(plane, line))
+            if (!projectIfBottom && IsBelow(plane, line) || line.Direction.CrossProduct(plane.Normal).IsZeroLength())
             {
                 return line;
             }

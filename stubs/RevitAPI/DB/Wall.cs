@@ -45,6 +45,7 @@ namespace Autodesk.Revit.DB
             transform.BasisY = XYZ.BasisZ.CrossProduct(line.Direction).Normalize();
             transform.BasisZ = XYZ.BasisZ;
             Solid box = Solid.CreateBox(new XYZ(0, -Width / 2, 0), new XYZ(line.Length, Width / 2, Height), transform);
+            if (options != null && options.ComputeReferences) box.WithReferences(this);
             return new GeometryElement(new GeometryObject[] { box });
         }
     }

@@ -20,7 +20,12 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
+using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
@@ -268,6 +273,35 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
             Assert.Equal(ViewType.Detail, view.ViewType);
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_DimensionsTheFramesMembersOfTheKindsThatEachViewsDimensioningConfigurationMeasures()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
+            void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
+            {
+                MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create(view.ToString());
+                dimensioning.Settings.TotalMeasureDetails.MeasureHorizontalTotal = dimensioning.Settings.TotalMeasureDetails.MeasureVerticalTotal = false;
+                foreach (MeasureDetails details in dimensioning.Rules[0].MeasureDetails.Where(d => kinds.Contains(d.ViewType)))
+                    details.HorizontalDetails.Measure = details.VerticalDetails.Measure = true;
+                SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+                AssemblyViewConfigItem item = configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == view);
+                item.CreateFreeView = true;
+                item.DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            }
+            // The stud stands upright and the brace slopes in the elevation; the plan sees the stud end-on.
+            Dimension(RevitAssemblyViewType.DetailSectionA, ElementViewType.Vertical, ElementViewType.Diagonal);
+            Dimension(RevitAssemblyViewType.PlanDetail, ElementViewType.Section);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            var dimensioned = new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Select(d => d.OwnerViewId.IntegerValue).Distinct().OrderBy(id => id);
+            Assert.Equal(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).Select(v => v.Id.IntegerValue).OrderBy(id => id), dimensioned);
         }
 
         [Fact]

@@ -4,8 +4,9 @@ using ZenveFen.Common.ValueProviders.Interfaces;
 namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers
 {
     /// <summary>
-    /// Gives the direction an element points to in the view: where a family instance faces, else
-    /// the direction of its location line; null for an element with neither.
+    /// Gives the direction an element points to in the view: the direction of its location line
+    /// (a member's axis, which tells whether it stands, lies, slopes or is seen end-on), else where
+    /// a family instance faces; null for an element with neither.
     /// </summary>
     public class ElementDirectionProvider : IValueProvider<Element, XYZ>
     {
@@ -21,12 +22,13 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers
 
         public XYZ Provide(Element element)
         {
-            if (element is FamilyInstance familyInstance)
+            XYZ lineDirection = ((element?.Location as LocationCurve)?.Curve as Line)?.Direction;
+            if (lineDirection == null && element is FamilyInstance familyInstance)
             {
                 return familyInstance.FacingOrientation;
             }
 
-            return ((element?.Location as LocationCurve)?.Curve as Line)?.Direction;
+            return lineDirection;
         }
     }
 }
