@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils;
+using ZenveFen.Geometry;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
 {
@@ -17,7 +20,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
         /// </summary>
         public static void CalculateSplits(Document doc, FramingHost frameHost, NoggingsManager nm, XYZ startToEndDirection)
         {
-            var splits = (nm?.Splits?.Splits ?? new List<SegmentSplitInfo>()).Where(x => x?.SplitPlane?.FramePlane != null).ToList();
+            var splits = (nm?.Splits?.Splits ?? new List<SegmentSplitInfo>()).Where(x => x != null).ToList();
+            // The plane is not stored with the split: a split at a stud is placed again where the stud stands, as the frame's plate splits are.
+            foreach (var split in splits.Where(x => x.HasSetting(SettingsConstants.SplitingStudUID)))
+            {
+                Element stud = CollectorUtils.GetElement(doc, split.GetSetting(SettingsConstants.SplitingStudUID));
+                if (stud != null)
+                {
+                    split.SplitPlane = new FrameDatumPlane(frameHost, PlaneUtils.NewPlane(startToEndDirection, stud.GetLocationCurveCurve().GetEndPoint(0)));
+                }
+            }
+            splits = splits.Where(x => x.SplitPlane?.FramePlane != null).ToList();
             CalculateSplits(doc, nm?.Noggings, "1", splits);
             CalculateSplits(doc, nm?.Noggings2, "2", splits);
         }
