@@ -14,6 +14,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.FrameHost;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Peristance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Select;
@@ -286,6 +287,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(view.Id));
             Assert.Same(wall, doc.GetElement(wall.Id));
+        }
+
+        [Fact]
+        public void DisassembleAnyAssembly_DeletesTheFreeDetailViewsMadeForTheAssembly()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            AssemblyInstance assembly = null;
+            // The assembly's free detail views, linked to it, as Create Assembly and Update Assembly make them.
+            InTransaction(doc, () =>
+            {
+                assembly = AssemblyInstance.Create(doc, WallAndFrames.Get(wall).GetAllFrameBeams(doc).Select(m => m.Id).ToList(), new ElementId(BuiltInCategory.OST_StructuralFraming));
+                return new MultiAssemblyPlusFreeDetailViewsManager(uiApp.ActiveUIDocument, assembly, configuration).Update(new List<WallAndFrames> { WallAndFrames.Get(wall) });
+            });
+            View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(assembly));
+            uiApp.ActiveUIDocument.Selection.SetElementIds(new List<ElementId> { assembly.Id });
+
+            Result result = InTransaction(doc, () => new AssemblyDissassembler(uiApp.ActiveUIDocument).PrompToDisassembleAnyAssembly());
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(view.Id));
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
 {
     /// <summary>
     /// Deletes the detail views of makeshift assemblies that no longer have their element, and
-    /// those of an element whose assembly is taken apart.
+    /// those of an assembly taken apart and of its elements.
     /// </summary>
     public class DetailViewMakeshiftAssemblyPurger
     {
@@ -37,8 +37,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
         }
 
         /// <summary>
-        /// Deletes the views made for the elements of the assembly, and the views whose element is
-        /// gone.
+        /// Deletes the views made for the assembly and for its elements, and the views whose element
+        /// is gone.
         /// </summary>
         public void PurgeFreeViewsOfHostAndOtherViewsWithoutHost(AssemblyInstance assembly)
         {
@@ -46,6 +46,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
             if (assembly != null)
             {
                 var members = assembly.GetMemberIds().Select(_doc.GetElement).Where(e => e != null).Select(e => e.UniqueId).ToList();
+                // The assembly's own free detail views are linked to it (MultiAssemblyPlusFreeDetailViewsManager).
+                members.Add(assembly.UniqueId);
                 DocumentUtils.Delete(members.Where(groupedViews.ContainsKey).SelectMany(uid => groupedViews[uid]), _doc);
                 members.ForEach(uid => groupedViews.Remove(uid));
             }
