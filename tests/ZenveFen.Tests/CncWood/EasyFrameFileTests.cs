@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
 using EasyFrameEzf.EasyFrameEzf;
+using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Frame;
@@ -14,6 +15,7 @@ using ZenveFen.CncWood.Utils;
 using ZenveFen.ElementExtentions;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.Revit.Extentions.InsertElements.ByCategory.RulesConfiguration;
+using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Tests.FramingExtensions4D;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
@@ -67,6 +69,21 @@ namespace ZenveFen.Tests.CncWood
             Assert.All(parts, p => Assert.Equal(1.772, p.Thickness, 3));
             // The elevation X runs from the frame's left face into the frame: no member lies left of it.
             Assert.All(parts.SelectMany(p => p.ElevationPoints), pt => Assert.True(pt.X >= 0, pt.X.ToString()));
+        }
+
+        // The file naming by parameters (EasyFrame's), as the export configuration fills it (FileNamingPartsFiller): with none saved, the host's Mark.
+        [Fact]
+        public void FileNamingByParameters_WithNoneSaved_IsTheWallsMark()
+        {
+            var doc = new Document("Frames");
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
+            wall.AddParameter(new Parameter("Comments", StorageType.String, "north"));
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, "Mark", StorageType.String, "W7"));
+            CoreSawType = CncType.EasyFrame;
+
+            var naming = new FileNamingPartsFiller(new DocumentContainer(StandInFraming.Open(doc))).FillFileNamingParts(new NamingRuleByParameter());
+
+            Assert.Equal("W7", naming.GenerateName(wall));
         }
     }
 }

@@ -13,7 +13,9 @@ namespace ZenveFen.BimCore.Services.Parameters
     /// <summary>
     /// The parameters found on the elements of some categories in the active document: those of the
     /// elements, of their types and any extra ones, plus the predefined ones; each once, by its Guid.
-    /// The elements are those the collector filter and the element filter both let through.
+    /// The elements are those the collector filter and the element filter both let through. A Guid
+    /// is the name (a built-in one's enum name), source, shared GUID (else -1) and built-in id, as
+    /// the default naming parts name them: "ALL_MODEL_MARK-Instance--1--1001203".
     /// </summary>
     public class ParamInfosByCategoriesProvider : IValueProvider<List<BuiltInCategory>, List<ParamInfo>>
     {
@@ -92,9 +94,8 @@ namespace ZenveFen.BimCore.Services.Parameters
                 ParamStorageType = parameter.StorageType,
                 Type = parameter.Definition.ParameterType,
                 Source = source,
-                Guid = builtIn != (BuiltInParameter)(-1)
-                    ? ((int)builtIn).ToString()
-                    : parameter.IsShared ? parameter.GUID.ToString() : name + ":" + source,
+                Guid = (builtIn != (BuiltInParameter)(-1) ? builtIn.ToString() : name) + "-" + source + "-"
+                    + (parameter.IsShared ? parameter.GUID.ToString() : "-1") + "-" + (int)builtIn,
                 ParameterProvider = new ZenveFen.CommonControls.Filtering.Implementations.FiltersBy.ParameterValueProvider(lookup, fromType),
             };
         }
