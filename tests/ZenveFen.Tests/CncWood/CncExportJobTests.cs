@@ -212,7 +212,7 @@ namespace ZenveFen.Tests.CncWood
         }
 
         /// <summary>Runs the job, closing the windows that it shows; and the text of the message box shown (Mono's keeps it in msgbox_text).</summary>
-        private static (Result, string) WithTheMessageShown(Func<Result> job)
+        internal static (Result, string) WithTheMessageShown(Func<Result> job)
         {
             string shown = null;
             var closer = new System.Windows.Forms.Timer { Interval = 50 };

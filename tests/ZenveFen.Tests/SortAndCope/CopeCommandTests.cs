@@ -2,6 +2,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.SortAndCope.ExternalCommands;
+using ZenveFen.Tests.CncWood;
 using static ZenveFen.Tests.SortAndCope.StandInFraming;
 
 namespace ZenveFen.Tests.SortAndCope
@@ -26,6 +27,16 @@ namespace ZenveFen.Tests.SortAndCope
             Assert.Equal(0, EndCutback(joist));
             Assert.Equal(25 * Mm, joist.LookupParameter("Coping Distance").AsDouble(), 9);
             Assert.Empty(main.GetCopingIds());
+        }
+
+        [Fact]
+        public void CopeSelected_AfterAWrongPick_AsksForTheMemberToCopeFirst()
+        {
+            UIApplication uiApp = OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist, true);
+
+            (Result _, string shown) = CncExportJobTests.WithTheMessageShown(() => ExternalCommandCope.CopeSelected(uiApp));
+
+            Assert.StartsWith("Pick the member to cope", shown);
         }
     }
 }

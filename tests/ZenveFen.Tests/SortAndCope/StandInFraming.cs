@@ -61,15 +61,20 @@ namespace ZenveFen.Tests.SortAndCope
 
         /// <summary>
         /// A joist (200x300) ending on a main member in a T, opened with the user set to pick the
-        /// joist, then the main member.
+        /// joist, then the main member; with wrongPickFirst, a column and the main member first.
         /// </summary>
-        public static UIApplication OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist)
+        public static UIApplication OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist, bool wrongPickFirst = false)
         {
             Document document = new Document();
             FamilySymbol type = FramingType(document, 200, 300);
             main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
             joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
             UIApplication uiApp = Open(document);
+            if (wrongPickFirst)
+            {
+                uiApp.ActiveUIDocument.Selection.AddPick(new Reference(Column(document, 300, new XYZ(30, 0, 0), 10)));
+                uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+            }
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
             return uiApp;
