@@ -164,7 +164,7 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
                     centre = locationCurve.CreateTransformed(Transform.CreateTranslation(exterior.Multiply(width / 2 - toLayerMiddle)));
                 bool inCore = i >= structure.GetFirstCoreLayerIndex() && i <= structure.GetLastCoreLayerIndex();
                 bool beforeCore = i < structure.GetFirstCoreLayerIndex();
-                result.Add(new CompoundStructureLayerInfo(layers[i], centre, width, toLayerMiddle, inCore, beforeCore) { LayerIndex = i });
+                result.Add(new CompoundStructureLayerInfo(layers[i], centre, width, toLayerMiddle, inCore, beforeCore, inCore && i == structure.StructuralMaterialIndex) { LayerIndex = i });
                 fromExterior += layers[i].Width;
             }
             return result;

@@ -18,7 +18,11 @@ namespace Autodesk.Revit.DB
             for (int i = 0; i < _layers.Count; i++) _layers[i].LayerId = i;
             _firstCoreLayerIndex = firstCoreLayerIndex;
             _lastCoreLayerIndex = lastCoreLayerIndex;
+            StructuralMaterialIndex = _layers.FindIndex(l => l.Function == MaterialFunctionAssignment.Structure);
         }
+
+        /// <summary>The layer whose material is the type's structural material: as Revit sets it, the first structure layer; -1 for none.</summary>
+        public int StructuralMaterialIndex { get; set; }
 
         public IList<CompoundStructureLayer> GetLayers() => _layers.ToList();
 

@@ -2,7 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Xunit;
+using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.GeometryAnalyzer.ValueObjects;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Parts;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.SmartWalls;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SheetingDimensions;
@@ -32,6 +35,26 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
                 new SheetDimensions { Length = 4 }, false, false, 0, new SmartWallsIntegration(null, doc), false);
 
             Assert.Equal(new[] { 4.0, 8.0 }, lines.Select(x => System.Math.Round(x.SplitCurve.GetEndPoint(0).Z, 6)));
+        }
+
+        // Apply Sheathing splits a sheathing that lies in the core, outside the structure, by the frame of the type's structural layer.
+        [Fact]
+        public void ASheathingInTheCoreOutsideTheStructure_IsSplitByTheStructuresFrame()
+        {
+            var doc = new Document();
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer> { new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.5, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId) }, 0, 1));
+            doc.AddElement(type);
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.55, Height = 8 };
+            wall.ChangeTypeId(type.Id);
+            doc.AddElement(wall);
+            var layers = HostObjectProfileUtilities.GetAllLayers(wall);
+            FramedWall.Frame(doc, wall, layers[1], Transform.Identity, out _, out _, out _);
+
+            var splitBy = SheatingPartManagerBase.FindClosestFarmeToLayerA(new FramingHost(wall), layers, layers[0]);
+
+            Assert.False(Assert.Single(splitBy).FrameIsInSameLayerAsParts);
         }
     }
 }
