@@ -1,9 +1,13 @@
 using System.Linq;
 using Autodesk.Revit.DB;
 using Xunit;
+using ZenveFen.BimCore.Models.NamingPartInfo;
+using ZenveFen.CncWood.BuisnessLogic.Providers;
+using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingItem.CNCItems;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRules;
+using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.FramingExtensions4D
 {
@@ -61,6 +65,20 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(rule.GenerateName(member), read.GenerateName(member));
             read.SynchronizeSelectedWithAvailabale();
             Assert.DoesNotContain(read.AvailableItems, x => x is CNCPartNameNI || x is CutLengthNI);
+        }
+
+        [Fact]
+        public void AMemberNamedByAMaterialParameter_GetsTheMaterialsName()
+        {
+            var document = new Document();
+            var member = Member(document, null, 1);
+            member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, Material.Create(document, "Oak")));
+
+            var material = MaterialsProvider.CollectStructuralFramingTextAndMaterialParameters(new DocumentContainer(StandInFraming.Open(document)))
+                .Single(x => x.Name == "Finish Material");
+            var rule = new NamingRuleByParameter { PartsWithParam = { new NamingPartParamInfo(material) } };
+
+            Assert.Equal("Oak", rule.GenerateName(member));
         }
     }
 }

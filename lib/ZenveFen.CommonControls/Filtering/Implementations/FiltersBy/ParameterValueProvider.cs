@@ -6,7 +6,8 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
 {
     /// <summary>
     /// Reads and writes the value of one parameter of an element, or of the element's type: text as
-    /// text, numbers as numbers, element ids as ids. An element without the parameter has no value.
+    /// text, numbers as numbers. An id reads as the element or category the document gives for it
+    /// and is written as an id. An element without the parameter has no value.
     /// </summary>
     public class ParameterValueProvider : IValueGeterAndSetter<Element, Parameter, object>
     {
@@ -36,7 +37,8 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
                 case StorageType.Integer:
                     return parameter.AsInteger();
                 case StorageType.ElementId:
-                    return parameter.AsElementId();
+                    var id = parameter.AsElementId();
+                    return (object)element.Document.GetElement(id) ?? element.Document.Settings.Categories.get_Item((BuiltInCategory)id.IntegerValue);
                 default:
                     return null;
             }
