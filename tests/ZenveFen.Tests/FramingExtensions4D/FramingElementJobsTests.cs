@@ -473,5 +473,22 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Shop.xml"));
             }
         }
+
+        [Fact]
+        public void CreateAssembly_MakesAnAssemblyOfTheSelectedFramedWallsMembers_NamedByItsMark()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            // Run with no transaction open, as FramingCore commits its own first.
+            Result result = new FrameAssemblyCreator(uiApp).CreateAssembly();
+
+            Assert.Equal(Result.Succeeded, result);
+            AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
+            Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(assembly.GetMemberIds()));
+            Assert.Equal("W1", assembly.AssemblyTypeName);
+        }
     }
 }
