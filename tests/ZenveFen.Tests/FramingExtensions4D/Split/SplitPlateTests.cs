@@ -3,11 +3,13 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Plate.Segments;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Split
@@ -39,6 +41,32 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             Assert.Equal(new[] { 4.0, 6.0 }, plate.SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
             Assert.True(plate.SplittedBeams[0].HasEndSplitInfo() && !plate.SplittedBeams[0].HasStartSplitInfo());
             Assert.True(plate.SplittedBeams[1].HasStartSplitInfo() && !plate.SplittedBeams[1].HasEndSplitInfo());
+        }
+
+        /// <summary>
+        /// Split Top/Bottom Plate, picked on a stud and the bottom plate, up to the frame's update,
+        /// which reaches WPF types (the framing configuration); the cut that it then makes is above.
+        /// </summary>
+        [Fact]
+        public void SplitTopBottomPlate_RecordsBottomSplitsOfTheFirstPlate_AtThePickedStud()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            // What a framed frame has from its configuration, and FramedWall's lacks.
+            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            frame.CommonWallFrameInfo.ToolsSettings.Init();
+
+            new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, plate);
+
+            Assert.NotEmpty(frame.SplitsOfFrame.Splits);
+            Assert.All(frame.SplitsOfFrame.Splits, split =>
+            {
+                Assert.True(split.Settings.ContainsKey(SettingsConstants.SplitBottom) && !split.Settings.ContainsKey(SettingsConstants.SplitTop));
+                Assert.Equal(0, split.Settings[SettingsConstants.PlateNumber]);
+                Assert.True(split.SplitPlane.FramePlane.Origin.IsAlmostEqualTo(new XYZ(2, 0, 0)));
+            });
         }
     }
 }
