@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -81,6 +82,26 @@ namespace ZenveFen.Tests.CncUtils
                 "COMPONENT,B1,NORMAL,1,3000.00,C,89.00,41.00,0.95,none,0.00,0.00,3000.00,0.00,DIMPLE,1500.00",
                 "COMPONENT,W1,INVERTED,1,1000.00,C,89.00,41.00,0.95,none,1500.00,0.00,1500.00,1000.00,DIMPLE,0.00",
             }, Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines).Where(x => x.StartsWith("COMPONENT")));
+        }
+
+        /// <summary>001 names the folder and files of its export by the texts of its own table, where the CNC Exporter (002) is not loaded.</summary>
+        [Fact]
+        public void ExportTruss_ToHowickV2_Without002_NamesTheFolderAndFilesByTheirTexts()
+        {
+            AppDomain domain = AppDomain.CreateDomain("001 alone", null, AppDomain.CurrentDomain.SetupInformation);
+            domain.DoCallBack(ExportT1ToHowickV2);
+            string files = (string)domain.GetData("files");
+            AppDomain.Unload(domain);
+
+            Assert.Matches(@"^Project1_Truss Chords_\d+[/\\]Truss_T1_Chords-0\.95\.csv;Project1_Truss Chords_\d+[/\\]Truss_T1_Webs-0\.95\.csv$", files);
+        }
+
+        private static void ExportT1ToHowickV2()
+        {
+            Document document = Project("P-7");
+            string folder = NewExportFolder();
+            Exporter(document, folder).ExportTruss(Truss(document, Section(document, "C89", 0.95), out _), Config(CncType.HowickV2), CncType.HowickV2);
+            AppDomain.CurrentDomain.SetData("files", string.Join(";", Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).Select(x => x.Substring(folder.Length + 1)).OrderBy(x => x)));
         }
 
         [Fact]
