@@ -47,8 +47,8 @@ namespace ZenveFen.Tests.CncWood
             Assert.True(format.PersistData());
         }
 
-        // The framed wall (a stud, a bottom plate and a brace) exported as the frame exporter joins the steps
-        // for the EasyFrame saw, into the folder of the project's file, and the file read back.
+        // The framed wall (a stud, a bottom plate and a brace, Mark W7) exported as the frame exporter joins the steps
+        // for the EasyFrame saw, into the folder of the project's file, and the file read back: named, and its job, by the wall's naming parts.
         [Fact]
         public void WallFrameIsWrittenAsABatchWithOnePartPerMember()
         {
@@ -58,11 +58,14 @@ namespace ZenveFen.Tests.CncWood
             stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
             var wallType = (WallType)doc.GetElement(wall.GetTypeId());
             new HostObjectAttrbutesAndLayerInfo(wallType).PersistOn(wallType);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, "Mark", StorageType.String, "W7"));
             ExportWall(doc, wall, CncType.EasyFrame);
 
             string file = Assert.Single(Directory.GetFiles(Path.Combine(folder, "WALL"), "*.ezf"));
+            Assert.Equal("W7.ezf", Path.GetFileName(file));
             var batch = (Batch)Serializer.DeserializeXml(typeof(Batch), file, false, false);
-            var parts = Assert.Single(Assert.Single(Assert.Single(batch.Jobs).Bundles).BuildingComponents).Parts;
+            Assert.Equal("W7", Assert.Single(batch.Jobs).JobName);
+            var parts = Assert.Single(Assert.Single(batch.Jobs[0].Bundles).BuildingComponents).Parts;
             Assert.Equal(new[] { stud, plate, brace }.Select(m => m.UniqueId.ToLower()), parts.Select(p => p.PartUniqueId));
             // Sizes in inches: the plate 10 ft long, the members 45 mm thick.
             Assert.Equal(120, parts[1].ComponentLength, 3);

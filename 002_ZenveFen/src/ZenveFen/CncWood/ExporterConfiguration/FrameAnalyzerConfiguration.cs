@@ -71,7 +71,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
             ExportConfig.DocH = _docH;
             MarkingConfig = MarkingConfigRepository.GetDefaultConfigStatic(ExportConfig.GetDirectoryByConfigName());
 
-            if (Core.SawType == CncType.Frame3DFlex)
+            if (Core.SawType == CncType.EasyFrame)
             {
                 _markingConfigNamingPartsFiller.FillMarkingConfigNamingParts(MarkingConfig);
                 ExportConfig.FileNamingConfigByParams.FileNamingByParams = _fileNamingPartsFiller.FillFileNamingParts(ExportConfig.FileNamingConfigByParams.FileNamingByParams);

@@ -162,7 +162,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
 
                     // Naming parts and the split-by parameter are resolved against the document
                     // only for this saw type.
-                    if (Core.SawType == CncType.Bhsaw6310)
+                    if (Core.SawType == CncType.EasyFrame)
                     {
                         _markingConfigNamingPartsFiller.FillMarkingConfigNamingParts(result.MarkingConfig);
                         result.ExportConfig.FileNamingConfigByParams.FileNamingByParams = _fileNamingPartsFiller
@@ -196,10 +196,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
 
                     // Detail filtering applies only to these four saw types. For the others,
                     // FrameDetailsFiltering stays unset.
-                    if (Core.SawType == CncType.Bhsaw6107
-                        || Core.SawType == CncType.Bhsaw6109
-                        || Core.SawType == CncType.Bhsaw6112
-                        || Core.SawType == CncType.Bhsaw6310)
+                    if (Core.SawType == CncType.Hundegger_BVX
+                        || Core.SawType == CncType.WEINMANN_BTLx
+                        || Core.SawType == CncType.WEINMANN_BTL
+                        || Core.SawType == CncType.EasyFrame)
                     {
                         if (!CollectionUtils.IsNullOrEmptyIList(result.MarkingConfig?.FilterDetailsRules?.Filters))
                         {

@@ -56,11 +56,11 @@ namespace ZenveFen.CncWood.ExporterConfiguration.DetailsExport
         {
             get
             {
-                // Shown for LLCFlex, KL and BF only. OneMachine gets detail filters in the marking
+                // Shown for Hundegger_BVX, WEINMANN_BTLx and WEINMANN_BTL only. EasyFrame gets detail filters in the marking
                 // editor but not these options.
-                return Core.SawType == CncType.LLCFlex
-                       || Core.SawType == CncType.KL
-                       || Core.SawType == CncType.BF;
+                return Core.SawType == CncType.Hundegger_BVX
+                       || Core.SawType == CncType.WEINMANN_BTLx
+                       || Core.SawType == CncType.WEINMANN_BTL;
             }
         }
 
@@ -72,9 +72,9 @@ namespace ZenveFen.CncWood.ExporterConfiguration.DetailsExport
         {
             get
             {
-                return Core.SawType == CncType.LLCFlex
-                       || Core.SawType == CncType.KL
-                       || Core.SawType == CncType.BF;
+                return Core.SawType == CncType.Hundegger_BVX
+                       || Core.SawType == CncType.WEINMANN_BTLx
+                       || Core.SawType == CncType.WEINMANN_BTL;
             }
         }
 
@@ -86,9 +86,9 @@ namespace ZenveFen.CncWood.ExporterConfiguration.DetailsExport
         {
             get
             {
-                // The separate-file option exists only for LLCFlex, a narrower set than
+                // The separate-file option exists only for Hundegger_BVX, a narrower set than
                 // ExportWoodDetailsVisible.
-                return Core.SawType == CncType.LLCFlex;
+                return Core.SawType == CncType.Hundegger_BVX;
             }
         }
 

@@ -134,17 +134,17 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ElementMarking
                               || Core.SawType == CncType.Universal ? FiltersProvider.CollectFrameCltPanelsAvailableFilters(_docH, true) : FiltersProvider.CollectFrameElementAvailableFilters(_docH, true);
 
                 availableFilters.Add(MarkingUiCategory.HostFrame, filters);
-                // Only LLCFlex, KL, BF and OneMachine get detail filters. For the rest, the
+                // Only Hundegger_BVX, WEINMANN_BTLx, WEINMANN_BTL and EasyFrame get detail filters. For the rest, the
                 // Details key is still added but maps to null.
-                var detailFilters = Core.SawType == CncType.LLCFlex
-                                    || Core.SawType == CncType.KL
-                                    || Core.SawType == CncType.BF
-                                    || Core.SawType == CncType.OneMachine ? FiltersProvider.CollectFrameDetailsAvailableFilters(_docH) : null;
+                var detailFilters = Core.SawType == CncType.Hundegger_BVX
+                                    || Core.SawType == CncType.WEINMANN_BTLx
+                                    || Core.SawType == CncType.WEINMANN_BTL
+                                    || Core.SawType == CncType.EasyFrame ? FiltersProvider.CollectFrameDetailsAvailableFilters(_docH) : null;
                 availableFilters.Add(MarkingUiCategory.StructuralFramingDetails, detailFilters);
                 var namingPartsByCategories = new Dictionary<MarkingUiCategory, List<ZenveFen.BimCore.Models.Parameters.ParamInfo>>();
-                // Naming parts are collected only for OneMachine. Other machines pass an empty
+                // Naming parts are collected only for EasyFrame. Other machines pass an empty
                 // dictionary, never null.
-                if (Core.SawType == CncType.OneMachine)
+                if (Core.SawType == CncType.EasyFrame)
                     namingPartsByCategories = new MarkingConfigNamingPartsFiller(_docH).CollectNamingPartsByCategories();
 
                 MarkingConfigTMainWindowShower.ShowForm(CurrentPackage.Component.DisplayName + ". " + Localization.GetString("cAdvancedConfiguration"),

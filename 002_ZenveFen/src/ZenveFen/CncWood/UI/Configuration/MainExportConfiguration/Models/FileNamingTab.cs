@@ -4,7 +4,7 @@ using static Ac.Mui.Localization;
 namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Models
 {
 	/// <summary>
-	/// The tab for export file naming. It is added only for the EuromatGs350 machine type.
+	/// The tab for export file naming. It is added only for the EasyFrame machine type.
 	/// </summary>
 	public class FileNamingTab : TreeViewTabProviderBase
 	{

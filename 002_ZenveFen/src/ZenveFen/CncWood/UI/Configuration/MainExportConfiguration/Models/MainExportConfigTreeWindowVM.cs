@@ -74,7 +74,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Models
 
 			#endregion export parameters
 
-			if (Core.SawType == CncType.EuromatGs350)
+			if (Core.SawType == CncType.EasyFrame)
 			{
 				#region File name
 				FileNamingTab fileNamingTab = new FileNamingTab();
