@@ -8,11 +8,12 @@ namespace ZenveFen.Geometry
         private const double Tolerance = 1e-6;
 
         /// <summary>
-        /// The vector from the first point to the second.
+        /// The vector from the first point to the second; none where a point is missing (as the
+        /// brace group layout asks for the vector to an end point not found, BraceGroupWarren).
         /// </summary>
         public static XYZ GetVector(this XYZ from, XYZ to)
         {
-            return to - from;
+            return from == null || to == null ? null : to - from;
         }
 
         /// <summary>The vector from the curve's start to its end.</summary>
@@ -96,11 +97,12 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// True when the vector has a component along the side direction greater than the tolerance.
+        /// True when the vector has a component along the side direction greater than the tolerance
+        /// (a missing vector points nowhere).
         /// </summary>
         public static bool IsVectorPointingToSide(this XYZ vector, XYZ side, double tolerance = 0)
         {
-            return vector.DotProduct(side) > tolerance;
+            return vector?.DotProduct(side) > tolerance;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
@@ -11,6 +12,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewM
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.Brace;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.MiddleStudRidge;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
@@ -179,6 +181,28 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(newType.Id, brace.GetTypeId());
             Line line = (Line)((LocationCurve)brace.Location).Curve;
             Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(0.5, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 7)));
+        }
+
+        [Fact]
+        public void BracingBetweenTwo_LaysAGroupOfDiagonalsZigZagBetweenThePickedStuds()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
+            FamilyInstance stud2 = StandInFraming.Member(doc, stud.Symbol, new XYZ(6, 0, 0), new XYZ(6, 0, 8));
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            var host = new FramingHost(wall);
+            // What a framed frame has and FramedWall's lacks: its vectors and configuration (brace groups' diagonals at most 4 ft apart).
+            frame.DefaultFrameInfo = new DefaultFrameInfo();
+            frame.CommonWallFrameInfo.FrameV = host.Fv;
+
+            // The step after the picks, up to the studs' type of the configuration (WPF-typed join items), which the braces are made with.
+            new BracingBetweenTwoCreator(new UIDocument(doc)).CreateBracingBetweenTwo(frame, host, stud, stud2);
+
+            BraceGroup group = Assert.Single(frame.BracingGroupManager.Groups);
+            Line[] diagonals = group.Items.Select(x => x.ProfileCurve.GetLine()).ToArray();
+            Assert.Equal(2, diagonals.Length);
+            Assert.True(diagonals[0].GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, 0, 0)) && diagonals[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 4)));
+            Assert.True(diagonals[1].GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 4)) && diagonals[1].GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 8)));
         }
 
         [Fact]
