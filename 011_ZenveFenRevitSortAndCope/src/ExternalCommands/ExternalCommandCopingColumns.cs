@@ -90,7 +90,12 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                 Extentions.Utilities.RegistryConfig.SaveLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo", Convert.ToString(myParams["CopingDistanceTo"]));
 
                 //call function
-                MakeCoping(selectedColumns, (double)myParams["CopingDistanceTo"]);
+                using (Autodesk.Revit.DB.Transaction myTransaction = new Autodesk.Revit.DB.Transaction(_uiApp.ActiveUIDocument.Document, Localization.GetString("commandCopeColumns")))
+                {
+                    myTransaction.Start();
+                    MakeCoping(selectedColumns, (double)myParams["CopingDistanceTo"]);
+                    myTransaction.Commit();
+                }
             }
             else
             {

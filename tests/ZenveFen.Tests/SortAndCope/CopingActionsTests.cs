@@ -137,9 +137,13 @@ namespace ZenveFen.Tests.SortAndCope
             FamilyInstance girder = Member(document, type, new XYZ(20, -5, 0), new XYZ(20, 5, 0));
             FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
             FamilyInstance elsewhere = Member(document, type, new XYZ(0, 30, 0), new XYZ(0, 40, 0));
-            main.AddCoping(girder);
-            joist.AddCoping(main);
-            elsewhere.AddCoping(girder);
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () =>
+            {
+                main.AddCoping(girder);
+                joist.AddCoping(main);
+                elsewhere.AddCoping(girder);
+                return Result.Succeeded;
+            });
 
             ExternalCommandRemoveCopings.RemoveCopings(OpenWithSelected(document, main));
 
