@@ -109,10 +109,15 @@ namespace ZenveFen.Geometry
 
         /// <summary>
         /// The curve laid onto the plane: a line by its ends, an arc in a plane parallel to it moved
-        /// onto it; any other curve by the line between its projected ends.
+        /// onto it, an unbound line as an unbound line; any other curve by the line between its projected ends.
         /// </summary>
         public static Curve CurveProjectionOnPlane(Curve curve, Plane plane)
         {
+            if (curve is Line line && !line.IsBound)
+            {
+                var direction = line.Direction - plane.Normal * line.Direction.DotProduct(plane.Normal);
+                return direction.GetLength() < Tolerance ? null : Line.CreateUnbound(PointProjectionOnPlane(plane, line.Origin), direction);
+            }
             if (curve is Arc arc && arc.Normal.CrossProduct(plane.Normal).GetLength() < Tolerance)
             {
                 var shift = PointProjectionOnPlane(plane, arc.Center) - arc.Center;

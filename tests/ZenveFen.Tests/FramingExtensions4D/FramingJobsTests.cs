@@ -206,6 +206,31 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void AddCornerBrace_LaysTheBraceFromThePickedPlateToThePickedStud_OffTheirCorners()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            FamilyInstance stud2 = StandInFraming.Member(doc, stud.Symbol, new XYZ(6, 0, 0), new XYZ(6, 0, 8));
+            var segment = new VerticalFrameSegment(Line.CreateBound(new XYZ(6, 0, 0), new XYZ(6, 0, 8)));
+            segment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(stud2));
+            frame.VerticalSegmentGroups[0].Segments.Add(segment);
+            // What a framed frame has and FramedWall's lacks, set as ModifyBrace sets it; the corner brace settings come from the configuration.
+            frame.DefaultFrameInfo = new DefaultFrameInfo { RidgeSettings = new FrameRidgeSettings { MiddleStudRidge = new MiddleStudBlock() } };
+            frame.CommonWallFrameInfo.FrameV = new FramingHost(wall).Fv;
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            var settings = new BracingInfo { TypeUID = stud.Symbol.UniqueId, IsCornerBrace = true, HorizontalOffset = 1, VerticalOffset = 3 };
+            UIApplication uiApp = StandInFraming.Open(doc);
+            uiApp.ActiveUIDocument.Selection.AddPick(new Reference(stud) { GlobalPoint = new XYZ(2, 0, 3) });
+
+            // The job's step after the plate's pick, the stud picked; it lays the brace, then stops at the frame's updater (the configuration's WPF-typed join items).
+            BraceUtils.AddBrace(uiApp.ActiveUIDocument, WallAndFrames.Get(new FramingHost(wall), frame), plate, new XYZ(5, 0, 0), out _, out _, BraceAddPossiton.ToExternalSide, settings);
+
+            Line line = Assert.Single(frame.BracingManager.Braces.Skip(1)).ProfileCurve.GetLine();
+            Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(5, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 3)));
+        }
+
+        [Fact]
         public void CheckIfResultCanceled_ACancelledJobCountsAsDone_OnlyAfterTheMessageThatTypeCreationIsDisabled()
         {
             try
