@@ -181,7 +181,7 @@ namespace ZenveFen.Tests.CncWood
         /// Core's work for an export of the selected framed hosts (FrameCncExporterByConfigInHost.Export, one configuration
         /// chosen for all): its steps, but the choice and the three checks that may show the report on members (WPF's Visibility).
         /// </summary>
-        private static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
+        internal static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
         {
             CoreSawType = saw;
             GLOBAL_STATE.InitFrameHostType(hostType);
@@ -307,20 +307,44 @@ namespace ZenveFen.Tests.CncWood
             Assert.Empty(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories));
         }
 
+        /// <summary>FramedWall's wall of wooden members (stud, plate, brace), sort-marked W1, its layers configured as the tool's defaults give.</summary>
+        private static Wall SortMarkedFramedWall(Document document, out FamilyInstance[] members)
+        {
+            Wall wall = FramedWall.Create(document, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members) member.StructuralMaterialType = StructuralMaterialType.Wood;
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            wall.AddParameter(new Parameter("FM SortMark", StorageType.String, "W1"));
+            return wall;
+        }
+
         [Fact]
         public void ExportWallBeams_WritesTheMembersOfTheSelectedWallsFrame()
         {
             Document document = Project(_projectFolder);
-            Wall wall = FramedWall.Create(document, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
-            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
-            wall.AddParameter(new Parameter("FM SortMark", StorageType.String, "W1"));
+            Wall wall = SortMarkedFramedWall(document, out FamilyInstance[] members);
 
             Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.WEINMANN_BTLx));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal("W1.btlx", Path.GetFileName(Directory.GetFiles(_projectFolder, "*.btlx", SearchOption.AllDirectories).Single()));
-            Assert.Equal(new[] { stud, plate, brace }.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
+            Assert.Equal(members.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
+        }
+
+        [Fact]
+        public void ExportWallBeams_ForTheRandekCdt4_WritesARowPerMemberOfTheSelectedWallsFrame()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = SortMarkedFramedWall(document, out FamilyInstance[] members);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.RandekCDT4));
+
+            Assert.Equal(Result.Succeeded, result);
+            string[][] rows = File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single())
+                .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
+            // A member's row (mm): its code, its sizes and the x, y of its bottom left, its element id last; the plate, the brace, the stud.
+            Assert.Equal(new[] { "BS:3048:145:45:64.85:0", "STL:2726.21:145:45:0:104.92", "ST:45:2438.4:145:651.95:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
+            Assert.Equal(new[] { members[1], members[2], members[0] }.Select(m => m.Id.IntegerValue.ToString()), rows.Select(r => r.Last()));
         }
 
         [Theory]
