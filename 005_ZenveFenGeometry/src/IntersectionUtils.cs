@@ -243,13 +243,15 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// Where the two lines, taken into the plane and made unbound, cross; null when they run
+        /// Where the two lines, taken into the plane (an unbound one, as the extension of an opening's
+        /// sill passes it, stays unbound), cross within their bounds; null when they miss or run
         /// parallel there.
         /// </summary>
         public static XYZ GetLinesIntersectionPointOnPlane(this Plane plane, Line line1, Line line2)
         {
             Line Project(Line line)
             {
+                if (!line.IsBound) return ProjectionUtils.CurveProjectionOnPlane(line, plane) as Line;
                 var start = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(0));
                 var end = ProjectionUtils.PointProjectionOnPlane(plane, line.GetEndPoint(1));
                 return start.IsAlmostEqualTo(end) ? null : Line.CreateBound(start, end);

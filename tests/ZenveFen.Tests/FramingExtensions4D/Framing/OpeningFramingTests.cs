@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Xunit;
+using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
@@ -33,6 +35,23 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.True(cripple.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 7 + 150 * StandInFraming.Mm)));
             Assert.True(cripple.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 9.2)));
             Assert.True(noHeader.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 6.75)));
+        }
+
+        /// <summary>
+        /// The extension of an opening's sill to the studs (ExtendOpeningUtils, whose openings reach
+        /// WPF) meets each stud with the sill's endless line on the frame's plane.
+        /// </summary>
+        [Fact]
+        public void TheSillsEndlessLine_MeetsAStudBesideTheOpening_OnTheFramePlane()
+        {
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            new Document().AddElement(wall);
+            var plane = new FrameDatumPlane(new FramingHost(wall), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+            Line sill = Line.CreateBound(new XYZ(4, 0.2, 3), new XYZ(6, 0.2, 3));
+
+            XYZ atStud = plane.GetLinesIntersectionPointOnPlane(LineUtils.MakeLineUnbound(sill), Line.CreateBound(new XYZ(8, 0, 0), new XYZ(8, 0, 8)));
+
+            Assert.True(atStud.IsAlmostEqualTo(new XYZ(8, 0, 3)));
         }
 
         [Fact]
