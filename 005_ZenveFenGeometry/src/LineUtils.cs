@@ -153,9 +153,13 @@ namespace ZenveFen.Geometry
             return (line.GetEndPoint(0) + line.GetEndPoint(1)) / 2;
         }
 
+        /// <summary>
+        /// The bound line between the points; none where a point is missing (as the brace group
+        /// layout asks for its last diagonal to an end point not found, BraceGroupWarren).
+        /// </summary>
         public static Line NewLineBound(this XYZ startPoint, XYZ endPoint)
         {
-            return Line.CreateBound(startPoint, endPoint);
+            return startPoint == null || endPoint == null ? null : Line.CreateBound(startPoint, endPoint);
         }
 
         /// <summary>
