@@ -57,11 +57,13 @@ namespace ZenveFen.Revit.Extentions.Calculate.Intersections
 
         public string Tag { get; set; }
 
-        /// <summary>The box's axes at its first corner: X the width direction, Y the facing direction, Z their cross product.</summary>
+        /// <summary>
+        /// The box's axes at the model's origin: X the width direction, Y the facing direction, Z
+        /// their cross product; boxes of one orientation share it, so their points can be merged in it.
+        /// </summary>
         public Transform GetTransform()
         {
             Transform transform = Transform.Identity;
-            transform.Origin = P1;
             transform.BasisX = _width;
             transform.BasisY = _facing;
             transform.BasisZ = _width.CrossProduct(_facing);

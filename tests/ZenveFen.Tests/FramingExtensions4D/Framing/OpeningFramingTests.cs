@@ -48,5 +48,17 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.False(Line.CreateBound(new XYZ(9, 0, 0), new XYZ(9, 0, 10)).IsLineIntersectingBoxes(boxes, out uid));
             Assert.Equal("", uid);
         }
+
+        [Fact]
+        public void TheBoxOfTwoStuds_SpansBothStuds_AndWhatStandsBetweenThem()
+        {
+            // A T-join's centre studs, 6 ft apart, boxed as GetBoxFromElements boxes them, in a wall frame along X.
+            var doc = new Document();
+            FamilySymbol type = StandInFraming.FramingType(doc, 45, 95);
+            var box = new OrientedBoundingBoxFromElements(XYZ.BasisY, XYZ.BasisX, XYZ.BasisZ);
+            box.Add(new List<FamilyInstance> { StandInFraming.Member(doc, type, new XYZ(0, 0, 0), new XYZ(0, 0, 8)), StandInFraming.Member(doc, type, new XYZ(6, 0, 0), new XYZ(6, 0, 8)) }, false);
+
+            Assert.True(box.IsIntersecting(Line.CreateBound(new XYZ(3, 0, 0), new XYZ(3, 0, 8))));
+        }
     }
 }
