@@ -8,15 +8,17 @@ namespace ZenveFen.Geometry
         private const double Tolerance = 1e-6;
 
         /// <summary>
-        /// The vector from the first point to the second; none where a point is missing (as the
-        /// brace group layout asks for the vector to an end point not found, BraceGroupWarren).
+        /// The unit vector from the first point to the second, as its callers compare it with
+        /// directions and scale it by distances; zero where the points coincide, none where a point
+        /// is missing (as the brace group layout asks for the vector to an end point not found,
+        /// BraceGroupWarren).
         /// </summary>
         public static XYZ GetVector(this XYZ from, XYZ to)
         {
-            return from == null || to == null ? null : to - from;
+            return from == null || to == null ? null : (to - from).Normalize();
         }
 
-        /// <summary>The vector from the curve's start to its end.</summary>
+        /// <summary>The unit vector from the curve's start to its end.</summary>
         public static XYZ GetVector(this Curve curve)
         {
             return curve.GetEndPoint(0).GetVector(curve.GetEndPoint(1));

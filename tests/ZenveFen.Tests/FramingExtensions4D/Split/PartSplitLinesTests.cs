@@ -37,6 +37,16 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             Assert.Equal(new[] { 4.0, 8.0 }, lines.Select(x => System.Math.Round(x.SplitCurve.GetEndPoint(0).Z, 6)));
         }
 
+        // The part splitting keeps the division lines that start within a part's width (PartSplitter), wherever in it.
+        [Fact]
+        public void APointOffTheMiddleOfAPartsWidth_LiesBetweenItsBounds_AndOnePastThemDoesNot()
+        {
+            var bounds = new TwoBoundingPlanes(Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero), Plane.CreateByNormalAndOrigin(XYZ.BasisX, new XYZ(4, 0, 0)));
+
+            Assert.True(bounds.IsPointBetweenBounds(new XYZ(1, 0, 5)));
+            Assert.False(bounds.IsPointBetweenBounds(new XYZ(5, 0, 5)));
+        }
+
         // Apply Sheathing splits a sheathing that lies in the core, outside the structure, by the frame of the type's structural layer.
         [Fact]
         public void ASheathingInTheCoreOutsideTheStructure_IsSplitByTheStructuresFrame()
