@@ -7,6 +7,9 @@ using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.Config;
 using ZenveFen.Revit.FramingExtensions4D;
+using ZenveFen.Common.Model;
+using ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
@@ -64,6 +67,31 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             Assert.All(members, m => Assert.Equal("W1", m.LookupParameter("FM HostMemberSortMark").AsString()));
             // Numbered by length: the stud 8 ft, the brace 8.9 ft, the plate 10 ft.
+            Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
+        }
+
+        /// <summary>A setup read back from the tool's folder keeps its own steps and sort-mark folder, not the new setup's defaults besides them.</summary>
+        [Fact]
+        public void MarkAllFramesByNumberingSetup_ASavedSetup_NumbersByTheConfigurationOfItsUsersFolder_AndSkipsTheStepsItUnticks()
+        {
+            var doc = new Document();
+            FamilyInstance[] members = MarkableMembers(doc, "W1", "Framing Member Cut Length", m => ((LocationCurve)m.Location).Curve.Length);
+            string folder = Directory.CreateDirectory(Path.Combine(NumberingSetupRepository.GetRepository(doc).Path, "Mine")).FullName;
+            var byLength = new List<SMParameter> { new SMParameter("Framing Member Cut Length") };
+            Serializer.SerializeXml(new SMConfig { CategoryName = Category.GetCategory(doc, BuiltInCategory.OST_StructuralFraming).Name, ConfigurationParameter = new SMParameter("FM SortMark"),
+                Prefix = "F", Digits = 2, CompareParameters = byLength, SortParameters = byLength }, Path.Combine(folder, "Framing.xml"));
+            var setup = new NumberingSetupConfiguration();
+            setup.SortAndNumbering.Items.ForEach(x => x.IsSelected = false);
+            setup.LinkToSortMark.ConfigurationLocationType = SortMarkConfigurationsLocation.UserSortMarkFolder;
+            setup.LinkToSortMark.Items[0].Item = folder;
+            // The folder's configuration, which has no GUID.
+            setup.SortStrFamings.Items[0] = new PersistableConfigurationSelectItemModel { Item = new DisplayModel(string.Empty, string.Empty), IsSelected = true };
+            Serializer.SerializeXml(setup, Path.Combine(NumberingSetupRepository.GetRepository(doc).Path, "Mine.xml"));
+
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new SortMarkAllFramesByNumberingSetup(doc, folder).SortMark("Mark"));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.All(members, m => Assert.Equal("", m.LookupParameter("FM HostMemberSortMark").AsString()));
             Assert.Equal(new[] { "F01", "F03", "F02" }, members.Select(m => m.LookupParameter("FM SortMark").AsString()));
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 
 namespace ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
@@ -11,9 +12,14 @@ namespace ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
     /// </summary>
     public class SortAndNumberingConfiguration
     {
+        [XmlIgnore]
         public List<MultiSelectSortNumberItemModel> Items { get; set; } = Enum.GetValues(typeof(SortAndNumberingType))
             .Cast<SortAndNumberingType>()
             .Select(t => new MultiSelectSortNumberItemModel(t, t == SortAndNumberingType.SortStrFramingByWallMark))
             .ToList();
+
+        /// <summary>The steps as the file keeps them: read back in place of the defaults, not added to them.</summary>
+        [XmlArray(nameof(Items))]
+        public MultiSelectSortNumberItemModel[] ItemsInFile { get => Items?.ToArray(); set => Items = value?.ToList(); }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Serialization;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Library;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using ZenveFen.Utilities.AppDomainUtils;
@@ -15,10 +16,15 @@ namespace ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
         public SortMarkConfigurationsLocation ConfigurationLocationType { get; set; } = SortMarkConfigurationsLocation.SortMarkToolFolder;
 
         /// <summary>The user's folder, as the first item.</summary>
+        [XmlIgnore]
         public List<MultiSelectItemWithBrowseCommandModel> Items { get; set; } = new List<MultiSelectItemWithBrowseCommandModel>
         {
             new MultiSelectItemWithBrowseCommandModel(),
         };
+
+        /// <summary>The folders as the file keeps them: read back in place of the default, not added to it.</summary>
+        [XmlArray(nameof(Items))]
+        public MultiSelectItemWithBrowseCommandModel[] ItemsInFile { get => Items?.ToArray(); set => Items = value?.ToList(); }
 
         public string GetUserSortMarkPath()
         {
