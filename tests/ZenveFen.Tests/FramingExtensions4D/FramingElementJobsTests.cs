@@ -182,6 +182,20 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void FindWithSameProfile_SelectsTheOppositeWall_WhenAPartitionMeetsBothInATee()
+        {
+            var doc = new Document();
+            Wall[] room = Room(doc);
+            TypedWall(doc, (WallType)doc.GetElement(room[0].GetTypeId()), (Level)doc.GetElement(room[0].LevelId), new XYZ(5, 0, 0), new XYZ(5, 6, 0));
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, room[1]);
+
+            Result result = FrameHostSameProfileFinder.FindWithSameProfile(uiApp.ActiveUIDocument);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { room[1].Id, room[3].Id }, uiApp.ActiveUIDocument.Selection.GetElementIds().OrderBy(id => id.IntegerValue));
+        }
+
+        [Fact]
         public void DeleteGroupFrames_DeletesTheFrameOfTheSelectedGroupsWall()
         {
             var doc = new Document();

@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.CompoundStructureExtensions.Utilities;
 using ZenveFen.Revit.Extentions.BID.WallJoins.Enums;
+using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 {
@@ -142,7 +143,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// The walls that end on the side of this wall (T joins), each with its end there. With a
+        /// The walls that end on the side of this wall (T joins), each with its end there, as the
+        /// join of that wall (wall0, ending) with this one (wall1, through). With a
         /// stud width given, only walls whose cores take a stud of it.
         /// </summary>
         public static List<WallAndInteger> GetTTypeConnectionsFromWall(Document doc, Wall wall, double verticalStudB = 0)
@@ -158,7 +160,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                         out Wall ending, out Wall through, false)
                     && type == WallConnectionType.T && ending.Id == other.Id)
                 {
-                    result.Add(new WallAndInteger(other, otherEnd));
+                    result.Add(new WallAndInteger(other, wall, WallConnectionType.T, WallJoinType.T, WallJoinType.F, WallJoinType.T, otherEnd, wallEnd));
                 }
             }
             return result;
