@@ -1,5 +1,6 @@
 using Autodesk.Revit.DB;
 using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
@@ -7,6 +8,9 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.VerticalHoles;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
+using ZenveFen.Revit.FramingExtensions4D.Frame;
+using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.FramingExtensions4D
@@ -67,6 +71,21 @@ namespace ZenveFen.Tests.FramingExtensions4D
             frame.FrameOpenings.Add(opening);
 
             Assert.Equal(StudType.TopCrippleStud, frame.GetStudTypeOfElement(cripple));
+        }
+
+        [Fact]
+        public void AFreeWallEndOfStudsMeasuredFromAVirtualFirstOne_IsAsWideAsItsTwoExtensionsAndItsThreeStuds()
+        {
+            var doc = new Document();
+            FamilySymbol timber = StandInFraming.FramingType(doc, 45, 145);
+            var end = new EndFrameSegment(Line.CreateBound(XYZ.Zero, new XYZ(0, 0, 8)), 0, FrameSide.Left, FrameEndType._4YSDD0X, WallJoinType.F, null)
+            {
+                ConnectionConfig = new RotatableConnectionBase { SideStudOffset = 0.5, SideStudOffsetSecond = 0.25 }
+            };
+
+            double width = OrientedXyzBoxUtils.GetWallEndWidth(null, end, timber, null, doc);
+
+            Assert.Equal(0.5 + 3 * timber.GetB() + 0.25, width, 6);
         }
     }
 }

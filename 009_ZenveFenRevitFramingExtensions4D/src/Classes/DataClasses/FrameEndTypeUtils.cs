@@ -38,8 +38,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// Studs of the first group when the name says how they are placed ("_3YSDD0X" gives 3,
-        /// Distance; "_2YS..." gives 2, Sided); 0 and Undefined when the group has no placing.
+        /// Studs of the first group when the name says how they are placed ("_3YSDD0X" gives 2,
+        /// Distance, its first, virtual beam not placed; "_2YS..." gives 2, Sided); 0 and
+        /// Undefined when the group has no placing.
         /// </summary>
         public static int GetCountInYDirectionFirstSided(FrameEndType endType, out FrameSide side)
         {
@@ -50,7 +51,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 return 0;
             }
             side = match.Groups["Placing"].Value.Contains("D") ? FrameSide.Distance : FrameSide.Sided;
-            return int.Parse(match.Groups["YCount"].Value);
+            return int.Parse(match.Groups["YCount"].Value) - (IsFirstVirtualBeam(endType) ? 1 : 0);
         }
 
         /// <summary>Studs of the first group placed on the external side ("_2YE..." gives 2).</summary>
