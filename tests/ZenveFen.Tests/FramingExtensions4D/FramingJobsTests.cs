@@ -191,8 +191,10 @@ namespace ZenveFen.Tests.FramingExtensions4D
             FamilyInstance stud2 = StandInFraming.Member(doc, stud.Symbol, new XYZ(6, 0, 0), new XYZ(6, 0, 8));
             TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
             var host = new FramingHost(wall);
-            // What a framed frame has and FramedWall's lacks: its vectors and configuration (brace groups' diagonals at most 4 ft apart).
+            // What a framed frame has and FramedWall's lacks: its vectors and configuration (brace groups' diagonals at most 4 ft apart),
+            // here with a start spacing, which moves only the first diagonal's foot.
             frame.DefaultFrameInfo = new DefaultFrameInfo();
+            frame.DefaultFrameInfo.DefaultBracingGroupSettings.StartSpacing = 1;
             frame.CommonWallFrameInfo.FrameV = host.Fv;
 
             // The step after the picks, up to the studs' type of the configuration (WPF-typed join items), which the braces are made with.
@@ -201,7 +203,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             BraceGroup group = Assert.Single(frame.BracingGroupManager.Groups);
             Line[] diagonals = group.Items.Select(x => x.ProfileCurve.GetLine()).ToArray();
             Assert.Equal(2, diagonals.Length);
-            Assert.True(diagonals[0].GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, 0, 0)) && diagonals[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 4)));
+            Assert.True(diagonals[0].GetEndPoint(0).IsAlmostEqualTo(new XYZ(2, 0, 1)) && diagonals[0].GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 4)));
             Assert.True(diagonals[1].GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 4)) && diagonals[1].GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 8)));
         }
 

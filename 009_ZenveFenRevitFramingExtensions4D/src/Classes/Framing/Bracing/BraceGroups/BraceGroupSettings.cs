@@ -60,13 +60,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
         public bool DeleteGroup { get; set; }
 
         /// <summary>
-        /// The step of the diagonals along a line of the length given (the start and end spacings
-        /// taken off) that lies distanceBetweenLines from the other line: the set step, the step
-        /// of the set angle, or the length shared out evenly between the diagonals.
+        /// The step of the diagonals along a line of the length given (the end spacing taken off:
+        /// the steps are measured from the line's start, the start spacing only moves the first
+        /// diagonal's foot) that lies distanceBetweenLines from the other line: the set step, the
+        /// step of the set angle, or the length shared out evenly between the diagonals.
         /// </summary>
         public double GetSpacing(double lineLength, double distanceBetweenLines, double frameHostSlope)
         {
-            double usable = Math.Max(0, lineLength - StartSpacing - EndSpacing);
+            double usable = Math.Max(0, lineLength - EndSpacing);
             switch (SpacingType)
             {
                 case BraceGroupSpacingType.FixedAngle:
