@@ -113,6 +113,32 @@ namespace ZenveFen.Tests.CncWood
             Assert.Empty(sheets[0].ProfileContour.InnerClosedLoops);
         }
 
+        // A CLT sheet 4 by 3 with a 1 by 1 window through it, its cuts analysed: the window is the
+        // rectangular hole that the BVX exporter writes as a pocket.
+        [Fact]
+        public void CltSheetWindowIsARectangularHole()
+        {
+            var sheet = Sheet(0.5, Loop(0, 0, 4, 0, 4, 3, 0, 3), Loop(1, 1, 1, 2, 2, 2, 2, 1));
+            var frameVectors = FrameVectors.Create(XYZ.BasisZ, XYZ.BasisX, XYZ.BasisY);
+            var host = new ParsedHost
+            {
+                DocH = _docH, Frame = new CncFrame { HostElement = new Wall(), DocH = _docH, FrameVectors = frameVectors }, FrameVectors = frameVectors,
+                BP = BoundingPlanes.Create(new List<XYZ> { XYZ.Zero, new XYZ(4, 3, 0.5) }, frameVectors)
+            };
+            var layer = new FrameLayerM { LayerParts = new List<Part> { sheet }, PE = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, 0.5)) };
+            var config = new FrameAnalyzerConfiguration(_docH, false) { ExportConfig = new ExportConfiguration() };
+            config.ExportConfig.FrameElementsConfig.AnalysePanelContourForCuts = true;
+            var provider = new LayerParsedSheatsWithCutsProvider(_docH, config,
+                new PartParserProvider(_docH, BoundingPlanes.SetStartPlaneAsLeft, new CutsPrecollector(_docH, true),
+                    HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.CltMachine), new PositionVectorsAppliedTransformCalculatorXYZ(), true),
+                new PanelBoundaryPointsCalculatorByFrame());
+
+            var cut = Assert.Single(Assert.Single(provider.Provide(new BeamsLayerAnalyzerArgs(host, layer))).Cuts);
+
+            Assert.Equal(ZenveFen.GeometryAnalyzer.Enums.CutType.RectangularHole, cut.Type);
+            Assert.Equal(1, cut.DistanceFromStart1, 6);
+        }
+
         // The BTLx machine's file of a wall's sheathing layer: two sheets written as its parts,
         // and read back as the machine reads the file.
         [Fact]

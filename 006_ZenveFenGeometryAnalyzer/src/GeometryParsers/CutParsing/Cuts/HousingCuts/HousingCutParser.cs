@@ -43,7 +43,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.HousingCuts
 
         public List<ICut> Calculate(IParsedElement element, CutInfo cutInfo)
         {
-            BoundingPlanes bp = (element as IParsedBeam)?.BP;
+            BoundingPlanes bp = element?.BP;
             List<FaceInfo> faces = FacesOf(cutInfo);
             if (bp?.Left == null || bp.Right == null || bp.SidePlanes.Count < 4 || faces.Count == 0
                 || faces.Any(f => PositionAlong(bp, f.N) == CutPosition.None))

@@ -32,7 +32,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.SawCuts
 
         public List<ICut> Calculate(IParsedElement element, CutInfo cutInfo)
         {
-            BoundingPlanes bp = (element as IParsedBeam)?.BP;
+            BoundingPlanes bp = element?.BP;
             List<FaceInfo> faces = FacesOf(cutInfo);
             if (bp?.Left == null || bp.Right == null || bp.SidePlanes.Count < 4 || faces.Count != 1
                 || Math.Abs(faces[0].N.DotProduct(bp.Right.Normal)) < Tolerance)
