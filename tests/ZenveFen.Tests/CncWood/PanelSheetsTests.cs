@@ -113,10 +113,9 @@ namespace ZenveFen.Tests.CncWood
             Assert.Empty(sheets[0].ProfileContour.InnerClosedLoops);
         }
 
-        // A CLT sheet 4 by 3 with a 1 by 1 window through it, its cuts analysed: the window is the
-        // rectangular hole that the BVX exporter writes as a pocket.
-        [Fact]
-        public void CltSheetWindowIsARectangularHole()
+        // The cut of a sheet 4 by 3 with a 1 by 1 window through it, its cuts analysed by the machine's parsers.
+        private ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes.ICut WindowCut(CutsPrecollector precollector,
+            ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.ChainedCutsParser parser)
         {
             var sheet = Sheet(0.5, Loop(0, 0, 4, 0, 4, 3, 0, 3), Loop(1, 1, 1, 2, 2, 2, 2, 1));
             var frameVectors = FrameVectors.Create(XYZ.BasisZ, XYZ.BasisX, XYZ.BasisY);
@@ -129,14 +128,27 @@ namespace ZenveFen.Tests.CncWood
             var config = new FrameAnalyzerConfiguration(_docH, false) { ExportConfig = new ExportConfiguration() };
             config.ExportConfig.FrameElementsConfig.AnalysePanelContourForCuts = true;
             var provider = new LayerParsedSheatsWithCutsProvider(_docH, config,
-                new PartParserProvider(_docH, BoundingPlanes.SetStartPlaneAsLeft, new CutsPrecollector(_docH, true),
-                    HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.CltMachine), new PositionVectorsAppliedTransformCalculatorXYZ(), true),
-                new PanelBoundaryPointsCalculatorByFrame());
+                new PartParserProvider(_docH, BoundingPlanes.SetStartPlaneAsLeft, precollector, parser, null, false), new PanelBoundaryPointsCalculatorByFrame());
+            return Assert.Single(Assert.Single(provider.Provide(new BeamsLayerAnalyzerArgs(host, layer))).Cuts);
+        }
 
-            var cut = Assert.Single(Assert.Single(provider.Provide(new BeamsLayerAnalyzerArgs(host, layer))).Cuts);
+        // The window is the rectangular hole that the BVX exporter writes as a pocket.
+        [Fact]
+        public void CltSheetWindowIsARectangularHole()
+        {
+            var cut = WindowCut(new CutsPrecollector(_docH, true), HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.CltMachine));
 
             Assert.Equal(ZenveFen.GeometryAnalyzer.Enums.CutType.RectangularHole, cut.Type);
             Assert.Equal(1, cut.DistanceFromStart1, 6);
+        }
+
+        // The layered BTLx frame's sheets are parsed with the beams' precollector (CncFrameUtils).
+        [Fact]
+        public void BtlxSheetWindowIsAHousingRect()
+        {
+            var cut = WindowCut(new CutsPrecollector(_docH), BTLXCutsParser.CreateBTLXCutsParserForSheats(_docH, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(ZenveFen.GeometryAnalyzer.Enums.CutType.HousingRect, cut.Type);
         }
 
         // The BTLx machine's file of a wall's sheathing layer: two sheets written as its parts,

@@ -23,7 +23,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
         {
         }
 
-        /// <summary>With anyElement, the bounding planes of any parsed element (a part's too, its end planes included) bound it; else only a beam's side planes do.</summary>
+        /// <summary>With anyElement, the bounding planes of any parsed element (a part's too, its end planes included) bound it; else only its side planes do (a beam's ends are its end cuts).</summary>
         public CutsPrecollector(DocumentContainer docH, bool anyElement)
         {
             _anyElement = anyElement;
@@ -31,7 +31,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts
 
         public List<CutInfo> CollectPossibleCuts(IParsedElement parsedElement, List<FaceInfo> allFacesCur)
         {
-            BoundingPlanes bp = _anyElement ? parsedElement?.BP : (parsedElement as IParsedBeam)?.BP;
+            BoundingPlanes bp = parsedElement?.BP;
             var bounding = (_anyElement ? new List<Plane> { bp?.Left, bp?.Right } : new List<Plane>()).Concat(bp?.SidePlanes ?? new List<Plane>()).Where(p => p != null).ToList();
             List<FaceInfo> cutFaces = (allFacesCur ?? new List<FaceInfo>()).Where(f => !bounding.Any(p => LiesOn(f, p))).ToList();
 
