@@ -18,10 +18,13 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
         /// <summary>
         /// The layers of the host's type, from the exterior side inwards. For a wall each layer gets
         /// its centre line: the wall's location line moved towards the exterior or interior to the
-        /// middle of the layer; for a floor or roof, its middle line moved so from its top.
+        /// middle of the layer; for a floor or roof, its middle line moved so from its top. A curtain
+        /// wall, whose type has no compound structure, has the curtain wall stack of layers.
         /// </summary>
         public static List<CompoundStructureLayerInfo> GetAllLayers(this HostObject host)
         {
+            if (host.IsCurtainWall())
+                return CompoundStructureLayerInfo.GetDummyCurtainWallCompoundStructureLayerInfo(((Wall)host).WallType, (Wall)host);
             Curve locationCurve = (host?.Location as LocationCurve)?.Curve;
             XYZ exterior = (host as Wall)?.Orientation;
             if (host is CeilingAndFloor || host is RoofBase)
@@ -50,8 +53,9 @@ namespace ZenveFen.CompoundStructureExtensions.Utilities
             return Line.CreateBound(start, start + leftToRight * (corners.Max(p => p.DotProduct(leftToRight)) - left));
         }
 
-        /// <summary>The layers of the type, from the exterior side inwards, without centre lines.</summary>
-        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObjAttributes hostType) => GetLayers(hostType, null, null);
+        /// <summary>The layers of the type (a curtain wall type's, the curtain wall stack), from the exterior side inwards, without centre lines.</summary>
+        public static List<CompoundStructureLayerInfo> GetAllLayers(HostObjAttributes hostType) => (hostType as WallType)?.Kind == WallKind.Curtain
+            ? CompoundStructureLayerInfo.GetDummyCurtainWallCompoundStructureLayerInfo((WallType)hostType, null) : GetLayers(hostType, null, null);
 
         public static List<CompoundStructureLayerInfo> GetAllLayersOfElement(HostObject host) => GetAllLayers(host);
 

@@ -331,6 +331,27 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(members.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
         }
 
+        // A curtain wall's type has no compound structure: its layers are the curtain wall stack, framed on its structure.
+        [Fact]
+        public void ExportWallBeams_WritesTheMembersOfTheSelectedCurtainWallsFrame()
+        {
+            Document document = Project(_projectFolder);
+            var type = new WallType { Kind = WallKind.Curtain };
+            document.AddElement(type);
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
+            wall.ChangeTypeId(type.Id);
+            document.AddElement(wall);
+            FramedWall.Frame(document, wall, HostObjectProfileUtilities.GetCoreLayer(wall), Transform.Identity, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            var members = new[] { stud, plate, brace };
+            foreach (FamilyInstance member in members) member.StructuralMaterialType = StructuralMaterialType.Wood;
+            new HostObjectAttrbutesAndLayerInfo(type).PersistOn(type);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.WEINMANN_BTLx));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(members.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
+        }
+
         [Fact]
         public void ExportWallBeams_ForTheRandekCdt4_WritesARowPerMemberOfTheSelectedWallsFrame()
         {
