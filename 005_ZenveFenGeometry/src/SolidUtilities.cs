@@ -13,8 +13,8 @@ namespace ZenveFen.Geometry
         public static List<Face> GetSolidFaces(this Solid solid) => solid.Faces.Cast<Face>().ToList();
 
         /// <summary>
-        /// The closed outline swept from its plane by the depth along the direction; null when there
-        /// is no outline.
+        /// The closed outline (its curves joined into a loop first) swept from its plane by the depth
+        /// along the direction; null when there is no outline.
         /// </summary>
         public static Solid GetInflatedSolid(this List<Curve> curves, XYZ extrusionDir, double depth)
         {
@@ -22,7 +22,7 @@ namespace ZenveFen.Geometry
             {
                 return null;
             }
-            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(curves) }, extrusionDir, depth);
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { CurveLoop.Create(new DataClasses.ProfileCurveModel(curves, null, null, null).GetAllCurvesInContiniousManerLikeInCurveArray()) }, extrusionDir, depth);
         }
 
         /// <summary>

@@ -9,7 +9,13 @@ namespace Autodesk.Revit.DB
     {
         private List<Curve> _curves = new List<Curve>();
 
-        public static CurveLoop Create(IList<Curve> curves) => new CurveLoop { _curves = curves.ToList() };
+        /// <summary>A loop of the curves, each appended in turn: each must start where the one before it ends.</summary>
+        public static CurveLoop Create(IList<Curve> curves)
+        {
+            var loop = new CurveLoop();
+            foreach (var curve in curves) loop.Append(curve);
+            return loop;
+        }
 
         /// <summary>
         /// The loop offset by the distance, each curve as Curve.CreateOffset moves it about the
