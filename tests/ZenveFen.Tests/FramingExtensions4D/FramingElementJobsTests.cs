@@ -32,6 +32,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
 using ZenveFen.Tests.Utilities;
+using ZenveFen.Tests.WorkshopDrawings;
 
 namespace ZenveFen.Tests.FramingExtensions4D
 {
@@ -317,6 +318,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(Result.Succeeded, result);
             var dimensioned = new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Select(d => d.OwnerViewId.IntegerValue).Distinct().OrderBy(id => id);
             Assert.Equal(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).Select(v => v.Id.IntegerValue).OrderBy(id => id), dimensioned);
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_WritesTheTextNoteOfANewRulesMeasurementBesideItsDimension()
+        {
+            // A document with a text note type, as Revit's always holds one.
+            Document doc = new TextNoteTestModel().Doc;
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Notes");
+            MeasureDetails elevation = dimensioning.Rules[0].MeasureDetails.First(d => d.ViewType == ElementViewType.Vertical);
+            elevation.HorizontalDetails.Measure = true;
+            elevation.HorizontalDetails.TextNoteText.Text = "Studs";
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA)
+                .DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text));
         }
 
         [Fact]

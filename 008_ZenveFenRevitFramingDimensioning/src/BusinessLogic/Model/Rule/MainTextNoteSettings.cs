@@ -6,6 +6,12 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule
     public class MainTextNoteSettings
     {
         private TextNoteFormula _formula;
+
+        public MainTextNoteSettings()
+        {
+            Formula = new TextNoteFormula();
+        }
+
         /// <summary>
         /// Setting the formula syncs its selected items with the available ones, and a null value
         /// is allowed.
@@ -19,6 +25,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule
             }
         }
 
-        public TextNoteGeneralSettings TextNoteSettings { get; set; }
+        public TextNoteGeneralSettings TextNoteSettings { get; set; } = new TextNoteGeneralSettings();
     }
 }
