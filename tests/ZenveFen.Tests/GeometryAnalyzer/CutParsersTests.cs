@@ -133,6 +133,21 @@ namespace ZenveFen.Tests.GeometryAnalyzer
         }
 
         [Fact]
+        public void TenonIsMeasuredAcrossTheTopFromItsLeftSideAsDrillingsAndHousingsAre()
+        {
+            // The detail leaves the tenon between y -0.8 and 0.5 (the left side of the top, the back, at y -1), the whole height, from x 9 to the end.
+            Cut("Tenon 60", XYZ.BasisZ, 4,
+                new[] { P(9, 0.5, -2), P(11, 0.5, -2), P(11, 2, -2), P(9, 2, -2) },
+                new[] { P(9, -2, -2), P(11, -2, -2), P(11, -0.8, -2), P(9, -0.8, -2) });
+
+            Tenon tenon = Assert.IsType<Tenon>(Assert.Single(Parse(HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.Hundegger), out _)));
+
+            Assert.Equal(1.3, tenon.Width, 9);
+            Assert.Equal(0.2, tenon.CrossMeas, 9);
+            Assert.Equal(0.2, tenon.DistanceFromReferenceSide, 9);
+        }
+
+        [Fact]
         public void NotchOfTwoSlantingFacesInTheBottomIsABirdsMouth()
         {
             // Two faces from (3.8, -1.5) and (5.3, -1.5) on the bottom meet 1 above it at x 4.6.

@@ -97,6 +97,9 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.TenonCuts
                 return null;
             }
             bool rounded = IsRoundedTenon(detail);
+            // Across the reference side from its left side plane, as the other cuts on a side are measured.
+            bp.FindLeftRightSidePlanesForCutPossition(bp.Top, out Plane left, out _);
+            double fromLeft = left == bp.Front ? front : width - back;
             return new List<ICut>
             {
                 new Tenon
@@ -110,8 +113,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.TenonCuts
                     Width = back - front,
                     Depth = top - bottom,
                     StartDepth = height - top,
-                    DistanceFromReferenceSide = front,
-                    CrossMeas = front,
+                    DistanceFromReferenceSide = fromLeft,
+                    CrossMeas = fromLeft,
                     Shape = rounded ? _rounded : _square,
                     Radius = rounded ? Math.Min(back - front, top - bottom) / 2 : 0,
                     Angle = Math.PI / 2,
