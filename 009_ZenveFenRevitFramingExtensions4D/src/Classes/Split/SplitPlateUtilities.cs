@@ -130,7 +130,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
                 var endCut = k < cuts.Count ? cuts[k] : null;
                 double start = startCut?.Item1 ?? 0;
                 double end = endCut?.Item1 ?? line.Length;
-                var piece = k < existing.Count && existing[k] != null ? existing[k] : new FramingBeam();
+                if (end - start <= 1e-6)
+                {
+                    continue; // two splits on one plane (a joint's two sides): the piece before ends at the first, the next starts at the second
+                }
+                var piece = pieces.Count < existing.Count && existing[pieces.Count] != null ? existing[pieces.Count] : new FramingBeam();
                 piece.Settings = (piece.Settings ?? new List<FramingBeam.StringSetting>()).Where(x => !EndKeys.Contains(x.Name)).ToList();
                 piece.LocationCurve = new SerializableCurve(Line.CreateBound(line.GetEndPoint(0) + line.Direction * start,
                     line.GetEndPoint(0) + line.Direction * end));

@@ -68,5 +68,26 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
                 Assert.True(split.SplitPlane.FramePlane.Origin.IsAlmostEqualTo(new XYZ(2, 0, 0)));
             });
         }
+
+        /// <summary>
+        /// The splits that Split Top/Bottom Plate records come as a pair on one plane (one for each
+        /// side of the joint); the plates' update (BottomProfileUpdater) cuts the plate there once.
+        /// </summary>
+        [Fact]
+        public void SplitTopBottomPlate_ThePlatesUpdate_CutsThePlateOnceAtThePickedStud()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, plate);
+
+            SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomStud);
+
+            FramingBeam cut = frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0];
+            Assert.Equal(new[] { 2.0, 8.0 }, cut.SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
+        }
     }
 }
