@@ -195,11 +195,11 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The infinite line that carries the line; the line itself stays bound.
+        /// The infinite line that carries the line (none for none); the line itself stays bound.
         /// </summary>
         public static Line MakeLineUnbound(this Line line)
         {
-            return Line.CreateUnbound(line.Origin, line.Direction);
+            return line == null ? null : Line.CreateUnbound(line.Origin, line.Direction);
         }
 
         /// <summary>
@@ -240,11 +240,12 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The foot of the perpendicular from the point to the infinite line that carries the line.
+        /// The foot of the perpendicular from the point to the line, or null when the line is bound
+        /// and no perpendicular from the point meets it between its ends.
         /// </summary>
         public static XYZ GetPointProjectedPerpendicular(this Line line, XYZ point)
         {
-            return ProjectionUtils.GetPointProjected(line, point);
+            return ProjectionUtils.GetPointProjectedPerpendicular(line, point);
         }
 
         /// <summary>Whether the lines cross at a right angle; false when the second curve is no line.</summary>
