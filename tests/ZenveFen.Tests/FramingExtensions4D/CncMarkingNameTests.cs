@@ -80,5 +80,22 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal("Oak", rule.GenerateName(member));
         }
+
+        [Fact]
+        public void AMemberNamedByAMaterialParameterOfItsType_GetsTheMaterialsName()
+        {
+            var document = new Document();
+            var symbol = new FamilySymbol(new Family()) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
+            document.AddElement(symbol);
+            symbol.AddParameter(new Parameter("Finish Material", StorageType.ElementId, Material.Create(document, "Oak")));
+            var member = Member(document, null, 1);
+            member.Symbol = symbol;
+
+            var material = MaterialsProvider.CollectStructuralFramingTextAndMaterialParameters(new DocumentContainer(StandInFraming.Open(document)))
+                .Single(x => x.Name == "Finish Material");
+            var rule = new NamingRuleByParameter { PartsWithParam = { new NamingPartParamInfo(material) } };
+
+            Assert.Equal("Oak", rule.GenerateName(member));
+        }
     }
 }
