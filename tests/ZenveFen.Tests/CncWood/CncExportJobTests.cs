@@ -247,6 +247,34 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void ExportBeam_OfAMemberWithOneEndCutAt45Degrees_WritesItAtItsFullLength_WithTheAngledEndCut()
+        {
+            DocumentContainer docH = Project(true, document =>
+            {
+                // The beam's solid, its end at x 10 cut at 45° in plan across its 45 mm width.
+                FamilyInstance member = WoodenMember(document, XYZ.Zero, new XYZ(10, 0, 0));
+                double w = 45 * Mm / 2, h = 145 * Mm / 2;
+                XYZ[] outline = { new XYZ(0, -w, -h), new XYZ(10, -w, -h), new XYZ(10 - 2 * w, w, -h), new XYZ(0, w, -h) };
+                member.BoxSize = null;
+                member.SetGeometry(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>
+                {
+                    CurveLoop.Create(outline.Select((p, i) => (Curve)Line.CreateBound(p, outline[(i + 1) % 4])).ToList())
+                }, XYZ.BasisZ, 2 * h));
+                return member;
+            });
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
+            XElement part = XDocument.Load(file).Descendants("PartType").Single();
+            Assert.Equal("3048", (string)part.Attribute("Length"));
+            // Its saw cuts (the file measures from the end at x 10): each end's square cut, and the 45° cut at that end, 22.5 mm in.
+            Assert.Equal(new[] { "Right 90 0", "Right 45 22.5", "Left 90 3048" },
+                part.Descendants("SawCut").Select(c => string.Join(" ", new[] { "Orientation", "Angle", "LengthMeas" }.Select(a => (string)c.Attribute(a)))));
+        }
+
+        [Fact]
         public void ExportTrussBeams_WritesEachMemberOfThePickedTruss()
         {
             var members = new List<ElementId>();

@@ -9,7 +9,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
 {
     /// <summary>
     /// Parses a beam's solid into its faces and bounding planes: the end faces across its location
-    /// curve become Left (start) and Right (end), the faces along it the side planes, Top and
+    /// curve become Left (start) and Right (end) (an end cut at an angle: the plane square to the axis
+    /// through the outermost point at that end), the faces along it the side planes, Top and
     /// Bottom along the instance's up direction, Front and Back along its facing direction.
     /// </summary>
     public class BeamParserOnlyBoundigPlanes : IBeamParserBase
@@ -32,8 +33,8 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
             List<FaceInfo> sides = faces.Where(fi => System.Math.Abs(fi.N.DotProduct(axis)) < Tolerance).ToList();
             var bp = new BoundingPlanes
             {
-                Left = PlaneOf(faces.FirstOrDefault(fi => fi.N.IsAlmostEqualTo(axis.Negate()))),
-                Right = PlaneOf(faces.FirstOrDefault(fi => fi.N.IsAlmostEqualTo(axis))),
+                Left = PlaneOf(faces.FirstOrDefault(fi => fi.N.IsAlmostEqualTo(axis.Negate()))) ?? BoundingPlanesParser.SquareThroughOutermostPoint(faces, axis.Negate()),
+                Right = PlaneOf(faces.FirstOrDefault(fi => fi.N.IsAlmostEqualTo(axis))) ?? BoundingPlanesParser.SquareThroughOutermostPoint(faces, axis),
                 Top = PlaneOf(sides.OrderByDescending(fi => fi.N.DotProduct(up)).FirstOrDefault()),
                 Bottom = PlaneOf(sides.OrderBy(fi => fi.N.DotProduct(up)).FirstOrDefault()),
             };
