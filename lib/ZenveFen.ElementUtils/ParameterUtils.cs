@@ -166,14 +166,14 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// A text parameter as it is, any other as Revit shows it; null when the element has no
-        /// parameter of that name.
+        /// A text parameter as it is, any other as Revit shows it; empty when the element has no
+        /// parameter of that name or it holds nothing.
         /// </summary>
         public static string GetParameterValueString(this Element element, string name)
         {
             Parameter parameter = element?.LookupParameter(name);
-            if (parameter == null) return null;
-            return parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString();
+            if (parameter == null) return string.Empty;
+            return (parameter.StorageType == StorageType.String ? parameter.AsString() : parameter.AsValueString()) ?? string.Empty;
         }
 
         /// <summary>

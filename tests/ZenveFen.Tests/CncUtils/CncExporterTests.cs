@@ -53,6 +53,24 @@ namespace ZenveFen.Tests.CncUtils
             Assert.Equal(new[] { "COMPONENT,S1,INVERTED,1,2400.00,DIMPLE,0.00", "COMPONENT,S2,INVERTED,1,2400.00,DIMPLE,0.00" }, File.ReadAllLines(files[1]).Skip(3));
         }
 
+        /// <summary>A member whose type tells no use (its Usage blank) is neither plate nor stud: the wall is exported without it.</summary>
+        [Fact]
+        public void ExportWall_WithAMemberOfNoUsage_WritesThePlatesAndStuds()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            var frame = new TotalFrame();
+            var plates = new BottomProfileSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(XYZ.Zero, new XYZ(3000 * Mm, 0, 0))) };
+            plates.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(Member(document, Section(document, "C89", 0.95, "Bottom Plate"), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate")));
+            plates.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(Member(document, Section(document, "C89N", 0.95), new XYZ(0, 0, 1200), new XYZ(3000, 0, 1200), "N1", "Nogging")));
+            frame.BottomLeftProfileSegmentGroup.Segments.Add(plates);
+            string folder = NewExportFolder();
+
+            Assert.True(Exporter(document, folder).ExportWall(wall, frame, Config(CncType.Howick), CncType.Howick));
+
+            Assert.Equal("COMPONENT,P1,NORMAL,1,3000.00", File.ReadAllLines(Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).Single()).Last());
+        }
+
         /// <summary>A machine without an exporter of its own takes the general file: a line a member with its length and operations.</summary>
         [Fact]
         public void ExportTruss_ToAGenericMachine_WritesAMemberALineWithItsLengthAndOperations()
