@@ -181,7 +181,7 @@ namespace ZenveFen.Tests.CncWood
         /// Core's work for an export of the selected framed hosts (FrameCncExporterByConfigInHost.Export, one configuration
         /// chosen for all): its steps, but the choice and the three checks that may show the report on members (WPF's Visibility).
         /// </summary>
-        internal static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
+        internal static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw, Action<FrameAnalyzerConfiguration> configure = null)
         {
             CoreSawType = saw;
             GLOBAL_STATE.InitFrameHostType(hostType);
@@ -189,6 +189,7 @@ namespace ZenveFen.Tests.CncWood
             object Step(string name, object arg) =>
                 typeof(FrameCncExporterByConfigInHost).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, name == "CollectConfigsForFrames" ? new[] { ViewModelResult.Ok, arg } : new[] { arg });
             var withConfig = (List<WallAndFramesWithConfig>)Step("CollectConfigsForFrames", CncFrameUtils.CreateFrameDataProvider<WallAndFrames>(docH, hostType, true, false).Provide(docH));
+            withConfig.ForEach(c => configure?.Invoke(c.FrameAnalyzerConfig));
             List<CncFrame> frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
                 FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory()).CreateCncFrameStructure(docH, withConfig);
             var parsed = (List<IParsedHost>)Step("AnalyzeFrames", Step("FilterOutFrameLayers", Step("OrderFrameHost", frames)));
@@ -366,6 +367,22 @@ namespace ZenveFen.Tests.CncWood
             // A member's row (mm): its code, its sizes and the x, y of its bottom left, its element id last; the plate, the brace, the stud.
             Assert.Equal(new[] { "BS:3048:145:45:64.85:0", "STL:2726.21:145:45:0:104.92", "ST:45:2438.4:145:651.95:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
             Assert.Equal(new[] { members[1], members[2], members[0] }.Select(m => m.Id.IntegerValue.ToString()), rows.Select(r => r.Last()));
+        }
+
+        [Fact]
+        public void ExportWallBeams_ForTheRandekCdt4_Rotated90Clockwise_WritesTheStudLying()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = SortMarkedFramedWall(document, out FamilyInstance[] members);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.RandekCDT4,
+                config => config.ExportConfig.FrameElementsConfig.ExportRotated90Clocwise = true));
+
+            Assert.Equal(Result.Succeeded, result);
+            string[][] rows = File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single())
+                .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
+            // Turned a quarter clockwise, the frame's up is the wall's left: the stud lies (STL).
+            Assert.Equal("STL", rows.Single(r => r.Last() == members[0].Id.IntegerValue.ToString())[0]);
         }
 
         [Theory]

@@ -51,7 +51,8 @@ namespace ZenveFen.CncWood.Utils
         /// The component that a framing member is: a member of a nailer or siding frame is that
         /// nailer or siding; a bottom or top plate of one of the layer's frames is a bottom or top
         /// stud; any other member a vertical stud when it runs along the frame's bottom-to-top,
-        /// else a horizontal one (the two swapped for a frame exported rotated by 90 degrees).
+        /// else a horizontal one (a frame exported rotated by 90 degrees has its vectors turned already,
+        /// by its bounding planes' provider).
         /// </summary>
         public static ComponentType DefineComponentType(IParsedBeam beam, Element host, List<TotalFrame> layerTotalFrames,
             FrameVectors frameVectors, bool rotated90Clockwise)
@@ -69,7 +70,7 @@ namespace ZenveFen.CncWood.Utils
             if (studType == StudType.TopStud) return ComponentType.TopStud;
             bool vertical = beam.LoctionLineDirection().IsAlmostEqualTo(frameVectors.BottomToTop) ||
                             beam.LoctionLineDirection().IsAlmostEqualTo(frameVectors.BottomToTop.Negate());
-            return vertical != rotated90Clockwise ? ComponentType.VerticalStud : ComponentType.HorizontalStud;
+            return vertical ? ComponentType.VerticalStud : ComponentType.HorizontalStud;
         }
 
         /// <summary>
