@@ -181,7 +181,7 @@ namespace ZenveFen.Tests.CncWood
         /// Core's work for an export of the selected framed hosts (FrameCncExporterByConfigInHost.Export, one configuration
         /// chosen for all): its steps, but the choice and the three checks that may show the report on members (WPF's Visibility).
         /// </summary>
-        internal static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw)
+        internal static Result ExportHosts(DocumentContainer docH, HostType hostType, CncType saw, Action<FrameAnalyzerConfiguration> configure = null)
         {
             CoreSawType = saw;
             GLOBAL_STATE.InitFrameHostType(hostType);
@@ -189,6 +189,7 @@ namespace ZenveFen.Tests.CncWood
             object Step(string name, object arg) =>
                 typeof(FrameCncExporterByConfigInHost).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(exporter, name == "CollectConfigsForFrames" ? new[] { ViewModelResult.Ok, arg } : new[] { arg });
             var withConfig = (List<WallAndFramesWithConfig>)Step("CollectConfigsForFrames", CncFrameUtils.CreateFrameDataProvider<WallAndFrames>(docH, hostType, true, false).Provide(docH));
+            withConfig.ForEach(c => configure?.Invoke(c.FrameAnalyzerConfig));
             List<CncFrame> frames = new WallAndFrameCncFrameCreatorByConfigNameInFrame(StructuralMaterialType.Wood, TotalFrameHelperUtils.GetFrameWoodenNonEmptyMembers,
                 FramingHostUtils.GetLayerParts, CncFrameUtils.CreateStructuralWoodenConnectorsProviderFactory()).CreateCncFrameStructure(docH, withConfig);
             var parsed = (List<IParsedHost>)Step("AnalyzeFrames", Step("FilterOutFrameLayers", Step("OrderFrameHost", frames)));
@@ -244,6 +245,34 @@ namespace ZenveFen.Tests.CncWood
             XElement part = XDocument.Load(file).Descendants("PartType").Single();
             Assert.Equal(new[] { "3048", "45", "145" }, new[] { "Length", "Width", "Height" }.Select(a => (string)part.Attribute(a)));
             Assert.Contains(XDocument.Load(file).Descendants("AttDefType"), a => (string)a.Attribute("Title") == "Project Name" && (string)a.Attribute("Hint") == "House");
+        }
+
+        [Fact]
+        public void ExportBeam_OfAMemberWithOneEndCutAt45Degrees_WritesItAtItsFullLength_WithTheAngledEndCut()
+        {
+            DocumentContainer docH = Project(true, document =>
+            {
+                // The beam's solid, its end at x 10 cut at 45° in plan across its 45 mm width.
+                FamilyInstance member = WoodenMember(document, XYZ.Zero, new XYZ(10, 0, 0));
+                double w = 45 * Mm / 2, h = 145 * Mm / 2;
+                XYZ[] outline = { new XYZ(0, -w, -h), new XYZ(10, -w, -h), new XYZ(10 - 2 * w, w, -h), new XYZ(0, w, -h) };
+                member.BoxSize = null;
+                member.SetGeometry(GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>
+                {
+                    CurveLoop.Create(outline.Select((p, i) => (Curve)Line.CreateBound(p, outline[(i + 1) % 4])).ToList())
+                }, XYZ.BasisZ, 2 * h));
+                return member;
+            });
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
+
+            Assert.Equal(Result.Succeeded, result);
+            string file = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).Single();
+            XElement part = XDocument.Load(file).Descendants("PartType").Single();
+            Assert.Equal("3048", (string)part.Attribute("Length"));
+            // Its saw cuts (the file measures from the end at x 10): each end's square cut, and the 45° cut at that end, 22.5 mm in.
+            Assert.Equal(new[] { "Right 90 0", "Right 45 22.5", "Left 90 3048" },
+                part.Descendants("SawCut").Select(c => string.Join(" ", new[] { "Orientation", "Angle", "LengthMeas" }.Select(a => (string)c.Attribute(a)))));
         }
 
         [Fact]
@@ -366,6 +395,22 @@ namespace ZenveFen.Tests.CncWood
             // A member's row (mm): its code, its sizes and the x, y of its bottom left, its element id last; the plate, the brace, the stud.
             Assert.Equal(new[] { "BS:3048:145:45:64.85:0", "STL:2726.21:145:45:0:104.92", "ST:45:2438.4:145:651.95:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
             Assert.Equal(new[] { members[1], members[2], members[0] }.Select(m => m.Id.IntegerValue.ToString()), rows.Select(r => r.Last()));
+        }
+
+        [Fact]
+        public void ExportWallBeams_ForTheRandekCdt4_Rotated90Clockwise_WritesTheStudLying()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = SortMarkedFramedWall(document, out FamilyInstance[] members);
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.RandekCDT4,
+                config => config.ExportConfig.FrameElementsConfig.ExportRotated90Clocwise = true));
+
+            Assert.Equal(Result.Succeeded, result);
+            string[][] rows = File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single())
+                .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
+            // Turned a quarter clockwise, the frame's up is the wall's left: the stud lies (STL).
+            Assert.Equal("STL", rows.Single(r => r.Last() == members[0].Id.IntegerValue.ToString())[0]);
         }
 
         [Theory]
