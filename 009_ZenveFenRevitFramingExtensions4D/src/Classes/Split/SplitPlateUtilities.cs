@@ -39,7 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
             var segments = new List<ProfileSegment>();
             segments.AddRange(profile?.LeftSegmentGroup?.Segments ?? new List<BottomProfileSegment>());
             segments.AddRange(profile?.RightSegmentGroup?.Segments ?? new List<BottomProfileSegment>());
-            CalculateSplits(doc, segments, tJoinSplits, plateSplits, plateNumberOffset, plateRowNumberOffset, studType);
+            CalculateSplits(doc, segments, tJoinSplits, plateSplits, plateNumberOffset, plateRowNumberOffset, frame, studType);
         }
 
         public static void CalculateSplits(Document doc, TopProfileModelBase profile, List<SegmentSplitInfo> tJoinSplits,
@@ -48,20 +48,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
             var segments = new List<ProfileSegment>();
             segments.AddRange(profile?.LeftSegmentGroup?.Segments ?? new List<TopProfileSegment>());
             segments.AddRange(profile?.RightSegmentGroup?.Segments ?? new List<TopProfileSegment>());
-            CalculateSplits(doc, segments, tJoinSplits, plateSplits, plateNumberOffset, plateRowNumberOffset, studType);
+            CalculateSplits(doc, segments, tJoinSplits, plateSplits, plateNumberOffset, plateRowNumberOffset, frame, studType);
         }
 
         /// <summary>
         /// Cuts each plate of the segments into the pieces that the splits make: a split applies to
         /// the top or bottom plates as its SplitTop/SplitBottom says, to the plate of its
         /// PlateNumber (-99 or none: all) and of its PlateRowNumber (none: all), offset by the
-        /// given numbers, where its plane crosses the plate's line inside its ends. Pieces keep the
+        /// given numbers (a pad's or cover's also by the plates of its plate segment, as Split Top/Bottom Plate
+        /// numbers them), where its plane crosses the plate's line inside its ends. Pieces keep the
         /// elements of the pieces before them in order; pieces no longer needed are deleted. Split
         /// ends are marked as split, T-join ends as simple T splits, and ends at a gap in the layer
         /// carry half of the gap to shorten by.
         /// </summary>
         private static void CalculateSplits(Document doc, List<ProfileSegment> segments, List<SegmentSplitInfo> tJoinSplits,
-            List<SegmentSplitInfo> plateSplits, int plateNumberOffset, int plateRowNumberOffset, StudType studType)
+            List<SegmentSplitInfo> plateSplits, int plateNumberOffset, int plateRowNumberOffset, TotalFrame frame, StudType studType)
         {
             var plateType = studType.GetTopBottomPlateFromPadCover();
             string sideKey = plateType == StudType.BottomStud ? SettingsConstants.SplitBottom : SettingsConstants.SplitTop;
@@ -73,6 +74,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
             {
                 var line = segment.ProfileCurve.GetLine();
                 var beams = segment.ProfileCurve.FramingBeamsMngr.FramingBeams;
+                int padOffset = frame != null && studType.IsTopCoverOrBottomPad()
+                    ? frame.GetPlateCount(Utils.ProfileSegmentUtils.GetAssociatedTopBottomPlateSegmentFromPadOrCover(frame, segment, studType), plateType) : 0;
                 for (int i = 0; i < beams.Count; i++)
                 {
                     if (beams[i] == null || line == null)
@@ -80,8 +83,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
                         continue;
                     }
                     int row = RowOf(beams[i], i);
-                    var cuts = splits.Where(x => AppliesTo(x.Item1, SettingsConstants.PlateNumber, i + plateNumberOffset) &&
-                                                 AppliesTo(x.Item1, SettingsConstants.PlateRowNumber, row + plateRowNumberOffset))
+                    var cuts = splits.Where(x => AppliesTo(x.Item1, SettingsConstants.PlateNumber, i + plateNumberOffset + padOffset) &&
+                                                 AppliesTo(x.Item1, SettingsConstants.PlateRowNumber, row + plateRowNumberOffset + padOffset))
                         .Select(x => Cut(line, x.Item1, x.Item2))
                         .Where(x => x != null)
                         .OrderBy(x => x.Item1)

@@ -89,5 +89,32 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             FramingBeam cut = frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0];
             Assert.Equal(new[] { 2.0, 8.0 }, cut.SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
         }
+
+        /// <summary>
+        /// Split Top/Bottom Plate picked on a bottom pad numbers the pad after the plates of its
+        /// bottom plate segment; the pad's update (BottomProfileUpdater, given the pad's stud type)
+        /// then cuts the pad there and leaves the plate whole.
+        /// </summary>
+        [Fact]
+        public void SplitTopBottomPlate_OnABottomPad_CutsThePadAtThePickedStud_NotThePlate()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
+            var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
+            padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
+            frame.BottomPad.LeftSegmentGroup.Segments.Add(padSegment);
+
+            new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, pad);
+
+            SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPadProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomPad);
+            SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomStud);
+            Assert.Equal(new[] { 2.0, 8.0 }, padSegment.ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
+            Assert.Empty(frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams ?? new List<FramingBeam>());
+        }
     }
 }
