@@ -85,6 +85,22 @@ namespace ZenveFen.Tests.CncUtils
                 Directory.GetFiles(folder, "*.txt", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines));
         }
 
+        /// <summary>In CSV format the chords and the webs go into one file, the truss's.</summary>
+        [Fact]
+        public void ExportTruss_ToAGenericMachineAsCsv_WritesTheChordsAndWebsIntoOneFile()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out _);
+            string folder = NewExportFolder();
+            CncConfig config = Config(CncType.Generic);
+            config.ExportFileFormat = CncExportFileFormat.Csv;
+
+            Exporter(document, folder).ExportTruss(truss, config, CncType.Generic);
+
+            Assert.Equal(new[] { "B1,3000,DIMPLE,1500", "W1,1000,DIMPLE,0" },
+                File.ReadAllLines(Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).Single()));
+        }
+
         /// <summary>HowickV2 writes each member's truss coordinates (start X,Y, end X,Y) after its section and grade, before its operations.</summary>
         [Fact]
         public void ExportTruss_ToHowickV2_WritesEachMembersCoordinatesBeforeItsOperations()

@@ -348,7 +348,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
 
         /// <summary>
         /// The members as the export's destination takes them: as files, a line a member with its
-        /// sort mark, length and operations (appended for the single-file formats); as comments, its
+        /// sort mark, length and operations (appended for the single-file formats and Csv); as comments, its
         /// operations in its comments; else its count of screws.
         /// </summary>
         public void ExportData<T>(List<T> members, ref string filePath, string exportFolder, CncType cncType) where T : CNCElement
@@ -363,7 +363,9 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
                 ExportCalculateSrews(members);
                 return;
             }
-            bool append = exportFileFormat == CncExportFileFormat.Append || exportFileFormat == CncExportFileFormat.csvAsciiCrLfSingleFile;
+            // Csv: a frame's plates and studs (a truss's chords and webs) share one file, in the export's new folder.
+            bool append = exportFileFormat == CncExportFileFormat.Append || exportFileFormat == CncExportFileFormat.csvAsciiCrLfSingleFile
+                || exportFileFormat == CncExportFileFormat.Csv;
             using (var writer = new StreamWriter(filePath, append))
             {
                 foreach (var member in members.Where(x => !string.IsNullOrWhiteSpace(x.FM_SortMark)))
