@@ -8,6 +8,9 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories.Strategy;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Enumerations;
 
 namespace ZenveFen.Tests.FramingDimensioning
 {
@@ -111,6 +114,23 @@ namespace ZenveFen.Tests.FramingDimensioning
             var all = factory.StandardJoinByDetails(new MeasurementDetails { JoinMeasurements = true }, level, false)
                 .JoinMeasurements(Measurements(), null).Single();
             Assert.Equal(6, all.TotalSegements);
+        }
+
+        [Fact]
+        public void MeasurementsPlacedByElementStandOffTheTotalsOnEachSideFromTheFirstOnIt()
+        {
+            var dimensionType = new DimensionType();
+            dimensionType.AddParameter(new Parameter(BuiltInParameter.DIM_STYLE_DIM_LINE_SNAP_DIST, StorageType.Double, 1.0));
+            var manager = new MeasurementManager(XYZ.BasisX, XYZ.BasisY, new MeasurementSorter(1, 1, 1));
+            manager.AddTotal(Along(XYZ.BasisX, XYZ.Zero, new XYZ(10, 0, 0)));
+            manager.AddTotal(Along(XYZ.BasisY, XYZ.Zero, new XYZ(0, 5, 0)));
+            var nearLeft = Along(XYZ.BasisY, new XYZ(1, 0, 0), new XYZ(1, 3, 0));
+            var nearRight = Along(XYZ.BasisY, new XYZ(9, 0, 0), new XYZ(9, 3, 0));
+            var alsoNearLeft = Along(XYZ.BasisY, new XYZ(2, 0, 0), new XYZ(2, 4, 0));
+
+            manager.MoveToSides(new[] { nearLeft, nearRight, alsoNearLeft }, dimensionType, HorizontalDirection.ByElement, VerticalDirection.Bottom);
+
+            Assert.Equal(new[] { -1d, 11, -2 }, new[] { nearLeft, nearRight, alsoNearLeft }.Select(m => Math.Round(m.MeasureLine.Origin.X, 9)));
         }
 
         [Fact]

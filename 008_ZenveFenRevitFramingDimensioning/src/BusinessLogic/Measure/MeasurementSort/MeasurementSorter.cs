@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSort.SideProviders;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
@@ -29,11 +30,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
         /// <summary>
         /// Moves each measurement onto the side point its provider gives, then away from it along
         /// the offset direction. Measurements that are offset separately keep the base distance;
-        /// the others are stacked in the order given.
+        /// the others are stacked in the order given, each side (offset direction) on its own.
         /// </summary>
         public void MoveToSide(IEnumerable<Measurement> measurements, double snapDistance, IMeasurementSideProvider sideProvider, Func<XYZ, Measurement, Offset> offsetProvider)
         {
-            int stacked = 0;
+            var stackedDirections = new List<XYZ>();
             foreach (var measurement in measurements)
             {
                 var side = sideProvider.Provide(measurement);
@@ -43,11 +44,12 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasurementSo
                 }
 
                 var offset = offsetProvider(side, measurement);
+                var stacked = stackedDirections.Count(d => d.IsAlmostEqualTo(offset.Direction));
                 var distance = offset.OffsetSeparately ? BaseOffset : BaseOffset + stacked * Offset;
                 measurement.Move(offset.Direction * GetLength(distance, snapDistance));
                 if (!offset.OffsetSeparately)
                 {
-                    stacked++;
+                    stackedDirections.Add(offset.Direction);
                 }
             }
         }
