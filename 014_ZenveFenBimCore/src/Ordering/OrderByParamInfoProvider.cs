@@ -10,8 +10,8 @@ using ZenveFen.Utilities.Comparers;
 namespace ZenveFen.BimCore.Ordering
 {
     /// <summary>
-    /// Orders elements by the value that the parameter info reads from them, in natural order;
-    /// elements whose value can't be read come first.
+    /// Orders elements by the value that the parameter info reads from them, in natural order (an
+    /// element or category by its name); elements whose value can't be read come first.
     /// </summary>
     public class OrderByParamInfoProvider : IOrderBy<List<Element>>
     {
@@ -35,7 +35,9 @@ namespace ZenveFen.BimCore.Ordering
         {
             try
             {
-                return Convert.ToString(_paramInfo[element, false], CultureInfo.InvariantCulture) ?? string.Empty;
+                // An id's element or category goes by its name, as the naming parts read it.
+                object value = _paramInfo[element, false];
+                return (value is Element e ? e.Name : value is Category c ? c.Name : Convert.ToString(value, CultureInfo.InvariantCulture)) ?? string.Empty;
             }
             catch (Exception)
             {
