@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -73,7 +74,8 @@ namespace ZenveFen.Revit.Extentions.GravityPoint
         /// <summary>
         /// Weighs the assembly's members (those the filter allows; gravity points and excluded ids
         /// left out), writes each member's mass and the assembly's total, and, when asked, marks
-        /// the gravity point with a gravity-center instance added to the assembly. The members
+        /// the gravity point with a gravity-center instance added to the assembly (its family
+        /// loaded from libraryPath when the project lacks it). The members
         /// that could not be weighed are given back with the reason, paired with the assembly.
         /// </summary>
         public static GravityPointData CalculateAssemblyMass(AssemblyInstance assembly, Element gravityPoint, ref List<Element> errorElements,
@@ -83,7 +85,7 @@ namespace ZenveFen.Revit.Extentions.GravityPoint
             Func<Element, bool> isMassCalculationAllowed)
         {
             var errors = new List<Tuple<ElementId, Element, GravityPointMissinCommponent, GravityPointErroLogItemTextData>>();
-            var data = WeighAssembly(assembly, insertGravityPoint, elementMassParameterName, assemblyMassParameterName,
+            var data = WeighAssembly(assembly, insertGravityPoint, libraryPath, elementMassParameterName, assemblyMassParameterName,
                 setElementsMass, setAssemblyMass, excludedIds, isMassCalculationAllowed, errors);
             errorElements = errors.Select(e => e.Item2).Where(e => e != null).ToList();
             missingItems = Tuple.Create(assembly, errors);
@@ -101,7 +103,7 @@ namespace ZenveFen.Revit.Extentions.GravityPoint
             Func<Element, bool> isMassCalculationAllowed)
         {
             var errors = new List<Tuple<ElementId, Element, GravityPointMissinCommponent, GravityPointErroLogItemTextData>>();
-            WeighAssembly(assembly, insertGravityPoint, elementMassParameterName, assemblyMassParameterName,
+            WeighAssembly(assembly, insertGravityPoint, libraryPath, elementMassParameterName, assemblyMassParameterName,
                 setElementsMass, setAssemblyMass, excludedIds, isMassCalculationAllowed, errors);
             assemblyMembers = GetMembers(assembly).Where(m => !IsElementPelreLiaGravityPoint(m)).ToList();
             return Tuple.Create(assembly, errors);
@@ -122,7 +124,7 @@ namespace ZenveFen.Revit.Extentions.GravityPoint
             return CalculateElementMass(element, errors);
         }
 
-        private static GravityPointData WeighAssembly(AssemblyInstance assembly, bool insertGravityPoint,
+        private static GravityPointData WeighAssembly(AssemblyInstance assembly, bool insertGravityPoint, string libraryPath,
             string elementMassParameterName, string assemblyMassParameterName, bool setElementsMass, bool setAssemblyMass,
             List<ElementId> excludedIds, Func<Element, bool> isMassCalculationAllowed,
             List<Tuple<ElementId, Element, GravityPointMissinCommponent, GravityPointErroLogItemTextData>> errors)
@@ -167,6 +169,11 @@ namespace ZenveFen.Revit.Extentions.GravityPoint
             {
                 var symbol = new FilteredElementCollector(doc).OfClass(typeof(FamilySymbol)).Cast<FamilySymbol>()
                     .FirstOrDefault(s => GravityPointFamilyNames.Contains(s.Family?.Name ?? s.FamilyName));
+                // A project without the family gets it from the library folder that the caller names ("<family>.rfa").
+                symbol = symbol ?? GravityPointFamilyNames.Select(n => Path.Combine(libraryPath ?? string.Empty, n + ".rfa")).Where(File.Exists)
+                    .Select(f => doc.LoadFamily(f, out Family family) ? doc.GetElement(family.GetFamilySymbolIds().FirstOrDefault() ?? ElementId.InvalidElementId) as FamilySymbol : null)
+                    .FirstOrDefault(s => s != null);
+                symbol?.Activate();
                 if (symbol == null)
                 {
                     errors.Add(Tuple.Create(assembly.Id, (Element)assembly, GravityPointMissinCommponent.GravityPointFamily,

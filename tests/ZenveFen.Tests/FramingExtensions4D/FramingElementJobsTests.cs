@@ -26,6 +26,7 @@ using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule.Enumerations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop;
+using ZenveFen.Revit.FramingExtensions4D.Classes.StartUp;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.VM;
 using ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx;
 using ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations;
@@ -525,6 +526,41 @@ namespace ZenveFen.Tests.FramingExtensions4D
             AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
             Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(assembly.GetMemberIds()));
             Assert.Equal("W1", assembly.AssemblyTypeName);
+        }
+
+        /// <summary>A project without the gravity-center family gets it from the library that the assembly job names.</summary>
+        [Fact]
+        public void CreateAssembly_InsertingTheGravityPoint_LoadsTheGravityCenterFamilyFromTheLibrary()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
+            ElementId timber = Material.Create(doc, "Timber");
+            ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
+            foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = timber;
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Gravity";
+            configuration.AssemblyViewsConfig.InsertGravityPoint = true;
+            configuration.Persist();
+            doc.GetElement(wall.GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
+            string library = FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation();
+            System.IO.Directory.CreateDirectory(library);
+            string family = System.IO.Path.Combine(library, "M_Gravity_Center.rfa");
+            System.IO.File.WriteAllText(family, "<Family Category=\"OST_GenericModel\"><Type Name=\"M_Gravity_Center\" /></Family>");
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            try
+            {
+                Result result = new FrameAssemblyCreator(uiApp).CreateAssembly();
+
+                Assert.Equal(Result.Succeeded, result);
+                AssemblyInstance assembly = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>());
+                Assert.Contains(assembly.GetMemberIds(), id => ZenveFen.Revit.Extentions.GravityPoint.GravityPointManager.IsElementPelreLiaGravityPoint(doc.GetElement(id)));
+            }
+            finally
+            {
+                System.IO.File.Delete(family);
+                System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Gravity.xml"));
+            }
         }
     }
 }
