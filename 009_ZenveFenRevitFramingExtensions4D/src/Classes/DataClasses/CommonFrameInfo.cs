@@ -119,7 +119,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         /// <summary>
         /// The distance from a frame end to its nearest stud: what is left of the length that the
         /// studs at splm fill from the other end. When nothing is left, 0 for a spacing (isSpacing:
-        /// the callers then fall back to splm themselves) and a whole splm otherwise; where the first
+        /// the callers then fall back to splm themselves) longer than splm, and a whole splm otherwise
+        /// (a spacing of one splm is itself, as the align jobs measure a stud one spacing from the end); where the first
         /// and last spacing may be bigger, a short rest (under splm × (AllowedSpacingCoef - 1))
         /// joins the spacing next to it.
         /// </summary>
@@ -133,7 +134,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             double rest = distance % splm;
             if (rest < 1e-9 || splm - rest < 1e-9)
             {
-                return isSpacing ? 0 : splm;
+                return isSpacing && distance > splm + 1e-9 ? 0 : splm;
             }
 
             if (allowFirstLastSpacingBiggerThenStudSpacing && rest < splm * (AllowedSpacingCoef - 1) && distance > splm)
