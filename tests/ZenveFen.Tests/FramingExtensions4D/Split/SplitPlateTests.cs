@@ -11,6 +11,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Split;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Split
 {
@@ -114,6 +115,38 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPadProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomPad);
             SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomStud);
             Assert.Equal(new[] { 2.0, 8.0 }, padSegment.ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams.Select(x => x.LocationCurve.GetLine().Length));
+            Assert.Empty(frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams ?? new List<FramingBeam>());
+        }
+
+        /// <summary>
+        /// Auto Split Plates with the special rule for the last piece (MinimalLengthOfLastPlateSplitter),
+        /// up to the frame's update: the bottom pad's splits are numbered after the plates, as the other
+        /// splitters number them, so the pad's update cuts the pad.
+        /// </summary>
+        [Fact]
+        public void AutoSplitPlates_WithTheSpecialRule_CutsTheBottomPad()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            var host = new FramingHost(wall);
+            frame.DefaultFrameInfo = new ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.DefaultFrameInfo { RidgeSettings = new ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.FrameRidgeSettings { MiddleStudRidge = new ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.MiddleStudRidge.MiddleStudBlock() } };
+            frame.CommonWallFrameInfo.FrameV = host.Fv;
+            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            frame.CommonWallFrameInfo.ToolsSettings.UseSpecialRuleForSplitPlates = true;
+            frame.CommonWallFrameInfo.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 6;
+            FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
+            var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
+            padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
+            frame.BottomPad.LeftSegmentGroup.Segments.Add(padSegment);
+
+            List<SegmentSplitInfo> splits = new AutoPlateSpliterFactory(ZenveFen.Revit.FramingExtensions4D.Classes.Framing.WallFramingManager.GetFrameManager(host, frame)).Create().CalculateAutoSplitsOfPlates();
+
+            SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPadProfileModel(), null, splits, 0, 0, frame, StudType.BottomPad);
+            SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, splits, 0, 0, frame, StudType.BottomStud);
+            Assert.Equal(2, padSegment.ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams.Count);
             Assert.Empty(frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams ?? new List<FramingBeam>());
         }
     }

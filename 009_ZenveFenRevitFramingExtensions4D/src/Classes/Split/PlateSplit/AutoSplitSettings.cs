@@ -68,7 +68,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit
                     var rowsTopCover = _frameManager.Frame.GetTopCoverBeamsInRows(doc);
                     var rowsBottomPad = _frameManager.Frame.GetBottomPadBeamsInRows(doc);
 
-                    // These row counts are computed but not used further down.
+                    // The covers' and pads' rows are numbered after these, as AutoPlateSplitter and the split manager number them.
                     int countOfTopRows = 0;
                     if(rowsTop.Any())
                         countOfTopRows = rowsTop.Max(x=>x.Item1)+1;
@@ -121,7 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit
                         {
                             foreach (var plate in timbers)
                             {
-                                var split = CalculateAutoSplitInfo(plate, autoSplitSettings, row.Item1);
+                                var split = CalculateAutoSplitInfo(plate, autoSplitSettings, countOfTopRows + row.Item1);
                                 if (split.Any())
                                 {
                                     split.ForEach(x => x.Settings.Add(SettingsConstants.SplitTop, true));
@@ -137,7 +137,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit
                         {
                             foreach (var plate in timbers)
                             {
-                                var split = CalculateAutoSplitInfo(plate, autoSplitSettings, row.Item1);
+                                var split = CalculateAutoSplitInfo(plate, autoSplitSettings, countOfBottomRows + row.Item1);
                                 if (split.Any())
                                 {
                                     split.ForEach(x => x.Settings.Add(SettingsConstants.SplitBottom, true));
