@@ -85,11 +85,11 @@ namespace ZenveFen.Revit.UnitUtilities
 
         /// <summary>
         /// A value in Revit's internal units, in the display unit, rounded to hundredths (to
-        /// thousandths with onEndUseMiliapiStyle or longValue); justConvert, or roundingOnOff or
-        /// roundValue false, leave it unrounded.
+        /// thousandths with longValue or onEndUseMiliapiStyle); roundValue or roundingOnOff false,
+        /// or justConvert, leave it unrounded. The bools given by position are roundValue, then longValue.
         /// </summary>
         public static double ConvertFromApiWithRounding(this double value, DisplayUnitType displayUnit, UnitType unitType, Document document,
-            bool justConvert = false, bool onEndUseMiliapiStyle = false, bool roundingOnOff = true, bool roundValue = true, bool longValue = false)
+            bool roundValue = true, bool longValue = false, bool justConvert = false, bool onEndUseMiliapiStyle = false, bool roundingOnOff = true)
         {
             var converted = CovertFromAPI(displayUnit, value);
             if (justConvert || !roundingOnOff || !roundValue)

@@ -31,6 +31,8 @@ namespace ZenveFen.Tests.CncWood
             // The first row of each code, its values (mm); a member's are length, height, thickness, x, y of its bottom left.
             Dictionary<string, string[]> rows = File.ReadAllLines(Assert.Single(Directory.GetFiles(folder, "*.wup", SearchOption.AllDirectories)))
                 .Where(l => !l.StartsWith("TXT")).Select(l => l.TrimEnd(';').Split(new[] { ' ' }, 2)).GroupBy(r => r[0]).ToDictionary(g => g.Key, g => g.First()[1].Split(','));
+            // The frame's length (ELM), rounded as its writer asks (the long rounding: to thousandths of a mm).
+            Assert.Equal(System.Math.Round(double.Parse(rows["ELM"][0]), 3), double.Parse(rows["ELM"][0]));
             // The brace's foot reaches 64.85 left of the plate's start: the frame's left.
             Assert.Equal(new[] { "3048", "145", "45", "64.85", "0" }, rows["UG"].Take(5));
             Assert.Equal(new[] { "2438.4", "45", "145", "651.95", "72.5" }, rows["QS"].Take(5));
