@@ -40,7 +40,7 @@ namespace Autodesk.Revit.DB
             XYZ u = end1 - end0, v = pointOnArc - end0, w = u.CrossProduct(v);
             if (w.GetLength() < 1e-9) throw new ArgumentsInconsistentException("The points lie on one line.");
             XYZ center = end0 + (v.CrossProduct(w) * u.DotProduct(u) + w.CrossProduct(u) * v.DotProduct(v)) / (2 * w.DotProduct(w));
-            XYZ normal = w.Normalize();
+            XYZ normal = v.CrossProduct(u).Normalize();
             XYZ x = (end0 - center).Normalize();
             XYZ y = normal.CrossProduct(x);
             double AngleOf(XYZ p)

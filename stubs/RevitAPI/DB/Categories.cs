@@ -19,10 +19,10 @@ namespace Autodesk.Revit.DB
         [IndexerName("Category")]
         public Category this[BuiltInCategory builtInCategory] => get_Item(builtInCategory);
 
-        /// <summary>The category of the document; null for INVALID, which names none.</summary>
+        /// <summary>The category of the document; null for a number that names none.</summary>
         public Category get_Item(BuiltInCategory builtInCategory)
         {
-            return builtInCategory == BuiltInCategory.INVALID ? null : Category.GetCategory(_document, builtInCategory);
+            return Category.GetCategory(_document, builtInCategory);
         }
 
         public IEnumerator GetEnumerator()

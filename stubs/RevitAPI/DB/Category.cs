@@ -25,7 +25,8 @@ namespace Autodesk.Revit.DB
                 ? CategoryType.Annotation
                 : CategoryType.Model;
 
-        /// <summary>Stand-in: the built-in category as the document knows it.</summary>
-        public static Category GetCategory(Document document, BuiltInCategory builtInCategory) => new Category(builtInCategory);
+        /// <summary>Stand-in: the built-in category as the document knows it; null for a number that names none.</summary>
+        public static Category GetCategory(Document document, BuiltInCategory builtInCategory) =>
+            System.Enum.IsDefined(typeof(BuiltInCategory), builtInCategory) && builtInCategory != BuiltInCategory.INVALID ? new Category(builtInCategory) : null;
     }
 }
