@@ -187,6 +187,7 @@ namespace Autodesk.Revit.Creation
         private Autodesk.Revit.DB.FamilyInstance NewInstance(Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Location location)
         {
             if (symbol == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is null.");
+            if (!symbol.IsActive) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active.");
             var instance = new Autodesk.Revit.DB.FamilyInstance(symbol)
             {
                 Location = location,

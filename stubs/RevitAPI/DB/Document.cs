@@ -172,7 +172,7 @@ namespace Autodesk.Revit.DB
             AddElement(family);
             foreach (System.Xml.Linq.XElement type in root?.Name == "Family" ? root.Elements("Type") : Enumerable.Empty<System.Xml.Linq.XElement>())
             {
-                var symbol = new FamilySymbol(family) { Name = (string)type.Attribute("Name"), Category = family.Category };
+                var symbol = new FamilySymbol(family) { Name = (string)type.Attribute("Name"), Category = family.Category, IsActive = false };
                 foreach (System.Xml.Linq.XElement parameter in type.Elements("Parameter"))
                 {
                     symbol.AddParameter(parameter.Attribute("Text") != null
@@ -209,7 +209,7 @@ namespace Autodesk.Revit.DB
             }
             if (symbol == null)
             {
-                symbol = new FamilySymbol(family) { Name = symbolName };
+                symbol = new FamilySymbol(family) { Name = symbolName, IsActive = false };
                 AddElement(symbol);
             }
             return true;
@@ -244,7 +244,7 @@ namespace Autodesk.Revit.DB
             foreach (ElementId id in _editedFamily.GetFamilySymbolIds())
             {
                 Element source = _editedFamily.Document.GetElement(id);
-                targetDocument.AddElement(new FamilySymbol(family) { Name = source.Name, Category = source.Category });
+                targetDocument.AddElement(new FamilySymbol(family) { Name = source.Name, Category = source.Category, IsActive = false });
             }
             return family;
         }

@@ -10,7 +10,7 @@ namespace Autodesk.Revit.DB
 
         public Family Family { get; }
 
-        /// <summary>Stand-in: a type is active unless the host made it otherwise.</summary>
+        /// <summary>Stand-in: a type the host made is active unless it made it otherwise; a loaded type is not, as in Revit, till it is activated.</summary>
         public bool IsActive { get; set; } = true;
 
         public void Activate() => IsActive = true;
