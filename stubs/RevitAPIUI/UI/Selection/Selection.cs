@@ -51,11 +51,15 @@ namespace Autodesk.Revit.UI.Selection
             return _picks.Dequeue();
         }
 
-        /// <summary>The next pick the host set; the filter is the user's guide, not checked here.</summary>
-        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, string.Empty);
+        /// <summary>The next pick the host set that the filter allows, as the user can pick no other.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter) => PickObject(objectType, selectionFilter, string.Empty);
 
-        /// <summary>The next pick the host set, with the prompt shown to the user.</summary>
-        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => PickObject(objectType, statusPrompt);
+        /// <summary>The next pick the host set that the filter allows, with the prompt shown to the user.</summary>
+        public Reference PickObject(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt)
+        {
+            while (_picks.Count > 0 && selectionFilter != null && !(_document?.GetElement(_picks.Peek().ElementId) is Element element && selectionFilter.AllowElement(element))) _picks.Dequeue();
+            return PickObject(objectType, statusPrompt);
+        }
 
         /// <summary>As PickObjects with no prompt.</summary>
         public IList<Reference> PickObjects(ObjectType objectType, ISelectionFilter selectionFilter, string statusPrompt) => PickObjects(objectType, selectionFilter);
