@@ -12,7 +12,7 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// Adds the assembly and a new assembly type to the document; the members learn the
-        /// assembly they belong to. A member already in an assembly throws, as in Revit.
+        /// assembly they belong to. A member already in an assembly, or a naming category that no member has, throws, as in Revit.
         /// </summary>
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
@@ -21,6 +21,8 @@ namespace Autodesk.Revit.DB
             var members = assemblyMemberIds.Select(document.GetElement).ToList();
             if (members.Any(m => m == null || m.AssemblyInstanceId != ElementId.InvalidElementId))
                 throw new ArgumentException("A member does not exist or is in an assembly already.", nameof(assemblyMemberIds));
+            if (!IsValidNamingCategory(document, namingCategoryId, assemblyMemberIds))
+                throw new ArgumentException("The naming category is not that of a member.", nameof(namingCategoryId));
             var type = new AssemblyType();
             document.AddElement(type);
             type.Name = "Assembly " + type.Id.IntegerValue;
