@@ -3,11 +3,12 @@ using System.ComponentModel;
 namespace ZenveFen.Common.Model
 {
     /// <summary>
-    /// An item shown to the user: its id and its name; a change of either is announced.
+    /// An item shown to the user: its id and its name; a change of either is announced. An item
+    /// made without them (none chosen yet) has an empty id, which the callers look up as a string.
     /// </summary>
     public class DisplayModel : INotifyPropertyChanged
     {
-        private string _id;
+        private string _id = string.Empty;
         private string _name;
 
         public DisplayModel()

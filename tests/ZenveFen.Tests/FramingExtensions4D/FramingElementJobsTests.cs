@@ -343,6 +343,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void UpdateMakeshiftAssembly_DimensionsWithTheProjectsTypeOfTheConfiguredName_WhereTheConfiguredIdIsAnotherProjects()
+        {
+            Document doc = new TextNoteTestModel().Doc;
+            doc.AddElement(new DimensionType { Name = "Studs" });
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Types");
+            MeasureDetails elevation = dimensioning.Rules[0].MeasureDetails.First(d => d.ViewType == ElementViewType.Vertical);
+            elevation.HorizontalDetails.Measure = true;
+            elevation.HorizontalDetails.DimensionType = new ZenveFen.Common.Model.DisplayModel("another project's type", "Studs");
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA)
+                .DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { "Smart dimension", "Smart dimension", "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Cast<Dimension>().Select(d => d.DimensionType?.Name).OrderBy(n => n));
+        }
+
+        [Fact]
         public void DeleteMakeshiftAssembly_DeletesTheDetailViewsOfTheFramedWallOfTheSelectedWindow()
         {
             var doc = new Document();
