@@ -295,7 +295,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
         [Fact]
         public void UpdateMakeshiftAssembly_DimensionsTheFramesMembersOfTheKindsThatEachViewsDimensioningConfigurationMeasures()
         {
-            var doc = new Document();
+            // A document with a dimension type, as Revit's always holds one.
+            Document doc = new TextNoteTestModel().Doc;
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
             void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
@@ -324,7 +325,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         [Fact]
         public void UpdateMakeshiftAssembly_WritesTheTextNoteOfANewRulesMeasurementBesideItsDimension()
         {
-            // A document with a text note type, as Revit's always holds one.
+            // A document with text note and dimension types, as Revit's always holds them.
             Document doc = new TextNoteTestModel().Doc;
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Notes");
