@@ -19,7 +19,7 @@ namespace Autodesk.Revit.ApplicationServices
         public string SharedParametersFilename { get; set; } = string.Empty;
 
         /// <summary>The shortest curve that Revit makes, in feet (1/32 inch and a little more).</summary>
-        public double ShortCurveTolerance => 0.00256026455729167;
+        public double ShortCurveTolerance => Line.ShortCurveTolerance;
 
         /// <summary>The name of the user signed in to Revit.</summary>
         public string Username { get; set; } = Environment.UserName;

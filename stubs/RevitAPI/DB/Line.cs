@@ -8,8 +8,8 @@ namespace Autodesk.Revit.DB
 {
     public class Line : Curve
     {
-        /// <summary>The shortest curve Revit makes (1/256 ft), as Application.ShortCurveTolerance.</summary>
-        internal const double ShortCurveTolerance = 1.0 / 256.0;
+        /// <summary>The shortest curve Revit makes (in feet), as Application.ShortCurveTolerance.</summary>
+        internal const double ShortCurveTolerance = 0.00256026455729167;
         private const double Tolerance = 1.0e-9;
 
         private Line(XYZ origin, XYZ direction)
