@@ -8,12 +8,15 @@ namespace Autodesk.Revit.DB
     public static class GeometryCreationUtilities
     {
         /// <summary>
-        /// Sweeps the planar profile loops along the direction: a bottom face, a top face and one flat
+        /// Sweeps the planar profile loops (closed, as Revit needs them) along the direction, a positive distance: a bottom face, a top face and one flat
         /// side face for each line of the loops. The loop enclosing the largest area is the outer
         /// loop; the others are holes through the solid. A curved side is made flat, segment by segment.
         /// </summary>
         public static Solid CreateExtrusionGeometry(IList<CurveLoop> profileLoops, XYZ extrusionDir, double extrusionDist)
         {
+            if (extrusionDist <= 0) throw new Autodesk.Revit.Exceptions.ArgumentException("The given value for extrusionDist must be greater than 0.");
+            if (profileLoops.Any(loop => !loop.First().GetEndPoint(0).IsAlmostEqualTo(loop.Last().GetEndPoint(1), Line.ShortCurveTolerance)))
+                throw new Autodesk.Revit.Exceptions.ArgumentException("The input curve loops cannot compose a valid boundary.");
             XYZ direction = extrusionDir.Normalize();
             List<CurveLoop> loops = profileLoops.Select(loop => CurveLoop.Create(loop.ToList())).ToList();
             CurveLoop outer = loops.OrderByDescending(loop => Math.Abs(new PlanarFace(direction, new[] { loop }).Area)).First();
