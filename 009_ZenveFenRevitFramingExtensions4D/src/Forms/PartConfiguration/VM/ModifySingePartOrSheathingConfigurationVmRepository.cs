@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using ZenveFen.Repository.Common;
 using ZenveFen.Repository.Configuration;
 
@@ -12,23 +13,35 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
     public class ModifySingePartOrSheathingConfigurationVmRepository<T> : PartOrSheathingConfigurationVmRepository<T> where T : class, IXmlConfiguration
     {
         private readonly PartOrSheathingConfiguration _configuration;
+        private List<DeserializedObjectFromFile<T>> _offered;
 
         public ModifySingePartOrSheathingConfigurationVmRepository(PartOrSheathingConfiguration configuration)
         {
             _configuration = configuration;
         }
 
-        /// <summary>Replaces the configurations offered.</summary>
+        /// <summary>Replaces the configurations offered; the window, reading the folder again, keeps them (and adds those saved as new).</summary>
         public IEnumerable<DeserializedObjectFromFile<T>> SetConfigurations
         {
-            set => Configurations = value;
+            set => Configurations = _offered = value.ToList();
         }
 
-        /// <summary>The configuration kept with the part, as it is now.</summary>
+        protected override IEnumerable<DeserializedObjectFromFile<T>> OnAllConfigurationsWasReadFromRepository(IEnumerable<DeserializedObjectFromFile<T>> configs) =>
+            _offered?.Concat(configs.Where(c => _offered.All(o => o.Item?.ConfigurationName != c.Item?.ConfigurationName))) ?? configs;
+
+        /// <summary>The window starts at the configuration kept with the part.</summary>
+        public override T GetDefaultConfiggg() => _configuration.SheathingConfiguration as T ?? _configuration.PanelingConfiguration as T;
+
+        /// <summary>
+        /// The configuration kept with the part, as it is now; once others are offered, the one offered
+        /// under the folder's default name, which the window's OK sets to the one chosen.
+        /// </summary>
         public DeserializedObjectFromFile<T> GetDefaultConfig()
         {
-            var item = _configuration.SheathingConfiguration as T ?? _configuration.PanelingConfiguration as T;
-            return new DeserializedObjectFromFile<T>(item, Path.Combine(GetPath(), item?.ConfigurationName + ".xml"));
+            var name = DefaultConfigurationNameProvider.GetDefaultConfigInfo(GetPath()).ConfigurationName;
+            var chosen = _offered == null ? null : Configurations.FirstOrDefault(x => x.Item != null && x.Item.ConfigurationName == name);
+            var item = GetDefaultConfiggg();
+            return chosen ?? new DeserializedObjectFromFile<T>(item, Path.Combine(GetPath(), item?.ConfigurationName + ".xml"));
         }
 
         /// <summary>

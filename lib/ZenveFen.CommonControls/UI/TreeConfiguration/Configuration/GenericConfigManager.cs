@@ -27,7 +27,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
         private bool _refresh = true;
 
         /// <param name="activateConfiguration">The configuration chosen at start; empty chooses the
-        /// folder's default one.</param>
+        /// repository's default one.</param>
         public GenericConfigManager(GenericRepository<T> repository, Func<T, TVm> vmFactory, TreeConfigMainWindow form, Document doc, string activateConfiguration = "")
             : base(doc, form)
         {
@@ -35,7 +35,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
             _vmFactory = vmFactory;
             PathToConfigs = repository.GetPath();
             _defaultConfigName = string.IsNullOrWhiteSpace(activateConfiguration)
-                ? DefaultConfigurationNameProvider.GetDefaultConfigInfo(PathToConfigs).ConfigurationName
+                ? repository.GetDefaultConfiggg()?.ConfigurationName
                 : activateConfiguration;
 
             cbConfigs = _form.cbConfigsA;
