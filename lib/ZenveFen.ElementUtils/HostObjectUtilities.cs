@@ -42,13 +42,15 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The direction a wall's frame runs from its start to its end: along its location curve
-        /// (at the curve's middle); null for a host that is not a wall.
+        /// The direction a wall's frame runs from its start to its end: left to right as the wall is
+        /// seen from its exterior (up × its exterior's normal, at its curve's middle), as a floor's
+        /// frame runs left to right seen from its top; against its location curve unless the wall
+        /// is flipped. Null for a host that is not a wall.
         /// </summary>
         public static XYZ GetHostObjectStartToEndDirectionFraming(this HostObject host)
         {
-            Curve curve = ((host as Wall)?.Location as LocationCurve)?.Curve;
-            return curve?.ComputeDerivatives(0.5, true).BasisX.Normalize();
+            XYZ normal = host.GetHostObjectNormal();
+            return normal == null ? null : XYZ.BasisZ.CrossProduct(normal).Normalize();
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.ElementUtils;
 
 namespace ZenveFen.GeometryAnalyzer.ValueObjects
 {
@@ -21,16 +22,15 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
         }
 
         /// <summary>
-        /// The directions of a host. A wall runs left to right along its location curve, rises
-        /// upwards and faces its exterior. A floor or roof faces up from its top face, rises up its
+        /// The directions of a host. A wall faces its exterior, rises upwards and runs left to right
+        /// as seen from its exterior. A floor or roof faces up from its top face, rises up its
         /// slope (along Y when it is flat) and runs left to right across the slope.
         /// </summary>
         public FrameVectorBase(HostObject host)
         {
             if (host is Wall wall)
             {
-                Curve curve = (wall.Location as LocationCurve)?.Curve;
-                LeftToRight = curve?.ComputeDerivatives(0.5, true).BasisX.Normalize();
+                LeftToRight = wall.GetHostObjectStartToEndDirectionFraming();
                 BottomToTop = XYZ.BasisZ;
                 Normal = wall.Orientation;
                 return;

@@ -393,7 +393,8 @@ namespace ZenveFen.Tests.CncWood
             string[][] rows = File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single())
                 .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
             // A member's row (mm): its code, its sizes and the x, y of its bottom left, its element id last; the plate, the brace, the stud.
-            Assert.Equal(new[] { "BS:3048:145:45:64.85:0", "STL:2726.21:145:45:0:104.92", "ST:45:2438.4:145:651.95:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
+            // The frame is seen from the wall's exterior (+Y, the wall drawn along +X unflipped): its left is the plate's end at x 10 ft.
+            Assert.Equal(new[] { "BS:3048:145:45:0:0", "STL:2726.21:145:45:1763.95:2478.48", "ST:45:2438.4:145:2415.9:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
             Assert.Equal(new[] { members[1], members[2], members[0] }.Select(m => m.Id.IntegerValue.ToString()), rows.Select(r => r.Last()));
         }
 

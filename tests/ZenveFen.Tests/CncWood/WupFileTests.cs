@@ -33,13 +33,13 @@ namespace ZenveFen.Tests.CncWood
                 .Where(l => !l.StartsWith("TXT")).Select(l => l.TrimEnd(';').Split(new[] { ' ' }, 2)).GroupBy(r => r[0]).ToDictionary(g => g.Key, g => g.First()[1].Split(','));
             // The frame's length (ELM), rounded as its writer asks (the long rounding: to thousandths of a mm).
             Assert.Equal(System.Math.Round(double.Parse(rows["ELM"][0]), 3), double.Parse(rows["ELM"][0]));
-            // The brace's foot reaches 64.85 left of the plate's start: the frame's left.
-            Assert.Equal(new[] { "3048", "145", "45", "64.85", "0" }, rows["UG"].Take(5));
-            Assert.Equal(new[] { "2438.4", "45", "145", "651.95", "72.5" }, rows["QS"].Take(5));
+            // The frame seen from its exterior (+Y) runs from the plate's end (x 10 ft), its left, to the brace's foot 64.85 past the plate's start.
+            Assert.Equal(new[] { "3048", "145", "45", "0", "0" }, rows["UG"].Take(5));
+            Assert.Equal(new[] { "2438.4", "45", "145", "2415.9", "72.5" }, rows["QS"].Take(5));
             Assert.Equal(2726, double.Parse(rows["BT4"][0]), 0);
-            Assert.Equal(new[] { "3048", "2438.4", "15.24", "64.85", "72.5" }, rows["PLI1"].Take(5));
+            Assert.Equal(new[] { "3048", "2438.4", "15.24", "0", "72.5" }, rows["PLI1"].Take(5));
             // The sheet nailed along the stud's centre line, its whole height.
-            Assert.Equal(new[] { 674.45, 72.5, 674.45, 2510.9 }, rows["NR"].Take(4).Select(v => System.Math.Round(double.Parse(v), 2)));
+            Assert.Equal(new[] { 2438.4, 72.5, 2438.4, 2510.9 }, rows["NR"].Take(4).Select(v => System.Math.Round(double.Parse(v), 2)));
         }
     }
 }

@@ -28,8 +28,9 @@ namespace ZenveFen.Tests.FramingExtensions4D.Parts
 
             var lines = CncNailingCalculator.GetNailingCurvesSorted(info, new FramingHost(wall));
 
-            Assert.Equal(new[] { new XYZ(0, 0, 5), new XYZ(2, 0, 0), new XYZ(6, 0, 0) }.Select(x => x.ToString()), lines.Select(x => x.C.GetEndPoint(0).ToString()));
-            Assert.Equal(new[] { NailingLineOffsetType.NailingSpacingInterior, NailingLineOffsetType.NailingSpacingExterior, NailingLineOffsetType.NailingSpacingInterior },
+            // Left to right as the wall is seen from its exterior (+Y): from x 10 towards 0.
+            Assert.Equal(new[] { new XYZ(10, 0, 5), new XYZ(6, 0, 0), new XYZ(2, 0, 0) }.Select(x => x.ToString()), lines.Select(x => x.C.GetEndPoint(0).ToString()));
+            Assert.Equal(new[] { NailingLineOffsetType.NailingSpacingInterior, NailingLineOffsetType.NailingSpacingInterior, NailingLineOffsetType.NailingSpacingExterior },
                 lines.Select(x => x.NailingSpacingType).ToArray());
         }
     }
