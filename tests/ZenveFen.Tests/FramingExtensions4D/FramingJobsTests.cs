@@ -121,6 +121,26 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void DeleteBrace_TakesTheDeletedBraceOffTheFramesBraces()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out FamilyInstance brace);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+
+            // The step of Delete Brace for each selected brace; the job then updates the frame, which reaches WPF types.
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                typeof(MultiHostBracingService).GetMethod("DeleteBrace", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { frame.BracingManager.GetBraceByBeamUid(brace.UniqueId), doc, brace.UniqueId, frame });
+                t.Commit();
+            }
+
+            Assert.Null(doc.GetElement(brace.Id));
+            Assert.Empty(frame.BracingManager.Braces);
+        }
+
+        [Fact]
         public void AddCopiedElement_ToAFrameReadBackFromItsHost_AddsTheCopyToTheFramesCopiedElements()
         {
             var doc = new Document();

@@ -57,9 +57,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return ProfileCurve?.GetAllBeams(doc, true) ?? new List<FamilyInstance>();
         }
 
+        /// <summary>Deletes the brace's beams; the brace keeps their ids, by which Delete Brace then takes it off the frame.</summary>
         public void RemoveAllBeams(Document doc)
         {
-            ProfileCurve?.RemoveAllBeams(doc);
+            GetAllBeams(doc).ForEach(x => doc.Delete(x.Id));
         }
 
         /// <summary>
