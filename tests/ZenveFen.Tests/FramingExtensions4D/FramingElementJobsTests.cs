@@ -295,7 +295,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
         [Fact]
         public void UpdateMakeshiftAssembly_DimensionsTheFramesMembersOfTheKindsThatEachViewsDimensioningConfigurationMeasures()
         {
-            var doc = new Document();
+            // A document with a dimension type, as Revit's always holds one.
+            Document doc = new TextNoteTestModel().Doc;
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
             void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
@@ -324,7 +325,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         [Fact]
         public void UpdateMakeshiftAssembly_WritesTheTextNoteOfANewRulesMeasurementBesideItsDimension()
         {
-            // A document with a text note type, as Revit's always holds one.
+            // A document with text note and dimension types, as Revit's always holds them.
             Document doc = new TextNoteTestModel().Doc;
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Notes");
@@ -340,6 +341,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text));
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_DimensionsWithTheProjectsTypeOfTheConfiguredName_WhereTheConfiguredIdIsAnotherProjects()
+        {
+            Document doc = new TextNoteTestModel().Doc;
+            doc.AddElement(new DimensionType { Name = "Studs" });
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Types");
+            MeasureDetails elevation = dimensioning.Rules[0].MeasureDetails.First(d => d.ViewType == ElementViewType.Vertical);
+            elevation.HorizontalDetails.Measure = true;
+            elevation.HorizontalDetails.DimensionType = new ZenveFen.Common.Model.DisplayModel("another project's type", "Studs");
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA)
+                .DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { "Smart dimension", "Smart dimension", "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Cast<Dimension>().Select(d => d.DimensionType?.Name).OrderBy(n => n));
         }
 
         [Fact]
