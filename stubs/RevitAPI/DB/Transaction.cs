@@ -37,8 +37,10 @@ namespace Autodesk.Revit.DB
 
         public bool HasStarted() => _status == TransactionStatus.Started;
 
+        /// <summary>As in Revit, a transaction starts with a name only, and one at a time.</summary>
         public TransactionStatus Start()
         {
+            if (string.IsNullOrEmpty(Name)) throw new System.InvalidOperationException("The transaction does not have a valid name assigned.");
             if (_document.OpenTransaction != null)
             {
                 throw new System.InvalidOperationException("A transaction is already open in the document.");

@@ -323,6 +323,7 @@ namespace ZenveFen.Tests.CncWood
             Type core = typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core");
             object export = Activator.CreateInstance(core, true);
             core.GetField("action").SetValue(export, "cExportAllWalls");
+            core.GetField("TransactionName").SetValue(export, Localization.GetString("cExportAllWallsTransaction"));
             core.GetField("uiApp").SetValue(export, Open(document));
 
             (Result result, string shown) = WithTheMessageShown(() =>
