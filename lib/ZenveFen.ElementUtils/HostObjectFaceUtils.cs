@@ -12,7 +12,8 @@ namespace ZenveFen.ElementUtils
 
         /// <summary>
         /// The planar faces of the host that look up (top) or down (bottom); a sloped face counts
-        /// by the side it looks to, a vertical one as neither.
+        /// by the side it looks to, a vertical one as neither, and an edge cut square to the host's
+        /// largest such face (a roof's square-cut eave or ridge) as neither.
         /// </summary>
         public static FaceArray GetTopOrBottomFaces(this HostObject host, bool top)
         {
@@ -22,17 +23,21 @@ namespace ZenveFen.ElementUtils
             {
                 return result;
             }
-            foreach (var solid in geometry.OfType<Solid>())
+            var faces = geometry.OfType<Solid>().SelectMany(s => s.Faces.OfType<PlanarFace>())
+                .Where(planar => top ? planar.FaceNormal.Z > Tolerance : planar.FaceNormal.Z < -Tolerance).ToList();
+            var largest = faces.OrderByDescending(f => f.Area).FirstOrDefault();
+            foreach (var face in faces.Where(f => !IsSquareCutEdge(f, largest, host.GetThickness())))
             {
-                foreach (Face face in solid.Faces)
-                {
-                    if (face is PlanarFace planar && (top ? planar.FaceNormal.Z > Tolerance : planar.FaceNormal.Z < -Tolerance))
-                    {
-                        result.Append(face);
-                    }
-                }
+                result.Append(face);
             }
             return result;
+        }
+
+        /// <summary>A face square to the main one that reaches no farther from its plane than the host is thick.</summary>
+        private static bool IsSquareCutEdge(PlanarFace face, PlanarFace main, double thickness)
+        {
+            return System.Math.Abs(face.FaceNormal.DotProduct(main.FaceNormal)) < 1e-6 && face.GetEdgesAsCurveLoops().SelectMany(l => l)
+                .All(c => System.Math.Abs((c.GetEndPoint(0) - main.Origin).DotProduct(main.FaceNormal)) < thickness + 1e-6);
         }
     }
 }
