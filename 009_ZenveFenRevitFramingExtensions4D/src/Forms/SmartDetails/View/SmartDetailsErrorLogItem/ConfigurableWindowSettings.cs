@@ -111,7 +111,7 @@ namespace ZenveFen.Common.UI
 
         public static void formSheathingConfiguration_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "SheathingConfigutationWindowSettings.xml");
 
-        public static void formCutOpeningConfiguration_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "CutOpeningConfigurationWindowSettings.xml");
+        public static void formCutOpeningConfiguration_Closing(object sender, CancelEventArgs e) => PersistWindow(sender, "MainExportConfigWindowSettings.xml");
 
         public static void form_ConfigAndInserClosing(object sender, CancelEventArgs e) => PersistWindow(sender, "SmartDetailsWindowSettings.xml");
 
