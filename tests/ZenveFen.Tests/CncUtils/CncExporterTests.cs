@@ -159,6 +159,31 @@ namespace ZenveFen.Tests.CncUtils
             }, File.ReadAllLines(file));
         }
 
+        /// <summary>A face-based element hosted on a chord brings its code there; it trims no member, having no line.</summary>
+        [Fact]
+        public void ExportTruss_ToScottsdale_WritesTheOperationOfAnElementHostedOnAChord()
+        {
+            Document document = Project("P-7");
+            Truss truss = Truss(document, Section(document, "C89", 0.95), out FamilyInstance chord);
+            Family family = new Family { Name = "Service" };
+            document.AddElement(family);
+            FamilySymbol hole = new FamilySymbol(family) { Name = "Hole" };
+            hole.AddParameter(new Parameter("CNC Command", StorageType.String, "SERVICE"));
+            document.AddElement(hole);
+            using (Transaction transaction = new Transaction(document, "hole"))
+            {
+                transaction.Start();
+                document.Create.NewFamilyInstance(new XYZ(700 * Mm, 0, 0), hole, chord, null, StructuralType.NonStructural).HostFace = new Reference(chord);
+                transaction.Commit();
+            }
+            string folder = NewExportFolder();
+
+            Assert.True(Exporter(document, folder).ExportTruss(truss, Config(CncType.Harvey_2x8_2x12), CncType.Harvey_2x8_2x12));
+
+            Assert.Equal(new[] { "T1", "B1", "SERVICE", "\t700.000", "\t0.000", "T1", "W1", "Web" },
+                File.ReadAllLines(Directory.GetFiles(folder, "*.txt", SearchOption.AllDirectories).Single()).Skip(14).Take(8));
+        }
+
         /// <summary>
         /// In one file the logs are sorted shortest first and packed longest first into 6000 mm
         /// logs (5 mm saw cuts); each line holds a stock length's logs in sorted order and what is

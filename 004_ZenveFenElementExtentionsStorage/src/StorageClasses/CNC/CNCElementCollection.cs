@@ -234,6 +234,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
                             member.ConnectedElements.Add(new CNCElement(element, element.GetLocationCurveCurve())
                             {
                                 PointOfInstance = LineThrough(line).Project(point).XYZPoint,
+                                TypeOfConnection = CncConnectionType.MIDDLE_TO_ENDPOINT,
                                 ExternalCommandCode = ParameterValue(element, "CNC Command")
                             });
                         }

@@ -3,7 +3,8 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses.Connections
     /// <summary>
     /// How a connected member meets the member it is connected to, seen from that member: its end
     /// to the other's end, its end to the other's middle, its middle to the other's end, or across
-    /// each other; NONE for what is not met as a member (a hosted element).
+    /// each other (a hosted element stands on its middle as the other's end does); NONE where the
+    /// kind is not worked out (a log's connections).
     /// </summary>
     public enum CncConnectionType
     {
