@@ -186,6 +186,7 @@ namespace Autodesk.Revit.Creation
 
         private Autodesk.Revit.DB.FamilyInstance NewInstance(Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Location location)
         {
+            _document.EnsureModifiable();
             if (symbol == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is null.");
             if (!symbol.IsActive) throw new Autodesk.Revit.Exceptions.ArgumentException("The symbol is not active.");
             var instance = new Autodesk.Revit.DB.FamilyInstance(symbol)

@@ -53,6 +53,12 @@ namespace Autodesk.Revit.DB
             if (IsModifiable) UndoLog.Add(undo);
         }
 
+        /// <summary>Stand-in: as Revit, refuses a change of the model with no transaction open.</summary>
+        internal void EnsureModifiable()
+        {
+            if (!IsModifiable) throw new InvalidOperationException("Modifying the document is forbidden outside a transaction.");
+        }
+
         /// <summary>Stand-in: undoes the changes logged since the given point, the latest first.</summary>
         internal void UndoTo(int logCount)
         {
@@ -297,6 +303,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Removes the element and returns the ids removed; an unknown id throws as in Revit.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
+            EnsureModifiable();
             Element element;
             if (elementId == null || !_elements.TryGetValue(elementId, out element))
                 throw new ArgumentException("The element does not exist in the document.", nameof(elementId));

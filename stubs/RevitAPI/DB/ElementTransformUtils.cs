@@ -8,6 +8,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Moves the element's location, a text note's position, or a dimension's line, by the vector.</summary>
         public static void MoveElement(Document document, ElementId elementId, XYZ translation)
         {
+            document.EnsureModifiable();
             var element = document.GetElement(elementId);
             if (element == null)
             {
@@ -32,6 +33,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Turns the element's location, and a family instance's orientation, about the axis.</summary>
         public static void RotateElement(Document document, ElementId elementId, Line axis, double angle)
         {
+            document.EnsureModifiable();
             var element = document.GetElement(elementId);
             if (element == null)
             {
@@ -60,6 +62,7 @@ namespace Autodesk.Revit.DB
         /// <summary>Adds a copy of the element, moved by the vector, to its document; returns the copy's id.</summary>
         public static ICollection<ElementId> CopyElement(Document document, ElementId elementId, XYZ translation)
         {
+            document.EnsureModifiable();
             var element = document.GetElement(elementId);
             if (element == null)
             {

@@ -79,6 +79,7 @@ namespace Autodesk.Revit.DB
             {
                 return false;
             }
+            Element?.Document?.EnsureModifiable();
             object before = _value;
             Element?.Document?.RecordChange(() => _value = before);
             _value = value;

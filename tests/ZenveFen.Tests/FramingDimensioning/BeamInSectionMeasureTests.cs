@@ -45,7 +45,8 @@ namespace ZenveFen.Tests.FramingDimensioning
             var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule).Provide(beam);
 
             Assert.IsType<SingleStructuralFramingElementMeasurerInSection>(measurer);
-            List<Dimension> dimensions = measurer.Measure(beam).ToList();
+            List<Dimension> dimensions = null;
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => { dimensions = measurer.Measure(beam).ToList(); return Autodesk.Revit.UI.Result.Succeeded; });
             // The two totals and one chain on each of the four sides.
             Assert.Equal(6, dimensions.Count);
             Assert.Equal(3, dimensions.Count(d => Span(d, XYZ.BasisX) > 9.999 && Span(d, XYZ.BasisX) < 10.001 && Span(d, XYZ.BasisZ) < 1e-6));

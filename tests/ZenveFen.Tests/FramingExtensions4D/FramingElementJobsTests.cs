@@ -162,7 +162,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             doc.ActiveView = new View();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result = new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument);
+            Result result = InTransaction(doc, () => new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Empty(PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false));

@@ -51,7 +51,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
 
-            Result result = new AssemblyDissassembler(uiApp.ActiveUIDocument).PrompToDisassembleAnyAssembly();
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new AssemblyDissassembler(uiApp.ActiveUIDocument).PrompToDisassembleAnyAssembly());
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(assembly.Id));
@@ -95,7 +95,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result = FrameElementMassCalculatorService.PromptToCalculalateMassForFrameElements(uiApp.ActiveUIDocument, "Mass");
+            Result result = FramingElementJobsTests.InTransaction(doc, () => FrameElementMassCalculatorService.PromptToCalculalateMassForFrameElements(uiApp.ActiveUIDocument, "Mass"));
 
             Assert.Equal(Result.Succeeded, result);
             foreach (FamilyInstance member in new[] { stud, plate })
@@ -112,7 +112,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, brace);
 
-            Result result = MultiHostBracingService.PromptToDeleteBrace(uiApp.ActiveUIDocument);
+            Result result = FramingElementJobsTests.InTransaction(doc, () => MultiHostBracingService.PromptToDeleteBrace(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(brace.Id));
@@ -246,7 +246,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(stud) { GlobalPoint = new XYZ(2, 0, 3) });
 
             // The job's step after the plate's pick, the stud picked; it lays the brace, then stops at the frame's updater (the configuration's WPF-typed join items).
-            BraceUtils.AddBrace(uiApp.ActiveUIDocument, WallAndFrames.Get(new FramingHost(wall), frame), plate, new XYZ(5, 0, 0), out _, out _, BraceAddPossiton.ToExternalSide, settings);
+            FramingElementJobsTests.InTransaction(doc, () => { BraceUtils.AddBrace(uiApp.ActiveUIDocument, WallAndFrames.Get(new FramingHost(wall), frame), plate, new XYZ(5, 0, 0), out _, out _, BraceAddPossiton.ToExternalSide, settings); return Result.Succeeded; });
 
             Line line = Assert.Single(frame.BracingManager.Braces.Skip(1)).ProfileCurve.GetLine();
             Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(5, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 3)));

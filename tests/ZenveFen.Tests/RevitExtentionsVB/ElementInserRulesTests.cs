@@ -63,7 +63,7 @@ namespace ZenveFen.Tests.RevitExtentionsVB
             var rules = new ElementInserRules();
             rules.SetRelatedElements(_uiApp, hosts);
             var inserted = new InsertedElementData();
-            rules.InsetElementsFaceLocationCurveIntersection_new(_uiApp, _detail, inserted, new RuleParameterSet());
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(_doc, () => { rules.InsetElementsFaceLocationCurveIntersection_new(_uiApp, _detail, inserted, new RuleParameterSet()); return Autodesk.Revit.UI.Result.Succeeded; });
             return inserted;
         }
 
@@ -72,7 +72,7 @@ namespace ZenveFen.Tests.RevitExtentionsVB
             var rules = new ElementInserRules();
             rules.SetRelatedElements(_uiApp, columns);
             var inserted = new InsertedElementData();
-            rules.InsetElementsColumnConnection_new(_uiApp, _detail, inserted, new RuleParameterSet());
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(_doc, () => { rules.InsetElementsColumnConnection_new(_uiApp, _detail, inserted, new RuleParameterSet()); return Autodesk.Revit.UI.Result.Succeeded; });
             return inserted;
         }
 

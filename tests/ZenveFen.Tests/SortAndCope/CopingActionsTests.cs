@@ -112,9 +112,13 @@ namespace ZenveFen.Tests.SortAndCope
         {
             FamilyInstance same = Member(document, type, new XYZ(0, 5, 0), new XYZ(20, 5, 0));
             FamilyInstance other = Member(document, type, new XYZ(0, 10, 0), new XYZ(20, 10, 0));
-            main.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 * Mm);
-            same.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 * Mm);
-            other.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(40 * Mm);
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () =>
+            {
+                main.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 * Mm);
+                same.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(20 * Mm);
+                other.get_Parameter(BuiltInParameter.STRUCTURAL_COPING_DISTANCE).Set(40 * Mm);
+                return Result.Succeeded;
+            });
             AnswerDialog<ChangeCopingDistanceForm>(form =>
             {
                 ((CheckBox)form.Controls.Find("checkBoxAll", true)[0]).Checked = false;

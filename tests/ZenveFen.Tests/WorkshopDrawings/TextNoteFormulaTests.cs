@@ -18,7 +18,9 @@ namespace ZenveFen.Tests.WorkshopDrawings
         {
             var manager = new TextNoteManagerSmartDimensions(_model.Bounds, _model.TextType, _model.View, new TextNoteGeneralSettings(), evaluator);
             var text = new TextNoteText { Text = name, Parameter = { Id = "Comments" } };
-            return manager.CreateTextNotesSmartDimensions(dimension, PositionType.Top, formula, text);
+            Autodesk.Revit.DB.TextNote note = null;
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => { note = manager.CreateTextNotesSmartDimensions(dimension, PositionType.Top, formula, text); return Autodesk.Revit.UI.Result.Succeeded; });
+            return note;
         }
 
         private Dimension DimensionOver(params string[] comments)

@@ -25,7 +25,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Forms
             StandInFraming.AnswerDialog<ModifyForm>(form =>
                 ((DataGridView)form.Controls.Find("gridElements", true)[0]).Rows[0].Cells["Thickness"].Value = "0.05");
 
-            Result result = ModifyStructuralConnectionsForm.ModifyStructuralConnectionTypes(StandInFraming.Open(doc));
+            Result result = FramingElementJobsTests.InTransaction(doc, () => ModifyStructuralConnectionsForm.ModifyStructuralConnectionTypes(StandInFraming.Open(doc)));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(0.05, thickness.AsDouble());

@@ -28,7 +28,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Mark
                 SortParameters = new List<SMParameter> { new SMParameter("Cut Length") },
             };
 
-            new FrameElementsSortMarkerBySmConfig(config, BuiltInCategory.OST_StructuralFraming, doc, "").SortMark(members);
+            FramingElementJobsTests.InTransaction(doc, () => { new FrameElementsSortMarkerBySmConfig(config, BuiltInCategory.OST_StructuralFraming, doc, "").SortMark(members); return Autodesk.Revit.UI.Result.Succeeded; });
 
             Assert.Equal(new[] { "F02", "F01", "F01" }, members.Select(x => x.LookupParameter("Sort Mark").AsString()));
         }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using Autodesk.Revit.DB.ExtensibleStorage;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley;
@@ -25,7 +26,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Roof
             stale.InsertedHipValleyBeams.Add(new HipValleyBeamInsertedData { BeamUid = staleBeam.UniqueId });
             stale.Persist(doc, DataStorage.Create(doc));
 
-            HipValleyInsertedData.DeleteWithInvalidHostUid(doc);
+            FramingElementJobsTests.InTransaction(doc, () => { HipValleyInsertedData.DeleteWithInvalidHostUid(doc); return Result.Succeeded; });
 
             Assert.Equal(new[] { roof.UniqueId }, HipValleyPeristance.GetAllPersisted<HipValleyInsertedData>(doc).Select(x => x.HostGuid));
             Assert.NotNull(doc.GetElement(keptBeam.Id));
