@@ -9,11 +9,14 @@ namespace ZenveFen.ElementUtils.GeometryUtils
     public static class LocationExtensionUtils
     {
         /// <summary>
-        /// The element's location curve as the document holds it now; null when it has none.
+        /// The element's location curve as the document holds it now, a framing member's moved to its top left edge
+        /// by its justification (as 010's copy, Curves.GetLocationCurveCurveRecalculated); null when it has none.
         /// </summary>
         public static Curve GetLocationCurveCurveRecalculated(this Element element)
         {
-            return LocationUtils.GetLocationCurveCurve(element);
+            Curve curve = LocationUtils.GetLocationCurveCurve(element);
+            return curve == null || element.Category?.Id.IntegerValue != GlobalConstantsCategories.StructuralFraming ? curve
+                : Line.CreateBound(BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(0)), BeamUtils.RecalculateBeamPoint(element, curve.GetEndPoint(1)));
         }
 
         /// <summary>

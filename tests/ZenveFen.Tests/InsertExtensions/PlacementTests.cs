@@ -3,7 +3,9 @@ using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.Extentions.MEP.Common;
 using ZenveFen.Revit.InsertExtensions.Insertion.Fabrication;
+using ZenveFen.Revit.InsertExtensions.Model.Base;
 using ZenveFen.Revit.InsertExtensions.Model.Hosts;
+using ZenveFen.Tests.SortAndCope;
 
 namespace ZenveFen.Tests.InsertExtensions
 {
@@ -36,6 +38,22 @@ namespace ZenveFen.Tests.InsertExtensions
             Assert.True(FamilyPlacementDatumModel.GetNeededFaceNormal(facing, hand).IsAlmostEqualTo(XYZ.BasisZ));
             Assert.True(unset.GetNeededFaceNormal(facing, hand).IsAlmostEqualTo(XYZ.BasisY));
             Assert.True(notAnAngle.GetNeededFaceNormal(facing, hand).IsAlmostEqualTo(XYZ.BasisY));
+        }
+
+        [Fact]
+        public void AFramingHostsLengthLine_LiesOnTheMembersTopLeftEdgePlane_ForACentreJustifiedMember()
+        {
+            // A 200x300 member along X, its location line through its centre (Y and Z justification Center).
+            var document = new Document();
+            FamilyInstance beam = StandInFraming.Member(document, StandInFraming.FramingType(document, 200, 300), XYZ.Zero, new XYZ(20, 0, 0));
+            beam.AddParameter(new Parameter(BuiltInParameter.Y_JUSTIFICATION, StorageType.Integer, 1));
+            beam.AddParameter(new Parameter(BuiltInParameter.Z_JUSTIFICATION, StorageType.Integer, 1));
+
+            ElementHost host = ElementHost.GetObjectHost(beam);
+
+            // Flattened onto the plane through the line moved by the justification, as for a left-justified member.
+            Assert.Equal(100 * StandInFraming.Mm, host.LengthCurve.GetEndPoint(0).Y, 6);
+            Assert.Equal(100 * StandInFraming.Mm, host.LengthCurve.GetEndPoint(1).Y, 6);
         }
 
         [Fact]
