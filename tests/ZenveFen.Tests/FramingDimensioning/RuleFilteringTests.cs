@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -9,7 +10,9 @@ using ZenveFen.Common.Filtering.Model;
 using ZenveFen.Common.Model;
 using ZenveFen.CommonControls.Filtering.Implementations.FiltersBy;
 using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
+using ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositories;
 using ZenveFen.Revit.FramingDimensioning.Common.Searching;
 
 namespace ZenveFen.Tests.FramingDimensioning
@@ -68,6 +71,30 @@ namespace ZenveFen.Tests.FramingDimensioning
             Assert.Empty(Found(details.Filters));
             details.Filters.Filters[1].BooleanOperation = FilterBooleanOperation.Or;
             Assert.Equal(new[] { studs[0], studs[2], studs[3] }, Found(details.Filters));
+        }
+
+        [Fact]
+        public void TypesFilterOfARule_ReadsBackFromTheSavedConfigurationAsItsThreeRules()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                MeasureConfiguration configuration = new DefaultMeasureConfigurationFactory(new Document()).Create("Filtered");
+                TypesFilter saved = configuration.Rules[0].CommonDetails.Filters;
+                saved.Filters[0].FilterByGuid = ((int)BuiltInParameter.ALL_MODEL_TYPE_COMMENTS).ToString();
+                saved.Filters[0].Criteria = "Stud";
+                var repository = new ConfigurationFileRepository<MeasureConfiguration>(folder);
+                repository.Save(configuration);
+
+                TypesFilter read = repository.Get("Filtered").Value.Rules[0].CommonDetails.Filters;
+
+                Assert.Equal(saved.Filters.Select(f => f.FilterByGuid + ";" + f.Criteria), read.Filters.Select(f => f.FilterByGuid + ";" + f.Criteria));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }

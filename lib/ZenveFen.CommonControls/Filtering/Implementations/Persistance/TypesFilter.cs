@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using ZenveFen.Common.Filtering.Implementations.FiltersBy;
 
@@ -10,10 +12,15 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.Persistance
     /// </summary>
     public class TypesFilter
     {
+        [XmlIgnore]
         public List<PersistedFilterWithBooleanOperation> Filters { get; set; } = new List<PersistedFilterWithBooleanOperation>
         {
             None(), None(), None(),
         };
+
+        /// <summary>The rules as a file holds them: read back, they take the place of the three unset ones.</summary>
+        [XmlArray("Filters")]
+        public PersistedFilterWithBooleanOperation[] FiltersInFile { get => Filters?.ToArray(); set => Filters = value?.ToList(); }
 
         private static PersistedFilterWithBooleanOperation None()
         {

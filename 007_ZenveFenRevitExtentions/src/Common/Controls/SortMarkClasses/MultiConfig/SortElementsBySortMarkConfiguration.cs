@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
 
 namespace ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
 {
@@ -8,9 +10,14 @@ namespace ZenveFen.Revit.Extentions.Common.Controls.SortMarkClasses.MultiConfig
     /// </summary>
     public class SortElementsBySortMarkConfiguration
     {
+        [XmlIgnore]
         public List<PersistableConfigurationSelectItemModel> Items { get; set; } = new List<PersistableConfigurationSelectItemModel>
         {
             new PersistableConfigurationSelectItemModel { IsReadOnly = true },
         };
+
+        /// <summary>The items as a file holds them: read back, they take the place of the unchosen one.</summary>
+        [XmlArray(nameof(Items))]
+        public PersistableConfigurationSelectItemModel[] ItemsInFile { get => Items?.ToArray(); set => Items = value?.ToList(); }
     }
 }
