@@ -60,9 +60,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             return enabled ? FrameOffsets?.TopSlopedOffset ?? 0 : GetTopOffset(false);
         }
 
+        /// <summary>The same for a sloped bottom (the one setting allows both, as the configuration shows them).</summary>
         public double GetBottomSlopedOffset()
         {
-            return FrameOffsets?.BottomSlopedOffset ?? 0;
+            bool enabled = CommonWallFrameInfo?.ToolsSettings?.EnableTopSlopedOffset ?? false;
+            return enabled ? FrameOffsets?.BottomSlopedOffset ?? 0 : GetBottomOffset(false);
         }
 
         /// <summary>The frame's offsets, to lay its profile in the host's by.</summary>
