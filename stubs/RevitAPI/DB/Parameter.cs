@@ -75,7 +75,8 @@ namespace Autodesk.Revit.DB
 
         private bool SetValue(StorageType storageType, object value)
         {
-            if (IsReadOnly || storageType != StorageType)
+            if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
+            if (storageType != StorageType)
             {
                 return false;
             }
