@@ -23,6 +23,7 @@ namespace Autodesk.Revit.DB
             _filters.Add(e => !(e is ElementType) && !(e is View)
                               && (e.OwnerViewId == ElementId.InvalidElementId || e.OwnerViewId == viewId)
                               && (view == null || view.Shows(e)));
+            _constructorFilters = 1;
         }
 
         /// <summary>Searches only the elements of the ids; Revit refuses an empty set.</summary>
@@ -31,6 +32,7 @@ namespace Autodesk.Revit.DB
             if (elementIds == null || elementIds.Count == 0) throw new Autodesk.Revit.Exceptions.ArgumentException("The set of element ids is empty.");
             var ids = new HashSet<ElementId>(elementIds);
             _filters.Add(e => ids.Contains(e.Id));
+            _constructorFilters = 1;
         }
 
         public FilteredElementCollector OfCategory(BuiltInCategory category) => OfCategoryId(new ElementId(category));
@@ -80,7 +82,14 @@ namespace Autodesk.Revit.DB
             return this;
         }
 
-        private IEnumerable<Element> Passing() => _document.Elements.Where(e => _filters.All(f => f(e))).ToList();
+        /// <summary>The filters that the constructor set; Revit gives no elements till a filter is applied besides them.</summary>
+        private readonly int _constructorFilters;
+
+        private IEnumerable<Element> Passing()
+        {
+            if (_filters.Count == _constructorFilters) throw new InvalidOperationException("The collector does not have a filter applied.");
+            return _document.Elements.Where(e => _filters.All(f => f(e))).ToList();
+        }
 
         public IList<Element> ToElements() => Passing().ToList();
 

@@ -297,7 +297,42 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             // A document with a dimension type, as Revit's always holds one.
             Document doc = new TextNoteTestModel().Doc;
-            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            Wall wall = DimensionedFramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            var dimensioned = new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Select(d => d.OwnerViewId.IntegerValue).Distinct().OrderBy(id => id);
+            Assert.Equal(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).Select(v => v.Id.IntegerValue).OrderBy(id => id), dimensioned);
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_Again_TakesAwayTheDimensionsThatTheViewsHeld()
+        {
+            Document doc = new TextNoteTestModel().Doc;
+            Wall wall = DimensionedFramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+            // A dimension that the user drew in one of the views.
+            View view = DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).First();
+            var references = new ReferenceArray();
+            references.Append(new Reference(wall));
+            references.Append(new Reference(wall));
+            Dimension drawn = null;
+            InTransaction(doc, () => { drawn = doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references); return Result.Succeeded; });
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(drawn.Id));
+        }
+
+        /// <summary>FramedWallForViews, its elevation and plan dimensioned by configurations that measure the frame's members that lie so in the view, and no totals.</summary>
+        private static Wall DimensionedFramedWallForViews(Document doc, out DefaultWorkShopmanager configuration)
+        {
+            Wall wall = FramedWallForViews(doc, out configuration);
+            DefaultWorkShopmanager views = configuration;
             // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
             void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
             {
@@ -306,20 +341,14 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 foreach (MeasureDetails details in dimensioning.Rules[0].MeasureDetails.Where(d => kinds.Contains(d.ViewType)))
                     details.HorizontalDetails.Measure = details.VerticalDetails.Measure = true;
                 SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
-                AssemblyViewConfigItem item = configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == view);
+                AssemblyViewConfigItem item = views.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == view);
                 item.CreateFreeView = true;
                 item.DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
             }
             // The stud stands upright and the brace slopes in the elevation; the plan sees the stud end-on.
             Dimension(RevitAssemblyViewType.DetailSectionA, ElementViewType.Vertical, ElementViewType.Diagonal);
             Dimension(RevitAssemblyViewType.PlanDetail, ElementViewType.Section);
-            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
-
-            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
-
-            Assert.Equal(Result.Succeeded, result);
-            var dimensioned = new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Select(d => d.OwnerViewId.IntegerValue).Distinct().OrderBy(id => id);
-            Assert.Equal(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).Select(v => v.Id.IntegerValue).OrderBy(id => id), dimensioned);
+            return wall;
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         private void DeleteInView(Document doc, System.Func<Element, bool> kind)
         {
             if (_view == null) return;
-            List<ElementId> ids = new FilteredElementCollector(doc, _view.Id).Where(e => e.OwnerViewId == _view.Id && kind(e)).Select(e => e.Id).ToList();
+            List<ElementId> ids = new FilteredElementCollector(doc, _view.Id).WhereElementIsNotElementType().Where(e => e.OwnerViewId == _view.Id && kind(e)).Select(e => e.Id).ToList();
             if (ids.Any()) doc.Delete(ids);
         }
     }
