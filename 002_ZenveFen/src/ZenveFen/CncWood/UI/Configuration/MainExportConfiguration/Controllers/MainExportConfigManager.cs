@@ -43,9 +43,9 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
         {
 
             _docH = docH;
-            // The naming parts filler exists only for Fanuc saws. For other saw types it stays
+            // The naming parts filler exists only for EasyFrame, whose file-naming tab uses it. For other saw types it stays
             // null and is passed to the view model as null.
-            if (Core.SawType == CncType.Fanuc)
+            if (Core.SawType == CncType.EasyFrame)
             {
                 _fileNamingPartsFiller = new FileNamingPartsFiller(docH);//init need document
             }
