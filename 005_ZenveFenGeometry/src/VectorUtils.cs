@@ -269,8 +269,9 @@ namespace ZenveFen.Geometry
         }
 
         /// <summary>
-        /// The cross-section axes of a curve-based element: side (level, to the left of its direction) and
-        /// top (up, square to both); X and Y for a vertical one. Left as they are for other elements.
+        /// The cross-section axes of a curve-based element: side (level, direction × Z, as 010's copy,
+        /// Curves.GetVectorsOfElementCrossSection, has it) and top (up, square to both); X and Y for a vertical one.
+        /// Left as they are for other elements.
         /// </summary>
         public static void GetVectorsOfElementCrossSection(Element element, ref XYZ vectorX, ref XYZ vectorY)
         {
@@ -288,8 +289,8 @@ namespace ZenveFen.Geometry
                 return;
             }
 
-            vectorX = XYZ.BasisZ.CrossProduct(direction).Normalize();
-            vectorY = direction.CrossProduct(vectorX).Normalize();
+            vectorX = direction.CrossProduct(XYZ.BasisZ).Normalize();
+            vectorY = vectorX.CrossProduct(direction).Normalize();
         }
 }
 }

@@ -324,8 +324,8 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// The point of the location line moved to the member's top left edge, along its cross-section
-        /// axes.
+        /// The point of the location line moved by the justification to the member's top edge, along its
+        /// cross-section axes.
         /// </summary>
         public static XYZ RecalculateBeamPoint(Element beam, XYZ point)
         {

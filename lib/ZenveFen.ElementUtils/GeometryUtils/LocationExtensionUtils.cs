@@ -9,7 +9,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
     public static class LocationExtensionUtils
     {
         /// <summary>
-        /// The element's location curve as the document holds it now, a framing member's moved to its top left edge
+        /// The element's location curve as the document holds it now, a framing member's moved to its top edge
         /// by its justification (as 010's copy, Curves.GetLocationCurveCurveRecalculated); null when it has none.
         /// </summary>
         public static Curve GetLocationCurveCurveRecalculated(this Element element)
@@ -43,7 +43,7 @@ namespace ZenveFen.ElementUtils.GeometryUtils
         }
 
         /// <summary>
-        /// The location curve of a framing member moved to its bottom (left) edge; other elements' as it is.
+        /// The location curve of a framing member moved to its bottom edge; other elements' as it is.
         /// </summary>
         public static Curve GetLocationCurveCurveRecalculatedToBottom(this Element element)
         {

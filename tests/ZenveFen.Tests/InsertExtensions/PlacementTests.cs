@@ -41,7 +41,7 @@ namespace ZenveFen.Tests.InsertExtensions
         }
 
         [Fact]
-        public void AFramingHostsLengthLine_LiesOnTheMembersTopLeftEdgePlane_ForACentreJustifiedMember()
+        public void AFramingHostsLengthLine_LiesInThePlaneOfItsJustifiedLine_AsWithTopByProject()
         {
             // A 200x300 member along X, its location line through its centre (Y and Z justification Center).
             var document = new Document();
@@ -49,11 +49,13 @@ namespace ZenveFen.Tests.InsertExtensions
             beam.AddParameter(new Parameter(BuiltInParameter.Y_JUSTIFICATION, StorageType.Integer, 1));
             beam.AddParameter(new Parameter(BuiltInParameter.Z_JUSTIFICATION, StorageType.Integer, 1));
 
-            ElementHost host = ElementHost.GetObjectHost(beam);
+            Line byProject = ElementHost.GetObjectHost(beam, true).LengthCurve;
+            Line byInstance = ElementHost.GetObjectHost(beam).LengthCurve;
 
-            // Flattened onto the plane through the line moved by the justification, as for a left-justified member.
-            Assert.Equal(100 * StandInFraming.Mm, host.LengthCurve.GetEndPoint(0).Y, 6);
-            Assert.Equal(100 * StandInFraming.Mm, host.LengthCurve.GetEndPoint(1).Y, 6);
+            // Both flatten it onto the plane through the line moved by the justification, half the width aside.
+            Assert.Equal(-100 * StandInFraming.Mm, byProject.GetEndPoint(0).Y, 6);
+            Assert.Equal(byProject.GetEndPoint(0).Y, byInstance.GetEndPoint(0).Y, 6);
+            Assert.Equal(byProject.GetEndPoint(1).Y, byInstance.GetEndPoint(1).Y, 6);
         }
 
         [Fact]
