@@ -300,7 +300,7 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
-        /// <summary>Removes the element and returns the ids removed; an unknown id throws as in Revit.</summary>
+        /// <summary>Removes the element, and what depends on it, and returns the ids removed; an unknown id throws as in Revit.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
             EnsureModifiable();
@@ -310,7 +310,12 @@ namespace Autodesk.Revit.DB
             _elements.Remove(elementId);
             element.IsValidObject = false;
             OpenTransaction?.RecordDeleted(element);
-            return new List<ElementId> { elementId };
+            // As in Revit, what depends on the element goes with it: the elements a view owns, the instances a host hosts, the types of a family and the instances of a type.
+            var deleted = new List<ElementId> { elementId };
+            foreach (Element dependent in _elements.Values.Where(e => e.OwnerViewId == elementId || (e as FamilyInstance)?.Host?.Id == elementId
+                || (e as FamilyInstance)?.Symbol?.Id == elementId || (e as FamilySymbol)?.Family?.Id == elementId).ToList())
+                if (_elements.ContainsKey(dependent.Id)) deleted.AddRange(Delete(dependent.Id));
+            return deleted;
         }
 
         public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
@@ -318,7 +323,7 @@ namespace Autodesk.Revit.DB
             List<ElementId> deleted = new List<ElementId>();
             foreach (ElementId id in elementIds.ToList())
             {
-                deleted.AddRange(Delete(id));
+                if (!deleted.Contains(id)) deleted.AddRange(Delete(id));
             }
             return deleted;
         }
