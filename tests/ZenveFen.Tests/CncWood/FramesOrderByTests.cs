@@ -8,6 +8,12 @@ using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Tests.SortAndCope;
+using ZenveFen.CncWood;
+using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.Service.Export;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Selection;
+using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 
 namespace ZenveFen.Tests.CncWood
 {
@@ -54,6 +60,37 @@ namespace ZenveFen.Tests.CncWood
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
             doc.AddElement(wall);
             return wall;
+        }
+    }
+
+    public class FramesExportOrderTests : CncExportTestBase
+    {
+        /// <summary>
+        /// Core's export of frames (FrameCncExporter, with the ordering provider that Core gives it) orders them by the
+        /// frame ordering that the configuration window keeps, a host parameter of its list (MainExportConfigManager's).
+        /// </summary>
+        [Fact]
+        public void FramesAreExportedInTheOrderOfTheHostParameterThatTheConfigurationKeeps()
+        {
+            CoreSawType = CncType.WEINMANN_WUP;
+            var doc = new Document("Order");
+            var walls = new[] { ("W1", "C"), ("W2", "A"), ("W3", "B") }.Select(w =>
+            {
+                var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls) };
+                wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, w.Item1));
+                wall.AddParameter(new Parameter("Zone", StorageType.String, w.Item2));
+                doc.AddElement(wall);
+                return wall;
+            }).ToList();
+            var docH = new DocumentContainer(StandInFraming.Open(doc));
+            var config = new FrameAnalyzerConfiguration(docH, false) { ExportConfig = new ExportConfiguration() };
+            config.ExportConfig.FramesOrderingSetup.Guid = new OrderByParameterInfosProvider(docH, MarkingUiCategory.HostFrame).Provide().Single(x => x.Name.StartsWith("Zone")).Guid;
+
+            var exporter = new FrameCncExporter<WallAndFrames>(docH, config, new OrderByParameterInfosProvider(docH, MarkingUiCategory.General));
+            var ordered = (List<CncFrame>)typeof(FrameCncExporter<WallAndFrames>).GetMethod("OrderFrameHost", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(exporter, new object[] { walls.Select(w => new CncFrame { HostElement = w }).ToList() });
+
+            Assert.Equal(new[] { "A", "B", "C" }, ordered.Select(f => f.HostElement.LookupParameter("Zone").AsString()));
         }
     }
 }

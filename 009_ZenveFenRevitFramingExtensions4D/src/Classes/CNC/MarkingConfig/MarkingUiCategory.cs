@@ -9,6 +9,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         StructuralFraming,
         StructuralFramingDetails,
         Parts,
-        General
+
+        // The name Core's export of frames orders its hosts by: the frames' list, which the
+        // configuration window keeps the frame ordering from.
+        General = HostFrame
     }
 }
