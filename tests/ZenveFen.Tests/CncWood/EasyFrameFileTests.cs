@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
 using EasyFrameEzf.EasyFrameEzf;
+using ZenveFen.CncWood.BuisnessLogic.Export;
 using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.CncDataFormat;
@@ -87,6 +88,24 @@ namespace ZenveFen.Tests.CncWood
             var naming = new FileNamingPartsFiller(new DocumentContainer(StandInFraming.Open(doc))).FillFileNamingParts(new NamingRuleByParameter());
 
             Assert.Equal("W7", naming.GenerateName(wall));
+        }
+
+        // One configuration given to two frames (as the export by the frames' configurations gives it to each,
+        // FrameAnalyzerConfigProviderByElement.Provide): its file naming by parameters takes its parts once.
+        [Fact]
+        public void FileNaming_OfAConfigurationGivenToTwoFrames_TakesItsPartsOnce()
+        {
+            var doc = new Document("Frames");
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, "Mark", StorageType.String, "W7"));
+            CoreSawType = CncType.EasyFrame;
+            var provider = new FrameAnalyzerConfigProviderByElement(new DocumentContainer(StandInFraming.Open(doc)), null);
+            var config = new ExportConfiguration();
+
+            provider.Provide(config);
+            var second = provider.Provide(config);
+
+            Assert.Equal("W7", second.ExportConfig.FileNamingConfigByParams.FileNamingByParams.GenerateName(wall));
         }
     }
 }

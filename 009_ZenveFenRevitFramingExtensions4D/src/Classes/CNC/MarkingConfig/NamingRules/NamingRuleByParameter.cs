@@ -136,7 +136,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRul
         /// saved. The order of tries is: saved Guids, the first defaultPartsIds entry found, an
         /// exact name match, a Material-valued parameter, a name containing an entry, and finally
         /// the first parameter. A null rule is replaced by a new one. Null or empty paramInfos
-        /// leaves the rule unfilled. Entries are appended to whatever PartsWithParam already holds.
+        /// leaves the rule unfilled. Saved parts replace what PartsWithParam held, so a rule filled again
+        /// (one configuration given to several frames) keeps each part once.
         /// </summary>
         public static NamingRuleByParameter AssignNamingPartParamInfo(NamingRuleByParameter rule, List<ParamInfo> paramInfos,
             List<string> defaultPartsIds, List<string> defaultNameOrContains, bool lookForMaterialParam)
@@ -152,6 +153,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig.NamingRul
                 {
                     if (!rule.Parts.IsNullOrEmptyIList())
                     {
+                        rule.PartsWithParam.Clear();
                         foreach (var part in rule.Parts)
                         {
                             var pInfo = paramInfos.Find(x => x.Guid == part.Guid);
