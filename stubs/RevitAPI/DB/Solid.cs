@@ -21,15 +21,15 @@ namespace Autodesk.Revit.DB
 
         /// <summary>
         /// The centre of the enclosed volume: the tetrahedra from the origin to the triangles of
-        /// each face (a fan of its corners), weighted by their signed volumes.
+        /// each loop of each face (a fan of its corners; a hole's run the other way), weighted by their signed volumes.
         /// </summary>
         public XYZ ComputeCentroid()
         {
             double volume = 0;
             XYZ moment = XYZ.Zero;
-            foreach (PlanarFace face in Faces.Cast<PlanarFace>())
+            foreach (CurveLoop loop in Faces.Cast<PlanarFace>().SelectMany(f => f.GetEdgesAsCurveLoops()))
             {
-                var corners = face.Corners;
+                var corners = loop.SelectMany(c => c.Tessellate().Skip(1)).ToList();
                 for (int i = 1; i + 1 < corners.Count; i++)
                 {
                     XYZ a = corners[0], b = corners[i], c = corners[i + 1];
