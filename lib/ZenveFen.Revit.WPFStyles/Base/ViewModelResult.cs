@@ -2,7 +2,8 @@ namespace ZenveFen.Revit.WPFStyles.Base
 {
     /// <summary>
     /// How a dialog's view model ended: the button that closed it, or the choice made in it. A dialog
-    /// closed without OK is one result, under each name its callers read it by.
+    /// closed without OK is one result, under each name its callers read it by; so is the choice of the
+    /// configuration by the elements' parameter.
     /// </summary>
     public enum ViewModelResult
     {
@@ -15,8 +16,8 @@ namespace ZenveFen.Revit.WPFStyles.Base
         Exit = Cancel,
         DialogFalse = Cancel,
         SelectConfigByParameter,
-        ConfigurationByParameter,
-        Config_For_Elements,
-        ReadFromElements
+        ConfigurationByParameter = SelectConfigByParameter,
+        Config_For_Elements = SelectConfigByParameter,
+        ReadFromElements = SelectConfigByParameter
     }
 }

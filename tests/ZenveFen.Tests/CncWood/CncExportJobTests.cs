@@ -14,6 +14,7 @@ using ZenveFen.CncWood.Applications;
 using ZenveFen.CncWood.BuisnessLogic.Export;
 using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.ExporterConfiguration.ConfigSelection.ViewModel;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Export;
 using ZenveFen.CncWood.Service.Frame;
@@ -454,6 +455,33 @@ namespace ZenveFen.Tests.CncWood
 
             Assert.Equal(Result.Cancelled, ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
             Assert.False(Directory.Exists(_projectFolder));
+        }
+
+        /// <summary>
+        /// The export of the selected framed hosts, its configuration dialog ended by By Parameter (its view model's result,
+        /// FrameCncExporterByConfigInHost.CollectConfigsForFrames next): each frame takes the configuration its host names.
+        /// </summary>
+        [Fact]
+        public void ExportHostsByParameter_GivesTheFrameTheConfigurationItsHostNames()
+        {
+            CoreSawType = CncType.WEINMANN_WUP;
+            Document document = Project(null);
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
+            wall.AddParameter(new Parameter("CNC Export Configuration", StorageType.String, "Walls"));
+            document.AddElement(wall);
+            var docH = new DocumentContainer(Open(document));
+            var exporter = new FrameCncExporterByConfigInHost(docH, HostType.WallHost, false, null);
+            // The saved configuration of that name (under Mono none can be written: its export folder setting is WPF).
+            var walls = new ExportConfiguration { ConfigurationName = "Walls" };
+            object provider = typeof(FrameCncExporterByConfigInHost).GetField("_frameAnalyzerConfigProviderByElement", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exporter);
+            ((List<ExportConfiguration>)provider.GetType().GetField("_exportConfigs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider)).Add(walls);
+            var dialog = new ExportConfigSelectionViewModel(docH, true, true);
+            dialog.ByConfigParameterCommand.Execute(null);
+
+            var withConfig = (List<WallAndFramesWithConfig>)typeof(FrameCncExporterByConfigInHost).GetMethod("CollectConfigsForFrames", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(exporter, new object[] { dialog.VmResult, new List<WallAndFrames> { new WallAndFrames(wall) } });
+
+            Assert.Same(walls, Assert.Single(withConfig).FrameAnalyzerConfig.ExportConfig);
         }
     }
 }
