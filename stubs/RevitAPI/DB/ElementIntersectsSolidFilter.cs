@@ -52,7 +52,7 @@ namespace Autodesk.Revit.DB
         private static IEnumerable<XYZ> CornersOf(Solid solid) => EdgesOf(solid).Select(l => l.GetEndPoint(0));
 
         /// <summary>A point lies inside when a ray from it crosses the faces an odd number of times.</summary>
-        private static bool Contains(Solid solid, XYZ point)
+        internal static bool Contains(Solid solid, XYZ point)
         {
             if (point == null) return false;
             // A direction unlikely to run along an edge or face.

@@ -60,14 +60,16 @@ namespace Autodesk.Revit.DB
         }
 
         /// <summary>
-        /// The pieces of the line inside (or outside) the solid. The stand-in's solids are convex,
-        /// so the inside is where the line stands behind every face's plane; it clips lines only.
+        /// The pieces of the line inside (or outside) the solid. In a convex solid the inside is where
+        /// the line stands behind every face's plane; it clips lines only.
         /// </summary>
         public SolidCurveIntersection IntersectWithCurve(Curve curve, SolidCurveIntersectionOptions options)
         {
             Line line = curve as Line;
             if (line == null) throw new Autodesk.Revit.Exceptions.ArgumentException("The stand-in clips lines only.");
             XYZ start = line.GetEndPoint(0), end = line.GetEndPoint(1), direction = end - start;
+            if (Faces.Cast<PlanarFace>().Any(f => Corners.Any(p => (p - f.Origin).DotProduct(f.FaceNormal) > 1e-9)))
+                return IntersectNonConvex(line, options);
             double from = 0, to = 1;
             foreach (PlanarFace face in Faces)
             {
@@ -95,6 +97,33 @@ namespace Autodesk.Revit.DB
                 if (from * line.Length > Line.ShortCurveTolerance) pieces.Add(Line.CreateBound(start, At(from)));
                 if ((1 - to) * line.Length > Line.ShortCurveTolerance) pieces.Add(Line.CreateBound(At(to), end));
             }
+            return new SolidCurveIntersection(pieces);
+        }
+
+        /// <summary>
+        /// Stand-in: a solid that is not convex (with holes, or a boolean's pieces) cuts the line where it
+        /// crosses its faces; a stretch between two crossings is inside when its middle is.
+        /// </summary>
+        private SolidCurveIntersection IntersectNonConvex(Line line, SolidCurveIntersectionOptions options)
+        {
+            var cuts = new List<double> { 0, line.Length };
+            foreach (Face face in Faces)
+            {
+                face.Intersect(line, out IntersectionResultArray results);
+                foreach (IntersectionResult result in results) cuts.Add(result.Parameter - line.GetEndParameter(0));
+            }
+            cuts = cuts.OrderBy(t => t).ToList();
+            var pieces = new List<Curve>();
+            bool wantInside = options.ResultType == SolidCurveIntersectionMode.CurveSegmentsInside;
+            double? pieceStart = null;
+            for (int i = 0; i + 1 < cuts.Count; i++)
+            {
+                if (cuts[i + 1] - cuts[i] <= Line.ShortCurveTolerance) continue;
+                bool keep = ElementIntersectsSolidFilter.Contains(this, line.Evaluate(line.GetEndParameter(0) + (cuts[i] + cuts[i + 1]) / 2, false)) == wantInside;
+                if (keep && pieceStart == null) pieceStart = cuts[i];
+                if (!keep && pieceStart != null) { pieces.Add(Line.CreateBound(line.Evaluate(line.GetEndParameter(0) + pieceStart.Value, false), line.Evaluate(line.GetEndParameter(0) + cuts[i], false))); pieceStart = null; }
+            }
+            if (pieceStart != null) pieces.Add(Line.CreateBound(line.Evaluate(line.GetEndParameter(0) + pieceStart.Value, false), line.GetEndPoint(1)));
             return new SolidCurveIntersection(pieces);
         }
 
