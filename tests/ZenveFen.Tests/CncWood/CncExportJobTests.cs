@@ -337,9 +337,9 @@ namespace ZenveFen.Tests.CncWood
         }
 
         /// <summary>FramedWall's wall of wooden members (stud, plate, brace), sort-marked W1, its layers configured as the tool's defaults give.</summary>
-        private static Wall SortMarkedFramedWall(Document document, out FamilyInstance[] members)
+        private static Wall SortMarkedFramedWall(Document document, out FamilyInstance[] members, bool topPlate = false)
         {
-            Wall wall = FramedWall.Create(document, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            Wall wall = FramedWall.Create(document, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace, topPlate: topPlate);
             members = new[] { stud, plate, brace };
             foreach (FamilyInstance member in members) member.StructuralMaterialType = StructuralMaterialType.Wood;
             new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
@@ -411,6 +411,30 @@ namespace ZenveFen.Tests.CncWood
                 .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
             // Turned a quarter clockwise, the frame's up is the wall's left: the stud lies (STL).
             Assert.Equal("STL", rows.Single(r => r.Last() == members[0].Id.IntegerValue.ToString())[0]);
+        }
+
+        [Fact]
+        public void ExportWallBeams_ForTheHundeggerBvx_MarksADetailHostedOnTheTopPlate()
+        {
+            Document document = Project(_projectFolder);
+            SortMarkedFramedWall(document, out _, topPlate: true);
+            Wall wall = new FilteredElementCollector(document).OfClass(typeof(Wall)).Cast<Wall>().Single();
+            FamilyInstance top = new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
+                .Single(m => (m.Location as LocationCurve)?.Curve.GetEndPoint(0).Z == 8);
+            top.StructuralMaterialType = StructuralMaterialType.Wood;
+            // A connection 90 mm along the plate, its centre at 7 ft, standing up into it from its underside.
+            var detail = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructConnections), Location = new LocationPoint(new XYZ(7, 0, 8 - 72.5 * Mm)), BoxSize = new XYZ(90 * Mm, 45 * Mm, 20 * Mm), Host = top };
+            document.AddElement(detail);
+
+            // Core exports within a transaction of its own.
+            Result result = WithTheListOfExportedFilesClosed(() => FramingElementJobsTests.InTransaction(document, () => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.Hundegger_BVX)));
+
+            Assert.Equal(Result.Succeeded, result);
+            XElement plate = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories).SelectMany(f => XDocument.Load(f).Descendants("PartType"))
+                .Single(p => (string)p.Attribute("Name") == top.Id.IntegerValue.ToString());
+            // Its mark spans the connection, 90 mm wide, at its edge nearer the end at 10 ft, which the file measures from: 3048 - 2133.6 - 45 mm.
+            XElement mark = plate.Descendants("Marking").Single();
+            Assert.Equal(new[] { "869.4", "90" }, new[] { "LengthMeas", "DoubleMarkingDist" }.Select(a => (string)mark.Attribute(a)));
         }
 
         [Theory]
