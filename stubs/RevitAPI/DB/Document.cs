@@ -53,6 +53,12 @@ namespace Autodesk.Revit.DB
             if (IsModifiable) UndoLog.Add(undo);
         }
 
+        /// <summary>Stand-in: as Revit, refuses a change of the model with no transaction open.</summary>
+        internal void EnsureModifiable()
+        {
+            if (!IsModifiable) throw new InvalidOperationException("Modifying the document is forbidden outside a transaction.");
+        }
+
         /// <summary>Stand-in: undoes the changes logged since the given point, the latest first.</summary>
         internal void UndoTo(int logCount)
         {
@@ -172,7 +178,7 @@ namespace Autodesk.Revit.DB
             AddElement(family);
             foreach (System.Xml.Linq.XElement type in root?.Name == "Family" ? root.Elements("Type") : Enumerable.Empty<System.Xml.Linq.XElement>())
             {
-                var symbol = new FamilySymbol(family) { Name = (string)type.Attribute("Name"), Category = family.Category };
+                var symbol = new FamilySymbol(family) { Name = (string)type.Attribute("Name"), Category = family.Category, IsActive = false };
                 foreach (System.Xml.Linq.XElement parameter in type.Elements("Parameter"))
                 {
                     symbol.AddParameter(parameter.Attribute("Text") != null
@@ -209,7 +215,7 @@ namespace Autodesk.Revit.DB
             }
             if (symbol == null)
             {
-                symbol = new FamilySymbol(family) { Name = symbolName };
+                symbol = new FamilySymbol(family) { Name = symbolName, IsActive = false };
                 AddElement(symbol);
             }
             return true;
@@ -244,7 +250,7 @@ namespace Autodesk.Revit.DB
             foreach (ElementId id in _editedFamily.GetFamilySymbolIds())
             {
                 Element source = _editedFamily.Document.GetElement(id);
-                targetDocument.AddElement(new FamilySymbol(family) { Name = source.Name, Category = source.Category });
+                targetDocument.AddElement(new FamilySymbol(family) { Name = source.Name, Category = source.Category, IsActive = false });
             }
             return family;
         }
@@ -294,16 +300,22 @@ namespace Autodesk.Revit.DB
 
         public Element GetElement(string uniqueId) => _elements.Values.FirstOrDefault(e => e.UniqueId == uniqueId);
 
-        /// <summary>Removes the element and returns the ids removed; an unknown id throws as in Revit.</summary>
+        /// <summary>Removes the element, and what depends on it, and returns the ids removed; an unknown id throws as in Revit.</summary>
         public ICollection<ElementId> Delete(ElementId elementId)
         {
+            EnsureModifiable();
             Element element;
             if (elementId == null || !_elements.TryGetValue(elementId, out element))
                 throw new ArgumentException("The element does not exist in the document.", nameof(elementId));
             _elements.Remove(elementId);
             element.IsValidObject = false;
             OpenTransaction?.RecordDeleted(element);
-            return new List<ElementId> { elementId };
+            // As in Revit, what depends on the element goes with it: the elements a view owns, the instances a host hosts, the types of a family and the instances of a type.
+            var deleted = new List<ElementId> { elementId };
+            foreach (Element dependent in _elements.Values.Where(e => e.OwnerViewId == elementId || (e as FamilyInstance)?.Host?.Id == elementId
+                || (e as FamilyInstance)?.Symbol?.Id == elementId || (e as FamilySymbol)?.Family?.Id == elementId).ToList())
+                if (_elements.ContainsKey(dependent.Id)) deleted.AddRange(Delete(dependent.Id));
+            return deleted;
         }
 
         public ICollection<ElementId> Delete(ICollection<ElementId> elementIds)
@@ -311,7 +323,7 @@ namespace Autodesk.Revit.DB
             List<ElementId> deleted = new List<ElementId>();
             foreach (ElementId id in elementIds.ToList())
             {
-                deleted.AddRange(Delete(id));
+                if (!deleted.Contains(id)) deleted.AddRange(Delete(id));
             }
             return deleted;
         }

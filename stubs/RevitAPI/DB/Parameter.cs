@@ -75,10 +75,12 @@ namespace Autodesk.Revit.DB
 
         private bool SetValue(StorageType storageType, object value)
         {
-            if (IsReadOnly || storageType != StorageType)
+            if (IsReadOnly) throw new InvalidOperationException("The parameter is read-only.");
+            if (storageType != StorageType)
             {
                 return false;
             }
+            Element?.Document?.EnsureModifiable();
             object before = _value;
             Element?.Document?.RecordChange(() => _value = before);
             _value = value;

@@ -14,6 +14,7 @@ using ZenveFen.CncWood.Applications;
 using ZenveFen.CncWood.BuisnessLogic.Export;
 using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.CncWood.ExporterConfiguration;
+using ZenveFen.CncWood.ExporterConfiguration.ConfigSelection.ViewModel;
 using ZenveFen.CncWood.Service.CncDataFormat;
 using ZenveFen.CncWood.Service.Export;
 using ZenveFen.CncWood.Service.Frame;
@@ -323,6 +324,7 @@ namespace ZenveFen.Tests.CncWood
             Type core = typeof(StartUp).Assembly.GetType("ZenveFen.CncWood.Core");
             object export = Activator.CreateInstance(core, true);
             core.GetField("action").SetValue(export, "cExportAllWalls");
+            core.GetField("TransactionName").SetValue(export, Localization.GetString("cExportAllWallsTransaction"));
             core.GetField("uiApp").SetValue(export, Open(document));
 
             (Result result, string shown) = WithTheMessageShown(() =>
@@ -393,7 +395,8 @@ namespace ZenveFen.Tests.CncWood
             string[][] rows = File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single())
                 .Where(l => l.StartsWith("BS:") || l.StartsWith("ST")).Select(l => l.TrimEnd(';').Split(':')).ToArray();
             // A member's row (mm): its code, its sizes and the x, y of its bottom left, its element id last; the plate, the brace, the stud.
-            Assert.Equal(new[] { "BS:3048:145:45:64.85:0", "STL:2726.21:145:45:0:104.92", "ST:45:2438.4:145:651.95:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
+            // The frame is seen from the wall's exterior (+Y, the wall drawn along +X unflipped): its left is the plate's end at x 10 ft.
+            Assert.Equal(new[] { "BS:3048:145:45:0:0", "STL:2726.21:145:45:1763.95:2478.48", "ST:45:2438.4:145:2415.9:72.5" }, rows.Select(r => string.Join(":", r.Take(6))));
             Assert.Equal(new[] { members[1], members[2], members[0] }.Select(m => m.Id.IntegerValue.ToString()), rows.Select(r => r.Last()));
         }
 
@@ -476,6 +479,33 @@ namespace ZenveFen.Tests.CncWood
 
             Assert.Equal(Result.Cancelled, ExportPicked<Element>(docH, HostType.Frame, CncType.Hundegger_BVX));
             Assert.False(Directory.Exists(_projectFolder));
+        }
+
+        /// <summary>
+        /// The export of the selected framed hosts, its configuration dialog ended by By Parameter (its view model's result,
+        /// FrameCncExporterByConfigInHost.CollectConfigsForFrames next): each frame takes the configuration its host names.
+        /// </summary>
+        [Fact]
+        public void ExportHostsByParameter_GivesTheFrameTheConfigurationItsHostNames()
+        {
+            CoreSawType = CncType.WEINMANN_WUP;
+            Document document = Project(null);
+            var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
+            wall.AddParameter(new Parameter("CNC Export Configuration", StorageType.String, "Walls"));
+            document.AddElement(wall);
+            var docH = new DocumentContainer(Open(document));
+            var exporter = new FrameCncExporterByConfigInHost(docH, HostType.WallHost, false, null);
+            // The saved configuration of that name (under Mono none can be written: its export folder setting is WPF).
+            var walls = new ExportConfiguration { ConfigurationName = "Walls" };
+            object provider = typeof(FrameCncExporterByConfigInHost).GetField("_frameAnalyzerConfigProviderByElement", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(exporter);
+            ((List<ExportConfiguration>)provider.GetType().GetField("_exportConfigs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(provider)).Add(walls);
+            var dialog = new ExportConfigSelectionViewModel(docH, true, true);
+            dialog.ByConfigParameterCommand.Execute(null);
+
+            var withConfig = (List<WallAndFramesWithConfig>)typeof(FrameCncExporterByConfigInHost).GetMethod("CollectConfigsForFrames", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(exporter, new object[] { dialog.VmResult, new List<WallAndFrames> { new WallAndFrames(wall) } });
+
+            Assert.Same(walls, Assert.Single(withConfig).FrameAnalyzerConfig.ExportConfig);
         }
     }
 }

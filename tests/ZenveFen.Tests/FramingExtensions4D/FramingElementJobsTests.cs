@@ -162,7 +162,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             doc.ActiveView = new View();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result = new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument);
+            Result result = InTransaction(doc, () => new SheathingManager(doc).ResetParts(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Empty(PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false));
@@ -295,23 +295,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
         [Fact]
         public void UpdateMakeshiftAssembly_DimensionsTheFramesMembersOfTheKindsThatEachViewsDimensioningConfigurationMeasures()
         {
-            var doc = new Document();
-            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
-            // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
-            void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
-            {
-                MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create(view.ToString());
-                dimensioning.Settings.TotalMeasureDetails.MeasureHorizontalTotal = dimensioning.Settings.TotalMeasureDetails.MeasureVerticalTotal = false;
-                foreach (MeasureDetails details in dimensioning.Rules[0].MeasureDetails.Where(d => kinds.Contains(d.ViewType)))
-                    details.HorizontalDetails.Measure = details.VerticalDetails.Measure = true;
-                SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
-                AssemblyViewConfigItem item = configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == view);
-                item.CreateFreeView = true;
-                item.DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
-            }
-            // The stud stands upright and the brace slopes in the elevation; the plan sees the stud end-on.
-            Dimension(RevitAssemblyViewType.DetailSectionA, ElementViewType.Vertical, ElementViewType.Diagonal);
-            Dimension(RevitAssemblyViewType.PlanDetail, ElementViewType.Section);
+            // A document with a dimension type, as Revit's always holds one.
+            Document doc = new TextNoteTestModel().Doc;
+            Wall wall = DimensionedFramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
             Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
@@ -322,9 +308,53 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void UpdateMakeshiftAssembly_Again_TakesAwayTheDimensionsThatTheViewsHeld()
+        {
+            Document doc = new TextNoteTestModel().Doc;
+            Wall wall = DimensionedFramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+            InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+            // A dimension that the user drew in one of the views.
+            View view = DetailViewMakeshiftAssemblyUtils.GetHostViews(wall).First();
+            var references = new ReferenceArray();
+            references.Append(new Reference(wall));
+            references.Append(new Reference(wall));
+            Dimension drawn = null;
+            InTransaction(doc, () => { drawn = doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references); return Result.Succeeded; });
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Null(doc.GetElement(drawn.Id));
+        }
+
+        /// <summary>FramedWallForViews, its elevation and plan dimensioned by configurations that measure the frame's members that lie so in the view, and no totals.</summary>
+        private static Wall DimensionedFramedWallForViews(Document doc, out DefaultWorkShopmanager configuration)
+        {
+            Wall wall = FramedWallForViews(doc, out configuration);
+            DefaultWorkShopmanager views = configuration;
+            // A configuration whose rule of the framing members measures those that lie so in the view, and no totals.
+            void Dimension(RevitAssemblyViewType view, params ElementViewType[] kinds)
+            {
+                MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create(view.ToString());
+                dimensioning.Settings.TotalMeasureDetails.MeasureHorizontalTotal = dimensioning.Settings.TotalMeasureDetails.MeasureVerticalTotal = false;
+                foreach (MeasureDetails details in dimensioning.Rules[0].MeasureDetails.Where(d => kinds.Contains(d.ViewType)))
+                    details.HorizontalDetails.Measure = details.VerticalDetails.Measure = true;
+                SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+                AssemblyViewConfigItem item = views.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == view);
+                item.CreateFreeView = true;
+                item.DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            }
+            // The stud stands upright and the brace slopes in the elevation; the plan sees the stud end-on.
+            Dimension(RevitAssemblyViewType.DetailSectionA, ElementViewType.Vertical, ElementViewType.Diagonal);
+            Dimension(RevitAssemblyViewType.PlanDetail, ElementViewType.Section);
+            return wall;
+        }
+
+        [Fact]
         public void UpdateMakeshiftAssembly_WritesTheTextNoteOfANewRulesMeasurementBesideItsDimension()
         {
-            // A document with a text note type, as Revit's always holds one.
+            // A document with text note and dimension types, as Revit's always holds them.
             Document doc = new TextNoteTestModel().Doc;
             Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
             MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Notes");
@@ -340,6 +370,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(TextNote)).Cast<TextNote>().Select(n => n.Text));
+        }
+
+        [Fact]
+        public void UpdateMakeshiftAssembly_DimensionsWithTheProjectsTypeOfTheConfiguredName_WhereTheConfiguredIdIsAnotherProjects()
+        {
+            Document doc = new TextNoteTestModel().Doc;
+            doc.AddElement(new DimensionType { Name = "Studs" });
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+            MeasureConfiguration dimensioning = new DefaultMeasureConfigurationFactory(doc).Create("Types");
+            MeasureDetails elevation = dimensioning.Rules[0].MeasureDetails.First(d => d.ViewType == ElementViewType.Vertical);
+            elevation.HorizontalDetails.Measure = true;
+            elevation.HorizontalDetails.DimensionType = new ZenveFen.Common.Model.DisplayModel("another project's type", "Studs");
+            SmartDimensionConfigurationRepository.GetRepository(doc).Save(dimensioning);
+            configuration.AssemblyViewsConfig.AssemblyViewConfigItems.First(x => x.AssemblieViewType == RevitAssemblyViewType.DetailSectionA)
+                .DimensioningTemplate.DimensioningGUID = new GuidAndName(dimensioning.ID.ToString(), dimensioning.Name);
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(new[] { "Smart dimension", "Smart dimension", "Studs" }, new FilteredElementCollector(doc).OfClass(typeof(Dimension)).Cast<Dimension>().Select(d => d.DimensionType?.Name).OrderBy(n => n));
         }
 
         [Fact]

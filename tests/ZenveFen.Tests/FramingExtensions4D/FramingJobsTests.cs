@@ -51,7 +51,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
 
-            Result result = new AssemblyDissassembler(uiApp.ActiveUIDocument).PrompToDisassembleAnyAssembly();
+            Result result = FramingElementJobsTests.InTransaction(doc, () => new AssemblyDissassembler(uiApp.ActiveUIDocument).PrompToDisassembleAnyAssembly());
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(assembly.Id));
@@ -95,7 +95,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
 
-            Result result = FrameElementMassCalculatorService.PromptToCalculalateMassForFrameElements(uiApp.ActiveUIDocument, "Mass");
+            Result result = FramingElementJobsTests.InTransaction(doc, () => FrameElementMassCalculatorService.PromptToCalculalateMassForFrameElements(uiApp.ActiveUIDocument, "Mass"));
 
             Assert.Equal(Result.Succeeded, result);
             foreach (FamilyInstance member in new[] { stud, plate })
@@ -112,12 +112,32 @@ namespace ZenveFen.Tests.FramingExtensions4D
             FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, brace);
 
-            Result result = MultiHostBracingService.PromptToDeleteBrace(uiApp.ActiveUIDocument);
+            Result result = FramingElementJobsTests.InTransaction(doc, () => MultiHostBracingService.PromptToDeleteBrace(uiApp.ActiveUIDocument));
 
             Assert.Equal(Result.Succeeded, result);
             Assert.Null(doc.GetElement(brace.Id));
             Assert.Same(stud, doc.GetElement(stud.Id));
             Assert.Same(plate, doc.GetElement(plate.Id));
+        }
+
+        [Fact]
+        public void DeleteBrace_TakesTheDeletedBraceOffTheFramesBraces()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out FamilyInstance brace);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+
+            // The step of Delete Brace for each selected brace; the job then updates the frame, which reaches WPF types.
+            using (var t = new Transaction(doc, "job"))
+            {
+                t.Start();
+                typeof(MultiHostBracingService).GetMethod("DeleteBrace", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { frame.BracingManager.GetBraceByBeamUid(brace.UniqueId), doc, brace.UniqueId, frame });
+                t.Commit();
+            }
+
+            Assert.Null(doc.GetElement(brace.Id));
+            Assert.Empty(frame.BracingManager.Braces);
         }
 
         [Fact]
@@ -226,7 +246,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             uiApp.ActiveUIDocument.Selection.AddPick(new Reference(stud) { GlobalPoint = new XYZ(2, 0, 3) });
 
             // The job's step after the plate's pick, the stud picked; it lays the brace, then stops at the frame's updater (the configuration's WPF-typed join items).
-            BraceUtils.AddBrace(uiApp.ActiveUIDocument, WallAndFrames.Get(new FramingHost(wall), frame), plate, new XYZ(5, 0, 0), out _, out _, BraceAddPossiton.ToExternalSide, settings);
+            FramingElementJobsTests.InTransaction(doc, () => { BraceUtils.AddBrace(uiApp.ActiveUIDocument, WallAndFrames.Get(new FramingHost(wall), frame), plate, new XYZ(5, 0, 0), out _, out _, BraceAddPossiton.ToExternalSide, settings); return Result.Succeeded; });
 
             Line line = Assert.Single(frame.BracingManager.Braces.Skip(1)).ProfileCurve.GetLine();
             Assert.True(line.GetEndPoint(0).IsAlmostEqualTo(new XYZ(5, 0, 0)) && line.GetEndPoint(1).IsAlmostEqualTo(new XYZ(2, 0, 3)));
