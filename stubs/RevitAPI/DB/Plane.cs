@@ -29,8 +29,13 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, xVec, n.CrossProduct(xVec).Normalize(), n);
         }
 
+        /// <summary>As Revit, refuses basis vectors that are not of unit length and square to each other.</summary>
         public static Plane CreateByOriginAndBasis(XYZ origin, XYZ basisX, XYZ basisY)
         {
+            if (System.Math.Abs(basisX.GetLength() - 1) > 1e-9 || System.Math.Abs(basisY.GetLength() - 1) > 1e-9 || System.Math.Abs(basisX.DotProduct(basisY)) > 1e-9)
+            {
+                throw new Autodesk.Revit.Exceptions.ArgumentsInconsistentException("The basis vectors of a plane must be normalized and orthogonal.");
+            }
             var xVec = basisX.Normalize();
             var normal = basisX.CrossProduct(basisY).Normalize();
             if (normal.IsZeroLength())
@@ -40,8 +45,12 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, xVec, normal.CrossProduct(xVec).Normalize(), normal);
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3) =>
-            CreateByOriginAndBasis(point1, point2 - point1, point3 - point1);
+        /// <summary>The plane through the points, from the first, its X axis towards the second.</summary>
+        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
+        {
+            XYZ x = (point2 - point1).Normalize();
+            return CreateByOriginAndBasis(point1, x, x.CrossProduct(point3 - point1).Normalize().CrossProduct(x));
+        }
 
         /// <summary>Projects a point onto the plane: its UV coordinates and its distance.</summary>
         public void Project(XYZ point, out UV uv, out double distance)
