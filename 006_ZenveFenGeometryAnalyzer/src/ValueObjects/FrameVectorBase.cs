@@ -23,8 +23,9 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         /// <summary>
         /// The directions of a host. A wall faces its exterior, rises upwards and runs left to right
-        /// as seen from its exterior. A floor or roof faces up from its top face, rises up its
-        /// slope (along Y when it is flat) and runs left to right across the slope.
+        /// as seen from its exterior. A floor or roof faces up from its largest top face (of its bottom
+        /// faces too, where the tool settings allow bottom faces), rises up its slope (along Y when it
+        /// is flat) and runs left to right across the slope.
         /// </summary>
         public FrameVectorBase(HostObject host)
         {
@@ -37,10 +38,10 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
             }
             PlanarFace top = host.get_Geometry(new Options()).OfType<Solid>()
                 .SelectMany(s => s.Faces.OfType<PlanarFace>())
-                .Where(f => f.FaceNormal.Z > 1e-9)
+                .Where(f => f.FaceNormal.Z > 1e-9 || (HostObjectUtilities.Is_BottomFaceAllowedInVectorCalculations && f.FaceNormal.Z < -1e-9))
                 .OrderByDescending(f => f.Area)
                 .FirstOrDefault();
-            Normal = top?.FaceNormal ?? XYZ.BasisZ;
+            Normal = top == null ? XYZ.BasisZ : (top.FaceNormal.Z < 0 ? top.FaceNormal.Negate() : top.FaceNormal);
             XYZ uphill = XYZ.BasisZ.Subtract(Normal.Multiply(Normal.Z));
             BottomToTop = uphill.GetLength() < 1e-9 ? XYZ.BasisY : uphill.Normalize();
             LeftToRight = BottomToTop.CrossProduct(Normal).Normalize();
