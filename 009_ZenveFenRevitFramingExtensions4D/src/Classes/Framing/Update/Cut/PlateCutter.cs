@@ -72,7 +72,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
             {
                 return;
             }
-            new CustomConnectionCutter(block, beams, all.Except(beams, new ElementComparer<FamilyInstance>())).Cut();
+            // The cutter takes each beam's item by its index: a row's split pieces stand at the row's
+            // index, the rows cut once for each piece.
+            var rows = segment.ProfileCurve.GetAllFramingBeams().Select(x => x.GetBeamAndSplittedBeams(_doc, true)).ToList();
+            for (var piece = 0; piece < rows.Max(x => x.Count); piece++)
+            {
+                new CustomConnectionCutter(block, rows.Select(x => x.ElementAtOrDefault(piece)).ToList(), all.Except(beams, new ElementComparer<FamilyInstance>())).Cut();
+            }
         }
 
         private static Outline ToOutline(Element element)

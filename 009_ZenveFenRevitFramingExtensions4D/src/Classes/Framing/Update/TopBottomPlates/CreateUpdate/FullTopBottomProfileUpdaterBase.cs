@@ -94,7 +94,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         /// <summary>
         /// Whether the piece's element is locked (its position is then left alone). With
         /// storePosition the piece keeps the line of splitSegment as its own location, so that a
-        /// later update places it by that line; locatedByCenterLine says whether the piece has one.
+        /// later update places it by that line; locatedByCenterLine says whether the piece stands by a
+        /// line that this call did not give it (its callers then leave its build in place as it is): one
+        /// placed here takes its item's, as a whole plate does.
         /// </summary>
         public static bool InitSplitBeamGetIsLockedPosition(FramingBeam splitBeam, FamilyInstance beam, ProfileSegment splitSegment,
             bool storePosition, out bool locatedByCenterLine)
@@ -104,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 splitBeam.LocationCurve = new SerializableCurve();
                 splitBeam.LocationCurve.SetCurve(splitSegment.ProfileCurve.GetCurve());
             }
-            locatedByCenterLine = splitBeam?.LocationCurve?.GetCurve() != null;
+            locatedByCenterLine = !storePosition && splitBeam?.LocationCurve?.GetCurve() != null;
             return beam != null && BeamCreator.IsBeamLocked(beam);
         }
 
