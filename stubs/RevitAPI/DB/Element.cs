@@ -23,7 +23,14 @@ namespace Autodesk.Revit.DB
         public virtual string Name
         {
             get { return _name; }
-            set { _name = value ?? string.Empty; }
+            set
+            {
+                // As Revit, refuses a name that a view of the same kind, or a type of the same family, holds already.
+                if (Document != null && Document.Elements.Any(e => e != this && e.Name == value && ((this is View v && !(this is ViewSheet) && e is View o && o.ViewType == v.ViewType && o.IsTemplate == v.IsTemplate)
+                    || (this is FamilySymbol f && e is FamilySymbol g && g.Family == f.Family))))
+                    throw new Autodesk.Revit.Exceptions.ArgumentException("The name " + value + " is already in use.");
+                _name = value ?? string.Empty;
+            }
         }
 
         /// <summary>Stand-in: the id of this element's type; invalid unless the host set one.</summary>
