@@ -124,6 +124,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.StartUp
                 string caption = Localization.GetString(action);
                 FramingStartupUtils.InitAndStartTransaction(uiDoc, ref transGroup, ref tr, caption, action, tool.Component.DisplayName);
                 GlobalTransaction.Transaction = tr;
+                DataClasses.DefaultConfig.ViewModel.ToolSettings.GetConfig().SetSettingsToStaticFields(uiDoc.Document);
 
                 Result = MultiHostMiscServices.CheckIfResultCanceled(Run(uiDoc, caption, libraryPath, tr));
 
