@@ -82,8 +82,9 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
 
         /// <summary>
         /// The directions of an assembly from its transform. A wall's assembly runs along BasisX,
-        /// faces along BasisY and rises along BasisZ; a floor's or roof's assembly lies with BasisX
-        /// from top to bottom, BasisY from left to right and BasisZ along its normal.
+        /// faces against BasisY (FrameAssemblyUpdater turns its -Y onto the frame's normal) and rises
+        /// along BasisZ; a floor's or roof's assembly lies with BasisX from top to bottom, BasisY from
+        /// left to right and BasisZ along its normal.
         /// </summary>
         public static FrameVectorBase FromTransform(Transform transform, bool isFloorRoof = false)
         {
@@ -92,31 +93,31 @@ namespace ZenveFen.GeometryAnalyzer.ValueObjects
                 return new FrameVectorBase { LeftToRight = transform.BasisY, BottomToTop = transform.BasisX.Negate(), Normal = transform.BasisZ };
             }
 
-            return new FrameVectorBase { LeftToRight = transform.BasisX, BottomToTop = transform.BasisZ, Normal = transform.BasisY };
+            return new FrameVectorBase { LeftToRight = transform.BasisX, BottomToTop = transform.BasisZ, Normal = transform.BasisY.Negate() };
         }
 
         /// <summary>
         /// The wall's directions as a transform at the origin, as FromTransform reads them: BasisX
-        /// along LeftToRight, BasisY along the normal, BasisZ along BottomToTop.
+        /// along LeftToRight, BasisY against the normal, BasisZ along BottomToTop.
         /// </summary>
         public Transform ToTransform()
         {
             var transform = Transform.Identity;
             transform.BasisX = LeftToRight;
-            transform.BasisY = Normal;
+            transform.BasisY = Normal.Negate();
             transform.BasisZ = BottomToTop;
             return transform;
         }
 
         /// <summary>
-        /// The transform of ToTransform seen from the other face: LeftToRight and the normal turned
-        /// back, BottomToTop kept.
+        /// The transform of ToTransform seen from the other face: its BasisX and BasisY turned back,
+        /// BottomToTop kept.
         /// </summary>
         public Transform ToFlipedFrontViewTransform()
         {
             var transform = ToTransform();
             transform.BasisX = LeftToRight.Negate();
-            transform.BasisY = Normal.Negate();
+            transform.BasisY = Normal;
             return transform;
         }
     }

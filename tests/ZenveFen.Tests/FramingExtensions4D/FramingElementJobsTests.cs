@@ -293,6 +293,20 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void UpdateMakeshiftAssembly_ShowsTheFramedWallFromItsExterior_AsItsAssemblysFrontViewDoes()
+        {
+            var doc = new Document();
+            Wall wall = FramedWallForViews(doc, out DefaultWorkShopmanager configuration);
+
+            InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(StandInFraming.OpenWithSelected(doc, wall).ActiveUIDocument, configuration));
+
+            // The free detail section A: right along the frame's left to right, towards a viewer on the exterior (a view's right × up).
+            View view = Assert.Single(DetailViewMakeshiftAssemblyUtils.GetHostViews(wall));
+            Assert.True(view.RightDirection.CrossProduct(view.UpDirection).IsAlmostEqualTo(view.ViewDirection));
+            Assert.True(view.ViewDirection.IsAlmostEqualTo(wall.Orientation));
+        }
+
+        [Fact]
         public void UpdateMakeshiftAssembly_DimensionsTheFramesMembersOfTheKindsThatEachViewsDimensioningConfigurationMeasures()
         {
             // A document with a dimension type, as Revit's always holds one.
