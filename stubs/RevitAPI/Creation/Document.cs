@@ -16,6 +16,7 @@ namespace Autodesk.Revit.Creation
         /// <summary>Adds a dimension of the references along the line to the document; Revit needs two references at least.</summary>
         public Autodesk.Revit.DB.Dimension NewDimension(Autodesk.Revit.DB.View view, Autodesk.Revit.DB.Line line, Autodesk.Revit.DB.ReferenceArray references, Autodesk.Revit.DB.DimensionType dimensionType)
         {
+            _document.EnsureModifiable();
             if (view == null || line == null || references == null)
             {
                 throw new System.ArgumentNullException(view == null ? nameof(view) : line == null ? nameof(line) : nameof(references));
@@ -32,6 +33,7 @@ namespace Autodesk.Revit.Creation
         /// <summary>Groups the elements: adds a new group type and a group of that type holding them.</summary>
         public Autodesk.Revit.DB.Group NewGroup(System.Collections.Generic.ICollection<Autodesk.Revit.DB.ElementId> elementIds)
         {
+            _document.EnsureModifiable();
             var type = new Autodesk.Revit.DB.GroupType();
             _document.AddElement(type);
             type.Name = "Group " + type.Id.IntegerValue;
@@ -201,6 +203,7 @@ namespace Autodesk.Revit.Creation
         /// <summary>Adds a model curve drawn on the sketch plane; the curve must lie on the plane.</summary>
         public Autodesk.Revit.DB.ModelCurve NewModelCurve(Autodesk.Revit.DB.Curve curve, Autodesk.Revit.DB.SketchPlane sketchPlane)
         {
+            _document.EnsureModifiable();
             var plane = sketchPlane.GetPlane();
             for (int i = 0; i < 2; i++)
             {

@@ -16,6 +16,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public static AssemblyInstance Create(Document document, ICollection<ElementId> assemblyMemberIds, ElementId namingCategoryId)
         {
+            document.EnsureModifiable();
             if (assemblyMemberIds == null || assemblyMemberIds.Count == 0)
                 throw new ArgumentException("An assembly needs members.", nameof(assemblyMemberIds));
             var members = assemblyMemberIds.Select(document.GetElement).ToList();

@@ -71,6 +71,7 @@ namespace Autodesk.Revit.DB
 
         private static T Add<T>(Document document, T view, AssemblyInstance assembly, string name) where T : View
         {
+            document.EnsureModifiable();
             view.AssociatedAssemblyInstanceId = assembly.Id;
             document.AddElement(view);
             view.Name = name;

@@ -160,6 +160,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public bool LoadFamily(string filename, out Family family)
         {
+            EnsureModifiable();
             family = null;
             if (!System.IO.File.Exists(filename)) return false;
             string name = System.IO.Path.GetFileNameWithoutExtension(filename);
@@ -196,6 +197,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public bool LoadFamilySymbol(string filename, string symbolName, out FamilySymbol symbol)
         {
+            EnsureModifiable();
             symbol = null;
             if (!System.IO.File.Exists(filename)) return false;
             string name = System.IO.Path.GetFileNameWithoutExtension(filename);

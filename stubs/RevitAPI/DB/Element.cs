@@ -25,6 +25,7 @@ namespace Autodesk.Revit.DB
             get { return _name; }
             set
             {
+                Document?.EnsureModifiable();
                 // As Revit, refuses a name that a view of the same kind, or a type of the same family, holds already.
                 if (Document != null && Document.Elements.Any(e => e != this && e.Name == value && ((this is View v && !(this is ViewSheet) && e is View o && o.ViewType == v.ViewType && o.IsTemplate == v.IsTemplate)
                     || (this is FamilySymbol f && e is FamilySymbol g && g.Family == f.Family))))

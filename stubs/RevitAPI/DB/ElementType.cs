@@ -13,6 +13,7 @@ namespace Autodesk.Revit.DB
         /// <summary>A copy of the type, with its parameters, under the new name in the same document; as Revit, refuses a name that such a type holds.</summary>
         public virtual ElementType Duplicate(string name)
         {
+            Document.EnsureModifiable();
             if (Document.Elements.Any(e => e.GetType() == GetType() && e.Name == name && (!(this is FamilySymbol f) || ((FamilySymbol)e).Family == f.Family)))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The name " + name + " is already in use.");
             var copy = (ElementType)CopyStandIn();

@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
         public static IndependentTag Create(Document document, ElementId ownerDBViewId, Reference referenceToTag, bool addLeader,
             TagMode tagMode, TagOrientation tagOrientation, XYZ pnt)
         {
+            document.EnsureModifiable();
             if (!(document.GetElement(ownerDBViewId) is View))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("ownerDBViewId is not a view of the document.");
             if (referenceToTag == null || document.GetElement(referenceToTag.ElementId) == null)

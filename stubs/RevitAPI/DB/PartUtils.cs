@@ -14,6 +14,7 @@ namespace Autodesk.Revit.DB
 
         public static void CreateParts(Document document, ICollection<ElementId> hostIds)
         {
+            document.EnsureModifiable();
             foreach (ElementId hostId in hostIds)
             {
                 Element host = document.GetElement(hostId);
@@ -65,6 +66,7 @@ namespace Autodesk.Revit.DB
         public static PartMaker DivideParts(Document document, ICollection<ElementId> elementIdsToDivide,
             ICollection<ElementId> intersectingReferenceIds, IList<Curve> curveArray, ElementId sketchPlaneId)
         {
+            document.EnsureModifiable();
             if (!ArePartsValidForDivide(document, elementIdsToDivide))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The elements can't be divided.");
             XYZ sketchNormal = (document.GetElement(sketchPlaneId) as SketchPlane)?.GetPlane()?.Normal
@@ -119,6 +121,7 @@ namespace Autodesk.Revit.DB
         /// <summary>A part made of the parts given, which it keeps as its sources; its geometry is theirs.</summary>
         public static PartMaker CreateMergedPart(Document document, ICollection<ElementId> partIds)
         {
+            document.EnsureModifiable();
             if (!ArePartsValidForMerge(document, partIds))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The parts can't be merged.");
             var maker = new PartMaker(partIds, null);

@@ -21,6 +21,7 @@ namespace Autodesk.Revit.DB
 
         public static ScheduleSheetInstance Create(Document document, ElementId viewSheetId, ElementId scheduleId, XYZ origin)
         {
+            document.EnsureModifiable();
             if (!(document.GetElement(viewSheetId) is ViewSheet) || !(document.GetElement(scheduleId) is ViewSchedule))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("A schedule goes on a sheet.");
             var instance = new ScheduleSheetInstance { ScheduleId = scheduleId, OwnerViewId = viewSheetId, _point = origin };

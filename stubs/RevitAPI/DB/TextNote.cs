@@ -37,6 +37,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public static TextNote Create(Document document, ElementId viewId, XYZ position, string text, TextNoteOptions options)
         {
+            document.EnsureModifiable();
             if (!(document.GetElement(viewId) is View))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("viewId is not a view of the document.");
             if (!(document.GetElement(options.TypeId) is TextNoteType))

@@ -18,6 +18,7 @@ namespace Autodesk.Revit.DB
 
         private static ViewSection Create(Document document, ElementId viewFamilyTypeId, BoundingBoxXYZ sectionBox, ViewType viewType)
         {
+            document.EnsureModifiable();
             if (!(document.GetElement(viewFamilyTypeId) is ViewFamilyType))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The id is not that of a view family type.");
             var view = new ViewSection { ViewType = viewType, TypeId = viewFamilyTypeId };

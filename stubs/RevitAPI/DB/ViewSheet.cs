@@ -17,6 +17,7 @@ namespace Autodesk.Revit.DB
         /// <summary>A sheet with the title block of the type given (none for an invalid id), numbered after the sheets the document holds.</summary>
         public static ViewSheet Create(Document document, ElementId titleBlockTypeId)
         {
+            document.EnsureModifiable();
             var sheet = new ViewSheet();
             sheet.SheetNumber = (new FilteredElementCollector(document).OfClass(typeof(ViewSheet)).Count() + 1).ToString("000");
             document.AddElement(sheet);

@@ -29,6 +29,7 @@ namespace Autodesk.Revit.DB
 
         public static Viewport Create(Document document, ElementId viewSheetId, ElementId viewId, XYZ point)
         {
+            document.EnsureModifiable();
             if (!CanAddViewToSheet(document, viewSheetId, viewId))
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The view can't be added to the sheet.");
             var viewport = new Viewport { SheetId = viewSheetId, ViewId = viewId, OwnerViewId = viewSheetId, _boxCenter = point };

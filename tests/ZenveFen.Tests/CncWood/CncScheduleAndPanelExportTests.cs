@@ -47,7 +47,8 @@ namespace ZenveFen.Tests.CncWood
             wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.5, Height = 8 };
             wall.ChangeTypeId(type.Id);
             document.AddElement(wall);
-            PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
+            var hostIds = new List<ElementId> { wall.Id };
+            FramingElementJobsTests.InTransaction(document, () => { PartUtils.CreateParts(document, hostIds); return Result.Succeeded; });
             part = new FilteredElementCollector(document).OfClass(typeof(Part)).Cast<Part>().Single();
             part.AddParameter(new Parameter("FM SortMark", StorageType.String, "P1"));
             return document;
@@ -129,7 +130,7 @@ namespace ZenveFen.Tests.CncWood
             Document document = Project(_projectFolder);
             Wall wall = FramedWall.Create(document, out _, out _, out _, new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));
             new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
-            PartUtils.CreateParts(document, new List<ElementId> { wall.Id });
+            FramingElementJobsTests.InTransaction(document, () => { PartUtils.CreateParts(document, new List<ElementId> { wall.Id }); return Result.Succeeded; });
             foreach (Part part in new FilteredElementCollector(document).OfClass(typeof(Part)))
                 part.AddParameter(new Parameter("FM SortMark", StorageType.String, "S1"));
 

@@ -44,7 +44,7 @@ namespace ZenveFen.Tests.CncWood
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out _, out _, out _);
             new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
-            PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Autodesk.Revit.UI.Result.Succeeded; });
 
             Assert.True(new FrameHostObjectMainLayerIsPart(new DocumentContainer(StandInFraming.Open(doc))).AllowElement(wall));
         }

@@ -104,7 +104,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             wall.AddParameter(new Parameter(BuiltInParameter.WALL_HEIGHT_TYPE, StorageType.ElementId, ElementId.InvalidElementId));
             wall.AddParameter(new Parameter(BuiltInParameter.WALL_USER_HEIGHT_PARAM, StorageType.Double, wall.Height));
             doc.AddElement(wall);
-            if (withParts) PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            if (withParts) InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Result.Succeeded; });
             return wall;
         }
 
@@ -157,7 +157,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Wall wall = WallWithParts(doc, ConfiguredWallType(doc), level, 0);
             Part sheathing = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).Last();
             SketchPlane plane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
-            PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id);
+            InTransaction(doc, () => { PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id); return Result.Succeeded; });
             Assert.Equal(2, PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false).Count);
             doc.ActiveView = new View();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);

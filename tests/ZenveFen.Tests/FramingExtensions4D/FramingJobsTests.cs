@@ -195,7 +195,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
             segment.SetBraceSettings(frame);
             WallFramingManager manager = WallFramingManager.GetFrameManager(host, frame);
 
-            bool stopped = new BraceUpdater(manager).UpdateBraceSegment(segment, frame, FrameBoxes.GetOpeningBoxesNoHeightWidth(manager), out bool needDeletion);
+            bool stopped = false, needDeletion = false;
+            FramingElementJobsTests.InTransaction(doc, () => { stopped = new BraceUpdater(manager).UpdateBraceSegment(segment, frame, FrameBoxes.GetOpeningBoxesNoHeightWidth(manager), out needDeletion); return Result.Succeeded; });
 
             Assert.False(stopped || needDeletion);
             Assert.Equal(newType.Id, brace.GetTypeId());

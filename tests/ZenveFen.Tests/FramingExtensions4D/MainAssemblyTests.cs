@@ -14,7 +14,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var member = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
             document.AddElement(member);
-            return AssemblyInstance.Create(document, new List<ElementId> { member.Id }, member.Category.Id);
+            AssemblyInstance assembly = null;
+            FramingElementJobsTests.InTransaction(document, () => { assembly = AssemblyInstance.Create(document, new List<ElementId> { member.Id }, member.Category.Id); return Autodesk.Revit.UI.Result.Succeeded; });
+            return assembly;
         }
 
         [Fact]
@@ -25,7 +27,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var copy = NewAssembly(document);
             var other = NewAssembly(document);
             copy.ChangeTypeId(first.GetTypeId());
-            AssemblyViewUtils.CreateDetailSection(document, copy.Id, AssemblyDetailViewOrientation.ElevationFront);
+            FramingElementJobsTests.InTransaction(document, () => { AssemblyViewUtils.CreateDetailSection(document, copy.Id, AssemblyDetailViewOrientation.ElevationFront); return Autodesk.Revit.UI.Result.Succeeded; });
 
             var mainAndCopies = new MainAssemblyAndCopies(first, FramingAssemblyManagerUtils.GetMainAssemblieByOwningViews);
 

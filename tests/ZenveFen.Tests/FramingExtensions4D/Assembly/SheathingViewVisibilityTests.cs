@@ -38,7 +38,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Assembly
             var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls), Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))), Width = 0.4, Height = 8 };
             wall.ChangeTypeId(type.Id);
             doc.AddElement(wall);
-            PartUtils.CreateParts(doc, new List<ElementId> { wall.Id });
+            FramingElementJobsTests.InTransaction(doc, () => { PartUtils.CreateParts(doc, new List<ElementId> { wall.Id }); return Autodesk.Revit.UI.Result.Succeeded; });
             var parts = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(doc.GetElement).ToList();
 
             var hidden = new AssemblyViewLayerVisibility(new WallAndFrames(wall), null).GetElementsToHide(
