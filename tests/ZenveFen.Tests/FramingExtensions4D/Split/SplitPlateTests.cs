@@ -53,11 +53,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
-            // What a framed frame has from its configuration, and FramedWall's lacks.
-            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
-            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
-            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            TotalFrame frame = ConfiguredFrame(wall);
 
             new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, plate);
 
@@ -79,10 +75,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
-            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
-            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
-            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            TotalFrame frame = ConfiguredFrame(wall);
             new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, plate);
 
             SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, frame.SplitsOfFrame.Splits, 0, 0, frame, StudType.BottomStud);
@@ -101,10 +94,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
-            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
-            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
-            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            TotalFrame frame = ConfiguredFrame(wall);
             FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
             var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
             padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
@@ -128,13 +118,10 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
-            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            TotalFrame frame = ConfiguredFrame(wall);
             var host = new FramingHost(wall);
             frame.DefaultFrameInfo = new ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.DefaultFrameInfo { RidgeSettings = new ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.FrameRidgeSettings { MiddleStudRidge = new ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.MiddleStudRidge.MiddleStudBlock() } };
             frame.CommonWallFrameInfo.FrameV = host.Fv;
-            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
-            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
-            frame.CommonWallFrameInfo.ToolsSettings.Init();
             frame.CommonWallFrameInfo.ToolsSettings.UseSpecialRuleForSplitPlates = true;
             frame.CommonWallFrameInfo.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 6;
             FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
@@ -148,6 +135,16 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, splits, 0, 0, frame, StudType.BottomStud);
             Assert.Equal(2, padSegment.ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams.Count);
             Assert.Empty(frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams ?? new List<FramingBeam>());
+        }
+
+        /// <summary>FramedWall's frame with what a framed frame has from its configuration, and FramedWall's lacks.</summary>
+        private static TotalFrame ConfiguredFrame(Wall wall)
+        {
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            frame.CommonWallFrameInfo.StartToEndDirection = new ZenveFen.Revit.Extentions.Serialization.XYZ(XYZ.BasisX);
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings();
+            frame.CommonWallFrameInfo.ToolsSettings.Init();
+            return frame;
         }
     }
 }
