@@ -21,6 +21,7 @@ namespace Autodesk.Revit.DB
         /// </summary>
         public static FabricationPart CreateHanger(Document document, FabricationServiceButton button, ElementId hostId, Connector connector, double distance, bool attachToStructure)
         {
+            document.EnsureModifiable();
             var host = document.GetElement(hostId) as FabricationPart;
             Curve curve = (host?.Location as LocationCurve)?.Curve;
             if (host == null || curve == null || button == null || !button.IsAHanger)

@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
 
         public static PropertySetElement Create(Document document, StructuralAsset structuralAsset)
         {
+            document.EnsureModifiable();
             var element = new PropertySetElement { _asset = structuralAsset, Name = structuralAsset?.Name ?? string.Empty };
             document.AddElement(element);
             return element;

@@ -7,6 +7,7 @@ namespace Autodesk.Revit.DB
 
         public static SketchPlane Create(Document document, Plane plane)
         {
+            document.EnsureModifiable();
             var sketchPlane = new SketchPlane { _plane = plane };
             document.AddElement(sketchPlane);
             return sketchPlane;

@@ -44,7 +44,9 @@ namespace ZenveFen.Tests.CncWood
             {
                 var member = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
                 doc.AddElement(member);
-                member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, Material.Create(doc, name)));
+                ElementId material = null;
+                FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => { material = Material.Create(doc, name); return Autodesk.Revit.UI.Result.Succeeded; });
+                member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, material));
                 return (Element)member;
             }).ToList();
 

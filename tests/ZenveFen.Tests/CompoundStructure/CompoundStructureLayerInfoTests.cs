@@ -130,7 +130,8 @@ namespace ZenveFen.Tests.CompoundStructure
         public void GetMaterialName_IsTheMaterialsName_OrEmptyForAnyOtherElementOrNone()
         {
             var doc = new Document();
-            var timber = Material.Create(doc, "Timber");
+            ElementId timber = null;
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => { timber = Material.Create(doc, "Timber"); return Autodesk.Revit.UI.Result.Succeeded; });
             var wall = WallAlongX();
             wall.Name = "Basic Wall";
             var wallId = doc.AddElement(wall);

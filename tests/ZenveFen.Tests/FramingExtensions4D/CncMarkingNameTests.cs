@@ -72,7 +72,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var document = new Document();
             var member = Member(document, null, 1);
-            member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, Material.Create(document, "Oak")));
+            ElementId oak = null;
+            FramingElementJobsTests.InTransaction(document, () => { oak = Material.Create(document, "Oak"); return Autodesk.Revit.UI.Result.Succeeded; });
+            member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, oak));
 
             var material = MaterialsProvider.CollectStructuralFramingTextAndMaterialParameters(new DocumentContainer(StandInFraming.Open(document)))
                 .Single(x => x.Name == "Finish Material");
@@ -87,7 +89,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var document = new Document();
             var symbol = new FamilySymbol(new Family()) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
             document.AddElement(symbol);
-            symbol.AddParameter(new Parameter("Finish Material", StorageType.ElementId, Material.Create(document, "Oak")));
+            ElementId oak = null;
+            FramingElementJobsTests.InTransaction(document, () => { oak = Material.Create(document, "Oak"); return Autodesk.Revit.UI.Result.Succeeded; });
+            symbol.AddParameter(new Parameter("Finish Material", StorageType.ElementId, oak));
             var member = Member(document, null, 1);
             member.Symbol = symbol;
 

@@ -156,8 +156,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             doc.AddElement(level);
             Wall wall = WallWithParts(doc, ConfiguredWallType(doc), level, 0);
             Part sheathing = PartUtils.GetAssociatedParts(doc, wall.Id, false, false).Select(id => (Part)doc.GetElement(id)).OrderBy(p => p.get_BoundingBox(null).Min.Y).Last();
-            SketchPlane plane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
-            InTransaction(doc, () => { PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id); return Result.Succeeded; });
+            InTransaction(doc, () => { SketchPlane plane = SketchPlane.Create(doc, Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero)); PartUtils.DivideParts(doc, new List<ElementId> { sheathing.Id }, new List<ElementId>(), new List<Curve> { Line.CreateBound(new XYZ(5, 0, -1), new XYZ(5, 0, 9)) }, plane.Id); return Result.Succeeded; });
             Assert.Equal(2, PartUtils.GetAssociatedParts(doc, sheathing.Id, false, false).Count);
             doc.ActiveView = new View();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
@@ -600,8 +599,13 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
-            ElementId timber = Material.Create(doc, "Timber");
-            ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
+            ElementId timber = null;
+            InTransaction(doc, () =>
+            {
+                timber = Material.Create(doc, "Timber");
+                ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
+                return Result.Succeeded;
+            });
             foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = timber;
             DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
             configuration.ConfigurationName = "Gravity";

@@ -86,7 +86,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            var timber = new Material { Name = "Timber", StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id };
+            ElementId asset = null;
+            FramingElementJobsTests.InTransaction(doc, () => { asset = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id; return Result.Succeeded; });
+            var timber = new Material { Name = "Timber", StructuralAssetId = asset };
             doc.AddElement(timber);
             foreach (FamilyInstance member in new[] { stud, plate })
             {

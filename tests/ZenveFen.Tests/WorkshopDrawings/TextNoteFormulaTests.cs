@@ -60,7 +60,9 @@ namespace ZenveFen.Tests.WorkshopDrawings
         public void Parameter_HoldingAMaterial_GivesTheMaterialName()
         {
             var stud = _model.NewElement("stud");
-            stud.AddParameter(new Parameter("Material", StorageType.ElementId, Material.Create(_model.Doc, "C24 spruce")));
+            ElementId material = null;
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => { material = Material.Create(_model.Doc, "C24 spruce"); return Autodesk.Revit.UI.Result.Succeeded; });
+            stud.AddParameter(new Parameter("Material", StorageType.ElementId, material));
             var dimension = _model.NewDimension(new XYZ(0, 12, 0), new XYZ(20, 12, 0), _model.NewElement("plate"), stud, _model.NewElement("plate"));
             var formula = TextNoteTestModel.Formula((DimensionMarkMajorItemType.DimensionComment, "", ""));
             var evaluator = new TextNoteFormulaEvaluator(TextNoteTestModel.ReadParameter, null);

@@ -6,6 +6,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
     {
         public static DataStorage Create(Document document)
         {
+            document.EnsureModifiable();
             var storage = new DataStorage();
             document.AddElement(storage);
             return storage;

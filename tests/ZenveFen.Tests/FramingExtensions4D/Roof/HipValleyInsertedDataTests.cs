@@ -21,10 +21,10 @@ namespace ZenveFen.Tests.FramingExtensions4D.Roof
             doc.AddElement(staleBeam);
             var kept = new HipValleyInsertedData { HostGuid = roof.UniqueId };
             kept.InsertedHipValleyBeams.Add(new HipValleyBeamInsertedData { BeamUid = keptBeam.UniqueId });
-            kept.Persist(doc, DataStorage.Create(doc));
+            FramingElementJobsTests.InTransaction(doc, () => { kept.Persist(doc, DataStorage.Create(doc)); return Result.Succeeded; });
             var stale = new HipValleyInsertedData { HostGuid = "a roof since deleted" };
             stale.InsertedHipValleyBeams.Add(new HipValleyBeamInsertedData { BeamUid = staleBeam.UniqueId });
-            stale.Persist(doc, DataStorage.Create(doc));
+            FramingElementJobsTests.InTransaction(doc, () => { stale.Persist(doc, DataStorage.Create(doc)); return Result.Succeeded; });
 
             FramingElementJobsTests.InTransaction(doc, () => { HipValleyInsertedData.DeleteWithInvalidHostUid(doc); return Result.Succeeded; });
 
