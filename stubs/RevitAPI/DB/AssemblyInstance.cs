@@ -32,6 +32,7 @@ namespace Autodesk.Revit.DB
                 Category = new Category(BuiltInCategory.OST_Assemblies),
                 NamingCategoryId = namingCategoryId,
                 TypeId = type.Id,
+                Location = new LocationPoint(Centre(members.Select(m => m.get_BoundingBox(null)).Where(b => b != null).SelectMany(b => new[] { b.Min, b.Max }).ToList())),
             };
             document.AddElement(assembly);
             assembly.AddMemberIds(assemblyMemberIds);
@@ -108,8 +109,23 @@ namespace Autodesk.Revit.DB
             return members;
         }
 
-        public Transform GetTransform() => _transform;
+        private static XYZ Centre(List<XYZ> points) => points.Count == 0 ? XYZ.Zero
+            : new XYZ(points.Min(p => p.X) + points.Max(p => p.X), points.Min(p => p.Y) + points.Max(p => p.Y), points.Min(p => p.Z) + points.Max(p => p.Z)) / 2;
 
-        public void SetTransform(Transform transform) => _transform = transform;
+        /// <summary>The assembly's axes at its origin, the location point (at first the centre of its members' box): moving or turning the location moves or turns them.</summary>
+        public Transform GetTransform()
+        {
+            var location = (LocationPoint)Location;
+            Transform transform = Transform.CreateRotation(XYZ.BasisZ, location.Rotation).Multiply(_transform);
+            transform.Origin = location.Point;
+            return transform;
+        }
+
+        /// <summary>Sets the assembly's origin and axes; its members stay where they are, as in Revit.</summary>
+        public void SetTransform(Transform transform)
+        {
+            _transform = new Transform(transform);
+            Location = new LocationPoint(transform.Origin);
+        }
     }
 }

@@ -592,6 +592,23 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal("W1", assembly.AssemblyTypeName);
         }
 
+        /// <summary>Create Assembly turns a wall's assembly to its frame: X left to right (up × exterior), -Y onto the exterior normal, Z up.</summary>
+        [Fact]
+        public void CreateAssembly_TurnsTheAssemblyToTheFramedWallsFrame()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
+
+            new FrameAssemblyCreator(uiApp).CreateAssembly();
+
+            Transform axes = Assert.Single(new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>()).GetTransform();
+            Assert.True(axes.BasisX.IsAlmostEqualTo(XYZ.BasisZ.CrossProduct(wall.Orientation)));
+            Assert.True(axes.BasisY.Negate().IsAlmostEqualTo(wall.Orientation));
+            Assert.True(axes.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
+        }
+
         /// <summary>A project without the gravity-center family gets it from the library that the assembly job names.</summary>
         [Fact]
         public void CreateAssembly_InsertingTheGravityPoint_LoadsTheGravityCenterFamilyFromTheLibrary()
