@@ -1,6 +1,7 @@
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Xunit;
+using ZenveFen.CommonControls.Filtering.Implementations.Persistance;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Util;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
@@ -33,6 +34,24 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.Equal(wood.UniqueId, otherName.TypeUID);
             Assert.False(otherName.IsTypeFoundInCurrentProject);
             Assert.Equal("45x195", otherName.OriginallyNotFoundInProject.TypeName);
+        }
+
+        [Fact]
+        public void AConfiguredBeamTypeIsFoundAmongTheTypesThatTheTypesFilterAllowsByTheirOwnParameter()
+        {
+            var doc = new Document();
+            var family = new Family { Name = "Stud" };
+            doc.AddElement(family);
+            var wood = new FamilySymbol(family) { Name = "45x145" };
+            doc.AddElement(wood);
+            wood.AddParameter(new Parameter("Grade", StorageType.String, "C24"));
+            var cache = new BeamTypesCahce();
+            cache.Add(wood, StructuralMaterialType.Wood);
+            var filter = new TypesFilter();
+            filter.Filters[0] = new PersistedFilterWithBooleanOperation { FilterByGuid = "Grade", FilterCriteriaGuid = "3f0c6a52-8e1d-4b7a-9c61-2d5e8f4a7b10", Criteria = "C24" };
+
+            var typeInfo = new CommonTypeInfoBase { TypeUID = wood.UniqueId, TypeFamilyName = "Stud", TypeName = "45x145" };
+            Assert.Same(wood, new TypesChecker(filter).FindAndSetType(cache, StructuralMaterialType.Wood, typeInfo));
         }
     }
 }

@@ -82,10 +82,9 @@ namespace ZenveFen.BimCore.Services.Parameters
             var source = fromType
                 ? (parameter.IsShared ? ParameterSource.TypeShared : ParameterSource.Type)
                 : (parameter.IsShared ? ParameterSource.InstanceShared : ParameterSource.Instance);
-            // A type's parameter is read from the element's type, or from the type itself (its P.Element).
-            System.Func<Element, Parameter> lookup = e => (fromType && !(e is ElementType) ? e.Document?.GetElement(e.GetTypeId()) : e) is Element owner
-                ? (builtIn != (BuiltInParameter)(-1) ? owner.get_Parameter(builtIn) : owner.LookupParameter(name))
-                : null;
+            var lookup = builtIn != (BuiltInParameter)(-1)
+                ? (System.Func<Element, Parameter>)(e => e.get_Parameter(builtIn))
+                : e => e.LookupParameter(name);
 
             return new ParamInfo
             {
@@ -97,7 +96,7 @@ namespace ZenveFen.BimCore.Services.Parameters
                 Source = source,
                 Guid = (builtIn != (BuiltInParameter)(-1) ? builtIn.ToString() : name) + "-" + source + "-"
                     + (parameter.IsShared ? parameter.GUID.ToString() : "-1") + "-" + (int)builtIn,
-                ParameterProvider = new ZenveFen.CommonControls.Filtering.Implementations.FiltersBy.ParameterValueProvider(lookup, false),
+                ParameterProvider = new ZenveFen.CommonControls.Filtering.Implementations.FiltersBy.ParameterValueProvider(lookup, fromType),
             };
         }
     }

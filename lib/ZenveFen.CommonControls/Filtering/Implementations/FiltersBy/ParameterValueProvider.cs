@@ -5,7 +5,7 @@ using ZenveFen.Common.ValueProviders.Interfaces;
 namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
 {
     /// <summary>
-    /// Reads and writes the value of one parameter of an element, or of the element's type: text as
+    /// Reads and writes the value of one parameter of an element, or of the element's type (a type's own): text as
     /// text, numbers as numbers. An id reads as the element or category the document gives for it
     /// and is written as an id. An element without the parameter has no value.
     /// </summary>
@@ -74,7 +74,7 @@ namespace ZenveFen.CommonControls.Filtering.Implementations.FiltersBy
                 return null;
             }
 
-            var owner = _fromType ? element.Document?.GetElement(element.GetTypeId()) : element;
+            var owner = _fromType && !(element is ElementType) ? element.Document?.GetElement(element.GetTypeId()) : element;
             return owner == null ? null : _parameterLookup(owner);
         }
     }
