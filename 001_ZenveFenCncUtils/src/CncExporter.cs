@@ -477,7 +477,7 @@ namespace ZenveFen.CncUtils
             {
 
             }
-            return true;
+            return false;
         }
 
         public bool ExportLogWall(Element element, TotalFrame wallFrame, CncConfig cncExportConfiguration, ref List<string> exportedFiles)

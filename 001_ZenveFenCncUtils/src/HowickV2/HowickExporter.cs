@@ -11,6 +11,7 @@ using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter;
 using ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
 using ZenveFen.ElementUtils.StorageClasses;
 using ZenveFen.CncUtils.Shared;
@@ -185,8 +186,7 @@ namespace ZenveFen.CncUtils.HowickV2
 										writer.Write(x);
 
 									});
-									// Errors anywhere in this method are swallowed, so a failed
-									// file is silently left partial or unwritten.
+									// Errors anywhere in this method propagate to the caller.
 									writer.Write(writer.NewLine);
 								}
 
@@ -199,11 +199,11 @@ namespace ZenveFen.CncUtils.HowickV2
 			}
 			catch (UnauthorizedAccessException)
 			{
-
+				throw;
 			}
 			catch
 			{
-
+				throw;
 			}
 		}
 
@@ -224,17 +224,17 @@ namespace ZenveFen.CncUtils.HowickV2
 		{
 			if (_numberOfDigitsAfterSeparator==1)
 			{
-				return string.Format("{0:0.0}", coord);
+				return string.Format(CultureInfo.InvariantCulture, "{0:0.0}", coord);
 			}
 			else
 			{
 				if (_numberOfDigitsAfterSeparator == 2)
 				{
-					return string.Format("{0:0.00}", coord);
+					return string.Format(CultureInfo.InvariantCulture, "{0:0.00}", coord);
 				}
 				else
 				{
-					return string.Format("{0:0.000}", coord);
+					return string.Format(CultureInfo.InvariantCulture, "{0:0.000}", coord);
 				}
 			}
 		}

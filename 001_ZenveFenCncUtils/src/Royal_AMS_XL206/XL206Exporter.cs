@@ -7,6 +7,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AC = ZenveFen;
@@ -170,11 +171,11 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 		{
 			// Any value other than 1 or 2 gives three decimal places.
 			if (_numberOfDigitsAfterSeparator == 1) {
-				return string.Format("{0:0.0}", coord);
+				return string.Format(CultureInfo.InvariantCulture, "{0:0.0}", coord);
 			} else if (_numberOfDigitsAfterSeparator == 2) {
-				return string.Format("{0:0.00}", coord);
+				return string.Format(CultureInfo.InvariantCulture, "{0:0.00}", coord);
 			} else {
-				return string.Format("{0:0.000}", coord);
+				return string.Format(CultureInfo.InvariantCulture, "{0:0.000}", coord);
 			}
 		}
 
