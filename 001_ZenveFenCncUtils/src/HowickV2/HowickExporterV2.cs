@@ -63,7 +63,7 @@ namespace ZenveFen.CncUtils.HowickV2
 			}
 			catch
 			{
-
+				throw;
 			}
 		}
 
