@@ -61,6 +61,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 				writer.Write(String.Format(",{0},{1},{2},{3}", To3DigitsDecimalPlace(xo), To3DigitsDecimalPlace(yo), To3DigitsDecimalPlace(xt), To3DigitsDecimalPlace(yt)));
 				writer.Write(String.Format(",{0}", beamWidth));
 			} catch {
+				writer.Write(",,,,,");
 			}
 		}
 
