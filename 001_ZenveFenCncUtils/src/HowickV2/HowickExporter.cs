@@ -101,9 +101,9 @@ namespace ZenveFen.CncUtils.HowickV2
 				SetExportFileFormat();
 				SetFilePath(ref filePath);
 				InitUnits();
-				// Checked before opening, so a header is written only to a file that did not
-				// already exist.
-				_appendToExistingFile = File.Exists(filePath);
+				// Checked before opening, so the header is left out only when appending to a
+				// file that already exists.
+				_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
 				using (FileStream fs = new FileStream(filePath, GetFileMode()))
 				{
 					using (TextWriter writer = new StreamWriter(fs))

@@ -64,7 +64,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 
 				// The existence check is made before the stream opens, because FileMode.Create
 				// would make the file exist; it decides whether the header is written.
-				_appendToExistingFile = File.Exists(filePath);
+				_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
 				using (var fs = new FileStream(filePath, GetFileMode()))
 				using (TextWriter writer = new StreamWriter(fs)) {
 					WriteHeader(writer);
@@ -125,7 +125,9 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 					}
 				}
 			} catch (UnauthorizedAccessException) {
+				throw;
 			} catch {
+				throw;
 			}
 		}
 
