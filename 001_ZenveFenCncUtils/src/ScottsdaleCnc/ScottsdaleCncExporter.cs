@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using ZenveFen.CncUtils.OrcaCnc.Model;
@@ -135,9 +136,9 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 				} else{
 					_cncFrame.ExportCalculateSrews(forExport);
 				}
-			} catch(Exception e){ }
-			// This returns true even when an exception was swallowed above, so true does not
-			// guarantee a complete file.
+			} catch(Exception e){ return false; }
+			// An exception above makes the method return false, so true is returned only when
+			// the export ran to the end.
 			return true;
 		}
 
@@ -382,7 +383,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 						index++;
 					}
 				}
-			} catch(Exception ex){ }
+			} catch(Exception ex){ throw; }
 		}
 
 		private List<T> SortMembers<T>(List<T> trussMembers, XYZ_ByDirectionComparer leftToRightComparer, XYZ_ByDirectionComparer bottomToTopComparer) where T : CNCElement{
@@ -439,9 +440,9 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 
 		/// <summary>
 		/// The value is always written with exactly three decimals, so 304.8 becomes "304.800". The
-		/// decimal separator follows the current culture.
+		/// decimal separator is always a point, whatever the current culture.
 		/// </summary>
-		static string To3DigitsDecimalPlace(double coord) => string.Format("{0:0.000}", coord);
+		static string To3DigitsDecimalPlace(double coord) => string.Format(CultureInfo.InvariantCulture, "{0:0.000}", coord);
 
 		/// <summary>
 		/// Internal lengths (feet) are converted to millimetres and rounded to 3 decimals. For
