@@ -640,16 +640,36 @@ namespace ZenveFen.CncUtils.WallPlusExport
 
         public void FilterOutBuildInPlaceElements()
         {
-            // Acts on the list returned by AllFrameMembes, which is a temporary copy when
-            // _allFrameMembes is empty.
-            AllFrameMembes.RemoveAll((element) =>
+            // Acts on the stored lists behind AllFrameMembes.
+            RemoveFromFrameMembers((element) =>
                     ParameterUtils.GetParameterValueAsBooleanNotNullableInstanceOrType(
                         element.InstanceElement, GLOBAL_PARAMETERS.EXCLUDE_FROM_ASSEMBLY_IF_PARAMETER_TRUE));
         }
 
+        private void RemoveFromFrameMembers(Predicate<WallFrameElement> match)
+        {
+            if (!CollectionUtils.IsNullOrEmptyIList(_allFrameMembes))
+            {
+                _allFrameMembes.RemoveAll(match);
+                return;
+            }
+            if (Studs != null)
+            {
+                Studs.RemoveAll(match);
+            }
+            if (Plates != null)
+            {
+                Plates.RemoveAll(match);
+            }
+            if (Logs != null)
+            {
+                Logs.RemoveAll(match);
+            }
+        }
+
         public void FilterOutLinkToConnectElements()
         {
-            AllFrameMembes.RemoveAll((element) =>
+            RemoveFromFrameMembers((element) =>
                     ParameterUtils.GetParameterValueAsBooleanNotNullableInstanceOrType(
                         element.InstanceElement, GLOBAL_PARAMETERS.EXCLUDE_FROM_ASSEMBLY_IF_PARAMETER_TRUE2));
         }
