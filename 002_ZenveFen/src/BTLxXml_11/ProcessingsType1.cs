@@ -7,7 +7,7 @@ namespace BTLxXml_11 {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlRootAttribute("ProcessingsType", Namespace="http://www.design2machine.com", IsNullable=true)]
     [System.Xml.Serialization.XmlTypeAttribute(TypeName="ProcessingsType", Namespace="http://www.design2machine.com")]
-    public abstract class ProcessingsType1
+    public class ProcessingsType1
     {
         
         private System.Collections.Generic.List<ProcessingBaseType> _items;
