@@ -21,8 +21,8 @@ namespace BTLxXml {
         public Text()
         {
             this._string = new System.Collections.Generic.List<string>();
-            this._protoInstance = new ProtoInstance();
-            this._screenFontStyle = new ScreenFontStyle();
+            this._protoInstance = null;
+            this._screenFontStyle = null;
             this._fontStyle = new FontStyle();
             this._maxExtent = 0f;
             this._solid = false;
