@@ -631,6 +631,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     var i = 0;
                     foreach (var ci in parsedSheat.Cuts)
                     {
+                        try
+                        {
                         switch (ci.Type)
                         {
                             case CutType.Cut:
@@ -734,6 +736,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                                 //other not used cuts
                                 break;
                         }
+                        }
+                        catch
+                        {
+                        }
                     }
                     // The text operation, if any, always gets the last number after all machining
                     // operations.
@@ -780,6 +786,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 var res = false;
                 foreach (var s in JobsForPersistance)
                 {
+                    try
+                    {
                     var folderPath = _fileNameAndFolderCachedProvider.Provide(s.Item2.ParsedFrame.Frame.FrameAnalyzerConfig).FolderCreator
                         .Create();
                     if (!string.IsNullOrWhiteSpace(folderPath)
@@ -797,6 +805,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                                 Logger.WriteLine(in_project_path);
                             }
                         }
+                    }
+                    }
+                    catch (Exception)
+                    {
                     }
                 }
 
