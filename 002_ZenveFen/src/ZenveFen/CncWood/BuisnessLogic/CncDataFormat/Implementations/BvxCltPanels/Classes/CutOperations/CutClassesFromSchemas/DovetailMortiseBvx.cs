@@ -301,6 +301,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
             }
             catch (Exception )
             {
+                resultChopping = null;
             }
 
             return resultChopping;
