@@ -100,7 +100,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     // thickness means through only when makeInfinite is set; any other depth is
                     // kept as a limited depth. The comparison uses cI.Depth in API units, not the
                     // converted HoleDepth.
-                    operation.DepthUsing = ((makeInfinite && DoubleUtilities.IsMoreOrEqual(cI.Depth, plThick)) || DoubleUtilities.IsDoublesEqual(cI.Depth, 0)) ? DrillingDepthUsing.Infinite : DrillingDepthUsing.Depth;
+                    operation.DepthUsing = ((makeInfinite && DoubleUtilities.IsMoreOrEqual(cI.Depth, plThick)) || DoubleUtilities.IsDoublesEqual(cI.Depth, 0)) ? DrillingDepthUsing.Infinite : DrillingDepthUsing.Value;
                     // Angle maps to RotationX and Bevel maps to RotationY. RotationZ and Z are
                     // left at zero.
                     operation.RotationX = MyUnit.ConvertFromApiWithRoundingSpecified(cI.Angle, DisplayUnitType.DUT_DECIMAL_DEGREES, UnitType.UT_Angle, doc, 2);
@@ -112,6 +112,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
             }
             catch (Exception)
             {
+                operation = null;
 
             }
             return operation;

@@ -98,7 +98,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 double plThick = bp.DistanceTo(inverseBp);
                 // This is the same through-or-limited rule as Drilling: a depth of zero, or, with
                 // makeInfinite, a depth at or beyond the panel thickness, gives Infinite.
-                operation.DepthUsing = ((makeInfinite && DoubleUtilities.IsMoreOrEqual(cI.CutDepth, plThick)) || DoubleUtilities.IsDoublesEqual(cI.CutDepth, 0)) ? FreeformDepthUsing.Infinite : FreeformDepthUsing.Depth;
+                operation.DepthUsing = ((makeInfinite && DoubleUtilities.IsMoreOrEqual(cI.CutDepth, plThick)) || DoubleUtilities.IsDoublesEqual(cI.CutDepth, 0)) ? FreeformDepthUsing.Infinite : FreeformDepthUsing.Value;
 
                 // The recalculated center is not stored or used, so these two lines only cost a
                 // call. Any exception they throw still aborts with null.
