@@ -122,7 +122,14 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         public static List<object> CreateContour(Autodesk.Revit.DB.Document doc, BoundingPlanes parsedElementBp, List<Curve> contourCurves, bool closeLoop = false)
         {
             var contour = new List<object>();
-            var x0 = BvxCltPanelsFormat.RecalculatePointBySheat(doc, parsedElementBp, contourCurves[0].EndPoint(0));
+            var startXyz = contourCurves[0].EndPoint(0);
+            if (contourCurves.Count > 1
+                && TouchesCurve(contourCurves[0].EndPoint(0), contourCurves[1])
+                && !TouchesCurve(contourCurves[0].EndPoint(1), contourCurves[1]))
+            {
+                startXyz = contourCurves[0].EndPoint(1);
+            }
+            var x0 = BvxCltPanelsFormat.RecalculatePointBySheat(doc, parsedElementBp, startXyz);
             var ptStart = new Outline.PointBvx
             {
                 X = x0.X,
@@ -132,7 +139,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
             contour.Add(ptStart);
             // v0Prev tracks the end of the previous curve, so each curve can be oriented to
             // continue the chain.
-            var v0Prev = contourCurves[0].EndPoint(0);
+            var v0Prev = startXyz;
             for (int i = 0; i < contourCurves.Count; i++)
             {
                 var curve = contourCurves[i];
@@ -200,6 +207,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 contour.Add(ptStart);
             }
             return contour;
+        }
+
+        private static bool TouchesCurve(XYZ point, Curve curve)
+        {
+            return point.AreEqual(curve.EndPoint(0)) || point.AreEqual(curve.EndPoint(1));
         }
 
     }
