@@ -85,7 +85,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         public bool ChamferOffsetSpecified { get; set; }
 
         /// <summary>
-        /// While false, Shape is left out of the file, even though CreateOperation sets Shape.
+        /// While false, Shape is left out of the file; CreateOperation sets it.
         /// </summary>
         [XmlIgnore]
         public bool ShapeSpecified { get; set; }
@@ -94,8 +94,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         public double CornerRadius { get; set; }
 
         /// <summary>
-        /// Stays false unless set, so CornerRadius is left out even though CreateOperation fills it
-        /// in.
+        /// While false, CornerRadius is left out; CreateOperation sets it for a nonzero radius.
         /// </summary>
         [XmlIgnore]
         public bool CornerRadiusSpecified { get; set; }
@@ -162,11 +161,13 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 {
                     bvxOp.Shape = cI.Type == ZenveFen.GeometryAnalyzer.Enums.CutType.SquaredMortise ? MortiseShape.Square : MortiseShape.Round;
                 }
+                bvxOp.ShapeSpecified = true;
                 // Internal lengths are converted to millimetres and rounded to 2 places, e.g. 1 ft
                 // gives 304.8.
                 bvxOp.X = cI.DistanceFromStart1.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, 2);
                 bvxOp.Y = cI.DistanceFromReferenceSide.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, 2);
                 bvxOp.CornerRadius = cI.CornerRadius.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, 2);
+                bvxOp.CornerRadiusSpecified = bvxOp.CornerRadius != 0;
 
 
                 bvxOp.Length = cI.CutLenght.ConvertFromApiWithRoundingSpecified(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc, 2);
