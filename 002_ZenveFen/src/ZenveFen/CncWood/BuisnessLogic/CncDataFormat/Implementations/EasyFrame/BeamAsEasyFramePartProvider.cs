@@ -133,7 +133,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.EasyFrame
                     }
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex) { System.Diagnostics.Trace.TraceError("EasyFrame part was not created: " + ex); }
             return null;
         }
 
