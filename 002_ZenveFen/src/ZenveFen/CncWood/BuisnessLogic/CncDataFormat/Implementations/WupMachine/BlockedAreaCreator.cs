@@ -41,8 +41,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             try
             {
                 // The layer number picks the per-layer offset from every trimming setting below.
-                // Any exception in this method ends processing for all remaining layers, and
-                // layers already handled keep the zones added to them.
+                // An exception while handling one layer gives that layer no zones; the other
+                // layers keep theirs.
                 CurrentCncNailingConfigurationProvider currentCncNailingConfigurationProvider = new CurrentCncNailingConfigurationProvider(new FramingHost(frame.Frame.HostElement));
 
                 List<SheetLayerTrimmingCurve> profileTrimCurves = _sheatingLayersProfileCurvesCollector.CollectTrimCurvesForAllLAyers(frameAnalyzerConfig, frame, layers, layerType);
@@ -52,6 +52,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 {
                     foreach (SheetLayerTrimmingCurve trimmingCurve in profileTrimCurves)
                     {
+                        try
+                        {
                         SheetingTrimmingConfigItem innerLoopsTrimmingSetting = trimmingCurve.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.InnerLoops);
                         SheetingTrimmingConfigItem uDTrimmingSetting = trimmingCurve.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.UpperLowerSides);
                         SheetingTrimmingConfigItem lRTrimmingSetting = trimmingCurve.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.LeftRightSides);
@@ -238,6 +240,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         if (ops.IsNullOrEmptyIList() == false)
                         {
                             trimmingCurve.Layer.Operations.AddRange(ops);
+                        }
+                        }
+                        catch
+                        {
                         }
                     }
                 }
