@@ -310,11 +310,15 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                                     DisplayUnitType.DUT_MILLIMETERS,
                                                     UnitType.UT_Length, _docH.Doc, true, true);
 
-                                                    // Here only a cavity-wall layer flips the depth
-                                                    // sign. Unlike TrimInnerLoopCurves, the
-                                                    // ExportFlipped setting is not applied to this
-                                                    // depth.
+                                                    // As in TrimInnerLoopCurves, a cavity-wall layer
+                                                    // and the ExportFlipped setting each flip the
+                                                    // depth sign.
                                                     int trimDepthFactor = combinedL.LayerType == LayerType.CavityWall ? -1 : 1;
+
+                                                    if (frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportFlipped)
+                                                    {
+                                                        trimDepthFactor = trimDepthFactor * -1;
+                                                    }
 
                                                     op.ControlIndex = roundLoopsTrimConfig.ControlCode;
 
@@ -421,11 +425,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                     // chains in BottomSideCurves are ignored.
                                     List<CurveAndLayers> loopCurves = combinedL.BottomSideCurves[0];
 
-                                    // This gate tests the inner-side-loop control code, but the
-                                    // correction itself uses the bottom control code. Whether the
-                                    // curves are reoriented therefore depends on the
-                                    // InnerCounterSideLoops setting.
-                                    if (innerSideLoopsTrimConfig.ControlCode < 300)
+                                    // The gate and the correction both use the bottom control
+                                    // code.
+                                    if (bottomTrimConfig.ControlCode < 300)
                                     {
                                         loopCurves = CorrectCurvesByControlCodeRouterBitPosition(
                                                 combinedL.LayerType,
@@ -458,7 +460,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                 {
                                     List<CurveAndLayers> loopCurves = combinedL.TopSideCurves[0];
 
-                                    if (innerSideLoopsTrimConfig.ControlCode < 300)
+                                    if (bottomTrimConfig.ControlCode < 300)
                                     {
                                         loopCurves = CorrectCurvesByControlCodeRouterBitPosition(
                                                 combinedL.LayerType,
@@ -496,7 +498,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                 {
                                     List<CurveAndLayers> loopCurves = combinedL.LeftSidesCurves[0];
 
-                                    if (innerSideLoopsTrimConfig.ControlCode < 300)
+                                    if (frontTrimConfig.ControlCode < 300)
                                     {
                                         loopCurves = CorrectCurvesByControlCodeRouterBitPosition(
                                                 combinedL.LayerType,
@@ -542,7 +544,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                                 {
                                     List<CurveAndLayers> loopCurves = combinedL.RightSidesCurves[0];
 
-                                    if (innerSideLoopsTrimConfig.ControlCode < 300)
+                                    if (frontTrimConfig.ControlCode < 300)
                                     {
                                         loopCurves = CorrectCurvesByControlCodeRouterBitPosition(
                                                 combinedL.LayerType,
@@ -968,7 +970,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         {
             List<ComponentOperation> operations = new List<ComponentOperation>();
 
-            // Unlike the side-loop hole branch, the hole depth here is also inverted when
+            // As in the side-loop hole branch, the hole depth here is also inverted when
             // ExportFlipped is set.
             if (curves.All(c => c.TrimCurve is Arc) && roundHolesCommand == RoundOvelappingHolesOperationType.RoundHolePerform)
             {
