@@ -297,7 +297,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                     }
                 }
             } 
-            catch {}
+            catch
+            {
+                result = null;
+            }
 
             return result;
         }
