@@ -296,7 +296,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
 
         /// <summary>
         /// Analyses one frame at a time so each frame uses its own analyzer config. Frames that
-        /// produce no result are skipped, and any exception stops the loop but keeps the frames
+        /// produce no result are skipped, and any exception stops the loop and discards the frames
         /// analysed so far.
         /// </summary>
         private List<IParsedHost> AnalyzeFrames(List<CncFrame> framesForExport)
@@ -343,6 +343,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             }
             catch (Exception)
             {
+                analyzedFrames.Clear();
             }
 
             return analyzedFrames;
@@ -575,11 +576,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                         GetMarkNameRule(x, frame.FrameAnalyzerConfig.MarkingConfig).RuleItems.Any(rule => rule.IsValueEmpty(x));
                             });
 
-                            if (!CollectionUtils.IsNullOrEmptyIList(fl.LayerElements))
+                            if (!CollectionUtils.IsNullOrEmptyIList(fl.LayerElements) && !list.Contains(frame))
                             {
-                                // A frame is added once for each main layer that still has
-                                // members, so a frame with two such layers appears twice in the
-                                // result.
+                                // A frame is added once when any main layer still has members,
+                                // even if several such layers remain.
                                 list.Add(frame);
                             }
                         }
@@ -685,7 +685,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                         GetMarkNameRule(x, frame.FrameAnalyzerConfig.MarkingConfig).RuleItems.Any(rule => rule.IsValueEmpty(x));
                                     });
 
-                                    if (!CollectionUtils.IsNullOrEmptyIList(fl.LayerElements))
+                                    if (!CollectionUtils.IsNullOrEmptyIList(fl.LayerElements) && !list.Contains(frame))
                                     {
                                         list.Add(frame);
                                     }

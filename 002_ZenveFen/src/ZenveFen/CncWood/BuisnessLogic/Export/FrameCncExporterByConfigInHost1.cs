@@ -320,7 +320,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
 
         /// <summary>
         /// Builds a separate analyzer for each frame, because every frame can have its own analyzer
-        /// config. An exception stops the loop and returns the frames parsed so far.
+        /// config. An exception stops the loop and discards the frames parsed so far.
         /// </summary>
         private List<IParsedHost> AnalyzeFrames(List<CncFrame> framesForExport)
         {
@@ -355,7 +355,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             }
             catch (Exception)
             {
-                //ignored
+                parsedFrames.Clear();
             }
 
             return parsedFrames;
