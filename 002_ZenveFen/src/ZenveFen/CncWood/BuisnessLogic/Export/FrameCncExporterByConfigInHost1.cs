@@ -590,10 +590,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                                                     || GetMarkNameRule(x, frame.FrameAnalyzerConfig.MarkingConfig)
                                                                     .RuleItems
                                                                     .Any(rule => rule.IsValueEmpty(x)));
-                                if (!mainFrameLayer.LayerElements.IsNullOrEmptyIList())
+                                if (!mainFrameLayer.LayerElements.IsNullOrEmptyIList()
+                                    && !resultSelectedFramesForExport.Contains(frame))
                                 {
                                     // A frame with several main layers that keep members is added
-                                    // once for each such layer.
+                                    // only once.
                                     resultSelectedFramesForExport.Add(frame);
                                 }
                             }
@@ -710,10 +711,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                                                             || GetMarkNameRule(x, frame.FrameAnalyzerConfig.MarkingConfig)
                                                                                 .RuleItems
                                                                                 .Any(rule => rule.IsValueEmpty(x)));
-                                        if (!mainFrameLayer.LayerElements.IsNullOrEmptyIList())
+                                        if (!mainFrameLayer.LayerElements.IsNullOrEmptyIList()
+                                            && !resultSelectedFramesForExport.Contains(frame))
                                         {
-                                            // As in the auto-skip path, a frame can be added more
-                                            // than once here.
+                                            // As in the auto-skip path, a frame is added only
+                                            // once here.
                                             resultSelectedFramesForExport.Add(frame);
                                         }
                                     }
