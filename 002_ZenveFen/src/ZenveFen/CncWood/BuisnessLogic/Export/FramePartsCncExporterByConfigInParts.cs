@@ -441,12 +441,16 @@ private DocumentContainer _docH;
 
                     // This covers a mixed frame where no part exports flipped: it falls back to
                     // the first part configuration. A frame with no configured parts at all keeps
-                    // a null configuration here, and the next line then throws inside the try, so
-                    // that frame and any after it are dropped from the result.
+                    // a null configuration here and is left out of the result.
                     if (frameWithPartConfigs.Frame.FrameAnalyzerConfig == null)
                     {
                         frameWithPartConfigs.Frame.FrameAnalyzerConfig =
                             frameWithPartConfigs.PartsWithConfigs.FirstOrDefault().Value;
+                    }
+
+                    if (frameWithPartConfigs.Frame.FrameAnalyzerConfig == null)
+                    {
+                        continue;
                     }
 
                     // The per-part map travels with the frame configuration, keyed by part
@@ -517,6 +521,7 @@ private DocumentContainer _docH;
             }
             catch (Exception )
             {
+                result.Clear();
             }
 
             return result;
@@ -621,9 +626,9 @@ private DocumentContainer _docH;
                                     rule.IsValueEmpty(x)));
 
 
-                            // A frame is added once for each main layer that still has elements,
-                            // so a frame with two such layers appears twice in the result.
-                            if (!CollectionUtils.IsNullOrEmptyIList(mainLayer.LayerElements))
+                            // A frame is added once when any of its main layers still has
+                            // elements.
+                            if (!CollectionUtils.IsNullOrEmptyIList(mainLayer.LayerElements) && !tempFramesForExport.Contains(frame))
                             {
                                 tempFramesForExport.Add(frame);
                             }
@@ -742,7 +747,7 @@ private DocumentContainer _docH;
                                             rule =>
                                                 rule.IsValueEmpty(x)));
 
-                                    if (!CollectionUtils.IsNullOrEmptyIList(mainLayer.LayerElements))
+                                    if (!CollectionUtils.IsNullOrEmptyIList(mainLayer.LayerElements) && !tempFramesForExport.Contains(frame))
                                     {
                                         tempFramesForExport.Add(frame);
                                     }
