@@ -111,7 +111,8 @@ namespace ZenveFen.CncWood.ExporterConfiguration.AdvancedSettingsSelection
                 // After an edit, a default name that differs from the stored selection wins.
                 // Otherwise the stored GUID is kept.
                 if(reload && (defaultConfigName != _parentConfig.LinkedAdvancedConfig.SelectedConfigurationName))
-                    CurrentConfig = configBaseInfos.Find(x => x.ConfigurationName == defaultConfigName);
+                    CurrentConfig = configBaseInfos.Find(x => x.ConfigurationName == defaultConfigName)
+                                    ?? configBaseInfos.Find(c => c.GUID == _parentConfig.LinkedAdvancedConfig?.SelectedConfigurationGUID);
                 else
                     CurrentConfig = configBaseInfos.Find(c => c.GUID == _parentConfig.LinkedAdvancedConfig?.SelectedConfigurationGUID);
             }
