@@ -210,18 +210,34 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                     savedName = dlg.tbValue.Text;
                     if (FileNameUtils.IsFileNameValid(savedName, true))
                     {
+                        // The data folder is copied before the old file and folder are
+                        // deleted, so its contents survive the rename.
+                        var currentFolderConfigName = Path.Combine(PathToConfigs, configToSave.ConfigurationName.Replace(" ", ""));
+                        var saveData = Path.Combine(PathToConfigs, savedName.Replace(" ", ""));
+                        bool sameFolder = string.Equals(currentFolderConfigName, saveData, StringComparison.OrdinalIgnoreCase);
                         try
                         {
-                            // The data folder is copied before the old file and folder are
-                            // deleted, so its contents survive the rename.
-                            var currentFolderConfigName = Path.Combine(PathToConfigs, configToSave.ConfigurationName.Replace(" ", ""));
-                            var saveData = Path.Combine(PathToConfigs, savedName.Replace(" ", ""));
-                            InputOutputUtilities.CopyDirectoryAndSubDirectories(currentFolderConfigName, saveData, true, "*.*");
+                            if (!sameFolder && Directory.Exists(currentFolderConfigName))
+                            {
+                                InputOutputUtilities.CopyDirectoryAndSubDirectories(currentFolderConfigName, saveData, true, "*.*");
+                            }
                         }
                         catch
                         {
+                            return;
                         }
-                        DeleteFile(configToSave.ConfigurationName);
+                        if (sameFolder)
+                        {
+                            try
+                            {
+                                AppDomainUtils.ApplicationData.DeleteFileByFullPath(Path.Combine(PathToConfigs, configToSave.ConfigurationName) + ".xml");
+                            }
+                            catch { }
+                        }
+                        else
+                        {
+                            DeleteFile(configToSave.ConfigurationName);
+                        }
                         configToSave.ConfigurationName = savedName;
                         configToSave.Persist("");
                         _defaultConfigName = savedName;
