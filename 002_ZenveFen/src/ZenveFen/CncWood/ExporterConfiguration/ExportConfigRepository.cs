@@ -113,7 +113,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
             }
 
             // Fallback when no default matches: the first entry whose name is not "-1".
-            return Configurations.FirstOrDefault(x => x.Item.ConfigurationName != "-1");
+            return Configurations?.FirstOrDefault(x => x != null && x.Item != null && x.Item.ConfigurationName != "-1");
         }
 
         public List<ExportConfiguration> GetConfigBaseInfo(bool addToCount = false)
