@@ -580,7 +580,7 @@ namespace ZenveFen.CncWood
                 if (exportConfigRep.Configurations != null && exportConfigRep.Configurations.Count() == 0)
                 {
                     var configuration = new ExportConfiguration() { IsPredefinedConfig = true, ConfigurationName = "Default Configuration"};
-                    configuration.Persist("Default Configuration");
+                    try { configuration.Persist("Default Configuration"); } catch { }
                     configurations.Add(configuration);
                 }
 

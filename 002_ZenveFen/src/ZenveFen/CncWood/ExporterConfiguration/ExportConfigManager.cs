@@ -65,7 +65,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                 var defaultConfig = new ExportConfiguration();
                 defaultConfig.IsPredefinedConfig = true;
                 defaultConfig.ConfigurationName = "Default Configuration";
-                defaultConfig.Persist("Default Configuration");
+                try { defaultConfig.Persist("Default Configuration"); } catch { }
                 Configurations.Add(defaultConfig);
             }
 

@@ -309,7 +309,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                     AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(directory, name + ".xml"));
                 }
             }
-            catch { }
+            catch { throw; }
         }
 
         /// <summary>

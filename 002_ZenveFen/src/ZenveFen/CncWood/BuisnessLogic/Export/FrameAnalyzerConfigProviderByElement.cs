@@ -82,7 +82,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 var defaultConfig = new ExportConfiguration() { IsPredefinedConfig = true , ConfigurationName = "Default Configuration" };
                 // The default is persisted before it is added, so later repository reads can find
                 // it by this name.
-                defaultConfig.Persist("Default Configuration");
+                try { defaultConfig.Persist("Default Configuration"); } catch { }
                 _exportConfigs.Add(defaultConfig);
             }
 

@@ -88,7 +88,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ExportConfigMapping
 				var cfg = new ExportConfiguration();
 				cfg.IsPredefinedConfig = true;
 				cfg.ConfigurationName = "Default Configuration";
-				cfg.Persist("Default Configuration");
+				try { cfg.Persist("Default Configuration"); } catch { }
 				availableConfigurations.Add(cfg);
 
 			}

@@ -103,7 +103,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ExportConfigMapping
                 config.ConfigurationName = "Default Configuration";
                 // The new default is written to storage at once, so the next load finds it in the
                 // repository.
-                config.Persist("Default Configuration");
+                try { config.Persist("Default Configuration"); } catch { }
                 availableConfigs.Add(config);
             }
 

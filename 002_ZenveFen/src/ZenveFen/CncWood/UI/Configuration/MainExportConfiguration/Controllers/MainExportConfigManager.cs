@@ -76,7 +76,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                 };
                 c.IsPredefinedConfig = true;
                 c.ConfigurationName = "Default Configuration";
-                c.Persist("Default Configuration");
+                try { c.Persist("Default Configuration"); } catch { }
                 allConfigurations.Add(c);
             }
 
@@ -208,7 +208,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
             }
             catch (Exception ex)
             {
-
+                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public void btDelete_Click(object sender, RoutedEventArgs e)
@@ -278,7 +278,15 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     DeleteFile(selectedItem.ConfigurationName);
 
                     selectedItem.ConfigurationName = newName;
-                    selectedItem.Persist("");
+                    try
+                    {
+                        selectedItem.Persist("");
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                        return;
+                    }
 
                     _defaultConfigName = newName;
                     // Reload(false) selects the renamed set without rebinding the form, which
