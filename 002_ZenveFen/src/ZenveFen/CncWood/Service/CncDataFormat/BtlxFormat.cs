@@ -57,11 +57,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
 
                     List<string> names = new List<string>();
+                    int uidIndex = 1;
                     foreach (IParsedHost frame in parsedFrames)
                     {
 
                         List<PartType> parts = new List<PartType>();
-                        int uidIndex = 1;
                         foreach (IParsedLayer layer in frame.ParsedLayers)
                         {
                             // Layers flagged as virtual, either directly or by the compound layer
@@ -84,9 +84,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                 }
                                 if (!CollectionUtils.IsNullOrEmptyIList(layerParts))
                                 {
-                                    // UIDs are numbered from 1 in layer order and restart for
-                                    // every frame, so they are unique only within one frame's
-                                    // parts. The quantity merge later copies them onto the
+                                    // UIDs are numbered from 1 in frame and layer order and
+                                    // continue across frames, so they are unique across all
+                                    // parts of this call. The quantity merge later copies them onto the
                                     // transformations.
                                     layerParts.ForEach(part => { part.UID = uidIndex; uidIndex++; });
                                     parts.AddRange(layerParts);
@@ -219,9 +219,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 List<PartType> mergedParts = jointToOneljob.Project.Parts.Part.ToList();
                 for (int i = 0; i < jobs.Count; i++)
                 {
-                    // Jobs with the same host element as the base are skipped and add nothing to
-                    // the offset. This also applies to the other parameter groups of that same
-                    // frame.
+                    // Jobs with the same host element as the base add nothing to the offset. The
+                    // other parameter groups of that same frame are merged without a shift.
+                    if (jobs[i] != jointToOneljob && jobs[i].ParsedFrame.Frame.HostElement.UniqueId == jointToOneljob.ParsedFrame.Frame.HostElement.UniqueId)
+                        mergedParts.AddRange(jobs[i].Project.Parts.Part);
                     if (jobs[i].ParsedFrame.Frame.HostElement.UniqueId != jointToOneljob.ParsedFrame.Frame.HostElement.UniqueId)
                     {
 
