@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Globalization;
 using System.Windows;
 using System.Xml.Schema;
 using Autodesk.Revit.DB;
@@ -406,8 +407,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
 
                     // For nailer, siding and secondary-frame layers, having no members, or only
-                    // members without a geometry parser, ends the whole frame-data section at this
-                    // point. Layers after this one are not written.
+                    // members without a geometry parser, closes this layer's tag and skips the rest
+                    // of this layer. Layers after this one are still written.
                     if ((layer.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.HorizontalNailer
                         || layer.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.HorizontalSiding
                         || layer.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.VerticalNailer
@@ -418,7 +419,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             ||
                             layer.Members.All(x => x.MemberGeometryParser == null))
                         {
-                            return;
+                            if (!string.IsNullOrWhiteSpace(layerTypeName))
+                            {
+                                wr.WriteLine($"TXT:</{layerTypeName}>;");
+                            }
+                            continue;
                         }
                     }
 
@@ -1479,7 +1484,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         UnitType.UT_Length, DocH.Doc, roundValue: true, longValue: false);
 
                     // ROB carries no added height on Z, unlike the RL points that follow.
-                    operations.Add($"ROB:{x1}:{y1}:{z1}:{0};");
+                    operations.Add(FormattableString.Invariant($"ROB:{x1}:{y1}:{z1}:{0};"));
 
                     // This tracks where the previous curve ended, so each following curve can be
                     // turned to continue the path.
@@ -1528,8 +1533,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                                 var z2 = translatedCircle.Z.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, DocH.Doc, roundValue: true, longValue: false) + additionalHeigth;
 
-                                operations.Add($"RL:{x2}:{y2}:{z2}" +
-                                               $": {turnDirection * rad};");
+                                operations.Add(FormattableString.Invariant($"RL:{x2}:{y2}:{z2}: {turnDirection * rad};"));
                             }
                         }
                         else
@@ -1549,7 +1553,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                 UnitType.UT_Length, DocH.Doc, roundValue: true, longValue: false) + additionalHeigth;
 
                             // A zero radius marks a straight move inside a routed path.
-                            operations.Add($"RL:{x}:{y}:{z}:{0};");
+                            operations.Add(FormattableString.Invariant($"RL:{x}:{y}:{z}:{0};"));
                         }
                     }
 
@@ -1596,13 +1600,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                         // SL field order: start X:Y:Z, end X:Y:Z, tilt in tenths of a degree, then
                         // the control code.
-                        operations.Add($"SL:{x1}:{y1}:{z1}" +
-                                       $":{x2}" +
-                                       $":{y2}" +
-                                       $":{z2}" +
-                                       $":{tilt}" +
-                                       $":{controlCode};"
-                                       );
+                        operations.Add(FormattableString.Invariant($"SL:{x1}:{y1}:{z1}:{x2}:{y2}:{z2}:{tilt}:{controlCode};"));
                     }
                 }
             }
@@ -1631,11 +1629,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             // formatting is used, so the same values become "12.5" and "40".
             if (frameAnalyzerConfig?.ExportConfig?.AssemblyStationConfig?.KeepTrailingZeros == true)
             {
-                return (value.ToString("0.00"));
+                return (value.ToString("0.00", CultureInfo.InvariantCulture));
             }
-            // Default ToString uses the current culture, so the decimal separator follows the
-            // machine's culture settings.
-            return $"{value}";
+            // The invariant culture is used, so the decimal separator is always a dot.
+            return value.ToString(CultureInfo.InvariantCulture);
         }
         #endregion
     }
