@@ -138,7 +138,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 case ComponentOperationType.MP:   //"MP  X,Y,DIAMETRO,PROFONDITA',7[contro-relieve},Zpenetrationepunta"  
                     return string.Format("MP {0},{1},{2},{3},{4},{5};", lx, ly, R, tz, ControlIndex, lz);
                 case ComponentOperationType.KB:  //"KB  X,Y,DIAMETRO,tipoarco(metodo di lavorazione),PROFONDITA',7[contro-relieve},inclinazione, Zpenetrationepunta"
-                    return string.Format("KB {0},{1},{2},{3},{4},{5},{6},{7};", lx, ly, R, ArcType, tz, ControlIndex, TiltAngle, lz);
+                    return string.Format("KB {0},{1},{2},{3},{4},{5},{6},{7};", lx, ly, R, (int)ArcType, tz, ControlIndex, TiltAngle, lz);
                 default:
                     return "";
             }
@@ -1371,11 +1371,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         lengthNoww += D;
 
                         // On the second-to-last pass, the step is D plus (CutWidth minus
-                        // lengthNoww), after lengthNoww has been raised by a further D. This sizes
-                        // the last move by the width not yet covered, instead of a full D.
+                        // lengthNoww). This sizes the last move by the width not yet covered,
+                        // instead of a full D.
                         if (i == numOfSteps - 2)
                         {
-                            lengthNoww += D;
                             double l = D + (cI.CutWidth - lengthNoww);
                             pointCutStep += cI.RightSidePlane.Normal * l;
                         }
