@@ -273,9 +273,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
                 #endregion  Marks
 
 
-                // This reads the config chain without null checks; any missing link throws and the
-                // outer catch makes the method return null.
-                if (parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.WoodenDetailsMarkingRules.CommonNamingRule.PrintDetailPositionLines &&
+                // A missing link in the config chain is treated as the setting being off.
+                if (parsedHost.Frame.FrameAnalyzerConfig?.MarkingConfig?.WoodenDetailsMarkingRules?.CommonNamingRule?.PrintDetailPositionLines == true &&
                     !CollectionUtils.IsNullOrEmptyIList(analyzedBeam.HostedDetails))
                 {
                     var detailList = _btlxCutsManager.AddDetailsPositionMarkings(analyzedBeam, parsedHost);
