@@ -177,7 +177,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					{
 						mark = null;	
 					}
-					else if( !parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
+					else if( !(faceCurve.Beam?.E?.IsStudByContainsOrEmptyUsage() == true || faceCurve.MarkType == MarkingInfoType.Stud)
+						&& !parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
 					{
 						mark = null;	
 					}
@@ -1044,7 +1045,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					StartX =  MyUnit.ConvertFromApiWithRoundingSpecified(cI.DistanceFromStart1, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
 					DepthSideLaps = MyUnit.ConvertFromApiWithRoundingSpecified(cI.P03, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
 					DepthSideLapsSpecified = cI.P03.IsDoublesEqual(0) ? false : true,
-					SideLapsLimited = cI.P03.IsDoublesEqual(0) ? BooleanType.yes : BooleanType.no,
+					SideLapsLimited = cI.P03.IsDoublesEqual(0) ? BooleanType.no : BooleanType.yes,
 					DepthRefSide =  MyUnit.ConvertFromApiWithRoundingSpecified(cI.P08, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
 					LengthRefSide =  MyUnit.ConvertFromApiWithRoundingSpecified(cI.P09, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
 					DepthOppSide =  MyUnit.ConvertFromApiWithRoundingSpecified(cI.P10, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, _docH.CurrentProjectDocument, 2),
