@@ -147,6 +147,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
             }
             catch (Exception exc)
             {
+                result = null;
 
             }
             return result;
