@@ -293,6 +293,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                                     continue;
                                                                 }
 
+                                                                nailingDirection = sL.LayerType == LayerDesignationType.VerticalSiding ? frameVectors.BottomToTop : frameVectors.LeftToRight;
                                                                 var actualOffset = sideOffsetBack;
                                                                 if (cutPosition == CutPosition.Start || cutPosition == CutPosition.End)
                                                                 {
@@ -301,10 +302,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                                     // frame direction used for mid-board crossings.
                                                                     if (cutPosition == CutPosition.Start)
                                                                     {
-                                                                        // nailingDirection is reassigned here and never
-                                                                        // reset. Later mid-board crossings of this layer
-                                                                        // reuse the last end direction rather than the frame
-                                                                        // vector set at the start.
+                                                                        // nailingDirection is reassigned here and reset to
+                                                                        // the frame vector for every layout point, so
+                                                                        // mid-board crossings always use the frame vector.
                                                                         nailingDirection = c.ParsedBeamI.ParsedBeam.BP.Right.Normal;
                                                                     }
                                                                     else
