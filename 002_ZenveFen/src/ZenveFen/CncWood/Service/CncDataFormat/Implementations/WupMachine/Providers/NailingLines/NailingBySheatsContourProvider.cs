@@ -139,7 +139,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
 
         /// <summary>
         /// Builds nailing sources for every part of the frame, sorted by each part's bottom-left
-        /// point. Returns null, not an empty list, when nothing qualifies or anything throws.
+        /// point. Returns null, not an empty list, when nothing qualifies or the setup throws;
+        /// a part that throws is skipped.
         /// </summary>
         private List<PartNailingInfo> CalculateLayerPartsNailingInfo(ParsedLayerPaneling layer,
                                                              CurrentCncNailingConfiguration currentLayerConfig,
@@ -183,6 +184,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
 
                 foreach (var partInfo in partInfos)
                 {
+                    try
+                    {
                     var allPartSolids = partInfo.Part.GetVisibleSolids(Transform.Identity);
                     if (!allPartSolids.IsNullOrEmptyIList())
                     {
@@ -252,11 +255,13 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                                     {
                                                         if (edgeOnBack.ApproximateLength > offsetLimit)
                                                         {
-                                                            // The full projected edge is tried first; only if it
-                                                            // gives no line is the clipped segment inside the
-                                                            // solid used as a fallback.
-                                                            var initLineSource = CalculateInitialLine(currentLayerConfig, partFaces, partEdge, nonModelCurveInfoPlaneProject,
-                                                                partInfo, profileModel, frameHost, frameHost.Document.Application.ShortCurveTolerance);
+                                                            // With a single segment the full projected edge is tried
+                                                            // first; only if it gives no line, or several segments are
+                                                            // longer than the limit, is the clipped segment inside the solid used.
+                                                            var initLineSource = curveIntersectionSource.Count(x => x.ApproximateLength > offsetLimit) == 1
+                                                                ? CalculateInitialLine(currentLayerConfig, partFaces, partEdge, nonModelCurveInfoPlaneProject,
+                                                                    partInfo, profileModel, frameHost, frameHost.Document.Application.ShortCurveTolerance)
+                                                                : null;
 
                                                             PartNailingSource nailingPartSource = null;
 
@@ -446,6 +451,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
 
                             }
                         }
+                    }
+                    }
+                    catch
+                    {
                     }
                 }
 
