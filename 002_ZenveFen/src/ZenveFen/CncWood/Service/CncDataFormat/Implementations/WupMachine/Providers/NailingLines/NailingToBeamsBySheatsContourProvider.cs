@@ -180,6 +180,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
 
                 foreach (var partAnalysisInfo in partInfos)
                 {
+                    try
+                    {
                     // Parts flagged with "CNC Complete Nailing" take the beam-based path and never
                     // reach the edge-based path below.
                     var partHasCompleteNailing = ZenveFen.ElementUtils.ParameterUtils.GetParameterValueAsBooleanNotNullable(partAnalysisInfo.Part, "CNC Complete Nailing");
@@ -337,6 +339,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                         partNailingSource = CalculateFinalNailingCurves(partNailingSource);
                         res.Add(new PartNailingInfo(partAnalysisInfo, partNailingSource));
                     }
+                    }
+                    catch { /* Skip this part */ }
                 }
 
                 if (!CollectionUtils.IsNullOrEmptyIList(res))
