@@ -645,10 +645,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                             ));
                                     });
                                     // The default offset direction runs along the siding axis
-                                    // across the nailers. It is replaced by a beam end normal as
-                                    // soon as a nail falls at a beam end. The change is never
-                                    // undone, so later points on the same siding keep that
-                                    // direction.
+                                    // across the nailers. It is replaced by a beam end normal
+                                    // only for nails that fall at a beam end.
                                     var basePoint = this.ParsedHostLayer.Layers[0].LayerDesignation == LayerDesignationType.VerticalSiding ?
                                         this.ParentHost.FramedHost.Frame.FrameVectors.BottomToTop : this.ParentHost.FramedHost.Frame.FrameVectors.LeftToRight;
 
@@ -823,13 +821,14 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                                                                     !nailingFreeZoneBP.Any(nfz => nfz.IsPointInside(layoutP.LayoutLocation, true, 0.017)))
                                                                                 {
                                                                                     var offst = sideOffset;
+                                                                                    var offsetDir = basePoint;
 
                                                                                     if (cutType == GeometryAnalyzer.Enums.CutPosition.Start || cutType == GeometryAnalyzer.Enums.CutPosition.End)
                                                                                     {
                                                                                         if (cutType == GeometryAnalyzer.Enums.CutPosition.Start)
-                                                                                            basePoint = c.MemberGeometryParser.ParsedBeam.BP.Right.Normal;
+                                                                                            offsetDir = c.MemberGeometryParser.ParsedBeam.BP.Right.Normal;
                                                                                         else
-                                                                                            basePoint = c.MemberGeometryParser.ParsedBeam.BP.Left.Normal;
+                                                                                            offsetDir = c.MemberGeometryParser.ParsedBeam.BP.Left.Normal;
                                                                                         if (cutType == GeometryAnalyzer.Enums.CutPosition.Start && edgeType == BeamEndType.Split)
                                                                                         {
                                                                                             offst = splitEndOffset;
@@ -847,7 +846,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                                                                     // Example: if the free end offset is 0.1 and the end
                                                                                     // normal is (1,0,0), a point at (5,0,0) moves to
                                                                                     // (5.1,0,0).
-                                                                                    var layoutLocation = layoutP.LayoutLocation + basePoint * offst;
+                                                                                    var layoutLocation = layoutP.LayoutLocation + offsetDir * offst;
                                                                                     try
                                                                                     {
                                                                                         // A nail is kept only if its projection through the
