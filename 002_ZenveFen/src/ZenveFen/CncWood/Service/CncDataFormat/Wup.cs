@@ -1453,15 +1453,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                                     co.TypeOfComponentByFrame == ComponentType.VerticalStud ||
                                                     co.TypeOfComponentByFrame == ComponentType.BT4 ||
                                                     co.TypeOfComponentByFrame == ComponentType.BT6)
-                                                    && !(cco.OperationType == ComponentOperationType.FRY &&
-                                                    cco.OperationType == ComponentOperationType.FRZ &&
-                                                    cco.OperationType == ComponentOperationType.BOX &&
-                                                    cco.OperationType == ComponentOperationType.BOY &&
-                                                    cco.OperationType == ComponentOperationType.BOZ &&
-                                                    cco.OperationType == ComponentOperationType.BOXMin &&
-                                                    cco.OperationType == ComponentOperationType.BOYMin &&
-                                                    cco.OperationType == ComponentOperationType.BOZMin &&
-                                                    cco.OperationType == ComponentOperationType.SG &&
+                                                    && !(cco.OperationType == ComponentOperationType.FRY ||
+                                                    cco.OperationType == ComponentOperationType.FRZ ||
+                                                    cco.OperationType == ComponentOperationType.BOX ||
+                                                    cco.OperationType == ComponentOperationType.BOY ||
+                                                    cco.OperationType == ComponentOperationType.BOZ ||
+                                                    cco.OperationType == ComponentOperationType.BOXMin ||
+                                                    cco.OperationType == ComponentOperationType.BOYMin ||
+                                                    cco.OperationType == ComponentOperationType.BOZMin ||
+                                                    cco.OperationType == ComponentOperationType.SG ||
                                                     cco.OperationType == ComponentOperationType.MPL))
 
                                                 {
@@ -2171,15 +2171,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                         co.TypeOfComponentByFrame == ComponentType.VerticalStud ||
                                         co.TypeOfComponentByFrame == ComponentType.BT4 ||
                                         co.TypeOfComponentByFrame == ComponentType.BT6)
-                                        && !(cco.OperationType == ComponentOperationType.FRY &&
-                                        cco.OperationType == ComponentOperationType.FRZ &&
-                                        cco.OperationType == ComponentOperationType.BOX &&
-                                        cco.OperationType == ComponentOperationType.BOY &&
-                                        cco.OperationType == ComponentOperationType.BOZ &&
-                                        cco.OperationType == ComponentOperationType.BOXMin &&
-                                        cco.OperationType == ComponentOperationType.BOYMin &&
-                                        cco.OperationType == ComponentOperationType.BOZMin &&
-                                        cco.OperationType == ComponentOperationType.SG &&
+                                        && !(cco.OperationType == ComponentOperationType.FRY ||
+                                        cco.OperationType == ComponentOperationType.FRZ ||
+                                        cco.OperationType == ComponentOperationType.BOX ||
+                                        cco.OperationType == ComponentOperationType.BOY ||
+                                        cco.OperationType == ComponentOperationType.BOZ ||
+                                        cco.OperationType == ComponentOperationType.BOXMin ||
+                                        cco.OperationType == ComponentOperationType.BOYMin ||
+                                        cco.OperationType == ComponentOperationType.BOZMin ||
+                                        cco.OperationType == ComponentOperationType.SG ||
                                         cco.OperationType == ComponentOperationType.MPL))
                                     {
                                         // NR and NRSingle component operations hold millimetre
