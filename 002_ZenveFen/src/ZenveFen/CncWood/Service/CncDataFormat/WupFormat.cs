@@ -24,6 +24,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 		#region Fields
 
 		private IProvider<Wup> _wupAnalyzerProvider;
+
+		private ParameterInfoBase _separateFilesParameter;
 		#endregion
 
 		#region Properties
@@ -122,6 +124,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 					// The split parameter is taken from the first job that defines one other than
 					// "labelNone", and it is used for every job.
 					ParameterInfoBase param = JobsForPersistance.Find(x => x.Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter != null && x.Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter.mlCode != "labelNone").Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter;
+					_separateFilesParameter = param;
 
 					List<Tuple<string, Wup>> resultWups = new List<Tuple<string, Wup>>();
 
@@ -214,10 +217,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 				{
 					// A layer is kept only if at least one component matches the key. The copy
 					// holds just the matching components, and other layers are left out.
-					if (layer.Components?.Any(component => ParameterInfoBase.GetParameter(component.ComponentElement, wup.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter).GetParameterValueString() == key) == true)
+					if (layer.Components?.Any(component => ParameterInfoBase.GetParameter(component.ComponentElement, _separateFilesParameter).GetParameterValueString() == key) == true)
 					{
 						HostLayer resultLayer = layer.DublicateMainInfo();
-						resultLayer.Components = layer.Components.FindAll(component => ParameterInfoBase.GetParameter(component.ComponentElement, wup.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter).GetParameterValueString() == key);
+						resultLayer.Components = layer.Components.FindAll(component => ParameterInfoBase.GetParameter(component.ComponentElement, _separateFilesParameter).GetParameterValueString() == key);
 						result.Add(resultLayer);
 					}
 				}
@@ -243,7 +246,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 					{
 						if (component.ComponentElement != null)
 						{
-							string key = ParameterInfoBase.GetParameter(component.ComponentElement, wup.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter).GetParameterValueString();
+							string key = ParameterInfoBase.GetParameter(component.ComponentElement, separateFilesParameter).GetParameterValueString();
 							if (!result.Any(k => k == key))
 							{
 								result.Add(key);
@@ -341,11 +344,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
 									foreach (var wL in wupData.Item2.Frames[i].FrameLayers)
 									{
-										// For the first frame the main layer was already written
-										// just above, so it is skipped here. For every later frame
-										// all layers are written in list order, the main layer
-										// included, after the single main-layer write above.
-										if (i != 0 || !wL.IsMain)
+										// The main layer was already written just above, so it is
+										// skipped here for every frame.
+										if (!wL.IsMain)
 										{
 											WriteLayerInfoToFile(wupData.Item2.Frames[i].BP, streamWriter, wL, wupData.Item2.FrameAnalyzerConfig);
 										}
