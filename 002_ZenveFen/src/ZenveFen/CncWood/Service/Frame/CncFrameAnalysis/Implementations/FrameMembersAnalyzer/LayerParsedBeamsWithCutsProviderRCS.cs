@@ -104,7 +104,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
             }
             return null;
           }
-          if (transform2 != null)
+          if (transform2 != null && checkForRotation)
           {
             // The beam is parsed again under the rotation transform with rotation checking turned
             // off, so recursion stops after one extra pass.
