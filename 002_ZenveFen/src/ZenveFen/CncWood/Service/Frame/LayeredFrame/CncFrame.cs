@@ -300,7 +300,7 @@ namespace ZenveFen.CncWood.Service.Frame.LayeredFrame
             var thickness = 0.0;
             foreach (var layer in Layers)
             {
-                thickness += layer.CompoundLayerStructureInfo.Layer.Width;
+                thickness += layer.CompoundLayerStructureInfo?.Layer?.Width ?? 0.0;
             }
             return thickness;
         }
