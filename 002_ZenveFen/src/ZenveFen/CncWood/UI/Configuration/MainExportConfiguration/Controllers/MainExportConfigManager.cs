@@ -289,9 +289,9 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     }
 
                     _defaultConfigName = newName;
-                    // Reload(false) selects the renamed set without rebinding the form, which
-                    // keeps the current view model in place.
-                    Reload(false);
+                    // Reload selects the renamed set and rebinds the form to the reloaded object,
+                    // so later edits and Save act on the item held by the combo box.
+                    Reload();
                 }
             }
         }
@@ -319,8 +319,9 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
             }
             catch (Exception ex)
             {
-
-
+                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                // Called without a sender from SaveAndSetDefaultConfig, which must not mark an unsaved set as default.
+                if (sender == null) throw;
             }
         }
 
