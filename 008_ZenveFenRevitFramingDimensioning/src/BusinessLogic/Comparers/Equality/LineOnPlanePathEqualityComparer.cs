@@ -25,12 +25,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality
         }
 
         /// <summary>
-        /// The hash uses the unprojected line's direction, so two lines equal after projection but
-        /// with different raw directions can hash differently.
+        /// The hash uses the line projected onto the plane, consistent with Equals.
         /// </summary>
         public int GetHashCode(Autodesk.Revit.DB.Line obj)
         {
-            return _linePathEqualityComparer.GetHashCode(obj);
+            return _linePathEqualityComparer.GetHashCode(Plane.Project(obj));
         }
     }
 }
