@@ -35,7 +35,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Filters
         protected bool ContainsMapping(Element element, string name)
         {
             var entity = GetEntity(element);
-            if (entity == null) return false;
+            if (entity == null || !entity.IsValid()) return false;
             // Entity.Get throws if the schema has no field of that name or the type does not match
             // the dictionary type.
             return entity.Get<IDictionary<Guid, string>>(name) != null;
