@@ -28,15 +28,15 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination
         public IEnumerable<Measurement> JoinMeasurements(IEnumerable<Measurement> measurements, ElementMeasureBase wholeSystem)
         {
             var nonUniqueMeasures = new List<Measurement>();
-            foreach (var measurement in measurements)
+            var distinctMeasures = measurements.Distinct(_measurmentEqualityComparer).ToList();
+            foreach (var measurement in distinctMeasures)
             {
-                // The input is enumerated again for every item, so it must be re-enumerable and
-                // stable. The cost is quadratic.
-                var worseThanAnother = measurements
+                // The distinct items are enumerated again for every item. The cost is quadratic.
+                var worseThanAnother = distinctMeasures
                     .Where(m => measurement != m && !measurement.IsBound(m))
                     .Any(m => measurement.IsSubSetOf(m));
-                // Kept items are the ones not dominated by another. Two mutual subsets, such as
-                // duplicates, drop each other.
+                // Kept items are the ones not dominated by another. Equal duplicates are collapsed
+                // to one first, since neither is a strict subset of the other.
                 if (!worseThanAnother)
                 {
                     nonUniqueMeasures.Add(measurement);
