@@ -187,11 +187,10 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 foreach (var referenceOnViewPlane in referencesOnViewPlane)
                 {
                     // A reference counts as inside a cut when its face matches a cut face by GUID,
-                    // or its edge matches a cut edge in either direction. The loop reads FI and E
-                    // without null checks, so a null in either throws, and the catch then returns
-                    // only the references collected so far.
-                    if (!cuts.Any(x => x.CutData.AllFaces.Any(fi => fi.GUID == referenceOnViewPlane.FI.GUID)) &&
-                        !cuts.Any(x => x.CutData.AllFacesEdges.Any(e => e.AsCurve().IsCurvesEqualAnyDirection(referenceOnViewPlane.E.AsCurve()))))
+                    // or its edge matches a cut edge in either direction. A reference without FI
+                    // or without E is only tested by the check it has data for.
+                    if (!cuts.Any(x => referenceOnViewPlane.FI != null && x.CutData.AllFaces.Any(fi => fi.GUID == referenceOnViewPlane.FI.GUID)) &&
+                        !cuts.Any(x => referenceOnViewPlane.E != null && x.CutData.AllFacesEdges.Any(e => e.AsCurve().IsCurvesEqualAnyDirection(referenceOnViewPlane.E.AsCurve()))))
                     {
                         allReferencesWhichAreNotInsideAnyCuts.Add(referenceOnViewPlane);
                     }
@@ -213,7 +212,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 _measureRule,
                 mbi,
                 MeasurementCategory.TotalHorizontal);
-            if(pairHorizontal!= null)
+            if(pairHorizontal!= null && _measureRule.MeasureHorizontalTotal)
             {
                 var measurementTotalHorizontal = MeasureTotalDimension(
                     pairHorizontal, 
@@ -227,7 +226,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 _measureRule,
                 mbi,
                 MeasurementCategory.TotalVertical);
-            if (pairVertical != null)
+            if (pairVertical != null && _measureRule.MeasureVerticalTotal)
             {
                 var measurementTotalVertical = MeasureTotalDimension(
                     pairVertical,
@@ -411,10 +410,9 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 {
                     foreach (ICut cut in parsedBeam.Cuts)
                     {
-                        // Void cuts and cuts without a position are skipped. CutData is not
-                        // null-checked here, so a cut with no data throws, and the catch ends the
-                        // whole pass with only the measurements gathered so far.
-                        if (cut.Position != CutPosition.None && cut.Type != CutType.Void)
+                        // Void cuts, cuts without a position and cuts without CutData are
+                        // skipped.
+                        if (cut.Position != CutPosition.None && cut.Type != CutType.Void && cut.CutData != null)
                         {
                             var beamSideFace = parsedBeam.BP.GetBoundingPlaneByPosition(cut.Position);
                             if (beamSideFace != null)
