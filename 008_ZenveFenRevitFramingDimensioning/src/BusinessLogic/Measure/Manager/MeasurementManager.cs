@@ -188,15 +188,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
                     return;
                 }
                 
-                // Diagonals are pushed away from the centre of the horizontal totals. The offset
-                // direction runs from that centre, projected into each measurement's plane,
-                // towards the measure line.
+                // Diagonals are pushed away from the centre of the horizontal totals. The direction
+                // provider gets that centre projected into each measurement's plane.
                 XYZ center = _horizontalTotalMeasurements.Center;
 
                 // Any exception during the move is swallowed, so diagonals may be left only partly
                 // moved without any report.
                 _diagonalMeasurementSorter.MoveToSide(_diagonalMeasurements, snapDist, new SideProviderByMeasurment(), 
-                    (side, m) => GetOffsetDirectionFromCenter(side, m, center));
+                    (side, m) => new Offset(directionProvider(m, PlaneUtils.NewPlane(_upDirection, m.Center).Project(center)), false));
             }
             catch 
             {
@@ -421,8 +420,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
         {
             foreach (Measurement measurement in measurements)
             {
-                // When a flagged measurement is reached, the method returns at once, so any
-                // measurements after it in the sequence get no total points either.
+                // A flagged measurement is skipped; the measurements after it still get the
+                // total points.
                 if (!measurement.DontAddReferencesFromTotalMeasurements)
                 {
                     measurement.Add(firstTotalMeasurementPoint, firstTotalMeasurementReference);
@@ -432,7 +431,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
                 {
                     try
                     {
-                        return;
+                        continue;
                     }
                     catch
                     {
