@@ -56,8 +56,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure
         public int Count { get { return _measurements.Count; } }
 
         /// <summary>
-        /// Starts empty. The list handed to the other constructor is ignored, so its items are not
-        /// added.
+        /// Starts empty. The other constructor adds the items of the list it is handed.
         /// </summary>
         public MeasurementCollection() : this(new List<Measurement>()) { }
 
@@ -65,6 +64,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure
         {
             _pointEqualityComparer = new PointEqualityComparer();
             _measurements = new List<Measurement>();
+            if (list != null) AddRange(list);
         }
 
         public void AddRange(IEnumerable<Measurement> measurements)
