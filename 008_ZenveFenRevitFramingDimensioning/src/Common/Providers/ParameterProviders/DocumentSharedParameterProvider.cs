@@ -46,7 +46,7 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Providers.ParameterProviders
                 }
                 
                 // The document is provided again for each category; only categories with at least
-                // one instance add parameters.
+                // one element or element type add parameters.
                 foreach (var pair in GetParmetersFromCategory(_documentProvider.Provide(), category))
                 {
                     var parameter = pair.Item1;
@@ -66,8 +66,8 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Providers.ParameterProviders
         }
 
         /// <summary>
-        /// Reads shared parameters from the first instance of the category, so every pair is marked
-        /// as an instance parameter.
+        /// Reads shared parameters from the first instance and the first element type of the category,
+        /// marking each pair as a type parameter or not.
         /// </summary>
         private IEnumerable<Tuple<Parameter, bool>> GetParmetersFromCategory(Document document, int category)
         {
@@ -82,8 +82,9 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Providers.ParameterProviders
                                                   .WhereElementIsNotElementType())
                                                   .FirstOrDefault();
 
-            // With no instance in the document the category adds nothing.
-            return GetSharedParametersFromElement(instanceElement).Select(par => new Tuple<Parameter, bool>(par, false));
+            // With neither an instance nor a type in the document the category adds nothing.
+            return GetSharedParametersFromElement(instanceElement).Select(par => new Tuple<Parameter, bool>(par, false))
+                .Concat(GetSharedParametersFromElement(typeElement).Select(par => new Tuple<Parameter, bool>(par, true)));
         }
 
         private IEnumerable<Parameter> GetSharedParametersFromElement(Element element)
