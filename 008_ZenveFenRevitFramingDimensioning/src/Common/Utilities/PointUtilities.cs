@@ -30,13 +30,23 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
             XYZ p2orig = points.Skip(1).First();
             XYZ p2Projected = plane1.Project(plane2.Project(p2orig));
 
+            if(comparer.Compare(p1Projected, p2Projected) == -1)
+            {
+                XYZ tOrig = p1orig;
+                XYZ tProjected = p1Projected;
+                p1orig = p2orig;
+                p1Projected = p2Projected;
+                p2orig = tOrig;
+                p2Projected = tProjected;
+            }
+
             foreach (var p in points.Skip(2))
             {
                 var c = plane1.Project(plane2.Project(p));
 
                 // A point becomes the new last only if it orders after the current one; otherwise
-                // it is tested as a new first. The first two points are never compared with each
-                // other, so their starting roles are taken as given.
+                // it is tested as a new first. The first two points were put in order before the
+                // loop, so their starting roles hold.
                 if(p1Projected == null || comparer.Compare(c, p1Projected) == 1)
                 {
                     p1orig = p;
@@ -56,8 +66,7 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
         }
 
         /// <summary>
-        /// Same selection without projection; with two points, second is returned as Item1 and
-        /// first as Item2 unchanged.
+        /// Same selection without projection: Item1 is the lowest-ordered point and Item2 the highest.
         /// </summary>
         public static Tuple<XYZ, XYZ> GetFarestPoints(IEnumerable<XYZ> points, XYZ orderDirection)
         {
@@ -65,6 +74,13 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
 
             XYZ first = points.First();
             XYZ second = points.Skip(1).First();
+
+            if(comparer.Compare(first, second) == -1)
+            {
+                XYZ t = first;
+                first = second;
+                second = t;
+            }
 
             foreach (var p in points.Skip(2))
             {
