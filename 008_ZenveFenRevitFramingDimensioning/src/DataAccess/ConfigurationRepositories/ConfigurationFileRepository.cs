@@ -52,9 +52,8 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositorie
         /// </summary>
         public Maybe<T> Get(string name)
         {
-            // Value is taken from the lookup result without checking it, so a missing file relies
-            // on Maybe.Value behaviour.
-            return Maybe<T>.Some(DeserializeConfiguration(name).Value);
+            // The lookup result is returned as is, so a missing file yields None.
+            return DeserializeConfiguration(name);
         }
 
         public void Delete(object name)
@@ -101,7 +100,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositorie
 
         private void SerializeConfiguration(T configuration)
         {
-            // Serialization or file errors are swallowed, so Save gives no sign of failure to
+            // Serialization or file errors are passed on, so Save reports failure to
             // callers.
             try
             {
@@ -110,7 +109,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositorie
             }
             catch
             {
-
+                throw;
             }
         }
 

@@ -61,8 +61,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     foreach (MeasureConfiguration rule in dlgLangDefaultConfigRepo.Get())
                     {
                         // Each seeded setup was already tidied by AfterDeserialize on the default
-                        // repository, so it is saved in its adjusted form.
-                        repo.Save(rule);
+                        // repository, so it is saved in its adjusted form. One that fails to save
+                        // is skipped, and the rest are still seeded.
+                        try { repo.Save(rule); } catch { }
                     }
                 }
                 catch { }
