@@ -39,8 +39,11 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.DecoratingRepositories
         public Maybe<TCast> Get(string id)
         {
             var item = _repository.Get(id);
-            // Reads Value without checking for None, and wraps the cast result as Some even when
-            // the item is missing.
+            // Returns None when the item is missing, otherwise wraps the cast result as Some.
+            if (!item.HasValue)
+            {
+                return Maybe<TCast>.None();
+            }
             return Maybe<TCast>.Some(_caster(item.Value));
         }
     }
