@@ -39,8 +39,9 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.DecoratingRepositories
         public Maybe<TCast> Get(string id)
         {
             var item = _repository.Get(id);
-            // Value is read without a HasValue check, so a missing id depends on what Maybe.Value
-            // does when empty.
+            // A missing id yields an empty result; Value is only read when HasValue is set.
+            if (!item.HasValue)
+                return Maybe<TCast>.None();
             return Maybe<TCast>.Some(_caster(item.Value));
         }
 
