@@ -22,7 +22,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         }
 
         /// <summary>
-        /// Keys are the ints 1 and 2, so a string id never matches and this always returns None.
+        /// Keys are the strings "1" and "2"; an id that matches neither returns None.
         /// </summary>
         public Maybe<IValueProvider<Element, int>> Get(string id)
         {
@@ -36,8 +36,8 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
             // Both entries are null, so Get(id) can return Some holding null.
             _valueProviders = new Dictionary<object, IValueProvider<Element, int>>
             {
-                {1, null},
-                {2, null}
+                {"1", null},
+                {"2", null}
             };
         }
     }
