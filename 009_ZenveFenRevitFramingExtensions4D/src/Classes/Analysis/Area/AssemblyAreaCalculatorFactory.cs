@@ -9,7 +9,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area
     {
         /// <summary>
         /// Shows a chooser of calculation types, remembers the choice as the new default and
-        /// returns a matching calculator, or null on failure.
+        /// returns a matching calculator, or null on failure. A cancelled chooser throws
+        /// OperationCanceledException, so the caller's job stops.
         /// </summary>
         public static IAssemblyAreaCalculator CreateWitUiPrompt(string title)
         {
@@ -27,7 +28,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area
 
                 var dialog = new SelectValueWithCombobox() { DataContext = model, Width = 300, Title = title };
                 dialog.LabelSelectValue.Text = Ac.Mui.Localization.GetString("globalCaptionSelectAreaCalculationMethod");
-                dialog.ShowDialog();
+                if (dialog.ShowDialog() != true)
+                {
+                    throw new OperationCanceledException();
+                }
 
                 //model.SelectedId stores value from selected item
                 FrameAreaCalculationType type;
@@ -39,7 +43,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Area
 
                 return Create(type);
             }
-            catch
+            catch (Exception e) when (!(e is OperationCanceledException))
             {
             }
             return null;
