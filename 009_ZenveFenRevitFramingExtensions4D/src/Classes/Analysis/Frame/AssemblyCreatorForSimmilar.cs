@@ -54,6 +54,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame
 
           List<FramingHost> allSameFrameHosts = frameHosts.Select(x => x.FrameHost).ToList();
           List<Element> newAssembliesToAdd = new List<Element>();
+          HashSet<ElementId> addedSimmilarIds = new HashSet<ElementId>();
 
           foreach (FramingHost host in hosts)
           {
@@ -62,8 +63,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame
               List<Element> simmilarHosts = FrameHostSameProfileFinder.GetSimmilarHosts(uiDoc, host, FrameHostComaringOptions.GetFindIdenticalOptions());
 
               // Leaves out hosts that are already picked. Hosts found similar to two picked walls
-              // are not deduplicated and may be added twice.
-              IEnumerable<HostObject> parents = simmilarHosts.Where(x => hosts.All(y => y.ParentHost.Id != x.Id)).Cast<HostObject>();
+              // are added only once.
+              IEnumerable<HostObject> parents = simmilarHosts.Where(x => hosts.All(y => y.ParentHost.Id != x.Id) && addedSimmilarIds.Add(x.Id)).Cast<HostObject>();
 
               List<FramingHost> simmilarFrameHosts = parents.Select(x => new FramingHost(x)).ToList();
 
