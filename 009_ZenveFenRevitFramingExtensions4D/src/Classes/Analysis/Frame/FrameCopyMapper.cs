@@ -149,7 +149,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame
 
                 foreach (LineBeamAndSegmentUID seg in frame.FindPropertiesOfType<LineBeamAndSegmentUID>())
                 {
-                    List<BeamAndStudInfo> nearestBeams = beamsAndStudInfo.FindAll(x => x.PersistedStudInfo != null && !string.IsNullOrWhiteSpace(x.PersistedStudInfo.StudUid) && x.PersistedStudInfo.StudUid == seg.SegmentBeamUID);
+                    List<BeamAndStudInfo> nearestBeams = beamsAndStudInfo.FindAll(x => x.PersistedStudInfo != null && !string.IsNullOrWhiteSpace(x.PersistedStudInfo.StudUid) && x.PersistedStudInfo.StudUid == seg.SegmentBeamUID && x.Beam.UniqueId != seg.SegmentBeamUID);
                     // If several copies carry the same old UID, the last match in the list wins.
                     foreach (BeamAndStudInfo beamFit in nearestBeams)
                     {
@@ -303,7 +303,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame
             // its own UniqueId and the new host UID, and the frame entry is updated to match.
             foreach (FramingBeam fb in frame.FindPropertiesOfType<FramingBeam>())
             {
-                List<BeamAndStudInfo> nearestBeams = beamsAndStudInfo.FindAll(x => x.PersistedStudInfo != null && !string.IsNullOrWhiteSpace(x.PersistedStudInfo.StudUid) && x.PersistedStudInfo.StudUid == fb.UID);
+                List<BeamAndStudInfo> nearestBeams = beamsAndStudInfo.FindAll(x => x.PersistedStudInfo != null && !string.IsNullOrWhiteSpace(x.PersistedStudInfo.StudUid) && x.PersistedStudInfo.StudUid == fb.UID && x.Beam.UniqueId != fb.UID);
                 foreach (BeamAndStudInfo beamFit in nearestBeams)
                 {
                     beamFit.PersistedStudInfo.StudUid = beamFit.Beam.UniqueId;
