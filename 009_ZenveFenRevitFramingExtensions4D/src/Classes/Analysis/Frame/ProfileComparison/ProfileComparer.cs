@@ -274,9 +274,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileCompa
                 if (join0.Count == join1.Count && join0.Count != 0)
                 {
                     IEnumerable<XYZ> tJoinPoints0 = join0.Select(x => x.GetTIntersectionPoint(host0.ProfilePlane.FrameHost, x._wall0, x._wall0.GetLocationCurveCurveAsCopy(), x._wall1.GetLocationCurveCurveAsCopy(), host0.ProfilePlane, 0));
-                    // host0's profile plane is passed for both hosts, which matches the document
-                    // passed on the line above.
-                    IEnumerable<XYZ> tJoinPoints1 = join1.Select(x => x.GetTIntersectionPoint(host1.ProfilePlane.FrameHost, x._wall0, x._wall0.GetLocationCurveCurveAsCopy(), x._wall1.GetLocationCurveCurveAsCopy(), host0.ProfilePlane, 0));
+                    // Each host's own profile plane is passed, so its points match its own
+                    // final transform.
+                    IEnumerable<XYZ> tJoinPoints1 = join1.Select(x => x.GetTIntersectionPoint(host1.ProfilePlane.FrameHost, x._wall0, x._wall0.GetLocationCurveCurveAsCopy(), x._wall1.GetLocationCurveCurveAsCopy(), host1.ProfilePlane, 0));
                     // Each T-join point of host0 needs some matching point in host1; the equal
                     // counts checked above keep this close to a one-to-one test.
                     bool isTJointsEqual = tJoinPoints0.All(tp0 =>
