@@ -149,11 +149,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Dynam
                     if (smartAssembliesThatAssembliesTypeWasChanged.Any())
                     {
                         SmartAssembliesAssemblyManager.SetUiAplication(new UIApplication(doc.Application));
+                        Tuple<AssemblyInstance, AssemblyInfo> current = null;
 
                         try
                         {
                             foreach (var ass in smartAssembliesThatAssembliesTypeWasChanged)
                             {
+                                current = ass;
                                 // The changed instance is added explicitly because its new type no
                                 // longer matches the stored assembly name, so the lookup would not
                                 // return it.
@@ -272,6 +274,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Dynam
                         }
                         catch (Exception)
                         {
+                            ALLOW_TO_EXECUTE = true;
+                            if (current != null)
+                            {
+                                PostFailure(current, doc);
+                            }
                         }
                     }
                 }
