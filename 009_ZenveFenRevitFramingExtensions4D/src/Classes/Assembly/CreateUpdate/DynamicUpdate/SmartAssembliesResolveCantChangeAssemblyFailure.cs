@@ -65,10 +65,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Dynam
                 if (msg.GetFailureDefinitionId() == SmartAssembliesResolveCantChangeAssemblyFailure.UpdaterCancelFailureId)
                 {
                     var res = failuresAccessor.CanRollBackPendingTransaction();
+                    failuresAccessor.DeleteWarning(msg);
                     // Clearing after rollback stops the failure from being reported again once the
                     // transaction is undone.
                     failuresAccessor.GetFailureHandlingOptions().SetClearAfterRollback(true);
-                    e.SetProcessingResult(FailureProcessingResult.ProceedWithCommit);
+                    e.SetProcessingResult(FailureProcessingResult.ProceedWithRollBack);
                     var failureHandlingOptions = failuresAccessor.GetFailureHandlingOptions();
                     failureHandlingOptions.SetClearAfterRollback(true);
                     failuresAccessor.SetFailureHandlingOptions(failureHandlingOptions);
