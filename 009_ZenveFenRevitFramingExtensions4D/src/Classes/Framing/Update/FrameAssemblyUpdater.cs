@@ -484,6 +484,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                    hostedByFrames = AssemblyMembersManager.GetAdditonalElementsForFrameAssembly(frameHostAndFrames, hostedByFrames,allBeams ,
                 false);
+            membersToDelete.RemoveAll(toRemove => hostedByFrames.Any(hosted => hosted.Id == toRemove.Id) && !toRemove.GetParameterValueAsBooleanNotNullableInstanceOrType(GLOBAL_PARAMETERS.EXCLUDE_FROM_ASSEMBLY_IF_PARAMETER_TRUE));
 
 
             // C# does not allow an out parameter to be used inside a lambda, so the member list is

@@ -178,6 +178,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts
             // Initial list is passed into the call and replaced by its result.
             List<Element> fittingPlatesHostedByFrameDecking = new List<Element>();
             fittingPlatesHostedByFrameDecking = AssemblyMembersManager.GetAdditonalElementsForFrameAssembly(frameHosts, fittingPlatesHostedByFrameDecking, assemblyShouldContainTTheseMembers,false);
+            membersToRemove.RemoveAll(toRemove => fittingPlatesHostedByFrameDecking.Any(plate => plate.Id == toRemove.Id) && !toRemove.GetParameterValueAsBooleanNotNullableInstanceOrType(GLOBAL_PARAMETERS.EXCLUDE_FROM_ASSEMBLY_IF_PARAMETER_TRUE));
 
             // An out parameter cannot be captured in a lambda, so it is copied to a local first.
             var assemblyMembersOutParameterInLambdaHack = assemblyMembers;
