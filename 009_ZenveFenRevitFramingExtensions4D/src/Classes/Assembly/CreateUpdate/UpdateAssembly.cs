@@ -1439,7 +1439,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
         /// <summary>
         /// Type is copied before scale and detail level, because changing type can reset viewport
-        /// parameters. The view is then nudged so the sheet picks up the changes.
+        /// parameters. The viewport is then nudged so the sheet picks up the changes.
         /// </summary>
         private static void ChangeViewPortTypeAndCopyViewPortParameters(Element newViewPort, Element viewPort, Element viewPortView)
         {
@@ -1449,7 +1449,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                 CopyViewScaleAndOtherParameters(newViewPort, viewPort);
 
-                TransformationUtils.MoveElementToRefresh(viewPortView);
+                TransformationUtils.MoveElementToRefresh(newViewPort);
             }
             catch
             {
@@ -1522,7 +1522,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                     // its size.
                     var currentViewPort = SheetViews.CreateViewInSheet(newSheet, neededViewOnSheet, new UV());
 
-                    TransformationUtils.MoveElementToRefresh(neededViewOnSheet);
+                    TransformationUtils.MoveElementToRefresh(currentViewPort);
 
                     ChangeViewPortTypeAndCopyViewPortParameters(currentViewPort, templateViewPort, neededViewOnSheet);
 

@@ -63,9 +63,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             {
                 CopyViewPortType(newViewPort, viewPort);
                 CopyViewScaleAndOtherParameters(newViewPort, viewPort);
-                // The view is nudged so the type and parameter changes appear; any failure in this
-                // group is swallowed.
-                TransformationUtils.MoveElementToRefresh(viewPortView);
+                // The viewport is nudged so the type and parameter changes appear; any failure in
+                // this group is swallowed.
+                TransformationUtils.MoveElementToRefresh(newViewPort);
             }
             catch { }
         }

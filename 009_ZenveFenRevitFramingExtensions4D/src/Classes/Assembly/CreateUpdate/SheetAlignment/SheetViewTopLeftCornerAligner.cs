@@ -41,8 +41,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             // The viewport is first placed at the origin; its final position is set after its size
             // is known.
             var newViewPort = SheetViews.CreateViewInSheet(_newSheet, neededViewOnSheet, UV.Zero);
-            // The view is refreshed so the new viewport's box is current before measuring.
-            TransformationUtils.MoveElementToRefresh(neededViewOnSheet);
+            // The new viewport is refreshed so its box is current before measuring.
+            TransformationUtils.MoveElementToRefresh(newViewPort);
             // Null when the template view has no viewport on the template sheet.
             viewportOnTemplateSheet = viewOnTemplateSheet.GetViewport(_templateSheet);
             SheetViewAlignmentUtils.ChangeViewPortTypeAndCopyViewPortParameters(newViewPort, viewportOnTemplateSheet, neededViewOnSheet);
