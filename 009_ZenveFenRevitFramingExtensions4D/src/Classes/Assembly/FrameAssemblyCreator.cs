@@ -108,6 +108,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
 
                 _assemblyConfigurationSystem = new FrameAssemblyConfigurationSystem(_doc);
                 DefaultWorkShopmanager conf = _assemblyConfigurationSystem.GetAssemblyConfigFramingTools(frameHosts);
+                DefaultWorkShopmanager defaultConf = conf;
                 if (conf != null)
                 {
                     AssemblyViewConfig assemblyConfig = conf.AssemblyViewsConfig;
@@ -119,14 +120,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                         Ac.ProgressBar.Progress.SetStatus(string.Format(FramingLocalizationUtils.GetString("messageCreatingMultipleAssembly"), ++i, frameHosts.Count));
                         if (IsValidForAssemblyCreation(frameHost))
                         {
-                            // Once a wall's type parameter supplies a configuration, conf keeps it
-                            // for later walls that do not define their own, while assemblyConfig
-                            // stays the one read from the first configuration.
+                            // Each wall uses the configuration from its type parameter when it
+                            // defines one, otherwise the configuration found for the selection,
+                            // and assemblyConfig follows the configuration in use.
                             var currentConf = _assemblyConfigurationSystem.GetPredefinedAssemblyConfigurationFromTypeParameter(frameHost.FrameHost.DirectFrameHost);
                             if (currentConf != null)
                             {
                                 conf = currentConf;
                             }
+                            else
+                            {
+                                conf = defaultConf;
+                            }
+                            assemblyConfig = conf.AssemblyViewsConfig;
                             List<Element> elements = GetMembersForCreateAssembly(frameHost);
 
                             string wallMark = ElementInfoUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
@@ -544,6 +550,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                                             }
                                             else
                                             {
+                                                if (instance != null)
+                                                {
+                                                    ids.Remove(instance.Id);
+                                                    instances.Remove(instance);
+                                                }
+                                                instance = null;
                                                 transactionGroup2.RollBack();
                                             }
                                         }
