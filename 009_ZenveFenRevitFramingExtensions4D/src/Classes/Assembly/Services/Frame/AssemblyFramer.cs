@@ -86,8 +86,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services.Frame
             }
             catch (Exception)
             {
+                return Result.Failed;
             }
-            // Any exception is swallowed and still reported as Succeeded.
+            // Reached only when every selected assembly was processed without an exception.
             return Result.Succeeded;
             
         }
