@@ -455,20 +455,18 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
         {
             if (partsInAssembly != null && partsInAssembly.Count > 0)
             {
+                var parametersFile = frameHost.Document.Application.SharedParametersFilename;
                 try
                 {
-                    var parametersFile = frameHost.Document.Application.SharedParametersFilename;
-
                     // Creating shared parameters switches the application's shared parameter file
-                    // to the bundled one. The saved path is restored afterwards, though only if no
-                    // exception occurred before that step.
+                    // to the bundled one. The saved path is restored afterwards, also when
+                    // creation throws.
                     SharedParametersUtilities.CreateSharedParameters(frameHost.Document, new List<Category>() { frameHost.Document.Settings.Categories[BuiltInCategory.OST_Parts] }, Path.Combine(ConfigAppDomain.GetComponentLibaryPathToMetricOrImperial(), "WallFrameSharedParameters.txt"), (BuiltInParameterGroup)(-5000103));
-
-                    frameHost.Document.Application.SharedParametersFilename = parametersFile;
                 }
                 catch
                 {
                 }
+                frameHost.Document.Application.SharedParametersFilename = parametersFile;
 
                 foreach (var p in partsInAssembly)
                 {

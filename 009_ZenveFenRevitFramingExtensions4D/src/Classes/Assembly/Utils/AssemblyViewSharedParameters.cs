@@ -40,14 +40,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
 				// The user's shared parameter file path is saved because creation points the
 				// application at this library file; it is put back afterwards.
 				string oldSharedPath = doc.Application.SharedParametersFilename;
-				SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, false);
-				// If creation throws, this line is skipped and the catch below swallows the error,
-				// leaving the application pointed at the library file.
-				doc.Application.SharedParametersFilename = oldSharedPath;
+				try
+				{
+					SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, false);
+				}
+				finally
+				{
+					// Restored even if creation throws, so the application is not left pointed at
+					// the library file.
+					doc.Application.SharedParametersFilename = oldSharedPath;
+				}
 			}
 			catch
 			{
-				// ignored
+				// passed on to the caller
+				throw;
 			}
 		}
 	}
