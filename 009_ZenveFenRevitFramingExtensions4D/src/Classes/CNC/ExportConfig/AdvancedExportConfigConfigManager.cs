@@ -199,7 +199,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                             }
 
                             _defaultConfigName = name;
-                            this.Reload(false);
+                            this.Reload();
                         }
                     }
                 }
@@ -239,7 +239,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                         configVM.ConfigurationName = name;
                         configVM.Persist("", this.PathToConfigs);
                         _defaultConfigName = name;
-                        this.Reload(false);
+                        this.Reload();
                     }
                 }
             }

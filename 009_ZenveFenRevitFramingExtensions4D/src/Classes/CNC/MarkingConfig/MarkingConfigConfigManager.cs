@@ -157,10 +157,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                                 configVm.IsPedefinedConfig = false;
                                 configVm.Persist(string.Empty, PathToConfigs);
                             }
-                            // The new name becomes the one Reload reselects; Reload(false) keeps
-                            // the form from rebinding while the list is replaced.
+                            // The new name becomes the one Reload reselects; Reload rebinds the
+                            // form to the reloaded object.
                             _defaultConfigName = newName;
-                            Reload(false);
+                            Reload();
                         }
                     }
                 }
@@ -213,7 +213,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                         config.ConfigurationName = newName;
                         config.Persist(string.Empty, this.PathToConfigs);
                         _defaultConfigName = newName;
-                        Reload(false);
+                        Reload();
                     }
                 }
             }
@@ -250,6 +250,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         private MarkingConfigVM GetSelectedConfigAndSetFilters()
         {
             var config = cbConfigs.SelectedItem as MarkingConfigVM;
+            if (config == null)
+            {
+                return null;
+            }
             if ((config?.FilteringVM) != null)
             {
                 //column 1
@@ -276,8 +280,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                 config.FilterDetailsRules.Filters[2] = PersitedFilterWithBooleanOperationManager<Element, Parameter>.Convert(config.FilteringDetailsVM.Filter3);
             }
 
-            // From here on config is dereferenced without a null check, so with nothing selected
-            // this method throws; callers rely on their own catch blocks.
+            // From here on config is dereferenced without a null check; with nothing selected
+            // this method has already returned null.
             config.FrameMarkingRules.FrameNamingRule = NamingRuleByParameter.FillNamingPartsFromSelectedVm(config?.FrameMarkingRules?.FrameNamingRuleVM, config.FrameMarkingRules.FrameNamingRule);
             config.FrameMarkingRules.MarkNamingRule = NamingRuleByParameter.FillNamingPartsFromSelectedVm(config?.FrameMarkingRules?.MarkNamingRuleVM, config.FrameMarkingRules.MarkNamingRule);
             config.FrameMarkingRules.ComponentNamingRule = NamingRuleByParameter.FillNamingPartsFromSelectedVm(config?.FrameMarkingRules?.ComponentNamingRuleVM, config.FrameMarkingRules.ComponentNamingRule);
@@ -300,8 +304,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 
 
         /// <summary>
-        /// refreshForm=false lets a save or rename replace the list without rebinding the form
-        /// twice; it is applied through _refresh, which SelectionChanged checks.
+        /// refreshForm=false replaces the list without rebinding the form; it is applied through
+        /// _refresh, which SelectionChanged checks.
         /// </summary>
         public void Reload(bool refreshForm = true)
         {
