@@ -92,7 +92,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 
             }
 
-            return _configurations.FirstOrDefault(x => x.Item.ConfigurationName != "-1");
+            return _configurations.FirstOrDefault(x => x.Item != null && x.Item.ConfigurationName != "-1");
         }
 
 
