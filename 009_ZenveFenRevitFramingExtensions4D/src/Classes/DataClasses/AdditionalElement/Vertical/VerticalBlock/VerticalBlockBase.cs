@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 			beam.SetCenterAndOtherCommonParameters(_frameManager.Frame.GetCreateBeamData());
 			var rotated = BeamRotator.RotateStud(_frameManager, beam, fb, item?.Item?.JoinItemDefinition);
 			var useEnzap = !GLOBAL_STATE.IsWoodTool() || _frameManager.Frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements;
-			beam.SetRoofSlope(segment, _frameManager.Frame, item.Item?.JoinItemDefinition?.ExtendEnds, true, true, null, null, rotated, false, useEnzap);
+			beam.SetRoofSlope(segment, _frameManager.Frame, item?.Item?.JoinItemDefinition?.ExtendEnds, true, true, null, null, rotated, false, useEnzap);
 			if (item != null)
 			{
 				FrameEndsUpdater.SetInsertLeftRight(beam, item.Item);
@@ -41,7 +41,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 			}
 			// fix old studs unexpected selection top or bottom faces as side - exactly as 145 family reads it:
 			AdditionalVerticalSupportStudGroupUpdater.FixOldAdditionalStudFamilyStartEndAngleSituation(_frameManager?.Frame, beam);
-			beam.SetExtendedEnds(item.Item.JoinItemDefinition.ExtendEnds);
+			if (item?.Item?.JoinItemDefinition != null)
+				beam.SetExtendedEnds(item.Item.JoinItemDefinition.ExtendEnds);
 		}
 
 		protected Line GetInsertLine(XYZ point, out VerticalFrameSegment verticalSegment, FamilySymbol symbol)
