@@ -190,7 +190,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 			{
 				additionalBeam.SetStartData(currentSupportStud.StartSegment.SegmentBeam, setAngles: true, setSlope: false, setVertical: false, setCut: false, setOffset: false);
 				additionalBeam.CopyParameters(currentSupportStud.StartSegment.SegmentBeam, start: true);
-				additionalBeam.SetBottomSlopeFromElementOnBottom(currentSupportStud.EndSegment?.SegmentBeam, _frameManager.Frame, _frameManager.Frame.CommonWallFrameInfo.FrameV);
+				additionalBeam.SetBottomSlopeFromElementOnBottom(currentSupportStud.StartSegment.SegmentBeam, _frameManager.Frame, _frameManager.Frame.CommonWallFrameInfo.FrameV);
 			}
 
 			if (currentSupportStud.EndSegment?.SegmentBeam != null)
