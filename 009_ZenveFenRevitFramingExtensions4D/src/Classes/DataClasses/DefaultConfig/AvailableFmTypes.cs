@@ -6,18 +6,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
     public class AvailableFmTypes
     {
         /// <summary>
-        /// Two default entries; XML deserialization of a list may add loaded items to these rather
-        /// than replace them.
+        /// Two default entries; XML deserialization replaces them through the array property
+        /// AvailableTypesXml.
         /// </summary>
         private List<AvailableFmType> availableTypes = new List<AvailableFmType>()
         {
             new AvailableFmType(33,30),
             new AvailableFmType(44,40)
         };
+        [XmlIgnore]
         public List<AvailableFmType> AvailableTypes
         {
             get { return availableTypes; }
             set { availableTypes = value; }
+        }
+
+        [XmlArray("AvailableTypes")]
+        [XmlArrayItem("AvailableFmType")]
+        public AvailableFmType[] AvailableTypesXml
+        {
+            get { return availableTypes == null ? null : availableTypes.ToArray(); }
+            set { availableTypes = value == null ? null : new List<AvailableFmType>(value); }
         }
     }
     
