@@ -55,9 +55,11 @@ public class DefaultConfigurationName
       //////set the new config path 
 
       {
-        // The file is written only when configurationName is blank; any non-blank argument makes
-        // this call do nothing.
-        if (string.IsNullOrWhiteSpace(configurationName))
+        // A non-blank configurationName becomes the stored default before the file is written.
+        if (!string.IsNullOrWhiteSpace(configurationName))
+        {
+          ConfigurationName = configurationName;
+        }
         {
           var path = AppDomainUtils.ApplicationData.GetFolderNameInFolder("configs",
             AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder());
