@@ -128,10 +128,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
                         }
                         catch
                         {
-                            // First throws when no entry matches, so the null check below never
-                            // sees null; an exception here is caught by the outer handler and the
-                            // later steps are skipped.
-                            var firstIfNoDefCfg = Configs.First(x=> x.ConfigurationName != Localization.GetString("globalCaptionPleaseSelectConfiguration"));
+                            var firstIfNoDefCfg = Configs.FirstOrDefault(x=> x.ConfigurationName != Localization.GetString("globalCaptionPleaseSelectConfiguration"));
                             if (firstIfNoDefCfg != null)
                             {
                                 comboBox.SelectedItem = firstIfNoDefCfg;
@@ -141,7 +138,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.C
                     }
                     else
                     {
-                        var firstIfNoDefCfg = Configs.First(x => x.ConfigurationName != Localization.GetString("globalCaptionPleaseSelectConfiguration"));
+                        var firstIfNoDefCfg = Configs.FirstOrDefault(x => x.ConfigurationName != Localization.GetString("globalCaptionPleaseSelectConfiguration"));
                         if (firstIfNoDefCfg != null)
                         {
                             comboBox.SelectedItem = firstIfNoDefCfg;
