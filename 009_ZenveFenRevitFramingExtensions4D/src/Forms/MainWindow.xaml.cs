@@ -2646,8 +2646,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         }
 
         /// <summary>
-        /// Renames the folder, removes the old repository entry and saves under the new name,
-        /// keeping the predefined flag. An invalid or unchanged name does nothing.
+        /// Renames the folder and saves under the new name, keeping the predefined flag; only when
+        /// the new file can be read back is the old repository entry removed, else the folder and
+        /// the configuration get their old name back. An invalid or unchanged name does nothing.
         /// </summary>
         private void btRename_Click(object sender, RoutedEventArgs e)
         {
@@ -2665,10 +2666,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                     if (FileNameUtils.IsFileNameValid(result) && cb.ConfigurationName != result)
                     {
                         var configFolder = WallPlusConfigRepository.GetConfigurationsRepositoryPath(true);
-                        InputOutputUtilities.RenameDirectory(Path.Combine(configFolder, cb.ConfigurationName), Path.Combine(configFolder, result));
-
-                        WallPlusConfigRepository.GetConfigurationsRepository().Delete(cb);
+                        var old = new FrameConfigurationInfo(cb.ConfigurationName) { ConfigurationFileName = cb.ConfigurationFileName };
+                        InputOutputUtilities.RenameDirectory(Path.Combine(configFolder, old.ConfigurationName), Path.Combine(configFolder, result));
                         WPF.PersistConfig(_doc, result, cb.IsPedefinedConfig, "X");
+                        if (WallPlusConfigRepository.GetConfigurationByName(result) == null)
+                        {
+                            InputOutputUtilities.RenameDirectory(Path.Combine(configFolder, result), Path.Combine(configFolder, old.ConfigurationName));
+                            cb.ConfigurationName = old.ConfigurationName;
+                            cb.ConfigurationFileName = old.ConfigurationFileName;
+                            return;
+                        }
+
+                        if (!string.Equals(old.ConfigurationName, result, StringComparison.OrdinalIgnoreCase))
+                        {
+                            WallPlusConfigRepository.GetConfigurationsRepository().Delete(old);
+                        }
                         _ConfigController.DefaultConfig = result;
                         _ConfigController.RefreshControls(cb.DefaultCommonFramingSettings.ConfigType, GLOBAL_STATE.GetCurrentStructuralMaterialType());
 

@@ -232,12 +232,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 
                     if (FileNameUtils.IsFileNameValid(name, true))
                     {
-                        // The file under the old name is deleted before the new one is written. If
-                        // Persist then throws, nothing here catches it, since this handler has no
-                        // try block, and the configuration is left with no file at all.
-                        this.DeleteFile(configVM.ConfigurationName);
+                        // The new file is written before the old one is deleted. Persist swallows
+                        // its errors, so when the new file cannot be read back the configuration
+                        // keeps its old name and file.
+                        var oldName = configVM.ConfigurationName;
                         configVM.ConfigurationName = name;
                         configVM.Persist("", this.PathToConfigs);
+                        if (AdvancedConfigVM.Get(name, this.PathToConfigs) == null)
+                        {
+                            configVM.ConfigurationName = oldName;
+                            return;
+                        }
+                        if (!string.Equals(oldName, name, StringComparison.OrdinalIgnoreCase))
+                            this.DeleteFile(oldName);
                         _defaultConfigName = name;
                         this.Reload();
                     }

@@ -206,12 +206,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                     newName = uiGetValue.tbValue.Text;
                     if (FileNameUtils.IsFileNameValid(newName, true))
                     {
-                        // The old file goes away before the new one is written; if Persist then
-                        // throws, nothing catches it here and the renamed configuration is not
-                        // written.
-                        DeleteFile(config.ConfigurationName);
+                        // The new file is written before the old one is deleted. Persist swallows
+                        // its errors, so when the new file cannot be read back the configuration
+                        // keeps its old name and file.
+                        var oldName = config.ConfigurationName;
                         config.ConfigurationName = newName;
                         config.Persist(string.Empty, this.PathToConfigs);
+                        if (MarkingConfigVM.Get(newName, PathToConfigs) == null)
+                        {
+                            config.ConfigurationName = oldName;
+                            return;
+                        }
+                        if (!string.Equals(oldName, newName, StringComparison.OrdinalIgnoreCase))
+                        {
+                            DeleteFile(oldName);
+                        }
                         _defaultConfigName = newName;
                         Reload();
                     }

@@ -352,12 +352,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs
                newConfName = getValue.tbValue.Text;
                if (!FileNameUtils.IsFileNameValid(newConfName, true)) return;
 
-               // The old file is deleted before the renamed set is written; if that write fails,
-               // the set exists only in memory.
-               DeleteFile(item.ConfigurationName);
-
+               // The renamed set is written before the old file is deleted. Persist returns null
+               // when the write fails; the set then keeps its old name and file.
+               var oldName = item.ConfigurationName;
                item.ConfigurationName = newConfName; // ustawia nazwe do konfiguracji a nie wzortca
-               item.Persist(confData, "", false);
+               if (item.Persist(confData, "", true) == null)
+               {
+                  item.ConfigurationName = oldName;
+                  return;
+               }
+
+               if (!string.Equals(oldName, newConfName, StringComparison.OrdinalIgnoreCase))
+               {
+                  DeleteFile(oldName);
+               }
+
                this._defaultConfigName = newConfName;
                Reload();
             }

@@ -144,9 +144,21 @@ public class ConfigManagerCncNailingSettings : ConfigManagerBase, IConfigManager
       var newName = AskName(_form.btRenameA, config.ConfigurationName);
       if (newName != null)
       {
-        DeleteFile(config.ConfigurationName);
+        var oldName = config.ConfigurationName;
         config.ConfigurationName = newName;
-        config.Persist();
+        try
+        {
+          config.Persist();
+        }
+        catch
+        {
+          config.ConfigurationName = oldName;
+          return;
+        }
+        if (!string.Equals(oldName, newName, StringComparison.OrdinalIgnoreCase))
+        {
+          DeleteFile(oldName);
+        }
         _defaultConfigName = newName;
         Reload();
       }

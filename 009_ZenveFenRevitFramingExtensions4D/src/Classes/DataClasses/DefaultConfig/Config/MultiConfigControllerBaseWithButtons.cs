@@ -304,11 +304,25 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
 
         if (name.IsFileNameValid())
         {
-          // The old file is deleted before the new one is written. If Persist then fails, the
-          // configuration exists under neither name.
-          DeleteFile(x1.ConfigurationName); //rename
+          // The new file is written before the old one is deleted. If Persist fails, the
+          // configuration keeps its old name and file.
+          var oldName = x1.ConfigurationName;
           x1.ConfigurationName = name;
-          x1.Persist();
+          try
+          {
+            x1.Persist();
+          }
+          catch (System.Exception ex)
+          {
+            x1.ConfigurationName = oldName;
+            System.Windows.MessageBox.Show(ex.Message);
+            return;
+          }
+
+          if (!string.Equals(oldName, name, System.StringComparison.OrdinalIgnoreCase))
+          {
+            DeleteFile(oldName); //rename
+          }
 
           DefaultConfig = name;
           Reload();
@@ -335,8 +349,9 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
         x.Persist();
       }
     }
-    catch
+    catch (System.Exception ex)
     {
+      System.Windows.MessageBox.Show(ex.Message);
     }
   }
 

@@ -267,11 +267,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
                     if (nConfigName.IsFileNameValid(true))
                     {
                         this.IsAnySavedChangesInSession = true;
-                        // The old file is removed first; Persist then writes under the changed
-                        // name.
-                        DeleteFile(configuration.ConfigurationName);
+                        // Persist writes under the changed name and swallows its errors; the old
+                        // file is removed only when the new one can be read back, else the
+                        // configuration keeps its old name and file.
+                        var oldName = configuration.ConfigurationName;
                         configuration.ConfigurationName = nConfigName;
                         configuration.Persist();
+                        if (WorkShopmanagerBase.Get(nConfigName) == null)
+                        {
+                            configuration.ConfigurationName = oldName;
+                            return;
+                        }
+                        if (!string.Equals(oldName, nConfigName, StringComparison.OrdinalIgnoreCase))
+                        {
+                            DeleteFile(oldName);
+                        }
                         _defaultConfigName = nConfigName;
                         this.Reload();
                     }

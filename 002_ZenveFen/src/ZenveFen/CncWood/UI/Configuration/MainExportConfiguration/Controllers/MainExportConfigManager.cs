@@ -273,10 +273,10 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     }
 
 
-                    // The old file is removed first, then the same object is persisted under its
-                    // new name. Its GUID does not change.
-                    DeleteFile(selectedItem.ConfigurationName);
-
+                    // The same object is persisted under its new name first; only then is the old
+                    // file removed, so a failed write keeps the set under its old name. Its GUID
+                    // does not change.
+                    var oldName = selectedItem.ConfigurationName;
                     selectedItem.ConfigurationName = newName;
                     try
                     {
@@ -284,8 +284,13 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     }
                     catch (Exception ex)
                     {
+                        selectedItem.ConfigurationName = oldName;
                         MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
+                    }
+                    if (!string.Equals(oldName, newName, StringComparison.OrdinalIgnoreCase))
+                    {
+                        DeleteFile(oldName);
                     }
 
                     _defaultConfigName = newName;
