@@ -928,9 +928,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             //window
             if (openingCategoryId == -2000014)
             {
-                // For a window in a non-bearing wall, OpeningType is not set here, so confData
-                // keeps whatever value it had before; only the bearing branch assigns Window.
+                // Window is assigned for bearing and non-bearing walls alike.
                 temp = WindowOpeningsRanges.NonBearingWalls.Ranges;
+                confData.OpeningType = WallOpeningType.Window;
 
                 if (confData.BearingTypeOf == WallBearingType.IsBearing)
                 {
@@ -1004,11 +1004,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 if (conf == null)
                 {
                     // Fallback when no interval holds the width, for instance when it is at or
-                    // above every To. This takes the first range in list order whose From is below
-                    // the width, not the nearest one.
-                    conf = ranges.FirstOrDefault(x => width >  x.From
+                    // above every To. This takes the range with the greatest From below the
+                    // width, the nearest lower one.
+                    conf = ranges.Where(x => width >  x.From
                                                       && x.ConfigurationGUID != null
-                                                      && x.ConfigurationGUID.GUID != "-1");
+                                                      && x.ConfigurationGUID.GUID != "-1")
+                                 .OrderByDescending(x => x.From)
+                                 .FirstOrDefault();
                 }
 
                 //trying to get any element which has configuratioon set
