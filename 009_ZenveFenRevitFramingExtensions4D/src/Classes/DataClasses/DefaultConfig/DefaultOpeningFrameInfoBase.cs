@@ -1228,7 +1228,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 _ruleParametersEX.Add(tmpPRP_xxx);
                 
                 // Top and bottom trimmer counts are shown as integers. The update method keeps the
-                // old bottom count when the value cannot be read as an integer.
+                // old count when the value cannot be read as an integer.
                 RuleParameterExtended tmpPRP8 = new RuleParameterExtended();
                 tmpPRP8.Name = "TopTrimmerStudCount";
                 tmpPRP8.Caption = groupIdent + Localization.GetString("globalCaptionTopTrimmerStudCount");
@@ -1652,6 +1652,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             this.TopSupportHeaderType = (OpeningHeaderType)Enum.Parse(typeof(OpeningHeaderType), ruleParametersEX.ToList().Find(x => x.Name == "openingTopSupportHeaderType").GetValueString());
 
             // The current count is passed in alongside the lookup.
+            this.TopTrimmerStudCount = ruleParametersEX.ToList().Find(x => x.Name == "TopTrimmerStudCount").GetValueInteger(this.TopTrimmerStudCount);
             this.BottomTrimmerStudCount = ruleParametersEX.ToList().Find(x => x.Name == "BottomTrimmerStudCount").GetValueInteger(this.BottomTrimmerStudCount);
             
             // The current offset is passed with each lookup. The parsed value goes through the
