@@ -555,14 +555,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
             if (DefaultVerticalStudsInfo.Block != null)
                 typesFs.Add(DefaultVerticalStudsInfo.Block);
-            // If a nogging configuration or its list is null, AddRange receives null and throws.
-            // That exception leaves this method before the return value is decided.
+            // If a nogging configuration or its list is null, nothing is added for it.
             typesFs.AddRange(NoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null)
-                .Select(x => x.Block.Block));
+                .Select(x => x.Block.Block) ?? Enumerable.Empty<CustomConnectionBase>());
             typesFs.AddRange(VerticalNoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null)
-                .Select(x => x.Block.Block));
+                .Select(x => x.Block.Block) ?? Enumerable.Empty<CustomConnectionBase>());
             typesFs.AddRange(VerticalFreeNoggingsConfiguration?.Noggings?.Where(x => x.Block?.Block != null)
-                .Select(x => x.Block.Block));
+                .Select(x => x.Block.Block) ?? Enumerable.Empty<CustomConnectionBase>());
 
             // Plate, pad and cover blocks are added even when null. The checks below skip null
             // entries through the null-conditional access.
