@@ -207,7 +207,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 ruleParametersEX.Add(ruleBeamType);
 
                 //Beam width (stud)
-                var beam = CollectorUtils.GetElement(doc, TypeUID) as FamilySymbol;
+                var beam = CollectorUtils.GetElement(doc, ruleBeamType.ValueString) as FamilySymbol;
                 // With no stored type and zero width and depth, this is a fresh setting. The first
                 // listed type then supplies the starting B and H.
                 if (string.IsNullOrWhiteSpace(TypeUID) && Width == 0 && Depth == 0)
