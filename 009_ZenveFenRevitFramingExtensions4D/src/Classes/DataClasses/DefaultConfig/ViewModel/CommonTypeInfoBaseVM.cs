@@ -169,7 +169,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 var ruleBeamDepth = new RuleParameterExtended(doc, groupName + "ruleDepth", Ac.Mui.Localization.GetString("ruleDepth"), hunit,
                     this._base.Depth, lengthFormat, true, group: _base.GroupName);
-                ruleBeamDepth.ReadOnly = true;
+                ruleBeamDepth.ReadOnly = this._base.UseCoreData || GLOBAL_SETTINGS.DEPTH_OF_BEAM_IS_ALWAYS_READONLY;
                 ruleParametersEX.Add(ruleBeamDepth);
                 // Depth accepts only positive values whenever it becomes editable.
                 ruleBeamDepth.ValidationCallback = Validator.ValidateDoubleValuePossitive;
