@@ -71,10 +71,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
 
 
-            // Find returns null when no available filter has the saved guid, leaving CurrentFilter
-            // null rather than the empty filter.
+            // When no available filter has the saved guid, the current fallback filter is kept.
             demoModel.CurrentFilter = demoModel.AvailableFilters
-                .Find(x => x.Guid == filter.FilterByGuid);
+                .Find(x => x.Guid == filter.FilterByGuid) ?? demoModel.CurrentFilter;
 
             demoModel.CurrentCriteria = demoModel.AvailableCriterias
                 .Find(x => x.Guid == filter.FilterCriteriaGuid);
