@@ -140,8 +140,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     var fto = rp.ValueObject as FilterTypesViewModel;
                     if (fto != null)
                     {
-                        _typesFilter.Filters[i].FilterCriteriaGuid = fto.CurrentCriteria.Guid;
-                        _typesFilter.Filters[i].FilterByGuid = fto.CurrentFilter.Guid;
+                        if (fto.CurrentCriteria != null)
+                            _typesFilter.Filters[i].FilterCriteriaGuid = fto.CurrentCriteria.Guid;
+                        if (fto.CurrentFilter != null)
+                            _typesFilter.Filters[i].FilterByGuid = fto.CurrentFilter.Guid;
                         var stringValue = fto.CurrentSearchTerm;
                         try
                         {
