@@ -581,7 +581,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                         }
                     }
 
-                    if (rp.Name == "ruleArrayInRows1")
+                    if (rp.Name == "ruleArrayInRows1" || rp.Name == "ruleRotate90")
                     {
                         var number = RuleParameters.FindParameter("numberRule");
                         if (number != null)
