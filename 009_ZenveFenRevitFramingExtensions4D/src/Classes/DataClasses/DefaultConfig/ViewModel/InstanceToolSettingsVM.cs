@@ -548,6 +548,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 zJustificationRule.SetDataType(typeof(string));
                 zJustificationRule.ValueString = Enum.GetName(typeof(BeamZJustification), _base.ZJustification);
+                _allParameters.Add(zJustificationRule);
                 zjstfclMain.Add(zJustificationRule);
 
 
