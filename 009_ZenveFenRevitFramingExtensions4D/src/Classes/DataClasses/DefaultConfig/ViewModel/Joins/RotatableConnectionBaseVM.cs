@@ -946,7 +946,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     {
                         if (rp.GetValueBoolean())
                         {
-                            var b = RuleParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace");
+                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace");
                             // The value is written only when it is currently true. This avoids an
                             // extra change notification, which would call back into this handler
                             // for the other parameter.
@@ -958,7 +958,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     {
                         if (rp.GetValueBoolean())
                         {
-                            var b = RuleParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall");
+                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall");
                             if (b.GetValueBoolean()) b.ValueString = false.ToString();
                         }
                     }
@@ -1194,7 +1194,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 foreach (var cjitwt in _connectionConfig.CustomConnection.Definition.Items)
                 {
                     cjitwt.TypeDefinition.UpdateTypeInfo(_doc, false);
-                    cjitwt.TypeDefinition.IsDepthDefinedByExternalSources = cjitwt.JoinItemDefinition.DepthByLayer;
+                    if (cjitwt.JoinItemDefinition != null)
+                        cjitwt.TypeDefinition.IsDepthDefinedByExternalSources = cjitwt.JoinItemDefinition.DepthByLayer;
                     if (cjitwt.JoinItemDefinition?.TypeDefinition != null)
                     {
                         cjitwt.JoinItemDefinition.TypeDefinition.UpdateTypeInfo(_doc, false);
