@@ -644,12 +644,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 _base.Array2.CutType = _base.CutType;
             } catch { }
 
-            // When the cut-ends value does not parse, it falls back to the main cut type rather
-            // than keeping its old value.
+            // When the cut-ends row exists but its value does not parse, it falls back to the main
+            // cut type rather than keeping its old value.
             try {
                 _base.CutEndsType = (BridgingCutType)Enum.Parse(typeof(BridgingCutType), _ruleParameters.GetValueStringForParameter("ruleArrayCutEndsType"));
             } catch {
-                _base.CutEndsType = _base.CutType;
+                if (_ruleParameters.FindParameter("ruleArrayCutEndsType") != null) {
+                    _base.CutEndsType = _base.CutType;
+                }
             }
 
             try {
