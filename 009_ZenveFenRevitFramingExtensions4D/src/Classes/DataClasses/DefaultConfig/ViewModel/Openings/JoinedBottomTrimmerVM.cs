@@ -174,8 +174,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                // The side indexes 1 and 2 must match the left and right sides in
-                // CreateRuleParameters. Each try block swallows its own failure, so a missing
+                // The side start indexes must match the running index used for the left and right
+                // sides in CreateRuleParameters. Each try block swallows its own failure, so a missing
                 // parameter skips only that step and the later settings are still saved.
                 if (joinedOpeningConfig.BottomTrimmer.LeftLayeredTypes != null)
                 {
@@ -186,7 +186,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 if (joinedOpeningConfig.BottomTrimmer.RightLayeredTypes != null)
                 {
                     joinedOpeningConfig.BottomTrimmer.RightLayeredTypes.UpdateFromRuleParameters(
-                        _allParameters, GroupName, czz, 2);
+                        _allParameters, GroupName, czz,
+                        (joinedOpeningConfig.BottomTrimmer.LeftLayeredTypes?.Types.Count ?? 0) + 1);
                 }
             }
             catch { }

@@ -221,10 +221,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                     if (!UseCutsomJoinTrimmers)
                     {
-                        joinedOpeningConfig.Trimmer.Left.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, 1);
-                        joinedOpeningConfig.Trimmer.Center.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, 2);
-                        joinedOpeningConfig.Trimmer.Right.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, 3);
-                        joinedOpeningConfig.Trimmer.CenterRotated.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, 4);
+                        // The start indexes follow the running index used in CreateRuleParameters.
+                        int ind = 1;
+                        joinedOpeningConfig.Trimmer.Left.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, ind);
+                        ind += joinedOpeningConfig.Trimmer.Left.Types.Count;
+                        joinedOpeningConfig.Trimmer.Center.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, ind);
+                        ind += joinedOpeningConfig.Trimmer.Center.Types.Count;
+                        joinedOpeningConfig.Trimmer.Right.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, ind);
+                        ind += joinedOpeningConfig.Trimmer.Right.Types.Count;
+                        joinedOpeningConfig.Trimmer.CenterRotated.UpdateFromRuleParameters(_ruleParameters, GroupName, _doc, ind);
 
                         // These are built only after the four blocks above are updated, so they
                         // see the edited values. Only the rotated center passes true.
