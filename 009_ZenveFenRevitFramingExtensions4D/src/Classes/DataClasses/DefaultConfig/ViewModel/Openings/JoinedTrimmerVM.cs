@@ -98,6 +98,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 if (_mainTrimmerType == null)
                 {
                     _mainTrimmerType = new SerizlizedMainTrimmerType();
+                    joinedOpeningConfig.Trimmer.MainTrimmerType = _mainTrimmerType;
                 }
                 var rp = RuleParameterExtended.CreateBooleanParameter("rpCopyThisTypeToAllTrimmers", ComponentWithTypeVM.GroupIdent + Localization.GetString(globalConstants.globalCaptionUseForAllTrimmers), _mainTrimmerType.CopyThisTypeToAllTrimmers, true);
                 RuleParameters.Add(rp);
