@@ -313,11 +313,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
             try
             {
-                // The fallback passes the negated stored value, so an unreadable entry flips the
-                // sign of OffsetSecond.
                 _additionalOffset.OffsetSecond = _frameEndOffsetParameters.First(x =>
                     x.Name == GroupName+"rpFrameHostEndOffsetSecond").GetValueDoubleFromDoubleOfFractional(
-                    this._doc, UnitType.UT_Length, -_additionalOffset.OffsetSecond);
+                    this._doc, UnitType.UT_Length, _additionalOffset.OffsetSecond);
             }
             catch { }
             

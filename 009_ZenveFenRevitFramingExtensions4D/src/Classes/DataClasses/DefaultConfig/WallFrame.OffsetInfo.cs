@@ -174,15 +174,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
 
         /// <summary>
         /// Lengths are looked up by Name, so the order they were added in does not matter. A
-        /// missing length parameter throws out of this method. Each lookup passes the current
-        /// offset as its last argument.
+        /// missing length parameter throws out of this method. Each lookup passes the offset as
+        /// shown (negated where it is shown negated) as its last argument.
         /// </summary>
         public virtual void UpdateFromRuleParameters(Document doc) {
-            Offsets.LeftOffset = -_ruleParametersB.ToList().Find(x => x.Name == "LeftOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.LeftOffset);
-            Offsets.RightOffset = -_ruleParametersB.ToList().Find(x => x.Name == "RightOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.RightOffset);
+            Offsets.LeftOffset = -_ruleParametersB.ToList().Find(x => x.Name == "LeftOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, -Offsets.LeftOffset);
+            Offsets.RightOffset = -_ruleParametersB.ToList().Find(x => x.Name == "RightOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, -Offsets.RightOffset);
             Offsets.BottomOffset = _ruleParametersB.ToList().Find(x => x.Name == "BottomOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.BottomOffset);
-            Offsets.TopOffset = -_ruleParametersB.ToList().Find(x => x.Name == "TopOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.TopOffset);
-            Offsets.TopSlopedOffset = -_ruleParametersB.ToList().Find(x => x.Name == "TopSlopedOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.TopSlopedOffset);
+            Offsets.TopOffset = -_ruleParametersB.ToList().Find(x => x.Name == "TopOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, -Offsets.TopOffset);
+            Offsets.TopSlopedOffset = -_ruleParametersB.ToList().Find(x => x.Name == "TopSlopedOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, -Offsets.TopSlopedOffset);
             Offsets.BottomSlopedOffset = _ruleParametersB.ToList().Find(x => x.Name == "BottomSlopedOffset").GetValueDoubleFromDoubleOfFractional(doc, UnitType.UT_Length, Offsets.BottomSlopedOffset);
             // Runs after all lengths are written. If one flag is missing or unreadable, that flag
             // and the ones after it keep their old values.
