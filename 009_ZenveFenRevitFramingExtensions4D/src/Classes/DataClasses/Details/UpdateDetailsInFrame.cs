@@ -81,9 +81,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Details
                     Progress.Hide(true);
                 }
             }
-            // Reached only when an exception was swallowed above, so any error is reported as
-            // cancellation.
-            return Autodesk.Revit.UI.Result.Cancelled;
+            // Reached only when an exception was caught above, so any error is reported as
+            // failure.
+            return Autodesk.Revit.UI.Result.Failed;
         }
     }
 }
