@@ -88,9 +88,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                                     try
                                     {
                                         currentOpening.OpeningSettings.HeaderType = opening.OpeningHeader.HeaderType;
-                                        currentOpening.OpeningSettings.TopSupportHeaderType = opening.TopSupportHeader.HeaderType;
                                         currentOpening.OpeningSettings.HeaderIsSkylightLike = opening.OpeningHeader.IsSkylightLike;
                                         currentOpening.OpeningSettings.HeaderRotateBySlope = opening.OpeningHeader.RotateBySlope;
+                                        currentOpening.OpeningSettings.TopSupportHeaderType = opening.TopSupportHeader.HeaderType;
                                     }
                                     catch 
                                     {}
@@ -107,6 +107,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             }
             catch 
             {
+                res = Result.Failed;
             }
             finally
             {
