@@ -297,6 +297,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             catch
             {
 
+                return Result.Failed;
             }
             return Result.Succeeded;
         }

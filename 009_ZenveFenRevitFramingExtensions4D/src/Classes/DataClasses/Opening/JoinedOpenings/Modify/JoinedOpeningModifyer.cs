@@ -156,8 +156,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
 
         /// <summary>
         /// The frame is persisted before the updater is initialised from it and again after the
-        /// opening update. A cancelled update skips the second persist, and a swallowed exception
-        /// returns Succeeded.
+        /// opening update. A cancelled update skips the second persist, and an exception returns
+        /// Failed.
         /// </summary>
         public static Result UpdateSingleOpening(FrameOpening fOpening, TotalFrame frame, Classes.Framing.FramingServices.FramingHost frameHost, FramingUpdater framingUpdater, bool startProgress = true)
         {
@@ -197,6 +197,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
 
             }
             catch { ;
+                return Result.Failed;
             }
             return Result.Succeeded;
         }
