@@ -141,6 +141,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                 }
                 catch
                 {
+                    throw;
                 }
 
                 // The document is regenerated before and after the formula calculation. The
@@ -185,7 +186,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             }
             catch
             {
-                
+                result = Result.Failed;
             }
             
             
