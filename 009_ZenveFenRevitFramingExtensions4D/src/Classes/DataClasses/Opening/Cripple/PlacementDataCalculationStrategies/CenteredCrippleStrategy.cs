@@ -73,7 +73,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple
 
             // Snaps a ratio within tolerance of a whole number to that number, so 2.9999999 and
             // 3.0000001 both become 3.
-            bool isRemainderZero = DoubleUtilities.IsZero(remainder);
+            bool isRemainderZero = DoubleUtilities.IsZero(remainder) || DoubleUtilities.IsZero(1 - remainder);
 
             int neededCount;
 
