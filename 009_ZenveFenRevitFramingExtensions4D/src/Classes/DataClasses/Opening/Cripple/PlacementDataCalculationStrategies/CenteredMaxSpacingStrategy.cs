@@ -26,10 +26,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple
         {
             var neededCount = GetCount(length, _spacing);
       
-            // Overwrites the field. Length 50 with spacing 16 gives 4 bays of 12.5.
-            _spacing = length/neededCount;
+            // Bay width. Length 50 with spacing 16 gives 4 bays of 12.5.
+            var baySpacing = length/neededCount;
 
-            var data = new CenteredStrategy(_spacing, FixedNumber, UseFixedNumber).CalculateTopCrippleData(length);
+            var data = new CenteredStrategy(baySpacing, FixedNumber, false).CalculateTopCrippleData(length);
             // Half a bay, so with 12.5 the cripples sit at 6.25, 18.75, 31.25 and 43.75.
             data.StartOffset = data.Spacing / 2;
             data.NeededCount = neededCount;
