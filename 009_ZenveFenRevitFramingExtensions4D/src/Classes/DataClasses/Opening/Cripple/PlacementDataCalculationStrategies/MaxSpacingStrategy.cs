@@ -37,11 +37,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple
             {
                 neededCount = 1;
             }
-            _spacing = length/neededCount;
+            double baySpacing = length/neededCount;
 
             // Length 50 with spacing 16 gives 4 bays of 12.5, which centres 3 cripples at 12.5, 25
             // and 37.5.
-            return new CenteredStrategy(_spacing, FixedNumber,UseFixedNumber).CalculateTopCrippleData(length);
+            return new CenteredStrategy(baySpacing, FixedNumber,UseFixedNumber).CalculateTopCrippleData(length);
         }
 
         protected override int GetCount(double length, double spacing)
