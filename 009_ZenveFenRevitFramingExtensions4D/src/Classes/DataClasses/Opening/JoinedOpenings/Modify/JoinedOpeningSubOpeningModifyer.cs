@@ -237,6 +237,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
                     return true;
                 }
             }
+            _joinedOpeningConfigToModify.ConfigurationName = _originalConfigurationName;
+            _joinedOpeningConfigToModify.GUID = _originalConfigurationGuid;
             return false;
         }
 
