@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {
 			try {
 				if (openingHeader != null) {
 					if (openingHeader.IsCustom()) {
-						return openingHeader.GetCustomHeaderHeight(openingHeader.Doc, openingHeader.Fv);
+						return openingHeader.GetCustomHeaderHeight(openingHeader.Doc, openingHeader.Fv, recalculateIfNotRotateBySlope);
 					}
 				}
 			}
@@ -241,16 +241,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {
 	/// Contains case-dependent checking operations
 	/// </summary>
 	public static class OpeningSillExtensions {
-		/// <summary>
-		/// recalculateIfNotRotateBySlope is accepted but not applied, so the sill height is never
-		/// cosine-corrected.
-		/// </summary>
 		private static double GetCustomSillHeight(this SharedSegmentAndSill openingSill, Document doc, FrameVectorBase fv, bool recalculateIfNotRotateBySlope = false) {
 			double constructionHeight = 0;
 			try {
 				var analyzer = new CustomJoinDimensionAnalyzer(openingSill.SillSettings.CustomConnection, openingSill.CurrentLayerWidth, openingSill.Doc);
 				var dim = analyzer.GetCustomDimension(openingSill.Fv.BottomToTop, openingSill.Fv.Normal, false);
-				return dim;
+				return GetRecalculatedIfNeeded(openingSill.Sill, dim, recalculateIfNotRotateBySlope);
 			}
 			catch { }
 			return 0;
