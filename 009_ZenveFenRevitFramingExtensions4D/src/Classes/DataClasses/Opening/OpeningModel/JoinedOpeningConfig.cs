@@ -198,6 +198,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Opening
                     tc.IsAllLayeredTypesValid(new List<SerializedTypeByDepth>() { Trimmer.MainTrimmerType }, beamCache, materialType);
                     if (!Trimmer.MainTrimmerType.FoundInCurrentProject)
                     {
+                        result = false;
                         missingTypes.Add(Trimmer.MainTrimmerType);
                         if (log)
                             Log(Trimmer.MainTrimmerType);
