@@ -172,7 +172,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Profile
             {
                 
 
-                var profileHolesOfOpnenings = _frameOpenings
+                var profileHolesOfOpnenings = frameOpenings
                     .Where(x=>x?.OpeningInfo?.ProfileOfOpening!=null).GroupBy(x => x.OpeningInfo.ProfileOfOpening,new ProfileCurveModelEqualityComparer()).ToList();
 
                 foreach (var profileHole in profileHolesOfOpnenings)
