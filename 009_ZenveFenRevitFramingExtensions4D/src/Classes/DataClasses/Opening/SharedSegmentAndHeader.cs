@@ -421,6 +421,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 if (!VectorUtils.IsVectorPointingToSide(helpDirection, fv.LeftToRight, 0))
                 {
                     helpDirection = helpDirection.Negate();
+                    line = (Line)line.CreateReversed();
                 }
 
                 return LineUtils.LengthenLine(
