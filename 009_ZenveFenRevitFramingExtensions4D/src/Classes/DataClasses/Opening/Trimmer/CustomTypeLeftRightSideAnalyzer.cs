@@ -88,6 +88,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
             {
                 foreach (var openingBase in openings)
                 {
+                    try
+                    {
                     if (openingBase.IsJoinedOpening())
                     {
                         var joinedFrameOpening = openingBase.JoinedOpening;
@@ -105,9 +107,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
                     }
                     else
                     {
-                        // An exception on any opening ends the loop, so the openings after it keep
-                        // no analyzer and later width queries on them will throw.
+                        // An exception on one opening skips only that opening; the openings after
+                        // it still get their analyzers.
                         openingBase.TrimmerStudsManager.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
+                    }
+                    }
+                    catch
+                    {
+
                     }
 
                 }
@@ -134,12 +141,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
                     {
                         var joinedOpening = openingBase.JoinedOpening;
 
-                        if (joinedOpening.LeftTrimmerManager.CustomTrimmerType == null)
+                        if (joinedOpening.LeftTrimmerManager != null && joinedOpening.LeftTrimmerManager.CustomTrimmerType == null)
                         {
                             joinedOpening.LeftTrimmerManager.CustomTrimmerType = joinedOpening.GetTrimmerSettings(FrameSide.Left, frame,frameHost);
                         }
 
-                        if (joinedOpening.RightTrimmerManager.CustomTrimmerType == null)
+                        if (joinedOpening.RightTrimmerManager != null && joinedOpening.RightTrimmerManager.CustomTrimmerType == null)
                         {
                             joinedOpening.RightTrimmerManager.CustomTrimmerType = joinedOpening.GetTrimmerSettings(FrameSide.Right, frame, frameHost);
                         }
