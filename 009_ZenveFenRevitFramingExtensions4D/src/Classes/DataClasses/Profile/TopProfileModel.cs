@@ -259,7 +259,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                 }
 
                                 // With a single segment, the start side is re-trimmed to
-                                // CoreStart. The start-pass result is then overwritten from this
+                                // the frame start point. The start-pass result is then overwritten from this
                                 // end pass, so the last trim applied wins.
                                 if (hasOneSegment)
                                 {
@@ -268,7 +268,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Profile
                                     //  он не взанимодействует ни с одним планками после захвата
                                     // планки в модели обновились после захвата и двжения нги2 и объединения сегментов нг
 
-                                    planeInner = PlaneUtils.NewPlane(startToEndDirection, frameManager.WallConnectionInfoValidForLenthenAnalytical.CoreStart);
+                                    planeInner = PlaneUtils.NewPlane(startToEndDirection, start);
 
                                     // если  он режется отверстием то не трогаем его
                                     if (!CornerCutOutOpeningManager.IsMostLeftTopBottomProfileCutByCornerOpening(segClosest))
