@@ -877,7 +877,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                 {
                     // Ridge cripples are added only for this opening's own header. Joined managers
                     // pass null ridges so the same beams are not collected twice.
-                    AddTopCripples(doc, openingSheathingSettings, vertical, fOpening.TopCrippleStudsManager, fOpening.HeaderFrame.TopCripleRidges);
+                    AddTopCripples(doc, openingSheathingSettings, vertical, fOpening.TopCrippleStudsManager, fOpening.HeaderFrame?.TopCripleRidges);
                     if (fOpening.IsJoinedOpening())
                     {
                         try
@@ -3253,9 +3253,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                     if (stringMap != null && stringMap.IsValid())
                     {
                         var stringMapCopyTarget = GetEntity(copiedFrameHost);
-                        // The main host's entity is copied over the target whether or not the
-                        // target has one, despite the method name.
-                        copiedFrameHost.DirectFrameHost.SetEntity(stringMap);
+                        // The main host's entity is copied only when the target has no valid
+                        // entity of its own.
+                        if (stringMapCopyTarget == null || !stringMapCopyTarget.IsValid())
+                        {
+                            copiedFrameHost.DirectFrameHost.SetEntity(stringMap);
+                        }
 
                     }
                 }
