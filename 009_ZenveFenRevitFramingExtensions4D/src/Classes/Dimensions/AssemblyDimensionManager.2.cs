@@ -483,7 +483,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             {
                 if (backOrFrontSheetngParts.Count == 0)
                 {
-                    foreach (Autodesk.Revit.DB.Wall item in backOrFrontSheetingWalls)
+                    foreach (HostObject item in backOrFrontSheetingWalls)
                     {
                         listSheetingWidth.AddRange(GetWallSideReferences(item, view.RightDirection));
                     }
