@@ -298,7 +298,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             try
             {
                 Curve intersectionCurve = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(LocationUtils.GetLocationCurveCurve(beam1), 0),
-                    CurveUtils.GetEndPoint(LocationUtils.GetLocationCurveCurve(beam1), 1));
+                    LocationUtils.GetVectorOfElementLocationLine(beam1));
                 var faces = new List<Face>();
                 var intersectionPoints = IntersectionUtils.FindIntersectionsMethod(intersectionCurve, beam1, ref faces);
                 Autodesk.Revit.DB.Transform tr = null;
