@@ -41,7 +41,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     // tstP lies 500 units behind the wall on the negated vector, so sorting by
                     // distance to it orders the intersections from the near side to the far side.
                     XYZ tstP = CurveUtils.GetMiddlePointOfCurve(LocationUtils.GetLocationCurveCurve(wall)) + vector.Negate() * 500;//arbitrary selected ref point for sorting
-                    tIntR = tIntR.OrderBy(x => tstP.DistanceTo(x)).ToList();
+                    var order = tIntR.Select((p, idx) => idx).OrderBy(idx => tstP.DistanceTo(tIntR[idx])).ToList();
+                    faces = order.Select(idx => faces[idx]).ToList();
+                    tIntR = order.Select(idx => tIntR[idx]).ToList();
                     // At least two intersections are needed, since a single face cannot bound a
                     // width dimension.
                     if (tIntR is not null && tIntR.Count > 1)
@@ -51,9 +53,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         {
                             if (!USE_EDGE)
                             {
-                                // faces[i] is assumed to match tIntR[i] by index; the sort on line
-                                // 38 reorders only the points, so the pairing holds only if
-                                // FindIntersectionsMethod returned them already in this order.
+                                // faces[i] matches tIntR[i] by index; the sort above reorders
+                                // the points and their faces together, so the pairing holds.
                                 rltsi.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                             }
                             else
