@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             // given direction is used instead.
                             if (!IsPlanar(faces[0], vector, transform))
                             {
-                                raFinalReferences.Add(new PointAndReference(intersections[0], GetMostDistantEdge(faces[0], vector, transform), "Wall"));
+                                raFinalReferences.Add(new PointAndReference(intersections[0], GetMostDistantEdge(faces[0], vector.Negate(), transform), "Wall"));
                             }
                             else
                             {
@@ -80,8 +80,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             if (!IsPlanar(faces[1], vector, transform))
                             {
                                 // The direction is negated because here the outer face lies at the
-                                // second hit, so the edge is picked from the opposite side
-                                // compared with the branch above.
+                                // second hit, opposite to vector, so the edge is picked on that
+                                // side, as in the branch above.
                                 raFinalReferences.Add(new PointAndReference(intersections[1], GetMostDistantEdge(faces[1], vector.Negate(), transform), "Wall"));
                             }
                             else
@@ -96,6 +96,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                 // The same probe line is reused for beam2, but the opposite face is taken, so the
                 // two collected references span the outside of both beams.
+                transform = null;
                 intersections = IntersectionUtils.FindIntersectionsMethod(lineUnbound, beam2, ref faces);
                 if (intersections!=null && intersections.Count > 1 && doc.GetElement(faces[0].Reference) is FamilySymbol)
                 {
