@@ -125,6 +125,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         refs.Add(new PointAndReference(XYZ.Zero, item, "Beam"));
                     }
                 }
+
+                return refs;
             }
 
 
@@ -224,7 +226,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     ReferenceArray referenceArray = GetReferenceArray(allFacesByDirection, vector);
                     // A provisional vertical line one unit left of the first extreme, used only to
                     // compute the offset distance.
-                    Line line = LineUtils.NewLineUnbound(allFacesByDirection.First().Edge.Point + FrameHostStartToEndDirection.Negate() * 1, FrameHostBottomToTopDirection);
+                    Line line = LineUtils.NewLineUnbound((allFacesByDirection.First().Edge?.Point ?? allFacesByDirection.First().GetOrigin()) + FrameHostStartToEndDirection.Negate() * 1, FrameHostBottomToTopDirection);
 
                     FrameDimensionConfigItem frameDimensionConfigItem = dimConfig.GetDimensionParameters(FrameDimensionType.Vertical);
                     Autodesk.Revit.DB.DimensionType dimensionType = null;
@@ -275,7 +277,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 if (allFacesByDirection.Count > 0)
                 {
                     ReferenceArray referenceArray = GetReferenceArray(allFacesByDirection, vector);
-                    line = LineUtils.NewLineUnbound(allFacesByDirection.First().Edge.Point + FrameHostStartToEndDirection.Negate() * 1, FrameHostBottomToTopDirection);
+                    line = LineUtils.NewLineUnbound((allFacesByDirection.First().Edge?.Point ?? allFacesByDirection.First().GetOrigin()) + FrameHostStartToEndDirection.Negate() * 1, FrameHostBottomToTopDirection);
 
                     FrameDimensionConfigItem frameDimensionConfigItem = dimConfig.GetDimensionParameters(FrameDimensionType.Vertical);
                     Autodesk.Revit.DB.DimensionType dimensionType = null;
@@ -316,7 +318,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                 if (allFacesByDirection.Count > 0)
                 {
                     ReferenceArray referenceArray = GetReferenceArray(allFacesByDirection, vector);
-                    line = LineUtils.NewLineUnbound(allFacesByDirection.First().Edge.Point + FrameHostBottomToTopDirection.Negate() * 1, FrameHostStartToEndDirection);
+                    line = LineUtils.NewLineUnbound((allFacesByDirection.First().Edge?.Point ?? allFacesByDirection.First().GetOrigin()) + FrameHostBottomToTopDirection.Negate() * 1, FrameHostStartToEndDirection);
 
                     FrameDimensionConfigItem frameDimensionConfigItem = dimConfig.GetDimensionParameters(FrameDimensionType.Horizontal);
                     Autodesk.Revit.DB.DimensionType dimensionType = null;
