@@ -53,6 +53,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering
                     List<LineBeamAndSegmentUID> verticalLeft = GetVerticalLinesBeamsForStudsLeft(frame, doc, aligneCripplesWithStuds);
                     List<LineBeamAndSegmentUID> verticalRight = GetVerticalLinesBeamsForStudsRight(frame, doc, aligneCripplesWithStuds);
 
+                    verticalLeft = verticalLeft.OrderBy(x => CurveUtils.GetEndPoint(x.SegmentLine, 0), new XYZ_ByDirectionComparer(frame.CommonWallFrameInfo.FrameV.LeftToRight)).ToList();
+                    verticalRight = verticalRight.OrderBy(x => CurveUtils.GetEndPoint(x.SegmentLine, 0), new XYZ_ByDirectionComparer(frame.CommonWallFrameInfo.FrameV.LeftToRight.Negate())).ToList();
+
                     NumberVerticals(verticalLeft, frame.CommonWallFrameInfo.FrameV.LeftToRight, spacingEnds);
                     NumberVerticals(verticalRight, frame.CommonWallFrameInfo.FrameV.LeftToRight.Negate(), spacingEnds);
 
@@ -239,14 +242,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering
 
             #region LEFT_BEAMS
 
-            // A null end segment here throws. The exception is caught by the caller's empty catch,
-            // which also skips the right end.
+            // A missing end segment adds no beams, and the other end is still numbered.
             EndFrameSegment endFrameSegment = totalWallFrame.GetLeftEndFrameSegment();
 
-            foreach (FamilyInstance beam in endFrameSegment.GetAllBeams(doc))
+            if (endFrameSegment != null)
             {
-                LineBeamAndSegmentUID lbu = new LineBeamAndSegmentUID(beam.GetLocationCurveLineAsCopy(), endFrameSegment.UID, beam, Classes.Mark.StudType.WallEndStud);
-                beamsLeft.Add(lbu);
+                foreach (FamilyInstance beam in endFrameSegment.GetAllBeams(doc))
+                {
+                    LineBeamAndSegmentUID lbu = new LineBeamAndSegmentUID(beam.GetLocationCurveLineAsCopy(), endFrameSegment.UID, beam, Classes.Mark.StudType.WallEndStud);
+                    beamsLeft.Add(lbu);
+                }
             }
 
             #endregion LEFT_BEAMS
@@ -255,10 +260,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering
 
             endFrameSegment = totalWallFrame.GetRightEndFrameSegment();
 
-            foreach (FamilyInstance beam in endFrameSegment.GetAllBeams(doc))
+            if (endFrameSegment != null)
             {
-                LineBeamAndSegmentUID lbu = new LineBeamAndSegmentUID(beam.GetLocationCurveLineAsCopy(), endFrameSegment.UID, beam, Classes.Mark.StudType.WallEndStud);
-                beamsRight.Add(lbu);
+                foreach (FamilyInstance beam in endFrameSegment.GetAllBeams(doc))
+                {
+                    LineBeamAndSegmentUID lbu = new LineBeamAndSegmentUID(beam.GetLocationCurveLineAsCopy(), endFrameSegment.UID, beam, Classes.Mark.StudType.WallEndStud);
+                    beamsRight.Add(lbu);
+                }
             }
 
             #endregion RIGHT_BEAMS
