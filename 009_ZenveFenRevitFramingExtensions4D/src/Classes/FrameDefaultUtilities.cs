@@ -140,6 +140,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes
             }
             catch
             {
+                result = Result.Failed;
             }
             finally
             {
@@ -260,7 +261,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes
                     }
                 }
             }
-            catch { }
+            catch { result = Result.Failed; }
             finally
             {
                 if (Progress.IsShown)
