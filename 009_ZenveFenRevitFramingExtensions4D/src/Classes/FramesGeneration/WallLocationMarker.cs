@@ -197,11 +197,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration
                                                                 var endTrussDistance = endPoint.DistanceTo(connectedElement.PointOfInstance);
                                                                 // Keeps the members tied for the smallest distance.
                                                                 // A clearly closer member replaces the list. A
-                                                                // member equal within tolerance but numerically
-                                                                // smaller is added to the list.
+                                                                // member equal within tolerance is added to the
+                                                                // list.
                                                                 if (startTrussDistance < middlePointDistances || DoubleUtilities.IsDoublesEqual(startTrussDistance, middlePointDistances))
                                                                 {
-                                                                    if (startTrussDistance < startDistance)
+                                                                    if (startTrussDistance < startDistance || DoubleUtilities.IsDoublesEqual(startTrussDistance, startDistance))
                                                                     {
                                                                         // The inner test separates a new minimum from a near
                                                                         // tie, so members at 0.2000 and 0.19999 from the
@@ -210,19 +210,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration
                                                                         {
                                                                             startElements = new List<CNCElement>();
                                                                         }
-                                                                        startDistance = startTrussDistance;
+                                                                        startDistance = Math.Min(startDistance, startTrussDistance);
                                                                         startElements.Add(connectedElement);
                                                                     }
                                                                 }
                                                                 if (endTrussDistance < middlePointDistances || DoubleUtilities.IsDoublesEqual(endTrussDistance, middlePointDistances))
                                                                 {
-                                                                    if (endTrussDistance < endDistance)
+                                                                    if (endTrussDistance < endDistance || DoubleUtilities.IsDoublesEqual(endTrussDistance, endDistance))
                                                                     {
                                                                         if (endTrussDistance < endDistance && !DoubleUtilities.IsDoublesEqual(endTrussDistance, endDistance))
                                                                         {
                                                                             endElements = new List<CNCElement>();
                                                                         }
-                                                                        endDistance = endTrussDistance;
+                                                                        endDistance = Math.Min(endDistance, endTrussDistance);
                                                                         endElements.Add(connectedElement);
                                                                     }
                                                                 }
