@@ -327,7 +327,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
             var frameToAllign = allignFrame.Frames[0];
             double dotProdStart = Math.Abs(initialVector.DotProduct(frameToAllign.CommonWallFrameInfo.StartToEndDirection.GetXYZ()));
             var initialVector2 = studStartPOnPlane.GetVector(sideCurveEndPOnPlane);
-            double dotProdEnd = Math.Abs(initialVector.DotProduct(frameToAllign.CommonWallFrameInfo.StartToEndDirection.GetXYZ()));
+            double dotProdEnd = Math.Abs(initialVector2.DotProduct(frameToAllign.CommonWallFrameInfo.StartToEndDirection.GetXYZ()));
 
             var distanceStart = studStartPOnPlane.DistanceTo(sideCurveStartPOnPlane) * dotProdStart;
             var distanceEnd = studStartPOnPlane.DistanceTo(sideCurveEndPOnPlane) * dotProdEnd - endOffset;
