@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing
 
 		public double A_Start()
 		{
-			double _return = IsZero(Start_Slope) ? (IsZero(Slope) ? 0 : _90 - abs(Slope)) : (Is90(Start_Slope) ? 90 - abs(Slope) : abs(Slope));
+			double _return = IsZero(Start_Slope) ? (IsZero(Slope) ? 0 : _90 - abs(Slope)) : (Is90(Start_Slope) ? _90 - abs(Slope) : abs(Slope));
 			return _return;
 		}
 
