@@ -249,7 +249,8 @@ public static class BeamAutoParameterFiller
             // Members facing inward or outward are rotated only when they face along the normal
             // itself.
             var rotatedToExternalInternal =
-                studs.FindAll(x => x.FacingOrientation.IsVectorsEqualAnySide(fv.Normal));
+                studs.FindAll(x => verticalPlateBeams.All(vp => vp.Id != x.Id) &&
+                    x.FacingOrientation.IsVectorsEqualAnySide(fv.Normal));
             var rotatedToExternalInternalRotated180 =
                 rotatedToExternalInternal.FindAll(x => x.FacingOrientation.IsVectorsEqual(fv.Normal));
             rotatedToExternalInternalRotated180.ForEach(x => { BeamCreator.SetIsRotated180(x, true); });
