@@ -197,7 +197,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing.BraceGroups
                         break;
                     }
                 }
-                lastEndPointHeaderBraces = FixSegmentEndPoint(i, lastEndPointHeaderBraces);
+                // A mark past the lines' ends is taken on the unbound lines, so the diagonal below
+                // it is still added and the next step starts past the end, as the run then ends.
+                lastEndPointHeaderBraces = FixSegmentEndPoint(i, lastEndPointHeaderBraces) ?? FixSegmentEndPointUnbound(i, lastEndPointHeaderBraces);
                 // The check is made against the limit point, not the line end, so end spacing and
                 // offset are kept clear.
                 var vectorIsSidedWrongWay = VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(secondSideLimitPoint, nextEndPoint), placingVector, 0);
