@@ -253,7 +253,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing {
 
                     return Result.Succeeded;
                 }
-            } catch {
+            } catch (Exception ex) {
+                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
             // Also reached when frameAndHost is null, without any change to the model.
