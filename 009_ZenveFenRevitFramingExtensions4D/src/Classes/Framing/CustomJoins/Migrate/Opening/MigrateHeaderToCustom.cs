@@ -165,9 +165,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate
         private LayeredTypes<SerializedTypeByDepth> _headerLayeredTypes;
         /// <summary>
         /// Items are appended in a fixed order: first X group (rotated), first Y group, second X
-        /// group, second Y group. ConfigurationName is set before the try, so even a failed
-        /// conversion returns a connection that carries the type's description. Types must hold at
-        /// least three entries; fewer throws, and the result holds only the name.
+        /// group, second Y group. A failed conversion passes its error on to the caller, so no
+        /// partial connection is returned. Types must hold at least three entries; fewer throws.
         /// </summary>
         public CustomConnectionBase GetCustomFromObsoleteManual(OpeningHeaderType obsoleteHeaderType)
         {
@@ -236,7 +235,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate
             }
             catch
             {
-
+                throw;
             }
             return customHeader;
 
