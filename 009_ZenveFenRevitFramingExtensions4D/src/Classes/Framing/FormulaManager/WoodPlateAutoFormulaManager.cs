@@ -301,7 +301,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FormulaManager
 				return 0;
 			}
 			double _B_End_Top_Plate = Iif(and(FM_End, Slope_Angle_End_T() > 0, not(IsEqual(Slope_Angle_End_T(), Slope)), Right), 
-				FM_Start_Number * End_Flange / cos(Slope_Angle_End_T()), 0);
+				FM_End_Number * End_Flange / cos(Slope_Angle_End_T()), 0);
 			return _B_End_Top_Plate;
 		}
 
