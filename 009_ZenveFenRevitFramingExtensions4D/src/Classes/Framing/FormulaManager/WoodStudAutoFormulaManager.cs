@@ -162,8 +162,12 @@ public class WoodStudAutoFormulaManager : AutoFormulaManagerBase, IBeamFormulaCa
             Butt_Connection_End = beam.GetParameterValueInstaceOrTypeBooleanNotNulable(
                 "Butt Connection End");
 
-            // A failure here is ignored. Fields not yet read in this block keep the values left by
-            // the previous member.
+            // A failure here is ignored. Fields not yet read in this block stay at zero.
+            FM_Start_Number = 0;
+            FM_End_Number = 0;
+            FM_Number = 0;
+            ExtendStartDistance = 0;
+            ExtendEndDistance = 0;
             try
             {
                 FM_Start_Number = beam.GetParameterValueInstaceOrTypeIntNotNulable(
