@@ -133,11 +133,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                 // The end line keeps the core start position in plan and takes only the Z values
                 // of the hits, so the offset used to find the hits does not move the end line
                 // itself.
-                var vEndLine = LineUtils.NewLineBound(
+                var vEndLine = leftSideIntersections.Count == 0 && leftSideCurves.Count == 0 ? null : LineUtils.NewLineBound(
                     coreStartEnd.CoreStart.GetXYZWithZ(leftSideIntersections.First().Z),
                     coreStartEnd.CoreStart.GetXYZWithZ(leftSideIntersections.Last().Z));
 
-                var vEndLine2 = LineUtils.NewLineBound(
+                var vEndLine2 = rightSideIntersections.Count == 0 && rightSideCurves.Count == 0 ? null : LineUtils.NewLineBound(
                     coreStartEnd.CoreEnd.GetXYZWithZ(rightSideIntersections.First().Z),
                     coreStartEnd.CoreEnd.GetXYZWithZ(rightSideIntersections.Last().Z));
 
@@ -176,11 +176,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
 
                 // The top member is looked up from the highest hit and the bottom member from the
                 // lowest, following the Z ordering above.
-                fsLeft.TopUID = helper.GetConnectedTopSegmentUid(leftSideIntersections.Last());
-                fsLeft.BottomUID = helper.GetConnectedBottomSegmentUid(leftSideIntersections.First());
+                if (leftSideIntersections.Count > 0)
+                {
+                    fsLeft.TopUID = helper.GetConnectedTopSegmentUid(leftSideIntersections.Last());
+                    fsLeft.BottomUID = helper.GetConnectedBottomSegmentUid(leftSideIntersections.First());
+                }
 
-                fsRight.TopUID = helper.GetConnectedTopSegmentUid(rightSideIntersections.Last());
-                fsRight.BottomUID = helper.GetConnectedBottomSegmentUid(rightSideIntersections.First());
+                if (rightSideIntersections.Count > 0)
+                {
+                    fsRight.TopUID = helper.GetConnectedTopSegmentUid(rightSideIntersections.Last());
+                    fsRight.BottomUID = helper.GetConnectedBottomSegmentUid(rightSideIntersections.First());
+                }
 
                 fsLeft.AngleBetweenConnectingWalls = coreStartEnd.CoreStartInfo.AngleBetweenWalls;
                 fsRight.AngleBetweenConnectingWalls = coreStartEnd.CoreEndInfo.AngleBetweenWalls;
