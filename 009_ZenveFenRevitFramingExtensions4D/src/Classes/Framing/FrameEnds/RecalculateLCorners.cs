@@ -39,8 +39,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
         /// </summary>
         public bool RecalculateLExternalJoinFreeSpacing()
         {
-            // This flag is only set in the end (right) branches while the sheathing settings are
-            // read; the start branches never set it.
+            // This flag is set in the start (left) and end (right) branches while the sheathing
+            // settings are read.
             bool hasSpacingChanged = false;
             
             try
@@ -155,6 +155,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                                         {
                                            distFromLeftStartToPartConnectionStart 
                                                = currentSheathingConfigVm.LConnectionSettings.OuterCornerOuterSheatingSettings.ButtConnectionFirstLayerSettings.PartExtension;
+                                           hasSpacingChanged = true;
                                         }
                                             
                                         if (bIsAnyEndFLE)
@@ -168,6 +169,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds
                                         {
                                             distFromLeftStartToPartConnectionStart 
                                                 = currentSheathingConfigVm.LConnectionSettings.OuterCornerOuterSheatingSettings.LConnectionFirstLayerSettings.PartExtension;
+                                            hasSpacingChanged = true;
                                         }
                                             
                                         if (bIsAnyEndL)
