@@ -231,10 +231,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
                                 HostObjectUtilities.GetHostObjectNormal(connectionInfo._wall1)
                                 );
 
-                            // This uses the top plate height of the crossing frame even though
-                            // this is the bottom extension. Values stay in line with ExtendTop
-                            // only while both plate heights agree.
-                            double ExtendDistance = PlateFrameExtensionUtils.GetTop_Plate_h(currentFrame) / Math.Cos(angle);
+                            // This uses the bottom plate height of the crossing frame, as this
+                            // is the bottom extension.
+                            double ExtendDistance = PlateFrameExtensionUtils.GetBottom_Plate_h(currentFrame) / Math.Cos(angle);
 
                             Action<Element> action = x =>
                             {
