@@ -78,6 +78,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
           }
 
           result = MultiHostCutBeamsService.Cut(data, false, false);
+          if (result == Result.Cancelled) return result;
           if (result != Result.Cancelled)
           {
             if (Progress.IsShown)
