@@ -68,7 +68,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
           }
           else
           {
-            FmModuleWriter.SetFmModuleParameters(endSegRight.GetAllBeams(_doc), "", "");
+            FmModuleWriter.SetFmModuleParameters(GetEndModuleBeams(endSegRight), "", "");
           }
         }
       }
