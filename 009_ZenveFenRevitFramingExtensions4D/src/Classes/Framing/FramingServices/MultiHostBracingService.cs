@@ -239,9 +239,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
 					foreach (var frameHoostSet in frameHostAndStuds) {
 						foreach (var studsInFramePair in frameHoostSet.StudsInFrames) {
 							foreach (var studInst in studsInFramePair.Item1) {
+								if (!studInst.IsValidObject) {
+									continue;
+								}
 								string braceUid = studInst.UniqueId;
 								var frame = studsInFramePair.Item2;
 								DiagonalFrameSegment braceSegment = frame.BracingManager.GetBraceByBeamUid(braceUid);
+								if (braceSegment == null) {
+									continue;
+								}
 								DeleteBrace(braceSegment, uiDoc.Document, braceUid, frame);
 								// Under the same short-update settings as editing, each deletion
 								// triggers a full frame rebuild, and a true result ends the
