@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
 
         /// <summary>
         /// Reads the current selection, clears it and deletes the framing of the selected hosts.
-        /// Exceptions are swallowed and Succeeded is returned.
+        /// Exceptions here are swallowed; the result is that of the delete (Failed if it threw).
         /// </summary>
         public Result DeleteFrame()
         {
@@ -95,6 +95,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             catch
             {
+                result = Result.Failed;
             }
             finally
             {
