@@ -59,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         }
 
         /// <summary>
-        /// Exceptions are swallowed, so the result is Succeeded unless the user cancels.
+        /// Exceptions are swallowed; the result is Failed if a frame update threw, Cancelled if the user cancels.
         /// </summary>
         public Result UpdateFrame(List<WallAndFrames> selectedWalls)
         {
@@ -109,6 +109,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             }
                             GlobalTransaction.CommitTransactionWallPlus();
 
+                            bool frameFailed = false;
                             try
                             {
                                 if (frameAction == FrameAction.Update)
@@ -119,6 +120,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             }
                             catch
                             {
+                                frameFailed = true;
+                                result = Result.Failed;
                             }
 
                             GlobalTransaction.CommitTransactionWallPlus();
@@ -127,7 +130,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             {
                                 // On cancel, the group for this frame is rolled back, so only its
                                 // changes are undone. Frames that were already assimilated stay.
-                                if (Progress.IsShown && Progress.WasTerminatedByUser)
+                                // A frame whose update threw is rolled back the same way.
+                                if (frameFailed || (Progress.IsShown && Progress.WasTerminatedByUser))
                                 {
                                     tg.RollBack();
                                 }
