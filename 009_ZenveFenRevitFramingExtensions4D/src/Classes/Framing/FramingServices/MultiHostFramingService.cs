@@ -88,6 +88,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             catch
             {
+                result = Result.Failed;
             }
             finally
             {
@@ -97,8 +98,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 }
             }
 
-            // This is reached on success and after swallowed exceptions, and the result then stays
-            // Succeeded.
+            // This is reached on success and after caught exceptions, which set the result to
+            // Failed.
             RefreshCheckFreamingsForm(_doc);
             return result;
         }
@@ -253,6 +254,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             GlobalTransaction.CommitTransactionWallPlus();
 
+            bool framingFailed = false;
             try
             {
                 if (frameAction == FrameAction.Frame)
@@ -280,15 +282,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             }
             catch
             {
+                framingFailed = true;
             }
 
             GlobalTransaction.CommitTransactionWallPlus();
 
             try
             {
-                // The layer's group is rolled back on cancel or when type creation was refused.
+                // The layer's group is rolled back on cancel, on a framing error or when type creation was refused.
                 // Its partial framing is undone even if the user later chooses to continue.
-                if (Progress.IsShown && Progress.WasTerminatedByUser || FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation)
+                if (Progress.IsShown && Progress.WasTerminatedByUser || FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation || framingFailed)
                 {
                     tg.RollBack();
                 }
