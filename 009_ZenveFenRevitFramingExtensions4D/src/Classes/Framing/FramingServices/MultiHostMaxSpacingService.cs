@@ -32,9 +32,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
             Result result = Result.Cancelled;
             try {
                 double frameWidth = TotalFrameUtils.GetFrameWidth(_frame, _doc);
-                // If the dialog is dismissed the current SPLM comes back unchanged, so the frame
-                // is still recalculated and rebuilt from the old value.
+                // If the dialog is dismissed NaN comes back and the frame is left untouched.
                 double neededMaxSpacing = PrompToEnterMaxSpacing(_frame.CommonWallFrameInfo.SPLM, _doc);
+                if (double.IsNaN(neededMaxSpacing)) {
+                    return result;
+                }
                 double maxNewSpacing = CalculateSpacing(frameWidth, neededMaxSpacing);
                 // The common and default stud info both receive the same value so that SPLM, DGL1,
                 // DGR1 and Spacing stay consistent before the updater rebuilds the frame.
@@ -73,7 +75,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
             if (dialogResult.HasValue && dialogResult.Value) {
                 return pws.ApiLengthValue;
             }
-            return existingSpacing;
+            return double.NaN;
         }
     }
 }//ns
