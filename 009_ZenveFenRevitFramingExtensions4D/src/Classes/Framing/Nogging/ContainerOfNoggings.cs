@@ -61,7 +61,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
         public static int CalculateNumberOfElements(ArrayNoggings currentArray,
             ArrayNoggingsLimits containersLimits, ref double containersSpacing, double minSpacing)
         {
-            // Stays at the array's own Number when minSpacing is zero or an exception is thrown.
+            // Stays at the array's own Number when minSpacing is zero or an exception is thrown, and
+            // is 1 when the free space is not negative but holds no full spacing.
             // In those cases containersSpacing is left unchanged.
             int numberOfElementsInArray = currentArray.Number;
 
@@ -81,6 +82,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                     // Example: length 3000, offset 100, minSpacing 600. Free space is 2800, and
                     // 2800 / 600 = 4.67, which floors to 4.
                     numberOfElementsInArray = (int)Math.Floor(numberOfElementsInFreeSpace);
+                    if (numberOfElementsInArray == 0)
+                    {
+                        return 1;
+                    }
 
                     // elements goes full. then we have element less and we need recalculate elements spacing
 
