@@ -216,7 +216,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                             if (rightTrimmerManager.HasTrimmers())
                             {
                                 additionalBoundingWidth =
-                                    rightTrimmerManager.GetFirstItemDimension(FrameSide.Left);
+                                    rightTrimmerManager.GetFirstItemDimension(FrameSide.Right);
 
                                 endSegmentLine =
                                     LineUtils.NewLineBound(CurveUtils.GetEndPoint(endSegmentLine, 0) +
