@@ -208,14 +208,14 @@ public class UpdateNoggingsProcessManager(FramingUpdater framingUpdater)
     }
 
     /// <summary>
-    /// Refreshes one cut-opening manager; the isCutOpenings argument passed on is false.
+    /// Refreshes one cut-opening manager; the isCutOpenings argument passed on is true.
     /// </summary>
     private void UpdateCutOpeningsNoggings(NoggingsManager nm, List<OrientedXYZBox> realOpeningBoxes, List<OrientedXYZBox> openingBoxesRealHeight, List<OrientedBoundingBoxFromElements> openingBoxesFromElements)
     {
         try
         {
             Progress.SetComment(Ac.Mui.Localization.GetString("messageUpdatingCutOpenings"));
-            UpdateNoggings(nm, _frame, _frameManager, realOpeningBoxes, openingBoxesRealHeight, false, _frameManager.FramingSymbols.VerticalStudSymbol.Symbol, openingBoxesFromElements);
+            UpdateNoggings(nm, _frame, _frameManager, realOpeningBoxes, openingBoxesRealHeight, true, _frameManager.FramingSymbols.VerticalStudSymbol.Symbol, openingBoxesFromElements);
             if (Progress.IsShown && Progress.WasTerminatedByUser)
             {
                 return;
