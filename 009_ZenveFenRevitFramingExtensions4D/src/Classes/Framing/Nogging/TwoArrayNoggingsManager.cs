@@ -777,7 +777,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                     // becomes longer along it. For example, 0.4 with a cosine of 0.8 gives 0.5.
                     if (currentArray.OffsetCalculationType.IsVertical())
                     {
-                        spacing = currentArray.RecalculateOffsetByCalculationType(offset, _frameHostSlope);
+                        spacing = currentArray.RecalculateOffsetByCalculationType(spacing, _frameHostSlope);
                     }
                     else
                     {
@@ -1048,7 +1048,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
         public List<HorizontalFrameSegment> CalculateNeededNoggings(VerticalFreeNoggingCalculator verticalFreeMoggingsCalculator)
         {
             List<HorizontalFrameSegment> horFrSegsVert = new List<HorizontalFrameSegment>();
-            if (verticalFreeMoggingsCalculator != null)
+            if (verticalFreeMoggingsCalculator != null && !_skipAllNoggings)
             {
                 bool addLines = _noggingInfo is VerticalFreeNogingInfo && ((_noggingInfo as VerticalFreeNogingInfo).AddByFrame == FrameSource.CurrentFrame);
                 //check sill and header splits, horizontal offset is limit but not step
@@ -1134,7 +1134,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
         public List<HorizontalFrameSegment> CalculateNeededNoggings(VerticalFreeNoggingsFromHorSplitter verticalFreeMoggingsCalculator)
         {
             List<HorizontalFrameSegment> horFrSegsVert = new List<HorizontalFrameSegment>();
-            if (verticalFreeMoggingsCalculator != null)
+            if (verticalFreeMoggingsCalculator != null && !_skipAllNoggings)
             {
                 List<ElementToSplitInfo> lines = verticalFreeMoggingsCalculator.GetSplitedStudsLines(ref _calculated);
                 if (lines.Any())
