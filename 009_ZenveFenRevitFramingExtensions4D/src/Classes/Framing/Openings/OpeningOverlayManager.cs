@@ -422,10 +422,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
                     .SelectMany(x => x.Beams).Where(x => x.IsValidObject))
                 {
                     var filter = new ElementIntersectsElementFilter(header);
-                    elements.Where(topSupportElement => filter.PassesFilter(topSupportElement)).ForEachExt(x =>
+                    if (elements.Any(topSupportElement => filter.PassesFilter(topSupportElement)))
                     {
                         header.DeleteElement();
-                    });
+                    }
                 }
             }
         }
@@ -479,7 +479,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
                 for (var j = i + 1; j < boxes.Count; j++)
                 {
                     var checkIfOverlapsThisBox = boxes[j];
-                    if (box.OpeningUid != checkIfOverlapsThisBox.OpeningUid)
+                    if (box.OpeningUid != checkIfOverlapsThisBox.OpeningUid && checkIfOverlapsThisBox.Beams[0].IsValidObject)
                     {
                         if (checkIfOverlapsThisBox.IsIntersecting(box.Beams[0], out var bIsTip, includeIntersectionsOnEdge, false))
                         {
@@ -489,6 +489,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
                             if (bIsTip && deleteElement)
                             {
                                 box.Beams[0].DeleteElement();
+                                break;
                             }
                             else
                             {
@@ -540,7 +541,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
                     for (var j = 0; j < checkAgainstBoxes.Count; j++)
                     {
                         var checkIfOverlapsThisBox = checkAgainstBoxes[j];
-                        if (box.OpeningUid != checkIfOverlapsThisBox.OpeningUid)
+                        if (box.OpeningUid != checkIfOverlapsThisBox.OpeningUid && checkIfOverlapsThisBox.Beams[0].IsValidObject)
                         {
                             if (checkIfOverlapsThisBox.IsIntersecting(box.Beams[0], out var bIsTip, includeIntersectionsOnEdge, false))
                             {
@@ -603,6 +604,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings
                                 if (checkIfOverlapsThisBox.IsIntersecting(box.Beams[0], out _, includeIntersectionsOnEdge, false))
                                 {
                                     box.Beams[0].DeleteElement();
+                                    break;
                                 }
                                 else if (inverseChecking)
                                 {
