@@ -180,7 +180,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                     if (StudTypeUtilities.IsVerticalNogging(noggingInfo.StudsType))
                                     {
                                         t.Angles.StartAngle = GetAngle(frame.CommonWallFrameInfo.FrameV.LeftToRight, current.C, frameBottomToTopDirection, datumPlane.Normal, GetVerticalNoggingRotateBySlope(current, frame), noggingInfo.StudsType, out t.Angles.StartAngleOnZPlane);
-                                        t.Angles.EndAngle = GetAngle(frame.CommonWallFrameInfo.FrameV.LeftToRight, next.C, frameBottomToTopDirection, datumPlane.Normal, GetVerticalNoggingRotateBySlope(current, frame), noggingInfo.StudsType, out t.Angles.EndAngleOnZPlane);
+                                        t.Angles.EndAngle = GetAngle(frame.CommonWallFrameInfo.FrameV.LeftToRight, next.C, frameBottomToTopDirection, datumPlane.Normal, GetVerticalNoggingRotateBySlope(next, frame), noggingInfo.StudsType, out t.Angles.EndAngleOnZPlane);
 
                                     }
                                     else
@@ -424,37 +424,25 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// <summary>
         /// Walks from the end and compares each point with the previous one. When two points
         /// coincide, the one backed by an element is kept. An element-less entry before an
-        /// element-backed one is only marked (ni) and removed on the next matching step. Index 0 is
-        /// handled after the loop, because the loop stops at i = 1.
+        /// element-backed one is removed at once, including at index 0 when i = 1.
         /// </summary>
         private static void RemoveDuplicateIntersections(List<CurveAndSegmentInfo> intersections)
         {
             try
             {
-                int ni = -1;
                 for (int i = intersections.Count - 1; i > 0; i--)
                 {
                     if (intersections[i].Point.IsTwoPointsEqual(intersections[i - 1].Point))
                     {
-                        if (ni == i)
-                        {
-                            intersections.RemoveAt(i);
-                            ni = -1;
-                        }
-                        else if (!intersections[i].HasElement && intersections[i - 1].HasElement)
+                        if (!intersections[i].HasElement && intersections[i - 1].HasElement)
                         {
                             intersections.RemoveAt(i);
                         }
                         else if (intersections[i].HasElement && !intersections[i - 1].HasElement)
                         {
-                            ni = i - 1;
+                            intersections.RemoveAt(i - 1);
                         }
                     }
-                }
-                if (ni == 0)
-                {
-                    intersections.RemoveAt(0);
-                    ni = -1;
                 }
             }
             catch (Exception e)
