@@ -113,11 +113,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Cut
 
                         var topSupportBeams = frameOpening.GetTopSupportHeaderBeams(doc);
 
-                        // When only plates are cut, an opening without top support headers also
-                        // ends the method, for the same reason.
+                        // When only plates are cut, an opening without top support headers is
+                        // skipped, and the loop moves on to the next opening.
                         if (cutTopBottomBeams && !topSupportBeams.Any())
                         {
-                            return;
+                            continue;
                         }
 
 
