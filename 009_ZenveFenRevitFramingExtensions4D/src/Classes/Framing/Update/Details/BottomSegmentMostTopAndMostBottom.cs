@@ -18,6 +18,7 @@ public class BottomSegmentMostTopAndMostBottom
     /// </summary>
     public BottomSegmentMostTopAndMostBottom(List<FamilyInstance> mostTopBeams, List<FamilyInstance> mostBottomBeams,List<Tuple<XYZ,CurveAndVerticalSegment>> segmentsAndVerticalIntersections)
     {
+        BottomSegmentsAndVerticalIntersections = segmentsAndVerticalIntersections;
         MostTopBeamsWithMostBottomUnder =new List<MostTopBeamAnndMostBottomUnderIt>();
         for (int k = 0; k < mostTopBeams.Count; k++)
         {
