@@ -280,7 +280,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
 					Func<XYZ, Tuple<XYZ, CurveAndVerticalSegment>, Document, VirtualBeam> virtualBeamCallback = (vecOfLeft, intersect, document) => new VirtualBeam(GetVerticalBeam(vecOfLeft, intersect, document));
 
-					if (InsertLocationUtils.IsLocationOnSideFaces(VertHoleSettings.BottomInsertLocation) || InsertLocationUtils.IsLocationBottom(VertHoleSettings.BottomInsertLocation))
+					if (InsertLocationUtils.IsLocationOnSideFaces(VertHoleSettings.SillInsertLocation) || InsertLocationUtils.IsLocationBottom(VertHoleSettings.SillInsertLocation))
 					{
 						virtualBeamCallback = GetVirtualBeamCallback(totalWallFrame, new List<FamilyInstance> { placeOnBeam }, true);
 					}
@@ -317,7 +317,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 					
 					Func<XYZ, Tuple<XYZ, CurveAndVerticalSegment>, Document, VirtualBeam> GetVirtualBeamCallback = (vectorOfLeft, intersect, document) => new VirtualBeam(GetVerticalBeam(vectorOfLeft, intersect, document));
 
-					if (InsertLocationUtils.IsLocationOnSideFaces(VertHoleSettings.BottomInsertLocation) || InsertLocationUtils.IsLocationBottom(VertHoleSettings.BottomInsertLocation))
+					if (InsertLocationUtils.IsLocationOnSideFaces(insertLocation) || InsertLocationUtils.IsLocationBottom(insertLocation))
 					{
 						GetVirtualBeamCallback = (vectorOfLeft, intersect, document) =>
 						{
