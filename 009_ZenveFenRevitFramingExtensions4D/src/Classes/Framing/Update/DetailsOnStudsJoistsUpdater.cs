@@ -552,7 +552,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                                 {
                                                     AddToCreatedDictionary(InsertHole(doc, totalWallFrame, framingSymbol,
                                                         intersect.Item2.Seg.UID, vertBeam, faceForInsert, intersect, insertPoint,
-                                                        _frameStartToEndDir, offsetTypeLeftRGight, beam, true, VertHoleSettings.NoggingInsertLocation)
+                                                        vecOfLeft, offsetTypeLeftRGight, beam, true, VertHoleSettings.NoggingInsertLocation)
                                                         , vertBeam, true);
                                                 }
                                             }
