@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Autodesk.Revit.DB;
 using Xunit;
@@ -60,6 +61,31 @@ namespace ZenveFen.Tests.CncUtils
             HowickExporterFactory.Create(frame, CncType.Howick, document, null, false, false).ExportData(members, ref filePath, folder, CncType.Howick);
 
             Assert.Equal(Path.Combine(folder, "Wall_W1-0.95.csv"), filePath);
+        }
+
+        // On a machine whose locale writes a decimal comma the values keep their point, since the comma parts the fields.
+        [Fact]
+        public void ExportData_OnADecimalCommaLocale_WritesTheValuesWithADecimalPoint()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            var members = new List<CNCElement> { CncMember(wall, Member(document, Section(document, "C89", 0.95), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate"), (1500, "SWAGE")) };
+            CNCElementCollection frame = Frame(wall, CncExportFileFormat.CreateNew);
+            frame.GetCncCommandInfo = command => new CncCommandInfo(command, command.ToString(), 0, 0, 0);
+            string folder = NewExportFolder();
+            string filePath = Path.Combine(folder, "Wall_W1.txt");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                HowickExporterFactory.Create(frame, CncType.Howick, document, null, false, false).ExportData(members, ref filePath, folder, CncType.Howick);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal("COMPONENT,P1,NORMAL,1,3000.00,SWAGE,1500.00", File.ReadAllLines(filePath)[3]);
         }
     }
 }
