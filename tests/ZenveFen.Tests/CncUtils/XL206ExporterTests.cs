@@ -77,6 +77,31 @@ namespace ZenveFen.Tests.CncUtils
             }, File.ReadAllLines(Path.Combine(folder, "Walls-0.95.csv")));
         }
 
+        // Exporting again in create-new mode replaces the file whole, its DETAILS header too.
+        [Fact]
+        public void ExportData_InCreateNewModeOverAnEarlierFile_WritesTheFileWithItsHeader()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            FamilySymbol c89 = Section(document, "C89", 0.95);
+            string folder = NewExportFolder();
+            string filePath = Path.Combine(folder, "Wall_W1.txt");
+            string secondFilePath = filePath;
+
+            new XL206Exporter(Frame(wall, CncExportFileFormat.CreateNew)).ExportData(
+                new List<CNCElement> { CncMember(wall, Member(document, c89, XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Top Plate"), (10, "DIMPLE")) },
+                ref filePath, folder, CncType.AMS_XL206);
+            new XL206Exporter(Frame(wall, CncExportFileFormat.CreateNew)).ExportData(
+                new List<CNCElement> { CncMember(wall, Member(document, c89, XYZ.Zero, new XYZ(1200, 0, 0), "P2", "Top Plate"), (20, "DIMPLE")) },
+                ref secondFilePath, folder, CncType.AMS_XL206);
+
+            Assert.Equal(new[]
+            {
+                "DETAILS,W1,P-7",
+                "COMPONENT,P2,C89,Top Plate,NORMAL,1,1200.00,DIMPLE,20.00",
+            }, File.ReadAllLines(secondFilePath));
+        }
+
         [Fact]
         public void ExportData_OfAFrameWithoutMembers_WritesNoFile()
         {
