@@ -362,6 +362,27 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(members.Select(m => m.Id.IntegerValue.ToString()), BtlxPartNumbers());
         }
 
+        [Fact]
+        public void ExportWallBeams_JoinedIntoOneFile_KeepsEveryFileGroupOfTheFirstWall()
+        {
+            Document document = Project(_projectFolder);
+            Wall first = SortMarkedFramedWall(document, out FamilyInstance[] firstMembers);
+            Wall second = SortMarkedFramedWall(document, out FamilyInstance[] secondMembers);
+            // The first wall's members fall into two files by their Group: its stud in B, the others in A.
+            foreach (FamilyInstance member in firstMembers)
+                member.AddParameter(new Parameter("Group", StorageType.String, member == firstMembers[0] ? "B" : "A"));
+
+            Result result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, first, second)), HostType.WallHost, CncType.WEINMANN_BTLx,
+                config =>
+                {
+                    config.ExportConfig.FrameElementsConfig.SeparateFilesParameter = new ParameterInfoBase { Name = "Group" };
+                    config.ExportConfig.AssemblyStationConfig.JointToOneFile = true;
+                }));
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Equal(firstMembers.Concat(secondMembers).Select(m => m.Id.IntegerValue).OrderBy(id => id).Select(id => id.ToString()), BtlxPartNumbers());
+        }
+
         // A curtain wall's type has no compound structure: its layers are the curtain wall stack, framed on its structure.
         [Fact]
         public void ExportWallBeams_WritesTheMembersOfTheSelectedCurtainWallsFrame()
