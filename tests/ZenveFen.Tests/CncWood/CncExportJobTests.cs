@@ -422,6 +422,28 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void ExportWallBeams_ForTheRandekCdt4_OnAMachineWhoseCultureWritesDecimalCommas_WritesDecimalPoints()
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = SortMarkedFramedWall(document, out _);
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Result result;
+            try
+            {
+                result = WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, CncType.RandekCDT4));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal(Result.Succeeded, result);
+            // The brace's row, as on any machine: its values are colon-separated, their decimals after a point.
+            Assert.Contains(File.ReadAllLines(Directory.GetFiles(_projectFolder, "W1.cdt", SearchOption.AllDirectories).Single()), l => l.StartsWith("STL:2726.21:145:45:1763.95:2478.48:"));
+        }
+
+        [Fact]
         public void ExportWallBeams_ForTheRandekCdt4_Rotated90Clockwise_WritesTheStudLying()
         {
             Document document = Project(_projectFolder);
