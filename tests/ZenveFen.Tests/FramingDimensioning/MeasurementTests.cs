@@ -134,6 +134,23 @@ namespace ZenveFen.Tests.FramingDimensioning
         }
 
         [Fact]
+        public void ChainsAfterOneThatSkipsTheTotalsStillReachTheTotalEnds()
+        {
+            var manager = new MeasurementManager(XYZ.BasisX, XYZ.BasisY, new MeasurementSorter(1, 1, 1));
+            manager.AddTotal(Along(XYZ.BasisX, XYZ.Zero, new XYZ(10, 0, 0)));
+            var skipping = Along(XYZ.BasisX, new XYZ(2, 3, 0), new XYZ(4, 3, 0));
+            skipping.DontAddReferencesFromTotalMeasurements = true;
+            var chain = Along(XYZ.BasisX, new XYZ(3, 6, 0), new XYZ(5, 6, 0));
+            manager.AddRange(new[] { skipping, chain });
+
+            manager.JoinAllToTotals();
+
+            Assert.Equal(2, skipping.TotalSegements);
+            Assert.Equal(4, chain.TotalSegements);
+            Assert.Equal(10, chain.MeasureLength, 9);
+        }
+
+        [Fact]
         public void SystemOfElementsSpansItsOutermostFacesAndChainsAreExtendedToThem()
         {
             var document = new Document();
