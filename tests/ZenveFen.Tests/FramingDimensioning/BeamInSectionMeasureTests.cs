@@ -55,6 +55,22 @@ namespace ZenveFen.Tests.FramingDimensioning
         }
 
         [Fact]
+        public void BeamInSectionGetsOnlyTheTotalItsRuleAsksFor()
+        {
+            var (docH, beam, rule) = Setup(XYZ.BasisX, XYZ.BasisZ);
+            rule.MeasureVerticalTotal = false;
+
+            var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule).Provide(beam);
+            List<Dimension> dimensions = null;
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => { dimensions = measurer.Measure(beam).ToList(); return Autodesk.Revit.UI.Result.Succeeded; });
+
+            // The horizontal total and the four side chains; no vertical total.
+            Assert.Equal(5, dimensions.Count);
+            Assert.Equal(3, dimensions.Count(d => Span(d, XYZ.BasisX) > 9.999 && Span(d, XYZ.BasisX) < 10.001 && Span(d, XYZ.BasisZ) < 1e-6));
+            Assert.Equal(2, dimensions.Count(d => Span(d, XYZ.BasisZ) > 2.999 && Span(d, XYZ.BasisZ) < 3.001 && Span(d, XYZ.BasisX) < 1e-6));
+        }
+
+        [Fact]
         public void BeamSeenAlongItsAxisIsNotMeasuredInSection()
         {
             var (docH, beam, rule) = Setup(XYZ.BasisY, XYZ.BasisZ);
