@@ -117,6 +117,16 @@ namespace ZenveFen.Tests.FramingDimensioning
         }
 
         [Fact]
+        public void StandardJoinKeepsOneOfTwoChainsWithTheSameSpacing()
+        {
+            var level = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero);
+            var chains = new MeasurementJoinStrategyFactory().StandardJoinByDetails(new MeasurementDetails { JoinMeasurements = false }, level, false)
+                .JoinMeasurements(new[] { Along(XYZ.BasisX, XYZ.Zero, new XYZ(2, 0, 0)), Along(XYZ.BasisX, new XYZ(0, 5, 0), new XYZ(2, 5, 0)) }, null);
+
+            Assert.Single(chains);
+        }
+
+        [Fact]
         public void MeasurementsPlacedByElementStandOffTheTotalsOnEachSideFromTheFirstOnIt()
         {
             var dimensionType = new DimensionType();
