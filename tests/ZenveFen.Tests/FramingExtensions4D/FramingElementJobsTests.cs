@@ -648,5 +648,61 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Gravity.xml"));
             }
         }
+        /// <summary>
+        /// Of walls made into assemblies at once, one whose type names no configuration takes the
+        /// configuration found for the selection, not that of the wall before it: the wall after a
+        /// wall of the "Gravity" configuration gets no gravity point.
+        /// </summary>
+        [Fact]
+        public void CreateAssembly_OfWalls_GivesAWallWhoseTypeNamesNoConfigurationNotTheConfigurationOfTheWallBeforeIt()
+        {
+            var doc = new Document();
+            var walls = new Wall[3];
+            var studs = new FamilyInstance[3];
+            ElementId timber = null;
+            InTransaction(doc, () =>
+            {
+                timber = Material.Create(doc, "Timber");
+                ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
+                return Result.Succeeded;
+            });
+            for (int i = 0; i < walls.Length; i++)
+            {
+                walls[i] = FramedWall.Create(doc, out studs[i], out FamilyInstance plate, out FamilyInstance brace);
+                walls[i].AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W" + (i + 1)));
+                foreach (FamilyInstance member in new[] { studs[i], plate, brace }) member.StructuralMaterialId = timber;
+            }
+            foreach (var named in new[] { new { Name = "Plain", Gravity = false }, new { Name = "Gravity", Gravity = true } })
+            {
+                DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+                configuration.ConfigurationName = named.Name;
+                configuration.AssemblyViewsConfig.InsertGravityPoint = named.Gravity;
+                configuration.Persist();
+            }
+            doc.GetElement(walls[0].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Plain"));
+            doc.GetElement(walls[1].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
+            string library = FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation();
+            System.IO.Directory.CreateDirectory(library);
+            string family = System.IO.Path.Combine(library, "M_Gravity_Center.rfa");
+            System.IO.File.WriteAllText(family, "<Family Category=\"OST_GenericModel\"><Type Name=\"M_Gravity_Center\" /></Family>");
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, walls);
+            try
+            {
+                Result result = new FrameAssemblyCreator(uiApp).CreateAssembly();
+
+                Assert.Equal(Result.Succeeded, result);
+                var assemblies = new FilteredElementCollector(doc).OfClass(typeof(AssemblyInstance)).Cast<AssemblyInstance>().ToList();
+                bool HasGravityPoint(FamilyInstance stud) => assemblies.Single(a => a.GetMemberIds().Contains(stud.Id)).GetMemberIds()
+                    .Any(id => ZenveFen.Revit.Extentions.GravityPoint.GravityPointManager.IsElementPelreLiaGravityPoint(doc.GetElement(id)));
+                Assert.True(HasGravityPoint(studs[1]));
+                Assert.False(HasGravityPoint(studs[2]));
+            }
+            finally
+            {
+                System.IO.File.Delete(family);
+                foreach (string name in new[] { "Plain", "Gravity" })
+                    System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), name + ".xml"));
+            }
+        }
     }
 }
