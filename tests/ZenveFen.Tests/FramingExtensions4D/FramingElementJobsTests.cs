@@ -575,6 +575,45 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
         }
 
+        /// <summary>
+        /// A framed member hosted on a fitting of the frame's stud, already in the assembly, stays in
+        /// it when the assembly is updated (it used to be taken out, and back in on the next update).
+        /// </summary>
+        [Fact]
+        public void UpdateAssembly_KeepsAMemberHostedOnAFittingOfTheFramesStudInTheAssembly()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
+            FamilyInstance fitting = StandInFraming.Member(doc, (FamilySymbol)doc.GetElement(stud.GetTypeId()), new XYZ(2, 0, 4), new XYZ(2.5, 0, 4));
+            fitting.Host = stud;
+            FamilyInstance block = StandInFraming.Member(doc, (FamilySymbol)doc.GetElement(stud.GetTypeId()), new XYZ(2.5, 0, 4), new XYZ(3, 0, 4));
+            block.Host = fitting;
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = "Shop";
+            configuration.Persist();
+            AssemblyInstance assembly = null;
+            InTransaction(doc, () =>
+            {
+                ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.StudInfo.PersistOn(block, wall.UniqueId);
+                assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id, fitting.Id, block.Id }, stud.Category.Id);
+                new FrameAssemblyInfo(configuration.GetConfigurationData()).Perist(assembly);
+                assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Shop"));
+                return Result.Succeeded;
+            });
+            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
+            try
+            {
+                Result result = InTransaction(doc, () => new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly());
+
+                Assert.Equal(Result.Succeeded, result);
+                Assert.Contains(block.Id, ((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds());
+            }
+            finally
+            {
+                System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Shop.xml"));
+            }
+        }
+
         [Fact]
         public void CreateAssembly_MakesAnAssemblyOfTheSelectedFramedWallsMembers_NamedByItsMark()
         {
