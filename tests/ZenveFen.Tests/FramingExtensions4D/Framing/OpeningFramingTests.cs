@@ -5,6 +5,8 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
@@ -35,6 +37,19 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.True(cripple.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 7 + 150 * StandInFraming.Mm)));
             Assert.True(cripple.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 9.2)));
             Assert.True(noHeader.GetEndPoint(0).IsAlmostEqualTo(new XYZ(6, 0, 6.75)));
+        }
+
+        [Fact]
+        public void ThreeCripplesCentredInBays_SitInTheMiddleOfThreeEqualBays()
+        {
+            var manager = new CrippleStudManager { SpacingType = CrippleSpacingType.CenteredMaxSpacing, DistributeBySpacing = false, StudCount = 3, TopCrippleStudSpacing = 16 };
+
+            CripplePlacementData data = new CriplePlacemendDataCalculationStrategyFactory(manager).Create().CalculateTopCrippleData(48);
+
+            // Bays of 16 over 48: the cripples stand at 8, 24 and 40.
+            Assert.Equal(3, data.NeededCount);
+            Assert.Equal(8, data.StartOffset, 6);
+            Assert.Equal(16, data.Spacing, 6);
         }
 
         /// <summary>
