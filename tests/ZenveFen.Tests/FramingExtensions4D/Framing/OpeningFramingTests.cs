@@ -52,6 +52,17 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.Equal(16, data.Spacing, 6);
         }
 
+        [Fact]
+        public void AZoneSixSpacingsLong_GetsSevenCentredCripples_WhenItsRatioFallsJustShortOfSix()
+        {
+            // 4.8 / 0.8 is 5.999999999999999 in doubles.
+            var manager = new CrippleStudManager { SpacingType = CrippleSpacingType.CenteredCripple, TopCrippleStudSpacing = 0.8 };
+
+            CripplePlacementData data = new CriplePlacemendDataCalculationStrategyFactory(manager).Create().CalculateTopCrippleData(4.8);
+
+            Assert.Equal(7, data.NeededCount);
+        }
+
         /// <summary>
         /// The extension of an opening's sill to the studs (ExtendOpeningUtils, whose openings reach
         /// WPF) meets each stud with the sill's endless line on the frame's plane.
