@@ -7,7 +7,9 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningMode
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.OpeningModel.Configurations;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.JoinedOpening;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joins;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Framing
 {
@@ -43,6 +45,19 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.Equal(0, lines[0].SharedItem.GetEndPoint(0).X);
             Assert.Equal(6, lines[0].SharedItem.GetEndPoint(1).X);
             Assert.Equal(new[] { "C" }, lines[1].SharedBetween);
+        }
+
+        [Fact]
+        public void ASharedHeaderStoredRightToLeft_IsShortenedBackAtTheEndsItWasLengthenedAt()
+        {
+            // Lengthened by 1 at the frame's left and 2 at its right, stored running from right to left.
+            var segment = new SharedSegmentDatabase.SharedOpeningSegment { Segment = new FrameOpeningSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(new XYZ(10, 0, 5), new XYZ(0, 0, 5))) } };
+            var header = new SharedOpeningSegmentWithInBetweens(segment, new List<InBetweenVerticalOpeningJoin>()) { LeftLengthened = 1, RightLengthened = 2 };
+
+            Line original = header.GetOriginalLine(FrameVectors.Create(XYZ.BasisY, XYZ.BasisX, XYZ.BasisZ));
+
+            Assert.True(original.GetEndPoint(0).IsAlmostEqualTo(new XYZ(1, 0, 5)));
+            Assert.True(original.GetEndPoint(1).IsAlmostEqualTo(new XYZ(8, 0, 5)));
         }
     }
 }
