@@ -8,6 +8,7 @@ using ZenveFen.Revit.FramingExtensions4D;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing;
@@ -21,6 +22,7 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Services;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Features.Numbering;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Services;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols;
@@ -269,6 +271,30 @@ namespace ZenveFen.Tests.FramingExtensions4D
             {
                 FramingSymbolUtils.ErrorMessageShownDisabledTypeCreation = false;
             }
+        }
+
+        [Fact]
+        public void SpecialStudNumberingFromBothSides_NumbersTheStudsInTheirOrderAlongTheFrame_NotAsTheFrameKeepsThem()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
+            TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
+            // A second stud of the frame's left half, at 6 ft, kept after the one at 2 ft; the frame runs left to right from 10 ft to 0.
+            FamilyInstance stud6 = StandInFraming.Member(doc, stud.Symbol, new XYZ(6, 0, 0), new XYZ(6, 0, 8));
+            var segment = new VerticalFrameSegment(Line.CreateBound(new XYZ(6, 0, 0), new XYZ(6, 0, 8)));
+            segment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(stud6));
+            frame.VerticalSegmentGroups[0].Segments.Add(segment);
+            frame.CommonWallFrameInfo.FrameV = new FramingHost(wall).Fv;
+            frame.CommonWallFrameInfo.StudSpacingType = SpacingType.Both;
+            frame.CommonWallFrameInfo.ToolsSettings = new ToolSettings { SpecialStudNumbering = true, AutoAllignCripplesWithStuds = false };
+            foreach (FamilyInstance member in new[] { stud, stud6 }) member.AddParameter(new Parameter("FM Number", StorageType.Integer, 0));
+
+            // The numbering step of the frame's update (internal), once the studs are laid.
+            var numbering = new VerticalElementNumbering();
+            FramingElementJobsTests.InTransaction(doc, () => { typeof(VerticalElementNumbering).GetMethod("SortVerticalElements", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(numbering, new object[] { frame, doc }); return Result.Succeeded; });
+
+            Assert.Equal(1, stud6.LookupParameter("FM Number").AsInteger());
+            Assert.Equal(2, stud.LookupParameter("FM Number").AsInteger());
         }
     }
 }
