@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.UI;
 using Xunit;
 using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
@@ -9,7 +10,9 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Tests.SortAndCope;
 
@@ -104,6 +107,30 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             box.Add(new List<FamilyInstance> { StandInFraming.Member(doc, type, new XYZ(0, 0, 0), new XYZ(0, 0, 8)), StandInFraming.Member(doc, type, new XYZ(6, 0, 0), new XYZ(6, 0, 8)) }, false);
 
             Assert.True(box.IsIntersecting(Line.CreateBound(new XYZ(3, 0, 0), new XYZ(3, 0, 8))));
+        }
+
+        [Fact]
+        public void AHeaderCrossingTwoTopSupportHeaders_IsDeleted_AndTheNextHeaderIsStillChecked()
+        {
+            var doc = new Document();
+            var frame = new TotalFrame { CommonWallFrameInfo = new CommonFrameInfo { FrameV = FrameVectors.Create(XYZ.BasisY, XYZ.BasisX, XYZ.BasisZ), StartToEndDirection = new Revit.Extentions.Serialization.XYZ(XYZ.BasisX) } };
+            FamilySymbol type = StandInFraming.FramingType(doc, 45, 145);
+            // Two headers of one opening, at 7 and 9 ft; one top support header crosses both, the other only the lower one.
+            FamilyInstance lower = StandInFraming.Member(doc, type, new XYZ(3, 0, 7), new XYZ(9, 0, 7));
+            FamilyInstance upper = StandInFraming.Member(doc, type, new XYZ(3, 0, 9), new XYZ(9, 0, 9));
+            FamilyInstance support1 = StandInFraming.Member(doc, type, new XYZ(4, 0, 6.5), new XYZ(4, 0, 9.5));
+            FamilyInstance support2 = StandInFraming.Member(doc, type, new XYZ(7, 0, 6.5), new XYZ(7, 0, 7.5));
+            var overlay = new OpeningOverlayManager(frame, doc);
+            overlay.AddSillHeader(lower, StudType.HeaderStud, "window");
+            overlay.AddSillHeader(upper, StudType.HeaderStud, "window");
+            overlay.AddSillHeader(new List<FamilyInstance> { support1, support2 }, StudType.TopSupportHeaderStud, "window");
+
+            FramingElementJobsTests.InTransaction(doc, () => { overlay.DeleteHeadersIntersectingWithTopSupport(); return Result.Succeeded; });
+
+            Assert.Null(doc.GetElement(lower.Id));
+            Assert.Null(doc.GetElement(upper.Id));
+            Assert.Same(support1, doc.GetElement(support1.Id));
+            Assert.Same(support2, doc.GetElement(support2.Id));
         }
     }
 }
