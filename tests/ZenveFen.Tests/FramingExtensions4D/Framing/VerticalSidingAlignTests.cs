@@ -3,6 +3,7 @@ using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.ViewModel.Noggings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Frame;
 using ZenveFen.Tests.SortAndCope;
@@ -34,6 +35,20 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
 
             Assert.Equal(1.3, boards.Settings.Settings.Array1.Offset, 9);
             Assert.Equal(1, frame.CommonWallFrameInfo.DGL1);
+        }
+
+        [Fact]
+        public void ASidingFieldShorterThanOneMinimalSpacing_GetsOneRow_AndKeepsItsSpacing()
+        {
+            // 1.5 high with 0.5 offsets at both ends leaves 0.5, less than the minimal spacing of 0.6.
+            var array = new ArrayNoggings { Number = 5, Offset = 0.5, Spacing = 2 };
+            var limits = new ArrayNoggingsLimits(XYZ.Zero, new XYZ(0, 0, 1.5), XYZ.BasisZ, XYZ.BasisX, true);
+            double spacing = array.Spacing;
+
+            int rows = ContainerOfNoggings.CalculateNumberOfElements(array, limits, ref spacing, 0.6);
+
+            Assert.Equal(1, rows);
+            Assert.Equal(2, spacing);
         }
     }
 }
