@@ -71,6 +71,22 @@ namespace ZenveFen.Tests.CncUtils
             Assert.Equal("COMPONENT,P1,NORMAL,1,3000.00", File.ReadAllLines(Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).Single()).Last());
         }
 
+        /// <summary>A plate with a cut angle needs the blind fixing command; a configuration without it fails the wall, which is not reported as exported.</summary>
+        [Fact]
+        public void ExportWall_ToHowick_WhenAMemberCannotBeWritten_ReturnsFalse()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W1");
+            var frame = new TotalFrame();
+            var plates = new BottomProfileSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(XYZ.Zero, new XYZ(3000 * Mm, 0, 0))) };
+            FamilyInstance plate = Member(document, Section(document, "C89", 0.95, "Bottom Plate"), XYZ.Zero, new XYZ(3000, 0, 0), "P1", "Bottom Plate");
+            plate.AddParameter(new Parameter("Cut Angle_ST", StorageType.Double, 0.5));
+            plates.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(plate));
+            frame.BottomLeftProfileSegmentGroup.Segments.Add(plates);
+
+            Assert.False(Exporter(document, NewExportFolder()).ExportWall(wall, frame, Config(CncType.Howick), CncType.Howick));
+        }
+
         /// <summary>A machine without an exporter of its own takes the general file: a line a member with its length and operations.</summary>
         [Fact]
         public void ExportTruss_ToAGenericMachine_WritesAMemberALineWithItsLengthAndOperations()
