@@ -24,8 +24,6 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 		#region Fields
 
 		private IProvider<Wup> _wupAnalyzerProvider;
-
-		private ParameterInfoBase _separateFilesParameter;
 		#endregion
 
 		#region Properties
@@ -124,7 +122,6 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 					// The split parameter is taken from the first job that defines one other than
 					// "labelNone", and it is used for every job.
 					ParameterInfoBase param = JobsForPersistance.Find(x => x.Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter != null && x.Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter.mlCode != "labelNone").Item2.ParsedHost.Frame.FrameAnalyzerConfig.ExportConfig.FrameElementsConfig.SeparateFilesParameter;
-					_separateFilesParameter = param;
 
 					List<Tuple<string, Wup>> resultWups = new List<Tuple<string, Wup>>();
 
@@ -136,7 +133,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 						List<string> keys = CollectKeys(jobData.Item2, param);
 						foreach (var key in keys)
 						{
-							List<HostLayer> resultWupFrameLayers = CollectLayersByGroupKey(jobData.Item2, key);
+							List<HostLayer> resultWupFrameLayers = CollectLayersByGroupKey(jobData.Item2, key, param);
 							if (!CollectionUtils.IsNullOrEmptyIList(resultWupFrameLayers))
 							{
 								Wup wup = jobData.Item2.DublicateMainInfo();
@@ -147,7 +144,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 								foreach (var wupFrame in jobData.Item2.Frames)
 								{
 									Wup wupFrameResult = wupFrame.DublicateMainInfo();
-									wupFrameResult.FrameLayers = CollectLayersByGroupKey(wupFrame, key);
+									wupFrameResult.FrameLayers = CollectLayersByGroupKey(wupFrame, key, param);
 
 									wup.Frames.Add(wupFrameResult);
 								}
@@ -208,7 +205,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 			return JobsForPersistance.Any();
 		}
 
-		private List<HostLayer> CollectLayersByGroupKey(Wup wup, string key)
+		private List<HostLayer> CollectLayersByGroupKey(Wup wup, string key, ParameterInfoBase separateFilesParameter)
 		{
 			List<HostLayer> result = new List<HostLayer>();
 			try
@@ -217,10 +214,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 				{
 					// A layer is kept only if at least one component matches the key. The copy
 					// holds just the matching components, and other layers are left out.
-					if (layer.Components?.Any(component => ParameterInfoBase.GetParameter(component.ComponentElement, _separateFilesParameter).GetParameterValueString() == key) == true)
+					if (layer.Components?.Any(component => ParameterInfoBase.GetParameter(component.ComponentElement, separateFilesParameter).GetParameterValueString() == key) == true)
 					{
 						HostLayer resultLayer = layer.DublicateMainInfo();
-						resultLayer.Components = layer.Components.FindAll(component => ParameterInfoBase.GetParameter(component.ComponentElement, _separateFilesParameter).GetParameterValueString() == key);
+						resultLayer.Components = layer.Components.FindAll(component => ParameterInfoBase.GetParameter(component.ComponentElement, separateFilesParameter).GetParameterValueString() == key);
 						result.Add(resultLayer);
 					}
 				}
