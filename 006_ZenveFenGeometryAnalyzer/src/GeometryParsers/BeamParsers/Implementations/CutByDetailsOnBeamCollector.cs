@@ -68,7 +68,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations
             bp.EndPoints().Any(p => p.X >= box.Min.X - Tolerance && p.X <= box.Max.X + Tolerance && p.Y >= box.Min.Y - Tolerance &&
                                     p.Y <= box.Max.Y + Tolerance && p.Z >= box.Min.Z - Tolerance && p.Z <= box.Max.Z + Tolerance);
 
-        private static IEnumerable<XYZ> Corners(BoundingBoxXYZ box) =>
+        internal static IEnumerable<XYZ> Corners(BoundingBoxXYZ box) =>
             from x in new[] { box.Min.X, box.Max.X }
             from y in new[] { box.Min.Y, box.Max.Y }
             from z in new[] { box.Min.Z, box.Max.Z }

@@ -41,8 +41,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.BeamParsers.Implementations.
                     : Line.CreateBound(onSide + left.Normal * (left.Origin - onSide).DotProduct(left.Normal),
                         onSide + right.Normal * (right.Origin - onSide).DotProduct(right.Normal));
                 BoundingBoxXYZ box = detail.get_BoundingBox(null);
-                List<double> reach = box == null ? new List<double>() : (from x in new[] { box.Min.X, box.Max.X } from y in new[] { box.Min.Y, box.Max.Y }
-                    from z in new[] { box.Min.Z, box.Max.Z } select (new XYZ(x, y, z) - onSide).DotProduct(axis)).ToList();
+                List<double> reach = box == null ? new List<double>() : CutByDetailsOnBeamCollector.Corners(box).Select(c => (c - onSide).DotProduct(axis)).ToList();
                 List<Curve> edges = across == null || reach.Count == 0 ? new List<Curve>()
                     : new[] { reach.Min(), reach.Max() }.Select(d => across.CreateTransformed(Transform.CreateTranslation(axis * d))).ToList();
                 List<XYZ> ring = edges.Count == 2 ? new List<XYZ> { edges[0].GetEndPoint(0), edges[0].GetEndPoint(1), edges[1].GetEndPoint(1), edges[1].GetEndPoint(0) } : null;
