@@ -172,12 +172,13 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					}					
 					// Studs are recognised either from the marked beam or from the marking type.
 					// When they are not printed, the MARKING is removed but the label is kept.
-					if( (faceCurve.Beam?.E?.IsStudByContainsOrEmptyUsage() == true || faceCurve.MarkType == MarkingInfoType.Stud)
+					bool isStud = faceCurve.Beam?.E?.IsStudByContainsOrEmptyUsage() == true || faceCurve.MarkType == MarkingInfoType.Stud;
+					if( isStud
 						&& !parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.StudsMarkingRules.CommonNamingRule.PrintMembersPositions)
 					{
 						mark = null;	
 					}
-					else if( !(faceCurve.Beam?.E?.IsStudByContainsOrEmptyUsage() == true || faceCurve.MarkType == MarkingInfoType.Stud)
+					else if( !isStud
 						&& !parsedHost.Frame.FrameAnalyzerConfig.MarkingConfig.PlatesMarkingRules.CommonNamingRule.PrintMembersPositions)
 					{
 						mark = null;	
