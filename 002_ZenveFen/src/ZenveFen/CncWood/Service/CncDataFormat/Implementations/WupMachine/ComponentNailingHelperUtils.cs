@@ -293,7 +293,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                                     continue;
                                                                 }
 
-                                                                nailingDirection = sL.LayerType == LayerDesignationType.VerticalSiding ? frameVectors.BottomToTop : frameVectors.LeftToRight;
+                                                                var offsetDirection = nailingDirection;
                                                                 var actualOffset = sideOffsetBack;
                                                                 if (cutPosition == CutPosition.Start || cutPosition == CutPosition.End)
                                                                 {
@@ -302,14 +302,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                                     // frame direction used for mid-board crossings.
                                                                     if (cutPosition == CutPosition.Start)
                                                                     {
-                                                                        // nailingDirection is reassigned here and reset to
-                                                                        // the frame vector for every layout point, so
-                                                                        // mid-board crossings always use the frame vector.
-                                                                        nailingDirection = c.ParsedBeamI.ParsedBeam.BP.Right.Normal;
+                                                                        offsetDirection = c.ParsedBeamI.ParsedBeam.BP.Right.Normal;
                                                                     }
                                                                     else
                                                                     {
-                                                                        nailingDirection = c.ParsedBeamI.ParsedBeam.BP.Left.Normal;
+                                                                        offsetDirection = c.ParsedBeamI.ParsedBeam.BP.Left.Normal;
                                                                     }
 
                                                                     // An end that touches another board of the same
@@ -337,7 +334,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine
                                                                 // Worked example: a layout point at (1.0, 2.0, 0),
                                                                 // direction (1, 0, 0) and an offset of 0.05 give
                                                                 // (1.05, 2.0, 0), all in internal units.
-                                                                var actualNailerPoint = layoutP.LayoutLocation + nailingDirection * actualOffset;
+                                                                var actualNailerPoint = layoutP.LayoutLocation + offsetDirection * actualOffset;
 
 
                                                                 try
