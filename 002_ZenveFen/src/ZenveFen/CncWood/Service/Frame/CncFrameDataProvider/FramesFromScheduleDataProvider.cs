@@ -57,11 +57,6 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                                 frames = allHostElements
                                     .FindAll(x => x.E?.Category.Id.IntegerValue == (int)BuiltInCategory.OST_Floors)?
                                     .Select(x => x.E).ToList();
-                                // Floors collected from the document are kept only when they are
-                                // listed in the schedule.
-                                var scheduledFloorIds = new HashSet<int>(frames.Select(x => x.Id.IntegerValue));
-                                frames = CollectorUtils.GetElementsOfCategory(docH.Doc, BuiltInCategory.OST_Floors)
-                                    .Where(x => x != null && scheduledFloorIds.Contains(x.Id.IntegerValue)).ToList();
                                 break;
                             case FrameHostType.RoofFrame:
                                 frames = allHostElements
