@@ -549,30 +549,12 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void UpdateAssembly_TakesTheFramesMembersIntoTheSelectedFramingAssembly()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
-            configuration.ConfigurationName = "Shop";
-            configuration.Persist();
-            AssemblyInstance assembly = null;
-            InTransaction(doc, () =>
-            {
-                assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id }, stud.Category.Id);
-                new FrameAssemblyInfo(configuration.GetConfigurationData()).Perist(assembly);
-                assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Shop"));
-                return Result.Succeeded;
-            });
-            UIApplication uiApp = StandInFraming.OpenWithSelected(doc, assembly);
-            try
-            {
-                Result result = InTransaction(doc, () => new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly());
+            FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
 
-                Assert.Equal(Result.Succeeded, result);
-                Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds()));
-            }
-            finally
-            {
-                System.IO.File.Delete(System.IO.Path.Combine(GLOBAL_PARAMETERS.GetWorkshopDrawingConfigurationPath(), "Shop.xml"));
-            }
+            Result result = UpdateAssembly(doc, out ICollection<ElementId> members, stud);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Superset(new HashSet<ElementId> { stud.Id, plate.Id, brace.Id }, new HashSet<ElementId>(members));
         }
 
         /// <summary>
@@ -588,14 +570,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
             fitting.Host = stud;
             FamilyInstance block = StandInFraming.Member(doc, (FamilySymbol)doc.GetElement(stud.GetTypeId()), new XYZ(2.5, 0, 4), new XYZ(3, 0, 4));
             block.Host = fitting;
+            InTransaction(doc, () => { ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.StudInfo.PersistOn(block, wall.UniqueId); return Result.Succeeded; });
+
+            Result result = UpdateAssembly(doc, out ICollection<ElementId> members, stud, fitting, block);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Contains(block.Id, members);
+        }
+
+        /// <summary>
+        /// Update Assembly on a framing assembly of the members (the first's category), of the workshop
+        /// configuration "Shop" (its file deleted after): the job's result, and the assembly's members after it.
+        /// </summary>
+        private static Result UpdateAssembly(Document doc, out ICollection<ElementId> members, params FamilyInstance[] assembled)
+        {
             DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
             configuration.ConfigurationName = "Shop";
             configuration.Persist();
             AssemblyInstance assembly = null;
             InTransaction(doc, () =>
             {
-                ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.StudInfo.PersistOn(block, wall.UniqueId);
-                assembly = AssemblyInstance.Create(doc, new List<ElementId> { stud.Id, fitting.Id, block.Id }, stud.Category.Id);
+                assembly = AssemblyInstance.Create(doc, assembled.Select(m => m.Id).ToList(), assembled[0].Category.Id);
                 new FrameAssemblyInfo(configuration.GetConfigurationData()).Perist(assembly);
                 assembly.AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Shop"));
                 return Result.Succeeded;
@@ -604,9 +599,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
             try
             {
                 Result result = InTransaction(doc, () => new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly());
-
-                Assert.Equal(Result.Succeeded, result);
-                Assert.Contains(block.Id, ((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds());
+                members = ((AssemblyInstance)doc.GetElement(assembly.Id)).GetMemberIds();
+                return result;
             }
             finally
             {
