@@ -186,12 +186,11 @@ namespace ZenveFen.Tests.CncUtils
             FamilySymbol hole = new FamilySymbol(family) { Name = "Hole" };
             hole.AddParameter(new Parameter("CNC Command", StorageType.String, "SERVICE"));
             document.AddElement(hole);
-            using (Transaction transaction = new Transaction(document, "hole"))
+            FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () =>
             {
-                transaction.Start();
                 document.Create.NewFamilyInstance(new XYZ(700 * Mm, 0, 0), hole, chord, null, StructuralType.NonStructural).HostFace = new Reference(chord);
-                transaction.Commit();
-            }
+                return Result.Succeeded;
+            });
             string folder = NewExportFolder();
 
             Assert.True(Exporter(document, folder).ExportTruss(truss, Config(CncType.Harvey_2x8_2x12), CncType.Harvey_2x8_2x12));

@@ -132,13 +132,12 @@ namespace ZenveFen.Tests.FramingExtensions4D
             TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
 
             // The step of Delete Brace for each selected brace; the job then updates the frame, which reaches WPF types.
-            using (var t = new Transaction(doc, "job"))
+            FramingElementJobsTests.InTransaction(doc, () =>
             {
-                t.Start();
                 typeof(MultiHostBracingService).GetMethod("DeleteBrace", BindingFlags.NonPublic | BindingFlags.Static)
                     .Invoke(null, new object[] { frame.BracingManager.GetBraceByBeamUid(brace.UniqueId), doc, brace.UniqueId, frame });
-                t.Commit();
-            }
+                return Result.Succeeded;
+            });
 
             Assert.Null(doc.GetElement(brace.Id));
             Assert.Empty(frame.BracingManager.Braces);

@@ -31,12 +31,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             HostObjectUtilities.Is_BottomFaceAllowedInVectorCalculations = true;
             try
             {
-                using (var t = new Transaction(document, "frame"))
-                {
-                    t.Start();
-                    SlopeAngleCalculator.WriteSlopeWithGroundAndTAngles(joist, null, new FramingHost(floor), false);
-                    t.Commit();
-                }
+                FramingElementJobsTests.InTransaction(document, () => { SlopeAngleCalculator.WriteSlopeWithGroundAndTAngles(joist, null, new FramingHost(floor), false); return Autodesk.Revit.UI.Result.Succeeded; });
             }
             finally
             {
