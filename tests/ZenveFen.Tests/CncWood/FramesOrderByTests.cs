@@ -44,8 +44,7 @@ namespace ZenveFen.Tests.CncWood
             {
                 var member = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
                 doc.AddElement(member);
-                ElementId material = null;
-                FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => { material = Material.Create(doc, name); return Autodesk.Revit.UI.Result.Succeeded; });
+                ElementId material = FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => Material.Create(doc, name));
                 member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, material));
                 return (Element)member;
             }).ToList();

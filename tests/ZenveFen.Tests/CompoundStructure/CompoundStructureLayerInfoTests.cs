@@ -130,8 +130,7 @@ namespace ZenveFen.Tests.CompoundStructure
         public void GetMaterialName_IsTheMaterialsName_OrEmptyForAnyOtherElementOrNone()
         {
             var doc = new Document();
-            ElementId timber = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => { timber = Material.Create(doc, "Timber"); return Autodesk.Revit.UI.Result.Succeeded; });
+            ElementId timber = FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => Material.Create(doc, "Timber"));
             var wall = WallAlongX();
             wall.Name = "Basic Wall";
             var wallId = doc.AddElement(wall);

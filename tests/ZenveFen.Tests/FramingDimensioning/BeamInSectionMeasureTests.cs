@@ -45,8 +45,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule).Provide(beam);
 
             Assert.IsType<SingleStructuralFramingElementMeasurerInSection>(measurer);
-            List<Dimension> dimensions = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => { dimensions = measurer.Measure(beam).ToList(); return Autodesk.Revit.UI.Result.Succeeded; });
+            List<Dimension> dimensions = FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => measurer.Measure(beam).ToList());
             // The two totals and one chain on each of the four sides.
             Assert.Equal(6, dimensions.Count);
             Assert.Equal(3, dimensions.Count(d => Span(d, XYZ.BasisX) > 9.999 && Span(d, XYZ.BasisX) < 10.001 && Span(d, XYZ.BasisZ) < 1e-6));
@@ -61,8 +60,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             rule.MeasureVerticalTotal = false;
 
             var measurer = new ElementMeasurerProviderByBuiltInCategoryAndRules(docH, rule).Provide(beam);
-            List<Dimension> dimensions = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => { dimensions = measurer.Measure(beam).ToList(); return Autodesk.Revit.UI.Result.Succeeded; });
+            List<Dimension> dimensions = FramingExtensions4D.FramingElementJobsTests.InTransaction(docH.Doc, () => measurer.Measure(beam).ToList());
 
             // The horizontal total and the four side chains; no vertical total.
             Assert.Equal(5, dimensions.Count);

@@ -34,8 +34,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             document.AddElement(dimensionType);
             var dimensioner = new Dimensioner(document.Create) { DimensionType = dimensionType };
 
-            Dimension dimension = null, notOffset = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () => { dimension = dimensioner.CreateDimension(view, measurement, 2); notOffset = dimensioner.CreateDimension(view, measurement, 0); return Autodesk.Revit.UI.Result.Succeeded; });
+            var dimension = FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () => dimensioner.CreateDimension(view, measurement, 2));
 
             Assert.Same(dimension, document.GetElement(dimension.Id));
             Assert.Same(measurement.References, dimension.References);
@@ -44,6 +43,7 @@ namespace ZenveFen.Tests.FramingDimensioning
             Assert.True(line.Origin.IsAlmostEqualTo(new XYZ(0, 0.01 * 2 * 50, 0)));
             Assert.True(line.Direction.IsAlmostEqualTo(XYZ.BasisX));
 
+            var notOffset = FramingExtensions4D.FramingElementJobsTests.InTransaction(document, () => dimensioner.CreateDimension(view, measurement, 0));
             Assert.True(((Line)notOffset.Curve).Origin.IsAlmostEqualTo(XYZ.Zero));
         }
 

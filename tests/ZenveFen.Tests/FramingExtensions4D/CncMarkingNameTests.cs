@@ -72,8 +72,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var document = new Document();
             var member = Member(document, null, 1);
-            ElementId oak = null;
-            FramingElementJobsTests.InTransaction(document, () => { oak = Material.Create(document, "Oak"); return Autodesk.Revit.UI.Result.Succeeded; });
+            ElementId oak = FramingElementJobsTests.InTransaction(document, () => Material.Create(document, "Oak"));
             member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, oak));
 
             var material = MaterialsProvider.CollectStructuralFramingTextAndMaterialParameters(new DocumentContainer(StandInFraming.Open(document)))
@@ -89,8 +88,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var document = new Document();
             var symbol = new FamilySymbol(new Family()) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
             document.AddElement(symbol);
-            ElementId oak = null;
-            FramingElementJobsTests.InTransaction(document, () => { oak = Material.Create(document, "Oak"); return Autodesk.Revit.UI.Result.Succeeded; });
+            ElementId oak = FramingElementJobsTests.InTransaction(document, () => Material.Create(document, "Oak"));
             symbol.AddParameter(new Parameter("Finish Material", StorageType.ElementId, oak));
             var member = Member(document, null, 1);
             member.Symbol = symbol;

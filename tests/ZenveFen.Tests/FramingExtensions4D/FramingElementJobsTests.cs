@@ -44,12 +44,12 @@ namespace ZenveFen.Tests.FramingExtensions4D
     public class FramingElementJobsTests : AppDataTestBase
     {
         /// <summary>Runs the job in a transaction, as FramingCore does.</summary>
-        internal static Result InTransaction(Document doc, System.Func<Result> job)
+        internal static T InTransaction<T>(Document doc, System.Func<T> job)
         {
             using (var t = new Transaction(doc, "job"))
             {
                 t.Start();
-                Result result = job();
+                T result = job();
                 t.Commit();
                 return result;
             }
@@ -332,8 +332,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var references = new ReferenceArray();
             references.Append(new Reference(wall));
             references.Append(new Reference(wall));
-            Dimension drawn = null;
-            InTransaction(doc, () => { drawn = doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references); return Result.Succeeded; });
+            Dimension drawn = InTransaction(doc, () => doc.Create.NewDimension(view, Line.CreateBound(XYZ.Zero, XYZ.BasisX), references));
 
             Result result = InTransaction(doc, () => DetailViewMakeshiftAssemblyUpdater.PromptToUpdateMakeshiftAssembly(uiApp.ActiveUIDocument, configuration));
 

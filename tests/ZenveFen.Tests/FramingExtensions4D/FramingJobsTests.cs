@@ -88,8 +88,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            ElementId asset = null;
-            FramingElementJobsTests.InTransaction(doc, () => { asset = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id; return Result.Succeeded; });
+            ElementId asset = FramingElementJobsTests.InTransaction(doc, () => PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id);
             var timber = new Material { Name = "Timber", StructuralAssetId = asset };
             doc.AddElement(timber);
             foreach (FamilyInstance member in new[] { stud, plate })

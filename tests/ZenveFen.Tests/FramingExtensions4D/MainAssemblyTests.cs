@@ -14,9 +14,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var member = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
             document.AddElement(member);
-            AssemblyInstance assembly = null;
-            FramingElementJobsTests.InTransaction(document, () => { assembly = AssemblyInstance.Create(document, new List<ElementId> { member.Id }, member.Category.Id); return Autodesk.Revit.UI.Result.Succeeded; });
-            return assembly;
+            return FramingElementJobsTests.InTransaction(document, () => AssemblyInstance.Create(document, new List<ElementId> { member.Id }, member.Category.Id));
         }
 
         [Fact]

@@ -18,9 +18,7 @@ namespace ZenveFen.Tests.WorkshopDrawings
         {
             var manager = new TextNoteManagerSmartDimensions(_model.Bounds, _model.TextType, _model.View, new TextNoteGeneralSettings(), evaluator);
             var text = new TextNoteText { Text = name, Parameter = { Id = "Comments" } };
-            Autodesk.Revit.DB.TextNote note = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => { note = manager.CreateTextNotesSmartDimensions(dimension, PositionType.Top, formula, text); return Autodesk.Revit.UI.Result.Succeeded; });
-            return note;
+            return FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => manager.CreateTextNotesSmartDimensions(dimension, PositionType.Top, formula, text));
         }
 
         private Dimension DimensionOver(params string[] comments)
@@ -60,8 +58,7 @@ namespace ZenveFen.Tests.WorkshopDrawings
         public void Parameter_HoldingAMaterial_GivesTheMaterialName()
         {
             var stud = _model.NewElement("stud");
-            ElementId material = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => { material = Material.Create(_model.Doc, "C24 spruce"); return Autodesk.Revit.UI.Result.Succeeded; });
+            ElementId material = FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => Material.Create(_model.Doc, "C24 spruce"));
             stud.AddParameter(new Parameter("Material", StorageType.ElementId, material));
             var dimension = _model.NewDimension(new XYZ(0, 12, 0), new XYZ(20, 12, 0), _model.NewElement("plate"), stud, _model.NewElement("plate"));
             var formula = TextNoteTestModel.Formula((DimensionMarkMajorItemType.DimensionComment, "", ""));

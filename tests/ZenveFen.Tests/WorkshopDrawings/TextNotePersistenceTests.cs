@@ -39,9 +39,8 @@ namespace ZenveFen.Tests.WorkshopDrawings
             var manager = new TextNoteManagerSmartDimensions(model.Bounds, model.TextType, model.View,
                 new TextNoteGeneralSettings { Offset = 0.01 }, new TextNoteFormulaEvaluator(TextNoteTestModel.ReadParameter, null));
 
-            Autodesk.Revit.DB.TextNote note = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(model.Doc, () => { note = manager.CreateTextNotesSmartDimensions(dimension, PositionType.Left,
-                TextNoteTestModel.Formula((DimensionMarkMajorItemType.DimensionName, "", "")), new TextNoteText { Text = "Studs" }); return Autodesk.Revit.UI.Result.Succeeded; });
+            Autodesk.Revit.DB.TextNote note = FramingExtensions4D.FramingElementJobsTests.InTransaction(model.Doc, () => manager.CreateTextNotesSmartDimensions(dimension, PositionType.Left,
+                TextNoteTestModel.Formula((DimensionMarkMajorItemType.DimensionName, "", "")), new TextNoteText { Text = "Studs" }));
 
             var record = Assert.Single(manager.CreatedTextNotes);
             Assert.Same(note, record.TNote);

@@ -20,9 +20,7 @@ namespace ZenveFen.Tests.WorkshopDrawings
             var evaluator = new TextNoteFormulaEvaluator(TextNoteTestModel.ReadParameter, null);
             var manager = new TextNoteManagerSmartDimensions(_model.Bounds, _model.TextType, _model.View, settings, evaluator);
             var formula = TextNoteTestModel.Formula((DimensionMarkMajorItemType.DimensionName, "", ""));
-            Autodesk.Revit.DB.TextNote note = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => { note = manager.CreateTextNotesSmartDimensions(dimension, side, formula, new TextNoteText { Text = "Studs" }); return Autodesk.Revit.UI.Result.Succeeded; });
-            return note;
+            return FramingExtensions4D.FramingElementJobsTests.InTransaction(_model.Doc, () => manager.CreateTextNotesSmartDimensions(dimension, side, formula, new TextNoteText { Text = "Studs" }));
         }
 
         private static void AssertPoint(XYZ expected, XYZ actual) =>

@@ -54,9 +54,7 @@ namespace ZenveFen.Tests.WorkshopDrawings
             var references = new ReferenceArray();
             foreach (var element in referencedElements)
                 references.Append(new Reference(element));
-            Dimension dimension = null;
-            FramingExtensions4D.FramingElementJobsTests.InTransaction(Doc, () => { dimension = Doc.Create.NewDimension(View, Line.CreateBound(start, end), references, DimensionType); return Autodesk.Revit.UI.Result.Succeeded; });
-            return dimension;
+            return FramingExtensions4D.FramingElementJobsTests.InTransaction(Doc, () => Doc.Create.NewDimension(View, Line.CreateBound(start, end), references, DimensionType));
         }
 
         /// <summary>
