@@ -463,8 +463,7 @@ namespace ZenveFen.Tests.CncWood
         public void ExportWallBeams_ForTheHundeggerBvx_MarksADetailHostedOnTheTopPlate()
         {
             Document document = Project(_projectFolder);
-            SortMarkedFramedWall(document, out _, topPlate: true);
-            Wall wall = new FilteredElementCollector(document).OfClass(typeof(Wall)).Cast<Wall>().Single();
+            Wall wall = SortMarkedFramedWall(document, out _, topPlate: true);
             FamilyInstance top = new FilteredElementCollector(document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                 .Single(m => (m.Location as LocationCurve)?.Curve.GetEndPoint(0).Z == 8);
             top.StructuralMaterialType = StructuralMaterialType.Wood;
