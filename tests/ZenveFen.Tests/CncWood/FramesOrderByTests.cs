@@ -77,10 +77,8 @@ namespace ZenveFen.Tests.CncWood
             var doc = new Document("Order");
             var walls = new[] { ("W1", "C"), ("W2", "A"), ("W3", "B") }.Select(w =>
             {
-                var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls) };
-                wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, w.Item1));
+                Wall wall = FramingExtensions4D.FramingElementJobsTests.PlainWall(doc, w.Item1);
                 wall.AddParameter(new Parameter("Zone", StorageType.String, w.Item2));
-                doc.AddElement(wall);
                 return wall;
             }).ToList();
             var docH = new DocumentContainer(StandInFraming.Open(doc));
