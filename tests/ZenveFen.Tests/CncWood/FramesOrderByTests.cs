@@ -8,7 +8,6 @@ using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Tests.SortAndCope;
-using ZenveFen.CncWood;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.Export;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
