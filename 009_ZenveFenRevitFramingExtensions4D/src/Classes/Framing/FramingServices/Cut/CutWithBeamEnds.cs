@@ -79,17 +79,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
 
           result = MultiHostCutBeamsService.Cut(data, false, false);
           if (result == Result.Cancelled) return result;
-          if (result != Result.Cancelled)
-          {
-            if (Progress.IsShown)
-            {
-              Progress.Hide(true);
-            }
 
-            GlobalTransaction.CommitTransactionWallPlus();
-            DocumentRefreshUtils.RefreshActiveView(_uiDoc);
-            beams = _beamsToCutProvider.Provide();
+          if (Progress.IsShown)
+          {
+            Progress.Hide(true);
           }
+
+          GlobalTransaction.CommitTransactionWallPlus();
+          DocumentRefreshUtils.RefreshActiveView(_uiDoc);
+          beams = _beamsToCutProvider.Provide();
         }
       }
       catch
