@@ -123,15 +123,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                             // Each wall uses the configuration from its type parameter when it
                             // defines one, otherwise the configuration found for the selection,
                             // and assemblyConfig follows the configuration in use.
-                            var currentConf = _assemblyConfigurationSystem.GetPredefinedAssemblyConfigurationFromTypeParameter(frameHost.FrameHost.DirectFrameHost);
-                            if (currentConf != null)
-                            {
-                                conf = currentConf;
-                            }
-                            else
-                            {
-                                conf = defaultConf;
-                            }
+                            conf = _assemblyConfigurationSystem.GetPredefinedAssemblyConfigurationFromTypeParameter(frameHost.FrameHost.DirectFrameHost) ?? defaultConf;
                             assemblyConfig = conf.AssemblyViewsConfig;
                             List<Element> elements = GetMembersForCreateAssembly(frameHost);
 
