@@ -16,45 +16,37 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
 	{
 		public static void Create(Document doc)
 		{
+			string parameterName1 = "Assembly View Type";
+
+			var categorySetParams = new CategorySet();
+			// Binding to both Views and Sheets lets the same parameters be read on assembly
+			// views and on the sheets holding them.
+			categorySetParams.Insert(doc.Settings.Categories.get_Item(BuiltInCategory.OST_Views));
+			categorySetParams.Insert(doc.Settings.Categories.get_Item(BuiltInCategory.OST_Sheets));
+
+			var definitions = new Dictionary<string, SharedParameters.Definition>
+			{
+				[parameterName1] = new SharedParameters.Definition(parameterName1, ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
+				["AssemblyDimensions"] = new SharedParameters.Definition("AssemblyDimensions", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
+				["AssemblyTags"] = new SharedParameters.Definition("AssemblyTags", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
+				["AssemblyViewInfo"] = new SharedParameters.Definition("AssemblyViewInfo", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false)
+			};
+
+			string myPath = ConfigAppDomain.GetComponentLibaryPathToMetricOrImperial();
+			string fullName = Path.Combine(myPath, "WallFrameSharedParameters.txt");
+
+			// The user's shared parameter file path is saved because creation points the
+			// application at this library file; it is put back afterwards.
+			string oldSharedPath = doc.Application.SharedParametersFilename;
 			try
 			{
-				string parameterName1 = "Assembly View Type";
-
-				var categorySetParams = new CategorySet();
-				// Binding to both Views and Sheets lets the same parameters be read on assembly
-				// views and on the sheets holding them.
-				categorySetParams.Insert(doc.Settings.Categories.get_Item(BuiltInCategory.OST_Views));
-				categorySetParams.Insert(doc.Settings.Categories.get_Item(BuiltInCategory.OST_Sheets));
-
-				var definitions = new Dictionary<string, SharedParameters.Definition>
-				{
-					[parameterName1] = new SharedParameters.Definition(parameterName1, ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
-					["AssemblyDimensions"] = new SharedParameters.Definition("AssemblyDimensions", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
-					["AssemblyTags"] = new SharedParameters.Definition("AssemblyTags", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false),
-					["AssemblyViewInfo"] = new SharedParameters.Definition("AssemblyViewInfo", ParameterType.Text, categorySetParams, BuiltInParameterGroup.INVALID, false, false)
-				};
-
-				string myPath = ConfigAppDomain.GetComponentLibaryPathToMetricOrImperial();
-				string fullName = Path.Combine(myPath, "WallFrameSharedParameters.txt");
-
-				// The user's shared parameter file path is saved because creation points the
-				// application at this library file; it is put back afterwards.
-				string oldSharedPath = doc.Application.SharedParametersFilename;
-				try
-				{
-					SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, false);
-				}
-				finally
-				{
-					// Restored even if creation throws, so the application is not left pointed at
-					// the library file.
-					doc.Application.SharedParametersFilename = oldSharedPath;
-				}
+				SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, false);
 			}
-			catch
+			finally
 			{
-				// passed on to the caller
-				throw;
+				// Restored even if creation throws, so the application is not left pointed at
+				// the library file.
+				doc.Application.SharedParametersFilename = oldSharedPath;
 			}
 		}
 	}
