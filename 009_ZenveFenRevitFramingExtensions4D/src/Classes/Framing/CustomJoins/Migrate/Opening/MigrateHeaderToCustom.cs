@@ -173,70 +173,62 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins.Migrate
             var customHeader = new CustomConnectionBase();
             customHeader.Definition.ConfigurationName = obsoleteHeaderType.GetDescription();
 
-            try
+            var firstObsoleteType = _headerLayeredTypes.Types[0];
+            var secondObsoleteType = _headerLayeredTypes.Types[1];
+            var thirdObsoleteType = _headerLayeredTypes.Types[2];
+            var countInXDirectionFirst = obsoleteHeaderType.GetCountAndSindeInXDirectionFirst(out var sideInXDirectionFirst);
+            if (countInXDirectionFirst > 0)
             {
+                List<CustomJoinItemWithType> xDirectionFirst = ConvertRotated(countInXDirectionFirst, sideInXDirectionFirst,
+                    new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(2)), 
+                    new SerializedTypeAndRotate(secondObsoleteType,_headerLayeredTypes.GetRotate(2)));
+                // After a first X group, the first slot moves to the second type. With types
+                // A, B, C and a first Y count of 3, the first Y group is B, B, C instead of A,
+                // B, C.
+                firstObsoleteType = secondObsoleteType;
+                
 
-                var firstObsoleteType = _headerLayeredTypes.Types[0];
-                var secondObsoleteType = _headerLayeredTypes.Types[1];
-                var thirdObsoleteType = _headerLayeredTypes.Types[2];
-                var countInXDirectionFirst = obsoleteHeaderType.GetCountAndSindeInXDirectionFirst(out var sideInXDirectionFirst);
-                if (countInXDirectionFirst > 0)
-                {
-                    List<CustomJoinItemWithType> xDirectionFirst = ConvertRotated(countInXDirectionFirst, sideInXDirectionFirst,
-                        new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(2)), 
-                        new SerializedTypeAndRotate(secondObsoleteType,_headerLayeredTypes.GetRotate(2)));
-                    // After a first X group, the first slot moves to the second type. With types
-                    // A, B, C and a first Y count of 3, the first Y group is B, B, C instead of A,
-                    // B, C.
-                    firstObsoleteType = secondObsoleteType;
-                    
-
-                    customHeader.Definition.Items.AddRange(xDirectionFirst);
-                }
-
-                // For this type, the first Y group starts with the third type instead.
-                if (obsoleteHeaderType == OpeningHeaderType.L1Y3XS1Y3ZSpecial)
-                {
-                    firstObsoleteType = thirdObsoleteType;
-                }
-                // For L0Y0X0Y1Z, an extra item with count zero is appended after this group.
-                var countInYDirectionFirst = obsoleteHeaderType.GetCountInYDirectionFirst();
-                List<CustomJoinItemWithType> yDirectionFirst = ConvertNonRotated(countInYDirectionFirst, 
-                    new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(1)), 
-                    new SerializedTypeAndRotate(secondObsoleteType, _headerLayeredTypes.GetRotate(2)), 
-                    new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)), obsoleteHeaderType == OpeningHeaderType.L0Y0X0Y1Z);
-                if (obsoleteHeaderType == OpeningHeaderType.L1Y3XS1Y3ZSpecial)
-                {
-                    firstObsoleteType = _headerLayeredTypes.Types[0];
-                }
-
-
-                customHeader.Definition.Items.AddRange(yDirectionFirst);
-
-                var countInXDirectionSecond = obsoleteHeaderType.GetCountAndSindeInXDirectionSecond(out var sideInXDirectionSecond);
-                List<CustomJoinItemWithType> xDirectionSecond = ConvertRotated(countInXDirectionSecond, sideInXDirectionSecond,
-                    new SerializedTypeAndRotate(secondObsoleteType, _headerLayeredTypes.GetRotate(2)),
-                    new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(2)));
-
-                customHeader.Definition.Items.AddRange(xDirectionSecond);
-
-
-
-
-                var countInYDirectionSecond = obsoleteHeaderType.GetCountInYDirectionSecond();
-                // Every item of the second Y group uses the third type and its rotation.
-                List<CustomJoinItemWithType> yDirectionSec = ConvertNonRotated(countInYDirectionSecond,
-                    new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
-                    new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
-                    new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
-                    false);
-
-                customHeader.Definition.Items.AddRange(yDirectionSec);
+                customHeader.Definition.Items.AddRange(xDirectionFirst);
             }
-            catch
+
+            // For this type, the first Y group starts with the third type instead.
+            if (obsoleteHeaderType == OpeningHeaderType.L1Y3XS1Y3ZSpecial)
             {
-                throw;
+                firstObsoleteType = thirdObsoleteType;
             }
+            // For L0Y0X0Y1Z, an extra item with count zero is appended after this group.
+            var countInYDirectionFirst = obsoleteHeaderType.GetCountInYDirectionFirst();
+            List<CustomJoinItemWithType> yDirectionFirst = ConvertNonRotated(countInYDirectionFirst, 
+                new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(1)), 
+                new SerializedTypeAndRotate(secondObsoleteType, _headerLayeredTypes.GetRotate(2)), 
+                new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)), obsoleteHeaderType == OpeningHeaderType.L0Y0X0Y1Z);
+            if (obsoleteHeaderType == OpeningHeaderType.L1Y3XS1Y3ZSpecial)
+            {
+                firstObsoleteType = _headerLayeredTypes.Types[0];
+            }
+
+
+            customHeader.Definition.Items.AddRange(yDirectionFirst);
+
+            var countInXDirectionSecond = obsoleteHeaderType.GetCountAndSindeInXDirectionSecond(out var sideInXDirectionSecond);
+            List<CustomJoinItemWithType> xDirectionSecond = ConvertRotated(countInXDirectionSecond, sideInXDirectionSecond,
+                new SerializedTypeAndRotate(secondObsoleteType, _headerLayeredTypes.GetRotate(2)),
+                new SerializedTypeAndRotate(firstObsoleteType, _headerLayeredTypes.GetRotate(2)));
+
+            customHeader.Definition.Items.AddRange(xDirectionSecond);
+
+
+
+
+            var countInYDirectionSecond = obsoleteHeaderType.GetCountInYDirectionSecond();
+            // Every item of the second Y group uses the third type and its rotation.
+            List<CustomJoinItemWithType> yDirectionSec = ConvertNonRotated(countInYDirectionSecond,
+                new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
+                new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
+                new SerializedTypeAndRotate(thirdObsoleteType, _headerLayeredTypes.GetRotate(3)),
+                false);
+
+            customHeader.Definition.Items.AddRange(yDirectionSec);
             return customHeader;
 
 
