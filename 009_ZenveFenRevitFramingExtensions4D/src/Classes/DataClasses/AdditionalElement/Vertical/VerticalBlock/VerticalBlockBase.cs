@@ -41,8 +41,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 			}
 			// fix old studs unexpected selection top or bottom faces as side - exactly as 145 family reads it:
 			AdditionalVerticalSupportStudGroupUpdater.FixOldAdditionalStudFamilyStartEndAngleSituation(_frameManager?.Frame, beam);
-			if (item?.Item?.JoinItemDefinition != null)
-				beam.SetExtendedEnds(item.Item.JoinItemDefinition.ExtendEnds);
+			beam.SetExtendedEnds(item?.Item?.JoinItemDefinition?.ExtendEnds);
 		}
 
 		protected Line GetInsertLine(XYZ point, out VerticalFrameSegment verticalSegment, FamilySymbol symbol)
