@@ -102,15 +102,8 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.ConfigurationRepositorie
         {
             // Serialization or file errors are passed on, so Save reports failure to
             // callers.
-            try
-            {
-                var path = Path.Combine(_repositoryPathProvider.Provide(), configuration.Name) + ".xml";
-                SerializationUtils.Serializer.SerializeXml(configuration, path);
-            }
-            catch
-            {
-                throw;
-            }
+            var path = Path.Combine(_repositoryPathProvider.Provide(), configuration.Name) + ".xml";
+            SerializationUtils.Serializer.SerializeXml(configuration, path);
         }
 
         private IEnumerable<string> GetFileNames()
