@@ -427,16 +427,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
                     measurement.Add(firstTotalMeasurementPoint, firstTotalMeasurementReference);
                     measurement.Add(lastTotalMeasurementPoint, lastTotalMeasurementReference);
                 }
-                else
-                {
-                    try
-                    {
-                        continue;
-                    }
-                    catch
-                    {
-                    }
-                }
 
             }
         }
