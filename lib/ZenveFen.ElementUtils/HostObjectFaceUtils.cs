@@ -1,5 +1,6 @@
 using System.Linq;
 using Autodesk.Revit.DB;
+using ZenveFen.Geometry;
 
 namespace ZenveFen.ElementUtils
 {
@@ -36,7 +37,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>A face square to the main one that reaches no farther from its plane than the host is thick.</summary>
         private static bool IsSquareCutEdge(PlanarFace face, PlanarFace main, double thickness)
         {
-            return System.Math.Abs(face.FaceNormal.DotProduct(main.FaceNormal)) < 1e-6 && face.GetEdgesAsCurveLoops().SelectMany(l => l)
+            return face.FaceNormal.IsVectorsPerpendicular(main.FaceNormal) && face.GetEdgesAsCurveLoops().SelectMany(l => l)
                 .All(c => System.Math.Abs((c.GetEndPoint(0) - main.Origin).DotProduct(main.FaceNormal)) < thickness + 1e-6);
         }
     }
