@@ -115,15 +115,16 @@ namespace Autodesk.Revit.DB
             cuts = cuts.OrderBy(t => t).ToList();
             var pieces = new List<Curve>();
             bool wantInside = options.ResultType == SolidCurveIntersectionMode.CurveSegmentsInside;
+            XYZ At(double t) => line.Evaluate(line.GetEndParameter(0) + t, false);
             double? pieceStart = null;
             for (int i = 0; i + 1 < cuts.Count; i++)
             {
                 if (cuts[i + 1] - cuts[i] <= Line.ShortCurveTolerance) continue;
-                bool keep = ElementIntersectsSolidFilter.Contains(this, line.Evaluate(line.GetEndParameter(0) + (cuts[i] + cuts[i + 1]) / 2, false)) == wantInside;
+                bool keep = ElementIntersectsSolidFilter.Contains(this, At((cuts[i] + cuts[i + 1]) / 2)) == wantInside;
                 if (keep && pieceStart == null) pieceStart = cuts[i];
-                if (!keep && pieceStart != null) { pieces.Add(Line.CreateBound(line.Evaluate(line.GetEndParameter(0) + pieceStart.Value, false), line.Evaluate(line.GetEndParameter(0) + cuts[i], false))); pieceStart = null; }
+                if (!keep && pieceStart != null) { pieces.Add(Line.CreateBound(At(pieceStart.Value), At(cuts[i]))); pieceStart = null; }
             }
-            if (pieceStart != null) pieces.Add(Line.CreateBound(line.Evaluate(line.GetEndParameter(0) + pieceStart.Value, false), line.GetEndPoint(1)));
+            if (pieceStart != null) pieces.Add(Line.CreateBound(At(pieceStart.Value), line.GetEndPoint(1)));
             return new SolidCurveIntersection(pieces);
         }
 
