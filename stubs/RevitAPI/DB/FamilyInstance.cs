@@ -95,8 +95,7 @@ namespace Autodesk.Revit.DB
             if (cuttingInstance == null) throw new System.ArgumentNullException(nameof(cuttingInstance));
             if (cuttingInstance.Id == Id || cuttingInstance.Document != Document)
                 throw new Autodesk.Revit.Exceptions.ArgumentException("The member can't cope itself or a member of another document.");
-            if (Document != null && !Document.IsModifiable)
-                throw new System.InvalidOperationException("Modifying the document is forbidden outside a transaction.");
+            Document?.EnsureModifiable();
             if (_copingIds.Contains(cuttingInstance.Id)) return false;
             Document?.RecordChange(() => _copingIds.Remove(cuttingInstance.Id));
             _copingIds.Add(cuttingInstance.Id);
