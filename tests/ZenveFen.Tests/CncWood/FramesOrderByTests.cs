@@ -8,7 +8,6 @@ using ZenveFen.CncWood.BuisnessLogic.Providers;
 using ZenveFen.ElementExtentions;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig;
 using ZenveFen.Tests.SortAndCope;
-using ZenveFen.CncWood;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.Export;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
@@ -44,8 +43,7 @@ namespace ZenveFen.Tests.CncWood
             {
                 var member = new FamilyInstance(null) { Category = new Category(BuiltInCategory.OST_StructuralFraming) };
                 doc.AddElement(member);
-                ElementId material = null;
-                FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => { material = Material.Create(doc, name); return Autodesk.Revit.UI.Result.Succeeded; });
+                ElementId material = FramingExtensions4D.FramingElementJobsTests.InTransaction(doc, () => Material.Create(doc, name));
                 member.AddParameter(new Parameter("Finish Material", StorageType.ElementId, material));
                 return (Element)member;
             }).ToList();
@@ -78,10 +76,8 @@ namespace ZenveFen.Tests.CncWood
             var doc = new Document("Order");
             var walls = new[] { ("W1", "C"), ("W2", "A"), ("W3", "B") }.Select(w =>
             {
-                var wall = new Wall { Category = new Category(BuiltInCategory.OST_Walls) };
-                wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, w.Item1));
+                Wall wall = FramingExtensions4D.FramingElementJobsTests.PlainWall(doc, w.Item1);
                 wall.AddParameter(new Parameter("Zone", StorageType.String, w.Item2));
-                doc.AddElement(wall);
                 return wall;
             }).ToList();
             var docH = new DocumentContainer(StandInFraming.Open(doc));

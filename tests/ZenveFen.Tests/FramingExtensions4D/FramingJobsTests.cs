@@ -88,8 +88,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
-            ElementId asset = null;
-            FramingElementJobsTests.InTransaction(doc, () => { asset = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id; return Result.Succeeded; });
+            ElementId asset = FramingElementJobsTests.InTransaction(doc, () => PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id);
             var timber = new Material { Name = "Timber", StructuralAssetId = asset };
             doc.AddElement(timber);
             foreach (FamilyInstance member in new[] { stud, plate })
@@ -132,13 +131,12 @@ namespace ZenveFen.Tests.FramingExtensions4D
             TotalFrame frame = WallAndFrames.Get(wall).Frames[0];
 
             // The step of Delete Brace for each selected brace; the job then updates the frame, which reaches WPF types.
-            using (var t = new Transaction(doc, "job"))
+            FramingElementJobsTests.InTransaction(doc, () =>
             {
-                t.Start();
                 typeof(MultiHostBracingService).GetMethod("DeleteBrace", BindingFlags.NonPublic | BindingFlags.Static)
                     .Invoke(null, new object[] { frame.BracingManager.GetBraceByBeamUid(brace.UniqueId), doc, brace.UniqueId, frame });
-                t.Commit();
-            }
+                return Result.Succeeded;
+            });
 
             Assert.Null(doc.GetElement(brace.Id));
             Assert.Empty(frame.BracingManager.Braces);
