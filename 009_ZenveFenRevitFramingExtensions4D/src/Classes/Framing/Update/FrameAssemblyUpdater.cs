@@ -163,7 +163,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                     #region Make Mass
 
-                    assemblyMembers2 = UpdateMassAndGravityPoint(assemblyMembers2, conf);
+                    assemblyMembers2 = UpdateMassAndGravityPoint(AssemblyUtils.GetMembers(AssemblyInstance), conf);
 
                     #endregion
 
@@ -461,8 +461,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             allBeams = allBeams.DistinctByExt(x => x.Id).ToList();
 
             // The out list holds the assembly membership as it was read before the adds and
-            // removes below. The caller keeps it as the pre-update member set, while the return
-            // value is the computed beam set.
+            // removes below. The caller reads the membership again before the mass step, while
+            // the return value is the computed beam set.
             assemblyMembers = AssemblyUtils.GetMembers(AssemblyInstance);
 
             GetChanges(allBeams, assemblyMembers, out var membersToDelete, out var membersToAdd);
