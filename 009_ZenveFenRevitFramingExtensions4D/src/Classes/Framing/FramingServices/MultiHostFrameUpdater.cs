@@ -115,7 +115,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 if (frameAction == FrameAction.Update)
                                 {
                                     FramingUpdater frameUpdater = new FramingUpdater(selectedWall.FrameHost, totalFrame);
-                                    frameUpdater.UpdateFrame(totalFrame, false, null, false);
+                                    if (frameUpdater.UpdateFrame(totalFrame, false, null, false))
+                                    {
+                                        frameFailed = true;
+                                        result = Result.Failed;
+                                    }
                                 }
                             }
                             catch

@@ -277,7 +277,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 else if (frameAction == FrameAction.Update)
                 {
                     var updater = new FramingUpdater(_doc, frameHost, csl, selectedWall.Frames[0].GetConfigurationType(), selectedWall.Frames[0].CommonWallFrameInfo.ToolsSettings.FrameLayersByCurrentLayerProfile, selectedWall.Frames[0]);
-                    updater.UpdateFrame(selectedWall.Frames[0], true);
+                    framingFailed = updater.UpdateFrame(selectedWall.Frames[0], true);
                 }
             }
             catch

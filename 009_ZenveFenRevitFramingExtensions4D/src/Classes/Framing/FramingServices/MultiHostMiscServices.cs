@@ -124,9 +124,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             return result;
         }
         /// <summary>
-        /// Result.Cancelled comes back when the pre-update re-framed the frame, when the dialog is
-        /// dismissed, and when the edited frame re-framed with success. Result.Succeeded comes back
-        /// only when the inputs are incomplete or the final UpdateFrame reports false.
+        /// Result.Cancelled comes back when the pre-update was stopped or failed, when the dialog is
+        /// dismissed, and when the final re-framing was stopped or failed. Result.Succeeded comes
+        /// back only when the inputs are incomplete or the final UpdateFrame reports false (success).
         /// </summary>
         private static Result PromptToChangeFramingParameters(FramingHost frameHost, TotalFrame totalWallFrame, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
         {
@@ -135,8 +135,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 FramingUpdater framingUpdater = new FramingUpdater(frameHost, totalWallFrame);
                 bool success = false;
                 // With UpdateBeforeModify set, the frame is re-framed in its own transaction
-                // first. If that succeeds, the method returns without showing the dialog. If it
-                // throws or fails, the dialog opens as usual.
+                // first. UpdateFrame returns true when it was stopped or failed: then the method
+                // returns Cancelled without showing the dialog. On success the dialog opens.
                 if (totalWallFrame.CommonWallFrameInfo.ToolsSettings.UpdateBeforeModify)
                 {
                     try

@@ -1481,6 +1481,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             }
             catch
             {
+                return true;
             }
             finally
             {
@@ -1498,8 +1499,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 }
             }
 
-            // False is returned both on success and when an exception was swallowed above, so a
-            // false result does not prove that every step ran.
+            // False is returned only when no step above threw. An exception makes the method
+            // return true.
             return false;
         }
 

@@ -255,7 +255,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
         TotalFrame frame = selectedFrame.Frames.FirstOrDefault();
         if (LetUserModifyCreateData(block.Settings, frame, doc, beamCache, caption))
         {
-          res = Update(block, selectedFrame);
+          res = !Update(block, selectedFrame);
         }
       }
       catch { }

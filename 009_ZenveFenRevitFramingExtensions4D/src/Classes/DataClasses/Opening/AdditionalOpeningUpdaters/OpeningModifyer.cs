@@ -182,9 +182,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                                             modifiedInTimber = framingUpdater.UpdateFrame(frame, true);
                                             GlobalTransaction.CommitTransactionWallPlus();
                                             new UIDocument(_doc).RefreshActiveView();
-                                            // When UpdateFrame reports the frame as modified in
-                                            // timber, the edit stops with Cancelled and no dialog
-                                            // is shown.
+                                            // When UpdateFrame returns true (stopped or failed),
+                                            // the edit stops with Cancelled and no dialog is
+                                            // shown.
                                             if (modifiedInTimber)
                                             {
                                                 return Result.Cancelled;
