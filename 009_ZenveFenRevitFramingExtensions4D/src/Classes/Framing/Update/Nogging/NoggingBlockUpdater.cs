@@ -43,6 +43,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 int currentArrayMaxPlacedRowNumber = noggings.Max(x => x.RowNumber);
                 foreach (HorizontalFrameSegment segment in noggings)
                 {
+                    _block = block;
                     // Unsplit beams of the segment are placed first, then split beams get their
                     // own pass below, so each beam index is handled by exactly one pass.
                     CreateUpdate(currentArray, segment, currentArrayMaxPlacedRowNumber);
@@ -66,8 +67,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 try
                 {
                     // The block is cloned before its first item is rewritten, so the caller's
-                    // block stays untouched. _block keeps pointing at the clone, so later segments
-                    // in this call start from the rewritten definition.
+                    // block stays untouched. _block is reset to the caller's block before each
+                    // segment, so later segments start from the original definition.
                     _block = _block.CloneXML();
                     // Only the first item of the definition takes the join item stored on the
                     // split stud segment.
@@ -102,6 +103,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
                 {
                     // The analysis result and FramingBeams are matched by position. Beams that
                     // already have splits are left to CreateUpdateSplit.
+                    if (index >= segment.ProfileCurve.FramingBeamsMngr.FramingBeams.Count) break;
                     if (segment.ProfileCurve.FramingBeamsMngr.FramingBeams[index]?.HasSplits() != true)
                     {
                         item.Symbol = GetNoggingSymbolWhenSplittingElement(segment, item.Symbol);
