@@ -185,6 +185,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 				// Protection-box members that overlap a cripple ridge beam are deleted, except the
 				// ridge beam itself.
 				var protectionBoxes = LimiitingFrameBoxesUtils.GetProtectionBoxesCantAddCripples( frame, frameHost, null );
+				if( fOpening.HeaderFrame != null )
 				foreach( FamilyInstance beam in fOpening.HeaderFrame.GetTopCrippleRidgeBeams( doc ) )
 				{
 					var intersections = protectionBoxes.FindAll( protectionBox => protectionBox.IsIntersecting( beam ) );
@@ -545,7 +546,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 						// Trimmers are rebuilt and their joins reset only when the horizontal
 						// elements were fixed successfully and the end-point top-plate option is
 						// set.
-						var recreateTrimmersForBottomJoins = isCorrectExecuted && (fOpening.OpeningSettings.CustomTrimmerType.CustomTypeLeft.ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints || fOpening.OpeningSettings.CustomTrimmerType.CustomTypeLeft.ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints);
+						var recreateTrimmersForBottomJoins = isCorrectExecuted && (fOpening.OpeningSettings.CustomTrimmerType.CustomTypeLeft.ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints || fOpening.OpeningSettings.CustomTrimmerType.CustomTypeRight.ConnectToTopPlateIfTrimmerToSupportHeaderJoinsWithEndPoints);
 						if( recreateTrimmersForBottomJoins )
 						{
 							new TrimmerUpdater( frameManager, frameHost, frame, l, intersectManager ).CreateUpdateTrimmerStuds( fOpening );
