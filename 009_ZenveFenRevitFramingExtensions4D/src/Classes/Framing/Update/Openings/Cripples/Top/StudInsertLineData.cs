@@ -80,14 +80,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
     }
     
     /// <summary>
-    /// Builds the copy through the copy constructor and then replaces only InsertLine with the
-    /// transformed line.
+    /// Builds the copy through the copy constructor, copies the remaining fields and then replaces
+    /// InsertLine with the transformed line.
     /// </summary>
     public IInsertLineData Transform(Transform t)
     {
       var res = new CrippleInsertLineData(this)
       {
-        InsertLine = InsertLine.CreateTransformed(t) as Line
+        InsertLine = InsertLine.CreateTransformed(t) as Line,
+        TopUID = TopUID,
+        BottomUID = BottomUID,
+        BottomIntersectCustom = BottomIntersectCustom,
+        JoinsOnEnd = JoinsOnEnd,
+        DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes = DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes
       };
 
       return res;
