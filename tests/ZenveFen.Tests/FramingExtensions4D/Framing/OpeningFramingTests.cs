@@ -6,10 +6,12 @@ using ZenveFen.Geometry;
 using ZenveFen.Revit.Extentions.Calculate.Intersections;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Bounding;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalElement.Vertical;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening;
 using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Cripple;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cripples.Top;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Extend;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Openings;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Intersect;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark;
@@ -81,6 +83,25 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             XYZ atStud = plane.GetLinesIntersectionPointOnPlane(LineUtils.MakeLineUnbound(sill), Line.CreateBound(new XYZ(8, 0, 0), new XYZ(8, 0, 8)));
 
             Assert.True(atStud.IsAlmostEqualTo(new XYZ(8, 0, 3)));
+        }
+
+        /// <summary>
+        /// The support stud that the extension of an opening added (its tag names the opening) goes
+        /// with the opening: once the opening is gone from the frame, the next extension pass takes
+        /// the stud out of the frame.
+        /// </summary>
+        [Fact]
+        public void ASupportStudOfAnExtendedOpening_IsTakenOutOfTheFrame_OnceTheOpeningIsGone()
+        {
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            new Document().AddElement(wall);
+            var frame = new TotalFrame();
+            frame.InitAdditionalManagerIfEmpty();
+            frame.AdditionalElementsManager.VerticalSupportStuds.Add(new AdditionalVerticalAdditionalStudCreateData { AdditionalElementTag = "SupportStudFromOpeningHorizontalExtension.Left.OpeningUid-window" });
+
+            new ExtendOpeningUtils(frame, null, new List<FrameOpening>(), new FramingHost(wall), null).ExtendHeaderSillIfNeeded();
+
+            Assert.Empty(frame.AdditionalElementsManager.VerticalSupportStuds);
         }
 
         [Fact]

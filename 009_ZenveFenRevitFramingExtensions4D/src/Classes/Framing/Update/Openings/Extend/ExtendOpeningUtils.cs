@@ -213,6 +213,36 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Ext
                     {
                     }
                 }
+
+                // Support studs use the same tag format, so they are matched to openings the same way.
+                var supportStudCreateDatas = _frame?.AdditionalElementsManager?.VerticalSupportStuds
+                    ?.FindAll(IsSupportStudFromOpeningHorizontalExtension) ?? new List<AdditionalVerticalAdditionalStudCreateData>();
+                foreach (var supportStudExtendedOpening in supportStudCreateDatas)
+                {
+                    try
+                    {
+                        var indexOfDash = supportStudExtendedOpening.AdditionalElementTag.IndexOf("-");
+                        if (indexOfDash != -1)
+                        {
+                            var openingUid = supportStudExtendedOpening.AdditionalElementTag.Substring(indexOfDash + 1);
+                            var existingOpening = _frame.FrameOpenings.Any(x => x.OpeningInfo.OpeningUID == openingUid);
+                            if (!existingOpening)
+                            {
+                                supportStudExtendedOpening.DeleteGroup = true;
+                                AdditionalVerticalSupportStudGroupUpdater
+                                    .DeleteAdditionalVerticalSupportStudGroupIfDeleteNeeded(_frame, _doc,
+                                        new MyGrouping<string, AdditionalVerticalAdditionalStudCreateData>(
+                                            supportStudExtendedOpening.GroupUid,
+                                            _frame?.AdditionalElementsManager?.VerticalSupportStuds?
+                                                .FindAll(x =>
+                                                    x.GroupUid == supportStudExtendedOpening.GroupUid)));
+                            }
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
             }
             catch
             {
