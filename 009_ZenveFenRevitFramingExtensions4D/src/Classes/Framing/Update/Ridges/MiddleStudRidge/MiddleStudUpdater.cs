@@ -48,7 +48,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Middl
 
             // The segment must be stored before UpdateVertical reads it.
             CreateUpdateSegment(_frameManager.Frame.MiddleStudManager);
-            UpdateVertical(_frameManager.Frame.MiddleStudManager.Segment);
+            if (_frameManager.Frame.MiddleStudManager.Segment != null)
+            {
+                UpdateVertical(_frameManager.Frame.MiddleStudManager.Segment);
+            }
         }
 
 
@@ -67,6 +70,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Middl
         private void CreateUpdateSegment(MiddleStudBlockManager manager)
         {
             var centerSegment = GetCenterSegment();
+            if (centerSegment == null)
+            {
+                return;
+            }
 
             // On the first run the new segment is stored as is. Afterwards the new geometry is
             // cloned against the stored segment.
