@@ -994,9 +994,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                                 }
 
                                 if (item.Ridge == null) {
-                                    // Fewer than two hits give no ridge. When item.Ridge is still
-                                    // null, the UID lines below then throw, and the outer catch
-                                    // ends the whole pass.
+                                    // Fewer than two hits give no ridge, and the UID lines below
+                                    // are then skipped for this node, as they are with no hit.
                                     if (points.Count >= 2) {
                                         var lastPoint = points.Last();
                                         if (centerTop) {
@@ -1018,8 +1017,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 
                                 // The bottom UID is found from the lowest point, and the top UID
                                 // is the segment the ridge was built from.
+                                if (item.Ridge != null && points.Count > 0) {
                                 item.Ridge.BottomUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame).GetConnectedBottomSegmentUid(points.First());
                                 item.Ridge.TopUID = topSegment1.UID;
+                                }
 
 
                             }
@@ -1244,9 +1245,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                                     }
                                 }
 
+                                if (item.Ridge != null && points.Count > 0) {
                                 item.Ridge.BottomUID = bottomSegment.UID;
 
                                 item.Ridge.TopUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame).GetConnectedTopSegmentUid(points.First());
+                                }
                             }
 
 
