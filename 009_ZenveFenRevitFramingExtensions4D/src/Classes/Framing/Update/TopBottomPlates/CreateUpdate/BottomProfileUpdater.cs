@@ -159,9 +159,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     // UpdatingLeft is a global flag that is true only while the left group is
                     // updated. An exception thrown between these lines would leave it true.
                     FramingUpdater.UpdatingLeft = true;
-                    UpdateSegments(current.LeftSegmentGroup.Segments);
+                    if (current.LeftSegmentGroup != null) {
+                        UpdateSegments(current.LeftSegmentGroup.Segments);
+                    }
                     FramingUpdater.UpdatingLeft = false;
-                    UpdateSegments(current.RightSegmentGroup.Segments);
+                    if (current.RightSegmentGroup != null) {
+                        UpdateSegments(current.RightSegmentGroup.Segments);
+                    }
                 }
             }
             catch {
