@@ -1740,6 +1740,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      if (newCurveOnBottomLeft != null && newCurveOnTopLeft != null) {
                         frameHostProfileCurveModel.LeftSideCurves[0] = newCurveOnBottomLeft;
                         frameHostProfileCurveModel.TopCurves[0] = newCurveOnTopLeft;
+                        curveOnBottomLeft = newCurveOnBottomLeft;
                      }
                   }
                   }
@@ -1774,6 +1775,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      CloseTwoLines(curveOnTopRight, curveOnTopRightTop, out var curveOnBottomCoverLeft, out var newCurveOnTopLeft, true, false);
                      if (curveOnBottomCoverLeft != null && newCurveOnTopLeft != null) {
                         frameHostProfileCurveModel.RightSideCurves[0] = curveOnBottomCoverLeft;
+                        curveOnTopRight = curveOnBottomCoverLeft;
                         frameHostProfileCurveModel.TopCurves[frameHostProfileCurveModel.TopCurves.Count- 1] = newCurveOnTopLeft;
                      }
                   }
