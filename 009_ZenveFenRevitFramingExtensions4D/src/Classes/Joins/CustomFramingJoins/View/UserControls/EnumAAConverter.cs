@@ -14,12 +14,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			// A new member is built on every call; the incoming value is not read.
+			// A new member is built on every call from the incoming value.
 			MultilangEnumerationExtension.EnumerationMember itemType = new MultilangEnumerationExtension.EnumerationMember();
 			JoinItemAllignType type;
-			Enum.TryParse(itemType.ToString(), out type);
-			itemType.Value = itemType;
-			itemType.Description = itemType.Description = MultilangEnumerationConv.GetMultilanguageString(itemType);
+			Enum.TryParse(System.Convert.ToString(value), out type);
+			itemType.Value = type;
+			itemType.Description = itemType.Description = MultilangEnumerationConv.GetMultilanguageString(type);
 			return itemType;
 		}
 
