@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Data;
 using System.Windows.Markup;
 
@@ -29,7 +30,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 				//get all item position types
 				MultilangEnumerationExtension.EnumerationMember[] arr = values[0] as MultilangEnumerationExtension.EnumerationMember[];
 				// ToList copies the array, so removals leave the bound source untouched. The
-				// members themselves are shared, so Description changes show in the source too.
+				// members themselves are shared, so their first seen Descriptions are restored first.
+				RestoreDescriptions(arr);
 				List<MultilangEnumerationExtension.EnumerationMember> allPositionTypes = arr.ToList();
 				//convert values to only valid allign types by connection type and properties
 				return GetValidXPositionTypes(identity, allPositionTypes).ToArray();
@@ -150,6 +152,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 			}
 			// Join types matching no group get the full list back.
 			return allPositionTypes;
+		}
+
+		private static readonly ConditionalWeakTable<MultilangEnumerationExtension.EnumerationMember, string> originalDescriptions = new ConditionalWeakTable<MultilangEnumerationExtension.EnumerationMember, string>();
+
+		private static void RestoreDescriptions(MultilangEnumerationExtension.EnumerationMember[] members)
+		{
+			foreach (MultilangEnumerationExtension.EnumerationMember member in members)
+			{
+				string original;
+				if (originalDescriptions.TryGetValue(member, out original))
+					member.Description = original;
+				else
+					originalDescriptions.Add(member, member.Description);
+			}
 		}
 
 		private static void RemoveValues(List<MultilangEnumerationExtension.EnumerationMember> allAllignTypes, List<JoinItemPossition> removeItems)
