@@ -346,7 +346,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         /// <summary>
         /// Copies each top-level XML into both Metric and Imperial. Copies never overwrite, so
         /// files already in those folders win. A single failed copy or delete is skipped without
-        /// stopping the rest. The originals are removed unless deleteOldFiles is false.
+        /// stopping the rest. An original is removed only once it exists in both folders, unless
+        /// deleteOldFiles is false.
         /// </summary>
         private static void MigrateFromCommonOldFolderToNewSeparateMetricImperial(string oldPath, bool deleteOldFiles = true)
         {
@@ -382,7 +383,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
                     {
                         try
                         {
-                            File.Delete(file);
+                            if (File.Exists(Path.Combine(MetricPath, Path.GetFileName(file))) && File.Exists(Path.Combine(ImperialPath, Path.GetFileName(file))))
+                            {
+                                File.Delete(file);
+                            }
                         }
                         catch { }
                     }
