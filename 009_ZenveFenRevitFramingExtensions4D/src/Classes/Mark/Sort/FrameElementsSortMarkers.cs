@@ -135,13 +135,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
                 var allFrameElementsInProject = AllProjectFrames.GetAllFrameElements(_doc, _validFrameHostTypes, out allFramesElementsByHost, out allFramesPartsByHost)
                     .Cast<Element>().ToList();
 
-                // Any exception during collection or sorting is swallowed, and the method then
-                // reports Succeeded.
+                // An exception that reaches here, such as one from collecting the elements, makes
+                // the method report Failed. The sort stages catch their own exceptions.
                 return SortMarkWithProgress(allFramesPartsByHost, allFramesElementsByHost, allFrameElementsInProject);
 
             }
             catch
             {
+                return Result.Failed;
             }
             finally
             {
@@ -152,7 +153,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
                     Progress.Hide(true);
                 }
             }
-            return Result.Succeeded;
         }
         public Result SortMarkWithProgress(List<Tuple<FramingHost, List<Part>>> allFramesPartsByHost, 
             List<Tuple<FramingHost, List<FamilyInstance>>> allFramesElementsByHost, List<Element> allFrameElementsInProject)

@@ -123,9 +123,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
             }
             catch
             {
+                return Result.Failed;
             }
-            // This is also reached after an exception is swallowed, so Succeeded does not mean
-            // every configuration ran.
             return Result.Succeeded;
         }
 
