@@ -101,7 +101,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
                     }
                     // This runs only after every file has been read, so an empty element list
                     // fails even when configurations were loaded.
-                    if (sortElements.Count == 0)
+                    if (sortElements == null || sortElements.Count == 0)
                     {
                         return Result.Failed;
                     }
