@@ -34,6 +34,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge
             }
             else
             {
+                var d = _merge.Find((List<ElementId> x) => x != c && x.Contains(p2));
+                if (d != null)
+                {
+                    c.AddRange(d.Where(id => !c.Contains(id)).ToList());
+                    _merge.Remove(d);
+                }
+                
                 if(!c.Contains(p1))
                     c.Add(p1);
                 
@@ -59,7 +66,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge
                 // merged. The result only reports whether at least one merged part was created.
                 foreach (var ids in Merge)
                     if (PartUtils.ArePartsValidForMerge(doc, ids))
-                        anyMerge = anyMerge || PartUtils.CreateMergedPart(doc, ids) != null;
+                        anyMerge = PartUtils.CreateMergedPart(doc, ids) != null || anyMerge;
             }
             catch
             {
