@@ -59,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                     bool isCw = false;
                     try
                     {
-                        CurveLoop.Create(il).IsCounterclockwise(fv.Normal);
+                        isCw = CurveLoop.Create(il).IsCounterclockwise(fv.Normal);
                     }
                     catch { }
                     isCw = !isCw;
