@@ -238,7 +238,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             // When the working direction is reversed, the join info is flipped and the start and
             // end connection settings are reloaded, so that "start" means the side where the
             // splitting begins.
-            if (!leftToRightDirection.IsVectorsEqual(direction))
+            var isJoinInfoFlipped = !leftToRightDirection.IsVectorsEqual(direction);
+            if (isJoinInfoFlipped)
             {
                 partJoinInfo.Flip();
                 InitPartStartEndJoinConnectionSettings();
@@ -395,12 +396,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 }
             }
 
-            var customDivisions = _smartWallsIntegration.SplitBySmartWallsSettings(part, divideStartPointOriginal, bp);
-            customDivisions.ForEach(AddVerticalDivisionLine);
+            var customDivisions = _smartWallsIntegration?.SplitBySmartWallsSettings(part, divideStartPointOriginal, bp);
+            customDivisions?.ForEach(AddVerticalDivisionLine);
 
             if (divisionEndLine != null)
             {
                 AddVerticalDivisionLine(new SplittingCurve(divisionEndLine));
+            }
+
+            if (isJoinInfoFlipped)
+            {
+                partJoinInfo.Flip();
+                InitPartStartEndJoinConnectionSettings();
             }
 
             return _verticalDivisionCurves;
@@ -440,7 +447,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                             var intersections = openingEdgeCurves.FindAll(x => IntersectionUtils.GetLinesIntersectionPointOnPlane(intersectionPlane, x.SplitCurve as Line, splittingCurve.SplitCurve as Line) != null);
                             if (intersections.Any())
                             {
-                                isAdded = true;
+                                var pieces = new List<SplittingCurve>();
 
                                 var originalLineStart = splittingCurve.SplitCurve.GetEndPoint(0);
                                 var originalLineEnd = splittingCurve.SplitCurve.GetEndPoint(1);
@@ -454,9 +461,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                                 // kept, and likewise the piece from the highest crossing to the
                                 // line's end. Everything between them is rebuilt below.
                                 var tl1 = LineUtils.NewLineBound(originalLineStart, ProjectionUtils.GetPointProjected(lst.First().Item2.SplitCurve, originalLineStart));
-                                _verticalDivisionCurves.Add(new SplittingCurve(tl1));
+                                pieces.Add(new SplittingCurve(tl1));
                                 var tl2 = LineUtils.NewLineBound(ProjectionUtils.GetPointProjected(lst.Last().Item2.SplitCurve, originalLineEnd), originalLineEnd);
-                                _verticalDivisionCurves.Add(new SplittingCurve(tl2));
+                                pieces.Add(new SplittingCurve(tl2));
 
                                 // A piece between crossings is kept only when a Header lies
                                 // directly below a Sill, which is the wall between two stacked
@@ -469,9 +476,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                                     if (pair1.Item2.Tag == "Header" && pair2.Item2.Tag == "Sill")
                                     {
                                         var tl3 = LineUtils.NewLineBound(ProjectionUtils.GetPointProjected(pair1.Item2.SplitCurve, originalLineStart), ProjectionUtils.GetPointProjected(pair2.Item2.SplitCurve, originalLineStart));
-                                        _verticalDivisionCurves.Add(new SplittingCurve(tl3));
+                                        pieces.Add(new SplittingCurve(tl3));
                                     }
                                 }
+
+                                _verticalDivisionCurves.AddRange(pieces);
+                                isAdded = true;
                             }
                         }
                     }
