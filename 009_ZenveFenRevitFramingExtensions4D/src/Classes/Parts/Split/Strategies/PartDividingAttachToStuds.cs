@@ -332,7 +332,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 var divideStartPointInBetweenReal = divideStartPoint;
                 var divideEndPointInBetweenReal = divideEndPoint;
 
-                if (_smartWallsIntegration?.IsGenerateDivisionsByFramingPartDimensionsEnabled() ?? false)
+                // With a sheet width of zero no step moves, so no lines are generated.
+                if ((_smartWallsIntegration?.IsGenerateDivisionsByFramingPartDimensionsEnabled() ?? false)
+                    && !sheetDimensions.Width.IsDoublesEqual(0))
                 {
                     double firstSheetWidth;
                     XYZ divideStartPointInBetween;
@@ -515,10 +517,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
             // Starting from the start point, the start moves forward one sheet width per step,
             // using the framing-based width or the standard width. The loop stops once the start
-            // has passed the end.
+            // has passed the end; with a sheet width of zero it does not run.
             if (_smartWallsIntegration?.IsGenerateDivisionsByFramingPartDimensionsEnabled() ?? false)
             {
-                while (true)
+                while (!sheetDimensions.Width.IsDoublesEqual(0))
                 {
                     var sheetWidth = GetFirstSheetWidth(sheetDimensions, divideStartPointInBetweenReal, direction, frameVerticals);
                     if (sheetWidth.IsDoublesEqual(-1) || sheetWidth.IsDoublesEqual(0))

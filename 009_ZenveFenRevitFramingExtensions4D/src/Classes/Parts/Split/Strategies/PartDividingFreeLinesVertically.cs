@@ -134,7 +134,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             // parameter, never from both.
             if (!sheathingLayout.VerticalSplitByElementSplitParameter)
             {
-                GenerateSplitLines(isSecondRow, startDividePoint, direction, endDividePoint, intersectionLineFromStart, intersectionLineFromEnd, part);
+                GenerateSplitLines(isSecondRow, dividePossitionsFromStart, direction, dividePossitionsFromEnd, intersectionLineFromStart, intersectionLineFromEnd, part);
             }
             else
             {
@@ -385,10 +385,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             {
                 if (_smartWallsIntegration.IsGenerateDivisionsByFramingPartDimensionsEnabled())
                 {
-                    // Runs until a pass places no line from either side; each pass may add one
-                    // line from the start and one from the end, so the two fronts meet in the
-                    // middle.
-                    while (true)
+                    // Runs, while the sheet width is nonzero, until a pass places no line from
+                    // either side; each pass may add one line from the start and one from the
+                    // end, so the two fronts meet in the middle.
+                    while (!sheetDimensions.Width.IsDoublesEqual(0))
                     {
                         bool skipGeneraging = false;
                         if (isSecondRow && i == 0)
