@@ -18,6 +18,21 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
         [Fact]
         public void ASheathingPartIsSplitEverySheetLength_FromItsBottom_WithNoLineAtOrPastItsTop()
         {
+            var lines = SplitLinesOfAFourByTenPart(0);
+
+            Assert.Equal(new[] { 4.0, 8.0 }, lines.Select(x => System.Math.Round(x.SplitCurve.GetEndPoint(0).Z, 6)));
+        }
+
+        [Fact]
+        public void ADivisionOffset_ShiftsTheSheetLengthSteps_WithNoLinePastThePartsTop()
+        {
+            var lines = SplitLinesOfAFourByTenPart(3);
+
+            Assert.Equal(new[] { 3.0, 7.0 }, lines.Select(x => System.Math.Round(x.SplitCurve.GetEndPoint(0).Z, 6)));
+        }
+
+        private static List<SplittingCurve> SplitLinesOfAFourByTenPart(double divisionOffset)
+        {
             var doc = new Document();
             var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(4, 0, 0))) };
             doc.AddElement(wall);
@@ -31,10 +46,8 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             doc.AddElement(part);
             var bounds = new TwoBoundingPlanes(Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero), Plane.CreateByNormalAndOrigin(XYZ.BasisX, new XYZ(4, 0, 0)));
 
-            var lines = PartSplitCalculationUtils.GenereateHorizontalSplitLines(part, bounds, new FrameVectorBase(wall),
-                new SheetDimensions { Length = 4 }, false, false, 0, new SmartWallsIntegration(null, doc), false);
-
-            Assert.Equal(new[] { 4.0, 8.0 }, lines.Select(x => System.Math.Round(x.SplitCurve.GetEndPoint(0).Z, 6)));
+            return PartSplitCalculationUtils.GenereateHorizontalSplitLines(part, bounds, new FrameVectorBase(wall),
+                new SheetDimensions { Length = 4 }, false, false, divisionOffset, new SmartWallsIntegration(null, doc), false);
         }
 
         // The part splitting keeps the division lines that start within a part's width (PartSplitter), wherever in it.

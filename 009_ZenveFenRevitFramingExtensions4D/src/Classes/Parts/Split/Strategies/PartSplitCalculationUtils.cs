@@ -54,6 +54,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 						var offset = Transform.CreateTranslation(btt * divisionOffset);
 						curve = (Line)curve.CreateTransformed(offset);
 						var offsetRawPoint = offsetPoint + btt * divisionOffset;
+						offsetPoint = offsetRawPoint;
 						// The offset line is kept only while it is still on the maxPnt side of
 						// minPnt; a line at or past minPnt would fall outside the part.
 						if (offsetRawPoint.GetDistanceWithSign(minPnt, btt) > 0)
