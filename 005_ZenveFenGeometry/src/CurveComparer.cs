@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
-using ZenveFen.Geometry.Comparers;
 
 namespace ZenveFen.Geometry
 {
@@ -9,8 +8,6 @@ namespace ZenveFen.Geometry
     /// </summary>
     public class CurveComparer : IEqualityComparer<Curve>
     {
-        private readonly IEqualityComparer<XYZ> _pointEqualityComparer = new PointEqualityComparer();
-
         public bool Equals(Curve curve1, Curve curve2)
         {
             if (curve1 == null || curve2 == null)
@@ -22,7 +19,9 @@ namespace ZenveFen.Geometry
 
         public int GetHashCode(Curve curve)
         {
-            return _pointEqualityComparer.GetHashCode(curve.GetEndPoint(0)) ^ _pointEqualityComparer.GetHashCode(curve.GetEndPoint(1));
+            // Equality allows a tolerance, so end points that round differently must not part
+            // equal curves: all curves share one hash and Equals decides.
+            return 0;
         }
     }
 }

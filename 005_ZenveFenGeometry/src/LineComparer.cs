@@ -11,13 +11,14 @@ namespace ZenveFen.Geometry
     { 
       try 
       { 
-        // Hash joins both endpoint strings, so lines with reversed endpoints may hash differently.
-        return (CurveUtils.GetEndPoint(obj, 0).ToString() + CurveUtils.GetEndPoint(obj, 1).ToString()).GetHashCode();
+        // Equality allows a tolerance and either order of the ends, so bound lines share one
+        // hash and Equals decides.
+        if (obj.IsBound) return 0;
       } 
       catch 
       { } 
       
-      // Fallback when reading endpoints throws, using the object's own hash.
+      // Unbound lines use the object's own hash.
       return obj.GetHashCode(); 
     }
   }

@@ -50,6 +50,32 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
                 new SheetDimensions { Length = 4 }, false, false, divisionOffset, new SmartWallsIntegration(null, doc), false);
         }
 
+        // The two-rounds splitting drops repeated division lines (PartSplitTwoRoundsByPriority) before it divides.
+        [Fact]
+        public void TwoDivisionLinesApartByLessThanTheTolerance_AreKeptOnce()
+        {
+            var lines = new List<SplittingCurve>
+            {
+                new SplittingCurve(Line.CreateBound(new XYZ(0, 0, 4), new XYZ(4, 0, 4))),
+                new SplittingCurve(Line.CreateBound(new XYZ(0, 0, 4.00005), new XYZ(4, 0, 4.00005))),
+            };
+
+            Assert.Single(lines.Distinct(new SplittingCurveComparer()));
+        }
+
+        // The vertical division drops repeated cut lines (PartSplitter) before it divides the part.
+        [Fact]
+        public void TwoCutLinesWhoseEndsRoundApart_AreDividedByOnce()
+        {
+            var lines = new List<SplittingCurve>
+            {
+                new SplittingCurve(Line.CreateBound(new XYZ(1, 0, 4.00004999), new XYZ(1, 0, 9))),
+                new SplittingCurve(Line.CreateBound(new XYZ(1, 0, 4.00005001), new XYZ(1, 0, 9))),
+            };
+
+            Assert.Single(ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.PartSplitter.GetDivisionCurves(lines));
+        }
+
         // The part splitting keeps the division lines that start within a part's width (PartSplitter), wherever in it.
         [Fact]
         public void APointOffTheMiddleOfAPartsWidth_LiesBetweenItsBounds_AndOnePastThemDoesNot()

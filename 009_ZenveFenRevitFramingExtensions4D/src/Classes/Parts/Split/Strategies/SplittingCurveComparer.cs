@@ -17,17 +17,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
         public int GetHashCode(SplittingCurve obj)
         {
-            // Hashes from the endpoint text. Curves that are equal within the tolerance but whose
-            // endpoints print differently can land in different buckets. A reversed curve hashes
-            // differently.
-            try
-            {
-                return (Geometry.CurveUtils.GetEndPoint(obj.SplitCurve, 0).ToString() + Geometry.CurveUtils.GetEndPoint(obj.SplitCurve, 1).ToString()).GetHashCode();
-            }
-            catch { }
-
-            // If endpoint access fails, falls back to the reference hash.
-            return obj.GetHashCode();
+            // Equality uses a tolerance, so no coordinate-based hash stays consistent with it.
+            // All curves share one hash and Equals decides.
+            return 0;
         }
     }
 }
