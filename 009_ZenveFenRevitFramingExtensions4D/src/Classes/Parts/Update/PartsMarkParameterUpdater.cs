@@ -10,8 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Update
     public static class PartsMarkParameterUpdater
     {
         /// <summary>
-        /// Any exception is swallowed and the method reports Succeeded. Only a user cancel returns
-        /// Failed.
+        /// Any exception ends the update and the method reports Failed, as does a user cancel.
         /// </summary>
         public static Autodesk.Revit.UI.Result Update(Document doc, string title)
         {
@@ -48,6 +47,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Update
             }
             catch
             {
+                return Autodesk.Revit.UI.Result.Failed;
             }
             
             return Autodesk.Revit.UI.Result.Succeeded;
