@@ -716,8 +716,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
         /// <summary>
         /// Draws the saved panel moved by the given origin and rotated about it. The stored XML
-        /// points are treated as offsets from that origin. The corner check tests the live fields,
-        /// while the drawing itself uses the XML points.
+        /// points are treated as offsets from that origin. The corner check and the drawing both
+        /// use the XML points.
         /// </summary>
         public void Draw(Autodesk.Revit.DB.Document document, XYZ origin, double angleForRotation, XYZ axisVector)
         {
@@ -730,7 +730,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
             DrawUtils.DrawVector(document, Origin, XYZ.BasisZ, 0);
             DrawUtils.DrawPoint(document, Origin);
 
-            if (LLP != null && LRP != null && LRP != null && URP != null)
+            if (LLPXML != null && LRPXML != null && ULPXML != null && URPXML != null)
             {
                 LRP = this.LRPXML.GetXYZ();
                 LLP = this.LLPXML.GetXYZ();
