@@ -95,14 +95,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel
         }
 
         /// <summary>
-        /// Collections are rebuilt only when the wall has a curtain grid. The merge and placement
-        /// steps after the try block still run on whatever the fields hold, so they must tolerate
-        /// empty or earlier state.
+        /// A null wall or a wall without a curtain grid gives null; otherwise the collections are
+        /// rebuilt before the merge and placement steps after the try block run.
         /// </summary>
         public CurtainGridObject AnalizeCurtainWall(Wall selectedWall)
         {
             try
             {
+                if (selectedWall == null || selectedWall.CurtainGrid == null)
+                {
+                    return null;
+                }
                 if (selectedWall != null)
                 {
                     CurtainGrid curtainGrid = selectedWall.CurtainGrid;
