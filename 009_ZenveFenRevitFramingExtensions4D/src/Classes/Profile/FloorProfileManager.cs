@@ -251,7 +251,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
                         model.BottomCurves = tempCurves;
                     }
                     model.BottomCurvesUnCut = model.BottomCurves;
-                    model.TopCurvesUnCut = model.TopCurvesUnCut;
+                    model.TopCurvesUnCut = model.TopCurves;
 
                     var lc = LineUtils.NewLineUnbound(XYZ.Zero, lcDir);
                     var curve1 = curves[mostLeftCurveIndex];
