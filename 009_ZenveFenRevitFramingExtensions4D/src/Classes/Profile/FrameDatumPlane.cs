@@ -154,7 +154,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile {
 							return curve.CreateOffset(offsetValue, (curve as Arc).Normal);
 						}
 						return curve;
-					} else if (FrameFace != null && VectorUtils.IsVectorsEqualAnySide(VectorUtils.GetVectorOfCurve(curve), LeftToRight) || isHorizontal) {
+					} else if (FrameFace != null && (VectorUtils.IsVectorsEqualAnySide(VectorUtils.GetVectorOfCurve(curve), LeftToRight) || isHorizontal)) {
 
 						XYZ basePoint = null;
 						Arc arc;

@@ -85,6 +85,20 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.True(atStud.IsAlmostEqualTo(new XYZ(8, 0, 3)));
         }
 
+        // An additional horizontal (AdditionalHorizontalGroupUpdater) is pushed onto the datum as a horizontal.
+        [Fact]
+        public void AHorizontalLineOffAFlatDatum_IsPushedOntoIt_AsALine()
+        {
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            new Document().AddElement(wall);
+            var plane = new FrameDatumPlane(new FramingHost(wall), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+
+            var pushed = plane.PushCurveOnPlane(Line.CreateBound(new XYZ(4, 0.2, 3), new XYZ(6, 0.2, 3)), true) as Line;
+
+            Assert.True(pushed.GetEndPoint(0).IsAlmostEqualTo(new XYZ(4, 0, 3)));
+            Assert.True(pushed.GetEndPoint(1).IsAlmostEqualTo(new XYZ(6, 0, 3)));
+        }
+
         /// <summary>
         /// The support stud that the extension of an opening added (its tag names the opening) goes
         /// with the opening: once the opening is gone from the frame, the next extension pass takes
