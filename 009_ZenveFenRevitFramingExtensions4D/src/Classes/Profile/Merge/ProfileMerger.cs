@@ -116,16 +116,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Merge
             var newSplittingCurves = new List<SplittingCurve>();
 
             // A joined curve takes over the tag and flags of any original division line whose
-            // start point matches one of its ends. When several originals match, the same joined
-            // curve is added once for each of them. The cast assumes every division curve is a
-            // Line.
+            // start point matches one of its ends and whose end point lies on it. When several
+            // originals match, the same joined curve is added once for each of them. The cast
+            // assumes every division curve is a Line.
             foreach (var currentSplittingCurveFromProfile in splittingCurves)
             {
                 bool foundAlreadySplittingCurve = false;
                 foreach (var splittingCurveNotFromProfile in divisionCurves)
                 {
-                    if ((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(0).IsTwoPointsEqual(currentSplittingCurveFromProfile.GetEndPoint(0))
+                    if (((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(0).IsTwoPointsEqual(currentSplittingCurveFromProfile.GetEndPoint(0))
                         || (splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(0).IsTwoPointsEqual(currentSplittingCurveFromProfile.GetEndPoint(1)))
+                        && currentSplittingCurveFromProfile.Project((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(1)).XYZPoint
+                            .IsTwoPointsEqual((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(1)))
                     {
                         splittingCurveNotFromProfile.SplitCurve = currentSplittingCurveFromProfile;
                         newSplittingCurves.Add(splittingCurveNotFromProfile);
@@ -397,14 +399,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Merge
 
                         _solidInfos.Add(profileInfo);
                         mergePair.ForEach(i => solidsToRemove.Add(i));
+                        // This is set only when the pair was joined.
+                        merged = true;
                     }
                     catch
                     {
                     }
-
-                    // This is set even when the pair was skipped or failed, so the round can
-                    // report true with nothing joined.
-                    merged = true;
                 }
             }
             // The merged profiles are removed only after all pairs are processed, so the id
