@@ -35,16 +35,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
         {
             
 
-            // UiData is taken from the plate block itself, and the caller's available types are
-            // used only when the block has none.
-            this.UiData = this._plateSettings.Block.UiData;
+            // UiData is taken from the plate block itself, or from the caller when the block has
+            // none, and the caller's available types are used only when it has none.
+            this.UiData = this._plateSettings.Block.UiData ?? uiData;
             if (UiData?.AllAvailableTypes?.Any() != true)
             {
                 this.UiData.AllAvailableTypes = uiData?.AllAvailableTypes;
             }
 
-            // Identity comes from the block's UiData, not from the uiData argument, so column
-            // visibility follows the block.
+            // Identity comes from the UiData chosen above (the block's, when it has one), so
+            // column visibility follows the block.
             this.ColumnsVisibility = new FrameJoinSplitDataVmColumnVisibility(isTJoin, isVJoin, this.UiData?.Identity, connectionType);
 
             // Synch must run before RefreshItems, which indexes PlateSplitData by item position
