@@ -226,6 +226,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                 
                 SelectElementRecalculateOffset();
                 InitForm(_splitSettings);
+                var pickPmr = _splitStudSettingsVm.RuleParameters.FindParameter("pickElementToOffsetFrom") as RuleParameterExtendedWithCommand;
+                if (pickPmr != null)
+                    pickPmr.Command = new RelayCommandWithRS(_ => CommandClickedPickElementAdditionalHorizontal(),
+                        _ => true);
                 _form.ShowDialog();
             }
             catch  
