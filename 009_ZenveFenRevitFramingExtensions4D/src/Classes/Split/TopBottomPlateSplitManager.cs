@@ -193,9 +193,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
                     {
                         foreach (var totalFrame in wallAndFrame.Frames)
                         {
-                            // Nogging splits are always deleted here, whatever the value of
-                            // deleteNoggingSplits.
-                            var frameShouldUpdate = NoggingSplitManager.DeleteNoggingSplits(totalFrame);
+                            // Nogging splits are deleted here only when deleteNoggingSplits is
+                            // set.
+                            var frameShouldUpdate = deleteNoggingSplits && NoggingSplitManager.DeleteNoggingSplits(totalFrame);
                             
                             // Any frame with a split list is rebuilt, even when no plate split was
                             // removed from it.
