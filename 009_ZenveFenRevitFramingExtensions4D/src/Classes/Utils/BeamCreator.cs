@@ -90,7 +90,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     var plane = PlaneUtils.NewPlane(beam.FacingOrientation, XYZ.Zero);
 
                     var ptDir = new XYZ(1, 0, 0);
-                    var vec = LineUtils.NewLineBound(ptDir + vecToBeam.Negate() * 9999, vecToBeam + vecToBeam * 9999);
+                    var vec = LineUtils.NewLineBound(ptDir + vecToBeam.Negate() * 9999, ptDir + vecToBeam * 9999);
                     var pt = IntersectionUtils.LinePlaneIntersection(plane, vec);
                     var isPointExist = pt != null;
                     if (isPointExist)
@@ -754,7 +754,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 {
                     SetTopSlope(beam, vec.GetVectorOnPlane(fv.Normal.NewPlane(XYZ.Zero)), fv, true, setTopBottomSlopeWithMinusSign);
                 }
-                SetTopSlope(beam, vec, fv, rotateBySlope, setTopBottomSlopeWithMinusSign);
+                else
+                {
+                    SetTopSlope(beam, vec, fv, rotateBySlope, setTopBottomSlopeWithMinusSign);
+                }
             }
         }
 
@@ -1360,8 +1363,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 {
                     SetBottomSlope(beam, vec.GetVectorOnPlane(fv.Normal.NewPlane(XYZ.Zero)), fv, true, setTopBottomSlopeWithMinusSign);
                 }
-
-                SetBottomSlope(beam, vec, fv, rotateBySlope, setTopBottomSlopeWithMinusSign);
+                else
+                {
+                    SetBottomSlope(beam, vec, fv, rotateBySlope, setTopBottomSlopeWithMinusSign);
+                }
             }
         }
 
