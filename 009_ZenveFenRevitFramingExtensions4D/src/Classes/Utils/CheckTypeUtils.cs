@@ -72,9 +72,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             if (foundFs != null)
             {
-                // foundInCurrentProject is not passed on, so the nested connection is always
-                // marked as found in the current project.
-                SetType(commonTypeInfo.CustomConnection, foundFs);
+                // foundInCurrentProject is passed on to the nested connection.
+                SetType(commonTypeInfo.CustomConnection, foundFs, foundInCurrentProject);
             }
         }
 
@@ -90,7 +89,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 {
                     try
                     {
-                        SetType(ci.TypeDefinition, foundFs);
+                        SetType(ci.TypeDefinition, foundFs, foundInCurrentProject);
                     }
                     catch { }
                 }
