@@ -272,6 +272,20 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void FindFamilySymbolInFamily_TakesTheFamilysTypeOfTheRequiredHeight_NotTheFirstTypesHeight()
+        {
+            var doc = new Document();
+            FamilySymbol stud145 = StandInFraming.FramingType(doc, 45, 145);
+            // A second type of the same family, as a framing family holds several sizes.
+            var stud195 = new FamilySymbol(stud145.Family) { Name = "45x195", Category = stud145.Category };
+            stud195.AddParameter(new Parameter("b", StorageType.Double, 45 * StandInFraming.Mm));
+            stud195.AddParameter(new Parameter("h", StorageType.Double, 195 * StandInFraming.Mm));
+            doc.AddElement(stud195);
+
+            Assert.Same(stud195, FramingSymbolUtils.FindFamilySymbolInFamily(stud145, 45 * StandInFraming.Mm, 195 * StandInFraming.Mm));
+        }
+
+        [Fact]
         public void SpecialStudNumberingFromBothSides_NumbersTheStudsInTheirOrderAlongTheFrame_NotAsTheFrameKeepsThem()
         {
             var doc = new Document();

@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
 
                     }
 
-                    return FramingParameterUtils.GetCachedParameterValue<double>(beam, _BParameterCahcheGuid + beam.UniqueId, () => ZenveFen.ElementUtils.BeamUtils.GetB(beam));
+                    return FramingParameterUtils.GetCachedParameterValue<double>(beam, _BParameterCahcheGuid, () => ZenveFen.ElementUtils.BeamUtils.GetB(beam));
                 }
 
                 // Key is the type id text followed by the fixed GUID, so every instance of one
@@ -54,14 +54,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
         public static double GetH(Element beam) {
             if (beam != null) {
 
-                // Unlike GetB, a family symbol missing from the material cache falls through to
-                // the per-type path.
+                // As in GetB, a family symbol missing from the material cache skips the per-type
+                // path.
                 if (beam is FamilySymbol fs) {
                     
                     var materialData = GlobalCache.CacheManager.Get<MaterialClassAndTypesCahce>();
                     if (materialData != null && materialData.TryGetH(beam.UniqueId, out var h)) {
                         return h;
                     }
+
+                    return FramingParameterUtils.GetCachedParameterValue<double>(beam, _HParameterCahcheGuid, () => ZenveFen.ElementUtils.BeamUtils.GetH(beam));
                 }
                 string hTypeParameterCacheGuid = beam.GetTypeId()?.ToString() + _HParameterCahcheGuid; //ACC - #67 - Improve performance
 
