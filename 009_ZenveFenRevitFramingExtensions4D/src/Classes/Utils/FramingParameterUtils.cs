@@ -401,8 +401,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
             try
             {
-                // A wrong boxed type throws here; only a double request from an integer-like value
-                // is recovered, and every other failure returns default(T).
+                // A wrong boxed type throws here; only a double or bool request from an integer-like
+                // value is recovered, and every other failure returns default(T).
                 ret = (T) result;
             }
             catch (Exception)
@@ -416,6 +416,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     if (typeof (T) == typeof (double) && Int32.TryParse(result.ToString(), out i))
                     {
                         result = Convert.ToDouble(i);
+                        ret = (T) result;
+                    }
+                    else if (typeof (T) == typeof (bool) && Int32.TryParse(result.ToString(), out i))
+                    {
+                        result = i != 0;
                         ret = (T) result;
                     }
                 }
