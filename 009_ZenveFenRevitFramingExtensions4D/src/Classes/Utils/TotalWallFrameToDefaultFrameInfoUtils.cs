@@ -194,7 +194,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error);
+            }
             return null;
         }
 
