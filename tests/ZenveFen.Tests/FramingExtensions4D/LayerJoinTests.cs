@@ -1,10 +1,15 @@
+using System;
 using System.Collections.Generic;
 using Autodesk.Revit.DB;
 using Xunit;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.CompoundStructureExtensions.Utilities;
+using ZenveFen.Revit.Extentions.BID.WallJoins.Enums;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
+using ZenveFen.Revit.FramingExtensions4D.Classes.Profile;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils;
 using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
+using ZenveFen.Revit.FramingExtensions4D.FramingJoins.JoinTypes;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.LayerJoins;
 
 namespace ZenveFen.Tests.FramingExtensions4D
@@ -75,6 +80,32 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var frameLayer = HostObjectProfileUtilities.GetAllLayers(wall).Find(x => x.Layer.Function == MaterialFunctionAssignment.Structure);
 
             Assert.True(LayerJoinUtilities.IsTjoinNeededForTwithGap(wall, tWall, frameLayer, new WallAndInteger(tWall, 0), XYZ.BasisZ));
+        }
+
+        // A wall ending at an angle on the middle of another (a T join, not at 90°).
+        [Fact]
+        public void AWallEndingSlantedOnAnotherWallsMiddle_StopsItsStructureAtTheOtherWallsStructure()
+        {
+            var doc = new Document();
+            var type = new WallType();
+            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
+            {
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
+                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
+            }, 1, 1));
+            ElementId typeId = doc.AddElement(type);
+            Wall through = NewWall(doc, typeId, XYZ.Zero, new XYZ(10, 0, 0));
+            Wall slanted = NewWall(doc, typeId, new XYZ(8, 5, 0), new XYZ(5, 0, 0));
+            var layer = HostObjectProfileUtilities.GetAllLayers(slanted).Find(x => x.Layer.Function == MaterialFunctionAssignment.Structure);
+            var join = new WallJoinInfo(slanted, through, WallConnectionType.WallCenterLine, WallJoinType.T, WallJoinType.F, WallJoinType.T, 1, 0);
+
+            XYZ point = join.CalculateCoreToCorePoint(new HostObjectProfileInLayer(new FramingHost(slanted), layer), false, out _, out _);
+
+            Assert.NotNull(point);
+            // On the slanted wall's line, where its structure's near corner meets the other's face (y = 0.15).
+            Assert.Equal(0.15 + 0.15 * 3 / Math.Sqrt(34), point.Y, 6);
+            Assert.Equal(5 + point.Y * 3 / 5, point.X, 6);
         }
     }
 }

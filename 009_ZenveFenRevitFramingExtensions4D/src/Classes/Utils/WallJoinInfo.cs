@@ -62,7 +62,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             _wall0End = wall0End;
             _wall1End = wall1End;
             _connectionType = wct;
-            _wall0JoinType = wallJoinType;
+            _wallJoinType = wallJoinType;
             _wall0JoinType = wall0jt;
             _wall1JoinType = wall1jt;
             // For an L join, the order of these steps matters. The L is split into internal or
@@ -620,7 +620,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                         else
                         {
                             Arc lc0Arc = lc0Core as Arc;
-                            lc0Arc.GetArcTangetVectorAtPoint(coreToCoreCenter1);
+                            if (lc0Arc != null)
+                            { lc0Arc.GetArcTangetVectorAtPoint(coreToCoreCenter1); }
                             // This is the angle between wall0's direction and wall1's normal at
                             // the intersection. It is 0 when the walls are perpendicular.
                             Double angleWLC1OnLC0AtIntersection = AngleUtils.GetMinAngle(vecOfLc0,
