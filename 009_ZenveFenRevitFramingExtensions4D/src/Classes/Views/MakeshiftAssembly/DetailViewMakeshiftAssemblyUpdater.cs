@@ -166,6 +166,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
             }
             catch
             {
+                return Result.Failed;
             }
             finally
             {
