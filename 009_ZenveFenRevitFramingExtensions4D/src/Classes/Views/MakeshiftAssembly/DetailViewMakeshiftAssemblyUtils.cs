@@ -124,9 +124,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                                 result += assembly.Name;
                                 break;
                             case DetailViewNameParameterItemType.AssemblyMark:
-                                // Unlike AssemblyName, this case has no null check; a null
-                                // assembly throws here, the catch stops the loop, and only the
-                                // text built so far is kept.
+                                // Like AssemblyName, a missing assembly leaves this token out, but
+                                // its prefix and suffix are still appended.
+                                if (assembly == null) break;
                                 result += assembly.GetMark();
                                 break;
                             case DetailViewNameParameterItemType.ViewName:
