@@ -110,9 +110,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
             if (viewTemplate != null)
             {
                 ViewTemplateId = viewTemplate.Id;
-                // Set after the id, so the UID always matches the given template, whatever
+                // Set after the id, so the UID and name always match the given template, whatever
                 // UpdateTypeInfo did with a null _doc.
                 ViewTemplateUID = viewTemplate.UniqueId;
+                ViewTemplateName = viewTemplate.Name;
             }
             else
             {
