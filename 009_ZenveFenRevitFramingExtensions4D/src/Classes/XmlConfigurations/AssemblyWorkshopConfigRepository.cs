@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
                     ReLoad();
                 }
 
-                var currentConfig = GetConfigBaseInfo().First(x =>
+                var currentConfig = GetConfigBaseInfo().FirstOrDefault(x =>
                        x.ConfigurationName == _defaultConfigInfo.ConfigurationName);
 
 

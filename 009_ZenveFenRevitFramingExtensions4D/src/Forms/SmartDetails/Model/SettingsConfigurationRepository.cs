@@ -152,10 +152,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model {
 				if(_configurations.Count() == 0) {
 					ReLoad();
 				}
-				// First throws when the name is missing, so the catch is reached and the First()
-				// fallback on the next line never runs; the method then returns a new empty
-				// configuration.
-				SmartDetailsConfiguration item = GetConfigBaseInfo().First(x => x.ConfigurationName == _defaultConfigInfo.ConfigurationName);
+				SmartDetailsConfiguration item = GetConfigBaseInfo().FirstOrDefault(x => x.ConfigurationName == _defaultConfigInfo.ConfigurationName);
 				if(item != null) {
 					return item;
 				}
