@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
         public int WarningCount { get => warningCount; set => warningCount = value; }
         public int OkCount { get => okCount; set => okCount = value; }
 
-        public List<AssemblyErrorLogItem> LogItems = AssemblyErrorLoger.LogItems;
+        public List<AssemblyErrorLogItem> LogItems = AssemblyErrorLoger.LogItems?.ToList();
         private string projectName = "";
         private string sdcName = "-Various-";
         private int createdUpdatedCount = 6;
@@ -44,8 +44,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.AssemblyErrorReport
 
                 //Calculate createdUpdatedCount, warningCount, okCount
                 CreatedUpdatedCount = LogItems.Count(x => x.TypeOfLogItem == ReportItemType.AssemblyCreated);
-                // LogItems is the same list object as AssemblyErrorLoger.LogItems, so this removes
-                // the created entries from the shared log too. The count above has to run before
+                // LogItems is a copy of AssemblyErrorLoger.LogItems, so this leaves the shared log
+                // untouched. The count above has to run before
                 // this line.
                 LogItems.RemoveAll(x => x.TypeOfLogItem == ReportItemType.AssemblyCreated);
                 // Counts assemblies, not entries: several warnings for one assembly name count
