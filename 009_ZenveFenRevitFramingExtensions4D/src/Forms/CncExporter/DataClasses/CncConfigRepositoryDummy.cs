@@ -423,7 +423,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.CncExporter.DataClasses
                                                 ));
                 // Set before serializing so that the saved file includes it.
                 test.AdditionalCutParameter = "Additional Cut";
-                string path = Path.Combine(GetCncConfigPath(), "Default CNC Configuration.xml");
+                string path = Path.Combine(GetCncConfigPath(), "Default Simple Log CNC Configuration_V2.xml");
                 ApplicationData.SerializeXmlWithPath(test, path);
             }
             return test;
