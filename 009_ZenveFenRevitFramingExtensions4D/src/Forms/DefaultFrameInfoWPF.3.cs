@@ -531,12 +531,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 						// Start: a full spacing at the left, and the right gets what remains after
 						// the offsets and that spacing.
 						case SpacingType.Start:
-							newDGR1 = CommonFrameInfo.RecalculateDglrFromSpacing(
-								wallWidth - leftSideOffset - rightSideOffset - newSpacing, newSplm, false,
-								allowFirstLastSpacingBiggerThenStudSpacing);
 							newDGL1 =
 								CommonFrameInfo.RecalculateDglrFromSpacing(newSpacing, newSplm, true,
 									allowFirstLastSpacingBiggerThenStudSpacing);
+							newDGR1 = CommonFrameInfo.RecalculateDglrFromSpacing(
+								wallWidth - leftSideOffset - rightSideOffset - newDGL1, newSplm, false,
+								allowFirstLastSpacingBiggerThenStudSpacing);
 							break;
 						// Both: the two ends use the same spacing-based distance.
 						case SpacingType.Both:
