@@ -268,6 +268,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         {
             try
             {
+                // Editor values are written back before the configuration is cloned and persisted.
+                if (frameConfigurationInfo != null)
+                {
+                    PersistDefaultSettings(doc, persistToXML: false);
+                }
+
                 bool isExternalConfiguration = GUID != "X";
                 if (isExternalConfiguration)
                 {
@@ -288,9 +294,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                         frameConfigurationInfo.GUID = GUID;
                     }
 
-                    // Editor values are written back before the repository persists the
-                    // configuration.
-                    PersistDefaultSettings(doc, persistToXML: false);
                     WallPlusConfigRepository.GetCachedConfigurationsRepository(true)
                         .Persist(frameConfigurationInfo, doc, configurationName: configurationFileName);
                 }
