@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
 
         /// <summary>
         /// Each rule is paired by position with an inner view model; at least ten inner view models
-        /// are kept, so an eleventh rule would index past the list.
+        /// are kept, and one more for each rule beyond ten.
         /// </summary>
         public IEnumerable<TreeViewTabViewModel>
             CreateTabProviders(IEnumerable<MeasureRule> rules)
@@ -126,11 +126,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Factor
                 _measureRuleViewModel.InnerMeasureRules = new List<MeasureRuleViewModel>();
             }
 
-            // Pads the inner list up to ten entries; existing entries are kept, so edits in
-            // earlier nested tabs survive later calls.
-            if (_measureRuleViewModel.InnerMeasureRules.Count < 10)
+            // Pads the inner list up to ten entries, or one per rule if more; existing entries are
+            // kept, so edits in earlier nested tabs survive later calls.
+            var innerCount = System.Math.Max(10, rules.Count());
+            if (_measureRuleViewModel.InnerMeasureRules.Count < innerCount)
             {
-                for (var i = _measureRuleViewModel.InnerMeasureRules.Count; i < 10; i++)
+                for (var i = _measureRuleViewModel.InnerMeasureRules.Count; i < innerCount; i++)
                 {
                     _measureRuleViewModel.InnerMeasureRules
                         .Add(new MeasureRuleViewModel(
