@@ -26,5 +26,18 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.True(wrapper.IsValid);
             Assert.Empty(wrapper.GetErrors(nameof(wrapper.VerticalDimensionBaseOffset)).Cast<string>());
         }
+
+        [Fact]
+        public void AMeasureDetailRemovedInTheEditor_IsRemovedFromTheRule()
+        {
+            var rule = new MeasureRule();
+            var wrapper = new MeasureRuleWrapper(rule, true);
+            MeasureDetailsWrapper removed = wrapper.MeasureDetails[0];
+
+            wrapper.MeasureDetails.Remove(removed);
+
+            Assert.Equal(wrapper.MeasureDetails.Select(w => w.Model), rule.MeasureDetails);
+            Assert.DoesNotContain(removed.Model, rule.MeasureDetails);
+        }
     }
 }

@@ -111,14 +111,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelW
             MeasureDetails = new ObservableCollection<MeasureDetailsWrapper>(measureDetails);
         }
         /// <summary>
-        /// Only Add is mirrored back to the model, by reassigning the whole array; after a Remove,
-        /// Replace or Reset, Model.MeasureDetails keeps its old contents.
+        /// Add, Remove, Replace and Reset are mirrored back to the model by reassigning the whole
+        /// array.
         /// </summary>
         private void InitializeHandlers()
         {
             MeasureDetails.CollectionChanged += (s, e) =>
             {
-                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add)
+                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add
+                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove
+                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace
+                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
                 {
                     this.Model.MeasureDetails = MeasureDetails.Select(w => w.Model).ToArray();
                     OnPropertyChanged(nameof(MeasureDetails));
