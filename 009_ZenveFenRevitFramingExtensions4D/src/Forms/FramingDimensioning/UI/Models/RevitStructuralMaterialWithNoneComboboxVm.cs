@@ -16,6 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Models
     {
         private readonly FilterElementsConfiguration _model;
         private Visibility _structuralMaterialFilterVisibility;
+        private int _currentItem = -1;
 
         #region Constructors
 
@@ -57,12 +58,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Models
 
         /// <summary>
         /// The selection is read from and written to the model field directly, so the wrapper keeps
-        /// no separate copy.
+        /// no separate copy; without a model it is kept here, starting at "None" as the model does.
         /// </summary>
         public override int CurrentItem
         {
-            get => _model.FilterByStructuralMaterialType;
-            set => SetProperty(ref _model.FilterByStructuralMaterialType, value);
+            get => _model != null ? _model.FilterByStructuralMaterialType : _currentItem;
+            set
+            {
+                if (_model != null)
+                    SetProperty(ref _model.FilterByStructuralMaterialType, value);
+                else
+                    SetProperty(ref _currentItem, value);
+            }
         }
 
         public void SetVisibility(Visibility visibility)
