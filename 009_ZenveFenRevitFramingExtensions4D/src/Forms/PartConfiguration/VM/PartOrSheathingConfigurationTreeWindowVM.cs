@@ -695,10 +695,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                             var methodn = (tabProvider as dynamic).GetType().GetMethod("RefreshTabImages");
                             if (methodn != null)
                             {
-                                if (methodn.GetType() == typeof(PartConfigurationVM) ||
-                                    methodn.GetType() == typeof(SheathingConfigurationVM))
+                                if (SAS is PartConfigurationVM ||
+                                    SAS is SheathingConfigurationVM)
                                 {
-                                    // Would pass the current SAS as the single argument, so a
+                                    // Passes the current SAS as the single argument, so a
                                     // matching RefreshTabImages must take one parameter the
                                     // settings object can be assigned to.
                                     methodn.Invoke((tabProvider as dynamic), new object[] {SAS});
