@@ -461,7 +461,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.RP
         {
             // DataType is not restored by deserialization on its own. It is rebuilt from the
             // stored type name, which SetDataType writes as type.ToString().
-            DataType = Type.GetType(DataTypeString);
+            DataType = Type.GetType(DataTypeString)
+                       ?? typeof(System.Windows.Controls.Label).Assembly.GetType(DataTypeString);
             if (UnitType.HasValue)
             {
                 UnitType unitType = UnitType.Value;
