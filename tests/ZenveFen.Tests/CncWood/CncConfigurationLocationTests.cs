@@ -32,6 +32,18 @@ namespace ZenveFen.Tests.CncWood
         }
 
         [Fact]
+        public void SettingsReadFromABlankFolder_AreSavedWhereTheyAreReadNextTime()
+        {
+            string office = Directory.CreateDirectory(Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "Office")).FullName;
+            // A blank folder, as the framing tools' path settings give with the new library system.
+            ConfigurationPathConfig settings = ConfigurationPathConfig.GetSettingsFramingTools(true, "", "");
+            settings.PersonalPath = office;
+            settings.Save.Execute(null);
+
+            Assert.Equal(office, ConfigurationPathConfig.GetSettingsFramingTools(true, "", "").PersonalPath);
+        }
+
+        [Fact]
         public void TheAdvancedConfigurationSavedAsTheDefault_IsTheOneTheExportReads()
         {
             // The folder that Core gives the advanced configuration window.

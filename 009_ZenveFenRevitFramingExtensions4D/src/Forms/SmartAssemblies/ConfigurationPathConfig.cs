@@ -450,7 +450,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             try
             {
-                if (pathToConfig != null)
+                if (!string.IsNullOrWhiteSpace(pathToConfig))
                 {
                     var path = pathToConfig;
                     if (!Directory.Exists(path))
