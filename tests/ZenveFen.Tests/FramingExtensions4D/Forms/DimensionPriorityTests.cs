@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Forms
@@ -23,6 +24,17 @@ namespace ZenveFen.Tests.FramingExtensions4D.Forms
             Assert.False(priorities.MoveUp.CanExecute(null));
             Assert.True(priorities.MoveDown.CanExecute(null));
             Assert.Equal(priorities.Priority.Select(x => x.Item).Reverse().ToArray(), priorities.GetPriority().Select(x => x.Item).ToArray());
+        }
+
+        [Fact]
+        public void EditingACopiedConfiguration_LeavesTheSourcesOpeningSettings()
+        {
+            var source = new SmartAssembliesSettingsVM();
+            var copy = source.GetCopy();
+
+            copy.OpeningSettings.CreateHorizontalOpeningDimensions = false;
+
+            Assert.True(source.OpeningSettings.CreateHorizontalOpeningDimensions);
         }
     }
 }

@@ -756,11 +756,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
         public SmartAssembliesSettingsVM GetCopy()
         {
             // MemberwiseClone copies value members and references alike, and only the members
-            // reassigned below get their own copies. OpeningSettings, CutSettings, both
-            // PositionSettings, both detail SmartDimensionsSettings, SmartDimensionSettings and
-            // TagSettings stay shared with the source. GUID, names and the PropertyChanged
-            // subscriber list carry over.
+            // reassigned below get their own copies. Both detail SmartDimensionsSettings,
+            // SmartDimensionSettings and TagSettings stay shared with the source. GUID and names
+            // carry over; the PropertyChanged subscriber list does not.
             SmartAssembliesSettingsVM retn = (SmartAssembliesSettingsVM)this.MemberwiseClone();
+            retn.PropertyChanged = null;
 
             // Reading MainElementPriorities may create it on the source first. The XML round trip
             // carries only serializable state.
@@ -783,6 +783,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
 
             retn.DimesnionPrioritys = DimesnionPrioritys.GetCopy();
             retn.CropRegionSettings = ObjectCopier.CloneXML(CropRegionSettings);
+            retn.OpeningSettings = ObjectCopier.CloneXML(OpeningSettings);
+            retn.CutSettings = ObjectCopier.CloneXML(CutSettings);
+            retn.PositionSettingsSteelDetails = ObjectCopier.CloneXML(PositionSettingsSteelDetails);
+            retn.PositionSettingsConcreteDetails = ObjectCopier.CloneXML(PositionSettingsConcreteDetails);
             
 
             return retn;
