@@ -181,6 +181,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
                         bottomPriorityItem = sidesPriorityItem = new PriorityItemOnOff<PositionType>(1, cutsJoin | PositionType.Bottom, true);
                     }
                 }
+                else
+                {
+                    sidesPriorityItem = new PriorityItemOnOff<PositionType>(1, cutsJoin, true);
+                }
             }
 
 
