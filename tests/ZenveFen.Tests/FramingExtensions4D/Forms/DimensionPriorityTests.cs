@@ -27,6 +27,22 @@ namespace ZenveFen.Tests.FramingExtensions4D.Forms
         }
 
         [Fact]
+        public void ACopyMadeAfterTheButtonsWereShown_MovesItsOwnItems_AndLeavesTheSource()
+        {
+            var priorities = new DimensionableItemPrioritys(true);
+            Assert.NotNull(priorities.MoveDown);
+            Assert.NotNull(priorities.MoveUp);
+            var order = priorities.Priority.Select(x => x.Item).ToList();
+            var copy = priorities.GetCopy();
+            copy.Priority[0].IsSelected = true;
+
+            copy.MoveDown.Execute(null);
+
+            Assert.Equal(new[] { order[1], order[0] }, copy.Priority.Take(2).Select(x => x.Item).ToArray());
+            Assert.Equal(order, priorities.Priority.Select(x => x.Item).ToList());
+        }
+
+        [Fact]
         public void EditingACopiedConfiguration_LeavesTheSourcesOpeningSettings()
         {
             var source = new SmartAssembliesSettingsVM();

@@ -339,9 +339,11 @@ public class DimensionableItemPrioritys : TextNoteGeneralSettingsBase, INotifyPr
     public DimensionableItemPrioritys GetCopy()
     {
         // MemberwiseClone shares reference members, so the priority list and the two settings
-        // objects are replaced with copies. DimensionTextNoteType, the cached commands and the
-        // callback stay shared with the source.
+        // objects are replaced with copies, and the cached commands are cleared so the copy builds
+        // its own. DimensionTextNoteType and the callback stay shared with the source.
         var copy = (DimensionableItemPrioritys)MemberwiseClone();
+        copy._moveDown = null;
+        copy._moveUp = null;
         copy.Priority = GetPrioritiesCopy(Priority);
         copy.MarkComments = MarkComments.GetCopy();
         copy.NotePositioningSettings = NotePositioningSettings.GetCopy();
