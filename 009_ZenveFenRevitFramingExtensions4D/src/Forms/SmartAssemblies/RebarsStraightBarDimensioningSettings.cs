@@ -86,6 +86,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
         {
             // Shallow copy: reference-type fields are shared with the original.
             var sett = (RebarsStraightBarDimensioningSettings) MemberwiseClone();
+            sett.PropertyChanged -= PropertyChangedEventHandler;
+            sett.PropertyChanged += sett.PropertyChangedEventHandler;
             return sett;
         }
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using Xunit;
+using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningConfig;
 using ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.Priority;
 
@@ -51,6 +52,20 @@ namespace ZenveFen.Tests.FramingExtensions4D.Forms
             copy.OpeningSettings.CreateHorizontalOpeningDimensions = false;
 
             Assert.True(source.OpeningSettings.CreateHorizontalOpeningDimensions);
+        }
+
+        [Fact]
+        public void TurningOffBothDirectionsOnACopiedStraightBarSetting_ChangesTheCopyOnly()
+        {
+            var source = new RebarsStraightBarDimensioningSettings();
+            var copy = source.GetCopy();
+            copy.PutDimensionOnStraigthBarOutsideHostFaces = true;
+
+            copy.Horizontal = false;
+            copy.Vertical = false;
+
+            Assert.False(copy.PutDimensionOnStraigthBarOutsideHostFaces);
+            Assert.False(source.PutDimensionOnStraigthBarEnabled);
         }
     }
 }
