@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Windows.Input;
 using ZenveFen.Revit.WPFStyles.Base;
@@ -490,9 +491,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails
         }
         public void Persist()
         {
-            // Folder creation and the save share one try block, so if creating a folder throws,
-            // for example on an unreachable shared path, the XML file is not written and no error
-            // reaches the caller.
+            // If the shared folder cannot be created, for example on an unreachable shared path,
+            // a message is shown and the XML file is still written; other errors do not reach
+            // the caller.
             try
             {
                 // This local shadows the personalPath field and holds the tool folder under
@@ -507,10 +508,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails
                 // exist.
                 if (Shared)
                 {
-                    var path = SharedPath;
-                    if (!System.IO.Directory.Exists(path))
+                    try
                     {
-                        System.IO.Directory.CreateDirectory(path);
+                        var path = SharedPath;
+                        if (!System.IO.Directory.Exists(path))
+                        {
+                            System.IO.Directory.CreateDirectory(path);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
                     }
                 }
                 AppDomainUtils.ApplicationData.SerializeXml(this, ConfigFileName);
