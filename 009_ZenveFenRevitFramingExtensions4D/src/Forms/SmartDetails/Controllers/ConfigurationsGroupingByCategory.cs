@@ -33,7 +33,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         private readonly Dictionary<string, List<string>> _categoryGroupToCategories = new Dictionary<string, List<string>>();
 
         public List<string> CurrentCategoriesInGroup => _categoryGroupToCategories[CurrentCategoryGroup];
-        public List<string> CategoryGroups => GetAvailableCategoryGroups();
+        public List<string> CategoryGroups => GetAvailableCategoryGroups().Where(_categoryGroupToCategories.ContainsKey).ToList();
 
         private string _currentCategory;
 
@@ -79,8 +79,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         public string CurrentConfiguration { get; set; }
 
         /// <summary>
-        /// Both names are always listed, even when the dictionary has only Structural, so picking
-        /// Systems there throws.
+        /// Both names are always listed; CategoryGroups offers only those present in the
+        /// dictionary.
         /// </summary>
         private static List<string> GetAvailableCategoryGroups()
         {
