@@ -59,10 +59,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                 try
                 {
 
-                    // Only the family/type dictionary is replaced here. The other lists and the
-                    // category dictionary are appended to, so calling this twice without
-                    // ClearCache duplicates their contents.
-                    _familyNameToTypeName = new Dictionary<string, Dictionary<string, Element>>();
+                    // Every collection is emptied first, so a repeated rebuild does not
+                    // duplicate their contents.
+                    ClearCache();
 
 
 
@@ -85,9 +84,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 
 
                     List<ElementType> hangerSymbols = TestFabrication.GetFabricationHangerTypes(docs);
-                    // Dictionary.Add throws if the hanger key is already present, for example on a
-                    // second call without ClearCache. The surrounding catch then aborts the rest
-                    // of the rebuild.
+                    // Dictionary.Add throws if the hanger key is already present. The surrounding
+                    // catch then aborts the rest of the rebuild.
                     _nonFilteredElementsByCategory.Add((int) BuiltInCategory.OST_FabricationHangers, new List<ElementAndIdAndName>());
                     var fabricationHangers = _nonFilteredElementsByCategory[(int) BuiltInCategory.OST_FabricationHangers];
                     foreach (ElementType hanger in hangerSymbols)
@@ -490,6 +488,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         {
             if (symbols != null)
             {
+                if (_familyNameToTypeName.Count == 0)
+                {
+                    // An emptied cache is rebuilt in full from the document, which already holds
+                    // these types. Adding them alone would mark the cache as built.
+                    ConstructCacheIfEmpty();
+                    return;
+                }
                 AddToCahcedDictionary(symbols);
 
                 try
