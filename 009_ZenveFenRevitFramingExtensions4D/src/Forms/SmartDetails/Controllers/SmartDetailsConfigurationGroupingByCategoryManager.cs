@@ -46,7 +46,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
             _uiContainer.DataContext = new ConfigurationsGroupingByCategory(categoryToModify);
             // Picks the wrapped configuration first; the branches below may replace the selection
             // or the combo's items.
-            _cbConfigs.SelectedItem = defaultCurrent.Item;
+            _cbConfigs.SelectedItem = defaultCurrent?.Item;
 
             // With a single entry, that entry is always selected and no further choice is needed.
             if (_cbConfigs.Items.Count == 1)
@@ -70,7 +70,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
             }
             else
             {
-                _cbConfigs.SelectedItem = defaultCurrent; //this is for smart structural framing discrimination
+                _cbConfigs.SelectedItem = defaultCurrent?.Item; //this is for smart structural framing discrimination
             }
         }
 
@@ -82,10 +82,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         {
             var result = Localization.GetString("globalCaptionWalls");
 
-            if (defaultCurrent != null)
+            if (defaultCurrent != null && defaultCurrent.Item != null)
             {
-                // Throws if defaultCurrent is not null but its Item is null, because the later
-                // null check comes after this line.
+                // The wrapper may be present while its Item is null, so both are checked.
                 result = defaultCurrent.Item.ElementCategory;
             }
 
@@ -95,7 +94,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
             {
                 if (externalConfigFromElement != null)
                 {
-                    result = externalConfigFromElement.ElementCategory;
+                    result = SmartDetailsGlobalSettings.ConvertFromRepositoryFolderNameToCategoryDisplayName(externalConfigFromElement.ElementCategory);
                 }
             }
 
