@@ -69,14 +69,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                     var filteredMembersWithRelativeDistance = allenumerationMembers.Where(x => IsFixedNumberOrRelativeDistance(x.Value)).ToArray();
                     return filteredMembersWithRelativeDistance;
                 }
+
+                return allenumerationMembers.ToArray();
             }
             catch
             {
                 // Do nothing
             }
 
-            // A non-array value throws and falls back here, as does a missing or non-boolean
-            // parameter.
+            // A non-array value throws and falls back here.
             return value;
         }
 
