@@ -59,7 +59,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.InserdDetails
         public SmartDetailsFilterConfigurationsByGroupVm GroupsAndConfigurations
         {
             get => _groupsAndConfigurations;
-            set => _groupsAndConfigurations = value;
+            set
+            {
+                _groupsAndConfigurations = value;
+                OnPropertyChanged("GroupsAndConfigurations");
+            }
         }
 
         public ICommand EditType
