@@ -48,8 +48,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 
         public SDRule()
         {
-            // Order matters here. The XAxis setter subscribes only once ConnTypeSettings is set,
-            // and the ConnTypeSettings setter reads XAxis.Location, so X is assigned first.
+            // Order matters here. The ConnTypeSettings setter reads XAxis.Location, so X is
+            // assigned first.
             // DetailSettings comes last so its colour check runs on a fully built rule.
             XAxis = new XAxisSettings
             {
@@ -223,7 +223,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
             set
             {
                 _xAxis = value;
-                if (_connTypeSettings != null)
+                if (_xAxis != null)
                 {
                     // The X axis shares the detail handler, which reacts to its Location and
                     // LayoutDirection changes.
@@ -325,13 +325,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
         }
 
         /// <summary>
-        /// MemberwiseClone shares the settings objects and the PropertyChanged subscribers with the
-        /// original rule.
+        /// MemberwiseClone shares the axis and connection settings objects and the PropertyChanged
+        /// subscribers with the original rule. The detail settings are copied.
         /// </summary>
         public object Clone()
         {
             DetailSettings cloneDetailSettings = (DetailSettings) DetailSettings.Clone();
-            return MemberwiseClone();
+            SDRule clone = (SDRule) MemberwiseClone();
+            clone._detailSettings = cloneDetailSettings;
+            cloneDetailSettings.PropertyChanged += clone.DetailSettingsPropertyChanged;
+            return clone;
         }
 
         /// <summary>
