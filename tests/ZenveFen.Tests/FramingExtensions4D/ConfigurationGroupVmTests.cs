@@ -45,5 +45,23 @@ namespace ZenveFen.Tests.FramingExtensions4D
             vm.Items.Single(x => x.Item.Name == "Floors").IsSelected = false;
             Assert.Empty(configurationGroups.Groups);
         }
+
+        [Fact]
+        public void DeletingATickedGroup_TakesItOffTheConfiguration()
+        {
+            var groups = new Groups();
+            groups.Items.Add(new ConfigurationGroupItem("1", "Walls"));
+            groups.Items.Add(new ConfigurationGroupItem("2", "Floors"));
+            var configurationGroups = new ConfigurationGroup();
+            var vm = new ConfigurationGroupVm(configurationGroups, groups);
+            var floors = vm.Items.Single(x => x.Item.Name == "Floors");
+            floors.IsSelected = true;
+            floors.IsSelectedInUi = true;
+
+            vm.Delete(null);
+
+            Assert.Equal(new[] { "Walls" }, vm.Items.Select(x => x.Item.Name));
+            Assert.Empty(configurationGroups.Groups);
+        }
     }
 }

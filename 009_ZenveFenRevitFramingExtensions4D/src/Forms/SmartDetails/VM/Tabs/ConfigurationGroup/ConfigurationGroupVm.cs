@@ -115,6 +115,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.Configur
             {
                 _availableGroupsRepository.Delete(itemToDelete.Item);
                 Items = GetAvailableConfigurationGroups(_model);
+                _model.Groups = Items.Where(x => x.IsSelected).Select(x => x.Item).ToList();
             }
         }
 
@@ -128,6 +129,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.Configur
         public void GroupNameChanged()
         {
             _model.Groups = Items.Where(x => x.IsSelected).Select(x => x.Item).ToList();
+            // The renamed item is the repository's own, so Save(null) writes the whole list.
             _availableGroupsRepository.Save(null);
         }
 
