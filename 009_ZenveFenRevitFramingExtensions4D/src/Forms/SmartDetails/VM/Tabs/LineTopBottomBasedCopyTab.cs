@@ -196,7 +196,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
          }
          treeList.ForEach(x => ordered.Add(x));
          
-         SetTreeNodeIndex(treeNodes);
+         SetTreeNodeIndex(ordered);
          
          return ordered;
       }
