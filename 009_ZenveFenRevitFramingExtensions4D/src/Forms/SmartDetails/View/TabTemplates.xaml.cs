@@ -8,10 +8,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.View
   public partial class TabTemplates : ResourceDictionary
   {
     /// <summary>
-    /// This empty constructor only lets the dictionary be created from code.
+    /// This constructor lets the dictionary be created from code and loads its templates.
     /// </summary>
     public TabTemplates()
     {
+      InitializeComponent();
     }
   }
 }
