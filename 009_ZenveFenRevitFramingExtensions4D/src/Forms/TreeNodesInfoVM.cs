@@ -20,7 +20,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 			"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\" + "Tree\\Common_Settings.png", "WallFraming", "OpeningFrame");
 		private TreeNodeInfoVM _windowFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionWindowFraming", ""),
 			"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\" + "Tree\\Window_Framing.png", "WindowFraming",
-			"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\" + "Tree\\Window_Framing.png");
+			"OpeningFrame");
 		private TreeNodeInfoVM _doorFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionDoorFraming", ""),
 			"pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component\\Forms\\Resources\\Images\\" + "Tree\\Door_Framing.png", "DoorFraming", "DoorFraming");
 		private TreeNodeInfoVM _openingFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionOpeningFraming", ""),
@@ -394,8 +394,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 			//переопределяем свойства отдельных вкладок
 			tnv.Ridge.DisplayName = FramingLocalizationUtils.GetString("globalCaptionRidgeStudFloor", "");
 
-			// The prefix is added to each tab's existing preview name, e.g. "WindowFraming"
-			// becomes "FloorWindowFraming". Calling this on an already prefixed tree would give
+			// The prefix is added to each tab's existing preview name, e.g. "OpeningFrame"
+			// becomes "FloorOpeningFrame". Calling this on an already prefixed tree would give
 			// "FloorFloor...".
 			var preffix = "Floor";
 			tnv.WallFraming.PreviewResourceImage = preffix + tnv.WallFraming.PreviewResourceImage;
