@@ -13,6 +13,9 @@ using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndFrame;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using ZenveFen.Revit.FramingExtensions4D.Frame.Layers;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using ZenveFen.Tests.SortAndCope;
@@ -142,6 +145,32 @@ namespace ZenveFen.Tests.FramingExtensions4D
             double Offset(Part part, double normalZ) => part.get_Geometry(new Options()).OfType<Solid>().SelectMany(x => x.Faces.Cast<PlanarFace>())
                 .Where(f => Math.Abs(f.FaceNormal.Z - normalZ) < 1e-9).Sum(f => part.GetFaceOffset(f));
             Assert.Equal(new[] { 0.1, -0.05, 0, 0 }, new[] { Offset(parts[0], 1), Offset(parts[0], -1), Offset(parts[1], 1), Offset(parts[1], -1) });
+        }
+
+        [Fact]
+        public void LinkHostTypes_ALayersSheathingSetToNone_DropsItsSheathingLink_AndKeepsItsFraming()
+        {
+            var doc = new Document();
+            Wall wall = FramedWall.Create(doc, out _, out _, out _);
+            var types = new HostObjectAttrbutesAndLayerInfo(wall.WallType);
+            HostObjectLayerConfigVM layer = types.LayerInfo.Single();
+            layer.ConfigurationName = "Frame";
+            layer.SheathingConfigurationName = FrameConfigurationBase.GetNoneString();
+            layer.SheathingConfigurationGUID = "board";
+            layer.SheathingConfigurationWasSetToNoneByUserInUiSession = true;
+            var links = new FrameHostTypesMegaConfig
+            {
+                FrameHostTypes = new List<HostObjectAttrbutesAndLayerInfo> { types },
+                AllFramingConfigurations = new List<FrameConfigurationBase> { new FrameConfigurationBase("Frame", "frame", ConfigurationType.Wood) },
+                AllSheathingConfigurations = new List<FrameConfigurationBase>(),
+                AllPartConfigurations = new List<FrameConfigurationBase>(),
+            };
+
+            links.Persist();
+
+            HostObjectLayerConfigVM kept = HostObjectAttrbutesAndLayerInfo.GetLinkInfo(wall.WallType).LayerInfo.Single();
+            Assert.Equal("frame", kept.ConfigurationGUID);
+            Assert.Equal("-1", kept.SheathingConfigurationGUID);
         }
     }
 }

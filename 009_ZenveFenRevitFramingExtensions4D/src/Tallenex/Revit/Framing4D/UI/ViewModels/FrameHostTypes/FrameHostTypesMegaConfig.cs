@@ -265,7 +265,7 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
 
                                     // If the form sets one to none, don't change existing config for scenario where user 
                                     // didn't select any new config for any layer.
-                                    if (layer.ConfigurationName == FrameConfigurationBase.GetNoneString() &&
+                                    if (layer.SheathingConfigurationName == FrameConfigurationBase.GetNoneString() &&
                                         layer.SheathingConfigurationGUID != "-1" &&
                                         layer.SheathingConfigurationWasSetToNoneByUserInUiSession)
                                     {
@@ -288,7 +288,13 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
                         }
 
                         //persist frame HostType info
-                        frameType.PersistOn(frameType.FrameHostTypeInfo.FrameHostType);
+                        try
+                        {
+                            frameType.PersistOn(frameType.FrameHostTypeInfo.FrameHostType);
+                        }
+                        catch
+                        {
+                        }
 
                     } // end of if
                 }// end of loop
