@@ -70,8 +70,8 @@ namespace ZenveFen.Revit.InsertExtensions
                         if (host is Wall)
                         {
 
-                            // A failure in this block, such as a host curve that is not a Line, is
-                            // caught and leaves the value assigned so far.
+                            // A failure in this block is caught and leaves the value assigned so
+                            // far.
                             curveResult = LocationExtensionUtils.GetLocationCurveCurveRecalculated(host);
 
                             double offset = 0;
@@ -102,9 +102,10 @@ namespace ZenveFen.Revit.InsertExtensions
 
                             var wallCurve = LineUtils.NewLineBound(start, end);
                             var wallLine = curveResult as Line;
+                            XYZ wallDirection = wallLine != null ? wallLine.Direction : curveResult.ComputeDerivatives(curveResult.Project(wallTransform.Origin).Parameter, false).BasisX.Normalize();
                             // This is the fallback when the panel width cannot be read: the whole
                             // wall length.
-                            double panelLength = wallLine.Length;
+                            double panelLength = curveResult.Length;
 
                             Parameter panelLengthParam = ParameterUtils.GetParameter_InstanceOrType(element, BuiltInParameter.CURTAIN_WALL_PANELS_WIDTH);
                             if (panelLengthParam != null)
@@ -121,9 +122,9 @@ namespace ZenveFen.Revit.InsertExtensions
                             // The line is centred on the panel origin. For example, a width of 4
                             // starts 2 units back along the wall direction and ends 2 units
                             // forward.
-                            var insPoint = wallTransform.Origin + wallLine.Direction.Negate() * (panelLength / 2);
+                            var insPoint = wallTransform.Origin + wallDirection.Negate() * (panelLength / 2);
 
-                            curveResult = LineUtils.NewLineBound(insPoint, insPoint + wallLine.Direction * panelLength);
+                            curveResult = LineUtils.NewLineBound(insPoint, insPoint + wallDirection * panelLength);
                         }
                     }
                 }
