@@ -51,7 +51,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
 
                 // Cached as an integer so the work-plane check can compare it with the structural
                 // framing category after the host reference is gone.
-                _hostCategory = host.Element.Category.Id.IntegerValue;
+                _hostCategory = host.Element.Category?.Id.IntegerValue ?? _hostCategory;
 
                 HostElementId = host.Element.Id;
                 InsertLocation = insertionLocation;
@@ -478,8 +478,7 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
 
         public override DetailInsertion<Line> GetCopy()
         {
-           // The copy leaves HostElementId, WorkPlaneIsAlreadyInCorrectPossition, _isBottomFace
-           // and _hostCategory at their defaults.
+           // The copy carries over the host, work-plane and face state of the original.
            return new LineDetailInsertion(LayoutLocation)
             {
                 Detail = Detail,
@@ -493,6 +492,10 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion
                 HasToFlipHand = HasToFlipHand,
                 _hasBeenFlipped = _hasBeenFlipped,
                 _isFacesInsideHost = _isFacesInsideHost,
+                HostElementId = HostElementId,
+                WorkPlaneIsAlreadyInCorrectPossition = WorkPlaneIsAlreadyInCorrectPossition,
+                _isBottomFace = _isBottomFace,
+                _hostCategory = _hostCategory,
             };
         }
     }
