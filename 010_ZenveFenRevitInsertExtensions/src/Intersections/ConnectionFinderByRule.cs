@@ -577,16 +577,16 @@ namespace ZenveFen.Revit.InsertExtensions.Intersections
             _emptyConnection = new EmptyConnectionChecker();
 
             // Point-based hosts that are not columns replace the L checker and wrap the T-butt
-            // checkers with the dimension line direction; all three wrappers wrap the same general
-            // T-butt checker, which is reassigned first.
+            // checkers with the dimension line direction; each wrapper wraps its own T-butt
+            // checker.
             if (_elementHost is PointBasedHost && _elementHost is StrColumnHost == false)
             {
                 XYZ direction = _elementHost.GetDimensionLine(_xAxisSettings.Location).Direction;
                 _lConnection = new EndLConnectionChecker(_endConnection, _elementHost);
 
                 _tButtConnection = new ColumnTButtConnectionChecker(direction, _tButtConnection);
-                _tButtStartConnection = new ColumnTButtConnectionChecker(direction, _tButtConnection);
-                _tButtEndConnection = new ColumnTButtConnectionChecker(direction, _tButtConnection);
+                _tButtStartConnection = new ColumnTButtConnectionChecker(direction, _tButtStartConnection);
+                _tButtEndConnection = new ColumnTButtConnectionChecker(direction, _tButtEndConnection);
             }
         }
 
