@@ -114,7 +114,8 @@ namespace ZenveFen.Revit.InsertExtensions.Model
                     var elementTuple = item;
 
                     // The element's location line is brought into the host's coordinates with its
-                    // transform; Item3 of the new tuple keeps the untransformed location point.
+                    // transform; Item3 of the new tuple is the location point, already in host
+                    // coordinates.
                     var transformedTuple = Tuple.Create(elementTuple.Item1,
                         elementTuple.Item2.OfLine(elementTuple.Item3), elementTuple.Item4);
 
@@ -335,7 +336,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model
                 Tuple.Create(e, t,
                     GetElementLocationLine(e, intersectionSearchDirections[0].CrossProduct(intersectionLine.Direction)),
                     SmartDetailsGlobalSettings.IsAllowedPointBasedElemenInConnectionIntersectionSearchIsLikeLineBase(e)
-                        ? t.Inverse.OfPoint(e.GetLocationPointPoint())
+                        ? t.OfPoint(e.GetLocationPointPoint())
                         : null,
                     ElementHost.GetObjectHost(e, false)?.HeightCurve));
         }
