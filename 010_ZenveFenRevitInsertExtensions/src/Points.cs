@@ -460,9 +460,9 @@ namespace ZenveFen.Revit.InsertExtensions
         }
 
         /// <summary>
-        /// Rewrites Start or End so it refers to the end with the lower X, or the lower Y when X is
-        /// equal. When the curve runs the opposite way, the In and Out segment directions are
-        /// swapped too. A curve whose ends share X and Y, such as a vertical one, is left
+        /// When the curve runs toward the lower X, or the lower Y when X is equal, Start and End
+        /// are swapped, and so are the In and Out segment directions, so that each keeps naming
+        /// the same end in plan. A curve whose ends share X and Y, such as a vertical one, is left
         /// unchanged.
         /// </summary>
         public static void CorrectJustification(Curve oCurve, ref Justification _justification,
@@ -480,21 +480,17 @@ namespace ZenveFen.Revit.InsertExtensions
                     {
                         if (startPoint.Y > endPoint.Y)
                         {
-                            _justification = Justification.End;
+                            _justification = _justification == Justification.Start ? Justification.End : Justification.Start;
                             ChangeSEExtensionOption(ref layoutDirection);
                         }
-                        else
-                            _justification = Justification.Start;
                     }
                     else
                     {
                         if (startPoint.X > endPoint.X)
                         {
-                            _justification = Justification.End;
+                            _justification = _justification == Justification.Start ? Justification.End : Justification.Start;
                             ChangeSEExtensionOption(ref layoutDirection);
                         }
-                        else
-                            _justification = Justification.Start;
                     }
                 }
                 else
