@@ -54,14 +54,23 @@ namespace ZenveFen.Revit.InsertExtensions.Searching.ElementSearchers
                 {
                     var outline = _host.GetOutline();
                     // The host outline is in the main model's coordinates. It is mapped into the
-                    // searched document through the inverse link transform, then rebuilt from the
-                    // two corners, since rotation can swap min and max.
+                    // searched document through the inverse link transform, then rebuilt from all
+                    // eight corners, since rotation can swap min and max and tilt the box.
                     if (_documentTransform is not null)
                     {
+                        var inverse = _documentTransform.Inverse;
+                        var min = outline.MinimumPoint;
+                        var max = outline.MaximumPoint;
                         outline = new[]
                         {
-                            _documentTransform.Inverse.OfPoint(outline.MinimumPoint),
-                            _documentTransform.Inverse.OfPoint(outline.MaximumPoint)
+                            inverse.OfPoint(new XYZ(min.X, min.Y, min.Z)),
+                            inverse.OfPoint(new XYZ(max.X, min.Y, min.Z)),
+                            inverse.OfPoint(new XYZ(min.X, max.Y, min.Z)),
+                            inverse.OfPoint(new XYZ(max.X, max.Y, min.Z)),
+                            inverse.OfPoint(new XYZ(min.X, min.Y, max.Z)),
+                            inverse.OfPoint(new XYZ(max.X, min.Y, max.Z)),
+                            inverse.OfPoint(new XYZ(min.X, max.Y, max.Z)),
+                            inverse.OfPoint(new XYZ(max.X, max.Y, max.Z))
                         }.GetOutlineFromPoints();
                     }
                     
@@ -84,7 +93,7 @@ namespace ZenveFen.Revit.InsertExtensions.Searching.ElementSearchers
                         .Excluding(_host.GetHostId())
                         .OfCategoryId(_connectionSettings.CategoryId)
                         .Where(Model.IntersectionsFinder.GetValidAroundElementPredicate(_connectionSettings, _mainDocument))
-                        .Select(e => selector(e, Transform.Identity));
+                        .Select(e => selector(e, _documentTransform ?? Transform.Identity));
                     
                     return result;
                 }

@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.InsertExtensions.Searching.ElementSearchers
 
             foreach (var searcher in searchers)
             {
-                // The Identity passed in by the inner searcher is replaced with the searcher's own
+                // The transform passed in by the inner searcher is replaced with the searcher's own
                 // transform. This lets callers map linked elements into main-model coordinates.
                 result.AddRange(searcher.Searcher.GetIntersectingElements((e, t) => selector(e, searcher.Transform)));
             }
