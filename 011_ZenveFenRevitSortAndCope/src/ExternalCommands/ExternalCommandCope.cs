@@ -48,15 +48,19 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
       FamilyInstance oBeam;
       Dictionary<string, object> m_params;
 
-      // Repeats until both picks are beams. Each pick that fails or is cancelled leaves its
-      // reference null, and GetElement(null) is caught as well, so the loop shows message012 and
-      // starts both picks again.
+      // Repeats until both picks are beams. Cancelling a pick ends the command. Each pick that
+      // fails leaves its reference null, and GetElement(null) is caught as well, so the loop
+      // shows message012 and starts both picks again.
       while (true)
       {
         oMainBeamReference = null;
         try
         {
           oMainBeamReference = _UIdoc.Selection.PickObject(ObjectType.Element);
+        }
+        catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+        {
+          return Result.Cancelled;
         }
         catch { }
 
@@ -71,6 +75,10 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
         try
         {
           oBeamReference = _UIdoc.Selection.PickObject(ObjectType.Element);
+        }
+        catch (Autodesk.Revit.Exceptions.OperationCanceledException)
+        {
+          return Result.Cancelled;
         }
         catch { }
 
@@ -119,7 +127,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
       MakeCoping4Selected(oMainBeam, oBeam, (double)m_params["CopingDistanceTo"],  uiApp.ActiveUIDocument.Document);
       if (CopedBeams.Count > 0)
       {
-        // This sets the distance again after MakeCoping4Selected wrote 0.1 into the built-in
+        // This sets the distance again after MakeCoping4Selected wrote it into the built-in
         // coping parameter. The parameter is found by name here, and each beam gets its own
         // transaction.
         for (int i = 0; i < CopedBeams.Count; i++)
@@ -225,7 +233,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
         Parameter par3 = ParameterUtils.GetParameter(beamTo, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
         if (par3 != null)
         {
-          par3.Set(0.1);
+          par3.Set(copingDistance);
         }
 
         t.Commit();

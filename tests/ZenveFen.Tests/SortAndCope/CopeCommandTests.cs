@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Windows.Forms;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using Xunit;
@@ -37,6 +39,35 @@ namespace ZenveFen.Tests.SortAndCope
             (Result _, string shown) = CncExportJobTests.WithTheMessageShown(() => ExternalCommandCope.CopeSelected(uiApp));
 
             Assert.StartsWith("Pick the member to cope", shown);
+        }
+
+        [Fact]
+        public void CopeSelected_WhenThePickIsCancelled_EndsTheCommand()
+        {
+            Document document = new Document();
+            FamilySymbol type = FramingType(document, 200, 300);
+            FamilyInstance main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
+            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
+            UIApplication uiApp = Open(document);
+
+            // Were the cancel not to end the command, it would ask for the picks again: the user then
+            // picks both members and closes the distance dialog, so that the command ends all the same.
+            var closer = new Timer { Interval = 50 };
+            closer.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList().ForEach(f =>
+            {
+                uiApp.ActiveUIDocument.Selection.AddPick(new Reference(joist));
+                uiApp.ActiveUIDocument.Selection.AddPick(new Reference(main));
+                f.Close();
+            });
+            closer.Start();
+            try
+            {
+                Assert.Equal(Result.Cancelled, ExternalCommandCope.CopeSelected(uiApp));
+            }
+            finally
+            {
+                closer.Stop();
+            }
         }
     }
 }
