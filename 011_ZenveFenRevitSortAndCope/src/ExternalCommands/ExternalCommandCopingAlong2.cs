@@ -420,7 +420,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                             {
 
                                 CutFailureReason failureReason = new CutFailureReason();
-                                if (SolidSolidCutUtils.CanElementCutElement(oCopeedBeam, oMainBeam, out failureReason) &&
+                                if (SolidSolidCutUtils.CanElementCutElement(oMainBeam, oCopeedBeam, out failureReason) &&
                                     SolidSolidCutUtils.IsAllowedForSolidCut(oCopeedBeam))
                                 {
                                     SolidSolidCutUtils.AddCutBetweenSolids(uiApp.ActiveUIDocument.Document,
