@@ -87,7 +87,8 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
             }
             catch (Exception ex)
             {
-                addExtension.RollBack();
+                if (addExtension.GetStatus() == TransactionStatus.Started)
+                    addExtension.RollBack();
             }
 
             //----------------------------------------
