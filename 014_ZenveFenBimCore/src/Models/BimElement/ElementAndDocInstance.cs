@@ -49,8 +49,9 @@ namespace ZenveFen.BimCore.Models.BimElement
 
         public bool Equals(IBimElement other)
         {
-            // Two wrappers count as equal when their element and instance UniqueIds hash the same.
-            return this.GetHashCode() == other?.GetHashCode();
+            // Two wrappers count as equal when their element and instance UniqueIds match.
+            var o = other as ElementAndDocInstance;
+            return o != null && E?.UniqueId == o.E?.UniqueId && DocInst?.UniqueId == o.DocInst?.UniqueId;
         }
 
         public override int GetHashCode()

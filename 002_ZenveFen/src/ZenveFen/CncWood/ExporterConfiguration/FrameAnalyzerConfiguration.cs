@@ -191,12 +191,14 @@ namespace ZenveFen.CncWood.ExporterConfiguration
         }
 
         /// <summary>
-        /// Equality compares only the hash of the three configuration GUIDs. Filters and part
-        /// overrides are ignored.
+        /// Equality compares only the three configuration GUIDs. Filters and part overrides are
+        /// ignored.
         /// </summary>
         public bool Equals(FrameAnalyzerConfiguration other)
         {
-            return other != null && GetHashCode() == other.GetHashCode();
+            return other != null && (ExportConfig?.GUID ?? "-1") == (other.ExportConfig?.GUID ?? "-1") &&
+                   (MarkingConfig?.GUID ?? "-1") == (other.MarkingConfig?.GUID ?? "-1") &&
+                   (AdvancedConfig?.GUID ?? "-1") == (other.AdvancedConfig?.GUID ?? "-1");
         }
 
         public override int GetHashCode()
