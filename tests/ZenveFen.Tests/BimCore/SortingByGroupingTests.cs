@@ -77,5 +77,16 @@ namespace ZenveFen.Tests.BimCore
             Assert.Equal(new[] { e[1].E, e[3].E, e[0].E, e[2].E }, Sort(e, formatters, Tuple.Create(mark, SortOrder.Ascending)));
             Assert.Equal(e.Select(x => x.E), Sort(e, formatters));
         }
+
+        [Fact]
+        public void Provide_WhenAKeyCannotBeRead_ReturnsTheInputUnsorted()
+        {
+            var e = Elements(3);
+            var mark = Param("mark", e, "B", null, "A");
+            var formatters = new Formatters();
+            formatters.ByGuid["mark"] = v => v.ToString();
+
+            Assert.Equal(e.Select(x => x.E), Sort(e, formatters, Tuple.Create(mark, SortOrder.Ascending)));
+        }
     }
 }

@@ -87,8 +87,9 @@ namespace ZenveFen.BimCore.Services.SortingByGrouping
             }
             catch
             {
+                return items;
             }
-            // If anything throws, the items already added are returned; the rest are dropped.
+            // If anything throws, the input is returned unsorted.
             return result;
         }
     }
