@@ -266,7 +266,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                                     }
                                 }
 
-                                if (bCommit) t1.Commit();
+                                if (bCommit) t1.Commit(); else t1.RollBack();
                             }
                             catch (Exception e) { t1.RollBack(); }
 
