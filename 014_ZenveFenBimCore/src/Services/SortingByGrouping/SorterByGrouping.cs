@@ -33,16 +33,8 @@ namespace ZenveFen.BimCore.Services.SortingByGrouping
         }
         public IEnumerable<IBimElement> Provide(IEnumerable<IBimElement> items)
         {
-            try
-            {
-                // On any exception the input is returned unsorted.
-                return _sorter.Provide(items);
-            }
-            catch
-            {
-
-            }
-            return items;
+            // A sorter of the chain that throws returns its own items unsorted, so none is lost.
+            return _sorter.Provide(items);
         }
     }
     public class Sorter<T> : IValueProvider<IEnumerable<T>, IEnumerable<T>>
@@ -87,9 +79,9 @@ namespace ZenveFen.BimCore.Services.SortingByGrouping
             }
             catch
             {
+                // If anything throws, the input is returned unsorted.
                 return items;
             }
-            // If anything throws, the input is returned unsorted.
             return result;
         }
     }
