@@ -7,6 +7,7 @@ using Autodesk.Revit.DB.Structure;
 using ZenveFen.Revit.SortAndCope.Core;
 using ZenveFen.Geometry;
 using ZenveFen.ElementUtils;
+using ZenveFen.Revit.Extentions.Utilities;
 
 
 namespace ZenveFen.Revit.SortAndCope.Utilities
@@ -87,8 +88,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
             }
             catch (Exception ex)
             {
-                if (addExtension.GetStatus() == TransactionStatus.Started)
-                    addExtension.RollBack();
+                TransactionUtilities.RollBack(addExtension);
             }
 
             //----------------------------------------
