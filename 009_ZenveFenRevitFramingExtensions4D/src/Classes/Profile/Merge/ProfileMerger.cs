@@ -126,8 +126,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.Merge
                 {
                     if (((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(0).IsTwoPointsEqual(currentSplittingCurveFromProfile.GetEndPoint(0))
                         || (splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(0).IsTwoPointsEqual(currentSplittingCurveFromProfile.GetEndPoint(1)))
-                        && currentSplittingCurveFromProfile.Project((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(1)).XYZPoint
-                            .IsTwoPointsEqual((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(1)))
+                        && currentSplittingCurveFromProfile.IsPointOnCurve((splittingCurveNotFromProfile.SplitCurve as Line).GetEndPoint(1)))
                     {
                         splittingCurveNotFromProfile.SplitCurve = currentSplittingCurveFromProfile;
                         newSplittingCurves.Add(splittingCurveNotFromProfile);
