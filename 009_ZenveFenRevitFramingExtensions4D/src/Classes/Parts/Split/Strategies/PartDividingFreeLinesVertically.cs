@@ -79,10 +79,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             Curve intersectionLineFromStart = bp.GetLineBetweenBounds(dividePossitionsFromStart, false);
             Curve intersectionLineFromEnd = bp.GetLineBetweenBounds(dividePossitionsFromEnd, false); 
 
-            // These keep the raw extreme points; the preset start and end offsets below move only
-            // the dividePossitions values.
+            // This keeps the raw start point; the preset start offset below moves only
+            // dividePossitionsFromStart.
             var startDividePoint = dividePossitionsFromStart;
-            var endDividePoint = dividePossitionsFromEnd;
 
             if (sheathingLayout.SpecialStartEndSplitLines)
             {
