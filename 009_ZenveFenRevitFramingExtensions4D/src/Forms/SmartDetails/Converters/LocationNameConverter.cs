@@ -16,8 +16,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // An empty or missing location shows no caption.
-            if (values[0] == null || string.IsNullOrWhiteSpace(values[0].ToString()) || !(values[0] is Location))
+            // A missing or unset location shows no caption.
+            if (!(values[0] is Location))
                 return null;
 
             var currentLocation = (Location)values[0];
