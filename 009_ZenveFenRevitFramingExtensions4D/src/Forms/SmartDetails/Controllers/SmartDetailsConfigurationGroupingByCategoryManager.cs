@@ -68,10 +68,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 
                 _cbConfigs.SelectedIndex = 0;
             }
-            else
-            {
-                _cbConfigs.SelectedItem = defaultCurrent?.Item; //this is for smart structural framing discrimination
-            }
         }
 
         /// <summary>
