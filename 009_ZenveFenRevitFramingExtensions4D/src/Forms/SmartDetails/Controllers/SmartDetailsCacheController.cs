@@ -84,8 +84,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 
 
                     List<ElementType> hangerSymbols = TestFabrication.GetFabricationHangerTypes(docs);
-                    // Dictionary.Add throws if the hanger key is already present. The surrounding
-                    // catch then aborts the rest of the rebuild.
                     _nonFilteredElementsByCategory.Add((int) BuiltInCategory.OST_FabricationHangers, new List<ElementAndIdAndName>());
                     var fabricationHangers = _nonFilteredElementsByCategory[(int) BuiltInCategory.OST_FabricationHangers];
                     foreach (ElementType hanger in hangerSymbols)
