@@ -619,9 +619,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                         }
                         else
                         {
-                            Arc lc0Arc = lc0Core as Arc;
-                            if (lc0Arc != null)
-                            { lc0Arc.GetArcTangetVectorAtPoint(coreToCoreCenter1); }
                             // This is the angle between wall0's direction and wall1's normal at
                             // the intersection. It is 0 when the walls are perpendicular.
                             Double angleWLC1OnLC0AtIntersection = AngleUtils.GetMinAngle(vecOfLc0,
