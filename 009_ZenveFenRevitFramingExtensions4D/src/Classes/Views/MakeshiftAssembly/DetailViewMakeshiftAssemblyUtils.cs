@@ -124,9 +124,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly
                                 result += assembly.Name;
                                 break;
                             case DetailViewNameParameterItemType.AssemblyMark:
-                                // Like AssemblyName, a missing assembly leaves this token out, but
-                                // its prefix and suffix are still appended.
-                                if (assembly == null) break;
+                                // GetMark gives "" for a missing assembly, so, as with
+                                // AssemblyName, the token is left out but its prefix and suffix
+                                // are still appended.
                                 result += assembly.GetMark();
                                 break;
                             case DetailViewNameParameterItemType.ViewName:
