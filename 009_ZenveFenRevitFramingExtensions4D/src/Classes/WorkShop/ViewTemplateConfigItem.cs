@@ -112,8 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
                 ViewTemplateId = viewTemplate.Id;
                 // Set after the id, so the UID and name always match the given template, whatever
                 // UpdateTypeInfo did with a null _doc.
-                ViewTemplateUID = viewTemplate.UniqueId;
-                ViewTemplateName = viewTemplate.Name;
+                SetDataFromElement(viewTemplate);
             }
             else
             {
