@@ -19,7 +19,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 			JoinItemAllignType type;
 			Enum.TryParse(System.Convert.ToString(value), out type);
 			itemType.Value = type;
-			itemType.Description = itemType.Description = MultilangEnumerationConv.GetMultilanguageString(type);
+			itemType.Description = MultilangEnumerationConv.GetMultilanguageString(type);
 			return itemType;
 		}
 
