@@ -48,10 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Middl
 
             // The segment must be stored before UpdateVertical reads it.
             CreateUpdateSegment(_frameManager.Frame.MiddleStudManager);
-            if (_frameManager.Frame.MiddleStudManager.Segment != null)
-            {
-                UpdateVertical(_frameManager.Frame.MiddleStudManager.Segment);
-            }
+            UpdateVertical(_frameManager.Frame.MiddleStudManager.Segment);
         }
 
 
