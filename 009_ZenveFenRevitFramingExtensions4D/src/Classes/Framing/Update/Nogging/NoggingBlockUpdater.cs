@@ -37,7 +37,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Nogging
         {
             try
             {
-                _block = block;
                 // An empty list makes Max throw, so the catch below ends the call and nothing is
                 // placed for this array.
                 int currentArrayMaxPlacedRowNumber = noggings.Max(x => x.RowNumber);
