@@ -130,9 +130,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     var assemblyViewsConfig = conf.AssemblyViewsConfig;
 
                     // assemblyMembers receives the computed beam set, including sub components.
-                    // assemblyMembers2 receives the membership read before this update added or
-                    // removed anything, and the mass step may replace it.
-                    var assemblyMembers = UpdateMembers(out var assemblyMembers2);
+                    // The membership read before this update added or removed anything is not
+                    // used: the mass step reads the membership again.
+                    var assemblyMembers = UpdateMembers(out _);
 
 
 
@@ -163,7 +163,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                     #region Make Mass
 
-                    assemblyMembers2 = UpdateMassAndGravityPoint(AssemblyUtils.GetMembers(AssemblyInstance), conf);
+                    var assemblyMembers2 = UpdateMassAndGravityPoint(AssemblyUtils.GetMembers(AssemblyInstance), conf);
 
                     #endregion
 
