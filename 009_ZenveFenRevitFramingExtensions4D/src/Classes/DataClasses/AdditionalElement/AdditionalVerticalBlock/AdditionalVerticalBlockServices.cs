@@ -264,7 +264,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
     /// <summary>
     /// Uses the short block updater when the global setting allows, otherwise rebuilds the whole
-    /// frame; exceptions are swallowed and give false.
+    /// frame. Like the updater, it returns true when the update was stopped or failed.
     /// </summary>
     static bool Update(DataClasses.AdditionalElement.AdditionalVerticalBlock.AdditionalVerticalBlock block, WallAndFrames selectedFrame)
     {
@@ -288,7 +288,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
           res = fu.Update(frame);
         }
       }
-      catch { }
+      catch
+      {
+        res = true;
+      }
       return res;
     }
 
