@@ -58,12 +58,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.True(stop.IsInCoreBoundary);
         }
 
-        // A frame layer meeting a T-joining wall across layers configured as of no kind (NONE) may be
-        // joined without a split, as across sheathing and siding layers.
-        [Fact]
-        public void TJoinWithGap_PassesLayersOfNoKind_ToTheFrameLayer()
+        // A finish, a structure in the core and a finish.
+        private static WallType FinishStructureFinishType(Document doc)
         {
-            var doc = new Document();
             var type = new WallType();
             type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
             {
@@ -71,7 +68,18 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
                 new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
             }, 1, 1));
-            ElementId typeId = doc.AddElement(type);
+            doc.AddElement(type);
+            return type;
+        }
+
+        // A frame layer meeting a T-joining wall across layers configured as of no kind (NONE) may be
+        // joined without a split, as across sheathing and siding layers.
+        [Fact]
+        public void TJoinWithGap_PassesLayersOfNoKind_ToTheFrameLayer()
+        {
+            var doc = new Document();
+            WallType type = FinishStructureFinishType(doc);
+            ElementId typeId = type.Id;
             var config = new HostObjectAttrbutesAndLayerInfo(type);
             config.LayerInfo.FindAll(l => l.FramingLayerType == FrameLayerType.Siding).ForEach(l => l.FramingLayerType = FrameLayerType.NONE);
             config.PersistOn(type);
@@ -87,14 +95,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void AWallEndingSlantedOnAnotherWallsMiddle_StopsItsStructureAtTheOtherWallsStructure()
         {
             var doc = new Document();
-            var type = new WallType();
-            type.SetCompoundStructure(new Autodesk.Revit.DB.CompoundStructure(new List<CompoundStructureLayer>
-            {
-                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish2, ElementId.InvalidElementId),
-                new CompoundStructureLayer(0.3, MaterialFunctionAssignment.Structure, ElementId.InvalidElementId),
-                new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Finish1, ElementId.InvalidElementId),
-            }, 1, 1));
-            ElementId typeId = doc.AddElement(type);
+            ElementId typeId = FinishStructureFinishType(doc).Id;
             Wall through = NewWall(doc, typeId, XYZ.Zero, new XYZ(10, 0, 0));
             Wall slanted = NewWall(doc, typeId, new XYZ(8, 5, 0), new XYZ(5, 0, 0));
             var layer = HostObjectProfileUtilities.GetAllLayers(slanted).Find(x => x.Layer.Function == MaterialFunctionAssignment.Structure);
