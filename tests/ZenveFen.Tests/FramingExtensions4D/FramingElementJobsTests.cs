@@ -641,6 +641,27 @@ namespace ZenveFen.Tests.FramingExtensions4D
             Assert.True(axes.BasisZ.IsAlmostEqualTo(XYZ.BasisZ));
         }
 
+        /// <summary>A material "Timber" of a wood structural asset (density 14), made in a transaction.</summary>
+        private static ElementId TimberMaterial(Document doc)
+        {
+            return InTransaction(doc, () =>
+            {
+                ElementId timber = Material.Create(doc, "Timber");
+                ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
+                return timber;
+            });
+        }
+
+        /// <summary>The gravity-center family written into the library that the assembly job loads it from; its path, for the test to delete.</summary>
+        private static string GravityCenterFamilyInLibrary()
+        {
+            string library = FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation();
+            System.IO.Directory.CreateDirectory(library);
+            string family = System.IO.Path.Combine(library, "M_Gravity_Center.rfa");
+            System.IO.File.WriteAllText(family, "<Family Category=\"OST_GenericModel\"><Type Name=\"M_Gravity_Center\" /></Family>");
+            return family;
+        }
+
         /// <summary>A project without the gravity-center family gets it from the library that the assembly job names.</summary>
         [Fact]
         public void CreateAssembly_InsertingTheGravityPoint_LoadsTheGravityCenterFamilyFromTheLibrary()
@@ -648,23 +669,14 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
-            ElementId timber = null;
-            InTransaction(doc, () =>
-            {
-                timber = Material.Create(doc, "Timber");
-                ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
-                return Result.Succeeded;
-            });
+            ElementId timber = TimberMaterial(doc);
             foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = timber;
             DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
             configuration.ConfigurationName = "Gravity";
             configuration.AssemblyViewsConfig.InsertGravityPoint = true;
             configuration.Persist();
             doc.GetElement(wall.GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
-            string library = FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation();
-            System.IO.Directory.CreateDirectory(library);
-            string family = System.IO.Path.Combine(library, "M_Gravity_Center.rfa");
-            System.IO.File.WriteAllText(family, "<Family Category=\"OST_GenericModel\"><Type Name=\"M_Gravity_Center\" /></Family>");
+            string family = GravityCenterFamilyInLibrary();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
             try
             {
@@ -691,13 +703,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var doc = new Document();
             var walls = new Wall[3];
             var studs = new FamilyInstance[3];
-            ElementId timber = null;
-            InTransaction(doc, () =>
-            {
-                timber = Material.Create(doc, "Timber");
-                ((Material)doc.GetElement(timber)).StructuralAssetId = PropertySetElement.Create(doc, new StructuralAsset("Timber", StructuralAssetClass.Wood) { Density = 14 }).Id;
-                return Result.Succeeded;
-            });
+            ElementId timber = TimberMaterial(doc);
             for (int i = 0; i < walls.Length; i++)
             {
                 walls[i] = FramedWall.Create(doc, out studs[i], out FamilyInstance plate, out FamilyInstance brace);
@@ -713,10 +719,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             }
             doc.GetElement(walls[0].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Plain"));
             doc.GetElement(walls[1].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
-            string library = FramingStartupUtils.GetWorkshopGridAndGravityPointMainLibraryFilesLocation();
-            System.IO.Directory.CreateDirectory(library);
-            string family = System.IO.Path.Combine(library, "M_Gravity_Center.rfa");
-            System.IO.File.WriteAllText(family, "<Family Category=\"OST_GenericModel\"><Type Name=\"M_Gravity_Center\" /></Family>");
+            string family = GravityCenterFamilyInLibrary();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, walls);
             try
             {
