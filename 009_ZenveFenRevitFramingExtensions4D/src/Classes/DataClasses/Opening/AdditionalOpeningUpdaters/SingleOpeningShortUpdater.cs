@@ -89,7 +89,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                     return Result.Cancelled;
                 }
 
-                try
                 {
                     // Cripples crossing a ridge beam and top supports crossing additional
                     // horizontal beams are deleted before top cripples are rebuilt for support
@@ -138,10 +137,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                         _framingManager.Frame, _framingManager.FrameHost.Document, true, fOpening.OpeningInfo.OpeningUID);
                     
                     SlopeAngleCalculator.SetSlopeWithGround(_framingManager, _framingManager.FrameHost.Document);
-                }
-                catch
-                {
-                    throw;
                 }
 
                 // The document is regenerated before and after the formula calculation. The
