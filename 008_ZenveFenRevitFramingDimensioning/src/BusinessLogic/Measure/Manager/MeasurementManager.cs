@@ -493,17 +493,6 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
         }
 
         /// <summary>
-        /// The centre is first projected into the plane through this measurement's centre with the
-        /// up normal. This keeps any difference along the up direction out of the offset direction.
-        /// </summary>
-        private Offset GetOffsetDirectionFromCenter(XYZ side, Measurement measurement, XYZ center)
-        {
-            XYZ centerProjected = PlaneUtils.NewPlane(_upDirection, measurement.Center).Project(center);
-
-            return new Offset((measurement.MeasureLine.GetPointProjected(centerProjected) - centerProjected).Normalize(), false);
-        }
-
-        /// <summary>
         /// For ByMeasure the offset is simply the horizontal axis, and the flag passed to Offset
         /// marks it as such. Otherwise the direction points from the horizontal centre towards the
         /// chosen side, with both points taken in the same plane so only the in-plane horizontal
