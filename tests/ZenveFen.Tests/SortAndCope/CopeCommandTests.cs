@@ -44,11 +44,7 @@ namespace ZenveFen.Tests.SortAndCope
         [Fact]
         public void CopeSelected_WhenThePickIsCancelled_EndsTheCommand()
         {
-            Document document = new Document();
-            FamilySymbol type = FramingType(document, 200, 300);
-            FamilyInstance main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
-            FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
-            UIApplication uiApp = Open(document);
+            UIApplication uiApp = OpenWithJoistAndMain(out FamilyInstance main, out FamilyInstance joist);
 
             // Were the cancel not to end the command, it would ask for the picks again: the user then
             // picks both members and closes the distance dialog, so that the command ends all the same.

@@ -59,17 +59,24 @@ namespace ZenveFen.Tests.SortAndCope
             return new UIApplication(new Autodesk.Revit.ApplicationServices.Application()) { ActiveUIDocument = new UIDocument(document) };
         }
 
-        /// <summary>
-        /// A joist (200x300) ending on a main member in a T, opened with the user set to pick the
-        /// joist, then the main member; with wrongPickFirst, a column and the main member first.
-        /// </summary>
-        public static UIApplication OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist, bool wrongPickFirst = false)
+        /// <summary>A joist (200x300) ending on a main member in a T, opened with no picks set.</summary>
+        public static UIApplication OpenWithJoistAndMain(out FamilyInstance main, out FamilyInstance joist)
         {
             Document document = new Document();
             FamilySymbol type = FramingType(document, 200, 300);
             main = Member(document, type, XYZ.Zero, new XYZ(20, 0, 0));
             joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(8, 12, 0));
-            UIApplication uiApp = Open(document);
+            return Open(document);
+        }
+
+        /// <summary>
+        /// The joist and main member of OpenWithJoistAndMain, opened with the user set to pick the
+        /// joist, then the main member; with wrongPickFirst, a column and the main member first.
+        /// </summary>
+        public static UIApplication OpenWithJoistAndMainPicked(out FamilyInstance main, out FamilyInstance joist, bool wrongPickFirst = false)
+        {
+            UIApplication uiApp = OpenWithJoistAndMain(out main, out joist);
+            Document document = uiApp.ActiveUIDocument.Document;
             if (wrongPickFirst)
             {
                 uiApp.ActiveUIDocument.Selection.AddPick(new Reference(Column(document, 300, new XYZ(30, 0, 0), 10)));
