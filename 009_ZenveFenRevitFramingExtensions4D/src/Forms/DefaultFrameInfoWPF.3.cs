@@ -529,7 +529,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 					switch (spacingType)
 					{
 						// Start: a full spacing at the left, and the right gets what remains after
-						// the offsets and that spacing.
+						// the offsets and that left distance.
 						case SpacingType.Start:
 							newDGL1 =
 								CommonFrameInfo.RecalculateDglrFromSpacing(newSpacing, newSplm, true,
