@@ -490,7 +490,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
                 {
                     // An emptied cache is rebuilt in full from the document, which already holds
                     // these types. Adding them alone would mark the cache as built.
-                    ConstructCacheIfEmpty();
+                    ConstructCache(DetailSettings.doc);
                     return;
                 }
                 AddToCahcedDictionary(symbols);
