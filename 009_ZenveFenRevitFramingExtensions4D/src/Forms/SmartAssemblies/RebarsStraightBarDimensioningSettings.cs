@@ -84,7 +84,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
         public RebarsStraightBarDimensioningSettings GetCopy()
         {
-            // Shallow copy: reference-type fields are shared with the original.
+            // Shallow copy: reference-type fields are shared with the original, except that the
+            // copy's own handler replaces the original's among its PropertyChanged subscribers.
             var sett = (RebarsStraightBarDimensioningSettings) MemberwiseClone();
             sett.PropertyChanged -= PropertyChangedEventHandler;
             sett.PropertyChanged += sett.PropertyChangedEventHandler;
