@@ -209,10 +209,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 //Beam width (stud)
                 var beam = CollectorUtils.GetElement(doc, ruleBeamType.ValueString) as FamilySymbol;
                 // With no stored type and zero width and depth, this is a fresh setting. The first
-                // listed type then supplies the starting B and H.
+                // listed type, which the rule then shows, supplies the starting B and H.
                 if (string.IsNullOrWhiteSpace(TypeUID) && Width == 0 && Depth == 0)
                 {
-                    beam = CollectorUtils.GetElement(doc, ruleBeamType.KeyValues.FirstOrDefault().Key) as FamilySymbol;
                     Width = beam.GetB();
                     Depth = beam.GetH();
                 }
