@@ -169,6 +169,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 var ruleBeamDepth = new RuleParameterExtended(doc, groupName + "ruleDepth", Ac.Mui.Localization.GetString("ruleDepth"), hunit,
                     this._base.Depth, lengthFormat, true, group: _base.GroupName);
+                // While the core supplies the depth, the user must not type a depth; the global
+                // setting locks it for all.
                 ruleBeamDepth.ReadOnly = this._base.UseCoreData || GLOBAL_SETTINGS.DEPTH_OF_BEAM_IS_ALWAYS_READONLY;
                 ruleParametersEX.Add(ruleBeamDepth);
                 // Depth accepts only positive values whenever it becomes editable.
@@ -208,28 +210,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     // unlocks it for all.
                     rp.ReadOnly = this._base.IsWoodConfiguration() && !GLOBAL_SETTINGS.DEPTH_BY_CORE_IS_NOT_READONLY_FORALL;
                     rp.IsVisible = true;
-                    // While the core supplies the depth, the user must not type a depth.
-                    if (this._base.UseCoreData)
-                    {
-                        try
-                        {
-                            ruleBeamDepth.ReadOnly = true;
-                        }
-                        catch { }
-                    }
-                    if (GLOBAL_SETTINGS.DEPTH_OF_BEAM_IS_ALWAYS_READONLY)
-                    {
-                        try
-                        {
-                            ruleBeamDepth.ReadOnly = true;
-
-                        }
-                        catch
-                        {
-
-
-                        }
-                    }
 
                 }
 
