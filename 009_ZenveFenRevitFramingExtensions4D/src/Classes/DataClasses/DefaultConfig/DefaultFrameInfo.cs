@@ -934,7 +934,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
                 if (confData.BearingTypeOf == WallBearingType.IsBearing)
                 {
-                    confData.OpeningType = WallOpeningType.Window;
                     temp = WindowOpeningsRanges.BearingWalls.Ranges;
                 }
 
