@@ -95,10 +95,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out _);
             TotalFrame frame = ConfiguredFrame(wall);
-            FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
-            var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
-            padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
-            frame.BottomPad.LeftSegmentGroup.Segments.Add(padSegment);
+            BottomProfileSegment padSegment = BottomPad(doc, frame, stud.Symbol, out FamilyInstance pad);
 
             new TopBottomPlateSplitManager().Split(new FramingHost(wall), frame, stud, pad);
 
@@ -124,10 +121,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             frame.CommonWallFrameInfo.FrameV = host.Fv;
             frame.CommonWallFrameInfo.ToolsSettings.UseSpecialRuleForSplitPlates = true;
             frame.CommonWallFrameInfo.ToolsSettings.MaximumLengthOfTimberForTopCoverBottomPad = 6;
-            FamilyInstance pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, stud.Symbol, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
-            var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
-            padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
-            frame.BottomPad.LeftSegmentGroup.Segments.Add(padSegment);
+            BottomProfileSegment padSegment = BottomPad(doc, frame, stud.Symbol, out _);
 
             List<SegmentSplitInfo> splits = new AutoPlateSpliterFactory(ZenveFen.Revit.FramingExtensions4D.Classes.Framing.WallFramingManager.GetFrameManager(host, frame)).Create().CalculateAutoSplitsOfPlates();
 
@@ -135,6 +129,16 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             SplitPlateUtilities.CalculateSplits(doc, frame.GetCurrentBottomPlatesBottomProfileModel(), null, splits, 0, 0, frame, StudType.BottomStud);
             Assert.Equal(2, padSegment.ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams.Count);
             Assert.Empty(frame.BottomLeftProfileSegmentGroup.Segments[0].ProfileCurve.FramingBeamsMngr.FramingBeams[0].SplittedBeams ?? new List<FramingBeam>());
+        }
+
+        /// <summary>A bottom pad along the frame's bottom plate, 0.2 ft under it, of the given type: its segment, kept in the frame.</summary>
+        private static BottomProfileSegment BottomPad(Document doc, TotalFrame frame, FamilySymbol type, out FamilyInstance pad)
+        {
+            pad = ZenveFen.Tests.SortAndCope.StandInFraming.Member(doc, type, new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2));
+            var padSegment = new BottomProfileSegment(Line.CreateBound(new XYZ(0, 0, -0.2), new XYZ(10, 0, -0.2)), 0, ZenveFen.Revit.FramingExtensions4D.Frame.FrameSide.Left);
+            padSegment.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(pad));
+            frame.BottomPad.LeftSegmentGroup.Segments.Add(padSegment);
+            return padSegment;
         }
 
         /// <summary>FramedWall's frame with what a framed frame has from its configuration, and FramedWall's lacks.</summary>
