@@ -95,115 +95,103 @@ namespace ZenveFen.CncUtils.HowickV2
 
 		public virtual void ExportDataInner<T>(List<T> trussMembers, ref string filePath, CncType cncType) where T : CNCElement
 		{
-			try
+			SetExportFileFormat();
+			SetFilePath(ref filePath);
+			InitUnits();
+			// Checked before opening, so the header is left out only when appending to a
+			// file that already exists.
+			_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
+			using (FileStream fs = new FileStream(filePath, GetFileMode()))
 			{
-
-				SetExportFileFormat();
-				SetFilePath(ref filePath);
-				InitUnits();
-				// Checked before opening, so the header is left out only when appending to a
-				// file that already exists.
-				_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
-				using (FileStream fs = new FileStream(filePath, GetFileMode()))
+				using (TextWriter writer = new StreamWriter(fs))
 				{
-					using (TextWriter writer = new StreamWriter(fs))
 					{
+						WriteHeader(writer);
+
+						var comparer = new TupleDoubleStringComparer();
+						var leftToRigthVectorConsiderdingRotationgOfFrameUsingStartPointAtBelongBottomLefrtc=CNCElementCollection.GetLeftToRightVectorOfParentElement(_cncElementCollection.ParentElement);
+						foreach (var cncElement in trussMembers)
 						{
-							WriteHeader(writer);
-
-							var comparer = new TupleDoubleStringComparer();
-							var leftToRigthVectorConsiderdingRotationgOfFrameUsingStartPointAtBelongBottomLefrtc=CNCElementCollection.GetLeftToRightVectorOfParentElement(_cncElementCollection.ParentElement);
-							foreach (var cncElement in trussMembers)
+							var member = cncElement as CNCElement;
+							// Members with no sort mark or no command list are skipped and
+							// produce no line.
+							if (member != null && !string.IsNullOrWhiteSpace(member.FM_SortMark) && member.RawCommandsAndDistances!=null)
 							{
-								var member = cncElement as CNCElement;
-								// Members with no sort mark or no command list are skipped and
-								// produce no line.
-								if (member != null && !string.IsNullOrWhiteSpace(member.FM_SortMark) && member.RawCommandsAndDistances!=null)
-								{
-									var memberLengthRounded = ToOutupUnitsRoundedAsString(member.memberLenght);
-                                    string label = _cncElementCollection.GetLabel(member, leftToRigthVectorConsiderdingRotationgOfFrameUsingStartPointAtBelongBottomLefrtc, _isInverseLabels);
-									writer.Write(string.Format("COMPONENT"+Separator + "{0}" + Separator + "{1}" + Separator + "{2}" + Separator + "{3}"
-											   , member.FM_SortMark,
-											   label, 1,
-											   memberLengthRounded));
-                                    AfterComponentLineBeforeCommands(writer, member);
+								var memberLengthRounded = ToOutupUnitsRoundedAsString(member.memberLenght);
+                                string label = _cncElementCollection.GetLabel(member, leftToRigthVectorConsiderdingRotationgOfFrameUsingStartPointAtBelongBottomLefrtc, _isInverseLabels);
+								writer.Write(string.Format("COMPONENT"+Separator + "{0}" + Separator + "{1}" + Separator + "{2}" + Separator + "{3}"
+										   , member.FM_SortMark,
+										   label, 1,
+										   memberLengthRounded));
+                                AfterComponentLineBeforeCommands(writer, member);
 								
-									if (CNCElementTypeUtils.IsPlate(member.MemberType) || CNCElementTypeUtils.IsStud(member.MemberType))
+								if (CNCElementTypeUtils.IsPlate(member.MemberType) || CNCElementTypeUtils.IsStud(member.MemberType))
+								{
+									// A nonzero start or end cut angle adds a blind fixing at
+									// the configured distance from that end, measured back
+									// from the member length for the end.
+									if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_START) != 0)
 									{
-										// A nonzero start or end cut angle adds a blind fixing at
-										// the configured distance from that end, measured back
-										// from the member length for the end.
-										if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_START) != 0)
-										{
-											var cmdInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.BlindFixing);
-											member.RawCommandsAndDistances.Add(new Tuple<double, string>(cmdInfo.DimensionFromStartEnd,cmdInfo.CommandCode));
-										}
-
-										if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_END) != 0)
-										{
-											var cmdInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.BlindFixing);
-											member.RawCommandsAndDistances.Add(new Tuple<double, string>(member.memberLenght - cmdInfo.DimensionFromStartEnd, cmdInfo.CommandCode));
-										}
-
+										var cmdInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.BlindFixing);
+										member.RawCommandsAndDistances.Add(new Tuple<double, string>(cmdInfo.DimensionFromStartEnd,cmdInfo.CommandCode));
 									}
 
-									// Sorting must precede the removals, offsets and reversal
-									// below, since the reverser relies on ascending order to
-									// produce ascending output.
-									member.RawCommandsAndDistances = (member.RawCommandsAndDistances.OrderBy(X => X.Item1)).Distinct(comparer).ToList();
-									try
+									if (((FamilyInstanceCurve)member).InstanceElement.GetParameterValueAsDoubleNotNullable(GlobalSettings.CUT_ANGLE_END) != 0)
 									{
-										// Wrapped because a null command code would throw on
-										// ToLower; that throw leaves the list as it stood.
-										member.RawCommandsAndDistances.RemoveAll(x => x.Item2.ToLower() == "none");
-									}
-									catch
-									{
-
-									}
-									
-									// Offsetting runs before replacement, because the offsetter
-									// finds dimples by the dimple code, which the replacement
-									// removes.
-									_startEndDimpleOffseter.Offset(member);
-									_dimpleToCustomCommandReplacer.Replace(member);
-									if (_isInverseCommands)
-									{
-										member.RawCommandsAndDistances = _commandsReverser.Reverse(member);
-									}
-									var commands = new List<string> ();
-									foreach (var cmd in member.RawCommandsAndDistances)
-									{
-										var cmdString = ToOutupUnitsRoundedAsString(cmd.Item1);
-										commands.Add(Separator + cmd.Item2 + Separator + cmdString);
+										var cmdInfo = _cncElementCollection.GetCncCommandInfo(CncCommand.BlindFixing);
+										member.RawCommandsAndDistances.Add(new Tuple<double, string>(member.memberLenght - cmdInfo.DimensionFromStartEnd, cmdInfo.CommandCode));
 									}
 
-									// Deduplicates on formatted text, so two commands that round
-									// to the same output value are written once.
-									commands = commands.Distinct().ToList();
-									commands.ForEach(x =>
-									{
-										writer.Write(x);
-
-									});
-									// Errors anywhere in this method propagate to the caller.
-									writer.Write(writer.NewLine);
 								}
 
+								// Sorting must precede the removals, offsets and reversal
+								// below, since the reverser relies on ascending order to
+								// produce ascending output.
+								member.RawCommandsAndDistances = (member.RawCommandsAndDistances.OrderBy(X => X.Item1)).Distinct(comparer).ToList();
+								try
+								{
+									// Wrapped because a null command code would throw on
+									// ToLower; that throw leaves the list as it stood.
+									member.RawCommandsAndDistances.RemoveAll(x => x.Item2.ToLower() == "none");
+								}
+								catch
+								{
+
+								}
+									
+								// Offsetting runs before replacement, because the offsetter
+								// finds dimples by the dimple code, which the replacement
+								// removes.
+								_startEndDimpleOffseter.Offset(member);
+								_dimpleToCustomCommandReplacer.Replace(member);
+								if (_isInverseCommands)
+								{
+									member.RawCommandsAndDistances = _commandsReverser.Reverse(member);
+								}
+								var commands = new List<string> ();
+								foreach (var cmd in member.RawCommandsAndDistances)
+								{
+									var cmdString = ToOutupUnitsRoundedAsString(cmd.Item1);
+									commands.Add(Separator + cmd.Item2 + Separator + cmdString);
+								}
+
+								// Deduplicates on formatted text, so two commands that round
+								// to the same output value are written once.
+								commands = commands.Distinct().ToList();
+								commands.ForEach(x =>
+								{
+									writer.Write(x);
+
+								});
+								// Errors anywhere in this method propagate to the caller.
+								writer.Write(writer.NewLine);
 							}
+
 						}
-
-
 					}
+
+
 				}
-			}
-			catch (UnauthorizedAccessException)
-			{
-				throw;
-			}
-			catch
-			{
-				throw;
 			}
 		}
 
