@@ -55,79 +55,73 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 		public virtual void ExportDataInner<T>(List<T> trussMembers, ref string filePath, ED.CncType cncType)
 			where T : CNCElement
 		{
-			try {
-				// The format has to be settled before the path and file mode are chosen, because
-				// both depend on it.
-				SetExportFileFormat();
-				SetFilePath(ref filePath);
-				InitUnits();
+			// The format has to be settled before the path and file mode are chosen, because
+			// both depend on it.
+			SetExportFileFormat();
+			SetFilePath(ref filePath);
+			InitUnits();
 
-				// The existence check is made before the stream opens, because FileMode.Create
-				// would make the file exist; it decides whether the header is written.
-				_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
-				using (var fs = new FileStream(filePath, GetFileMode()))
-				using (TextWriter writer = new StreamWriter(fs)) {
-					WriteHeader(writer);
+			// The existence check is made before the stream opens, because FileMode.Create
+			// would make the file exist; it decides whether the header is written.
+			_appendToExistingFile = GetFileMode() == FileMode.Append && File.Exists(filePath);
+			using (var fs = new FileStream(filePath, GetFileMode()))
+			using (TextWriter writer = new StreamWriter(fs)) {
+				WriteHeader(writer);
 
-					var tsc = new TupleDoubleStringComparer();
+				var tsc = new TupleDoubleStringComparer();
 
-					var vecHostLoc = CNCElementCollection.GetLeftToRightVectorOfParentElement(_cncElementCollection.ParentElement);
+				var vecHostLoc = CNCElementCollection.GetLeftToRightVectorOfParentElement(_cncElementCollection.ParentElement);
 
-					foreach (var tm in trussMembers) {
-						var member = tm as CNCElement;
+				foreach (var tm in trussMembers) {
+					var member = tm as CNCElement;
 
-						// Members without a sort mark or without commands are skipped silently.
-						if (member != null && !string.IsNullOrWhiteSpace(member.FM_SortMark) && member.RawCommandsAndDistances != null) {
+					// Members without a sort mark or without commands are skipped silently.
+					if (member != null && !string.IsNullOrWhiteSpace(member.FM_SortMark) && member.RawCommandsAndDistances != null) {
 
-							var tot3 = ToOutupUnitsRoundedAsString(member.memberLenght);
+						var tot3 = ToOutupUnitsRoundedAsString(member.memberLenght);
 
-							var label = GetLabel(member, vecHostLoc);
+						var label = GetLabel(member, vecHostLoc);
 
-							writer.Write(String.Format("COMPONENT{0}" + "{1}{2}" + "{3}{4}" + "{5}{6}" + "{7}{8}" + "{9}{10}" + "{11}"
-								, Separator
-								, member.FM_SortMark, Separator
-								, member.InstanceElement.Symbol.Name, Separator
-								, member.FramingMemberType, Separator
-								, label, Separator
-								, "1", Separator //query
-								, tot3)
-								);
+						writer.Write(String.Format("COMPONENT{0}" + "{1}{2}" + "{3}{4}" + "{5}{6}" + "{7}{8}" + "{9}{10}" + "{11}"
+							, Separator
+							, member.FM_SortMark, Separator
+							, member.InstanceElement.Symbol.Name, Separator
+							, member.FramingMemberType, Separator
+							, label, Separator
+							, "1", Separator //query
+							, tot3)
+							);
 
-							AfterComponentLineBeforeCommands(writer, member);
+						AfterComponentLineBeforeCommands(writer, member);
 
 
-							// The pairs are sorted by distance ascending, and at equal distance by
-							// command descending, then exact duplicates are removed.
-							member.RawCommandsAndDistances =
-								member.RawCommandsAndDistances
-								.OrderBy(X => X.Item1)
-								.ThenByDescending(x => x.Item2)
-								.Distinct(tsc)
-								.ToList();
+						// The pairs are sorted by distance ascending, and at equal distance by
+						// command descending, then exact duplicates are removed.
+						member.RawCommandsAndDistances =
+							member.RawCommandsAndDistances
+							.OrderBy(X => X.Item1)
+							.ThenByDescending(x => x.Item2)
+							.Distinct(tsc)
+							.ToList();
 
-							var commadsItm = new List<String>();
-							foreach (var comDis in member.RawCommandsAndDistances) {
-								var dist = ToOutupUnitsRoundedAsString(comDis.Item1);
+						var commadsItm = new List<String>();
+						foreach (var comDis in member.RawCommandsAndDistances) {
+							var dist = ToOutupUnitsRoundedAsString(comDis.Item1);
 
-								commadsItm.Add(
-									string.Format("{0}{1}{2}{3}", Separator, comDis.Item2, Separator, dist));
-							}
-
-							//to get rid of dupllicated commands and distances
-							commadsItm = commadsItm.Distinct().ToList();
-
-							commadsItm.ForEach(x => {
-								writer.Write(x);
-							});
-
-							writer.Write(writer.NewLine);
+							commadsItm.Add(
+								string.Format("{0}{1}{2}{3}", Separator, comDis.Item2, Separator, dist));
 						}
+
+						//to get rid of dupllicated commands and distances
+						commadsItm = commadsItm.Distinct().ToList();
+
+						commadsItm.ForEach(x => {
+							writer.Write(x);
+						});
+
+						writer.Write(writer.NewLine);
 					}
 				}
-			} catch (UnauthorizedAccessException) {
-				throw;
-			} catch {
-				throw;
 			}
 		}
 
