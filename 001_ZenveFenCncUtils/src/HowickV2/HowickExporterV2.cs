@@ -39,32 +39,25 @@ namespace ZenveFen.CncUtils.HowickV2
 		/// </summary>
 		protected override void AfterComponentLineBeforeCommands(TextWriter writer, CNCElement member)
 		{
-			try
-			{
-				var h_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetH());
-				var b_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetB());
-				var tf_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetTF());
+			var h_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetH());
+			var b_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetB());
+			var tf_rounded = ToOutupUnitsRoundedAsString(((FamilyInstanceCurve)member).InstanceElement.GetTF());
 
-				writer.Write(Separator + "C" + Separator + h_rounded + Separator + b_rounded + Separator + tf_rounded + Separator + new HowickV2GradeProvider().GetGrade(member));
-				// The bottom and top corners are both built from the same line ends, so the model
-				// is a line from start to end.
-				var memberBeamModel = new BeamModel (member.LenghtenedLine.GetEndPoint(0), member.LenghtenedLine.GetEndPoint(0),
-															member.LenghtenedLine.GetEndPoint(1), member.LenghtenedLine.GetEndPoint(1));
-				var trassCordCncModel = _scottsdaleCncFrame.PrepareBeamModelCoordinates(memberBeamModel);
+			writer.Write(Separator + "C" + Separator + h_rounded + Separator + b_rounded + Separator + tf_rounded + Separator + new HowickV2GradeProvider().GetGrade(member));
+			// The bottom and top corners are both built from the same line ends, so the model
+			// is a line from start to end.
+			var memberBeamModel = new BeamModel (member.LenghtenedLine.GetEndPoint(0), member.LenghtenedLine.GetEndPoint(0),
+														member.LenghtenedLine.GetEndPoint(1), member.LenghtenedLine.GetEndPoint(1));
+			var trassCordCncModel = _scottsdaleCncFrame.PrepareBeamModelCoordinates(memberBeamModel);
 
 
-				var botLeftX =GetCoord(trassCordCncModel.BottomLeft.X);
-				var botLeftY = GetCoord(trassCordCncModel.BottomLeft.Y);
-				var botRightX = GetCoord(trassCordCncModel.BottomRight.X);
-				var botRightY = GetCoord(trassCordCncModel.BottomRight.Y);
+			var botLeftX =GetCoord(trassCordCncModel.BottomLeft.X);
+			var botLeftY = GetCoord(trassCordCncModel.BottomLeft.Y);
+			var botRightX = GetCoord(trassCordCncModel.BottomRight.X);
+			var botRightY = GetCoord(trassCordCncModel.BottomRight.Y);
 
-				// Hard-coded commas, so these four fields ignore a configured separator.
-				writer.Write($",{To3DigitsDecimalPlace(botLeftX)},{To3DigitsDecimalPlace(botLeftY)},{To3DigitsDecimalPlace(botRightX)},{To3DigitsDecimalPlace(botRightY)}");
-			}
-			catch
-			{
-				throw;
-			}
+			// Hard-coded commas, so these four fields ignore a configured separator.
+			writer.Write($",{To3DigitsDecimalPlace(botLeftX)},{To3DigitsDecimalPlace(botLeftY)},{To3DigitsDecimalPlace(botRightX)},{To3DigitsDecimalPlace(botRightY)}");
 		}
 
 		private string GetGrade(CNCElement member)
