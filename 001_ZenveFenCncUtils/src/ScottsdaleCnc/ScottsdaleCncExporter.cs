@@ -232,158 +232,156 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 		}
 
 		public void ExportData<T>(List<T> trussMembers, string filePath, IScottsdaleCncFrame scottsdaleCncFrame, FrameVectorBase fv) where T : CNCElement{
-			try{
-				var leftToRightComparer = new XYZ_ByDirectionComparer(fv.LeftToRight);
-				var bottomToTopComparer = new XYZ_ByDirectionComparer(fv.BottomToTop);
-				var backToFrontSurfaceNormal = fv.Normal;
-				trussMembers = SortMembers(trussMembers, leftToRightComparer, bottomToTopComparer);
+			var leftToRightComparer = new XYZ_ByDirectionComparer(fv.LeftToRight);
+			var bottomToTopComparer = new XYZ_ByDirectionComparer(fv.BottomToTop);
+			var backToFrontSurfaceNormal = fv.Normal;
+			trussMembers = SortMembers(trussMembers, leftToRightComparer, bottomToTopComparer);
 
-				var units = "mm";
-				var inVersion = "10.2";
-				var frameSortMark = _cncFrame.FM_SortMark;
-				var otherFlag = "1";
-				var newLine = Environment.NewLine;
+			var units = "mm";
+			var inVersion = "10.2";
+			var frameSortMark = _cncFrame.FM_SortMark;
+			var otherFlag = "1";
+			var newLine = Environment.NewLine;
 
-				var headerFormat = "{0}" + newLine
-				                         + "{1}" + newLine
-				                         + "{2}" + newLine
-				                         + "{3}" + newLine;
+			var headerFormat = "{0}" + newLine
+			                         + "{1}" + newLine
+			                         + "{2}" + newLine
+			                         + "{3}" + newLine;
 
-				var headerFormatWebChord = "{0}" + newLine
-				                                 + "{1}" + newLine;
+			var headerFormatWebChord = "{0}" + newLine
+			                                 + "{1}" + newLine;
 
-				var memberFormat = "{0}" + newLine
-				                         + "{1}" + newLine
-				                         + "{2}" + newLine;
+			var memberFormat = "{0}" + newLine
+			                         + "{1}" + newLine
+			                         + "{2}" + newLine;
 
-				var memberFormatOffsets = "\t{0}" + newLine
-				                                  + "\t{1}" + newLine
-				                                  + "\t{2}" + newLine
-				                                  + "\t{3}" + newLine
-				                                  + "\t{4}" + newLine
-				                                  + "\t{5}" + newLine
-				                                  + "\t{6}" + newLine
-				                                  + "\t{7}" + newLine;
+			var memberFormatOffsets = "\t{0}" + newLine
+			                                  + "\t{1}" + newLine
+			                                  + "\t{2}" + newLine
+			                                  + "\t{3}" + newLine
+			                                  + "\t{4}" + newLine
+			                                  + "\t{5}" + newLine
+			                                  + "\t{6}" + newLine
+			                                  + "\t{7}" + newLine;
 
-				var cncWorkFeatureFormat = "{0}" + newLine
-				                                 + "{1}" + newLine
-				                                 + "{2}" + newLine;
+			var cncWorkFeatureFormat = "{0}" + newLine
+			                                 + "{1}" + newLine
+			                                 + "{2}" + newLine;
 
-				var cncWorkFeatureOffsets = "\t{0}" + newLine
-				                                    + "\t{1}" + newLine;
+			var cncWorkFeatureOffsets = "\t{0}" + newLine
+			                                    + "\t{1}" + newLine;
 
-				// The file is opened in append mode. Exporting again to the same path adds another
-				// frame block to the file rather than replacing it.
-				using(var stream = new FileStream(filePath, FileMode.Append))
-				using(TextWriter textWriter = new StreamWriter(stream)){
-					// The header has four lines in this order: units, format version, frame sort
-					// mark and a flag.
-					var writeHeader = string.Format(headerFormat, units, inVersion, frameSortMark, otherFlag);
-					textWriter.Write(writeHeader);
+			// The file is opened in append mode. Exporting again to the same path adds another
+			// frame block to the file rather than replacing it.
+			using(var stream = new FileStream(filePath, FileMode.Append))
+			using(TextWriter textWriter = new StreamWriter(stream)){
+				// The header has four lines in this order: units, format version, frame sort
+				// mark and a flag.
+				var writeHeader = string.Format(headerFormat, units, inVersion, frameSortMark, otherFlag);
+				textWriter.Write(writeHeader);
 
-					var index = 0;
+				var index = 0;
 
-					foreach(var beamModelOfCenterLine in trussMembers){
-						var centerLine = ScottsdaleCncBeamModelFactory.GetFaceLine(beamModelOfCenterLine.InstanceElement);
+				foreach(var beamModelOfCenterLine in trussMembers){
+					var centerLine = ScottsdaleCncBeamModelFactory.GetFaceLine(beamModelOfCenterLine.InstanceElement);
 
-						var innerConnectedElemList = new List<CNCElement>();
-						if(beamModelOfCenterLine.ConnectedElements != null && beamModelOfCenterLine.ConnectedElements.Count > 0){
-							foreach(var otherMember in beamModelOfCenterLine.ConnectedElements){
-								if(otherMember.TypeOfConnection.IsEndToEndConnection()
-								   || otherMember.TypeOfConnection.IsEndPointToMiddleConnection()
-								   || otherMember.TypeOfConnection == CncConnectionType.NONE){
-									// The point of this end is projected onto the other member's
-									// curve, so the distance is measured perpendicular to that
-									// curve.
-									var distances1 = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0).GetDistance(otherMember.CurveOfInstance.GetPointProjected(beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0)), 99);
-									var distances2 = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(1).GetDistance(otherMember.CurveOfInstance.GetPointProjected(beamModelOfCenterLine.CurveOfInstance.GetEndPoint(1)), 99);
+					var innerConnectedElemList = new List<CNCElement>();
+					if(beamModelOfCenterLine.ConnectedElements != null && beamModelOfCenterLine.ConnectedElements.Count > 0){
+						foreach(var otherMember in beamModelOfCenterLine.ConnectedElements){
+							if(otherMember.TypeOfConnection.IsEndToEndConnection()
+							   || otherMember.TypeOfConnection.IsEndPointToMiddleConnection()
+							   || otherMember.TypeOfConnection == CncConnectionType.NONE){
+								// The point of this end is projected onto the other member's
+								// curve, so the distance is measured perpendicular to that
+								// curve.
+								var distances1 = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0).GetDistance(otherMember.CurveOfInstance.GetPointProjected(beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0)), 99);
+								var distances2 = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(1).GetDistance(otherMember.CurveOfInstance.GetPointProjected(beamModelOfCenterLine.CurveOfInstance.GetEndPoint(1)), 99);
 
-									// A connected member counts as inner only if one end of this
-									// member lies within 0.05 internal units (feet) of it. With a
-									// limit of 0.05, a gap of 0.04 is kept and a gap of 0.06 is
-									// dropped. Only inner members trim the face line.
-									if(distances1 < 0.05 || distances2 < 0.05){
-										innerConnectedElemList.Add(otherMember);
-									}
+								// A connected member counts as inner only if one end of this
+								// member lies within 0.05 internal units (feet) of it. With a
+								// limit of 0.05, a gap of 0.04 is kept and a gap of 0.06 is
+								// dropped. Only inner members trim the face line.
+								if(distances1 < 0.05 || distances2 < 0.05){
+									innerConnectedElemList.Add(otherMember);
 								}
 							}
 						}
-
-						var innerConnectedElementLines = innerConnectedElemList.Select(x => ScottsdaleCncBeamModelFactory.GetFaceLine(x.InstanceElement)).ToList();
-						// The face line is cut back to the inner connected lines in the frame's
-						// back-to-front plane. This way the written corners are those of the
-						// trimmed member, not of the full face line.
-						var trimmedLine = LineUtils.TrimmLineToCurvesV2(centerLine, innerConnectedElementLines, backToFrontSurfaceNormal);
-
-						var newBeamModelOfCenterLine = ScottsdaleCncBeamModelFactory.FromFaceLineToBeamModel(beamModelOfCenterLine.InstanceElement, trimmedLine);
-
-						var offsetsCoords = scottsdaleCncFrame.PrepareBeamModelCoordinates(newBeamModelOfCenterLine);
-						var x1 = GetCoord(offsetsCoords.BottomLeft.X);
-						var y1 = GetCoord(offsetsCoords.BottomLeft.Y);
-						var x2 = GetCoord(offsetsCoords.BottomRight.X);
-						var y2 = GetCoord(offsetsCoords.BottomRight.Y);
-						var x3 = GetCoord(offsetsCoords.TopRight.X);
-						var y3 = GetCoord(offsetsCoords.TopRight.Y);
-						var x4 = GetCoord(offsetsCoords.TopLeft.X);
-						var y4 = GetCoord(offsetsCoords.TopLeft.Y);
-
-						var writeOffsets = string.Format(memberFormatOffsets, To3DigitsDecimalPlace(x1), To3DigitsDecimalPlace(y1), To3DigitsDecimalPlace(x2), To3DigitsDecimalPlace(y2), To3DigitsDecimalPlace(x3), To3DigitsDecimalPlace(y3), To3DigitsDecimalPlace(x4), To3DigitsDecimalPlace(y4));
-						var writeMember = string.Format(memberFormat, frameSortMark, beamModelOfCenterLine.FM_SortMark, scottsdaleCncFrame.GetWebChord(beamModelOfCenterLine.InstanceElement));
-						// The first member follows the frame header, which already carries the
-						// frame sort mark. It therefore writes only its own mark and web/chord
-						// value, two lines instead of three.
-						if(index == 0){
-							writeMember = string.Format(headerFormatWebChord, beamModelOfCenterLine.FM_SortMark, scottsdaleCncFrame.GetWebChord(beamModelOfCenterLine.InstanceElement));
-						}
-
-						textWriter.Write(writeMember);
-						textWriter.Write(writeOffsets);
-
-						if(beamModelOfCenterLine.ConnectedElements != null){
-							// The line is made unbound so that an operation point lying beyond the
-							// trimmed ends still projects onto it.
-							var cl = CurveUtils.MakeUnbound(centerLine) as Line;
-
-							var connectedCncElementCommands = new List<Tuple<double, Tuple<XYZ, String>>>();
-							// Connections without a command code produce no tool operation line.
-							foreach(var connectedElement in beamModelOfCenterLine.ConnectedElements.FindAll(x => !string.IsNullOrWhiteSpace(x.ExternalCommandCode))){ //must filter those without CommandCode
-								var connectedElementPoint = connectedElement.PointOfInstance;
-								XYZ innerConnPoint;
-
-								var vectorOfInnerConnected = beamModelOfCenterLine.CurveOfInstance.GetVectorOfCurve();
-								// This is the member start moved backwards by startLenght along
-								// the curve direction. Operation distances are measured from
-								// there, not from the curve end.
-								var pointOfInnerConnectedMemberStart = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0) + vectorOfInnerConnected.Negate() * beamModelOfCenterLine.startLenght;
-								var distancesOfInnerConn = pointOfInnerConnectedMemberStart.GetDistance(connectedElementPoint, vectorOfInnerConnected, 0);
-								innerConnPoint = pointOfInnerConnectedMemberStart + vectorOfInnerConnected * distancesOfInnerConn;
-
-								var coord = cl.GetPointProjected(innerConnPoint);
-								var cncCoord = scottsdaleCncFrame.ApplyTransformToXY(coord);
-
-								connectedCncElementCommands.Add(new Tuple<double, Tuple<XYZ, String>>(distancesOfInnerConn, new Tuple<XYZ, string>(cncCoord, connectedElement.ExternalCommandCode)));
-							}
-
-							// Operations are written in order of distance from the member start,
-							// which is the production order along the member.
-							connectedCncElementCommands = connectedCncElementCommands.OrderBy(x => x.Item1).ToList();
-							foreach(var globalCncElementCommand in connectedCncElementCommands){
-								var workCoordinates = globalCncElementCommand.Item2.Item1;
-								var ecCode = globalCncElementCommand.Item2.Item2;
-								var x5 = GetCoord(workCoordinates.X);
-								var y5 = GetCoord(workCoordinates.Y);
-
-								var workFeatureWhole = string.Format(cncWorkFeatureFormat, frameSortMark, beamModelOfCenterLine.FM_SortMark, ecCode);
-								var workFeatureCoordinates = string.Format(cncWorkFeatureOffsets, To3DigitsDecimalPlace(x5), To3DigitsDecimalPlace(y5));
-								textWriter.Write(workFeatureWhole);
-								textWriter.Write(workFeatureCoordinates);
-							}
-						}
-
-						index++;
 					}
+
+					var innerConnectedElementLines = innerConnectedElemList.Select(x => ScottsdaleCncBeamModelFactory.GetFaceLine(x.InstanceElement)).ToList();
+					// The face line is cut back to the inner connected lines in the frame's
+					// back-to-front plane. This way the written corners are those of the
+					// trimmed member, not of the full face line.
+					var trimmedLine = LineUtils.TrimmLineToCurvesV2(centerLine, innerConnectedElementLines, backToFrontSurfaceNormal);
+
+					var newBeamModelOfCenterLine = ScottsdaleCncBeamModelFactory.FromFaceLineToBeamModel(beamModelOfCenterLine.InstanceElement, trimmedLine);
+
+					var offsetsCoords = scottsdaleCncFrame.PrepareBeamModelCoordinates(newBeamModelOfCenterLine);
+					var x1 = GetCoord(offsetsCoords.BottomLeft.X);
+					var y1 = GetCoord(offsetsCoords.BottomLeft.Y);
+					var x2 = GetCoord(offsetsCoords.BottomRight.X);
+					var y2 = GetCoord(offsetsCoords.BottomRight.Y);
+					var x3 = GetCoord(offsetsCoords.TopRight.X);
+					var y3 = GetCoord(offsetsCoords.TopRight.Y);
+					var x4 = GetCoord(offsetsCoords.TopLeft.X);
+					var y4 = GetCoord(offsetsCoords.TopLeft.Y);
+
+					var writeOffsets = string.Format(memberFormatOffsets, To3DigitsDecimalPlace(x1), To3DigitsDecimalPlace(y1), To3DigitsDecimalPlace(x2), To3DigitsDecimalPlace(y2), To3DigitsDecimalPlace(x3), To3DigitsDecimalPlace(y3), To3DigitsDecimalPlace(x4), To3DigitsDecimalPlace(y4));
+					var writeMember = string.Format(memberFormat, frameSortMark, beamModelOfCenterLine.FM_SortMark, scottsdaleCncFrame.GetWebChord(beamModelOfCenterLine.InstanceElement));
+					// The first member follows the frame header, which already carries the
+					// frame sort mark. It therefore writes only its own mark and web/chord
+					// value, two lines instead of three.
+					if(index == 0){
+						writeMember = string.Format(headerFormatWebChord, beamModelOfCenterLine.FM_SortMark, scottsdaleCncFrame.GetWebChord(beamModelOfCenterLine.InstanceElement));
+					}
+
+					textWriter.Write(writeMember);
+					textWriter.Write(writeOffsets);
+
+					if(beamModelOfCenterLine.ConnectedElements != null){
+						// The line is made unbound so that an operation point lying beyond the
+						// trimmed ends still projects onto it.
+						var cl = CurveUtils.MakeUnbound(centerLine) as Line;
+
+						var connectedCncElementCommands = new List<Tuple<double, Tuple<XYZ, String>>>();
+						// Connections without a command code produce no tool operation line.
+						foreach(var connectedElement in beamModelOfCenterLine.ConnectedElements.FindAll(x => !string.IsNullOrWhiteSpace(x.ExternalCommandCode))){ //must filter those without CommandCode
+							var connectedElementPoint = connectedElement.PointOfInstance;
+							XYZ innerConnPoint;
+
+							var vectorOfInnerConnected = beamModelOfCenterLine.CurveOfInstance.GetVectorOfCurve();
+							// This is the member start moved backwards by startLenght along
+							// the curve direction. Operation distances are measured from
+							// there, not from the curve end.
+							var pointOfInnerConnectedMemberStart = beamModelOfCenterLine.CurveOfInstance.GetEndPoint(0) + vectorOfInnerConnected.Negate() * beamModelOfCenterLine.startLenght;
+							var distancesOfInnerConn = pointOfInnerConnectedMemberStart.GetDistance(connectedElementPoint, vectorOfInnerConnected, 0);
+							innerConnPoint = pointOfInnerConnectedMemberStart + vectorOfInnerConnected * distancesOfInnerConn;
+
+							var coord = cl.GetPointProjected(innerConnPoint);
+							var cncCoord = scottsdaleCncFrame.ApplyTransformToXY(coord);
+
+							connectedCncElementCommands.Add(new Tuple<double, Tuple<XYZ, String>>(distancesOfInnerConn, new Tuple<XYZ, string>(cncCoord, connectedElement.ExternalCommandCode)));
+						}
+
+						// Operations are written in order of distance from the member start,
+						// which is the production order along the member.
+						connectedCncElementCommands = connectedCncElementCommands.OrderBy(x => x.Item1).ToList();
+						foreach(var globalCncElementCommand in connectedCncElementCommands){
+							var workCoordinates = globalCncElementCommand.Item2.Item1;
+							var ecCode = globalCncElementCommand.Item2.Item2;
+							var x5 = GetCoord(workCoordinates.X);
+							var y5 = GetCoord(workCoordinates.Y);
+
+							var workFeatureWhole = string.Format(cncWorkFeatureFormat, frameSortMark, beamModelOfCenterLine.FM_SortMark, ecCode);
+							var workFeatureCoordinates = string.Format(cncWorkFeatureOffsets, To3DigitsDecimalPlace(x5), To3DigitsDecimalPlace(y5));
+							textWriter.Write(workFeatureWhole);
+							textWriter.Write(workFeatureCoordinates);
+						}
+					}
+
+					index++;
 				}
-			} catch(Exception ex){ throw; }
+			}
 		}
 
 		private List<T> SortMembers<T>(List<T> trussMembers, XYZ_ByDirectionComparer leftToRightComparer, XYZ_ByDirectionComparer bottomToTopComparer) where T : CNCElement{
