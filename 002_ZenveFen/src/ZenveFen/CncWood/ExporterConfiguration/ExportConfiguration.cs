@@ -289,27 +289,23 @@ namespace ZenveFen.CncWood.ExporterConfiguration
 
         public void Persist(string name = "")
         {
-            try
-            {
-                string directory = ExportConfigRepository.GetPath();
-                // The repository folder is created on first save so that serialization does not
-                // fail on a missing path.
-                if (!Directory.Exists(directory))
-                    Directory.CreateDirectory(directory);
+            string directory = ExportConfigRepository.GetPath();
+            // The repository folder is created on first save so that serialization does not
+            // fail on a missing path.
+            if (!Directory.Exists(directory))
+                Directory.CreateDirectory(directory);
 
-                // A blank or whitespace name falls back to the configuration name. Either way the
-                // file is an .xml in the repository folder, and an existing file of the same name
-                // is overwritten.
-                if (string.IsNullOrWhiteSpace(name))
-                {
-                    AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(directory, this.ConfigurationName + ".xml"));
-                }
-                else
-                {
-                    AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(directory, name + ".xml"));
-                }
+            // A blank or whitespace name falls back to the configuration name. Either way the
+            // file is an .xml in the repository folder, and an existing file of the same name
+            // is overwritten.
+            if (string.IsNullOrWhiteSpace(name))
+            {
+                AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(directory, this.ConfigurationName + ".xml"));
             }
-            catch { throw; }
+            else
+            {
+                AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(directory, name + ".xml"));
+            }
         }
 
         /// <summary>
