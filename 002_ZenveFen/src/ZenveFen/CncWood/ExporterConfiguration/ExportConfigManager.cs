@@ -228,11 +228,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                         }
                         if (sameFolder)
                         {
-                            try
-                            {
-                                AppDomainUtils.ApplicationData.DeleteFileByFullPath(Path.Combine(PathToConfigs, configToSave.ConfigurationName) + ".xml");
-                            }
-                            catch { }
+                            AppDomainUtils.ApplicationData.DeleteFileByFullPath(Path.Combine(PathToConfigs, configToSave.ConfigurationName) + ".xml");
                         }
                         else
                         {
