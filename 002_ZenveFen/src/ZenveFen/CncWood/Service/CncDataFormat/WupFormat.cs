@@ -343,7 +343,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 									{
 										// The main layer was already written just above, so it is
 										// skipped here for every frame.
-										if (!wL.IsMain)
+										if (wL != mainLayer)
 										{
 											WriteLayerInfoToFile(wupData.Item2.Frames[i].BP, streamWriter, wL, wupData.Item2.FrameAnalyzerConfig);
 										}
