@@ -34,7 +34,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
         /// <summary>Writes the configuration on the assembly, keeping the kind of assembly it stored.</summary>
         public static void PeristStatic(AssemblyInstance assembly, GuidAndName assemblyConfiguration)
         {
-            var info = assembly.Get() ?? new FrameAssemblyInfo();
+            var info = assembly.Get();
             info.AssemblyConfiguration = assemblyConfiguration;
             info.Perist(assembly);
         }
