@@ -18,7 +18,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters.Assembly
 				if (elem.IsElementOfCategory(BuiltInCategory.OST_Assemblies))
 				{
 					var frameAssemblyInfo = elem.Get();
-					if (frameAssemblyInfo?.FrameAssemblyType == FrameAssemblyType.FramedPart)
+					if (frameAssemblyInfo.FrameAssemblyType == FrameAssemblyType.FramedPart)
 					{
 						return true;
 					}
