@@ -35,19 +35,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
 			string myPath = ConfigAppDomain.GetComponentLibaryPathToMetricOrImperial();
 			string fullName = Path.Combine(myPath, "WallFrameSharedParameters.txt");
 
-			// The user's shared parameter file path is saved because creation points the
-			// application at this library file; it is put back afterwards.
-			string oldSharedPath = doc.Application.SharedParametersFilename;
-			try
-			{
-				SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, false);
-			}
-			finally
-			{
-				// Restored even if creation throws, so the application is not left pointed at
-				// the library file.
-				doc.Application.SharedParametersFilename = oldSharedPath;
-			}
+			// Creation points the application at this library file; restoreSharedParametersFile
+			// puts the user's shared parameter file back afterwards, even if creation throws.
+			SharedParameters.CreateSharedParametersNew(doc, fullName, "Assembly Views", definitions, false, false, true, false, false, true);
 		}
 	}
 }
