@@ -111,7 +111,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                 DefaultWorkShopmanager defaultConf = conf;
                 if (conf != null)
                 {
-                    AssemblyViewConfig assemblyConfig = conf.AssemblyViewsConfig;
                     // init logger
                     AssemblyErrorLoger.Init();
                     int i = 0;
@@ -124,7 +123,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                             // defines one, otherwise the configuration found for the selection,
                             // and assemblyConfig follows the configuration in use.
                             conf = _assemblyConfigurationSystem.GetPredefinedAssemblyConfigurationFromTypeParameter(frameHost.FrameHost.DirectFrameHost) ?? defaultConf;
-                            assemblyConfig = conf.AssemblyViewsConfig;
+                            AssemblyViewConfig assemblyConfig = conf.AssemblyViewsConfig;
                             List<Element> elements = GetMembersForCreateAssembly(frameHost);
 
                             string wallMark = ElementInfoUtils.GetMark(frameHost.FrameHost.DirectFrameHost);
