@@ -57,8 +57,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         else
                         {
                             // A face that is not planar along vector cannot carry a straight
-                            // dimension reference, so the edge of that face farthest along the
-                            // given direction is used instead.
+                            // dimension reference, so the edge of that face farthest against
+                            // vector, on the outer side, is used instead.
                             if (!IsPlanar(faces[0], vector, transform))
                             {
                                 raFinalReferences.Add(new PointAndReference(intersections[0], GetMostDistantEdge(faces[0], vector.Negate(), transform), "Wall"));
