@@ -1011,7 +1011,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                             {
                                 se.Add(item);
 
-                                ChangeViewPortTypeAndCopyViewPortParameters(currentViewPort, templateViewPort, currentViewPort);
+                                ChangeViewPortTypeAndCopyViewPortParameters(currentViewPort, templateViewPort);
 
                                 var neededBoundingBox = SheetUtilities.GetBoundingBoxWithoutLabel(currentViewPort, newSheet);
                                 var neededViewportCenterPoint = SheetUtilities.GetCenterPoint(neededBoundingBox);
@@ -1439,7 +1439,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
         /// Type is copied before scale and detail level, because changing type can reset viewport
         /// parameters. The viewport is then nudged so the sheet picks up the changes.
         /// </summary>
-        private static void ChangeViewPortTypeAndCopyViewPortParameters(Element newViewPort, Element viewPort, Element viewPortView)
+        private static void ChangeViewPortTypeAndCopyViewPortParameters(Element newViewPort, Element viewPort)
         {
             try
             {
@@ -1522,7 +1522,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                     TransformationUtils.MoveElementToRefresh(currentViewPort);
 
-                    ChangeViewPortTypeAndCopyViewPortParameters(currentViewPort, templateViewPort, neededViewOnSheet);
+                    ChangeViewPortTypeAndCopyViewPortParameters(currentViewPort, templateViewPort);
 
                     var templateBoundingBoxWithoutLabel = SheetUtilities.GetBoundingBoxWithoutLabel(templateViewPort, templateSheet);
                     var templateNewViewpotCenter = SheetViewAlignmentUtils.GetBoundingBoxCenter(templateBoundingBoxWithoutLabel);
@@ -1614,7 +1614,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                     var neededViewPort = SheetUtilities.GetViewport(prevNeededView, newSheet);
 
-                    ChangeViewPortTypeAndCopyViewPortParameters(neededViewPort, templateViewPort, neededViewOnSheet);
+                    ChangeViewPortTypeAndCopyViewPortParameters(neededViewPort, templateViewPort);
 
                     var neededBoundingBoxWithoutLabel = SheetUtilities.GetBoundingBoxWithoutLabel(neededViewPort, newSheet);
                     var neededViewportCenter = SheetUtilities.GetCenterPoint(neededBoundingBoxWithoutLabel);
