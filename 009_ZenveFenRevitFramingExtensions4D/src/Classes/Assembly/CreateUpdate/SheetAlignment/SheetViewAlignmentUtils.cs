@@ -57,7 +57,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
         }
 
         public static void ChangeViewPortTypeAndCopyViewPortParameters(
-            Element newViewPort, Element viewPort, Element viewPortView)
+            Element newViewPort, Element viewPort)
         {
             try
             {

@@ -151,7 +151,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
                 var viewportTemplate = viewOnTemplateSheet.GetViewport(templateSheet);
 
                 SheetViewAlignmentUtils.ChangeViewPortTypeAndCopyViewPortParameters(
-                    vpExist, viewportTemplate, neededViewOnSheet);
+                    vpExist, viewportTemplate);
 
                 // Regeneration is needed so the box center reflects the viewport type and
                 // parameters copied above.

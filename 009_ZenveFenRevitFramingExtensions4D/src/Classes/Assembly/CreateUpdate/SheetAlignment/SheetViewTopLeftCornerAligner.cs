@@ -45,7 +45,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Sheet
             TransformationUtils.MoveElementToRefresh(newViewPort);
             // Null when the template view has no viewport on the template sheet.
             viewportOnTemplateSheet = viewOnTemplateSheet.GetViewport(_templateSheet);
-            SheetViewAlignmentUtils.ChangeViewPortTypeAndCopyViewPortParameters(newViewPort, viewportOnTemplateSheet, neededViewOnSheet);
+            SheetViewAlignmentUtils.ChangeViewPortTypeAndCopyViewPortParameters(newViewPort, viewportOnTemplateSheet);
             return newViewPort;
         }
 
