@@ -170,21 +170,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                 _form.Width = 770;
                 _form.Height = 370;
 
-                // NOTE new button "Select element..."
-                try
-                {
-                    // Wires the "pickElementToOffsetFrom" parameter's button to picking an
-                    // element; failure leaves the dialog without that action.
-                    var rulePmrWithExtendedProperties = _splitStudSettingsVm.RuleParameters.FindParameter("pickElementToOffsetFrom") as RuleParameterExtendedWithCommand;
-                    if (rulePmrWithExtendedProperties != null)
-                        rulePmrWithExtendedProperties.Command = new RelayCommandWithRS(_ => CommandClickedPickElementAdditionalHorizontal(),
-                            _ => true);
-                }
-                catch
-                {
-                }
-                // NOTE new button "Select element..." ... end
-
                 _form.ShowDialog();
 
                 if (_form.DialogResult.HasValue)
@@ -210,6 +195,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
         {
             _form.Init(splitSettings, _frame, _uiDoc.Document, 99,
                 FormShowReason.ModifyTypeBeforePlacingInstanceConfiguration, _formCaption, out _splitStudSettingsVm);
+
+            // NOTE new button "Select element..."
+            try
+            {
+                // Wires the "pickElementToOffsetFrom" parameter's button to picking an
+                // element, on each build of the form's rules; failure leaves the dialog without
+                // that action.
+                var rulePmrWithExtendedProperties = _splitStudSettingsVm.RuleParameters.FindParameter("pickElementToOffsetFrom") as RuleParameterExtendedWithCommand;
+                if (rulePmrWithExtendedProperties != null)
+                    rulePmrWithExtendedProperties.Command = new RelayCommandWithRS(_ => CommandClickedPickElementAdditionalHorizontal(),
+                        _ => true);
+            }
+            catch
+            {
+            }
+            // NOTE new button "Select element..." ... end
         }
 
         private void CommandClickedPickElementAdditionalHorizontal()
@@ -226,10 +227,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                 
                 SelectElementRecalculateOffset();
                 InitForm(_splitSettings);
-                var pickPmr = _splitStudSettingsVm.RuleParameters.FindParameter("pickElementToOffsetFrom") as RuleParameterExtendedWithCommand;
-                if (pickPmr != null)
-                    pickPmr.Command = new RelayCommandWithRS(_ => CommandClickedPickElementAdditionalHorizontal(),
-                        _ => true);
                 _form.ShowDialog();
             }
             catch  
