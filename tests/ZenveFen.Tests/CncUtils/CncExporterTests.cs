@@ -136,7 +136,7 @@ namespace ZenveFen.Tests.CncUtils
 
         /// <summary>001 names the folder and files of its export by the texts of its own table, where the CNC Exporter (002) is not loaded.</summary>
         [Fact]
-        public void ExportTruss_ToHowickV2_Without002_NamesTheFolderAndFilesByTheirTexts()
+        public void ExportTruss_ToHowickV2_WithoutTheCncExporter_NamesTheFolderAndFilesByTheirTexts()
         {
             AppDomain domain = AppDomain.CreateDomain("001 alone", null, AppDomain.CurrentDomain.SetupInformation);
             domain.DoCallBack(ExportT1ToHowickV2);
