@@ -134,11 +134,11 @@ namespace ZenveFen.Tests.CncUtils
             }, Directory.GetFiles(folder, "*.csv", SearchOption.AllDirectories).OrderBy(x => x).SelectMany(File.ReadAllLines).Where(x => x.StartsWith("COMPONENT")));
         }
 
-        /// <summary>001 names the folder and files of its export by the texts of its own table, where the CNC Exporter (002) is not loaded.</summary>
+        /// <summary>CncUtils names the folder and files of its export by the texts of its own table, where the CNC Exporter (CncWood) is not loaded.</summary>
         [Fact]
         public void ExportTruss_ToHowickV2_WithoutTheCncExporter_NamesTheFolderAndFilesByTheirTexts()
         {
-            AppDomain domain = AppDomain.CreateDomain("001 alone", null, AppDomain.CurrentDomain.SetupInformation);
+            AppDomain domain = AppDomain.CreateDomain("CncUtils alone", null, AppDomain.CurrentDomain.SetupInformation);
             domain.DoCallBack(ExportT1ToHowickV2);
             string files = (string)domain.GetData("files");
             AppDomain.Unload(domain);

@@ -20,7 +20,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
     /// A sheathing layer, when given, lies on the structure's interior side; a top plate, when asked
     /// for, lies along the wall's top (its line at 8 ft).
     /// The frame is put together here, not framed: a framing configuration, and the wall ends,
-    /// openings and T joins of a frame, hold 009's WPF-typed join items, which can't be loaded
+    /// openings and T joins of a frame, hold FramingExtensions4D's WPF-typed join items, which can't be loaded
     /// under Mono; the frame has none of them.
     /// </summary>
     internal static class FramedWall

@@ -14,7 +14,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
     /// <summary>
     /// The top centre of a new frame's profile, that its first top profile is built from. The frame
     /// has its ridge settings set, as a configuration's migrated ones would be (migrating them
-    /// reaches 009's WPF-typed join items), and no side segments yet.
+    /// reaches FramingExtensions4D's WPF-typed join items), and no side segments yet.
     /// </summary>
     public class ProfileTopCenterPointTests
     {
