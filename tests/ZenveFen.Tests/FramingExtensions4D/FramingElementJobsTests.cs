@@ -558,7 +558,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
 
         /// <summary>
         /// A framed member hosted on a fitting of the frame's stud, already in the assembly, stays in
-        /// it when the assembly is updated (it used to be taken out, and back in on the next update).
+        /// it when the assembly is updated.
         /// </summary>
         [Fact]
         public void UpdateAssembly_KeepsAMemberHostedOnAFittingOfTheFramesStudInTheAssembly()
