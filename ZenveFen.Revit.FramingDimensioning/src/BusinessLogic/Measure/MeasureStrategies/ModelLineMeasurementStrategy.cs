@@ -154,7 +154,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
 
                     if (locP != null)
                     {
-                        var tmp = toFind.Select(pretender => new
+                        var closest = toFind.Select(pretender => new
                             {
                                 pretender,
                                 unboundInProject = LineUtils.MakeLineUnbound(pretender.Item1.CreateTransformed(pretender.Item2.Item1) as Line)
@@ -169,9 +169,9 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                             .Select(b => b.b.pretender)
                             .FirstOrDefault();
                     
-                        if (tmp != null)
+                        if (closest != null)
                         {
-                            pair = tmp;
+                            pair = closest;
                         }
                     }
                 }

@@ -31,11 +31,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.J
             {
                 // Grouped by rule and split by orientation, so only vertical strings merge with
                 // vertical ones and horizontal with horizontal.
-                systemMeasure.MeasureInfos.Where(info => info.JoinBetweenSameRuleTabsInfo != null).GroupBy(info => info.JoinBetweenSameRuleTabsInfo.RuleUid, x => x).ForEachExt(infoooo =>
+                systemMeasure.MeasureInfos.Where(info => info.JoinBetweenSameRuleTabsInfo != null).GroupBy(info => info.JoinBetweenSameRuleTabsInfo.RuleUid, x => x).ForEachExt(ruleInfos =>
                 {
                     var verticalDimensions = new List<MeasurementInfo>();
                     var horizontalDimensions = new List<MeasurementInfo>();
-                    foreach (var info in infoooo)
+                    foreach (var info in ruleInfos)
                     {
                         // Orientation is judged from the first measurement that has segments.
                         // Infos with none, or with neither orientation, are left alone.
