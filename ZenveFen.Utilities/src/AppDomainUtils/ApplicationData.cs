@@ -563,9 +563,7 @@ namespace ZenveFen.Utilities.AppDomainUtils
 
             string sPath2FileNameFromAppData = System.IO.Path.Combine(sBaseMyAppData, productFolderNEW);
 
-            string sFullPath = GetFullPath(sPath2FileNameFromAppData, sFileName, FileExistsAction.None);         
-          
-            return sFullPath;
+            return GetFullPath(sPath2FileNameFromAppData, sFileName, FileExistsAction.None);
         }
 
         /// <summary>
@@ -772,9 +770,7 @@ namespace ZenveFen.Utilities.AppDomainUtils
 
             string sBaseMyAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 
-            string sPath2FileNameFromAppData = System.IO.Path.Combine(sBaseMyAppData, productFolderNEW);
-            
-            return sPath2FileNameFromAppData;
+            return System.IO.Path.Combine(sBaseMyAppData, productFolderNEW);
         }
 
         public static void DeleteFileByFullPath(string fullPath)

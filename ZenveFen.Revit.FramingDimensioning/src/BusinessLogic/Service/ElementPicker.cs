@@ -92,8 +92,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Service
 
             if (elements.Count != 0)
             {
-                var result = elements;
-                return result;
+                return elements;
             }
 
             return PickElements();

@@ -19,9 +19,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality
         public bool Equals(Autodesk.Revit.DB.Line x, Autodesk.Revit.DB.Line y)
         {
             // Both lines are projected onto the plane before comparing paths.
-            var isEqual = _linePathEqualityComparer.Equals(Plane.Project(x), Plane.Project(y));
-
-            return isEqual;
+            return _linePathEqualityComparer.Equals(Plane.Project(x), Plane.Project(y));
         }
 
         /// <summary>

@@ -35,9 +35,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Providers.Configurati
 
            // Casts the stored integer straight to BuiltInCategory; a null name falls back to the
            // rule name.
-           var name = _categoryToStringConverter.Provide((BuiltInCategory) rule.Category) ?? rule.Name;
-
-            return name;
+           return _categoryToStringConverter.Provide((BuiltInCategory) rule.Category) ?? rule.Name;
         }
 
         private string AddPostFix(MeasureRule rule, string postfix)
