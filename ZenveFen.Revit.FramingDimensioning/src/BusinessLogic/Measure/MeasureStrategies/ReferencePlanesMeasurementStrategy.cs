@@ -40,14 +40,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                                 tp.Item1,
                                 Tuple.Create(tp.Item2,
                                 GetProjectedDirection(tp.Item2.OfVector(tp.Item1.Direction), _viewPlane))))
-                        .Where(x => ((Curve) x.Item1).Reference != null);
+                        .Where(x => x.Item1.Reference != null);
                 var projectedLines = GetReferencePlaneLines(lines, fi);
 
                 //get planes
                 var planes = new List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>>();
                 foreach (var line in projectedLines)
                 {
-                    var ln = (Line)((Curve)line.Item1).CreateTransformed(line.Item2.Item1);
+                    var ln = (Line)line.Item1.CreateTransformed(line.Item2.Item1);
                     // A plane is built through the line, perpendicular to the view; a line
                     // parallel to the view direction gives a zero cross product and is skipped.
                     var perpVector = ln.Direction.CrossProduct(viewDirection);
@@ -57,18 +57,18 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                 }
 
                 //by measure direction
-                var res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(measureDirection) && ((Curve) l.Item2.Item1).Reference != null);
+                var res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(measureDirection) && l.Item2.Item1.Reference != null);
                 //by viewDir
-                if (!res.Any()) res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(viewDirection) && ((Curve) l.Item2.Item1).Reference != null);
+                if (!res.Any()) res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(viewDirection) && l.Item2.Item1.Reference != null);
 
                 //section by viewDir
                 if (_isSectionMeasurement)
                 {
                     // Section measurement discards the earlier result and reverses the priority:
                     // view direction first, then measure direction.
-                    res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(viewDirection) && ((Curve) l.Item2.Item1).Reference != null);
+                    res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(viewDirection) && l.Item2.Item1.Reference != null);
                     //section by measDir
-                    if (!res.Any()) res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(measureDirection) && ((Curve) l.Item2.Item1).Reference != null);
+                    if (!res.Any()) res = planes.FindAll(l => l.Item2.Item2.Item2.IsParallel(measureDirection) && l.Item2.Item1.Reference != null);
                 }
 
                 if (res.Any())
@@ -79,13 +79,13 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                     if (res.Count > 2)
                     {
                         //get outside
-                        res = res.OrderBy(x => x.Item2.Item2.Item1.OfPoint(((Curve) x.Item2.Item1).GetMiddlePointOfCurve()),
+                        res = res.OrderBy(x => x.Item2.Item2.Item1.OfPoint(x.Item2.Item1.GetMiddlePointOfCurve()),
                             new XYZ_ByDirectionComparer(res.First().Item1.Normal)).ToList();
                         res = new List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>> { res.First(), res.Last() };
                     }
                     // Midpoints are mapped through the line's transform so returned points are in
                     // model coordinates.
-                    return res.Select(x => Tuple.Create(x.Item2.Item2.Item1.OfPoint(((Curve)x.Item2.Item1).GetMiddlePointOfCurve()), ((Curve) x.Item2.Item1).Reference)).ToList();
+                    return res.Select(x => Tuple.Create(x.Item2.Item2.Item1.OfPoint(x.Item2.Item1.GetMiddlePointOfCurve()), x.Item2.Item1.Reference)).ToList();
                 }
             }
             catch
@@ -103,7 +103,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
         protected virtual List<Tuple<Line, Tuple<Transform, XYZ>>> GetReferencePlaneLines(
             IEnumerable<Tuple<Line, Tuple<Transform, XYZ>>> lines, FamilyInstance fi)
         {
-            return lines.Where(x => fi.GetReferenceType(((Curve)x.Item1).Reference).IsNamedReferencePlane()).ToList();
+            return lines.Where(x => fi.GetReferenceType(x.Item1.Reference).IsNamedReferencePlane()).ToList();
         }
     }
 }
