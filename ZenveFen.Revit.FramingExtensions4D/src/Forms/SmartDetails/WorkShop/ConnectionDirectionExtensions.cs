@@ -60,10 +60,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
             || connection.IsEnd180Connection()
             || connection.IsFreeConnection();
 
-        public static bool IsFreeConnection(this ConnectionDirection connection) => connection.IsFreeConnnectionStartOrEnd()
+        public static bool IsFreeConnection(this ConnectionDirection connection) => connection.IsFreeConnectionStartOrEnd()
             || connection == ConnectionDirection.FreeEndPoint;
 
-        public static bool IsEnd180Connection(this ConnectionDirection connection) => connection.IsEndConnnectionStartOrEnd()
+        public static bool IsEnd180Connection(this ConnectionDirection connection) => connection.IsEndConnectionStartOrEnd()
             || connection == ConnectionDirection.EndConnection;
 
         public static bool IsFreeOrEnd180Connection(this ConnectionDirection connection) => connection.IsFreeConnection()
@@ -72,7 +72,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         public static bool IsButtConnection(this ConnectionDirection connection) => connection.IsTButtConnection()
             || connection.IsLButtConnection();
 
-        public static bool IsLButtConnection(this ConnectionDirection connection) => connection.IsLButtConnnectionStartOrEnd()
+        public static bool IsLButtConnection(this ConnectionDirection connection) => connection.IsLButtConnectionStartOrEnd()
             || connection == ConnectionDirection.LButtConnection;
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
 
         public static bool IsConnection(this ConnectionDirection connection) => connection == ConnectionDirection.TConnection
             || connection == ConnectionDirection.LConnection
-            || connection.IsLConnnectionStartOrEnd();
+            || connection.IsLConnectionStartOrEnd();
 
         /// <summary>
         /// Unlike IsAnyLTConnection, this leaves out free connections.
@@ -117,20 +117,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         /// The end-180 Start/End forms are not in this set, so IsConnectionRuleAllowed does not
         /// reject them on this check.
         /// </summary>
-        public static bool IsStartOrEndConnectionVariation(this ConnectionDirection connection) => connection.IsFreeConnnectionStartOrEnd()
-            || connection.IsLButtConnnectionStartOrEnd()
-            || connection.IsLConnnectionStartOrEnd();
+        public static bool IsStartOrEndConnectionVariation(this ConnectionDirection connection) => connection.IsFreeConnectionStartOrEnd()
+            || connection.IsLButtConnectionStartOrEnd()
+            || connection.IsLConnectionStartOrEnd();
 
-        private static bool IsEndConnnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.EndConnectionStart
+        private static bool IsEndConnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.EndConnectionStart
             || connection == ConnectionDirection.EndConnectionEnd;
 
-        private static bool IsFreeConnnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.FreeStart
+        private static bool IsFreeConnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.FreeStart
             || connection == ConnectionDirection.FreeEnd;
 
-        private static bool IsLButtConnnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.LButtStartConnection
+        private static bool IsLButtConnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.LButtStartConnection
             || connection == ConnectionDirection.LButtEndConnection;
 
-        private static bool IsLConnnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.LConnectionStart
+        private static bool IsLConnectionStartOrEnd(this ConnectionDirection connection) => connection == ConnectionDirection.LConnectionStart
             || connection == ConnectionDirection.LConnectionEnd;
 
         /// <summary>
@@ -140,13 +140,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
         /// </summary>
         public static ConnectionDirection ConvertToSimpleConnectionFromStartOrEndConnection(this ConnectionDirection connection)
         {
-            if (connection.IsEndConnnectionStartOrEnd())
+            if (connection.IsEndConnectionStartOrEnd())
                 return ConnectionDirection.EndConnection;
-            if (connection.IsFreeConnnectionStartOrEnd())
+            if (connection.IsFreeConnectionStartOrEnd())
                 return ConnectionDirection.FreeEndPoint;
-            if (connection.IsLButtConnnectionStartOrEnd())
+            if (connection.IsLButtConnectionStartOrEnd())
                 return ConnectionDirection.LButtConnection;
-            if (connection.IsLConnnectionStartOrEnd())
+            if (connection.IsLConnectionStartOrEnd())
                 return ConnectionDirection.LConnection;
             return connection;
         }
