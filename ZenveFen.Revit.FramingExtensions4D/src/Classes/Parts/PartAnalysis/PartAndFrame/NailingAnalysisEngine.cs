@@ -382,7 +382,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                 // Candidates are members parallel to the edge, within a 0.01
                                 // tolerance, whose projected line shares an extent with the edge.
                                 // They are processed nearest first.
-                                var aa = from nailingSource in partNailingSources.Where(nailingSource => nailingSource.ElementCurve.AreParallel(partEdge.EdgeCurve, 0.01))
+                                var parallelSources = from nailingSource in partNailingSources.Where(nailingSource => nailingSource.ElementCurve.AreParallel(partEdge.EdgeCurve, 0.01))
                                          let edgeVector = partEdge.EdgeCurve.GetVectorOfCurve()
                                          let edgeOnPlane = partEdge.EdgeCurve.CurveProjectionOnPlane(facePlane)
                                          let beamOnPlane = nailingSource.ElementCurve.CurveProjectionOnPlane(facePlane)
@@ -392,40 +392,40 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                          orderby distance
                                          select new { DistanceFromEdge = distance, NailingSource = nailingSource, PartEdge = partEdge };
 
-                                foreach (var ab in aa)
+                                foreach (var parallelSource in parallelSources)
                                 {
-                                    if (ab != null)
+                                    if (parallelSource != null)
                                     {
                                         try
                                         {
-                                            var beamsEdegesParallelToPart = from beamsEdge in ab.NailingSource.ElementFaceCurveModel.AllCurves.Where(beamsEdge => beamsEdge.AreParallel(partEdge.EdgeCurve, 0.01))
+                                            var beamsEdegesParallelToPart = from beamsEdge in parallelSource.NailingSource.ElementFaceCurveModel.AllCurves.Where(beamsEdge => beamsEdge.AreParallel(partEdge.EdgeCurve, 0.01))
                                                                             let partEdgeOnPlane = partEdge.EdgeCurve.CurveProjectionOnPlane(facePlane)
                                                                             let beamsEdeOnPlane = beamsEdge.CurveProjectionOnPlane(facePlane)
                                                                             let distanceFromPartEdgeToBeamEdge = beamsEdeOnPlane.GetDistanceBetweenParallelLines(partEdgeOnPlane)
                                                                             orderby distanceFromPartEdgeToBeamEdge
                                                                             select distanceFromPartEdgeToBeamEdge;
 
-                                            var aaa = beamsEdegesParallelToPart.FirstOrDefault();
+                                            var nearestEdgeDistance = beamsEdegesParallelToPart.FirstOrDefault();
                                             // The member face has an edge flush with the part
                                             // edge. The line is set at distToSideEdge inward from
                                             // the part edge, measured from its current position,
                                             // and the result is clipped back to the solids.
-                                            if (aaa.IsDoublesEqual(0))
+                                            if (nearestEdgeDistance.IsDoublesEqual(0))
                                             {
-                                                for (Int32 i = 0; i < ab.NailingSource.NailingCurves.Count; i++)
+                                                for (Int32 i = 0; i < parallelSource.NailingSource.NailingCurves.Count; i++)
                                                 {
                                                     XYZ originPushPoint = partEdge.EdgeCurve.GetEndPoint(0) + vectorFrompartEdgeToInsidePart * distToSideEdge;
                                                     originPushPoint = originPushPoint.PointProjectionOnPlane(facePlane);
-                                                    var dd = ab.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
-                                                    XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * dd.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
+                                                    var lineStartOnPlane = parallelSource.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
+                                                    XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * lineStartOnPlane.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
 
-                                                    MoveLineParallelToBeam(ab.NailingSource, i, pushPointOnCurve, partInfo);
-                                                    ab.NailingSource.EdgeInfo = partEdge;
+                                                    MoveLineParallelToBeam(parallelSource.NailingSource, i, pushPointOnCurve, partInfo);
+                                                    parallelSource.NailingSource.EdgeInfo = partEdge;
                                                 }
                                             }
                                             else
                                             {
-                                                var bbs = from beamsEdge in ab.NailingSource.ElementFaceCurveModel.AllCurves.Where(beamsEdge => beamsEdge.AreParallel(partEdge.EdgeCurve, 0.01))
+                                                var beamEdges = from beamsEdge in parallelSource.NailingSource.ElementFaceCurveModel.AllCurves.Where(beamsEdge => beamsEdge.AreParallel(partEdge.EdgeCurve, 0.01))
                                                           let partEdgeOnPlane = partEdge.EdgeCurve.CurveProjectionOnPlane(facePlane)
                                                           let beamsEdgeOnPlane = beamsEdge.CurveProjectionOnPlane(facePlane)
                                                           let distanceFromPartEdgeToBeamEdge = beamsEdgeOnPlane.GetDistanceBetweenParallelLinesWithSign(partEdgeOnPlane, vectorFrompartEdgeToInsidePart)
@@ -435,8 +435,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                                 // Signed distances are positive on the inner side of
                                                 // the part edge. Mixed signs mean the member
                                                 // straddles the part edge.
-                                                bool isThereInFrontOfPartEdges = bbs.Any(z => z.DistanceFromPartEdgeToBeamEdge < 0) && bbs.Any(z => z.DistanceFromPartEdgeToBeamEdge > 0);
-                                                bool isAllInFrontOfPartEdges = bbs.All(z => z.DistanceFromPartEdgeToBeamEdge > 0);
+                                                bool isThereInFrontOfPartEdges = beamEdges.Any(z => z.DistanceFromPartEdgeToBeamEdge < 0) && beamEdges.Any(z => z.DistanceFromPartEdgeToBeamEdge > 0);
+                                                bool isAllInFrontOfPartEdges = beamEdges.All(z => z.DistanceFromPartEdgeToBeamEdge > 0);
 
                                                 if (isThereInFrontOfPartEdges)
                                                 {
@@ -445,40 +445,40 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                                     // preferred on ties. The line is moved to
                                                     // minimalToSideEdge from the part edge only when
                                                     // that edge is farther than the minimum.
-                                                    var cc1 = bbs.FindAllExt(z => z.DistanceFromPartEdgeToBeamEdge > 0)
+                                                    var innerEdgesLongestFirst = beamEdges.FindAllExt(z => z.DistanceFromPartEdgeToBeamEdge > 0)
                                                        .OrderByDescending(e => e.beamsEdgeOnPlane.ApproximateLength)
                                                        .ThenBy(e => e.DistanceFromPartEdgeToBeamEdge);
 
-                                                    var dd1 = cc1.Where(z => z.DistanceFromPartEdgeToBeamEdge > 0).FirstOrDefault().DistanceFromPartEdgeToBeamEdge;
+                                                    var innerEdgeDistance = innerEdgesLongestFirst.Where(z => z.DistanceFromPartEdgeToBeamEdge > 0).FirstOrDefault().DistanceFromPartEdgeToBeamEdge;
 
-                                                    if (dd1 > minimalToSideEdge)
+                                                    if (innerEdgeDistance > minimalToSideEdge)
                                                     {
-                                                        for (Int32 i = 0; i < ab.NailingSource.NailingCurves.Count; i++)
+                                                        for (Int32 i = 0; i < parallelSource.NailingSource.NailingCurves.Count; i++)
                                                         {
                                                             XYZ originPushPoint = partEdge.EdgeCurve.GetEndPoint(0) + vectorFrompartEdgeToInsidePart * minimalToSideEdge;
                                                             originPushPoint = originPushPoint.PointProjectionOnPlane(facePlane);
-                                                            var ee = ab.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
-                                                            XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * ee.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
+                                                            var lineStartOnPlane = parallelSource.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
+                                                            XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * lineStartOnPlane.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
 
-                                                            MoveLineParallelToBeam(ab.NailingSource, i, pushPointOnCurve, partInfo);
-                                                            ab.NailingSource.EdgeInfo = partEdge;
+                                                            MoveLineParallelToBeam(parallelSource.NailingSource, i, pushPointOnCurve, partInfo);
+                                                            parallelSource.NailingSource.EdgeInfo = partEdge;
                                                         }
                                                     }
                                                 }
                                                 else if (isAllInFrontOfPartEdges)
                                                 {
-                                                    var cc = bbs.First();
-                                                    var dd2 = cc.DistanceFromPartEdgeToBeamEdge;
-                                                    if (DoubleUtilities.IsLessOrEqual(dd2, minimalToSideEdge))
+                                                    var nearestBeamEdge = beamEdges.First();
+                                                    var nearestBeamEdgeDistance = nearestBeamEdge.DistanceFromPartEdgeToBeamEdge;
+                                                    if (DoubleUtilities.IsLessOrEqual(nearestBeamEdgeDistance, minimalToSideEdge))
                                                     {
-                                                        for (Int32 i = 0; i < ab.NailingSource.NailingCurves.Count; i++)
+                                                        for (Int32 i = 0; i < parallelSource.NailingSource.NailingCurves.Count; i++)
                                                         {
-                                                            XYZ originPushPoint = cc.beamsEdgeOnPlane.GetEndPoint(0) + vectorFrompartEdgeToInsidePart * minimalToSideEdge;
-                                                            var ee = ab.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
-                                                            XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * ee.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
+                                                            XYZ originPushPoint = nearestBeamEdge.beamsEdgeOnPlane.GetEndPoint(0) + vectorFrompartEdgeToInsidePart * minimalToSideEdge;
+                                                            var lineStartOnPlane = parallelSource.NailingSource.NailingCurves[i].GetEndPoint(0).PointProjectionOnPlane(facePlane);
+                                                            XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * lineStartOnPlane.GetDistanceInVerctorWithSign(originPushPoint, vectorFrompartEdgeToInsidePart);
 
-                                                            MoveLineParallelToBeam(ab.NailingSource, i, pushPointOnCurve, partInfo);
-                                                            ab.NailingSource.EdgeInfo = partEdge;
+                                                            MoveLineParallelToBeam(parallelSource.NailingSource, i, pushPointOnCurve, partInfo);
+                                                            parallelSource.NailingSource.EdgeInfo = partEdge;
                                                         }
                                                     }
                                                 }
@@ -492,7 +492,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                             }
                             else if (partEdge.EdgeType == PartEdgeType.SideEdgeJoinsWithOtherPart)
                             {
-                                var aa = from nailingSource in partNailingSources.Where(nailingSource => nailingSource.ElementCurve.AreParallel(partEdge.EdgeCurve, 0.01))
+                                var parallelSources = from nailingSource in partNailingSources.Where(nailingSource => nailingSource.ElementCurve.AreParallel(partEdge.EdgeCurve, 0.01))
                                          let edgeVector = partEdge.EdgeCurve.GetVectorOfCurve()
                                          let edgeOnPlane = partEdge.EdgeCurve.CurveProjectionOnPlane(facePlane)
                                          let beamOnPlane = nailingSource.ElementCurve.CurveProjectionOnPlane(facePlane)
@@ -502,12 +502,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                          orderby distance
                                          select new { DistanceFromEdge = distance, NailingSource = nailingSource, PartEdge = partEdge };
 
-                                foreach (var ab in aa)
+                                foreach (var parallelSource in parallelSources)
                                 {
-                                    if (ab != null)
+                                    if (parallelSource != null)
                                     {
                                         Boolean isIntersecting = false;
-                                        if (!ab.NailingSource.InfatedBeamSolid.TrimCurvesBySolid(new List<Curve>() { partEdge.EdgeCurve }).IsNullOrEmptyIList())
+                                        if (!parallelSource.NailingSource.InfatedBeamSolid.TrimCurvesBySolid(new List<Curve>() { partEdge.EdgeCurve }).IsNullOrEmptyIList())
                                         {
                                             // An unbound copy of the edge lets the nail lines be
                                             // projected onto the full edge line, even past the
@@ -516,7 +516,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             cloned.MakeUnbound();
 
                                             var cropped = new List<Curve>();
-                                            foreach (var item in ab.NailingSource.NailingCurves)
+                                            foreach (var item in parallelSource.NailingSource.NailingCurves)
                                             {
                                                 var proj = item.LineProjectationOnLine((Line)cloned);
                                                 if (item != null)
@@ -527,23 +527,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
 
                                             if (!cropped.IsNullOrEmptyIList())
                                             {
-                                                ab.NailingSource.NailingCurves = cropped;
+                                                parallelSource.NailingSource.NailingCurves = cropped;
                                                 isIntersecting = true;
                                             }
                                         }
 
                                         // Joint lines are pushed a fixed distToParallelSplitEdge
                                         // inward from their current position, not from the edge.
-                                        if (ab.DistanceFromEdge.IsDoublesEqual(0) | isIntersecting)
+                                        if (parallelSource.DistanceFromEdge.IsDoublesEqual(0) | isIntersecting)
                                         {
-                                            for (Int32 i = 0; i < ab.NailingSource.NailingCurves.Count; i++)
+                                            for (Int32 i = 0; i < parallelSource.NailingSource.NailingCurves.Count; i++)
                                             {
                                                 Double d = distToParallelSplitEdge;
                                                 XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * d;
 
-                                                MoveLineParallelToBeam(ab.NailingSource, i, pushPointOnCurve, partInfo);
+                                                MoveLineParallelToBeam(parallelSource.NailingSource, i, pushPointOnCurve, partInfo);
 
-                                                ab.NailingSource.EdgeInfo = partEdge;
+                                                parallelSource.NailingSource.EdgeInfo = partEdge;
                                             }
                                         }
                                     }
@@ -568,8 +568,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                         {
                             if (partNailingSource.ElementLcCurve.GetDistanceBetweenParallelLines(partNailingSource.NailingCurves[i]).IsDoublesEqual(0))
                             {
-                                var ddd = partNailingSource.NailingCurves[i];
-                                XYZ normal = ddd.GetVectorOfCurve().CrossProduct(partInfo.ProfileModel.Normal);
+                                var nailingCurve = partNailingSource.NailingCurves[i];
+                                XYZ normal = nailingCurve.GetVectorOfCurve().CrossProduct(partInfo.ProfileModel.Normal);
                                 XYZ pushPointOnCurve = normal * distToSelf;
 
                                 MoveLineParallelToBeam(partNailingSource, i, pushPointOnCurve, partInfo);
@@ -588,22 +588,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                         // Only members whose start or end lies outside the part are trimmed, and
                         // only at edges that are not parallel to them. Ends inside the part are
                         // handled later by CalculateFinalNailingCurves.
-                        var dd = from nailingSource in partNailingSources
+                        var clippedSources = from nailingSource in partNailingSources
                                  let nailingSourceStartIsClippedToPart = !nailingSource.IsElementEndInPart(0)
                                  let nailingSourceEndIsClippedToPart = !nailingSource.IsElementEndInPart(1)
                                  where (nailingSourceStartIsClippedToPart || nailingSourceEndIsClippedToPart) && !nailingSource.ElementCurve.AreParallel(partEdge.EdgeCurve, 0.01)
                                  select new { NailingSourceStartIsClippedToPart = nailingSourceStartIsClippedToPart, NailingSourceEndIsClippedToPart = nailingSourceEndIsClippedToPart, NailingSource = nailingSource };
 
-                        foreach (var kv in dd)
+                        foreach (var clipped in clippedSources)
                         {
                             try
                             {
                                 Double firstSideLengthenBy = 0;
                                 Double lastSideLengthenBy = 0;
 
-                                if (kv.NailingSourceStartIsClippedToPart)
+                                if (clipped.NailingSourceStartIsClippedToPart)
                                 {
-                                    var p = kv.NailingSource.NailingCurves.FirstOrDefault().GetEndPoint(0);
+                                    var p = clipped.NailingSource.NailingCurves.FirstOrDefault().GetEndPoint(0);
                                     var p1 = p.PointProjectionOnPlane(facePlane);
 
                                     // The trimming applies only when the first line's start point,
@@ -622,11 +622,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             // vertical variant.
                                             if (partEdge.EdgePositionByProfile == PartEdgePosition.Opposite)
                                             {
-                                                var nailLineMoved = kv.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
+                                                var nailLineMoved = clipped.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
 
-                                                if (nailLineMoved.GetEndPoint(0).DistanceTo(p1).IsMoreOrEqual(kv.NailingSource.Width))
+                                                if (nailLineMoved.GetEndPoint(0).DistanceTo(p1).IsMoreOrEqual(clipped.NailingSource.Width))
                                                 {
-                                                    if (frameHost.Fv.BottomToTop.AreEqualInAnyDirection(kv.NailingSource.NailingCurves.FirstOrDefault().Direction(), 0.0001))
+                                                    if (frameHost.Fv.BottomToTop.AreEqualInAnyDirection(clipped.NailingSource.NailingCurves.FirstOrDefault().Direction(), 0.0001))
                                                     {
                                                         firstSideLengthenBy = -distToSplitingEdgeVertical;
                                                     }
@@ -645,9 +645,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                     }
                                 }
 
-                                if (kv.NailingSourceEndIsClippedToPart)
+                                if (clipped.NailingSourceEndIsClippedToPart)
                                 {
-                                    var p = kv.NailingSource.NailingCurves.LastOrDefault().GetEndPoint(1);
+                                    var p = clipped.NailingSource.NailingCurves.LastOrDefault().GetEndPoint(1);
                                     var p1 = p.PointProjectionOnPlane(facePlane);
 
                                     if (partEdge.EdgeCurve.CurveProjectionOnPlane(facePlane).IsPointOnCurve(p1))
@@ -659,11 +659,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                             #region Stud specific
                                             if (partEdge.EdgePositionByProfile == PartEdgePosition.Opposite)
                                             {
-                                                var nailLineMoved = kv.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
+                                                var nailLineMoved = clipped.NailingSource.ElementCurveMoved.CurveProjectionOnPlane(facePlane);
 
-                                                if (nailLineMoved.GetEndPoint(1).DistanceTo(p1).IsMoreOrEqual(kv.NailingSource.Width))
+                                                if (nailLineMoved.GetEndPoint(1).DistanceTo(p1).IsMoreOrEqual(clipped.NailingSource.Width))
                                                 {
-                                                    if (frameHost.Fv.BottomToTop.AreEqualInAnyDirection(kv.NailingSource.NailingCurves.FirstOrDefault().Direction(), 0.0001))
+                                                    if (frameHost.Fv.BottomToTop.AreEqualInAnyDirection(clipped.NailingSource.NailingCurves.FirstOrDefault().Direction(), 0.0001))
                                                     {
                                                         lastSideLengthenBy = -distToSplitingEdgeVertical;
                                                     }
@@ -682,11 +682,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                     }
                                 }
 
-                                for (Int32 i = 0; i < kv.NailingSource.NailingCurves.Count; i++)
+                                for (Int32 i = 0; i < clipped.NailingSource.NailingCurves.Count; i++)
                                 {
                                     // The same start and end trims are applied to every segment of
                                     // the member, not just to the first or last one.
-                                    kv.NailingSource.NailingCurves[i] = LegthenCurve(kv.NailingSource.NailingCurves[i], firstSideLengthenBy, lastSideLengthenBy);
+                                    clipped.NailingSource.NailingCurves[i] = LegthenCurve(clipped.NailingSource.NailingCurves[i], firstSideLengthenBy, lastSideLengthenBy);
                                 }
                             }
                             catch
