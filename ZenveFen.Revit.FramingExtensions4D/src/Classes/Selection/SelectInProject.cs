@@ -59,7 +59,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// the chosen studs use, limited to the stud types seen on that layer. With byLevels the
         /// result is kept only where the beam level equals a stud level.
         /// </summary>
-        public static void Select2(UIDocument uiDoc, List<FamilyInstance> studs, bool byLevels = false)
+        public static void SelectSameStudTypesInProject(UIDocument uiDoc, List<FamilyInstance> studs, bool byLevels = false)
         {
             try
             {
@@ -270,7 +270,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         /// Selects all beams of every layer group of the given hosts, replacing the current
         /// selection. A null or empty list leaves the selection untouched.
         /// </summary>
-        public static void Select3(UIDocument uiDoc, List<WallAndFrames> frames)
+        public static void SelectAllBeamsOfFrames(UIDocument uiDoc, List<WallAndFrames> frames)
         {
             try
             {

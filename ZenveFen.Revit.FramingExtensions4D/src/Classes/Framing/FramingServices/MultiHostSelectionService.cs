@@ -33,9 +33,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             try
             {
                 List<FamilyInstance> totalStuds = StudSelectionManager.GetSelectedStudsOrPrompt(uiDoc, @FramingLocalizationUtils.GetString("messageSelectAnyFrameElement", ""));
-                // Passing false to Select2 selects across all frames without restricting to a
+                // Passing false to SelectSameStudTypesInProject selects across all frames without restricting to a
                 // level.
-                SelectInProject.Select2(uiDoc, totalStuds, false);
+                SelectInProject.SelectSameStudTypesInProject(uiDoc, totalStuds, false);
             }
             catch { }
             return Autodesk.Revit.UI.Result.Succeeded;
@@ -47,9 +47,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             {
                 // Выбирают 1 элемент стены/каркаса и/или один или несколько фамилисов и выделить все активные стойки (фермы). 
                 List<FamilyInstance> totalStuds = StudSelectionManager.GetSelectedStudsOrPrompt(uiDoc, @FramingLocalizationUtils.GetString("messageSelectAnyFrameElement", ""));
-                // Passing true to Select2 restricts the selection to frames on the same level as
+                // Passing true to SelectSameStudTypesInProject restricts the selection to frames on the same level as
                 // the picked elements.
-                SelectInProject.Select2(uiDoc, totalStuds, true);
+                SelectInProject.SelectSameStudTypesInProject(uiDoc, totalStuds, true);
             }
             catch { }
             return Autodesk.Revit.UI.Result.Succeeded;
@@ -97,7 +97,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                 // The first flag is true and the rest false; the picked stud or host is resolved
                 // to its host and frame pairs.
                 List<WallAndFrames> walls = FramedHostObjectSelectionManager.GetHostsAndFramesFromStudOrHost(uiDoc.Document, uiDoc, "", true, false, false, false, false);
-                SelectInProject.Select3(uiDoc, walls);
+                SelectInProject.SelectAllBeamsOfFrames(uiDoc, walls);
             }
             catch { }
             return Autodesk.Revit.UI.Result.Succeeded;
