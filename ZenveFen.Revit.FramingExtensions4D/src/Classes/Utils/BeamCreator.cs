@@ -392,7 +392,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 }
                 // Vertical members with a frame direction are rotated toward that direction
                 // instead. Everything else gets a 90° section rotation.
-                SetSectionRotationParameter(fi, 1.5707963267949, settings);
+                SetSectionRotationParameter(fi, Math.PI / 2, settings);
             }
         }
 
@@ -400,7 +400,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             if (el != null && el is FamilyInstance)
             {
-                SetSectionRotationParameter(el, 1.5707963267949, settings);
+                SetSectionRotationParameter(el, Math.PI / 2, settings);
             }
         }
 
@@ -408,7 +408,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         {
             if (el != null && el is FamilyInstance)
             {
-                SetSectionRotationParameter(el, -1.5707963267949, settings);
+                SetSectionRotationParameter(el, -Math.PI / 2, settings);
                 return;
             }
         }
