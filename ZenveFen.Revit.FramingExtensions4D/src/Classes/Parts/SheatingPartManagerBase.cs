@@ -1246,9 +1246,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
             if(fOpening != null) {
                 var lcP = fOpening.OpeningInfo.LocationPoint.GetXYZ();
                 lcP = ProjectionUtils.PointProjectionOnPlane(partPlane, lcP);
-                var isInclosedLoop = loop.Any(x =>
+                return loop.Any(x =>
                     ProjectionUtils.GetPointProjected(x, lcP).GetDistance(lcP) <= tolerance);
-                return isInclosedLoop;
             }
 
             return true;

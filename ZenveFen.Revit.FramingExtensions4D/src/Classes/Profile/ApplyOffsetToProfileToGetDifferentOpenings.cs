@@ -121,8 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
                             // Regeneration is needed before reading the profile, otherwise the
                             // delegate would still see the old geometry.
                             DocumentRefreshUtils.RegenerateDocument(host.Document);
-                            var profile = _getProfileWithOpenings();
-                            return profile;
+                            return _getProfileWithOpenings();
                         }
 
                     }

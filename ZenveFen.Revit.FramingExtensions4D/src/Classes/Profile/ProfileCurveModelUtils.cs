@@ -15,8 +15,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
     {
         public static ProfileCurveModel GetProfileCurveModel(FramingHost frameHost, HostObjectProfileInLayer hostObjectProfileInLayer, XYZ frameLeftDirection)
         {
-            var rstVal = Profile.WallsProfileManager.GetProfileCurveModel(hostObjectProfileInLayer, frameLeftDirection);
-            return rstVal;
+            return Profile.WallsProfileManager.GetProfileCurveModel(hostObjectProfileInLayer, frameLeftDirection);
         }
         /// <summary>
         /// Width is the extent along BottomToTop and length is the extent along LeftToRight,

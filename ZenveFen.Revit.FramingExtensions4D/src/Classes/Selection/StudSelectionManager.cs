@@ -293,9 +293,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 string message = FramingLocalizationUtils.GetString("messageSelectStudOrPlate", "");
                 ISelectionFilter filter = new StudInNeededFrameSelectionFilter(frame, new StudSelectionFilter());
 
-                FamilyInstance selStud = SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
+                return SelectionUtils.PromptUserToSelectInModel(uiDoc, ObjectType.Element,
                     filter, message,out selectedPoint,true) as FamilyInstance;
-                 return selStud;
             }
             catch
             {

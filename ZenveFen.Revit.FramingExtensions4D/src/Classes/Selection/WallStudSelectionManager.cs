@@ -581,8 +581,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             try
             {
                 var studFilter = (ISelectionFilter)new StudSelectionFilter();
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, studFilter, message) as FamilyInstance;
-                return stud;
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, studFilter, message) as FamilyInstance;
             }
             catch
             {
@@ -600,9 +599,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 var studFilter = (ISelectionFilter)new StudSelectionFilter();
                 // Both the stud filter and the extra filter must accept the element.
                 var filter = new LogicalAndSelectionFilter(new List<ISelectionFilter>() { studFilter, aditionalFilter });
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint, clearBeforeSelection) as
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint, clearBeforeSelection) as
                                FamilyInstance;
-                return stud;
             }
             catch
             {
@@ -617,8 +615,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
             try
             {
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint) as FamilyInstance;
-                return stud;
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint) as FamilyInstance;
             }
             catch
             {

@@ -1339,8 +1339,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
         public static double GetSlopeToFaceOnHPlane(XYZ insertCurveVector, XYZ cutPlaneNormal, XYZ beamHPlaneNormal)
         {
-            var angle = AngleUtils.GetMinSlopeWithSignOnPlaneV2(insertCurveVector, cutPlaneNormal, beamHPlaneNormal);
-            return angle;
+            return AngleUtils.GetMinSlopeWithSignOnPlaneV2(insertCurveVector, cutPlaneNormal, beamHPlaneNormal);
         }
 
         public static void SetBottomSlopeFromElementOnBottom(this Element beam, Element connectsToElement, TotalFrame frame, FrameVectorBase fv, bool makeDirectionLeftToRight = false, bool setTopBottomSlopeWithMinusSign = false)
@@ -1734,8 +1733,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 // The H side is detected when the joined member's facing is parallel, either way,
                 // to this beam's facing or to facing × location direction.
                 var crossVec_beamHPlane_beamLcVector = beam.FacingOrientation.CrossProduct(beam.GetVectorOfElementLocationLine());
-                var result = crossVec_beamHPlane_beamLcVector.IsVectorsEqualAnySide(connectsTo.FacingOrientation) || beam.FacingOrientation.IsVectorsEqualAnySide(connectsTo.FacingOrientation);
-                return result;
+                return crossVec_beamHPlane_beamLcVector.IsVectorsEqualAnySide(connectsTo.FacingOrientation) || beam.FacingOrientation.IsVectorsEqualAnySide(connectsTo.FacingOrientation);
             }
             return false;
         }
@@ -2424,8 +2422,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
         public static double GetAnglePerpendicularyWithGroundWithOwnCos(FrameVectorBase fv, XYZ vecOfCurve)
         {
-            var angle = GetAnglePerpendicularyWithGroundForRotateBySlope(fv, vecOfCurve);
-            return angle;
+            return GetAnglePerpendicularyWithGroundForRotateBySlope(fv, vecOfCurve);
         }
 
         public static double GetSlope(this Element element, FrameVectorBase fv, bool rotateBySlope = true)

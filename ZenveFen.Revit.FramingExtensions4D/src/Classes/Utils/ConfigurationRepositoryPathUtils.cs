@@ -86,36 +86,31 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
 
         public static string GetPathToFramingConfigurations()
         {
-            var path = Path.Combine(GetPathToFramingConfigurationsMainFolder(), GLOBAL_PARAMETERS.CONF_PREFIX);
-            return path;
+            return Path.Combine(GetPathToFramingConfigurationsMainFolder(), GLOBAL_PARAMETERS.CONF_PREFIX);
         }
 
         private static string GetPathToFramingConfigurationsMainFolder()
         {
-            var path = Path.Combine(GetPathToCommonToolFolder(), "Framing Configurations");
-            return path;
+            return Path.Combine(GetPathToCommonToolFolder(), "Framing Configurations");
         }
 
         public static string GetPathToShopDrawingConfigurationsMainFolder()
         {
             // The folder name appears twice on purpose, so shop drawing and dimensioning
             // configurations sit side by side under one parent.
-            var path = Path.Combine(GetPathToCommonToolFolder(), "Shop Drawing Configurations",
+            return Path.Combine(GetPathToCommonToolFolder(), "Shop Drawing Configurations",
                 "Shop Drawing Configurations", GLOBAL_PARAMETERS.CONF_PREFIX);
-            return path;
         }
 
         public static string GetPathToFrameDimensioningConfigurationsMainFolder()
         {
-            var path = Path.Combine(GetPathToCommonToolFolder(), "Shop Drawing Configurations",
+            return Path.Combine(GetPathToCommonToolFolder(), "Shop Drawing Configurations",
                 "Dimensioning Configurations", GLOBAL_PARAMETERS.CONF_PREFIX);
-            return path;
         }
 
         public static string GetPathToCommonToolFolder()
         {
-            var ret = GetFramingToolsMainToolFolder();
-            return ret;
+            return GetFramingToolsMainToolFolder();
         }
 
         /// <summary>

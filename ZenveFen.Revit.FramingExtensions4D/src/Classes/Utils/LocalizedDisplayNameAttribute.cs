@@ -17,8 +17,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
 
         public override string DisplayName {
             get {
-                string displayName = Ac.Mui.Localization.GetString(_resourceName, _defaultValue);
-                return displayName;
+                return Ac.Mui.Localization.GetString(_resourceName, _defaultValue);
             }
         }
     }

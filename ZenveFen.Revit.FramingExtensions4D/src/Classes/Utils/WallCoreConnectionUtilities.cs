@@ -583,8 +583,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
         public static double GetWallHeight(this Wall w) {
-            double height = ParameterUtils.GetParameterValueAsDoubleNotNullable(w, BuiltInParameter.WALL_USER_HEIGHT_PARAM);
-            return height;
+            return ParameterUtils.GetParameterValueAsDoubleNotNullable(w, BuiltInParameter.WALL_USER_HEIGHT_PARAM);
         }
 
         public static double GetWallBaseOffset(this Wall w) {

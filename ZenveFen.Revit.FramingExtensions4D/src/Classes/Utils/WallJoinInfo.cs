@@ -1092,8 +1092,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 if (wall0 != null)
                 {
                     XYZ directionOfLocationLine = wall0.GetVectorOfElementLocationLine();
-                    Double angle = directionOfLocationLine.AngleTo(XYZ.BasisX);
-                    return angle;
+                    return directionOfLocationLine.AngleTo(XYZ.BasisX);
                 }
             }
             catch { }

@@ -328,8 +328,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
                     var res = AllViewTemplates.Find(x => x.Name == ViewTemplateName);
                     if (res != null)
                     {
-                        var element = CollectorUtils.GetElement(doc, res.ElementID);
-                        return element;
+                        return CollectorUtils.GetElement(doc, res.ElementID);
                     }
                 }
 

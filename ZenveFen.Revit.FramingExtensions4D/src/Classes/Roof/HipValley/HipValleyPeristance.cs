@@ -106,8 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
 
         try
         {
-          T value = (T)Serializer.DeserializeXml(dictionary[FieldName], typeof(T), true);
-          return value;
+          return (T)Serializer.DeserializeXml(dictionary[FieldName], typeof(T), true);
         }
         catch { }
       }

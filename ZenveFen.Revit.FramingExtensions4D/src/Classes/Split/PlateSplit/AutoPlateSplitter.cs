@@ -366,8 +366,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.PlateSplit {
 						}
 					}
 
-					List<SegmentSplitInfo> finalResult = CalculateAdditionalDataAndMirroredSplits(autoSplitSettings, result);
-					return finalResult;
+					return CalculateAdditionalDataAndMirroredSplits(autoSplitSettings, result);
 				}
 			} catch { }
 			return result;

@@ -121,8 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                 {
                     return 0;
                 }
-                var length1 = LineStart - HD;
-                return length1;
+                return LineStart - HD;
             }
             // This mirrors the end formula with the start parameters and shares the same End Gap
             // term.

@@ -301,8 +301,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
 
         public static CurrentCncNailingConfiguration GetCncNailingConfig(CncNailingConfiguration cncConfig, int layerIndexFromCoreToOutside)
         {
-            var res = new CurrentCncNailingConfiguration(cncConfig, layerIndexFromCoreToOutside);
-            return res;
+            return new CurrentCncNailingConfiguration(cncConfig, layerIndexFromCoreToOutside);
         }
 
 

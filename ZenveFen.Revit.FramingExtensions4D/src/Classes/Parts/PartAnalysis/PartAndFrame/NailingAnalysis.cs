@@ -72,8 +72,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                 // InitData must run before the engine is built.
                 var vecLineBottomToTop = InitData(frameHost, partLayer, out closestFrameToSplitBy, out layerParts, out allBeams, out distance);
                 _analysisEngine = new NailingAnalysisEngine(_currentConfig, new NailingFilterForFraming(closestFrameToSplitBy, frameHost.Document).FilterBeamsUnderPart);
-                var res = _analysisEngine.Export(frameHost, layerParts, allBeams, distance, vecLineBottomToTop);
-                return res;
+                return _analysisEngine.Export(frameHost, layerParts, allBeams, distance, vecLineBottomToTop);
             }
             catch{   }
             return result;

@@ -74,12 +74,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.GetFrameElement.Fe
         /// <summary>Every vertical of the frame, the vertical noggings included.</summary>
         public static FetchVerticalLinesAndBeamsSettings GetAllVerticalSettings(bool doNotTakeBuildInPlace)
         {
-            var settings = new FetchVerticalLinesAndBeamsSettings
+            return new FetchVerticalLinesAndBeamsSettings
             {
                 OpeningSettings = FetchOpeningVerticalLinesAndBeamsSettings.GetAllSettings(doNotTakeBuildInPlace),
                 VerticalNoggings = true,
             };
-            return settings;
         }
 
         /// <summary>

@@ -16,8 +16,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.FrameElements.Limits
 
         public static List<OrientedBoundingBoxFromElements> GetProtectionBoxesCantOverlapPlates(TotalFrame frame, FramingHost frameHost)
         {
-            var protectionBoxes = new List<OrientedBoundingBoxFromElements>();
-            return protectionBoxes;
+            return new List<OrientedBoundingBoxFromElements>();
         }
 
         /// <summary>

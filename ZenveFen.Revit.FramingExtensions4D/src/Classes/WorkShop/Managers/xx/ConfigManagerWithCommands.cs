@@ -745,8 +745,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
         public T DuplicateObject<T>(T obj)
         {
             string serialized = ZenveFen.Utilities.SerializationUtils.Serializer.SerializeXml(obj);
-            T newObj = (T)ZenveFen.Utilities.SerializationUtils.Serializer.DeserializeXml(serialized, typeof(T), true);
-            return newObj;
+            return (T)ZenveFen.Utilities.SerializationUtils.Serializer.DeserializeXml(serialized, typeof(T), true);
         }
 
         private void MoveItemDown()

@@ -115,8 +115,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Smar
                     null, Settings);
             // Points are projected onto the front plane so distances and bound lines are measured
             // in the part's plane.
-            var retPushed = ret.Select(PushSplitPointOnPartFrontPlane).ToList();
-            return retPushed;
+            return ret.Select(PushSplitPointOnPartFrontPlane).ToList();
         }
 
         private void FillPlanes(Part part, XYZ origin)
@@ -140,8 +139,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Smar
         {
             // Splitting needs the split tab to be on and a spacing option chosen; a null Settings
             // counts as disabled.
-            var ret = (Settings?.IsSplitTabEnabled ?? false) && (Settings?.SplitSpacingTypeOption.Value != null);
-            return ret;
+            return (Settings?.IsSplitTabEnabled ?? false) && (Settings?.SplitSpacingTypeOption.Value != null);
         }
 
         /// <summary>

@@ -58,8 +58,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.Refe
             var elemVector = locCurve.GetVectorOfCurve();
             // Matches parallel in either sense (reversed curves pass) with a 0.0001 tolerance on
             // the compared points.
-            var rez = elemVector.IsVectorsEqualAnySideByPointCompare(_fv.LeftToRight, 0.0001);
-            return rez;
+            return elemVector.IsVectorsEqualAnySideByPointCompare(_fv.LeftToRight, 0.0001);
         }
 
 
