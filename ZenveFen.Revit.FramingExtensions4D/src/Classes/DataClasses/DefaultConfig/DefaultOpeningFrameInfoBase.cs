@@ -1144,27 +1144,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
 
                 // Rotate-by-slope and skylight rows are shown only when GLOBAL_STATE.IsFloorRoof()
                 // is true, but they are always added, so the update can still find them.
-                RuleParameterExtended tmpPRP = new RuleParameterExtended
+                RuleParameterExtended rotateByRuleParameter = new RuleParameterExtended
                 {
                     Name = "openingHeaderRotateByRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionRotateBySlope"),
                     ValueString = Convert.ToString(this.HeaderRotateBySlope),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP);
+                rotateByRuleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateByRuleParameter);
 
-                RuleParameterExtended tmpPRP_xxx = new RuleParameterExtended
+                RuleParameterExtended skylightLikeParameter = new RuleParameterExtended
                 {
                     Name = "openingHeaderIsSkylightLikeRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionOpeningHeaderIsSkylightLike"),
                     ValueString = Convert.ToString(this.HeaderIsSkylightLike),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP_xxx.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_xxx);
+                skylightLikeParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(skylightLikeParameter);
 
-                RuleParameterExtended tmpPRP_zzz = new RuleParameterExtended
+                RuleParameterExtended topSupportHeaderTypeParameter = new RuleParameterExtended
                 {
                     Name = "openingTopSupportHeaderType",
                     Caption = groupIdent + Localization.GetString("globalCaptionTopSupportHeader")
@@ -1176,94 +1176,94 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 {
                     if (OpeningHeaderTypeUtils.IsConfigurationAllowed(entry, StudType.TopSupportHeaderStud))
                     {
-                        tmpPRP_zzz.AddKeyValue(Enum.GetName(typeof(OpeningHeaderType), entry),
+                        topSupportHeaderTypeParameter.AddKeyValue(Enum.GetName(typeof(OpeningHeaderType), entry),
                             OpeningHeaderTypeUtils.GetDescription(entry), StudType.TopSupportHeaderStud.ToString());
                     }
                 }
-                tmpPRP_zzz.ValueString = Enum.GetName(typeof(OpeningHeaderType), TopSupportHeaderType);
-                tmpPRP_zzz.SetDataType(typeof(string));
+                topSupportHeaderTypeParameter.ValueString = Enum.GetName(typeof(OpeningHeaderType), TopSupportHeaderType);
+                topSupportHeaderTypeParameter.SetDataType(typeof(string));
 
-                _ruleParametersEX.Add(tmpPRP_zzz);
+                _ruleParametersEX.Add(topSupportHeaderTypeParameter);
 
 
                 // The sill list keys are OpeningSillType names filtered by OpeningSillTypeUtils.
                 // The caption is not localized.
-                RuleParameterExtended tmpPRPyy = new RuleParameterExtended();
-                tmpPRPyy.Name = "openingSillType";
-                tmpPRPyy.Caption = groupIdent + "Sill";
+                RuleParameterExtended sillTypeParameter = new RuleParameterExtended();
+                sillTypeParameter.Name = "openingSillType";
+                sillTypeParameter.Caption = groupIdent + "Sill";
 
                 foreach (var entry in OpeningSillTypeUtils.GetOpeningSillTypes())
                 {
                     if (OpeningSillTypeUtils.IsConfigurationAllowed(entry))
                     {
-                        tmpPRPyy.AddKeyValue(Enum.GetName(typeof(OpeningSillType), entry),
+                        sillTypeParameter.AddKeyValue(Enum.GetName(typeof(OpeningSillType), entry),
                             OpeningHeaderTypeUtils.GetDescription(entry), "");
                     }
                 }
-                tmpPRPyy.ValueString = Enum.GetName(typeof(OpeningSillType), this.SillType);
-                tmpPRPyy.SetDataType(typeof(string));
+                sillTypeParameter.ValueString = Enum.GetName(typeof(OpeningSillType), this.SillType);
+                sillTypeParameter.SetDataType(typeof(string));
 
-                _ruleParametersEX.Add(tmpPRPyy);
+                _ruleParametersEX.Add(sillTypeParameter);
 
 
 
-                tmpPRP = new RuleParameterExtended
+                rotateByRuleParameter = new RuleParameterExtended
                 {
                     Name = "openingSillRotateByRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionRotateBySlope"),
                     ValueString = Convert.ToString(this.SillRotateBySlope),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP);
+                rotateByRuleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateByRuleParameter);
 
-                tmpPRP_xxx = new RuleParameterExtended
+                skylightLikeParameter = new RuleParameterExtended
                 {
                     Name = "openingSillIsSkylightLikeRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionOpeningSillIsSkylightLike"),
                     ValueString = Convert.ToString(this.SillIsSkylightLike),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP_xxx.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_xxx);
+                skylightLikeParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(skylightLikeParameter);
                 
                 // Top and bottom trimmer counts are shown as integers. The update method keeps the
                 // old count when the value cannot be read as an integer.
-                RuleParameterExtended tmpPRP8 = new RuleParameterExtended();
-                tmpPRP8.Name = "TopTrimmerStudCount";
-                tmpPRP8.Caption = groupIdent + Localization.GetString("globalCaptionTopTrimmerStudCount");
-                tmpPRP8.ValueString = Convert.ToString(this.TopTrimmerStudCount);
-                tmpPRP8.SetDataType(typeof(int));
-                _ruleParametersEX.Add(tmpPRP8);
+                RuleParameterExtended topTrimmerStudCountParameter = new RuleParameterExtended();
+                topTrimmerStudCountParameter.Name = "TopTrimmerStudCount";
+                topTrimmerStudCountParameter.Caption = groupIdent + Localization.GetString("globalCaptionTopTrimmerStudCount");
+                topTrimmerStudCountParameter.ValueString = Convert.ToString(this.TopTrimmerStudCount);
+                topTrimmerStudCountParameter.SetDataType(typeof(int));
+                _ruleParametersEX.Add(topTrimmerStudCountParameter);
 
 
-                RuleParameterExtended tmpPRP9 = new RuleParameterExtended();
-                tmpPRP9.Name = "BottomTrimmerStudCount";
-                tmpPRP9.Caption = groupIdent + Localization.GetString("globalCaptionBottomTrimmerStudCount");
-                tmpPRP9.ValueString = Convert.ToString(this.BottomTrimmerStudCount);
-                tmpPRP9.SetDataType(typeof(int));
-                _ruleParametersEX.Add(tmpPRP9);
+                RuleParameterExtended bottomTrimmerStudCountParameter = new RuleParameterExtended();
+                bottomTrimmerStudCountParameter.Name = "BottomTrimmerStudCount";
+                bottomTrimmerStudCountParameter.Caption = groupIdent + Localization.GetString("globalCaptionBottomTrimmerStudCount");
+                bottomTrimmerStudCountParameter.ValueString = Convert.ToString(this.BottomTrimmerStudCount);
+                bottomTrimmerStudCountParameter.SetDataType(typeof(int));
+                _ruleParametersEX.Add(bottomTrimmerStudCountParameter);
 
 
                 // A hidden row always offered as false.
-                RuleParameterExtended tmpPRP10 = new RuleParameterExtended();
-                tmpPRP10.IsVisible = false;
-                tmpPRP10.Name = "ruleTopCripplesPlacingByVirtualHeader";
-                tmpPRP10.Caption = groupIdent + Localization.GetString("globalCaptionTopCripplesPlacingByVirtualHeader");
-                tmpPRP10.ValueString = Convert.ToString(false);
-                tmpPRP10.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP10);
+                RuleParameterExtended cripplesByVirtualHeaderParameter = new RuleParameterExtended();
+                cripplesByVirtualHeaderParameter.IsVisible = false;
+                cripplesByVirtualHeaderParameter.Name = "ruleTopCripplesPlacingByVirtualHeader";
+                cripplesByVirtualHeaderParameter.Caption = groupIdent + Localization.GetString("globalCaptionTopCripplesPlacingByVirtualHeader");
+                cripplesByVirtualHeaderParameter.ValueString = Convert.ToString(false);
+                cripplesByVirtualHeaderParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(cripplesByVirtualHeaderParameter);
 
 
                 // A read-only, value-less row used as a group heading in the grid.
-                RuleParameterExtended tmpPRP12 = new RuleParameterExtended();
-                tmpPRP12.Name = "separatorOpeningOffsets";
-                tmpPRP12.Caption = "Opening Offsets";
-                tmpPRP12.ValueString = "";
-                tmpPRP12.SetDataType(typeof(string));
-                tmpPRP12.ReadOnly = true;
-                tmpPRP12.Separtator = true;
-                _ruleParametersEX.Add(tmpPRP12);
+                RuleParameterExtended openingOffsetsSeparator = new RuleParameterExtended();
+                openingOffsetsSeparator.Name = "separatorOpeningOffsets";
+                openingOffsetsSeparator.Caption = "Opening Offsets";
+                openingOffsetsSeparator.ValueString = "";
+                openingOffsetsSeparator.SetDataType(typeof(string));
+                openingOffsetsSeparator.ReadOnly = true;
+                openingOffsetsSeparator.Separtator = true;
+                _ruleParametersEX.Add(openingOffsetsSeparator);
 
                 // Offsets are length rows that use the document's units and the given length
                 // format.
@@ -1287,64 +1287,64 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 catch { }
 
 
-                RuleParameterExtended tmpPRP11 = new RuleParameterExtended();
-                tmpPRP11.Name = "separatorCopeBeams";
-                tmpPRP11.Caption = "Beam Coping";
-                tmpPRP11.ValueString = "";
-                tmpPRP11.SetDataType(typeof(string));
-                tmpPRP11.ReadOnly = true;
-                tmpPRP11.Separtator = true;
-                _ruleParametersEX.Add(tmpPRP11);
+                RuleParameterExtended copeBeamsSeparator = new RuleParameterExtended();
+                copeBeamsSeparator.Name = "separatorCopeBeams";
+                copeBeamsSeparator.Caption = "Beam Coping";
+                copeBeamsSeparator.ValueString = "";
+                copeBeamsSeparator.SetDataType(typeof(string));
+                copeBeamsSeparator.ReadOnly = true;
+                copeBeamsSeparator.Separtator = true;
+                _ruleParametersEX.Add(copeBeamsSeparator);
 
 
                 // Rotation rows are visible and editable according to GLOBAL_SETTINGS, and are
                 // grouped under GroupName.
-                RuleParameterExtended tmpPRP_2 = new RuleParameterExtended();
-                tmpPRP_2.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP_2.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP_2.Group = this.GroupName;
-                tmpPRP_2.Name = "ruleRotate180FirstKing";
-                tmpPRP_2.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP_2.ValueString = Convert.ToString(this.Rotate180FirstKing);
-                tmpPRP_2.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_2);
+                RuleParameterExtended rotateFirstKingParameter = new RuleParameterExtended();
+                rotateFirstKingParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstKingParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstKingParameter.Group = this.GroupName;
+                rotateFirstKingParameter.Name = "ruleRotate180FirstKing";
+                rotateFirstKingParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstKingParameter.ValueString = Convert.ToString(this.Rotate180FirstKing);
+                rotateFirstKingParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstKingParameter);
 
-                RuleParameterExtended tmpPRP3 = new RuleParameterExtended();
-                tmpPRP3.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP3.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP3.Group = this.GroupName;
-                tmpPRP3.Name = "ruleRotate180KingSecond";
-                tmpPRP3.Caption = groupIdent + Localization.GetString("globalCaptionRotate180Second");
-                tmpPRP3.ValueString = Convert.ToString(this.Rotate180SecondKing);
-                tmpPRP3.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP3);
+                RuleParameterExtended rotateSecondKingParameter = new RuleParameterExtended();
+                rotateSecondKingParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateSecondKingParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateSecondKingParameter.Group = this.GroupName;
+                rotateSecondKingParameter.Name = "ruleRotate180KingSecond";
+                rotateSecondKingParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180Second");
+                rotateSecondKingParameter.ValueString = Convert.ToString(this.Rotate180SecondKing);
+                rotateSecondKingParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateSecondKingParameter);
 
 
-                RuleParameterExtended tmpPRP4 = new RuleParameterExtended();
-                tmpPRP4.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP4.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP4.Group = this.GroupName;
-                tmpPRP4.Name = "ruleRotate180TopTrimmerFirst";
-                tmpPRP4.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP4.ValueString = Convert.ToString(this.Rotate180TopTrimmer);
-                tmpPRP4.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP4);
+                RuleParameterExtended rotateFirstTopTrimmerParameter = new RuleParameterExtended();
+                rotateFirstTopTrimmerParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstTopTrimmerParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstTopTrimmerParameter.Group = this.GroupName;
+                rotateFirstTopTrimmerParameter.Name = "ruleRotate180TopTrimmerFirst";
+                rotateFirstTopTrimmerParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstTopTrimmerParameter.ValueString = Convert.ToString(this.Rotate180TopTrimmer);
+                rotateFirstTopTrimmerParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstTopTrimmerParameter);
 
                 
                 // Built through CreateBooleanParameter, unlike the other boolean rows.
-                RuleParameterExtended tmpPRP_bt_trimmer_pre = RuleParameterExtended.CreateBooleanParameter("TopBottomTrimmerIsPreassembled", groupIdent + FramingLocalizationUtils.GetString("globalCaptionPreassembled"), this.TopBottomTrimmerIsPreassembled,true);
-                _ruleParametersEX.Add(tmpPRP_bt_trimmer_pre);
+                RuleParameterExtended trimmerPreassembledParameter = RuleParameterExtended.CreateBooleanParameter("TopBottomTrimmerIsPreassembled", groupIdent + FramingLocalizationUtils.GetString("globalCaptionPreassembled"), this.TopBottomTrimmerIsPreassembled,true);
+                _ruleParametersEX.Add(trimmerPreassembledParameter);
 
 
-                RuleParameterExtended tmpPRP5 = new RuleParameterExtended();
-                tmpPRP5.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP5.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP5.Group = this.GroupName;
-                tmpPRP5.Name = "ruleRotate180BottomTrimmerFirst";
-                tmpPRP5.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP5.ValueString = Convert.ToString(this.Rotate180BottomTrimmer);
-                tmpPRP5.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP5);
+                RuleParameterExtended rotateFirstBottomTrimmerParameter = new RuleParameterExtended();
+                rotateFirstBottomTrimmerParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstBottomTrimmerParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstBottomTrimmerParameter.Group = this.GroupName;
+                rotateFirstBottomTrimmerParameter.Name = "ruleRotate180BottomTrimmerFirst";
+                rotateFirstBottomTrimmerParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstBottomTrimmerParameter.ValueString = Convert.ToString(this.Rotate180BottomTrimmer);
+                rotateFirstBottomTrimmerParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstBottomTrimmerParameter);
 
             }
             catch
@@ -1377,27 +1377,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 }
 
 
-                RuleParameterExtended tmpPRP = new RuleParameterExtended
+                RuleParameterExtended rotateByRuleParameter = new RuleParameterExtended
                 {
                     Name = "openingHeaderRotateByRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionRotateBySlope"),
                     ValueString = Convert.ToString(fOpening.OpeningHeader.RotateBySlope),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP);
+                rotateByRuleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateByRuleParameter);
 
-                RuleParameterExtended tmpPRP_xxx = new RuleParameterExtended
+                RuleParameterExtended skylightLikeParameter = new RuleParameterExtended
                 {
                     Name = "openingHeaderIsSkylightLikeRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionOpeningHeaderIsSkylightLike"),
                     ValueString = Convert.ToString(fOpening.OpeningHeader.IsSkylightLike),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP_xxx.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_xxx);
+                skylightLikeParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(skylightLikeParameter);
 
-                RuleParameterExtended tmpPRP_zzz = new RuleParameterExtended
+                RuleParameterExtended topSupportHeaderTypeParameter = new RuleParameterExtended
                 {
                     Name = "openingTopSupportHeaderType",
                     Caption = groupIdent + Localization.GetString("globalCaptionTopSupportHeader")
@@ -1407,93 +1407,93 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 {
                     if (OpeningHeaderTypeUtils.IsConfigurationAllowed(entry, StudType.TopSupportHeaderStud))
                     {
-                        tmpPRP_zzz.AddKeyValue(Enum.GetName(typeof(OpeningHeaderType), entry),
+                        topSupportHeaderTypeParameter.AddKeyValue(Enum.GetName(typeof(OpeningHeaderType), entry),
                             OpeningHeaderTypeUtils.GetDescription(entry), StudType.TopSupportHeaderStud.ToString());
                     }
                 }
-                tmpPRP_zzz.ValueString = Enum.GetName(typeof(OpeningHeaderType), fOpening.TopSupportHeader.HeaderType);
-                tmpPRP_zzz.SetDataType(typeof(string));
+                topSupportHeaderTypeParameter.ValueString = Enum.GetName(typeof(OpeningHeaderType), fOpening.TopSupportHeader.HeaderType);
+                topSupportHeaderTypeParameter.SetDataType(typeof(string));
 
-                _ruleParametersEX.Add(tmpPRP_zzz);
+                _ruleParametersEX.Add(topSupportHeaderTypeParameter);
 
 
-                RuleParameterExtended tmpPRPyy = new RuleParameterExtended();
-                tmpPRPyy.Name = "openingSillType";
-                tmpPRPyy.Caption = groupIdent + "Sill";
+                RuleParameterExtended sillTypeParameter = new RuleParameterExtended();
+                sillTypeParameter.Name = "openingSillType";
+                sillTypeParameter.Caption = groupIdent + "Sill";
 
                 foreach (var entry in OpeningSillTypeUtils.GetOpeningSillTypes())
                 {
                     if (OpeningSillTypeUtils.IsConfigurationAllowed(entry))
                     {
-                        tmpPRPyy.AddKeyValue(Enum.GetName(typeof(OpeningSillType), entry),
+                        sillTypeParameter.AddKeyValue(Enum.GetName(typeof(OpeningSillType), entry),
                             OpeningHeaderTypeUtils.GetDescription(entry), "");
                     }
                 }
-                tmpPRPyy.ValueString = Enum.GetName(typeof(OpeningSillType), fOpening.OpeningSill.SillType);
-                tmpPRPyy.SetDataType(typeof(string));
+                sillTypeParameter.ValueString = Enum.GetName(typeof(OpeningSillType), fOpening.OpeningSill.SillType);
+                sillTypeParameter.SetDataType(typeof(string));
 
-                _ruleParametersEX.Add(tmpPRPyy);
+                _ruleParametersEX.Add(sillTypeParameter);
 
 
 
-                tmpPRP = new RuleParameterExtended
+                rotateByRuleParameter = new RuleParameterExtended
                 {
                     Name = "openingSillRotateByRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionRotateBySlope"),
                     ValueString = Convert.ToString(fOpening.OpeningSill.RotateBySlope),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP);
+                rotateByRuleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateByRuleParameter);
 
-                tmpPRP_xxx = new RuleParameterExtended
+                skylightLikeParameter = new RuleParameterExtended
                 {
                     Name = "openingSillIsSkylightLikeRule",
                     Caption = groupIdent + Localization.GetString("globalCaptionOpeningSillIsSkylightLike"),
                     ValueString = Convert.ToString(fOpening.OpeningSill.IsSkylightLike),
                     IsVisible = GLOBAL_STATE.IsFloorRoof()
                 };
-                tmpPRP_xxx.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_xxx);
+                skylightLikeParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(skylightLikeParameter);
 
 
-                RuleParameterExtended tmpPRP8 = new RuleParameterExtended();
-                tmpPRP8.Name = "TopTrimmerStudCount";
-                tmpPRP8.Caption = groupIdent + Localization.GetString("globalCaptionTopTrimmerStudCount");
-                tmpPRP8.ValueString = Convert.ToString(fOpening.TopTrimmerStudsManager.CountLeft);
-                tmpPRP8.SetDataType(typeof(int));
-                _ruleParametersEX.Add(tmpPRP8);
+                RuleParameterExtended topTrimmerStudCountParameter = new RuleParameterExtended();
+                topTrimmerStudCountParameter.Name = "TopTrimmerStudCount";
+                topTrimmerStudCountParameter.Caption = groupIdent + Localization.GetString("globalCaptionTopTrimmerStudCount");
+                topTrimmerStudCountParameter.ValueString = Convert.ToString(fOpening.TopTrimmerStudsManager.CountLeft);
+                topTrimmerStudCountParameter.SetDataType(typeof(int));
+                _ruleParametersEX.Add(topTrimmerStudCountParameter);
 
 
 
 
                 _ruleParametersEX.Add(RuleParameterExtended.CreateBooleanParameter("TopBottomTrimmerIsPreassembled", groupIdent + FramingLocalizationUtils.GetString("globalCaptionPreassembled"), this.TopBottomTrimmerIsPreassembled,true));
 
-                RuleParameterExtended tmpPRP9 = new RuleParameterExtended();
-                tmpPRP9.Name = "BottomTrimmerStudCount";
-                tmpPRP9.Caption = groupIdent + Localization.GetString("globalCaptionBottomTrimmerStudCount");
-                tmpPRP9.ValueString = Convert.ToString(fOpening.BottomTrimmerStudsManager.CountLeft);
-                tmpPRP9.SetDataType(typeof(int));
-                _ruleParametersEX.Add(tmpPRP9);
+                RuleParameterExtended bottomTrimmerStudCountParameter = new RuleParameterExtended();
+                bottomTrimmerStudCountParameter.Name = "BottomTrimmerStudCount";
+                bottomTrimmerStudCountParameter.Caption = groupIdent + Localization.GetString("globalCaptionBottomTrimmerStudCount");
+                bottomTrimmerStudCountParameter.ValueString = Convert.ToString(fOpening.BottomTrimmerStudsManager.CountLeft);
+                bottomTrimmerStudCountParameter.SetDataType(typeof(int));
+                _ruleParametersEX.Add(bottomTrimmerStudCountParameter);
 
 
-                RuleParameterExtended tmpPRP10 = new RuleParameterExtended();
-                tmpPRP10.IsVisible = false;
-                tmpPRP10.Name = "ruleTopCripplesPlacingByVirtualHeader";
-                tmpPRP10.Caption = groupIdent + Localization.GetString("globalCaptionTopCripplesPlacingByVirtualHeader");
-                tmpPRP10.ValueString = Convert.ToString(false);
-                tmpPRP10.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP10);
+                RuleParameterExtended cripplesByVirtualHeaderParameter = new RuleParameterExtended();
+                cripplesByVirtualHeaderParameter.IsVisible = false;
+                cripplesByVirtualHeaderParameter.Name = "ruleTopCripplesPlacingByVirtualHeader";
+                cripplesByVirtualHeaderParameter.Caption = groupIdent + Localization.GetString("globalCaptionTopCripplesPlacingByVirtualHeader");
+                cripplesByVirtualHeaderParameter.ValueString = Convert.ToString(false);
+                cripplesByVirtualHeaderParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(cripplesByVirtualHeaderParameter);
 
 
-                RuleParameterExtended tmpPRP12 = new RuleParameterExtended();
-                tmpPRP12.Name = "separatorOpeningOffsets";
-                tmpPRP12.Caption = "Opening Offsets";
-                tmpPRP12.ValueString = "";
-                tmpPRP12.SetDataType(typeof(string));
-                tmpPRP12.ReadOnly = true;
-                tmpPRP12.Separtator = true;
-                _ruleParametersEX.Add(tmpPRP12);
+                RuleParameterExtended openingOffsetsSeparator = new RuleParameterExtended();
+                openingOffsetsSeparator.Name = "separatorOpeningOffsets";
+                openingOffsetsSeparator.Caption = "Opening Offsets";
+                openingOffsetsSeparator.ValueString = "";
+                openingOffsetsSeparator.SetDataType(typeof(string));
+                openingOffsetsSeparator.ReadOnly = true;
+                openingOffsetsSeparator.Separtator = true;
+                _ruleParametersEX.Add(openingOffsetsSeparator);
 
                 _ruleParametersEX.Add(new RuleParameterExtended(doc, "OpeningTopOffset", groupIdent + "Opening Top Offset", UnitType.UT_Length, fOpening.OpeningInfo.OffsetInfo.TopOffset, lengthFormat, true));
                 _ruleParametersEX.Add(new RuleParameterExtended(doc, "OpeningBottomOffset", groupIdent + "Opening Bottom Offset", UnitType.UT_Length, fOpening.OpeningInfo.OffsetInfo.BottomOffset, lengthFormat, true));
@@ -1513,78 +1513,78 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 catch { }
 
 
-                RuleParameterExtended tmpPRP11 = new RuleParameterExtended();
-                tmpPRP11.Name = "separatorCopeBeams";
-                tmpPRP11.Caption = "Beam Coping";
-                tmpPRP11.ValueString = "";
-                tmpPRP11.SetDataType(typeof(string));
-                tmpPRP11.ReadOnly = true;
-                tmpPRP11.Separtator = true;
-                _ruleParametersEX.Add(tmpPRP11);
+                RuleParameterExtended copeBeamsSeparator = new RuleParameterExtended();
+                copeBeamsSeparator.Name = "separatorCopeBeams";
+                copeBeamsSeparator.Caption = "Beam Coping";
+                copeBeamsSeparator.ValueString = "";
+                copeBeamsSeparator.SetDataType(typeof(string));
+                copeBeamsSeparator.ReadOnly = true;
+                copeBeamsSeparator.Separtator = true;
+                _ruleParametersEX.Add(copeBeamsSeparator);
 
 
-                RuleParameterExtended tmpPRP_2 = new RuleParameterExtended();
-                tmpPRP_2.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP_2.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP_2.Group = this.GroupName;
-                tmpPRP_2.Name = "ruleRotate180FirstKing";
-                tmpPRP_2.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP_2.ValueString = Convert.ToString(fOpening.KingStudsManager.Rotate180First);
-                tmpPRP_2.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP_2);
+                RuleParameterExtended rotateFirstKingParameter = new RuleParameterExtended();
+                rotateFirstKingParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstKingParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstKingParameter.Group = this.GroupName;
+                rotateFirstKingParameter.Name = "ruleRotate180FirstKing";
+                rotateFirstKingParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstKingParameter.ValueString = Convert.ToString(fOpening.KingStudsManager.Rotate180First);
+                rotateFirstKingParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstKingParameter);
 
-                RuleParameterExtended tmpPRP3 = new RuleParameterExtended();
-                tmpPRP3.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP3.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP3.Group = this.GroupName;
-                tmpPRP3.Name = "ruleRotate180KingSecond";
-                tmpPRP3.Caption = groupIdent + Localization.GetString("globalCaptionRotate180Second");
-                tmpPRP3.ValueString = Convert.ToString(fOpening.KingStudsManager.Rotate180Second);
-                tmpPRP3.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP3);
+                RuleParameterExtended rotateSecondKingParameter = new RuleParameterExtended();
+                rotateSecondKingParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateSecondKingParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateSecondKingParameter.Group = this.GroupName;
+                rotateSecondKingParameter.Name = "ruleRotate180KingSecond";
+                rotateSecondKingParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180Second");
+                rotateSecondKingParameter.ValueString = Convert.ToString(fOpening.KingStudsManager.Rotate180Second);
+                rotateSecondKingParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateSecondKingParameter);
 
-                RuleParameterExtended tmpPRP4 = new RuleParameterExtended();
-                tmpPRP4.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP4.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP4.Group = this.GroupName;
-                tmpPRP4.Name = "ruleRotate180TopTrimmerFirst";
-                tmpPRP4.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP4.ValueString = Convert.ToString(fOpening.TopTrimmerStudsManager.Rotate180First);
-                tmpPRP4.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP4);
+                RuleParameterExtended rotateFirstTopTrimmerParameter = new RuleParameterExtended();
+                rotateFirstTopTrimmerParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstTopTrimmerParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstTopTrimmerParameter.Group = this.GroupName;
+                rotateFirstTopTrimmerParameter.Name = "ruleRotate180TopTrimmerFirst";
+                rotateFirstTopTrimmerParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstTopTrimmerParameter.ValueString = Convert.ToString(fOpening.TopTrimmerStudsManager.Rotate180First);
+                rotateFirstTopTrimmerParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstTopTrimmerParameter);
 
-                RuleParameterExtended tmpPRP5 = new RuleParameterExtended();
-                tmpPRP5.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP5.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP5.Group = this.GroupName;
-                tmpPRP5.Name = "ruleRotate180BottomTrimmerFirst";
-                tmpPRP5.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP5.ValueString = Convert.ToString(fOpening.BottomTrimmerStudsManager.Rotate180First);
-                tmpPRP5.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP5);
+                RuleParameterExtended rotateFirstBottomTrimmerParameter = new RuleParameterExtended();
+                rotateFirstBottomTrimmerParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstBottomTrimmerParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstBottomTrimmerParameter.Group = this.GroupName;
+                rotateFirstBottomTrimmerParameter.Name = "ruleRotate180BottomTrimmerFirst";
+                rotateFirstBottomTrimmerParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstBottomTrimmerParameter.ValueString = Convert.ToString(fOpening.BottomTrimmerStudsManager.Rotate180First);
+                rotateFirstBottomTrimmerParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstBottomTrimmerParameter);
 
 
                 // The cripple rotation rows exist only in this overload, and
                 // UpdateFromRuleParametersBASE for an opening requires them.
-                RuleParameterExtended tmpPRP21 = new RuleParameterExtended();
-                tmpPRP21.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP21.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP21.Group = this.GroupName;
-                tmpPRP21.Name = "ruleRotate180TopCrippleFirst";
-                tmpPRP21.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP21.ValueString = Convert.ToString(fOpening.TopCrippleStudsManager.Rotate180First);
-                tmpPRP21.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP21);
+                RuleParameterExtended rotateFirstTopCrippleParameter = new RuleParameterExtended();
+                rotateFirstTopCrippleParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstTopCrippleParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstTopCrippleParameter.Group = this.GroupName;
+                rotateFirstTopCrippleParameter.Name = "ruleRotate180TopCrippleFirst";
+                rotateFirstTopCrippleParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstTopCrippleParameter.ValueString = Convert.ToString(fOpening.TopCrippleStudsManager.Rotate180First);
+                rotateFirstTopCrippleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstTopCrippleParameter);
 
-                RuleParameterExtended tmpPRP22 = new RuleParameterExtended();
-                tmpPRP22.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
-                tmpPRP22.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
-                tmpPRP22.Group = this.GroupName;
-                tmpPRP22.Name = "ruleRotate180BottomCrippleFirst";
-                tmpPRP22.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
-                tmpPRP22.ValueString = Convert.ToString(fOpening.BottomCrippleStudsManager.Rotate180First);
-                tmpPRP22.SetDataType(typeof(bool));
-                _ruleParametersEX.Add(tmpPRP22);
+                RuleParameterExtended rotateFirstBottomCrippleParameter = new RuleParameterExtended();
+                rotateFirstBottomCrippleParameter.IsVisible = GLOBAL_SETTINGS.IsRotate180Visible();
+                rotateFirstBottomCrippleParameter.ReadOnly = GLOBAL_SETTINGS.ROTATE180_READONLY_WOOD;
+                rotateFirstBottomCrippleParameter.Group = this.GroupName;
+                rotateFirstBottomCrippleParameter.Name = "ruleRotate180BottomCrippleFirst";
+                rotateFirstBottomCrippleParameter.Caption = groupIdent + Localization.GetString("globalCaptionRotate180");
+                rotateFirstBottomCrippleParameter.ValueString = Convert.ToString(fOpening.BottomCrippleStudsManager.Rotate180First);
+                rotateFirstBottomCrippleParameter.SetDataType(typeof(bool));
+                _ruleParametersEX.Add(rotateFirstBottomCrippleParameter);
 
             }
             catch
