@@ -130,10 +130,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             {
                 // This clips the vertical line to the real profile height, so a sloped or stepped
                 // wall top gives a stud of the matching length.
-                IProfileIntersectionProvider tmpIpip = new ProfileIntersectionProvider(currentWallProfile.Profile, currentWallProfile.ProfilePlane);
+                IProfileIntersectionProvider intersectionProvider = new ProfileIntersectionProvider(currentWallProfile.Profile, currentWallProfile.ProfilePlane);
                 XYZ start;
                 XYZ end;
-                tmpIpip.ProvideIntersection(doc, intersectionPoint, XYZ.BasisZ, out start, out end);
+                intersectionProvider.ProvideIntersection(doc, intersectionPoint, XYZ.BasisZ, out start, out end);
 
                 if (start != null && end != null)
                 {

@@ -121,10 +121,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate
         /// Wraps a single update in its own transaction. The transaction is committed even when the
         /// user cancels.
         /// </summary>
-        public static Result UpdateAssemblyFromTrigger(MultiHostAssemblyInstanceInfo asssembly, UIApplication uiApp)
+        public static Result UpdateAssemblyFromTrigger(MultiHostAssemblyInstanceInfo assembly, UIApplication uiApp)
         {
             var transaction = TransactionUtilities.Start(uiApp.ActiveUIDocument.Document, "Framing Assembly", FramingStartupUtils.InitFailureHandlingOptions);
-            var result = new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly(new List<MultiHostAssemblyInstanceInfo>(){asssembly});
+            var result = new AssemblyUpdater(uiApp, FrameAssemblyType.Frame).UpdateAssembly(new List<MultiHostAssemblyInstanceInfo>(){assembly});
             TransactionUtilities.Commit(transaction);
             return result;
         }

@@ -1584,18 +1584,18 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                                 // cropped differently then still line up on one shared reference
                                 // point. In column mode only X is used and Y comes from the
                                 // template centers; in row mode only Y is used.
-                                var zzzCurr = minStdTemplate - minStdCurr;
+                                var viewportOffset = minStdTemplate - minStdCurr;
 
                                 if (!rowMode)
                                 {
-                                    zzzCurr = new XYZ(zzzCurr.X, (templateNewViewpotCenter - neededViewportCenter).V, 0);
+                                    viewportOffset = new XYZ(viewportOffset.X, (templateNewViewpotCenter - neededViewportCenter).V, 0);
                                 }
                                 else
                                 {
-                                    zzzCurr = new XYZ(0, zzzCurr.Y, 0);
+                                    viewportOffset = new XYZ(0, viewportOffset.Y, 0);
                                 }
 
-                                ElementTransformUtils.MoveElement(newSheet.Document, currentViewPort.Id, zzzCurr);
+                                ElementTransformUtils.MoveElement(newSheet.Document, currentViewPort.Id, viewportOffset);
                             }
                         }
                     }
@@ -1685,18 +1685,18 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                             {
                                 var minStdCurr = GetStdMIN(newSheet, neededViewOnSheet, teplateScale);
 
-                                var zzzCurr = minStdTemplate - minStdCurr;
+                                var viewportOffset = minStdTemplate - minStdCurr;
 
                                 if (!rowMode)
                                 {
-                                    zzzCurr = new XYZ(zzzCurr.X, 0, 0);
+                                    viewportOffset = new XYZ(viewportOffset.X, 0, 0);
                                 }
                                 else
                                 {
-                                    zzzCurr = new XYZ(0, zzzCurr.Y, 0);
+                                    viewportOffset = new XYZ(0, viewportOffset.Y, 0);
                                 }
 
-                                ElementTransformUtils.MoveElement(newSheet.Document, neededViewPort.Id, zzzCurr);
+                                ElementTransformUtils.MoveElement(newSheet.Document, neededViewPort.Id, viewportOffset);
                             }
                         }
                     }

@@ -72,8 +72,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
 
             if (selected.Any())
             {
-                List<WallAndFrames> walllAndFrames = selected.Select(x => new WallAndFrames(x as HostObject)).ToList();
-                walllAndFrames.ForEach(x =>
+                List<WallAndFrames> wallsAndFrames = selected.Select(x => new WallAndFrames(x as HostObject)).ToList();
+                wallsAndFrames.ForEach(x =>
                 {
                     var totalFrame = new TotalFrame()
                     {
@@ -86,7 +86,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
                     x.AddFrame(totalFrame);
                 });
 
-                return createAssembliesFunc(walllAndFrames);
+                return createAssembliesFunc(wallsAndFrames);
             }
             return Result.Cancelled;
         }

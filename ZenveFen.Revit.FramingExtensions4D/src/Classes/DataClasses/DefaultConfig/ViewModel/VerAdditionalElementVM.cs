@@ -318,7 +318,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 try {
                     ruleParameters.SetReadOnlyForParameter("ruleInsertFromDirection", lockDirectionFormValue.IsFromStartOrEnd());
                     if (lockDirectionFormValue.IsFromStartOrEnd()) {
-                        var asdf = ruleParameters.FindParameter("ruleInsertFromDirection");
+                        var insertDirectionParameter = ruleParameters.FindParameter("ruleInsertFromDirection");
                         var dirrectionToChange = InsertDirection.Left;
                         if (lockDirectionFormValue == MeasureDirection.FromStart) {
                             dirrectionToChange = InsertDirection.Right;
@@ -326,7 +326,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                         // ToString gives the member name, which matches the keys added in
                         // CreateDirectionFromSelectedParameter.
-                        asdf.ValueString = dirrectionToChange.ToString();
+                        insertDirectionParameter.ValueString = dirrectionToChange.ToString();
                     }
                 }
                 catch {

@@ -67,11 +67,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
         /// Every exception is swallowed, so a frame without openings or wall info leaves the
         /// analyzers uninitialised instead of failing the caller.
         /// </summary>
-        public static void InitTrimmersCustomAnalyzers(TotalFrame frame, Document doc, double currrentLayerWidth)
+        public static void InitTrimmersCustomAnalyzers(TotalFrame frame, Document doc, double currentLayerWidth)
         {
             try
             {
-                InitTrimmersCustomAnalyzers(frame.FrameOpenings, doc, currrentLayerWidth, frame.CommonWallFrameInfo.FrameV);
+                InitTrimmersCustomAnalyzers(frame.FrameOpenings, doc, currentLayerWidth, frame.CommonWallFrameInfo.FrameV);
             }
             catch
             {
@@ -82,7 +82,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
         /// Joined openings hold several trimmer managers, and each must get its own analyzer; plain
         /// openings have just one manager.
         /// </summary>
-        public static void InitTrimmersCustomAnalyzers(List<FrameOpening> openings, Document doc, double currrentLayerWidth, FrameVectors fv)
+        public static void InitTrimmersCustomAnalyzers(List<FrameOpening> openings, Document doc, double currentLayerWidth, FrameVectors fv)
         {
             try
             {
@@ -95,21 +95,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Trimmer
                         var joinedFrameOpening = openingBase.JoinedOpening;
                         // The left and right managers may be null and are skipped, but every entry
                         // in OtherTrimmerManagers must have all four sub-managers set.
-                        joinedFrameOpening.LeftTrimmerManager?.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
-                        joinedFrameOpening.RightTrimmerManager?.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
+                        joinedFrameOpening.LeftTrimmerManager?.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
+                        joinedFrameOpening.RightTrimmerManager?.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
                         joinedFrameOpening.OtherTrimmerManagers?.ForEach(tr =>
                         {
-                            tr.Left.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
-                            tr.Right.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
-                            tr.Middle.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
-                            tr.RotatedCenter.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
+                            tr.Left.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
+                            tr.Right.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
+                            tr.Middle.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
+                            tr.RotatedCenter.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
                         });
                     }
                     else
                     {
                         // An exception on one opening skips only that opening; the openings after
                         // it still get their analyzers.
-                        openingBase.TrimmerStudsManager.InitCustomTypeAnalyzer(currrentLayerWidth, doc, fv);
+                        openingBase.TrimmerStudsManager.InitCustomTypeAnalyzer(currentLayerWidth, doc, fv);
                     }
                     }
                     catch

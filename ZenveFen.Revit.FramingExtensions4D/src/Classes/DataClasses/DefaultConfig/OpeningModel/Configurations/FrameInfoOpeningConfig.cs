@@ -197,10 +197,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
 
         public bool IsAllOpeningTypesValid(StructuralMaterialType materialType, BeamTypesCahce beamCache, string configurationPath)
         {
-            List<LayeredTypes.SerializedTypeByDepth> aaa;
+            List<LayeredTypes.SerializedTypeByDepth> missingTypes;
             // The missing-type list is discarded here; only the validity result and the logging
             // side effect matter.
-            return IsAllOpeningTypesValid(materialType, beamCache, out aaa, true, configurationPath);
+            return IsAllOpeningTypesValid(materialType, beamCache, out missingTypes, true, configurationPath);
         }
         /// <summary>
         /// Uses the cache's LastSeenTypesFilter as the filter. Any exception is reported as invalid

@@ -78,14 +78,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // Parameter names are built from GroupName plus a fixed suffix. The update and
                 // visibility methods look them up by the same strings, so any rename must change
                 // every use.
-                var linkToWalllGroupname = GroupName + "linkToWall";
+                var linkToWallGroupName = GroupName + "linkToWall";
                 var ntw = IsLinkToWallVisible();
                 //haslinktoWall
                 var linkToWallParameter = new RuleParameterExtended
                 {
                     IsVisible = ntw && GLOBAL_STATE.IsWall() && isVJoin,
-                    Group = linkToWalllGroupname,
-                    Name = linkToWalllGroupname + "ruleLinkToWall",
+                    Group = linkToWallGroupName,
+                    Name = linkToWallGroupName + "ruleLinkToWall",
                     Caption = Mui.Localization.GetString("globalCaptionLinkToWall"),
                     ValueString = Convert.ToString(_connectionConfig.LinkToWall)
                 };
@@ -95,8 +95,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 var buildInPlaceParameter = new RuleParameterExtended
                 {
                     IsVisible = ntw && isVJoin,
-                    Group = linkToWalllGroupname,
-                    Name = linkToWalllGroupname + "ruleBuildInPlace",
+                    Group = linkToWallGroupName,
+                    Name = linkToWallGroupName + "ruleBuildInPlace",
                     Caption = Mui.Localization.GetString("labelBuildInPlace"),
                     ValueString = Convert.ToString(_connectionConfig.BuildInPlace)
                 };
@@ -106,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 var numberOfElementsParameter = new RuleParameterExtended
                 {
                     IsVisible = ntw && isVJoin,
-                    Name = linkToWalllGroupname + "ruleNumberOfElementsLinkOrBuild",
+                    Name = linkToWallGroupName + "ruleNumberOfElementsLinkOrBuild",
                     Caption = Mui.Localization.GetString("globalCaptionTop_Plate_N"),
                     ValueString = Convert.ToString(_connectionConfig.NumberOfElementsInLinkOrBuild)
                 };
@@ -138,10 +138,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                var linkToWalllGroupname = GroupName + "linkToWall";
-                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWalllGroupname + "ruleLinkToWall", (!isCustomJoin && GLOBAL_STATE.IsWall()) && isVJoin);
-                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWalllGroupname + "ruleBuildInPlace", !isCustomJoin && isVJoin);
-                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWalllGroupname + "ruleNumberOfElementsLinkOrBuild", !isCustomJoin && isVJoin);
+                var linkToWallGroupName = GroupName + "linkToWall";
+                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWallGroupName + "ruleLinkToWall", (!isCustomJoin && GLOBAL_STATE.IsWall()) && isVJoin);
+                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWallGroupName + "ruleBuildInPlace", !isCustomJoin && isVJoin);
+                _sideStudOffsetParameters.SetVisibilityForParameter(linkToWallGroupName + "ruleNumberOfElementsLinkOrBuild", !isCustomJoin && isVJoin);
             }
             catch
             {
@@ -272,13 +272,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                var linkToWalllGroupname = GroupName + "linkToWall";
+                var linkToWallGroupName = GroupName + "linkToWall";
                 // First throws if a field is missing. In that case the catch skips the remaining
                 // link-to-wall fields and the split update, but nogging and custom join updates
                 // below still run.
-                _connectionConfig.LinkToWall = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall").GetValueBoolean();
-                _connectionConfig.BuildInPlace = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace").GetValueBoolean();
-                _connectionConfig.NumberOfElementsInLinkOrBuild = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleNumberOfElementsLinkOrBuild").GetValueInteger(_connectionConfig.NumberOfElementsInLinkOrBuild);
+                _connectionConfig.LinkToWall = _sideStudOffsetParameters.First(x => x.Name == linkToWallGroupName + "ruleLinkToWall").GetValueBoolean();
+                _connectionConfig.BuildInPlace = _sideStudOffsetParameters.First(x => x.Name == linkToWallGroupName + "ruleBuildInPlace").GetValueBoolean();
+                _connectionConfig.NumberOfElementsInLinkOrBuild = _sideStudOffsetParameters.First(x => x.Name == linkToWallGroupName + "ruleNumberOfElementsLinkOrBuild").GetValueInteger(_connectionConfig.NumberOfElementsInLinkOrBuild);
                 UpdateSplitParameters();
             }
             catch
@@ -937,16 +937,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         {
             try
             {
-                var linkToWalllGroupname = GroupName + "linkToWall";
+                var linkToWallGroupName = GroupName + "linkToWall";
                 if (sender is RuleParameterExtended rp)
                 {
                     // Link to wall and build in place are kept mutually exclusive. Turning one on
                     // clears the other if it is set, and turning one off leaves the other alone.
-                    if (rp.Name.StartsWith(linkToWalllGroupname + "ruleLinkToWall"))
+                    if (rp.Name.StartsWith(linkToWallGroupName + "ruleLinkToWall"))
                     {
                         if (rp.GetValueBoolean())
                         {
-                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleBuildInPlace");
+                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWallGroupName + "ruleBuildInPlace");
                             // The value is written only when it is currently true. This avoids an
                             // extra change notification, which would call back into this handler
                             // for the other parameter.
@@ -954,11 +954,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                         }
                     }
 
-                    if (rp.Name.StartsWith(linkToWalllGroupname + "ruleBuildInPlace"))
+                    if (rp.Name.StartsWith(linkToWallGroupName + "ruleBuildInPlace"))
                     {
                         if (rp.GetValueBoolean())
                         {
-                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWalllGroupname + "ruleLinkToWall");
+                            var b = _sideStudOffsetParameters.First(x => x.Name == linkToWallGroupName + "ruleLinkToWall");
                             if (b.GetValueBoolean()) b.ValueString = false.ToString();
                         }
                     }
