@@ -1049,12 +1049,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                                 // Nogging entries get drag-and-drop tab ordering from their
                                 // manager. Every other entry turns it off, both here and in the
                                 // check below.
-                                WPF?.StandartNoggingsManager?.EnableDisableDragDropOrdering222(tc, true);
+                                WPF?.StandartNoggingsManager?.EnableDisableTabsDragDropOrdering(tc, true);
                             }
 
                             if (selItem.TAG == "VerticalNogging")
                             {
-                                WPF?.VerticalNoggingsManager?.EnableDisableDragDropOrdering222(tc, true);
+                                WPF?.VerticalNoggingsManager?.EnableDisableTabsDragDropOrdering(tc, true);
                             }
 
                             tc.ItemsSource = selItem.RuleParamProvider;

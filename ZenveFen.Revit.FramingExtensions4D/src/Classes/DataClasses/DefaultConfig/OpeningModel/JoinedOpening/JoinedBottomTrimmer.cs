@@ -256,7 +256,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
         /// returns the stored type definition instead of resolving a FamilySymbol. If nothing
         /// matches, a new default SerializedTypeByDepth is returned rather than null.
         /// </summary>
-        public SerializedTypeByDepth GetFirstSymbol1(FamilySymbol bottomCrippleSymbol, bool selectFromWindow)
+        public SerializedTypeByDepth GetFirstTypeDefinition(FamilySymbol bottomCrippleSymbol, bool selectFromWindow)
         {
             try
             {

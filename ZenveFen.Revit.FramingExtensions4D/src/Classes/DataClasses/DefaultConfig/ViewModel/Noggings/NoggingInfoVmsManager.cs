@@ -68,7 +68,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// <summary>
         /// Lets the rows' tabs be dragged into another order.
         /// </summary>
-        public void EnableDisableDragDropOrdering222(TabControl tabControl, bool enable)
+        public void EnableDisableTabsDragDropOrdering(TabControl tabControl, bool enable)
         {
             EnableDisableDragDropOrdering(tabControl, enable);
         }
