@@ -157,7 +157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 CreateTypeParametersStudBetweenOpenings(typeParametersStudBetweenOpenings);
 
                 // Instance Settings header
-                RuleParameterExtended ia1 = new RuleParameterExtended()
+                RuleParameterExtended instanceParametersRule = new RuleParameterExtended()
                 {
                     Name = "instancearameters_Rule",
                     Caption = Ac.Mui.Localization.GetString("globalCaptionParametersDependOnConfigurationName"),
@@ -176,7 +176,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 // Instance Frame op minimal framable sizes
                 ObservableCollectionEx<RuleParameterExtended> ios = new ObservableCollectionEx<RuleParameterExtended>();
-                RuleParameterExtended mo1 = new RuleParameterExtended()
+                RuleParameterExtended minimalOpeningSizesGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceMinimalFramableOpeningSizesGroup",
@@ -186,7 +186,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 // Instance New framing algorithm
                 ObservableCollectionEx<RuleParameterExtended> inewf = new ObservableCollectionEx<RuleParameterExtended>();
-                RuleParameterExtended mo2 = new RuleParameterExtended()
+                RuleParameterExtended newAlgorithmGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceNewAlgorithmFamingGroup",
@@ -196,7 +196,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 };
 
                 ObservableCollectionEx<RuleParameterExtended> zjstfclMain = new ObservableCollectionEx<RuleParameterExtended>();
-                RuleParameterExtended mo3 = new RuleParameterExtended()
+                RuleParameterExtended zJustificationGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceZJustificationGroup",
@@ -204,23 +204,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     ValueObject = zjstfclMain
                 };
 
-                ObservableCollectionEx<RuleParameterExtended> ia2 = new ObservableCollectionEx<RuleParameterExtended>();
-                RuleParameterExtended ia2rule = new RuleParameterExtended()
+                ObservableCollectionEx<RuleParameterExtended> allignSecondParameters = new ObservableCollectionEx<RuleParameterExtended>();
+                RuleParameterExtended allignSecondGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Black",
                     Name = "instanceAllignGroupSecond_Rule",
                     Caption = "",
-                    ValueObject = ia2
+                    ValueObject = allignSecondParameters
                 };
 
-                ObservableCollectionEx<RuleParameterExtended> ia3 = new ObservableCollectionEx<RuleParameterExtended>();
+                ObservableCollectionEx<RuleParameterExtended> allignThirdParameters = new ObservableCollectionEx<RuleParameterExtended>();
 
-                RuleParameterExtended ia3rule = new RuleParameterExtended()
+                RuleParameterExtended allignThirdGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Black",
                     Name = "instanceAllignGroupThird_Rule",
                     Caption = "",
-                    ValueObject = ia3
+                    ValueObject = allignThirdParameters
                 };
 
                 ObservableCollectionEx<RuleParameterExtended> noggingLimits = new ObservableCollectionEx<RuleParameterExtended>();
@@ -362,19 +362,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 _instanceRuleParameters.Add(allignGroupRule);
 
                 // iaos
-                _instanceRuleParameters.Add(mo1);
+                _instanceRuleParameters.Add(minimalOpeningSizesGroupRule);
 
                 // inf
-                _instanceRuleParameters.Add(mo2);
+                _instanceRuleParameters.Add(newAlgorithmGroupRule);
 
                 // zjstfclm
-                _instanceRuleParameters.Add(mo3);
+                _instanceRuleParameters.Add(zJustificationGroupRule);
 
                 // Ia2
-                _instanceRuleParameters.Add(ia2rule);
+                _instanceRuleParameters.Add(allignSecondGroupRule);
 
                 // Ia3
-                _instanceRuleParameters.Add(ia3rule);
+                _instanceRuleParameters.Add(allignThirdGroupRule);
 
                 // Cts
                 _instanceRuleParameters.Add(noggingLimitsRule);
@@ -553,7 +553,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
 
                 // Minimal cripple cut length rule
-                RuleParameterExtended rpIa2 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalCrippleCutLengthRule = new RuleParameterExtended(doc,
                     "ruleMinimalCripleCutLength",
                     FramingLocalizationUtils.GetString("globalCaptionMinimalCripleCutLength"),
                     UnitType.UT_Length,
@@ -561,64 +561,64 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     "",
                     true);
 
-                _allParameters.Add(rpIa2);
-                ia2.Add(rpIa2);
+                _allParameters.Add(minimalCrippleCutLengthRule);
+                allignSecondParameters.Add(minimalCrippleCutLengthRule);
 
                 // Minimal bottom cripple cut length rule
 
-                RuleParameterExtended rpIa3 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalBottomCrippleCutLengthRule = new RuleParameterExtended(doc,
                     "ruleMinimalBottomCripleCutLength",
                     FramingLocalizationUtils.GetString("globalCaptionMinimalBottomCripleCutLength"),
                     UnitType.UT_Length,
                     _base.MinimalBottomCripleCutLength.Value,
                     "");
 
-                _allParameters.Add(rpIa3);
-                ia2.Add(rpIa3);
+                _allParameters.Add(minimalBottomCrippleCutLengthRule);
+                allignSecondParameters.Add(minimalBottomCrippleCutLengthRule);
 
                 // Cripple Delete
-                RuleParameterExtended rpIa4Delete = new RuleParameterExtended()
+                RuleParameterExtended dontAddCripplesIfShorterRule = new RuleParameterExtended()
                 {
                     Name = "dontAddCriplesIfLessThenMinimalLength",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionDontAddCriplesIfLessThenMinimalLength"),
                     ValueString = Convert.ToString(_base.DeleteCrippleStudsIfLenthLessThenMinimal)
                 };
-                rpIa4Delete.SetDataType(typeof(bool));
-                _allParameters.Add(rpIa4Delete);
-                ia2.Add(rpIa4Delete);
+                dontAddCripplesIfShorterRule.SetDataType(typeof(bool));
+                _allParameters.Add(dontAddCripplesIfShorterRule);
+                allignSecondParameters.Add(dontAddCripplesIfShorterRule);
 
                 // Minimal top trimmer cut length rule
-                RuleParameterExtended rpIa5 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalTopTrimmerCutLengthRule = new RuleParameterExtended(doc,
                     "ruleMinimalTopTrimmerCutLength",
                     FramingLocalizationUtils.GetString("ruleMinimalTopTrimmerCutLength"),
                     UnitType.UT_Length,
                     _base.MinimalTopTrimmerCutLength.Value,
                     "");
 
-                _allParameters.Add(rpIa5);
-                ia2.Add(rpIa5);
+                _allParameters.Add(minimalTopTrimmerCutLengthRule);
+                allignSecondParameters.Add(minimalTopTrimmerCutLengthRule);
 
 
                 // Minimal bottom trimmer cut length rule
-                RuleParameterExtended rpIa6 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalBottomTrimmerCutLengthRule = new RuleParameterExtended(doc,
                     "ruleMinimalBottomTrimmerCutLength",
                     FramingLocalizationUtils.GetString("globalCaptionMinimalBottomTrimmerCutLength"),
                     UnitType.UT_Length,
                     _base.MinimalBottomTrimmerCutLength.Value,
                     "");
-                _allParameters.Add(rpIa6);
-                ia2.Add(rpIa6);
+                _allParameters.Add(minimalBottomTrimmerCutLengthRule);
+                allignSecondParameters.Add(minimalBottomTrimmerCutLengthRule);
 
                 // Trimmer Delete
-                RuleParameterExtended rpIa7Delete = new RuleParameterExtended()
+                RuleParameterExtended dontAddTrimmersIfShorterRule = new RuleParameterExtended()
                 {
                     Name = "dontAddTrimmersIfLessThenMinimalLength",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionDontAddTrimmersIfLessThenMinimalLength"),
                     ValueString = Convert.ToString(_base.DeleteTrimmerStudsIfLenthLessThenMinimal)
                 };
-                rpIa7Delete.SetDataType(typeof(bool));
-                _allParameters.Add(rpIa7Delete);
-                ia2.Add(rpIa7Delete);
+                dontAddTrimmersIfShorterRule.SetDataType(typeof(bool));
+                _allParameters.Add(dontAddTrimmersIfShorterRule);
+                allignSecondParameters.Add(dontAddTrimmersIfShorterRule);
 
                 // CutLogEnds Rule
                 var cutLogEnds = RuleParameterExtended.CreateBooleanParameter(
@@ -631,32 +631,32 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // && binds tighter than ||, so the entry is visible for a wood tool that is either
                 // a wall or has OPEN_ALL_TREE set.
                 _allParameters.Add(cutLogEnds);
-                ia2.Add(cutLogEnds);
+                allignSecondParameters.Add(cutLogEnds);
 
 
                 // Number top bottom plates
-                RuleParameterExtended rpIa9 = new RuleParameterExtended()
+                RuleParameterExtended numberTopBottomPlatesRule = new RuleParameterExtended()
                 {
                     IsVisible = false,
                     Name = "ruleNumberTopBottomPlates",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionNumberTopBottomPlates"),
                     ValueString = Convert.ToString(_base.NumberTopBottomPlates),
                 };
-                rpIa9.SetDataType(typeof(bool));
-                _allParameters.Add(rpIa9);
-                ia3.Add(rpIa9);
+                numberTopBottomPlatesRule.SetDataType(typeof(bool));
+                _allParameters.Add(numberTopBottomPlatesRule);
+                allignThirdParameters.Add(numberTopBottomPlatesRule);
 
                 // Special stud numbering
-                RuleParameterExtended rpIa1 = new RuleParameterExtended()
+                RuleParameterExtended specialStudNumberingRule = new RuleParameterExtended()
                 {
                     IsVisible = false,
                     Name = "ruleSpecialStudNumbering",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionSpecialStudNumbering"),
                     ValueString = Convert.ToString(_base.SpecialStudNumbering)
                 };
-                rpIa1.SetDataType(typeof(bool));
-                _allParameters.Add(rpIa1);
-                ia3.Add(rpIa1);
+                specialStudNumberingRule.SetDataType(typeof(bool));
+                _allParameters.Add(specialStudNumberingRule);
+                allignThirdParameters.Add(specialStudNumberingRule);
 
                 // Minimal plate LENGTH
                 RuleParameterExtended minimalPlateLengthRule = RuleParameterExtended.CreateDoubleLengthParameter(
@@ -667,10 +667,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 minimalPlateLengthRule.ToolTipDescription = "DefaultDataTemplateHalfLength";
 
                 _allParameters.Add(minimalPlateLengthRule);
-                ia3.Add(minimalPlateLengthRule);
+                allignThirdParameters.Add(minimalPlateLengthRule);
 
                 // Minimal cutting length of studs and noggings
-                RuleParameterExtended rpIa10 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalNoggingCutLengthRule = new RuleParameterExtended(doc,
                     "ruleMinimalNoggingCutLength",
                     FramingLocalizationUtils.GetString("globalCaptionMinimalNoggingCutLength"),
                     UnitType.UT_Length,
@@ -683,32 +683,32 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                     _base.MinimalStudCutLength.Value,
                      doc: doc);
 
-                _allParameters.Add(rpIa10);
-                // rpIa10 is created before the stud cut length entry and also added before it, so
-                // the nogging entry comes first in ia3.
-                ia3.Add(rpIa10);
+                _allParameters.Add(minimalNoggingCutLengthRule);
+                // minimalNoggingCutLengthRule is created before the stud cut length entry and also added before it, so
+                // the nogging entry comes first in allignThirdParameters.
+                allignThirdParameters.Add(minimalNoggingCutLengthRule);
 
                 _allParameters.Add(minimalStudCutLengthRule);
-                ia3.Add(minimalStudCutLengthRule);
+                allignThirdParameters.Add(minimalStudCutLengthRule);
 
                 string labelSplitSidingIfRemainingWidthLessThen = FramingLocalizationUtils.GetString("globalCaptionSplitSidingIfRemainingWidthLessThen");
-                RuleParameterExtended ia14 = new RuleParameterExtended(doc,
+                RuleParameterExtended splitSidingIfRemainingWidthLessRule = new RuleParameterExtended(doc,
                     "ruleSplitSidingIfRemainingWidthLessThen",
                     labelSplitSidingIfRemainingWidthLessThen,
                     UnitType.UT_Length,
                     _base.SplitSidingIfRemainingWidthLessThen,
                     "");
-                _allParameters.Add(ia14);
-                ia3.Add(ia14);
+                _allParameters.Add(splitSidingIfRemainingWidthLessRule);
+                allignThirdParameters.Add(splitSidingIfRemainingWidthLessRule);
 
-                RuleParameterExtended ia15 = new RuleParameterExtended(doc,
+                RuleParameterExtended minimalSidingWidthWithLastRowRule = new RuleParameterExtended(doc,
                       "ruleMinimalSidingWithLastRow",
                       FramingLocalizationUtils.GetString("globalCaptionMinimalSidingWithLastRow"),
                       UnitType.UT_Length,
                       _base.MinimalSidingWithLastRow,
                       "");
-                _allParameters.Add(ia15);
-                ia3.Add(ia15);
+                _allParameters.Add(minimalSidingWidthWithLastRowRule);
+                allignThirdParameters.Add(minimalSidingWidthWithLastRowRule);
 
                 RuleParameterExtended rpSidingMinimumLengthOfTimber = new RuleParameterExtended(doc,
                    "rulMinimumLegthOfTimberSplit",
@@ -724,10 +724,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 }
 
                 _allParameters.Add(rpSidingMinimumLengthOfTimber);
-                ia3.Add(rpSidingMinimumLengthOfTimber);
+                allignThirdParameters.Add(rpSidingMinimumLengthOfTimber);
 
                 // Maximum length of timber
-                RuleParameterExtended rpIa12 = new RuleParameterExtended(doc,
+                RuleParameterExtended maximumLengthOfTimberRule = new RuleParameterExtended(doc,
                         "ruleMaximumLegthOfTimber",
                         FramingLocalizationUtils.GetString("globalCaptionMaxLegthOfTimber"),
                         UnitType.UT_Length,
@@ -737,11 +737,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // target setting stay the same.
                 if (GLOBAL_STATE.IsSteelTool())
                 {
-                    rpIa12.Caption = FramingLocalizationUtils.GetString("globalCaptionMaxLegthOfTimberSteel");
+                    maximumLengthOfTimberRule.Caption = FramingLocalizationUtils.GetString("globalCaptionMaxLegthOfTimberSteel");
                 }
 
-                _allParameters.Add(rpIa12);
-                ia3.Add(rpIa12);
+                _allParameters.Add(maximumLengthOfTimberRule);
+                allignThirdParameters.Add(maximumLengthOfTimberRule);
 
                 RuleParameterExtended maximalLengthOfTimberForTopCoverBottomPad = RuleParameterExtended.CreateDoubleLengthParameter(
                     nameof(_base.MaximumLengthOfTimberForTopCoverBottomPad),
@@ -751,27 +751,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 maximalLengthOfTimberForTopCoverBottomPad.ToolTipDescription = "DefaultDataTemplateHalfLength";
 
                 _allParameters.Add(maximalLengthOfTimberForTopCoverBottomPad);
-                ia3.Add(maximalLengthOfTimberForTopCoverBottomPad);
+                allignThirdParameters.Add(maximalLengthOfTimberForTopCoverBottomPad);
 
                 // Maximum length of splitted timber
-                RuleParameterExtended rpIa121 = new RuleParameterExtended(doc,
+                RuleParameterExtended maximumLengthOfTimberSplitLengthenRule = new RuleParameterExtended(doc,
                        "ruleMaximumLegthOfTimberSplitLenthen",
                        Ac.Mui.Localization.GetString("globalCaptionMaxLegthOfTimberSplitLenthen"),
                        UnitType.UT_Length,
                        _base.MaximumLegthOfTimberSplitLenthen.Value,
                        "");
-                _allParameters.Add(rpIa121);
-                ia3.Add(rpIa121);
+                _allParameters.Add(maximumLengthOfTimberSplitLengthenRule);
+                allignThirdParameters.Add(maximumLengthOfTimberSplitLengthenRule);
 
-                RuleParameterExtended rpIa7 = RuleParameterExtended.CreateBooleanParameter(
+                RuleParameterExtended useSplitPlatesWithMinimalLastElementLengthRule = RuleParameterExtended.CreateBooleanParameter(
                     "rpUseSplitPlatesWithMinimalLastElementLengthRule",
                      FramingLocalizationUtils.GetString("globalCaptionSpecialSplitRule"),
                     _base.UseSpecialRuleForSplitPlates,
                     isVisible: (GLOBAL_STATE.IsFloor() || GLOBAL_STATE.IsRockwoolTool)
                     );
 
-                _allParameters.Add(rpIa7);
-                ia3.Add(rpIa7);
+                _allParameters.Add(useSplitPlatesWithMinimalLastElementLengthRule);
+                allignThirdParameters.Add(useSplitPlatesWithMinimalLastElementLengthRule);
 
                 // Noogging to Plate limits
                 noggingLimits.Add(RuleParameterExtended.CreateBooleanParameter(
@@ -1138,10 +1138,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
 
                 // Add Instance Settings ---------------------------------------
-                _ruleParameters.Add(ia1);
+                _ruleParameters.Add(instanceParametersRule);
 
 
-                // At this point _ruleParameters holds only the header ia1.
+                // At this point _ruleParameters holds only the header instanceParametersRule.
                 foreach (var p in _ruleParameters)
                 {
                     _allParameters.Add(p);
@@ -1157,7 +1157,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 }
 
                 // The swap comes after both loops above. _allParameters therefore still holds the
-                // header ia1 and every group entry, even when instance settings show the groups
+                // header instanceParametersRule and every group entry, even when instance settings show the groups
                 // without the header.
                 if (isInstanceSettings == true)
                 {
