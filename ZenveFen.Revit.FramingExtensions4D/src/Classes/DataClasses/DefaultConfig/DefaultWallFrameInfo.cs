@@ -555,8 +555,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 if (connectionConfig != null && connectionConfig.CustomConnection.HasDefinedBeams())
                 {
                     FrameEndType frameEndType = connectionConfig.ConnectionJoinType;
-                    FamilySymbol FamilySymbol = EndFrameSegment.GetWallEndFramingSymbol(connectionConfig, frameEndType, wallJoinType, doc, frameHostProfile, totalFrame, out dimensionInLeftToRightAxis);
-                    return FamilySymbol;
+                    return EndFrameSegment.GetWallEndFramingSymbol(connectionConfig, frameEndType, wallJoinType, doc, frameHostProfile, totalFrame, out dimensionInLeftToRightAxis);
                 }
             }
 

@@ -69,8 +69,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             try
             {
                 //The data schema is looked up through the Guid for the schema.
-                Schema schema = Schema.Lookup(SchemaGuid);
-                return schema;
+                return Schema.Lookup(SchemaGuid);
             }
             catch (Exception)
             {

@@ -184,8 +184,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
         /// </summary>
         public static int GetConfigKingStudCount(OpeningHeaderType headerType)
         {
-            var result = 1;
-            return result;
+            return 1;
         }
 
         /// <summary>
@@ -202,8 +201,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 var matches = regex.Matches(Enum.GetName(typeof(OpeningHeaderType), headerType));
                 foreach (Match matche in matches)
                 {
-                    var number = int.Parse(matche.Groups["YCount"].Value);
-                    return number;
+                    return int.Parse(matche.Groups["YCount"].Value);
                 }
             }
             catch
@@ -226,8 +224,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
                 var matches = regex.Matches(Enum.GetName(typeof(OpeningHeaderType), headerType));
                 foreach (Match matche in matches)
                 {
-                    var number = int.Parse(matche.Groups["YCount"].Value);
-                    return number;
+                    return int.Parse(matche.Groups["YCount"].Value);
                 }
             }
             catch

@@ -87,8 +87,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
             {
                 var vector = BottomSegment.ProfileCurve.GetVector();
 
-                var res = vector.CrossProduct(frameNormal);
-                return res;
+                return vector.CrossProduct(frameNormal);
             }
             catch 
             {

@@ -440,8 +440,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         private Line GetLine()
         {
-            Line line = SharedSegment.Segment.ProfileCurve.GetLine();
-            return line;
+            return SharedSegment.Segment.ProfileCurve.GetLine();
         }
     }
 }

@@ -248,8 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
         private List<Element> GetSelected()
         {
             var elementFilter = new HostObjectSelectionFilter();
-            var selected = _uiDoc.GetSelectedElementsOrPrompt(elementFilter, FramingLocalizationUtils.GetString("messageSelectFrameHost"));
-            return selected;
+            return _uiDoc.GetSelectedElementsOrPrompt(elementFilter, FramingLocalizationUtils.GetString("messageSelectFrameHost"));
         }
     }
 

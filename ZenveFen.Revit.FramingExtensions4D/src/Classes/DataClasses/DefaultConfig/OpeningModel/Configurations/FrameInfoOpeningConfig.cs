@@ -153,8 +153,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
             {
                 Directory.CreateDirectory(basePath);
             }
-            string ret = GetFullPath(basePath, name);
-            return ret;
+            return GetFullPath(basePath, name);
         }
         /// <summary>
         /// An empty or whitespace name falls back to ConfigurationName, e.g. name "" with

@@ -1029,13 +1029,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 if (rp.Name == "ruleTJoinType")
                 {
                     var wet = (TJoinType)Enum.Parse(typeof(TJoinType), nwet);
-                    var b = wet.IsCustomJoin();
-                    return b;
+                    return wet.IsCustomJoin();
                 }
 
-                var wetdset = (FrameEndType)Enum.Parse(typeof(FrameEndType), nwet);
-                var bd = wetdset.IsCustomJoin();
-                return bd;
+                var frameEndType = (FrameEndType)Enum.Parse(typeof(FrameEndType), nwet);
+                return frameEndType.IsCustomJoin();
             }
             catch
             {
