@@ -121,7 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame
       {
         ISelectionFilter filterAssembly = new ZenveFen.ElementUtils.SelectionFilter.ElementCategoryFilter(new[] { BuiltInCategory.OST_Assemblies }, false, null);
 
-        Element element = (Element)SelectionUtils.GetElementFromSelectionOrPrompt(uiDoc.Document, filterAssembly, Ac.Mui.Localization.GetString("globalMessageSelectAssembliesToDissaemble"), true);
+        Element element = SelectionUtils.GetElementFromSelectionOrPrompt(uiDoc.Document, filterAssembly, Ac.Mui.Localization.GetString("globalMessageSelectAssembliesToDissaemble"), true);
 
         AssemblyInstance assembly = element as AssemblyInstance;
 
