@@ -296,7 +296,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 
         private static bool IsSloped(List<Curve> curves, FrameVectorBase fv)
         {
-            return curves != null && curves.Any(x => x != null && Math.Abs((x.GetEndPoint(1) - x.GetEndPoint(0)).Normalize().DotProduct(fv.BottomToTop)) > 1e-6);
+            return curves != null && curves.Any(x => x != null && Math.Abs((x.GetEndPoint(1) - x.GetEndPoint(0)).Normalize().DotProduct(fv.BottomToTop)) > Tolerance);
         }
 
         /// <summary>A header of one straight sloped line (a top that is a single sloped line).</summary>
