@@ -119,8 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
                                 string fileName = Path.GetFileName(txt);
                                 // Selects the template only if the dialog lists it by file name;
                                 // otherwise the dialog's current source stays.
-                                bool any = combo.Items.ToList().Any(x => x.Text == fileName);
-                                if (any)
+                                if (combo.Items.ToList().Any(x => x.Text == fileName))
                                 {
                                     combo.SetValue(fileName);
                                 }
