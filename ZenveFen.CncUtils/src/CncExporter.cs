@@ -324,11 +324,11 @@ namespace ZenveFen.CncUtils
                         int platesCountAfterRemove = plates.Count;
                         if (platesCountBeforeRemove != platesCountAfterRemove)
                         {
-                            List<string> ww = new List<string>();
-                            platesWithNoSortmark.ForEach(x => { ww.Add(x.InstanceElement.GetFamilyAndTypeName()); });
-                            ww = ww.Distinct().ToList();
+                            List<string> typeNames = new List<string>();
+                            platesWithNoSortmark.ForEach(x => { typeNames.Add(x.InstanceElement.GetFamilyAndTypeName()); });
+                            typeNames = typeNames.Distinct().ToList();
                             string wrongTypes = "";
-                            ww.ForEach(x => { wrongTypes += x + "\n"; });
+                            typeNames.ForEach(x => { wrongTypes += x + "\n"; });
 
                             MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;
@@ -384,11 +384,11 @@ namespace ZenveFen.CncUtils
                         int studsCountAfterRemove = studs.Count;
                         if (studsCountBeforeRemove != studsCountAfterRemove)
                         {
-                            List<string> ww = new List<string>();
-                            studsWithNoSortmark.ForEach(x => { ww.Add(x.InstanceElement.GetFamilyAndTypeName()); });
-                            ww = ww.Distinct().ToList();
+                            List<string> typeNames = new List<string>();
+                            studsWithNoSortmark.ForEach(x => { typeNames.Add(x.InstanceElement.GetFamilyAndTypeName()); });
+                            typeNames = typeNames.Distinct().ToList();
                             string wrongTypes = "";
-                            ww.ForEach(x => { wrongTypes += x + "\n"; });
+                            typeNames.ForEach(x => { wrongTypes += x + "\n"; });
 
                             MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;

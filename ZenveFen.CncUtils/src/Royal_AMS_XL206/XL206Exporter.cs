@@ -78,7 +78,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 					// Members without a sort mark or without commands are skipped silently.
 					if (member != null && !string.IsNullOrWhiteSpace(member.FM_SortMark) && member.RawCommandsAndDistances != null) {
 
-						var tot3 = ToOutupUnitsRoundedAsString(member.memberLenght);
+						var memberLength = ToOutupUnitsRoundedAsString(member.memberLenght);
 
 						var label = GetLabel(member, vecHostLoc);
 
@@ -89,7 +89,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 							, member.FramingMemberType, Separator
 							, label, Separator
 							, "1", Separator //query
-							, tot3)
+							, memberLength)
 							);
 
 						AfterComponentLineBeforeCommands(writer, member);

@@ -42,7 +42,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                     {
                         if (item?.Config != null)
                         {
-                            CurrentCncNailingConfiguration ccc = null;
+                            CurrentCncNailingConfiguration appliedConfig = null;
 
                             FramingHost framingHost = new FramingHost(item.Host.Frame.HostElement);
                             CompoundStructureLayerInfo layer = item.Layer.Layers[0].CompoundLayerStructureInfo;
@@ -73,11 +73,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                             // Inside layers count from 1 on their own, so an
                                             // inside layer and an outside layer at the same
                                             // position get the same config level.
-                                            ccc = CncNailingCalculator.GetCncNailingConfig(config, i + 1);
+                                            appliedConfig = CncNailingCalculator.GetCncNailingConfig(config, i + 1);
                                             // If the layer matches more than once, the last match
                                             // wins and replaces both the nailing info and the
                                             // applied config.
-                                            nailingInfo = CalculateLayerPartsNailingInfo(ccc, framingHost, layer);
+                                            nailingInfo = CalculateLayerPartsNailingInfo(appliedConfig, framingHost, layer);
                                         }
                                     }
 
@@ -88,8 +88,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                         var equal = LayerComparer.IsEqual(framingHost.Document, relaeatedlayer, layer);
                                         if (equal)
                                         {
-                                            ccc = CncNailingCalculator.GetCncNailingConfig(config, i + 1);
-                                            nailingInfo = CalculateLayerPartsNailingInfo(ccc, framingHost, layer);
+                                            appliedConfig = CncNailingCalculator.GetCncNailingConfig(config, i + 1);
+                                            nailingInfo = CalculateLayerPartsNailingInfo(appliedConfig, framingHost, layer);
                                         }
                                     }
                                 }
@@ -134,7 +134,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                         // AppliedConfig is the config of the last matched layer.
                                         return new NailingLinesProviderResult()
                                         {
-                                            AppliedConfig = ccc,
+                                            AppliedConfig = appliedConfig,
                                             NailCurves = resCurves
                                         };
                                     }
