@@ -852,8 +852,7 @@ namespace ZenveFen.CncUtils
                         // Only the first wall with a log longer than the limit is reported. The
                         // message shows the limit and that wall's longest log, both in the export
                         // unit with no decimals.
-                        bool largerThenMax = item.Logs.Any(x => x.memberLenght > exportSettings.LogLenght);
-                        if (largerThenMax)
+                        if (item.Logs.Any(x => x.memberLenght > exportSettings.LogLenght))
                         {
                             double maxLog = item.Logs.Max(x => x.memberLenght);
                             MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);

@@ -113,8 +113,7 @@ namespace ZenveFen.CncWood
             var defaultConfigPath = Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), "Export Configuration");
             // When no stored location is configured, GetPath yields null and the default folder
             // under the tool's application data is used.
-            var activeCconfigLoc = ConfigurationPathConfig.GetSettings(true, defaultConfigPath).GetPath() ?? defaultConfigPath;
-            return activeCconfigLoc;
+            return ConfigurationPathConfig.GetSettings(true, defaultConfigPath).GetPath() ?? defaultConfigPath;
         }
 
         /// <summary>
