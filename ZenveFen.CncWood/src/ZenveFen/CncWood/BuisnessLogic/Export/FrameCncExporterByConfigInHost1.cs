@@ -302,10 +302,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             // Finding the parameter with an empty value still sets this flag; only the second flag
             // needs a value.
             var hasConfigInFrame = frames.Any(he => ParameterUtils
-                .GetParameter_InstanceOrType((Element)he.FrameHost.ParentHost, _configurarionParameterNames) != null);
+                .GetParameter_InstanceOrType(he.FrameHost.ParentHost, _configurarionParameterNames) != null);
             var hasConfigInProject = frames.Any(he => !string
                 .IsNullOrWhiteSpace(ParameterUtils.GetParameterValueAsStringNotNullable(ParameterUtils
-                    .GetParameter_InstanceOrType((Element)he.FrameHost.ParentHost, _configurarionParameterNames), "")));
+                    .GetParameter_InstanceOrType(he.FrameHost.ParentHost, _configurarionParameterNames), "")));
 
             IConfigurationSelectionViewModel<ExportConfiguration> configSelectionViewModel =
                 new ExportConfigSelectionViewModel(_docH, hasConfigInFrame, hasConfigInProject);
@@ -378,7 +378,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                     List<WallAndFrames> namePreview = new List<WallAndFrames>();
                     foreach (var he in frames)
                     {
-                        var config = _frameAnalyzerConfigProviderByElement.Provide((Element)he.FrameHost.ParentHost);
+                        var config = _frameAnalyzerConfigProviderByElement.Provide(he.FrameHost.ParentHost);
                         if(config!=null)
                         {
                             // Both config parts are adjusted for the current saw before use; the
@@ -768,9 +768,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                         !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                 var parts = frameLayer.LayerParts.FindAll(x =>
-                                    !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                    !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                 frameLayer.LayerParts.RemoveAll(
-                                            x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                            x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                 if (!elements.IsNullOrEmptyIList())
                                 {
                                     // Excluded members are kept in ExcludedLayerElements, so
@@ -849,7 +849,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                     if (!frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(element))
                                     {
                                         hasErrorsItemsCount++;
-                                        FrameCncExportLogger.Log(new CncExportLogItem(frame.HostElement, (Element)element)
+                                        FrameCncExportLogger.Log(new CncExportLogItem(frame.HostElement, element)
                                         { Message = Localization.GetString("messageDoesNotMeetsFilterCriteria") });
                                     }
                                 }
@@ -901,9 +901,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                                 !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                         var parts = frameLayer.LayerParts.FindAll(x =>
-                                            !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                            !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                         frameLayer.LayerParts.RemoveAll(
-                                                        x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                                        x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                         if (!elements.IsNullOrEmptyIList())
                                         {

@@ -106,7 +106,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
                     CollectConnectedBeamsPositionInfo(item.ParsedFrame, item.Layer, _frameAnalyzerConfig, parsedMembers);
                     if (_frameAnalyzerConfig.ExportConfig.DetailsExportSetup.ExportWoodenDetails&&  !CollectionUtils.IsNullOrEmptyIList(item.Layer.LayerStrucutralConnectionElements)) {
                         if(_frameAnalyzerConfig.FrameDetailsFiltering!=null)
-                            item.Layer.LayerStrucutralConnectionElements.RemoveAll(x => !this._frameAnalyzerConfig.FrameDetailsFiltering.Belongs((Element) x));
+                            item.Layer.LayerStrucutralConnectionElements.RemoveAll(x => !this._frameAnalyzerConfig.FrameDetailsFiltering.Belongs(x));
                         if (!CollectionUtils.IsNullOrEmptyIList(item.Layer.LayerStrucutralConnectionElements)) {
                             List<IParsedBeamWithCuts> parsedStructuralConnectionMembers = AnalyzeMembers(item.ParsedFrame, item.Layer,
                                 item.Layer.LayerStrucutralConnectionElements,
