@@ -71,9 +71,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc.Model
 			// Y is X cross up-normal, which keeps the three axes a right-handed set for the plane
 			// transform.
 			var vecYInXY = vecXInXY.CrossProduct(vecZInXYAccroadingToTruss);
-			var ret = GA.TransformUtils.GetTransformToXYZPlane(vecXInXY, vecZInXYAccroadingToTruss, vecYInXY);
-
-			return ret;
+			return GA.TransformUtils.GetTransformToXYZPlane(vecXInXY, vecZInXYAccroadingToTruss, vecYInXY);
 		}
 
 		private Transform GetTransformToZero()
