@@ -167,7 +167,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
             /// configuration, then a new DefaultWorkShopmanager when the list is empty and First
             /// throws.
             /// </summary>
-            public DefaultWorkShopmanager GetDefaultConfiggg(Document doc)
+            public DefaultWorkShopmanager GetDefaultConfigItem(Document doc)
             {
                 try
                 {
@@ -426,7 +426,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
 
                 var assemblyViewRepositry = new AssemblyViewConfigRepository(workshopDrawinConfigPath, doc);
 
-                var defaultConfigFile = assemblyViewRepositry.GetDefaultConfiggg(doc);
+                var defaultConfigFile = assemblyViewRepositry.GetDefaultConfigItem(doc);
 
                 return defaultConfigFile; 
             }

@@ -121,7 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
         /// including an empty folder after reload, gives a new SmartAssembliesSettingsVM rather
         /// than null.
         /// </summary>
-        public SmartAssembliesSettingsVM GetDefaultConfiggg(Document doc)
+        public SmartAssembliesSettingsVM GetDefaultConfigItem(Document doc)
         {
             try
             {
@@ -206,7 +206,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
         public static SmartAssembliesSettingsVM GetDefaultConfig(Document doc)
         {
             AssemblyWorkshopConfigRepository repo = GetRepository();
-            return repo.GetDefaultConfiggg(doc);
+            return repo.GetDefaultConfigItem(doc);
         }
 
         public static SmartAssembliesSettingsVM GetConfigByName(Document doc, string configurationName)

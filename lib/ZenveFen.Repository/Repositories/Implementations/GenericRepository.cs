@@ -88,7 +88,7 @@ namespace ZenveFen.Repository.Repositories.Implementations
         /// <summary>
         /// The configuration named by the folder's default record, else the first one, else null.
         /// </summary>
-        public virtual T GetDefaultConfiggg()
+        public virtual T GetDefaultConfigItem()
         {
             var defaultName = DefaultConfigurationNameProvider.GetDefaultConfigInfo(GetPath()).ConfigurationName;
             return GetConfiguration(defaultName) ?? Configurations.FirstOrDefault(x => x.Item != null)?.Item;

@@ -56,10 +56,10 @@ namespace ZenveFen.CncWood.ExporterConfiguration
         public static ExportConfiguration GetDefaultConfigStatic()
         {
             var repo = new ExportConfigRepository(ExportConfigRepository.GetPath());
-            return repo.GetDefaultConfiggg();
+            return repo.GetDefaultConfigItem();
         }
 
-        public ExportConfiguration GetDefaultConfiggg()
+        public ExportConfiguration GetDefaultConfigItem()
         {
             try
             {
@@ -187,7 +187,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
         }
 
         /// <summary>
-        /// Unlike GetDefaultConfiggg, returns null rather than falling back when no default name
+        /// Unlike GetDefaultConfigItem, returns null rather than falling back when no default name
         /// matches.
         /// </summary>
         public ExportConfiguration GetCurrentConfig()

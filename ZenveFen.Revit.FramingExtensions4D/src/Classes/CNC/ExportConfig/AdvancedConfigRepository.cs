@@ -77,7 +77,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         /// <summary>
         /// Never returns null. Any failure, or an empty folder, ends in a fresh AdvancedConfigVM.
         /// </summary>
-        public AdvancedConfigVM GetDefaultConfiggg(string defaultConfigName = null)
+        public AdvancedConfigVM GetDefaultConfigItem(string defaultConfigName = null)
         {
             try
             {
@@ -222,7 +222,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
         {
             var configPath = AdvancedConfigVM.GetPath(configurationsDirectory);
             var configRepo = new AdvancedConfigRepository(configPath);
-            return configRepo.GetDefaultConfiggg(defaultConfigName);
+            return configRepo.GetDefaultConfigItem(defaultConfigName);
         }
 
     }

@@ -106,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
             return this.GetDefaultConfig();
         }
 
-        public MarkingConfigVM GetDefaultConfiggg()
+        public MarkingConfigVM GetDefaultConfigItem()
         {
             try
             {
@@ -185,7 +185,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
         {
             string path = MarkingConfigVM.GetPath(parentConfigDirectory);
             var rep = new MarkingConfigRepository(path);
-            return rep.GetDefaultConfiggg();
+            return rep.GetDefaultConfigItem();
         }
 
         public MarkingConfigVM GetCurrentConfig()

@@ -52,7 +52,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Numbering
         /// The setup the folder names its default, else the first one saved, else a new setup
         /// named "Default"; never null.
         /// </summary>
-        public new NumberingSetupConfiguration GetDefaultConfiggg()
+        public new NumberingSetupConfiguration GetDefaultConfigItem()
         {
             var configurations = Configurations.Where(x => x?.Item != null).Select(x => x.Item).ToList();
             return configurations.FirstOrDefault(x => x.ConfigurationName == DefaultConfigInfo?.ConfigurationName)

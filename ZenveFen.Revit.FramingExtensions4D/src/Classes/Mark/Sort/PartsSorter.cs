@@ -26,7 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort {
         /// Uses the default numbering setup of the document; when none is returned, Proccess does
         /// nothing and reports success.
         /// </summary>
-        public PartsSorter(Document  doc) : this(doc, NumberingSetupRepository.GetRepository(doc).GetDefaultConfiggg()) {
+        public PartsSorter(Document  doc) : this(doc, NumberingSetupRepository.GetRepository(doc).GetDefaultConfigItem()) {
 
         }
 

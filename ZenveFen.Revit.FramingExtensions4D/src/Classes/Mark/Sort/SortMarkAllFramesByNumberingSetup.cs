@@ -31,7 +31,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
             // The default numbering configuration is read once, when the object is built, so later
             // changes to the repository do not affect this instance.
             _config = NumberingSetupRepository.GetRepository(doc)
-                .GetDefaultConfiggg();
+                .GetDefaultConfigItem();
         }
 
         public Result SortMark(string progressCaption)
@@ -65,7 +65,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
         {
             _frameManager = frameManager;
             _config = NumberingSetupRepository.GetRepository(frameManager.FrameHost.Document)
-                .GetDefaultConfiggg();
+                .GetDefaultConfigItem();
         }
 
         private Result SortMark(string progressCaption)

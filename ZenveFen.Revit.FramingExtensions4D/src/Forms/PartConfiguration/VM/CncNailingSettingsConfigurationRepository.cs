@@ -108,7 +108,7 @@ public class CncNailingSettingsConfigurationRepository : IConfigurationFilesRepo
   /// Gets the default configuration.
   /// </summary>
   /// <returns>Nailing configuration</returns>
-  public CncNailingConfigurationVM GetDefaultConfiggg()
+  public CncNailingConfigurationVM GetDefaultConfigItem()
   {
     try
     {
@@ -227,7 +227,7 @@ public class CncNailingSettingsConfigurationRepository : IConfigurationFilesRepo
   {
     var path = CncNailingConfigurationVM.GetPath();
     var repository = new CncNailingSettingsConfigurationRepository(path);
-    return repository.GetDefaultConfiggg();
+    return repository.GetDefaultConfigItem();
   }
 
   public static CncNailingConfigurationVM GetConfigByName(string configurationName)
@@ -273,7 +273,7 @@ public class CncNailingSettingsConfigurationRepository : IConfigurationFilesRepo
 
   /// <summary>
   /// Returns null when nothing is loaded or no item matches the default configuration name; unlike
-  /// GetDefaultConfiggg there is no fallback.
+  /// GetDefaultConfigItem there is no fallback.
   /// </summary>
   public CncNailingConfigurationVM GetCurrentConfig()
   {

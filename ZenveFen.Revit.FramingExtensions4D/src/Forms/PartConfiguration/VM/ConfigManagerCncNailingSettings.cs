@@ -65,7 +65,7 @@ public class ConfigManagerCncNailingSettings : ConfigManagerBase, IConfigManager
   /// <summary>The selected configuration; the default settings when nothing is selected.</summary>
   public CncNailingConfigurationVM GetCurentConfig()
   {
-    return cbConfigs?.SelectedItem as CncNailingConfigurationVM ?? _repository.GetDefaultConfiggg();
+    return cbConfigs?.SelectedItem as CncNailingConfigurationVM ?? _repository.GetDefaultConfigItem();
   }
 
   public CncNailingConfigurationTreeWindowVM GetCurentConfigVM()

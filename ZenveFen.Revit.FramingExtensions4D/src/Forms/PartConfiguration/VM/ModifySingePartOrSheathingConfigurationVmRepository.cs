@@ -30,7 +30,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             _offered?.Concat(configs.Where(c => _offered.All(o => o.Item?.ConfigurationName != c.Item?.ConfigurationName))) ?? configs;
 
         /// <summary>The window starts at the configuration kept with the part.</summary>
-        public override T GetDefaultConfiggg() => _configuration.SheathingConfiguration as T ?? _configuration.PanelingConfiguration as T;
+        public override T GetDefaultConfigItem() => _configuration.SheathingConfiguration as T ?? _configuration.PanelingConfiguration as T;
 
         /// <summary>
         /// The configuration kept with the part, as it is now; once others are offered, the one offered
@@ -40,7 +40,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
         {
             var name = DefaultConfigurationNameProvider.GetDefaultConfigInfo(GetPath()).ConfigurationName;
             var chosen = _offered == null ? null : Configurations.FirstOrDefault(x => x.Item != null && x.Item.ConfigurationName == name);
-            var item = GetDefaultConfiggg();
+            var item = GetDefaultConfigItem();
             return chosen ?? new DeserializedObjectFromFile<T>(item, Path.Combine(GetPath(), item?.ConfigurationName + ".xml"));
         }
 

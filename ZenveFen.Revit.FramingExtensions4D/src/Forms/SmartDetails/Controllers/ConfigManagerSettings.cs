@@ -91,7 +91,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
 
         public SmartDetailsConfiguration GetCurentConfig()
         {
-            return cbConfigs?.SelectedItem as SmartDetailsConfiguration ?? _repository.GetDefaultConfiggg();
+            return cbConfigs?.SelectedItem as SmartDetailsConfiguration ?? _repository.GetDefaultConfigItem();
         }
 
         public ConfigurationTreeWindowVM GetCurentConfigVM()

@@ -147,7 +147,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model {
 			return Configurations.FirstOrDefault(x => x.Item.ConfigurationName!="-1");
 		}
 
-		public SmartDetailsConfiguration GetDefaultConfiggg() {
+		public SmartDetailsConfiguration GetDefaultConfigItem() {
 			try {
 				if(_configurations.Count() == 0) {
 					ReLoad();

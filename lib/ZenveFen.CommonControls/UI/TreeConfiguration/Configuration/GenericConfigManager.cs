@@ -35,7 +35,7 @@ namespace ZenveFen.CommonControls.UI.TreeConfiguration.Configuration
             _vmFactory = vmFactory;
             PathToConfigs = repository.GetPath();
             _defaultConfigName = string.IsNullOrWhiteSpace(activateConfiguration)
-                ? repository.GetDefaultConfiggg()?.ConfigurationName
+                ? repository.GetDefaultConfigItem()?.ConfigurationName
                 : activateConfiguration;
 
             cbConfigs = _form.cbConfigsA;

@@ -28,7 +28,7 @@ public class GirderDefaultInsertionConfigurationProvider : IProvider<RafterInser
         {
             HipValleyConfigRepository repository = HipValleyConfigRepository.GetRepository(_docH.Doc, FrameLayerType.Frame);
 
-            HipValleyConfigVm configVm = repository.GetDefaultConfiggg();
+            HipValleyConfigVm configVm = repository.GetDefaultConfigItem();
             if (configVm is not null)
             {
                 return new RafterInsertionConfig
