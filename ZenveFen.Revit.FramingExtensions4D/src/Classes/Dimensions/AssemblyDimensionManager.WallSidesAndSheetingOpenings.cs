@@ -263,19 +263,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                                 // type is used.
                                                 if (dt is not null)
                                                 {
-                                                    Dimension ddda = doc.Create.NewDimension(view, line, ra, dt);
-                                                    if (ddda is not null)
+                                                    Dimension typedDimension = doc.Create.NewDimension(view, line, ra, dt);
+                                                    if (typedDimension is not null)
                                                     {
-                                                        result.Add(ddda);
+                                                        result.Add(typedDimension);
                                                     }
 
                                                 }
                                                 else
                                                 {
-                                                    Dimension dddb = doc.Create.NewDimension(view, line, ra);
-                                                    if (dddb is not null)
+                                                    Dimension defaultTypeDimension = doc.Create.NewDimension(view, line, ra);
+                                                    if (defaultTypeDimension is not null)
                                                     {
-                                                        result.Add(dddb);
+                                                        result.Add(defaultTypeDimension);
                                                     }
 
                                                 }
@@ -387,19 +387,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                             if (dt is not null)
                             {
-                                Dimension ddda = doc.Create.NewDimension(view, line, ra, dt);
-                                if (ddda is not null)
+                                Dimension typedDimension = doc.Create.NewDimension(view, line, ra, dt);
+                                if (typedDimension is not null)
                                 {
-                                    result.Add(ddda);
+                                    result.Add(typedDimension);
                                 }
 
                             }
                             else
                             {
-                                Dimension dddb = doc.Create.NewDimension(view, line, ra);
-                                if (dddb is not null)
+                                Dimension defaultTypeDimension = doc.Create.NewDimension(view, line, ra);
+                                if (defaultTypeDimension is not null)
                                 {
-                                    result.Add(dddb);
+                                    result.Add(defaultTypeDimension);
                                 }
 
                             }

@@ -63,8 +63,8 @@ public static class BeamAutoParameterFiller
                     }
                     else
                     {
-                        var fff = new AutoFormulaManager();
-                        fff.CalculateStud(beam, calculateEnds);
+                        var autoFormulaManager = new AutoFormulaManager();
+                        autoFormulaManager.CalculateStud(beam, calculateEnds);
                     }
 
                     if (isCurrentFrameUpdate)

@@ -1264,11 +1264,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      notTriangleSeg = neededBottom.RightSegmentGroup.Segments.Find(x => x.UID != bottomSegment.UID);
                      }
                      if (notTriangleSeg != null) {
-                        var vvv = notTriangleSeg.ProfileCurve.GetVector();
-                        var notTriangleProjVec = vvv.CrossProduct(frame.CommonWallFrameInfo.FrameV.Normal);
+                        var notTriangleVector = notTriangleSeg.ProfileCurve.GetVector();
+                        var notTriangleProjVec = notTriangleVector.CrossProduct(frame.CommonWallFrameInfo.FrameV.Normal);
                         var triangleProjVec = otherDir.CrossProduct(frame.CommonWallFrameInfo.FrameV.Normal);
                         var min1 = Math.Min(AngleUtils.GetRealAngle(notTriangleProjVec, otherDir), AngleUtils.GetRealAngle(notTriangleProjVec.Negate(), otherDir));
-                        var min2 = Math.Min(AngleUtils.GetRealAngle(triangleProjVec, vvv), AngleUtils.GetRealAngle(triangleProjVec.Negate(), vvv));
+                        var min2 = Math.Min(AngleUtils.GetRealAngle(triangleProjVec, notTriangleVector), AngleUtils.GetRealAngle(triangleProjVec.Negate(), notTriangleVector));
                         if (wallEndSegment.Side == FrameSide.Right) {
                            bottomSegment.SlopeP0 = -min2;
                            notTriangleSeg.SlopeP1 = min1;

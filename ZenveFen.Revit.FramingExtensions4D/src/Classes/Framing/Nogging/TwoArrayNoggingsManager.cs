@@ -1164,8 +1164,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                                 var cms = _calculated.Top[i];
                                 if (cms.C.GetVectorOfCurve().IsVectorsEqualAnySide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
                                 {
-                                    XYZ eee = _calculated.Top[i - 1].C.GetEndPoint(1).GetVector(_calculated.Top[i + 1].C.GetEndPoint(0));
-                                    if (eee.IsVectorPointingToSide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
+                                    XYZ neighboursVector = _calculated.Top[i - 1].C.GetEndPoint(1).GetVector(_calculated.Top[i + 1].C.GetEndPoint(0));
+                                    if (neighboursVector.IsVectorPointingToSide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
                                     {
                                         _calculated.Top[i - 1].C = _calculated.Top[i - 1].C.LenthenCurve(0d, -0.05);
                                     }
@@ -1183,8 +1183,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
                                 var cms = _calculated.Bottom[i];
                                 if (cms.C.GetVectorOfCurve().IsVectorsEqualAnySide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
                                 {
-                                    XYZ eee = _calculated.Bottom[i - 1].C.GetEndPoint(1).GetVector(_calculated.Bottom[i + 1].C.GetEndPoint(0));
-                                    if (eee.IsVectorPointingToSide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
+                                    XYZ neighboursVector = _calculated.Bottom[i - 1].C.GetEndPoint(1).GetVector(_calculated.Bottom[i + 1].C.GetEndPoint(0));
+                                    if (neighboursVector.IsVectorPointingToSide(Frame.CommonWallFrameInfo.FrameV.BottomToTop))
                                     {
                                         _calculated.Bottom[i + 1].C = _calculated.Bottom[i + 1].C.LenthenCurve(-0.05,0d);
                                     }

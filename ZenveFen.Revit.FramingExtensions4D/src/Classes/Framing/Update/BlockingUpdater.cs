@@ -98,9 +98,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 countBayManager.CurrentAndNextFormsInvalidSegment();
                                 break;
                             }
-                            GetNoggingLines(out var nogggingCenterLine, out var noggingBottomLine, out var noggingTopLine, isHorizontalNoggings, datumPlane, noggingInfo, neededCurveDirection, blockingB, arrayDirection, alternating, current, next, currentP, externalNoggingLeftToRightDirection);
+                            GetNoggingLines(out var noggingCenterLine, out var noggingBottomLine, out var noggingTopLine, isHorizontalNoggings, datumPlane, noggingInfo, neededCurveDirection, blockingB, arrayDirection, alternating, current, next, currentP, externalNoggingLeftToRightDirection);
 
-                            if (nogggingCenterLine == null)
+                            if (noggingCenterLine == null)
                             {
                                 countBayManager.CurrentAndNextFormsInvalidSegment();
                                 break;
@@ -108,16 +108,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                             // Direction is fixed before the frame-model check and piece creation,
                             // so every piece in the row runs the same way and start and end angles
                             // line up.
-                            CurveUtils.MakeCurveGoDirection(nogggingCenterLine, neededCurveDirection);
+                            CurveUtils.MakeCurveGoDirection(noggingCenterLine, neededCurveDirection);
 
-                            var miss = !NoggingsUpdater.IsNoggingBetweenSegmentsValid(frameCurveModel, nogggingCenterLine, noggingBottomLine, doc, out var onlyThroughTheOpeningPortion);
+                            var miss = !NoggingsUpdater.IsNoggingBetweenSegmentsValid(frameCurveModel, noggingCenterLine, noggingBottomLine, doc, out var onlyThroughTheOpeningPortion);
                             if (miss)
                             {
                                 countBayManager.CurrentAndNextFormsInvalidSegment();
                                 break;
                             }
 
-                            miss = CheckOpeningIntersections(doc, noggingInfo, openingBoxes, openingBoxesRealHeight, frame, nogggingCenterLine, noggingBottomLine, missLastTakeNext, noggingTopLine, current, next, miss, tryToLengthenSidingIfLesThenHaftInterectsWithOpening);
+                            miss = CheckOpeningIntersections(doc, noggingInfo, openingBoxes, openingBoxesRealHeight, frame, noggingCenterLine, noggingBottomLine, missLastTakeNext, noggingTopLine, current, next, miss, tryToLengthenSidingIfLesThenHaftInterectsWithOpening);
                             if (miss)
                             {
                                 countBayManager.CurrentAndNextFormsInvalidSegment();
@@ -132,14 +132,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 continue;
                             }
 
-                            var isMinLengthPass = IsMinLengthPass(minLengthOfNogging, nogggingCenterLine, current, next);
+                            var isMinLengthPass = IsMinLengthPass(minLengthOfNogging, noggingCenterLine, current, next);
                             
-                            if (nogggingCenterLine != null && isMinLengthPass && !miss)
+                            if (noggingCenterLine != null && isMinLengthPass && !miss)
                             {
                                 // May replace current, next and the centre line with positions
                                 // shortened to a nearby stud. The angles and UIDs below therefore
                                 // use the adjusted ends.
-                                miss = CheckIfCanCross(datumPlane, noggingInfo, neededCurveDirection, frame, calculatedForCrossTopBottomToStudCheck, ref current, isHorizontalNoggings, frameBottomToTopDirection, ref next, ref nogggingCenterLine, miss, bouningRangeOfValidShorthenToStud);
+                                miss = CheckIfCanCross(datumPlane, noggingInfo, neededCurveDirection, frame, calculatedForCrossTopBottomToStudCheck, ref current, isHorizontalNoggings, frameBottomToTopDirection, ref next, ref noggingCenterLine, miss, bouningRangeOfValidShorthenToStud);
 
                                 if (!miss)
                                 {
@@ -153,7 +153,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                     // The piece object is built before the bay check and used
                                     // fully in either case. It is only added to the result when
                                     // the bay manager asks for a piece in this bay.
-                                    var t = new HorizontalFrameSegment(nogggingCenterLine, number, FrameSide.Left)
+                                    var t = new HorizontalFrameSegment(noggingCenterLine, number, FrameSide.Left)
                                     {
                                         LeftUID = current.Seg.UID,
                                         RightUID = next.Seg.UID,
@@ -319,7 +319,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                         // when both run.
                                         if (bottomInterectPointOnBottomOfWood == null && (!current.HasOpeningAttached() || current.Seg.TMP_TAG == "SlopedHeaderSill" || isEqualOpeningUID))
                                         {
-                                            var tmpPoint = CalculateCutHeightAndAngles(doc, current, CurveUtils.GetEndPoint(nogggingCenterLine, 0), ref t.CutStartHeight, ref t.StartAngleBottom, calculated, current.Seg.IsBottomOrTopPlate(), noggingBottomLine, nogggingCenterLine, current.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, current.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, current.Seg.TMP_TAG == "SlopedHeaderSill", current.HasOpeningAttached());
+                                            var tmpPoint = CalculateCutHeightAndAngles(doc, current, CurveUtils.GetEndPoint(noggingCenterLine, 0), ref t.CutStartHeight, ref t.StartAngleBottom, calculated, current.Seg.IsBottomOrTopPlate(), noggingBottomLine, noggingCenterLine, current.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, current.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, current.Seg.TMP_TAG == "SlopedHeaderSill", current.HasOpeningAttached());
                                             if (tmpPoint != null)
                                             {
                                                 t.ProfileCurve.Curve.StartPoint = new ZenveFen.Revit.Extentions.Serialization.XYZ(tmpPoint);
@@ -328,7 +328,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                         if (bottomInterectPointOnBottomOfWood1 == null && (!next.HasOpeningAttached() || next.Seg.TMP_TAG == "SlopedHeaderSill" || isEqualOpeningUID))
                                         {
-                                            var tmpPoint = CalculateCutHeightAndAngles(doc, next, CurveUtils.GetEndPoint(nogggingCenterLine, 1), ref t.cutEndHeight, ref t.EndAngleBottom, calculated, next.Seg.IsBottomOrTopPlate(), noggingBottomLine, nogggingCenterLine, next.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, next.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, next.Seg.TMP_TAG == "SlopedHeaderSill", next.HasOpeningAttached());
+                                            var tmpPoint = CalculateCutHeightAndAngles(doc, next, CurveUtils.GetEndPoint(noggingCenterLine, 1), ref t.cutEndHeight, ref t.EndAngleBottom, calculated, next.Seg.IsBottomOrTopPlate(), noggingBottomLine, noggingCenterLine, next.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, next.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, next.Seg.TMP_TAG == "SlopedHeaderSill", next.HasOpeningAttached());
                                             
                                             if (tmpPoint != null)
                                             {
@@ -339,7 +339,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                         if (topInterectPointOnBottomOfWood == null && (!current.HasOpeningAttached() || current.Seg.TMP_TAG == "SlopedHeaderSill" || isEqualOpeningUID))
                                         {
-                                            var tmpPoint = CalculateCutHeightAndAngles(doc, current, CurveUtils.GetEndPoint(nogggingCenterLine, 0), ref t.CutStartHeight, ref t.StartAngleTop, calculated, current.Seg.IsBottomOrTopPlate(), noggingTopLine, nogggingCenterLine, current.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, current.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, current.Seg.TMP_TAG == "SlopedHeaderSill", current.HasOpeningAttached());
+                                            var tmpPoint = CalculateCutHeightAndAngles(doc, current, CurveUtils.GetEndPoint(noggingCenterLine, 0), ref t.CutStartHeight, ref t.StartAngleTop, calculated, current.Seg.IsBottomOrTopPlate(), noggingTopLine, noggingCenterLine, current.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, current.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, current.Seg.TMP_TAG == "SlopedHeaderSill", current.HasOpeningAttached());
                                             if (tmpPoint != null)
                                             {
                                                 t.ProfileCurve.Curve.StartPoint = new ZenveFen.Revit.Extentions.Serialization.XYZ(tmpPoint);
@@ -349,7 +349,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                         if (topInterectPointOnBottomOfWood1 == null && (!next.HasOpeningAttached() || next.Seg.TMP_TAG == "SlopedHeaderSill" || isEqualOpeningUID))
                                         {
-                                            var tmpPoint = CalculateCutHeightAndAngles(doc, next, CurveUtils.GetEndPoint(nogggingCenterLine, 1), ref t.cutEndHeight, ref t.EndAngleTop, calculated, next.Seg.IsBottomOrTopPlate(), noggingTopLine, nogggingCenterLine, next.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, next.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, next.Seg.TMP_TAG == "SlopedHeaderSill", next.HasOpeningAttached());
+                                            var tmpPoint = CalculateCutHeightAndAngles(doc, next, CurveUtils.GetEndPoint(noggingCenterLine, 1), ref t.cutEndHeight, ref t.EndAngleTop, calculated, next.Seg.IsBottomOrTopPlate(), noggingTopLine, noggingCenterLine, next.C as Line, frame, frameBottomToTopDirection, neededCurveDirection, minArrayDirection, next.Seg.TMP_TAG, blockingB, noggingInfo.RotateBySlope, noggingInfo.StudsType, next.Seg.TMP_TAG == "SlopedHeaderSill", next.HasOpeningAttached());
                                             if (tmpPoint != null)
                                             {
                                                 t.ProfileCurve.Curve.EndPoint = new ZenveFen.Revit.Extentions.Serialization.XYZ(tmpPoint);
@@ -407,9 +407,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// Returns true when the bay should be skipped because of an opening. Vertical blocking is
         /// not skipped on an opening hit alone; only the helper's own result decides.
         /// </summary>
-        private static bool CheckOpeningIntersections(Document doc, NoggingInfo noggingInfo, List<OrientedXYZBox> openingBoxes, List<OrientedXYZBox> openingBoxesRealHeight, TotalFrame frame, Curve nogggingCenterLine, Curve noggingBottomLine, bool missLastTakeNext, Curve noggingTopLine, CurveAndSegmentInfo current, CurveAndSegmentInfo next, bool skip, bool tryToLengthenSidingIfLesThenHaftInterectsWithOpening)
+        private static bool CheckOpeningIntersections(Document doc, NoggingInfo noggingInfo, List<OrientedXYZBox> openingBoxes, List<OrientedXYZBox> openingBoxesRealHeight, TotalFrame frame, Curve noggingCenterLine, Curve noggingBottomLine, bool missLastTakeNext, Curve noggingTopLine, CurveAndSegmentInfo current, CurveAndSegmentInfo next, bool skip, bool tryToLengthenSidingIfLesThenHaftInterectsWithOpening)
         {
-            var centerIntersectsOpeningBoxes = CenterIntersectsOpeningBoxes(doc, openingBoxes, openingBoxesRealHeight, nogggingCenterLine, noggingBottomLine, missLastTakeNext, noggingTopLine, current, next, ref skip, frame.CommonWallFrameInfo.FrameV, tryToLengthenSidingIfLesThenHaftInterectsWithOpening, StudTypeUtilities.IsVerticalNogging(noggingInfo.StudsType), noggingInfo);
+            var centerIntersectsOpeningBoxes = CenterIntersectsOpeningBoxes(doc, openingBoxes, openingBoxesRealHeight, noggingCenterLine, noggingBottomLine, missLastTakeNext, noggingTopLine, current, next, ref skip, frame.CommonWallFrameInfo.FrameV, tryToLengthenSidingIfLesThenHaftInterectsWithOpening, StudTypeUtilities.IsVerticalNogging(noggingInfo.StudsType), noggingInfo);
             if (centerIntersectsOpeningBoxes && !skip && !missLastTakeNext)
             {
                 if (!StudTypeUtilities.IsVerticalNogging(noggingInfo.StudsType) || skip)
@@ -487,7 +487,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// the placement uses a vertical line at the opening corner, ends outside the valid bounds
         /// cause a skip (UseShortNoggings) or move inward to a stud.
         /// </summary>
-        private static bool CheckIfCanCross(FrameDatumPlane datumPlane, NoggingInfo noggingInfo, XYZ neededCurveDirection, TotalFrame totalWallFrame, CalculatedOutterProfile calculatedForCrossTopBottomToStudCheck, ref CurveAndSegmentInfo current, bool isHorizontalNoggings, XYZ frameBottomToTopDirection, ref CurveAndSegmentInfo next, ref Curve nogggingCenterLine, bool miss, TwoBoundingPlanes bouningRangeOfValidShorthenToStud)
+        private static bool CheckIfCanCross(FrameDatumPlane datumPlane, NoggingInfo noggingInfo, XYZ neededCurveDirection, TotalFrame totalWallFrame, CalculatedOutterProfile calculatedForCrossTopBottomToStudCheck, ref CurveAndSegmentInfo current, bool isHorizontalNoggings, XYZ frameBottomToTopDirection, ref CurveAndSegmentInfo next, ref Curve noggingCenterLine, bool miss, TwoBoundingPlanes bouningRangeOfValidShorthenToStud)
         {
 
             if (!noggingInfo.CrossTopBottomToStud && calculatedForCrossTopBottomToStudCheck != null)
@@ -531,7 +531,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                         if (canCross)
                         {
-                            var pra = calculatedForCrossTopBottomToStudCheck.GetIntersections(nogggingCenterLine, true, neededCurveDirection, datumPlane);
+                            var pra = calculatedForCrossTopBottomToStudCheck.GetIntersections(noggingCenterLine, true, neededCurveDirection, datumPlane);
 
                             current = SchortenToStud(current, pra, bouningRangeOfValidShorthenToStud);
                             if (next.Point.IsAlmostEqualTo(current.Point))
@@ -544,8 +544,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 miss = true;
                             }
 
-                            nogggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
-                            nogggingCenterLine = nogggingCenterLine.MakeCurveGoDirection(neededCurveDirection);
+                            noggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
+                            noggingCenterLine = noggingCenterLine.MakeCurveGoDirection(neededCurveDirection);
                         }
                     }
                 }
@@ -591,7 +591,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 {
                     if (!bouningRangeOfValidShorthenToStud.IsPointBetweenBoundsWithTolerance(current.Point, 0.0492125984, true) || !bouningRangeOfValidShorthenToStud.IsPointBetweenBoundsWithTolerance(next.Point, 0.0492125984, true))
                     {
-                        var pra = calculatedForCrossTopBottomToStudCheck.GetIntersections(nogggingCenterLine, true, neededCurveDirection, datumPlane);
+                        var pra = calculatedForCrossTopBottomToStudCheck.GetIntersections(noggingCenterLine, true, neededCurveDirection, datumPlane);
 
                         // The negative tolerance narrows the bounds, so only ends clearly outside
                         // them are moved to a stud.
@@ -605,8 +605,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                             next = SchortenToStud(next, pra, bouningRangeOfValidShorthenToStud, true);
                         }
 
-                        nogggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
-                        nogggingCenterLine = nogggingCenterLine.MakeCurveGoDirection(neededCurveDirection);
+                        noggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
+                        noggingCenterLine = noggingCenterLine.MakeCurveGoDirection(neededCurveDirection);
                     }
                 }
             }
@@ -621,9 +621,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// A piece shorter than the minimum still passes when both ends are plates, so short cuts
         /// between plates are kept.
         /// </summary>
-        private static bool IsMinLengthPass(double minLengthOfNogging, Curve nogggingCenterLine, CurveAndSegmentInfo current, CurveAndSegmentInfo next)
+        private static bool IsMinLengthPass(double minLengthOfNogging, Curve noggingCenterLine, CurveAndSegmentInfo current, CurveAndSegmentInfo next)
         {
-            var isMinLengthPass = nogggingCenterLine.Length > minLengthOfNogging;
+            var isMinLengthPass = noggingCenterLine.Length > minLengthOfNogging;
 
             try
             {
@@ -809,7 +809,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// a sloped opening member is at an end and the box without real height is clear. Returns
         /// whether the centre hit stands.
         /// </summary>
-        private static bool CenterIntersectsOpeningBoxes(Document doc, List<OrientedXYZBox> openingBoxes, List<OrientedXYZBox> openingBoxesRealHeight, Curve nogggingCenterLine, Curve noggingBottomLine, bool missLastTakeNext,
+        private static bool CenterIntersectsOpeningBoxes(Document doc, List<OrientedXYZBox> openingBoxes, List<OrientedXYZBox> openingBoxesRealHeight, Curve noggingCenterLine, Curve noggingBottomLine, bool missLastTakeNext,
             Curve noggingTopLine, CurveAndSegmentInfo current, CurveAndSegmentInfo next, ref bool skip, FrameVectorBase fv, bool tryToLengthenSidingIfLesThenHaftInterectsWithOpening, bool isVerticalNogging, NoggingInfo noggingInfo)
         {
             var skipped = false;
@@ -817,7 +817,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             {
                 if (openingBoxes != null)
                 {
-                    var tmpLine = ShorthenLineForOpeningItersectionChecking(nogggingCenterLine, doc.Application);
+                    var tmpLine = ShorthenLineForOpeningItersectionChecking(noggingCenterLine, doc.Application);
                     if (openingBoxesRealHeight.Any(x => x.IsIntersecting(tmpLine, true)))
                     {
                         skip = true;
@@ -902,11 +902,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         /// array direction. With the alternating offset, all three move by a full blockingB, and
         /// the lines stay null if either member is not reached.
         /// </summary>
-        private static void GetNoggingLines(out Curve nogggingCenterLine, out Curve noggingBottomLine, out Curve noggingTopLine,
+        private static void GetNoggingLines(out Curve noggingCenterLine, out Curve noggingBottomLine, out Curve noggingTopLine,
             bool isHorizontalNoggings, FrameDatumPlane datumPlane, NoggingInfo noggingInfo, XYZ neededCurveDirection, double blockingB, XYZ arrayDirection, bool alternating, CurveAndSegmentInfo current, CurveAndSegmentInfo next,
             XYZ currentP, XYZ externalNoggingLeftToRightDirection = null)
         {
-            nogggingCenterLine = null;
+            noggingCenterLine = null;
             noggingBottomLine = null;
             noggingTopLine = null;
             var minArrayDirection = arrayDirection;
@@ -926,7 +926,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     var nextAltered = IntersectionUtils.GetIntersectPointFirst(next.C, alternatingLine);
                     if (nextAltered != null)
                     {
-                        nogggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(currentAltered, nextAltered), isHorizontalNoggings);
+                        noggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(currentAltered, nextAltered), isHorizontalNoggings);
                         noggingBottomLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(currentAltered + (minArrayDirection.Negate() * blockingB / 2), nextAltered + (minArrayDirection.Negate() * blockingB / 2)), isHorizontalNoggings);
                         noggingTopLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(currentAltered + (minArrayDirection * blockingB / 2), nextAltered + (minArrayDirection * blockingB / 2)), isHorizontalNoggings);
                     }
@@ -934,7 +934,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             }
             else
             {
-                nogggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
+                noggingCenterLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point, next.Point), isHorizontalNoggings);
                 noggingBottomLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point + (minArrayDirection.Negate() * blockingB / 2), next.Point + (minArrayDirection.Negate() * blockingB / 2)), isHorizontalNoggings);
                 noggingTopLine = datumPlane.PushCurveOnPlane(LineUtils.NewLineBound(current.Point + (minArrayDirection * blockingB / 2), next.Point + (minArrayDirection * blockingB / 2)), isHorizontalNoggings);
             }
@@ -1258,15 +1258,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 studLined = a;
                                 var line = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(a.C, 0), frameBottomToTopDirection);
                                 var bottomLine = CurveUtils.MakeUnbound(centerLine);
-                                var tmp0 = IntersectionUtils.GetIntersectPointFirst(line, bottomLine);
+                                var bottomLinePoint = IntersectionUtils.GetIntersectPointFirst(line, bottomLine);
 
                                 var tmpJoinLine = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(noggingCenterJoinsToThis, 0),
                                     noggingCenterJoinsToThis.Direction);
-                                var tmp1 = IntersectionUtils.GetIntersectPointFirst(line, tmpJoinLine);
+                                var joinLinePoint = IntersectionUtils.GetIntersectPointFirst(line, tmpJoinLine);
 
-                                var ddd = tmp0.DistanceTo(tmp1);
-                                cutHeight = ddd;
-                                if (VectorUtils.IsVectorsEqual(VectorUtils.GetVector(tmp0, tmp1), frameBottomToTopDirection.Negate()))
+                                var distance = bottomLinePoint.DistanceTo(joinLinePoint);
+                                cutHeight = distance;
+                                if (VectorUtils.IsVectorsEqual(VectorUtils.GetVector(bottomLinePoint, joinLinePoint), frameBottomToTopDirection.Negate()))
                                 {
                                     cutHeight = -cutHeight;
                                 }
@@ -1280,7 +1280,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 if (PlateFrameExtensionUtils.GetTopPlateCount(frame, plateSegment) > 0)
                                 {
                                     var halfTopPlateFlange = PlateFrameExtensionUtils.GetLastConnectableElementFlangeTopPlate(frame, plateSegment, doc, true) / 2d / Math.Cos(AngleUtils.GetMinAngle(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ(), noggingCenterJoinsToThis.Direction));
-                                    cutHeight = halfTopPlateFlange - ddd;
+                                    cutHeight = halfTopPlateFlange - distance;
                                 }
                             }
 
@@ -1294,16 +1294,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 var tmpconline = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(noggingCenterJoinsToThis, 0),
                                     noggingCenterJoinsToThis.Direction);
                                 tmp0Curve = tmp0Curve.MakeLineUnbound();
-                                var tmp01 = IntersectionUtils.GetIntersectPointFirst(tmp0Curve, tmpconline);
+                                var joinPoint = IntersectionUtils.GetIntersectPointFirst(tmp0Curve, tmpconline);
 
-                                if (tmp01 != null)
+                                if (joinPoint != null)
                                 {
                                     studLined = a;
                                     // The distance is measured along the array direction. The sign
                                     // is negative when the vector from the joined point to the
                                     // working point points along the array direction.
-                                    cutHeight = PointUtils.GetDistance(tmp01, tstPoint, arrayDirection);
-                                    if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(tmp01, tstPoint), arrayDirection))
+                                    cutHeight = PointUtils.GetDistance(joinPoint, tstPoint, arrayDirection);
+                                    if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(joinPoint, tstPoint), arrayDirection))
                                     {
                                         cutHeight = -cutHeight;
                                     }
@@ -1334,13 +1334,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                             var tmpconline = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(noggingCenterJoinsToThis, 0),
                                 noggingCenterJoinsToThis.Direction);
                             tmp0Curve = tmp0Curve.MakeLineUnbound();
-                            var tmp01 = IntersectionUtils.GetIntersectPointFirst(tmp0Curve, tmpconline);
+                            var joinPoint = IntersectionUtils.GetIntersectPointFirst(tmp0Curve, tmpconline);
 
-                            if (tmp01 != null)
+                            if (joinPoint != null)
                             {
                                 studLined = a;
-                                cutHeight = PointUtils.GetDistance(tmp01, tstPoint, arrayDirection);
-                                if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(tmp01, tstPoint), arrayDirection))
+                                cutHeight = PointUtils.GetDistance(joinPoint, tstPoint, arrayDirection);
+                                if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(joinPoint, tstPoint), arrayDirection))
                                 {
                                     cutHeight = -cutHeight;
                                 }

@@ -2820,11 +2820,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
         #region InsertLine
 
-        public void CalculateTopBottomLinesWithOffset(out List<Curve> topCurvesWithOfffsets, out List<Curve> bottomCurvesWithOfffsets)
+        public void CalculateTopBottomLinesWithOffset(out List<Curve> topCurvesWithOffsets, out List<Curve> bottomCurvesWithOffsets)
         {
            
-            topCurvesWithOfffsets = new List<Curve>();
-            bottomCurvesWithOfffsets = new List<Curve>();
+            topCurvesWithOffsets = new List<Curve>();
+            bottomCurvesWithOffsets = new List<Curve>();
 
             try
             {
@@ -2841,14 +2841,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
 
                 foreach (var top in _frameManager.NeededTopProfileModel.LeftSegmentGroup.Segments)
-                    topCurvesWithOfffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
+                    topCurvesWithOffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
                         PlateInsertLineType.FirstBeamBottom));
                 // Right-group segments are reversed, so the curves follow the left group and then
                 // run back along the right group as one continuous chain.
                 var revers = _frameManager.NeededTopProfileModel.RightSegmentGroup.Segments.ToList();
                 revers.Reverse();
                 foreach (var top in revers)
-                    topCurvesWithOfffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
+                    topCurvesWithOffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
                         PlateInsertLineType.FirstBeamBottom));
             }
             catch
@@ -2870,7 +2870,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     new BottomProfileInsertLineCalculator(_frameManager, 0);
                 foreach (var bottom in _frameManager.NeededBottomProfileModel.LeftSegmentGroup.Segments)
                 {
-                    bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                    bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                         bottom, PlateInsertLineType.FirstBeamBottom));
                 }
 
@@ -2878,7 +2878,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 reverse.Reverse();
                 foreach (var bottom in reverse)
                 {
-                    bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                    bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                         bottom, PlateInsertLineType.FirstBeamBottom));
                 }
             }
@@ -2888,13 +2888,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         }
 
 
-        public void CalculateTopBottomLinesWithOffsetV2(out List<Curve> topCurvesWithOfffsets,
-            out List<Curve> bottomCurvesWithOfffsets)
+        public void CalculateTopBottomLinesWithOffsetV2(out List<Curve> topCurvesWithOffsets,
+            out List<Curve> bottomCurvesWithOffsets)
         {
           
 
-            topCurvesWithOfffsets = new List<Curve>();
-            bottomCurvesWithOfffsets = new List<Curve>();
+            topCurvesWithOffsets = new List<Curve>();
+            bottomCurvesWithOffsets = new List<Curve>();
 
             try
             {
@@ -2908,13 +2908,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 var topCurveWithOffsetCalculator =
                     new TopProfileInsertLineCalculator(_frameManager, 0);
                 foreach (var top in _frameManager.NeededTopProfileModel.LeftSegmentGroup.Segments)
-                    topCurvesWithOfffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
+                    topCurvesWithOffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
                         PlateInsertLineType.FirstBeamBottom));
 
                 var revers = _frameManager.NeededTopProfileModel.RightSegmentGroup.Segments.ToList();
                 revers.Reverse();
                 foreach (var top in revers)
-                    topCurvesWithOfffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
+                    topCurvesWithOffsets.Add(topCurveWithOffsetCalculator.GetTopInsertCurve(top,
                         PlateInsertLineType.FirstBeamBottom));
             }
             catch
@@ -2937,10 +2937,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     // When a bottom segment asks for its uncut form to be placed, the insert curve
                     // is computed from the uncut segment instead of the cut one.
                     if (bottom.UnCutSegment != null && bottom.PlaceUncutSegment)
-                        bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                        bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                             bottom.UnCutSegment, PlateInsertLineType.FirstBeamBottom));
                     else
-                        bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                        bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                             bottom, PlateInsertLineType.FirstBeamBottom));
                 }
 
@@ -2949,10 +2949,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 foreach (var bottom in reverse)
                 {
                     if (bottom.UnCutSegment != null && bottom.PlaceUncutSegment)
-                        bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                        bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                             bottom.UnCutSegment, PlateInsertLineType.FirstBeamBottom));
                     else
-                        bottomCurvesWithOfffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
+                        bottomCurvesWithOffsets.Add(bottomCurveWithOffsetCalculator.GetBottomSegmentInsertCurve2(
                             bottom, PlateInsertLineType.FirstBeamBottom));
                 }
             }

@@ -288,15 +288,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
 
             foreach (var sharedHeaderSegment in jOpening.HeaderPool.SharedSegments)
             {
-                var dptt = false;
+                var placeByVirtualHeader = false;
                 var pickCrippleSettings = PickCrippleSettings(sharedHeaderSegment);
 
                 if (pickCrippleSettings != null)
                 {
-                    dptt = pickCrippleSettings.TopCripplesPlacingByVirtualHeader;
+                    placeByVirtualHeader = pickCrippleSettings.TopCripplesPlacingByVirtualHeader;
                 }
 
-                if (!dptt)
+                if (!placeByVirtualHeader)
                 {
                     // A header that fails to resolve (for example, a missing opening index or a
                     // null manager) is skipped without an entry.
@@ -425,13 +425,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             var origin = originalHeaderLine.GetEndPoint(0);
             var lineToDefineMinimalZOfVerticalStuds = LineUtils.NewLineBound(origin + _frameVectors.BottomToTop.Negate() * 2, origin);
 
-            var dud = new VerticalFrameSegment(lineToDefineMinimalZOfVerticalStuds, 0, FrameSide.Left);
+            var lowestLevelSegment = new VerticalFrameSegment(lineToDefineMinimalZOfVerticalStuds, 0, FrameSide.Left);
             var manager = new CrippleStudManager(0)
             {
                 OpeningLeftSideCurve = new ProfileCurve(lineToDefineMinimalZOfVerticalStuds),
             };
 
-            manager.LeftStuds.Segments.Add(dud);
+            manager.LeftStuds.Segments.Add(lowestLevelSegment);
 
             FrameOpeningSettingsApplier.ApplyDefaultToTopCrippleManager(manager, crippleSettings);
 

@@ -250,8 +250,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                             // and is caught. beam then stays null and CreateUpdateRidge creates a
                             // new one at that slot.
                             try {
-                                var xxx = ridge.ProfileCurve.FramingBeamsMngr.FramingBeams[++totalCounter];
-                                beam = xxx.GetBeam(_doc) as FamilyInstance;
+                                var framingBeam = ridge.ProfileCurve.FramingBeamsMngr.FramingBeams[++totalCounter];
+                                beam = framingBeam.GetBeam(_doc) as FamilyInstance;
                             }
                             catch { }
 
@@ -714,8 +714,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                             }
                             FamilyInstance beam = null;
                             try {
-                                var xxx = ridge.ProfileCurve.FramingBeamsMngr.FramingBeams[++totalCounter];
-                                beam = xxx.GetBeam(_doc) as FamilyInstance;
+                                var framingBeam = ridge.ProfileCurve.FramingBeamsMngr.FramingBeams[++totalCounter];
+                                beam = framingBeam.GetBeam(_doc) as FamilyInstance;
                             }
                             catch { }
 
