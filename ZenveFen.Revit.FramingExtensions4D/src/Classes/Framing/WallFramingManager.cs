@@ -1981,8 +1981,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             if (frame.CommonWallFrameInfo.ToolsSettings.EnableTopSlopedOffset) {
                try {
                   if (!frame.GetBottomOffset(false).IsDoublesEqual(frame.GetBottomSlopedOffset())) {
-                     var bvv = frameHostProfileCurveModel.BottomCurves.Select(x => x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight)).Distinct().Count() > 1;
-                     if (bvv) {
+                     if (frameHostProfileCurveModel.BottomCurves.Select(x => x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight)).Distinct().Count() > 1) {
                         b = true;
                      }
                      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame && !b) {
@@ -1990,8 +1989,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                      }
                   }
                   if (!frame.GetTopOffset(false).IsDoublesEqual(frame.GetTopSlopedOffset())) {
-                     var bvv = frameHostProfileCurveModel.TopCurves.Select(x => x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight)).Distinct().Count() > 1;
-                     if (bvv) {
+                     if (frameHostProfileCurveModel.TopCurves.Select(x => x.GetVectorOfCurve().IsVectorsEqualAnySide(frame.CommonWallFrameInfo.FrameV.LeftToRight)).Distinct().Count() > 1) {
                         b = true;
                      }
                      if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.WallFrame && !b) {

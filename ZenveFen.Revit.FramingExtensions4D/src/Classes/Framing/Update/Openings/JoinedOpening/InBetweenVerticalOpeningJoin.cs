@@ -51,9 +51,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
         {
             try
             {
-                var E = InBetween.Left.Item == other.InBetween.Left.Item &&
+                return InBetween.Left.Item == other.InBetween.Left.Item &&
                         InBetween.Right.Item == other.InBetween.Right.Item;
-                return E;
             }
             catch { }
 
@@ -65,13 +64,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
             try
             {
                 // Unlike Equals, this also compares the three flags and the Common item.
-                var E = IsMostLeftInBetweenInJoinedOpening.Equals(other.IsMostLeftInBetweenInJoinedOpening) &&
+                return IsMostLeftInBetweenInJoinedOpening.Equals(other.IsMostLeftInBetweenInJoinedOpening) &&
                                IsMostRightInBetweenInJoinedOpening.Equals(other.IsMostRightInBetweenInJoinedOpening) &&
                                InsertFromRight.Equals(other.InsertFromRight) &&
                                InBetween.Left.Item == other.InBetween.Left.Item &&
                                InBetween.Common.Item == other.InBetween.Common.Item &&
                                InBetween.Right.Item == other.InBetween.Right.Item;
-                return E;
             }
             catch { }
 

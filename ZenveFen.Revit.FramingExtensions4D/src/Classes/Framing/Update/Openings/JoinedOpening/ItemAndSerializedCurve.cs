@@ -75,9 +75,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
         {
             // Only the two outer edge markers block passing. Every other item, including
             // "-CommonCENTER-", allows it.
-            var IS = current.Item != "-LEFT_SIDE_OF_JOINED_OPENING-"
+            return current.Item != "-LEFT_SIDE_OF_JOINED_OPENING-"
                 && current.Item != "-RIGHT_SIDE_OF_JOINED_OPENING-";
-            return IS;
         }
 
         /// <summary>

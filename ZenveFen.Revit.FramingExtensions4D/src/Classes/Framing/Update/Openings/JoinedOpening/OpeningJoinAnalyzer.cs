@@ -148,8 +148,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
 
             // A signed distance of zero or less means the left opening's right side is at or past
             // the right opening's left side, so they touch or overlap.
-            var E = DoubleUtilities.IsLessOrEqual(PointUtils.GetDistanceInVerctorWithSign(CurveUtils.GetEndPoint(right, 0), CurveUtils.GetEndPoint(left, 0), frameVectors.LeftToRight), 0.0);
-            return E;
+            return DoubleUtilities.IsLessOrEqual(PointUtils.GetDistanceInVerctorWithSign(CurveUtils.GetEndPoint(right, 0), CurveUtils.GetEndPoint(left, 0), frameVectors.LeftToRight), 0.0);
         }
 
         private static List<Tuple<FrameOpening, FrameOpening>> PairOpenings(JoinedFrameOpening jOpening, FrameVectors frameVectors)
