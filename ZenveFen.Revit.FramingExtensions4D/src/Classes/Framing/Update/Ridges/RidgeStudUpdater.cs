@@ -857,11 +857,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
         public static void SetHighestRidges(TotalFrame frame) {
             try {
                 //top
-                frame?.TopProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new cs<TopProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
+                frame?.TopProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new NodeAndPoint<TopProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
                           GroupBy(n => PointUtils.GetDistanceInVerctorWithSign(XYZ.Zero, n.Point, frame.CommonWallFrameInfo.FrameV.BottomToTop),
                           new ZenveFen.Utilities.Comparers.DoubleEqualityComparerWithTolerance()).OrderBy(n => n.Key).LastOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
                 //bottom
-                frame?.BottomProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new cs<BottomProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
+                frame?.BottomProfileNodes?.Where(n => n.Ridge?.ProfileCurve != null).Select(n => new NodeAndPoint<BottomProfileNode, XYZ>(n, n.Ridge.ProfileCurve.GetEndPoint())).
                           GroupBy(n => PointUtils.GetDistanceInVerctorWithSign(XYZ.Zero, n.Point, frame.CommonWallFrameInfo.FrameV.BottomToTop),
                           new ZenveFen.Utilities.Comparers.DoubleEqualityComparerWithTolerance()).OrderBy(n => n.Key).FirstOrDefault()?.ForEachExt(r => { r.Node.IsHighestRidge = true; });
             }

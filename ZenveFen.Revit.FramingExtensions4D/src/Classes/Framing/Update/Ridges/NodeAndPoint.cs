@@ -1,9 +1,9 @@
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
 {
     /// <summary>A profile node paired with a point of it (its ridge's end), to group nodes by height.</summary>
-    public class cs<TNode, TPoint>
+    public class NodeAndPoint<TNode, TPoint>
     {
-        public cs(TNode node, TPoint point)
+        public NodeAndPoint(TNode node, TPoint point)
         {
             Node = node;
             Point = point;
