@@ -330,7 +330,7 @@ namespace ZenveFen.CncUtils
                             string wrongTypes = "";
                             ww.ForEach(x => { wrongTypes += x + "\n"; });
 
-                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;
                         }
                         if (plates != null && plates.Count > 0)
@@ -390,7 +390,7 @@ namespace ZenveFen.CncUtils
                             string wrongTypes = "";
                             ww.ForEach(x => { wrongTypes += x + "\n"; });
 
-                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;
                         }
                         if (studs != null && studs.Count > 0)
@@ -521,7 +521,7 @@ namespace ZenveFen.CncUtils
                                         // walls in this run are removed too.
                                         InputOutputUtilities.DeleteDirectory(DirectoryPath);
                                     }
-                                    MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
+                                    MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
                                     return false;
                                 }
                                 if (data.Logs != null && data.Logs.Count > 0)
@@ -567,13 +567,13 @@ namespace ZenveFen.CncUtils
                             {
                                 InputOutputUtilities.DeleteDirectory(DirectoryPath);
                             }
-                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameLacksSortMark"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameLacksSortMark"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
                             return false;
                         }
                     }
                     else
                     {
-                        MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameDoesNotContainLogs"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
+                        MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameDoesNotContainLogs"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
                         return false;
                     }
                 }
@@ -643,7 +643,7 @@ namespace ZenveFen.CncUtils
                 trussData.exportFileFormat = cncExportConfiguration.ExportFileFormat;
                 if (string.IsNullOrWhiteSpace(trussData.FM_SortMark))
                 {
-                    MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
+                    MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
                     return false;
                 }
                 trussData._docHolder = _docHolder;
@@ -663,7 +663,7 @@ namespace ZenveFen.CncUtils
                     int chordsCountAfterRemove = trussData.Chords.Count;
                     if (chordsCountBeforeRemove != chordsCountAfterRemove)
                     {
-                        MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
+                        MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
                         return false;
                     }
                     if (trussData.Chords != null && trussData.Chords.Count > 0)
@@ -700,7 +700,7 @@ namespace ZenveFen.CncUtils
                     int websCountAfterRemove = trussData.Webs.Count;
                     if (websCountBeforeRemove != websCountAfterRemove)
                     {
-                        MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
+                        MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMark"), element.GetFamilyAndTypeName(), element.Id), MessageBoxIcon.Exclamation);
                         return false;
                     }
                     if (trussData.Webs != null && trussData.Webs.Count > 0)
@@ -794,7 +794,7 @@ namespace ZenveFen.CncUtils
                                             {
                                                 InputOutputUtilities.DeleteDirectory(DirectoryPath);
                                             }
-                                            MessageBoxUtilities.ShowMessage1(Localization.GetString("messageFrameElementsLacksSortMark"), MessageBoxIcon.Exclamation);
+                                            MessageBoxUtilities.ShowMessage(Localization.GetString("messageFrameElementsLacksSortMark"), MessageBoxIcon.Exclamation);
                                             // When a frame fails, collection stops there. Walls
                                             // already added to WallsForExport stay in the list.
                                             return;
@@ -826,13 +826,13 @@ namespace ZenveFen.CncUtils
                                     {
                                         InputOutputUtilities.DeleteDirectory(DirectoryPath);
                                     }
-                                    MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameLacksSortMark"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
+                                    MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameLacksSortMark"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
                                     return;
                                 }
                             }
                             else
                             {
-                                MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameDoesNotContainLogs"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
+                                MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameDoesNotContainLogs"), data.ParentElement.Id.IntegerValue), MessageBoxIcon.Exclamation);
                                 return;
                             }
                         }
@@ -856,7 +856,7 @@ namespace ZenveFen.CncUtils
                         if (largerThenMax)
                         {
                             double maxLog = item.Logs.Max(x => x.memberLenght);
-                            MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);
                             return false;
                         }
                     }
@@ -893,7 +893,7 @@ namespace ZenveFen.CncUtils
                         string parameters = string.Empty;
                         invalidParams.ForEach(x => { parameters += x; });
 
-                        MessageBoxUtilities.ShowMessage1(String.Format(Localization.GetString("messageWallLogsHaveEmptyParameters"), item.hostElement.Id.IntegerValue, parameters), MessageBoxIcon.Exclamation);
+                        MessageBoxUtilities.ShowMessage(String.Format(Localization.GetString("messageWallLogsHaveEmptyParameters"), item.hostElement.Id.IntegerValue, parameters), MessageBoxIcon.Exclamation);
                         return false;
                     }
                     else
@@ -968,7 +968,7 @@ namespace ZenveFen.CncUtils
                         string parameters = string.Empty;
                         invalidParams.ForEach(x => { parameters += x; });
 
-                        MessageBoxUtilities.ShowMessage1(String.Format(Localization.GetString("messageWallLogsHaveEmptyParameters"), item.hostElement.Id.IntegerValue, parameters), MessageBoxIcon.Exclamation);
+                        MessageBoxUtilities.ShowMessage(String.Format(Localization.GetString("messageWallLogsHaveEmptyParameters"), item.hostElement.Id.IntegerValue, parameters), MessageBoxIcon.Exclamation);
                         return false;
                     }
                     else

@@ -13,7 +13,7 @@ namespace ZenveFen.Revit.Extentions.VB
         /// </summary>
         public static void ShowMessage(string key)
         {
-            MessageBoxUtilities.ShowMessage1(Localization.GetString(key));
+            MessageBoxUtilities.ShowMessage(Localization.GetString(key));
         }
     }
 }

@@ -412,7 +412,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
 
                     if (showMessage)
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageRunLoadTypesCommand"),
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageRunLoadTypesCommand"),
                             System.Windows.Forms.MessageBoxIcon.Warning);
                     }
                     return false;

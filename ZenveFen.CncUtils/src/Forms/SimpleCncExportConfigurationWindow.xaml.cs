@@ -31,7 +31,7 @@ namespace ZenveFen.CncUtils.Forms
 			cfg.FillAvailableParametersFromProjectInfo(doc);
 			if (cfg.AvailableParameters.IsNullOrEmptyIList())
 			{
-				MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true, suppressCheckbox: false);
+				MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true, suppressCheckbox: false);
 			}
 
 			this.DataContext = cfg;

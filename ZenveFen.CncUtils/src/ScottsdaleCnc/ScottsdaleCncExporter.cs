@@ -95,7 +95,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 						var wrongTypes = "";
 						leftPlates.Select(x => x.InstanceElement.GetFamilyAndTypeName())
 							.Distinct().ForEachExt(x => { wrongTypes += x + "\n"; });
-						MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", _frameHost.GetFamilyAndTypeName(), _frameHost.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), _frameHost.Id, wrongTypes), System.Windows.Forms.MessageBoxIcon.Warning);
+						MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", _frameHost.GetFamilyAndTypeName(), _frameHost.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), _frameHost.Id, wrongTypes), System.Windows.Forms.MessageBoxIcon.Warning);
 						return false;
 					}
 				}
@@ -111,7 +111,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 						var wrongTypes = "";
 						leftStuds.Select(x => x.InstanceElement.GetFamilyAndTypeName())
 							.Distinct().ForEachExt(x => { wrongTypes += x + "\n"; });
-						MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", _frameHost.GetFamilyAndTypeName(), _frameHost.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), _frameHost.Id, wrongTypes), System.Windows.Forms.MessageBoxIcon.Warning);
+						MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", _frameHost.GetFamilyAndTypeName(), _frameHost.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), _frameHost.Id, wrongTypes), System.Windows.Forms.MessageBoxIcon.Warning);
 						return false;
 					}
 				}
@@ -143,7 +143,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 		}
 
 		public static void ShowFinishedExportMessage(string exportFile){
-			MessageBoxUtilities.ShowMessage1("CNC Export finnished.\n\n" +
+			MessageBoxUtilities.ShowMessage("CNC Export finnished.\n\n" +
 			                                 "Exported file:\n" +
 			                                 exportFile, System.Windows.Forms.MessageBoxIcon.Information);
 		}
@@ -161,7 +161,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 				cncFrame.exportFileFormat = _cncExportConfiguration.ExportFileFormat;
 
 				if(string.IsNullOrWhiteSpace(cncFrame.FM_SortMark)){
-					MessageBoxUtilities.ShowMessage1(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
+					MessageBoxUtilities.ShowMessage(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
 					return false;
 				}
 
@@ -187,7 +187,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 					cncFrame.Chords.RemoveAll(x => string.IsNullOrWhiteSpace(x.FM_SortMark) || string.IsNullOrWhiteSpace(x.FM_HostMemberSortMark));
 					var available = cncFrame.Chords.Count;
 					if(total != available){
-						MessageBoxUtilities.ShowMessage1(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
+						MessageBoxUtilities.ShowMessage(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
 						return false;
 					}
 				}
@@ -196,7 +196,7 @@ namespace ZenveFen.CncUtils.ScottsdaleCnc{
 					cncFrame.Webs.RemoveAll(x => string.IsNullOrWhiteSpace(x.FM_SortMark) || string.IsNullOrWhiteSpace(x.FM_HostMemberSortMark));
 					var available = cncFrame.Webs.Count;
 					if(total != available){
-						MessageBoxUtilities.ShowMessage1(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
+						MessageBoxUtilities.ShowMessage(String.Format(Localization.GetString("messageFrameElementsLacksSortMark"), _frameHost.GetFamilyAndTypeName(), _frameHost.Id), System.Windows.Forms.MessageBoxIcon.Warning);
 						return false;
 					}
 				}

@@ -140,7 +140,7 @@ namespace ZenveFen.Revit.Extentions.UValue
             }
             if (failed.Count > 0)
             {
-                MessageBoxUtilities.ShowMessage1("These values could not be written:\n" + string.Join("\n", failed), MessageBoxIcon.Warning);
+                MessageBoxUtilities.ShowMessage("These values could not be written:\n" + string.Join("\n", failed), MessageBoxIcon.Warning);
                 return;
             }
             DialogResult = DialogResult.OK;

@@ -17,7 +17,7 @@ namespace ZenveFen.Revit.Extentions.Utilities
         /// </summary>
         private static readonly HashSet<string> SuppressedMessages = new HashSet<string>();
 
-        public static DialogResult ShowMessage1(string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool topMost = true, bool suppressCheckbox = false)
+        public static DialogResult ShowMessage(string message, MessageBoxIcon icon = MessageBoxIcon.Information, bool topMost = true, bool suppressCheckbox = false)
         {
             return ShowMessageWithTitle(message, ConfigAppDomain.GetComponentDisplayName(), icon, topMost, suppressCheckbox);
         }

@@ -44,7 +44,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 			}
 			else
 			{
-				MessageBoxUtilities.ShowMessage1("No Structural Connection Types found in project.", MessageBoxIcon.Warning, true, false);
+				MessageBoxUtilities.ShowMessage("No Structural Connection Types found in project.", MessageBoxIcon.Warning, true, false);
 			}
 			return Result.Cancelled;
 		}

@@ -48,7 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             }
             else
             {
-                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1("No Structural Framing Types found in project.", MessageBoxIcon.Warning, true);
+                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage("No Structural Framing Types found in project.", MessageBoxIcon.Warning, true);
             }
 
             return Autodesk.Revit.UI.Result.Cancelled;

@@ -260,7 +260,7 @@ namespace ZenveFen.CncWood
                 }
                 else
                 {
-                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationIsNotAvailable"));
+                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectInformationIsNotAvailable"));
                 }
             }
             catch (Exception ex)

@@ -131,7 +131,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Actions
 
         public static void FrameHostStructureChanged(this FramingHost frameHost)
         {
-            MessageBoxUtilities.ShowMessage1(string.Format(FramingLocalizationUtils.GetString("globalMessageStructureOfFrameHostChanged", ""), frameHost.ParentHost.GetMark(), frameHost.ParentHost.Id, frameHost.ParentHost.GetHostObjectType().Name), MessageBoxIcon.Warning);
+            MessageBoxUtilities.ShowMessage(string.Format(FramingLocalizationUtils.GetString("globalMessageStructureOfFrameHostChanged", ""), frameHost.ParentHost.GetMark(), frameHost.ParentHost.Id, frameHost.ParentHost.GetHostObjectType().Name), MessageBoxIcon.Warning);
         }
 
         /// <summary>

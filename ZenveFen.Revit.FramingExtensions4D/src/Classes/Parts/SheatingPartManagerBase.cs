@@ -303,7 +303,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
                     continue;
                 }
                 if(!sheathingConfig.IsDimensionsValid()) {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("globalMessageSheathingOrPanelingDimensionsAreInvalid"), MessageBoxIcon.Warning);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("globalMessageSheathingOrPanelingDimensionsAreInvalid"), MessageBoxIcon.Warning);
                     continue;
                 }
                 foreach(var sheetingPart in sheathingLayerAndParts.Parts) {

@@ -475,7 +475,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
                     return retVal;
                 }
-                else if (data.Count > 1) { MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleOpening"), MessageBoxIcon.Asterisk, true, false); }
+                else if (data.Count > 1) { MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleOpening"), MessageBoxIcon.Asterisk, true, false); }
             }
             catch
             {
@@ -506,7 +506,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
                     return element;
                 }
-                else if (data.Count > 1) { MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleOpening"), MessageBoxIcon.Asterisk, true, false); }
+                else if (data.Count > 1) { MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleOpening"), MessageBoxIcon.Asterisk, true, false); }
             }
             catch
             {

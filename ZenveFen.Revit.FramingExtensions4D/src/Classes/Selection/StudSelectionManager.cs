@@ -37,7 +37,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 if (sel.Count == 1) return sel[0];
                 else if (sel.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
                 }
             }
             catch
@@ -78,7 +78,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 }
                 else if (sel.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
                 }
             }
             catch
@@ -210,7 +210,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 }
                 else if (sel.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
                 }
             }
             catch
@@ -249,7 +249,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 }
                 else if (sel.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleStud"), MessageBoxIcon.Asterisk, true, false);
                 }
             }
             catch

@@ -21,7 +21,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             {
                 if (!errorAlreadyShown)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageThisFunctionNotAvailableForArcWalls"), MessageBoxIcon.Warning, true);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageThisFunctionNotAvailableForArcWalls"), MessageBoxIcon.Warning, true);
                 }
                 return true;
             }
@@ -36,7 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             var location = frameHost?.ParentHost.GetLocationCurveCurve();
             if (location is Arc)
             {
-                MessageBoxUtilities.ShowMessage1(Localization.GetString("messageThisFunctionNotAvailableForArcWalls"), MessageBoxIcon.Warning, true);
+                MessageBoxUtilities.ShowMessage(Localization.GetString("messageThisFunctionNotAvailableForArcWalls"), MessageBoxIcon.Warning, true);
                 return true;
             }
             return false;

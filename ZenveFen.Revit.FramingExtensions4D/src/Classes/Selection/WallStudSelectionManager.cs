@@ -185,7 +185,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 // code falls through to the prompt below.
                 if (familyInstancesFromSelection.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
                 }
 
                 if (familyInstancesFromSelection.Count == 0)
@@ -198,7 +198,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
                     if (familyInstancesFromSelection.Count > 1)
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
                     }
                 }
 
@@ -232,7 +232,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                         // method, with no second prompt.
                         if ((framedHost != null) && allowOnlyToolsCategories && !GLOBAL_STATE.IsValidFrameHostPredicate()(framedHost.ParentHost))
                         {
-                            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("messageWrongFramingHost") + "." + Environment.NewLine + FramingLocalizationUtils.GetString("messageSelectWallStudOpening"), System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("messageWrongFramingHost") + "." + Environment.NewLine + FramingLocalizationUtils.GetString("messageSelectWallStudOpening"), System.Windows.Forms.MessageBoxIcon.Exclamation);
                             stud = null;
                             return null;
                         }

@@ -175,7 +175,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                             // Without the source folder there is nothing to copy, so saving stops.
                             if (!nameTaken)
                             {
-                                MessageBoxUtilities.ShowMessage1("Failed to save cofiguration, because original configuration used to create this frame no longer exists.",
+                                MessageBoxUtilities.ShowMessage("Failed to save cofiguration, because original configuration used to create this frame no longer exists.",
                                     MessageBoxIcon.Warning);
                                 return null;
                             }
@@ -196,7 +196,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             }
             catch (Exception ex)
             {
-                MessageBoxUtilities.ShowMessage1(ex.Message, MessageBoxIcon.Error);
+                MessageBoxUtilities.ShowMessage(ex.Message, MessageBoxIcon.Error);
             }
             return null;
         }
@@ -214,10 +214,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     if (selectedFrames[0].Frames.Count == 1)
                         TotalWallFrameToDefaultFrameInfoUtils.Convert(selectedFrames[0].Frames[0]);
                     else if (selectedFrames[0].Frames.Count > 1)
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleFrame"), MessageBoxIcon.Warning);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleFrame"), MessageBoxIcon.Warning);
                 }
                 else if (selectedFrames.Count > 1)
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleFrame"), MessageBoxIcon.Warning);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleFrame"), MessageBoxIcon.Warning);
             }
             catch
             {

@@ -80,7 +80,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                     // configurations lack parameters.
                     if (alreadyShowed == false && CollectionUtils.IsNullOrEmptyIList(configuration.ProjectInfo.AvailableParameters))
                     {
-                        MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                        MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                         alreadyShowed = true;
                     }
                     configuration.AssemblyStationConfig.Doc = docH.Doc;
@@ -293,7 +293,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                         configuration.ProjectInfo.FillAvailableParametersFromProjectInfo(DocH.Doc);
                         if (alreadyShowed == false && CollectionUtils.IsNullOrEmptyIList(configuration.ProjectInfo.AvailableParameters))
                         {
-                            MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                            MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                             alreadyShowed = true;
                         }
                         configuration.AssemblyStationConfig.Doc = DocH.Doc;

@@ -351,7 +351,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                                     text += string.Format(Localization.GetString("messageParameterValueIsEmpty"), this.ProjectInfo.ObjectNumberParameter.Name);
                                 }
                                 text += Environment.NewLine + Environment.NewLine + Localization.GetString("messagePleaseFillParameters");
-                                MessageBoxUtilities.ShowMessage1(text, MessageBoxIcon.Asterisk, true, false);
+                                MessageBoxUtilities.ShowMessage(text, MessageBoxIcon.Asterisk, true, false);
                             }
                         }
                         else
@@ -368,17 +368,17 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                             // Accord saws get their own wording for the request to select
                             // parameters. All other saws share a general text.
                             text += Environment.NewLine + Environment.NewLine + Localization.GetString(Core.SawType == CncType.Accord ? "messagePleaseSelectParameters" : "messagePleaseSelectParametersGeneral");
-                            MessageBoxUtilities.ShowMessage1(text, MessageBoxIcon.Asterisk, true, false);
+                            MessageBoxUtilities.ShowMessage(text, MessageBoxIcon.Asterisk, true, false);
                         }
                     }
                     else
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString(Core.SawType == CncType.Accord ? "messagePleaseSelectParameters" : "messagePleaseSelectParametersGeneral"), MessageBoxIcon.Asterisk, true, false);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString(Core.SawType == CncType.Accord ? "messagePleaseSelectParameters" : "messagePleaseSelectParametersGeneral"), MessageBoxIcon.Asterisk, true, false);
                     }
                 }
                 else
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationIsNotAvailable"), MessageBoxIcon.Error, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectInformationIsNotAvailable"), MessageBoxIcon.Error, true, false);
                 }
             }
             catch { }

@@ -56,7 +56,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame {
                     if (identicalHosts.Any()) {
                         retVal = CopyToIdentical(uiDoc, progressCaption, sourceHostAndFrame, identicalHosts, copyOptions);
                     } else {
-                        MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageNoSimilarHostsFound"), MessageBoxIcon.Warning);
+                        MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageNoSimilarHostsFound"), MessageBoxIcon.Warning);
                     }
                 }
             } catch { }

@@ -155,7 +155,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame {
             } else {
                 // If messages are shown, the user is warned and false is returned; in batch mode
                 // the host is skipped silently as a success.
-                if (showMessages) MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("globalMessageHostAlreadyContainsFrameInLayer"), System.Windows.Forms.MessageBoxIcon.Warning);
+                if (showMessages) MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("globalMessageHostAlreadyContainsFrameInLayer"), System.Windows.Forms.MessageBoxIcon.Warning);
                 else {
                     return true;
                 }

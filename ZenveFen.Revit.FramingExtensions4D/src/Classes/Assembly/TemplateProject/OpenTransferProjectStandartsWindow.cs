@@ -36,7 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
 
                     if (String.IsNullOrWhiteSpace(currentDocPathName))
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectFileIsNotSaved"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectFileIsNotSaved"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                         return;
                     }
                     // The template must be open in the session to appear as a source in the
@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
                 }
                 else
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoTemplateDocumentDefined"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoTemplateDocumentDefined"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                 }
             }
         }

@@ -45,7 +45,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                         // command stops with a warning.
                         if (allignFrame.GetConfigurationType() == ConfigurationType.Wood)
                         {
-                            MessageBoxUtilities.ShowMessage1(Localization.GetString("globalMessageSelectedFrameIsMainAllign"), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
+                            MessageBoxUtilities.ShowMessage(Localization.GetString("globalMessageSelectedFrameIsMainAllign"), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
                             return Result.Cancelled;
                         }
                         else
@@ -64,7 +64,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
                                     return Autodesk.Revit.UI.Result.Succeeded;
                             }
                             else
-                                MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageSelectedFrameHostHasNoMainFrame", ""), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
+                                MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageSelectedFrameHostHasNoMainFrame", ""), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
                         }
                     }
                 }
@@ -83,7 +83,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
             {
                 if (totalWallFrame.CommonWallFrameInfo.ToolsSettings.AutoAllignCripplesWithStuds.Value && !allign)
                 {
-                    MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("globalMessageCantDissalignCripples"), FramingLocalizationUtils.GetString("globalCaptionAutoAllignCripplesWithStuds", "")), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
+                    MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("globalMessageCantDissalignCripples"), FramingLocalizationUtils.GetString("globalCaptionAutoAllignCripplesWithStuds", "")), System.Windows.Forms.MessageBoxIcon.Warning, true, false);
                     return false;
                 }
             }

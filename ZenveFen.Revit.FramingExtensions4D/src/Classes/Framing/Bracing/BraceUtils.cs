@@ -76,7 +76,7 @@ public static class BraceUtils {
                         // Disabled bracing is refused here, before a symbol is looked up or
                         // anything is created.
                         if (!braceSettings.InsertBraces) {
-                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageBracingIsNotAllowed"), System.Windows.Forms.MessageBoxIcon.Warning);
+                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageBracingIsNotAllowed"), System.Windows.Forms.MessageBoxIcon.Warning);
                             return global::Autodesk.Revit.UI.Result.Cancelled;
                         }
                         Autodesk.Revit.DB.FamilySymbol smb = GetBraceSymbol(braceSettings, frame, startStud, IsStartHorizontal);
@@ -145,7 +145,7 @@ public static class BraceUtils {
                             if (openingBoxes != null && openingBoxes.Count > 0 && openingBoxes.Any(delegate (ZenveFen.Revit.Extentions.Calculate.Intersections.OrientedXYZBox x) {
                                 return x.IsIntersecting(bracingLine);
                             })) {
-                                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageBracingIntersectOpening"), System.Windows.Forms.MessageBoxIcon.Warning);
+                                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageBracingIntersectOpening"), System.Windows.Forms.MessageBoxIcon.Warning);
                                 return global::Autodesk.Revit.UI.Result.Cancelled;
                             }
                         }
@@ -155,14 +155,14 @@ public static class BraceUtils {
                         // 0.785.
                         double result = ZenveFen.Geometry.AngleUtils.GetMinAngle(ZenveFen.Geometry.VectorUtils.GetVector(startPickedPointBeamIntersection, endPickedPointBeamIntersection), LeftToRight);
                         if (result < braceSettings.MinimumAngle) {
-                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageBracingAngleLessThanMin", new object[2] {
+                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageBracingAngleLessThanMin", new object[2] {
                                 ZenveFen.Revit.UnitUtilities.MyUnit.ConvertFromApiWithRounding(result, doc.GetUnits().GetFormatOptions(Autodesk.Revit.DB.UnitType.UT_Angle).DisplayUnits, Autodesk.Revit.DB.UnitType.UT_Angle, doc, roundingOnOff: false).ToString(),
                                 ZenveFen.Revit.UnitUtilities.MyUnit.ConvertFromApiWithRounding(braceSettings.MinimumAngle, doc.GetUnits().GetFormatOptions(Autodesk.Revit.DB.UnitType.UT_Angle).DisplayUnits, Autodesk.Revit.DB.UnitType.UT_Angle, doc, roundingOnOff: false).ToString()
                             }), System.Windows.Forms.MessageBoxIcon.Warning);
                             return global::Autodesk.Revit.UI.Result.Cancelled;
                         }
                         if (result > braceSettings.MaximumAngle) {
-                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageBracingAngleMoreThanMax", new object[2] {
+                            ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageBracingAngleMoreThanMax", new object[2] {
                                 ZenveFen.Revit.UnitUtilities.MyUnit.ConvertFromApiWithRounding(result, doc.GetUnits().GetFormatOptions(Autodesk.Revit.DB.UnitType.UT_Angle).DisplayUnits, Autodesk.Revit.DB.UnitType.UT_Angle, doc, roundingOnOff: false).ToString(),
                                 ZenveFen.Revit.UnitUtilities.MyUnit.ConvertFromApiWithRounding(braceSettings.MaximumAngle, doc.GetUnits().GetFormatOptions(Autodesk.Revit.DB.UnitType.UT_Angle).DisplayUnits, Autodesk.Revit.DB.UnitType.UT_Angle, doc, roundingOnOff: false).ToString()
                             }), System.Windows.Forms.MessageBoxIcon.Warning);

@@ -53,7 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing {
             // the end is then never reached.
             try {
                 if (!braceSettings.InsertBraces) { // если нельзя устанавливать брэйсы
-                    MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageBracingIsNotAllowed"), System.Windows.Forms.MessageBoxIcon.Warning);
+                    MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageBracingIsNotAllowed"), System.Windows.Forms.MessageBoxIcon.Warning);
                     return Result.Cancelled;
                 }
                 if (frameAndHost != null) {
@@ -254,7 +254,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Bracing {
                     return Result.Succeeded;
                 }
             } catch (Exception ex) {
-                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
             // Also reached when frameAndHost is null, without any change to the model.

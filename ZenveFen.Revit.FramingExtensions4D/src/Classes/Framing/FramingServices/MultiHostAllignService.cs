@@ -162,7 +162,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         FaceAndTransfom studFaceToAllignBy = FaceUtils.GetFaceFromReference(selectedReference, uiDoc.Document);
                         if (!VectorUtils.IsVectorsEqualAnySide(studFaceToAllignBy.GetNormal(), externalFace.GetNormal()))
                         {
-                            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                            MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                             return Result.Cancelled;
                         }
 
@@ -250,7 +250,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                             // horizontally.
                             if(!VectorUtils.IsVectorsEqualAnySide(faceInfoFirst.GetNormal(), wallWithFramesOutput.Frames[0].CommonWallFrameInfo.FrameV.LeftToRight))
                             {
-                                MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                                MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                                 return Result.Cancelled;
                             }
                             FramingUpdater wallUpdater = new FramingUpdater(wallWithFramesOutput.FrameHost, wallWithFramesOutput.Frames[0]);
@@ -379,7 +379,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         }
                         else
                         {
-                            MessageBoxUtilities.ShowMessage1("Frames are not parallel!", MessageBoxIcon.Hand, true);
+                            MessageBoxUtilities.ShowMessage("Frames are not parallel!", MessageBoxIcon.Hand, true);
                         }
                     }
 
@@ -478,7 +478,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 bool isParallel = nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.Normal) || nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.LeftToRight);
                                 if(!isParallel)
                                 {
-                                    MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                                    MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                                     return Result.Cancelled;
                                 }
 
@@ -584,7 +584,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                 bool isParallel = nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.Normal) || nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.LeftToRight);
                                 if (!isParallel)
                                 {
-                                    MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                                    MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                                     return Result.Cancelled;
                                 }
 
@@ -650,7 +650,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                         FaceAndTransfom noggingFaceToAllign = FaceUtils.GetFaceFromReference(selectedReference, uiDoc.Document);
                         if (!VectorUtils.IsVectorsEqualAnySide(noggingFaceToAllign.GetNormal(), externalFace.GetNormal()))
                         {
-                            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                            MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageSelectedElementsAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                             return Result.Cancelled;
                         }
 
@@ -691,7 +691,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
                                     bool isParallel = nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.Normal) || nogginToAllignToVector.IsVectorsEqualAnySide(frameDest.CommonWallFrameInfo.FrameV.LeftToRight);
                                     if (!isParallel)
                                     {
-                                        MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                                        MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageFramesAreNotParallel", ""), System.Windows.Forms.MessageBoxIcon.Warning, true);
                                         return Result.Cancelled;
                                     }
 

@@ -115,12 +115,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             {
                 if (GLOBAL_STATE.IsFloor() && IsFloorUnSuportedByThisTool(framingHost.ParentHost, true))
                 {
-                    ShowMessage1(string.Format(FramingLocalizationUtils.GetString("messageFloorIsUnSupported"), framingHost.ParentHost.GetFamilyAndTypeName(), framingHost.ParentHost.Id.IntegerValue), MessageBoxIcon.Warning);
+                    ShowMessage(string.Format(FramingLocalizationUtils.GetString("messageFloorIsUnSupported"), framingHost.ParentHost.GetFamilyAndTypeName(), framingHost.ParentHost.Id.IntegerValue), MessageBoxIcon.Warning);
                     continue;
                 }
                 if (GLOBAL_STATE.IsRoof() && IsRoofUnSuportedByThisTool(framingHost.ParentHost))
                 {
-                    ShowMessage1(string.Format(FramingLocalizationUtils.GetString("messageRoofIsUnSupported"), framingHost.ParentHost.GetFamilyAndTypeName(), framingHost.ParentHost.Id.IntegerValue), MessageBoxIcon.Warning);
+                    ShowMessage(string.Format(FramingLocalizationUtils.GetString("messageRoofIsUnSupported"), framingHost.ParentHost.GetFamilyAndTypeName(), framingHost.ParentHost.Id.IntegerValue), MessageBoxIcon.Warning);
                     continue;
                 }
                 Progress.SetStatus(FramingLocalizationUtils.GetString("messageCollectingData"));

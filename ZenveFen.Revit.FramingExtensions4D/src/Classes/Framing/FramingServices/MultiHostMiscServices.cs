@@ -70,7 +70,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
             // Succeeded without opening the window.
             if (!repo.Configurations.Any())
             {
-                Extentions.Utilities.MessageBoxUtilities.ShowMessage1(String.Format(Ac.Mui.Localization.GetString("msgNoFramingConfigurations"), GLOBAL_PARAMETERS.CONF_PREFIX), MessageBoxIcon.Warning);
+                Extentions.Utilities.MessageBoxUtilities.ShowMessage(String.Format(Ac.Mui.Localization.GetString("msgNoFramingConfigurations"), GLOBAL_PARAMETERS.CONF_PREFIX), MessageBoxIcon.Warning);
                 return Result.Succeeded;
             }
 

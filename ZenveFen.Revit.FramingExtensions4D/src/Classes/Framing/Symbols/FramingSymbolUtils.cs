@@ -100,7 +100,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols
                     {
                         if (!ErrorMessageShownDisabledTypeCreation)
                         {
-                            MessageBoxUtilities.ShowMessage1(
+                            MessageBoxUtilities.ShowMessage(
                                 $"Can't create {fs.GetFamilyAndTypeName()} type with 0 as one of its dimensions. Check to make sure that neither the layer thickness of the wall nor parameters of initial element {fs.GetFamilyAndTypeName()} are equal to 0:" +
                                 Environment.NewLine + Environment.NewLine + Localization.GetString("ruleWidth") + $" - {MyUnit.ConvertFromApiToVisibleStringValue(width, doc, UnitType.UT_Length, true, null)}" +
                                 Environment.NewLine +

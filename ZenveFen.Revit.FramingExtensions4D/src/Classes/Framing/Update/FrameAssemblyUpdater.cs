@@ -592,7 +592,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                         // When another assembly type already uses the main
                                         // assembly's mark, nothing is renamed and the user is
                                         // shown a warning instead.
-                                        MessageBoxUtilities.ShowMessage1(string.Format(Localization.GetString("globalMessageFramingAssemblyNameIsOccupied"), assemblyName), System.Windows.Forms.MessageBoxIcon.Warning);
+                                        MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("globalMessageFramingAssemblyNameIsOccupied"), assemblyName), System.Windows.Forms.MessageBoxIcon.Warning);
 
                                     }
 

@@ -46,7 +46,7 @@ public class InsertedRaftersDeleter
             else
             {
                 // message that there were no more girders found
-                MessageBoxUtilities.ShowMessage1(_messageNoInsertedFound, MessageBoxIcon.Information, true, false);
+                MessageBoxUtilities.ShowMessage(_messageNoInsertedFound, MessageBoxIcon.Information, true, false);
             }
         }
         catch { }

@@ -56,7 +56,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
             // Every selected stud must come from one frame; a mix cancels the whole command.
             if (studsInFrames.Count > 1 || studsInFrames.Any(x => x.StudsInFrames.Count > 1))
             {
-                MessageBoxUtilities.ShowMessage1(Localization.GetString("globalMessageElementsFromDifferentFramesSelected"), MessageBoxIcon.Warning);
+                MessageBoxUtilities.ShowMessage(Localization.GetString("globalMessageElementsFromDifferentFramesSelected"), MessageBoxIcon.Warning);
                 return Result.Cancelled;
             }
 

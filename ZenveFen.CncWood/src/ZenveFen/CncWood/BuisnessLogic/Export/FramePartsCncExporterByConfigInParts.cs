@@ -138,7 +138,7 @@ private DocumentContainer _docH;
                             // treated as an aborted command.
                             if (framesForExport.All(x => CollectionUtils.IsNullOrEmptyIList(x.FrameAllParts)))
                             {
-                                MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoHostCLTPanels", "No host CLT panels were found"), System.Windows.Forms.MessageBoxIcon.Warning);
+                                MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoHostCLTPanels", "No host CLT panels were found"), System.Windows.Forms.MessageBoxIcon.Warning);
                                 return Result.Succeeded;
                             }
                         }
@@ -146,7 +146,7 @@ private DocumentContainer _docH;
                         {
                             if (framesForExport.All(x => CollectionUtils.IsNullOrEmptyIList(x.FrameAllParts)))
                             {
-                                MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoHostPanelsWereFound", "No host panels were found"), System.Windows.Forms.MessageBoxIcon.Warning);
+                                MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoHostPanelsWereFound", "No host panels were found"), System.Windows.Forms.MessageBoxIcon.Warning);
                                 return Result.Succeeded;
                             }
                         }
@@ -154,7 +154,7 @@ private DocumentContainer _docH;
                         {
                             if (framesForExport.All(x => CollectionUtils.IsNullOrEmptyIList(x.FrameAllParts)))
                             {
-                                MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoHostSheatingsWereFound", "No host sheatings were found"), System.Windows.Forms.MessageBoxIcon.Warning);
+                                MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoHostSheatingsWereFound", "No host sheatings were found"), System.Windows.Forms.MessageBoxIcon.Warning);
                                 return Result.Succeeded;
                             }
                         }

@@ -223,7 +223,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.Groups
                         }
                         else
                         {
-                            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("globalMessageHosIsNotInGroup", ""), System.Windows.Forms.MessageBoxIcon.Exclamation, true, false);
+                            MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("globalMessageHosIsNotInGroup", ""), System.Windows.Forms.MessageBoxIcon.Exclamation, true, false);
                         }
                     }
                 }

@@ -62,7 +62,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
                     {
                         if (!FramingAssemblyManagerUtils.IsMainAssemblieByOwningViews(topAssembly))
                         {
-                            MessageBoxUtilities.ShowMessage1(Localization.GetString(
+                            MessageBoxUtilities.ShowMessage(Localization.GetString(
                                 "globalMessageIdenticalFramesDoesNotWorkWithSecondaryAssembly"),
                                 MessageBoxIcon.Warning, true, false);
                             return false;
@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.IdenticalHos
                     // after changing the selected host, so that change stays.
                     if (IsUniqueFrame(element))
                     {
-                        MessageBoxUtilities.ShowMessage1(
+                        MessageBoxUtilities.ShowMessage(
                             Localization.GetString("globalMessageUniqueFrameCommandDisabled"),
                             MessageBoxIcon.Warning, true, false);
                         return false;

@@ -449,7 +449,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
                         ViewUtils.ShowAndSelectElement(mainAssemblyAndCopies.MainAssemblie);
                     }
                     else
-                        MessageBox.ShowMessage1(Ac.Mui.Localization.GetString("messagePrimaryAssemblyWasNotFound"),
+                        MessageBox.ShowMessage(Ac.Mui.Localization.GetString("messagePrimaryAssemblyWasNotFound"),
                             System.Windows.Forms.MessageBoxIcon.Warning);
                 }
             }

@@ -196,7 +196,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Co
                     }
                     if (sameDocs)
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization
+                        MessageBoxUtilities.ShowMessage(Localization
                             .GetString(
                             "messageTemplateDocumentIsEqualToCurrentDocument"),
                                                         MessageBoxIcon
@@ -207,7 +207,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Co
                 }
                 if (result)
                 {
-                    MessageBoxUtilities.ShowMessage1(
+                    MessageBoxUtilities.ShowMessage(
                         Localization.GetString(
                             "messageNoTemplateDocumentDefined"),
                         MessageBoxIcon.Exclamation, true, false);

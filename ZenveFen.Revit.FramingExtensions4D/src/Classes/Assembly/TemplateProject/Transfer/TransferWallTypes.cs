@@ -39,7 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Tr
                 // would be the same model.
                 if (DocumentUtils.IsDocumentsEqual(templateDocument, _currentDocument))
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("globalMessageCurrentDocumentIsTemplate"), MessageBoxIcon.Exclamation, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("globalMessageCurrentDocumentIsTemplate"), MessageBoxIcon.Exclamation, true, false);
                     return Result.Cancelled;
                 }
                 else
@@ -64,7 +64,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Tr
             }
             else
             {
-                MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoTemplateDocumentDefined"), MessageBoxIcon.Exclamation, true, false);
+                MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoTemplateDocumentDefined"), MessageBoxIcon.Exclamation, true, false);
             }
 
             return Result.Cancelled;
@@ -141,7 +141,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject.Tr
                 }
                 else
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("globalMessageCurrentDocumentIsTemplate"), MessageBoxIcon.Exclamation, true, false);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("globalMessageCurrentDocumentIsTemplate"), MessageBoxIcon.Exclamation, true, false);
                 }
             }
 

@@ -315,7 +315,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
           catch (System.Exception ex)
           {
             x1.ConfigurationName = oldName;
-            MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+            MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             return;
           }
 
@@ -351,7 +351,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
     }
     catch (System.Exception ex)
     {
-      MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+      MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
     }
   }
 

@@ -72,7 +72,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Services
                 // run.
                 if (GLOBAL_SETTINGS.UseShortUpdateWerePossible)
                 {
-                    MessageBoxUtilities.ShowMessage1(string.Format(FramingLocalizationUtils.GetString("messageCopiedElementsAddedToFrame"), addedElemsCount));
+                    MessageBoxUtilities.ShowMessage(string.Format(FramingLocalizationUtils.GetString("messageCopiedElementsAddedToFrame"), addedElemsCount));
                 }
                 
                 return Result.Succeeded;

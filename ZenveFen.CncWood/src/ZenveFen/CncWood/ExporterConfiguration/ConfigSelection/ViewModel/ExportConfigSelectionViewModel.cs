@@ -148,7 +148,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration.ConfigSelection.ViewModel
             var configurations = _repository.GetConfigBaseInfo();
             if (!_repository.Configurations.Any())
             {
-                MessageBoxUtilities.ShowMessage1(Localization.GetString(Core.SawType == CncType.LLCFixed ? "messagePleaseSelectParameters" : "messagePleaseSelectParametersGeneral"), System.Windows.Forms.MessageBoxIcon.Asterisk, true);
+                MessageBoxUtilities.ShowMessage(Localization.GetString(Core.SawType == CncType.LLCFixed ? "messagePleaseSelectParameters" : "messagePleaseSelectParametersGeneral"), System.Windows.Forms.MessageBoxIcon.Asterisk, true);
                 CloseView(false);
                 return;
             }

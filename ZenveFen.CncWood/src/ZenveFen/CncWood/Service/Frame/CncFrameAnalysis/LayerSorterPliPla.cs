@@ -80,7 +80,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
 			// Warns when either side goes past ten.
 			if (nr > 10 || currentIntNr > 10)
 			{
-				MessageBoxUtilities.ShowMessage1(Localization.GetString("messageLayersCountExitsBounds"), MessageBoxIcon.Warning, true, false);
+				MessageBoxUtilities.ShowMessage(Localization.GetString("messageLayersCountExitsBounds"), MessageBoxIcon.Warning, true, false);
 			}
 
 

@@ -55,7 +55,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
       // or more exterior layers are numbered. The layers are still returned after the warning.
       if( mainLayersIndex > 10 || exteriorLayerPositiveIndex > 10 )
       {
-        MessageBoxUtilities.ShowMessage1( Localization.GetString( "messageLayersCountExitsBounds" ), MessageBoxIcon.Exclamation, true, false );
+        MessageBoxUtilities.ShowMessage( Localization.GetString( "messageLayersCountExitsBounds" ), MessageBoxIcon.Exclamation, true, false );
       }
 
       return layers;

@@ -64,7 +64,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
 
 				if (nr > 10 || currentIntNr > 10)
 				{
-					MessageBoxUtilities.ShowMessage1(Localization.GetString("messageLayersCountExitsBounds"), MessageBoxIcon.Warning, true, false);
+					MessageBoxUtilities.ShowMessage(Localization.GetString("messageLayersCountExitsBounds"), MessageBoxIcon.Warning, true, false);
 				}
 			}
 			catch (System.Exception)

@@ -81,11 +81,11 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                 // cases above, so it always reaches here with an empty result.
                 if (GLOBAL_STATE.FRAME_HOST_TYPE == FrameHostType.RafterFrame)
                 {
-                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageNoRafterSystemsForExport"), MessageBoxIcon.Information, true, false);
+                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageNoRafterSystemsForExport"), MessageBoxIcon.Information, true, false);
                 }
                 else
                 {
-                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageNoFramesForExport"), MessageBoxIcon.Information, true, false);
+                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageNoFramesForExport"), MessageBoxIcon.Information, true, false);
                 }
             }
 

@@ -48,7 +48,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
             // stop on it.
             if (CollectionUtils.IsNullOrEmptyIList(res))
             {
-                MessageBoxUtilities.ShowMessage1(
+                MessageBoxUtilities.ShowMessage(
                             Ac.Mui.Localization.GetString("messageNoFramesForExport"), System.Windows.Forms.MessageBoxIcon.Asterisk, true, false);
             }
 

@@ -117,10 +117,10 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                         if (CollectionUtils.IsNullOrEmptyIList(res))
                         {
                             if(GLOBAL_STATE.FRAME_HOST_TYPE==FrameHostType.RafterFrame)
-                                MessageBoxUtilities.ShowMessage1(
+                                MessageBoxUtilities.ShowMessage(
                                     Ac.Mui.Localization.GetString("messageNoRafterSystemsForExport"), System.Windows.Forms.MessageBoxIcon.Asterisk, true, false);
                             else
-                                MessageBoxUtilities.ShowMessage1(
+                                MessageBoxUtilities.ShowMessage(
                                     Ac.Mui.Localization.GetString("messageNoFramesForExport"), System.Windows.Forms.MessageBoxIcon.Asterisk, true, false);
                         }
                         // The selection is cleared even when nothing was found.
@@ -130,7 +130,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                 }
                 else
                 {
-                    MessageBoxUtilities.ShowMessage1(
+                    MessageBoxUtilities.ShowMessage(
                             Ac.Mui.Localization.GetString("messageNotAScheduleViewForFunction"), System.Windows.Forms.MessageBoxIcon.Asterisk, true, false);
                 }
             }

@@ -35,7 +35,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
                     scheduledElements.RemoveAll(x => !_scheduleElementsFilter.AllowElement(x));
                     if (scheduledElements.IsNullOrEmptyIList())
                     {
-                        Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageScheduleDoesNotContainStructuralFramingElements"), MessageBoxIcon.Information, true, false);
+                        Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageScheduleDoesNotContainStructuralFramingElements"), MessageBoxIcon.Information, true, false);
                     }
                     else
                         result.Add(docH.Doc.ActiveView);
@@ -43,7 +43,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameDataProvider
             }
             else
             {
-                Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageNotAScheduleViewForFunction"), MessageBoxIcon.Information, true, false);
+                Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageNotAScheduleViewForFunction"), MessageBoxIcon.Information, true, false);
             }
 
             return result;

@@ -280,7 +280,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.NumberingSetup.View.Vi
                                             _model.Items.FirstOrDefault().Item = value;
                                             _model.Items.FirstOrDefault().OnPropertyChanged(nameof(MultiSelectItemWithBrowseCommandModel.Item));
                                         } else {
-                                            MessageBoxUtilities.ShowMessage1( "Sort Mark tool not found." ,System.Windows.Forms.MessageBoxIcon.Warning, true);
+                                            MessageBoxUtilities.ShowMessage( "Sort Mark tool not found." ,System.Windows.Forms.MessageBoxIcon.Warning, true);
                                         }
                                    }
                                ));

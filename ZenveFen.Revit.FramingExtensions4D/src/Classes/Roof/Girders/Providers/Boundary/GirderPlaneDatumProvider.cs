@@ -99,7 +99,7 @@ public class GirderPlaneDatumProvider : IValueProvider<GirderSideBeams, PlaneDat
                 };
             }
 
-            MessageBoxUtilities.ShowMessage1(
+            MessageBoxUtilities.ShowMessage(
                 Localization.GetString("messageCannotComputeCommonPlane"),
                 MessageBoxIcon.Warning, true, false);
         }

@@ -29,7 +29,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.Girders.Providers.Gird
         Element valleyForSideBeam = _beamRoofProvider.Provide(item.ToBeam.Beams.FirstOrDefault());
         if(sideBeam != null && valleyForSideBeam!=null && sideBeam.UniqueId != valleyForSideBeam.UniqueId)
         {
-          ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(
+          ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(
             Ac.Mui.Localization.GetString("messageCannotComputeCommonPlane"),
             System.Windows.Forms.MessageBoxIcon.Warning, true, false);
           return null;

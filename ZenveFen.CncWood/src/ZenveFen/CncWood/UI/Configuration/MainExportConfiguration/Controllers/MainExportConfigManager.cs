@@ -97,7 +97,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     {
                         if (CollectionUtils.IsNullOrEmptyIList(item.ProjectInfo.AvailableParameters))
                         {
-                            MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning);
+                            MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning);
                             _isMessShown = true;
                         }
                     }
@@ -208,7 +208,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
             }
             catch (Exception ex)
             {
-                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
         public void btDelete_Click(object sender, RoutedEventArgs e)
@@ -285,7 +285,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                     catch (Exception ex)
                     {
                         selectedItem.ConfigurationName = oldName;
-                        MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                        MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
                         return;
                     }
                     if (!string.Equals(oldName, newName, StringComparison.OrdinalIgnoreCase))
@@ -324,7 +324,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
             }
             catch (Exception ex)
             {
-                MessageBoxUtilities.ShowMessage1(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
                 // Called without a sender from SaveAndSetDefaultConfig, which must not mark an unsaved set as default.
                 if (sender == null) throw;
             }
@@ -371,7 +371,7 @@ namespace ZenveFen.CncWood.UI.Configuration.MainExportConfiguration.Controllers
                         {
                             if (CollectionUtils.IsNullOrEmptyIList(item.ProjectInfo.AvailableParameters))
                             {
-                                MessageBoxUtilities.ShowMessage1(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning);
+                                MessageBoxUtilities.ShowMessage(Ac.Mui.Localization.GetString("messageProjectInformationNoParameters"), System.Windows.Forms.MessageBoxIcon.Warning);
                                 _isMessShown = true;
                             }
                         }
