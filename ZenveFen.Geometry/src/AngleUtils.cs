@@ -174,12 +174,6 @@ namespace ZenveFen.Geometry
             return Math.IEEERemainder(trace.AngleOnPlaneTo(v, n), Math.PI);
         }
 
-        /// <summary>The same slope as <see cref="GetMinSlopeWithSignOnPlaneV2"/>.</summary>
-        public static double GetMinSlopeWithSignOnPlaneXXX(XYZ vector, XYZ cutPlaneNormal, XYZ planeNormal)
-        {
-            return GetMinSlopeWithSignOnPlaneV2(vector, cutPlaneNormal, planeNormal);
-        }
-
         /// <summary>
         /// The slope of the curve (start to end) against a level plane: from 0 to pi/2, or, signed,
         /// negative when it runs down.

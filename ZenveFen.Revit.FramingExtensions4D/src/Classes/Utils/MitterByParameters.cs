@@ -301,7 +301,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
                 if (!rotateBySlope) {
                     XYZ planeNormal = segCurrentVec.CrossProduct(XYZ.BasisZ).Normalize().CrossProduct(segCurrentVec).Normalize();
                     XYZ planeVec = segNextVec.CrossProduct(XYZ.BasisZ).Normalize();
-                    return AngleUtils.GetMinSlopeWithSignOnPlaneXXX(segCurrentVec, planeVec, planeNormal);
+                    return AngleUtils.GetMinSlopeWithSignOnPlaneV2(segCurrentVec, planeVec, planeNormal);
                 }
             }
             else {
@@ -358,7 +358,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
                 if (!rotateBySlope) {
                     XYZ planeNormal = segNextVec.CrossProduct(XYZ.BasisZ).Normalize().CrossProduct(segNextVec).Normalize();
                     slopeToPlaneWithNormal = segCurrentVec.CrossProduct(XYZ.BasisZ).Normalize();
-                    return AngleUtils.GetMinSlopeWithSignOnPlaneXXX(segNextVec, slopeToPlaneWithNormal, planeNormal);
+                    return AngleUtils.GetMinSlopeWithSignOnPlaneV2(segNextVec, slopeToPlaneWithNormal, planeNormal);
                 }
             }
             else {
