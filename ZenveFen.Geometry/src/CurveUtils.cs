@@ -40,7 +40,7 @@ namespace ZenveFen.Geometry
         /// <summary>
         /// The distance from the curve's start to the point.
         /// </summary>
-        public static double oGetDistance(Curve curve, XYZ point)
+        public static double GetDistanceFromStart(Curve curve, XYZ point)
         {
             return curve.GetEndPoint(0).DistanceTo(point);
         }

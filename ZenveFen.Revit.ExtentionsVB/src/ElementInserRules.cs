@@ -193,7 +193,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         if (xyzCollection == null) continue;
                         // Points are sorted by distance from the curve start so each split cuts
                         // the remaining piece in order along the run.
-                        var xyzCollectswitch = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = oGetDistance(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
+                        var xyzCollectswitch = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = GetDistanceFromStart(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
 
                         List<Element> dPipes = new List<Element>();
                         // Elements attached along the curve through in-curve connectors are
