@@ -40,8 +40,7 @@ namespace ZenveFen.Geometry
             {
                 XYZ offset = p - centroid;
                 offset = offset - normal * offset.DotProduct(normal);
-                double angle = offset.IsZeroLength() ? 0 : direction.AngleOnPlaneTo(offset, normal);
-                return angle;
+                return offset.IsZeroLength() ? 0 : direction.AngleOnPlaneTo(offset, normal);
             }).ToList();
         }
 
