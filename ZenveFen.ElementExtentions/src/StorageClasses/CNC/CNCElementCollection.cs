@@ -171,7 +171,7 @@ namespace ZenveFen.ElementExtentions.StorageClasses.CNC
             var members = new FilteredElementCollector(log.InstanceElement.Document)
                 .OfClass(typeof(FamilyInstance))
                 .OfCategory(BuiltInCategory.OST_StructuralFraming)
-                .WherePasses(new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max), 0.01))
+                .WherePasses(new BoundingBoxIntersectsFilter(new Outline(box.Min, box.Max), BoxTolerance))
                 .Cast<FamilyInstance>()
                 .Where(x => x.Id != log.InstanceElement.Id);
             foreach (var member in members)
