@@ -45,7 +45,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
         private void InsetElementsSplit(UIApplication uiApp, RuleParameterSet oRuleParameterSet, FamilySymbol oFamilySymbol, InsertedElementData oElementSet)
         {
            Document oDoc = uiApp.ActiveUIDocument.Document;
-            var oPar = new ParameterChanger(_relatedElements1);
+            var oPar = new ParameterChanger(_relatedElements);
 
             double offset = oRuleParameterSet.GetValueDouble("Offset");
             double elevation = oRuleParameterSet.GetValueDouble("Elevation");
@@ -89,7 +89,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                 Double xLayoutStep = CovertToAPI(prep, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xElevation = CovertToAPI(elevation, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xOffset = CovertToAPI(offset, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
-              foreach (DataRow row in this._relatedElements1.Rows)
+              foreach (DataRow row in this._relatedElements.Rows)
               {
                   try
                     {
@@ -314,7 +314,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
             // rather than away from it.
             var offset = oRuleParameterSet.GetValueDouble("Offset") * -1; //Без этой конструкции Offset уходил в + и не позволял спозиционировать плинтус относительно стены//
 
-            foreach (DataRow row in this._relatedElements1.Rows)
+            foreach (DataRow row in this._relatedElements.Rows)
             {
                 try
                 {

@@ -40,16 +40,16 @@ namespace ZenveFen.Revit.Extentions.VB
             int iCount = 0;
             var bUseTypeParameter = false;
             var oFamily = oFamilySymbol.Family;
-            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements1);
+            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements);
 
-            Progress.ProgressInit(_relatedElements1.Rows.Count);
+            Progress.ProgressInit(_relatedElements.Rows.Count);
             int iProgressCount = 0;
             string sElement = Localization.GetString("lbElement");
 
             // A set, so a host listed in several rows is handled once per pass. Rows whose
             // "ElementObject" cell is missing or not an Element are skipped by the empty catch.
             var hostElements = new HashSet<Element>();
-            foreach (DataRow row in _relatedElements1.Rows)
+            foreach (DataRow row in _relatedElements.Rows)
             {
                 {
                     var withBlock = row;
@@ -319,7 +319,7 @@ namespace ZenveFen.Revit.Extentions.VB
         {
             var bUseTypeParameter = false;
             var oFamily = oFamilySymbol.Family;
-            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements1);
+            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements);
             // All structural framing in the active document is collected once, before the column
             // loop. The beam lines are then reused for every column.
             var beams = CollectorUtils.GetElementsByTypeAndCategory(uiApp.ActiveUIDocument.Document, typeof(FamilyInstance), BuiltInCategory.OST_StructuralFraming);
@@ -334,11 +334,11 @@ namespace ZenveFen.Revit.Extentions.VB
             }
 
             var categoryId = (int)BuiltInCategory.OST_StructuralColumns;
-            Progress.ProgressInit(_relatedElements1.Rows.Count);
+            Progress.ProgressInit(_relatedElements.Rows.Count);
             int iProgressCount = 0;
 
             var _CalculateCoordinates = new CalculateCoordinates(_uiApp, false);
-            foreach (DataRow row in _relatedElements1.Rows)
+            foreach (DataRow row in _relatedElements.Rows)
             {
                 {
                     var withBlock = row;

@@ -19,14 +19,14 @@ namespace ZenveFen.Revit.Extentions.InsertElements.InsertElements
     public class ElementInserRules
     {
         protected UIApplication _uiApp;
-        protected DataTable _relatedElements1;
+        protected DataTable _relatedElements;
         protected bool _relatedElementsParametersChanged;
         protected Plintus MyBid = new Plintus();
 
         public ElementInserRules()
         {
-            _relatedElements1 = new DataTable();
-            _relatedElements1.Columns.Add("ElementObject", typeof(object));
+            _relatedElements = new DataTable();
+            _relatedElements.Columns.Add("ElementObject", typeof(object));
         }
 
         /// <summary>
@@ -36,8 +36,8 @@ namespace ZenveFen.Revit.Extentions.InsertElements.InsertElements
         public void SetRelatedElements(UIApplication uiApp, IEnumerable<Element> elements)
         {
             _uiApp = uiApp;
-            _relatedElements1.Rows.Clear();
-            foreach (Element element in elements) _relatedElements1.Rows.Add(element);
+            _relatedElements.Rows.Clear();
+            foreach (Element element in elements) _relatedElements.Rows.Add(element);
         }
 
         /// <summary>
@@ -45,8 +45,8 @@ namespace ZenveFen.Revit.Extentions.InsertElements.InsertElements
         /// </summary>
         protected List<DataRow> GetRows()
         {
-            if (_relatedElements1 == null || _relatedElements1.Rows.Count == 0) return null;
-            return _relatedElements1.Rows.Cast<DataRow>().ToList();
+            if (_relatedElements == null || _relatedElements.Rows.Count == 0) return null;
+            return _relatedElements.Rows.Cast<DataRow>().ToList();
         }
 
         /// <summary>
