@@ -24,7 +24,6 @@ namespace ZenveFen.Revit.Extentions.Utilities
             return transaction;
         }
 
-        /// <summary>Commits the transaction when it is running; returns its status afterwards.</summary>
         /// <summary>Commits the transaction and starts it again, so that what follows runs in it anew.</summary>
         public static TransactionStatus CommitAndStartAgain(this Transaction transaction)
         {
@@ -33,6 +32,7 @@ namespace ZenveFen.Revit.Extentions.Utilities
             return status;
         }
 
+        /// <summary>Commits the transaction when it is running; returns its status afterwards.</summary>
         public static TransactionStatus Commit(Transaction transaction)
         {
             if (GetStatus(transaction) == TransactionStatus.Started)
