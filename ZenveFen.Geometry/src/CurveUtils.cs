@@ -335,7 +335,6 @@ namespace ZenveFen.Geometry
             return points;
         }
 
-        /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
         /// <summary>
         /// The chain of the curves that follow on from the curve, each turned to start where the one
         /// before it ends (within the tolerance); curves that the chain does not reach are left out.
@@ -371,6 +370,7 @@ namespace ZenveFen.Geometry
             return curves.Count > 0 && curves.Select((c, i) => c.GetEndPoint(1).IsAlmostEqualTo(curves[(i + 1) % curves.Count].GetEndPoint(0), tolerance)).All(x => x);
         }
 
+        /// <summary>The line with its ends projected onto the plane; null when it projects to a point, and a curve that is not a line as it is.</summary>
         public static Curve CurveProjectionOnPlane(this Curve curve, Plane plane)
         {
             if (!(curve is Line))
