@@ -97,13 +97,13 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.DrillCuts
             }
             // A hole open at both ends is entered from the side that comes first.
             bool fromEntry = opensAtFrom && (!opensAtTo || Array.IndexOf(Order, entry) <= Array.IndexOf(Order, exit));
-            CutPosition position0 = fromEntry ? entry : exit;
-            Plane positionPlane = bp.GetBoundingPlaneByPosition(position0);
+            CutPosition drillPosition = fromEntry ? entry : exit;
+            Plane positionPlane = bp.GetBoundingPlaneByPosition(drillPosition);
             XYZ insertion = centre + axis * (fromEntry ? inside : outside);
             var drill = new DrillCut
             {
                 Type = _type,
-                Position = _positionName(position0),
+                Position = _positionName(drillPosition),
                 CutData = cutInfo,
                 Diameter = 2 * radius,
                 Depth = Math.Min(to, outside) - Math.Max(from, inside),
@@ -113,7 +113,7 @@ namespace ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.Cuts.DrillCuts
                 Bevel = AngleToPlane(axis, positionPlane),
                 Angle = AngleToAxis(bp, axis - positionPlane.Normal * axis.DotProduct(positionPlane.Normal))
             };
-            if (position0 == CutPosition.Left || position0 == CutPosition.Right)
+            if (drillPosition == CutPosition.Left || drillPosition == CutPosition.Right)
             {
                 drill.crossMeasPlane1 = bp.Front;
                 drill.CrossMeas1 = Depth(insertion, bp.Front);
