@@ -130,7 +130,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
         /// Builds the dialog for one T-junction: a single "T Connection" tab holding the T-join
         /// view-model.
         /// </summary>
-        public DefaultFrameInfoWPF(TJoinInfo tJoinInfooo,
+        public DefaultFrameInfoWPF(TJoinInfo joinInfo,
             TotalFrame frame,
             Document doc,
             int mode,
@@ -139,7 +139,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
             FrameHostType ft)
             : this(ft, frame.CommonWallFrameInfo.Filter) {
             _formWindow = mainWindow;
-            _tJoinInfooo = tJoinInfooo;
+            _joinInfo = joinInfo;
             _mode = mode;
             _frame = frame;
             _defaultsFrameInfo = _frame.GetDefaultFrameInfo();
@@ -148,7 +148,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
             treeTabs = new ObservableCollectionEx<NameIRuleParameterProviderExtended>();
             tJoinInfo = new TJoinInfoVM(_typesFilter, frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements, _eventAggregator);
 
-            tJoinInfo.CreateRuleParameters(tJoinInfooo, doc, frame, beamCache, frame.GetConfigurationType());
+            tJoinInfo.CreateRuleParameters(joinInfo, doc, frame, beamCache, frame.GetConfigurationType());
             var tabT = new NameIRuleParameterProviderExtended("T Connection", new ObservableCollectionEx<IRuleParameterExtendedProvider>()
                 {
                     tJoinInfo,

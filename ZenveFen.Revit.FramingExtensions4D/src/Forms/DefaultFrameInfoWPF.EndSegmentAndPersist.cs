@@ -494,7 +494,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             {
                 if (_mode == 3)
                 {
-                    tJoinInfo.UpdateFromRuleParameters(_tJoinInfooo, doc);
+                    tJoinInfo.UpdateFromRuleParameters(_joinInfo, doc);
                 }
             }
             catch

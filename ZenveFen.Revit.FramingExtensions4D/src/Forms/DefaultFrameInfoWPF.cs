@@ -94,7 +94,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         private FrameOpening _fOpening;
         private DefaultOpeningFrameInfo _fOpeningSettings;
 
-        private TJoinInfo _tJoinInfooo;
+        private TJoinInfo _joinInfo;
 
         private AdditionalElementCreateData _additionlElementInfo;
         private AdditionalVerticalInfo _additionlVertElementInfo;
