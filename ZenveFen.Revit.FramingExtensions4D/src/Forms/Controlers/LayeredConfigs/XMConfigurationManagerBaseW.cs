@@ -146,7 +146,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs
             {
                if (!String.IsNullOrWhiteSpace(_defaultConfigName))
                {
-                  var cfg = ress.Find(czy);
+                  var cfg = ress.Find(IsDefaultConfiguration);
                   if (cfg != null)
                   {
                      cbConfigs.SelectedItem = cfg;
@@ -429,7 +429,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.Controlers.LayeredConfigs
          catch { }
       }
 
-      private bool czy(T x)
+      private bool IsDefaultConfiguration(T x)
       {
          return x.ConfigurationName == _defaultConfigName;
       }
