@@ -145,7 +145,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
         /// Returns the allowed categories rather than filtering an element list; the intersection
         /// case returns that list directly.
         /// </summary>
-        public static List<BuiltInCategory> HackRefactor(ConnectionType connectionType,
+        public static List<BuiltInCategory> GetAllowedCategories(ConnectionType connectionType,
             ConnectionDirection connectionDirection, BuiltInCategory bic)
         {
             var elements = SmartDetailsGlobalSettings.GetSmartDetailsConnectionCategories();

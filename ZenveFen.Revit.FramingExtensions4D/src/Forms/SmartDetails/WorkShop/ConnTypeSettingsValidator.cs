@@ -36,10 +36,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
 
             try
             {
-                // If HackRefactor returns a non-empty list that lacks the current category, its
+                // If GetAllowedCategories returns a non-empty list that lacks the current category, its
                 // first entry replaces CategoryId. An empty result leaves CategoryId as it is. An
                 // exception here keeps the corrections made above.
-                var x = SearchingCategoriesConverter.HackRefactor(connTypeSettings.ConnectionType,
+                var x = SearchingCategoriesConverter.GetAllowedCategories(connTypeSettings.ConnectionType,
                     connTypeSettings.ConnectionDirection, BuiltInCategory.INVALID);
 
                 if (x.Any() && x.All(x0 => x0 != (BuiltInCategory) connTypeSettings.CategoryId.IntegerValue))
