@@ -39,7 +39,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 
         /// <summary>
         /// Subscribes the tree to every settings object whose change should redraw tab icons, then
-        /// builds the nodes. TestInit ends with a refresh, so the icons match the passed settings
+        /// builds the nodes. InitTreeNodes ends with a refresh, so the icons match the passed settings
         /// before any change.
         /// </summary>
         public SmartAssembliesTreeWindowVM(SmartAssembliesSettingsVM sas)
@@ -77,13 +77,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             _sas.DimesnionPrioritys.Priority.ForEach(x=>x.PropertyChanged+=SettingsChangeed);
             _sas.DimesnionPrioritys.NotePositioningSettings.PropertyChanged += SettingsChangeed;
 
-            TestInit();
+            InitTreeNodes();
         }
         /// <summary>
         /// Node order in TreeNodes is the display order. Each node's tab list order is the order of
         /// its tabs.
         /// </summary>
-        private void TestInit()
+        private void InitTreeNodes()
         {
             CommonDimensioningInViewTabProvider cd = new CommonDimensioningInViewTabProvider();
             DimensioningRulesTabProvider dr = new DimensioningRulesTabProvider();

@@ -23,7 +23,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
         /// </summary>
         public TagSettingsVM(Document doc)
         {
-            TestInit(doc);
+            InitTagCategoryItems(doc);
         }
 
         public List<TagSettingsPair> TagCategoryItems
@@ -42,7 +42,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
         /// Each pair gets its own config objects, so editing one row does not change the other.
         /// Both rows draw their choices from the same document lists.
         /// </summary>
-        private void TestInit(Document doc)
+        private void InitTagCategoryItems(Document doc)
         {
             TagCategoryItems = new List<TagSettingsPair>();
             TagSettingsPair tagSettingsPair1 = new TagSettingsPair();
