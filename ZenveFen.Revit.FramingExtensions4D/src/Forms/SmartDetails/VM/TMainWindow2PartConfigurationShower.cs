@@ -98,7 +98,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
                             // before any selection event fires.
                             Shower(tMainWindow2PartConfigurationShower);
                             tMainWindow2PartConfigurationShower.Form.listBox.SelectionChanged += ListBox_Selectionchanged;
-                            tMainWindow2PartConfigurationShower.Form.tc.SelectionChanged += tc_SelectionChanged2;
+                            tMainWindow2PartConfigurationShower.Form.tc.SelectionChanged += tc_SelectionChanged;
                             // The handlers are attached before this assignment so that selecting
                             // the rule's node immediately fills the tabs and restores the rule's
                             // tab.
@@ -109,8 +109,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
                     {
                         //Current shower update
                         _currentShower = tMainWindow2PartConfigurationShower;
-                        tMainWindow2PartConfigurationShower.Form.tc.SelectionChanged += tc_SelectionChanged2;
-                        tMainWindow2PartConfigurationShower.Form.listBox.SelectionChanged += ListBox_SelectionChanged2;
+                        tMainWindow2PartConfigurationShower.Form.tc.SelectionChanged += tc_SelectionChanged;
+                        tMainWindow2PartConfigurationShower.Form.listBox.SelectionChanged += ListBox_SelectionChangedFullConfiguration;
                     }
 
                     if (isUpdate)
@@ -248,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
             }
         }
 
-            private static void ListBox_SelectionChanged2(object sender, SelectionChangedEventArgs e)
+            private static void ListBox_SelectionChangedFullConfiguration(object sender, SelectionChangedEventArgs e)
             {
                 try
                 {
@@ -303,7 +303,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
                 }
             }
 
-            private static void tc_SelectionChanged2(object sender, SelectionChangedEventArgs e)
+            private static void tc_SelectionChanged(object sender, SelectionChangedEventArgs e)
             {
                 try
                 {
