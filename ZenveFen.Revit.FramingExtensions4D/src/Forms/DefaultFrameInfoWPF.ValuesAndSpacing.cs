@@ -185,13 +185,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 						case "SPLM":
 						case "SPACING":
 							// A change to SPLM or SPACING only recalculates DGL1 and DGR1.
-							Start();
+							RecalculateStudDistances();
 							break;
 						case "ruleStudSpacingVM":
 
-							// Start runs before the type switch so the spacing view model copies
+							// RecalculateStudDistances runs before the type switch so the spacing view model copies
 							// the freshly calculated DGL1 and DGR1.
-							Start();
+							RecalculateStudDistances();
 
 							if (Enum.TryParse(ruleParameter.ValueString, out SpacingType spacingType))
 							{
@@ -213,7 +213,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 								switch (spacingType)
 								{
 									case SpacingType.Start:
-										Start2(vm);
+										Start(vm);
 										break;
 
 									case SpacingType.End:
@@ -357,7 +357,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 		/// <summary>
 		/// Recalculates DGL1 and DGR1 from SPLM and SPACING. With no frame both are written as 0.
 		/// </summary>
-		private void Start(VerticalSpacingVM vm = null)
+		private void RecalculateStudDistances(VerticalSpacingVM vm = null)
 		{
 			try
 			{
@@ -385,7 +385,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 						out newDGL1, out newDGR1);
 				}
 
-				// _valueChanging guards the two writes. Any Start call made again while they are
+				// _valueChanging guards the two writes. Any RecalculateStudDistances call made again while they are
 				// in progress skips writing instead of recursing.
 				if (!_valueChanging)
 				{
@@ -404,7 +404,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 		/// <summary>
 		/// Start spacing mirrors End: the default config form shows only DGL1 and blanks DGR1.
 		/// </summary>
-		private void Start2(VerticalSpacingVM vm = null)
+		private void Start(VerticalSpacingVM vm = null)
 		{
 			if (vm != null)
 			{
