@@ -74,9 +74,9 @@ namespace ZenveFen.CompoundStructureExtensions.Classes
             {
                 if (Layer != null && Layer.MaterialId != ElementId.InvalidElementId)
                 {
-                    var materialName = CollectorUtils.GetElement(doc, Layer.MaterialId) as Material;
-                    if (materialName != null)
-                        return materialName.Name;
+                    var material = CollectorUtils.GetElement(doc, Layer.MaterialId) as Material;
+                    if (material != null)
+                        return material.Name;
                 }
             }
             catch
