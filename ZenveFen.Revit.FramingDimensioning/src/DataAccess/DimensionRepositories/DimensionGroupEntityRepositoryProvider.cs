@@ -29,11 +29,10 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.DimensionRepositories
 
             // Uses the same schema name as the default EntityRepository constructor, so both read
             // and write the same stored data.
-            DimensionGroupEntityRepository r = new DimensionGroupEntityRepository(
-                                                     new ActiveViewProvider(_uiApp.ActiveUIDocument),
-                                                     new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")),
-                                                     (dg) => dg.ID);
-            return r;
+            return new DimensionGroupEntityRepository(
+                           new ActiveViewProvider(_uiApp.ActiveUIDocument),
+                           new DimensionSchemaProvider(new SchemaFactory("DimensionRepository")),
+                           (dg) => dg.ID);
         }
     }
 }

@@ -52,12 +52,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality
         {
             // Each direction is hashed together with its negation, so flipped directions give the
             // same hash, matching an equality that ignores line direction.
-            int hashCode = _pointEqualityComparer.GetHashCode(measure.RightDirection) ^
-                           _pointEqualityComparer.GetHashCode(measure.UpDirection) ^
-                           _pointEqualityComparer.GetHashCode(-measure.RightDirection) ^
-                           _pointEqualityComparer.GetHashCode(-measure.UpDirection) ^
-                           measure.Count.GetHashCode();
-            return hashCode;
+            return _pointEqualityComparer.GetHashCode(measure.RightDirection) ^
+                   _pointEqualityComparer.GetHashCode(measure.UpDirection) ^
+                   _pointEqualityComparer.GetHashCode(-measure.RightDirection) ^
+                   _pointEqualityComparer.GetHashCode(-measure.UpDirection) ^
+                   measure.Count.GetHashCode();
         }
     }
 }

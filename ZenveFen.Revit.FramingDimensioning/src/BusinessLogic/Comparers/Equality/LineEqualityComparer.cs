@@ -38,10 +38,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality
             XYZ lineFrom1 = line1.GetEndPoint(0), lineTo1 = line1.GetEndPoint(1);
             XYZ lineFrom2 = line2.GetEndPoint(0), lineTo2 = line2.GetEndPoint(1);
 
-            bool areEqual = _pointEqualityComparer.Equals(lineFrom1, lineFrom2)
-                         && _pointEqualityComparer.Equals(lineTo1, lineTo2);
-
-            return areEqual;
+            return _pointEqualityComparer.Equals(lineFrom1, lineFrom2)
+                && _pointEqualityComparer.Equals(lineTo1, lineTo2);
         }
 
         public int GetHashCode(Autodesk.Revit.DB.Line line)
