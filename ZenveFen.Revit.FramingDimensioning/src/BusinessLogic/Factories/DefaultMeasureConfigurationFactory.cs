@@ -45,14 +45,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
 
         public virtual MeasureConfiguration Create(string name)
         {
-            // The variable names are swapped against the rule names: levelRule is named "Grids"
-            // and gridRule is named "Levels". Keep the category and name of each pair together
-            // when changing them.
-            var levelRule = new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Grids", Category = -2000220, GroupId = 5 };
-            var gridRule = new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Levels", Category = -2000240, GroupId = 5 };
+            var gridRule = new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Grids", Category = -2000220, GroupId = 5 };
+            var levelRule = new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Levels", Category = -2000240, GroupId = 5 };
             // Grids and levels are measured at their location line on every axis.
-            InitializeLineMeasureRule(levelRule);
             InitializeLineMeasureRule(gridRule);
+            InitializeLineMeasureRule(levelRule);
 
             var config = new MeasureConfiguration
             {
@@ -83,8 +80,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Factories
                     new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Cable Tray Fittings", Category = -2008126, IsPointBased = true },
                     new MeasureRule(_pointBasedElementsAvailableViews) { Name = "Structural Foundations", Category = -2001300, IsPointBased = true},
                     new MeasureRule(_standardAvailableViews) { Name = "Floors", Category = -2000032 },
-                    levelRule,
                     gridRule,
+                    levelRule,
                     new MeasureRule(_standardAvailableViews) { Name = "Line Based Elements", GroupId = 6 },
                     GetRebarRule(),
                 }
