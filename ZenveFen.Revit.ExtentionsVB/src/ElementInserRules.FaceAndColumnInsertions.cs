@@ -252,9 +252,7 @@ namespace ZenveFen.Revit.Extentions.VB
 
                 // 13.03.2021 need to delete non-rotated elements, as rerun will not have effect
                 hostElements = new HashSet<Element>();
-                // Despite the name, this list holds the details that failed the check and are
-                // about to be deleted.
-                var rotatedElements = new List<Element>();
+                var notRotatedElements = new List<Element>();
                 foreach (var item in localInsertedElementInfos)
                 {
                     // One failed detail removes every detail placed on that host in this pass, and
@@ -266,18 +264,18 @@ namespace ZenveFen.Revit.Extentions.VB
                         foreach (var item_ in foundInfos)
                         {
                             // The same detail can be reached more than once when several details
-                            // on one host fail. It is then added to rotatedElements twice, and the
+                            // on one host fail. It is then added to notRotatedElements twice, and the
                             // second delete throws and is swallowed.
                             oElementSet.Delete(item_.Inserted);
                             hostElements.Add(item_.Host);
-                            rotatedElements.Add(item_.Inserted);
+                            notRotatedElements.Add(item_.Inserted);
                         }
                     }
                 }
 
                 // Deleted after the loop above has finished reading from
                 // localInsertedElementInfos, so no detail is read after it is gone.
-                foreach (Element element in rotatedElements)
+                foreach (Element element in notRotatedElements)
                 {
                     try
                     {
