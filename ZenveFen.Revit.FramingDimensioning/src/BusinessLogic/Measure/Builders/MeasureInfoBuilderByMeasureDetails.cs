@@ -99,14 +99,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Builders
         {
             // Lookup is by Id first, then by case-insensitive name. This lets a model still
             // resolve after its Id changes.
-            var elementType = repository.Get(id).Value;
-            if (elementType is null)
+            var elementGroup = repository.Get(id).Value;
+            if (elementGroup is null)
             {
-                elementType = repository.Get().FirstOrDefault(v => v.Name.Equals(name, System.StringComparison.InvariantCultureIgnoreCase));
+                elementGroup = repository.Get().FirstOrDefault(v => v.Name.Equals(name, System.StringComparison.InvariantCultureIgnoreCase));
             }
             // This is called even when nothing was found, so InitIfNeeded may receive null.
-            _elementIsFrontInViewSmartDimensionsFeature.InitIfNeeded(elementType);
-            return elementType?.Value.ElementComparer;
+            _elementIsFrontInViewSmartDimensionsFeature.InitIfNeeded(elementGroup);
+            return elementGroup?.Value.ElementComparer;
         }
     }
 }

@@ -83,20 +83,20 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.J
             }
         }
 
-        private void Join(List<MeasurementInfo> sameRuleDifferentTabsVerticalDimensions)
+        private void Join(List<MeasurementInfo> sameRuleDifferentTabsDimensions)
         {
             try
             {
 
 
-                if (sameRuleDifferentTabsVerticalDimensions.Count > 1)
+                if (sameRuleDifferentTabsDimensions.Count > 1)
                 {
 
                     // If no info has priority "0", nothing in the group is merged.
-                    var priority = sameRuleDifferentTabsVerticalDimensions.FirstOrDefault(x => x.JoinBetweenSameRuleTabsInfo.Priority == "0");
+                    var priority = sameRuleDifferentTabsDimensions.FirstOrDefault(x => x.JoinBetweenSameRuleTabsInfo.Priority == "0");
                     if (priority != null)
                     {
-                        sameRuleDifferentTabsVerticalDimensions.Where(x => x.JoinBetweenSameRuleTabsInfo.Priority != "0").ForEachExt(x =>
+                        sameRuleDifferentTabsDimensions.Where(x => x.JoinBetweenSameRuleTabsInfo.Priority != "0").ForEachExt(x =>
                         {
                             priority.Measurables.AddRange(x.Measurables);
                             priority.Measurements.AddRange(x.Measurements);
