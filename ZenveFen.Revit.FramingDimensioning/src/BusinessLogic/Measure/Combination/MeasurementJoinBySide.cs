@@ -44,14 +44,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination
             return result;
         }
 
-        private int GetMeasurmentSide(Measurement measurement, Plane levelPlane, XYZ pointComparer, XYZ directionToCompare, IComparer<XYZ> comparer)
+        private int GetMeasurmentSide(Measurement measurement, Plane levelPlane, XYZ center, XYZ directionToCompare, IComparer<XYZ> comparer)
         {
             // Vector from the centre to the nearest point of the projected line. The comparer
             // turns its direction into a side key. A line passing through the centre gives a zero
             // vector.
-            var m = levelPlane.Project(measurement.MeasureLine).GetPointProjected(pointComparer) - pointComparer;
-            var mm = m.Normalize();
-            return comparer.Compare(directionToCompare, mm);
+            var fromCenter = levelPlane.Project(measurement.MeasureLine).GetPointProjected(center) - center;
+            var directionFromCenter = fromCenter.Normalize();
+            return comparer.Compare(directionToCompare, directionFromCenter);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination
         }
         public IEnumerable<Measurement> JoinMeasurements(IEnumerable<Measurement> measurements, ElementMeasureBase wholeSystem)
         {
-            var nonUniqueMeasures = new List<Measurement>();
+            var keptMeasures = new List<Measurement>();
             var distinctMeasures = measurements.Distinct(_measurmentEqualityComparer).ToList();
             foreach (var measurement in distinctMeasures)
             {
@@ -39,10 +39,10 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination
                 // to one first, since neither is a strict subset of the other.
                 if (!worseThanAnother)
                 {
-                    nonUniqueMeasures.Add(measurement);
+                    keptMeasures.Add(measurement);
                 }
             }
-            return nonUniqueMeasures;
+            return keptMeasures;
         }
     }
 }

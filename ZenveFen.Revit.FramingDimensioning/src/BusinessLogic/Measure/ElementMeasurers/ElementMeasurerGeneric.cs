@@ -194,8 +194,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         private IEnumerable<DimensionMeasure> Measure( IEnumerable<Element> elements, IFactory<SystemMeasurementInfo, IEnumerable<Element>> elementMeasuresFactory, MeasurementManager measurementManager) {
             var systemMeasure = elementMeasuresFactory.Create(elements);
             foreach (var measureInfo in systemMeasure.MeasureInfos) {
-                var tempMeasure = _measurer.Measure(measureInfo.Measurables, measureInfo.WholeSystem, measureInfo.MeasurementStrategy, measureInfo.MeasurementJoinStrategy, measureInfo.ElementEqualityComparer);
-                tempMeasure.ForEachExt(m => {
+                var measurements = _measurer.Measure(measureInfo.Measurables, measureInfo.WholeSystem, measureInfo.MeasurementStrategy, measureInfo.MeasurementJoinStrategy, measureInfo.ElementEqualityComparer);
+                measurements.ForEachExt(m => {
                     m.DimensionType = measureInfo.DimensionType;
                     m.TextNoteText = measureInfo.TextNoteText;
                     m.MainTextNoteSettings = measureInfo.MainTextNoteSettings;
@@ -205,7 +205,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                     // segment count.
                     m.MeasurementSettingsFromDimensionConfig.TotalMeasuredElementWithoutTotal = m.TotalSegements + m.DuplicateReferences.Count;
                 });
-                measureInfo.Measurements.AddRange(tempMeasure);
+                measureInfo.Measurements.AddRange(measurements);
             }
             ManageMeasurements( measurementManager, systemMeasure );
             var totalMeasurements = GetTotalMeasurements( measurementManager, systemMeasure );
@@ -279,18 +279,18 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// before the settings are written onto the created dimensions.
         /// </summary>
         private List<Tuple<Dimension, DimensionMeasure>> CreateDimensions( IEnumerable<DimensionMeasure> measurements, View view ) {
-            IDimensioner tempDimensioner;
+            IDimensioner dimensioner;
             var doc = _docProvider.Provide();
             var result = new List<Tuple<Dimension, DimensionMeasure>>();
             foreach ( var item in measurements ) {
-                tempDimensioner = new Dimensioner(doc.Create);
+                dimensioner = new Dimensioner(doc.Create);
                 item.DimensionType.Do(  
                     d => {
-                        tempDimensioner.DimensionType = doc.GetElement( d.Id ) as Autodesk.Revit.DB.DimensionType;
+                        dimensioner.DimensionType = doc.GetElement( d.Id ) as Autodesk.Revit.DB.DimensionType;
                     });
-                var tempDimension = tempDimensioner.CreateDimension( view, item.Measurement );
-                if ( tempDimension != null )
-                    result.Add( new Tuple<Dimension, DimensionMeasure>( tempDimension, item ) );
+                var dimension = dimensioner.CreateDimension( view, item.Measurement );
+                if ( dimension != null )
+                    result.Add( new Tuple<Dimension, DimensionMeasure>( dimension, item ) );
             }
             
             result.ForEach(dim => {
