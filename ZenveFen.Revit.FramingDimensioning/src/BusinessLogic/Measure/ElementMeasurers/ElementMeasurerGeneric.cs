@@ -640,14 +640,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// measurements running the same way as the given measurement are taken: vertical ones for
         /// horizontal or section elements, horizontal ones for vertical or section elements.
         /// </summary>
-        private void JoinTo(Measurement measurement, MeasurementInfo info, List<MeasurementInfo> gridMeasures) {
+        private void JoinTo(Measurement measurement, MeasurementInfo info, List<MeasurementInfo> gridOrLevelMeasures) {
             if (IsVertical(measurement.OrderDirection)) {
                 if (info.ElementPositionInView == ElementViewType.Horizontal ||
                     info.ElementPositionInView == ElementViewType.Section) {
                     foreach (var target in info.Measurements.Where(m => m.TotalSegements > 0)) {
                         // The list is rebuilt for every target, so every target receives the same
                         // grid measurements.
-                        var measurements = gridMeasures?.Where(m => IsVertical(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
+                        var measurements = gridOrLevelMeasures?.Where(m => IsVertical(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
                             ?.SelectMany(x => x.Measurements).Where(x => x.TotalSegements > 0).ToList();
                         if (measurements.Any()) {
                             target.AddRange(measurements);
@@ -658,7 +658,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 if (info.ElementPositionInView == ElementViewType.Vertical ||
                          info.ElementPositionInView == ElementViewType.Section) {
                     foreach (var target in info.Measurements.Where(m => m.TotalSegements > 0)) {
-                        var measurements = gridMeasures?.Where(m => IsHorizontal(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
+                        var measurements = gridOrLevelMeasures?.Where(m => IsHorizontal(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
                             ?.SelectMany(x => x.Measurements).Where(x => x.TotalSegements > 0).ToList();
                         if (measurements.Any()) {
                             target.AddRange(measurements);
@@ -769,11 +769,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// A dimDirection of -1 mirrors both offsets to the other side of the element.
         /// </summary>
         private IDictionary<XYZ, MeasurementSorter> GetSorterMapper( View view, ElementMeasureRule settings, int dimDirection = 1) {
-            var measureVector = dimDirection * Offset;
+            var offset = dimDirection * Offset;
             var offsetFromElement = dimDirection * settings.BaseOffset;
             return new Dictionary<XYZ, MeasurementSorter>( _parallelVectorEqualityComparer ) {
-                { view.RightDirection, new MeasurementSorter(offsetFromElement, measureVector, view.Scale ) },
-                { view.UpDirection, new MeasurementSorter( offsetFromElement, measureVector, view.Scale ) }
+                { view.RightDirection, new MeasurementSorter(offsetFromElement, offset, view.Scale ) },
+                { view.UpDirection, new MeasurementSorter( offsetFromElement, offset, view.Scale ) }
             };
         }
 
