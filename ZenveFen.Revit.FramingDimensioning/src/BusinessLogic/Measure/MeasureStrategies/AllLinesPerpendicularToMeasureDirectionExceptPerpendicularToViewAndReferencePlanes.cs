@@ -36,8 +36,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
 
                 // The transform passed out here is not used; each line keeps its own transform in
                 // the tuple.
-                var _ = measurable.Element.GetLinesAntTransformsAll(out Transform transform, true, _view);
-                var lines = _.Select
+                var linesAndTransforms = measurable.Element.GetLinesAntTransformsAll(out Transform transform, true, _view);
+                var lines = linesAndTransforms.Select
                     (
                         tp => Tuple.Create
                         (
@@ -64,30 +64,28 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
                     }
                 }
 
-                var llist = planes;
-
                 // Lines running along the measuring direction are preferred; lines along the view
                 // direction are the fallback.
-                var l2 = llist.FindAll(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
-                if (!l2.Any())
+                var matchingPlanes = planes.FindAll(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                if (!matchingPlanes.Any())
                 {
-                    l2 = llist.FindAll(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                    matchingPlanes = planes.FindAll(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
                 }
                 
                 // Section measurement reverses that preference, so this overwrites whatever the
                 // first pass found.
                 if (_isSectionMeasurement)
                 {
-                    l2 = llist.FindAll(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                    matchingPlanes = planes.FindAll(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
 
-                    if (!l2.Any())
+                    if (!matchingPlanes.Any())
                     {
-                        l2 = llist.FindAll(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                        matchingPlanes = planes.FindAll(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
                     }
                 }
 
-                if (l2.Any())
-                    return l2.Select(x => Tuple.Create(x.Item2.Item2.Item1.OfPoint(x.Item2.Item1.GetMiddlePointOfCurve()), x.Item2.Item1.Reference)).ToList();
+                if (matchingPlanes.Any())
+                    return matchingPlanes.Select(x => Tuple.Create(x.Item2.Item2.Item1.OfPoint(x.Item2.Item1.GetMiddlePointOfCurve()), x.Item2.Item1.Reference)).ToList();
             }
             catch { }
             return null;
