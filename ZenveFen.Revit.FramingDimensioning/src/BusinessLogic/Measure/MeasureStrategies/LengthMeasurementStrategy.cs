@@ -58,9 +58,9 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
             // Only the filtered elements are measured by the base strategy, and measureSystem[0]
             // later receives the intersection dimensions.
             var measureSystem = base.Measure(allowDiagonalElements);
-            foreach (var measurement in allowDiagonalElements)
+            foreach (var measurable in allowDiagonalElements)
             {
-                var element = GetMeasuredElement(measurement);
+                var element = GetMeasuredElement(measurable);
                 if (element != null && element.IsElementOfCategory(BuiltInCategory.OST_StructuralFraming))
                 {
                     var intersectedElements = GetIntersectingElements(element);
