@@ -31,11 +31,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.J
             {
                 // Grouped by rule and split by orientation, so only vertical strings merge with
                 // vertical ones and horizontal with horizontal.
-                systemMeasure.MeasureInfos.Where(info => info.JoinBetweenSameRuleTabsInfo != null).GroupBy(info => info.JoinBetweenSameRuleTabsInfo.RuleUid, x => x).ForEachExt(infoooo =>
+                systemMeasure.MeasureInfos.Where(info => info.JoinBetweenSameRuleTabsInfo != null).GroupBy(info => info.JoinBetweenSameRuleTabsInfo.RuleUid, x => x).ForEachExt(ruleInfos =>
                 {
                     var verticalDimensions = new List<MeasurementInfo>();
                     var horizontalDimensions = new List<MeasurementInfo>();
-                    foreach (var info in infoooo)
+                    foreach (var info in ruleInfos)
                     {
                         // Orientation is judged from the first measurement that has segments.
                         // Infos with none, or with neither orientation, are left alone.
@@ -83,20 +83,20 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Combination.J
             }
         }
 
-        private void Join(List<MeasurementInfo> sameRuleDifferentTabsVerticalDimensions)
+        private void Join(List<MeasurementInfo> sameRuleDifferentTabsDimensions)
         {
             try
             {
 
 
-                if (sameRuleDifferentTabsVerticalDimensions.Count > 1)
+                if (sameRuleDifferentTabsDimensions.Count > 1)
                 {
 
                     // If no info has priority "0", nothing in the group is merged.
-                    var priority = sameRuleDifferentTabsVerticalDimensions.FirstOrDefault(x => x.JoinBetweenSameRuleTabsInfo.Priority == "0");
+                    var priority = sameRuleDifferentTabsDimensions.FirstOrDefault(x => x.JoinBetweenSameRuleTabsInfo.Priority == "0");
                     if (priority != null)
                     {
-                        sameRuleDifferentTabsVerticalDimensions.Where(x => x.JoinBetweenSameRuleTabsInfo.Priority != "0").ForEachExt(x =>
+                        sameRuleDifferentTabsDimensions.Where(x => x.JoinBetweenSameRuleTabsInfo.Priority != "0").ForEachExt(x =>
                         {
                             priority.Measurables.AddRange(x.Measurables);
                             priority.Measurements.AddRange(x.Measurements);
