@@ -40,16 +40,16 @@ namespace ZenveFen.Revit.Extentions.VB
             int iCount = 0;
             var bUseTypeParameter = false;
             var oFamily = oFamilySymbol.Family;
-            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements1);
+            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements);
 
-            Progress.ProgressInit(_relatedElements1.Rows.Count);
+            Progress.ProgressInit(_relatedElements.Rows.Count);
             int iProgressCount = 0;
             string sElement = Localization.GetString("lbElement");
 
             // A set, so a host listed in several rows is handled once per pass. Rows whose
             // "ElementObject" cell is missing or not an Element are skipped by the empty catch.
             var hostElements = new HashSet<Element>();
-            foreach (DataRow row in _relatedElements1.Rows)
+            foreach (DataRow row in _relatedElements.Rows)
             {
                 {
                     var withBlock = row;
@@ -252,9 +252,7 @@ namespace ZenveFen.Revit.Extentions.VB
 
                 // 13.03.2021 need to delete non-rotated elements, as rerun will not have effect
                 hostElements = new HashSet<Element>();
-                // Despite the name, this list holds the details that failed the check and are
-                // about to be deleted.
-                var rotatedElements = new List<Element>();
+                var notRotatedElements = new List<Element>();
                 foreach (var item in localInsertedElementInfos)
                 {
                     // One failed detail removes every detail placed on that host in this pass, and
@@ -266,18 +264,18 @@ namespace ZenveFen.Revit.Extentions.VB
                         foreach (var item_ in foundInfos)
                         {
                             // The same detail can be reached more than once when several details
-                            // on one host fail. It is then added to rotatedElements twice, and the
+                            // on one host fail. It is then added to notRotatedElements twice, and the
                             // second delete throws and is swallowed.
                             oElementSet.Delete(item_.Inserted);
                             hostElements.Add(item_.Host);
-                            rotatedElements.Add(item_.Inserted);
+                            notRotatedElements.Add(item_.Inserted);
                         }
                     }
                 }
 
                 // Deleted after the loop above has finished reading from
                 // localInsertedElementInfos, so no detail is read after it is gone.
-                foreach (Element element in rotatedElements)
+                foreach (Element element in notRotatedElements)
                 {
                     try
                     {
@@ -319,7 +317,7 @@ namespace ZenveFen.Revit.Extentions.VB
         {
             var bUseTypeParameter = false;
             var oFamily = oFamilySymbol.Family;
-            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements1);
+            var parameterChanger = new ZenveFen.ElementUtils.ParameterChanger(_relatedElements);
             // All structural framing in the active document is collected once, before the column
             // loop. The beam lines are then reused for every column.
             var beams = CollectorUtils.GetElementsByTypeAndCategory(uiApp.ActiveUIDocument.Document, typeof(FamilyInstance), BuiltInCategory.OST_StructuralFraming);
@@ -334,11 +332,11 @@ namespace ZenveFen.Revit.Extentions.VB
             }
 
             var categoryId = (int)BuiltInCategory.OST_StructuralColumns;
-            Progress.ProgressInit(_relatedElements1.Rows.Count);
+            Progress.ProgressInit(_relatedElements.Rows.Count);
             int iProgressCount = 0;
 
             var _CalculateCoordinates = new CalculateCoordinates(_uiApp, false);
-            foreach (DataRow row in _relatedElements1.Rows)
+            foreach (DataRow row in _relatedElements.Rows)
             {
                 {
                     var withBlock = row;

@@ -113,8 +113,7 @@ namespace ZenveFen.CncWood
             var defaultConfigPath = Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), "Export Configuration");
             // When no stored location is configured, GetPath yields null and the default folder
             // under the tool's application data is used.
-            var activeCconfigLoc = ConfigurationPathConfig.GetSettings(true, defaultConfigPath).GetPath() ?? defaultConfigPath;
-            return activeCconfigLoc;
+            return ConfigurationPathConfig.GetSettings(true, defaultConfigPath).GetPath() ?? defaultConfigPath;
         }
 
         /// <summary>
@@ -260,7 +259,7 @@ namespace ZenveFen.CncWood
                 }
                 else
                 {
-                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectInformationIsNotAvailable"));
+                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectInformationIsNotAvailable"));
                 }
             }
             catch (Exception ex)

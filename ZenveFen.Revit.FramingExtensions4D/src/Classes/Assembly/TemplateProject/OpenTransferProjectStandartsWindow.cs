@@ -36,7 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
 
                     if (String.IsNullOrWhiteSpace(currentDocPathName))
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageProjectFileIsNotSaved"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageProjectFileIsNotSaved"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                         return;
                     }
                     // The template must be open in the session to appear as a source in the
@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
                 }
                 else
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageNoTemplateDocumentDefined"), System.Windows.Forms.MessageBoxIcon.Warning, true);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageNoTemplateDocumentDefined"), System.Windows.Forms.MessageBoxIcon.Warning, true);
                 }
             }
         }
@@ -119,8 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.TemplateProject
                                 string fileName = Path.GetFileName(txt);
                                 // Selects the template only if the dialog lists it by file name;
                                 // otherwise the dialog's current source stays.
-                                bool any = combo.Items.ToList().Any(x => x.Text == fileName);
-                                if (any)
+                                if (combo.Items.ToList().Any(x => x.Text == fileName))
                                 {
                                     combo.SetValue(fileName);
                                 }
