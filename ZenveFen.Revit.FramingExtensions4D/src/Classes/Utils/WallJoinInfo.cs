@@ -555,12 +555,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                                 // other in the join direction. If the test throws, the face toward
                                 // the wall's Orientation is used.
                                 Curve lc0CoreOffseted = lc0Core.CreateTransformed(Transform.CreateTranslation(_wall0.Orientation.Negate() * halfH / 2));
-                                XYZ temp = lc0CoreOffseted.GetCurvesIntersectionPoint(wall1LayerCurve);
+                                XYZ intersectionAgainstOrientation = lc0CoreOffseted.GetCurvesIntersectionPoint(wall1LayerCurve);
                                 lc0CoreOffseted = lc0Core.CreateTransformed(Transform.CreateTranslation(_wall0.Orientation * halfH / 2));
-                                XYZ temp2 = lc0CoreOffseted.GetCurvesIntersectionPoint(wall1LayerCurve);
+                                XYZ intersectionAlongOrientation = lc0CoreOffseted.GetCurvesIntersectionPoint(wall1LayerCurve);
                                 try
                                 {
-                                    if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(lc0Core.GetPointProjected(temp), lc0Core.GetPointProjected(temp2)), vecOnLc0ToJoin))
+                                    if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(lc0Core.GetPointProjected(intersectionAgainstOrientation), lc0Core.GetPointProjected(intersectionAlongOrientation)), vecOnLc0ToJoin))
                                     {
                                         lc0CoreOffseted = lc0Core.CreateTransformed(Transform.CreateTranslation(_wall0.Orientation.Negate() * halfH / 2));
                                     }
@@ -876,18 +876,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             XYZ coreToCoreCenterOrg = new XYZ(coreToCoreCenter.X, coreToCoreCenter.Y, coreToCoreCenter.Z);
             if (lc0Core is Arc || lc1Core is Arc)
             {
-                var temp1 = lc0Core.GetEndPoint(0);
-                var temp2 = lc0Core.GetEndPoint(1);
-                var temp3 = lc1Core.GetEndPoint(0);
-                var temp4 = lc1Core.GetEndPoint(1);
+                var lc0Start = lc0Core.GetEndPoint(0);
+                var lc0End = lc0Core.GetEndPoint(1);
+                var lc1Start = lc1Core.GetEndPoint(0);
+                var lc1End = lc1Core.GetEndPoint(1);
                 lc1Core = Lc1CoreMethod(coreToCoreCenter, lc1Core, core1WidthX, lc1CoreOrg);
                 lc0Core = Lc0CoreMethod(lc0Core, coreToCoreCenter, core0Width, lc0CoreOrg);
                 coreToCoreCenter = lc0Core.GetCurvesIntersectionPoint(lc1Core);
                 XYZ pp = lc0Core.GetPointProjected(coreToCoreCenter);
                 // A projection that is missing or lands on a curve end means the offset went to
                 // the wrong side. That curve is rebuilt from the original with the side flipped.
-                var pointProjected1False = pp == null || pp.IsAlmostEqualTo(temp1) || pp.IsAlmostEqualTo(temp2);
-                var pointProjected2False = pp == null || pp.IsAlmostEqualTo(temp3) || pp.IsAlmostEqualTo(temp4);
+                var pointProjected1False = pp == null || pp.IsAlmostEqualTo(lc0Start) || pp.IsAlmostEqualTo(lc0End);
+                var pointProjected2False = pp == null || pp.IsAlmostEqualTo(lc1Start) || pp.IsAlmostEqualTo(lc1End);
                 if (pointProjected2False)
                 { lc1Core = lc1CoreOrg.Clone(); coreToCoreCenter = coreToCoreCenterOrg; lc1Core = Lc1CoreMethod(coreToCoreCenter, lc1Core, core1WidthX, lc1CoreOrg, pointProjected2False); }
                 if (pointProjected1False)
@@ -916,8 +916,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// </summary>
         private Curve Lc0CoreMethod(Curve lc0Core, XYZ coreToCoreCenter, Double core0Width, Curve lc0CoreOrg, Boolean flipped = false)
         {
-            XYZ temp1 = lc0Core.GetEndPoint(0);
-            XYZ temp2 = lc0Core.GetEndPoint(1);
+            XYZ lc0Start = lc0Core.GetEndPoint(0);
+            XYZ lc0End = lc0Core.GetEndPoint(1);
             if (lc0Core is Arc)
             {
                 XYZ lc0ArcOnPointNormal = (lc0Core as Arc).GetArcNormalAtPoint(coreToCoreCenter);
@@ -930,7 +930,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     lc0Core = (lc0Core as Arc).GetArcOffsetedToPlusRadiusSide(core0Width / 2, false);
                 }
                 XYZ pointProjected = lc0Core.GetPointProjected(coreToCoreCenter);
-                if (pointProjected == null || pointProjected.IsAlmostEqualTo(temp1) || pointProjected.IsAlmostEqualTo(temp2) || flipped == true)
+                if (pointProjected == null || pointProjected.IsAlmostEqualTo(lc0Start) || pointProjected.IsAlmostEqualTo(lc0End) || flipped == true)
                 {
                     lc0ArcOnPointNormal = lc0ArcOnPointNormal.Negate();
                     lc0Core = lc0CoreOrg.Clone();
@@ -945,7 +945,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 XYZ lc0XyOnPointNormal = _wall0.Orientation.Negate();
                 lc0Core = lc0Core.CreateTransformed(Transform.CreateTranslation(lc0XyOnPointNormal * core0Width / 2));
                 XYZ pointProjected = lc0Core.GetPointProjected(coreToCoreCenter);
-                if (pointProjected == null || pointProjected.IsAlmostEqualTo(temp1) || pointProjected.IsAlmostEqualTo(temp2) || flipped == true)
+                if (pointProjected == null || pointProjected.IsAlmostEqualTo(lc0Start) || pointProjected.IsAlmostEqualTo(lc0End) || flipped == true)
                 {
                     lc0XyOnPointNormal = lc0XyOnPointNormal.Negate();
                     lc0Core = lc0CoreOrg.Clone();
@@ -961,8 +961,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// </summary>
         private Curve Lc1CoreMethod(XYZ coreToCoreCenter, Curve lc1Core, Double core1WidthX, Curve lc1CoreOrg, Boolean flipped = false)
         {
-            XYZ temp1 = lc1Core.GetEndPoint(0);
-            XYZ temp2 = lc1Core.GetEndPoint(1);
+            XYZ lc1Start = lc1Core.GetEndPoint(0);
+            XYZ lc1End = lc1Core.GetEndPoint(1);
             if (lc1Core is Arc)
             {
                 XYZ lc1ArcOnPointNormal = (lc1Core as Arc).GetArcNormalAtPoint(coreToCoreCenter);
@@ -975,7 +975,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     lc1Core = (lc1Core as Arc).GetArcOffsetedToPlusRadiusSide(core1WidthX / 2, false);
                 }
                 XYZ pointProjected1 = lc1Core.GetPointProjected(coreToCoreCenter);
-                if (pointProjected1 == null || pointProjected1.IsAlmostEqualTo(temp1) || pointProjected1.IsAlmostEqualTo(temp2) || flipped == true)
+                if (pointProjected1 == null || pointProjected1.IsAlmostEqualTo(lc1Start) || pointProjected1.IsAlmostEqualTo(lc1End) || flipped == true)
                 {
                     lc1ArcOnPointNormal = lc1ArcOnPointNormal.Negate();
                     lc1Core = lc1CoreOrg.Clone();
@@ -990,7 +990,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 XYZ lc1XyOnPointNormal = _wall1.Orientation.Negate();
                 lc1Core = lc1Core.CreateTransformed(Transform.CreateTranslation(lc1XyOnPointNormal * core1WidthX / 2));
                 XYZ pointProjected = lc1Core.GetPointProjected(coreToCoreCenter);
-                if (pointProjected == null || pointProjected.IsAlmostEqualTo(temp1) || pointProjected.IsAlmostEqualTo(temp2) || flipped == true)
+                if (pointProjected == null || pointProjected.IsAlmostEqualTo(lc1Start) || pointProjected.IsAlmostEqualTo(lc1End) || flipped == true)
                 {
                     lc1XyOnPointNormal = lc1XyOnPointNormal.Negate();
                     lc1Core = lc1CoreOrg.Clone();

@@ -22,30 +22,30 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Merge
         /// </summary>
         public void MergeParts(ElementId p1, ElementId p2)
         {
-            var c = _merge.Find((List<ElementId> x) => x.Contains(p1));
+            var group = _merge.Find((List<ElementId> x) => x.Contains(p1));
             
-            if(c == null)
-                c = _merge.Find((List<ElementId> x) => x.Contains(p2));
+            if(group == null)
+                group = _merge.Find((List<ElementId> x) => x.Contains(p2));
             
-            if (c == null)
+            if (group == null)
             {
                 var list = new List<ElementId>{p1, p2};
                 _merge.Add(list);
             }
             else
             {
-                var d = _merge.Find((List<ElementId> x) => x != c && x.Contains(p2));
-                if (d != null)
+                var otherGroup = _merge.Find((List<ElementId> x) => x != group && x.Contains(p2));
+                if (otherGroup != null)
                 {
-                    c.AddRange(d.Where(id => !c.Contains(id)).ToList());
-                    _merge.Remove(d);
+                    group.AddRange(otherGroup.Where(id => !group.Contains(id)).ToList());
+                    _merge.Remove(otherGroup);
                 }
                 
-                if(!c.Contains(p1))
-                    c.Add(p1);
+                if(!group.Contains(p1))
+                    group.Add(p1);
                 
-                if(!c.Contains(p2))
-                    c.Add(p2);
+                if(!group.Contains(p2))
+                    group.Add(p2);
             }
         }
 

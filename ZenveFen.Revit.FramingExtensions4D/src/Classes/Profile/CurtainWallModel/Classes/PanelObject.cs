@@ -578,17 +578,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
                         XYZ currWallVector = this._curtainGridObject.LocationCurveDirection;
                         foreach (XYZ p in listPointsExploration)
                         {
-                            var a = (p - centerPoint).Normalize();
+                            var directionFromCenter = (p - centerPoint).Normalize();
                             // Angle in degrees, measured in the face plane from each corner's
                             // direction out of the centre to the wall direction, with the face
                             // normal as the axis. Sorting by this angle puts the corners in
                             // rotational order.
-                            var o = a.AngleOnPlaneTo(currWallVector, faceNormal) * (180.0 / Math.PI);
+                            var angle = directionFromCenter.AngleOnPlaneTo(currWallVector, faceNormal) * (180.0 / Math.PI);
 
                             // Two corners at exactly the same angle would make Add throw; with
                             // four distinct rectangle corners around the centre, the angles
                             // differ.
-                            refPoints.Add(o, p);
+                            refPoints.Add(angle, p);
                         }
 
                         Dictionary<double, XYZ> sortedRef = null;
