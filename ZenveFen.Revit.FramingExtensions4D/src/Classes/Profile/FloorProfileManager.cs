@@ -17,7 +17,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile
             HostObjectProfileInLayer floorsProfile, XYZ leftDir)
         {
             var model = new ProfileCurveModel();
-            var profileOfWall = (CurveArray) floorsProfile.Profile;
+            var profileOfWall = floorsProfile.Profile;
 
             var curves = new List<Curve>();
             

@@ -107,7 +107,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
                 if (checkFrameForCurrentTool)
                 {
-                    studFilter = (ISelectionFilter)new FrameHostStudSelectionFilter();
+                    studFilter = new FrameHostStudSelectionFilter();
                 }
 
                 var selectionFilter = (ISelectionFilter)new LogicalOrSelectionFilter(new[] { studFilter, frameFilter });

@@ -194,7 +194,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                         case StorageType.String:
                             return p.Set(String.Empty);
                         case StorageType.Integer:
-                            return p.Set((int)0);
+                            return p.Set(0);
                         default:
                             break;
                     }

@@ -435,7 +435,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop
                     var temp = CollectorUtils.GetElement(v.Document, info.ViewTemplateId) as ViewSheet;
                     if (temp != null)
                     {
-                        return ((temp as ViewSheet).SheetNumber + " - " + temp.Name);
+                        return (temp.SheetNumber + " - " + temp.Name);
                     }
 
 

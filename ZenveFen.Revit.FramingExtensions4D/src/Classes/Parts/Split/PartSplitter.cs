@@ -963,7 +963,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 				// is divided on its own by the vertical curves that fall within its row bounds and
 				// its width.
 				IEnumerable<Part> parts = PartUtilities.GetAllParts(FrameHost.ParentHost)
-					.Where(x => (x.GetPartsMostParentPart() as Element).Id == (sheetingPart as Element).Id);
+					.Where(x => x.GetPartsMostParentPart().Id == sheetingPart.Id);
 
 				List<SplittingCurve> verticalDivisionCurves = divisionCurves.FindAll(x =>
 					x.SplitCurve.GetVector().IsVectorsEqualAnySide(FrameHost.Fv.BottomToTop));
@@ -1128,7 +1128,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 			try
 			{
 				IEnumerable<Part> parts = PartUtilities.GetAllParts(FrameHost.ParentHost)
-					.Where(x => (x.GetPartsMostParentPart() as Element).Id == (sheetingPart as Element).Id);
+					.Where(x => x.GetPartsMostParentPart().Id == sheetingPart.Id);
 
 				List<SplittingCurve> verticalDivisionCurves = divisionCurves.FindAll(x =>
 					x.SplitCurve.GetVector().IsVectorsEqualAnySide(FrameHost.Fv.BottomToTop));
@@ -1248,7 +1248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 			try
 			{
 				IEnumerable<Part> parts = PartUtilities.GetAllParts(FrameHost.ParentHost)
-					.Where(x => (x.GetPartsMostParentPart() as Element).Id == (sheetingPart as Element).Id);
+					.Where(x => x.GetPartsMostParentPart().Id == sheetingPart.Id);
 
 				List<SplittingCurve> horizontalDivisionCurves = divisionCurves.FindAll(x =>
 					x.SplitCurve.GetVector().IsVectorsEqualAnySide(FrameHost.Fv.LeftToRight));

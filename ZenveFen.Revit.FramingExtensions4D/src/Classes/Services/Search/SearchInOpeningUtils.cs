@@ -119,7 +119,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                                         // TrimmerStudManager. If it is not, the cast gives null,
                                         // the call throws, and the catch makes the whole search
                                         // return null.
-                                        result= (studManager as TrimmerStudManager).SearchStudManagerByBeamUid(studUid,out isStartBeam);
+                                        result= studManager.SearchStudManagerByBeamUid(studUid,out isStartBeam);
 
                                         if (result != null)
                                         {
@@ -258,7 +258,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                         // a null entry throws, and the catch returns null.
                         if (opening.IsJoinedOpening())
                         {
-                            result = (opening.JoinedOpening.LeftKingManager as TrimmerStudManager).SearchStudManagerByBeamUid(studUid, out isStartBeam);
+                            result = opening.JoinedOpening.LeftKingManager.SearchStudManagerByBeamUid(studUid, out isStartBeam);
 
                             if (result != null)
                             {
@@ -268,7 +268,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                                 return result;
                             }
 
-                            result = (opening.JoinedOpening.RightKingManager as TrimmerStudManager).SearchStudManagerByBeamUid(studUid, out isStartBeam);
+                            result = opening.JoinedOpening.RightKingManager.SearchStudManagerByBeamUid(studUid, out isStartBeam);
 
                             if (result != null)
                             {
@@ -286,7 +286,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                             
                             if (opening?.KingStudsManager != null)
                             {
-                                result = (opening.KingStudsManager as TrimmerStudManager).SearchStudManagerByBeamUid(studUid, out isStartBeam);
+                                result = opening.KingStudsManager.SearchStudManagerByBeamUid(studUid, out isStartBeam);
 
                                 if (result != null)
                                 {
@@ -345,7 +345,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                             {
                                 foreach (BottomTrimmerStudManagerWithCustomBlock manager in opening.JoinedOpening.BottomTrimmerManagers)
                                 {
-                                    result = (manager as BottomTrimmerStudManagerWithCustomBlock).SearchStudManagerByBeamUid(studUid, out isStartBeam);
+                                    result = manager.SearchStudManagerByBeamUid(studUid, out isStartBeam);
                                     
                                     if (result != null)
                                     {
@@ -404,7 +404,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
                             {
                                 foreach (TopTrimmerStudManagerWithCustomBlock manager in opening.JoinedOpening.TopTrimmerManagers)
                                 {
-                                    result = (manager as TopTrimmerStudManagerWithCustomBlock).SearchStudManagerByBeamUid(studUid, out isStartBeam);
+                                    result = manager.SearchStudManagerByBeamUid(studUid, out isStartBeam);
 
                                     if (result != null)
                                     {

@@ -546,7 +546,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     {
                         if (beam.SegmentLine != null)
                         {
-                            var point = ((Curve)beam.SegmentLine).GetEndPoint(0);
+                            var point = beam.SegmentLine.GetEndPoint(0);
                             // Cuts are made only at members lying strictly between the start and
                             // end division points.
                             if (divideStartPoint.GetVector(point).IsVectorPointingToSide(direction)

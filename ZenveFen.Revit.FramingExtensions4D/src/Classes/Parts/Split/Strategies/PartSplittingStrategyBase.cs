@@ -246,7 +246,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     var line = nsf.FindNearest(leftCurve.GetEndPoint(0),
                         splitByFrame.CommonWallFrameInfo.FrameV.LeftToRight.Negate());
 
-                    if ((Line)line != null)
+                    if (line != null)
                     {
                         leftCurve = line;
                     }
@@ -260,7 +260,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     line = nsf.FindNearest(rightCurve.GetEndPoint(0),
                         splitByFrame.CommonWallFrameInfo.FrameV.LeftToRight);
 
-                    if ((Line)line != null)
+                    if (line != null)
                     {
                         rightCurve = line;
                     }

@@ -148,9 +148,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
         private void ExtractBasicInfo(Mullion mullion)
         {
-            this.ElementId = ((Element)mullion).Id;
-            this.Id = ((Element)mullion).Id.IntegerValue;
-            this.Guid = ((Element)mullion).UniqueId;
+            this.ElementId = mullion.Id;
+            this.Id = mullion.Id.IntegerValue;
+            this.Guid = mullion.UniqueId;
 
 
             // When the symbol or family is missing, the family fields stay at their defaults.
