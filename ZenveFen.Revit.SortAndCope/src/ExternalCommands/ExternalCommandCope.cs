@@ -136,7 +136,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
           Transaction t2 = new Transaction(uiApp.ActiveUIDocument.Document);
           t2.Start("changing distance");
 
-          Parameter param = ZenveFen.ElementUtils.ParameterUtils.GetParameter((Element)CopedBeams[i],"Coping Distance");
+          Parameter param = ZenveFen.ElementUtils.ParameterUtils.GetParameter(CopedBeams[i],"Coping Distance");
           if (param != null)
           {
             param.Set((double)m_params["CopingDistanceTo"]);

@@ -744,7 +744,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                         {
                             try
                             {
-                                InstanceVoidCutUtils.AddInstanceVoidCut(doc, oMainBeam, oBeam as FamilyInstance);
+                                InstanceVoidCutUtils.AddInstanceVoidCut(doc, oMainBeam, oBeam);
                             }
                             catch
                             {
@@ -802,7 +802,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                                 {
                                     try
                                     {
-                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam as FamilyInstance);
+                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam);
                                     }
                                     catch
                                     {
@@ -817,7 +817,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                                 {
                                     try
                                     {
-                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam as FamilyInstance);
+                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam);
                                     }
                                     catch
                                     {

@@ -102,12 +102,12 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                                     Convert.ToDouble(parameters["CopingDistanceTo"]), UnitSystem);
                                 RegistryConfig.SaveLastValue(Resources.SoftwareName, "SetDefaultCopingDistanceTo",
                                     Convert.ToString(parameters["CopingDistanceTo"]));
-                                MakeCoping((FamilyInstance)oList[0], (FamilyInstance)oList[1],
+                                MakeCoping(oList[0], oList[1],
                                     (double)parameters["CopingDistanceTo"], false);
                             }
                             else
                             {
-                                MakeCoping((FamilyInstance)oList[0], (FamilyInstance)oList[1],
+                                MakeCoping(oList[0], oList[1],
                                     0, UseCut);
                             }
 

@@ -248,13 +248,13 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                 // the column are still collected.
                 BoundingBoxIntersectsFilter bbxInstsflter = new BoundingBoxIntersectsFilter(myOutLn, 1.0);
 
-                collector.WherePasses(bbxInstsflter).OfCategory((BuiltInCategory)(BuiltInCategory.OST_StructuralFraming));
+                collector.WherePasses(bbxInstsflter).OfCategory(BuiltInCategory.OST_StructuralFraming);
             }
             else
             {
                 // Without a bounding box every framing instance in the document is checked, which
                 // can be slow on large models.
-                collector.OfClass(typeof(FamilyInstance)).OfCategory((BuiltInCategory)(BuiltInCategory.OST_StructuralFraming));
+                collector.OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_StructuralFraming);
             }
 
             IList<Element> myBeams = collector.ToElements();
@@ -408,11 +408,11 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                 // are still found.
                 BoundingBoxIntersectsFilter bbxInstsflter = new BoundingBoxIntersectsFilter(myOutLn, 1.0);
 
-                collector.WherePasses(bbxInstsflter).OfCategory((BuiltInCategory)(BuiltInCategory.OST_StructuralColumns));
+                collector.WherePasses(bbxInstsflter).OfCategory(BuiltInCategory.OST_StructuralColumns);
             }
             else
             {
-                collector.OfClass(typeof(FamilyInstance)).OfCategory((BuiltInCategory)(BuiltInCategory.OST_StructuralColumns));
+                collector.OfClass(typeof(FamilyInstance)).OfCategory(BuiltInCategory.OST_StructuralColumns);
             }
 
 
