@@ -31,7 +31,7 @@ namespace ZenveFen.Revit.InsertExtensions.Common.ExtensionMethods
                     .Select(e => e.AsCurve())
                     .WhereNotNullCastExt<Line>())
                 {
-                    yield return line as Line;
+                    yield return line;
                 }
             }
         }

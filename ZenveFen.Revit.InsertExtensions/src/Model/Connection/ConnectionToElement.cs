@@ -339,7 +339,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
             {
                 // Face.Intersect leaves the array null when there is no overlap. Null entries are
                 // dropped as well.
-                fat!.Intersect((Curve)searchingLine!,
+                fat!.Intersect(searchingLine!,
                                out var intersectionResultArray);
 
                 if (intersectionResultArray is not null)

@@ -95,7 +95,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Hosts
                         var layerData = FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts.AssemblyPartsByConfigUtilities.GetLayersWithPartsBinding(new FramingExtensions4D.Classes.Framing.FramingServices.FramingHost(Element))
                             .Find(x => x.Item2.Any(y => y.Id == Element.Id));
                         if (layerData?.Item1?.CenterCurve is Line line)
-                            partHostLocLine = line as Line;
+                            partHostLocLine = line;
                     }
                 }
                 catch { }
