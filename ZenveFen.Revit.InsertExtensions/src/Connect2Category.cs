@@ -375,8 +375,7 @@ namespace ZenveFen.Revit.InsertExtensions
         {
             if (rule != null && rule.ConnTypeSettings != null && rule.ConnTypeSettings.ConnectionType.IsValidConnection())
             {
-                Parameter param = instance.GetParameter(HangersManager.DistanceTo_ParameterName);
-                return param;
+                return instance.GetParameter(HangersManager.DistanceTo_ParameterName);
             }
             return null;
         }

@@ -358,9 +358,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Base
 
         protected double GetWidthParameterValue()
         {
-            double result = BeamUtils.GetB(_element);
-
-            return result;
+            return BeamUtils.GetB(_element);
         }
 
         /// <summary>

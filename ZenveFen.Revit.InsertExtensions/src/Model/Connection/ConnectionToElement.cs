@@ -326,8 +326,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
             var line = Line.CreateUnbound(transform.Inverse.OfPoint(point),
                                           transform.Inverse.OfVector(direction));
 
-            var result = IntersectionsWithElementFacesByFaceSearchingLine(fats, line);
-            return result;
+            return IntersectionsWithElementFacesByFaceSearchingLine(fats, line);
         }
 
         public static ICollection<IntersectionResult> IntersectionsWithElementFacesByFaceSearchingLine(IEnumerable<Face> elementFaces, 

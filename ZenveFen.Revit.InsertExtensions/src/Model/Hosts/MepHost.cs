@@ -159,9 +159,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Hosts
                     testPlane,
                     ProjectionUtils.GetPointProjected(edge.CreateTransformed(linkedFileTransform), testP)))
                 .OrderBy(projected => projected.DistanceTo(testP)).FirstOrDefault();
-            XYZ result = VectorUtils.GetVectorOnPlane(testP, nearestCorner, testPlane);
-
-            return result;
+            return VectorUtils.GetVectorOnPlane(testP, nearestCorner, testPlane);
         }
     }
 }

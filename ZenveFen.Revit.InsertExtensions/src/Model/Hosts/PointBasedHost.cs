@@ -159,8 +159,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Hosts
             Plane p2 = PlaneUtils.NewPlane(fi.HandOrientation, point);
 
             Line ln1 = ProjectionUtils.LineProjectationOnPlane(p1, lengthLine);
-            Line ln2 = ProjectionUtils.LineProjectationOnPlane(p2, ln1);
-            return ln2;
+            return ProjectionUtils.LineProjectationOnPlane(p2, ln1);
         }
         
         /// <summary>
