@@ -139,9 +139,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
             Arc curveB = CurveUtils.NewArc(tmpPoint, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
             curveLoop.Append(curveA);
             curveLoop.Append(curveB);
-            Solid solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
-            
-            return solid;
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
         }
 
         /// <summary>
@@ -160,9 +158,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
             Arc curveB = CurveUtils.NewArc(tmpPoint, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
             curveLoop.Append(curveA);
             curveLoop.Append(curveB);
-            Solid solid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
-
-            return solid;
+            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
         }
 
         /// <summary>

@@ -669,9 +669,7 @@ namespace ZenveFen.SplitExtentions.Utilities
 		private static bool DoesExceedWallLineBoundaries(Curve wallLocationLine, HostInsert insert, int endPointIdx)
 		{
 			var pt = CurveUtils.GetEndPoint(insert.LocationLine, endPointIdx);
-			var result = ProjectionUtils.GetPointProjectedPerpendicular(wallLocationLine, pt) == null;
-
-			return result;
+			return ProjectionUtils.GetPointProjectedPerpendicular(wallLocationLine, pt) == null;
 		}
 
 		/// <summary>
