@@ -607,7 +607,7 @@ namespace ZenveFen.Revit.InsertExtensions
                 x = (double)ParameterUtils.GetParameterValue(host, BuiltInParameter.RBS_DUCT_DIAMETER_PARAM) / 2;
             }
 
-            XYZ ptr_ychet = ZenveFen.Geometry.LocationUtils.GetVectorOfElementLocationLine(e);
+            XYZ locationLineVector = ZenveFen.Geometry.LocationUtils.GetVectorOfElementLocationLine(e);
 
 
             hostCurve = LocationExtensionUtils.GetLocationCurveCurveRecalculated(e);

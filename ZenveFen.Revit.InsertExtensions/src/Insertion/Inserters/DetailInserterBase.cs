@@ -619,14 +619,14 @@ namespace ZenveFen.Revit.InsertExtensions.Insertion.Inserters
                 var toler = doc.Application.ShortCurveTolerance + 1e-06;
 
                 toler = toler / 2;
-                var frun = new FilteredElementCollector(doc)
+                var elementsNearLocation = new FilteredElementCollector(doc)
                     .WherePasses(new ElementMulticategoryFilter(SelectCategory.All
                         .ToBuiltinCategories()))
                     .WherePasses(new BoundingBoxIntersectsFilter(new Outline(location
                         + new XYZ(-toler, -toler, -toler),
                         location
                         + new XYZ(toler, toler, toler))));
-                return frun.Any(x => location.IsTwoPointsEqualByDoubleComparison(x.GetLocationPointPoint(), 0.0001));
+                return elementsNearLocation.Any(x => location.IsTwoPointsEqualByDoubleComparison(x.GetLocationPointPoint(), 0.0001));
             }
 
             protected LineDetailInsertion InsertLineDetail(FamilySymbol familySymbol, FaceAndTransfom insertFace,

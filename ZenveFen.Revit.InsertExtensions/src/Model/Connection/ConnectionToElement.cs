@@ -291,13 +291,13 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
         private IList<XYZ> GetIntersectionsWithElementFaces(XYZ point,
                                                             Element element)
         {
-            var fats = FaceUtils.GetFacesAll(element);
+            var faces = FaceUtils.GetFacesAll(element);
 
             var resultList = new List<XYZ>();
 
-            foreach (var fat in fats)
+            foreach (var face in faces)
             {
-                var projPoint = ProjectionUtils.GetPointProjected(fat!,
+                var projPoint = ProjectionUtils.GetPointProjected(face!,
                                                                   point);
 
                 if(projPoint is not null)
@@ -319,14 +319,14 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
                                                                                        Element element,
                                                                                        Transform transform)
         {
-            var fats = FaceUtils.GetFacesAll(element);
+            var faces = FaceUtils.GetFacesAll(element);
 
             // Both the origin and the direction go through the inverse transform. The direction is
             // mapped as a vector, so translation does not affect it.
             var line = Line.CreateUnbound(transform.Inverse.OfPoint(point),
                                           transform.Inverse.OfVector(direction));
 
-            return IntersectionsWithElementFacesByFaceSearchingLine(fats, line);
+            return IntersectionsWithElementFacesByFaceSearchingLine(faces, line);
         }
 
         public static ICollection<IntersectionResult> IntersectionsWithElementFacesByFaceSearchingLine(IEnumerable<Face> elementFaces, 
@@ -334,11 +334,11 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
         {
             var resultList = new List<IntersectionResult>();
 
-            foreach (var fat in elementFaces)
+            foreach (var face in elementFaces)
             {
                 // Face.Intersect leaves the array null when there is no overlap. Null entries are
                 // dropped as well.
-                fat!.Intersect(searchingLine!,
+                face!.Intersect(searchingLine!,
                                out var intersectionResultArray);
 
                 if (intersectionResultArray is not null)
