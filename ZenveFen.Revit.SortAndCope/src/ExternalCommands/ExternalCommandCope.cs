@@ -175,11 +175,11 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
           // skipped.
           if (lineSecondaryBeam.Intersect(lineMainBeam) == SetComparisonResult.Overlap)
           {
-            object WWW = ParameterUtils.GetValue(beamWith.Symbol, "b", "bf");
-            if (WWW!=null)
+            object beamWithWidth = ParameterUtils.GetValue(beamWith.Symbol, "b", "bf");
+            if (beamWithWidth!=null)
             {
               // Half the flange width of beamWith, looked up by the symbol parameter "b" or "bf".
-              double _bHalfTo = (double)WWW / 2;
+              double _bHalfTo = (double)beamWithWidth / 2;
               double _delta = 0;
 
               double _alpha1 = BeamUtils.Angle(beamWith, beamTo);
@@ -230,10 +230,10 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
         t.Start("Adding Coping");
         // A beam is recorded in CopedBeams only if AddCoping and the commit succeed.
         beamTo.AddCoping(beamWith);
-        Parameter par3 = ParameterUtils.GetParameter(beamTo, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
-        if (par3 != null)
+        Parameter copingDistanceParameter = ParameterUtils.GetParameter(beamTo, BuiltInParameter.STRUCTURAL_COPING_DISTANCE);
+        if (copingDistanceParameter != null)
         {
-          par3.Set(copingDistance);
+          copingDistanceParameter.Set(copingDistance);
         }
 
         t.Commit();

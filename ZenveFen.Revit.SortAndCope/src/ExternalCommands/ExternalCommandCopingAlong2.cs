@@ -496,16 +496,16 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     var direction = kurba.Direction;
 
                     Autodesk.Revit.DB.XYZ BasisX = Autodesk.Revit.DB.XYZ.BasisX;
-                    double angle_temp = direction.AngleTo(BasisX);
+                    double angleRadians = direction.AngleTo(BasisX);
 
-                    double angleDegrees = angle_temp * 180 / Math.PI;
+                    double angleDegrees = angleRadians * 180 / Math.PI;
 
                     // Reversing the direction folds the angle into 0 to 90 degrees, so a beam is
                     // treated the same whichever end it starts from.
                     if (angleDegrees > 90)
                     {
-                        angle_temp = (-direction).AngleTo(BasisX);
-                        angleDegrees = angle_temp * 180 / Math.PI;
+                        angleRadians = (-direction).AngleTo(BasisX);
+                        angleDegrees = angleRadians * 180 / Math.PI;
                     }
                     // This case cannot occur after the fold above, since the angle is at most 90.
                     if (Math.Abs(angleDegrees - 180) < 0.0001)
@@ -514,7 +514,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     // Angles up to 0.1 degree count as aligned with X and leave the result
                     // unchanged. Exactly 90 degrees is excluded as well.
                     if (angleDegrees > 0.1 && angleDegrees < 90)
-                        angle_p = angle_temp;
+                        angle_p = angleRadians;
                 }
             }
 

@@ -177,13 +177,13 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     Plane trussLocationLinePlane = TrussUtils.GetTrussLocationLinePlane(selectedTrusses[k]);
                     bool isMetal = selectedTrusses[k].TrussType.IsMetalTrussByMetalTrussParam();
 
-                    List<FamilyInstance> membersTmp = new List<FamilyInstance>();
+                    List<FamilyInstance> trussMembers = new List<FamilyInstance>();
                     List<FamilyInstance> truss_Chords_notvertical = new List<FamilyInstance>();
                     List<FamilyInstance> truss_VerticalMembers = new List<FamilyInstance>();
                     List<int> chordsIds = new List<int>();
                     List<FamilyInstance> zeroVolumeMembers = new List<FamilyInstance>();
 
-                    TrussUtils.GetTrussMembers(selectedTrusses[k], out membersTmp, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
+                    TrussUtils.GetTrussMembers(selectedTrusses[k], out trussMembers, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
                     #region Slope checking
 
                     List<FamilyInstanceCurve> allTrussMembers = new List<FamilyInstanceCurve>();
@@ -361,24 +361,24 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
             for (int k = 0; k < selectedTrusses.Count; ++k)
             {
                 bool isMetal = selectedTrusses[k].TrussType.IsMetalTrussByMetalTrussParam();
-                List<FamilyInstance> membersTmp = new List<FamilyInstance>();
+                List<FamilyInstance> trussMembers = new List<FamilyInstance>();
                 List<FamilyInstance> truss_Chords_notvertical = new List<FamilyInstance>();
                 List<FamilyInstance> truss_VerticalMembers = new List<FamilyInstance>();
                 List<int> chordsIds = new List<int>();
                 List<FamilyInstance> zeroVolumeMembers = new List<FamilyInstance>();
 
-                TrussUtils.GetTrussMembers(selectedTrusses[k], out membersTmp, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
+                TrussUtils.GetTrussMembers(selectedTrusses[k], out trussMembers, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
 
                 // Old cuts are removed before the parameters are reset, so the new values do not
                 // meet stale joins.
-                RemoveCutsFromAllBeams(membersTmp);
+                RemoveCutsFromAllBeams(trussMembers);
 
 
                 try
                 {
                     // Regenerate so the reset parameters reach the geometry before node geometry
                     // is read.
-                    ResetParameters(membersTmp);
+                    ResetParameters(trussMembers);
                     _document.Regenerate();
                 }
                 catch (Exception exception)
@@ -401,7 +401,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 
         }
 
-        private void ResetParameters(List<FamilyInstance> membersTmp)
+        private void ResetParameters(List<FamilyInstance> trussMembers)
         {
             try
             {
@@ -427,7 +427,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                 paramValues["B_Right_Start"] = 0.0;
                 paramValues["B_Right_End"] = 0.0;
 
-                foreach (FamilyInstance el in membersTmp)
+                foreach (FamilyInstance el in trussMembers)
                 {
                     try
                     {
@@ -1364,17 +1364,17 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
             {
                 for (int k = 0; k < selectedTrusses.Count; ++k)
                 {
-                    List<FamilyInstance> membersTmp = new List<FamilyInstance>();
+                    List<FamilyInstance> trussMembers = new List<FamilyInstance>();
                     List<FamilyInstance> truss_Chords_notvertical = new List<FamilyInstance>();
                     List<FamilyInstance> truss_VerticalMembers = new List<FamilyInstance>();
                     List<int> chordsIds = new List<int>();
                     List<FamilyInstance> zeroVolumeMembers = new List<FamilyInstance>();
 
-                    TrussUtils.GetTrussMembers(selectedTrusses[k], out membersTmp, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
+                    TrussUtils.GetTrussMembers(selectedTrusses[k], out trussMembers, out truss_Chords_notvertical, out truss_VerticalMembers, out chordsIds, out zeroVolumeMembers);
 
                     if (removeCuts)
                     {
-                        RemoveCutsFromAllBeams(membersTmp);
+                        RemoveCutsFromAllBeams(trussMembers);
                     }
 
                     Dictionary<int, List<int>> memberCopingMembers = new Dictionary<int, List<int>>();
@@ -1385,11 +1385,11 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     if (cutWebsFirst)
                     {
                         MakeCopingMembers(ref memberCopingMembers, truss_VerticalMembers, chordsIds, copingDistance, trussLocationLinePlane, cutTrussMembers, copeTrussMembers);
-                        MakeCopingCords(ref memberCopingMembers, selectedTrusses[k], truss_Chords_notvertical, chordsIds, membersTmp, copingDistance, cutTrussMembers, copeTrussMembers, true);
+                        MakeCopingCords(ref memberCopingMembers, selectedTrusses[k], truss_Chords_notvertical, chordsIds, trussMembers, copingDistance, cutTrussMembers, copeTrussMembers, true);
                     }
                     else
                     {
-                        MakeCopingCords(ref memberCopingMembers, selectedTrusses[k], truss_Chords_notvertical, chordsIds, membersTmp, copingDistance, cutTrussMembers, copeTrussMembers, true);
+                        MakeCopingCords(ref memberCopingMembers, selectedTrusses[k], truss_Chords_notvertical, chordsIds, trussMembers, copingDistance, cutTrussMembers, copeTrussMembers, true);
                         MakeCopingMembers(ref memberCopingMembers, truss_VerticalMembers, chordsIds, copingDistance, trussLocationLinePlane, cutTrussMembers, copeTrussMembers);
 
                     }

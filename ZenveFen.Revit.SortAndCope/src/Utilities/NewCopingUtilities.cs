@@ -134,9 +134,9 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
         public static Solid GetProximityCylinder(Document doc, XYZ point, double radius = 0.1, double height = 0.2)
         {
             CurveLoop curveLoop = new CurveLoop();
-            XYZ tmpPoint = point + XYZ.BasisZ.Negate() * (height / 2);
-            Arc curveA = CurveUtils.NewArc(tmpPoint, radius, 0, Math.PI, XYZ.BasisX, XYZ.BasisY);
-            Arc curveB = CurveUtils.NewArc(tmpPoint, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
+            XYZ baseCenter = point + XYZ.BasisZ.Negate() * (height / 2);
+            Arc curveA = CurveUtils.NewArc(baseCenter, radius, 0, Math.PI, XYZ.BasisX, XYZ.BasisY);
+            Arc curveB = CurveUtils.NewArc(baseCenter, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
             curveLoop.Append(curveA);
             curveLoop.Append(curveB);
             return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
@@ -153,9 +153,9 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
         public static Solid GetProximityCylinderPointOnBottom(Document doc, XYZ point, double radius = 0.1, double height = 0.2)
         {
             CurveLoop curveLoop = new CurveLoop();
-            XYZ tmpPoint = point;
-            Arc curveA = CurveUtils.NewArc(tmpPoint, radius, 0, Math.PI, XYZ.BasisX, XYZ.BasisY);
-            Arc curveB = CurveUtils.NewArc(tmpPoint, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
+            XYZ baseCenter = point;
+            Arc curveA = CurveUtils.NewArc(baseCenter, radius, 0, Math.PI, XYZ.BasisX, XYZ.BasisY);
+            Arc curveB = CurveUtils.NewArc(baseCenter, radius, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY);
             curveLoop.Append(curveA);
             curveLoop.Append(curveB);
             return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop>() { curveLoop }, XYZ.BasisZ, height);
@@ -182,26 +182,26 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                     LocationCurve locationCurve = fiBeam.Location as LocationCurve;
                     if (locationCurve.Curve is Line)
                     {
-                        Line line5 = locationCurve.Curve as Line;
-                        bool tmpIntersect = false;
+                        Line memberLine = locationCurve.Curve as Line;
+                        bool intersectsMain = false;
 
                         // Without checkIntersections, every listed member is treated as touching.
                         // Callers that pass unfiltered lists should set it.
                         if (!checkIntersections)
                         {
-                            tmpIntersect = true;
+                            intersectsMain = true;
                         }
                         else
                         {
-                            if (line5.Intersect(mainLine) == SetComparisonResult.Overlap) tmpIntersect = true;
+                            if (memberLine.Intersect(mainLine) == SetComparisonResult.Overlap) intersectsMain = true;
                         }
 
-                        if (tmpIntersect)
+                        if (intersectsMain)
                         {
                             if (!useCut)
                             {
-                                double b5 = fiBeam.GetBeamBTransformed() / 2;
-                                b5 = fiBeam.GetBeamB() / 2;
+                                double halfWidth = fiBeam.GetBeamBTransformed() / 2;
+                                halfWidth = fiBeam.GetBeamB() / 2;
 
                                 double delta1 = 0.0;
 
@@ -213,10 +213,10 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                     if (angle > (Math.PI / 2)) angle = Math.PI - angle;
                                     double b0 = oBeam.GetBeamBTransformed();
                                     b0 = oBeam.GetBeamB();
-                                    delta1 = b5 / Math.Sin(angle) + (b0 / 2) / Tangent(angle);
+                                    delta1 = halfWidth / Math.Sin(angle) + (b0 / 2) / Tangent(angle);
                                 }
                                 else
-                                    delta1 = b5;
+                                    delta1 = halfWidth;
 
                                 // doubleExtensions doubles the distance after the angle
                                 // correction.
@@ -225,14 +225,14 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                 // Only the end of oBeam that lies on the other member's line,
                                 // within 0.001, is extended. If neither end does, the member is
                                 // skipped, with no cope and no limit change.
-                                if (Math.Abs(line5.Project(CurveUtils.GetEndPoint(mainLine, 0)).Distance) < 0.001)
+                                if (Math.Abs(memberLine.Project(CurveUtils.GetEndPoint(mainLine, 0)).Distance) < 0.001)
                                 {
                                     // Aumentar la extension haia atras 
                                     SortCopeUtilities.SetStartExtension(oBeam, delta1);
                                 }
                                 else
                                 {
-                                    if (Math.Abs(line5.Project(CurveUtils.GetEndPoint(mainLine, 1)).Distance) < 0.001)
+                                    if (Math.Abs(memberLine.Project(CurveUtils.GetEndPoint(mainLine, 1)).Distance) < 0.001)
                                     {
 
                                         // Aumentar la extension haia adelante
