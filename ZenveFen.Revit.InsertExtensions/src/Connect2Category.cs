@@ -309,9 +309,9 @@ namespace ZenveFen.Revit.InsertExtensions
                                     // for example 6.1 rad becomes about -0.18 rad, a small
                                     // negative slope.
                                     double angle = XYZ.BasisZ.AngleOnPlaneTo(yZRef, oFamilyInstance.HandOrientation * -1);
-                                    if (Math.Abs(6.283185307179586 - angle) < Math.PI / 2)
+                                    if (Math.Abs(2 * Math.PI - angle) < Math.PI / 2)
                                     {
-                                        angle -= 6.283185307179586;
+                                        angle -= 2 * Math.PI;
                                     }
                                     parDeckSlope.Set(angle);
                                 }
@@ -334,9 +334,9 @@ namespace ZenveFen.Revit.InsertExtensions
                                 if (!VectorUtils.IsCollinearVectors(XYZ.BasisZ, yZRef, 0.001))
                                 {
                                     double angle = XYZ.BasisZ.AngleOnPlaneTo(yZRef, oFamilyInstance.HandOrientation * -1);
-                                    if (Math.Abs(6.283185307179586 - angle) < Math.PI / 2)
+                                    if (Math.Abs(2 * Math.PI - angle) < Math.PI / 2)
                                     {
-                                        angle -= 6.283185307179586;
+                                        angle -= 2 * Math.PI;
                                     }
                                     parDeckSlope.Set(angle);
                                 }
