@@ -42,8 +42,8 @@ namespace ZenveFen.ElementUtils
         }
 
         /// <summary>
-        /// True when the view's template governs the parameter: the view has a template (the
-        /// stand-in's templates govern all of their views' parameters).
+        /// True when the view's template governs the parameter: the view has a template (every
+        /// parameter of a view with a template is taken as governed by it).
         /// </summary>
         public static bool IsParameterControlledByViewsViewTemplate(this View view, BuiltInParameter parameter)
         {
