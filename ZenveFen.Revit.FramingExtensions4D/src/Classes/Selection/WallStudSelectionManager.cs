@@ -185,7 +185,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 // code falls through to the prompt below.
                 if (familyInstancesFromSelection.Count > 1)
                 {
-                    MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
+                    MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
                 }
 
                 if (familyInstancesFromSelection.Count == 0)
@@ -198,7 +198,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
                     if (familyInstancesFromSelection.Count > 1)
                     {
-                        MessageBoxUtilities.ShowMessage1(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
+                        MessageBoxUtilities.ShowMessage(Localization.GetString("messageSelectSingleElement"), System.Windows.Forms.MessageBoxIcon.Asterisk);
                     }
                 }
 
@@ -232,7 +232,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                         // method, with no second prompt.
                         if ((framedHost != null) && allowOnlyToolsCategories && !GLOBAL_STATE.IsValidFrameHostPredicate()(framedHost.ParentHost))
                         {
-                            MessageBoxUtilities.ShowMessage1(FramingLocalizationUtils.GetString("messageWrongFramingHost") + "." + Environment.NewLine + FramingLocalizationUtils.GetString("messageSelectWallStudOpening"), System.Windows.Forms.MessageBoxIcon.Exclamation);
+                            MessageBoxUtilities.ShowMessage(FramingLocalizationUtils.GetString("messageWrongFramingHost") + "." + Environment.NewLine + FramingLocalizationUtils.GetString("messageSelectWallStudOpening"), System.Windows.Forms.MessageBoxIcon.Exclamation);
                             stud = null;
                             return null;
                         }
@@ -581,8 +581,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
             try
             {
                 var studFilter = (ISelectionFilter)new StudSelectionFilter();
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, studFilter, message) as FamilyInstance;
-                return stud;
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, studFilter, message) as FamilyInstance;
             }
             catch
             {
@@ -600,9 +599,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 var studFilter = (ISelectionFilter)new StudSelectionFilter();
                 // Both the stud filter and the extra filter must accept the element.
                 var filter = new LogicalAndSelectionFilter(new List<ISelectionFilter>() { studFilter, aditionalFilter });
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint, clearBeforeSelection) as
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint, clearBeforeSelection) as
                                FamilyInstance;
-                return stud;
             }
             catch
             {
@@ -617,8 +615,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
 
             try
             {
-                var stud = uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint) as FamilyInstance;
-                return stud;
+                return uiDoc.PromptUserToSelectInModel(ObjectType.Element, filter, message, out pickedPoint) as FamilyInstance;
             }
             catch
             {
