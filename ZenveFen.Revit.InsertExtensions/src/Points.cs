@@ -1125,16 +1125,16 @@ namespace ZenveFen.Revit.InsertExtensions
                     continue;
 
                 var curveOrigin = ((Line)elementWithCurve.Item2).Origin;
-                double vet = 0;
+                double pointSide = 0;
                 // For a vertical element the side test is made from the candidate's line and
                 // negated, so both cases share one sign convention.
                 if (isElementVertical)
-                    vet = -(LineUtils.PointSide(elementWithCurve.Item2 as Line, elementLine.Origin));
-                else vet = LineUtils.PointSide(elementLine, curveOrigin);
-                var projection = Math.Sign(vet);
+                    pointSide = -(LineUtils.PointSide(elementWithCurve.Item2 as Line, elementLine.Origin));
+                else pointSide = LineUtils.PointSide(elementLine, curveOrigin);
+                var projection = Math.Sign(pointSide);
                 // Keeps only candidates on the side named by rotationDirection, or lying on the
                 // line itself.
-                if ((projection == rotationDirection || DoubleUtilities.IsDoublesEqual(vet, 0)))
+                if ((projection == rotationDirection || DoubleUtilities.IsDoublesEqual(pointSide, 0)))
                 {
                     // The distance from the projected host start is stored and later used as a raw
                     // parameter on the unprojected host curve.

@@ -395,15 +395,15 @@ namespace ZenveFen.Revit.InsertExtensions.Model
                     if (desiredElementPlaneWithTransform.PointSideOfPlane(edgePoint) == -1)
                         continue;
 
-                    XYZ seffDir = null;
+                    XYZ directionToConnectedElement = null;
                     if (_elementHost is MepHost mep)
                     {
-                        seffDir = mep.CalculateDirectionToConnectedElement(element.Item1, smallest.Item2,
+                        directionToConnectedElement = mep.CalculateDirectionToConnectedElement(element.Item1, smallest.Item2,
                             element.Item2);
                     }
 
                     shortestIntersectedElement.Add(new Tuple<double, Tuple<Element, Transform>, XYZ, XYZ>(
-                        smallest.Item1, element, seffDir, desiredElementPlaneWithTransform.Normal));
+                        smallest.Item1, element, directionToConnectedElement, desiredElementPlaneWithTransform.Normal));
                 }
             }
 
@@ -491,15 +491,15 @@ namespace ZenveFen.Revit.InsertExtensions.Model
                     if (pSide == -1)
                         continue;
 
-                    XYZ seffDir = null;
+                    XYZ directionToConnectedElement = null;
                     if (_elementHost is MepHost mep)
                     {
-                        seffDir = mep.CalculateDirectionToConnectedElement(element.Item1, smallest.Item2,
+                        directionToConnectedElement = mep.CalculateDirectionToConnectedElement(element.Item1, smallest.Item2,
                             element.Item2);
                     }
 
                     shortestIntersectedElement.Add(new Tuple<double, Tuple<Element, Transform>, XYZ, XYZ>(
-                        smallest.Item1, element, seffDir, desiredElementPlaneWithTransform.Normal));
+                        smallest.Item1, element, directionToConnectedElement, desiredElementPlaneWithTransform.Normal));
                 }
             }
 

@@ -75,7 +75,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
             }
 
             // A vertical MEP host is accepted here without any face test.
-            if (host is MepHost messHost && messHost.IsVertical())
+            if (host is MepHost mepHost && mepHost.IsVertical())
                 return true;
 
             ConnectionType type = connectionSettings.ConnectionType;
@@ -363,7 +363,7 @@ namespace ZenveFen.Revit.InsertExtensions.Model.Connection
 
             // For a vertical MEP host, the side validator's vector to the connected element takes
             // precedence. Without a validator, it falls back to the standard direction.
-            if (host is MepHost messHost && messHost.IsVertical())
+            if (host is MepHost mepHost && mepHost.IsVertical())
             {
                 if (insertion?.PlaceOnHostSideValidator is not null)
                 {
