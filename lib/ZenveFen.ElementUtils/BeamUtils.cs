@@ -235,7 +235,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// True when the cutting member's voids can cut the member and do not cut it yet.
         /// </summary>
-        public static bool CantCutVoids(this Element beam, Element cuttingBeam)
+        public static bool CanCutVoids(this Element beam, Element cuttingBeam)
         {
             return InstanceVoidCutUtils.CanBeCutWithVoid(beam)
                 && InstanceVoidCutUtils.IsVoidInstanceCuttingElement(cuttingBeam)
@@ -245,7 +245,7 @@ namespace ZenveFen.ElementUtils
         /// <summary>
         /// True when the cutting member's solid can cut the member's.
         /// </summary>
-        public static bool CantCutSolids(this Element beam, Element cuttingBeam)
+        public static bool CanCutSolids(this Element beam, Element cuttingBeam)
         {
             CutFailureReason reason;
             return SolidSolidCutUtils.CanElementCutElement(cuttingBeam, beam, out reason);

@@ -740,7 +740,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     {
                         // Void cut failures are swallowed, so a beam that cannot take a void cut
                         // still gets a solid cut attempt below.
-                        if (BeamUtils.CantCutVoids(oMainBeam, oBeam))
+                        if (BeamUtils.CanCutVoids(oMainBeam, oBeam))
                         {
                             try
                             {
@@ -756,7 +756,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                         // solid-solid cut.
                         if (!(onlyCutWithVoid))
                         {
-                            if (BeamUtils.CantCutSolids(oMainBeam, oBeam))
+                            if (BeamUtils.CanCutSolids(oMainBeam, oBeam))
                             {
                                 // No try block surrounds this call, so a failing solid cut aborts
                                 // the whole loop and propagates to the caller.
@@ -798,7 +798,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                             // is the element being cut by the main beam.
                             if (onlyCutWithVoid)
                             {
-                                if (BeamUtils.CantCutVoids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutVoids(oBeam, oMainBeam))
                                 {
                                     try
                                     {
@@ -813,7 +813,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                             }
                             else
                             {
-                                if (BeamUtils.CantCutVoids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutVoids(oBeam, oMainBeam))
                                 {
                                     try
                                     {
@@ -824,7 +824,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 
                                     }
                                 }
-                                if (BeamUtils.CantCutSolids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutSolids(oBeam, oMainBeam))
                                 {
                                     SolidSolidCutUtils.AddCutBetweenSolids(doc, oBeam, oMainBeam, CutUtils.CUT_SPLIT_FACES);
                                 }

@@ -2249,7 +2249,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 
             try
             {
-                if (oBeam.CantCutVoids(oMainBeam))
+                if (oBeam.CanCutVoids(oMainBeam))
                 {
                     InstanceVoidCutUtils.AddInstanceVoidCut(_document, oBeam, oMainBeam);
                 }

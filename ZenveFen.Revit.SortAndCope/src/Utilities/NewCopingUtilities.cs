@@ -261,10 +261,10 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                 {
                                     if (cutWithVoidOnly)
                                     {
-                                        // The CantCutVoids check must pass before a void cut is
+                                        // The CanCutVoids check must pass before a void cut is
                                         // added. Errors from the cut are ignored, so members that
                                         // already have a cut or cannot be cut just continue.
-                                        if (BeamUtils.CantCutVoids(oBeam, fiBeam))
+                                        if (BeamUtils.CanCutVoids(oBeam, fiBeam))
                                         {
                                             try
                                             {
@@ -275,7 +275,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                     }
                                     else
                                     {
-                                        if (BeamUtils.CantCutVoids(oBeam, fiBeam))
+                                        if (BeamUtils.CanCutVoids(oBeam, fiBeam))
                                         {
                                             try
                                             {
@@ -286,7 +286,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                         // In this mode a solid cut is tried as well as the void
                                         // cut, and each is guarded on its own, so one can succeed
                                         // without the other.
-                                        if (BeamUtils.CantCutSolids(oBeam, fiBeam))
+                                        if (BeamUtils.CanCutSolids(oBeam, fiBeam))
                                         {
                                             try
                                             {
@@ -300,7 +300,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                 {
                                     if (cutWithVoidOnly)
                                     {
-                                        if (BeamUtils.CantCutVoids(fiBeam, oBeam))
+                                        if (BeamUtils.CanCutVoids(fiBeam, oBeam))
                                         {
                                             try
                                             {
@@ -311,7 +311,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                     }
                                     else
                                     {
-                                        if (BeamUtils.CantCutVoids(fiBeam, oBeam))
+                                        if (BeamUtils.CanCutVoids(fiBeam, oBeam))
                                         {
                                             try
                                             {
@@ -319,7 +319,7 @@ namespace ZenveFen.Revit.SortAndCope.Utilities
                                             }
                                             catch { }
                                         }
-                                        if (BeamUtils.CantCutSolids(fiBeam, oBeam))
+                                        if (BeamUtils.CanCutSolids(fiBeam, oBeam))
                                         {
                                             try
                                             {

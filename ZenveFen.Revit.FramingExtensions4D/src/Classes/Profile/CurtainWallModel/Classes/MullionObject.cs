@@ -1278,7 +1278,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
         }
 
         /// <summary>
-        /// The main beam is cut by oBeam. A void cut is tried when CantCutVoids returns true. If it
+        /// The main beam is cut by oBeam. A void cut is tried when CanCutVoids returns true. If it
         /// returns false, or the void cut throws, a solid-to-solid cut is tried. A refusal or an
         /// error on that path is logged with both names. The return value is true only when one of
         /// the cuts was added.
@@ -1293,7 +1293,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Profile.CurtainWallModel.Cl
 
             try
             {
-                if (BeamUtils.CantCutVoids(oMainBeam, oBeam))
+                if (BeamUtils.CanCutVoids(oMainBeam, oBeam))
                 {
                     InstanceVoidCutUtils.AddInstanceVoidCut(doc, oMainBeam, oBeam);
                     cutSuccess = true;
