@@ -61,8 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
                 }
             }
 
-            var path = ConfigurationRepositoryPathUtils.GetPathToShopDrawingConfigurationsMainFolder();
-            return path;
+            return ConfigurationRepositoryPathUtils.GetPathToShopDrawingConfigurationsMainFolder();
         }
 
         /// <summary>

@@ -66,8 +66,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
 
         public static System.Collections.Generic.List<string> GetFamilyFilter(Autodesk.Revit.DB.Document doc, Config.ConfigurationType ct, bool brace = false, bool disableBraceFiler = false)
         {
-            var res = new System.Collections.Generic.List<string>();
-            return res;
+            return new System.Collections.Generic.List<string>();
         }
 
         /// <summary>

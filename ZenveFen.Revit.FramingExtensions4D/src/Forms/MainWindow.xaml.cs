@@ -765,14 +765,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         {
             var tabCaption = Mui.Localization.GetString("globalCaptionElementsMarkDefinitions", "Elements Mark Definitions");
             MARKS = new ObservableCollection<StudMarkParameters>(_markConf.StudsMarkParameters);
-            var tb1 = new TabItem
+            return new TabItem
             {
                 Content = "MARK",
                 Header = tabCaption,
                 Tag = "MARK"
             };
-
-            return tb1;
         }
 
         private ObservableCollection<StudMarkParameters> _MARKS;
@@ -876,14 +874,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         public TabItem CreateAssemblySheetViewsTab()
         {
 
-            var tb1 = new TabItem
+            return new TabItem
             {
                 Content =
                     "ASSEMBLY_SHEET_VIEWS",
                 Header = Mui.Localization.GetString("globalCaptionSheets", "Sheets"),
                 Tag = "ASSEMBLY_SHEET_VIEWS"
             };
-            return tb1;
         }
 
         public TabItem CreateAssemblyScheduleViewsTab()

@@ -67,8 +67,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins
                 foreach (System.Text.RegularExpressions.Match match in matches)
                 {
 
-                    int result = int.Parse(match.Groups["YCount"].Value);
-                    return result;
+                    return int.Parse(match.Groups["YCount"].Value);
                 }
 
 
@@ -87,8 +86,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins
                 foreach (System.Text.RegularExpressions.Match match in matches)
                 {
 
-                    int result = int.Parse(match.Groups["YCount"].Value);
-                    return result;
+                    return int.Parse(match.Groups["YCount"].Value);
                 }
 
 
@@ -106,8 +104,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins
                 foreach (System.Text.RegularExpressions.Match match in matches)
                 {
 
-                    int result = int.Parse(match.Groups["YCount"].Value);
-                    return result;
+                    return int.Parse(match.Groups["YCount"].Value);
                 }
 
 
@@ -126,8 +123,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.FramingJoins
                 foreach (System.Text.RegularExpressions.Match match in matches)
                 {
 
-                    int result = int.Parse(match.Groups["XCount"].Value);
-                    return result;
+                    return int.Parse(match.Groups["XCount"].Value);
                 }
 
 

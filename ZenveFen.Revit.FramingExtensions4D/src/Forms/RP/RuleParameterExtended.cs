@@ -123,12 +123,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.RP
         {
             // Length parameters use Revit rounding and are editable, with an empty format and
             // group.
-            var rp = new RuleParameterExtended(doc, name, caption, Autodesk.Revit.DB.UnitType.UT_Length, value, "", true, false, "")
+            return new RuleParameterExtended(doc, name, caption, Autodesk.Revit.DB.UnitType.UT_Length, value, "", true, false, "")
             {
                 ValidationCallback = Validator.ValidateDouble,
                 IsVisible = isVisible
             };
-            return rp;
         }
 
         /// <summary>
@@ -171,12 +170,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.RP
         {
             // Unlike the length variant, this passes no visibility and puts the literal "IsAngle"
             // in ToolTipDescription.
-            var rp = new RuleParameterExtended(doc, name, caption, Autodesk.Revit.DB.UnitType.UT_Angle, value, "", true, false, "")
+            return new RuleParameterExtended(doc, name, caption, Autodesk.Revit.DB.UnitType.UT_Angle, value, "", true, false, "")
             {
                 ValidationCallback = Validator.ValidateDouble,
                 ToolTipDescription = "IsAngle"
             };
-            return rp;
         }
 
         /// <summary>

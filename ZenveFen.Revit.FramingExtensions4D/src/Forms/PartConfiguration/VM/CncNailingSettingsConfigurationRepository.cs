@@ -63,8 +63,7 @@ public class CncNailingSettingsConfigurationRepository : IConfigurationFilesRepo
   public static CncNailingSettingsConfigurationRepository GetConfigurationsRepository()
   {
     var path = CncNailingConfigurationVM.GetPath();
-    var repository = new CncNailingSettingsConfigurationRepository(path);
-    return repository;
+    return new CncNailingSettingsConfigurationRepository(path);
   }
 
 

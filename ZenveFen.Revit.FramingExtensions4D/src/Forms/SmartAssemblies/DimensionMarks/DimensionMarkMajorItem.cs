@@ -22,8 +22,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensionMark
     /// MemberwiseClone is shallow, so reference-type members stay shared with the original.
     /// </summary>
     public DimensionMarkMajorItem GetCopy() {
-      var m = (DimensionMarkMajorItem) MemberwiseClone();
-      return m;
+      return (DimensionMarkMajorItem) MemberwiseClone();
     }
   }
 }

@@ -33,8 +33,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensionMark
     /// Copies by XML serialization through ObjectCopier, unlike the shallow item copy.
     /// </summary>
     public DimensionMarksVm GetCopy() {
-      var m = ObjectCopier.CloneXML(this);
-      return m;
+      return ObjectCopier.CloneXML(this);
     }
   }
 }

@@ -653,8 +653,7 @@ public class CustomBuiltinParameterItem : INotifyPropertyChanged
 
     public CustomBuiltinParameterItem GetCopy()
     {
-        var copy = (CustomBuiltinParameterItem)MemberwiseClone();
-        return copy;
+        return (CustomBuiltinParameterItem)MemberwiseClone();
     }
 
     /// <summary>

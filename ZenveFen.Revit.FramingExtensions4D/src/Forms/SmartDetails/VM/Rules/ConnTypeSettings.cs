@@ -610,8 +610,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules {
 					, new CategoryNotTypeElementsFilterProvider(false)
 					, new EmptyFilter<Element>());
 
-			var availableFilters = filters.Provide(parametersOfElementCategories);
-			return availableFilters;
+			return filters.Provide(parametersOfElementCategories);
 		}
 		/// <summary>
 		/// A set category narrows the result to that one category. INVALID yields every

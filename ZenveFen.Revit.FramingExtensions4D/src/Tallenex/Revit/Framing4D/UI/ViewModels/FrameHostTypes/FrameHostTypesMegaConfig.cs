@@ -312,9 +312,8 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             List<FrameConfigurationBase> allPartConfigurations,
             IEnumerable<System.Type> hostObjectTypes)
         {
-            var megaConfig = new FrameHostTypesMegaConfig(
+            return new FrameHostTypesMegaConfig(
                 doc, allFramingConfigurations, allSheathingConfigurations, allPartConfigurations, hostObjectTypes);
-            return megaConfig;
         }
 
         public static FrameHostTypesMegaConfig GetAllLinkInfo(Document doc, IEnumerable<System.Type> hostObjectTypes)
@@ -336,8 +335,7 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
                 config => new FrameConfigurationBase(
                     config.ConfigurationName, config.GUID, ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config.ConfigurationType.NONE)).ToList();
 
-            var megaConfig = GetConfig(doc, allFramingConfigurations, allSheathingConfigurationsConverted, allPartConfigurationsConverted, hostObjectTypes);
-            return megaConfig;
+            return GetConfig(doc, allFramingConfigurations, allSheathingConfigurationsConverted, allPartConfigurationsConverted, hostObjectTypes);
         }
 
 
