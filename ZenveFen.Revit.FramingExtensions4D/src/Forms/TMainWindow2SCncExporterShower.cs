@@ -48,7 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                 // The manager is created before binding because the current config view model
                 // comes from it.
                 conW.ConfigManager = new ConfigManagerCncExporter(conW.Form, document);
-                conW.Form.BindCurrentConfig((TreeWindowVM)conW.ConfigManager.GetCurentConfigVM());
+                conW.Form.BindCurrentConfig(conW.ConfigManager.GetCurentConfigVM());
 
                 // Dimensions
                 conW.Form.Width = 1180;

@@ -46,7 +46,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 
                 // Binding needs the ConfigManager set above, because the current config view model
                 // comes from it.
-                conW.Form.BindCurrentConfig((TreeWindowVM)conW.ConfigManager.GetCurentConfigVM());
+                conW.Form.BindCurrentConfig(conW.ConfigManager.GetCurentConfigVM());
 
                 conW.Form.Icon = icon;
                 conW.Form.labelConfiguration.Content = "Dimensioning Rule";

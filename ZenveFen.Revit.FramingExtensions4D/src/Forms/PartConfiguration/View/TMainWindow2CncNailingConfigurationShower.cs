@@ -34,7 +34,7 @@ public class TMainWindow2CncNailingConfigurationShower : TMainWindow2Shower<CncN
       // resolve its templates.
       var dict = new System.Windows.ResourceDictionary();
       dict.Source = new System.Uri("pack://application:,,,/ZenveFen.Revit.FramingExtensions4D;component/Forms/PartConfiguration/View/TabTemplates.xaml", System.UriKind.RelativeOrAbsolute);
-      (curropen.Form as System.Windows.FrameworkElement).Resources.MergedDictionaries.Add(dict);
+      curropen.Form.Resources.MergedDictionaries.Add(dict);
 
       curropen.ConfigManager = new ConfigManagerCncNailingSettings(curropen.Form,
   uiApp.ActiveUIDocument.Document);
@@ -47,23 +47,23 @@ public class TMainWindow2CncNailingConfigurationShower : TMainWindow2Shower<CncN
       // config comes from the manager.
       curropen.Form.BindCurrentConfig(curropen.ConfigManager.GetCurentConfigVM());
 
-      (curropen.Form as System.Windows.FrameworkElement).Width = 1151;
-      (curropen.Form as System.Windows.FrameworkElement).Height = 700;
+      curropen.Form.Width = 1151;
+      curropen.Form.Height = 700;
       curropen.Form.HelpUrl = helpURl;
-      (curropen.Form as System.Windows.Window).Title = title;
+      curropen.Form.Title = title;
 
       // Saved size and position override the 1151 x 700 defaults when the settings file exists.
       var config = Common.UI.ConfigurableWindowSettings.Get("SheathingConfigutationWindowSettings.xml");
       if (config != null)
       {
 
-        config.ApplySettings(curropen.Form as System.Windows.Window);
+        config.ApplySettings(curropen.Form);
       }
 
-      (curropen.Form as System.Windows.Window).Closing += Common.UI.ConfigurableWindowSettings.formSheathingConfiguration_Closing;
+      curropen.Form.Closing += Common.UI.ConfigurableWindowSettings.formSheathingConfiguration_Closing;
 
       // Modal, so this call blocks until the window is closed.
-      return (curropen.Form as System.Windows.Window).ShowDialog();
+      return curropen.Form.ShowDialog();
     }
     return null;
   }

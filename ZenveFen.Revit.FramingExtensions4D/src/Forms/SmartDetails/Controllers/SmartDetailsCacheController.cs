@@ -246,7 +246,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Controllers
         {
             foreach (T s in symbols)
             {
-                ElementType sAsType = s as ElementType;
+                ElementType sAsType = s;
                 if (!_familyNameToTypeName.ContainsKey(sAsType.FamilyName))
                 {
                     _familyNameToTypeName.Add(sAsType.FamilyName, new Dictionary<string, Element>());

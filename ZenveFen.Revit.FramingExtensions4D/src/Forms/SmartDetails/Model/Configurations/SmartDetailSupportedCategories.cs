@@ -232,7 +232,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Model.Configurat
             // Roofs keep the category verdict and additionally require at most one top face.
             if (host is RoofBase roof)
             {
-                isSupported = IsRoofSupportedForDetailsHost(roof as RoofBase, isSupported);
+                isSupported = IsRoofSupportedForDetailsHost(roof, isSupported);
             }
 
             return isSupported;

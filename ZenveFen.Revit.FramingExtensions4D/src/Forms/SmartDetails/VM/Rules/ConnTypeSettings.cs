@@ -301,7 +301,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules {
 		/// </summary>
 		public void UpdateTypeInfo(Document doc) {
 			try {
-				var element = doc.GetElementFromDocumentOrLinkedDocuments(FamilySymbolId) as Element;
+				var element = doc.GetElementFromDocumentOrLinkedDocuments(FamilySymbolId);
 				if (element is FamilySymbol) {
 					var symbol = element as FamilySymbol;
 					if (symbol != null) {

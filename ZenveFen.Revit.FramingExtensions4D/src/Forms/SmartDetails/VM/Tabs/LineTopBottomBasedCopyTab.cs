@@ -258,7 +258,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
             var index = 0;
             foreach (var item in treeNodes)
             {
-               var tabProviders = item.TabsProvider as ObservableCollectionEx<ITreeViewTabProvider>;
+               var tabProviders = item.TabsProvider;
                if (tabProviders != null)
                {
                   foreach (var item2 in tabProviders)

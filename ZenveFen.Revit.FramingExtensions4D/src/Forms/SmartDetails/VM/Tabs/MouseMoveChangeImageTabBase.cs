@@ -707,7 +707,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
                         // used.
                         if (!allOk1)
                         {
-                            filterWindow.Title = $"Filter not found - {((PersistedFilter)ruleClass.ConnTypeSettings.Filter.Filters[0]).FilterByGuid}";
+                            filterWindow.Title = $"Filter not found - {ruleClass.ConnTypeSettings.Filter.Filters[0].FilterByGuid}";
                         }
 
                         if (filterWindow.ShowDialog() == true)
@@ -719,7 +719,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
                             ruleClass.ConnTypeSettings.Filter.Filters[2] = filterModel.Filter3.Convert();
                             // The active filter name always follows the first filter's criteria,
                             // whatever the other two hold.
-                            ruleClass.ConnTypeSettings.Filter.ActiveFilterName = ((PersistedFilter)ruleClass.ConnTypeSettings.Filter.Filters[0]).Criteria;
+                            ruleClass.ConnTypeSettings.Filter.ActiveFilterName = ruleClass.ConnTypeSettings.Filter.Filters[0].Criteria;
                         }
                     }
                 }
@@ -766,7 +766,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
 
                             if (!allOk1)
                             {
-                                filterWindow.Title = $"Filter not found - {((PersistedFilter)ruleClass.DetailSettings.Filter.Filters[0]).FilterByGuid}";
+                                filterWindow.Title = $"Filter not found - {ruleClass.DetailSettings.Filter.Filters[0].FilterByGuid}";
                             }
 
                             if (filterWindow.ShowDialog() == true)
@@ -774,7 +774,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
                                 ruleClass.DetailSettings.Filter.Filters[0] = filterModel.Filter1.Convert();
                                 ruleClass.DetailSettings.Filter.Filters[1] = filterModel.Filter2.Convert();
                                 ruleClass.DetailSettings.Filter.Filters[2] = filterModel.Filter3.Convert();
-                                ruleClass.DetailSettings.Filter.ActiveFilterName = ((PersistedFilter)ruleClass.DetailSettings.Filter.Filters[0]).Criteria;
+                                ruleClass.DetailSettings.Filter.ActiveFilterName = ruleClass.DetailSettings.Filter.Filters[0].Criteria;
                             }
                         }
                     }

@@ -214,7 +214,7 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
                                 {
                                     //get frame conig
                                     FrameConfigurationBase newFrameConfig = AllFramingConfigurations.Find(x => 
-                                        x.Name == layer.ConfigurationName) as FrameConfigurationBase;
+                                        x.Name == layer.ConfigurationName);
 
                                     // Configurations are matched by name and the layer stores the
                                     // matched GUID. When no name matches, the existing GUID is
