@@ -311,7 +311,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                     // The status shows a 1-based counter. For example, the third frame of 10 shows
                     // 3 and 10, followed by the host id and its mark.
                     ProgressUtilities.SetStatus(
-                        ProgressMessagesService.GetFormatMessageMessage("AnalyzingFrame",
+                        ProgressMessagesService.GetFormattedMessage("AnalyzingFrame",
                             new List<object>() 
                             { 
                                 ++i, 

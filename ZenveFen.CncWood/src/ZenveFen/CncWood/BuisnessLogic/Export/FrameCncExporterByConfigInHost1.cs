@@ -332,7 +332,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 {
                     // The counter is pre-incremented, so progress reads 1 of N for the first
                     // frame. For example, with 3 frames it shows 1/3, 2/3, 3/3.
-                    ProgressUtilities.SetStatus(ProgressMessagesService.GetFormatMessageMessage("AnalyzingFrame", new List<object>{ ++i ,framesForExport.Count , frame.HostElement.Id.IntegerValue , frame.HostElement.GetMark()}));
+                    ProgressUtilities.SetStatus(ProgressMessagesService.GetFormattedMessage("AnalyzingFrame", new List<object>{ ++i ,framesForExport.Count , frame.HostElement.Id.IntegerValue , frame.HostElement.GetMark()}));
 
                     var structureAnalyzer = CncFrameUtils.CreateHostFrameAnalyzer(Core.SawType, _docH, _hostType, frame.FrameAnalyzerConfig, false);
                     // Config, rotation calculator and bounding-plane provider are set on the

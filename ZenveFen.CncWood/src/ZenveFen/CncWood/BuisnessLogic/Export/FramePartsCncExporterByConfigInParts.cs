@@ -487,7 +487,7 @@ private DocumentContainer _docH;
                 foreach (var frame in framesForExport)
                 {
                     ProgressUtilities.SetStatus(
-                        ProgressMessagesService.GetFormatMessageMessage("AnalyzingFrame",
+                        ProgressMessagesService.GetFormattedMessage("AnalyzingFrame",
                             new List<object>
                             {
                                 ++i,

@@ -26,7 +26,7 @@ namespace ZenveFen.CncWood.Service.ProgressMessages
             return "";
         }
 
-        public static string GetFormatMessageMessage(string statusKey, List<object> parameters)
+        public static string GetFormattedMessage(string statusKey, List<object> parameters)
         {
             try
             {
@@ -145,7 +145,7 @@ namespace ZenveFen.CncWood.Service.ProgressMessages
 
                 framAnalisisMessage = "messagAnalyzingScheduleViewToCNCMultipleFrames";
 
-                // An empty key is still stored. GetFormatMessageMessage returns "" for it without
+                // An empty key is still stored. GetFormattedMessage returns "" for it without
                 // a lookup, but GetMessage passes it to Localization.GetString.
                 layerAnalisStatusMessage = "";
             }

@@ -49,7 +49,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
 			{
 				if (SetFramesCountStatus)
 				{
-					ProgressUtilities.SetStatus(GetFormatMessageMessage("AnalyzingFrame", new List<object>
+					ProgressUtilities.SetStatus(GetFormattedMessage("AnalyzingFrame", new List<object>
 					{
 						++currentFrameNr, frames.Count, frame.HostElement.Id.IntegerValue, frame.HostElement.GetMark()
 					}));
@@ -73,7 +73,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis
 					int currentLayerNr = 0;
 					foreach (var layer in frame.Layers)
 					{
-						ProgressUtilities.SetComment(GetFormatMessageMessage("AnalyzingLayers", new List<object>
+						ProgressUtilities.SetComment(GetFormattedMessage("AnalyzingLayers", new List<object>
 						{
 							++currentLayerNr, frame.Layers.Count, frame.HostElement.Id.IntegerValue, frame.HostElement.GetMark()
 						}), false);

@@ -142,7 +142,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
             int processedMembersCount = 0;
             foreach (Element e in members) {
                 ProgressUtilities.SetComment(
-                    ProgressMessagesService.GetFormatMessageMessage(progressMlCode,
+                    ProgressMessagesService.GetFormattedMessage(progressMlCode,
                         new List<object> {(++processedMembersCount), members.Count, e.Id.IntegerValue}), false);
                 IParsedBeam parsedBeam = _parsedBeamProviderProvider
                     .Provide(new BeamParserProviderArgs(parsedFrame, e)).Parse(e,

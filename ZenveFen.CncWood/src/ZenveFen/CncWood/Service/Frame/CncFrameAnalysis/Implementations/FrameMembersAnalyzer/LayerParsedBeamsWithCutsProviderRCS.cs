@@ -44,7 +44,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
       {
         // Progress text shows the running position, the total and the element id of the current
         // member.
-        ProgressUtilities.SetComment(ProgressMessagesService.GetFormatMessageMessage(progressMlCode, new List<object>()
+        ProgressUtilities.SetComment(ProgressMessagesService.GetFormattedMessage(progressMlCode, new List<object>()
         {
           ++num,
           members.Count,
