@@ -1601,7 +1601,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         /// Milling seat cut using the depth face, with the same FRY/FRZ sign rules as the seat cut
         /// fallback. Here a depth face along the frame normal in either sense gives FRY.
         /// </summary>
-        internal static ComponentOperation CreateSeatCut11(
+        internal static ComponentOperation CreateSeatCutByDepthFace(
             FrameVectors frameVectors, IParsedBeamWithCuts btlCutAnalyzer, MachineOperation cI)
         {
             if (frameVectors != null &&
