@@ -1341,7 +1341,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     double lengthStart = cI.EndCutPosition == CutPosition.Down
                         ? 0
                         : parsedBeam.ParsedBeam.L_by_Solids;
-                    double lengthNoww = D;
+                    double lengthNow = D;
                     var numOfSteps = (int)Math.Ceiling(cI.CutWidth / D);
                     for (int i = 0; i < numOfSteps; i++)
                     {
@@ -1368,14 +1368,14 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
 
 
-                        lengthNoww += D;
+                        lengthNow += D;
 
                         // On the second-to-last pass, the step is D plus (CutWidth minus
-                        // lengthNoww). This sizes the last move by the width not yet covered,
+                        // lengthNow). This sizes the last move by the width not yet covered,
                         // instead of a full D.
                         if (i == numOfSteps - 2)
                         {
-                            double l = D + (cI.CutWidth - lengthNoww);
+                            double l = D + (cI.CutWidth - lengthNow);
                             pointCutStep += cI.RightSidePlane.Normal * l;
                         }
                         else
@@ -1433,7 +1433,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     double lengthStart = ci.EndCutPosition == CutPosition.Down
                         ? 0
                         : parsedBeam.ParsedBeam.L_by_Solids;
-                    double lengthNoww = D;
+                    double lengthNow = D;
                     var numOfSteps = (int)Math.Ceiling(ci.CutWidth / D);
                     for (int i = 0; i < numOfSteps; i++)
                     {
@@ -1461,7 +1461,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         operation.Index = operation.AlphaAngle < 90 ? 2 : 1;
 
                         cncOperations.Add(operation);
-                        lengthNoww += D;
+                        lengthNow += D;
                         pointCutStep += dir * D;
                         // Before the last pass, the point is reset to one step inside the far end.
                         // The last pass then sits D short of the far end instead of stepping past
