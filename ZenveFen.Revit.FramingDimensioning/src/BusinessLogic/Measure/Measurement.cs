@@ -53,7 +53,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure
             }
         }
 
-        public IEnumerable<Reference> MeasureReferencecalDisret
+        public IEnumerable<Reference> MeasureSegmentReferences
         {
             get { return _measureSegments.Values; }
         }

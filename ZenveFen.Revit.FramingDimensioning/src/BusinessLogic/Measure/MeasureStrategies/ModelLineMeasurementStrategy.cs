@@ -225,31 +225,31 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
 
                 var locP = measurable.Element.GelLocationMiddlePoint();
 
-                List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>> pasadents = new List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>>();
+                List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>> planesThroughLocationPoint = new List<Tuple<Plane, Tuple<Line, Tuple<Transform, XYZ>>>>();
                 foreach (var tuple in variants)
                 {
                     // Only lines whose plane contains the element's location point are kept.
                     if (PlaneUtils.IsPointOnPlane(locP, tuple.Item1))
                     {
-                        pasadents.Add(tuple);
+                        planesThroughLocationPoint.Add(tuple);
                     }
                 }
 
                 // Same preference order as the general case, measure direction first, reversed for
                 // sections.
-                var pair = pasadents.Find(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                var pair = planesThroughLocationPoint.Find(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
 
                 if (pair == null)
                 {
-                    pair = pasadents.Find(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                    pair = planesThroughLocationPoint.Find(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
                 }
 
                 if (_isSectionMeasurement)
                 {
-                    pair = pasadents.Find(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                    pair = planesThroughLocationPoint.Find(l => viewDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
                     if (pair == null)
                     {
-                        pair = pasadents.Find(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
+                        pair = planesThroughLocationPoint.Find(l => measureDirection.IsParallel(l.Item2.Item2.Item2) && l.Item2.Item1.Reference != null);
                     }
                 }
 
@@ -392,11 +392,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.MeasureStrate
 
             // The anchor point sits on the world Z axis at the level's elevation, e.g. an
             // elevation of 10 gives (0, 0, 10).
-            XYZ po = XYZ.Zero + XYZ.BasisZ * lvl.Elevation;
+            XYZ levelPoint = XYZ.Zero + XYZ.BasisZ * lvl.Elevation;
 
             var reference = lvl.GetPlaneReference();
             if (reference != null)
-                return new List<Tuple<XYZ, Reference>>() { Tuple.Create(po, reference) };
+                return new List<Tuple<XYZ, Reference>>() { Tuple.Create(levelPoint, reference) };
 
             return null;
         }
