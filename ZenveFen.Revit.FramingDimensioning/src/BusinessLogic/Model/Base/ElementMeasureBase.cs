@@ -234,9 +234,9 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.Base
             this.ReverseDimensionLinesIfNeeded();
 
 
-            foreach (ElementWithFaceMeasure measurementKeyValue in this.GetSideElements())
+            foreach (ElementWithFaceMeasure sideElement in this.GetSideElements())
             {
-                if(measurementKeyValue == null)
+                if(sideElement == null)
                 {
                     throw new MissingFieldException("Side element was not set");
                 }
