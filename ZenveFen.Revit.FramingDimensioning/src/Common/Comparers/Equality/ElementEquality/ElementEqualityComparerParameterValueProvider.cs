@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality.ElementEq
         {
             // The cast throws if the getter does not also implement IValueProvider<Element,
             // object>.
-            return ((IValueProvider<Element, object>)_valueProvider)?.Provide(element);
+            return _valueProvider?.Provide(element);
         }
     }
 }
