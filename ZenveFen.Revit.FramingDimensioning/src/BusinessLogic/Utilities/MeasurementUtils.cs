@@ -81,8 +81,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Utilities
             {
                 // Re-enumerates the input per item, so the cost is quadratic; bound measurements
                 // are excluded from the subset test.
-                var equalsOrBound = measurements.Where(m => !ReferenceEquals(measurement, m) && !measurement.IsBound(m));
-                bool isLessMeasurement = equalsOrBound.Any(m => measurement.IsSubSetOf(m));
+                var othersNotBound = measurements.Where(m => !ReferenceEquals(measurement, m) && !measurement.IsBound(m));
+                bool isLessMeasurement = othersNotBound.Any(m => measurement.IsSubSetOf(m));
 
                 // Measurements that are a subset of another are dropped; an equal duplicate marks
                 // the kept one Unique.
@@ -114,7 +114,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Utilities
             {
                 return;
             }
-            var wholeSL = wholeSystem.ParallelDimensionLineToDirection(orderDirecton);
+            var wholeSystemLine = wholeSystem.ParallelDimensionLineToDirection(orderDirecton);
             // The outermost faces of the whole system along the order axis give the end references
             // added to each chain.
             var leftMeasure = wholeSystem.GetFarestSide((-orderDirecton)).FacesMeasure;
@@ -127,10 +127,10 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Utilities
                 var leftRef = leftMeasure.GetReference(leftMeasure.GetFarestSide(-orderDirecton), m.Direction);
                 var rightRef = rightMeasure.GetReference(rightMeasure.GetFarestSide(orderDirecton), m.Direction);
 
-                var p1 = wholeSL.GetEndPoint(0);// for unbound lines order of start and end points is same.
+                var p1 = wholeSystemLine.GetEndPoint(0);// for unbound lines order of start and end points is same.
                 m.Add(p1, leftRef);
 
-                var p2 = wholeSL.GetEndPoint(1);
+                var p2 = wholeSystemLine.GetEndPoint(1);
                 m.Add(p2, rightRef);
             }
         }
