@@ -19,15 +19,15 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Factories
 
         public Schema Create<T>(Guid id)
         {
-            SchemaBuilder b = new SchemaBuilder(id);
-            b.SetReadAccessLevel(AccessLevel.Public);
-            b.SetWriteAccessLevel(AccessLevel.Public);
-            b.SetSchemaName(_name);
+            SchemaBuilder schemaBuilder = new SchemaBuilder(id);
+            schemaBuilder.SetReadAccessLevel(AccessLevel.Public);
+            schemaBuilder.SetWriteAccessLevel(AccessLevel.Public);
+            schemaBuilder.SetSchemaName(_name);
             // Keys are Guids and values are T, so T must be a value type that extensible storage
             // accepts.
-            b.AddMapField("name", typeof(Guid), typeof(T));
+            schemaBuilder.AddMapField("name", typeof(Guid), typeof(T));
 
-            return b.Finish();
+            return schemaBuilder.Finish();
         }
     }
 }

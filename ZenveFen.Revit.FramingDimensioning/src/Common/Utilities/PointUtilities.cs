@@ -42,20 +42,20 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
 
             foreach (var p in points.Skip(2))
             {
-                var c = plane1.Project(plane2.Project(p));
+                var projected = plane1.Project(plane2.Project(p));
 
                 // A point becomes the new last only if it orders after the current one; otherwise
                 // it is tested as a new first. The first two points were put in order before the
                 // loop, so their starting roles hold.
-                if(p1Projected == null || comparer.Compare(c, p1Projected) == 1)
+                if(p1Projected == null || comparer.Compare(projected, p1Projected) == 1)
                 {
                     p1orig = p;
-                    p1Projected = c;
+                    p1Projected = projected;
                 }
-                else if(p2Projected == null || comparer.Compare(c, p2Projected) == -1)
+                else if(p2Projected == null || comparer.Compare(projected, p2Projected) == -1)
                 {
                     p2orig = p;
-                    p2Projected = c;
+                    p2Projected = projected;
                 }
             }
 

@@ -27,27 +27,27 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.DimensionRepositories
 
         public override void Delete(object id)
         {
-            Guid dimensionId = (Guid)id;
+            Guid groupId = (Guid)id;
 
             var mapping = GetMapping();
 
-            if (!mapping.ContainsKey(dimensionId))
+            if (!mapping.ContainsKey(groupId))
                 return;
 
             // Deserialized before removal so the listed element ids are still available to delete.
-            var dimGroup = SerializationUtils.Serializer.DeserializeXml(mapping[dimensionId], typeof(DimensionGroup), true) as DimensionGroup;
+            var dimGroup = SerializationUtils.Serializer.DeserializeXml(mapping[groupId], typeof(DimensionGroup), true) as DimensionGroup;
 
-            mapping.Remove(dimensionId);
+            mapping.Remove(groupId);
 
             if (dimGroup != null)
             {
-                foreach (var d in dimGroup.Dimensions)
+                foreach (var dimensionId in dimGroup.Dimensions)
                 {
-                    var eid = new ElementId(d);
+                    var elementId = new ElementId(dimensionId);
                     // Elements deleted by the user earlier are skipped instead of making the
                     // document delete call fail.
-                    if (_doc.GetElement(eid) != null)
-                        _doc.Delete(eid);
+                    if (_doc.GetElement(elementId) != null)
+                        _doc.Delete(elementId);
                 }
             }
 
