@@ -58,7 +58,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
             _cachedItems = new Dictionary<object, T>();
             // The cast is needed because Get() exists on both interfaces that the wrapped
             // repository implements.
-            foreach (var item in ((IGetRepositoryWithMaybe<T>)_repositoryToCache).Get())
+            foreach (var item in _repositoryToCache.Get())
             {
                 var id = _idProvider(item);
                 if (!_cachedItems.ContainsKey(id))

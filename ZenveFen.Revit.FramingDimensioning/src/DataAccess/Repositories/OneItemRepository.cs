@@ -37,7 +37,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         {
             // Yields a list of zero or one item, depending on whether the bound id exists.
             var result = new List<T>();
-            ((IGetRepositoryWithMaybe<T>)this._mainRepository).Get(this._id)
+            this._mainRepository.Get(this._id)
                 .Do(item => result.Add(item));
             return result;
         }
@@ -47,7 +47,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         /// </summary>
         public Maybe<T> Get(string id)
         {
-            return ((IGetRepositoryWithMaybe<T>)this._mainRepository).Get(id);
+            return this._mainRepository.Get(id);
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         /// </summary>
         public void Save(T obj)
         {
-            ((ISaveRepository<T>)this._mainRepository).Save(obj);
+            this._mainRepository.Save(obj);
         }
     }
 }
