@@ -120,8 +120,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
             if (catCache == null) {
                 catCache = new List<IFilterBy<Element, Parameter, object>>();
             }
-            var temp =  _builtInFilters.Concat(catCache);
-            return temp.ToList();
+            return _builtInFilters.Concat(catCache).ToList();
 
         }
         #endregion

@@ -256,10 +256,7 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
             var i = 1;
             foreach (var displayModel in displayModels)
             {
-                // Id is changed through this variable, which is why the suffix sticks only if
-                // DisplayModel is a class.
-                var unboxedModel = displayModel;
-                unboxedModel.Id += i++;
+                displayModel.Id += i++;
             }
             return displayModels;
         }
