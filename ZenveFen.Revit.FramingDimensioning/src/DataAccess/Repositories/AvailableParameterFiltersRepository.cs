@@ -47,20 +47,17 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         #region Methods
         private void Initialize()
         {
-            var elementTypeFilter = ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ELEM_FAMILY_PARAM, _doc, StorageType.String);
-            // The filter on ELEM_FAMILY_PARAM reads type names, and the one on ELEM_TYPE_PARAM
-            // reads family names. Each variable is named after its value provider, not its
-            // parameter.
-            elementTypeFilter.ValueProvider = new FamilyNameProvider();
-            var elementFamilyFilter = ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ELEM_TYPE_PARAM, _doc, StorageType.String);
-            elementFamilyFilter.ValueProvider = new TypeNameProvider();
+            var elementFamilyFilter = ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ELEM_FAMILY_PARAM, _doc, StorageType.String);
+            elementFamilyFilter.ValueProvider = new FamilyNameProvider();
+            var elementTypeFilter = ElementFilterByFactory.GetBuiltinParameterFilter(BuiltInParameter.ELEM_TYPE_PARAM, _doc, StorageType.String);
+            elementTypeFilter.ValueProvider = new TypeNameProvider();
 
 
             // The empty placeholder is always first among the built-ins. The provider strips it
             // from the category lists, so it appears exactly once in each GetForCatagory result.
             _builtInFilters.Add(new EmptyFilterBy<Element, Parameter>());
-            _builtInFilters.Add(elementTypeFilter);
             _builtInFilters.Add(elementFamilyFilter);
+            _builtInFilters.Add(elementTypeFilter);
             _builtInFilters.Add(ElementFilterByFactory.GetBuiltinParameterFilter((BuiltInParameter)(-1002500), _doc, StorageType.String, ParameterType.Invalid,true));
             _builtInFilters.Add(ElementFilterByFactory.GetBuiltinParameterFilter((BuiltInParameter)(-1002501), _doc, StorageType.String, ParameterType.Invalid, true));
             _builtInFilters.Add(ElementFilterByFactory.GetBuiltinParameterFilter((BuiltInParameter)(-1010103), _doc, StorageType.String, ParameterType.Invalid,true));
