@@ -14,7 +14,7 @@ namespace ZenveFen.WorkshopDrawings.TextNote
     {
         Document _doc;
 
-        private IDictionary<string, DisplayModel> _dimensionTypeModels;
+        private IDictionary<string, DisplayModel> _textNoteTypeModels;
 
         public TextNoteTypesRepository(Document doc)
         {
@@ -23,7 +23,7 @@ namespace ZenveFen.WorkshopDrawings.TextNote
 
         public List<DisplayModel> Get()
         {
-            return GetDimensionTypes().Values.ToList();
+            return GetTextNoteTypes().Values.ToList();
         }
 
 
@@ -32,8 +32,8 @@ namespace ZenveFen.WorkshopDrawings.TextNote
         /// </summary>
         public Maybe<DisplayModel> Get(string id)
         {
-            if (GetDimensionTypes().ContainsKey(id))
-                return Maybe<DisplayModel>.Some(GetDimensionTypes()[id]);
+            if (GetTextNoteTypes().ContainsKey(id))
+                return Maybe<DisplayModel>.Some(GetTextNoteTypes()[id]);
             else
                 return Maybe<DisplayModel>.None();
         }
@@ -42,12 +42,12 @@ namespace ZenveFen.WorkshopDrawings.TextNote
         /// Built on first use and kept for the repository's lifetime, so text note types added to
         /// the document afterwards are not listed. Keys are type UniqueIds.
         /// </summary>
-        private IDictionary<string, DisplayModel> GetDimensionTypes()
+        private IDictionary<string, DisplayModel> GetTextNoteTypes()
         {
-            if (_dimensionTypeModels == null)
-                _dimensionTypeModels = _doc.GetAllTextNoteTypes().Select(d => new DisplayModel(d.UniqueId, d.Name)).ToDictionary(d => d.Id, d => d);
+            if (_textNoteTypeModels == null)
+                _textNoteTypeModels = _doc.GetAllTextNoteTypes().Select(d => new DisplayModel(d.UniqueId, d.Name)).ToDictionary(d => d.Id, d => d);
 
-            return _dimensionTypeModels;
+            return _textNoteTypeModels;
         }
     }
 }
