@@ -60,11 +60,11 @@ namespace ZenveFen.WorkshopDrawings.TextNote.TextNoteFormula
 			// repeat call finds nothing left to remove.
 			foreach (DimensionMarkMajorItemBase dimensionMarkMajorItemBase in SelectedItems)
 			{
-				DimensionMarkMajorItemBase dimensionMarkMajorItemBase2 = AvailableItems.FirstOrDefault(x =>
+				DimensionMarkMajorItemBase availableItem = AvailableItems.FirstOrDefault(x =>
 					x.Parameter == dimensionMarkMajorItemBase.Parameter);
-				if (dimensionMarkMajorItemBase2 != null)
+				if (availableItem != null)
 				{
-					AvailableItems.Remove(dimensionMarkMajorItemBase2);
+					AvailableItems.Remove(availableItem);
 				}
 			}
 		}
