@@ -10,7 +10,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 	/// <summary>
 	/// Maps between a JoinItemAllignType selection and its EnumerationMember display item.
 	/// </summary>
-	public class EnumAAConverter : MarkupExtension, IValueConverter
+	public class AllignTypeConverter : MarkupExtension, IValueConverter
 	{
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
