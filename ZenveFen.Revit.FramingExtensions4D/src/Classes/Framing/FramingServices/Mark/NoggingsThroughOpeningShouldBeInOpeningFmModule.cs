@@ -66,7 +66,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
         /// Stricter than the check above: at least one segment must also name an opening that
         /// exists in the frame and is preassembled. Any exception gives false.
         /// </summary>
-        public static bool NoggingManagerShouldBeInModuleWithOpening2(NoggingsManager nm, TotalFrame frame)
+        public static bool NoggingManagerShouldBeInModuleWithPreassembledOpening(NoggingsManager nm, TotalFrame frame)
         {
             try
             {
