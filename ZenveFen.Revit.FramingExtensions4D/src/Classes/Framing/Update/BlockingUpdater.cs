@@ -160,7 +160,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                         RowNumber = rowNumber,
                                     };
                                     t.SetSetting("NoggingIsFromStartToEnd", arrayLimits?.LimitIsFromStartToEnd);
-                                    t.SetSerializedSetting("NoggingIsOnlyThroughOpening", (string) onlyThroughTheOpeningPortion);
+                                    t.SetSerializedSetting("NoggingIsOnlyThroughOpening", onlyThroughTheOpeningPortion);
                                     if (needAddNogging)
                                     {
                                         countBayManager.AddNogging(neededNoggings, t);
