@@ -52,12 +52,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         {
 
             CustomJoinVmTabProvider t1 = new CustomJoinVmTabProvider();
-            t1.Data = (object)_sas;
+            t1.Data = _sas;
          
             var nodeName = "Custom Join";
             var tabs = new ObservableCollectionEx<ITreeViewTabProvider>() {t1,};
             TreeViewNodeProvider tn1 = new TreeViewNodeProvider(nodeName, tabs, "CustomJoin");
-            tn1.Data = (object)_sas;
+            tn1.Data = _sas;
             TreeNodes.Add(tn1);
             // Runs one refresh by hand so the tab images match the starting settings before any
             // property changes.
