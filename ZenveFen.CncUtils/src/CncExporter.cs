@@ -324,11 +324,11 @@ namespace ZenveFen.CncUtils
                         int platesCountAfterRemove = plates.Count;
                         if (platesCountBeforeRemove != platesCountAfterRemove)
                         {
-                            List<string> ww = new List<string>();
-                            platesWithNoSortmark.ForEach(x => { ww.Add(x.InstanceElement.GetFamilyAndTypeName()); });
-                            ww = ww.Distinct().ToList();
+                            List<string> typeNames = new List<string>();
+                            platesWithNoSortmark.ForEach(x => { typeNames.Add(x.InstanceElement.GetFamilyAndTypeName()); });
+                            typeNames = typeNames.Distinct().ToList();
                             string wrongTypes = "";
-                            ww.ForEach(x => { wrongTypes += x + "\n"; });
+                            typeNames.ForEach(x => { wrongTypes += x + "\n"; });
 
                             MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;
@@ -384,11 +384,11 @@ namespace ZenveFen.CncUtils
                         int studsCountAfterRemove = studs.Count;
                         if (studsCountBeforeRemove != studsCountAfterRemove)
                         {
-                            List<string> ww = new List<string>();
-                            studsWithNoSortmark.ForEach(x => { ww.Add(x.InstanceElement.GetFamilyAndTypeName()); });
-                            ww = ww.Distinct().ToList();
+                            List<string> typeNames = new List<string>();
+                            studsWithNoSortmark.ForEach(x => { typeNames.Add(x.InstanceElement.GetFamilyAndTypeName()); });
+                            typeNames = typeNames.Distinct().ToList();
                             string wrongTypes = "";
-                            ww.ForEach(x => { wrongTypes += x + "\n"; });
+                            typeNames.ForEach(x => { wrongTypes += x + "\n"; });
 
                             MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageFrameElementsLacksSortMarkWall"), "FM SortMark", element.GetFamilyAndTypeName(), element.GetParameterValueString(BuiltInParameter.ALL_MODEL_MARK), element.Id, wrongTypes), MessageBoxIcon.Exclamation);
                             return false;
@@ -852,8 +852,7 @@ namespace ZenveFen.CncUtils
                         // Only the first wall with a log longer than the limit is reported. The
                         // message shows the limit and that wall's longest log, both in the export
                         // unit with no decimals.
-                        bool largerThenMax = item.Logs.Any(x => x.memberLenght > exportSettings.LogLenght);
-                        if (largerThenMax)
+                        if (item.Logs.Any(x => x.memberLenght > exportSettings.LogLenght))
                         {
                             double maxLog = item.Logs.Max(x => x.memberLenght);
                             MessageBoxUtilities.ShowMessage(string.Format(Localization.GetString("messageToBigLogFound"), DoubleUtilities.ZeroDecimals(exportSettings.LogLenght.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument)), DoubleUtilities.ZeroDecimals(maxLog.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument))), MessageBoxIcon.Exclamation);

@@ -194,8 +194,8 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         private IEnumerable<DimensionMeasure> Measure( IEnumerable<Element> elements, IFactory<SystemMeasurementInfo, IEnumerable<Element>> elementMeasuresFactory, MeasurementManager measurementManager) {
             var systemMeasure = elementMeasuresFactory.Create(elements);
             foreach (var measureInfo in systemMeasure.MeasureInfos) {
-                var tempMeasure = _measurer.Measure(measureInfo.Measurables, measureInfo.WholeSystem, measureInfo.MeasurementStrategy, measureInfo.MeasurementJoinStrategy, measureInfo.ElementEqualityComparer);
-                tempMeasure.ForEachExt(m => {
+                var measurements = _measurer.Measure(measureInfo.Measurables, measureInfo.WholeSystem, measureInfo.MeasurementStrategy, measureInfo.MeasurementJoinStrategy, measureInfo.ElementEqualityComparer);
+                measurements.ForEachExt(m => {
                     m.DimensionType = measureInfo.DimensionType;
                     m.TextNoteText = measureInfo.TextNoteText;
                     m.MainTextNoteSettings = measureInfo.MainTextNoteSettings;
@@ -205,7 +205,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                     // segment count.
                     m.MeasurementSettingsFromDimensionConfig.TotalMeasuredElementWithoutTotal = m.TotalSegements + m.DuplicateReferences.Count;
                 });
-                measureInfo.Measurements.AddRange(tempMeasure);
+                measureInfo.Measurements.AddRange(measurements);
             }
             ManageMeasurements( measurementManager, systemMeasure );
             var totalMeasurements = GetTotalMeasurements( measurementManager, systemMeasure );
@@ -279,18 +279,18 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// before the settings are written onto the created dimensions.
         /// </summary>
         private List<Tuple<Dimension, DimensionMeasure>> CreateDimensions( IEnumerable<DimensionMeasure> measurements, View view ) {
-            IDimensioner tempDimensioner;
+            IDimensioner dimensioner;
             var doc = _docProvider.Provide();
             var result = new List<Tuple<Dimension, DimensionMeasure>>();
             foreach ( var item in measurements ) {
-                tempDimensioner = new Dimensioner(doc.Create);
+                dimensioner = new Dimensioner(doc.Create);
                 item.DimensionType.Do(  
                     d => {
-                        tempDimensioner.DimensionType = doc.GetElement( d.Id ) as Autodesk.Revit.DB.DimensionType;
+                        dimensioner.DimensionType = doc.GetElement( d.Id ) as Autodesk.Revit.DB.DimensionType;
                     });
-                var tempDimension = tempDimensioner.CreateDimension( view, item.Measurement );
-                if ( tempDimension != null )
-                    result.Add( new Tuple<Dimension, DimensionMeasure>( tempDimension, item ) );
+                var dimension = dimensioner.CreateDimension( view, item.Measurement );
+                if ( dimension != null )
+                    result.Add( new Tuple<Dimension, DimensionMeasure>( dimension, item ) );
             }
             
             result.ForEach(dim => {
@@ -640,14 +640,14 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// measurements running the same way as the given measurement are taken: vertical ones for
         /// horizontal or section elements, horizontal ones for vertical or section elements.
         /// </summary>
-        private void JoinTo(Measurement measurement, MeasurementInfo info, List<MeasurementInfo> gridMeasures) {
+        private void JoinTo(Measurement measurement, MeasurementInfo info, List<MeasurementInfo> gridOrLevelMeasures) {
             if (IsVertical(measurement.OrderDirection)) {
                 if (info.ElementPositionInView == ElementViewType.Horizontal ||
                     info.ElementPositionInView == ElementViewType.Section) {
                     foreach (var target in info.Measurements.Where(m => m.TotalSegements > 0)) {
                         // The list is rebuilt for every target, so every target receives the same
                         // grid measurements.
-                        var measurements = gridMeasures?.Where(m => IsVertical(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
+                        var measurements = gridOrLevelMeasures?.Where(m => IsVertical(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
                             ?.SelectMany(x => x.Measurements).Where(x => x.TotalSegements > 0).ToList();
                         if (measurements.Any()) {
                             target.AddRange(measurements);
@@ -658,7 +658,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
                 if (info.ElementPositionInView == ElementViewType.Vertical ||
                          info.ElementPositionInView == ElementViewType.Section) {
                     foreach (var target in info.Measurements.Where(m => m.TotalSegements > 0)) {
-                        var measurements = gridMeasures?.Where(m => IsHorizontal(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
+                        var measurements = gridOrLevelMeasures?.Where(m => IsHorizontal(m.Measurements.FirstOrDefault(me => me.TotalSegements > 0)?.OrderDirection))
                             ?.SelectMany(x => x.Measurements).Where(x => x.TotalSegements > 0).ToList();
                         if (measurements.Any()) {
                             target.AddRange(measurements);
@@ -769,11 +769,11 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.ElementMeasur
         /// A dimDirection of -1 mirrors both offsets to the other side of the element.
         /// </summary>
         private IDictionary<XYZ, MeasurementSorter> GetSorterMapper( View view, ElementMeasureRule settings, int dimDirection = 1) {
-            var measureVector = dimDirection * Offset;
+            var offset = dimDirection * Offset;
             var offsetFromElement = dimDirection * settings.BaseOffset;
             return new Dictionary<XYZ, MeasurementSorter>( _parallelVectorEqualityComparer ) {
-                { view.RightDirection, new MeasurementSorter(offsetFromElement, measureVector, view.Scale ) },
-                { view.UpDirection, new MeasurementSorter( offsetFromElement, measureVector, view.Scale ) }
+                { view.RightDirection, new MeasurementSorter(offsetFromElement, offset, view.Scale ) },
+                { view.UpDirection, new MeasurementSorter( offsetFromElement, offset, view.Scale ) }
             };
         }
 
