@@ -302,10 +302,10 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
             // Finding the parameter with an empty value still sets this flag; only the second flag
             // needs a value.
             var hasConfigInFrame = frames.Any(he => ParameterUtils
-                .GetParameter_InstanceOrType((Element)he.FrameHost.ParentHost, _configurarionParameterNames) != null);
+                .GetParameter_InstanceOrType(he.FrameHost.ParentHost, _configurarionParameterNames) != null);
             var hasConfigInProject = frames.Any(he => !string
                 .IsNullOrWhiteSpace(ParameterUtils.GetParameterValueAsStringNotNullable(ParameterUtils
-                    .GetParameter_InstanceOrType((Element)he.FrameHost.ParentHost, _configurarionParameterNames), "")));
+                    .GetParameter_InstanceOrType(he.FrameHost.ParentHost, _configurarionParameterNames), "")));
 
             IConfigurationSelectionViewModel<ExportConfiguration> configSelectionViewModel =
                 new ExportConfigSelectionViewModel(_docH, hasConfigInFrame, hasConfigInProject);
@@ -332,7 +332,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                 {
                     // The counter is pre-incremented, so progress reads 1 of N for the first
                     // frame. For example, with 3 frames it shows 1/3, 2/3, 3/3.
-                    ProgressUtilities.SetStatus(ProgressMessagesService.GetFormatMessageMessage("AnalyzingFrame", new List<object>{ ++i ,framesForExport.Count , frame.HostElement.Id.IntegerValue , frame.HostElement.GetMark()}));
+                    ProgressUtilities.SetStatus(ProgressMessagesService.GetFormattedMessage("AnalyzingFrame", new List<object>{ ++i ,framesForExport.Count , frame.HostElement.Id.IntegerValue , frame.HostElement.GetMark()}));
 
                     var structureAnalyzer = CncFrameUtils.CreateHostFrameAnalyzer(Core.SawType, _docH, _hostType, frame.FrameAnalyzerConfig, false);
                     // Config, rotation calculator and bounding-plane provider are set on the
@@ -378,7 +378,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                     List<WallAndFrames> namePreview = new List<WallAndFrames>();
                     foreach (var he in frames)
                     {
-                        var config = _frameAnalyzerConfigProviderByElement.Provide((Element)he.FrameHost.ParentHost);
+                        var config = _frameAnalyzerConfigProviderByElement.Provide(he.FrameHost.ParentHost);
                         if(config!=null)
                         {
                             // Both config parts are adjusted for the current saw before use; the
@@ -768,9 +768,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                         !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                 var parts = frameLayer.LayerParts.FindAll(x =>
-                                    !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                    !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                 frameLayer.LayerParts.RemoveAll(
-                                            x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                            x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                 if (!elements.IsNullOrEmptyIList())
                                 {
                                     // Excluded members are kept in ExcludedLayerElements, so
@@ -849,7 +849,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                     if (!frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(element))
                                     {
                                         hasErrorsItemsCount++;
-                                        FrameCncExportLogger.Log(new CncExportLogItem(frame.HostElement, (Element)element)
+                                        FrameCncExportLogger.Log(new CncExportLogItem(frame.HostElement, element)
                                         { Message = Localization.GetString("messageDoesNotMeetsFilterCriteria") });
                                     }
                                 }
@@ -901,9 +901,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.Export
                                                 !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                         var parts = frameLayer.LayerParts.FindAll(x =>
-                                            !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                            !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
                                         frameLayer.LayerParts.RemoveAll(
-                                                        x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs((Element)x));
+                                                        x => !frame.FrameAnalyzerConfig.FrameElementsFiltering.Belongs(x));
 
                                         if (!elements.IsNullOrEmptyIList())
                                         {
