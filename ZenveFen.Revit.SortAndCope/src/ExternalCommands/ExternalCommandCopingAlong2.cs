@@ -496,16 +496,16 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     var direction = kurba.Direction;
 
                     Autodesk.Revit.DB.XYZ BasisX = Autodesk.Revit.DB.XYZ.BasisX;
-                    double angle_temp = direction.AngleTo(BasisX);
+                    double angleRadians = direction.AngleTo(BasisX);
 
-                    double angleDegrees = angle_temp * 180 / Math.PI;
+                    double angleDegrees = angleRadians * 180 / Math.PI;
 
                     // Reversing the direction folds the angle into 0 to 90 degrees, so a beam is
                     // treated the same whichever end it starts from.
                     if (angleDegrees > 90)
                     {
-                        angle_temp = (-direction).AngleTo(BasisX);
-                        angleDegrees = angle_temp * 180 / Math.PI;
+                        angleRadians = (-direction).AngleTo(BasisX);
+                        angleDegrees = angleRadians * 180 / Math.PI;
                     }
                     // This case cannot occur after the fold above, since the angle is at most 90.
                     if (Math.Abs(angleDegrees - 180) < 0.0001)
@@ -514,7 +514,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     // Angles up to 0.1 degree count as aligned with X and leave the result
                     // unchanged. Exactly 90 degrees is excluded as well.
                     if (angleDegrees > 0.1 && angleDegrees < 90)
-                        angle_p = angle_temp;
+                        angle_p = angleRadians;
                 }
             }
 
@@ -740,11 +740,11 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                     {
                         // Void cut failures are swallowed, so a beam that cannot take a void cut
                         // still gets a solid cut attempt below.
-                        if (BeamUtils.CantCutVoids(oMainBeam, oBeam))
+                        if (BeamUtils.CanCutVoids(oMainBeam, oBeam))
                         {
                             try
                             {
-                                InstanceVoidCutUtils.AddInstanceVoidCut(doc, oMainBeam, oBeam as FamilyInstance);
+                                InstanceVoidCutUtils.AddInstanceVoidCut(doc, oMainBeam, oBeam);
                             }
                             catch
                             {
@@ -756,7 +756,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                         // solid-solid cut.
                         if (!(onlyCutWithVoid))
                         {
-                            if (BeamUtils.CantCutSolids(oMainBeam, oBeam))
+                            if (BeamUtils.CanCutSolids(oMainBeam, oBeam))
                             {
                                 // No try block surrounds this call, so a failing solid cut aborts
                                 // the whole loop and propagates to the caller.
@@ -798,11 +798,11 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                             // is the element being cut by the main beam.
                             if (onlyCutWithVoid)
                             {
-                                if (BeamUtils.CantCutVoids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutVoids(oBeam, oMainBeam))
                                 {
                                     try
                                     {
-                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam as FamilyInstance);
+                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam);
                                     }
                                     catch
                                     {
@@ -813,18 +813,18 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                             }
                             else
                             {
-                                if (BeamUtils.CantCutVoids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutVoids(oBeam, oMainBeam))
                                 {
                                     try
                                     {
-                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam as FamilyInstance);
+                                        InstanceVoidCutUtils.AddInstanceVoidCut(doc, oBeam, oMainBeam);
                                     }
                                     catch
                                     {
 
                                     }
                                 }
-                                if (BeamUtils.CantCutSolids(oBeam, oMainBeam))
+                                if (BeamUtils.CanCutSolids(oBeam, oMainBeam))
                                 {
                                     SolidSolidCutUtils.AddCutBetweenSolids(doc, oBeam, oMainBeam, CutUtils.CUT_SPLIT_FACES);
                                 }
