@@ -840,7 +840,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
         /// splitting by it. Otherwise the nearest framed layer is used, with no configuration
         /// check. It always returns a list, which may be empty.
         /// </summary>
-        public static List<SplitByFrame> FindClosestFarmeToLayerA(FramingHost frameHost, List<CompoundStructureLayerInfo> allLayers, CompoundStructureLayerInfo partLayer) {
+        public static List<SplitByFrame> FindFramesToSplitBy(FramingHost frameHost, List<CompoundStructureLayerInfo> allLayers, CompoundStructureLayerInfo partLayer) {
             List<TotalFrame> toReturn = null;
             try {
                 var frameLinkInfo=FindFramesToSplitByUsingLinkInfo(frameHost,allLayers,partLayer);
@@ -938,7 +938,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
 
 
         /// <summary>
-        /// The same search as FindClosestFarmeToLayerA, except that every candidate layer must have
+        /// The same search as FindFramesToSplitBy, except that every candidate layer must have
         /// SplitSheathingByThisLayer set. It returns null, not an empty list, when no configured
         /// layer is found, so the caller can fall back.
         /// </summary>

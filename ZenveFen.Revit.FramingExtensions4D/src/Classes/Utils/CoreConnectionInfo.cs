@@ -309,7 +309,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             if (totalWallFrame != null)
             {
                 MakeVJoinsNonMitteredIfNeeded(otherHalfHStart, totalWallFrame, bCoreEndPointNotNulified, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start, _coreStartInfo);
-                MakeVJoinsNonMitteredIfNeededXX(otherHalfHEnd, totalWallFrame, bCoreEndNotNulifieed, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, _coreEndInfo);
+                MakeVJoinsNonMitteredIfNeededAtEnd(otherHalfHEnd, totalWallFrame, bCoreEndNotNulifieed, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, _coreEndInfo);
             }
         }
 
@@ -317,7 +317,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// End-side variant. Plate height comes from the bottom plate, while the start variant uses
         /// the current layer width.
         /// </summary>
-        private void MakeVJoinsNonMitteredIfNeededXX(double otherHalfH, TotalFrame frame, double bCoreEndPointNotNulified, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, WallJoinInfo coreEndPointInfo)
+        private void MakeVJoinsNonMitteredIfNeededAtEnd(double otherHalfH, TotalFrame frame, double bCoreEndPointNotNulified, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, WallJoinInfo coreEndPointInfo)
         {
             // Every lengthening is reset first, so a non-mitred V join outside the wood tool ends
             // with all zeros.

@@ -782,7 +782,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
             AngleBetweenWalls = angleBetweenWalls;
             if (_wall1 != null)
             {
-                AngleBetweenWalls = GetAngleBetweenWallsExteriorSides2(_wall0, _wall1);
+                AngleBetweenWalls = GetAngleBetweenWallsExteriorSides(_wall0, _wall1);
                 angleBetweenTwoWallsOriginal = AngleBetweenWalls;
                 angleBetweenWalls = 2 * Math.PI - AngleBetweenWalls;
             }
@@ -1036,7 +1036,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// + π. For example, π/2 gives 3π/2. Its complement, 2π minus that value, is returned when
         /// the cross-product sign agrees with the direction of the join end. Returns 0 on failure.
         /// </summary>
-        private Double GetAngleBetweenWallsExteriorSides2(Wall wall0, Wall wall1)
+        private Double GetAngleBetweenWallsExteriorSides(Wall wall0, Wall wall1)
         {
             try
             {

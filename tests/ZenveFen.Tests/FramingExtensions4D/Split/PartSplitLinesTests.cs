@@ -101,7 +101,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Split
             var layers = HostObjectProfileUtilities.GetAllLayers(wall);
             FramedWall.Frame(doc, wall, layers[1], Transform.Identity, out _, out _, out _);
 
-            var splitBy = SheatingPartManagerBase.FindClosestFarmeToLayerA(new FramingHost(wall), layers, layers[0]);
+            var splitBy = SheatingPartManagerBase.FindFramesToSplitBy(new FramingHost(wall), layers, layers[0]);
 
             Assert.False(Assert.Single(splitBy).FrameIsInSameLayerAsParts);
         }

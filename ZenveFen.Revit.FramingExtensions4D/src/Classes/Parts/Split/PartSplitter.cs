@@ -496,7 +496,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 		{
 			CompoundStructureLayerInfo currentLayer = currentLayerWithParts.Layer;
 
-			closestFrameToSplitBy = FindClosestFarmeToLayerA(FrameHost, AllLayers, currentLayer);
+			closestFrameToSplitBy = FindFramesToSplitBy(FrameHost, AllLayers, currentLayer);
 
 			if (closestFrameToSplitBy != null)
 			{

@@ -25,7 +25,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
 			}
 		}
 
-		private static FamilySymbol FindAndSetTypee(SerializedType commonTypeInfo, List<FamilySymbol> types)
+		private static FamilySymbol FindAndSetExactType(SerializedType commonTypeInfo, List<FamilySymbol> types)
 		{
 			FamilySymbol foundFs = null;
 			try
@@ -51,7 +51,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Roof.HipValley
 			{
 				if (types != null)
 				{
-					foundFs = FindAndSetTypee(commonTypeInfo, types);
+					foundFs = FindAndSetExactType(commonTypeInfo, types);
 
 					// Fallback: takes the first type of the same family and marks it as not found
 					// in the current project, so an approximate match can be told apart from an

@@ -84,9 +84,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
         {
         }
 
-        public ConfigManagerWithCommands(MainWindow form, Document doc, string currentConfigurationName, ICallPropertyChanged form1) : base(form, doc, currentConfigurationName)
+        public ConfigManagerWithCommands(MainWindow form, Document doc, string currentConfigurationName, ICallPropertyChanged caller) : base(form, doc, currentConfigurationName)
         {
-            caller = form1;
+            this.caller = caller;
         }
 
         public ConfigManagerWithCommands(MainWindow form, Document doc, AssemblyViewInstanceConfig configurationInstance)

@@ -169,7 +169,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
         /// priority and smart-dimension settings. Any failure aborts the rest silently, so some
         /// items may be left with empty lists.
         /// </summary>
-        public static void InitDimensionTypes(List<SmartAssembliesSettingsVM> aa, Document doc)
+        public static void InitDimensionTypes(List<SmartAssembliesSettingsVM> configurations, Document doc)
         {
             // Dimension Types comboBoxes
             // Dimension Types comboBoxes
@@ -186,28 +186,28 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 
                 // The three type lists are read once and shared by every configuration, so the
                 // model is queried only once however many configurations there are.
-                aa.ForEach(x => { x.DimesnionPrioritys.DimensionTextNoteType.SetAllTemplates<TextNoteType>(doc, tnt); });
-                aa.ForEach(x => { x.CommonDimensionType.SetAllTemplates<DimensionType>(doc, dts); });
-                aa.ForEach(x => { x.TotalDimensionType.SetAllTemplates<DimensionType>(doc, dts); });
-                aa.ForEach(x =>
+                configurations.ForEach(x => { x.DimesnionPrioritys.DimensionTextNoteType.SetAllTemplates<TextNoteType>(doc, tnt); });
+                configurations.ForEach(x => { x.CommonDimensionType.SetAllTemplates<DimensionType>(doc, dts); });
+                configurations.ForEach(x => { x.TotalDimensionType.SetAllTemplates<DimensionType>(doc, dts); });
+                configurations.ForEach(x =>
                 {
                     // Find returns null when there is no TotalDimenison entry; the outer catch
                     // then stops every later step, including the wiring.
                     x.DimesnionPrioritys.Priority.Find(y => y.Item == DimensionableItemType.TotalDimenison).IsEnabled =
                         false;
                 });
-                aa.ForEach(x =>
+                configurations.ForEach(x =>
                 {
                     x.SmartDimensionSettings.SetAllTemplates(smartDimensionsTemplates);
                 });
-                aa.ForEach(x =>
+                configurations.ForEach(x =>
                 {
                     x.RebarSettings.SetAllTemplates(smartDimensionsTemplates);
                 });
                 // The callbacks are wired both ways between the priority list and the
                 // smart-dimension combo box. The last call syncs the current state once so both
                 // sides start consistent.
-                aa.ForEach(x =>
+                configurations.ForEach(x =>
                 {
                     try
                     {

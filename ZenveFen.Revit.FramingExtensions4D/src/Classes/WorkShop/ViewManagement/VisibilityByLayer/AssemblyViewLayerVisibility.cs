@@ -33,7 +33,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
             MainFrame = mainFrame;
         }
 
-        private Dictionary<FrameLayerType, List<Element>> GetElementsToHidee(AssemblyViewConfigItem config, bool inversed = false)
+        private Dictionary<FrameLayerType, List<Element>> GetElementsToHideByLayerType(AssemblyViewConfigItem config, bool inversed = false)
         {
             var result = new Dictionary<FrameLayerType, List<Element>>();
             try
@@ -234,7 +234,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                 {
                     if (AssemblyViewTypeUtiltes.IsTopBasedViewFromTopByFrameHost(assemblyViewType) || AssemblyViewTypeUtiltes.IsLeftBasedViewFromLeft(assemblyViewType))
                     {
-                        ElementsToHide = GetElementsToHidee(config);
+                        ElementsToHide = GetElementsToHideByLayerType(config);
                         if (ElementsToHide == null)
                             return reslt;
                         if (FrameLayerTypeUtils.IsSheathing(layerType))
@@ -248,7 +248,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                         }
                         return ElementsToHide[layerType];
                     }
-                    ElementsToHideInversed = GetElementsToHidee(config, true);
+                    ElementsToHideInversed = GetElementsToHideByLayerType(config, true);
                     if (ElementsToHideInversed == null)
                         return reslt;
                     if (!ElementsToHideInversed.ContainsKey(layerType))
@@ -462,7 +462,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                 {
                     if (AssemblyViewTypeUtiltes.IsTopBasedViewFromTopByFrameHost(assemblyViewType) || AssemblyViewTypeUtiltes.IsLeftBasedViewFromLeft(assemblyViewType))
                     {
-                        ElementsToHide = GetElementsToHidee(config);
+                        ElementsToHide = GetElementsToHideByLayerType(config);
                         if (ElementsToHide == null)
                             return reslt;
                         if (FrameLayerTypeUtils.IsSheathing(layerType))
@@ -476,7 +476,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.ViewManagement.Vis
                         }
                         return ElementsToHide[layerType];
                     }
-                    ElementsToHideInversed = GetElementsToHidee(config, true);
+                    ElementsToHideInversed = GetElementsToHideByLayerType(config, true);
                     if (ElementsToHideInversed == null)
                         return reslt;
                     if (!ElementsToHideInversed.ContainsKey(layerType))
