@@ -2531,32 +2531,32 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                                 {
                                     scs = StructuralMaterialType.Steel;
                                 }
-                                var l = CobnfigurationFromToItem.GetAllDimensioningConfigsFull(confData, scs, _globalBeams, v?.DefaultVerticalStudsInfo?.Block);
-                                l.ForEach(x => x.Persist(confData));
+                                var dimensioningConfigs = CobnfigurationFromToItem.GetAllDimensioningConfigsFull(confData, scs, _globalBeams, v?.DefaultVerticalStudsInfo?.Block);
+                                dimensioningConfigs.ForEach(x => x.Persist(confData));
 
                                 var confDataNonBearing = new FrameConfigurationData(v.GUID, v.ConfigurationName, ConfigurationType.NONE,
                                                             BearingType.NonBearing,
                                                             WallOpeningType.Door, OpeningOpeningJoinType.WindowToWindow);
-                                var l2 = CobnfigurationFromToItem.GetAllDimensioningConfigsFull(confDataNonBearing, scs, _globalBeams, v?.DefaultVerticalStudsInfo?.Block);
-                                l2.ForEach(x => x.Persist(confDataNonBearing));
+                                var dimensioningConfigsNonBearing = CobnfigurationFromToItem.GetAllDimensioningConfigsFull(confDataNonBearing, scs, _globalBeams, v?.DefaultVerticalStudsInfo?.Block);
+                                dimensioningConfigsNonBearing.ForEach(x => x.Persist(confDataNonBearing));
 
 
-                                var l3 = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confData, scs, _globalBeams);
-                                l3.ForEach(x => x.Persist(confData));
-                                var l4 = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confDataNonBearing, scs, _globalBeams);
-                                l4.ForEach(x => x.Persist(confDataNonBearing));
+                                var windowToWindowJoinConfigs = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confData, scs, _globalBeams);
+                                windowToWindowJoinConfigs.ForEach(x => x.Persist(confData));
+                                var windowToWindowJoinConfigsNonBearing = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confDataNonBearing, scs, _globalBeams);
+                                windowToWindowJoinConfigsNonBearing.ForEach(x => x.Persist(confDataNonBearing));
 
 
                                 // confData is reused: switching its join type lets the same GUID
                                 // and name address the door-to-window joins.
                                 confData.OpeningToOpeningJoinType = OpeningOpeningJoinType.DoorToWindow;
 
-                                var l5 = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confData, scs, _globalBeams);
-                                l5.ForEach(x => x.Persist(confData));
+                                var doorToWindowJoinConfigs = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confData, scs, _globalBeams);
+                                doorToWindowJoinConfigs.ForEach(x => x.Persist(confData));
                                 confDataNonBearing.OpeningToOpeningJoinType = OpeningOpeningJoinType.DoorToWindow;
 
-                                var l6 = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confDataNonBearing, scs, _globalBeams);
-                                l6.ForEach(x => x.Persist(confDataNonBearing));
+                                var doorToWindowJoinConfigsNonBearing = JoinedOpeningConfigRepository<JoinedOpeningConfig>.GetAllJoinConfigsFull(confDataNonBearing, scs, _globalBeams);
+                                doorToWindowJoinConfigsNonBearing.ForEach(x => x.Persist(confDataNonBearing));
                             }
                         }
                     }
