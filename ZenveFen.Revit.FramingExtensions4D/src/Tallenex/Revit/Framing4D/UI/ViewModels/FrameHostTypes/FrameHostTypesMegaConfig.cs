@@ -88,10 +88,10 @@ namespace Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes
             var isBasicWall = wt.Kind == WallKind.Basic;
             var isCurtainWall = wt.Kind == WallKind.Curtain;
 
-            var isStructural = wt.Function == WallFunction.Interior;
+            var isInterior = wt.Function == WallFunction.Interior;
             var isExterior = wt.Function == WallFunction.Exterior;
 
-            return (isBasicWall || isCurtainWall) && (isStructural || isExterior);
+            return (isBasicWall || isCurtainWall) && (isInterior || isExterior);
         }
 
         private void InitAllProjectMaterials(Document doc)
