@@ -1562,9 +1562,9 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                                 // anchor's computed point and Y follows this view's own template
                                 // top-left offset. For example, anchor X 0.5 with this center at
                                 // 0.3 gives a move of 0.2 on X.
-                                var xr = (templateX - neededViewportCenter).U;
+                                var deltaU = (templateX - neededViewportCenter).U;
 
-                                delta = new XYZ(xr, (xRew - neededViewportCenter).V, 0);
+                                delta = new XYZ(deltaU, (xRew - neededViewportCenter).V, 0);
                             }
                             else
                             {
@@ -1659,9 +1659,9 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                             if (!(templateX is null))
                             {
-                                var zx = (templateX - neededViewportCenter).U;
+                                var deltaU = (templateX - neededViewportCenter).U;
 
-                                delta = new XYZ(zx, (xRew - neededViewportCenter).V, 0);
+                                delta = new XYZ(deltaU, (xRew - neededViewportCenter).V, 0);
                             }
                             else
                             {

@@ -98,8 +98,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
                // Assemblies created in one run can share a type name, so each group gets exactly
                // one main assembly and the rest are flagged as members.
                IEnumerable<IGrouping<string,FrameHostAssemblie>> grouping = _createdAssemblies.GroupBy(x => x.Assembly.AssemblyTypeName);
-               var xr = AssemblyViewConfigRepository.GetDefaultConfig(_uiDoc.Document);
-               var config = xr.AssemblyViewsConfig;
+               var defaultConfig = AssemblyViewConfigRepository.GetDefaultConfig(_uiDoc.Document);
+               var config = defaultConfig.AssemblyViewsConfig;
                 foreach (var g in grouping)
                 {
                    FrameHostAssemblie ma = GetMainAssemblie(g);

@@ -247,9 +247,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
             _form.WPF.PersistDefaultSettingsOpening(_doc, true);
             // The GUID check below separates the instance copy from a stored configuration picked
             // in the list.
-            JoinedOpeningConfig a = (_form.OpeningConfigOrJoinedOpeningConfigController as JoinedOpeningConfigManagerModifyJoinedOpening).GetCurentConfig();
+            JoinedOpeningConfig currentConfig = (_form.OpeningConfigOrJoinedOpeningConfigController as JoinedOpeningConfigManagerModifyJoinedOpening).GetCurentConfig();
 
-            if (a.GUID == _joinedOpeningConfigToModify.GUID)
+            if (currentConfig.GUID == _joinedOpeningConfigToModify.GUID)
             {
                 joinedOpeningConfig.ConfigurationName = _originalConfigurationName;
                 joinedOpeningConfig.GUID = _originalConfigurationGuid;
@@ -260,7 +260,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
                 // identity back and the reference is replaced.
                 _joinedOpeningConfigToModify.ConfigurationName = _originalConfigurationName;
                 _joinedOpeningConfigToModify.GUID = _originalConfigurationGuid;
-                joinedOpeningConfig = a;
+                joinedOpeningConfig = currentConfig;
             }
         }
 
