@@ -22,12 +22,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
 
         public event PropertyChangedEventHandler PropertyChanged;
         private bool _isVisible = true;
-        protected Document czz;
+        protected Document _document;
 
         /// <summary>
         /// The document, under the name the derived pages use.
         /// </summary>
-        protected Document _doc { get => czz; set => czz = value; }
+        protected Document _doc { get => _document; set => _document = value; }
 
         private String _groupName = "Openings";
         protected ObservableCollectionEx<RuleParameterExtended> _ruleParameters;
@@ -106,7 +106,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig {
             }
         }
         protected void Init( Document doc, BeamTypesCahce beamCache, ConfigurationType ct ) {
-            czz = doc;
+            _document = doc;
             GlobalBeams = beamCache;
             this.ct = ct;
             // Init always starts with a new empty list, so calling it again discards existing

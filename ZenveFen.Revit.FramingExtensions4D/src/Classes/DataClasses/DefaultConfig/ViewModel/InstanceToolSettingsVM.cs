@@ -175,33 +175,33 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 };
 
                 // Instance Frame op minimal framable sizes
-                ObservableCollectionEx<RuleParameterExtended> ios = new ObservableCollectionEx<RuleParameterExtended>();
+                ObservableCollectionEx<RuleParameterExtended> minimalOpeningSizesParameters = new ObservableCollectionEx<RuleParameterExtended>();
                 RuleParameterExtended minimalOpeningSizesGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceMinimalFramableOpeningSizesGroup",
                     Caption = FramingLocalizationUtils.GetString("labelFrameOpeningsMinimalSizesGroupbox"),
-                    ValueObject = ios
+                    ValueObject = minimalOpeningSizesParameters
                 };
 
                 // Instance New framing algorithm
-                ObservableCollectionEx<RuleParameterExtended> inewf = new ObservableCollectionEx<RuleParameterExtended>();
+                ObservableCollectionEx<RuleParameterExtended> newAlgorithmParameters = new ObservableCollectionEx<RuleParameterExtended>();
                 RuleParameterExtended newAlgorithmGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceNewAlgorithmFamingGroup",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionNewAlgorithmGroupbox"),
-                    ValueObject = inewf,
+                    ValueObject = newAlgorithmParameters,
                     IsVisible = GLOBAL_STATE.IsWoodTool()
                 };
 
-                ObservableCollectionEx<RuleParameterExtended> zjstfclMain = new ObservableCollectionEx<RuleParameterExtended>();
+                ObservableCollectionEx<RuleParameterExtended> zJustificationParameters = new ObservableCollectionEx<RuleParameterExtended>();
                 RuleParameterExtended zJustificationGroupRule = new RuleParameterExtended()
                 {
                     ToolTipDescription = "Green",
                     Name = "instanceZJustificationGroup",
                     Caption = "",
-                    ValueObject = zjstfclMain
+                    ValueObject = zJustificationParameters
                 };
 
                 ObservableCollectionEx<RuleParameterExtended> allignSecondParameters = new ObservableCollectionEx<RuleParameterExtended>();
@@ -471,7 +471,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 allignParameters.Add(turnOnRidgesWhenTopBottomPlatesCutOutOpeningFound);
 
                 // Minimum frameable opening sizes
-                CreateMinimumFrameableOpeningSizes(ios, doc);
+                CreateMinimumFrameableOpeningSizes(minimalOpeningSizesParameters, doc);
 
                 // New framing algorithm enabled                                
                 RuleParameterExtended enableFormulasForWoodRule = RuleParameterExtended.CreateBooleanParameter("enableFormulasForWood",
@@ -482,14 +482,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // controls it together with its group.
                 enableFormulasForWoodRule.IsVisible = !ConfigurationTypeUtils.IsSidingConfiguration(_ct);
                 _allParameters.Add(enableFormulasForWoodRule);
-                inewf.Add(enableFormulasForWoodRule);
+                newAlgorithmParameters.Add(enableFormulasForWoodRule);
 
                 // FrameLayersByCurrentLayerProfile
                 var frameLayersByCurrentLayerProfileRule = RuleParameterExtended.CreateBooleanParameter("frameLayersByCurrentLayerProfile",
                    FramingLocalizationUtils.GetString("labelFrameLayersByCurrentLayerProfile"),
                    _base.FrameLayersByCurrentLayerProfile);
                 frameLayersByCurrentLayerProfileRule.IsVisible = GLOBAL_STATE.IsFloorRoof();
-                inewf.Add(frameLayersByCurrentLayerProfileRule);
+                newAlgorithmParameters.Add(frameLayersByCurrentLayerProfileRule);
                 _allParameters.Add(frameLayersByCurrentLayerProfileRule);
 
                 // RotatePlateByHostFace
@@ -504,7 +504,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // layers by profile is off. PropertyChangedMy keeps that rule for later edits.
                 rotatePlateByHostFace.ToolTipDescription = "EnumDataTemplateHalfWidth";
 
-                inewf.Add(rotatePlateByHostFace);
+                newAlgorithmParameters.Add(rotatePlateByHostFace);
 
                 _allParameters.Add(rotatePlateByHostFace);
 
@@ -516,7 +516,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // only for roofs.
                 useAdditionalFormulasRoof.IsVisible = false;
                 useAdditionalFormulasRoof.ReadOnly = true;
-                inewf.Add(useAdditionalFormulasRoof);
+                newAlgorithmParameters.Add(useAdditionalFormulasRoof);
                 _allParameters.Add(useAdditionalFormulasRoof);
 
                 // RecalculateVConnections
@@ -526,7 +526,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 recalculateVConnectionsRule.ReadOnly = true;
                 recalculateVConnectionsRule.IsVisible = false;
                 _allParameters.Add(recalculateVConnectionsRule);
-                inewf.Add(recalculateVConnectionsRule);
+                newAlgorithmParameters.Add(recalculateVConnectionsRule);
 
 
                 // Z Justification
@@ -549,7 +549,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 zJustificationRule.SetDataType(typeof(string));
                 zJustificationRule.ValueString = Enum.GetName(typeof(BeamZJustification), _base.ZJustification);
                 _allParameters.Add(zJustificationRule);
-                zjstfclMain.Add(zJustificationRule);
+                zJustificationParameters.Add(zJustificationRule);
 
 
                 // Minimal cripple cut length rule
@@ -1228,7 +1228,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 _base.OpeningSizeLimits.MinimumSystemOpeningSize,
                 doc));
 
-            // This runs before the boolean below is added, and ios is empty on entry, so exactly
+            // This runs before the boolean below is added, and minimalOpeningSizesParameters is empty on entry, so exactly
             // the four length entries get this ToolTipDescription. Moving the boolean above this
             // line would give it the same value.
             parameters.ForEachExt(rp =>

@@ -35,7 +35,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
     public class CustomJoinVmBase : RuleParameterProviderBase
     {
         protected readonly Document _doc;
-        protected readonly CustomConnectionBase ddk;
+        protected readonly CustomConnectionBase _connection;
         private readonly TypesFilter _typesFilter;
         private readonly CustomJoinDrawDirection _drawDirection;
         private readonly bool _extendEndsEnabled;
@@ -71,7 +71,7 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
             _doc = doc;
             _typesFilter = typesFilter;
             _isInstanceConfiguration = isInstanceConfiguration;
-            ddk = customConnection;
+            _connection = customConnection;
             TAG = "CustomHeaderSill";
             StudsType = studType;
             // isLeft chooses the draw direction, which is part of the identity and therefore of
@@ -97,8 +97,8 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
                 CustomJoinTypeIdentity identity =
                     new CustomJoinTypeIdentity(StudsType, _drawDirection, _extendEndsEnabled, _openingType, ct, _isJoinedBottomTrimmerWindowWindow);
                 identity.ConnectionType = _connectionType;
-                ddk.UiData.Identity = identity;
-                ddk.Definition.Identity = identity;
+                _connection.UiData.Identity = identity;
+                _connection.Definition.Identity = identity;
 
                 rp.ComboBoxRevitVMDataContext = new ComboBoxRevitVM();
 
@@ -109,34 +109,34 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
                     rp, GLOBAL_STATE.GetFamilyFilter(doc, ct, false), ct,
                     GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct, false), is2x4:false, window2x: false);
 
-                ddk.ComboBoxRevitVMDataContext = rp.ComboBoxRevitVMDataContext;
+                _connection.ComboBoxRevitVMDataContext = rp.ComboBoxRevitVMDataContext;
 
                 // A "-- Select --" placeholder with GUID "-1" is put first in the list. Instance
                 // configurations always get it; other configurations get it only when the
                 // definition has items.
-                if (_isInstanceConfiguration || !_isInstanceConfiguration && ddk.Definition.Items.Count > 0)
+                if (_isInstanceConfiguration || !_isInstanceConfiguration && _connection.Definition.Items.Count > 0)
                 {
                     CustomConnectionBaseBase cwt =
-                        CustomConnectionToConnectionWithTypesConverter.ConvertToWithTypes(ddk.Definition,
-                            ddk.Definition, ddk);
+                        CustomConnectionToConnectionWithTypesConverter.ConvertToWithTypes(_connection.Definition,
+                            _connection.Definition, _connection);
                     cwt.ConfigurationName = Localization.GetString("listItemSelect", "-- Select --");
                     cwt.GUID = "-1";
 
                     cwt.IsConfigurationTypesValid = true;
 
-                    ddk.UiData.AllAvailableConfigurations.Insert(0, cwt);
+                    _connection.UiData.AllAvailableConfigurations.Insert(0, cwt);
                 }
 
-                ddk.Definition.Items.ForEachExt(x =>
+                _connection.Definition.Items.ForEachExt(x =>
                 {
                     // The lookup by name and family name is used only for the "VerticalNogging"
                     // tag; for every other tag the stored TypeUID picks the selection. If the
                     // combo selects a different type than the one stored, the stored type is
                     // overwritten with the selected one so the definition matches what the user
                     // sees.
-                    var item = ddk.ComboBoxRevitVMDataContext.Items.FirstOrDefault(y =>
+                    var item = _connection.ComboBoxRevitVMDataContext.Items.FirstOrDefault(y =>
                         y.Name == x.TypeDefinition.TypeName && y.FamilyName == x.TypeDefinition.TypeFamilyName);
-                    x.ComboBoxRevitVMDataContext = new ComboBoxRevitVM(ddk.ComboBoxRevitVMDataContext.Items,
+                    x.ComboBoxRevitVMDataContext = new ComboBoxRevitVM(_connection.ComboBoxRevitVMDataContext.Items,
                         item != null && TAG == "VerticalNogging" ? item.TypeUID : x.TypeDefinition.TypeUID);
                     if (x.TypeDefinition.TypeUID != x.ComboBoxRevitVMDataContext.SelectedItem.TypeUID)
                     {
@@ -148,13 +148,13 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
 
                 // Items created or loaded without a document get it here; the nested join item
                 // types get it only where they exist.
-                ddk.Definition.Items.ForEachExt(x => { x.TypeDefinition._doc = _doc; });
-                ddk.Definition.Items.Where(x => { return x.JoinItemDefinition?.TypeDefinition != null; }).ForEachExt(x =>
+                _connection.Definition.Items.ForEachExt(x => { x.TypeDefinition._doc = _doc; });
+                _connection.Definition.Items.Where(x => { return x.JoinItemDefinition?.TypeDefinition != null; }).ForEachExt(x =>
                     x.JoinItemDefinition.TypeDefinition._doc = _doc);
 
-                ddk.UiData.PreviewData = new CustomJoinVm()
+                _connection.UiData.PreviewData = new CustomJoinVm()
                 {
-                    Items = new ObservableCollectionEx<ItemInJoinVm>(ddk.Definition.Items.Select(x =>
+                    Items = new ObservableCollectionEx<ItemInJoinVm>(_connection.Definition.Items.Select(x =>
                     {
                         return x.JoinItemDefinition;
                     })),
@@ -163,12 +163,12 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
 
                 // A weak action is used so that raising the list-changed notification from the
                 // definition does not keep the UI data alive.
-                ddk.Definition.RaiseConfigurationListChangedEvent = new WeakAction(() => { ddk.UiData.OnPropertyChanged("AllAvailableConfigurations"); }) ;
-                ddk.Definition._eventAggregator = _eventAggregator;
+                _connection.Definition.RaiseConfigurationListChangedEvent = new WeakAction(() => { _connection.UiData.OnPropertyChanged("AllAvailableConfigurations"); }) ;
+                _connection.Definition._eventAggregator = _eventAggregator;
 
                 RuleParameterExtended joinData = new RuleParameterExtended();
                 joinData.Name = "customJoinRuleParameter";
-                joinData.ValueObject = ddk;
+                joinData.ValueObject = _connection;
                 RuleParameters.Add(joinData);
                 // Subscribes every time this method runs, so calling it twice on one instance
                 // handles each database change twice.
@@ -189,7 +189,7 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
         {
             try
             {
-                foreach (CustomJoinItemWithType item in ddk.Definition.Items)
+                foreach (CustomJoinItemWithType item in _connection.Definition.Items)
                 {
                     item.TypeDefinition.UpdateTypeInfo(_doc, false);
                     // This line reads JoinItemDefinition without a null check, so a null
@@ -217,12 +217,12 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
         {
             try
             {
-                if (ddk.Definition.LinkWithConfiguration
-                    && joinInDatabase.ConfigurationName == ddk.Definition.ConfigurationName
+                if (_connection.Definition.LinkWithConfiguration
+                    && joinInDatabase.ConfigurationName == _connection.Definition.ConfigurationName
                     && CustomJoinVmRepository.GetConfigurationFolderName(joinInDatabase.Identity) ==
-                    CustomJoinVmRepository.GetConfigurationFolderName(ddk.Definition.Identity))
+                    CustomJoinVmRepository.GetConfigurationFolderName(_connection.Definition.Identity))
                 {
-                    ddk.AssignConfigurationFromDatabase(joinInDatabase.CloneXML(), _eventAggregator);
+                    _connection.AssignConfigurationFromDatabase(joinInDatabase.CloneXML(), _eventAggregator);
                 }
             }
             catch

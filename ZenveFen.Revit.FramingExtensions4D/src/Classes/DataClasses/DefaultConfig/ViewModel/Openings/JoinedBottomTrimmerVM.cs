@@ -180,13 +180,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 if (joinedOpeningConfig.BottomTrimmer.LeftLayeredTypes != null)
                 {
                     joinedOpeningConfig.BottomTrimmer.LeftLayeredTypes.UpdateFromRuleParameters(
-                        _allParameters, GroupName, czz, 1);
+                        _allParameters, GroupName, _document, 1);
                 }
 
                 if (joinedOpeningConfig.BottomTrimmer.RightLayeredTypes != null)
                 {
                     joinedOpeningConfig.BottomTrimmer.RightLayeredTypes.UpdateFromRuleParameters(
-                        _allParameters, GroupName, czz,
+                        _allParameters, GroupName, _document,
                         (joinedOpeningConfig.BottomTrimmer.LeftLayeredTypes?.Types.Count ?? 0) + 1);
                 }
             }

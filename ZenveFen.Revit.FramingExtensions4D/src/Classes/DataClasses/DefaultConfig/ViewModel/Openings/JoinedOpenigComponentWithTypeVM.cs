@@ -69,8 +69,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
             try
             {
-                DefaultSettingsUtilities.FillBeamTypes(czz, typesFilter, GlobalBeams, materialType, rule,
-                    GLOBAL_STATE.GetFamilyFilter(czz, ct, false), ct, GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct, false));
+                DefaultSettingsUtilities.FillBeamTypes(_document, typesFilter, GlobalBeams, materialType, rule,
+                    GLOBAL_STATE.GetFamilyFilter(_document, ct, false), ct, GLOBAL_STATE.GetFamilyStrictByFiltervalue(ct, false));
                 var offered = rule.KeyValues;
                 if (offered != null && offered.Count > 0 && offered.All(x => x.Key != type?.TypeUID))
                 {
@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         protected FamilySymbol FillTypeDimensions(SerializedType type, string typeUid)
         {
-            var fs = string.IsNullOrWhiteSpace(typeUid) ? null : czz?.GetElement(typeUid) as FamilySymbol;
+            var fs = string.IsNullOrWhiteSpace(typeUid) ? null : _document?.GetElement(typeUid) as FamilySymbol;
             if (fs != null && type != null
                 && (type.TypeUID != fs.UniqueId || (Math.Abs(type.Width) < 1e-9 && Math.Abs(type.Depth) < 1e-9)))
             {
@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         protected void AddBeamWidthRule(SerializedType type, string ruleName, string caption, UnitType unitType)
         {
-            RuleParameters.Add(new RuleParameterExtended(czz, GroupName + ruleName, GroupIdent + caption, unitType,
+            RuleParameters.Add(new RuleParameterExtended(_document, GroupName + ruleName, GroupIdent + caption, unitType,
                 type.Width, LengthFormat, true, true, GroupName));
         }
 
@@ -121,7 +121,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         protected void AddBeamDepthRule(SerializedType type, string ruleName, string caption, UnitType unitType)
         {
-            var rule = new RuleParameterExtended(czz, GroupName + ruleName, GroupIdent + caption, unitType,
+            var rule = new RuleParameterExtended(_document, GroupName + ruleName, GroupIdent + caption, unitType,
                 type.Depth, LengthFormat, true, true, GroupName);
             rule.ValidationCallback = Validator.ValidateDoubleValuePossitive;
             RuleParameters.Add(rule);
@@ -176,20 +176,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 }
 
                 string nr = typeRule.Name.Substring(prefix.Length);
-                var fs = czz?.GetElement(typeRule.ValueString) as FamilySymbol;
+                var fs = _document?.GetElement(typeRule.ValueString) as FamilySymbol;
                 if (fs == null)
                 {
                     return;
                 }
 
                 var widthRule = parameters.FindParameter(GroupName + "ruleWidth" + nr);
-                widthRule?.SetValueDouble(czz, FramingBeamUtils.GetBParameterUnitType(fs), FramingBeamUtils.GetB(fs), true);
+                widthRule?.SetValueDouble(_document, FramingBeamUtils.GetBParameterUnitType(fs), FramingBeamUtils.GetB(fs), true);
 
                 bool depthByCore = parameters.UpdateBoolean(GroupName + "ruleDepthByCore" + nr, false);
                 var depthRule = parameters.FindParameter(GroupName + "ruleDepth" + nr);
                 if (!depthByCore)
                 {
-                    depthRule?.SetValueDouble(czz, FramingBeamUtils.GetHParameterUnitType(fs), FramingBeamUtils.GetH(fs), true);
+                    depthRule?.SetValueDouble(_document, FramingBeamUtils.GetHParameterUnitType(fs), FramingBeamUtils.GetH(fs), true);
                 }
             }
             catch

@@ -27,8 +27,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         /// </summary>
         public void SetTypeForAllTrimmers(SerializedTypeByDepth type)
         {
-            if (type == null || ddk?.Definition?.Items == null) return;
-            foreach (CustomJoinItemWithType item in ddk.Definition.Items)
+            if (type == null || _connection?.Definition?.Items == null) return;
+            foreach (CustomJoinItemWithType item in _connection.Definition.Items)
             {
                 item.TypeDefinition = new SerializedTypeByDepth(type);
             }
