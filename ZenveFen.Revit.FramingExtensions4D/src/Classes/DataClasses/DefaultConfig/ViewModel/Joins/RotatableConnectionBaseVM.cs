@@ -79,11 +79,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // visibility methods look them up by the same strings, so any rename must change
                 // every use.
                 var linkToWallGroupName = GroupName + "linkToWall";
-                var ntw = IsLinkToWallVisible();
+                var linkToWallVisible = IsLinkToWallVisible();
                 //haslinktoWall
                 var linkToWallParameter = new RuleParameterExtended
                 {
-                    IsVisible = ntw && GLOBAL_STATE.IsWall() && isVJoin,
+                    IsVisible = linkToWallVisible && GLOBAL_STATE.IsWall() && isVJoin,
                     Group = linkToWallGroupName,
                     Name = linkToWallGroupName + "ruleLinkToWall",
                     Caption = Mui.Localization.GetString("globalCaptionLinkToWall"),
@@ -94,7 +94,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
 
                 var buildInPlaceParameter = new RuleParameterExtended
                 {
-                    IsVisible = ntw && isVJoin,
+                    IsVisible = linkToWallVisible && isVJoin,
                     Group = linkToWallGroupName,
                     Name = linkToWallGroupName + "ruleBuildInPlace",
                     Caption = Mui.Localization.GetString("labelBuildInPlace"),
@@ -105,7 +105,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // This field has no Group, unlike the other two link-to-wall fields.
                 var numberOfElementsParameter = new RuleParameterExtended
                 {
-                    IsVisible = ntw && isVJoin,
+                    IsVisible = linkToWallVisible && isVJoin,
                     Name = linkToWallGroupName + "ruleNumberOfElementsLinkOrBuild",
                     Caption = Mui.Localization.GetString("globalCaptionTop_Plate_N"),
                     ValueString = Convert.ToString(_connectionConfig.NumberOfElementsInLinkOrBuild)
