@@ -332,7 +332,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             {
                 if (_frame.HasFrameOpenings() && GLOBAL_STATE.IsSteelTool())
                 {
-                    var noggingInstances = HasSupportNoggings();
+                    var noggingInstances = GetSupportNoggings();
 
                     if (noggingInstances.Any())
                     {
@@ -422,19 +422,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
         }
         
         /// <summary>
-        /// Despite its name, this returns the support beams themselves, not a flag. It collects
-        /// nogging array beams from every qualifying nogging manager plus all additional horizontal
-        /// beams. Each source is guarded on its own, so beams from one are kept if the other
+        /// The support beams: the nogging array beams from every qualifying nogging manager plus
+        /// all additional horizontal beams. Each source is guarded on its own, so beams from one are kept if the other
         /// throws. The list is empty when nothing qualifies.
         /// </summary>
-        private List<FamilyInstance> HasSupportNoggings()
+        private List<FamilyInstance> GetSupportNoggings()
         {
             List<FamilyInstance> result = new List<FamilyInstance>();
             try
             {
                 foreach (NoggingsManager noggingManager in _frame.GetNoggingManagers())
                 {
-                    result.AddRange(HasSupportNoggings(noggingManager));
+                    result.AddRange(GetSupportNoggings(noggingManager));
                 }
             }
             catch
@@ -460,7 +459,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
         /// and its placement limits allow it only on some kind of opening. Then only arrays whose
         /// direction runs from the top are added; Array1 and Array2 are checked independently.
         /// </summary>
-        private List<FamilyInstance> HasSupportNoggings(NoggingsManager noggingManager)
+        private List<FamilyInstance> GetSupportNoggings(NoggingsManager noggingManager)
         {
             List<FamilyInstance> result = new List<FamilyInstance>();
             
