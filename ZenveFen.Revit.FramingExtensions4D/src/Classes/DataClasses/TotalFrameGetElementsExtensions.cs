@@ -85,18 +85,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
         }
 
         /// <summary>
-        /// Despite the name, the result is not sorted here; regular studs with their spacing come
-        /// first, then one entry per created additional vertical with its lock offset.
+        /// Unsorted: regular studs with their spacing come first, then one entry per created
+        /// additional vertical with its lock offset.
         /// </summary>
-        public static List<Tuple<VerticalFrameSegment,double>> GetStudAndAdditionalStudSegmentsSortedFromStart(this TotalFrame frame, Document doc, FamilySymbol framingSymbol, bool addTJoins = true, bool addOpeningStuds = false, bool includeMiddleStuds = false)
+        public static List<Tuple<VerticalFrameSegment,double>> GetStudAndAdditionalStudSegments(this TotalFrame frame, Document doc, FamilySymbol framingSymbol, bool addTJoins = true, bool addOpeningStuds = false, bool includeMiddleStuds = false)
         {
-            List<Tuple<VerticalFrameSegment, double>> allHorizontalSegemnts = new List<Tuple<VerticalFrameSegment, double>>();
+            List<Tuple<VerticalFrameSegment, double>> studSegments = new List<Tuple<VerticalFrameSegment, double>>();
 
             try
             {
                 if (frame != null)
                 {
-                    allHorizontalSegemnts.AddRange(GetStudSegmentsWithSpacing(frame, includeMiddleStuds));
+                    studSegments.AddRange(GetStudSegmentsWithSpacing(frame, includeMiddleStuds));
 
                     if (frame.AdditionalElementsManager?.Vertical != null)
                     {
@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
                                 // constructor, so the entry shares it with the created segment.
                                 segment.ProfileCurve = item.CreatedSegment.ProfileCurve;
                                 
-                                allHorizontalSegemnts.Add(new Tuple<VerticalFrameSegment, double>(segment, item.Settings.LockToElementSettings.Offset));
+                                studSegments.Add(new Tuple<VerticalFrameSegment, double>(segment, item.Settings.LockToElementSettings.Offset));
                             }
                         }
                     }
@@ -122,7 +122,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses
             {
             }
 
-            return allHorizontalSegemnts;
+            return studSegments;
         }
 
         #endregion

@@ -39,7 +39,7 @@ public class NearestStudFinder : INearestStudFinder
         public NearestStudFinder(TotalFrame frame,Document doc)
         {
             _doc = doc;
-            _studSegments = frame.GetStudAndAdditionalStudSegmentsSortedFromStart(_doc, null);
+            _studSegments = frame.GetStudAndAdditionalStudSegments(_doc, null);
         }
         
         /// <summary>
