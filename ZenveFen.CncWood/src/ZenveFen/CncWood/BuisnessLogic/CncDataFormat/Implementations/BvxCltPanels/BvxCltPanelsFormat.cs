@@ -26,7 +26,6 @@ using ZenveFen.Utilities;
 using ZenveFen.Utilities.FileUtils;
 using Autodesk.Revit.DB;
 using ElementUtils = ZenveFen.ElementUtils;
-using Stuff = ZenveFen.CncWood.Utils.ModelParsingUtils;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels
 {
@@ -769,7 +768,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         {
             // Points are made relative to the sheet's Left plane and FenceSideOp plane, then each
             // coordinate is converted to rounded millimetres.
-            var newPoint = Stuff.RecalculatePointByPlanesXY(doc, p, sheatBp.Left, sheatBp.FenceSideOp);
+            var newPoint = ModelParsingUtils.RecalculatePointByPlanesXY(doc, p, sheatBp.Left, sheatBp.FenceSideOp);
 
             return new XYZ(MyUnit.ConvertFromApiWithRounding(newPoint.X, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc)
                 , MyUnit.ConvertFromApiWithRounding(newPoint.Y, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc)

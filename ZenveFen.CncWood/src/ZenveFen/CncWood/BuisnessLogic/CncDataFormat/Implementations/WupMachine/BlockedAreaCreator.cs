@@ -14,7 +14,6 @@ using ZenveFen.Utilities;
 using ZenveFen.ElementExtentions;
 using Arc = Autodesk.Revit.DB.Arc;
 using Line = Autodesk.Revit.DB.Line;
-using Op2 = ZenveFen.CncWood.Service.CncDataFormat.ComponentOperation;
 using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices;
 using ZenveFen.Geometry.Extensions;
@@ -259,7 +258,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             List<ComponentOperation> operations = new List<ComponentOperation>();
             // The header goes in before the try block, so a failure still returns a one-item list.
             // Callers only keep results with more than one item, so such a list is dropped.
-            operations.Add(Op2.CreateProtectedAreaOperation());
+            operations.Add(ComponentOperation.CreateProtectedAreaOperation());
 
             try
             {
@@ -292,11 +291,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 // The corners run left-bottom, left-top, right-top, right-bottom and back to
                 // left-bottom. This closes the outline without self-crossing, so keep this order
                 // if the points change.
-                operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
-                operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftTopPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
-                operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, rightTopPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
-                operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, rightBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
-                operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
+                operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
+                operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftTopPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
+                operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, rightTopPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
+                operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, rightBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
+                operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, leftBottomPoint, frame.BP, frameFlippingSignMultiplier * drillArc.Depth));
             }
             catch
             {
@@ -309,7 +308,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
         public List<ComponentOperation> CreateBlockedAreaForInnerLoop(FrameAnalyzerConfiguration frameAnalyzerConfig, SheetLayersCombinedTrimmingInfo combinedL, List<CurveAndLayers> innerLoop, IParsedHost frame, double blockedAreaOffset)
         {
             List<ComponentOperation> operations = new List<ComponentOperation>();
-            operations.Add(Op2.CreateProtectedAreaOperation());
+            operations.Add(ComponentOperation.CreateProtectedAreaOperation());
 
             try
             {
@@ -347,11 +346,11 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                         // All corners use the depth of the first curve in the loop; depths of the
                         // other curves are not used.
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, firstPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, secondPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, thirdPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, fourthPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, firstPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, firstPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, secondPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, thirdPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, fourthPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, firstPoint, frame.BP, frameFlippingSignMultiplier * innerLoop[0].Depth));
                     }                  
                 }                
             }
@@ -375,7 +374,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 foreach (CurveAndLayers curveInfo in curves)
                 {
                     List<ComponentOperation> operations = new List<ComponentOperation>();
-                    operations.Add(Op2.CreateProtectedAreaOperation());
+                    operations.Add(ComponentOperation.CreateProtectedAreaOperation());
 
                     int frameFlippingSignMultiplier = frameAnalyzerConfig.ExportConfig.FrameElementsConfig.ExportFlipped && combinedL.LayerType != LayerType.OSB ? 1 : -1;
                     int layerSideSignMultiplier = combinedL.LayerType == LayerType.OSB ? -1 : 1;
@@ -412,23 +411,23 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     // The outline runs start to end on one side, then end to start on the other,
                     // and closes at the first point. Arcs add a middle point on each side so the
                     // curved band is followed roughly instead of cut as a chord.
-                    operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                    operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
 
                     if (lengthenedCopy is Arc)
                     {
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, middlePoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, middlePoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
                     }
 
-                    operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, endPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
-                    operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, endPoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                    operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, endPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                    operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, endPoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
 
                     if (lengthenedCopy is Arc)
                     {
-                        operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, middlePoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                        operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, middlePoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
                     }
 
-                    operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
-                    operations.Add(Op2.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                    operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint2, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
+                    operations.Add(ComponentOperation.CalculatePPXYDepthOperationForPoint(_docH.Doc, startPoint1, frame.BP, frameFlippingSignMultiplier * curveInfo.Depth));
 
                     ops.AddRange(operations);
                 }
