@@ -313,14 +313,14 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
         public bool IsSheetingLayer()
         {
-            LayerDesignationType k_LevelDT = LayerType;
+            LayerDesignationType layerType = LayerType;
             // LayerType never stays Unknown after its getter runs, so this parsed-layer fallback
             // is reached only if DefineLayerType itself returns Unknown. It also assumes Layers
             // has at least one entry.
-            if (k_LevelDT == LayerDesignationType.Unknown && ParsedLayer != null)
-                k_LevelDT = ParsedLayer.Layers[0].LayerDesignation;
+            if (layerType == LayerDesignationType.Unknown && ParsedLayer != null)
+                layerType = ParsedLayer.Layers[0].LayerDesignation;
 
-            if (k_LevelDT == LayerDesignationType.Sheathing || k_LevelDT == LayerDesignationType.Panel)
+            if (layerType == LayerDesignationType.Sheathing || layerType == LayerDesignationType.Panel)
                 return true;
 
             return false;
