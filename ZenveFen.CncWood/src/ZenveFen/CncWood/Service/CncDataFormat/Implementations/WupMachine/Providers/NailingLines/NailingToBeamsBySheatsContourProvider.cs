@@ -67,8 +67,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                     for (int i = 0; i < outSideLayers.Count; i++)
                                     {
                                         var relaeatedlayer = outSideLayers[i];
-                                        var equal = LayerComparer.IsEqual(framingHost.Document, relaeatedlayer, layer);
-                                        if (equal)
+                                        if (LayerComparer.IsEqual(framingHost.Document, relaeatedlayer, layer))
                                         {
                                             // Inside layers count from 1 on their own, so an
                                             // inside layer and an outside layer at the same
@@ -85,8 +84,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                     for (int i = 0; i < inSideLayers.Count; i++)
                                     {
                                         var relaeatedlayer = inSideLayers[i];
-                                        var equal = LayerComparer.IsEqual(framingHost.Document, relaeatedlayer, layer);
-                                        if (equal)
+                                        if (LayerComparer.IsEqual(framingHost.Document, relaeatedlayer, layer))
                                         {
                                             appliedConfig = CncNailingCalculator.GetCncNailingConfig(config, i + 1);
                                             nailingInfo = CalculateLayerPartsNailingInfo(appliedConfig, framingHost, layer);
