@@ -498,8 +498,8 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         // A point one foot along the facing direction must lie in the room; if it
                         // does not, both facing and hand are flipped so the item faces into the
                         // room without being mirrored.
-                        XYZ f2 = Beginp + oNewElement.FacingOrientation * 1;
-                        if (!IsPointInSpatialElement(Room, f2, true))
+                        XYZ facingPoint = Beginp + oNewElement.FacingOrientation * 1;
+                        if (!IsPointInSpatialElement(Room, facingPoint, true))
                         {
                             oNewElement.flipFacing(); oNewElement.flipHand();
                         }
