@@ -517,7 +517,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                 {
                                     // A column without instance geometry uses the face from the
                                     // intersection directly.
-                                    family_ = InsetElementFace(uiApp, pointIntersections[0], ptInsert, (Face)planarFacePrev, oFamilySymbolUp);
+                                    family_ = InsetElementFace(uiApp, pointIntersections[0], ptInsert, planarFacePrev, oFamilySymbolUp);
                                     pointInsert = planarFacePrev.FaceNormal;
                                 }
 
@@ -547,7 +547,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                             // normal of the face that was hit, through the
                                             // intersection point. This happens only when a face
                                             // normal was found.
-                                            Rotate(uiApp, family_, pointIntersections[0], 1.5707963267948966d, line);
+                                            Rotate(uiApp, family_, pointIntersections[0], Math.PI / 2, line);
                                             double angle = Math.Abs(v1.AngleTo(family_.FacingOrientation));
                                         }
                                     }
