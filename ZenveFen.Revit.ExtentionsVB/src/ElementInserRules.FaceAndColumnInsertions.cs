@@ -52,10 +52,9 @@ namespace ZenveFen.Revit.Extentions.VB
             foreach (DataRow row in _relatedElements.Rows)
             {
                 {
-                    var withBlock = row;
                     try
                     {
-                        Element element = (Element)withBlock["ElementObject"];
+                        Element element = (Element)row["ElementObject"];
                         hostElements.Add(element);
                     }
                     catch (Exception ex)
@@ -72,7 +71,7 @@ namespace ZenveFen.Revit.Extentions.VB
                 // Holds only this pass's insertions, so the rotation check below never looks at
                 // details kept from an earlier pass.
                 var localInsertedElementInfos = new List<InsertedElementInfo>();
-                foreach (Element host2 in hostElements)
+                foreach (Element host in hostElements)
                 {
                     try
                     {
@@ -82,7 +81,7 @@ namespace ZenveFen.Revit.Extentions.VB
                         iProgressCount++;
                         Progress.ProgressNext();
                         Progress.SetComment(sElement + " " + iProgressCount);
-                        var oFamilySymbol2 = oFamilySymbol;
+                        var symbolForHost = oFamilySymbol;
                         // bUseTypeParameter is never set to true here, so the "Beam Detail Type"
                         // lookup always runs.
                         if (!bUseTypeParameter)
@@ -91,13 +90,13 @@ namespace ZenveFen.Revit.Extentions.VB
                             // An empty value keeps the symbol that was passed in. A named type
                             // missing from the family skips the host instead of falling back to
                             // the default symbol.
-                            string sParameter = host2.GetParameterValueString("Beam Detail Type");
+                            string sParameter = host.GetParameterValueString("Beam Detail Type");
                             if (!string.IsNullOrEmpty(sParameter))
                             {
-                                var family_ = ElementInfoUtils.GetSymbol(oFamily, sParameter);
-                                if (family_ is not null)
+                                var namedSymbol = ElementInfoUtils.GetSymbol(oFamily, sParameter);
+                                if (namedSymbol is not null)
                                 {
-                                    oFamilySymbol2 = family_;
+                                    symbolForHost = namedSymbol;
                                 }
                                 else
                                 {
@@ -105,30 +104,30 @@ namespace ZenveFen.Revit.Extentions.VB
                                 }
                             }
                         }
-                        if (DocumentUtils.IsActiveUIDocument(uiApp, host2.Document) == false)
+                        if (DocumentUtils.IsActiveUIDocument(uiApp, host.Document) == false)
                         {
                             continue;
                         }
 
-                        if (host2.Location is null)
+                        if (host.Location is null)
                         {
                             continue;
                         }
 
-                        if (host2.Location is not LocationCurve)
+                        if (host.Location is not LocationCurve)
                         {
                             continue;
                         }
 
                         // Only straight location curves are handled, since the cast to Line
                         // further down needs a Line.
-                        if (((LocationCurve)host2.Location).Curve is not Line)
+                        if (((LocationCurve)host.Location).Curve is not Line)
                         {
                             continue;
                         }
 
-                        var curveBeamAdsk = host2.GetLocationCurveCurveRecalculated();
-                        var geometryType = host2.GetElementGeometryType();
+                        var curveBeamAdsk = host.GetLocationCurveCurveRecalculated();
+                        var geometryType = host.GetElementGeometryType();
                         List<Face> facesPrev = null;
                         List<Face> faces = null;
                         List<XYZ> pointIntersections;
@@ -140,16 +139,16 @@ namespace ZenveFen.Revit.Extentions.VB
                         {
                             IntersectionUtils.GetIntersectionsGeometryInstanceLocal(
                                 LineUtils.NewLineBound(new XYZ(curveBeamAdsk.Length * -1, 0d, 0d), new XYZ(curveBeamAdsk.Length, 0d, 0d)),
-                                host2,
+                                host,
                                 ref facesPrev);
                         }
                         ;
                         {
                             // The line is cloned before it is made unbound so the beam's own curve
                             // is not changed. The unbound line reaches faces past the beam ends.
-                            var withBlock1 = (Line)curveBeamAdsk.Clone();
-                            withBlock1.MakeUnbound();
-                            pointIntersections = IntersectionUtils.GetIntersections(withBlock1, host2, ref faces);
+                            var unboundBeamLine = (Line)curveBeamAdsk.Clone();
+                            unboundBeamLine.MakeUnbound();
+                            pointIntersections = IntersectionUtils.GetIntersections(unboundBeamLine, host, ref faces);
                         }
 
                         CurveUtils.GetEndPoint(curveBeamAdsk, 0);
@@ -187,24 +186,24 @@ namespace ZenveFen.Revit.Extentions.VB
                                 var face_ = (PlanarFace)faces[I];
                                 var ptInsert = new XYZ(0d, 0d, 0d);
                                 {
-                                    var family_ = InsetElementFace(uiApp, pointIntersections[I], ptInsert, planarFace_, oFamilySymbol2);
+                                    var detail = InsetElementFace(uiApp, pointIntersections[I], ptInsert, planarFace_, symbolForHost);
                                     // Parameters are copied before RotateZ1 runs, so
                                     // geometry-group values the rotation might read are already
                                     // set on the detail.
-                                    parameterChanger.Change(host2, family_, true);
-                                    parameterChanger.Change(host2, family_, BuiltInParameterGroup.PG_GEOMETRY, true);
+                                    parameterChanger.Change(host, detail, true);
+                                    parameterChanger.Change(host, detail, BuiltInParameterGroup.PG_GEOMETRY, true);
 
                                     _relatedElementsParametersChanged = true;
-                                    RotateZ1(uiApp, ref family_, (Line)curveBeamAdsk, pointIntersections[I], face_, host2);
+                                    RotateZ1(uiApp, ref detail, (Line)curveBeamAdsk, pointIntersections[I], face_, host);
 
-                                    var levelIdObject = host2.GetParameterValue(BuiltInParameter.LEVEL_PARAM);
+                                    var levelIdObject = host.GetParameterValue(BuiltInParameter.LEVEL_PARAM);
                                     // The level is set only when the host's level parameter yields
                                     // an ElementId. Any other value leaves the detail's level as
                                     // placed.
                                     if (levelIdObject is not null && levelIdObject is ElementId)
                                     {
                                         var levelId = (ElementId)levelIdObject;
-                                        ParameterUtils.SetParameterValue(family_, BuiltInParameter.FAMILY_LEVEL_PARAM, levelId);
+                                        ParameterUtils.SetParameterValue(detail, BuiltInParameter.FAMILY_LEVEL_PARAM, levelId);
                                     }
 
                                     try
@@ -218,8 +217,8 @@ namespace ZenveFen.Revit.Extentions.VB
                                     // The detail is recorded in oElementSet as well as in the
                                     // local list, so it can be removed from the set if the
                                     // rotation check fails.
-                                    oElementSet.AddItem(host2, family_);
-                                    localInsertedElementInfos.Add(new InsertedElementInfo(family_, host2, curveBeamAdsk, pointIntersections[I], face_));
+                                    oElementSet.AddItem(host, detail);
+                                    localInsertedElementInfos.Add(new InsertedElementInfo(detail, host, curveBeamAdsk, pointIntersections[I], face_));
                                 }
                             }
                             catch (Exception ex)
@@ -339,13 +338,12 @@ namespace ZenveFen.Revit.Extentions.VB
             foreach (DataRow row in _relatedElements.Rows)
             {
                 {
-                    var withBlock = row;
                     try
                     {
                         iProgressCount += 1;
                         Progress.ProgressNext();
 
-                        Element host = (Element)withBlock["ElementObject"];
+                        Element host = (Element)row["ElementObject"];
 
                         // Worked out before the category check, so any row, even a non-column, can
                         // throw here and be skipped by the outer catch.
@@ -389,7 +387,7 @@ namespace ZenveFen.Revit.Extentions.VB
                             Face? face_ = null;
                             List<Face> facesPrev = null;
                             List<XYZ> pointIntersections = IntersectionUtils.GetIntersections(data.Curve, host, ref facesPrev);
-                            FamilyInstance? family_ = null;
+                            FamilyInstance? detail = null;
                             // A beam line that misses the column, or crosses it more than once,
                             // gets no detail.
                             if (pointIntersections.Count == 1)
@@ -408,10 +406,10 @@ namespace ZenveFen.Revit.Extentions.VB
                                     string sParameter = data.Beam.GetParameterValueString("Column Detail Type");
                                     if (!string.IsNullOrEmpty(sParameter))
                                     {
-                                        var family_2 = ElementInfoUtils.GetSymbol(oFamily, sParameter);
-                                        if (family_2 is not null)
+                                        var namedSymbol = ElementInfoUtils.GetSymbol(oFamily, sParameter);
+                                        if (namedSymbol is not null)
                                         {
-                                            oFamilySymbolUp = family_2;
+                                            oFamilySymbolUp = namedSymbol;
                                         }
                                         else
                                         {
@@ -507,7 +505,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                         }
                                     }
 
-                                    family_ = InsetElementFace(uiApp, pointIntersections[0], ptInsert, face_, oFamilySymbolUp);
+                                    detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, face_, oFamilySymbolUp);
                                     if (face_ is PlanarFace)
                                     {
                                         pointInsert = ((PlanarFace)face_).FaceNormal;
@@ -517,38 +515,38 @@ namespace ZenveFen.Revit.Extentions.VB
                                 {
                                     // A column without instance geometry uses the face from the
                                     // intersection directly.
-                                    family_ = InsetElementFace(uiApp, pointIntersections[0], ptInsert, planarFacePrev, oFamilySymbolUp);
+                                    detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, planarFacePrev, oFamilySymbolUp);
                                     pointInsert = planarFacePrev.FaceNormal;
                                 }
 
-                                if (family_ is not null)
+                                if (detail is not null)
                                 {
-                                    parameterChanger.Change(host, family_, true);
-                                    parameterChanger.Change(data.Beam, family_, BuiltInParameterGroup.PG_GEOMETRY, true);
+                                    parameterChanger.Change(host, detail, true);
+                                    parameterChanger.Change(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY, true);
                                     // Geometry parameters come from the beam, but the column's
                                     // parameters are also copied, and they are copied first.
-                                    parameterChanger.Change_(data.Beam, family_, BuiltInParameterGroup.PG_GEOMETRY);
+                                    parameterChanger.Change_(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY);
                                     _relatedElementsParametersChanged = true;
                                     // Stores the beam's integer id so the detail can be traced
                                     // back to the beam it serves.
-                                    family_.SetParameterValue("ConnectionHostID", data.Beam.Id.IntegerValue);
-                                    double valueZ = ((LocationPoint)family_.Location).Point.Z;
+                                    detail.SetParameterValue("ConnectionHostID", data.Beam.Id.IntegerValue);
+                                    double valueZ = ((LocationPoint)detail.Location).Point.Z;
                                     {
-                                        var withBlock3 = (Line)data.Curve;
-                                        var dir1 = CurveUtils.GetEndPoint(withBlock3, 1) - CurveUtils.GetEndPoint(withBlock3, 0);
+                                        var beamLine = (Line)data.Curve;
+                                        var dir1 = CurveUtils.GetEndPoint(beamLine, 1) - CurveUtils.GetEndPoint(beamLine, 0);
                                         dir1 = dir1.Normalize();
                                     }
                                     if (pointInsert is not null)
                                     {
                                         {
-                                            var v1 = new XYZ(family_.FacingOrientation.X, family_.FacingOrientation.Y, family_.FacingOrientation.Z);
+                                            var v1 = new XYZ(detail.FacingOrientation.X, detail.FacingOrientation.Y, detail.FacingOrientation.Z);
                                             var line = LineUtils.NewLineUnbound(pointIntersections[0], planarFacePrev.FaceNormal);
                                             // Rotates the detail a quarter turn (π/2) about the
                                             // normal of the face that was hit, through the
                                             // intersection point. This happens only when a face
                                             // normal was found.
-                                            Rotate(uiApp, family_, pointIntersections[0], Math.PI / 2, line);
-                                            double angle = Math.Abs(v1.AngleTo(family_.FacingOrientation));
+                                            Rotate(uiApp, detail, pointIntersections[0], Math.PI / 2, line);
+                                            double angle = Math.Abs(v1.AngleTo(detail.FacingOrientation));
                                         }
                                     }
 
@@ -557,7 +555,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                         // The level is taken from the column, not the beam. A
                                         // failure to set it is ignored, and the detail is still
                                         // recorded.
-                                        ParameterUtils.SetParameterValue(family_, BuiltInParameter.FAMILY_LEVEL_PARAM, host.LevelId);
+                                        ParameterUtils.SetParameterValue(detail, BuiltInParameter.FAMILY_LEVEL_PARAM, host.LevelId);
                                     }
                                     catch (Exception ex)
                                     {
@@ -571,7 +569,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                     {
                                     }
 
-                                    oElementSet.AddItem(host, family_);
+                                    oElementSet.AddItem(host, detail);
                                 }
                             }
                         }
