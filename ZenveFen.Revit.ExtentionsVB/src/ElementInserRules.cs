@@ -83,7 +83,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                 var sextension = extensionSE;
                 var sLayPoint = extensionSE;
                 // The same extension value feeds both the end offset and the layout point passed
-                // on as "elevat", so both are zero whenever this branch runs.
+                // on as the elevation, so both are zero whenever this branch runs.
                 var sOffset = CovertToAPI(sextension, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 var sLayoutDirection = CovertToAPI(sLayPoint, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xLayoutStep = CovertToAPI(prep, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
@@ -175,21 +175,15 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         // usable sideways shift exists there.
                         XYZ oPerpendicular = curvedirection.CrossProduct(new XYZ(0, 0, 1)).Normalize();
 
-                        Element Exempler = element;
                         Curve exemCurve = curve;
                         double offsest = sOffset;
-                        double elevat = sLayoutDirection;
-                        bool layo = lenghtOrCount;
-                        int countOrStep = count;
-                        double stp = xLayoutStep;
-                        Justification Jotification = justification;
 
-                        double Exempler1 = 0;
-                        double exemCurve1 = 0;
+                        double startDistance = 0;
+                        double endDistance = 0;
 
                         // Returns null when no points can be placed on this curve, in which case
                         // the element is left untouched.
-                        var xyzCollection = GetPointsOnLineByRuleParameters(Exempler, exemCurve, offsest, elevat, layo, countOrStep, stp, Jotification, ref Exempler1, ref exemCurve1);
+                        var xyzCollection = GetPointsOnLineByRuleParameters(element, exemCurve, offsest, sLayoutDirection, lenghtOrCount, count, xLayoutStep, justification, ref startDistance, ref endDistance);
                         if (xyzCollection == null) continue;
                         // Points are sorted by distance from the curve start so each split cuts
                         // the remaining piece in order along the run.
