@@ -187,26 +187,26 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         if (xyzCollection == null) continue;
                         // Points are sorted by distance from the curve start so each split cuts
                         // the remaining piece in order along the run.
-                        var xyzCollectswitch = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = GetDistanceFromStart(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
+                        var sortedPoints = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = GetDistanceFromStart(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
 
                         List<Element> dPipes = new List<Element>();
                         // Elements attached along the curve through in-curve connectors are
                         // disconnected before splitting and reconnected at the end, since
                         // splitting would otherwise break or misplace them.
-                        var self = MepCurveUtils.GetMepCurvesSideElementsWithInCurveConnectorType((MEPCurve)element);  // получили список внутренних элементов кривой
-                        if (!IsNullOrEmptyIList(self))
+                        var inCurveElements = MepCurveUtils.GetMepCurvesSideElementsWithInCurveConnectorType((MEPCurve)element);  // получили список внутренних элементов кривой
+                        if (!IsNullOrEmptyIList(inCurveElements))
                         {
                             // Points too close to those attached elements are dropped so a fitting
                             // does not land on them.
-                            xyzCollectswitch.RemoveAll(oRPO => IsInsideTolerance(oRPO, offsest, curvedirection, xyzCollection));
-                            foreach (var e in self) e.Disconect(); 
+                            sortedPoints.RemoveAll(oRPO => IsInsideTolerance(oRPO, offsest, curvedirection, xyzCollection));
+                            foreach (var e in inCurveElements) e.Disconect(); 
                             // The original element is recorded first; every new piece is appended
                             // so Reconnect can match attached elements to whichever piece now
                             // holds them.
                             dPipes.Add(element);
 
                         }
-                        foreach (var el in xyzCollectswitch)
+                        foreach (var el in sortedPoints)
                         {
 
                             XYZ pPoint = el + oPerpendicular * (xOffset);
@@ -225,7 +225,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
 
                                 if (element != null && newPipe != null)
                                 {
-                                    if (!IsNullOrEmptyIList(self))
+                                    if (!IsNullOrEmptyIList(inCurveElements))
                                   dPipes.Add(newPipe);
                                 }
 
@@ -283,9 +283,9 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         ConnectorUtils.ConnectAtPoint(oDoc, oCurveEnd);
 
 
-                        if (!IsNullOrEmptyIList(dPipes) && !IsNullOrEmptyIList(self))
+                        if (!IsNullOrEmptyIList(dPipes) && !IsNullOrEmptyIList(inCurveElements))
                         {
-                            Reconnect(self, dPipes);
+                            Reconnect(inCurveElements, dPipes);
                         }
                     }
                     catch (Exception e) { };
