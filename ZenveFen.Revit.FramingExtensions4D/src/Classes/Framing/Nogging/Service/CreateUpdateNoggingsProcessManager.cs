@@ -136,10 +136,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service
             {
                 // The deletion of noggings near the plates runs after the horizontal pass and
                 // before the late vertical block, and any error is swallowed.
-                var xx = new DeleteNoggingIfLessThenMinimalDistanceFromPlates(fMngr.Frame, fMngr.FrameHost);
+                var plateDistanceCheck = new DeleteNoggingIfLessThenMinimalDistanceFromPlates(fMngr.Frame, fMngr.FrameHost);
                 var noggings =
                     fMngr.Frame.GetHorizontalNoggingBeams(fMngr.FrameHost.Document)
-                        .Where(nogging=> xx.IsNoggingIntersectingPlate(nogging)).Select(x=> x.Id).ToList();
+                        .Where(nogging=> plateDistanceCheck.IsNoggingIntersectingPlate(nogging)).Select(x=> x.Id).ToList();
 
               DocumentUtils.DeleteElements(noggings , fMngr.FrameHost.Document);
             }

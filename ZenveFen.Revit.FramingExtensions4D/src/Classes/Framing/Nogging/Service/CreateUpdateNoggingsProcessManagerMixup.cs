@@ -94,12 +94,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging.Service
             {
                 // Horizontal noggings that intersect a plate are deleted before the short and
                 // later passes run, so those passes see the frame without them.
-                var xx = new DeleteNoggingIfLessThenMinimalDistanceFromPlates(fMngr.Frame, fMngr.FrameHost);
+                var plateDistanceCheck = new DeleteNoggingIfLessThenMinimalDistanceFromPlates(fMngr.Frame, fMngr.FrameHost);
                 // The list is fully built with ToList before deleting, so the query does not run
                 // against elements that are already gone.
                 var noggings =
                     fMngr.Frame.GetHorizontalNoggingBeams(fMngr.FrameHost.Document)
-                        .Where(nogging=> xx.IsNoggingIntersectingPlate(nogging)).Select(x=> x.Id).ToList();
+                        .Where(nogging=> plateDistanceCheck.IsNoggingIntersectingPlate(nogging)).Select(x=> x.Id).ToList();
 
               // Any failure in finding or deleting is swallowed, and the remaining passes still
               // run.

@@ -18,11 +18,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         {
             try                 
             {
-                var bb = new IsDiagonalSettingEnabledConverter();
+                var enabledConverter = new IsDiagonalSettingEnabledConverter();
                 var IsDiagonalSetting = (bool)values[0];
                 if (IsDiagonalSetting)
                 {
-                    bool enabled  = (bool) bb.Convert(new object[] {values[1], values[2]}, targetType, parameter, culture);
+                    bool enabled  = (bool) enabledConverter.Convert(new object[] {values[1], values[2]}, targetType, parameter, culture);
                     if (!enabled)
                     {
 

@@ -16,8 +16,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         {
             try
             {
-                var b = new IsDiagonalSettingEnabledConverter();
-                var shouldBeEnabled = (bool)b.Convert(values, targetType, parameter, culture);
+                var enabledConverter = new IsDiagonalSettingEnabledConverter();
+                var shouldBeEnabled = (bool)enabledConverter.Convert(values, targetType, parameter, culture);
                 if (shouldBeEnabled)
                     return (bool)values[2];
             }
