@@ -107,10 +107,9 @@ public static class BeamAutoParameterFiller
 
         // "rim joist" is matched here, and IsStudByContains excludes it, so a rim joist is a plate
         // and not a stud.
-        var b = usage.Contains("plate") || usage.Contains("brace") ||
+        return usage.Contains("plate") || usage.Contains("brace") ||
                 usage.Contains("bridging") || usage.Contains("rim joist") ||
                 usage.Contains("girder") || usage.Contains("board");
-        return b;
     }
 
     public static bool IsStudByContains(Element beam)
@@ -121,9 +120,8 @@ public static class BeamAutoParameterFiller
         var usage = GetBeamUsage(beam).ToLower();
         // && binds tighter than ||, so this reads stud OR (joist but not rim joist) OR column OR
         // post.
-        var b = usage.Contains("stud") || !usage.Contains("rim joist") &&
+        return usage.Contains("stud") || !usage.Contains("rim joist") &&
             usage.Contains("joist") || usage.Contains("column") || usage.Contains("post");
-        return b;
     }
 
     public static bool IsLog(Element beam)
@@ -335,8 +333,7 @@ public static class BeamAutoParameterFiller
         if (element is FamilyInstance && (element as FamilyInstance).StructuralUsage ==
             StructuralInstanceUsage.Column) return true;
 
-        var b = IsStudByContains(element) || element?.Category?.Id.IntegerValue == (int)
+        return IsStudByContains(element) || element?.Category?.Id.IntegerValue == (int)
             BuiltInCategory.OST_StructuralColumns;
-        return b;
     }
 }

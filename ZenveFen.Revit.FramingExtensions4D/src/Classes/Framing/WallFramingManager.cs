@@ -1966,8 +1966,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       private static bool IsProfileRecalculationRequiredBecauseOfTopBottomRotateBySlope(TotalFrame frame) {
          var topRotate = TotalFrameExtensionMethods.IsTopRotateBySlope(frame);
          var bottomRotate = TotalFrameExtensionMethods.IsBottomRotateBySlope(frame);
-         var b = (!topRotate || !bottomRotate);
-         return b;
+         return (!topRotate || !bottomRotate);
       }
 
       /// <summary>

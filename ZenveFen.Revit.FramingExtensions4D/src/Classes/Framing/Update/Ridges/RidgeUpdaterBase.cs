@@ -530,23 +530,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 		/// right segment.
 		/// </summary>
 		protected static bool IsRidgeOnCutByOpeningProfileEnds(int neededEndPoint, ProfileSegment leftSegment, ProfileSegment rightSegment) {
-			var r =
+			return
 					(neededEndPoint == 0 && leftSegment.StartIsCuttedByOpening) ||
 					(neededEndPoint == 1 && leftSegment.EndIsCuttedByOpening) ||
 					((neededEndPoint + 1) % 2 == 0 && rightSegment != null && rightSegment.StartIsCuttedByOpening) ||
 					((neededEndPoint + 1) % 2 == 1 && rightSegment != null && rightSegment.EndIsCuttedByOpening);
-
-
-
-			return r;
 		}
 
 		protected static bool IsRidgeOnCutByOpeningProfileEnds(ProfileSegment connectingSegment, int neededEndPoint) {
-			var r =
+			return
 					(neededEndPoint == 0 && connectingSegment.StartIsCuttedByOpening) ||
 					(neededEndPoint == 1 && connectingSegment.EndIsCuttedByOpening);
-
-			return r;
 		}
 	}
 }
