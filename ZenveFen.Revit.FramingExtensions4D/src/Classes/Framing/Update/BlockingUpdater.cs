@@ -1250,13 +1250,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                         {
                             // This throws when no "SIDE" members are found, and the catch then
                             // keeps whatever cutHeight was set above.
-                            var a = intersectionsToBottomJoins
+                            var nearestIntersection = intersectionsToBottomJoins
                                 .FindAll(x => x.Seg.TMP_TAG == "SIDE")
                                 .OrderBy(x => x.Point.DistanceTo(tstPoint)).ToList()[0];
-                            if (a != null)
+                            if (nearestIntersection != null)
                             {
-                                studLined = a;
-                                var line = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(a.C, 0), frameBottomToTopDirection);
+                                studLined = nearestIntersection;
+                                var line = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(nearestIntersection.C, 0), frameBottomToTopDirection);
                                 var bottomLine = CurveUtils.MakeUnbound(centerLine);
                                 var bottomLinePoint = IntersectionUtils.GetIntersectPointFirst(line, bottomLine);
 
@@ -1287,10 +1287,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                         }
                         else if (intersectionsToBottomJoins.Count > 0)
                         {
-                            var a = intersectionsToBottomJoins.OrderBy(x => x.Point.DistanceTo(tstPoint)).ToList()[0];
-                            if (a != null)
+                            var nearestIntersection = intersectionsToBottomJoins.OrderBy(x => x.Point.DistanceTo(tstPoint)).ToList()[0];
+                            if (nearestIntersection != null)
                             {
-                                var tmp0Curve = a.C as Line;
+                                var tmp0Curve = nearestIntersection.C as Line;
                                 var tmpconline = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(noggingCenterJoinsToThis, 0),
                                     noggingCenterJoinsToThis.Direction);
                                 tmp0Curve = tmp0Curve.MakeLineUnbound();
@@ -1298,7 +1298,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                                 if (joinPoint != null)
                                 {
-                                    studLined = a;
+                                    studLined = nearestIntersection;
                                     // The distance is measured along the array direction. The sign
                                     // is negative when the vector from the joined point to the
                                     // working point points along the array direction.
@@ -1327,10 +1327,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                     if (intersectionsToBottomJoins.Any())
                     {
-                        var a = intersectionsToBottomJoins.OrderBy(x => x.Point.DistanceTo(tstPoint)).ToList()[0];
-                        if (a != null)
+                        var nearestIntersection = intersectionsToBottomJoins.OrderBy(x => x.Point.DistanceTo(tstPoint)).ToList()[0];
+                        if (nearestIntersection != null)
                         {
-                            var tmp0Curve = a.C as Line;
+                            var tmp0Curve = nearestIntersection.C as Line;
                             var tmpconline = LineUtils.NewLineUnbound(CurveUtils.GetEndPoint(noggingCenterJoinsToThis, 0),
                                 noggingCenterJoinsToThis.Direction);
                             tmp0Curve = tmp0Curve.MakeLineUnbound();
@@ -1338,7 +1338,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                             if (joinPoint != null)
                             {
-                                studLined = a;
+                                studLined = nearestIntersection;
                                 cutHeight = PointUtils.GetDistance(joinPoint, tstPoint, arrayDirection);
                                 if (VectorUtils.IsVectorPointingToSide(VectorUtils.GetVector(joinPoint, tstPoint), arrayDirection))
                                 {
