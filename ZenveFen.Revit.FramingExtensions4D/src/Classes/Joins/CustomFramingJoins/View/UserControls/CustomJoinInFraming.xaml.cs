@@ -82,20 +82,20 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
                         item.JoinItemDefinition.PropertyChanged -= EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, h => item.JoinItemDefinition.PropertyChanged -= OnCustomConnectionChanged);
 
 
-                    _customConnectionWithTypes.Definition.Items.PropertyChanged -= EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, h => _customConnectionWithTypes.Definition.Items.PropertyChanged -= IsPossitionsValid);
+                    _customConnectionWithTypes.Definition.Items.PropertyChanged -= EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnItemPositionChanged, h => _customConnectionWithTypes.Definition.Items.PropertyChanged -= OnItemPositionChanged);
 
 
 
 
 
                     // Only changes on the definition itself both revalidate and redraw. Item and
-                    // collection changes go through IsPossitionsValid alone.
+                    // collection changes go through OnItemPositionChanged alone.
                     _customConnectionWithTypes.Definition.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, h => _customConnectionWithTypes.Definition.PropertyChanged -= OnCustomConnectionChanged);
 
                     foreach(var item in _customConnectionWithTypes.Definition.Items)
-                        item.JoinItemDefinition.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, h => item.JoinItemDefinition.PropertyChanged -= IsPossitionsValid);
+                        item.JoinItemDefinition.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnItemPositionChanged, h => item.JoinItemDefinition.PropertyChanged -= OnItemPositionChanged);
 
-                    _customConnectionWithTypes.Definition.Items.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(IsPossitionsValid, h => _customConnectionWithTypes.Definition.Items.PropertyChanged -= IsPossitionsValid);
+                    _customConnectionWithTypes.Definition.Items.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnItemPositionChanged, h => _customConnectionWithTypes.Definition.Items.PropertyChanged -= OnItemPositionChanged);
 
 
                 }
@@ -108,7 +108,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         }
         private void OnCustomConnectionChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
-            IsPossitionsValid(sender, propertyChangedEventArgs);
+            OnItemPositionChanged(sender, propertyChangedEventArgs);
             GeneratePreviewData();
         }
 
@@ -116,7 +116,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         /// Only a change of Position matters. Every other item raises AllignType so bindings on it
         /// re-evaluate. The item that sent the change is skipped.
         /// </summary>
-        private void IsPossitionsValid(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
+        private void OnItemPositionChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
         {
             try
             {
