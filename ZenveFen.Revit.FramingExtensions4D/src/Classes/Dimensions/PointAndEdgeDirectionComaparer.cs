@@ -10,16 +10,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
     /// </summary>
     public class PointAndEdgeDirectionComaparer : IComparer<PointAndItem>
     {
-        private readonly XYZ_ByDirectionComparer _points;
+        private readonly XYZ_ByDirectionComparer _pointComparer;
 
         public PointAndEdgeDirectionComaparer(XYZ direction)
         {
-            _points = new XYZ_ByDirectionComparer(direction);
+            _pointComparer = new XYZ_ByDirectionComparer(direction);
         }
 
         public int Compare(PointAndItem x, PointAndItem y)
         {
-            return _points.Compare(x.Point, y.Point);
+            return _pointComparer.Compare(x.Point, y.Point);
         }
     }
 }
