@@ -83,7 +83,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                 var sextension = extensionSE;
                 var sLayPoint = extensionSE;
                 // The same extension value feeds both the end offset and the layout point passed
-                // on as "elevat", so both are zero whenever this branch runs.
+                // on as the elevation, so both are zero whenever this branch runs.
                 var sOffset = CovertToAPI(sextension, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 var sLayoutDirection = CovertToAPI(sLayPoint, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xLayoutStep = CovertToAPI(prep, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
@@ -175,44 +175,38 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         // usable sideways shift exists there.
                         XYZ oPerpendicular = curvedirection.CrossProduct(new XYZ(0, 0, 1)).Normalize();
 
-                        Element Exempler = element;
                         Curve exemCurve = curve;
                         double offsest = sOffset;
-                        double elevat = sLayoutDirection;
-                        bool layo = lenghtOrCount;
-                        int countOrStep = count;
-                        double stp = xLayoutStep;
-                        Justification Jotification = justification;
 
-                        double Exempler1 = 0;
-                        double exemCurve1 = 0;
+                        double startDistance = 0;
+                        double endDistance = 0;
 
                         // Returns null when no points can be placed on this curve, in which case
                         // the element is left untouched.
-                        var xyzCollection = GetPointsOnLineByRuleParameters(Exempler, exemCurve, offsest, elevat, layo, countOrStep, stp, Jotification, ref Exempler1, ref exemCurve1);
+                        var xyzCollection = GetPointsOnLineByRuleParameters(element, exemCurve, offsest, sLayoutDirection, lenghtOrCount, count, xLayoutStep, justification, ref startDistance, ref endDistance);
                         if (xyzCollection == null) continue;
                         // Points are sorted by distance from the curve start so each split cuts
                         // the remaining piece in order along the run.
-                        var xyzCollectswitch = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = GetDistanceFromStart(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
+                        var sortedPoints = xyzCollection.Select(c => new { item = GetLocationCurveFrommStart(c, exemCurve), d = GetDistanceFromStart(exemCurve, c) }).OrderBy(c => c.d).Select(c => c.item).ToList();
 
                         List<Element> dPipes = new List<Element>();
                         // Elements attached along the curve through in-curve connectors are
                         // disconnected before splitting and reconnected at the end, since
                         // splitting would otherwise break or misplace them.
-                        var self = MepCurveUtils.GetMepCurvesSideElementsWithInCurveConnectorType((MEPCurve)element);  // получили список внутренних элементов кривой
-                        if (!IsNullOrEmptyIList(self))
+                        var inCurveElements = MepCurveUtils.GetMepCurvesSideElementsWithInCurveConnectorType((MEPCurve)element);  // получили список внутренних элементов кривой
+                        if (!IsNullOrEmptyIList(inCurveElements))
                         {
                             // Points too close to those attached elements are dropped so a fitting
                             // does not land on them.
-                            xyzCollectswitch.RemoveAll(oRPO => IsInsideTolerance(oRPO, offsest, curvedirection, xyzCollection));
-                            foreach (var e in self) e.Disconect(); 
+                            sortedPoints.RemoveAll(oRPO => IsInsideTolerance(oRPO, offsest, curvedirection, xyzCollection));
+                            foreach (var e in inCurveElements) e.Disconect(); 
                             // The original element is recorded first; every new piece is appended
                             // so Reconnect can match attached elements to whichever piece now
                             // holds them.
                             dPipes.Add(element);
 
                         }
-                        foreach (var el in xyzCollectswitch)
+                        foreach (var el in sortedPoints)
                         {
 
                             XYZ pPoint = el + oPerpendicular * (xOffset);
@@ -231,7 +225,7 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
 
                                 if (element != null && newPipe != null)
                                 {
-                                    if (!IsNullOrEmptyIList(self))
+                                    if (!IsNullOrEmptyIList(inCurveElements))
                                   dPipes.Add(newPipe);
                                 }
 
@@ -289,9 +283,9 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         ConnectorUtils.ConnectAtPoint(oDoc, oCurveEnd);
 
 
-                        if (!IsNullOrEmptyIList(dPipes) && !IsNullOrEmptyIList(self))
+                        if (!IsNullOrEmptyIList(dPipes) && !IsNullOrEmptyIList(inCurveElements))
                         {
-                            Reconnect(self, dPipes);
+                            Reconnect(inCurveElements, dPipes);
                         }
                     }
                     catch (Exception e) { };
@@ -498,8 +492,8 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                         // A point one foot along the facing direction must lie in the room; if it
                         // does not, both facing and hand are flipped so the item faces into the
                         // room without being mirrored.
-                        XYZ f2 = Beginp + oNewElement.FacingOrientation * 1;
-                        if (!IsPointInSpatialElement(Room, f2, true))
+                        XYZ facingPoint = Beginp + oNewElement.FacingOrientation * 1;
+                        if (!IsPointInSpatialElement(Room, facingPoint, true))
                         {
                             oNewElement.flipFacing(); oNewElement.flipHand();
                         }
