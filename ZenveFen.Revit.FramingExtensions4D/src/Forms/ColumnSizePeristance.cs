@@ -23,7 +23,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             return new ColumnSizePeristance();
         }
 
-        public void Pesisit(string fileName)
+        public void Persist(string fileName)
         {
             ApplicationData.SerializeXml(this, fileName);
         }

@@ -1335,7 +1335,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                 {
                     if (_configManager.IsSmartAssemblies)
                     {
-                        _configManager.DynamicUpateSettings.Pesisit();
+                        _configManager.DynamicUpateSettings.Persist();
 
 
                         if (
@@ -1708,7 +1708,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                 {
                     // Column widths go back to the file they were read from when the field was
                     // initialised.
-                    ColumnSizes.Pesisit("WorkshopColumnSizes.xml");
+                    ColumnSizes.Persist("WorkshopColumnSizes.xml");
                 }
 
             }

@@ -129,7 +129,7 @@ namespace ZenveFen.CncWood
                     WindowSize = new Size(form.Width, form.Height),
                     WindowLocation = new System.Windows.Point(form.Left, form.Top)
                 };
-                settings.Pesisit("ConfigurePathsWindowSettings.xml");
+                settings.Persist("ConfigurePathsWindowSettings.xml");
             }
             catch
             {

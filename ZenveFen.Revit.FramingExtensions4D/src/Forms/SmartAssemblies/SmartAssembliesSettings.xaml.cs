@@ -12,7 +12,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
     {
         /// <summary>
         /// Settings are loaded once per window and bound directly. Only OK persists them, so
-        /// closing any other way skips Pesisit.
+        /// closing any other way skips Persist.
         /// </summary>
         private readonly AssembliesDynamicUpateSettings _settings = AssembliesDynamicUpateSettings.Get();
 
@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies
 
         private void ButtonOk_OnClick(object sender, RoutedEventArgs e)
         {
-            _settings.Pesisit();
+            _settings.Persist();
             Close();
         }
 

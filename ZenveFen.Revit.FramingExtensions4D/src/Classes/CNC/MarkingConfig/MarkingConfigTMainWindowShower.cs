@@ -74,7 +74,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                 var predefinedDimensionFormConfigSettings = new ConfigurableWindowSettings();
                 predefinedDimensionFormConfigSettings.WindowSize = new System.Windows.Size(window.Width, window.Height);
                 predefinedDimensionFormConfigSettings.WindowLocation = new System.Windows.Point(window.Left, window.Top);
-                predefinedDimensionFormConfigSettings.Pesisit("NamingConfigWindowSettings.xml");
+                predefinedDimensionFormConfigSettings.Persist("NamingConfigWindowSettings.xml");
             }
             catch
             {

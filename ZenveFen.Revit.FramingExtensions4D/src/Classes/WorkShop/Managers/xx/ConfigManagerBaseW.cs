@@ -89,7 +89,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
         /// change takes effect without a restart. A write failure is swallowed and the push is
         /// skipped.
         /// </summary>
-        public void Pesisit() 
+        public void Persist() 
         {
             try
             {

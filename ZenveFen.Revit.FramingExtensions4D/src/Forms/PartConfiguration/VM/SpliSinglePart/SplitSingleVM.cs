@@ -113,7 +113,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.SpliSing
                 var sets = new ConfigurableWindowSettings();
                 sets.WindowSize = new Size(w.Width, w.Height);
                 sets.WindowLocation = new Point(w.Left, w.Top);
-                sets.Pesisit("SplitSingleWindowSettings.xml");
+                sets.Persist("SplitSingleWindowSettings.xml");
                 // Cleared before the Escape press so a new window can be opened even if the later
                 // steps throw.
                 modelessSplitForm = null;

@@ -30,7 +30,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 		/// <summary>
 		/// Errors are swallowed, so a failed save goes unnoticed.
 		/// </summary>
-		public void Pesisit(string fileName)
+		public void Persist(string fileName)
 		{
 			try
 			{

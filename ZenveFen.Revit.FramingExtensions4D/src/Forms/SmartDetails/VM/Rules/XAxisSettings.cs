@@ -329,7 +329,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                 // Each set writes a new options file holding only the expanded flag.
                 ExpanderOptions options = new ExpanderOptions();
                 options.IsExpanded = _expandered;
-                options.Pesisit("ExpanderOptions.xml");
+                options.Persist("ExpanderOptions.xml");
 
                 OnPropertyChanged("Expandered");
             }

@@ -15,7 +15,7 @@ namespace ZenveFen.Common.UI
             {
                 WindowSize = new Size(window.Width, window.Height),
                 WindowLocation = new Point(window.Left, window.Top)
-            }.Pesisit(fileName);
+            }.Persist(fileName);
         }
     }
 }

@@ -93,7 +93,7 @@ namespace ZenveFen.Common.UI
         /// <summary>
         /// Pesist the window settings inside an XML file
         /// </summary>
-        public void Pesisit(string fileName)
+        public void Persist(string fileName)
         {
             try
             {
@@ -123,7 +123,7 @@ namespace ZenveFen.Common.UI
                 {
                     WindowSize = new Size(window.Width, window.Height),
                     WindowLocation = new Point(window.Left, window.Top)
-                }.Pesisit(fileName);
+                }.Persist(fileName);
             }
         }
     }
