@@ -109,7 +109,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         private BraceGroupSettingsVM _bracingGroupInfoVM;
 
         private IMultiConfigController _formMultiConfigController;
-        public ITemporaryOpeningConfigOrOpeningToOpeningJoinManager CC;
+        public ITemporaryOpeningConfigOrOpeningToOpeningJoinManager OpeningConfigOrJoinedOpeningConfigController;
         private readonly MainWindow _formWindow;
         private Action<ConfigurationType, StructuralMaterialType> _refreshControls;
         private FrameInfoOpeningConfig _openingConfig;
@@ -380,7 +380,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                     // above does not skip it.
                     try
                     {
-                        CC?.RefreshControls(mt);
+                        OpeningConfigOrJoinedOpeningConfigController?.RefreshControls(mt);
                     }
                     catch
                     {

@@ -483,14 +483,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         }
 
         /// <summary>
-        /// WPF must already exist, since the new join controller is handed to WPF.CC. Passing
+        /// WPF must already exist, since the new join controller is handed to WPF.OpeningConfigOrJoinedOpeningConfigController. Passing
         /// _globalDetails back in keeps the current details cache.
         /// </summary>
         public void InitWindowWindowJoin(FrameConfigurationData confData, Document doc, BeamTypesCahce beamCache, string activateConfguration, StructuralMaterialType mt, IBindCondigurationToFramingWindow bindConfigImplementation)
         {
             InitDocumentAndBeams(doc, beamCache, _globalDetails);
             OpeningConfigOrJoinedOpeningConfigController = new JoinedOpeningConfigManager(confData, this, doc, activateConfguration, mt, _globalBeams, bindConfigImplementation);
-            WPF.CC = OpeningConfigOrJoinedOpeningConfigController;
+            WPF.OpeningConfigOrJoinedOpeningConfigController = OpeningConfigOrJoinedOpeningConfigController;
         }
 
         public void InitDocumentAndBeams(Document doc, BeamTypesCahce beamCache, BeamTypesCahce globalDetails)
@@ -536,7 +536,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             this.labelConfigType.Content = Mui.Localization.GetString("labelConfigurationType");
             this.labelConfiguration1.Content = Mui.Localization.GetString("globalCaptionConfigurationName");
             // Applies the current material to an opening controller if one is set; it does nothing
-            // while WPF or CC is missing.
+            // while WPF or OpeningConfigOrJoinedOpeningConfigController is missing.
             CbMaterialType_OnSelectionChanged(null, null);
         }
 
@@ -568,7 +568,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         public FrameConfigurationData OpeningConfData;
         public CustomConnectionBase StudBlock;
         /// <summary>
-        /// WPF must already exist, since the opening controller is handed to WPF.CC.
+        /// WPF must already exist, since the opening controller is handed to WPF.OpeningConfigOrJoinedOpeningConfigController.
         /// </summary>
         public void Init(FrameConfigurationData confData, FrameConfigurationInfo config, Document doc, BeamTypesCahce beamCache, string activateConfguration, StructuralMaterialType mt)
         {
@@ -578,7 +578,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 
             OpeningConfigOrJoinedOpeningConfigController = new FrameInfoOpeningConfigManager(confData, config, this, doc, activateConfguration, mt, _globalBeams);
 
-            WPF.CC = OpeningConfigOrJoinedOpeningConfigController;
+            WPF.OpeningConfigOrJoinedOpeningConfigController = OpeningConfigOrJoinedOpeningConfigController;
         }
 
         public ITemporaryOpeningConfigOrOpeningToOpeningJoinManager OpeningConfigOrJoinedOpeningConfigController;
@@ -2370,7 +2370,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 
                                 cbConfigType.DataContext = null;
                                 cbConfigType.DataContext = WPF.CommonSettingsVm.RuleParameters.First(x => x.Name == "ruleConfigurationType");
-                                if (WPF.CC == null)
+                                if (WPF.OpeningConfigOrJoinedOpeningConfigController == null)
                                 {
                                     cbMaterialType.DataContext = null;
                                     cbMaterialType.DataContext = WPF.CommonSettingsVm.RuleParameters.First(
@@ -2458,9 +2458,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             // Rebinding the material combo can change its selection, so the index is read before
             // and restored after.
             var st = cbMaterialType.SelectedIndex;
-            // With an opening or join controller (CC set), the material combo is left to
+            // With an opening or join controller (OpeningConfigOrJoinedOpeningConfigController set), the material combo is left to
             // BindCurrentConfig.
-            if (WPF.CC == null)
+            if (WPF.OpeningConfigOrJoinedOpeningConfigController == null)
             {
                 cbMaterialType.DataContext = null;
                 cbMaterialType.DataContext = WPF.CommonSettingsVm.RuleParameters.First(
@@ -3149,7 +3149,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                         ct, materialType, typesFilter)
                     {
                         FormMultiConfigController = this._ConfigController,
-                        CC = this.OpeningConfigOrJoinedOpeningConfigController
+                        OpeningConfigOrJoinedOpeningConfigController = this.OpeningConfigOrJoinedOpeningConfigController
                     };
                 }
                 else if (configBase is FrameInfoOpeningConfig)
@@ -3165,7 +3165,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                         ct, GLOBAL_STATE.GetCurrentStructuralMaterialType())
                     {
                         FormMultiConfigController = this._ConfigController,
-                        CC = this.OpeningConfigOrJoinedOpeningConfigController
+                        OpeningConfigOrJoinedOpeningConfigController = this.OpeningConfigOrJoinedOpeningConfigController
                     };
                 }
                 else if (configBase is FrameDetailsConfiguration)
@@ -3176,7 +3176,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
                         _ft, ct, this._RefreshControls, materialType)
                     {
                         FormMultiConfigController = this._ConfigController,
-                        CC = this.OpeningConfigOrJoinedOpeningConfigController
+                        OpeningConfigOrJoinedOpeningConfigController = this.OpeningConfigOrJoinedOpeningConfigController
                     };
                 }
 
@@ -3298,10 +3298,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                if (WPF.CC != null && cbMaterialType.SelectedItem is EnumerationMember)
+                if (WPF.OpeningConfigOrJoinedOpeningConfigController != null && cbMaterialType.SelectedItem is EnumerationMember)
                 {
 
-                    this.WPF.CC.RefreshControls((Autodesk.Revit.DB.Structure.StructuralMaterialType)((EnumerationMember)(cbMaterialType.SelectedItem)).Value);
+                    this.WPF.OpeningConfigOrJoinedOpeningConfigController.RefreshControls((Autodesk.Revit.DB.Structure.StructuralMaterialType)((EnumerationMember)(cbMaterialType.SelectedItem)).Value);
                 }
             }
             catch { }

@@ -154,7 +154,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Modify
 
             _form.OpeningConfigOrJoinedOpeningConfigController = new FrameInfoOpeningConfigManagerModifyOpening(_currenInstanceConfig, frame, new BindOpeningConfigToViewHellper(_form, frame.CommonWallFrameInfo.Filter, frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements), frame.GetFrameConfigurationData(frame.CommonWallFrameInfo.GetFrameHost(doc), _currenInstanceConfig.OpeningType), _form, doc, _currenInstanceConfig.ConfigurationName, GLOBAL_STATE.GetCurrentStructuralMaterialType(), beamCache);
             // The WPF view and the window share one manager instance.
-            _form.WPF.CC = _form.OpeningConfigOrJoinedOpeningConfigController;
+            _form.WPF.OpeningConfigOrJoinedOpeningConfigController = _form.OpeningConfigOrJoinedOpeningConfigController;
 
         }
 

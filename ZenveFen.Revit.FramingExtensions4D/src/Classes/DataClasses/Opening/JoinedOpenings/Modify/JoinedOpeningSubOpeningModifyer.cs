@@ -272,7 +272,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
             j.OpeningToOpeningJoinType = joinType;
             _form.InitDocumentAndBeams(doc, beamCache, null);
             _form.OpeningConfigOrJoinedOpeningConfigController = new JoinedOpeningConfigManagerModifyJoinedOpening(_joinedOpeningConfigToModify,  j, _form, doc, _joinedOpeningConfigToModify.ConfigurationName, GLOBAL_STATE.GetCurrentStructuralMaterialType(), beamCache,_form);
-            _form.WPF.CC = _form.OpeningConfigOrJoinedOpeningConfigController;
+            _form.WPF.OpeningConfigOrJoinedOpeningConfigController = _form.OpeningConfigOrJoinedOpeningConfigController;
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
             _form.WPF = new DefaultFrameInfoWPF(config.JoinType, new DefaultFrameInfo(), _frame.CommonWallFrameInfo.ToolsSettings.EnableFormulasForWoodElements, config, _doc, GLOBAL_SETTINGS.GlobalBeamsCache, _form, GLOBAL_STATE.FRAME_HOST_TYPE, ConfigurationType.Wood, GLOBAL_STATE.GetCurrentStructuralMaterialType(), _frame.CommonWallFrameInfo.Filter)
             {
                 FormMultiConfigController = _form._ConfigController,
-                CC = _form.OpeningConfigOrJoinedOpeningConfigController
+                OpeningConfigOrJoinedOpeningConfigController = _form.OpeningConfigOrJoinedOpeningConfigController
             };
         }
 
