@@ -342,7 +342,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             
                             // The new layer reuses the layer number of the nailer layer it
                             // displaces.
-                            int marrkingmLayerNumberIndex = wup.FrameLayers[insertIndex].RecalculatedLayerIndex;
+                            int markingLayerNumberIndex = wup.FrameLayers[insertIndex].RecalculatedLayerIndex;
                             // Nothing is inserted when the first nailer layer is at position 0 of
                             // the list.
                             if (insertIndex > 0)
@@ -356,7 +356,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                                 cL.ParsedLayer = wup.FrameLayers[insertIndex].ParsedLayer;
                                 cL.LayerTypeFromConfig = FrameLayerType.InteriorBattens;
                                 cL.LayerType = LayerDesignationType.NailersMarking;
-                                cL.RecalculatedLayerIndex = marrkingmLayerNumberIndex;
+                                cL.RecalculatedLayerIndex = markingLayerNumberIndex;
 
                                 if (verticalNC != null && verticalNC.Perform && verticalNailerLayer != null && !verticalNailerLayer.Components.IsNullOrEmptyIList())
                                 {
@@ -566,23 +566,23 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 
                     #region Nailline jcoord & xcoord
                     //x
-                    XYZ jic = ModelParsingUtils.RecalculatePointByPlanes(document, cI.StartP, bp.Left, bp.Bottom, bp.Back,false);
-                    operation.lx = jic.X.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document, true);
-                    operation.ly = jic.Z.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
+                    XYZ startPoint = ModelParsingUtils.RecalculatePointByPlanes(document, cI.StartP, bp.Left, bp.Bottom, bp.Back,false);
+                    operation.lx = startPoint.X.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document, true);
+                    operation.ly = startPoint.Z.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
 
                     //y
-                    operation.lz = jic.Y.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
+                    operation.lz = startPoint.Y.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
 
                     //lx1
-                    XYZ k = ModelParsingUtils.RecalculatePointByPlanes(document, 
+                    XYZ endPoint = ModelParsingUtils.RecalculatePointByPlanes(document, 
                         cI.EndP,
                         bp.Left,
                         bp.Bottom,
                         bp.Back, false);
 
-                    operation.lx1 = k.X.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document,true);
+                    operation.lx1 = endPoint.X.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document,true);
                     //ly1
-                    operation.ly1 = k.Z.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
+                    operation.ly1 = endPoint.Z.ConvertFromApiWithRounding(DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, document);
 
                     #endregion
                     //NR section  "NR Xinizio,yinizio,Xfinale,yfinale,Interasse"
