@@ -543,9 +543,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 {
                     var normalDirection = arc.Direction();
 
-                    // Despite the name, this is the full circumference. For radius 10 it is about
-                    // 62.8, so arcs longer than 31.4 (more than a half circle) are split.
-                    var radius = 2 * Math.PI * arc.Radius;
+                    // The full circumference. For radius 10 it is about 62.8, so arcs longer than
+                    // 31.4 (more than a half circle) are split.
+                    var circumference = 2 * Math.PI * arc.Radius;
                     // Top or Bottom tells which side of the chord the arc bulges to, measured from
                     // the center to the midpoint against the arc's direction in the sheet's top
                     // side.
@@ -555,7 +555,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     // length, then the end point. This keeps each written segment below a half
                     // circle so its bulge side is clear. A shorter arc gets only its midpoint and
                     // end point.
-                    if (arc.ApproximateLength > radius / 2)
+                    if (arc.ApproximateLength > circumference / 2)
                     {
                         for (var j = 1; j < 4; j++)
                         {

@@ -279,14 +279,13 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                 // The hole is covered by an axis-aligned square rather than a circle. Its
                 // half-side is radius plus offset, so radius 10 with offset 5 gives a 30 by 30
-                // square centred on the arc centre. Despite the names, innerBottomPoint lies below
-                // the centre and outerBottomPoint lies above it.
-                XYZ innerBottomPoint = arc.Center + frame.Frame.FrameVectors.BottomToTop.Negate() * arcRadius;
-                XYZ outerBottomPoint = arc.Center + frame.Frame.FrameVectors.BottomToTop * arcRadius;
-                XYZ leftBottomPoint = innerBottomPoint + frame.Frame.FrameVectors.LeftToRight.Negate() * arcRadius;
-                XYZ leftTopPoint = outerBottomPoint + frame.Frame.FrameVectors.LeftToRight.Negate() * arcRadius;
-                XYZ rightTopPoint = outerBottomPoint + frame.Frame.FrameVectors.LeftToRight * arcRadius;
-                XYZ rightBottomPoint = innerBottomPoint + frame.Frame.FrameVectors.LeftToRight * arcRadius;
+                // square centred on the arc centre.
+                XYZ bottomPoint = arc.Center + frame.Frame.FrameVectors.BottomToTop.Negate() * arcRadius;
+                XYZ topPoint = arc.Center + frame.Frame.FrameVectors.BottomToTop * arcRadius;
+                XYZ leftBottomPoint = bottomPoint + frame.Frame.FrameVectors.LeftToRight.Negate() * arcRadius;
+                XYZ leftTopPoint = topPoint + frame.Frame.FrameVectors.LeftToRight.Negate() * arcRadius;
+                XYZ rightTopPoint = topPoint + frame.Frame.FrameVectors.LeftToRight * arcRadius;
+                XYZ rightBottomPoint = bottomPoint + frame.Frame.FrameVectors.LeftToRight * arcRadius;
 
                 // The corners run left-bottom, left-top, right-top, right-bottom and back to
                 // left-bottom. This closes the outline without self-crossing, so keep this order
