@@ -50,18 +50,18 @@ namespace ZenveFen.BimCore.Services.Parameters
             // are skipped.
             if (elements != null)
             {
-                foreach (var eIte in elements)
+                foreach (var bimElement in elements)
                 {
-                    if (eIte?.E != null)
+                    if (bimElement?.E != null)
                     {
-                        var bl = _instanceCalculatedParametersProvider.Provide(eIte.E);
-                        if (bl != null)
+                        var calculatedParamInfos = _instanceCalculatedParametersProvider.Provide(bimElement.E);
+                        if (calculatedParamInfos != null)
                         {
                             // The calculated list is yielded whole, including null entries, when
                             // at least one entry is not null.
-                            if (bl.Any(x => x != null))
+                            if (calculatedParamInfos.Any(x => x != null))
                             {
-                                foreach (var p in bl)
+                                foreach (var p in calculatedParamInfos)
                                 {
                                     yield return p;
                                 }
@@ -69,28 +69,28 @@ namespace ZenveFen.BimCore.Services.Parameters
                         }
              
                         // instance
-                        foreach (Parameter par in _instanceParametersProvider.Provide(eIte.E))
+                        foreach (Parameter par in _instanceParametersProvider.Provide(bimElement.E))
                         {
                             yield return _paramInfoProvider.Provide(new ParamInfoProviderArgs(par, ParameterSource.Instance));
                         }
                         // Elements without a type return an invalid id, so no type element is
                         // found and this block is skipped.
-                        Element fe = eIte?.E?.Document.GetElement(eIte?.E?.GetTypeId());
-                        if (fe != null)
+                        Element elementType = bimElement?.E?.Document.GetElement(bimElement?.E?.GetTypeId());
+                        if (elementType != null)
                         {
                             // type
-                            foreach (Parameter par in _typeParametersProvider.Provide(fe))
+                            foreach (Parameter par in _typeParametersProvider.Provide(elementType))
                             {
                                 yield return _paramInfoProvider.Provide(new ParamInfoProviderArgs(par, ParameterSource.Type));
                             }
                         }
-                        if (eIte?.E is FamilyInstance)
+                        if (bimElement?.E is FamilyInstance)
                         {
                             // The family block runs only for family instances whose symbol, family
                             // and family parameters all exist.
-                            if ((eIte?.E as FamilyInstance).Symbol?.Family?.Parameters != null)
+                            if ((bimElement?.E as FamilyInstance).Symbol?.Family?.Parameters != null)
                             {
-                                var fam = (eIte.E as FamilyInstance).Symbol.Family;
+                                var fam = (bimElement.E as FamilyInstance).Symbol.Family;
                                 // family
                                 foreach (Parameter par in _familyParametersProvider.Provide(fam))
                                 {
@@ -102,19 +102,19 @@ namespace ZenveFen.BimCore.Services.Parameters
                         // host's own host is not read.
                         if (_addHostParameters)
                         {
-                            var h = HostUtils.GetHost(eIte.E);
-                            if (h != null)
+                            var host = HostUtils.GetHost(bimElement.E);
+                            if (host != null)
                             {
                                 // instance
-                                foreach (Parameter par in _instanceParametersProvider.Provide(h))
+                                foreach (Parameter par in _instanceParametersProvider.Provide(host))
                                 {
                                     yield return _paramInfoProvider.Provide(new ParamInfoProviderArgs(par, ParameterSource.HostInstance));
                                 }
-                                Element fh = h.Document.GetElement(h.GetTypeId());
-                                if (fh != null)
+                                Element hostType = host.Document.GetElement(host.GetTypeId());
+                                if (hostType != null)
                                 { 
                                     // type
-                                    foreach (Parameter par in _typeParametersProvider.Provide(fh))
+                                    foreach (Parameter par in _typeParametersProvider.Provide(hostType))
                                     {
                                         yield return _paramInfoProvider.Provide(new ParamInfoProviderArgs(par, ParameterSource.HostType));
                                     }
