@@ -80,7 +80,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             BoundingPlanes = PartSplitCalculationUtils.GetBoundingPlanes(first, second, FrameV.BottomToTop, horizontalSplits.Select(x => x.SplitCurve).ToList());
             // Bands thinner than Revit's short curve tolerance are dropped, because no valid
             // vertical line could be created inside them.
-            BoundingPlanes.RemoveAll(x => x.GetDistanceBetweenPlanes() < cva.Application.ShortCurveTolerance || x.GetDistanceBetweenPlanes().IsDoublesEqual(cva.Application.ShortCurveTolerance));
+            BoundingPlanes.RemoveAll(x => x.GetDistanceBetweenPlanes() < _document.Application.ShortCurveTolerance || x.GetDistanceBetweenPlanes().IsDoublesEqual(_document.Application.ShortCurveTolerance));
 
             // The order matters here. Every horizontal curve, including the Header and Sill lines,
             // must be collected before SplitVertically runs, because AddVerticalDivisionLine reads
@@ -132,7 +132,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             {
                 // Opening top and bottom lines are generated only when the layout asks for
                 // horizontal splits at opening sides. Otherwise the list is empty.
-                var generator = SplitHorizontalyOnOpeningTopBottomFactory.Create(sheathingLayout, _splitByFrames, cva, additionalOpeningOffset?.Offset);
+                var generator = SplitHorizontalyOnOpeningTopBottomFactory.Create(sheathingLayout, _splitByFrames, _document, additionalOpeningOffset?.Offset);
                 return generator.Generate();
             }
 
@@ -166,8 +166,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
                                 joinedOpeningUpdater.CalculateIntermediateData(item.JoinedOpening, false);
                                 JoinedOpeningCalculationModel calculationModel = joinedOpeningUpdater.GetCalculationModel();
-                                var bottomLines = calculationModel.GetBottomLinesSpanningOpenings(cva, false);
-                                var topLines = calculationModel.GetTopLinesSpanningOpenings(cva, GLOBAL_SETTINGS.StandartHeaderStudType, false);
+                                var bottomLines = calculationModel.GetBottomLinesSpanningOpenings(_document, false);
+                                var topLines = calculationModel.GetTopLinesSpanningOpenings(_document, GLOBAL_SETTINGS.StandartHeaderStudType, false);
 
                                 foreach (var item1 in topLines)
                                 {

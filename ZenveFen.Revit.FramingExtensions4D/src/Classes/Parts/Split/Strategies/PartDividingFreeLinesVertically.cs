@@ -212,7 +212,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
                 foreach (var splitByFrame in _splitByFrames)
                 {
-                    var connectors = splitByFrame.Frame.GetHorizontalLinesAndBeams(cva, true, true, false, true);
+                    var connectors = splitByFrame.Frame.GetHorizontalLinesAndBeams(_document, true, true, false, true);
                     allBeams.AddRange(connectors);
                 }
 
@@ -361,7 +361,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                             // A line is placed only while the new position is still before the end
                             // point by more than the short curve tolerance; a cut closer than that
                             // would leave a sliver too short to be a valid curve.
-                            if ((anotherPointDelta > 0 && (anotherPointDelta > cva.Application.ShortCurveTolerance)))
+                            if ((anotherPointDelta > 0 && (anotherPointDelta > _document.Application.ShortCurveTolerance)))
                             {
                                 var trans = Transform.CreateTranslation(direction * sicOrder);
                                 // The line is moved by the step length, not placed at the point,
@@ -535,7 +535,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                     sheetIntersectionSettings.IncludeElementMostInsideToOpening = true;
                     sheetIntersectionSettings.IncludeElementsAfterMostInsideToOpening = true;
                     sheetIntersectionSettings.IncludeTRotatedElement = true;
-                    frameVerticals.AddRange(splitByFrame.Frame.GetVerticalLinesAndBeams(cva, sheetIntersectionSettings, settings, true));
+                    frameVerticals.AddRange(splitByFrame.Frame.GetVerticalLinesAndBeams(_document, sheetIntersectionSettings, settings, true));
                 }
 
                 var beamsToSplitFromAll = frameVerticals.FindAll(x => x.SegmentBeam != null

@@ -240,7 +240,7 @@ PartConnectionSettings endConnectionSettings, List<SplittingCurve> divisionCurve
             {
                 if (divisionCurves.Any())
                 {
-                    IList<ElementId> snk = new List<ElementId>();
+                    IList<ElementId> intersectingReferenceIds = new List<ElementId>();
 
                     var frameVVectors = FrameHost.Fv;
 
@@ -250,7 +250,7 @@ PartConnectionSettings endConnectionSettings, List<SplittingCurve> divisionCurve
                         HostObjectUtilities.GetHostObjectOrigin(FrameHost.ParentHost)));
                     var partsList = new List<ElementId>() { sheetingPart.Id };
                     partMaker =
-                        PartUtils.DivideParts(Doc, partsList, snk, PartSplitter.GetDivisionCurves(divisionCurves),
+                        PartUtils.DivideParts(Doc, partsList, intersectingReferenceIds, PartSplitter.GetDivisionCurves(divisionCurves),
                             sp.Id);
                     // The document is regenerated so that the new child parts can be found by the
                     // next round's lookup.

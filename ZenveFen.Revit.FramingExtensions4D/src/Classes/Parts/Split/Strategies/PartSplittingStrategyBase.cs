@@ -26,7 +26,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
         protected SmartWallsIntegration _smartWallsIntegration;
         protected PartOrSheathingConfiguration sheathingConfig;
         protected PartJoinInfo partJoinInfo;
-        protected Document cva;
+        protected Document _document;
         protected PartConnectionSettings startConnectionSettings;
         protected PartConnectionSettings endConnectionSettings;
         protected SheathingLayout sheathingLayout;
@@ -49,7 +49,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             this._splitByFrames = splitByFrames;
             this.sheathingConfig = sheathingConfig;
             this.partJoinInfo = partJoinInfo;
-            this.cva = doc;
+            this._document = doc;
             this._splitLinesGenerator = splitLinesGenerator;
             this.InitPartStartEndJoinConnectionSettings();
             this.sheathingLayout = sheathingConfig.GetSheathingLayout(partJoinInfo);
@@ -104,7 +104,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             // that list and appends new ones.
             this.GenerateDataSplitOnOpeningSide();
 
-            _smartWallsIntegration = new SmartWallsIntegration(sheathingConfig.GetSplitSettings(), this.cva, null, null);
+            _smartWallsIntegration = new SmartWallsIntegration(sheathingConfig.GetSplitSettings(), this._document, null, null);
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
 
                 if (sheathingLayout.SplitVerticalyNearOpeningType.IsNearestElementRequired())
                 {
-                    INearestStudFinder nsf = SplitPartsNearestStudByOpeningFactory.Create(splitByFrame, cva,
+                    INearestStudFinder nsf = SplitPartsNearestStudByOpeningFactory.Create(splitByFrame, _document,
                         sheathingLayout.SplitVerticalyNearOpeningType);
 
                     // Each side searches outward from the opening for the nearest element.
