@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
 
                     // The "-1" entry is the "none" choice for dimensioning and is sorted by name
                     // together with the real entries.
-                    allDimensionSettings.Add(new GuidAndName("-1", Localization.GetString("globalListItemNone", "-- None --")));
+                    allDimensionSettings.Add(new GuidAndName(DimensioningConfigItem.NoneGuid, Localization.GetString("globalListItemNone", "-- None --")));
 
                     allDimensionSettings = allDimensionSettings.OrderBy(x => x.Name).ToList();
 
@@ -318,7 +318,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.XmlConfigurations
                 {
                     if (GLOBAL_PARAMETERS.IsFramingTool)
                     {
-                        var itemsWithDimesions = config.AssemblyViewsConfig.AssemblyViewConfigItems.FindAll(x => (x.DimensioningTemplate != null) && (x.DimensioningTemplate.DimensioningGUID.GUID != "-1"));
+                        var itemsWithDimesions = config.AssemblyViewsConfig.AssemblyViewConfigItems.FindAll(x => (x.DimensioningTemplate != null) && (x.DimensioningTemplate.DimensioningGUID.GUID != DimensioningConfigItem.NoneGuid));
 
                         if (itemsWithDimesions.Any())
                         {
