@@ -31,7 +31,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                     {
                         // Collects enum value names to drop, matched against each member's Value.
                         // The category list below is matched against Description instead.
-                        List<string> hack = new List<string>();
+                        List<string> categoriesToRemove = new List<string>();
                         var mepSystemsFittingsCategoriesToRemove = ConfigurationsGroupingByCategory.GetMepSystemsFittingsCategories(true);
 
                         var fittingCategory = SmartDetailSupportedCategories.GetFittingCategoryFromMepCategory(hostCatname);
@@ -51,7 +51,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                                 mepSystemsFittingsCategoriesToRemove = SmartDetailSupportedCategories.HostCategoryToNameMapFull.Values.ToList();
                                 mepSystemsFittingsCategoriesToRemove.RemoveAll(x => x == SmartDetailSupportedCategories.HostCategoryToNameMapFull[fittingCategory]);
 
-                                hack = new List<string>() {SelectCategory.genericmodel.ToString(),
+                                categoriesToRemove = new List<string>() {SelectCategory.genericmodel.ToString(),
                                              SelectCategory.structuralconnections.ToString(),
                                              SelectCategory.MechanicalEquipment.ToString(),
                                              SelectCategory.ElectricalEquipment.ToString(),
@@ -65,11 +65,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                         // for MEP hosts.
                         if (!SmartDetailSupportedCategories.IsMep(SmartDetailSupportedCategories.GetBuiltInCategoryFromName(hostCatname)))
                         {
-                            hack.Add(SelectCategory.MechanicalEquipment.ToString());
-                            hack.Add(SelectCategory.ElectricalEquipment.ToString());
-                            hack.Add(SelectCategory.DuctAccesories.ToString());
-                            hack.Add(SelectCategory.PipeAccesories.ToString());
-                            hack.Add(SelectCategory.FabricationDuctwork.ToString());
+                            categoriesToRemove.Add(SelectCategory.MechanicalEquipment.ToString());
+                            categoriesToRemove.Add(SelectCategory.ElectricalEquipment.ToString());
+                            categoriesToRemove.Add(SelectCategory.DuctAccesories.ToString());
+                            categoriesToRemove.Add(SelectCategory.PipeAccesories.ToString());
+                            categoriesToRemove.Add(SelectCategory.FabricationDuctwork.ToString());
                         }
 
                         // A fabrication-part host keeps only allcategories and
@@ -86,7 +86,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                                     case SelectCategory.FabricationDuctwork:
                                         break;
                                     default:
-                                        hack.Add(itemSlect.ToString());
+                                        categoriesToRemove.Add(itemSlect.ToString());
                                         break;
                                 }
                             }
@@ -95,7 +95,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.Converters
                         var filteredAllenumerationMembers = allenumerationMembers.ToList();
 
                         filteredAllenumerationMembers.RemoveAll(category => mepSystemsFittingsCategoriesToRemove.Contains(category.Description.ToString()));
-                        filteredAllenumerationMembers.RemoveAll(x => hack.Contains(x.Value.ToString()));
+                        filteredAllenumerationMembers.RemoveAll(x => categoriesToRemove.Contains(x.Value.ToString()));
                         // Sorted by the displayed description so the list order does not depend on
                         // the enum order.
                         filteredAllenumerationMembers = filteredAllenumerationMembers.OrderBy(x => x.Description).ToList();
