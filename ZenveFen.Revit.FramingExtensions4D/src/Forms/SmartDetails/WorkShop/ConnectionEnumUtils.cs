@@ -55,15 +55,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop
                     // True only when the configuration category is in the map and the rule's
                     // category equals its mapped value. For example, a columns configuration needs
                     // a structural framing rule.
-                    var hostCat2 = LTJoinsEnabledHostCatToConnectedCat.ContainsKey(hostCat) && LTJoinsEnabledHostCatToConnectedCat[hostCat]
+                    var ruleCategoryMatchesHost = LTJoinsEnabledHostCatToConnectedCat.ContainsKey(hostCat) && LTJoinsEnabledHostCatToConnectedCat[hostCat]
                                   == rule.ConnTypeSettings.CategoryId.GetBuiltInCategory();
 
                     // Columns also cannot use free or end-180 directions, which leaves T, L and
                     // butt connections.
-                    if (hostCat2 && hostCat == BuiltInCategory.OST_StructuralColumns)
-                        hostCat2 =  hostCat2 && !connDirectionEnum.IsFreeOrEnd180Connection();
+                    if (ruleCategoryMatchesHost && hostCat == BuiltInCategory.OST_StructuralColumns)
+                        ruleCategoryMatchesHost =  ruleCategoryMatchesHost && !connDirectionEnum.IsFreeOrEnd180Connection();
 
-                    return hostCat2;
+                    return ruleCategoryMatchesHost;
                 }
 
                 return false;
