@@ -127,11 +127,11 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					part.ProcessingQualitySpecified = true;
 
 					part.Outlines = new ComponentTypeOutlines();
-					var o1 = new ComponentTypeOutlinesOutline();
+					var outline = new ComponentTypeOutlinesOutline();
 					// Reference plane 4 places the outline on a side face rather than the middle
 					// plane.
-					o1.ReferencePlaneID = 4;//0-mildle, 4 -либо left либо right
-					o1.Process = BooleanType.yes;
+					outline.ReferencePlaneID = 4;//0-mildle, 4 -либо left либо right
+					outline.Process = BooleanType.yes;
 					var loop =  ps.ProfileContour.ContourLoopStartingFromLeftSide;
 					// The outer loop always starts from the left side; only its winding follows
 					// the configured outline direction.
@@ -142,12 +142,12 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 
 					// The outline is built relative to the panel's base plane so its points match
 					// the transformation above.
-					o1.Item = _btlxCutsManager.CreateSimpleContourType(ps.BP, loop);
+					outline.Item = _btlxCutsManager.CreateSimpleContourType(ps.BP, loop);
 
 					//Apertures
 					if (!CollectionUtils.IsNullOrEmptyIList(ps.ProfileContour.InnerClosedLoops))
 					{
-						o1.Apertures = new OutlineTypeApertures();
+						outline.Apertures = new OutlineTypeApertures();
 						var apclosedloops = new List<BaseContourType>();
 						foreach (var innesrLoop in ps.ProfileContour.InnerClosedLoops)
 						{
@@ -169,10 +169,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 							apclosedloops.Add(bb);
 						}
 
-						o1.Apertures.Aperture = apclosedloops;
+						outline.Apertures.Aperture = apclosedloops;
 					}
 
-					part.Outlines.Outline = new List<ComponentTypeOutlinesOutline>() {o1};
+					part.Outlines.Outline = new List<ComponentTypeOutlinesOutline>() {outline};
 
 					part.Processings = new ComponentTypeProcessings();
 					var processingList = new List<ProcessingBaseType>();
