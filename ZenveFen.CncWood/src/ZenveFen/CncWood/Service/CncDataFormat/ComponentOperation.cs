@@ -1425,8 +1425,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     var dir = ci.WidthCurve.Direction();
                     // The step direction is flipped when a long ray from the start point does not
                     // reach the right side plane, so passes always head toward the right side.
-                    var res1 = LineUtils.NewLineBound(pointCutStep, pointCutStep + dir * 10000).CurvePlaneIntersection(ci.RightSidePlane);
-                    if (res1 == null)
+                    var rightSideIntersection = LineUtils.NewLineBound(pointCutStep, pointCutStep + dir * 10000).CurvePlaneIntersection(ci.RightSidePlane);
+                    if (rightSideIntersection == null)
                     {
                         dir = dir.Negate();
                     }

@@ -22,15 +22,15 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
         /// </summary>
         public string GenerateFileName(List<IParsedHost> parsedFrames)
         {
-            string name1 = _nameProvider.Provide(parsedFrames[0].Frame.HostElement);
+            string fileName = _nameProvider.Provide(parsedFrames[0].Frame.HostElement);
             for (int i = 1; i < parsedFrames.Count; i++)
             {
                 string sortMark = CNCElementCollection.GetFM_SortMark(parsedFrames[i].Frame.HostElement, true);
 
-                name1 = name1 + "_" + sortMark;
+                fileName = fileName + "_" + sortMark;
             }
-            name1 = name1 + FileExtention;
-            return name1;
+            fileName = fileName + FileExtention;
+            return fileName;
         }
 
         public void ClearNames()
