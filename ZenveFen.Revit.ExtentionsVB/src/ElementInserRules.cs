@@ -80,12 +80,10 @@ public partial class ElementInserRules : InsertElements.InsertElements.ElementIn
                               break;
                 }
 
-                var sextension = extensionSE;
-                var sLayPoint = extensionSE;
                 // The same extension value feeds both the end offset and the layout point passed
                 // on as the elevation, so both are zero whenever this branch runs.
-                var sOffset = CovertToAPI(sextension, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
-                var sLayoutDirection = CovertToAPI(sLayPoint, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
+                var sOffset = CovertToAPI(extensionSE, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
+                var sLayoutDirection = CovertToAPI(extensionSE, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xLayoutStep = CovertToAPI(prep, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xElevation = CovertToAPI(elevation, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
                 Double xOffset = CovertToAPI(offset, uiApp.ActiveUIDocument.Document, UnitType.UT_Length);
