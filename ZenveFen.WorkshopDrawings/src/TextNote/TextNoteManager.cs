@@ -114,7 +114,7 @@ namespace ZenveFen.WorkshopDrawings.TextNote
 				}
 
 				tn.SetParameterValue(BuiltInParameter.TEXT_ALIGN_HORZ, (int)creationData.Alignment);
-				tn.SetParameterValue(BuiltInParameter.TEXT_ALIGN_VERT, 1024);
+				tn.SetParameterValue(BuiltInParameter.TEXT_ALIGN_VERT, (int)TextAlignFlags.TEF_ALIGN_MIDDLE);
 
 				// The document is regenerated before the note's type, text and height are read for
 				// sizing and moving.
