@@ -103,7 +103,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             // model filled.
             RuleParameters = _temp.RuleParameters;
             if (showSelectStartOffsetElementButton) {
-                var powe = new RuleParameterExtendedWithCommand() {
+                var pickElementParameter = new RuleParameterExtendedWithCommand() {
                     Name = "pickElementToOffsetFrom",
                     Caption = FramingLocalizationUtils.GetString("globalCaptionSelectLineBasedElement"),
                     Command = new RelayCommandWithRS(
@@ -114,15 +114,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                         }),
                     CommandCaption = FramingLocalizationUtils.GetString("globalCaptionSelectLineBasedElement")
                 };
-                RuleParameters.Add(powe);
+                RuleParameters.Add(pickElementParameter);
             }
         }
 
         public static RuleParameterExtended CreateSpacingParameter(Document doc, double spacing) {
-            var powe =
+            var parameter =
                 new RuleParameterExtended(doc, "ruleSpacing", Localization.GetString("globalCaptionArraySpacing"), UnitType.UT_Length, spacing, string.Empty, true, false, "");
-            powe.ValidationCallback = Validator.ValidateDouble;
-            return powe;
+            parameter.ValidationCallback = Validator.ValidateDouble;
+            return parameter;
         }
         public static RuleParameterExtended CreateDistanceFromLockedParameter(double distanceFromLock, AdditionalElementType additionalElementType, Document doc) {
             var str = Localization.GetString("globalCaptionDistanceFromLocked");
@@ -130,27 +130,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             if (additionalElementType == AdditionalElementType.SupportStudVertical) {
                 str = Localization.GetString("globalCaptionDistanceFromLockedStart");
             }
-            var pone = new RuleParameterExtended(doc, "ruleDistanceFromLocked", str, UnitType.UT_Length, distanceFromLock, string.Empty, true, false, "");
-            pone.ValidationCallback = (x) => Validator.ValidateDouble(x);
-            var powe =
-                pone;
-            return powe;
+            var parameter = new RuleParameterExtended(doc, "ruleDistanceFromLocked", str, UnitType.UT_Length, distanceFromLock, string.Empty, true, false, "");
+            parameter.ValidationCallback = (x) => Validator.ValidateDouble(x);
+            return parameter;
         }
         /// <summary>
         /// The limits are held in the tooltip text as "maximum;minimum". PropertyChangedMy rewrites
         /// them to 1–5 when rotation is on.
         /// </summary>
         public static RuleParameterExtended CreateNumberRule(int number) {
-            var pone = new RuleParameterExtended() {
+            var parameter = new RuleParameterExtended() {
                 Name = "numberRule",
                 Caption = Localization.GetString("globalCaptionNumber"),
                 ValueString = Convert.ToString(number),
                 ToolTipDescription = "maximum100;minimum1"
             };
-            pone.SetDataType(typeof(int));
-            var powe =
-                pone;
-            return powe;
+            parameter.SetDataType(typeof(int));
+            return parameter;
         }
         /// <summary>
         /// While modifying an element whose stored lock is start or end, only start or end choices
@@ -163,15 +159,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
         }
         public static RuleParameterExtended CreateOffsetParameter(Document doc, double offset) {
             string unit = "";
-            var pone = new RuleParameterExtended(doc, "ruleOffset", Localization.GetString("globalCaptionDistanceSpacing"), UnitType.UT_Length, offset, unit, true, false, "");
-            pone.ValidationCallback = (x) => Validator.ValidateDouble(x);
-            var powe =
-                pone;
-            return powe;
+            var parameter = new RuleParameterExtended(doc, "ruleOffset", Localization.GetString("globalCaptionDistanceSpacing"), UnitType.UT_Length, offset, unit, true, false, "");
+            parameter.ValidationCallback = (x) => Validator.ValidateDouble(x);
+            return parameter;
         }
 
         public static RuleParameterExtended CreateLockToParameter(MeasureDirection selectedValue, Predicate<MeasureDirection> filter = null) {
-            var pone = new RuleParameterExtended() {
+            var parameter = new RuleParameterExtended() {
                 Name = "ruleLockTo",
                 Caption = Localization.GetString("globalCaptionLockVerticalTo")
             };
@@ -181,50 +175,44 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             foreach (MeasureDirection entry in Enum.GetValues(typeof(MeasureDirection))) {
                 // FromInsertedPoint is never offered, whatever the filter allows.
                 if (entry != MeasureDirection.FromInsertedPoint && filter(entry)) {
-                    pone.AddKeyValue(Enum.GetName(typeof(MeasureDirection), entry), entry.GetCaption(), "");
+                    parameter.AddKeyValue(Enum.GetName(typeof(MeasureDirection), entry), entry.GetCaption(), "");
                 }
             }
 
-            pone.ValueString = Enum.GetName(typeof(MeasureDirection), selectedValue);
-            pone.SetDataType(typeof(string));
-            var powe =
-                pone;
-            return powe;
+            parameter.ValueString = Enum.GetName(typeof(MeasureDirection), selectedValue);
+            parameter.SetDataType(typeof(string));
+            return parameter;
         }
         public static RuleParameterExtended CreateDirectionFromSelectedParameter(InsertDirection selectedValue) {
-            var pone = new RuleParameterExtended();
-            pone.Name = "ruleInsertFromDirection";
-            pone.Caption = FramingLocalizationUtils.GetString("globalCaptionInsertFromDirection");
+            var parameter = new RuleParameterExtended();
+            parameter.Name = "ruleInsertFromDirection";
+            parameter.Caption = FramingLocalizationUtils.GetString("globalCaptionInsertFromDirection");
             foreach (InsertDirection entry in Enum.GetValues(typeof(InsertDirection))) {
 
-                pone.AddKeyValue(Enum.GetName(typeof(InsertDirection), entry), entry.GetDescription(), "");
+                parameter.AddKeyValue(Enum.GetName(typeof(InsertDirection), entry), entry.GetDescription(), "");
             }
-            pone.ValueString = Enum.GetName(typeof(InsertDirection), selectedValue);
-            pone.SetDataType(typeof(string));
-            var powe =
-                pone;
-            return powe;
+            parameter.ValueString = Enum.GetName(typeof(InsertDirection), selectedValue);
+            parameter.SetDataType(typeof(string));
+            return parameter;
         }
         RuleParameterExtended CreateFrameSideRule(AdditionalElementType additionalElementType) {
             // The frame side is shown only for nogging and support studs, but it is built for
             // every type.
-            var pone = new RuleParameterExtended() {
+            var parameter = new RuleParameterExtended() {
                 IsVisible = additionalElementType == AdditionalElementType.Horizontal || additionalElementType == AdditionalElementType.SupportStudVertical,
                 Name = "ruleFrameSide",
                 Caption = FramingLocalizationUtils.GetString("globalCaptionFrameSide")
             };
             foreach (BraceAddPossiton entry in Enum.GetValues(typeof(BraceAddPossiton))) {
                 if (entry.IsValidForUserInterface(StudType.VerAdditionalElementStud)) {
-                    pone.AddKeyValue(Enum.GetName(typeof(BraceAddPossiton), entry), entry.GetCaption(StudType.INVALID), "");
+                    parameter.AddKeyValue(Enum.GetName(typeof(BraceAddPossiton), entry), entry.GetCaption(StudType.INVALID), "");
                 }
             }
             // The stored AddToSide value is selected by its enum name. The list holds only
             // positions valid for VerAdditionalElementStud.
-            pone.ValueString = Enum.GetName(typeof(BraceAddPossiton), _base.AddToSide);
-            pone.SetDataType(typeof(string));
-            var powe =
-                pone;
-            return powe;
+            parameter.ValueString = Enum.GetName(typeof(BraceAddPossiton), _base.AddToSide);
+            parameter.SetDataType(typeof(string));
+            return parameter;
         }
 
         public void UpdateFromRuleParameters(Document doc, bool updateParams = false) {
