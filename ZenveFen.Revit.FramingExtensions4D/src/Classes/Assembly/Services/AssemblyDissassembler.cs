@@ -60,13 +60,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
         {
             try
             {
-                var prom = _uiDoc.GetSelectedElementsOrPrompt(
+                var selectedElements = _uiDoc.GetSelectedElementsOrPrompt(
                     new ZenveFen.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[] { BuiltInCategory.OST_Assemblies }, false, null),
                     Localization.GetString("messageSelectAssemblyToDisassemble"));
 
                 // The cast relies on the category filter returning only assemblies; a failed cast
                 // is caught and gives Cancelled.
-                var selectdAssemblies = prom.Cast<AssemblyInstance>().ToList();
+                var selectdAssemblies = selectedElements.Cast<AssemblyInstance>().ToList();
 
                 _uiDoc.ClearSelection();
 

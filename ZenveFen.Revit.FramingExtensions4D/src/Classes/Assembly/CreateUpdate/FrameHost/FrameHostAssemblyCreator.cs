@@ -163,7 +163,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
         /// </summary>
         private bool CreateAssemblies(List<Element> selected)
         {
-            bool bol = false;
+            bool cancelled = false;
             try
             {
                 // Hosts already in an assembly are dropped, since an element can belong to only
@@ -242,7 +242,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
 
 
 
-            return bol;
+            return cancelled;
         }
 
         private List<Element> GetSelected()

@@ -45,11 +45,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Parts
             var ret = Result.Succeeded;
             try
             {
-                var upDws = FramedHostObjectSelectionManager.GetSelectedOrPromptForFamedParts(_uiApp.ActiveUIDocument, FramingLocalizationUtils.GetString("messageSelectPartFrameForAssembly"));
-                upDws = SortUtilities.SortByLevelAndId(upDws);
+                var framedParts = FramedHostObjectSelectionManager.GetSelectedOrPromptForFamedParts(_uiApp.ActiveUIDocument, FramingLocalizationUtils.GetString("messageSelectPartFrameForAssembly"));
+                framedParts = SortUtilities.SortByLevelAndId(framedParts);
                 SelectionUtils.ClearSelection(_uiApp.ActiveUIDocument);
 
-                return (new PartAssmeblyCreator(_uiApp).CreateAssembly(upDws));
+                return (new PartAssmeblyCreator(_uiApp).CreateAssembly(framedParts));
             }
             catch
             {

@@ -27,7 +27,7 @@ using Util;
 public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase<T>
   where T : class, IXmlConfigurationBase, IXmlConfigurationWithPersistance<T>, new()
 {
-  protected MainWindow daq;
+  protected MainWindow _form;
 
   /// <summary>The repository</summary>
   private GenericRepository<T> _repository;
@@ -50,7 +50,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
     BeamTypesCahce globalDetails,Document doc)
     : base(comboBoxSavedConfiguration, buttonSaveAs, buttonSave, buttonRename, buttonDelete, beamCache, globalDetails, doc)
   {
-    daq = form;
+    _form = form;
 
     _repository = repo;
 
@@ -61,7 +61,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
     {
       // For the modify-instance repository, OK applies the rule parameters and closes the dialog
       // with a true result instead of saving the configuration to disk.
-      daq.buttonOk.Click += (s, e) =>
+      _form.buttonOk.Click += (s, e) =>
       {
         UpdateRuleParameters();
         form.DialogResult = true;
@@ -72,7 +72,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
     else
     {
       // For every other repository, OK behaves exactly like Save and leaves the dialog open.
-      daq.buttonOk.Click += btSave_Click;
+      _form.buttonOk.Click += btSave_Click;
     }
 
     buttonSave.Click += btSave_Click;
@@ -211,10 +211,10 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
       {
         var getValue = new GetValue(false)
         {
-          Title = daq.btSaveAsA.Content.ToString(),
+          Title = _form.btSaveAsA.Content.ToString(),
           labelValue = { Content = Localization.GetString("messageEnterConfigurationName") },
           tbValue = { Text = x.ConfigurationName },
-          Owner = daq,
+          Owner = _form,
           WindowStartupLocation = WindowStartupLocation.CenterOwner
         };
 
@@ -290,10 +290,10 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
     {
       var getValue = new GetValue(false)
       {
-        Title = daq.btRenameA.Content.ToString(),
+        Title = _form.btRenameA.Content.ToString(),
         labelValue = { Content = Localization.GetString("messageEnterConfigurationName") },
         tbValue = { Text = x1.ConfigurationName },
-        Owner = daq,
+        Owner = _form,
         WindowStartupLocation = WindowStartupLocation.CenterOwner
       };
 
@@ -359,7 +359,7 @@ public class MultiConfigControllerBaseWithButtons<T> : MultiConfigControllerBase
   {
     try
     {
-      daq.WPF.UpdateDetails(_doc);
+      _form.WPF.UpdateDetails(_doc);
     }
     catch
     {
