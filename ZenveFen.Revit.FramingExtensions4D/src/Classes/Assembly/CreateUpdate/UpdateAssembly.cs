@@ -1430,9 +1430,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
             double offset = 0.01;
             var neededViewMaxpoint = new XYZ(allignView.Outline.Max.U, allignView.Outline.Max.V, 0);
 
-            UV deltaGod = new UV(minCropattemplatefor_5_5Drawing.Max.X - offset - neededViewMaxpoint.X, minCropattemplatefor_5_5Drawing.Max.Y - offset - neededViewMaxpoint.Y);
-
-            return deltaGod;
+            return new UV(minCropattemplatefor_5_5Drawing.Max.X - offset - neededViewMaxpoint.X, minCropattemplatefor_5_5Drawing.Max.Y - offset - neededViewMaxpoint.Y);
         }
 
         /// <summary>

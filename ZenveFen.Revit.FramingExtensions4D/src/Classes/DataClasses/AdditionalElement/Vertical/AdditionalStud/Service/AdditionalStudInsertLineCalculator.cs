@@ -112,11 +112,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
 
                 // Cast a line from the start point to determine the intersection with the frame profile
                 startPoint = wallFramingMngr.DatumPlane.PointProjectionOnPlane(startPoint);
-                var young = leftP;
                 // The intersection search reaches only as far as the profile's closest point to
                 // the left start, plus 0.01 of slack, so hits that fall right on that distance are
                 // still found.
-                maxDist = PointUtils.Get2DDistance(closestPoint, young) + 0.01;
+                maxDist = PointUtils.Get2DDistance(closestPoint, leftP) + 0.01;
                 var castLine = LineUtils.NewLineUnbound(startPoint, wallFramingMngr.Frame.CommonWallFrameInfo.FrameV.BottomToTop);
                 var points3D = intersector.Intersect(castLine, maxDist);
 
