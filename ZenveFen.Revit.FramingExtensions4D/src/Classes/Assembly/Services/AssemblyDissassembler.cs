@@ -94,11 +94,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 
                     try
                     {
-                        var load = assemblyMembers;
                         // The gravity-center instances are collected before Disassemble and
                         // deleted after it, so they are not left behind as loose elements once the
                         // assembly is gone.
-                        elementsToDelete = load.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
+                        elementsToDelete = assemblyMembers.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
 
                     }
                     catch
@@ -160,8 +159,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 
                     try
                     {
-                        var load = assemblyMembers;
-                        elementsToDelete = load.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
+                        elementsToDelete = assemblyMembers.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
 
                     }
                     catch
