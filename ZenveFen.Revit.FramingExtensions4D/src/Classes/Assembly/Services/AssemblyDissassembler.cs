@@ -60,13 +60,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
         {
             try
             {
-                var prom = _uiDoc.GetSelectedElementsOrPrompt(
+                var selectedElements = _uiDoc.GetSelectedElementsOrPrompt(
                     new ZenveFen.ElementUtils.SelectionFilter.ElementCategoryFilter(new BuiltInCategory[] { BuiltInCategory.OST_Assemblies }, false, null),
                     Localization.GetString("messageSelectAssemblyToDisassemble"));
 
                 // The cast relies on the category filter returning only assemblies; a failed cast
                 // is caught and gives Cancelled.
-                var selectdAssemblies = prom.Cast<AssemblyInstance>().ToList();
+                var selectdAssemblies = selectedElements.Cast<AssemblyInstance>().ToList();
 
                 _uiDoc.ClearSelection();
 
@@ -94,11 +94,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 
                     try
                     {
-                        var load = assemblyMembers;
                         // The gravity-center instances are collected before Disassemble and
                         // deleted after it, so they are not left behind as loose elements once the
                         // assembly is gone.
-                        elementsToDelete = load.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
+                        elementsToDelete = assemblyMembers.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
 
                     }
                     catch
@@ -160,8 +159,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Services
 
                     try
                     {
-                        var load = assemblyMembers;
-                        elementsToDelete = load.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
+                        elementsToDelete = assemblyMembers.FindAll(x => x is FamilyInstance && (((FamilyInstance)x).Symbol.Family.Name == "I_Gravity_Center" || ((FamilyInstance)x).Symbol.Family.Name == "M_Gravity_Center")).ToList();
 
                     }
                     catch
