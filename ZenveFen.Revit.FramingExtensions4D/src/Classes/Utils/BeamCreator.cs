@@ -92,8 +92,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     var ptDir = new XYZ(1, 0, 0);
                     var vec = LineUtils.NewLineBound(ptDir + vecToBeam.Negate() * 9999, ptDir + vecToBeam * 9999);
                     var pt = IntersectionUtils.LinePlaneIntersection(plane, vec);
-                    var isPointExist = pt != null;
-                    if (isPointExist)
+                    if (pt != null)
                     {
                         return FramingBeamUtils.GetB(beam);
                     }
@@ -688,8 +687,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     // function matches its enabled setting. Otherwise it is set to 0.
                     var wallTypes = totalWallFrame.CommonWallFrameInfo.WallTypeFunction == WallFunction.Exterior && totalWallFrame.CommonWallFrameInfo.ToolsSettings.ReactIfFrameHostTopIsAttachedExteriorWall;
                     var isDoor = totalWallFrame.CommonWallFrameInfo.WallTypeFunction == WallFunction.Interior && totalWallFrame.CommonWallFrameInfo.ToolsSettings.ReactIfFrameHostTopIsAttachedInteriorWall;
-                    var tools = wallTypes || isDoor;
-                    if (tools)
+                    if (wallTypes || isDoor)
                     {
                         FramingParameterUtils.SetParameterValue(beam, GLOBAL_PARAMETERS.ROOF_SLOPE2, top.RoofSlope);
                     }
@@ -959,8 +957,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                     {
                         // The side test picks the face offset when the direction points along the
                         // joined beam's facing. GetFaceOrCutOffset pairs the opposite way.
-                        var isJoiningToFaceOrCutOffsetSide = IsJoiningToCutOffsetSide(joinsTo, vecToBeam);
-                        if (isJoiningToFaceOrCutOffsetSide)
+                        if (IsJoiningToCutOffsetSide(joinsTo, vecToBeam))
                         {
 							offset = GetFaceOffset(joinsTo);
 						}
@@ -2316,8 +2313,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                                     {
                                         // On horizontal frames the angle is negated when the face
                                         // normal points along bottom-to-top.
-                                        var isSame = plateVec.IsVectorPointingToSide(frame.CommonWallFrameInfo.FrameV.BottomToTop);
-                                        if (isSame)
+                                        if (plateVec.IsVectorPointingToSide(frame.CommonWallFrameInfo.FrameV.BottomToTop))
                                         {
                                             angle = -angle;
                                         }

@@ -208,8 +208,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
             // already active.
             if (_splitByFrames != null && _splitByFrames.Any() && !divideByQuoinZone)
             {
-                var recalculateLCorners = RecalculateLCorners.IsRecalculateLCornersEnabled(_splitByFrames.FirstOrDefault()?.Frame);
-                if (recalculateLCorners)
+                if (RecalculateLCorners.IsRecalculateLCornersEnabled(_splitByFrames.FirstOrDefault()?.Frame))
                 {
                     var t1 = partJoinInfo.StartJoinInfo != null &&
                              (partJoinInfo.StartJoinInfo._wall0JoinType == WallJoinType.FLE ||

@@ -102,8 +102,7 @@ public class GirderLocationCalculationProvider : IValueProvider<GirderInsertionD
     /// </summary>
     private Transform GetTransformForGirderTypeWithCutOffset(GirderInsertionData girderInsertionData, XYZ p)
     {
-        var symbolSloped = girderInsertionData.GirderSymbol.GetParameterValueAsBooleanNotNullable("Sloped");
-        if (symbolSloped)
+        if (girderInsertionData.GirderSymbol.GetParameterValueAsBooleanNotNullable("Sloped"))
         {
             var pProjectedOnBottom = p.DistanceTo(ProjectionUtils.PointProjectionOnPlane(girderInsertionData.RidgeBoundary.TopPlane, p));
             var beamB = girderInsertionData.GirderSymbol.GetB();
