@@ -50,7 +50,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
         public virtual SplittingCurve GetSplitingCurve([NotNull]Curve curve, string tag , double  explicitLengthenDistance = -1,
             Element splitCurveGeneratingElement = null)
         {
-            var intersectPoints = IsCurveIntersectingProfile(curve, explicitLengthenDistance);
+            var intersectPoints = GetCurveIntersectionsWithProfile(curve, explicitLengthenDistance);
 
             if (intersectPoints.Any())
             {
@@ -90,7 +90,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
 
        
 
-        private List<XYZ> IsCurveIntersectingProfile(Curve c, double explicitLengthenDistance = -1)
+        private List<XYZ> GetCurveIntersectionsWithProfile(Curve c, double explicitLengthenDistance = -1)
         {
 
             var lenthened = FixCurve(c, explicitLengthenDistance);
@@ -99,7 +99,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
             return _partProfile.Select(x => x.GetCurvesIntersectionPoint(lenthened)).Where(x=> x!=null).ToList();
         }
 
-        public List<XYZ> IsCurveIntersectingProfile(List<Curve> partProfile, Curve c, double explicitLengthenDistance = -1)
+        public List<XYZ> GetCurveIntersectionsWithProfile(List<Curve> partProfile, Curve c, double explicitLengthenDistance = -1)
         {
 
             var lenthened = FixCurve(c, explicitLengthenDistance);
@@ -264,7 +264,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
 
                     // Two or more crossed outline curves mean the line passes through the part, so
                     // both ends get the long extension.
-                    var count = IsCurveIntersectingProfile(_partProfile, curve).Count();
+                    var count = GetCurveIntersectionsWithProfile(_partProfile, curve).Count();
                     if (count > 1)
                     {
                         startLenghter = lenthenBig;

@@ -26,14 +26,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
 
         public bool Intersects(Line line)
         {
-            return line != null && IsCurveIntersectingProfile(_allOutlines, line).Count >= 2;
+            return line != null && GetCurveIntersectionsWithProfile(_allOutlines, line).Count >= 2;
         }
 
         /// <summary>The split curves, of all not yet taken, that meet the part's outlines once: those that end in it.</summary>
         public List<SplittingCurve> IntersectsInOnePoint(List<SplittingCurve> taken, List<SplittingCurve> all)
         {
             return all.Where(c => c?.SplitCurve is Line && !taken.Contains(c))
-                .Where(c => IsCurveIntersectingProfile(_allOutlines, c.SplitCurve).Count == 1)
+                .Where(c => GetCurveIntersectionsWithProfile(_allOutlines, c.SplitCurve).Count == 1)
                 .ToList();
         }
     }
