@@ -45,8 +45,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         {
             var frameHosts = FramedHostObjectSelectionManager.GetSelectedFrameHostToFrameOrPrompt(_uiDoc);
             SelectionUtils.ClearSelection(_uiDoc);
-            var res1 = FrameHostObjects(frameHosts, frameLayerTypes);
-            return res1;
+            return FrameHostObjects(frameHosts, frameLayerTypes);
         }
 
         public Result FrameHostObjectsTwoLayers(List<FramingHost> selectedWalls, FrameLayerType first, FrameLayerType second)

@@ -67,11 +67,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols
             /// </summary>
             public bool IsEqual(double width, double height, double bf, double tf)
             {
-                var ret = Width.IsDoublesEqual(width) &&
+                return Width.IsDoublesEqual(width) &&
                           Height.IsDoublesEqual(height) &&
                           Bf.IsDoublesEqual(bf) &&
                           Tf.IsDoublesEqual(tf);
-                return ret;
             }
 
             public bool IsEqual(MissingData data)

@@ -1077,8 +1077,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     }
                 }
 
-                var t = curve.LenthenCurve(-tenP, -tenP);
-                return t;
+                return curve.LenthenCurve(-tenP, -tenP);
             }
             catch
             {
@@ -1106,8 +1105,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     }
                 }
 
-                var t = curve.LenthenCurve(-tenP, -tenP);
-                return t;
+                return curve.LenthenCurve(-tenP, -tenP);
             }
             catch
             {
@@ -1167,9 +1165,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
             var moveOnPlane = PlaneUtils.NewPlane(neededCurveDirection, XYZ.Zero);
             var p1 = ProjectionUtils.PointProjectionOnPlane(moveOnPlane, CurveUtils.GetEndPoint(next.C, 0));
             var p2 = ProjectionUtils.PointProjectionOnPlane(moveOnPlane, CurveUtils.GetEndPoint(noggingBottomCurve, 0));
-            var d = p1.DistanceTo(p2);
-
-            return d;
+            return p1.DistanceTo(p2);
         }
 
         /// <summary>

@@ -36,12 +36,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
             var directionComparer = new XYZ_ByDirectionComparer(_frameLeftToRightDirection);
 
             // Openings without a location point are left out of the numbering.
-            var res = _frameOpenings
+            return _frameOpenings
                 .Select(x => x.OpeningInfo)
                 .Where(x => x.LocationPoint != null)
                 .OrderBy(x => x.LocationPoint.GetXYZ(), directionComparer).ToList();
-
-            return res;
         }
 
         public int GetOpeningNumber(FrameOpening fOpening)

@@ -265,8 +265,7 @@ public class PointsAndTransform
     }
     public Transform GetTransform()
     {
-        var t = FvInModel.LeftToRight.GetTransformToXYPlane(FvInModel.BottomToTop);
-        return t;
+        return FvInModel.LeftToRight.GetTransformToXYPlane(FvInModel.BottomToTop);
     }
 
     public List<XYZ> GetTransformedPoints(Transform t)

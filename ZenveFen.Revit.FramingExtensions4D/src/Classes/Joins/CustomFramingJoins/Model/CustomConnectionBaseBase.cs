@@ -259,8 +259,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Mo
 
         private bool CanSaveTypeConfiguration(bool isSave)
         {
-            var ret = !string.IsNullOrWhiteSpace(ConfigurationName);
-            return ret;
+            return !string.IsNullOrWhiteSpace(ConfigurationName);
         }
 
         private bool CanRenameTypeConfiguration()

@@ -113,8 +113,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
       try {
         var dimAn = new CustomJoinDimensionAnalyzer(block, frame.GetCurrentLayerWidth(), doc);
         int elemCount = 0;
-        double res = dimAn.GetPassThroughFromJoinEnd(XYZ.BasisX, XYZ.BasisY, out flangeOfElementThatStopsPassThrough, out elemCount);
-        return res;
+        return dimAn.GetPassThroughFromJoinEnd(XYZ.BasisX, XYZ.BasisY, out flangeOfElementThatStopsPassThrough, out elemCount);
       } catch {
         // ignored
       }

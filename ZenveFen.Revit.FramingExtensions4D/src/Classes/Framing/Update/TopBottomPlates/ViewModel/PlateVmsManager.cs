@@ -155,14 +155,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         /// </summary>
         public ObservableCollectionEx<IRuleParameterExtendedProvider> GetTabs()
         {
-            ObservableCollectionEx<IRuleParameterExtendedProvider> res = 
-                new ObservableCollectionEx<IRuleParameterExtendedProvider>()
+            return new ObservableCollectionEx<IRuleParameterExtendedProvider>()
             {
                 this._topPlates,
                 this._bottomPlates
             };
-
-            return res;
         }
 
         /// <summary>

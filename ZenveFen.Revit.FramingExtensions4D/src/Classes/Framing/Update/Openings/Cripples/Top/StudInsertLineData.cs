@@ -18,9 +18,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
     /// </summary>
     public IInsertLineData Transform(Transform t)
     {
-      var res = new StudInsertLineData(InsertLine.CreateTransformed(t) as Line);
-
-      return res;
+      return new StudInsertLineData(InsertLine.CreateTransformed(t) as Line);
     }
   }
 
@@ -85,7 +83,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
     /// </summary>
     public IInsertLineData Transform(Transform t)
     {
-      var res = new CrippleInsertLineData(this)
+      return new CrippleInsertLineData(this)
       {
         InsertLine = InsertLine.CreateTransformed(t) as Line,
         TopUID = TopUID,
@@ -94,8 +92,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
         JoinsOnEnd = JoinsOnEnd,
         DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes = DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes
       };
-
-      return res;
     }
   }
 }

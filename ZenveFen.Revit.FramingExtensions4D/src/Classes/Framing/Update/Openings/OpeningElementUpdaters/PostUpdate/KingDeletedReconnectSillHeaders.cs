@@ -58,8 +58,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Ope
         {
             // The list runs from inside the opening outward, so the last item is the outermost
             // member. It is never empty here because of the check in Reconnect.
-            var res = beamsFromOpeningToOutside.LastOrDefault();
-            return res;
+            return beamsFromOpeningToOutside.LastOrDefault();
         }
 
         protected virtual List<FamilyInstance> GetBeamsFromOpeningToOutsideOnSide(Frame.FrameSide side)
