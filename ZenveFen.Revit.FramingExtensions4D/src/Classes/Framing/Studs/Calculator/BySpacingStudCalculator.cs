@@ -295,9 +295,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Studs.Calculator
 
             // Drops the last stud when it lands on the centre and a centre stud is added, so the
             // two do not duplicate.
-            var cond = DoubleUtilities.IsDoublesEqual((offsetFromStart + ((num - 1) * distanceBetween)), leftToCenter) &&
-                       addStudOnCenter;
-            if (cond)
+            if (DoubleUtilities.IsDoublesEqual((offsetFromStart + ((num - 1) * distanceBetween)), leftToCenter) &&
+                       addStudOnCenter)
             {
                 num--;
             }
