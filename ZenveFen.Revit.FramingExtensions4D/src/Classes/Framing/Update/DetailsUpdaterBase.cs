@@ -928,21 +928,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     }
                 }
 
-                var s1 = supportBeamLc.IsPointOnCurve(hostBeamLcStartPoint);
-                var s2 = supportBeamLc.IsPointOnCurve(hostBeamLcEndPoint);
-                var s3 = s1 || s2;
+                var startOnSupport = supportBeamLc.IsPointOnCurve(hostBeamLcStartPoint);
+                var endOnSupport = supportBeamLc.IsPointOnCurve(hostBeamLcEndPoint);
+                var hostEndOnSupport = startOnSupport || endOnSupport;
 
                 // The host ends on the stud's axis. If the insert point lies outside the stud face
                 // the host runs toward, the host end must be lengthened to reach the detail.
                 // Otherwise the position is rejected. The probe line is ±10 units long.
-                if (s3)
+                if (hostEndOnSupport)
                 {
                     XYZ dir = null;
-                    if (s1)
+                    if (startOnSupport)
                     {
                         dir = VectorUtils.GetVector(hostBeamLcStartPoint, hostBeamLcEndPoint);
                     }
-                    else if (s2)
+                    else if (endOnSupport)
                     {
                         dir = VectorUtils.GetVector(hostBeamLcEndPoint, hostBeamLcStartPoint);
                     }
@@ -970,9 +970,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                                 var dir2 = VectorUtils.GetVector(i_point, insertPoint);
                                 if (!dir2.IsAlmostEqualTo(dir))
                                 {
-                                    var res = BeamCreator.IsBeamEndLengthenedToExtend(hostBeam, s1 ? 0 : 1);
-
-                                    if (!res)
+                                    if (!BeamCreator.IsBeamEndLengthenedToExtend(hostBeam, startOnSupport ? 0 : 1))
                                     {
                                         isValid = false;
                                     }
@@ -1013,8 +1011,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                 if (useOnlyThenSupportIsCrossedTotalyByHost != true)
                 {
-                    var res1 = s3 && isPointOnCurve;
-                    if (res1)
+                    if (hostEndOnSupport && isPointOnCurve)
                     {
                         useOnlyThenSupportIsCrossedTotalyByHost = VertHoleSettings.UseOnlyThenLConnection;
                     }
