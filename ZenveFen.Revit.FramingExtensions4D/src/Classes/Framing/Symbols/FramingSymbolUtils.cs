@@ -633,13 +633,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols
                 }
             }
             // Decimal commas are replaced so names do not depend on the culture.
-            var s = width.ToString().Replace(",", ".");
-            var s2 = height.ToString().Replace(",", ".");
+            var widthText = width.ToString().Replace(",", ".");
+            var heightText = height.ToString().Replace(",", ".");
             string pre;
             string post;
             // The text before and after the size in the source name is kept around the new "WxH".
             CategoryBrowserController.GetPreAndPost(fs.Name, out pre, out post);
-            var typeName = pre + s + "x" + s2 + post;
+            var typeName = pre + widthText + "x" + heightText + post;
             if (!typeName.IsFamilyTypeNameValid(fs.Family))
             {
                 var n = 1;
