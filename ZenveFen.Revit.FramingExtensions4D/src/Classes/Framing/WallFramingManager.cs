@@ -1547,15 +1547,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
                // returns null.
                return r2[0];
             }
-            var floorTrefq2 = FloorUtils.GetFloorTransformToWallPossiton(DatumPlane.BottomToTop, DatumPlane.LeftToRight);
-            var r1 = BaseProfileManager.GetMaxZProfilePointsFloor(FrameHostProfile.Profile, floorTrefq2);
+            var floorToWallTransform = FloorUtils.GetFloorTransformToWallPossiton(DatumPlane.BottomToTop, DatumPlane.LeftToRight);
+            var r1 = BaseProfileManager.GetMaxZProfilePointsFloor(FrameHostProfile.Profile, floorToWallTransform);
             if (r1 != null && r1.Count > 1) {
                var r3 = BaseProfileManager.GetMiddlePoint(r1);
-               r3 = floorTrefq2.OfPoint(r3);
+               r3 = floorToWallTransform.OfPoint(r3);
                var middlePointLc = DatumPlane.RecalculateMiddlePointIfArc(r3, Frame.CommonWallFrameInfo.FrameV.Normal);
                return middlePointLc;
             }
-            return DatumPlane.RecalculateMiddlePointIfArc(floorTrefq2.OfPoint(r1[0]), Frame.CommonWallFrameInfo.FrameV.Normal);
+            return DatumPlane.RecalculateMiddlePointIfArc(floorToWallTransform.OfPoint(r1[0]), Frame.CommonWallFrameInfo.FrameV.Normal);
          } catch {
             return null;
          }
