@@ -191,7 +191,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
         protected virtual bool IsAllowedToPlace(Line insertLine)
         {
             // Returns false when the line intersects any opening box.
-            return !OrientedXyzBoxUtils.IsLineIntersectingBoxes(insertLine, cxj, true);
+            return !OrientedXyzBoxUtils.IsLineIntersectingBoxes(insertLine, _frameOpeningBoxes, true);
         }
         /// <summary>
         /// Builds the line from the connecting segment at the item's position. neededEndPoint picks

@@ -35,7 +35,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 		/// <summary>
 		/// Opening boxes passed in by the caller; kept as the same list reference, not copied.
 		/// </summary>
-		protected readonly List<OrientedXYZBox> cxj;
+		protected readonly List<OrientedXYZBox> _frameOpeningBoxes;
 
 
 
@@ -43,7 +43,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 			WallFramingManager frameManager,
 			List<OrientedXYZBox> openingBoxes) {
 			_frameManager = frameManager;
-			cxj = openingBoxes;
+			_frameOpeningBoxes = openingBoxes;
 
 			_doc = _frameManager.FrameHost.Document;
 

@@ -28,7 +28,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
     public class BottomPlateUpdater
     {        
         protected CustomConnectionBase _customConnection;
-        protected readonly Document cxa;
+        protected readonly Document _document;
         protected readonly GeometryAnalyzer.ValueObjects.FrameVectorBase _fv;
         protected readonly TotalFrame _frame;
         protected readonly WallFramingManager _frameManager;
@@ -52,7 +52,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             _studType = studType;
             _frameManager = frameManager;
             _frame = _frameManager.Frame;
-            cxa = _frameManager.FrameHost.Document;
+            _document = _frameManager.FrameHost.Document;
             _fv = _frameManager.Frame.CommonWallFrameInfo.FrameV;
             // A segment that fails this check has all of its beams removed in Update instead of
             // being laid out.
@@ -82,7 +82,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 _customConnection = PlateSegmentSeparateBlock.GetSegmentPlateSetting(segment, _frame, _studType)?.Block;
                 // Pads the beam list with empty framing beams up to the block's total beam count.
                 // This lets the index lookups below assume a slot exists for every row.
-                ProfileSegmentUtils.InitializeSegment(segment, _customConnection.Definition.GetTotalBeamCount(), cxa, (seg, index) => seg.ProfileCurve.FramingBeamsMngr.AddEmptyFramingBeam(cxa));
+                ProfileSegmentUtils.InitializeSegment(segment, _customConnection.Definition.GetTotalBeamCount(), _document, (seg, index) => seg.ProfileCurve.FramingBeamsMngr.AddEmptyFramingBeam(_document));
 
 
                 if (_isSegmentValidToCreate(segment))
@@ -111,7 +111,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 }
                 else
                 {
-                    segment.ProfileCurve.RemoveAllBeams(cxa);
+                    segment.ProfileCurve.RemoveAllBeams(_document);
                 }                                
             }
             catch { }
@@ -216,13 +216,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             try
             {                
                 var beam = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[beamIndex];
-                var beamElement = beam.GetBeam(cxa) as FamilyInstance;
+                var beamElement = beam.GetBeam(_document) as FamilyInstance;
                 // An element that cannot be cast to a FamilyInstance, or is missing, comes through
                 // as null here. It still reaches the lock check.
                 if (BeamCreator.IsBeamLocked(beamElement)) return; //If beam is locked don't pass onto next. Other methods wont pass on the results to the next definition.
                 if (!_isSegmentAllowedToCreate(beam, insertCurve))
                 {
-                    beam.RemoveAll(cxa);
+                    beam.RemoveAll(_document);
                     return;
                 }
 
@@ -234,7 +234,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     beamElement.DeleteElement();
                     if (segment.PlaceUncutSegment)
                     {
-                        _uncutPlatesThroughOpeningSettings.InitializeBottomUncut(segment, cxa);
+                        _uncutPlatesThroughOpeningSettings.InitializeBottomUncut(segment, _document);
                         var insertCurveZeroCore = GetInsertCurveFromUnOffsetProfile(segment.UnCutSegment, offsetTranslation, item);
                         UpdateCustomInner(segment.UnCutSegment, insertCurveZeroCore, beamIndex, rowNumber, item, offsetTranslation);
                     }
@@ -243,7 +243,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 }
                 // Past this point the row is cut normally, so any uncut sub-plate left from an
                 // earlier update is removed.
-                _uncutPlatesThroughOpeningSettings.IfExistsDeleteUncutSegmentSubPlate(segment, beamIndex, cxa);
+                _uncutPlatesThroughOpeningSettings.IfExistsDeleteUncutSegmentSubPlate(segment, beamIndex, _document);
 
                 if (beamElement != null)
                 {
@@ -282,12 +282,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 
                 // The unsplit parent element is deleted because only the split pieces are kept as
                 // elements.
-                var existingBeamElement = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[beamIndex].GetBeam(cxa);
+                var existingBeamElement = segment.ProfileCurve.FramingBeamsMngr.FramingBeams[beamIndex].GetBeam(_document);
                 if (existingBeamElement != null) existingBeamElement.DeleteElement();
 
                 foreach (var FrameBeam in segment.ProfileCurve.FramingBeamsMngr.FramingBeams[beamIndex].SplittedBeams)
                 {
-                    var beamElement = FrameBeam.GetBeam(cxa) as FamilyInstance;
+                    var beamElement = FrameBeam.GetBeam(_document) as FamilyInstance;
                     var startSplit = FrameBeam.HasStartSplitInfo();
                     var endSplit = FrameBeam.HasEndSplitInfo();
                     Curve insertCurve = PlateSplitUpdater.GetSplitInsertCurve(unSplitInsertCurve, FrameBeam, _fv);
@@ -298,7 +298,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                         continue; //If beam is locked don't pass onto next. Other methods wont pass on the results to the next definition.
                     if (!_isSegmentAllowedToCreate(FrameBeam, insertCurve))
                     {
-                        FrameBeam.RemoveAll(cxa);
+                        FrameBeam.RemoveAll(_document);
                         continue;
                     }
 
@@ -309,14 +309,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                         beamElement.DeleteElement();
                         if (segment.PlaceUncutSegment)
                         {                            
-                            _uncutPlatesThroughOpeningSettings.InitializeBottomUncut(segment, cxa);
+                            _uncutPlatesThroughOpeningSettings.InitializeBottomUncut(segment, _document);
                             var insertCurveZeroCore = GetInsertCurveFromUnOffsetProfile(segment.UnCutSegment, offsetTranslation, item);
                             UpdateCustomInner(segment.UnCutSegment, insertCurveZeroCore, beamIndex, rowNumber, item, offsetTranslation);
                         }
 
                         return;
                     }
-                    _uncutPlatesThroughOpeningSettings.IfExistsDeleteUncutSegmentSubPlate(segment, beamIndex, cxa);
+                    _uncutPlatesThroughOpeningSettings.IfExistsDeleteUncutSegmentSubPlate(segment, beamIndex, _document);
 
                     if (beamElement != null)
                     {
@@ -355,7 +355,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
 
                     // The document is regenerated so the gap and split parameters that follow act
                     // on updated geometry.
-                    DocumentRefreshUtils.RegenerateDocument(cxa);
+                    DocumentRefreshUtils.RegenerateDocument(_document);
                     FullTopBottomProfileUpdaterBase.ApplyGapInLayerSettings(beamElement, FrameBeam);
                     FullTopBottomProfileUpdaterBase.SetSplitParameters(beamElement, slope, startSplit, endSplit);
                 }

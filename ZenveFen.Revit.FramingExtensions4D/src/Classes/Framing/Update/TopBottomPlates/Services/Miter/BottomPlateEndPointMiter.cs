@@ -47,7 +47,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         {
             try
             {
-                bool rotateBySlope = this.cwz.IsBottomRotateBySlope();
+                bool rotateBySlope = this._frameToMiter.IsBottomRotateBySlope();
 
                 var segmentsInSeqience = GetSegmentsInSequence(leftSegments, rightSegments);
                 this.EndPointToEndPointMiter(segmentsInSeqience, rotateBySlope);
@@ -56,16 +56,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 // step below.
                 if (this._isOpeningProfile == false)
                 {
-                    PlateMiterFactory.Create(this.cwz, plateType).Miter(segmentsInSeqience, rotateBySlope);
+                    PlateMiterFactory.Create(this._frameToMiter, plateType).Miter(segmentsInSeqience, rotateBySlope);
                 }
 
                 //если предполагаем запиливание под nonsquared тик сверху
-                if (this.cwz.GetDefaultFrameInfo().RidgeSettings.IsBottomCornerRidges()
+                if (this._frameToMiter.GetDefaultFrameInfo().RidgeSettings.IsBottomCornerRidges()
                     || _isOpeningProfile)
                 {
                     // The frame's stepped bottom ridge is used, except that an opening profile
                     // with an external ridge block uses that block instead.
-                    var ridgeBlock = this.cwz.DefaultFrameInfo.RidgeSettings.SteppedBottomPlateRidge;
+                    var ridgeBlock = this._frameToMiter.DefaultFrameInfo.RidgeSettings.SteppedBottomPlateRidge;
                     
                     //in case if this is opening frame
                     if(_isOpeningProfile && _externalRidgeBlock != null)
@@ -79,7 +79,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     {
                         MiterToSteppedRidge modifiedStudsRidgeProfiles
                             = new MiterToSteppedRidge(
-                                this.cwz, ridgeBlock, this._doc, StudType.TopStud);
+                                this._frameToMiter, ridgeBlock, this._doc, StudType.TopStud);
                         modifiedStudsRidgeProfiles.FillPlanesHorInPerpendicularToRidge(segmentsInSeqience, rotateBySlope);
                         
                     }
@@ -87,7 +87,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     {
                         MiterToSteppedRidge modifiedStudsRidgeProfiles
                             = new MiterToSteppedRidge(
-                                this.cwz, ridgeBlock, this._doc, StudType.BottomStud);
+                                this._frameToMiter, ridgeBlock, this._doc, StudType.BottomStud);
                         modifiedStudsRidgeProfiles.FillPlanesHorInPerpendicularToRidge(segmentsInSeqience, rotateBySlope);
                     }
                 }

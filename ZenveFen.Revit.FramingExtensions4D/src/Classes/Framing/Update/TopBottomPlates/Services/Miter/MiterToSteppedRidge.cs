@@ -36,7 +36,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             {
                 // Every pitch test in the loop is taken against the frame's bottom-to-top
                 // direction, so both segments of a pair are judged in the same frame.
-                var currentFrameGeneralUp = cwz.CommonWallFrameInfo.FrameV.BottomToTop;
+                var currentFrameGeneralUp = _frameToMiter.CommonWallFrameInfo.FrameV.BottomToTop;
 
                 // Pairs are walked as (i, i+1). Lists with fewer than two segments are left
                 // untouched, and every inner joint is visited once.
@@ -124,7 +124,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
 
              double additionalLengthenToNonSymmetricRidge = 0;
 
-             var currentFrameU = cwz.CommonWallFrameInfo.FrameV.LeftToRight;
+             var currentFrameU = _frameToMiter.CommonWallFrameInfo.FrameV.LeftToRight;
 
              var profileOrigin = GetProfileEndPointOrigin(segment, miterSide);
 
@@ -201,7 +201,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
             {
                 // This uses the block total of the segment's own plate setting, not the ridge
                 // block.
-                var countWithAccountOfBlocking = PlateSegmentSeparateBlock.GetSegmentPlateSetting(segment, cwz, _plateType).Block.Definition.GetTotalBeamCount();
+                var countWithAccountOfBlocking = PlateSegmentSeparateBlock.GetSegmentPlateSetting(segment, _frameToMiter, _plateType).Block.Definition.GetTotalBeamCount();
 
                 if (isHorProfileConnectingToVertRidgeOnHigerRidgePoint)
                 {
@@ -308,7 +308,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 // If no item qualifies, the width stays 0.
                 if (joinItem != null)
                 {
-                    connectedSteppedRidgeElementsSideWidth = joinItem.GetItemSideWidth(_doc, cwz.GetCurrentLayerWidth());
+                    connectedSteppedRidgeElementsSideWidth = joinItem.GetItemSideWidth(_doc, _frameToMiter.GetCurrentLayerWidth());
                 }
             }
             catch (Exception e)

@@ -12,11 +12,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
 {
     public class PlatesEndPointMiterBase
     {
-        protected readonly TotalFrame cwz;
+        protected readonly TotalFrame _frameToMiter;
 
         protected PlatesEndPointMiterBase(TotalFrame frame)
         {
-            cwz = frame;
+            _frameToMiter = frame;
         }
 
         protected void EndPointToEndPointMiter<T>(List<T> segments, bool fallbackRotateBySlope)
@@ -24,21 +24,21 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         {
             try
             {
-                var axisBottomToTop = cwz.CommonWallFrameInfo.FrameV.BottomToTop;
-                var axisLeftToRight = cwz.CommonWallFrameInfo.FrameV.LeftToRight;
+                var axisBottomToTop = _frameToMiter.CommonWallFrameInfo.FrameV.BottomToTop;
+                var axisLeftToRight = _frameToMiter.CommonWallFrameInfo.FrameV.LeftToRight;
 
                 // Do connections
                 for (var i = 0; i < segments.Count - 1; i++)
                 {
                     // The mitre pitch is the mean of the two adjoining segments' pitches, so the
                     // cut bisects the joint; e.g. pitches 0 and 0.6 rad give 0.3 rad.
-                    var pitch = segments[i].GetRealPitch(cwz.IsRotateBySlope(segments[i], fallbackRotateBySlope), axisBottomToTop) + 
-                        segments[i + 1].GetRealPitch(cwz.IsRotateBySlope(segments[i + 1], fallbackRotateBySlope), axisBottomToTop);
+                    var pitch = segments[i].GetRealPitch(_frameToMiter.IsRotateBySlope(segments[i], fallbackRotateBySlope), axisBottomToTop) + 
+                        segments[i + 1].GetRealPitch(_frameToMiter.IsRotateBySlope(segments[i + 1], fallbackRotateBySlope), axisBottomToTop);
                     pitch /= 2;
 
-                    var rotationAxis = cwz.CommonWallFrameInfo.FrameV.Normal;
-                    if (!cwz.IsRotateBySlope(segments[i], fallbackRotateBySlope) &&
-                        !cwz.IsRotateBySlope(segments[i + 1], fallbackRotateBySlope))
+                    var rotationAxis = _frameToMiter.CommonWallFrameInfo.FrameV.Normal;
+                    if (!_frameToMiter.IsRotateBySlope(segments[i], fallbackRotateBySlope) &&
+                        !_frameToMiter.IsRotateBySlope(segments[i + 1], fallbackRotateBySlope))
                     {
                         // When neither segment follows the slope, the axes are flattened to the
                         // horizontal plane and the rotation turns about Z. The flattened axes
@@ -76,14 +76,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                 if (firstPlate != null)
                 {
                     firstPlate.LeftLengthen = Set(firstPlate.LeftLengthen, 
-                        new EndLengthen(cwz.CommonWallFrameInfo.FrameV.LeftToRight, firstPlate.ProfileCurve.GetStartPoint(), EndLengthenType.AutoCalculatedFromProfile));
+                        new EndLengthen(_frameToMiter.CommonWallFrameInfo.FrameV.LeftToRight, firstPlate.ProfileCurve.GetStartPoint(), EndLengthenType.AutoCalculatedFromProfile));
                 }
 
                 var lastPlate = segments.LastOrDefault();
                 if (lastPlate != null)
                 {
                     lastPlate.RightLengthen = Set(lastPlate.RightLengthen, 
-                        new EndLengthen(cwz.CommonWallFrameInfo.FrameV.LeftToRight, lastPlate.ProfileCurve.GetEndPoint(), EndLengthenType.AutoCalculatedFromProfile));
+                        new EndLengthen(_frameToMiter.CommonWallFrameInfo.FrameV.LeftToRight, lastPlate.ProfileCurve.GetEndPoint(), EndLengthenType.AutoCalculatedFromProfile));
                 }
             }
             catch

@@ -22,7 +22,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
         {
             try
             {
-                var fallbackRotateBySlope = cwz.IsTopRotateBySlope();
+                var fallbackRotateBySlope = _frameToMiter.IsTopRotateBySlope();
 
                 // The shared-point mitres are set first, so the plate-type mitre and the ridge
                 // step below can refine them.
@@ -30,14 +30,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
 
                 EndPointToEndPointMiter(topSegments, fallbackRotateBySlope); 
 
-                var factory = PlateMiterFactory.Create(cwz, plateType);
+                var factory = PlateMiterFactory.Create(_frameToMiter, plateType);
                 factory.Miter(topSegments, fallbackRotateBySlope);
 
                 // Stepped ridge corners are handled last, cutting perpendicular to the ridge over
                 // the planes already set.
-                if (cwz.GetDefaultFrameInfo().RidgeSettings.IsTopCornerRidges())
+                if (_frameToMiter.GetDefaultFrameInfo().RidgeSettings.IsTopCornerRidges())
                 {
-                    var topRidges = new MiterToSteppedRidge(cwz, cwz.DefaultFrameInfo.RidgeSettings.SteppedTopPlateRidge, _doc, StudType.TopStud);
+                    var topRidges = new MiterToSteppedRidge(_frameToMiter, _frameToMiter.DefaultFrameInfo.RidgeSettings.SteppedTopPlateRidge, _doc, StudType.TopStud);
                     topRidges.FillPlanesHorInPerpendicularToRidge(topSegments, fallbackRotateBySlope);
                 }
             }
