@@ -260,7 +260,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 {
                     var vfs = allignFrame.Frames[0].SearchVerticalStud(studUid);
 
-                    isUpdatingLeft = UpdateStudAllignementBySelectedStudREFACTOR(doc, allignFrame, allignWithFrame,
+                    isUpdatingLeft = UpdateStudAllignementBySelectedStud(doc, allignFrame, allignWithFrame,
                         studUid, wallFramingMngr, vfs, _wallsProfile.ProfilePlane);
                 }
             }
@@ -291,7 +291,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                 {
                     var vfs = allignFrame.Frames[0].SearchVerticalStud(studUID);
 
-                    isUpdatingLeft = UpdateStudAllignementBySelectedStudREFACTOR(doc, allignFrame, allignWithFrame,
+                    isUpdatingLeft = UpdateStudAllignementBySelectedStud(doc, allignFrame, allignWithFrame,
                         studUID, wallFramingMngr, vfs, _wallsProfile.ProfilePlane);
                 }
             }
@@ -481,7 +481,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
         }
 
 
-        private bool UpdateStudAllignementBySelectedStudREFACTOR(Document doc, WallAndFrames allignFrame,
+        private bool UpdateStudAllignementBySelectedStud(Document doc, WallAndFrames allignFrame,
             WallAndFrames allignWithFrame,
             string studUID, WallFramingManager wallFramingMngr,
             VerticalFrameSegment vfs,
