@@ -817,7 +817,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
       /// no centre. With a length of 8 it is 4, giving 5 studs and a centre.
       /// </summary>
       private bool IsAddStudOnCenter(double distanceBetween, TotalFrame totalWallFrame, double distance) {
-         var shoudb = false;
+         var addStudOnCenter = false;
          int studCount;
          var leftOffset = totalWallFrame.CommonWallFrameInfo.DGL1 + totalWallFrame.GetSideOffset(FrameSide.Left);
          var rightOffset = totalWallFrame.CommonWallFrameInfo.DGR1 + totalWallFrame.GetSideOffset(FrameSide.Right);
@@ -831,8 +831,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             // from adding an extra stud.
             studCount = (int)Math.Ceiling(Math.Round(lengthWithDGRL / distanceBetween, 3)) + 1;
          }
-         if (studCount == 0 || studCount % 2 == 1) { shoudb = true; }
-         return shoudb;
+         if (studCount == 0 || studCount % 2 == 1) { addStudOnCenter = true; }
+         return addStudOnCenter;
       }
 
       /// <summary>

@@ -44,24 +44,24 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
         /// result is never empty.
         /// </summary>
         public List<FrameLayerData> Preprocess(FramingHost frameHost, WallPlusConfigRepository configRepository, params FrameLayerType[] frameLayerTypes) {
-            List<FrameLayerData> ldact = new List<FrameLayerData>();
+            List<FrameLayerData> layerDatas = new List<FrameLayerData>();
             HostObjAttributes hostAttributes = HostObjectUtilities.GetHostObjectType(frameHost.ParentHost);
             // Falls back to a fresh attributes object when no linked layer info exists, so
             // FindInConfig always has something to search.
             HostObjectAttrbutesAndLayerInfo hostObjectAttrbutesAndLayerInfo = HostObjectAttrbutesAndLayerInfo.GetHostObjectLinkInfoUpdatedLightweightVersion(hostAttributes) ?? new HostObjectAttrbutesAndLayerInfo(hostAttributes);
-            var fo = GetLayersToFrame(frameHost, frameLayerTypes, hostObjectAttrbutesAndLayerInfo);
-            if (fo.Any()) {
-                foreach (var ed in fo) {
-                    var data = GetFrameLayerData(ed, frameHost, hostAttributes, frameLayerTypes);
+            var layersToFrame = GetLayersToFrame(frameHost, frameLayerTypes, hostObjectAttrbutesAndLayerInfo);
+            if (layersToFrame.Any()) {
+                foreach (var layerToFrame in layersToFrame) {
+                    var data = GetFrameLayerData(layerToFrame, frameHost, hostAttributes, frameLayerTypes);
                     if (data != null) {
-                        ldact.Add(data);
+                        layerDatas.Add(data);
                     }
                 }
             } else {
-                ldact.Add(new FrameLayerData(frameHost, null, null, PreFrameValidationError.NoLayerTypeInWallType, null, frameLayerTypes, ""));
+                layerDatas.Add(new FrameLayerData(frameHost, null, null, PreFrameValidationError.NoLayerTypeInWallType, null, frameLayerTypes, ""));
             }
 
-            return ldact;
+            return layerDatas;
         }
 
         private List<HostObjectLayerConfigVM> GetLayersToFrame(FramingHost selectedWall, FrameLayerType[] frameLayerTypes, HostObjectAttrbutesAndLayerInfo selectedWallConfig) {

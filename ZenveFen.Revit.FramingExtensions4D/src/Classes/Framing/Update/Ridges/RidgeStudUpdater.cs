@@ -966,22 +966,22 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 
 
 
-                                    ProfileCurveModelIntersectManager nesto = new ProfileCurveModelIntersectManager(_frameManager.FrameHostProfileCurveModel, _frameManager.DatumPlane);
+                                    ProfileCurveModelIntersectManager profileIntersectManager = new ProfileCurveModelIntersectManager(_frameManager.FrameHostProfileCurveModel, _frameManager.DatumPlane);
 
-                                    List<XYZ> vienasTaskas = nesto.Intersect(line);
+                                    List<XYZ> profileIntersections = profileIntersectManager.Intersect(line);
 
 
-                                    if (vienasTaskas != null && vienasTaskas.Count > 0) {
+                                    if (profileIntersections != null && profileIntersections.Count > 0) {
                                         XYZ_ByDirectionComparer comparer = new XYZ_ByDirectionComparer(upDir);
 
 
                                         // The hits are sorted along the up direction, so First and
                                         // Last bound the vertical run through the profile.
-                                        vienasTaskas.Sort(comparer);
+                                        profileIntersections.Sort(comparer);
 
 
 
-                                        points = _frameManager.DatumPlane.PushPointsOnPlane(vienasTaskas);
+                                        points = _frameManager.DatumPlane.PushPointsOnPlane(profileIntersections);
                                     }
                                 }
 
@@ -1198,18 +1198,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                                 if (line != null) {
 
 
-                                    ProfileCurveModelIntersectManager nesto = new ProfileCurveModelIntersectManager(_frameManager.FrameHostProfileCurveModel, _frameManager.DatumPlane);
+                                    ProfileCurveModelIntersectManager profileIntersectManager = new ProfileCurveModelIntersectManager(_frameManager.FrameHostProfileCurveModel, _frameManager.DatumPlane);
 
-                                    List<XYZ> vienasTaskas = nesto.Intersect(line);
+                                    List<XYZ> profileIntersections = profileIntersectManager.Intersect(line);
 
 
-                                    if (vienasTaskas != null && vienasTaskas.Count > 0) {
+                                    if (profileIntersections != null && profileIntersections.Count > 0) {
                                         XYZ_ByDirectionComparer comparer = new XYZ_ByDirectionComparer(upDir);
 
 
-                                        vienasTaskas.Sort(comparer);
+                                        profileIntersections.Sort(comparer);
 
-                                        points = _frameManager.DatumPlane.PushPointsOnPlane(vienasTaskas);
+                                        points = _frameManager.DatumPlane.PushPointsOnPlane(profileIntersections);
                                     }
 
 
