@@ -193,7 +193,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                     #endregion
 
-                    #region Set Grforeintp visibility
+                    #region Set Gravity Point visibility
                     // This uses views collected after the view rebuild, so recreated views are
                     // included.
                     FramingAssemblyUtils.SetGravityPointVisibility(AssemblyInstance,conf.AssemblyViewsConfig, CollectorUtils.GetAllAssemblyViews(AssemblyInstance));
