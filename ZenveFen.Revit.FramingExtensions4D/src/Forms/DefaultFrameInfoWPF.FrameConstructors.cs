@@ -372,13 +372,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
             // The Details tab holds a single placeholder parameter that carries only a tooltip
             // key.
             VerticalHolesElementVM vhvm = new VerticalHolesElementVM { RuleParameters = new ObservableCollectionEx<RuleParameterExtended>() { new RuleParameterExtended { ToolTipDescription = "DetailsTempImage"} }, DisplayName = "Details" };
-            var vhvm1 = new NameIRuleParameterProviderExtended("Details", new ObservableCollectionEx<IRuleParameterExtendedProvider>(new List<VerticalHolesElementVM>() { vhvm }), "Details", visibility: Visibility.Collapsed);
-            vhvm1.ImageResourceName = treeInfo.DetailsOnHorElements.ResourceImage;
+            var detailsNode = new NameIRuleParameterProviderExtended("Details", new ObservableCollectionEx<IRuleParameterExtendedProvider>(new List<VerticalHolesElementVM>() { vhvm }), "Details", visibility: Visibility.Collapsed);
+            detailsNode.ImageResourceName = treeInfo.DetailsOnHorElements.ResourceImage;
             // Only this node takes its visibility from the global OPEN_ALL_TREE flag. The other
             // nodes are built collapsed.
-            vhvm1.IsVisible = GLOBAL_SETTINGS.OPEN_ALL_TREE;
+            detailsNode.IsVisible = GLOBAL_SETTINGS.OPEN_ALL_TREE;
 
-            treeTabs.Add(vhvm1);
+            treeTabs.Add(detailsNode);
 
             // The data is refreshed first, then the beam type rules are re-run, then the
             // configuration type is applied, and the frame end beam types come last, once the
