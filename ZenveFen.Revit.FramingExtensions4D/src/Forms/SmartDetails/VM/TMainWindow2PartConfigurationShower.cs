@@ -96,7 +96,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
                             _currentTabControlIndex = modifyOneRule.SelectedTabIndex;
                             // The handlers read CurrentShower, so it must point at this window
                             // before any selection event fires.
-                            Shower(tMainWindow2PartConfigurationShower);
+                            SetCurrentShower(tMainWindow2PartConfigurationShower);
                             tMainWindow2PartConfigurationShower.Form.listBox.SelectionChanged += ListBox_Selectionchanged;
                             tMainWindow2PartConfigurationShower.Form.tc.SelectionChanged += tc_SelectionChanged;
                             // The handlers are attached before this assignment so that selecting
@@ -162,7 +162,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM
             #endregion
         }
 
-        private static void Shower(TMainWindow2Shower<ConfigurationTreeWindowVM> currentShower)
+        private static void SetCurrentShower(TMainWindow2Shower<ConfigurationTreeWindowVM> currentShower)
         {
             _currentShower= currentShower;
         }
