@@ -361,22 +361,16 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 // Allign group
                 _instanceRuleParameters.Add(allignGroupRule);
 
-                // iaos
                 _instanceRuleParameters.Add(minimalOpeningSizesGroupRule);
 
-                // inf
                 _instanceRuleParameters.Add(newAlgorithmGroupRule);
 
-                // zjstfclm
                 _instanceRuleParameters.Add(zJustificationGroupRule);
 
-                // Ia2
                 _instanceRuleParameters.Add(allignSecondGroupRule);
 
-                // Ia3
                 _instanceRuleParameters.Add(allignThirdGroupRule);
 
-                // Cts
                 _instanceRuleParameters.Add(noggingLimitsRule);
 
                 // Connect long nogging to internal openings element regardless of multi section stud
