@@ -195,13 +195,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
                     FramingLocalizationUtils.GetString("globalMessageModelGroupsAffectsHostIdentityTooltip"));
                 // Checked, Unchecked and Click all write the same value, so the global setting
                 // follows the box however it changes.
-                RoutedEventHandler cb = (s, e) =>
+                RoutedEventHandler groupTypeAffectIdentityChanged = (s, e) =>
                 {
                     GLOBAL_SETTINGS.ModelGroupTypeAffectFrameHostIdentity = miGroupTypeAffectIdentity.IsChecked;
                 };
-                miGroupTypeAffectIdentity.Checked += cb;
-                miGroupTypeAffectIdentity.Unchecked += cb;
-                miGroupTypeAffectIdentity.Click += cb;
+                miGroupTypeAffectIdentity.Checked += groupTypeAffectIdentityChanged;
+                miGroupTypeAffectIdentity.Unchecked += groupTypeAffectIdentityChanged;
+                miGroupTypeAffectIdentity.Click += groupTypeAffectIdentityChanged;
                 miGroupTypeAffectIdentity.IsCheckable = true;
 
                 // The initial state is read from the saved config after the handlers are attached,
@@ -218,14 +218,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
                 miGroupInstanceAffectIdentity.ToolTip = new CustomTooltip(
                     FramingLocalizationUtils.GetString("globalMessageGroupInstanceAffectIdentity"),
                     FramingLocalizationUtils.GetString("globalMessageGroupInstanceAffectIdentityTooltip"));
-                RoutedEventHandler ii = (s, e) =>
+                RoutedEventHandler groupInstanceAffectIdentityChanged = (s, e) =>
                 {
                     GLOBAL_SETTINGS.ModelGroupInstanceAffectFrameHostIdentity =
                         miGroupInstanceAffectIdentity.IsChecked;
                 };
-                miGroupInstanceAffectIdentity.Checked += ii;
-                miGroupInstanceAffectIdentity.Unchecked += ii;
-                miGroupInstanceAffectIdentity.Click += ii;
+                miGroupInstanceAffectIdentity.Checked += groupInstanceAffectIdentityChanged;
+                miGroupInstanceAffectIdentity.Unchecked += groupInstanceAffectIdentityChanged;
+                miGroupInstanceAffectIdentity.Click += groupInstanceAffectIdentityChanged;
                 miGroupInstanceAffectIdentity.IsCheckable = true;
 
                 miGroupInstanceAffectIdentity.IsChecked =
@@ -239,13 +239,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.MainAssembly.MainA
                 miAllHostAreUniqueInGroup.ToolTip =
                     new CustomTooltip(FramingLocalizationUtils.GetString("globalAllHostAreUniqueInGroup"),
                         FramingLocalizationUtils.GetString("globalAllHostAreUniqueInGroupTooltip"));
-                RoutedEventHandler ii2 = (s, e) =>
+                RoutedEventHandler allHostAreUniqueInGroupChanged = (s, e) =>
                 {
                     GLOBAL_SETTINGS.AllHostAreUniqueInGroup = miAllHostAreUniqueInGroup.IsChecked;
                 };
-                miAllHostAreUniqueInGroup.Checked += ii2;
-                miAllHostAreUniqueInGroup.Unchecked += ii2;
-                miAllHostAreUniqueInGroup.Click += ii2;
+                miAllHostAreUniqueInGroup.Checked += allHostAreUniqueInGroupChanged;
+                miAllHostAreUniqueInGroup.Unchecked += allHostAreUniqueInGroupChanged;
+                miAllHostAreUniqueInGroup.Click += allHostAreUniqueInGroupChanged;
                 miAllHostAreUniqueInGroup.IsCheckable = true;
 
                 miAllHostAreUniqueInGroup.IsChecked = DataClasses.DefaultConfig.ViewModel.ToolSettings.GetConfig()
