@@ -1430,9 +1430,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
             double offset = 0.01;
             var neededViewMaxpoint = new XYZ(allignView.Outline.Max.U, allignView.Outline.Max.V, 0);
 
-            UV deltaGod = new UV(minCropattemplatefor_5_5Drawing.Max.X - offset - neededViewMaxpoint.X, minCropattemplatefor_5_5Drawing.Max.Y - offset - neededViewMaxpoint.Y);
-
-            return deltaGod;
+            return new UV(minCropattemplatefor_5_5Drawing.Max.X - offset - neededViewMaxpoint.X, minCropattemplatefor_5_5Drawing.Max.Y - offset - neededViewMaxpoint.Y);
         }
 
         /// <summary>
@@ -1562,9 +1560,9 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
                                 // anchor's computed point and Y follows this view's own template
                                 // top-left offset. For example, anchor X 0.5 with this center at
                                 // 0.3 gives a move of 0.2 on X.
-                                var xr = (templateX - neededViewportCenter).U;
+                                var deltaU = (templateX - neededViewportCenter).U;
 
-                                delta = new XYZ(xr, (xRew - neededViewportCenter).V, 0);
+                                delta = new XYZ(deltaU, (xRew - neededViewportCenter).V, 0);
                             }
                             else
                             {
@@ -1659,9 +1657,9 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                             if (!(templateX is null))
                             {
-                                var zx = (templateX - neededViewportCenter).U;
+                                var deltaU = (templateX - neededViewportCenter).U;
 
-                                delta = new XYZ(zx, (xRew - neededViewportCenter).V, 0);
+                                delta = new XYZ(deltaU, (xRew - neededViewportCenter).V, 0);
                             }
                             else
                             {

@@ -98,8 +98,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
                // Assemblies created in one run can share a type name, so each group gets exactly
                // one main assembly and the rest are flagged as members.
                IEnumerable<IGrouping<string,FrameHostAssemblie>> grouping = _createdAssemblies.GroupBy(x => x.Assembly.AssemblyTypeName);
-               var xr = AssemblyViewConfigRepository.GetDefaultConfig(_uiDoc.Document);
-               var config = xr.AssemblyViewsConfig;
+               var defaultConfig = AssemblyViewConfigRepository.GetDefaultConfig(_uiDoc.Document);
+               var config = defaultConfig.AssemblyViewsConfig;
                 foreach (var g in grouping)
                 {
                    FrameHostAssemblie ma = GetMainAssemblie(g);
@@ -163,7 +163,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
         /// </summary>
         private bool CreateAssemblies(List<Element> selected)
         {
-            bool bol = false;
+            bool cancelled = false;
             try
             {
                 // Hosts already in an assembly are dropped, since an element can belong to only
@@ -242,7 +242,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.CreateUpdate.Frame
 
 
 
-            return bol;
+            return cancelled;
         }
 
         private List<Element> GetSelected()

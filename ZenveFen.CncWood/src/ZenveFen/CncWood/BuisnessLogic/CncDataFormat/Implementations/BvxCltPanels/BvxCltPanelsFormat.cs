@@ -26,7 +26,6 @@ using ZenveFen.Utilities;
 using ZenveFen.Utilities.FileUtils;
 using Autodesk.Revit.DB;
 using ElementUtils = ZenveFen.ElementUtils;
-using Stuff = ZenveFen.CncWood.Utils.ModelParsingUtils;
 
 namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPanels
 {
@@ -544,9 +543,9 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                 {
                     var normalDirection = arc.Direction();
 
-                    // Despite the name, this is the full circumference. For radius 10 it is about
-                    // 62.8, so arcs longer than 31.4 (more than a half circle) are split.
-                    var radius = 2 * Math.PI * arc.Radius;
+                    // The full circumference. For radius 10 it is about 62.8, so arcs longer than
+                    // 31.4 (more than a half circle) are split.
+                    var circumference = 2 * Math.PI * arc.Radius;
                     // Top or Bottom tells which side of the chord the arc bulges to, measured from
                     // the center to the midpoint against the arc's direction in the sheet's top
                     // side.
@@ -556,7 +555,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     // length, then the end point. This keeps each written segment below a half
                     // circle so its bulge side is clear. A shorter arc gets only its midpoint and
                     // end point.
-                    if (arc.ApproximateLength > radius / 2)
+                    if (arc.ApproximateLength > circumference / 2)
                     {
                         for (var j = 1; j < 4; j++)
                         {
@@ -769,7 +768,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         {
             // Points are made relative to the sheet's Left plane and FenceSideOp plane, then each
             // coordinate is converted to rounded millimetres.
-            var newPoint = Stuff.RecalculatePointByPlanesXY(doc, p, sheatBp.Left, sheatBp.FenceSideOp);
+            var newPoint = ModelParsingUtils.RecalculatePointByPlanesXY(doc, p, sheatBp.Left, sheatBp.FenceSideOp);
 
             return new XYZ(MyUnit.ConvertFromApiWithRounding(newPoint.X, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc)
                 , MyUnit.ConvertFromApiWithRounding(newPoint.Y, DisplayUnitType.DUT_MILLIMETERS, UnitType.UT_Length, doc)
