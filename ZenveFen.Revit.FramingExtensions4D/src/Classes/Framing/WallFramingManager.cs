@@ -1619,8 +1619,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             if (GLOBAL_STATE.FRAME_HOST_TYPE != FrameHostType.WallFrame) {
                var p1 = frameHostProfileCurveModel.AllCurves[0].GetEndPoint(0);
                var l = LineUtils.NewLineBound(p1 + DatumPlane.Normal * 5, p1 + DatumPlane.Normal.Negate() * 5);
-               var pintsc = DatumPlane.CurvePlaneIntersection(l);
-               var transform = Transform.CreateTranslation(p1.GetVector(pintsc) * p1.DistanceTo(pintsc));
+               var planeIntersection = DatumPlane.CurvePlaneIntersection(l);
+               var transform = Transform.CreateTranslation(p1.GetVector(planeIntersection) * p1.DistanceTo(planeIntersection));
                frameHostProfileCurveModel.ApplyTransform(transform);
             }
          } catch {

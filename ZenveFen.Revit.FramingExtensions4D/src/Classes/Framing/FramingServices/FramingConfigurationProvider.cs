@@ -398,15 +398,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
             }
         }
 
-        static void CopyAssemblyViewConfigs(List<string> aas, string ll) {
+        static void CopyAssemblyViewConfigs(List<string> fileNames, string libLocation) {
             try {
-                foreach (var a in aas) {
-                    var toFile = Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), a);
+                foreach (var fileName in fileNames) {
+                    var toFile = Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(), fileName);
 
                     // Separate unit configs are stored under the CONF_PREFIX subfolder.
                     if (AssemblyViewConfig.ASSEMBLY_VIEW_CONFIGS_SPARATE_FOR_METRIC_IMPERIAL) {
                         toFile = Path.Combine(AppDomainUtils.ApplicationData.GetApplicationDataAndToolFolder(),
-                            GLOBAL_PARAMETERS.CONF_PREFIX, a);
+                            GLOBAL_PARAMETERS.CONF_PREFIX, fileName);
                     }
 
                     
@@ -417,7 +417,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
                     }
 
                     if (!File.Exists(toFile)) {
-                        var fromFile = Path.Combine(ll, a);
+                        var fromFile = Path.Combine(libLocation, fileName);
 
                         try {
                             if (InputOutputUtilities.FileExists(fromFile)) {
