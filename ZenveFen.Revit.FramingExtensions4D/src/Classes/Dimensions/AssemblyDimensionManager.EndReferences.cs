@@ -111,13 +111,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             var ra = new ReferenceArray();
             try
             {
-                var rab = GetWallEndsReferences1(doc, beam1, vector);
-                var ral = GetWallEndsReferences2(doc, beam2, vector);
-                foreach (var ru in rab)
+                var beam1References = GetWallEndsReferences1(doc, beam1, vector);
+                var beam2References = GetWallEndsReferences2(doc, beam2, vector);
+                foreach (var ru in beam1References)
                 {
                     ra.Append(ru);
                 }
-                foreach (var ru in ral)
+                foreach (var ru in beam2References)
                 {
                     ra.Append(ru);
                 }
@@ -635,13 +635,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             var ra = new ReferenceArray();
             try
             {
-                var rab = GetTopBottomReferences1(doc, beamBottom, vector);
-                var ral = GetTopBottomReferences2(doc, beam2, vector);
-                foreach (var ru in rab)
+                var beam1References = GetTopBottomReferences1(doc, beamBottom, vector);
+                var beam2References = GetTopBottomReferences2(doc, beam2, vector);
+                foreach (var ru in beam1References)
                 {
                     ra.Append(ru);
                 }
-                foreach (var ru in ral)
+                foreach (var ru in beam2References)
                 {
                     ra.Append(ru);
                 }

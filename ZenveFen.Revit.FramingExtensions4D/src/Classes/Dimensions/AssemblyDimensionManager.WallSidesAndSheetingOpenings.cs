@@ -48,14 +48,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     // width dimension.
                     if (tIntR is not null && tIntR.Count > 1)
                     {
-                        var rltsi = new List<PointAndReference>();
+                        var sideReferences = new List<PointAndReference>();
                         for (int i = 0; i < tIntR.Count; i++)
                         {
                             if (!USE_EDGE)
                             {
                                 // faces[i] matches tIntR[i] by index; the sort above reorders
                                 // the points and their faces together, so the pairing holds.
-                                rltsi.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
+                                sideReferences.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                             }
                             else
                             {
@@ -64,11 +64,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 // others.
                                 if (!IsPlanar(faces[i], vector))
                                 {
-                                    rltsi.Add(new PointAndReference(tIntR[i], GetMostDistantEdge(faces[i], vector), "Wall"));
+                                    sideReferences.Add(new PointAndReference(tIntR[i], GetMostDistantEdge(faces[i], vector), "Wall"));
                                 }
                                 else
                                 {
-                                    rltsi.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
+                                    sideReferences.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                                 }
 
                             }
@@ -77,10 +77,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         // The re-sort repeats the order of line 38 so First and Last stay the two
                         // faces nearest to and farthest from tstP, whichever reference type was
                         // chosen above.
-                        rltsi = rltsi.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
+                        sideReferences = sideReferences.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
 
-                        results.Add(new PointAndReference(rltsi.First().Point, rltsi.First().ReferenceAPI, "Wall"));
-                        results.Add(new PointAndReference(rltsi.Last().Point, rltsi.Last().ReferenceAPI, "Wall"));
+                        results.Add(new PointAndReference(sideReferences.First().Point, sideReferences.First().ReferenceAPI, "Wall"));
+                        results.Add(new PointAndReference(sideReferences.Last().Point, sideReferences.Last().ReferenceAPI, "Wall"));
                     }
                 }
             }
