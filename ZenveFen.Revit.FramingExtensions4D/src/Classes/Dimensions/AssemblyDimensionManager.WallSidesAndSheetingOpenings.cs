@@ -295,8 +295,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             // The probe point 500 units along the frame direction from the view
                             // origin picks a bottom beam on the right side; the distance is
                             // arbitrary, only its direction matters.
-                            var Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
-                            var raBottom = GetTopBottomPointReferences(view, Btm2Di, topBeam, vector);
+                            var closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
+                            var raBottom = GetTopBottomPointReferences(view, closestBottomBeam, topBeam, vector);
                             List<PointAndReference> raWalls = new List<PointAndReference>();
                             var dm = GetCoordinateSystemHeight(view);
                             PointAndReference startRef;
@@ -337,7 +337,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                             // Fallback line one unit beyond the beam start end, used if the config
                             // lookup throws.
-                            Line line = LineUtils.NewLineUnbound(LocationUtils.GetLocationCurveCurve(Btm2Di).GetEndPoint(0) + LocationUtils.GetVectorOfElementLocationLine(Btm2Di).Negate() * 1, FrameHostBottomToTopDirection);
+                            Line line = LineUtils.NewLineUnbound(LocationUtils.GetLocationCurveCurve(closestBottomBeam).GetEndPoint(0) + LocationUtils.GetVectorOfElementLocationLine(closestBottomBeam).Negate() * 1, FrameHostBottomToTopDirection);
                             FrameDimensionConfigItem config = dimConfig.GetDimensionParameters(FrameDimensionType.Vertical);
                             DimensionType dt = null;
                             try
@@ -354,8 +354,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 {
                                     case FrameDimensionPositionType.Left:
                                         {
-                                            Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection.Negate() * 500);//arbitrary selected point for giving proper vector
-                                            beamCurve = LocationUtils.GetLocationCurveCurve(Btm2Di);
+                                            closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection.Negate() * 500);//arbitrary selected point for giving proper vector
+                                            beamCurve = LocationUtils.GetLocationCurveCurve(closestBottomBeam);
                                             // Beam location curves may run either way; the end
                                             // index is chosen so the start end facing away from
                                             // FrameHostStartToEndDirection is used for Left, and
@@ -371,8 +371,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                                     case FrameDimensionPositionType.Right:
                                         {
-                                            Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
-                                            beamCurve = LocationUtils.GetLocationCurveCurve(Btm2Di);
+                                            closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
+                                            beamCurve = LocationUtils.GetLocationCurveCurve(closestBottomBeam);
                                             if (beamCurve.Get2DVector().IsAlmostEqualTo(FrameHostStartToEndDirection))
                                             {
                                                 beamInx = 1;

@@ -319,7 +319,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     var assemblyViewsConfig = conf.AssemblyViewsConfig;
 
                     var frameHostAndFrames = AssemblyWithFrames.FrameHostAndFrames;
-                    var grodedFrames = CreateUpdate.UpdateAssembly.GetLayerTypeToFramesBinding(frameHostAndFrames, true);
+                    var framesByLayerType = CreateUpdate.UpdateAssembly.GetLayerTypeToFramesBinding(frameHostAndFrames, true);
 
                     var existingViews = CollectorUtils.GetAllAssemblyViews(AssemblyInstance);
                     var assemblyDoc = AssemblyInstance.Document;
@@ -328,12 +328,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     // created again further down.
                     CreateUpdate.UpdateAssembly.DeleteDimensionsAndTags(existingViews, assemblyDoc);
                     CreateUpdate.UpdateAssembly.DeleteNotNeededViewsUpdateExistingByConfig<View>(
-                        ref existingViews, assemblyViewsConfig, grodedFrames,
+                        ref existingViews, assemblyViewsConfig, framesByLayerType,
                        assemblyDoc, WorkshopViewType.AssemblyView, AssemblyInstance, "");
 
                     CreateUpdate.UpdateAssembly.CreateMissingViews(AssemblyInstance,
                         assemblyMembers, assemblyViewsConfig,
-                        grodedFrames,
+                        framesByLayerType,
                         existingViews, assemblyDoc, CreateViewsOnlyIfLayerFramesExists());
 
 

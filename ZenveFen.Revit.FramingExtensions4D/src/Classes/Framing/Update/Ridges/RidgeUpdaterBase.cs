@@ -431,18 +431,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 
 
 				if(rightsegmentToRidge != null) {
-					var cmppCrn = new XYZ_ByDirectionComparer(vectorToHigherSide);
+					var higherSideComparer = new XYZ_ByDirectionComparer(vectorToHigherSide);
 					// The pair's first member is the one whose compared end lies further toward
 					// the higher side; the direction passed is LeftToRight or its negation to
 					// match.
 					if(isRightRotateBySlopeDirection) {
-						if(cmppCrn.IsGreater(rightsegmentToRidge.ProfileCurve.GetEndPoint(), nonVerticalSegmentInCornerRidge.ProfileCurve.GetStartPoint())) {
+						if(higherSideComparer.IsGreater(rightsegmentToRidge.ProfileCurve.GetEndPoint(), nonVerticalSegmentInCornerRidge.ProfileCurve.GetStartPoint())) {
 							result = new CornerRidgeHelper(rightsegmentToRidge, nonVerticalSegmentInCornerRidge, fv.LeftToRight);
 						} else {
 							result = new CornerRidgeHelper(nonVerticalSegmentInCornerRidge, rightsegmentToRidge, fv.LeftToRight.Negate());
 						}
 					} else {
-						if(cmppCrn.IsGreater(rightsegmentToRidge.ProfileCurve.GetStartPoint(), nonVerticalSegmentInCornerRidge.ProfileCurve.GetEndPoint())) {
+						if(higherSideComparer.IsGreater(rightsegmentToRidge.ProfileCurve.GetStartPoint(), nonVerticalSegmentInCornerRidge.ProfileCurve.GetEndPoint())) {
 							result = new CornerRidgeHelper(rightsegmentToRidge, nonVerticalSegmentInCornerRidge, fv.LeftToRight.Negate());
 						} else {
 							result = new CornerRidgeHelper(nonVerticalSegmentInCornerRidge, rightsegmentToRidge, fv.LeftToRight);

@@ -145,11 +145,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     SplitPlateUtilities.CalculateSplits(_frameHost.Document, current,
                         GetTJoinSplitsForTopBottomPlateSplitting(), _neededTopBottomPlateSplits, 0, 0, _frame, _studType);
 
-                    var syncSko = new PlateSegmentSyncWithNeeded(_frameHost.Document, canChangeProfileNodes);
+                    var plateSegmentSync = new PlateSegmentSyncWithNeeded(_frameHost.Document, canChangeProfileNodes);
                     // Sync adds, removes and updates existing segments so their count and order
                     // match the needed list. A null needed list removes every existing segment.
-                    syncSko.Sync(current?.LeftSegmentGroup?.Segments, neededBottomProfileModel?.LeftSegmentGroup?.Segments);
-                    syncSko.Sync(current?.RightSegmentGroup?.Segments, neededBottomProfileModel?.RightSegmentGroup?.Segments);
+                    plateSegmentSync.Sync(current?.LeftSegmentGroup?.Segments, neededBottomProfileModel?.LeftSegmentGroup?.Segments);
+                    plateSegmentSync.Sync(current?.RightSegmentGroup?.Segments, neededBottomProfileModel?.RightSegmentGroup?.Segments);
 
                     var bottomMiter = new BottomPlateEndPointMiter(_frame, _frameHost.Document, null);
                     // Miter planes must be filled after the sync, because they are computed from

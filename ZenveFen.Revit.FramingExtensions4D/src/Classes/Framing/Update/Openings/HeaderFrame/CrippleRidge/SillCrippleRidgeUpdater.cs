@@ -93,12 +93,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Hea
         // order now match.
         var index = 0;
 
-        foreach (var middromRidgeBase in simpleRidges)
+        foreach (var simpleRidge in simpleRidges)
         {
           var dissallowJoins = _framingManager.Frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins != null &&
                                _framingManager.Frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins.Value;
 
-          var crippleProfile = middromRidgeBase.ProfileCurve;
+          var crippleProfile = simpleRidge.ProfileCurve;
 
           UtilsWallPlus.RemoveAddSegmentFramingBeams(crippleProfile, 1, _framingManager.FrameHost.Document);
 
