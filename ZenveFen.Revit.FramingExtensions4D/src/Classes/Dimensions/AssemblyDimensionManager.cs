@@ -71,9 +71,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     }
 
                     if (dimensionType == null)
-                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray);
+                        dimension = view.Document.Create.NewDimension(view, line, referenceArray);
                     else
-                        dimension = view.Document.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray, dimensionType);
+                        dimension = view.Document.Create.NewDimension(view, line, referenceArray, dimensionType);
                     return dimension;
                 }
             }
@@ -250,9 +250,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     catch { }
 
                     if (dimensionType == null)
-                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray);
+                        dimension = doc.Create.NewDimension(view, line, referenceArray);
                     else
-                        dimension = doc.Create.NewDimension((Autodesk.Revit.DB.View)view, line, referenceArray, dimensionType);
+                        dimension = doc.Create.NewDimension(view, line, referenceArray, dimensionType);
                 }
             }
             catch
