@@ -166,9 +166,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Mark.Sort
 
                             if (strConnections)
                             {
-                                // The cast expects the inserted elements to come back as a
-                                // List<Element>; otherwise the catch skips this beam.
-                                var details = (List<Element>)InsertedDetailsUtils.GetInsertedElements(beam);
+                                var details = InsertedDetailsUtils.GetInsertedElements(beam);
                                 details = SubComponentsUtils.GetAllLowestLevelSubcomonents(details);
                                 FilterOutNeeded(strConnections, details);
                                 // Details join the numbering list because the earlier category
