@@ -92,12 +92,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Hea
         // stored ridge with ridges[index].
         var index = 0;
 
-        foreach (var middromRidgeBase in simpleRidges)
+        foreach (var simpleRidge in simpleRidges)
         {
           var dissallowJoins = _framingManager.Frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins != null &&
                                _framingManager.Frame.CommonWallFrameInfo.ToolsSettings.DissallowJoins.Value;
 
-          var crippleProfile = middromRidgeBase.ProfileCurve;
+          var crippleProfile = simpleRidge.ProfileCurve;
 
           // This runs before FramingBeams is read, so the loop below works on the list as this
           // call leaves it.
