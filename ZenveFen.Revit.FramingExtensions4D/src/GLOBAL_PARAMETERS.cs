@@ -50,9 +50,7 @@ namespace ZenveFen.Revit.FramingExtensions4D
                 if (ConfigAppDomain.GetValue("ApplicationData_SubProductC6", "") == "SmartViews")
                 {
 
-                    var res = Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "Smart Views Setup Configurations");
-
-                    return res;
+                    return Path.Combine(ApplicationData.GetApplicationDataAndToolFolder(), "Smart Views Setup Configurations");
                 }
                 else
                 {

@@ -71,9 +71,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
         /// </summary>
         public SplitDimensionOnEquality GetCopy()
         {
-            SplitDimensionOnEquality retn = (SplitDimensionOnEquality)this.MemberwiseClone();
-
-            return retn;
+            return (SplitDimensionOnEquality)this.MemberwiseClone();
         }
 
         #endregion Functions

@@ -21,11 +21,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Conver
 
       var measurementRule = (MeasureRuleWrapper)values[1];
 
-      var rez = !(details.ViewType == ElementViewType.Top && details.MeasurementType == MeasurementType.Diagonal
+      return !(details.ViewType == ElementViewType.Top && details.MeasurementType == MeasurementType.Diagonal
 
           && measurementRule.GroupId != 1);
-
-      return rez;
     }
 
     public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
