@@ -498,31 +498,31 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                     // it in the LayoutDirection branch.
                     if (LayoutDirection==LayoutDirection.StartEnd)
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
                     }
                 }
                 else if (LayoutRule == LayoutRule.fixedmaxdistance)
                 {
                     IsEnabledFixedNumber = false;
                     IsEnabledFixedDistance = true;
-                        GetDescriptionForLabelDistance(MaxDistancerValue.fixedmaximaldistance);
+                        SetDescriptionForLabelDistance(MaxDistancerValue.fixedmaximaldistance);
                     }
                 else if (LayoutRule == LayoutRule.FixedSpacing)
                 {
                     IsEnabledFixedNumber = false; 
                     IsEnabledFixedDistance = true;
-                        GetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
+                        SetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
 
                     }
                 else
                 {
                     IsEnabledFixedNumber = true;
                     IsEnabledFixedDistance = true;
-                        GetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
+                        SetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
 
                         if (LayoutDirection == LayoutDirection.StartEnd)
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                         }
 
                         // If the distance label is still empty after relabelling, it falls back to
@@ -580,14 +580,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                     IsEnabledStartExtension = false;
                     IsEnabledEndExtension = false;
                     IsEnabledStartRotation = true;
-                        GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
-                        GetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
+                        SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                        SetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
                         LabelStartCenterRotate = Localization.GetString("labelCenterLayoutRotate");
 
                 }
                 else if (LayoutDirection == LayoutDirection.End)
                 {
-                        GetDescriptionForLabelNumber(FixedNumberValue.endfixednumber);
+                        SetDescriptionForLabelNumber(FixedNumberValue.endfixednumber);
                         // Laying out from the end has no start rotation to edit.
                         IsEnabledStartRotation = false;
                     IsEnabledLayoutRule = true;
@@ -602,7 +602,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                     }
                 else if (LayoutDirection == LayoutDirection.Start)
                 {
-                        GetDescriptionForLabelNumber(FixedNumberValue.startfixednumber);
+                        SetDescriptionForLabelNumber(FixedNumberValue.startfixednumber);
                         IsEnabledStartRotation = true;
                     IsEnabledLayoutRule = true;
                     IsEnabledStartExtension = true;
@@ -622,11 +622,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                         // fixednumber with StartEnd.
                         if(LayoutRule==LayoutRule.fixednumber && LayoutDirection==LayoutDirection.StartEnd)
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
                         }
                         else
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                         }
                       
                     IsEnabledStartRotation = true;
@@ -648,7 +648,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
             }
         }
 
-        public void GetDescriptionForLabelDistance(MaxDistancerValue type)
+        public void SetDescriptionForLabelDistance(MaxDistancerValue type)
         {
             LabelMaxDistanceValue = GetDescription(type);
         }
@@ -662,7 +662,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
             return MemberwiseClone();
         }
 
-        private void GetDescriptionForLabelNumber(FixedNumberValue type)
+        private void SetDescriptionForLabelNumber(FixedNumberValue type)
         {
             LabelFixedNumberValue = EnumHellper.GetDescription(type);
             

@@ -257,7 +257,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                             // the label set by the direction case.
                             if (YLayoutDirection == LayoutDirection.StartEnd)
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
                             }
                         }
                         else if (YLayoutRule == LayoutRule.fixedmaxdistance)
@@ -267,9 +267,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 
                             if (YLayoutDirection == LayoutDirection.StartEnd)
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                             }
-                            GetDescriptionForLabelDistance(MaxDistancerValue.fixedmaximaldistance);
+                            SetDescriptionForLabelDistance(MaxDistancerValue.fixedmaximaldistance);
                         }
                         else if (YLayoutRule == LayoutRule.FixedSpacing)
                         {
@@ -278,9 +278,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
 
                             if (YLayoutDirection == LayoutDirection.StartEnd)
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                             }
-                            GetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
+                            SetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
                         }
                         else
                         {
@@ -288,7 +288,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                             IsEnabledYFixedDistance = true;
                             if (YLayoutDirection == LayoutDirection.StartEnd)
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                             }
                             if (string.IsNullOrEmpty(LabelYMaxDistanceValue))
                             {
@@ -342,12 +342,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                             }
                             IsEnabledYEndExtension = false;
                             IsEnabledYStartExtension = false;
-                            GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
-                            GetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
+                            SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                            SetDescriptionForLabelDistance(MaxDistancerValue.fixeddistance);
                         }
                         else if (YLayoutDirection == LayoutDirection.End)
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.endfixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.endfixednumber);
                             IsEnabledYLayoutRule = false;
                             IsEnabledYStartExtension = false;
                             IsEnabledYEndExtension = true;
@@ -355,7 +355,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                         }
                         else if (YLayoutDirection == LayoutDirection.Start)
                         {
-                            GetDescriptionForLabelNumber(FixedNumberValue.startfixednumber);
+                            SetDescriptionForLabelNumber(FixedNumberValue.startfixednumber);
                             IsEnabledYLayoutRule = false;
                             IsEnabledYStartExtension = true;
                             IsEnabledYEndExtension = false;
@@ -365,11 +365,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                         {
                             if (YLayoutRule == LayoutRule.fixednumber && YLayoutDirection == LayoutDirection.StartEnd)
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.fixednumber);
                             }
                             else
                             {
-                                GetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
+                                SetDescriptionForLabelNumber(FixedNumberValue.endandatartfixednumber);
                             }
                             IsEnabledYLayoutRule = true;
                             IsEnabledYStartExtension = true;
@@ -400,12 +400,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
             }
         }
 
-        private void GetDescriptionForLabelDistance(MaxDistancerValue type)
+        private void SetDescriptionForLabelDistance(MaxDistancerValue type)
         {
             LabelYMaxDistanceValue = DetailSettings.GetDescription(type);
         }
 
-        private void GetDescriptionForLabelNumber(FixedNumberValue type)
+        private void SetDescriptionForLabelNumber(FixedNumberValue type)
         {
             LabelYFixedNumberValue = Classes.Utils.EnumHellper.GetDescription(type);
         }
