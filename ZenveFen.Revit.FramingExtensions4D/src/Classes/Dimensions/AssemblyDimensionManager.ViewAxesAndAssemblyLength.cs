@@ -96,7 +96,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
         /// Keeps only the elements that the view's collector returns. This is a quadratic Id
         /// comparison, so its cost grows with the number of elements in the view.
         /// </summary>
-        private List<T> IsElementVisibleInView<T>(View view, IList<T> foundElements)
+        private List<T> GetElementsVisibleInView<T>(View view, IList<T> foundElements)
             where T : Element
         {
             ICollection<Element> elementsInView = new FilteredElementCollector(view.Document, view.Id).WhereElementIsNotElementType().ToElements();
