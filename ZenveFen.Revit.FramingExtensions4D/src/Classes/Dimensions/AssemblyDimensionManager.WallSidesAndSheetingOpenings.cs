@@ -74,7 +74,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             }
 
                         }
-                        // The re-sort repeats the order of line 38 so First and Last stay the two
+                        // The re-sort repeats the order by distance to tstP above, so First and Last stay the two
                         // faces nearest to and farthest from tstP, whichever reference type was
                         // chosen above.
                         sideReferences = sideReferences.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
@@ -211,7 +211,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                             var raFirsto = new List<PointAndReference>() { raAll.First() };
 
                                             // raWalls is always empty here because it is
-                                            // reassigned at line 166, so only the first bottom
+                                            // reassigned to a new list above, so only the first bottom
                                             // beam reference reaches the dimension.
                                             if (raWalls.Count > 0 &&
                                                 !raFirsto.Any(x => x.UID == raWalls[0].UID) &&
@@ -349,7 +349,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 FrameDimensionPositionType vt = config.PositionType;
                                 // The opposite side of view.Origin is probed because the config
                                 // can place the dimension on the other side than the beam picked
-                                // at line 247.
+                                // by the probe point above.
                                 switch (vt)
                                 {
                                     case FrameDimensionPositionType.Left:
