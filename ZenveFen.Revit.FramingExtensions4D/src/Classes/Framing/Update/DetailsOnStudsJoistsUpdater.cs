@@ -52,7 +52,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 
                 // Each additional tab repeats the first pass with its own settings object and its
                 // own Holes collection. AdditionalTabs is only read after InitAdditionalTabs has
-                // run on line 38, so that call must stay before this line.
+                // run above, so that call must stay before this line.
                 VertHoleSettings = totalWallFrame.DetailsOnStudsJoistsManager.VertHoleSettings.AdditionalTabs[0];
                 VertHoleSettings.StudsType = StudType.DetailsOnStud;
                 InsertLocationUtils.FixOpenClosed(VertHoleSettings, VertHoleSettings.StudsType);

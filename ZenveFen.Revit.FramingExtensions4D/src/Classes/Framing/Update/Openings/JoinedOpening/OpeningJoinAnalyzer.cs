@@ -66,7 +66,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Joi
                             GapWidth = 0.0
                         };
 
-                        // These first values are overwritten on lines 423 and 424, so only the
+                        // These first values are overwritten just below, so only the
                         // king manager results end up in the tags.
                         double kingPassOffset = jOpening.GetMostLeftOpening().GetKingPassTrough(doc, FrameSide.Left, GLOBAL_SETTINGS.StandartHeaderStudType, jUpdater.Frame);
                         double kingPassOffsetForTop = jOpening.GetMostLeftOpening().GetKingPassTrough(doc, FrameSide.Left, StudType.TopSupportHeaderStud, jUpdater.Frame);

@@ -385,7 +385,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                     beam.SetCenterAndOtherCommonParameters(_frame.GetCreateBeamData());
 
                     // For sills, Rotate180 is inverted only for the rotation call and restored on
-                    // line 335. The shared definition must not keep the inverted value, because an
+                    // the line after the rotation call. The shared definition must not keep the inverted value, because an
                     // exception between the two lines would leave it inverted.
                     if (_isSill) item.Item.JoinItemDefinition.Rotate180 = !item.Item.JoinItemDefinition.Rotate180;
 
