@@ -302,7 +302,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.TopBottomPla
                         splittedBeam.Tag = "Row" + (rowNumber + 1);
                         splittedBeam.Initalize(beam);
                         // A newly created piece is initialised with its beam before its split
-                        // segment exists; the call on 264 runs again with the split segment.
+                        // segment exists; the call below runs again with the split segment.
                         FullTopBottomProfileUpdaterBase.InitSplitBeamGetIsLockedPosition(splittedBeam, beam, null, false, out isLockedNewKey);
                     }
 
