@@ -341,10 +341,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
 
             CutOpeningNoggingsManager.CreateRuleParameters(doc, "", beamCache, ct, mt);
 
-            var coutvm = new NameIRuleParameterProviderExtended(treeInfo.CutOpenings.DisplayName,
+            var cutOpeningsNode = new NameIRuleParameterProviderExtended(treeInfo.CutOpenings.DisplayName,
               new ObservableCollectionEx<IRuleParameterExtendedProvider>(CutOpeningNoggingsManager.ViewModels), "CutOpenings", visibility: Visibility.Collapsed);
-            coutvm.ImageResourceName = treeInfo.CutOpenings.ResourceImage;
-            treeTabs.Add(coutvm);
+            cutOpeningsNode.ImageResourceName = treeInfo.CutOpenings.ResourceImage;
+            treeTabs.Add(cutOpeningsNode);
 
             // Main and corner bracing share one view model type and differ only in the settings
             // object they edit.

@@ -185,10 +185,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms
         {
             try
             {
-                foreach (TreeViewNodeProvider tviw in TreeNodes)
+                foreach (TreeViewNodeProvider treeNode in TreeNodes)
                 {
                     //Use reflections to refresh images
-                    foreach (ITreeViewTabProvider item in tviw.TabsProvider)
+                    foreach (ITreeViewTabProvider item in treeNode.TabsProvider)
                     {
                         try
                         {

@@ -60,10 +60,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
             _sas = sas;
             // Only settings that raise PropertyChanged drive the refresh pass. Other settings get
             // one pass, at the end of InitTabs, and none afterwards.
-            var someNotfify = _sas as INotifyPropertyChanged;
-            if (someNotfify != null)
+            var notifyingSettings = _sas as INotifyPropertyChanged;
+            if (notifyingSettings != null)
             {
-                someNotfify.PropertyChanged += SettingsChangeed;
+                notifyingSettings.PropertyChanged += SettingsChangeed;
             }
             InitTabs();
         }
@@ -683,17 +683,17 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                 // Enumerates TreeNodes and each TabsProvider directly. Adding or removing nodes or
                 // tabs while this loop runs would make the enumeration throw, and the outer catch
                 // would end the pass silently.
-                foreach (var treenNode in TreeNodes)
+                foreach (var treeNode in TreeNodes)
                 {
-                    foreach (var tabProvider in treenNode.TabsProvider)
+                    foreach (var tabProvider in treeNode.TabsProvider)
                     {
                         // Scoped per tab so that one tab's failure skips only that tab.
                         try
                         {
                             // Looks the method up by name on the tab's runtime type. Tabs without
                             // a public RefreshTabImages give null and are skipped.
-                            var methodn = (tabProvider as dynamic).GetType().GetMethod("RefreshTabImages");
-                            if (methodn != null)
+                            var refreshTabImages = (tabProvider as dynamic).GetType().GetMethod("RefreshTabImages");
+                            if (refreshTabImages != null)
                             {
                                 if (SAS is PartConfigurationVM ||
                                     SAS is SheathingConfigurationVM)
@@ -701,7 +701,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                                     // Passes the current SAS as the single argument, so a
                                     // matching RefreshTabImages must take one parameter the
                                     // settings object can be assigned to.
-                                    methodn.Invoke((tabProvider as dynamic), new object[] {SAS});
+                                    refreshTabImages.Invoke((tabProvider as dynamic), new object[] {SAS});
                                 }
                             }
                         }

@@ -892,12 +892,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
                     // The browser form is shared with another tool, so its "keep old dimensions"
                     // check box is hidden here. Find returns an array, and an empty one throws on
                     // [0]; the catch keeps that from stopping the dialog.
-                    var aeryChkFlipCAD = catBrowserForm.Controls.Find(@"checkBoxKeepOldDimensions", true);
-                    if (aeryChkFlipCAD != null)
+                    var keepOldDimensionsControls = catBrowserForm.Controls.Find(@"checkBoxKeepOldDimensions", true);
+                    if (keepOldDimensionsControls != null)
                     {
-                        if (aeryChkFlipCAD[0] is System.Windows.Forms.CheckBox chkFlipCad)
+                        if (keepOldDimensionsControls[0] is System.Windows.Forms.CheckBox keepOldDimensionsCheckBox)
                         {
-                            chkFlipCad.Visible = false;
+                            keepOldDimensionsCheckBox.Visible = false;
                         }
                     }
                 }
