@@ -48,14 +48,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     // width dimension.
                     if (tIntR is not null && tIntR.Count > 1)
                     {
-                        var rltsi = new List<PointAndReference>();
+                        var sideReferences = new List<PointAndReference>();
                         for (int i = 0; i < tIntR.Count; i++)
                         {
                             if (!USE_EDGE)
                             {
                                 // faces[i] matches tIntR[i] by index; the sort above reorders
                                 // the points and their faces together, so the pairing holds.
-                                rltsi.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
+                                sideReferences.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                             }
                             else
                             {
@@ -64,11 +64,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 // others.
                                 if (!IsPlanar(faces[i], vector))
                                 {
-                                    rltsi.Add(new PointAndReference(tIntR[i], GetMostDistantEdge(faces[i], vector), "Wall"));
+                                    sideReferences.Add(new PointAndReference(tIntR[i], GetMostDistantEdge(faces[i], vector), "Wall"));
                                 }
                                 else
                                 {
-                                    rltsi.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
+                                    sideReferences.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                                 }
 
                             }
@@ -77,10 +77,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         // The re-sort repeats the order of line 38 so First and Last stay the two
                         // faces nearest to and farthest from tstP, whichever reference type was
                         // chosen above.
-                        rltsi = rltsi.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
+                        sideReferences = sideReferences.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
 
-                        results.Add(new PointAndReference(rltsi.First().Point, rltsi.First().ReferenceAPI, "Wall"));
-                        results.Add(new PointAndReference(rltsi.Last().Point, rltsi.Last().ReferenceAPI, "Wall"));
+                        results.Add(new PointAndReference(sideReferences.First().Point, sideReferences.First().ReferenceAPI, "Wall"));
+                        results.Add(new PointAndReference(sideReferences.Last().Point, sideReferences.Last().ReferenceAPI, "Wall"));
                     }
                 }
             }
@@ -295,8 +295,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             // The probe point 500 units along the frame direction from the view
                             // origin picks a bottom beam on the right side; the distance is
                             // arbitrary, only its direction matters.
-                            var Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
-                            var raBottom = GetTopBottomPointReferences(view, Btm2Di, topBeam, vector);
+                            var closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
+                            var raBottom = GetTopBottomPointReferences(view, closestBottomBeam, topBeam, vector);
                             List<PointAndReference> raWalls = new List<PointAndReference>();
                             var dm = GetCoordinateSystemHeight(view);
                             PointAndReference startRef;
@@ -337,7 +337,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                             // Fallback line one unit beyond the beam start end, used if the config
                             // lookup throws.
-                            Line line = LineUtils.NewLineUnbound(LocationUtils.GetLocationCurveCurve(Btm2Di).GetEndPoint(0) + LocationUtils.GetVectorOfElementLocationLine(Btm2Di).Negate() * 1, FrameHostBottomToTopDirection);
+                            Line line = LineUtils.NewLineUnbound(LocationUtils.GetLocationCurveCurve(closestBottomBeam).GetEndPoint(0) + LocationUtils.GetVectorOfElementLocationLine(closestBottomBeam).Negate() * 1, FrameHostBottomToTopDirection);
                             FrameDimensionConfigItem config = dimConfig.GetDimensionParameters(FrameDimensionType.Vertical);
                             DimensionType dt = null;
                             try
@@ -354,8 +354,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                                 {
                                     case FrameDimensionPositionType.Left:
                                         {
-                                            Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection.Negate() * 500);//arbitrary selected point for giving proper vector
-                                            beamCurve = LocationUtils.GetLocationCurveCurve(Btm2Di);
+                                            closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection.Negate() * 500);//arbitrary selected point for giving proper vector
+                                            beamCurve = LocationUtils.GetLocationCurveCurve(closestBottomBeam);
                                             // Beam location curves may run either way; the end
                                             // index is chosen so the start end facing away from
                                             // FrameHostStartToEndDirection is used for Left, and
@@ -371,8 +371,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
 
                                     case FrameDimensionPositionType.Right:
                                         {
-                                            Btm2Di = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
-                                            beamCurve = LocationUtils.GetLocationCurveCurve(Btm2Di);
+                                            closestBottomBeam = GetTopBottomBeamClosestToPoint(bottomBeams, view.Origin + FrameHostStartToEndDirection * 500);//arbitrary selected point for giving proper vector
+                                            beamCurve = LocationUtils.GetLocationCurveCurve(closestBottomBeam);
                                             if (beamCurve.Get2DVector().IsAlmostEqualTo(FrameHostStartToEndDirection))
                                             {
                                                 beamInx = 1;
