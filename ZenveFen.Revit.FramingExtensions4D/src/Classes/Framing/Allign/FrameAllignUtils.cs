@@ -97,9 +97,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Allign
         /// </summary>
         public static bool IsAllignWithMainFrameNeeded(this TotalFrame frame)
         {
-            bool result = !ConfigurationTypeUtils.IsMainFrame(frame.GetConfigurationType()) &&
+            return !ConfigurationTypeUtils.IsMainFrame(frame.GetConfigurationType()) &&
            frame.CommonWallFrameInfo.ToolsSettings.AllignWithMainFrame;
-            return result;
         }
 
         /// <summary>

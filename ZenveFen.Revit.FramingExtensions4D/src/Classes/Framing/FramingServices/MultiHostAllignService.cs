@@ -900,8 +900,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices
         private static Result SetFrameMaxSpacing(TotalFrame totalWallFrame, FramingHost frameHost, UIDocument uiDoc)
         {
             MultiHostMaxSpacingService maxSpacingService = new MultiHostMaxSpacingService(uiDoc.Document, totalWallFrame, frameHost);
-            var result = maxSpacingService.CalulateMaxSpacing();
-            return result;
+            return maxSpacingService.CalulateMaxSpacing();
         }
 
     }

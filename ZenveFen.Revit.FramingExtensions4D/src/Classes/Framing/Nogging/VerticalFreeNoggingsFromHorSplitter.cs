@@ -358,9 +358,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Nogging
 
             if (frame != null && frame.VerticalFreeNoggingManager != null && frame.VerticalFreeNoggingManager.Noggings2 != null)
             {
-                HorizontalFrameSegment result = frame.VerticalFreeNoggingManager.Noggings2.Find(x => x.ProfileCurve.FramingBeamsMngr.IsBeamPresent(splitedStudBeamUid));
-
-                return result;
+                return frame.VerticalFreeNoggingManager.Noggings2.Find(x => x.ProfileCurve.FramingBeamsMngr.IsBeamPresent(splitedStudBeamUid));
             }
 
             return null;

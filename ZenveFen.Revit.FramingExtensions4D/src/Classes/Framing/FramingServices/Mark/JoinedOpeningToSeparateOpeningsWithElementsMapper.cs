@@ -188,8 +188,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
                 // segment.
                 var headerX = topCrippleCreationDataWithManager
                     .Where(x => x.CrippleData.Header.SharedSegment?.SharedSegment?.SharedBetween?.Count==1 && x.CrippleData.Header.ContainsSegmentByOpeningUid(jOpening.OpeningsInJoin[i].OpeningInfo.OpeningUID));
-                var result = headerX.SelectMany(x => x.CrippleManager.GetAllBeams(_doc, null)).ToList();
-                return result;
+                return headerX.SelectMany(x => x.CrippleManager.GetAllBeams(_doc, null)).ToList();
             }
             catch
             {
@@ -207,12 +206,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Mar
                 var crippleInfos = jOpening.SillPool.SharedSegments
                     .Select((x, index) => new
                         {CrippleData = x, CrippleManager = jOpening.BottomCrippleManagers[index]});
-                var result = crippleInfos
+                return crippleInfos
                     .Where(x => x.CrippleData.SharedSegment?.SharedSegment?.SharedBetween?.Count == 1 &&
                                 x.CrippleData.ContainsSegmentByOpeningUid(jOpening.OpeningsInJoin[i].OpeningInfo
                                     .OpeningUID))
                     .SelectMany(x => x.CrippleManager.GetAllBeams(_doc, null)).ToList();
-                return result;
             }
             catch
             {

@@ -365,9 +365,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 point = CurveUtils.GetEndPoint(originalHeaderLine, 1);
             }
 
-            var linToReturn = LineUtils.NewLineBound(point + _frameVectors.BottomToTop.Negate() * 2, point);
-
-            return linToReturn;
+            return LineUtils.NewLineBound(point + _frameVectors.BottomToTop.Negate() * 2, point);
 
         }
 

@@ -59,9 +59,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges.Middl
             // direction, with its normal passed for both remaining directions.
             var analyzer = new CustomJoinAnalyzer(_frameManager.Frame.DefaultFrameInfo.RidgeSettings.MiddleStudRidge.Block,
                 _frameManager.Frame.GetCurrentLayerWidth(), doc);
-            var result = analyzer.AnalyzeT(XYZ.Zero, _frameManager.FrameHost.Fv.LeftToRight,
+            return analyzer.AnalyzeT(XYZ.Zero, _frameManager.FrameHost.Fv.LeftToRight,
                 _frameManager.FrameHost.Fv.Normal, _frameManager.FrameHost.Fv.Normal);
-            return result;
         }
 
         private void CreateUpdateSegment(MiddleStudBlockManager manager)
