@@ -638,7 +638,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         /// <param name="wallEnd0"></param>
         /// <param name="wall0Profile"></param>
         /// <returns></returns>
-        public static XYZ IsWallEndIntersectableWithItself(this Wall wall0, int wallEnd0, HostObjectProfileInLayer wall0Profile) {
+        public static XYZ GetWallEndIntersectionWithItself(this Wall wall0, int wallEnd0, HostObjectProfileInLayer wall0Profile) {
             try {
                 Curve lc0 = wall0.GetLocationCurveCurve();
                 Curve testLine = GetTestLine(wall0, wallEnd0, wall0Profile, lc0);

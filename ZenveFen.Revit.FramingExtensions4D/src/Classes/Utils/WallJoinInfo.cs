@@ -329,7 +329,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                                     // projected onto wall1's layer. Otherwise the point moves half
                                     // of wall1's width further into the join. The same half-width
                                     // step is used if the check throws.
-                                    XYZ wall0EndCoretoCoreOfVConn = this._wall0.IsWallEndIntersectableWithItself(_wall0End, wall0Profile);
+                                    XYZ wall0EndCoretoCoreOfVConn = this._wall0.GetWallEndIntersectionWithItself(_wall0End, wall0Profile);
                                     wall0EndCoretoCoreOfVConn = wall0Plane.PointProjectionOnPlane(wall0EndCoretoCoreOfVConn);
                                     XYZ wall1Core1CenterCheckerPoint = coreToCoreCenter1 + vecOnLc0ToJoin * (wall1Width / 2);
                                     wall1Core1CenterCheckerPoint = wall0Plane.PointProjectionOnPlane(wall1Core1CenterCheckerPoint);

@@ -112,7 +112,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Beam
                 var partPofileIntersector = new PartProfileIntersectorOnlyOnSides(partOnSide, _fv);
                 // Only parts with a whole side lying on the member's line are kept; the side's
                 // curve becomes that part's split curve.
-                var partSideSplitCurve = partPofileIntersector.IsCurveIntersectingPartSideTotally(splitCurveGeneratingPart.SplitCurve,false);
+                var partSideSplitCurve = partPofileIntersector.GetPartSideLyingOnCurve(splitCurveGeneratingPart.SplitCurve,false);
                 if (partSideSplitCurve != null)
                 {
                     // The data is copied, so each part gets its own split curve and the shared

@@ -18,7 +18,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
         /// The side of the part's outline that lies wholly on the curve (taken into the part's
         /// plane): parallel to it, on its line and within its ends; null when no side does.
         /// </summary>
-        public Curve IsCurveIntersectingPartSideTotally(Curve curve, bool lengthenCurve)
+        public Curve GetPartSideLyingOnCurve(Curve curve, bool lengthenCurve)
         {
             var line = ProjectOnPartPlane(lengthenCurve ? curve.LenthenCurve(Tolerance, Tolerance) : curve) as Line;
             if (line == null)
