@@ -30,9 +30,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
 
                 // Key is the type id text followed by the fixed GUID, so every instance of one
                 // type shares a single cached width.
-                string bTypeParameterCacheGuid = beam.GetTypeId()?.ToString() + _BParameterCahcheGuid; //ACC - #67 - Improve performance
+                string bTypeParameterCacheGuid = beam.GetTypeId()?.ToString() + _BParameterCahcheGuid;
 
-                var cachedB = GlobalCache.CacheManager.GetBuiltInType<double>(bTypeParameterCacheGuid); //ACC - #67 - Improve performance
+                var cachedB = GlobalCache.CacheManager.GetBuiltInType<double>(bTypeParameterCacheGuid);
                 // Zero means "not cached", so a beam whose real width is zero is read again on
                 // every call.
                 if(!cachedB.IsZero())
@@ -42,7 +42,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
                     var b = ZenveFen.ElementUtils.BeamUtils.GetB(beam, out var succes);
                     // Only a successful read reaches the per-type memory cache; a failed read is
                     // still returned and may be persisted by the wrapper.
-                    if (succes) GlobalCache.CacheManager.Set(bTypeParameterCacheGuid, b); //ACC - #67 - Improve performance
+                    if (succes) GlobalCache.CacheManager.Set(bTypeParameterCacheGuid, b);
                     return b;
                 });
             }
@@ -65,9 +65,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
 
                     return FramingParameterUtils.GetCachedParameterValue<double>(beam, _HParameterCahcheGuid, () => ZenveFen.ElementUtils.BeamUtils.GetH(beam));
                 }
-                string hTypeParameterCacheGuid = beam.GetTypeId()?.ToString() + _HParameterCahcheGuid; //ACC - #67 - Improve performance
+                string hTypeParameterCacheGuid = beam.GetTypeId()?.ToString() + _HParameterCahcheGuid;
 
-                var cachedH = GlobalCache.CacheManager.GetBuiltInType<double>(hTypeParameterCacheGuid); //ACC - #67 - Improve performance
+                var cachedH = GlobalCache.CacheManager.GetBuiltInType<double>(hTypeParameterCacheGuid);
                 // As for width, a true zero height is never served from memory.
                 if(!cachedH.IsZero())
                     return cachedH;
@@ -75,7 +75,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils {
 
                 return FramingParameterUtils.GetCachedParameterValue<double>(beam, _HParameterCahcheGuid, () => {
                     var h = ZenveFen.ElementUtils.BeamUtils.GetH(beam, out var succes);
-                    if (succes) GlobalCache.CacheManager.Set(hTypeParameterCacheGuid ,h); //ACC - #67 - Improve performance
+                    if (succes) GlobalCache.CacheManager.Set(hTypeParameterCacheGuid ,h);
                     return h;
                 });
             }

@@ -16,12 +16,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis {
             // Both new matchers fall through to the old method when they return null, so a layer
             // is always produced.
             if (!useOldMethod) {
-                //for PT4-4
                 CompoundStructureLayerInfo conLayer = null;
                 if (UseNewLayerByPriorityDetection) {
                     conLayer = LayerByPriorityJoinerTableImplementation.GetConnectedLayer(currentWallNeededLayer, currentWall, connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection, currentWallIsLNotButt);
                 } else {
-                    //for PT4-4
                     conLayer = WallCoreLayerJoiner.GetConnectedLayer(currentWallNeededLayer, currentWall, connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection);
                 }
 

@@ -61,7 +61,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis.Laye
                         break;
                     } else {
                         return LayersByPriorityJoiner.GetConnectedLayer(currentWallsLayer, currentWall,
-            connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection); // for PT4-4 fix
+            connectingWall, currentWallVectorToConnection, connectedWallVectorToConnection);
                     }
                 } else {
                     if(cLayer.IsInCoreBoundary) {
