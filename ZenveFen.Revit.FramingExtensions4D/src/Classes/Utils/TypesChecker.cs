@@ -134,10 +134,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 {
                     if (checkRight)
                     {
-                        var ret2 = IsAllLayeredTypesValid(
-                            customTrimmerType.CustomTypeRight.Definition.Items, beamCache, materialType);
                         // The result is true only if both sides are valid.
-                        ret &= ret2;
+                        ret &= IsAllLayeredTypesValid(
+                            customTrimmerType.CustomTypeRight.Definition.Items, beamCache, materialType);
                     }
                 }
 

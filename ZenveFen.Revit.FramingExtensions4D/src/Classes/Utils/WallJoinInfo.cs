@@ -494,8 +494,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                             XYZ vec = vecOfWall1Asl;
                             if (ZenveFen.Geometry.VectorUtils.IsVectorPointingToSide(vecOfWall1Asl, normalOfWall0, 0))
                             { vec = vec.Negate(); }
-                            Double ange2 = AngleUtils.GetRealAngle(vecOnLc0ToJoin, vec);
-                            AngleBetweenWalls = ange2;
+                            AngleBetweenWalls = AngleUtils.GetRealAngle(vecOnLc0ToJoin, vec);
                             // This pulls back by offset plus (halfH/2)·tan(angle), which clears
                             // the slanted face of wall1. For example, with halfH = 0.2 and angle =
                             // 30°, the extra pull-back is 0.1 × 0.577 ≈ 0.058.
