@@ -538,8 +538,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.PartAnalysis.PartAndF
                                         {
                                             for (Int32 i = 0; i < parallelSource.NailingSource.NailingCurves.Count; i++)
                                             {
-                                                Double d = distToParallelSplitEdge;
-                                                XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * d;
+                                                XYZ pushPointOnCurve = vectorFrompartEdgeToInsidePart * distToParallelSplitEdge;
 
                                                 MoveLineParallelToBeam(parallelSource.NailingSource, i, pushPointOnCurve, partInfo);
 
