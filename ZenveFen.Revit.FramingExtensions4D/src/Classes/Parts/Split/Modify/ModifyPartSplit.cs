@@ -16,7 +16,6 @@ using System.Linq;
 using ZenveFen.Common;
 using ZenveFen.Repository.Common;
 using ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM;
-using TMainWindow2 = ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.TMainWindow2PartOrSheathingConfigurationShower;
 using FrameLayerType = ZenveFen.Revit.FramingExtensions4D.Frame.Layers.FrameLayerType;
 
 namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Modify
@@ -156,7 +155,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Modify
                     repositoryConfigurations.Insert(0, item);
 
                     configurationsRepository.SetConfigurations = repositoryConfigurations;
-                    var res = TMainWindow2
+                    var res = TMainWindow2PartOrSheathingConfigurationShower
                         .ShowForm(new UIApplication(_uiDoc.Application.Application), configurationsRepository).GetValueOrDefault(false);
 
                     if (res)
