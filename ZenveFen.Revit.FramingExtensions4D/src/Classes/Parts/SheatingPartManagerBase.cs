@@ -1109,10 +1109,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
                                     
                             }
                             foreach(var subFOpening in subOpenings) {
-                                var offsetDoo = OffsetOpeningByLoop(sheetingPart, partFaces, leftDir, topDir
+                                var anyLoopClaimed = OffsetOpeningByLoop(sheetingPart, partFaces, leftDir, topDir
                                     , closedLoopsAndIsAlreadyAssigned,
                                     partPln, Tolerance, subFOpening, additionalOpeningOffset);
-                                if(!offsetDoo) {
+                                if(!anyLoopClaimed) {
                                     OffsetOpeningByLoop(sheetingPart, partFaces, leftDir, topDir
                                         , closedDoorCurveLoopsAndIsAlreadyAssigned,
                                         partPln, Tolerance, subFOpening, additionalOpeningOffset);

@@ -301,15 +301,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
         }
 
         /// <summary>
-        /// The parameter names are misleading: the first width belongs to the start and the second
-        /// to the end.
+        /// Runs the start variant with the start width and the end variant with the end width.
         /// </summary>
-        private void MakeVJoinsNonMitteredIfNeeded(TotalFrame totalWallFrame, double bCoreEndPointNotNulified, double bCoreEndNotNulifieed, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, double otherHalfHStart, double otherHalfHEnd)
+        private void MakeVJoinsNonMitteredIfNeeded(TotalFrame totalWallFrame, double bCoreStartPointNotNulified, double bCoreEndPointNotNulified, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start, bool TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, double otherHalfHStart, double otherHalfHEnd)
         {
             if (totalWallFrame != null)
             {
-                MakeVJoinsNonMitteredIfNeeded(otherHalfHStart, totalWallFrame, bCoreEndPointNotNulified, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start, _coreStartInfo);
-                MakeVJoinsNonMitteredIfNeededAtEnd(otherHalfHEnd, totalWallFrame, bCoreEndNotNulifieed, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, _coreEndInfo);
+                MakeVJoinsNonMitteredIfNeeded(otherHalfHStart, totalWallFrame, bCoreStartPointNotNulified, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_start, _coreStartInfo);
+                MakeVJoinsNonMitteredIfNeededAtEnd(otherHalfHEnd, totalWallFrame, bCoreEndPointNotNulified, TOP_BOTTOM_PLATES_TO_MIDDLE_OF_SIDE_FOR_V_JOINS_end, _coreEndInfo);
             }
         }
 

@@ -271,12 +271,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                         var lastSplitPoint =
                             measureLastPoint + 
                             measureDirection.Negate() * splitSettings.MinimalDistanceOfLastSplit;
-                        var lineAtMiddleOfFamilyInstancee =
+                        var lastSplitLine =
                             LineUtils.GetLineOfMinimalLengthFromMidPoint(_doc, lastSplitPoint,
                                 _frame.CommonWallFrameInfo.FrameV.LeftToRight);
 
-                        lineAtMiddleOfFamilyInstancee =
-                            ProjectionUtils.CurveProjectionOnPlane(lineAtMiddleOfFamilyInstancee, framePlane) as
+                        lastSplitLine =
+                            ProjectionUtils.CurveProjectionOnPlane(lastSplitLine, framePlane) as
                                 Line;
 
                         // The replacement is only added when it falls after the base point. On a
@@ -297,7 +297,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
                             });
 
                             // add last split
-                            splits.Add(new CurveAndVerticalSegment(lineAtMiddleOfFamilyInstancee));
+                            splits.Add(new CurveAndVerticalSegment(lastSplitLine));
                         }
                         
                     }
@@ -314,15 +314,15 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split.StudSplit
 
                     if (fromMesurePointToLastSplitPointAreSameDirections)
                     {
-                        var lineAtMiddleOfFamilyInstancee =
+                        var lastSplitLine =
                             LineUtils.GetLineOfMinimalLengthFromMidPoint(_doc, lastSplitPoint,
                                 _frame.CommonWallFrameInfo.FrameV.LeftToRight);
 
-                        lineAtMiddleOfFamilyInstancee =
-                            ProjectionUtils.CurveProjectionOnPlane(lineAtMiddleOfFamilyInstancee, framePlane) as
+                        lastSplitLine =
+                            ProjectionUtils.CurveProjectionOnPlane(lastSplitLine, framePlane) as
                                 Line;
 
-                        splits.Add(new CurveAndVerticalSegment(lineAtMiddleOfFamilyInstancee));
+                        splits.Add(new CurveAndVerticalSegment(lastSplitLine));
                     }
 
                 }

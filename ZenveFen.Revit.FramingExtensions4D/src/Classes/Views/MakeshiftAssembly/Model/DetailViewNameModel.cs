@@ -365,9 +365,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Views.MakeshiftAssembly.Mod
 
         }
 
-        public DetailViewNameParameterItem(DetailViewNameParameterItemType cBipp)
+        public DetailViewNameParameterItem(DetailViewNameParameterItemType parameterType)
         {
-            this.Parameter = cBipp;
+            this.Parameter = parameterType;
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
