@@ -163,9 +163,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
             InternalSheathingLayersAndParts = new List<LayerAndParts>();
             NonSheathingLayersAndParts = new List<LayerAndParts>();
             _wallMark = framingHost.ParentHost.GetMark();
-            // Despite its name, this list holds the layers the frame assembly treats as sheeting.
+            // The layers the frame assembly treats as sheeting.
             // A layer that is not found in it is flagged IsFromNonSheathingLayer.
-            var nonSheathingLayers = FrameAssemblyUtilities.GetSheetingLayers(framingHost);
+            var sheetingLayers = FrameAssemblyUtilities.GetSheetingLayers(framingHost);
             AllLayers = HostObjectProfileUtilities.GetAllLayers(framingHost.ParentHost);
             var layersAndParts = HostObjectProfileUtilities.BindLayersWithParts(AllLayers, allParts,_frameV.BottomToTop);
             SheathingLayersAndParts = new List<LayerAndParts>();
@@ -185,7 +185,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
                                 SplitParts = IsPartSplittingAllowed(layerInfo.Item1)
                                 ,
                                 IsFromNonSheathingLayer =
-                                    !nonSheathingLayers.Any(x => LayerComparer.IsEqual(Doc, x, layer))
+                                    !sheetingLayers.Any(x => LayerComparer.IsEqual(Doc, x, layer))
                                 ,
                                 HidePart = IsHidePart(layerInfo.Item1)
                             };
@@ -262,11 +262,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts {
         }
 
         /// <summary>
-        /// The name says non-sheathing, but this hides the parts of every bound layer whose
-        /// configuration sets HidePartsOfThisLayer, whatever its group. The allParts argument is
-        /// not read.
+        /// Hides the parts of every bound layer whose configuration sets HidePartsOfThisLayer,
+        /// whatever its group. The allParts argument is not read.
         /// </summary>
-        public void HideNonSheathingParts( List<Part> allParts) {
+        public void HidePartsOfHiddenLayers( List<Part> allParts) {
             try {
                 var sheathingLayers = SheathingLayersAndParts.Where(x => x.HidePart);
                 sheathingLayers.SelectMany(x => x.Parts).ForEachExt(x => PartUtilities.HidePart(x,true));

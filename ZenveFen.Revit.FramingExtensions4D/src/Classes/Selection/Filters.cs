@@ -241,7 +241,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
         {
             try
             {
-                return _neededFrame.SearchAnyHorizontalStud(elem.UniqueId);
+                return _neededFrame.IsInAnyPlateSegment(elem.UniqueId);
             }
             catch
             {

@@ -104,7 +104,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Sheathing
                FramesInHost = wallWithFrames.FrameHost.GetTotalFramesFromElement();
                // The apply order is external, then internal (the true flag), then non-sheathing
                // parts. The document is regenerated once at the end instead of after each part.
-               HideNonSheathingParts(resetAllParts);
+               HidePartsOfHiddenLayers(resetAllParts);
                Apply(FrameHost, ExternalSheathingLayersAndParts);
                Apply(FrameHost, InternalSheathingLayersAndParts, true);
                Apply(FrameHost, NonSheathingLayersAndParts);

@@ -146,7 +146,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split
 
 								FramesInHost = wallAndFrames.FrameHost.GetTotalFramesFromElement();
 
-                                HideNonSheathingParts(uspParts);
+                                HidePartsOfHiddenLayers(uspParts);
 
                                 Apply(FrameHost, ExternalSheathingLayersAndParts, false);
 								Apply(FrameHost, InternalSheathingLayersAndParts, true);

@@ -220,10 +220,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
 
 
         /// <summary>
-        /// True when the id belongs to any top or bottom plate or pad segment. Despite its name,
-        /// this overload checks plates only, not noggings or bracing.
+        /// True when the id belongs to any top or bottom plate or pad segment; noggings and bracing
+        /// are not checked.
         /// </summary>
-        public static bool SearchAnyHorizontalStud(this TotalFrame frame, string studUid)
+        public static bool IsInAnyPlateSegment(this TotalFrame frame, string studUid)
         {
             return SearchAnyPlateSegment(frame, studUid) != null;
 

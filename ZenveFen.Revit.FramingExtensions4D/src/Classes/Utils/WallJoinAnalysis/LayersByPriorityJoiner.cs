@@ -51,14 +51,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis {
             bool changeConnectedNormal = VectorUtils.IsVectorPointingToSide(connectingWall.GetHostObjectNormal(), normalFromCurrentToConnecting, 0);
             bool changeCurrentNormal = VectorUtils.IsVectorPointingToSide(currentWall.GetHostObjectNormal(), normalFromConnectedToCurrent, 0);
 
-            List<CompoundStructureLayerInfo> layersInCurrentProfile = HostObjectProfileUtilities.GetAllLayers(connectingWall);
-            // Despite the names, layersInCurrentProfile holds the connecting wall's layers, and
-            // layersInConnectedProfile is built but never read here.
-            List<CompoundStructureLayerInfo> layersInConnectedProfile = HostObjectProfileUtilities.GetAllLayers(currentWall);
+            List<CompoundStructureLayerInfo> layersInConnectingProfile = HostObjectProfileUtilities.GetAllLayers(connectingWall);
+            // layersInCurrentWallProfile is built but never read here.
+            List<CompoundStructureLayerInfo> layersInCurrentWallProfile = HostObjectProfileUtilities.GetAllLayers(currentWall);
             if (changeConnectedNormal)
-                layersInCurrentProfile.Reverse();
+                layersInConnectingProfile.Reverse();
             if (changeCurrentNormal)
-                layersInConnectedProfile.Reverse();
+                layersInCurrentWallProfile.Reverse();
 
             LayerFunction layersTypeToGet = LayerFunction.All;
             // A core layer is compared against every layer of the connecting wall, while a
@@ -83,7 +82,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis {
                     }
                 }
             }
-            return FilterLayers(layersInCurrentProfile, layersTypeToGet);
+            return FilterLayers(layersInConnectingProfile, layersTypeToGet);
         }
 
         //Возвращает слои, в соответствии с фильтрацией (по типу слоя):

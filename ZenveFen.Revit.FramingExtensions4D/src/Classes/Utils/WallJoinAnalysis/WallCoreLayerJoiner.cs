@@ -52,19 +52,19 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis {
                 bool changeConnectedNormal = VectorUtils.IsVectorPointingToSide(connectingWall.GetHostObjectNormal(), normalFromCurrentToConnecting, 0);
                 bool changeCurrentNormal = VectorUtils.IsVectorPointingToSide(currentWall.GetHostObjectNormal(), normalFromConnectedToCurrent, 0);
 
-                List<CompoundStructureLayerInfo> layersInCurrentProfile = HostObjectProfileUtilities.GetAllLayers(connectingWall);
-                List<CompoundStructureLayerInfo> layersInConnectedProfile = HostObjectProfileUtilities.GetAllLayers(currentWall);
+                List<CompoundStructureLayerInfo> layersInConnectingProfile = HostObjectProfileUtilities.GetAllLayers(connectingWall);
+                List<CompoundStructureLayerInfo> layersInCurrentWallProfile = HostObjectProfileUtilities.GetAllLayers(currentWall);
                 if (changeConnectedNormal)
-                    layersInCurrentProfile.Reverse();
+                    layersInConnectingProfile.Reverse();
                 if (changeCurrentNormal)
-                    layersInConnectedProfile.Reverse();
+                    layersInCurrentWallProfile.Reverse();
 
                 // Counts structural core layers of the current wall up to the given one,
                 // zero-based: the third such layer gives 2. If no layer matches, it ends at the
                 // last index.
                 int structuralLayerCounter = -1;
-                for (int layerCounter = 0; layerCounter < layersInConnectedProfile.Count; layerCounter++) {
-                    CompoundStructureLayerInfo analyzedLayer = layersInConnectedProfile[layerCounter];
+                for (int layerCounter = 0; layerCounter < layersInCurrentWallProfile.Count; layerCounter++) {
+                    CompoundStructureLayerInfo analyzedLayer = layersInCurrentWallProfile[layerCounter];
                     if (analyzedLayer.IsInCoreBoundary &&
                         analyzedLayer.Layer.Function == MaterialFunctionAssignment.Structure) {
                         structuralLayerCounter++;
@@ -76,7 +76,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils.WallJoinAnalysis {
 
                 // The same index is then looked up among the connecting wall's structural core
                 // layers, read in the same joint-facing order.
-                CompoundStructureLayerInfo connectedWallLayerToFrame = FindCoreStructuralLayerInConnectedWall(layersInCurrentProfile, structuralLayerCounter);
+                CompoundStructureLayerInfo connectedWallLayerToFrame = FindCoreStructuralLayerInConnectedWall(layersInConnectingProfile, structuralLayerCounter);
                 if (connectedWallLayerToFrame != null) {
                     return connectedWallLayerToFrame;
                 }
