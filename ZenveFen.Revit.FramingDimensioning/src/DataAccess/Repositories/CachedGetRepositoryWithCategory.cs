@@ -56,8 +56,6 @@ namespace ZenveFen.Revit.FramingDimensioning.DataAccess.Repositories
         private void CacheItems()
         {
             _cachedItems = new Dictionary<object, T>();
-            // The cast is needed because Get() exists on both interfaces that the wrapped
-            // repository implements.
             foreach (var item in _repositoryToCache.Get())
             {
                 var id = _idProvider(item);

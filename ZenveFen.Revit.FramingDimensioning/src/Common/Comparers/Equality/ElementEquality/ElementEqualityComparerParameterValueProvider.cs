@@ -23,8 +23,6 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality.ElementEq
 
         protected override object GetValue(Element element)
         {
-            // The cast throws if the getter does not also implement IValueProvider<Element,
-            // object>.
             return _valueProvider?.Provide(element);
         }
     }
