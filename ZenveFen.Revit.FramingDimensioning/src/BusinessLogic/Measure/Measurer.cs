@@ -99,10 +99,10 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure
                 {
                     // Rebar faces are measured against the active view of the element's document,
                     // not against the view held by this measurer.
-                    if (f.FaceInfo.Element is Rebar) return (FaceMeasure)new RebarFaceMeasure(f.FaceInfo.Element, new Autodesk.Revit.UI.UIDocument(f.FaceInfo.Element.Document).ActiveView, f.FaceInfo.Face,
+                    if (f.FaceInfo.Element is Rebar) return new RebarFaceMeasure(f.FaceInfo.Element, new Autodesk.Revit.UI.UIDocument(f.FaceInfo.Element.Document).ActiveView, f.FaceInfo.Face,
                             f.FaceInfo.T ?? Transform.Identity, f.FaceNormal.CrossProduct(ViewDirection), ViewDirection);
 
-                    return (FaceMeasure)new FaceMeasure(f.FaceInfo.Face, f.FaceInfo.T ?? Transform.Identity, f.FaceNormal.CrossProduct(ViewDirection), ViewDirection);
+                    return new FaceMeasure(f.FaceInfo.Face, f.FaceInfo.T ?? Transform.Identity, f.FaceNormal.CrossProduct(ViewDirection), ViewDirection);
                 }
                 ).Select(f => f.GetLengthMeasurement()),
                 new Measurement(XYZ.Zero, XYZ.Zero), new Measurement(XYZ.Zero, XYZ.Zero));

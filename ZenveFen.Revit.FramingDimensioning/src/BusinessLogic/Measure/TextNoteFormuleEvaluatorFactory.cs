@@ -46,7 +46,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure
                 if (dim != null)
                 {
                  
-                    var info = this._smartDimensionInfoProvider.Provide(dim as Element);
+                    var info = this._smartDimensionInfoProvider.Provide(dim);
 
                     // When info is null, the comparison is null != -1 and so true; the next line
                     // then reads from null, and the catch returns the default.

@@ -1,7 +1,6 @@
 using ZenveFen.CollectionExtensions;
 using ZenveFen.Geometry;
 using Autodesk.Revit.DB;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -26,7 +25,7 @@ namespace ZenveFen.Revit.InsertExtensions.Common.ExtensionMethods
         {
             foreach (EdgeArray edgeArray in face.EdgeLoops)
             {
-                foreach (var line in ((IEnumerable)edgeArray)
+                foreach (var line in edgeArray
                     .Cast<Edge>()
                     .Select(e => e.AsCurve())
                     .WhereNotNullCastExt<Line>())
