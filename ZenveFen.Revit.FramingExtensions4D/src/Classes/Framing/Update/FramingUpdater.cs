@@ -593,8 +593,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                     Curve commonStudCenterLine1 = null;
                     Curve commonStudCenterLine2 = null;
 
-                    var startLProjected = framePlane.LineProjectationOnPlane(startL as Line);
-                    var endLProjected = framePlane.LineProjectationOnPlane(endL as Line);
+                    var startLProjected = framePlane.LineProjectationOnPlane(startL);
+                    var endLProjected = framePlane.LineProjectationOnPlane(endL);
 
                     var vec1 = mainFrame.CommonWallFrameInfo.StartToEndDirection.GetXYZ();
 

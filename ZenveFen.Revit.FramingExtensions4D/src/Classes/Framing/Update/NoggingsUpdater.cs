@@ -313,7 +313,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
                         double height = FramingBeamUtils.GetH(fs) / 2;
 
                         double added = height * DoubleUtilities.SafeTan(angle);
-                        c = c.CreateTransformed(Transform.CreateTranslation(fv.BottomToTop.Negate() * added)) as Curve;
+                        c = c.CreateTransformed(Transform.CreateTranslation(fv.BottomToTop.Negate() * added));
                     }
                 }
             }

@@ -792,7 +792,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 					BraceUpdater.SetBracingTopSlope( beam, fb.JoinstoOnEnd.Element as FamilyInstance, frame );
 					return;
 				}
-				BeamCreator.SetTopSlope( beam, (XYZ)null, null ); //default behavior: a null direction resets the slope and rim slope to zero
+				BeamCreator.SetTopSlope( beam, null, null ); //default behavior: a null direction resets the slope and rim slope to zero
 				if( openingSill != null )
 				{
 					FamilyInstance allignBeam = openingSill.Sill.GetMostBottomSillBeam( beam.Document );
@@ -856,7 +856,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update
 					return;
 				}
 				openingHeader.GetBottomOffsetForTopTrimmer( 0, out var bottomOffset );
-				BeamCreator.SetBottomSlope( beam, (XYZ)null, null ); // a null direction resets the slope and rim slope to zero
+				BeamCreator.SetBottomSlope( beam, null, null ); // a null direction resets the slope and rim slope to zero
 				if( setFlanges )
 				{
 					// Alignment uses the last header beam, or null when the header has none.

@@ -268,14 +268,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FrameEnds.T
             if (customJoinItem.Item.JoinItemDefinition.Rotate90)
             {
                 isLineIntersectingThis = line.IsLineIntersectingBoxes(openingBoxes, true) ||
-                                         (line as Line).MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ() * fs.GetH() / 2).IsLineIntersectingBoxes(openingBoxes, true) ||
-                                         (line as Line).MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate() * fs.GetH() / 2).IsLineIntersectingBoxes(openingBoxes, true);
+                                         line.MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ() * fs.GetH() / 2).IsLineIntersectingBoxes(openingBoxes, true) ||
+                                         line.MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate() * fs.GetH() / 2).IsLineIntersectingBoxes(openingBoxes, true);
             }
             else
             {
                 isLineIntersectingThis = line.IsLineIntersectingBoxes(openingBoxes, true) ||
-                                         (line as Line).MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ() * fs.GetB() / 2).IsLineIntersectingBoxes(openingBoxes, true) ||
-                                         (line as Line).MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate() * fs.GetB() / 2).IsLineIntersectingBoxes(openingBoxes, true);
+                                         line.MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ() * fs.GetB() / 2).IsLineIntersectingBoxes(openingBoxes, true) ||
+                                         line.MoveLine(frame.CommonWallFrameInfo.StartToEndDirection.GetXYZ().Negate() * fs.GetB() / 2).IsLineIntersectingBoxes(openingBoxes, true);
             }
 
             // Locked members are left entirely untouched: they are not deleted, moved, created or

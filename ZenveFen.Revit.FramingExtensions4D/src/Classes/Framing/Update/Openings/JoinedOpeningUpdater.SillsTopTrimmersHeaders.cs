@@ -120,7 +120,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
             try
             {
                 double topLayerOffset = 0;
-                var sill = (BottomFrameOpeningSegment)openingSill.Sill.BottomSegment;
+                var sill = openingSill.Sill.BottomSegment;
                 if (sill?.ProfileCurve != null)
                 {
                     var vectorToBottom = _frameVectors.BottomToTop.Negate();
@@ -170,7 +170,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
              SharedSegmentAndSill openingSill, ProfileIntersectionProvider intersectManager,
             XYZ vectorToBottom)
         {
-            var sill = (BottomFrameOpeningSegment)openingSill?.Sill?.BottomSegment;
+            var sill = openingSill?.Sill?.BottomSegment;
             if (sill?.ProfileCurve != null)
             {
                 XYZ start = sill.ProfileCurve.GetStartPoint();

@@ -203,7 +203,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
             var conn = _cornerRidgeInfo.GetConnectingSegment(item.Item.JoinItemDefinition.Position);
             if (profileNode is BottomProfileNode)
             {
-                var insertCurve = (GetInsertCurve(_ridge, profileNode as BottomProfileNode, conn, _fv.LeftToRight, out neededEndPoint) as Line);
+                var insertCurve = GetInsertCurve(_ridge, profileNode as BottomProfileNode, conn, _fv.LeftToRight, out neededEndPoint);
                 // Moving the line back to the zero X axis happens before the end fix, so rotated
                 // ridges do not get their ends cut.
                 insertCurve = insertCurve.CreateTransformed(Transform.CreateTranslation(item.TranslationFromZeroXAxis)) as Line;//reverting back to 0 to prevent cutting ends in rotated ridges
@@ -230,7 +230,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges
             }
             else
             {
-                Line baseLine = GetInsertCurve(_ridge, profileNode as TopProfileNode, conn, _fv.LeftToRight, out neededEndPoint) as Line;
+                Line baseLine = GetInsertCurve(_ridge, profileNode as TopProfileNode, conn, _fv.LeftToRight, out neededEndPoint);
                 baseLine = baseLine.CreateTransformed(Transform.CreateTranslation(item.TranslationFromZeroXAxis)) as Line;
                 var d  = 0d;
                 var insertData = conn?.LeftLengthen;

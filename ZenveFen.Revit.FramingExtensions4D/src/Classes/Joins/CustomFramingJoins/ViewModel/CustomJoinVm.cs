@@ -544,8 +544,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         /// </summary>
         public void SetTo(Element element)
         {
-            FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.BUILD_IN_PLACE, (object)BuildInPlace);
-            FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.LINK_TO_WALL, (object)LinkToConnectedWall);
+            FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.BUILD_IN_PLACE, BuildInPlace);
+            FramingParameterUtils.SetParameterValue(element, GLOBAL_PARAMETERS.LINK_TO_WALL, LinkToConnectedWall);
         }
     }
 
