@@ -635,9 +635,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
             var ra = new ReferenceArray();
             try
             {
-                var beam1References = GetTopBottomReferences1(doc, beamBottom, vector);
+                var beamBottomReferences = GetTopBottomReferences1(doc, beamBottom, vector);
                 var beam2References = GetTopBottomReferences2(doc, beam2, vector);
-                foreach (var ru in beam1References)
+                foreach (var ru in beamBottomReferences)
                 {
                     ra.Append(ru);
                 }
