@@ -28,8 +28,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection.Filters
         }
 
         /// <summary>
-        /// Same flow as the shared predicate filter, but line 624 uses the static ExistInFrame, so
-        /// a predicate passed to the constructor only affects CheckInCache.
+        /// Same flow as the shared predicate filter, but the final return calls the static
+        /// ExistInFrame, so a predicate passed to the constructor only affects CheckInCache.
         /// </summary>
         public bool AllowElement(Element elem)
         {
