@@ -115,10 +115,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Services.Search
 
                                     foreach (SingleTrimmerStudManager studManager in opening.GetAllTrimmerManagers(includeJoinedOpeningMostLeftRightTrimmerManagers))
                                     {
-                                        // The cast assumes every single trimmer manager here is a
-                                        // TrimmerStudManager. If it is not, the cast gives null,
-                                        // the call throws, and the catch makes the whole search
-                                        // return null.
                                         result= studManager.SearchStudManagerByBeamUid(studUid,out isStartBeam);
 
                                         if (result != null)
