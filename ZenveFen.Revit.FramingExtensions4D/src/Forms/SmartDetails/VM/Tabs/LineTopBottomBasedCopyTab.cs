@@ -248,8 +248,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs
       }
 
       /// <summary>
-      /// Every SDRule in a node's tabs gets that node's position. Nodes whose TabsProvider is not
-      /// this collection type still advance the index, so positions stay aligned with the tree.
+      /// Every SDRule in a node's tabs gets that node's position. Nodes whose TabsProvider is null
+      /// still advance the index, so positions stay aligned with the tree.
       /// </summary>
       private static void SetTreeNodeIndex(ObservableCollectionEx<TreeViewNodeProvider> treeNodes)
       {
