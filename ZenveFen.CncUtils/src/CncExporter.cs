@@ -1252,7 +1252,7 @@ namespace ZenveFen.CncUtils
                 }
                 else
                 {
-                    // Pack files follow the key order set at 908.
+                    // Pack files follow the key order of LogsByPackDic, sorted by key when it is filled.
                     foreach (KeyValuePair<string, List<WallFrameElement>> packsToExport in LogsByPackDic)
                     {
                         string exportName = Localization.GetString("globalConstantPack") + "_" + packsToExport.Key;
@@ -1319,7 +1319,7 @@ namespace ZenveFen.CncUtils
             {
                 List<Bin> cuttingList = new List<Bin>();
                 // Groups are packed one at a time in ascending key order. The cutting list is
-                // therefore ordered by group before the final sort by index at 1255.
+                // therefore ordered by group before ExportBinsToFile sorts the bins by smallest index.
                 List<IGrouping<string, WallFrameElement>> byLenght = logs.GroupBy(lg => lg.Priority).OrderBy(priorityLogsGroup => priorityLogsGroup.Key).ToList();
                 if (!exportSettings.SortByWall && exportSettings.SortByPack)
                 {
@@ -1332,7 +1332,7 @@ namespace ZenveFen.CncUtils
                 if (byLenght != null && byLenght.Count() > 0)
                 {
                     // The stock length is the log length plus one saw blade width, and each item
-                    // at 1184 also carries one blade width. Because of that pad, n cuts on a log
+                    // also carries one blade width. Because of that pad, n cuts on a log
                     // need only n-1 kerfs. For example, with a 6000 mm log and a 5 mm blade, the
                     // stock is 6005. Cuts of 2000, 2000 and 1990 become items of 2005 + 2005 +
                     // 1995 = 6005, so they fit exactly, and the real material used is 2000 + 2000
@@ -1349,7 +1349,7 @@ namespace ZenveFen.CncUtils
                     {
                         if (lenghtItem != null && lenghtItem.Count() > 0)
                         {
-                            // The sum uses the same padded, rounded lengths as the items at 1184,
+                            // The sum uses the same padded, rounded lengths as the items built below,
                             // so it matches the total the solver packs.
                             double sum = lenghtItem.Sum(x => (x.memberLenght + exportSettings.SawBladeWidth).ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals());
                             List<Item> items = new List<Item>();
