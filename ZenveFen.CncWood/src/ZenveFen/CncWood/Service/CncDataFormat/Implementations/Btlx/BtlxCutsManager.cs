@@ -1535,7 +1535,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 				// planes, the cut's right side plane, and the profile's own front and back planes.
 				// Points are therefore relative to the profile, not to the whole element.
 				var bp = new BoundingPlanes(parsedElement.BP.Left, parsedElement.BP.Right, parsedElement.BP.Top, ci.RightSidePlane, ci.ProfileContour.BP.Front, ci.ProfileContour.BP.Back);
-                SimpleContourType sContour = (SimpleContourType)CreateSimpleContourType(bp, ci.ProfileContour.ContourLoop);
+                SimpleContourType sContour = CreateSimpleContourType(bp, ci.ProfileContour.ContourLoop);
 
                 if (sContour != null)
                 {
@@ -1573,7 +1573,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 					ci.BP = new BoundingPlanes(){Left = ci.XDistancePlane, Front = ci.ZDistancePlane, Bottom = ci.YDistancePlane};
 				}
 
-                SimpleContourType sContour = (SimpleContourType)CreateSimpleContourType(ci.BP, ci.ProfileCurves);
+                SimpleContourType sContour = CreateSimpleContourType(ci.BP, ci.ProfileCurves);
                 
                 if (sContour != null)
                 {

@@ -65,10 +65,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                         {
                             if (item?.CurrentLayerConfig != null)
                             {
-                                // The "as" cast gives null if the config is of another type; the
-                                // later GetOffset calls then throw and end in the outer catch, so
-                                // the result is null.
-                                var currentLayerConfig = item.CurrentLayerConfig as CurrentCncNailingConfiguration;
+                                var currentLayerConfig = item.CurrentLayerConfig;
 
                                 var frameHost = new FramingHost(item.Host.Frame.HostElement);
                                 // Only the first entry of item.Layer.Layers drives the
