@@ -55,7 +55,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
         /// <summary>
         /// The connection comes from DataContext, not from the combo. The handler applies the
         /// chosen stored configuration and redraws the preview. It then rewires the change handlers
-        /// so later edits redraw or revalidate.
+        /// so later edits redraw the preview or refresh the items' AllignType.
         /// </summary>
         private void ComboboxConfigurationsSelectedItemChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -88,7 +88,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
 
 
 
-                    // Only changes on the definition itself both revalidate and redraw. Item and
+                    // Only changes on the definition itself also redraw the preview. Item and
                     // collection changes go through OnItemPositionChanged alone.
                     _customConnectionWithTypes.Definition.PropertyChanged += EventHandlerUtils.MakeWeakSpecial<PropertyChangedEventHandler>(OnCustomConnectionChanged, h => _customConnectionWithTypes.Definition.PropertyChanged -= OnCustomConnectionChanged);
 
