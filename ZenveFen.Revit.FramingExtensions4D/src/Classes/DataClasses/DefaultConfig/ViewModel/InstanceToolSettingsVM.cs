@@ -1222,7 +1222,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                 _base.OpeningSizeLimits.MinimumSystemOpeningSize,
                 doc));
 
-            // This runs before the boolean below is added, and minimalOpeningSizesParameters is empty on entry, so exactly
+            // This runs before the boolean below is added, and parameters is empty on entry, so exactly
             // the four length entries get this ToolTipDescription. Moving the boolean above this
             // line would give it the same value.
             parameters.ForEachExt(rp =>
