@@ -1399,7 +1399,7 @@ using ZenveFen.Revit.FramingExtensions4D.Resources.ML;
 
                 var neededViewPortOnSheet = SheetUtilities.GetViewport(neededViewOnSheet, newSheet);
 
-                Outline outline = ((neededViewPortOnSheet as Viewport).GetBoxOutline());
+                Outline outline = (neededViewPortOnSheet.GetBoxOutline());
 
                 // The first assignment is overwritten right away. The value returned is the
                 // midpoint of the outline, not its minimum point.

@@ -48,7 +48,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly.Utils
             var hosts = assemblyMembers.Where(m => m != null).ToList();
             if (includeHostedOnFrameHosts)
             {
-                hosts.AddRange(frameHosts.Select(h => (Element)h.DirectFrameHost).Where(h => h != null));
+                hosts.AddRange(frameHosts.Select(h => h.DirectFrameHost).Where(h => h != null));
             }
             foreach (var host in hosts)
             {

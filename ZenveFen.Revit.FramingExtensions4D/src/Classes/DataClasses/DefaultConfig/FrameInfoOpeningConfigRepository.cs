@@ -114,7 +114,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                       beamCache,
                       deserializedObjectFromFile.Item.GetFullPath(PathToDirectory, ""));
 
-                  MigrateOldOpeningHeadersSillsToCustomJoins.Migrate((FrameInfoOpeningConfig)deserializedObjectFromFile.Item);
+                  MigrateOldOpeningHeadersSillsToCustomJoins.Migrate(deserializedObjectFromFile.Item);
                }
             }
          }

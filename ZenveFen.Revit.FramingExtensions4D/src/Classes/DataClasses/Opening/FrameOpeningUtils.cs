@@ -315,7 +315,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening
 					{
 						// System openings use their own location point rule; the rest of this
 						// branch matches the element branch below.
-						ProfileCurveModel profileOfOpening = GetOpeningProfile(GetLocationPoint(wOpening as Opening, hostProfile.FrameVectors), openingProfileAnalyzer, frameVectors.LeftToRight, frameVectors.BottomToTop, hostProfile.ProfilePlane, wOpening as Element, hostProfile.Host);//usingLcPoint
+						ProfileCurveModel profileOfOpening = GetOpeningProfile(GetLocationPoint(wOpening as Opening, hostProfile.FrameVectors), openingProfileAnalyzer, frameVectors.LeftToRight, frameVectors.BottomToTop, hostProfile.ProfilePlane, wOpening, hostProfile.Host);//usingLcPoint
 						FrameOpening fOpening = new FrameOpening(wOpening as Opening, framingSymbol, frame, hostProfile, profileOfOpening);
 						fOpening.OpeningInfo.IsBottomValid = IsFrameOpeningBottomValid(intersectManager, fOpening, frame.CommonWallFrameInfo.FrameV);
 						fOpening.OpeningInfo.IsTopValid = IsFrameOpeningTopValid(intersectManager, fOpening, frame.CommonWallFrameInfo.FrameV);

@@ -164,7 +164,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Analysis.Frame.ProfileCompa
             try
             {
                 HostObject hostObject = profile0Plane.FrameHost.ParentHost;
-                Face faceForOpeningAnalysis = profile0Plane.FrameHost.GetFaceForOpeningAnalysis() as Autodesk.Revit.DB.Face;
+                Face faceForOpeningAnalysis = profile0Plane.FrameHost.GetFaceForOpeningAnalysis();
                 if (faceForOpeningAnalysis != null)
                 {
                     List<EdgeArray> innerEdgeLoops = faceForOpeningAnalysis.EdgeLoops.GetInnerEdgeLoops();

@@ -460,7 +460,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
                                     ParameterGroupVM pgOld = rpPG.ValueObject as ParameterGroupVM;
                                     if (pgOld != null)
                                     {
-                                        ParameterGroupVM pg = new ParameterGroupVM(fs as ElementType);
+                                        ParameterGroupVM pg = new ParameterGroupVM(fs);
                                         if (pg != null)
                                         {
                                             // The value is cleared before the new preview group is

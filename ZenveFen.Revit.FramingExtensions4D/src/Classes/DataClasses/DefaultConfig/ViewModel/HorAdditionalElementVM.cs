@@ -137,7 +137,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.V
             {
                 // This lookup name is prefixed with the group name.
                 beamTypeRule =
-                    (RuleParameterExtended)RuleParameters.FindParameter(_noggingSettings.GroupName + "ruleBeamType");
+                    RuleParameters.FindParameter(_noggingSettings.GroupName + "ruleBeamType");
                 if (beamTypeRule != null)
                 {
                     DefaultSettingsUtilities.FillBeamTypes(doc, _typesFilter, beamCache, GLOBAL_STATE.GetCurrentStructuralMaterialType(),

@@ -95,30 +95,30 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.O
                                         new CustomJoinItemWithType
                                         {
                                             TypeDefinition =
-                                                new SerializedTypeByDepth(LeftLayeredTypes.Types[0] as SerializedTypeByDepth),
+                                                new SerializedTypeByDepth(LeftLayeredTypes.Types[0]),
                                             JoinItemDefinition =
                                                 new ItemInJoinVm
                                                 {
                                                     Count = LeftLayeredTypes.Types[0].StudCount,
                                                     Position = JoinItemPossition.ExternalSide1,
-                                                    DepthByLayer = new SerializedTypeByDepth(LeftLayeredTypes.Types[0] as SerializedTypeByDepth).IsDepthDefinedByExternalSources,
-                                                    Rotate180 = new SerializedTypeByDepth(LeftLayeredTypes.Types[0] as SerializedTypeByDepth).Rotate180,
-                                                    TypeDefinition = new SerializedTypeByDepth(LeftLayeredTypes.Types[0] as SerializedTypeByDepth),
+                                                    DepthByLayer = new SerializedTypeByDepth(LeftLayeredTypes.Types[0]).IsDepthDefinedByExternalSources,
+                                                    Rotate180 = new SerializedTypeByDepth(LeftLayeredTypes.Types[0]).Rotate180,
+                                                    TypeDefinition = new SerializedTypeByDepth(LeftLayeredTypes.Types[0]),
                                                     PreAssembled = IsPreassembled
                                                 }
                                         },
                                         new CustomJoinItemWithType
                                         {
                                             TypeDefinition =
-                                                new SerializedTypeByDepth(RightLayeredTypes.Types[0] as SerializedTypeByDepth),
+                                                new SerializedTypeByDepth(RightLayeredTypes.Types[0]),
                                             JoinItemDefinition =
                                                 new ItemInJoinVm
                                                 {
                                                     Count = RightLayeredTypes.Types[0].StudCount,
                                                     Position = JoinItemPossition.InternalSide1,
-                                                    DepthByLayer = new SerializedTypeByDepth(RightLayeredTypes.Types[0] as SerializedTypeByDepth).IsDepthDefinedByExternalSources,
-                                                    Rotate180 = new SerializedTypeByDepth(RightLayeredTypes.Types[0] as SerializedTypeByDepth).Rotate180,
-                                                    TypeDefinition = new SerializedTypeByDepth(RightLayeredTypes.Types[0] as SerializedTypeByDepth),
+                                                    DepthByLayer = new SerializedTypeByDepth(RightLayeredTypes.Types[0]).IsDepthDefinedByExternalSources,
+                                                    Rotate180 = new SerializedTypeByDepth(RightLayeredTypes.Types[0]).Rotate180,
+                                                    TypeDefinition = new SerializedTypeByDepth(RightLayeredTypes.Types[0]),
                                                     PreAssembled = IsPreassembled
                                                 }
                                         }
