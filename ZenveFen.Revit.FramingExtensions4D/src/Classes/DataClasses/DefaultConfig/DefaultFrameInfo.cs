@@ -674,9 +674,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 if (_bottomPlateSettings == null)
                 {
                     // The plate settings are migrated from the old single-plate info the first
-                    // time they are accessed. The cast throws if DefaultBottomPlateInfo holds a
-                    // different subclass of BottomPlateFrameInfo.
-                    _bottomPlateSettings = ObsoletePlateSettingsMigrator.Migrate((BottomPlateFrameInfoSingle)DefaultBottomPlateInfo);
+                    // time they are accessed.
+                    _bottomPlateSettings = ObsoletePlateSettingsMigrator.Migrate(DefaultBottomPlateInfo);
                 }
                 return _bottomPlateSettings;
             }
@@ -735,7 +734,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             {
                 if (_topPlateSettings == null)
                 {
-                    _topPlateSettings = ObsoletePlateSettingsMigrator.Migrate((TopPlateFrameInfoSingle)DefaultTopPlateInfo);
+                    _topPlateSettings = ObsoletePlateSettingsMigrator.Migrate(DefaultTopPlateInfo);
                 }
                 return _topPlateSettings;
             }

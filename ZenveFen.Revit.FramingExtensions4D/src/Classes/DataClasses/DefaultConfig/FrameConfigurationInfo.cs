@@ -243,8 +243,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                         // connections, every ridge block and the vertical and free vertical
                         // noggings. Null-conditional access lets a missing ridge or nogging list
                         // be skipped.
-                        CheckTypeUtils.SetType((CommonTypeInfoBase)DefaultCommonFramingSettings, foundStudFs);
-                        CheckTypeUtils.SetType((CommonTypeInfoBase)DefaultVerticalStudsInfo, foundStudFs);
+                        CheckTypeUtils.SetType(DefaultCommonFramingSettings, foundStudFs);
+                        CheckTypeUtils.SetType(DefaultVerticalStudsInfo, foundStudFs);
                         CheckTypeUtils.SetType(DefaultVerticalStudsInfo.Block, foundStudFs);
 
                         foreach (var rotatableConnectionBase in DefaultWallFrame.GetAllFrameEndJoinsConnectionConfigs())

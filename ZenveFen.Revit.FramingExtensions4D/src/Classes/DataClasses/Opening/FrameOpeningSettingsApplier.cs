@@ -51,9 +51,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening {
 		//1.6
 		//1.6.4.5
 		public static void ApplyDefaultToTopCrippleManager(CrippleStudManager topCrippleStudsManager, JoinedCrippleSettings crippleSettings) {
-			// The cast throws InvalidCastException unless the settings are TopCrippleSettings.
-			// Nothing here catches it.
-			topCrippleStudsManager.ApplySettings((TopCrippleSettings)crippleSettings);
+			topCrippleStudsManager.ApplySettings(crippleSettings);
 		}
 		/// <summary>
 		/// Does not apply trimmers, cripples and frame opening settings
