@@ -231,7 +231,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                 foreach (StructuralMaterialType structuralMaterialType in
                          (StructuralMaterialType[])Enum.GetValues(typeof(StructuralMaterialType)))
                 {
-                    PleaseRefactorMe(beamCache, beamCacheFacebased, structuralMaterialType);
+                    FindAndSetCutOpeningAndBracingTypes(beamCache, beamCacheFacebased, structuralMaterialType);
                 }
 
                 if (useStudType)
@@ -354,7 +354,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// failure on the bracing group's HorizontalType is swallowed so the other assignments
         /// still stand.
         /// </summary>
-        private void PleaseRefactorMe(BeamTypesCahce beamCache, BeamTypesCahce beamCacheFacebased,
+        private void FindAndSetCutOpeningAndBracingTypes(BeamTypesCahce beamCache, BeamTypesCahce beamCacheFacebased,
             StructuralMaterialType materialType)
         {
             var typeChecker = new TypesChecker(DefaultWallFrame.Filter);
@@ -445,7 +445,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                     typeChecker.FindAndSetType(RidgeSettings, beamCache, materialType);
 
                     // In this pass the bracing searches use the overload with false as the last
-                    // argument, unlike the calls in PleaseRefactorMe.
+                    // argument, unlike the calls in FindAndSetCutOpeningAndBracingTypes.
                     typeChecker.FindAndSetType(beamCache, materialType, DefaultBracingInfo, false);
                     typeChecker.FindAndSetType(beamCache, materialType, DefaultCornerBracingInfo, false);
                     try
