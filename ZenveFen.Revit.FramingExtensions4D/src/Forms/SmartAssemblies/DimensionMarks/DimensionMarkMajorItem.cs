@@ -14,8 +14,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensionMark
     public DimensionMarkMajorItem() {
     }
 
-    public DimensionMarkMajorItem(DimensionMarkMajorItemType cBipp) {
-      Parameter = cBipp;
+    public DimensionMarkMajorItem(DimensionMarkMajorItemType parameterType) {
+      Parameter = parameterType;
     }
 
     /// <summary>
