@@ -68,6 +68,14 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
             Assert.Equal(7, data.NeededCount);
         }
 
+        /// <summary>The framing host of a wall 10 ft along the X axis, in a document of its own.</summary>
+        private static FramingHost HostAlongX()
+        {
+            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
+            new Document().AddElement(wall);
+            return new FramingHost(wall);
+        }
+
         /// <summary>
         /// The extension of an opening's sill to the studs (ExtendOpeningUtils, whose openings reach
         /// WPF) meets each stud with the sill's endless line on the frame's plane.
@@ -75,9 +83,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
         [Fact]
         public void TheSillsEndlessLine_MeetsAStudBesideTheOpening_OnTheFramePlane()
         {
-            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
-            new Document().AddElement(wall);
-            var plane = new FrameDatumPlane(new FramingHost(wall), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+            var plane = new FrameDatumPlane(HostAlongX(), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
             Line sill = Line.CreateBound(new XYZ(4, 0.2, 3), new XYZ(6, 0.2, 3));
 
             XYZ atStud = plane.GetLinesIntersectionPointOnPlane(LineUtils.MakeLineUnbound(sill), Line.CreateBound(new XYZ(8, 0, 0), new XYZ(8, 0, 8)));
@@ -89,9 +95,7 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
         [Fact]
         public void AHorizontalLineOffAFlatDatum_IsPushedOntoIt_AsALine()
         {
-            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
-            new Document().AddElement(wall);
-            var plane = new FrameDatumPlane(new FramingHost(wall), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
+            var plane = new FrameDatumPlane(HostAlongX(), Plane.CreateByNormalAndOrigin(XYZ.BasisY, XYZ.Zero));
 
             var pushed = plane.PushCurveOnPlane(Line.CreateBound(new XYZ(4, 0.2, 3), new XYZ(6, 0.2, 3)), true) as Line;
 
@@ -107,13 +111,11 @@ namespace ZenveFen.Tests.FramingExtensions4D.Framing
         [Fact]
         public void ASupportStudOfAnExtendedOpening_IsTakenOutOfTheFrame_OnceTheOpeningIsGone()
         {
-            var wall = new Wall { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(10, 0, 0))) };
-            new Document().AddElement(wall);
             var frame = new TotalFrame();
             frame.InitAdditionalManagerIfEmpty();
             frame.AdditionalElementsManager.VerticalSupportStuds.Add(new AdditionalVerticalAdditionalStudCreateData { AdditionalElementTag = "SupportStudFromOpeningHorizontalExtension.Left.OpeningUid-window" });
 
-            new ExtendOpeningUtils(frame, null, new List<FrameOpening>(), new FramingHost(wall), null).ExtendHeaderSillIfNeeded();
+            new ExtendOpeningUtils(frame, null, new List<FrameOpening>(), HostAlongX(), null).ExtendHeaderSillIfNeeded();
 
             Assert.Empty(frame.AdditionalElementsManager.VerticalSupportStuds);
         }
