@@ -662,6 +662,15 @@ namespace ZenveFen.Tests.FramingExtensions4D
             return family;
         }
 
+        /// <summary>Saves a workshop configuration of the name, asking for a gravity point or not.</summary>
+        private static void SaveWorkshopConfiguration(Document doc, string name, bool insertGravityPoint)
+        {
+            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
+            configuration.ConfigurationName = name;
+            configuration.AssemblyViewsConfig.InsertGravityPoint = insertGravityPoint;
+            configuration.Persist();
+        }
+
         /// <summary>A project without the gravity-center family gets it from the library that the assembly job names.</summary>
         [Fact]
         public void CreateAssembly_InsertingTheGravityPoint_LoadsTheGravityCenterFamilyFromTheLibrary()
@@ -671,10 +680,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
             ElementId timber = TimberMaterial(doc);
             foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = timber;
-            DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
-            configuration.ConfigurationName = "Gravity";
-            configuration.AssemblyViewsConfig.InsertGravityPoint = true;
-            configuration.Persist();
+            SaveWorkshopConfiguration(doc, "Gravity", true);
             doc.GetElement(wall.GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
             string family = GravityCenterFamilyInLibrary();
             UIApplication uiApp = StandInFraming.OpenWithSelected(doc, wall);
@@ -710,13 +716,8 @@ namespace ZenveFen.Tests.FramingExtensions4D
                 walls[i].AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W" + (i + 1)));
                 foreach (FamilyInstance member in new[] { studs[i], plate, brace }) member.StructuralMaterialId = timber;
             }
-            foreach (var named in new[] { new { Name = "Plain", Gravity = false }, new { Name = "Gravity", Gravity = true } })
-            {
-                DefaultWorkShopmanager configuration = AssemblyViewConfigRepository.GetDefaultConfig(doc);
-                configuration.ConfigurationName = named.Name;
-                configuration.AssemblyViewsConfig.InsertGravityPoint = named.Gravity;
-                configuration.Persist();
-            }
+            SaveWorkshopConfiguration(doc, "Plain", false);
+            SaveWorkshopConfiguration(doc, "Gravity", true);
             doc.GetElement(walls[0].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Plain"));
             doc.GetElement(walls[1].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
             string family = GravityCenterFamilyInLibrary();
