@@ -652,6 +652,15 @@ namespace ZenveFen.Tests.FramingExtensions4D
             });
         }
 
+        /// <summary>A framed wall of the mark, its stud, plate and brace of the material; its stud.</summary>
+        private static Wall TimberFramedWall(Document doc, string mark, ElementId material, out FamilyInstance stud)
+        {
+            Wall wall = FramedWall.Create(doc, out stud, out FamilyInstance plate, out FamilyInstance brace);
+            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, mark));
+            foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = material;
+            return wall;
+        }
+
         /// <summary>The gravity-center family written into the library that the assembly job loads it from; its path, for the test to delete.</summary>
         private static string GravityCenterFamilyInLibrary()
         {
@@ -676,10 +685,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
         public void CreateAssembly_InsertingTheGravityPoint_LoadsTheGravityCenterFamilyFromTheLibrary()
         {
             var doc = new Document();
-            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
-            wall.AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W1"));
-            ElementId timber = TimberMaterial(doc);
-            foreach (FamilyInstance member in new[] { stud, plate, brace }) member.StructuralMaterialId = timber;
+            Wall wall = TimberFramedWall(doc, "W1", TimberMaterial(doc), out _);
             SaveWorkshopConfiguration(doc, "Gravity", true);
             doc.GetElement(wall.GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Gravity"));
             string family = GravityCenterFamilyInLibrary();
@@ -711,11 +717,7 @@ namespace ZenveFen.Tests.FramingExtensions4D
             var studs = new FamilyInstance[3];
             ElementId timber = TimberMaterial(doc);
             for (int i = 0; i < walls.Length; i++)
-            {
-                walls[i] = FramedWall.Create(doc, out studs[i], out FamilyInstance plate, out FamilyInstance brace);
-                walls[i].AddParameter(new Parameter(BuiltInParameter.ALL_MODEL_MARK, StorageType.String, "W" + (i + 1)));
-                foreach (FamilyInstance member in new[] { studs[i], plate, brace }) member.StructuralMaterialId = timber;
-            }
+                walls[i] = TimberFramedWall(doc, "W" + (i + 1), timber, out studs[i]);
             SaveWorkshopConfiguration(doc, "Plain", false);
             SaveWorkshopConfiguration(doc, "Gravity", true);
             doc.GetElement(walls[0].GetTypeId()).AddParameter(new Parameter(GLOBAL_SETTINGS.SDC, StorageType.String, "Plain"));
