@@ -565,9 +565,9 @@ namespace ZenveFen.Tests.FramingExtensions4D
         {
             var doc = new Document();
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out _, out _);
-            FamilyInstance fitting = StandInFraming.Member(doc, (FamilySymbol)doc.GetElement(stud.GetTypeId()), new XYZ(2, 0, 4), new XYZ(2.5, 0, 4));
+            FamilyInstance fitting = StandInFraming.Member(doc, stud.Symbol, new XYZ(2, 0, 4), new XYZ(2.5, 0, 4));
             fitting.Host = stud;
-            FamilyInstance block = StandInFraming.Member(doc, (FamilySymbol)doc.GetElement(stud.GetTypeId()), new XYZ(2.5, 0, 4), new XYZ(3, 0, 4));
+            FamilyInstance block = StandInFraming.Member(doc, stud.Symbol, new XYZ(2.5, 0, 4), new XYZ(3, 0, 4));
             block.Host = fitting;
             InTransaction(doc, () => { ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.StudInfo.PersistOn(block, wall.UniqueId); return Result.Succeeded; });
 
