@@ -299,7 +299,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
 
                 return Result.Failed;
             }
-            return Result.Succeeded;
         }
     }
     

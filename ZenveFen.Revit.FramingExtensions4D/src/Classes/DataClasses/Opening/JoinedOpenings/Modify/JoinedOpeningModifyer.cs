@@ -199,7 +199,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.JoinedO
             catch { ;
                 return Result.Failed;
             }
-            return Result.Succeeded;
         }
     }
 }
