@@ -155,8 +155,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.AdditionalEleme
               _currentFrame.AdditionalElementsManager.AdditionalVerticalBlocksManager.Add(additionalVerticalBlock);
 
               FramingUpdater fu = FramingUpdater.GetUpdaterForFrame(_currentHostObject, _currentFrame);
-              // Update returns the updater result only on the full path; the short path always
-              // returns false, so this counts as success.
+              // Update returns the updater result only on the full path; the short path returns
+              // false unless it throws, so a short update that completes counts as success.
               if (Update(additionalVerticalBlock, whf))
                 return Result.Cancelled;
             }
