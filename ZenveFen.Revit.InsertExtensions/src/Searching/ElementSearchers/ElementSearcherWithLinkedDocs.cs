@@ -61,9 +61,9 @@ namespace ZenveFen.Revit.InsertExtensions.Searching.ElementSearchers
 
             foreach (var searcher in searchers)
             {
-                // The transform passed in by the inner searcher is replaced with the searcher's own
-                // transform. This lets callers map linked elements into main-model coordinates.
-                result.AddRange(searcher.Searcher.GetIntersectingElements((e, t) => selector(e, searcher.Transform)));
+                // Each searcher hands the selector its own document's transform, so callers can
+                // map linked elements into main-model coordinates.
+                result.AddRange(searcher.Searcher.GetIntersectingElements(selector));
             }
 
             return result;
