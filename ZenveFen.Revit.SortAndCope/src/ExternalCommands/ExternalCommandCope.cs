@@ -33,7 +33,7 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
     /// </summary>
     public static Result CopeSelected(UIApplication uiApp)
     {
-      // Cleared on each run so it holds only the beams coped in this run.
+      // Cleared on each run so the distance loop below only touches beams coped in this run.
       CopedBeams = new List<FamilyInstance>();
       Document _Doc = uiApp.ActiveUIDocument.Document;
       UIDocument _UIdoc = new UIDocument(_Doc);
@@ -125,6 +125,25 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
       ZenveFen.Revit.Extentions.Utilities.RegistryConfig.SaveLastValue(Properties.Resources.SoftwareName, "SetDefaultCopingDistanceTo", Convert.ToString(m_params["CopingDistanceTo"]));
 
       MakeCoping4Selected(oMainBeam, oBeam, (double)m_params["CopingDistanceTo"],  uiApp.ActiveUIDocument.Document);
+      if (CopedBeams.Count > 0)
+      {
+        // This sets the distance again after MakeCoping4Selected wrote it into the built-in
+        // coping parameter. The parameter is found by name here, and each beam gets its own
+        // transaction.
+        for (int i = 0; i < CopedBeams.Count; i++)
+        {
+
+          Transaction t2 = new Transaction(uiApp.ActiveUIDocument.Document);
+          t2.Start("changing distance");
+
+          Parameter param = ZenveFen.ElementUtils.ParameterUtils.GetParameter(CopedBeams[i],"Coping Distance");
+          if (param != null)
+          {
+            param.Set((double)m_params["CopingDistanceTo"]);
+          }
+          t2.Commit();
+        }
+      }
       return Result.Succeeded;
     }
 
