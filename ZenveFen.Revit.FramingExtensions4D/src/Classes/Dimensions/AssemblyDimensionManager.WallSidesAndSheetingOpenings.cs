@@ -41,9 +41,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                     // tstP lies 500 units behind the wall on the negated vector, so sorting by
                     // distance to it orders the intersections from the near side to the far side.
                     XYZ tstP = CurveUtils.GetMiddlePointOfCurve(LocationUtils.GetLocationCurveCurve(wall)) + vector.Negate() * 500;//arbitrary selected ref point for sorting
-                    var order = tIntR.Select((p, idx) => idx).OrderBy(idx => tstP.DistanceTo(tIntR[idx])).ToList();
-                    faces = order.Select(idx => faces[idx]).ToList();
-                    tIntR = order.Select(idx => tIntR[idx]).ToList();
                     // At least two intersections are needed, since a single face cannot bound a
                     // width dimension.
                     if (tIntR is not null && tIntR.Count > 1)
@@ -53,8 +50,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                         {
                             if (!USE_EDGE)
                             {
-                                // faces[i] matches tIntR[i] by index; the sort above reorders
-                                // the points and their faces together, so the pairing holds.
+                                // faces[i] matches tIntR[i] by index, in the order that
+                                // FindIntersectionsMethod returned them; they are sorted below,
+                                // as pairs.
                                 sideReferences.Add(new PointAndReference(tIntR[i], faces[i].Reference, "Wall"));
                             }
                             else
@@ -74,9 +72,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Dimensions
                             }
 
                         }
-                        // The re-sort repeats the order by distance to tstP above, so First and Last stay the two
-                        // faces nearest to and farthest from tstP, whichever reference type was
-                        // chosen above.
+                        // The sort by distance to tstP makes First and Last the two faces
+                        // nearest to and farthest from tstP, whichever reference type was chosen
+                        // above.
                         sideReferences = sideReferences.OrderBy(x => tstP.DistanceTo(x.Point)).ToList();
 
                         results.Add(new PointAndReference(sideReferences.First().Point, sideReferences.First().ReferenceAPI, "Wall"));
