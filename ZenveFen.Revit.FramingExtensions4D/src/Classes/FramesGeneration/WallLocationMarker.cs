@@ -201,7 +201,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration
                                                                 // list.
                                                                 if (startTrussDistance < middlePointDistances || DoubleUtilities.IsDoublesEqual(startTrussDistance, middlePointDistances))
                                                                 {
-                                                                    if (startTrussDistance < startDistance || DoubleUtilities.IsDoublesEqual(startTrussDistance, startDistance))
+                                                                    if (DoubleUtilities.IsLessOrEqual(startTrussDistance, startDistance))
                                                                     {
                                                                         // The inner test separates a new minimum from a near
                                                                         // tie, so members at 0.2000 and 0.19999 from the
@@ -216,7 +216,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.FramesGeneration
                                                                 }
                                                                 if (endTrussDistance < middlePointDistances || DoubleUtilities.IsDoublesEqual(endTrussDistance, middlePointDistances))
                                                                 {
-                                                                    if (endTrussDistance < endDistance || DoubleUtilities.IsDoublesEqual(endTrussDistance, endDistance))
+                                                                    if (DoubleUtilities.IsLessOrEqual(endTrussDistance, endDistance))
                                                                     {
                                                                         if (endTrussDistance < endDistance && !DoubleUtilities.IsDoublesEqual(endTrussDistance, endDistance))
                                                                         {
