@@ -69,28 +69,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings.Cri
     }
     
     /// <summary>
-    /// Copies the same five values the constructor above takes. The remaining fields keep their
-    /// defaults.
+    /// Copies the five values the constructor above takes, then the remaining fields.
     /// </summary>
     public CrippleInsertLineData(CrippleInsertLineData data) : this(data.InsertLine, data.BottomFlange, data.TopFlange,
       data.TopIntersectCustom, data.JoinsOnStart)
     {
+      TopUID = data.TopUID;
+      BottomUID = data.BottomUID;
+      BottomIntersectCustom = data.BottomIntersectCustom;
+      JoinsOnEnd = data.JoinsOnEnd;
+      DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes = data.DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes;
     }
     
     /// <summary>
-    /// Builds the copy through the copy constructor, copies the remaining fields and then replaces
-    /// InsertLine with the transformed line.
+    /// Builds the copy through the copy constructor and then replaces only InsertLine with the
+    /// transformed line.
     /// </summary>
     public IInsertLineData Transform(Transform t)
     {
       return new CrippleInsertLineData(this)
       {
-        InsertLine = InsertLine.CreateTransformed(t) as Line,
-        TopUID = TopUID,
-        BottomUID = BottomUID,
-        BottomIntersectCustom = BottomIntersectCustom,
-        JoinsOnEnd = JoinsOnEnd,
-        DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes = DoNotDeleteElementCreatedInThisPositionByOpeningProtectionBoxes
+        InsertLine = InsertLine.CreateTransformed(t) as Line
       };
     }
   }
