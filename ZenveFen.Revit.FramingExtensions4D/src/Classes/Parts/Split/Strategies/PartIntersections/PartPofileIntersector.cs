@@ -326,7 +326,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.Part
                 // Ray cast: a 1000-foot ray along the frame's bottom-to-top direction; an odd
                 // number of outline crossings means the point is inside.
                 Line testLine = LineUtils.NewLineBound(point, point + topToBottom * 1000);
-                testLine = FixCurve(testLine, 0) as Line;
+                testLine = ProjectOnPartPlane(testLine) as Line;
 
                 // A ray that passes exactly through an outline vertex can cross two curves there,
                 // which upsets the odd/even result.
