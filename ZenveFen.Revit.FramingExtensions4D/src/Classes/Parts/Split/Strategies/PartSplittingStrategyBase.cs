@@ -276,8 +276,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                 rightCurve = LineUtils.LengthenLine(rightCurve, 50, 50);
                 if (addLeft)
                 {
-                    // The "--SIDE--" tag marks these lines for GetFirstSheetWidth and for removal
-                    // at 156.
+                    // The "--SIDE--" tag marks these lines for GetFirstSheetWidth and for the
+                    // RemoveAll at the start of GenerateDataSplitOnOpeningSide.
                     frameVerticals.Add(new LineBeamAndSegmentUID(leftCurve, "--SIDE--", null));
                 }
 
@@ -359,8 +359,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies
                         
                         // After sorting, the element with the smallest distance is dropped unless
                         // cantSplitAtFirstElementInFrame is true. That element may lie behind the
-                        // start point. This block and the removals at 364 and 387 do the same
-                        // thing.
+                        // start point. The stud-number and closest-distance branches below drop
+                        // their first element the same way.
                         if(!cantSplitAtFirstElementInFrame && sortedVD.Count > 0)
                             sortedVD.RemoveAt(0);
 
