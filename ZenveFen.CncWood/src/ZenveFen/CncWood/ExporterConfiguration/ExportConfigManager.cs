@@ -217,7 +217,7 @@ namespace ZenveFen.CncWood.ExporterConfiguration
                         bool sameFolder = string.Equals(currentFolderConfigName, saveData, StringComparison.OrdinalIgnoreCase);
                         try
                         {
-                            if (!sameFolder && Directory.Exists(currentFolderConfigName))
+                            if (!sameFolder)
                             {
                                 InputOutputUtilities.CopyDirectoryAndSubDirectories(currentFolderConfigName, saveData, true, "*.*");
                             }
