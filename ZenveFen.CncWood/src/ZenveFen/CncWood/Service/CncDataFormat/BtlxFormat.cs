@@ -221,8 +221,6 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                 {
                     // Jobs with the same host element as the base add nothing to the offset. The
                     // other parameter groups of that same frame are merged without a shift.
-                    if (jobs[i] != jointToOneljob && jobs[i].ParsedFrame.Frame.HostElement.UniqueId == jointToOneljob.ParsedFrame.Frame.HostElement.UniqueId)
-                        mergedParts.AddRange(jobs[i].Project.Parts.Part);
                     if (jobs[i].ParsedFrame.Frame.HostElement.UniqueId != jointToOneljob.ParsedFrame.Frame.HostElement.UniqueId)
                     {
 
@@ -248,6 +246,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                         // frames are laid out in list order.
                         locX += width + clearSpacing;
                     }
+                    else if (jobs[i] != jointToOneljob)
+                        mergedParts.AddRange(jobs[i].Project.Parts.Part);
                 }
                 jointToOneljob.Project.Parts.Part = mergedParts;
                 JobsForPersistance.Add(Tuple.Create(filename, jointToOneljob));
