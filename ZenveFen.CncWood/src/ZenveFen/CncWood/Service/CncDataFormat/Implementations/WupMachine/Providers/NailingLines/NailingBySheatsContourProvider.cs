@@ -248,6 +248,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                                 curveIntersectionSource = curveIntersectionSource.ConnectConnectedParallelCurves()?.ToList();
                                                 if (!curveIntersectionSource.IsNullOrEmptyIList())
                                                 {
+                                                    var singleLongSegment = curveIntersectionSource.Count(x => x.ApproximateLength > offsetLimit) == 1;
                                                     foreach (var edgeOnBack in curveIntersectionSource)
                                                     {
                                                         if (edgeOnBack.ApproximateLength > offsetLimit)
@@ -255,7 +256,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                                                             // With a single segment the full projected edge is tried
                                                             // first; only if it gives no line, or several segments are
                                                             // longer than the limit, is the clipped segment inside the solid used.
-                                                            var initLineSource = curveIntersectionSource.Count(x => x.ApproximateLength > offsetLimit) == 1
+                                                            var initLineSource = singleLongSegment
                                                                 ? CalculateInitialLine(currentLayerConfig, partFaces, partEdge, nonModelCurveInfoPlaneProject,
                                                                     partInfo, profileModel, frameHost, frameHost.Document.Application.ShortCurveTolerance)
                                                                 : null;
