@@ -32,12 +32,7 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
 
             if(comparer.Compare(p1Projected, p2Projected) == -1)
             {
-                XYZ tOrig = p1orig;
-                XYZ tProjected = p1Projected;
-                p1orig = p2orig;
-                p1Projected = p2Projected;
-                p2orig = tOrig;
-                p2Projected = tProjected;
+                (p1orig, p1Projected, p2orig, p2Projected) = (p2orig, p2Projected, p1orig, p1Projected);
             }
 
             foreach (var p in points.Skip(2))
@@ -77,9 +72,7 @@ namespace ZenveFen.Revit.FramingDimensioning.Common.Utilities
 
             if(comparer.Compare(first, second) == -1)
             {
-                XYZ t = first;
-                first = second;
-                second = t;
+                (first, second) = (second, first);
             }
 
             foreach (var p in points.Skip(2))
