@@ -115,7 +115,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Tabs.Configur
             {
                 _availableGroupsRepository.Delete(itemToDelete.Item);
                 Items = GetAvailableConfigurationGroups(_model);
-                _model.Groups = Items.Where(x => x.IsSelected).Select(x => x.Item).ToList();
+                GroupItemIsSelectedChanged();
             }
         }
 
