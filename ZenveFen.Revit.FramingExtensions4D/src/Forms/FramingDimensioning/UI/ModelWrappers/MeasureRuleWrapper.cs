@@ -111,17 +111,14 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.ModelW
             MeasureDetails = new ObservableCollection<MeasureDetailsWrapper>(measureDetails);
         }
         /// <summary>
-        /// Add, Remove, Replace and Reset are mirrored back to the model by reassigning the whole
-        /// array.
+        /// Every change but Move (Add, Remove, Replace and Reset) is mirrored back to the model by
+        /// reassigning the whole array.
         /// </summary>
         private void InitializeHandlers()
         {
             MeasureDetails.CollectionChanged += (s, e) =>
             {
-                if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Add
-                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove
-                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Replace
-                    || e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+                if (e.Action != System.Collections.Specialized.NotifyCollectionChangedAction.Move)
                 {
                     this.Model.MeasureDetails = MeasureDetails.Select(w => w.Model).ToArray();
                     OnPropertyChanged(nameof(MeasureDetails));
