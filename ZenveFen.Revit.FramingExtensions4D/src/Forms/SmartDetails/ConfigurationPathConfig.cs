@@ -518,7 +518,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails
                     }
                     catch (Exception ex)
                     {
-                        MessageBox.Show(ex.Message);
+                        ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, MessageBoxIcon.Error);
                     }
                 }
                 AppDomainUtils.ApplicationData.SerializeXml(this, ConfigFileName);
