@@ -16,7 +16,6 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Models
     {
         private readonly FilterElementsConfiguration _model;
         private Visibility _structuralMaterialFilterVisibility;
-        private int _currentItem = -1;
 
         #region Constructors
 
@@ -36,6 +35,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Models
         public RevitStructuralMaterialWithNoneComboboxVm()
         {
             Init();
+            base.CurrentItem = -1;
         }
 
         /// <summary>
@@ -58,17 +58,18 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.FramingDimensioning.UI.Models
 
         /// <summary>
         /// The selection is read from and written to the model field directly, so the wrapper keeps
-        /// no separate copy; without a model it is kept here, starting at "None" as the model does.
+        /// no separate copy; without a model the base combo box keeps it, starting at "None" as the
+        /// model does.
         /// </summary>
         public override int CurrentItem
         {
-            get => _model != null ? _model.FilterByStructuralMaterialType : _currentItem;
+            get => _model != null ? _model.FilterByStructuralMaterialType : base.CurrentItem;
             set
             {
                 if (_model != null)
                     SetProperty(ref _model.FilterByStructuralMaterialType, value);
                 else
-                    SetProperty(ref _currentItem, value);
+                    base.CurrentItem = value;
             }
         }
 
