@@ -541,11 +541,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Assembly
                                             }
                                             else
                                             {
-                                                if (instance != null)
-                                                {
-                                                    ids.Remove(instance.Id);
-                                                    instances.Remove(instance);
-                                                }
+                                                ids.Remove(instance.Id);
+                                                instances.Remove(instance);
                                                 instance = null;
                                                 transactionGroup2.RollBack();
                                             }
