@@ -1409,7 +1409,7 @@ namespace ZenveFen.CncUtils
                 if (bin.ItemsAssigned.Any(x => x.CNCELEMENT.EndAorV()))
                 {
                     Item itemToMoveToEnd = bin.ItemsAssigned.Find(x => x.CNCELEMENT.EndAorV());
-                    bin.ItemsAssigned.RemoveAll(x => x.CNCELEMENT.EndAorV());
+                    bin.ItemsAssigned.Remove(itemToMoveToEnd);
                     bin.ItemsAssigned.Add(itemToMoveToEnd);
                 }
             }
@@ -1418,7 +1418,7 @@ namespace ZenveFen.CncUtils
                 if (bin.ItemsAssigned.Any(x => x.CNCELEMENT.StartAorV()))
                 {
                     Item itemToMoveToStart = bin.ItemsAssigned.Find(x => x.CNCELEMENT.StartAorV());
-                    bin.ItemsAssigned.RemoveAll(x => x.CNCELEMENT.StartAorV());
+                    bin.ItemsAssigned.Remove(itemToMoveToStart);
                     bin.ItemsAssigned.Insert(0, itemToMoveToStart);
                 }
             }

@@ -229,8 +229,22 @@ namespace ZenveFen.Tests.CncUtils
             Assert.Empty(exportedFiles);
         }
 
-        /// <summary>A wall's logs of the lengths (mm), each drilled 100 mm from its start, exported to one file packed.</summary>
-        private static void ExportLogs(double[] lengths, ref List<string> exportedFiles)
+        /// <summary>Two logs with a V cut at their ends packed on one stock length: the line holds both, one moved to the end.</summary>
+        [Fact]
+        public void ExportDataByWall_OfTwoLogsCutAtTheirEndsOnOneStockLength_WritesBothLogs()
+        {
+            var exportedFiles = new List<string>();
+
+            ExportLogs(new[] { 2500.0, 2000 }, ref exportedFiles, "V");
+
+            Assert.Equal(new[] { "C1,L1,V,2500,C1,L2,V,2000,1490;;;;;;" }, File.ReadAllLines(exportedFiles.Single()));
+        }
+
+        /// <summary>
+        /// A wall's logs of the lengths (mm), each drilled 100 mm from its start (or given the end
+        /// cut at its end), exported to one file packed.
+        /// </summary>
+        private static void ExportLogs(double[] lengths, ref List<string> exportedFiles, string endCut = null)
         {
             Document document = Project("P-7");
             Wall wall = Wall(document, "W1");
@@ -246,7 +260,7 @@ namespace ZenveFen.Tests.CncUtils
                     member.AddParameter(new Parameter(name, StorageType.String, value));
                 }
                 var cncLog = new CNCElement(member, member.GetLocationCurveCurve());
-                cncLog.ConnectedElements.Add(new CNCElement { PointOfInstance = new XYZ(100 * Mm, 0, 200 * i), ExternalCommandCode = "DRILL" });
+                cncLog.ConnectedElements.Add(new CNCElement { PointOfInstance = new XYZ((endCut == null ? 100 : lengths[i]) * Mm, 0, 200 * i), ExternalCommandCode = endCut ?? "DRILL" });
                 frame.AddCalculatedMember(CNCElementType.Log, cncLog);
             }
             frame.CollectTrussFramingElementCommands(frame.Logs, DisplayUnitType.DUT_MILLIMETERS, CNCElementType.Log);
