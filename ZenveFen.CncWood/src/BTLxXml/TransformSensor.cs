@@ -2,6 +2,8 @@ namespace BTLxXml {
     /// <summary>
     /// TransformSensor node lets the author define regions and outputs similar to those found in the VisibilitySensor node. 
     /// </summary>
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true, Namespace = "http://www.design2machine.com")]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace = "http://www.design2machine.com", IsNullable = false)]
     public class TransformSensor : X3DEnvironmentalSensorNode {
         /// <summary>
         /// Holds at most one child element; the XmlElement list on Item picks the element name from

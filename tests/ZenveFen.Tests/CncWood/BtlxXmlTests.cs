@@ -34,5 +34,15 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(30, saw.Depth);
             Assert.Equal(12, Assert.IsType<LapType>(read.Processings[2]).Depth);
         }
+
+        [Fact]
+        public void TransformSensorReadInTheDesignNamespaceKeepsItsChildNode()
+        {
+            string xml = "<TransformSensor xmlns=\"http://www.design2machine.com\"><Shape /></TransformSensor>";
+
+            var read = (TransformSensor)Serializer.DeserializeXml(xml, typeof(TransformSensor), false);
+
+            Assert.IsType<Shape>(read.Item);
+        }
     }
 }
