@@ -286,6 +286,17 @@ namespace ZenveFen.Tests.FramingExtensions4D
         }
 
         [Fact]
+        public void CreateNewType_NamesTheNewTypeOfAMetricDocumentInMillimetres()
+        {
+            var doc = new Document { DisplayUnitSystem = DisplayUnit.METRIC };
+            FamilySymbol stud145 = StandInFraming.FramingType(doc, 45, 145);
+
+            FamilySymbol stud195 = FramingElementJobsTests.InTransaction(doc, () => FramingSymbolUtils.CreateNewType(stud145, 45 * StandInFraming.Mm, 195 * StandInFraming.Mm));
+
+            Assert.Equal("45x195", stud195.Name);
+        }
+
+        [Fact]
         public void SpecialStudNumberingFromBothSides_NumbersTheStudsInTheirOrderAlongTheFrame_NotAsTheFrameKeepsThem()
         {
             var doc = new Document();

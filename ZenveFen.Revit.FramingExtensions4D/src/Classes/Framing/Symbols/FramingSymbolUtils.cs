@@ -617,10 +617,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols
             // in the name are in that unit.
             var width = MyUnit.ConvertFromApiWithRounding(widthApi, GetLengthDisplayUnitType(fs), UnitType.UT_Length, fs.Document, true, false);
             var height = MyUnit.ConvertFromApiWithRounding(heightApi, GetLengthDisplayUnitType(fs), UnitType.UT_Length, fs.Document, true, false);
-            // For metric documents, "LMBR" types get a fixed allowance added to each number. For
+            // For imperial documents, "LMBR" types get a fixed allowance added to each number. For
             // example, a width of 1.5 becomes 2 and a height of 5.5 becomes 6, while heights above
             // 6 get 0.75 added.
-            if (fs.Document.DisplayUnitSystem == DisplayUnit.METRIC && fs.Name.StartsWith("LMBR"))
+            if (fs.Document.DisplayUnitSystem == DisplayUnit.IMPERIAL && fs.Name.StartsWith("LMBR"))
             {
                 width += 0.5;
                 if (height <= 6)
@@ -659,12 +659,12 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Symbols
 
         private static DisplayUnitType GetLengthDisplayUnitType(FamilySymbol fs)
         {
-            // Metric documents return inches and anything else returns millimetres; a failure also
+            // Imperial documents return inches and anything else returns millimetres; a failure also
             // falls back to millimetres.
             try
             {
                 var docismetric = fs.Document.DisplayUnitSystem;
-                if (docismetric == DisplayUnit.METRIC)
+                if (docismetric == DisplayUnit.IMPERIAL)
                 {
                     return DisplayUnitType.DUT_DECIMAL_INCHES;
                 }
