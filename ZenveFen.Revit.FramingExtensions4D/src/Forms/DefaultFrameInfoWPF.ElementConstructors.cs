@@ -297,9 +297,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
 
             treeTabs.Add(tabHor);
 
-            // ReTriggerBeamType reads tJoinInfo, which this constructor never sets, so on this
-            // path the lookup throws and the exception is swallowed.
-            ReTriggerBeamType();
+            ReTriggerBeamType(_horAdditionalElementInfoVM.RuleParameters);
 
             ReInitByConfigurationType(frame.GetConfigurationType());
         }
@@ -422,7 +420,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
 
             treeTabs.Add(tabHor);
 
-            ReTriggerBeamType();
+            ReTriggerBeamType(_bracingGroupInfoVM.RuleParameters);
 
             ReInitByConfigurationType(frame.GetConfigurationType());
         }
@@ -460,7 +458,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
 
             treeTabs.Add(tabHor);
 
-            ReTriggerBeamType();
+            ReTriggerBeamType(_bracingInfoVM.RuleParameters);
 
             ReInitByConfigurationType(frame.GetConfigurationType());
         }
@@ -509,7 +507,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
 
             treeTabs.Add(tabHor);
 
-            ReTriggerBeamType();
+            ReTriggerBeamType(_verAdditionalElementInfoVM.RuleParameters);
 
             ReInitByConfigurationType(frame.GetConfigurationType());
         }
@@ -539,13 +537,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms {
         }
 
         /// <summary>
-        /// Picks the first rule whose name contains "ruleBeamType" on tJoinInfo; when tJoinInfo is
-        /// null, or any other error occurs, the call does nothing.
+        /// Picks the first rule whose name contains "ruleBeamType" among the shown view-model's
+        /// rules; when there is none, or any other error occurs, the call does nothing.
         /// </summary>
-        private void ReTriggerBeamType() {
+        private void ReTriggerBeamType(ObservableCollectionEx<RuleParameterExtended> ruleParameters) {
             try {
                 try {
-                    RetriggerRuleParameter(tJoinInfo.RuleParameters.FirstOrDefault(x => x.Name.Contains("ruleBeamType")));
+                    RetriggerRuleParameter(ruleParameters.FirstOrDefault(x => x.Name.Contains("ruleBeamType")));
                 } catch {
                     // ignored
                 }
