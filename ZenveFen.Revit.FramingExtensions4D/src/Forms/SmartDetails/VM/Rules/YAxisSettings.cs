@@ -310,13 +310,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules
                             EnableYOffsets = true;
                         }
 
-                        // Start and ByGravityPoint share this block. Both turn off the start and
+                        // Default and ByGravityPoint share this block. Both turn off the start and
                         // end extensions and reset the labels to the plain number and distance
-                        // texts. Start always forces fixednumberAndfixeddistance and locks the
+                        // texts. Default always forces fixednumberAndfixeddistance and locks the
                         // rule selector. ByGravityPoint keeps fixednumber or
                         // FixedNumberAndRelativeToLength and leaves the selector enabled; any
                         // other rule is replaced with fixednumberAndfixeddistance.
-                        if (YLayoutDirection == LayoutDirection.Start
+                        if (YLayoutDirection == LayoutDirection.Default
                             || YLayoutDirection == LayoutDirection.ByGravityPoint)
                         {
                             if (YLayoutDirection == LayoutDirection.ByGravityPoint)
