@@ -257,9 +257,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
             private static string ConfigFileName = "Config.xml";
 
         /// <summary>
-        /// Writes this old shape with the same folder and file naming as the new class, so a
-        /// new-format file with the same name is replaced. No Date is stored, and failures are
-        /// swallowed.
+        /// Writes this configuration in the new shape (CovertToNew) with the same folder and file
+        /// naming as the new class, so a new-format file with the same name is replaced and Get
+        /// reads it back. The Date is not set, and failures are swallowed.
         /// </summary>
         public void Persist(string name = "")
         {
@@ -273,9 +273,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.SmartAssemblies.DimensioningC
                 }
 
                 if (string.IsNullOrWhiteSpace(name))
-                    Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(path, ConfigurationName + ".xml"));
+                    Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(CovertToNew(), Path.Combine(path, ConfigurationName + ".xml"));
                 else
-                    Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(path, name + ".xml"));
+                    Utilities.AppDomainUtils.ApplicationData.SerializeXmlWithPath(CovertToNew(), Path.Combine(path, name + ".xml"));
             }
             catch { }
         }
