@@ -45,8 +45,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
 
         /// <summary>
         /// Swaps the ends and negates the values, so start 10 and end 20 become start -20 and end
-        /// -10. For Both and other values, LengthenEnds is not copied and stays at the enum
-        /// default.
+        /// -10. Start and End swap too; Both stays Both.
         /// </summary>
         internal AutoSplitPlateData GetReversed()
         {
@@ -61,6 +60,10 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Split
             else if(LengthenEnds == LengthenEndType.End)
             {
                 data.LengthenEnds = LengthenEndType.Start;
+            }
+            else
+            {
+                data.LengthenEnds = LengthenEnds;
             }
 
             return data;
