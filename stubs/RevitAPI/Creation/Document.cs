@@ -64,13 +64,18 @@ namespace Autodesk.Revit.Creation
             return instance;
         }
 
-        /// <summary>Places an instance at the point, in the host and on the level.</summary>
+        /// <summary>
+        /// Places an instance at the point, in the host and on the level. A beam or brace placed so is
+        /// still a member on a line, as in Revit, whose callers set its line next (stand-in: 1 ft along X).
+        /// </summary>
         public Autodesk.Revit.DB.FamilyInstance NewFamilyInstance(Autodesk.Revit.DB.XYZ location, Autodesk.Revit.DB.FamilySymbol symbol, Autodesk.Revit.DB.Element host, Autodesk.Revit.DB.Level level, Autodesk.Revit.DB.Structure.StructuralType structuralType)
         {
-            var instance = NewInstance(symbol, new Autodesk.Revit.DB.LocationPoint(location));
+            bool onLine = structuralType == Autodesk.Revit.DB.Structure.StructuralType.Beam || structuralType == Autodesk.Revit.DB.Structure.StructuralType.Brace;
+            var instance = NewInstance(symbol, onLine ? new Autodesk.Revit.DB.LocationCurve(Autodesk.Revit.DB.Line.CreateBound(location, location + Autodesk.Revit.DB.XYZ.BasisX)) : (Autodesk.Revit.DB.Location)new Autodesk.Revit.DB.LocationPoint(location));
             instance.Host = host;
             instance.LevelId = level?.Id ?? Autodesk.Revit.DB.ElementId.InvalidElementId;
             instance.StructuralType = structuralType;
+            if (onLine) AddFramingParameters(instance);
             return instance;
         }
 

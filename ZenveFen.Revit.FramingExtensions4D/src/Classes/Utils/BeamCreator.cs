@@ -169,9 +169,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                 // The reference level is set before the elevations below, because the start and
                 // end elevations are measured from this level.
                 SetReferenceLevel(beam, l);
-                // This checks only the stud flag, not the top/bottom flag. So a plate placed by
-                // point under the top/bottom flag alone keeps the curve chosen at placement.
-                if (GLOBAL_SETTINGS.USE_KIRIL_INSERT_METHOD)
+                // The flag that placed the instance at a point (the stud flag for a vertical
+                // curve, the top/bottom flag for any other) has its location curve set here.
+                if (curveIsLine ? GLOBAL_SETTINGS.USE_KIRIL_INSERT_METHOD : GLOBAL_SETTINGS.USE_KIRILL_INSERT_METHOD_TOP_BOTTOM)
                 {
                     var lc = beam.Location as LocationCurve;
                     lc.Curve = curve;
