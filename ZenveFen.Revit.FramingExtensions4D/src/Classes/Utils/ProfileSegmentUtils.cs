@@ -704,24 +704,23 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Utils
                            LineUtils.GetLineOfMinimalLength(null, lineStartPoint, VectorUtils.GetVectorOfCurve(curve));
 
                     segment.ProfileCurve.SetCurve(line);
-					if (onSegmentLengthenedToPlane != null)
-						onSegmentLengthenedToPlane(segment, closestToStart);
-
-					// The EndLengthen record is written only when no callback was given. A
-					// callback replaces this bookkeeping. The non-short-circuit & changes nothing
-					// here, because both operands are plain bools.
-					if(onSegmentLengthenedToPlane == null & setLengthenPlaneByStartPlane)
-					{
-						if(closestToStart)
-							segment.LeftLengthen = new EndLengthen(startPlane, EndLengthenType.ExternallyLengthenedByOtherElements);
-						else
-							segment.RightLengthen = new EndLengthen(startPlane, EndLengthenType.ExternallyLengthenedByOtherElements);
-					}
-
-                    // Length is refreshed only on the line path. After an arc is changed, Length
-                    // keeps its old value.
-                    segment.Length = segment.ProfileCurve.GetLength();
                 }
+				if (onSegmentLengthenedToPlane != null)
+					onSegmentLengthenedToPlane(segment, closestToStart);
+
+				// The EndLengthen record is written only when no callback was given. A
+				// callback replaces this bookkeeping. The non-short-circuit & changes nothing
+				// here, because both operands are plain bools.
+				if(onSegmentLengthenedToPlane == null & setLengthenPlaneByStartPlane)
+				{
+					if(closestToStart)
+						segment.LeftLengthen = new EndLengthen(startPlane, EndLengthenType.ExternallyLengthenedByOtherElements);
+					else
+						segment.RightLengthen = new EndLengthen(startPlane, EndLengthenType.ExternallyLengthenedByOtherElements);
+				}
+
+                // Length is refreshed for a line and an arc alike.
+                segment.Length = segment.ProfileCurve.GetLength();
             }
             catch
             {
