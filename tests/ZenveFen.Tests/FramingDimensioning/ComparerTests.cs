@@ -4,6 +4,7 @@ using Autodesk.Revit.DB;
 using Xunit;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Compasrison;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality;
+using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality.Logical;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure;
 using ZenveFen.Revit.FramingDimensioning.BusinessLogic.Model.DTOs;
 using ZenveFen.Revit.FramingDimensioning.Common.Comparers.Equality;
@@ -63,6 +64,18 @@ namespace ZenveFen.Tests.FramingDimensioning
             Assert.Equal(1, order.Compare(new XYZ(2, 5, 0), XYZ.Zero));
             Assert.Equal(-1, order.Compare(XYZ.Zero, new XYZ(2, -5, 0)));
             Assert.Equal(0, order.Compare(XYZ.BasisY, XYZ.BasisY));
+        }
+
+        [Fact]
+        public void OrComparerGroupsItemsThatOnlyOneOfItsComparersCallsEqual()
+        {
+            var onFloor = new PointOnPlanesEqualityComparer(new[] { Plane.CreateByNormalAndOrigin(XYZ.BasisZ, XYZ.Zero) });
+            var onWall = new PointOnPlanesEqualityComparer(new[] { Plane.CreateByNormalAndOrigin(XYZ.BasisX, XYZ.Zero) });
+            var comparer = new OrEqualityComparer<XYZ>(new IEqualityComparer<XYZ>[] { onFloor, onWall });
+            XYZ low = new XYZ(0, 0, 1), high = new XYZ(0, 0, 2);
+
+            Assert.True(comparer.Equals(low, high));
+            Assert.Single(new[] { low, high }.Distinct(comparer));
         }
 
         [Fact]

@@ -31,15 +31,9 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Comparers.Equality.Lo
 
     public int GetHashCode(T obj)
     {
-      var hashCodesJoint = 0;
-      foreach (var comparer in Comparers)
-      {
-        // Bitwise OR of the inner hashes; items equal under only one comparer can still hash
-        // differently.
-        hashCodesJoint = hashCodesJoint | comparer.GetHashCode(obj);
-      }
-
-      return hashCodesJoint;
+      // Items equal under only one inner comparer can differ in the others' hashes, so no inner
+      // hash may go into it: all items share one hash and Equals alone tells them apart.
+      return 0;
     }
   }
 }
