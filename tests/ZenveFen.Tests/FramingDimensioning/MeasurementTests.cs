@@ -144,6 +144,16 @@ namespace ZenveFen.Tests.FramingDimensioning
         }
 
         [Fact]
+        public void TheDiagonalTotalIsNotTheHorizontalOne()
+        {
+            var manager = new MeasurementManager(XYZ.BasisX, XYZ.BasisY, new MeasurementSorter(1, 1, 1));
+            manager.AddTotal(Along(XYZ.BasisX, XYZ.Zero, new XYZ(10, 0, 0)));
+
+            Assert.NotNull(manager.GetHorizontalTotal());
+            Assert.Null(manager.GetDiagonalTotal());
+        }
+
+        [Fact]
         public void ChainsAfterOneThatSkipsTheTotalsStillReachTheTotalEnds()
         {
             var manager = new MeasurementManager(XYZ.BasisX, XYZ.BasisY, new MeasurementSorter(1, 1, 1));

@@ -252,7 +252,7 @@ namespace ZenveFen.Revit.FramingDimensioning.BusinessLogic.Measure.Manager
 
         public Measurement GetDiagonalTotal()
         {
-            return _horizontalTotalMeasurements.GetTotalMeasurement();
+            return _diagonalTotalMeasurements.GetTotalMeasurement();
         }
 
         /// <summary>
