@@ -232,7 +232,7 @@ namespace ZenveFen.Revit.InsertExtensions
             {
                 // Every rule other than LineVerticalSideFaces keeps the horizontal reference curve
                 // for the inverted locations. Only that rule turns it into a vertical segment at
-                // the start point.
+                // the start point (StartInverted) or the end point (EndInverted).
                 if (rule.RuleName != "LineVerticalSideFaces")
                 {
                     if (IsEquals90Degrees(e))
@@ -283,7 +283,7 @@ namespace ZenveFen.Revit.InsertExtensions
                                     if (hostObj is Wall)
                                     {
                                         // For an unflipped host wall the panel line is reversed.
-                                        // This happens before GetStartEndCurve takes endpoint 0,
+                                        // This happens before GetStartEndCurve takes its endpoint,
                                         // so it changes which end the vertical segment is built
                                         // at.
                                         if ((!(hostObj as Wall).Flipped))
@@ -299,14 +299,13 @@ namespace ZenveFen.Revit.InsertExtensions
                             resultCurve = LocationExtensionUtils.GetLocationCurveCurveRecalculated(e);
                         }
 
-                        // Endpoint 0 is used for both StartInverted and EndInverted, so the two
-                        // differ only through the curve's direction.
-                        resultCurve = GetStartEndCurve(e, resultCurve, 0, rule);
+                        // StartInverted takes endpoint 0 and EndInverted endpoint 1.
+                        resultCurve = GetStartEndCurve(e, resultCurve, rule.XAxis.Location == WorkShop.Location.EndInverted ? 1 : 0, rule);
                     }
                     else
                     {
                         resultCurve = GetCenterline(e);
-                        resultCurve = GetStartEndCurve(e, resultCurve, 0, rule);
+                        resultCurve = GetStartEndCurve(e, resultCurve, rule.XAxis.Location == WorkShop.Location.EndInverted ? 1 : 0, rule);
                     }
                 }
             }
