@@ -209,13 +209,13 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Parts.Split.Strategies.NRou
             {
                 if(priorityMode == SplitPartPriorityMode.PrioritizeVertical)
                 {
-                    appliedPriorityMode = SplitPartPriorityMode.PrioritizeVertical;
-                    updatedSplitCurvesForThisRound = GetSplitCurvesByPriority(SplitPartPriorityMode.PrioritizeVertical, splitCurvesForThisRound);
+                    appliedPriorityMode = SplitPartPriorityMode.PrioritizeHorizontal;
+                    updatedSplitCurvesForThisRound = GetSplitCurvesByPriority(SplitPartPriorityMode.PrioritizeHorizontal, splitCurvesForThisRound);
                 }
                 else
                 {
-                    appliedPriorityMode = SplitPartPriorityMode.PrioritizeHorizontal;
-                    updatedSplitCurvesForThisRound = GetSplitCurvesByPriority(SplitPartPriorityMode.PrioritizeHorizontal, splitCurvesForThisRound);
+                    appliedPriorityMode = SplitPartPriorityMode.PrioritizeVertical;
+                    updatedSplitCurvesForThisRound = GetSplitCurvesByPriority(SplitPartPriorityMode.PrioritizeVertical, splitCurvesForThisRound);
                 }
             }
             if(!updatedSplitCurvesForThisRound.Any())
