@@ -1120,8 +1120,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
         }
 
         /// <summary>
-        /// Bottom counterpart of CreateTopRidges. The ridge runs from Last to First, the reverse of
-        /// the top order, and the top UID comes from the first point.
+        /// Bottom counterpart of CreateTopRidges. The ridge runs from Last down to First (or to the
+        /// bottom insert line's point), the reverse of the top order, and the top UID comes from the
+        /// first point.
         /// </summary>
         void CreateBottomRidges() {
             try {
@@ -1221,27 +1222,27 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
 
                                 if (item.Ridge == null) {
                                     if (points.Count >= 2) {
-                                        var firstPoint = points.Last();
+                                        var lastPoint = points.First();
 
                                         if (centerTop) {
-                                            firstPoint = CurveUtils.GetEndPoint(curve, neededEndPointInt);
+                                            lastPoint = CurveUtils.GetEndPoint(curve, neededEndPointInt);
                                         }
 
 
-                                        item.Ridge = new Ridge(LineUtils.NewLineBound(firstPoint, points.First()),0);
+                                        item.Ridge = new Ridge(LineUtils.NewLineBound(points.Last(), lastPoint),0);
                                     }
 
                                 }
                                 else {
                                     if (points.Count >= 2) {
-                                        var firstPoint = points.Last();
+                                        var lastPoint = points.First();
 
                                         if (centerTop) {
-                                            firstPoint = CurveUtils.GetEndPoint(curve, neededEndPointInt);
+                                            lastPoint = CurveUtils.GetEndPoint(curve, neededEndPointInt);
                                         }
 
 
-                                        item.Ridge.ProfileCurve.SetCurve(LineUtils.NewLineBound(firstPoint, points.First()));
+                                        item.Ridge.ProfileCurve.SetCurve(LineUtils.NewLineBound(points.Last(), lastPoint));
                                     }
                                 }
 
