@@ -1122,7 +1122,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
         /// <summary>
         /// Bottom counterpart of CreateTopRidges. The ridge runs from Last down to First (or to the
         /// bottom insert line's point), the reverse of the top order, and the top UID comes from the
-        /// first point.
+        /// last (highest) point.
         /// </summary>
         void CreateBottomRidges() {
             try {
@@ -1249,7 +1249,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Ridges {
                                 if (item.Ridge != null && points.Count > 0) {
                                 item.Ridge.BottomUID = bottomSegment.UID;
 
-                                item.Ridge.TopUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame).GetConnectedTopSegmentUid(points.First());
+                                item.Ridge.TopUID = ConnectsToTopBottomProfileHelper.GetFromFrame(_frame).GetConnectedTopSegmentUid(points.Last());
                                 }
                             }
 
