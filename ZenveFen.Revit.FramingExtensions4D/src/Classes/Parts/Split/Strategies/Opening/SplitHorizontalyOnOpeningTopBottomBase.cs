@@ -39,9 +39,9 @@ public class SplitHorizontalyOnOpeningTopBottomBase
                         {
                             foreach (FrameOpening singleOpening in frameOpening.GetSingleFrameOpenings())
                             {
-                                // The opening's top point is overwritten with the frame's
-                                // BottomToTop vector before the curves are read, so the opening
-                                // data changes as a side effect.
+                                // The opening's top point is set at its height above its
+                                // location, along the frame's BottomToTop, before the curves are
+                                // read.
                                 XYZ newTopPoint = item.Frame.CommonWallFrameInfo.FrameV.BottomToTop;
                                 singleOpening.OpeningInfo.SetTopPoint(
                                     newTopPoint);

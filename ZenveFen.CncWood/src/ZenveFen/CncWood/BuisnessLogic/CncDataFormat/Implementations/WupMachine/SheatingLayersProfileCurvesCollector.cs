@@ -273,15 +273,15 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
 
                             if (!panelCornerPoints.IsNullOrEmptyIList())
                             {
-                                // Corner order taken here is left-down, right-down, right-up,
-                                // left-up.
+                                // The corners come bottom-left, top-left, top-right,
+                                // bottom-right, whatever the names below say.
                                 XYZ leftDown = panelCornerPoints[0];
                                 XYZ rightDown = panelCornerPoints[1];
                                 XYZ rigthUp = panelCornerPoints[2];
                                 XYZ leftUp = panelCornerPoints[3];
 
-                                // The left edge is stored under Down and the right edge under Up,
-                                // and Left and Right stay empty in this fallback.
+                                // So the bottom edge is stored under Bottom and the top edge under
+                                // Top, and Left and Right stay empty in this fallback.
                                 result.ContourCurves[TrimCategoryEnum.Bottom][0].Add(leftDown.NewLine(leftUp, bound: true));
                                 result.ContourCurves[TrimCategoryEnum.Top][0].Add(rightDown.NewLine(rigthUp, bound: true));
 
