@@ -384,192 +384,204 @@ namespace ZenveFen.Revit.Extentions.VB
                         }
                         foreach (BeamData data in beamDatas)
                         {
-                            Face? face_ = null;
-                            List<Face> facesPrev = null;
-                            List<XYZ> pointIntersections = IntersectionUtils.GetIntersections(data.Curve, host, ref facesPrev);
                             FamilyInstance? detail = null;
-                            // A beam line that misses the column, or crosses it more than once,
-                            // gets no detail.
-                            if (pointIntersections.Count == 1)
+                            try
                             {
-                                XYZ pointInsert = null;
-                                var ptInsert = new XYZ(0d, 0d, 0d);
-                                var planarFacePrev = (PlanarFace)facesPrev[0];
-                                var faceOrigin = planarFacePrev.Origin;
-                                FamilySymbol oFamilySymbolUp;
-                                oFamilySymbolUp = oFamilySymbol;
-                                // bUseTypeParameter is never set to true here, so the beam's
-                                // "Column Detail Type" is always looked up. A named type missing
-                                // from the family skips that beam.
-                                if (bUseTypeParameter == false)
+                                Face? face_ = null;
+                                List<Face> facesPrev = null;
+                                List<XYZ> pointIntersections = IntersectionUtils.GetIntersections(data.Curve, host, ref facesPrev);
+                                // A beam line that misses the column, or crosses it more than once,
+                                // gets no detail.
+                                if (pointIntersections.Count == 1)
                                 {
-                                    string sParameter = data.Beam.GetParameterValueString("Column Detail Type");
-                                    if (!string.IsNullOrEmpty(sParameter))
+                                    XYZ pointInsert = null;
+                                    var ptInsert = new XYZ(0d, 0d, 0d);
+                                    var planarFacePrev = (PlanarFace)facesPrev[0];
+                                    var faceOrigin = planarFacePrev.Origin;
+                                    FamilySymbol oFamilySymbolUp;
+                                    oFamilySymbolUp = oFamilySymbol;
+                                    // bUseTypeParameter is never set to true here, so the beam's
+                                    // "Column Detail Type" is always looked up. A named type missing
+                                    // from the family skips that beam.
+                                    if (bUseTypeParameter == false)
                                     {
-                                        var namedSymbol = ElementInfoUtils.GetSymbol(oFamily, sParameter);
-                                        if (namedSymbol is not null)
+                                        string sParameter = data.Beam.GetParameterValueString("Column Detail Type");
+                                        if (!string.IsNullOrEmpty(sParameter))
                                         {
-                                            oFamilySymbolUp = namedSymbol;
+                                            var namedSymbol = ElementInfoUtils.GetSymbol(oFamily, sParameter);
+                                            if (namedSymbol is not null)
+                                            {
+                                                oFamilySymbolUp = namedSymbol;
+                                            }
+                                            else
+                                            {
+                                                continue;
+                                            }
+                                        }
+                                    }
+
+                                    // A missing "H3" counts as 0. For example, an intersection at Z
+                                    // 10.0 with H3 0.5 gives 10.5. If that is above the column's top
+                                    // elevation, the type named like the chosen one plus " UP" is
+                                    // used, and the beam is skipped if that type does not exist.
+                                    var h3 = ParameterUtils.GetParameterValueAsDoubleNullable(oFamilySymbolUp, "H3");
+                                    if (h3 is null)
+                                    {
+                                        h3 = 0d;
+                                    }
+
+                                    var coord1 = pointIntersections[0].Z + h3;
+                                    var dif = coord1 > projectElevationTop;
+
+                                    if (dif == true)
+                                    {
+                                        string sup = oFamilySymbolUp.Name + " UP";
+                                        var symbolUp = ElementInfoUtils.GetSymbol(oFamily, sup);
+                                        if (symbolUp is not null)
+                                        {
+                                            oFamilySymbolUp = symbolUp;
                                         }
                                         else
                                         {
                                             continue;
                                         }
                                     }
-                                }
 
-                                // A missing "H3" counts as 0. For example, an intersection at Z
-                                // 10.0 with H3 0.5 gives 10.5. If that is above the column's top
-                                // elevation, the type named like the chosen one plus " UP" is
-                                // used, and the beam is skipped if that type does not exist.
-                                var h3 = ParameterUtils.GetParameterValueAsDoubleNullable(oFamilySymbolUp, "H3");
-                                if (h3 is null)
-                                {
-                                    h3 = 0d;
-                                }
-
-                                var coord1 = pointIntersections[0].Z + h3;
-                                var dif = coord1 > projectElevationTop;
-
-                                if (dif == true)
-                                {
-                                    string sup = oFamilySymbolUp.Name + " UP";
-                                    var symbolUp = ElementInfoUtils.GetSymbol(oFamily, sup);
-                                    if (symbolUp is not null)
+                                    if (geometryType == ElementGeometryType.GeometryInstance)
                                     {
-                                        oFamilySymbolUp = symbolUp;
+                                        // The hit face's origin and edge points are moved into the
+                                        // column's local space, then matched against the instance
+                                        // faces by origin and by a one-to-one match of edge points,
+                                        // each within 0.001.
+                                        var facePoint = TransformUtils.GetBasis(faceOrigin, transform.Inverse);
+                                        var faceList = new List<Face>();
+                                        List<XYZ> edgesPoints = planarFacePrev.GetPointsOfFaceEadges();
+                                        var edgesPointsLocal = new List<XYZ>();
+                                        foreach (XYZ pointFace in edgesPoints)
+                                        {
+                                            var pointLocalCoord = TransformUtils.GetBasis(pointFace, transform.Inverse);
+                                            edgesPointsLocal.Add(pointLocalCoord);
+                                        }
+
+                                        foreach (Face faceAdsk in faces)
+                                        {
+                                            if (faceAdsk is PlanarFace)
+                                            {
+                                                var planarFaceLocal = (PlanarFace)faceAdsk;
+
+                                                var faceOriginLocal = planarFaceLocal.Origin;
+                                                if (facePoint.DistanceTo(faceOriginLocal) < 0.001)
+                                                {
+                                                    var faceAdskPoints_ = planarFaceLocal.GetPointsOfFaceEadges();
+                                                    var check = true;
+                                                    for (var i = 0; i <= faceAdskPoints_.Count - 1; i++)
+                                                    {
+                                                        var foundPoints = edgesPointsLocal.Select(t => new { item = t, dist = t.DistanceTo(faceAdskPoints_[i]) }).Where(c => c.dist < 0.001);
+                                                        if (foundPoints.Select(c => new { c.dist, c.item }).Count() != 1)
+                                                        {
+                                                            check = false;
+                                                            break;
+                                                        }
+                                                    }
+
+                                                    if (check == true)
+                                                    {
+                                                        face_ = planarFaceLocal;
+                                                        faceList.Add(planarFaceLocal);
+                                                    }
+                                                }
+                                            }
+                                        }
+
+                                        // When no face matches, or more than one does, a face with a
+                                        // near-horizontal normal is chosen, and the last such face
+                                        // wins. With no match at all, face_ stays null.
+                                        if (faceList.Count != 1)
+                                        {
+                                            foreach (PlanarFace planarFaceLocal in faceList)
+                                            {
+                                                if (Math.Abs(planarFaceLocal.FaceNormal.Z) < 0.001)
+                                                {
+                                                    face_ = planarFaceLocal;
+                                                }
+                                            }
+                                        }
+
+                                        detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, face_, oFamilySymbolUp);
+                                        if (face_ is PlanarFace)
+                                        {
+                                            pointInsert = ((PlanarFace)face_).FaceNormal;
+                                        }
                                     }
                                     else
                                     {
-                                        continue;
-                                    }
-                                }
-
-                                if (geometryType == ElementGeometryType.GeometryInstance)
-                                {
-                                    // The hit face's origin and edge points are moved into the
-                                    // column's local space, then matched against the instance
-                                    // faces by origin and by a one-to-one match of edge points,
-                                    // each within 0.001.
-                                    var facePoint = TransformUtils.GetBasis(faceOrigin, transform.Inverse);
-                                    var faceList = new List<Face>();
-                                    List<XYZ> edgesPoints = planarFacePrev.GetPointsOfFaceEadges();
-                                    var edgesPointsLocal = new List<XYZ>();
-                                    foreach (XYZ pointFace in edgesPoints)
-                                    {
-                                        var pointLocalCoord = TransformUtils.GetBasis(pointFace, transform.Inverse);
-                                        edgesPointsLocal.Add(pointLocalCoord);
+                                        // A column without instance geometry uses the face from the
+                                        // intersection directly.
+                                        detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, planarFacePrev, oFamilySymbolUp);
+                                        pointInsert = planarFacePrev.FaceNormal;
                                     }
 
-                                    foreach (Face faceAdsk in faces)
+                                    if (detail is not null)
                                     {
-                                        if (faceAdsk is PlanarFace)
+                                        parameterChanger.Change(host, detail, true);
+                                        parameterChanger.Change(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY, true);
+                                        // Geometry parameters come from the beam, but the column's
+                                        // parameters are also copied, and they are copied first.
+                                        parameterChanger.Change_(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY);
+                                        _relatedElementsParametersChanged = true;
+                                        // Stores the beam's integer id so the detail can be traced
+                                        // back to the beam it serves.
+                                        detail.SetParameterValue("ConnectionHostID", data.Beam.Id.IntegerValue);
+                                        double valueZ = ((LocationPoint)detail.Location).Point.Z;
                                         {
-                                            var planarFaceLocal = (PlanarFace)faceAdsk;
-
-                                            var faceOriginLocal = planarFaceLocal.Origin;
-                                            if (facePoint.DistanceTo(faceOriginLocal) < 0.001)
+                                            var beamLine = (Line)data.Curve;
+                                            var dir1 = CurveUtils.GetEndPoint(beamLine, 1) - CurveUtils.GetEndPoint(beamLine, 0);
+                                            dir1 = dir1.Normalize();
+                                        }
+                                        if (pointInsert is not null)
+                                        {
                                             {
-                                                var faceAdskPoints_ = planarFaceLocal.GetPointsOfFaceEadges();
-                                                var check = true;
-                                                for (var i = 0; i <= faceAdskPoints_.Count - 1; i++)
-                                                {
-                                                    var foundPoints = edgesPointsLocal.Select(t => new { item = t, dist = t.DistanceTo(faceAdskPoints_[i]) }).Where(c => c.dist < 0.001);
-                                                    if (foundPoints.Select(c => new { c.dist, c.item }).Count() != 1)
-                                                    {
-                                                        check = false;
-                                                        break;
-                                                    }
-                                                }
-
-                                                if (check == true)
-                                                {
-                                                    face_ = planarFaceLocal;
-                                                    faceList.Add(planarFaceLocal);
-                                                }
+                                                var v1 = new XYZ(detail.FacingOrientation.X, detail.FacingOrientation.Y, detail.FacingOrientation.Z);
+                                                var line = LineUtils.NewLineUnbound(pointIntersections[0], planarFacePrev.FaceNormal);
+                                                // Rotates the detail a quarter turn (π/2) about the
+                                                // normal of the face that was hit, through the
+                                                // intersection point. This happens only when a face
+                                                // normal was found.
+                                                Rotate(uiApp, detail, pointIntersections[0], Math.PI / 2, line);
+                                                double angle = Math.Abs(v1.AngleTo(detail.FacingOrientation));
                                             }
                                         }
-                                    }
 
-                                    // When no face matches, or more than one does, a face with a
-                                    // near-horizontal normal is chosen, and the last such face
-                                    // wins. With no match at all, face_ stays null.
-                                    if (faceList.Count != 1)
-                                    {
-                                        foreach (PlanarFace planarFaceLocal in faceList)
+                                        try
                                         {
-                                            if (Math.Abs(planarFaceLocal.FaceNormal.Z) < 0.001)
-                                            {
-                                                face_ = planarFaceLocal;
-                                            }
+                                            // The level is taken from the column, not the beam. A
+                                            // failure to set it is ignored, and the detail is still
+                                            // recorded.
+                                            ParameterUtils.SetParameterValue(detail, BuiltInParameter.FAMILY_LEVEL_PARAM, host.LevelId);
                                         }
-                                    }
+                                        catch (Exception ex)
+                                        {
+                                        }
 
-                                    detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, face_, oFamilySymbolUp);
-                                    if (face_ is PlanarFace)
-                                    {
-                                        pointInsert = ((PlanarFace)face_).FaceNormal;
+                                        try
+                                        {
+                                            uiApp.ActiveUIDocument.Document.Regenerate();
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                        }
+
+                                        oElementSet.AddItem(host, detail);
                                     }
                                 }
-                                else
-                                {
-                                    // A column without instance geometry uses the face from the
-                                    // intersection directly.
-                                    detail = InsetElementFace(uiApp, pointIntersections[0], ptInsert, planarFacePrev, oFamilySymbolUp);
-                                    pointInsert = planarFacePrev.FaceNormal;
-                                }
-
+                            }
+                            catch (Exception ex)
+                            {
+                                // A failing beam is skipped, and a detail already placed for it is deleted, so the
+                                // column's later beams still get theirs and no unrecorded detail stays.
                                 if (detail is not null)
                                 {
-                                    parameterChanger.Change(host, detail, true);
-                                    parameterChanger.Change(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY, true);
-                                    // Geometry parameters come from the beam, but the column's
-                                    // parameters are also copied, and they are copied first.
-                                    parameterChanger.Change_(data.Beam, detail, BuiltInParameterGroup.PG_GEOMETRY);
-                                    _relatedElementsParametersChanged = true;
-                                    // Stores the beam's integer id so the detail can be traced
-                                    // back to the beam it serves.
-                                    detail.SetParameterValue("ConnectionHostID", data.Beam.Id.IntegerValue);
-                                    double valueZ = ((LocationPoint)detail.Location).Point.Z;
-                                    {
-                                        var beamLine = (Line)data.Curve;
-                                        var dir1 = CurveUtils.GetEndPoint(beamLine, 1) - CurveUtils.GetEndPoint(beamLine, 0);
-                                        dir1 = dir1.Normalize();
-                                    }
-                                    if (pointInsert is not null)
-                                    {
-                                        {
-                                            var v1 = new XYZ(detail.FacingOrientation.X, detail.FacingOrientation.Y, detail.FacingOrientation.Z);
-                                            var line = LineUtils.NewLineUnbound(pointIntersections[0], planarFacePrev.FaceNormal);
-                                            // Rotates the detail a quarter turn (π/2) about the
-                                            // normal of the face that was hit, through the
-                                            // intersection point. This happens only when a face
-                                            // normal was found.
-                                            Rotate(uiApp, detail, pointIntersections[0], Math.PI / 2, line);
-                                            double angle = Math.Abs(v1.AngleTo(detail.FacingOrientation));
-                                        }
-                                    }
-
-                                    try
-                                    {
-                                        // The level is taken from the column, not the beam. A
-                                        // failure to set it is ignored, and the detail is still
-                                        // recorded.
-                                        ParameterUtils.SetParameterValue(detail, BuiltInParameter.FAMILY_LEVEL_PARAM, host.LevelId);
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                    }
-
-                                    try
-                                    {
-                                        uiApp.ActiveUIDocument.Document.Regenerate();
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                    }
-
-                                    oElementSet.AddItem(host, detail);
+                                    DocumentUtils.DeleteElement(uiApp.ActiveUIDocument.Document, detail);
                                 }
                             }
                         }

@@ -123,6 +123,18 @@ namespace ZenveFen.Tests.RevitExtentionsVB
         }
 
         [Fact]
+        public void ColumnRule_ABeamThatFails_DoesNotKeepTheBeamsAfterItFromTheirDetails()
+        {
+            var column = AddColumn(new XYZ(10, 0, 0));
+            var curved = AddBeam(new XYZ(0, 20, 2), new XYZ(5, 20, 2));
+            curved.Location = new LocationCurve(Arc.Create(new XYZ(0, 20, 2), new XYZ(5, 20, 2), new XYZ(2.5, 21, 2)));
+            AddBeam(new XYZ(5, 0, 2), new XYZ(10, 0, 2));
+
+            var item = Assert.Single(RunColumnRule(column).Items);
+            Assert.Same(column, item.RelatedElement);
+        }
+
+        [Fact]
         public void ColumnRule_AboveTheColumnTop_TakesTheUpType_OrPlacesNothingWithoutOne()
         {
             _detail.AddParameter(new Parameter("H3", StorageType.Double, 1.0));
