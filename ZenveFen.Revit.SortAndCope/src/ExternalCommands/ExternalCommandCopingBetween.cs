@@ -43,7 +43,6 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 
                 try
                 {
-                    UseCut = false;
                     _uiApp = uiApp;
                     UnitSystem = MyUnit.GetUnitSystem(uiApp.ActiveUIDocument.Document);
                     Dictionary<string, object> parameters = new Dictionary<string, object>();

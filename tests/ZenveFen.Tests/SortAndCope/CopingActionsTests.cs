@@ -92,6 +92,22 @@ namespace ZenveFen.Tests.SortAndCope
         }
 
         [Fact]
+        public void CopingBetween_WithUseCut_HasBothMainMembersCutTheSpanningMember_AndNeitherExtendsNorCopesIt()
+        {
+            FamilyInstance wider = Member(document, FramingType(document, 300, 300), new XYZ(0, 10, 0), new XYZ(20, 10, 0));
+            FamilyInstance joist = Member(document, type, new XYZ(5, 0, 0), new XYZ(10, 10, 0));
+
+            // The distance dialog belongs to coping only; answered here, so that a run that shows it ends.
+            using (AnswerCopingDistance("25"))
+                ExternalCommandCopingBetween.CopingBetween(OpenWithSelected(document, main, wider), true);
+
+            Assert.Equal(new[] { main.Id, wider.Id }, SolidSolidCutUtils.GetCuttingSolids(joist));
+            Assert.Empty(joist.GetCopingIds());
+            Assert.Equal(0, StartCutback(joist));
+            Assert.Equal(0, EndCutback(joist));
+        }
+
+        [Fact]
         public void CopingSelected_ExtendsAndCopesEachSelectedMemberWithTheSelectedOneItEndsOn()
         {
             FamilyInstance joist = Member(document, type, new XYZ(8, 0, 0), new XYZ(13, 10, 0));

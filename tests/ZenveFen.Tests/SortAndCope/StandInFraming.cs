@@ -95,8 +95,11 @@ namespace ZenveFen.Tests.SortAndCope
             return uiApp;
         }
 
-        /// <summary>Answers the dialog of the type once it shows: fills it in and presses its OK button.</summary>
-        public static void AnswerDialog<TForm>(Action<TForm> fill) where TForm : Form
+        /// <summary>
+        /// Answers the dialog of the type once it shows: fills it in and presses its OK button. Disposing
+        /// the returned timer stops waiting for a dialog that did not show.
+        /// </summary>
+        public static Timer AnswerDialog<TForm>(Action<TForm> fill) where TForm : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
@@ -108,10 +111,11 @@ namespace ZenveFen.Tests.SortAndCope
                 ((Button)form.Controls.Find("buttonOK", true)[0]).PerformClick();
             };
             timer.Start();
+            return timer;
         }
 
         /// <summary>Enters the distance (mm) in the coping distance dialog, once it shows, and presses OK.</summary>
-        public static void AnswerCopingDistance(string distance) =>
+        public static Timer AnswerCopingDistance(string distance) =>
             AnswerDialog<GetCopingDistanceForm>(form => form.Controls.Find("textBoxCopingDistance", true)[0].Text = distance);
 
         public static double StartCutback(FamilyInstance member) =>
