@@ -37,7 +37,6 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
         Transaction t = new Transaction(uiApp.ActiveUIDocument.Document, Localization.GetString("commandCopeAlong"));
         try
         {
-          UseCut = false;
           // get data from dialog
           _uiApp = uiApp;
           UnitSystem = MyUnit.GetUnitSystem(uiApp.ActiveUIDocument.Document);

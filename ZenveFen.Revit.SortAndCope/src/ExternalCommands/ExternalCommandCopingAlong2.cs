@@ -54,10 +54,6 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
 
                 try
                 {
-                    // The caller's UseCut is overwritten here, so this command always takes the
-                    // coping path and the dialog is always shown.
-                    UseCut = false;
-                    
                     _uiApp = uiApp;
                     UnitSystem = ZenveFen.Revit.UnitUtilities.MyUnit.GetUnitSystem(uiApp.ActiveUIDocument.Document);
 

@@ -115,9 +115,6 @@ namespace ZenveFen.Revit.SortAndCope.ExternalCommands
                 Autodesk.Revit.DB.Transaction myTransaction = new Autodesk.Revit.DB.Transaction(_uiApp.ActiveUIDocument.Document, Localization.GetString("commandCope2Columns"));
                 try
                 {
-                    // The useCut argument is overwritten here, so this method always runs the
-                    // coping branch below and never the solid-cut branch.
-                    useCut = false;
                     UnitSystem = MyUnit.GetUnitSystem(this._uiApp.ActiveUIDocument.Document);
 
                     //get params
