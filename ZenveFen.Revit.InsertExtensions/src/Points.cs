@@ -53,18 +53,17 @@ namespace ZenveFen.Revit.InsertExtensions
         /// Returns points along elementHost.LengthCurve and appends one location tag ("start",
         /// "center" or "end") per point to pointLocations. With isFixNumber, total is the point
         /// count. Otherwise distance is the step, and Start, End and Middle justifications
-        /// recompute a count and call back in fixed-number mode. Any exception returns null, and
+        /// recompute a count and call back in fixed-number mode. config is the rule whose X axis
+        /// gives the justification, the offsets and the layout rule. Any exception returns null, and
         /// pointLocations may then be partly filled.
         /// </summary>
         public static List<XYZ> GetPointsOnLine(ElementHost elementHost, 
             bool isFixNumber, int total, double distance, double rest, 
             double segmentLength, LayoutDirection layoutDirection, XYZ gravityPoint, 
-            ref List<string> pointLocations)
+            SDRule config, ref List<string> pointLocations)
         {
             try
             {
-                
-                var config = (SDRule)null;
                 var justification = InsertElementByFace.SetJustification(config.XAxis.LayoutDirection);
                 var startParameter = elementHost.LengthCurve.GetEndParameter(0);
                 var endParameter = elementHost.LengthCurve.GetEndParameter(1);
@@ -289,17 +288,17 @@ namespace ZenveFen.Revit.InsertExtensions
                 if (justification == Justification.Middle && !isFixNumber)
                 {
                     return SetPointsFromMaxDistance(elementHost, distance, rest, segmentLength, layoutDirection,
-                        points, startPointMax, endPointMax, gravityPoint, ref pointLocations);
+                        points, startPointMax, endPointMax, gravityPoint, config, ref pointLocations);
                 }
                 if (justification == Justification.End && !isFixNumber)
                 {
                     return SetPointsFromMaxDistance(elementHost, distance, rest, segmentLength, layoutDirection,
-                        points, startPointMax, endPointMax, gravityPoint, ref pointLocations);
+                        points, startPointMax, endPointMax, gravityPoint, config, ref pointLocations);
                 }
                 if (justification == Justification.Start && !isFixNumber)
                 {
                     return SetPointsFromMaxDistance(elementHost, distance, rest, segmentLength, layoutDirection,
-                        points, startPointMax, endPointMax, gravityPoint, ref pointLocations);
+                        points, startPointMax, endPointMax, gravityPoint, config, ref pointLocations);
                 }
                 CorrectEndPoints(ref points, startPoint, endPoint, layoutDirection);
                 return points;
@@ -346,13 +345,13 @@ namespace ZenveFen.Revit.InsertExtensions
         /// </summary>
         private static List<XYZ> SetPointsFromMaxDistance(ElementHost elementHost, double distance, double rest,
             double segmentLength, LayoutDirection layoutDirection, List<XYZ> points, XYZ startEndLast0, XYZ startEndLast1,
-            XYZ gravityPoint, ref List<string> pointLocation)
+            XYZ gravityPoint, SDRule config, ref List<string> pointLocation)
         {
             var total = points.Count;
             if (startEndLast0.DistanceTo(startEndLast1) > distance)
                 total = points.Count + 1;
             return GetPointsOnLine(elementHost, true, total, distance, rest, segmentLength, 
-                layoutDirection, gravityPoint, ref pointLocation);
+                layoutDirection, gravityPoint, config, ref pointLocation);
         }
 
         /// <summary>
