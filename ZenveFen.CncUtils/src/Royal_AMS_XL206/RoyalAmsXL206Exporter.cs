@@ -55,9 +55,8 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 				var xt = GetCoord(tm.BottomRight.X);
 				var yt = GetCoord(tm.BottomRight.Y);
 
-				// The coordinates here are always converted to millimetres, even when InitUnits
-				// picks inches for the other values, although the number of decimal places follows
-				// the unit.
+				// The coordinates are in the unit that InitUnits picks for the other values, with its
+				// number of decimal places.
 				writer.Write(String.Format(",{0},{1},{2},{3}", To3DigitsDecimalPlace(xo), To3DigitsDecimalPlace(yo), To3DigitsDecimalPlace(xt), To3DigitsDecimalPlace(yt)));
 				writer.Write(String.Format(",{0}", beamWidth));
 			} catch {
@@ -67,7 +66,7 @@ namespace ZenveFen.CncUtils.Royal_AMS_XL206
 
 		private double GetCoord(double coord2d)
 		{
-			return Math.Round(Autodesk.Revit.DB.UnitUtils.ConvertFromInternalUnits(coord2d, DisplayUnitType.DUT_MILLIMETERS), _numberOfDigitsAfterSeparator);
+			return ToOutupUnitsRounded(coord2d);
 		}
 
 		#endregion

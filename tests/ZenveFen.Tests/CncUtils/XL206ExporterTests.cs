@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Xunit;
 using ZenveFen.CncUtils.Royal_AMS_XL206;
 using ZenveFen.ElementExtentions.StorageClasses.CNC;
@@ -129,6 +130,28 @@ namespace ZenveFen.Tests.CncUtils
             new XL206Exporter(Frame(wall, default(CncExportFileFormat))).ExportData(members, ref filePath, folder, CncType.AMS_XL206);
 
             Assert.Equal(Path.Combine(folder, "Wall_W1-0.95.csv"), filePath);
+        }
+
+        // The Royal AMS line's start and end coordinates are in the unit of its length and width: inches in an imperial document.
+        [Fact]
+        public void RoyalAmsExportData_OfATrussInAnImperialDocument_WritesTheCoordinatesInInches()
+        {
+            Document document = Project("P-7");
+            document.DisplayUnitSystem = DisplayUnit.IMPERIAL;
+            Truss truss = new Truss { Location = new LocationCurve(Line.CreateBound(XYZ.Zero, new XYZ(2540 * Mm, 0, 0))) };
+            truss.AddParameter(new Parameter("FM SortMark", StorageType.String, "T1"));
+            document.AddElement(truss);
+            var members = new List<CNCElement> { CncMember(truss, Member(document, Section(document, "C89", 0.95), new XYZ(254, 0, 0), new XYZ(2540, 0, 0), "B1", "Bottom Chord"), (254, "DIMPLE")) };
+            string folder = NewExportFolder();
+            string filePath = Path.Combine(folder, "Truss_T1.txt");
+
+            new RoyalAmsXL206Exporter(Frame(truss, CncExportFileFormat.CreateNew), truss).ExportData(members, ref filePath, folder, CncType.AMS_XL206);
+
+            Assert.Equal(new[]
+            {
+                "DETAILS,T1,P-7",
+                "COMPONENT,B1,C89,Bottom Chord,NORMAL,1,90.000,10.000,0.000,100.000,0.000,1.614,DIMPLE,10.000",
+            }, File.ReadAllLines(filePath));
         }
     }
 }
