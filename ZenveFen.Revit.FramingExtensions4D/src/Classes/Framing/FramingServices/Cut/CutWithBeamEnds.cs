@@ -42,8 +42,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
     public Result CutBeamEnds()
     {
       Result result = Result.Succeeded;
-      // Any exception ends all passes and returns the last assigned result, which is Succeeded if
-      // none was assigned.
+      // A cancel ends all passes and returns the last assigned result, which is Succeeded if none
+      // was assigned; any other exception goes on to the caller.
       try
       {
         IEnumerable<FamilyInstance> beams = _beamsToCutProvider.Provide();
@@ -90,7 +90,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices.Cut
           beams = _beamsToCutProvider.Provide();
         }
       }
-      catch
+      catch (Autodesk.Revit.Exceptions.OperationCanceledException)
       {
         //Ignore cancelation, make no sence to log it 
       }
