@@ -29,8 +29,8 @@ public class BracingBetweenFourCreator
 
 
     /// <summary>
-    /// Returns Cancelled when a pick is skipped, when the wall is an arc, or when an exception is
-    /// thrown, since exceptions are swallowed.
+    /// Returns Cancelled when a pick is skipped, when the wall is an arc, when creating the group
+    /// stops or fails, or when an exception is thrown, since exceptions are swallowed.
     /// </summary>
     public Result PromptToCreate()
     {
@@ -134,7 +134,8 @@ public class BracingBetweenFourCreator
         }
         catch
         {
-            //Forget about it
+            // Reported as stopped or failed, as the frame's update reports it.
+            return true;
         }
 
         return false;
