@@ -426,11 +426,11 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
 
       /// <summary>
       /// Main framing sequence. It returns true when it stops early, either because the user
-      /// cancelled or because a step returned true. It returns false after a normal finish, after a
-      /// king-stud overlap (once the frame is persisted), and on any exception. Steps build on one
-      /// another's results: the profile models come first, then sides, plates, openings, T-joins,
-      /// ridges, studs, noggings, miters, splits, details, cuts, persistence, parts and plate
-      /// splitting.
+      /// cancelled or because a step returned true. It returns false after a normal finish and after
+      /// a king-stud overlap (once the frame is persisted); an exception goes on to the caller, which
+      /// rolls the layer's framing back. Steps build on one another's results: the profile models
+      /// come first, then sides, plates, openings, T-joins, ridges, studs, noggings, miters, splits,
+      /// details, cuts, persistence, parts and plate splitting.
       /// </summary>
       public bool FrameWall() {
          try {
@@ -700,7 +700,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing {
             }
             return false;
          } catch  {
-            return false;
+            throw;
          }
       }
 
