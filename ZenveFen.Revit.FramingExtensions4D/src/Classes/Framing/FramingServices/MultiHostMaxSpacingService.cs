@@ -24,9 +24,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
         }
 
         /// <summary>
-        /// Returns Cancelled when the user stops the progress bar or when any step throws;
-        /// exceptions are swallowed, so a failure leaves whatever spacing fields were already
-        /// assigned.
+        /// Returns Cancelled when the user stops the progress bar, and Failed when any step throws.
         /// </summary>
         public Result CalulateMaxSpacing() {
             Result result = Result.Cancelled;
@@ -55,6 +53,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.FramingServices {
                 }
                 result = Result.Succeeded;
             } catch {
+                result = Result.Failed;
             }
             return result;
         }
