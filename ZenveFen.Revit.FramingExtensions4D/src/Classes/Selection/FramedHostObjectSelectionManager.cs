@@ -583,8 +583,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Selection
                 if(data.Any())
                 {
                     // Grouping uses the Id of the framed host of each opening, so openings in the
-                    // same host share one entry.
-                    var groups = data.GroupBy(x => WallStudSelectionManager.GetFramedHostObjectFromOpening(uiDoc.Document, x).Id);
+                    // same host share one entry; an opening with no framed host is left out.
+                    var groups = data.GroupBy(x => WallStudSelectionManager.GetFramedHostObjectFromOpening(uiDoc.Document, x)?.Id).Where(x => x.Key != null);
 
                     foreach(var group in groups)
                     {
