@@ -132,7 +132,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             }
             catch
             {
-                
+                throw;
             }       
             
             return result;
@@ -192,7 +192,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
                                         }
                                         catch
                                         {
-
+                                            throw;
                                         }                                        
                                     }
 
@@ -216,7 +216,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.Opening.Additio
             }
             catch
             {
-                
+                throw;
             }
             finally
             {
