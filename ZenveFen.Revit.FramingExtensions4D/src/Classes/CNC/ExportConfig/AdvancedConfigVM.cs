@@ -26,8 +26,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 
             /// <summary>
             /// If name is empty or whitespace, the file is named after ConfigurationName instead.
-            /// With name "Wall A", the file is "Wall A.xml" in the folder. Any I/O or serialization
-            /// error is swallowed, so a failed save leaves no trace.
+            /// With name "Wall A", the file is "Wall A.xml" in the folder. An I/O or serialization
+            /// error is shown to the user and not thrown to the caller.
             /// </summary>
             public void Persist(string name, string configurationsFolder)
             {
@@ -49,9 +49,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
                     }
                 
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
                 }
             }
             #endregion

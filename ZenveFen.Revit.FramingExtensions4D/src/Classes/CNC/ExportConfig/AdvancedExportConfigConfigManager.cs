@@ -232,9 +232,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig
 
                     if (FileNameUtils.IsFileNameValid(name, true))
                     {
-                        // The new file is written before the old one is deleted. Persist swallows
-                        // its errors, so when the new file cannot be read back the configuration
-                        // keeps its old name and file.
+                        // The new file is written before the old one is deleted. Persist shows
+                        // its errors and does not throw them, so when the new file cannot be read
+                        // back the configuration keeps its old name and file.
                         var oldName = configVM.ConfigurationName;
                         configVM.ConfigurationName = name;
                         configVM.Persist("", this.PathToConfigs);
