@@ -113,8 +113,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
 
         /// <summary>
         /// Saves under the given name, or under ConfigurationName when the name is null, empty or
-        /// whitespace. The folder is created if needed. Any failure is swallowed, so a failed save
-        /// leaves no file and gives no sign to the caller.
+        /// whitespace. The folder is created if needed. A failure is shown to the user and not
+        /// thrown to the caller.
         /// </summary>
         public void Persist(string name = "")
         {
@@ -139,8 +139,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                     ApplicationData.SerializeXmlWithPath(this, Path.Combine(path, name + ".xml"));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
