@@ -1,7 +1,9 @@
 using Ac.Mui;
 using Xunit;
 using ZenveFen.Revit.FramingExtensions4D.Classes;
+using ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig;
 using ZenveFen.Revit.FramingExtensions4D.Forms.RP;
+using ZenveFen.Revit.WPFStyles.ObservableCollections;
 
 namespace ZenveFen.Tests.FramingExtensions4D.Forms
 {
@@ -20,6 +22,16 @@ namespace ZenveFen.Tests.FramingExtensions4D.Forms
             Assert.Equal(Localization.GetString("messageEnterPossitiveNumericValue"), positive["ValueString"]);
             positive.ValueString = "0";
             Assert.Null(positive["ValueString"]);
+        }
+
+        [Fact]
+        public void BottomPlateSettingsReadFromRowsWithoutTheRotateBySlopeRow_KeepTheirSetting()
+        {
+            var plates = new BottomPlateFrameInfo { DoNotRotateBySlope = true, RuleParameters = new ObservableCollectionEx<RuleParameterExtended>() };
+
+            plates.UpdateFromRuleParameters(new Autodesk.Revit.DB.Document());
+
+            Assert.True(plates.DoNotRotateBySlope);
         }
     }
 }

@@ -271,8 +271,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
             RowCount = _ruleParameters.UpdateInt($"{GroupName}bottomPlateRowCountRule", RowCount);
             CutBottomPlate = _ruleParameters.UpdateBoolean($"{GroupName}ruleCutBottom", CutBottomPlate);
             // The stored value is the inverse of the checkbox, so a ticked
-            // "ruleDoNotRotateBySlope" box stores false.
-            DoNotRotateBySlope = !_ruleParameters.UpdateBoolean($"{GroupName}ruleDoNotRotateBySlope", DoNotRotateBySlope);
+            // "ruleDoNotRotateBySlope" box stores false; the fallback is the value as shown.
+            DoNotRotateBySlope = !_ruleParameters.UpdateBoolean($"{GroupName}ruleDoNotRotateBySlope", !DoNotRotateBySlope);
             Rotate90 = _ruleParameters.UpdateBoolean($"{GroupName}ruleRotate90", Rotate90);
             ExtendEnds = _ruleParameters.UpdateBoolean($"{GroupName}rpExtendEnds", ExtendEnds);
             // This rule name has no GroupName prefix, unlike the others.
