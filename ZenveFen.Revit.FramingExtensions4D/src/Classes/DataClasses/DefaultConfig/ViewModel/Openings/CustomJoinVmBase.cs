@@ -133,12 +133,12 @@ public ObservableCollectionEx<RuleParameterExtended> RuleParameters
                     // tag; for every other tag the stored TypeUID picks the selection. If the
                     // combo selects a different type than the one stored, the stored type is
                     // overwritten with the selected one so the definition matches what the user
-                    // sees.
+                    // sees. A stored type that the combo does not offer selects none and is kept.
                     var item = _connection.ComboBoxRevitVMDataContext.Items.FirstOrDefault(y =>
                         y.Name == x.TypeDefinition.TypeName && y.FamilyName == x.TypeDefinition.TypeFamilyName);
                     x.ComboBoxRevitVMDataContext = new ComboBoxRevitVM(_connection.ComboBoxRevitVMDataContext.Items,
                         item != null && TAG == "VerticalNogging" ? item.TypeUID : x.TypeDefinition.TypeUID);
-                    if (x.TypeDefinition.TypeUID != x.ComboBoxRevitVMDataContext.SelectedItem.TypeUID)
+                    if (x.ComboBoxRevitVMDataContext.SelectedItem != null && x.TypeDefinition.TypeUID != x.ComboBoxRevitVMDataContext.SelectedItem.TypeUID)
                     {
                         x.TypeDefinition.TypeUID = x.ComboBoxRevitVMDataContext.SelectedItem.TypeUID;
                         x.TypeDefinition.TypeName = x.ComboBoxRevitVMDataContext.SelectedItem.Name;
