@@ -870,11 +870,24 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.WorkShop.Managers.xx
 
         /// <summary>
         /// The template sources always come from the first row of the list, not the selected one.
-        /// First() throws on an empty list, and AddNewItem's catch then drops the new item, so
-        /// adding needs at least one existing row.
+        /// An empty list has no first row: the item then takes the document's templates, as the
+        /// rows of a configuration read from its file do.
         /// </summary>
         private static void InitNewItemBeforeAdd(DefaultWorkShopmanager c, AssemblyViewConfigItem newItem)
         {
+            if (c.AssemblyViewsConfig.AssemblyViewConfigItems.Count == 0)
+            {
+                Document doc = c.AssemblyViewsConfig.Doc;
+                newItem.SetDoc(doc);
+                newItem.ViewTemplate.SetAllViewTemplates(doc, AssemblyViewConfig.InitAllViewTemplates(doc), newItem.AssemblieViewType);
+                List<VM.ElementAndIdAndName> tags = TagTemplateConfigItem.GetAllTagTemplatesInDocument(doc);
+                newItem.TagTemplate.SetAllTemplates(tags, doc);
+                newItem.TagTemplateSecond.SetAllTemplates(tags, doc);
+                newItem.TagTemplateThird.SetAllTemplates(tags, doc);
+                newItem.DimensioningTemplate.SetAllTemplates(DimensioningConfigItem.GetAllDimensioningConfigs(doc));
+                return;
+            }
+
             newItem.SetDoc(c.AssemblyViewsConfig.AssemblyViewConfigItems.First()._doc);
             newItem.ViewTemplate.SetAllViewTemplates(c.AssemblyViewsConfig.AssemblyViewConfigItems.First()._doc, c.AssemblyViewsConfig.AssemblyViewConfigItems.First().ViewTemplate.AllViewTemplates, newItem.AssemblieViewType);
             try
