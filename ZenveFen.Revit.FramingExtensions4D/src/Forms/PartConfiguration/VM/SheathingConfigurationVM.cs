@@ -139,8 +139,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                        name + ".xml"));
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
