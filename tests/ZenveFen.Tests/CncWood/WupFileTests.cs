@@ -6,7 +6,11 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Tallenex.Revit.Framing4D.UI.ViewModels.FrameHostTypes;
 using Xunit;
+using ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Providers.NailingLines;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame;
+using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
 using ZenveFen.ElementExtentions.StorageClasses.CNC.DataClasses;
+using ZenveFen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
 using ZenveFen.Tests.FramingExtensions4D;
 using ZenveFen.Tests.Utilities;
 
@@ -40,6 +44,17 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(new[] { "3048", "2438.4", "15.24", "0", "72.5" }, rows["PLI1"].Take(5));
             // The sheet nailed along the stud's centre line, its whole height.
             Assert.Equal(new[] { 2438.4, 72.5, 2438.4, 2510.9 }, rows["NR"].Take(4).Select(v => System.Math.Round(double.Parse(v), 2)));
+        }
+
+        // The complete nailing (the default) of a paneling layer that holds no layer: its calculation fails, which is not
+        // a layer without nail lines (null).
+        [Fact]
+        public void CompleteNailingOfALayerWithoutLayers_Fails()
+        {
+            var layer = new ParsedLayerPaneling { Layers = new List<FrameLayerM>() };
+
+            Assert.ThrowsAny<System.Exception>(() => new NailingToBeamsCompleteProvider(null)
+                .Provide(new NailingLinesProviderArgs(new ParsedHost(), layer, new SheatingNailingConfig(), null)));
         }
     }
 }

@@ -22,8 +22,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
 
         public NailingLinesProviderResult Provide(NailingLinesProviderArgs item)
         {
-            // Any exception during the calculation is swallowed, so callers cannot tell a failure
-            // from a layer with no nail lines; both yield null.
+            // An exception during the calculation is passed on, so callers can tell a failure from
+            // a layer with no nail lines, which yields null.
             try
             {
                 // All three of Host, Layer and Config must be set; if any is missing no
@@ -33,8 +33,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                     CurrentCncNailingConfiguration appliedNailingConfig;
                     var nailingConfiguration = item.Config;
                     // Only the first entry of item.Layer.Layers is used for the compound layer
-                    // structure; an empty Layers list throws here and is swallowed below, so the
-                    // caller gets null.
+                    // structure; an empty Layers list throws here.
                     var nailCurves = CncNailingCalculator.Export(item.Layer.Layers[0].CompoundLayerStructureInfo, new FramingHost(item.Host.Frame.HostElement), out appliedNailingConfig, nailingConfiguration.GetAsCncNailingConfig(), item.NailingElementsFiltering, item.Config.NailingPartsFiltering);
                     // A null or empty curve list is reported as null rather than as a result with
                     // no curves.
@@ -44,7 +43,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.WupMachine.Prov
                     }
                 }
             }
-            catch {}
+            catch { throw; }
             return null;
         }
     }
