@@ -113,6 +113,27 @@ namespace ZenveFen.Tests.CncWood
             Assert.Empty(sheets[0].ProfileContour.InnerClosedLoops);
         }
 
+        // The sheets of a schedule's panels (the frame hosted by the view) take their directions from each part's host:
+        // of a part that no host was divided into, the layer's sheets fail rather than come without it.
+        [Fact]
+        public void ScheduleSheetsOfAPartWithoutHost_Fail()
+        {
+            var frameVectors = FrameVectors.Create(XYZ.BasisZ, XYZ.BasisX, XYZ.BasisY);
+            var host = new ParsedHost
+            {
+                DocH = _docH, Frame = new CncFrame { HostElement = new View(), DocH = _docH, FrameVectors = frameVectors }, FrameVectors = frameVectors,
+                BP = BoundingPlanes.Create(new List<XYZ> { XYZ.Zero, new XYZ(2, 3, 0.5) }, frameVectors)
+            };
+            var layer = new FrameLayerM { LayerParts = new List<Part> { Sheet(0.5, Loop(0, 0, 2, 0, 2, 3, 0, 3)) }, PE = Plane.CreateByNormalAndOrigin(XYZ.BasisZ, new XYZ(0, 0, 0.5)) };
+            var config = new FrameAnalyzerConfiguration(_docH, false) { ExportConfig = new ExportConfiguration() };
+            var provider = new LayerParsedSheatsWithCutsProvider(_docH, config,
+                new PartParserProvider(_docH, BoundingPlanes.SetStartPlaneAsLeft, new CutsPrecollector(_docH, true),
+                    HundeggerCutsParser.CreateHundeggerCutsParser(_docH, CncType.CltMachine), new PositionVectorsAppliedTransformCalculatorXYZ(), true),
+                new PanelBoundaryPointsCalculatorByFrame());
+
+            Assert.ThrowsAny<System.Exception>(() => provider.Provide(new BeamsLayerAnalyzerArgs(host, layer)).ToList());
+        }
+
         // The cut of a sheet 4 by 3 with a 1 by 1 window through it, its cuts analysed by the machine's parsers.
         private ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.CutTypes.ICut WindowCut(CutsPrecollector precollector,
             ZenveFen.GeometryAnalyzer.GeometryParsers.CutParsing.ChainedCutsParser parser)

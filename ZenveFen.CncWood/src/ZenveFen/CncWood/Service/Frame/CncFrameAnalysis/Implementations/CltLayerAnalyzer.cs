@@ -32,8 +32,8 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations
     }
 
     /// <summary>
-    /// Returns null when anything throws, so callers must handle a missing layer rather than an
-    /// exception.
+    /// An exception of either provider is passed on, so a layer whose parts fail is not left out
+    /// of the frame.
     /// </summary>
     public IParsedLayer Provide(BeamsLayerAnalyzerArgs item)
     {
@@ -55,9 +55,8 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations
       }
       catch (Exception)
       {
+        throw;
       }
-
-      return null;
     }
   }
 }

@@ -52,9 +52,8 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
 		#region Methods.......................................................................
 		/// <summary>
 		/// Parses every part of the layer into a sheet, sets its corner points from the frame, and
-		/// returns the sheets ordered by their bottom-left point. Any exception ends the loop and
-		/// returns the sheets gathered so far, so the result can be partial or empty but is never
-		/// null.
+		/// returns the sheets ordered by their bottom-left point. An exception is passed on, so the
+		/// result is never a partial or unsorted list, and never null.
 		/// </summary>
 		public IEnumerable<IParsedSheat> Provide(BeamsLayerAnalyzerArgs item)
 		{
@@ -115,6 +114,7 @@ namespace ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameM
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 			return parsedSheats;
 		}
