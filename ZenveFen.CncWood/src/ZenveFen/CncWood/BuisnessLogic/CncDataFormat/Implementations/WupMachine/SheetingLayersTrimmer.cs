@@ -61,8 +61,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             List<HostLayer> layers,
             LayerType layerType)
         {
-            // Any exception in this method is swallowed. A failure part way through can leave some
-            // layers with operations and others without, and the caller is not told.
+            // An exception in this method is passed on, so the caller is told when a failure part
+            // way through leaves some layers with operations and others without.
             try
             {
                 List<SheetLayerTrimmingCurve> layersTrimCurves = _sheatingLayersProfileCurvesCollector.CollectTrimCurvesForAllLAyers(
@@ -87,8 +87,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                         foreach (SheetLayersCombinedTrimmingInfo combinedL in layersCombinedTrim)
                         {
                             // Find returns null when a layer configuration lacks an item of that
-                            // type. The Perform checks below would then throw, and the outer catch
-                            // would abandon all remaining layers.
+                            // type. CombineLayersAndCurves has read the Perform of each item
+                            // already, so such a configuration has thrown there.
                             SheetingTrimmingConfigItem innerLoopsTrimConfig = combinedL.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.InnerLoops);
                             SheetingTrimmingConfigItem bottomTrimConfig = combinedL.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.BottomSide);
                             SheetingTrimmingConfigItem frontTrimConfig = combinedL.LayerConfiguration.AdvancedConfig.SheetingTrimmingSettings.ConfigItems.Find(x => x.TrimmingType == SheetingTrimmingType.FrontSide);
@@ -617,6 +617,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -778,8 +779,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                     layerCombinedTrim.LayerConfiguration = layersTrimCurves[i].LayerConfiguration;
 
                     // Only the first contour list of each side category is tested for emptiness.
-                    // If index 0 is missing or the category key is absent, the exception ends the
-                    // whole loop and returns the records built so far.
+                    // If index 0 is missing or the category key is absent, the exception is
+                    // passed on.
                     if (frontTrimConfig.Perform
                         && !CollectionUtils.IsNullOrEmptyIList(layersTrimCurves[i].ContourCurves[TrimCategoryEnum.Left][0]))
                     {
@@ -842,7 +843,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.WupMachin
                 }
             }
             catch
-            {}
+            { throw; }
 
 
             return layersCombinedTrim;
