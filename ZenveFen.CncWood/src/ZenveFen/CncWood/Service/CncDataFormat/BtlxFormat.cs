@@ -167,9 +167,10 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             }
             catch
             {
+                return false;
             }
-            // The result is true when at least one job was queued. If an exception occurs partway,
-            // the jobs queued before it are still kept and reported.
+            // The result is true when at least one job was queued. An exception partway gives
+            // false, so the jobs queued before it are not reported as the export.
             return JobsForPersistance.Any();
         }
 

@@ -303,9 +303,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
             }
             catch (Exception)
             {
+                throw;
             }
-
-            return null;
         }
 
         /// <summary>
