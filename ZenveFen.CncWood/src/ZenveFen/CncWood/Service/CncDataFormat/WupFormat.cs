@@ -200,6 +200,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 			}
 			catch
 			{
+				return false;
 			}
 
 			return JobsForPersistance.Any();
