@@ -64,6 +64,31 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(new[] { 2438.4, 72.5, 2438.4, 2510.9 }, rows["NR"].Take(4).Select(v => System.Math.Round(double.Parse(v), 2)));
         }
 
+        // The framed wall, its stud with a 1 ft high hole through it, 22.5 mm wide and its centre 4 ft up, exported for the
+        // WEINMANN WUP saw within a transaction, as Core exports: the hole's contour is written (mm along and across the
+        // stud), and nothing is drawn into the model.
+        [Fact]
+        public void StudsRectangularHoleIsWrittenAndNotDrawnIntoTheModel()
+        {
+            var doc = new Document("Frames", Path.Combine(_projectFolder, "Frames.rvt"));
+            Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
+            stud.StructuralMaterialType = plate.StructuralMaterialType = brace.StructuralMaterialType = StructuralMaterialType.Wood;
+            new HostObjectAttrbutesAndLayerInfo(wall.WallType).PersistOn(wall.WallType);
+            double w = 45 * StandInFraming.Mm / 2, h = 145 * StandInFraming.Mm / 2;
+            XYZ[][] loops = { new[] { new XYZ(2 - w, -h, 0), new XYZ(2 + w, -h, 0), new XYZ(2 + w, -h, 8), new XYZ(2 - w, -h, 8) },
+                new[] { new XYZ(2 - w / 2, -h, 3.5), new XYZ(2 - w / 2, -h, 4.5), new XYZ(2 + w / 2, -h, 4.5), new XYZ(2 + w / 2, -h, 3.5) } };
+            stud.BoxSize = null;
+            stud.SetGeometry(GeometryCreationUtilities.CreateExtrusionGeometry(loops.Select(p =>
+                CurveLoop.Create(p.Select((q, i) => (Curve)Line.CreateBound(q, p[(i + 1) % p.Length])).ToList())).ToList(), XYZ.BasisY, 2 * h));
+
+            FramingElementJobsTests.InTransaction(doc, () => { EasyFrameFileTests.ExportWall(doc, wall, CncType.WEINMANN_WUP); return Result.Succeeded; });
+
+            string[] contour = File.ReadAllLines(Assert.Single(Directory.GetFiles(_projectFolder, "*.wup", SearchOption.AllDirectories)))
+                .Where(l => l.StartsWith("PP ")).Select(l => string.Join(",", l.Substring(3).Split(',').Take(2))).ToArray();
+            Assert.Equal(new[] { "1066.8,22.5", "1371.6,22.5", "1371.6,0", "1066.8,0", "1066.8,22.5" }, contour);
+            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(CurveElement)));
+        }
+
         // The sheathing trim of the wall's sheathing layer (the WUP file's PLI1), by a configuration that has no item for
         // the sheets' ends: the trim fails, where it left the layer without its trim operations and the caller untold.
         [Fact]

@@ -1110,10 +1110,6 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             if (clockwiseCurves.Count == allcurves.Count)
                             {
 
-                                // Draws the ordered curves into the document. A document open for
-                                // modification is needed here, and any failure ends in the catch
-                                // and returns null.
-                                DrawUtils.DrawCurveArray(doc, clockwiseCurves);
                                 List<XYZ> allConnectedPoints = new List<XYZ>();
                                 foreach (var cur in clockwiseCurves)
                                 {
