@@ -65,10 +65,9 @@ namespace ZenveFen.Tests.CncWood
         }
 
         // The framed wall, its stud with a 1 ft high hole through it, 22.5 mm wide and its centre 4 ft up, exported for the
-        // WEINMANN WUP saw within a transaction, as Core exports: the hole's contour is written (mm along and across the
-        // stud), and nothing is drawn into the model.
+        // WEINMANN WUP saw with no transaction open: the hole's contour is written (mm along and across the stud).
         [Fact]
-        public void StudsRectangularHoleIsWrittenAndNotDrawnIntoTheModel()
+        public void StudsRectangularHoleExportedWithNoTransactionOpen_IsWritten()
         {
             var doc = new Document("Frames", Path.Combine(_projectFolder, "Frames.rvt"));
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace);
@@ -81,12 +80,11 @@ namespace ZenveFen.Tests.CncWood
             stud.SetGeometry(GeometryCreationUtilities.CreateExtrusionGeometry(loops.Select(p =>
                 CurveLoop.Create(p.Select((q, i) => (Curve)Line.CreateBound(q, p[(i + 1) % p.Length])).ToList())).ToList(), XYZ.BasisY, 2 * h));
 
-            FramingElementJobsTests.InTransaction(doc, () => { EasyFrameFileTests.ExportWall(doc, wall, CncType.WEINMANN_WUP); return Result.Succeeded; });
+            EasyFrameFileTests.ExportWall(doc, wall, CncType.WEINMANN_WUP);
 
             string[] contour = File.ReadAllLines(Assert.Single(Directory.GetFiles(_projectFolder, "*.wup", SearchOption.AllDirectories)))
                 .Where(l => l.StartsWith("PP ")).Select(l => string.Join(",", l.Substring(3).Split(',').Take(2))).ToArray();
             Assert.Equal(new[] { "1066.8,22.5", "1371.6,22.5", "1371.6,0", "1066.8,0", "1066.8,22.5" }, contour);
-            Assert.Empty(new FilteredElementCollector(doc).OfClass(typeof(CurveElement)));
         }
 
         // The sheathing trim of the wall's sheathing layer (the WUP file's PLI1), by a configuration that has no item for

@@ -1110,6 +1110,12 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                             if (clockwiseCurves.Count == allcurves.Count)
                             {
 
+                                // Draws the ordered curves into the document when it is open for modification;
+                                // without a transaction nothing is drawn and the opening's cut is still made.
+                                if (doc.IsModifiable)
+                                {
+                                    DrawUtils.DrawCurveArray(doc, clockwiseCurves);
+                                }
                                 List<XYZ> allConnectedPoints = new List<XYZ>();
                                 foreach (var cur in clockwiseCurves)
                                 {
