@@ -206,9 +206,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
                     newName = uiGetValue.tbValue.Text;
                     if (FileNameUtils.IsFileNameValid(newName, true))
                     {
-                        // The new file is written before the old one is deleted. Persist swallows
-                        // its errors, so when the new file cannot be read back the configuration
-                        // keeps its old name and file.
+                        // The new file is written before the old one is deleted. Persist shows
+                        // its errors and does not throw them, so when the new file cannot be read
+                        // back the configuration keeps its old name and file.
                         var oldName = config.ConfigurationName;
                         config.ConfigurationName = newName;
                         config.Persist(string.Empty, this.PathToConfigs);

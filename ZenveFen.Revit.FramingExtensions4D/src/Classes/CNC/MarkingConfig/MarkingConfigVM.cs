@@ -220,8 +220,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 		/// </summary>
 		public void Persist(string name, string parentDirectory)
 		{
-			// Every exception is swallowed, so the caller gets no sign that the file was not
-			// written.
+			// An exception is shown to the user and not thrown to the caller.
 			try
 			{
 				// A blank directory falls back to GetPath, which also deletes the legacy folder.
@@ -248,9 +247,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.CNC.MarkingConfig
 					AppDomainUtils.ApplicationData.SerializeXmlWithPath(this, Path.Combine(finalParent, name + @".xml"));
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
-
+				ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
 			}
 		}
 
