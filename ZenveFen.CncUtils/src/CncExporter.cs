@@ -580,7 +580,7 @@ namespace ZenveFen.CncUtils
             }
             catch (Exception)
             {
-
+                return false;
             }
             return true;
         }

@@ -87,6 +87,23 @@ namespace ZenveFen.Tests.CncUtils
             Assert.False(Exporter(document, NewExportFolder()).ExportWall(wall, frame, Config(CncType.Howick), CncType.Howick));
         }
 
+        /// <summary>A log wall whose sort mark holds a slash names a logs file in a folder that does not exist: the wall is not reported as exported.</summary>
+        [Fact]
+        public void ExportLogWall_WhenTheLogsFileCannotBeWritten_ReturnsFalse()
+        {
+            Document document = Project("P-7");
+            Wall wall = Wall(document, "W/1");
+            var frame = new TotalFrame();
+            var logs = new BottomProfileSegment { ProfileCurve = new ProfileCurve(Line.CreateBound(XYZ.Zero, new XYZ(3000 * Mm, 0, 0))) };
+            FamilyInstance log = Member(document, Section(document, "Log", 0, "Log"), XYZ.Zero, new XYZ(3000, 0, 0), "L1", "Log");
+            log.AddParameter(new Parameter("FM HostMemberSortMark", StorageType.String, "W/1"));
+            logs.ProfileCurve.FramingBeamsMngr.AddFramingBeam(new FramingBeam(log));
+            frame.BottomLeftProfileSegmentGroup.Segments.Add(logs);
+            List<string> exportedFiles = null;
+
+            Assert.False(Exporter(document, NewExportFolder()).ExportLogWall(wall, frame, Config(CncType.Generic), ref exportedFiles));
+        }
+
         /// <summary>A machine without an exporter of its own takes the general file: a line a member with its length and operations.</summary>
         [Fact]
         public void ExportTruss_ToAGenericMachine_WritesAMemberALineWithItsLengthAndOperations()
