@@ -1380,8 +1380,7 @@ namespace ZenveFen.CncUtils
                 }
                 if (cuttingList != null && cuttingList.Count > 0)
                 {
-                    this.ExportBinsToFile(cuttingList, filePath, exportSettings.SawBladeWidth.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals(), barcodeFilePath);
-                    return true;
+                    return this.ExportBinsToFile(cuttingList, filePath, exportSettings.SawBladeWidth.ConvertFromApiWithRounding(DutForExport, UnitType.UT_Length, _docHolder.CurrentProjectDocument).ZeroDecimals(), barcodeFilePath);
                 }
             }
             // This also returns false for an empty path or an empty log list, and callers treat
@@ -1425,7 +1424,7 @@ namespace ZenveFen.CncUtils
             return bin;
         }
 
-        private void ExportBinsToFile(List<Bin> groupedCutting, string logsFilePath, double sawBladeWidth, string barcodeFilePath)
+        private bool ExportBinsToFile(List<Bin> groupedCutting, string logsFilePath, double sawBladeWidth, string barcodeFilePath)
         {
             try
             {
@@ -1486,8 +1485,9 @@ namespace ZenveFen.CncUtils
             }
             catch (Exception)
             {
-
+                return false;
             }
+            return true;
         }
 
         public void CreateBarCodeFile(List<WallFrameElement> logs, string barcodeFilePath)

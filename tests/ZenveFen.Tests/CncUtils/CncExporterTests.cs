@@ -258,32 +258,51 @@ namespace ZenveFen.Tests.CncUtils
         }
 
         /// <summary>
-        /// A wall's logs of the lengths (mm), each drilled 100 mm from its start (or given the end
-        /// cut at its end), exported to one file packed.
+        /// A file a wall: the first wall's logs file can't be written (its sort mark holds a slash,
+        /// naming a folder that does not exist), which stops the export as a failed packing does,
+        /// so no file is listed as exported.
         /// </summary>
-        private static void ExportLogs(double[] lengths, ref List<string> exportedFiles, string endCut = null)
+        [Fact]
+        public void ExportDataByWall_WhenAWallsLogsFileCannotBeWritten_ListsNoFile()
         {
+            var exportedFiles = new List<string>();
+
+            ExportLogs(new[] { 2500.0, 2000 }, ref exportedFiles, null, "W/1", "W2");
+
+            Assert.Empty(exportedFiles);
+        }
+
+        /// <summary>
+        /// A wall's logs of the lengths (mm), each drilled 100 mm from its start (or given the end
+        /// cut at its end), exported to one file packed; with walls named, each of them with those
+        /// logs, exported to a file a wall.
+        /// </summary>
+        private static void ExportLogs(double[] lengths, ref List<string> exportedFiles, string endCut = null, params string[] walls)
+        {
+            bool singleFile = walls.Length == 0;
             Document document = Project("P-7");
-            Wall wall = Wall(document, "W1");
             FamilySymbol log = Section(document, "Log", 0);
             string folder = NewExportFolder();
             CncExporter exporter = Exporter(document, folder);
-            var frame = new CNCWallFrame(wall) { _docHolder = exporter._docHolder };
-            for (int i = 0; i < lengths.Length; i++)
+            foreach (string sortMark in singleFile ? new[] { "W1" } : walls)
             {
-                FamilyInstance member = Member(document, log, new XYZ(0, 0, 200 * i), new XYZ(lengths[i], 0, 200 * i), "L" + (i + 1), "Log");
-                foreach (var (name, value) in new[] { ("Priority", "1"), ("Crown", "1"), ("Number in Crown", (i + 1).ToString()), ("Crown Name", "C1"), ("FM HostMemberSortMark", "W1") })
+                var frame = new CNCWallFrame(Wall(document, sortMark)) { _docHolder = exporter._docHolder };
+                for (int i = 0; i < lengths.Length; i++)
                 {
-                    member.AddParameter(new Parameter(name, StorageType.String, value));
+                    FamilyInstance member = Member(document, log, new XYZ(0, 0, 200 * i), new XYZ(lengths[i], 0, 200 * i), "L" + (i + 1), "Log");
+                    foreach (var (name, value) in new[] { ("Priority", "1"), ("Crown", "1"), ("Number in Crown", (i + 1).ToString()), ("Crown Name", "C1"), ("FM HostMemberSortMark", sortMark) })
+                    {
+                        member.AddParameter(new Parameter(name, StorageType.String, value));
+                    }
+                    var cncLog = new CNCElement(member, member.GetLocationCurveCurve());
+                    cncLog.ConnectedElements.Add(new CNCElement { PointOfInstance = new XYZ((endCut == null ? 100 : lengths[i]) * Mm, 0, 200 * i), ExternalCommandCode = endCut ?? "DRILL" });
+                    frame.AddCalculatedMember(CNCElementType.Log, cncLog);
                 }
-                var cncLog = new CNCElement(member, member.GetLocationCurveCurve());
-                cncLog.ConnectedElements.Add(new CNCElement { PointOfInstance = new XYZ((endCut == null ? 100 : lengths[i]) * Mm, 0, 200 * i), ExternalCommandCode = endCut ?? "DRILL" });
-                frame.AddCalculatedMember(CNCElementType.Log, cncLog);
+                frame.CollectTrussFramingElementCommands(frame.Logs, DisplayUnitType.DUT_MILLIMETERS, CNCElementType.Log);
+                exporter.WallsForExport.Add(frame);
             }
-            frame.CollectTrussFramingElementCommands(frame.Logs, DisplayUnitType.DUT_MILLIMETERS, CNCElementType.Log);
-            exporter.WallsForExport.Add(frame);
-            Assert.True(exporter.CheckLogsForSortByWallsParametersAndSort(true));
-            exporter.ExportDataByWall(new CNCExportSettings { SingleFile = true, OptimiseAndGroup = true, LogLenght = 6000 * Mm, SawBladeWidth = 5 * Mm }, ref exportedFiles);
+            Assert.True(exporter.CheckLogsForSortByWallsParametersAndSort(singleFile));
+            exporter.ExportDataByWall(new CNCExportSettings { SingleFile = singleFile, OptimiseAndGroup = true, LogLenght = 6000 * Mm, SawBladeWidth = 5 * Mm }, ref exportedFiles);
         }
 
         private static Truss Truss(Document document, FamilySymbol section, out FamilyInstance chord)
