@@ -8,7 +8,9 @@ using BTLxXml;
 using Xunit;
 using ZenveFen.CncWood.ExporterConfiguration;
 using ZenveFen.CncWood.Service.CncDataFormat;
+using ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis;
+using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.BoundaryPointsCalculators;
 using ZenveFen.CncWood.Service.Frame.CncFrameAnalysis.Implementations.FrameMembersAnalyzer;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame;
 using ZenveFen.CncWood.Service.Frame.LayeredFrame.Parsed;
@@ -132,6 +134,16 @@ namespace ZenveFen.Tests.CncWood
                 new PanelBoundaryPointsCalculatorByFrame());
 
             Assert.ThrowsAny<System.Exception>(() => provider.Provide(new BeamsLayerAnalyzerArgs(host, layer)).ToList());
+        }
+
+        // The reference that places a sheet's BTLx part in its composite layer, of a part not yet placed (no transformation):
+        // it fails, where the part was left without its reference in the layer.
+        [Fact]
+        public void LayerReferenceOfAPartWithoutTransformation_Fails()
+        {
+            var provider = new PartAsLayerReferenceProvider(_docH, new PointByFrameBoundigPlanesProviderBTLx(_docH));
+
+            Assert.ThrowsAny<System.Exception>(() => provider.Provide(new PartAsLayerReferenceProviderArgs(new ParsedHost(), null, new CompositeLayerType(), new BTLxXml.PartType())));
         }
 
         // The cut of a sheet 4 by 3 with a 1 by 1 window through it, its cuts analysed by the machine's parsers.

@@ -64,8 +64,9 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 
         #region IValueProvider
         /// <summary>
-        /// Returns an empty list instead of null when anything fails, since the exception is
-        /// swallowed after the list is created.
+        /// Returns the part's single reference. A failure (corner points of another type, a
+        /// missing transformation, a failing point lookup) is passed on, so the part is not left
+        /// without its layer reference.
         /// </summary>
         public List<ReferenceType> Provide(PartAsLayerReferenceProviderArgs item)
         {
@@ -87,8 +88,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
 
                 
                 // The part's corner points must be a BoundaryPoints instance; any other type makes
-                // the cast throw and leaves the list empty. The bottom-left point is then located
-                // against the layer's planes.
+                // the cast throw. The bottom-left point is then located against the layer's planes.
                 XYZ cp =  _pointByFrameBoundigPlanesProvider.Provide( 
                                 new PointByFrameBoundigPlanesProviderArgs( parsedHost, compositionLayer.BP, ((BoundaryPoints)part.CornerPoints).BLP));
                 
@@ -107,7 +107,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat.Implementations.Btlx
             }
             catch (Exception exc)
             {
-
+                throw;
             }
             return references;
         }
