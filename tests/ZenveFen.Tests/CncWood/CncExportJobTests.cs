@@ -459,6 +459,22 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal("STL", rows.Single(r => r.Last() == members[0].Id.IntegerValue.ToString())[0]);
         }
 
+        // The selected wall exported again while its file is held open by a reader that lets none write (as the machine's
+        // software may hold it): the writing fails, where the file of the earlier export was listed and reported as written.
+        [Theory]
+        [InlineData(CncType.RandekCDT4)]
+        [InlineData(CncType.WEINMANN_WUP)]
+        public void ExportWallBeams_IntoItsFileHeldOpen_IsNotReportedAsWritten(CncType saw)
+        {
+            Document document = Project(_projectFolder);
+            Wall wall = SortMarkedFramedWall(document, out _);
+            Result Export() => WithTheListOfExportedFilesClosed(() => ExportHosts(new DocumentContainer(OpenWithSelected(document, wall)), HostType.WallHost, saw));
+            Assert.Equal(Result.Succeeded, Export());
+
+            using (new FileStream(Directory.GetFiles(_projectFolder, "W1.*", SearchOption.AllDirectories).Single(), FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal(Result.Cancelled, Export());
+        }
+
         [Fact]
         public void ExportWallBeams_ForTheHundeggerBvx_MarksADetailHostedOnTheTopPlate()
         {

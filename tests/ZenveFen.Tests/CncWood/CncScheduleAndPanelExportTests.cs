@@ -139,5 +139,21 @@ namespace ZenveFen.Tests.CncWood
             Assert.Equal(Result.Succeeded, result);
             Assert.Equal(new[] { new object[] { "S1", 3048.0, 2438.4, 15.24 } }, BvxPanels());
         }
+
+        // The sheathing parts of two selected walls exported again while a file of the first export is held open by a reader
+        // that lets none write: the writing fails, where the other file was listed and the export reported as written.
+        [Fact]
+        public void ExportHostSheetingPanels_IntoAFileHeldOpen_IsNotReportedAsWritten()
+        {
+            Document document = Project(_projectFolder);
+            Wall first = WupFileTests.SheathedWall(document), second = WupFileTests.SheathedWall(document);
+            Result Export() => WithTheListOfExportedFilesClosed(() => ExportParts<WallAndFrames>(new DocumentContainer(OpenWithSelected(document, first, second)), HostType.HostSheetingPanel));
+            Assert.Equal(Result.Succeeded, Export());
+            string[] files = Directory.GetFiles(_projectFolder, "*.bvn", SearchOption.AllDirectories);
+            Assert.Equal(2, files.Length);
+
+            using (new FileStream(files[0], FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.Equal(Result.Cancelled, Export());
+        }
     }
 }

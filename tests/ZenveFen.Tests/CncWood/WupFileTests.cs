@@ -30,7 +30,7 @@ namespace ZenveFen.Tests.CncWood
     public class WupFileTests : CncExportTestBase
     {
         /// <summary>FramedWall's wall of wooden members with a sheathing layer, its layers configured as the tool's defaults give, and its parts.</summary>
-        private static Wall SheathedWall(Document doc)
+        internal static Wall SheathedWall(Document doc)
         {
             Wall wall = FramedWall.Create(doc, out FamilyInstance stud, out FamilyInstance plate, out FamilyInstance brace,
                 new CompoundStructureLayer(0.05, MaterialFunctionAssignment.Substrate, ElementId.InvalidElementId));

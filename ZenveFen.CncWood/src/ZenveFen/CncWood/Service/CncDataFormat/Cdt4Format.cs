@@ -236,6 +236,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
                     catch (Exception)
                     {
+                        return false;
                     }
 
                     //Check if the file exist;
@@ -247,7 +248,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
                 }
             }
-            // The result is true if at least one job's file exists. Other jobs may have failed.
+            // The result is true if at least one job's file exists. Other jobs may have been
+            // skipped for their folder or path length; a write that fails gives false above.
             return success;
         }
 

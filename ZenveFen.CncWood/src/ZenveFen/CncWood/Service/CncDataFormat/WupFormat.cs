@@ -355,10 +355,12 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
 					}
 					catch (Exception)
 					{
+						return false;
 					}
 
-					// Success is judged by the file's presence, not by the write. A file left over
-					// from an earlier export also counts as written.
+					// A write that fails gives false above, so a file left over from an earlier
+					// export or written in part is not counted; otherwise success is judged by the
+					// file's presence.
 					if (InputOutputUtilities.FileExists(filePath))
 					{
 						result = true;

@@ -778,7 +778,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
         public bool PersistData()
         {
             // Returns true if at least one file exists after writing. Jobs whose folder is missing
-            // or whose path is too long are skipped silently.
+            // or whose path is too long are skipped silently; a job whose writing fails gives false.
             Logger.Init(false);
             try
             {
@@ -808,6 +808,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
                     }
                     catch (Exception)
                     {
+                        return false;
                     }
                 }
 
