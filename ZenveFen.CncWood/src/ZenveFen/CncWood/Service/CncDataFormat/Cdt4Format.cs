@@ -169,9 +169,12 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             }
             catch
             {
+                return false;
             }
 
             // The result is true whenever anything is queued, including jobs from earlier calls.
+            // An exception partway gives false, so the jobs queued before it are not reported as
+            // the export.
             return JobsForPersistance.Any();
         }
 

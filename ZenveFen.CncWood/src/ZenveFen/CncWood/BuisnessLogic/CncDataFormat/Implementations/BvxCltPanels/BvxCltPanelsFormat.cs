@@ -55,8 +55,8 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
 
         /// <summary>
         /// Jobs add up across calls, because JobsForPersistance is never cleared. Any exception
-        /// ends the loop quietly, keeping jobs added so far, and the result is whether any job
-        /// exists.
+        /// ends the loop and gives false, so the jobs added before it are not reported as the
+        /// export; otherwise the result is whether any job exists.
         /// </summary>
         public bool FormatDataForPersistance(List<IParsedHost> parsedFrames)
         {
@@ -137,6 +137,7 @@ namespace ZenveFen.CncWood.BuisnessLogic.CncDataFormat.Implementations.BvxCltPan
             }
             catch
             {
+                return false;
             }
 
             return JobsForPersistance.Any();
