@@ -169,9 +169,12 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
             }
             catch
             {
+                return false;
             }
 
             // The result is true whenever anything is queued, including jobs from earlier calls.
+            // An exception partway gives false, so the jobs queued before it are not reported as
+            // the export.
             return JobsForPersistance.Any();
         }
 
@@ -236,6 +239,7 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
                     catch (Exception)
                     {
+                        return false;
                     }
 
                     //Check if the file exist;
@@ -247,7 +251,8 @@ namespace ZenveFen.CncWood.Service.CncDataFormat
                     }
                 }
             }
-            // The result is true if at least one job's file exists. Other jobs may have failed.
+            // The result is true if at least one job's file exists. Other jobs may have been
+            // skipped for their folder or path length; a write that fails gives false above.
             return success;
         }
 
