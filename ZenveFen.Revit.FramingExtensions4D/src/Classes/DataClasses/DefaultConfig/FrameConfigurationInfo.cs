@@ -92,7 +92,8 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
         /// <summary>
         /// With no name, saves under the current ConfigurationFileName. With a name, first renames
         /// the configuration and its file to name + ".xml". The placeholder name "Select
-        /// Configuration" is never written to disk, and all errors are swallowed.
+        /// Configuration" is never written to disk. An error is shown to the user and not thrown
+        /// to the caller.
         /// </summary>
         public void Persist(string configurationName = "")
         {
@@ -131,8 +132,9 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig
                     ApplicationData.SerializeXmlWithPath(this, fullFileNameAftVer6);
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                ZenveFen.Revit.Extentions.Utilities.MessageBoxUtilities.ShowMessage(ex.Message, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
