@@ -93,7 +93,7 @@ namespace ZenveFen.Revit.FramingExtensions4D.Classes.Framing.Update.Openings
                 {
                     // When the trimmer does not pass through the header, the offset comes from the
                     // first king stud. When it does pass through, the middle distance is used.
-                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Right);
+                    var notPassThrough = topCrippleData.LeftSide.LeftMainTrimmerStudsManager.GetPassThroughDistanceTop(_doc, out var left, out double middle, GLOBAL_SETTINGS.StandartHeaderStudType, FrameSide.Left);
 
                     if (notPassThrough)
                     {
