@@ -221,18 +221,18 @@ namespace ZenveFen.Revit.InsertExtensions
                 }
 
                 // With more than one distinct element, candidates whose location line is parallel
-                // to the main element are dropped. When none is parallel the list ends up empty.
+                // to the main element are dropped.
                 if (foundList.Count > 1)
                 {
                     // remove parallel
-                    List<PointAndElement> apointsList = new List<PointAndElement>();
+                    List<PointAndElement> apointsList = settingPointsList;
                     foreach (var iElement in settingPointsList)
                     {
                         var line00 = mainElement.GetLocationCurveLine();
                         var line01 = iElement.Element.GetLocationCurveLine();
                         if (LineUtils.IsLinesParallel(line00, line01))
                         {
-                            apointsList = settingPointsList.FindAll(x => (x.Element.Id != iElement.Element.Id));
+                            apointsList = apointsList.FindAll(x => (x.Element.Id != iElement.Element.Id));
                         }
                     }
                     settingPointsList = apointsList;
