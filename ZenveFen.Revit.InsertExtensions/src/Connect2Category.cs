@@ -98,10 +98,10 @@ namespace ZenveFen.Revit.InsertExtensions
                         pointLine = LineUtils.NewLineBound(point, point + vector_ * maximalDistance);
                         scanDocument.OfCategory(category);
                         // Reference planes are not found by category, so the collector is replaced
-                        // by a class filter on the main document.
+                        // by a class filter on the same document.
                         if (category == BuiltInCategory.OST_CLines)
                         {
-                            scanDocument = documents.Doc.GetFilteredElementCollectorByClass(typeof(ReferencePlane));
+                            scanDocument = documentInfo.Doc.GetFilteredElementCollectorByClass(typeof(ReferencePlane));
                         }
                         foreach (Element e in scanDocument)
                         {
