@@ -221,7 +221,7 @@ namespace ZenveFen.Revit.InsertExtensions
                 }
 
                 // With more than one distinct element, candidates whose location line is parallel
-                // to the main element are dropped.
+                // to the main element are dropped; one with no location line (a plane, a deck) stays.
                 if (foundList.Count > 1)
                 {
                     // remove parallel
@@ -230,7 +230,7 @@ namespace ZenveFen.Revit.InsertExtensions
                     {
                         var line00 = mainElement.GetLocationCurveLine();
                         var line01 = iElement.Element.GetLocationCurveLine();
-                        if (LineUtils.IsLinesParallel(line00, line01))
+                        if (line01 != null && LineUtils.IsLinesParallel(line00, line01))
                         {
                             apointsList = apointsList.FindAll(x => (x.Element.Id != iElement.Element.Id));
                         }
