@@ -98,10 +98,10 @@ namespace ZenveFen.Revit.InsertExtensions
                         pointLine = LineUtils.NewLineBound(point, point + vector_ * maximalDistance);
                         scanDocument.OfCategory(category);
                         // Reference planes are not found by category, so the collector is replaced
-                        // by a class filter on the main document.
+                        // by a class filter on the same document.
                         if (category == BuiltInCategory.OST_CLines)
                         {
-                            scanDocument = documents.Doc.GetFilteredElementCollectorByClass(typeof(ReferencePlane));
+                            scanDocument = documentInfo.Doc.GetFilteredElementCollectorByClass(typeof(ReferencePlane));
                         }
                         foreach (Element e in scanDocument)
                         {
@@ -221,18 +221,18 @@ namespace ZenveFen.Revit.InsertExtensions
                 }
 
                 // With more than one distinct element, candidates whose location line is parallel
-                // to the main element are dropped. When none is parallel the list ends up empty.
+                // to the main element are dropped; one with no location line (a plane, a deck) stays.
                 if (foundList.Count > 1)
                 {
                     // remove parallel
-                    List<PointAndElement> apointsList = new List<PointAndElement>();
+                    List<PointAndElement> apointsList = settingPointsList;
                     foreach (var iElement in settingPointsList)
                     {
                         var line00 = mainElement.GetLocationCurveLine();
                         var line01 = iElement.Element.GetLocationCurveLine();
-                        if (LineUtils.IsLinesParallel(line00, line01))
+                        if (line01 != null && LineUtils.IsLinesParallel(line00, line01))
                         {
-                            apointsList = settingPointsList.FindAll(x => (x.Element.Id != iElement.Element.Id));
+                            apointsList = apointsList.FindAll(x => (x.Element.Id != iElement.Element.Id));
                         }
                     }
                     settingPointsList = apointsList;
