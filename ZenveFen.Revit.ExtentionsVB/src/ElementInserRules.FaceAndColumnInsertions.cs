@@ -163,6 +163,7 @@ namespace ZenveFen.Revit.Extentions.VB
                         // catch drops only that one intersection.
                         for (var I = 0; I <= loopTo; I++)
                         {
+                            FamilyInstance? detail = null;
                             try
                             {
                                 i++;
@@ -186,7 +187,7 @@ namespace ZenveFen.Revit.Extentions.VB
                                 var face_ = (PlanarFace)faces[I];
                                 var ptInsert = new XYZ(0d, 0d, 0d);
                                 {
-                                    var detail = InsetElementFace(uiApp, pointIntersections[I], ptInsert, planarFace_, symbolForHost);
+                                    detail = InsetElementFace(uiApp, pointIntersections[I], ptInsert, planarFace_, symbolForHost);
                                     // Parameters are copied before RotateZ1 runs, so
                                     // geometry-group values the rotation might read are already
                                     // set on the detail.
@@ -223,6 +224,12 @@ namespace ZenveFen.Revit.Extentions.VB
                             }
                             catch (Exception ex)
                             {
+                                // A detail already placed for the failing intersection is deleted, so no unrecorded
+                                // detail stays.
+                                if (detail is not null)
+                                {
+                                    DocumentUtils.DeleteElement(uiApp.ActiveUIDocument.Document, detail);
+                                }
                             }
                         }
                     }
